@@ -1,0 +1,9 @@
+namespace DORRITIX.Software.SystemTools.Log
+{
+	/// <summary>
+	/// The namespace for the Logging Component.
+	/// </summary>
+	internal class NamespaceDoc
+	{
+	}
+}

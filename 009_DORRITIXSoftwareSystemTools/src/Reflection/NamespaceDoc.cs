@@ -1,0 +1,9 @@
+namespace DORRITIX.Software.SystemTools.Reflection
+{
+    /// <summary>
+    /// Base namespace for the MethodReflection library.
+    /// </summary>
+    internal class NamespaceDoc
+    {
+    }
+}

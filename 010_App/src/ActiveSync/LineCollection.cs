@@ -1,0 +1,78 @@
+using System.Collections;
+
+namespace ActiveSync
+{
+	///<summary>
+	/// TAPI Line Device Collection.
+	///</summary>
+	public class LineCollection : System.Collections.IEnumerable
+	{
+		/// <summary>
+		/// Untyped list. Items come back as object and are cast by foreach in callers.
+		/// </summary>
+		private ArrayList dnl;
+		
+		public LineCollection()
+		{
+			// Starts empty. Count is 0 until Add is called.
+			dnl = new ArrayList();
+		}
+		
+		/// <summary>
+		/// Gets the enumerator.
+		/// </summary>
+		/// <returns>An IEnumerator implementation.</returns>
+		public IEnumerator GetEnumerator() 
+		{
+			return dnl.GetEnumerator();
+		}
+		
+		/// <summary>
+		/// Adds the specified device to the collection.
+		/// </summary>
+		/// <param name="device">The device to add.</param>
+		public void Add(global::CellBroadcast.TapiLine device)
+		{
+			// Accepts null and duplicates; nothing is checked.
+			dnl.Add(device);
+		}
+		
+		/// <summary>
+		/// Gets the number of lines in the collection.
+		/// </summary>
+		public int Count 
+		{
+			get { return dnl.Count; }
+		}
+
+		/// <summary>
+		/// Clears the collection.
+		/// </summary>
+		public void Clear()
+		{
+			dnl.Clear();
+		}
+
+		/// <summary>
+		/// Removes the specified device from the collection.
+		/// </summary>
+		/// <param name="device">The device to remove.</param>
+		public void Remove(global::CellBroadcast.TapiLine device)
+		{
+			// Removes only the first entry that Equals the argument. Does nothing if the device is
+			// not present.
+			dnl.Remove(device);
+		}
+
+		/// <summary>
+		/// Determines if the collection contains the specified device.
+		/// </summary>
+		/// <param name="device">The device to check for.</param>
+		/// <returns>True if the device exists in the collection.</returns>
+		public bool Contains(global::CellBroadcast.TapiLine device)
+		{
+			// Uses Equals, so a matching line counts even if it is a different instance.
+			return dnl.Contains(device);
+		}
+	}
+}

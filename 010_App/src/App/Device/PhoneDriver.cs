@@ -1,0 +1,76 @@
+using App.SyncAt; 
+namespace App.Device
+{
+  public class PhoneDriver : App.Modem.AtDriver
+  {
+    protected App.Core.IFileSystem FileSystemBackend;
+    public SyncAtHandler SyncHandler;
+
+    /*
+     * factory
+     */
+    public static SmartConnect.PhoneDriver Create3()
+    {
+      // A null driver file is passed. Channel setup happens immediately after construction.
+      PhoneDriver driver=new PhoneDriver(null);
+      ((SmartConnect.PhoneDriver)driver).InitializeChannels();
+      return driver;
+    }
+    protected PhoneDriver(App.Configuration.g iDrvFile) : base(iDrvFile)
+    {
+    }
+    /* At register time, set up the phone book, calendar and file system APIs */
+    protected override void InitChannel(App.Contacts2.Channel iChannel)
+    {
+      base.InitChannel(iChannel);
+      // The APIs are built only for supported phones. A failed Initialize, Open or Mount leaves
+      // that API null, and the other APIs are still tried.
+      if (((SmartConnect.PhoneDriver)this).OutphoneSupported)
+      {
+      // Construct specialized API.
+
+      phoneVCardApi=new App.Phonebook.PhonebookAdapter(this,iniFile.MainSection);
+      if (!phoneVCardApi.Initialize(iChannel))
+      {
+        phoneVCardApi=null;
+      }
+      veventApi=new App.Obex.EventSyncDriver(this,iniFile.MainSection,"VEVENT");
+      if (!veventApi.Open(iChannel))
+      {
+        veventApi=null;
+      }
+      //auto detect mobile
+      SyncHandler=new SyncAtHandler(this);
+      // The file system is mounted only after the SYNCAT formats are loaded, and it receives the
+      // same handler.
+      if (SyncHandler.Prepare((App.Contacts.AtChannel)iChannel))
+      {
+        FileSystemBackend=new CiscoVpn.ModemFileSystem(this,SyncHandler,iniFile.hom("SYNCAT"));
+        if (!FileSystemBackend.Mount(iChannel))
+        {
+          FileSystemBackend=null;
+        }
+      } //end if auto detect mobile
+      } //end if has support for mobile
+    }
+
+    public SyncAtHandler SyncAT
+    {
+      get
+      {
+        return SyncHandler;
+      }
+    }
+
+      /*
+       * File System API
+       */
+      public override App.Core.IFileSystem FileSystemApi
+      {
+        get
+        {
+          return FileSystemBackend;
+        }
+      }
+  } /*end of PhoneDriver*/
+} /*end of namespace*/

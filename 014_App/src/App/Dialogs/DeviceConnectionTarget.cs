@@ -1,0 +1,79 @@
+using B;
+using Calls;
+
+namespace App.Dialogs
+{
+	public sealed class DeviceConnectionTarget : IConnectionSetup
+	{
+		private M.E connectionInfo;
+		private ConnectedPhone phone;
+
+		/// <summary>
+		/// This target never carries a profile or book: setters are ignored, the profile reads null
+		/// and the book reads an empty string.
+		/// </summary>
+		public Quasato.Connection.ConnectionProfile ProfileToConnect
+		{
+			get
+			{
+				return null;
+			}
+			set
+			{
+			}
+		}
+
+		public string Book
+		{
+			get
+			{
+				return "";
+			}
+			set
+			{
+			}
+		}
+
+		public bool IsDirectSyncCompliant
+		{
+			get;
+		}
+
+		public IDevice Device
+		{
+			get
+			{
+				return this.phone;
+			}
+			// Only a ConnectedPhone is accepted. Any other value, null included, clears both the
+			// phone and its connection info.
+			set
+			{
+				if (value is ConnectedPhone)
+				{
+					this.phone = (ConnectedPhone)value;
+					// The connection info is rebuilt from the phone each time the phone is set.
+					this.connectionInfo = new M.E(this.phone.j().Z(), 16);
+					this.CancelImport();
+					return;
+				}
+				this.connectionInfo = null;
+				this.phone = null;
+			}
+		}
+
+		public DeviceConnectionTarget()
+		{
+			this.Import();
+		}
+
+		public void Import()
+		{
+			this.phone = null;
+		}
+
+		public void CancelImport()
+		{
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using System.Collections;
+
+namespace App.Dialogs
+{
+    public partial class ItemComparer : IComparer
+    {
+    }
+}

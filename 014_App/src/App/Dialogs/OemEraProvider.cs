@@ -1,0 +1,36 @@
+namespace App.Dialogs
+{
+	public class OemEraProvider : ConnectionBase
+	{
+		public override OemType GetOEM
+		{
+			get
+			{
+				return OemType.OemEra;
+			}
+		}
+
+		/// <summary>
+		/// The finalizer passes false and Dispose passes true, so m can tell explicit disposal from
+		/// finalization.
+		/// </summary>
+		~OemEraProvider()
+		{
+			this.m(false);
+		}
+
+		public override void Dispose()
+		{
+			this.m(true);
+		}
+
+		/// <summary>
+		/// Hides the VPN disconnect button before the base disconnect runs.
+		/// </summary>
+		protected override void OnVpnDisconnect()
+		{
+			qu.B("BTN_VPNDISCONNECT", false);
+			base.OnVpnDisconnect();
+		}
+	}
+}

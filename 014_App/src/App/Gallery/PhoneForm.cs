@@ -1,0 +1,3860 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using App.Common;
+using App.Dialogs;
+using App.Export;
+using App.Logging;
+using Timer = System.Windows.Forms.Timer;
+
+namespace App.Gallery
+{
+    public partial class PhoneForm : Form
+    {
+        public const int DefaultCounter = 3;
+
+        /// <summary>
+        /// Win32 values: WM_SIZE, SIZE_MINIMIZED, LVM_GETITEMRECT (0x1000 + 14), LVIR_LABEL and
+        /// SW_RESTORE.
+        /// </summary>
+        private const int WmSize = 5;
+        private const int SizeMinimized = 1;
+        private const int LvmGetItemRect = 4110;
+        private const int LvirLabel = 2;
+        private const int SwRestore = 9;
+
+        private g viewState;
+        protected global::Calls.ForwardingService fileSource;
+        internal ProgressForm syncProgress;
+        private LocalizedTreeNode dropTargetNode;
+        private LocalizedTreeNode dragStartNode;
+        private ArrayList draggedEventFiles;
+        private int eventCount;
+        private LocalizedTreeNode contextNode;
+        private string eventsPath;
+        private string todosPath;
+        private LocalizedTreeNode lastEventNode;
+        private RefreshHandler eventsRefreshHandler;
+        private ArrayList pendingEvents;
+        private ArrayList pendingTodos;
+        private ArrayList pendingCalls;
+        private FolderTreeNode contactDropNode;
+        private FolderTreeNode contactDragStartNode;
+        private static Contact[] draggedContacts;
+        private Contact[] selectedDragContacts;
+        private FolderTreeNode contactsRootNode;
+        private string syncedFolderId;
+        private FolderTreeNode syncFolderNode;
+        private int contactCount;
+        private cg contactsDropHandler;
+        private DragDropEffects contactDropEffect;
+        private bool isContactDragValid;
+        private ArrayList draggedContactList;
+        private RefreshHandler contactsRefreshHandler;
+        private Timer pasteTimer;
+        private int pasteCountdown;
+        private ArrayList pendingPastes;
+        private bool contactsLoaded;
+        private bool eventsLoaded;
+        private WorkHandler dragWorkHandler;
+        private static string[] draggedContactFiles;
+        public readonly string DataDirectory;
+        private global::B.ConnectedPhone phone;
+        private bool closeOnDisconnect;
+        private SyncProgressForm progressDialog;
+        private string progressMessage;
+        private AppError lastError;
+        private bool isConnected;
+        private SessionState status;
+        private long nextCheckTicks;
+        private global::B.ConnectedPhone.A phoneMode;
+        private global::B.ConnectedPhone.A phoneSubMode;
+        private global::M.E phoneDriver;
+        private static object dragSource;
+        private static PhoneForm dragSourceForm;
+        private Rectangle listViewRect;
+        private bool isClosingAll;
+        private bool aborting;
+        private global::k.I currentChannel;
+        private bool isLoaded;
+        private ToolStripMenuItem toolStripMenuItemUtilities;
+        private ToolStripMenuItem toolStripMenuItemAdvanced;
+        private ToolStripMenuItem toolStripMenuItemTools;
+        private ToolStripMenuItem toolStripMenuItemActivation;
+        private ToolStripMenuItem toolStripMenuItemConnectionManager;
+        private ToolStripMenuItem toolStripMenuItemConnectionManagerAdvanced;
+        private ViewType currentView;
+        private DefaultViewer defaultViewer;
+        private PictureViewer pictureViewer;
+        private bool formUpdating;
+        private Timer refreshTimer;
+        private int refreshCountdown;
+        private ContactViewer contactViewer;
+        private FileListViewer messageViewer;
+        private EventViewer eventViewer;
+        private Color backGroundPanels;
+        private Color backGroundGroupBox;
+        private Color shadowBackGroundGroupBox;
+        private System.Windows.Forms.ToolTip toolTipItem;
+        private int itemIndex;
+        private bool aborted;
+        private int[] columnVerOrderArray;
+        private int currentSortColumn;
+        private string DashboardFilePathConf;
+        private NotifyHandler notifyHandler;
+        private ColumnSettings inboxColumns;
+        private ColumnSettings outboxColumns;
+        private ColumnSettings sentColumns;
+        private ColumnSettings draftColumns;
+        private ColumnSettings trashColumns;
+        private ColumnSettings eventsColumns;
+        private ColumnSettings todosColumns;
+        private ColumnSettings fileColumns;
+        private ColumnSettings callsColumns;
+        private string contactSource;
+        private PhoneGroup eventsGroup;
+        private int renameIndex;
+        private bool isRenaming;
+        private bool topMost;
+        private Timer closeTimer;
+        private bool userActionEnabled;
+        private IContainer components;
+        private ToolStrip toolStripPanels;
+        private SplitContainer splitContainer1;
+        private ColumnHeader columnCSName;
+        private ColumnHeader columnCSLastAccess;
+        private ColumnHeader columnCSSize;
+        private ColumnHeader columnCSConvertDate;
+        private ColumnHeader columnCSContentChanged;
+        private ColumnHeader columnMsgName;
+        private ColumnHeader columnMsgRecipients;
+        private ColumnHeader columnMsgDate;
+        private ColumnHeader columnMsgSize;
+        private ColumnHeader columnMsgRead;
+        private ColumnHeader columnMsgDelivered;
+        private ColumnHeader columnMsgStatus;
+        private ColumnHeader columnDate;
+        private ColumnHeader columnEndDate;
+        private ColumnHeader columnCategory;
+        private ColumnHeader columnEvtName;
+        private MenuStrip menuStrip1;
+        private cb treeViewFiles;
+        private cb treeViewMessages;
+        private cb treeViewContacts;
+        private cb treeViewEvents;
+        private TreeView treeViewGroups;
+        private TreeView treeViewCalls;
+        private ImageList imageListUtils;
+        private ImageList imageListMessages;
+        private Timer timerPhonePresence;
+        private Timer timerDrop;
+        private ToolStripStatusLabel statusLabel;
+        private StatusStrip statusStrip;
+        private ImageList imagePhones;
+        private ImageList image32x32;
+        private SplitContainer splitContainerPictures;
+        private ImageList imageList1;
+        private ImageList imageList2;
+        private ThumbnailGrid welcomePanel;
+        private ColumnHeader columnHeader1;
+        private ColumnHeader columnHeader2;
+        private ColumnHeader columnHeader3;
+        private ToolStripStatusLabel statusLabel2;
+        private ToolStripStatusLabel statusLabel3;
+        private TextBox textBoxNewFileName;
+        private ColumnHeader columnHeader4;
+        private ColumnHeader columnHeader5;
+        private CalendarControl calendar;
+        private PhoneBookTreeNode filesRootNode;
+        private global::App.Contacts.e currentFolder;
+        private static global::Calls.D[] draggedFiles;
+        private global::Calls.D[] selectedDragFiles;
+        private global::Calls.D[] draggedFileSelection;
+        private ArrayList droppedFiles;
+        protected string[] pendingDropFiles;
+        protected bool isDragAccepted;
+        private FolderTreeNode2 messagesRootNode;
+        private ArrayList selectedMessages;
+
+        private event CancelHandler CancelEvt;
+
+        public static event EventHandler<PhoneActionEventArgs> UserAction;
+
+        protected static Hashtable openForms = new Hashtable();
+
+        private void OnChannelChanged(global::k.I chnl, bool ignore)
+        {
+            this.SetActiveChannel(chnl, ignore);
+        }
+
+        /// <summary>
+        /// Chooses ManageMemory or ManageMessages from j().u(). No device channel is opened,
+        /// because iConnect is false.
+        /// </summary>
+        private AppError Backup(string iPath, global::App.Access.B.an categories)
+        {
+            global::M.a.a usage = this.phone.j().u() ? global::M.a.a.ManageMemory : global::M.a.a.ManageMessages;
+            return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.A), false, this, iPath, categories);
+        }
+
+        /// <summary>
+        /// iParams holds [0] this form, [1] the path, [2] the categories and [3] the driver phone.
+        /// HangUp runs before the restore, and AnswerCall runs afterwards even if the restore
+        /// fails.
+        /// </summary>
+        private void RestoreWorker(object[] iParams)
+        {
+            try
+            {
+                global::Dialer.DialerPanel.HangUp(((PhoneForm)iParams[0]).phone);
+                global::App.Access.B.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], (global::M.E)iParams[3], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+            }
+            finally
+            {
+                global::Dialer.DialerPanel.AnswerCall(((PhoneForm)iParams[0]).phone);
+            }
+        }
+
+        /// <summary>
+        /// Uses progress dialog mode 4, unlike the backup's 0.
+        /// </summary>
+        private AppError Restore(string iPath, global::App.Access.B.an categories, global::M.E driverPhone)
+        {
+            global::M.a.a usage = this.phone.j().u() ? global::M.a.a.ManageMemory : global::M.a.a.ManageMessages;
+            return this.StartOperation(usage, Localize("LB_RESTORING_0"), 4, new OperationDelegate(this.RestoreWorker), false, this, iPath, categories, driverPhone);
+        }
+
+        private void ShowPhoneSettings()
+        {
+            G settings = new G(this.phone);
+            this.ShowModal(settings);
+            this.a(false);
+            this.B(false);
+            this.UpdateGroupStatus();
+        }
+
+        protected void UpdateWelcomePanel()
+        {
+            if (this.CurrentGroup == PhoneGroup.Welcome)
+            {
+                this.splitContainerPictures.Panel1.Controls.Add(this.welcomePanel);
+                this.welcomePanel.ArrangeItems();
+                return;
+            }
+            this.splitContainerPictures.Panel1.Controls.Remove(this.welcomePanel);
+        }
+
+        private void DisableViewMenu()
+        {
+            this.anj.A("view").a(false);
+        }
+
+        private void OnGroupSelected(object sender, TreeViewEventArgs e)
+        {
+            if (this.treeViewGroups.SelectedNode != null)
+            {
+                d node = this.treeViewGroups.SelectedNode as d;
+                if (node != null)
+                    this.aps.a(node.Group);
+            }
+        }
+
+        private void ShowSyncAborted()
+        {
+            int max = this.syncProgress.MaxProgressStep;
+            this.syncProgress.UpdateProgress(Localize("MG_SYNCHRONIZATION_ABORTED"), max, max);
+        }
+
+        protected void RefreshAfterSelection()
+        {
+            this.eum();
+            this.e();
+            this.UpdateItemCount(this.aqj);
+        }
+
+        protected void ReleaseFileSource()
+        {
+            if (this.akq != null)
+                this.akq = null;
+            if (this.fileSource != null)
+                global::Calls.ForwardingService.A(ref this.fileSource);
+        }
+
+        private void OnCallsTreeAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.RefreshAfterSelection();
+        }
+
+        private void OnCallsRefresh(object sender, EventArgs e)
+        {
+            this.eum();
+        }
+
+        private void OnCallsKeyUp(object sender, KeyEventArgs e)
+        {
+        }
+
+        private void OnCallsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            this.UpdateItemCount(this.aqj);
+        }
+
+        protected void OnSyncRequested(object sender, EventArgs e)
+        {
+            this.A(false);
+        }
+
+        /// <summary>
+        /// Each selected call is passed to the settings taken from the selected tree node's Tag.
+        /// Nodes with other tags are skipped.
+        /// </summary>
+        protected void OnCallItemsClick(object sender, EventArgs e)
+        {
+            global::B.IEraseAleaSettings settings;
+            foreach (global::k.A item in this.aqj.SelectedItems)
+            {
+                if (item != null && item.Call != null)
+                {
+                    settings = this.treeViewCalls.SelectedNode.Tag as global::B.IEraseAleaSettings;
+                    if (settings != null)
+                        settings.A(settings.A(item.Call));
+                }
+            }
+            this.RefreshAfterSelection();
+        }
+
+        /// <summary>
+        /// Hides the dialer when it is not visible or when the handle test used by OpenForm is
+        /// true. Otherwise it gives the dialer focus.
+        /// </summary>
+        protected void OnShowPhoneBookClick(object sender, EventArgs e)
+        {
+            global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
+            if (dialer != null)
+            {
+                if (!dialer.Visible || global::M.Metrics.a(dialer.Handle))
+                {
+                    dialer.HideWindow();
+                    return;
+                }
+                dialer.Focus();
+            }
+        }
+
+        protected void OnUpdatePhoneBooks(object sender, EventArgs e)
+        {
+            this.c(sender, e);
+        }
+
+        /// <summary>
+        /// The handler runs later on the UI thread. Nothing happens when it is unset.
+        /// </summary>
+        private void OnEventsRefreshRequested(object sender, EventArgs e)
+        {
+            if (this.eventsRefreshHandler != null)
+                this.BeginInvoke(this.eventsRefreshHandler, (object[])null);
+        }
+
+        private void RefreshContactsIfConnected()
+        {
+            if (this.phone.j() != null)
+                this.asf((object)null, (EventArgs)null);
+        }
+
+        protected void UpdateStatusLabel()
+        {
+            if (this.ala != null)
+                this.a(this.ala.s().ToUpper(), this.ala.g().Length, this.ala.i(), 0, 0);
+        }
+
+        private AppError SynchronizeItems(bool updateItemsCounter, bool forceSynchronization)
+        {
+            return this.A(updateItemsCounter, forceSynchronization, (string)null);
+        }
+
+        private void OnEventsDropped(object sender, DroppedFilesEventArgs e)
+        {
+            if (this.alg != null)
+                this.BeginInvoke(this.alg, e.Events, e.Repository, false);
+        }
+
+        /// <summary>
+        /// Delete deletes only when the "deleteevent" command is enabled.
+        /// </summary>
+        private void OnEventsKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deleteevent").A())
+            {
+                e.Handled = true;
+                this.g((object)null, (EventArgs)null);
+            }
+        }
+
+        /// <summary>
+        /// The context menu is rebuilt on each right click. Q() with M() gives a refresh through
+        /// i(). Not Q() and not "TRASH" gives a refresh through J().
+        /// </summary>
+        private void OnEventsNodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                this.contextNode = (LocalizedTreeNode)e.Node;
+                this.contextNode.ContextMenu = new ContextMenu();
+                if (this.contextNode.Repository.Q() && this.contextNode.Repository.M())
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.i)));
+                else if (!this.contextNode.Repository.Q() && this.contextNode.Repository.T() != "TRASH")
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.J)));
+                // Set to null rather than left empty, so nothing pops up.
+                if (this.contextNode.ContextMenu.MenuItems.Count == 0)
+                    this.contextNode.ContextMenu = null;
+            }
+        }
+
+        /// <summary>
+        /// Skipped while draggedEventFiles is set during a drag, so the hover selection made by
+        /// DragOver does not change the stored path or repository.
+        /// </summary>
+        private void OnEventsTreeAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            if (this.draggedEventFiles == null)
+            {
+                LocalizedTreeNode node = (LocalizedTreeNode)this.treeViewEvents.SelectedNode;
+                if (node != null)
+                {
+                    if (this.CurrentGroup == PhoneGroup.Events)
+                        this.eventsPath = node.FullPath;
+                    else
+                        this.todosPath = node.FullPath;
+                    this.ala = node.Repository;
+                }
+                this.I();
+            }
+        }
+
+        /// <summary>
+        /// Edits only the first selected event, because every path ends the loop. The event is
+        /// serialised before editing. If saving returns an error, the event is reloaded from that
+        /// copy so the item matches the stored data again.
+        /// </summary>
+        private void OnEditEvent(object sender, EventArgs e)
+        {
+            MemoryStream backup;
+            global::B.ItemType editor;
+            foreach (EventListItem item in this.aqa.SelectedItems)
+            {
+                backup = new MemoryStream();
+                item.Event.A(backup);
+                // The third argument is 2 when ala.n() is true, otherwise 1.
+                editor = new global::B.ItemType(item.Event, this.ala.I(), this.ala.n() ? 2 : 1, this.ala.s());
+                if (this.ShowModal(editor) != DialogResult.OK)
+                    break;
+                // The preview shows the default view while the event is saved, then shows the
+                // event again.
+                this.ShowView(ViewType.Default, false, null);
+                if (this.A(this.ala, item.Event) != null)
+                {
+                    backup.Position = 0L;
+                    item.Event.a(backup);
+                }
+                else
+                {
+                    item.RefreshSubItems();
+                }
+                this.ShowView(ViewType.Event, this.ala.n(), item);
+                break;
+            }
+        }
+
+        private void OnEventsMouseDown(object sender, MouseEventArgs e)
+        {
+            this.alc = null;
+        }
+
+        private bool IsEventFile(string iFilePath)
+        {
+            string lower = Path.GetExtension(iFilePath).ToLower();
+            if (lower != null)
+            {
+                if (lower == ".backup" || lower == ".wph" || lower == ".vcs")
+                    return true;
+            }
+            return false;
+        }
+
+        private void OnEventsListDragDrop(object sender, DragEventArgs e)
+        {
+            if (this.alg != null)
+                this.BeginInvoke(this.alg, (string[])this.draggedEventFiles.ToArray(typeof(string)), this.ala, false);
+        }
+
+        /// <summary>
+        /// Drops on the list are refused when they come from the list itself, when ala is null, or
+        /// when ala.n() is false. Otherwise A(e) decides, and a non-null draggedEventFiles means
+        /// Copy.
+        /// </summary>
+        private void OnEventsListDragEnter(object sender, DragEventArgs e)
+        {
+            if (dragSource == sender || this.ala == null || !this.ala.n())
+                this.draggedEventFiles = null;
+            else
+                this.A(e);
+            if (this.draggedEventFiles != null)
+            {
+                e.Effect = DragDropEffects.Copy;
+                return;
+            }
+            e.Effect = DragDropEffects.None;
+        }
+
+        private void OnEventsListDragLeave(object sender, EventArgs e)
+        {
+            this.draggedEventFiles = null;
+        }
+
+        protected void OnCutEvents(object sender, EventArgs e)
+        {
+            Clipboard.Clear();
+            this.eus(this.SelectedEvents);
+            this.g((object)null, (EventArgs)null);
+        }
+
+        protected void OnCopyEvents(object sender, EventArgs e)
+        {
+            Clipboard.Clear();
+            this.eus(this.SelectedEvents);
+        }
+
+        protected void OnPasteEvents(object sender, EventArgs e)
+        {
+            List<string> files = new List<string>();
+            foreach (string file in Clipboard.GetFileDropList())
+            {
+                if (this.IsEventFile(file))
+                    files.Add(file);
+            }
+            if (files.Count > 0)
+                this.A(files.ToArray(), this.ala);
+        }
+
+        /// <summary>
+        /// Like OnEditEvent, but it goes over every selected event and does not touch the preview.
+        /// </summary>
+        protected void OnOpenEvents(object sender, EventArgs e)
+        {
+            MemoryStream backup;
+            global::B.ItemType editor;
+            foreach (EventListItem item in this.aqa.SelectedItems)
+            {
+                backup = new MemoryStream();
+                item.Event.A(backup);
+                editor = new global::B.ItemType(item.Event, this.ala.I(), this.ala.n() ? 2 : 1, this.ala.s());
+                if (this.ShowModal(editor) == DialogResult.OK)
+                {
+                    if (this.A(this.ala, item.Event) != null)
+                    {
+                        backup.Position = 0L;
+                        item.Event.a(backup);
+                    }
+                    else
+                    {
+                        item.RefreshSubItems();
+                    }
+                }
+            }
+        }
+
+        private void OnEventsTreeMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                LocalizedTreeNode node = (LocalizedTreeNode)this.treeViewEvents.GetNodeAt(new Point(e.X, e.Y));
+                if (node != null && !node.IsSelected)
+                    this.treeViewEvents.SelectedNode = node;
+            }
+        }
+
+        /// <summary>
+        /// Remembers the node selected at drag start so the leave and drop handlers can put it
+        /// back, then evaluates the first position straight away.
+        /// </summary>
+        private void OnEventsTreeDragEnter(object sender, DragEventArgs e)
+        {
+            this.dropTargetNode = null;
+            this.A(e);
+            this.dragStartNode = (LocalizedTreeNode)this.treeViewEvents.SelectedNode;
+            this.OnEventsTreeDragOver(sender, e);
+        }
+
+        /// <summary>
+        /// Restores the selection after a drag leaves. The hovered node stays selected only if it
+        /// shows the current repository, and then the start node takes over.
+        /// </summary>
+        private void OnEventsTreeDragLeave(object sender, EventArgs e)
+        {
+            if (this.dropTargetNode != null)
+            {
+                if ((object)this.dropTargetNode.Repository == (object)this.ala)
+                    this.treeViewEvents.SelectedNode = this.dropTargetNode;
+                this.dropTargetNode = null;
+            }
+            if (this.dragStartNode != null)
+            {
+                this.treeViewEvents.SelectedNode = this.dragStartNode;
+                this.dragStartNode = null;
+            }
+            this.draggedEventFiles = null;
+        }
+
+        /// <summary>
+        /// Same target rules as the contacts tree. A repository with h() accepts only drags from
+        /// this form, as Move. One lacking n() or H() refuses. A drag from the event list onto its
+        /// own repository refuses.
+        /// </summary>
+        private void OnEventsTreeDragOver(object sender, DragEventArgs e)
+        {
+            if (this.draggedEventFiles != null)
+            {
+                LocalizedTreeNode node = (LocalizedTreeNode)this.treeViewEvents.GetNodeAt(this.treeViewEvents.PointToClient(new Point(e.X, e.Y)));
+                if (node != null)
+                {
+                    if (node.Repository.h())
+                    {
+                        if ((object)dragSourceForm != (object)this)
+                            node = null;
+                    }
+                    else if (!node.Repository.n() || !node.Repository.H())
+                    {
+                        node = null;
+                    }
+                    else if (dragSource == (object)this.aqa && (object)node.Repository == (object)this.ala)
+                    {
+                        node = null;
+                    }
+                }
+                if ((object)node != (object)this.dropTargetNode)
+                {
+                    this.dropTargetNode = node;
+                    if (this.dropTargetNode != null)
+                        this.treeViewEvents.SelectedNode = this.dropTargetNode;
+                }
+            }
+            if (this.dropTargetNode == null)
+            {
+                e.Effect = DragDropEffects.None;
+                return;
+            }
+            e.Effect = this.dropTargetNode.Repository.h() ? DragDropEffects.Move : DragDropEffects.Copy;
+        }
+
+        /// <summary>
+        /// For a Move the source form deletes its selection through g(), the same call the Delete
+        /// key and Cut use. A Copy adds the dragged files to the target repository. The start node
+        /// is then reselected.
+        /// </summary>
+        private void OnEventsTreeDragDrop(object sender, DragEventArgs e)
+        {
+            if (this.draggedEventFiles != null && this.dropTargetNode != null)
+            {
+                if (e.Effect == DragDropEffects.Move)
+                    dragSourceForm.g((object)null, (EventArgs)null);
+                else
+                    this.A((string[])this.draggedEventFiles.ToArray(typeof(string)), this.dropTargetNode.Repository);
+                this.draggedEventFiles = null;
+                if (this.dragStartNode != null)
+                {
+                    this.treeViewEvents.SelectedNode = this.dragStartNode;
+                    this.dragStartNode = null;
+                }
+                this.I();
+            }
+        }
+
+        private void OnEventsRefreshClick(object sender, EventArgs e)
+        {
+            this.J();
+        }
+
+        private void OnEventsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            this.SetRefreshDelay(true, 3);
+            this.UpdateItemCount(this.aqa);
+        }
+
+        protected void RefreshPhoneData()
+        {
+            this.phone.N();
+        }
+
+        private void RefreshPhoneIfConnected()
+        {
+            if (this.phone.j() != null || this.phone.k() != null)
+                this.l((object)null, (EventArgs)null);
+        }
+
+        /// <summary>
+        /// Path.GetExtension keeps the dot and returns "" for a name without an extension, so such
+        /// files are refused.
+        /// </summary>
+        private bool IsContactFile(string iFilePath)
+        {
+            string lower = Path.GetExtension(iFilePath).ToLower();
+            if (lower != null)
+            {
+                if (lower == ".msg" || lower == ".backup" || lower == ".wph" || lower == ".vcf")
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Starts or restarts the paste delay. The timer ticks every 100 ms and pasteCountdown is
+        /// reset to 10, so the queued pastes run about one second after the last call. Each new
+        /// drop inside that window pushes the run back. This method also creates pendingPastes,
+        /// which AddPendingPaste iterates.
+        /// </summary>
+        private void SchedulePaste()
+        {
+            if (this.pasteTimer == null)
+            {
+                this.pendingPastes = new ArrayList();
+                this.pasteTimer = new Timer();
+                this.pasteTimer.Tick += new EventHandler(this.OnPasteTimerTick);
+                this.pasteTimer.Enabled = true;
+            }
+            this.pasteTimer.Interval = 100;
+            this.pasteCountdown = 10;
+            this.Cursor = Cursors.WaitCursor;
+        }
+
+        private void OnPasteTimerTick(object sender, EventArgs e)
+        {
+            this.pasteCountdown--;
+            // The timer is disabled as soon as the count reaches zero, so the paste thread is
+            // started only once per countdown.
+            if (this.pasteCountdown == 0)
+            {
+                this.pasteTimer.Enabled = false;
+                // The pastes run on a background thread so the window keeps responding. That
+                // thread clears the queue and disposes the timer when it is done.
+                Thread pasteThread = new Thread(new ThreadStart(this.ProcessPendingPastes));
+                pasteThread.IsBackground = true;
+                pasteThread.Name = "OnThreadPaste";
+                pasteThread.Start();
+            }
+        }
+
+        /// <summary>
+        /// Runs the queued selections in the order they were added, then drops the timer and the
+        /// list.
+        /// </summary>
+        private void ProcessPendingPastes()
+        {
+            foreach (FileSelection selection in this.pendingPastes)
+                this.a(selection.Files, selection.Folder, selection.TreeView);
+            this.Cursor = Cursors.Default;
+            this.ClearPendingPastes();
+        }
+
+        /// <summary>
+        /// Also cancels a pending paste when a drag leaves or enters. It accepts a null timer and a
+        /// null list.
+        /// </summary>
+        private void ClearPendingPastes()
+        {
+            this.Cursor = Cursors.Default;
+            if (this.pasteTimer != null)
+                this.pasteTimer.Dispose();
+            this.pasteTimer = null;
+            if (this.pendingPastes != null)
+                this.pendingPastes.Clear();
+            this.pendingPastes = null;
+        }
+
+        /// <summary>
+        /// Merges a selection into the queue. A selection for the same folder object and the same
+        /// tree view is appended to the queued one in order, so 2 queued files plus 3 new ones
+        /// become one entry of 5. Any other selection becomes a new entry. Returns false only for
+        /// null. pendingPastes must already exist (see SchedulePaste).
+        /// </summary>
+        private bool AddPendingPaste(FileSelection dropItem)
+        {
+            bool added = false;
+            if (dropItem != null)
+            {
+                int index = 0;
+                foreach (FileSelection selection in this.pendingPastes)
+                {
+                    if ((object)selection.Folder == (object)dropItem.Folder && selection.TreeView == dropItem.TreeView)
+                    {
+                        string[] files = new string[selection.Files.Length + dropItem.Files.Length];
+                        for (int i = 0; i < selection.Files.Length; i++)
+                            files[i] = selection.Files[i];
+                        for (int j = 0; j < dropItem.Files.Length; j++)
+                            files[j + selection.Files.Length] = dropItem.Files[j];
+                        this.pendingPastes[index] = new FileSelection(files, selection.Folder, selection.TreeView);
+                        added = true;
+                        break;
+                    }
+                    index++;
+                }
+                if (!added)
+                {
+                    this.pendingPastes.Add(dropItem);
+                    added = true;
+                }
+            }
+            return added;
+        }
+
+        private void CopyContactsToClipboard(Contact[] iContacts)
+        {
+            StringCollection files = new StringCollection();
+            files.Add(this.A(iContacts));
+            Clipboard.SetFileDropList(files);
+        }
+
+        /// <summary>
+        /// Reselects the previous node by full path after B(true). Otherwise it falls back to the
+        /// first root node, which must exist.
+        /// </summary>
+        private void RefreshContactsTree()
+        {
+            string path = null;
+            if (this.treeViewContacts.SelectedNode != null)
+                path = this.treeViewContacts.SelectedNode.FullPath;
+            if (this.etq())
+                this.B(true);
+            if (path != null)
+            {
+                TreeNode node = this.treeViewContacts.D(this.treeViewContacts.Nodes, path);
+                if (node != null)
+                    this.treeViewContacts.SelectedNode = node;
+                else
+                    this.treeViewContacts.SelectedNode = this.treeViewContacts.Nodes[0];
+            }
+            else
+            {
+                this.treeViewContacts.SelectedNode = this.treeViewContacts.Nodes[0];
+            }
+            this.UpdatePhoneBooksManager("Root_HierarchyChanged");
+        }
+
+        private void OnContactsRefreshRequested(object sender, EventArgs e)
+        {
+            if (this.contactsRefreshHandler != null)
+                this.BeginInvoke(this.contactsRefreshHandler, (object[])null);
+        }
+
+        protected void FillContactList(Contact iContact)
+        {
+            this.apz.Items.Clear();
+            if (this.alt != null)
+            {
+                global::M.Metrics.A(this.apz, false);
+                foreach (Contact contact in this.alt.H())
+                    this.apz.Items.Add(new global::Contacts.ContactListItem(contact, this.alt));
+                global::M.Metrics.A(this.apz, true);
+            }
+        }
+
+        /// <summary>
+        /// When k() is a global::c.C, the status shows "MAPI" with no capacity. A "MAPI" source
+        /// without that shows nothing. "DEVICE" shows the list count with no capacity.
+        /// </summary>
+        protected void UpdateContactStatus()
+        {
+            if (this.alt != null)
+            {
+                int count = this.alt.H().Length;
+                int capacity = this.alt.J();
+                string source = this.contactSource.ToUpper();
+                if (this.alt.k() != null && this.alt.k().GetType() == typeof(global::c.C))
+                {
+                    source = "MAPI";
+                    capacity = 0;
+                }
+                else if (source == "MAPI")
+                {
+                    source = "";
+                    capacity = 0;
+                    count = 0;
+                }
+                else if (source == "DEVICE")
+                {
+                    capacity = 0;
+                    count = this.apz.Items.Count;
+                }
+                this.a(source, count, capacity, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// Copies list column widths into the field settings. On a "PHONE" repository the Index
+        /// field gets a fixed 100 and uses no column, so the fields after it read the next column.
+        /// </summary>
+        public void ApplyColumnWidths()
+        {
+            if (this.alt != null)
+            {
+                this.A(this.alt, this.apz.D());
+                this.a(this.alt, (int)this.apz.D());
+                ArrayList fields = this.evf(this.alt);
+                if (fields != null)
+                {
+                    int index = 0;
+                    foreach (global::Contacts.ContactField field in fields)
+                    {
+                        if (this.alt.Q() == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                            field.Width = 100;
+                        else
+                            field.Width = this.apz.Columns[index++].Width;
+                    }
+                }
+            }
+        }
+
+        private void RefreshDeviceContacts()
+        {
+            if (this.phone != null && this.IsDisplayAllsContacts)
+                this.A("DEVICE", true, this.phone.o() && this.A("SIM", false, false).h() || this.phone.q() && this.A("PHONE", false, false).h());
+        }
+
+        /// <summary>
+        /// Returns null, not an empty array, when the Contacts group is not current or nothing is
+        /// selected.
+        /// </summary>
+        protected Contact[] SelectedContacts
+        {
+            get
+            {
+                Contact[] contacts = null;
+                if (this.CurrentGroup == PhoneGroup.Contacts && this.apz.SelectedItems.Count > 0)
+                {
+                    global::Contacts.ContactListItem[] items = new global::Contacts.ContactListItem[this.apz.SelectedItems.Count];
+                    this.apz.SelectedItems.CopyTo(items, 0);
+                    contacts = Array.ConvertAll<global::Contacts.ContactListItem, Contact>(items, delegate(global::Contacts.ContactListItem item)
+                    {
+                        return item.Contact;
+                    });
+                }
+                return contacts;
+            }
+        }
+
+        private void OnContactsTreeAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.eur(true, false);
+        }
+
+        private void OnContactsDoubleClick(object sender, EventArgs e)
+        {
+            this.U(sender, e);
+        }
+
+        private void OnContactsTreeMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                FolderTreeNode node = (FolderTreeNode)this.treeViewContacts.GetNodeAt(new Point(e.X, e.Y));
+                if (node != null && !node.IsSelected)
+                    this.treeViewContacts.SelectedNode = node;
+            }
+        }
+
+        private DragDropEffects OnContactsTreeDragEnter(object sender, string[] filenames)
+        {
+            this.isContactDragValid = true;
+            // ame records the repository shown when the drag entered, so DragOver can reject drops
+            // back onto it.
+            this.ame = this.alt;
+            this.contactDropNode = null;
+            this.contactDragStartNode = (FolderTreeNode)this.treeViewContacts.SelectedNode;
+            foreach (string file in filenames)
+            {
+                if (!this.IsContactFile(file))
+                    this.isContactDragValid = false;
+            }
+            if (!this.isContactDragValid)
+                return DragDropEffects.None;
+            return DragDropEffects.Copy;
+        }
+
+        /// <summary>
+        /// Decides the effect for the node under the cursor. A node whose repository has I()
+        /// accepts only drags started in this form, and takes them as Move. A node without h()
+        /// refuses. A drag from this list onto the repository it came from (ame) refuses. Every
+        /// other node is Copy.
+        /// </summary>
+        private DragDropEffects OnContactsTreeDragOver(object sender, DragDropEffects effects)
+        {
+            DragDropEffects effect = DragDropEffects.None;
+            if (this.isContactDragValid)
+            {
+                Point point = this.treeViewContacts.PointToClient(new Point(Cursor.Position.X, Cursor.Position.Y));
+                FolderTreeNode node = (FolderTreeNode)this.treeViewContacts.GetNodeAt(point);
+                Trace.Write(string.Concat("GetNodeAt: ", point.X.ToString(), " ", point.Y.ToString()));
+                if (node != null)
+                    Trace.Write(string.Concat(" Node = ", node.Text));
+                else
+                    Trace.Write(" Node = null");
+                // The hovered node is selected as the cursor moves so the user sees the target.
+                // DragLeave puts the start node back.
+                if ((object)node != (object)this.contactDropNode)
+                {
+                    this.contactDropNode = node;
+                    if (this.contactDropNode != null)
+                        this.treeViewContacts.SelectedNode = this.contactDropNode;
+                }
+                if (node != null)
+                {
+                    if (node.Repository.I())
+                    {
+                        if ((object)dragSourceForm != (object)this)
+                        {
+                            this.contactDropNode = null;
+                            Trace.Write(" s_OutPhoneDragSource!=this");
+                        }
+                    }
+                    else if (!node.Repository.h())
+                    {
+                        this.contactDropNode = null;
+                        Trace.Write(" CanWriteContact=false");
+                    }
+                    else if (dragSource == (object)this.apz && (object)node.Repository == (object)this.ame)
+                    {
+                        this.contactDropNode = null;
+                        Trace.Write(" s_DragSource == f_ContactList");
+                    }
+                }
+                if (this.contactDropNode == null)
+                    effect = DragDropEffects.None;
+                else
+                    effect = this.contactDropNode.Repository.I() ? DragDropEffects.Move : DragDropEffects.Copy;
+            }
+            else
+            {
+                effect = DragDropEffects.None;
+            }
+            Trace.WriteLine(string.Concat(" Effect=", effect.ToString()));
+            return effect;
+        }
+
+        private void OnContactsTreeDragDrop(object sender, string[] filenames, DragDropEffects effects)
+        {
+            if (effects == DragDropEffects.Copy || effects == DragDropEffects.Move)
+            {
+                if (this.contactDropNode != null && this.contactsDropHandler != null)
+                {
+                    this.SchedulePaste();
+                    if (effects == DragDropEffects.Move)
+                    {
+                        // For a Move the file list is passed as null.
+                        this.BeginInvoke(this.contactsDropHandler, null, this.contactDropNode.Repository, true);
+                        return;
+                    }
+                    this.BeginInvoke(this.contactsDropHandler, filenames, this.contactDropNode.Repository, true);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Restores the selection that was current when the drag started, replacing the hover
+        /// selection, and cancels any queued paste.
+        /// </summary>
+        private void OnContactsTreeDragLeave(object sender)
+        {
+            this.isContactDragValid = false;
+            if (this.contactDropNode != null)
+            {
+                if ((object)this.contactDropNode.Repository == (object)this.alt)
+                    this.treeViewContacts.SelectedNode = this.contactDropNode;
+                this.contactDropNode = null;
+            }
+            if (this.contactDragStartNode != null)
+            {
+                this.treeViewContacts.SelectedNode = this.contactDragStartNode;
+                this.contactDragStartNode = null;
+            }
+            this.ClearPendingPastes();
+        }
+
+        private void OnContactsMouseDown(object sender, MouseEventArgs e)
+        {
+            this.selectedDragContacts = null;
+            this.draggedContactList = null;
+        }
+
+        /// <summary>
+        /// Same ending as OnContactsItemDrag, but using the files prepared in draggedContactFiles.
+        /// With none prepared, it only clears the shared drag state.
+        /// </summary>
+        private void StartContactsDrag()
+        {
+            if (draggedContactFiles != null && draggedContactFiles.Length > 0)
+            {
+                DataObject data = new DataObject(DataFormats.FileDrop, draggedContactFiles);
+                draggedContacts = this.selectedDragContacts;
+                dragSourceForm = this;
+                try
+                {
+                    DragDropEffects effects = DragDropEffects.Copy;
+                    if (this.alt != null && this.alt.h())
+                        effects |= DragDropEffects.Move;
+                    this.apz.DoDragDrop(data, effects);
+                }
+                finally
+                {
+                    draggedContacts = null;
+                    dragSource = null;
+                }
+            }
+            else
+            {
+                draggedContacts = null;
+                dragSource = null;
+            }
+        }
+
+        /// <summary>
+        /// Builds the drag files, then queues dragWorkHandler with BeginInvoke and blocks until it
+        /// has finished. Any exception is swallowed, and the cursor is restored either way.
+        /// </summary>
+        private void PrepareContactsDrag()
+        {
+            this.Cursor = Cursors.WaitCursor;
+            try
+            {
+                draggedContactFiles = this.evc(this.selectedDragContacts);
+                IAsyncResult result = this.BeginInvoke(this.dragWorkHandler, (object[])null);
+                result.AsyncWaitHandle.WaitOne();
+                this.EndInvoke(result);
+            }
+            catch
+            {
+            }
+            this.Cursor = Cursors.Default;
+        }
+
+        /// <summary>
+        /// Starts a contact drag. draggedContacts, dragSource and dragSourceForm are static so the
+        /// PhoneForm that receives the drop can find the source. DoDragDrop blocks until the drop
+        /// ends, so the finally clears them only afterwards. Move is offered only when the current
+        /// repository has h() true.
+        /// </summary>
+        private void OnContactsItemDrag(object sender, ItemDragEventArgs e)
+        {
+            this.selectedDragContacts = this.SelectedContacts;
+            this.draggedContactList = new ArrayList();
+            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+                this.draggedContactList.Add(item.Contact);
+            draggedContactFiles = null;
+            dragSource = sender;
+            // Mouse capture and the wait cursor cover the time evc needs to build the files for
+            // the data object.
+            this.apz.Capture = true;
+            this.apz.Cursor = Cursors.WaitCursor;
+            DataObject data = new DataObject(DataFormats.FileDrop, this.evc(this.selectedDragContacts));
+            draggedContacts = this.selectedDragContacts;
+            dragSource = sender;
+            dragSourceForm = this;
+            this.apz.Capture = false;
+            this.apz.Cursor = Cursors.Default;
+            try
+            {
+                DragDropEffects effects = DragDropEffects.Copy;
+                if (this.alt != null && this.alt.h())
+                    effects |= DragDropEffects.Move;
+                this.apz.DoDragDrop(data, effects);
+            }
+            finally
+            {
+                draggedContacts = null;
+                dragSource = null;
+            }
+        }
+
+        private void OnContactsMouseMove(object sender, MouseEventArgs e)
+        {
+        }
+
+        private void OnContactsActivate(object sender, EventArgs e)
+        {
+            this.Q();
+        }
+
+        private void OnContactsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            this.SetRefreshDelay(true, 3);
+            this.UpdateItemCount(this.apz);
+        }
+
+        private void OnContactsKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deletecontact").A())
+            {
+                e.Handled = true;
+                this.OnDeleteContacts((object)null, (EventArgs)null);
+            }
+        }
+
+        /// <summary>
+        /// A drop on the list is allowed only as Copy, and only when all of these hold: the drag
+        /// did not start in this list, the repository has h() true, the repository holds fewer
+        /// contacts than J() (250 of 250 refuses), and every file passes IsContactFile. One file
+        /// with another extension refuses the whole drop.
+        /// </summary>
+        private DragDropEffects OnContactsListDragEnter(object sender, string[] filenames)
+        {
+            this.contactDropEffect = DragDropEffects.None;
+            this.ClearPendingPastes();
+            bool hasRoom = false;
+            if (this.alt != null && this.alt.H() != null && this.alt.h())
+            {
+                int count = this.alt.H().Length;
+                int capacity = this.alt.J();
+                if (count < capacity)
+                    hasRoom = true;
+            }
+            if (dragSource != sender)
+            {
+                if (hasRoom)
+                {
+                    this.contactDropEffect = DragDropEffects.Copy;
+                    foreach (string file in filenames)
+                    {
+                        if (!this.IsContactFile(file))
+                            this.contactDropEffect = DragDropEffects.None;
+                    }
+                }
+            }
+            return this.contactDropEffect;
+        }
+
+        /// <summary>
+        /// Returns the effect decided on enter. It does not change while the cursor moves.
+        /// </summary>
+        private DragDropEffects OnContactsListDragOver(object sender, DragDropEffects effects)
+        {
+            return this.contactDropEffect;
+        }
+
+        private void OnContactsListDragDrop(object sender, string[] filenames, DragDropEffects effects)
+        {
+            if (this.contactDropEffect == DragDropEffects.Copy && this.contactsDropHandler != null)
+            {
+                // SchedulePaste runs before the handler is queued, so the queue and timer exist
+                // when the dropped files are added.
+                this.SchedulePaste();
+                this.BeginInvoke(this.contactsDropHandler, filenames, this.alt, false);
+            }
+        }
+
+        private void OnContactsListDragLeave(object sender)
+        {
+            this.contactDropEffect = DragDropEffects.None;
+            this.ClearPendingPastes();
+        }
+
+        /// <summary>
+        /// Only one folder carries IsSync. The flag is cleared on the previous folder (or its id is
+        /// dropped if the node is gone) before syncFolderNode is marked and its id stored. An empty
+        /// id means no sync folder.
+        /// </summary>
+        private void OnSyncFolderChanged(object sender, EventArgs e)
+        {
+            if (this.contactsRootNode != null)
+            {
+                if (this.syncedFolderId != "")
+                {
+                    FolderTreeNode node = this.contactsRootNode.FindNodeById(this.syncedFolderId);
+                    if (node == null)
+                        this.syncedFolderId = "";
+                    else
+                        node.IsSync = false;
+                }
+                this.syncFolderNode.IsSync = true;
+                this.syncedFolderId = this.syncFolderNode.Repository.p();
+            }
+        }
+
+        /// <summary>
+        /// Cut is a copy followed by a delete. The clipboard is cleared first so it holds only
+        /// these contacts.
+        /// </summary>
+        protected void OnCutContacts(object sender, EventArgs e)
+        {
+            Clipboard.Clear();
+            this.CopyContactsToClipboard(this.SelectedContacts);
+            this.OnDeleteContacts((object)null, (EventArgs)null);
+        }
+
+        protected void OnCopyContacts(object sender, EventArgs e)
+        {
+            Clipboard.Clear();
+            this.CopyContactsToClipboard(this.SelectedContacts);
+        }
+
+        /// <summary>
+        /// Only clipboard files that pass IsContactFile are pasted. Nothing happens when none
+        /// match.
+        /// </summary>
+        protected void OnPasteContacts(object sender, EventArgs e)
+        {
+            List<string> files = new List<string>();
+            foreach (string file in Clipboard.GetFileDropList())
+            {
+                if (this.IsContactFile(file))
+                    files.Add(file);
+            }
+            if (files.Count > 0)
+                this.A(files.ToArray(), this.alt, false, false);
+        }
+
+        protected void OnDeleteContacts(object sender, EventArgs e)
+        {
+            ArrayList contacts = new ArrayList();
+            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+                contacts.Add(item.Contact);
+            this.a(this.alt, contacts);
+        }
+
+        /// <summary>
+        /// Selects and scrolls to the first item whose contact Equals the argument. A null contact
+        /// does nothing.
+        /// </summary>
+        protected void SelectContact(Contact contact)
+        {
+            if (contact == null)
+                return;
+            foreach (global::Contacts.ContactListItem item in this.apz.Items)
+            {
+                if (((object)item.Contact).Equals(contact))
+                {
+                    item.Selected = true;
+                    item.Focused = true;
+                    item.EnsureVisible();
+                    break;
+                }
+            }
+        }
+
+        protected void OnOpenSettings(object sender, EventArgs e)
+        {
+            this.InternationalizeNumbers();
+        }
+
+        /// <summary>
+        /// Requires the first selected contact to have a non-empty d().
+        /// </summary>
+        protected void OnSendContactMessage(object sender, EventArgs e)
+        {
+            global::Contacts.ContactListItem item = this.apz.SelectedItems[0] as global::Contacts.ContactListItem;
+            if (item != null && item.Contact != null && item.Contact.d().Length > 0)
+            {
+                global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
+                if (dialer != null && dialer.PickContact(item.Contact))
+                    dialer.a((IWin32Window)null);
+            }
+        }
+
+        /// <summary>
+        /// Adds the field if it is absent. Otherwise it removes the field, unless it is the last
+        /// one, so at least one column always remains.
+        /// </summary>
+        protected void ToggleColumn(global::Contacts.ContactListItem.ContactFieldType fieldType)
+        {
+            ArrayList fields = this.evf(this.alt);
+            if (fields == null)
+                return;
+            global::Contacts.ContactField existing = global::Contacts.ContactListItem.FindField(fieldType, fields);
+            if (existing != null)
+            {
+                if (fields.Count > 1)
+                    fields.Remove(existing);
+            }
+            else
+            {
+                fields.Add(new global::Contacts.ContactField(fieldType));
+            }
+            this.eur(true, true);
+        }
+
+        protected void ToggleIndexColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.Index);
+        }
+
+        protected void ToggleFullNameColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.FullName);
+        }
+
+        protected void ToggleNameColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.Name);
+        }
+
+        protected void ToggleFirstNameColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.FirstName);
+        }
+
+        protected void ToggleNumberColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.Number);
+        }
+
+        protected void ToggleCompanyColumn(object sender, EventArgs e)
+        {
+            this.ToggleColumn(global::Contacts.ContactListItem.ContactFieldType.Company);
+        }
+
+        /// <summary>
+        /// The abort button is hidden here, and cancel is routed to merger.A instead.
+        /// </summary>
+        private void MergeContactsWorker(object[] iParams)
+        {
+            global::c.ContactMerger merger = (global::c.ContactMerger)iParams[0];
+            this.progressDialog.SetAbortVisible(false);
+            this.alt.F();
+            this.progressDialog.SetCancelCallback(new SyncProgressForm.CancelCallback(merger.A));
+            try
+            {
+                merger.A(new global::c.ContactMerger.a(this.OnMergeProgress));
+                merger.B();
+            }
+            finally
+            {
+                this.alt.f();
+            }
+        }
+
+        private void OnMergeProgress(int iVal, int iMax, string iContactName)
+        {
+            this.progressMessage = string.Format(Localize("LB_MERGING_0"), iContactName);
+            this.progressDialog.ProgressStep = iVal;
+            this.progressDialog.MaxProgressStep = iMax;
+            this.SetProgressWithTarget(-1, -1, 0);
+        }
+
+        private void InternationalizeNumbers()
+        {
+            InternationalizeDialog dialog = new InternationalizeDialog();
+            this.h1();
+            if (this.ShowModal(dialog) == DialogResult.OK)
+            {
+                // The pattern skips leading characters that are neither 1-9 nor '(' and captures
+                // the rest as "number". For "+33 6 12" the group is "33 6 12". For "0612" it is
+                // "612".
+                string pattern = "[^1-9(]*(?<number>.*)";
+                string prefix = dialog.Prefix;
+                this.euz(pattern, prefix);
+            }
+            this.UpdateTopMost();
+        }
+
+        /// <summary>
+        /// iParams holds [0] the pattern and [1] the prefix. Progress steps count from 1 over the
+        /// selection. A contact is written back only when D() reports a change. The abort flag is
+        /// checked after each progress update, and alt.F() and alt.f() bracket the run.
+        /// </summary>
+        private void InternationalizeWorker(object[] iParams)
+        {
+            string pattern = (string)iParams[0];
+            string prefix = (string)iParams[1];
+            this.alt.F();
+            try
+            {
+                int count = this.apz.SelectedItems.Count;
+                int index = 1;
+                global::k.ContactCaps caps;
+                foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+                {
+                    this.progressDialog.ProgressStep = index;
+                    this.progressDialog.MaxProgressStep = count;
+                    this.SetProgress(-1, -1);
+                    if (this.aborting)
+                        break;
+                    caps = item.ContactRepository.i();
+                    if (item.Contact.D(pattern, prefix, caps))
+                    {
+                        this.progressMessage = string.Format(Localize("MG_UPDATING_0"), item.Contact.F());
+                        item.ContactRepository.a(item.Contact);
+                    }
+                    index++;
+                }
+            }
+            finally
+            {
+                this.alt.f();
+            }
+        }
+
+        private AppError SynchronizeContacts(bool updateItemsCounter)
+        {
+            return this.SynchronizeContacts(updateItemsCounter, false);
+        }
+
+        /// <summary>
+        /// Does nothing and returns null unless the phone is PhoneReady or the call is forced. The
+        /// usage combines s() of j() and k() when they are present. The tree and list are refreshed
+        /// even after an error, but the books manager is updated only on success.
+        /// </summary>
+        private AppError SynchronizeContacts(bool updateItemsCounter, bool forceSynchronization)
+        {
+            AppError error = null;
+            if (this.status == SessionState.PhoneReady || forceSynchronization)
+            {
+                if (UserAction != null)
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncContacts), null, null);
+                global::M.a.a usage = default(global::M.a.a);
+                if (this.phone.j() != null)
+                    usage |= this.phone.j().s();
+                if (this.phone.k() != null)
+                    usage |= this.phone.k().s();
+                error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.asf), false, new object[0]);
+                this.RefreshContactsTree();
+                this.eur(updateItemsCounter, false);
+                if (error == null)
+                    this.UpdatePhoneBooksManager("SynchronizeContacts");
+                if (UserAction != null)
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncContacts), null, null);
+            }
+            return error;
+        }
+
+        /// <summary>
+        /// "UNTITLED" counts as no text. The fallback order is name, first name, full name,
+        /// company, nickname, e-mail, each used only if the caps allow it and it is non-empty. The
+        /// UNTITLED check applies to the name only. Returns "" when nothing qualifies.
+        /// </summary>
+        private string GetDisplayText(string defaultText, Contact contact, global::k.ContactCaps Caps)
+        {
+            if (string.IsNullOrEmpty(defaultText) || defaultText.CompareTo("UNTITLED") == 0)
+            {
+                string text = "";
+                if (Caps.B(global::k.ContactCaps.CapsFlag.Name) > 0 && !string.IsNullOrEmpty(contact.D()) && contact.D().CompareTo("UNTITLED") != 0)
+                    text = contact.D();
+                else if (Caps.B(global::k.ContactCaps.CapsFlag.FirstName) > 0 && !string.IsNullOrEmpty(contact.E()))
+                    text = contact.E();
+                else if (Caps.B(global::k.ContactCaps.CapsFlag.FullName) > 0 && !string.IsNullOrEmpty(contact.g()))
+                    text = contact.g();
+                else if (Caps.B(global::k.ContactCaps.CapsFlag.Company) > 0 && !string.IsNullOrEmpty(contact.h()))
+                    text = contact.h();
+                else if (Caps.B(global::k.ContactCaps.CapsFlag.Nickname) > 0 && !string.IsNullOrEmpty(contact.J()))
+                    text = contact.J();
+                else if (Caps.B(global::k.ContactCaps.CapsFlag.Email) > 0 && !string.IsNullOrEmpty(contact.I()))
+                    text = contact.I();
+                return text;
+            }
+            return defaultText;
+        }
+
+        public static bool IsPhoneOpen(global::B.ConnectedPhone iPhone)
+        {
+            return openForms.ContainsKey(iPhone.B());
+        }
+
+        public static PhoneForm FindBySerialNumber(string serialNumber)
+        {
+            PhoneForm form = (PhoneForm)openForms[serialNumber];
+            return form;
+        }
+
+        public static PhoneForm OpenForPhone(global::B.ConnectedPhone iPhone)
+        {
+            return OpenForm(iPhone, true);
+        }
+
+        /// <summary>
+        /// Keeps one form per phone in openForms, keyed by B(). A phone with j() reuses the form of
+        /// j() when that form is open, and the form is switched to iPhone when its phone differs in
+        /// k(). A found form is restored if the handle test is true, otherwise shown and raised. If
+        /// none is found, a new form is created and registered. sync calls H1() afterwards.
+        /// </summary>
+        private static PhoneForm OpenForm(global::B.ConnectedPhone iPhone, bool sync)
+        {
+            PhoneForm form;
+            if (iPhone.j() != null)
+            {
+                global::B.ConnectedPhone key = iPhone;
+                if (IsPhoneOpen(iPhone.j()))
+                    key = iPhone.j();
+                form = (PhoneForm)openForms[key.B()];
+                if (form != null && form.CurrentPhone != null && form.CurrentPhone.k() != iPhone.k())
+                    form.CurrentPhone = iPhone;
+            }
+            else
+            {
+                form = (PhoneForm)openForms[iPhone.B()];
+            }
+            if (form != null)
+            {
+                form.Show();
+                if (global::M.Metrics.a(form.Handle))
+                {
+                    // SwRestore is the Win32 SW_RESTORE show command.
+                    global::M.Metrics.B(form.Handle, SwRestore);
+                }
+                else
+                {
+                    form.c1();
+                    form.Visible = true;
+                    form.BringToFront();
+                }
+            }
+            else
+            {
+                form = new PhoneForm(iPhone);
+                openForms.Add(iPhone.B(), form);
+            }
+            if (sync)
+                form.H1();
+            return form;
+        }
+
+        /// <summary>
+        /// Switches to the "messages" group only when it is not already current (compared without
+        /// case), then runs "sendreceive".
+        /// </summary>
+        public static PhoneForm OpenPhoneMessages(global::B.ConnectedPhone iPhone)
+        {
+            PhoneForm form = OpenForm(iPhone, false);
+            if (form != null && form.aps != null && form.aps.a() != null)
+            {
+                if (string.Compare("messages", form.aps.a().a(), true) != 0)
+                    form.RunAction("messages");
+                form.C("sendreceive");
+            }
+            return form;
+        }
+
+        /// <summary>
+        /// The table is replaced before any form closes, so Close handlers that change openForms
+        /// cannot disturb this enumeration.
+        /// </summary>
+        public static void CloseAllForms()
+        {
+            Hashtable forms = openForms;
+            openForms = new Hashtable();
+            foreach (PhoneForm form in forms.Values)
+            {
+                form.isClosingAll = true;
+                form.Close();
+            }
+        }
+
+        public static void CloseForPhone(global::B.ConnectedPhone phone)
+        {
+            PhoneForm form = (PhoneForm)openForms[phone.B()];
+            if (form != null)
+            {
+                form.isClosingAll = true;
+                form.Close();
+            }
+        }
+
+        public static void HideAllForms()
+        {
+            foreach (PhoneForm form in openForms.Values)
+                form.Hide();
+        }
+
+        public static void StopAllMedia()
+        {
+            foreach (PhoneForm form in openForms.Values)
+            {
+                if (form.aob != null)
+                    form.aob.D();
+            }
+        }
+
+        public static void RefreshAllFiles()
+        {
+            foreach (PhoneForm form in openForms.Values)
+            {
+                if (form.CurrentGroup == PhoneGroup.Files || form.CurrentGroup == PhoneGroup.Files2)
+                    form.RefreshFolders();
+            }
+        }
+
+        /// <summary>
+        /// The last step, S(), is run on the UI thread when called from another thread.
+        /// </summary>
+        private void ResetPhone()
+        {
+            this.phone.n();
+            this.K();
+            this.h();
+            this.RefreshPhoneData();
+            this.ReleaseFileSource();
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new global::B.ConnectedPhone.e(this.S));
+                return;
+            }
+            this.S();
+        }
+
+        /// <summary>
+        /// Stores aqe's sort column and order and its widths into fileColumns. Settings beyond the
+        /// list's columns keep their old widths.
+        /// </summary>
+        public void SaveContactColumns()
+        {
+            this.fileColumns.Column = this.aqe.D();
+            this.fileColumns.Order = (int)this.aqe.D();
+            for (int i = 0; i < this.fileColumns.ColumnNumber; i++)
+            {
+                if (i < this.aqe.Columns.Count)
+                    this.fileColumns.SetColumnWidth(i, this.aqe.Columns[i].Width);
+            }
+        }
+
+        public void SaveMessageColumns()
+        {
+            if (this.ape != null)
+            {
+                if ((object)this.ape == (object)this.InBoxMsgFolder)
+                    this.SaveColumns(this.inboxColumns);
+                if ((object)this.ape == (object)this.OutBoxMsgFolder)
+                    this.SaveColumns(this.outboxColumns);
+                if ((object)this.ape == (object)this.SentMsgFolder)
+                    this.SaveColumns(this.sentColumns);
+                if ((object)this.ape == (object)this.DraftMsgFolder)
+                    this.SaveColumns(this.draftColumns);
+                if ((object)this.ape == (object)this.TrashMsgFolder)
+                    this.SaveColumns(this.trashColumns);
+            }
+        }
+
+        private void SaveColumns(ColumnSettings settings)
+        {
+            settings.Column = this.apt.D();
+            settings.Order = (int)this.apt.D();
+            for (int i = 0; i < settings.ColumnNumber; i++)
+            {
+                if (i < this.apt.Columns.Count)
+                    settings.SetColumnWidth(i, this.apt.Columns[i].Width);
+            }
+        }
+
+        private void RefreshPhoneState()
+        {
+            if (this.phone == null)
+                return;
+            this.o();
+        }
+
+        private void UpdateOptions()
+        {
+            this.O();
+        }
+
+        public void SaveEventColumns()
+        {
+            if (this.eventsGroup == PhoneGroup.Events)
+            {
+                this.eventsColumns.Column = this.aqa.D();
+                this.eventsColumns.Order = (int)this.aqa.D();
+                for (int i = 0; i < this.eventsColumns.ColumnNumber; i++)
+                {
+                    if (i < this.aqa.Columns.Count)
+                        this.eventsColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                }
+                return;
+            }
+            if (this.eventsGroup == PhoneGroup.Todos)
+            {
+                this.todosColumns.Column = this.aqa.D();
+                this.todosColumns.Order = (int)this.aqa.D();
+                for (int i = 0; i < this.todosColumns.ColumnNumber; i++)
+                {
+                    if (i < this.aqa.Columns.Count)
+                        this.todosColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                }
+            }
+        }
+
+        public void SaveCallColumns()
+        {
+            this.callsColumns.Column = this.aqj.D();
+            this.callsColumns.Order = (int)this.aqj.D();
+            for (int i = 0; i < this.callsColumns.ColumnNumber; i++)
+            {
+                if (i < this.aqj.Columns.Count)
+                    this.callsColumns.SetColumnWidth(i, this.aqj.Columns[i].Width);
+            }
+        }
+
+        private void OnFormShown(object sender, EventArgs e)
+        {
+            this.KeyUp += new KeyEventHandler(this.b);
+            this.RefreshPhoneIfConnected();
+            this.RefreshContactsIfConnected();
+        }
+
+        /// <summary>
+        /// Runs only on the first paint after a skin change, then clears the flag.
+        /// </summary>
+        private void OnFormPaint(object sender, PaintEventArgs e)
+        {
+            if (!this.formUpdating)
+                return;
+            this.formUpdating = false;
+            if (this.anr != null)
+                this.anr.A(Localizer2.CurSkin.a().ToolStripGradientEnd);
+            if (this.anq != null)
+                this.anq.A(Localizer2.CurSkin.a().ToolStripGradientEnd);
+        }
+
+        /// <summary>
+        /// Recolours the lists at once. formUpdating makes the next paint finish the toolbars.
+        /// </summary>
+        private void OnSkinStyleChanged(object sender, EventArgs e)
+        {
+            this.formUpdating = true;
+            if (this.apt != null)
+            {
+                this.apt.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
+                this.apt.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.apt.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
+                this.apt.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            }
+            if (this.apz != null)
+            {
+                this.apz.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
+                this.apz.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.apz.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
+                this.apz.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            }
+            if (this.aqe != null)
+            {
+                this.aqe.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
+                this.aqe.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.aqe.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
+                this.aqe.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            }
+            if (this.aqa != null)
+            {
+                this.aqa.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
+                this.aqa.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.aqa.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
+                this.aqa.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            }
+            if (this.aqj != null)
+            {
+                this.aqj.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
+                this.aqj.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.aqj.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
+                this.aqj.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            }
+        }
+
+        public AppError LastError
+        {
+            get
+            {
+                return this.lastError;
+            }
+            set
+            {
+                this.lastError = value;
+            }
+        }
+
+        public static string Localize(string iId)
+        {
+            return Localizer2.Localizer.A(iId);
+        }
+
+        /// <summary>
+        /// Undefined when aps or its current entry is null. Otherwise aps.a().A() is cast straight
+        /// to PhoneGroup.
+        /// </summary>
+        public PhoneGroup CurrentGroup
+        {
+            get
+            {
+                if (this.aps == null || this.aps.a() == null)
+                    return PhoneGroup.Undefined;
+                else
+                    return (PhoneGroup)this.aps.a().A();
+            }
+        }
+
+        /// <summary>
+        /// The presence timer is stopped while the phone is replaced and then restarted, which also
+        /// restarts its interval.
+        /// </summary>
+        public global::B.ConnectedPhone CurrentPhone
+        {
+            get
+            {
+                return this.phone;
+            }
+            set
+            {
+                this.timerPhonePresence.Enabled = false;
+                this.phone = value;
+                this.timerPhonePresence.Enabled = true;
+            }
+        }
+
+        /// <summary>
+        /// Copies menu items as toolbar buttons. A run of separators collapses to one, "..." is
+        /// removed from the labels, and the names are kept so command lookups still match.
+        /// </summary>
+        private void AddToolStripButtons(ToolStrip iToolStrip, ToolStripItem[] iItems)
+        {
+            bool lastWasSeparator = false;
+            foreach (ToolStripItem item in iItems)
+            {
+                if (item is ToolStripSeparator)
+                {
+                    if (!lastWasSeparator)
+                    {
+                        iToolStrip.Items.Add(new ToolStripSeparator());
+                        lastWasSeparator = true;
+                    }
+                }
+                else
+                {
+                    ToolStripButton button = new ToolStripButton(item.Text.Replace("...", ""), item.Image);
+                    button.Name = item.Name;
+                    iToolStrip.Items.Add(button);
+                    lastWasSeparator = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Tidies separators before the menu opens. A separator is hidden when it is the first
+        /// item, or when no item passing the anj check has appeared since the last shown separator.
+        /// A trailing shown separator is hidden at the end. Example: Sep, Open, Sep, Sep, Close
+        /// (both commands passing) leaves only the separator between Open and Close.
+        /// </summary>
+        private void OnMenuDropDownOpening(object sender, EventArgs e)
+        {
+            ToolStripMenuItem menuItem = (ToolStripMenuItem)sender;
+            ToolStripItem lastSeparator = null;
+            int index = 0;
+            foreach (ToolStripItem item in menuItem.DropDownItems)
+            {
+                if (typeof(ToolStripSeparator).IsAssignableFrom(item.GetType()))
+                {
+                    if (index == 0 || lastSeparator != null)
+                    {
+                        item.Visible = false;
+                    }
+                    else
+                    {
+                        item.Visible = true;
+                        lastSeparator = item;
+                    }
+                }
+                else if (this.anj.A(item.Name).a())
+                {
+                    lastSeparator = null;
+                }
+                index++;
+            }
+            if (lastSeparator != null)
+                lastSeparator.Visible = false;
+        }
+
+        /// <summary>
+        /// Same separator rule as OnMenuDropDownOpening, applied to a toolbar.
+        /// </summary>
+        private void UpdateToolStripSeparators(ToolStrip tool)
+        {
+            ToolStripItem lastSeparator = null;
+            int index = 0;
+            foreach (ToolStripItem item in tool.Items)
+            {
+                if (typeof(ToolStripSeparator).IsAssignableFrom(item.GetType()))
+                {
+                    if (index == 0 || lastSeparator != null)
+                    {
+                        item.Visible = false;
+                    }
+                    else
+                    {
+                        item.Visible = true;
+                        lastSeparator = item;
+                    }
+                }
+                else if (this.anj.A(item.Name).a())
+                {
+                    lastSeparator = null;
+                }
+                index++;
+            }
+            if (lastSeparator != null)
+                lastSeparator.Visible = false;
+        }
+
+        private void CheckViewMenuItem(string name)
+        {
+            ToolStripMenuItem menuItem = (ToolStripMenuItem)this.menuStrip1.Items["view"];
+            if (menuItem != null)
+            {
+                foreach (ToolStripItem item in menuItem.DropDownItems)
+                {
+                    if (item != null)
+                        ((ToolStripMenuItem)item).Checked = item.Name == name;
+                }
+            }
+        }
+
+        private void CheckCalendarMenuItem(string name)
+        {
+            ToolStripMenuItem menuItem = (ToolStripMenuItem)this.menuStrip1.Items["viewcalendar"];
+            if (menuItem != null)
+            {
+                foreach (ToolStripItem item in menuItem.DropDownItems)
+                {
+                    if (item != null)
+                        ((ToolStripMenuItem)item).Checked = item.Name == name;
+                }
+            }
+        }
+
+        private void OnUpdateCommands(object sender, EventArgs e)
+        {
+            this.anj.A();
+        }
+
+        /// <summary>
+        /// userActionEnabled is false only while b(action) runs.
+        /// </summary>
+        public void RunAction(string action)
+        {
+            this.userActionEnabled = false;
+            this.b(action);
+            this.userActionEnabled = true;
+        }
+
+        private void OnCommandClick(object sender, EventArgs e)
+        {
+            if (this.anj.A(((ToolStripItem)sender).Name))
+                return;
+            this.C(((ToolStripItem)sender).Name);
+        }
+
+        private void UpdateGroupStatus()
+        {
+            switch (this.CurrentGroup)
+            {
+                case PhoneGroup.Contacts:
+                    this.UpdateContactStatus();
+                    return;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2:
+                    this.a("", 0, 0, 0, 0);
+                    return;
+                case PhoneGroup.Messages:
+                    this.RefreshMessageSearch();
+                    return;
+                case PhoneGroup.Events:
+                case PhoneGroup.Todos:
+                    this.UpdateStatusLabel();
+                    return;
+                case PhoneGroup.Calls:
+                    this.a("", 0, 0, 0, 0);
+                    return;
+                default:
+                    return;
+            }
+        }
+
+        private void FocusCurrentGroup()
+        {
+            this.FocusGroup(this.CurrentGroup);
+        }
+
+        private void UpdateStatus()
+        {
+            this.eue();
+        }
+
+        private DialogResult ShowModal(Form window)
+        {
+            return window.ShowDialog(this);
+        }
+
+        /// <summary>
+        /// Runs iDlgt on the calling thread and turns any exception into an AppError. Null means
+        /// success. Unlike the pooled workers, it gives the abort exception no special treatment.
+        /// </summary>
+        public AppError RunOperation(OperationDelegate iDlgt, params object[] iParams)
+        {
+            this.aborting = false;
+            try
+            {
+                iDlgt(iParams);
+            }
+            catch (Exception ex)
+            {
+                return new AppError(ex);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Synchronous variant with no progress dialog. The channel is opened for iUsage and
+        /// released in finally. Any exception, including a missing j() device, comes back as an
+        /// AppError instead of being thrown.
+        /// </summary>
+        public AppError RunOperationWithUsage(global::M.a.a iUsage, OperationDelegate iDlgt, params object[] iParams)
+        {
+            this.aborting = false;
+            try
+            {
+                global::Calls.d device = this.phone.j();
+                if (device == null)
+                    throw new global::p.I();
+                this.currentChannel = ((global::O.d)device).B(iUsage, "outphone");
+                try
+                {
+                    iDlgt(iParams);
+                }
+                finally
+                {
+                    ((global::O.d)device).B(this.currentChannel);
+                    this.currentChannel = null;
+                }
+            }
+            catch (Exception ex)
+            {
+                return new AppError(ex);
+            }
+            return null;
+        }
+
+        public AppError StartOperation(global::M.a.a iUsage, string iText, int syncFiles, OperationDelegate iDlgt, bool iConnect, params object[] iParams)
+        {
+            return this.RunWithProgress(iUsage, iText, syncFiles, iDlgt, iConnect, iParams);
+        }
+
+        /// <summary>
+        /// Runs iDlgt on a pool thread while a modal SyncProgressForm blocks this thread. This
+        /// method returns only after the dialog closes, and both workers call CompleteTransfer on
+        /// it when they finish. syncFiles picks the dialog mode: 1, 2 and 3 choose the write, read
+        /// or delete user-action prompt below, and the abort button is only adjusted for 0. The
+        /// returned error is the one the worker stored in the context.
+        /// </summary>
+        private AppError RunWithProgress(
+            global::M.a.a iUsage,
+            string iText,
+            int syncFiles,
+            OperationDelegate iDlgt,
+            bool iConnect,
+            object[] iParams)
+        {
+            this.aborting = false;
+            this.progressDialog = new SyncProgressForm(this, new SyncProgressForm.CancelCallback(this.OnProgressCancel), syncFiles);
+            this.progressDialog.Text = string.Format(iText, (object)this.phone.b());
+            this.progressDialog.ReportProgress(Localize("MG_CONNECTING___"), "", 0, 0);
+            // The user-action prompt and the abort visibility apply only to ManageMemory
+            // operations on a phone whose j() is present.
+            if (this.phone.j() != null && iUsage == global::M.a.a.ManageMemory)
+            {
+                switch (syncFiles)
+                {
+                    case 1:
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("WRITE_FILE_REQUIRE_USER_ACTION");
+                        break;
+                    case 2:
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("READ_FILE_REQUIRE_USER_ACTION");
+                        break;
+                    case 3:
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("DELETE_FILE_REQUIRE_USER_ACTION");
+                        break;
+                }
+                if (this.phone.j() != null && syncFiles == 0)
+                    this.progressDialog.SetAbortVisible(!this.phone.j().h());
+                if (this.phone.K() != null && syncFiles == 0)
+                    this.progressDialog.SetAbortVisible(!this.phone.K().h());
+            }
+            AsyncCallContext context = new AsyncCallContext();
+            context.Callback = iDlgt;
+            context.Arguments = iParams;
+            context.Usage = iUsage;
+            context.Error = null;
+            // The work is queued before ShowModal because ShowModal does not return until the
+            // dialog closes. The worker waits for the dialog to be created before it touches it.
+            if (iConnect)
+                ThreadPool.QueueUserWorkItem(new WaitCallback(this.RunConnectedOperation), context);
+            else
+                ThreadPool.QueueUserWorkItem(new WaitCallback(this.RunOperationWorker), context);
+            this.ShowModal(this.progressDialog);
+            // context.Error is read only after ShowModal returns, when the worker has finished
+            // writing it. It is shown to the user against this form before it is returned.
+            if (context.Error != null)
+                context.Error.A((IWin32Window)this);
+            // Cleared so that progress calls arriving late find no dialog and return.
+            this.progressDialog = null;
+            return context.Error;
+        }
+
+        private void RunOperationWorker(object iParam)
+        {
+            AsyncCallContext context = (AsyncCallContext)iParam;
+            if (this.progressDialog != null)
+            {
+                // Waits in 10 ms steps until the dialog is created, so progress updates and
+                // CompleteTransfer never reach a form that has not been shown yet.
+                while (!this.progressDialog.Created)
+                    Thread.Sleep(10);
+            }
+            try
+            {
+                context.Callback(context.Arguments);
+            }
+            catch (global::l.e)
+            {
+            }
+            catch (Exception ex)
+            {
+                context.Error = new AppError(ex);
+            }
+            finally
+            {
+                // Runs after success, failure and abort alike, so the modal dialog always gets its
+                // completion call.
+                if (this.progressDialog != null)
+                    this.progressDialog.CompleteTransfer();
+            }
+        }
+
+        /// <summary>
+        /// Works like RunOperationWorker, but also opens a device channel for context.Usage around
+        /// the callback. The channel is kept in currentChannel so OnProgressCancel can act on it,
+        /// and it is released in the inner finally.
+        /// </summary>
+        private void RunConnectedOperation(object iParam)
+        {
+            AsyncCallContext context = (AsyncCallContext)iParam;
+            if (this.progressDialog != null)
+            {
+                while (!this.progressDialog.Created)
+                    Thread.Sleep(10);
+            }
+            global::Calls.d device = this.phone.j();
+            try
+            {
+                // A missing j() device ends up as an AppError through the general catch below.
+                if (device == null)
+                    throw new global::p.I();
+                this.currentChannel = ((global::O.d)device).B(context.Usage, "outphone");
+                try
+                {
+                    // A cancel pressed while the channel was being opened is honoured here, before
+                    // any work starts.
+                    if (this.Aborting)
+                        throw new global::l.e();
+                    context.Callback(context.Arguments);
+                }
+                finally
+                {
+                    ((global::O.d)device).B(this.currentChannel);
+                    // Cleared after release so a late cancel finds no channel to call.
+                    this.currentChannel = null;
+                }
+            }
+            catch (global::l.e)
+            {
+            }
+            catch (Exception ex)
+            {
+                context.Error = new AppError(ex);
+            }
+            finally
+            {
+                if (this.progressDialog != null)
+                    this.progressDialog.CompleteTransfer();
+            }
+        }
+
+        protected bool Aborting
+        {
+            get
+            {
+                return this.aborting;
+            }
+        }
+
+        /// <summary>
+        /// Lets code running inside an operation replace the channel that a cancel will target.
+        /// ignore is passed on to the dialog only while one is open.
+        /// </summary>
+        public void SetActiveChannel(global::k.I chnl, bool ignore)
+        {
+            this.currentChannel = chnl;
+            if (this.progressDialog == null)
+                return;
+            this.progressDialog.SetIgnoreFlag(ignore);
+        }
+
+        /// <summary>
+        /// Called by the progress dialog on cancel. It sets aborting, which the workers poll
+        /// between items, then calls e() on the open channel and raises CancelEvt.
+        /// </summary>
+        protected void OnProgressCancel()
+        {
+            this.aborting = true;
+            // The field is copied first because the worker thread may set it to null between the
+            // test and the call.
+            global::k.I channel = this.currentChannel;
+            if (channel != null)
+                channel.e();
+            if (this.CancelEvt != null)
+                this.CancelEvt();
+        }
+
+        protected void SetProgress(int iVal, int iMax)
+        {
+            this.SetProgressWithTarget(iVal, iMax, 0);
+        }
+
+        /// <summary>
+        /// When target is 100 the counts are appended to the message: progressMessage "Restoring"
+        /// with iVal 3 and iMax 10 gives "Restoring 3/10". Any other target shows the message
+        /// alone. Nothing happens once the dialog is gone or disposed.
+        /// </summary>
+        protected void SetProgressWithTarget(int iVal, int iMax, int target)
+        {
+            if (this.progressDialog == null || this.progressDialog.IsDisposed)
+                return;
+            string str = this.progressMessage;
+            if (target == 100)
+                str = string.Format("{0} {1}/{2}", (object)this.progressMessage, (object)iVal, (object)iMax);
+            this.progressDialog.ReportProgress(str, "", iVal, iMax);
+        }
+
+        protected void SetItemProgress(string iItemName, int iVal, int iMax, int target, int unit)
+        {
+            this.SetNamedProgress(iItemName, iVal, iMax);
+        }
+
+        protected void SetProgressUnit(int iVal, int iMax, int target, int unit)
+        {
+            this.SetProgressWithTarget(iVal, iMax, target);
+        }
+
+        protected void SetMaxProgress(int iVal, int iMax)
+        {
+            if (this.progressDialog == null || this.progressDialog.IsDisposed)
+                return;
+            this.progressDialog.SetMaximum(iMax);
+            this.progressDialog.SetProgressAndText(iVal, this.progressMessage);
+        }
+
+        /// <summary>
+        /// progressMessage is used as a format string here, with iItemName as {0}.
+        /// </summary>
+        protected void SetNamedProgress(string iItemName, int iVal, int iMax)
+        {
+            if (this.progressDialog == null || this.progressDialog.IsDisposed)
+                return;
+            this.progressDialog.ReportProgress(string.Format(this.progressMessage, (object)iItemName), iItemName, iVal, iMax);
+        }
+
+        /// <summary>
+        /// A visible form only calls c1(). A hidden form closes, and only when closeOnDisconnect is
+        /// set.
+        /// </summary>
+        private void OnDisconnected()
+        {
+            if (this.Visible)
+            {
+                this.c1();
+                return;
+            }
+            if (this.closeOnDisconnect)
+                this.Close();
+        }
+
+        public bool IsConnectionRunning
+        {
+            get
+            {
+                return !(AppHost.Dashboard.ConnectionStatus == global::l.J.Idle);
+            }
+        }
+
+        /// <summary>
+        /// The title reads like "Name (Connected)", using phone.b() and the localised state.
+        /// </summary>
+        protected void UpdateTitle()
+        {
+            this.Text = string.Format("{0} ({1})", (object)this.phone.b(), (object)Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
+            this.UpdateStatus();
+        }
+
+        protected void OnConnectionCheck()
+        {
+            this.OnPresenceTimerTick((object)null, (EventArgs)null);
+        }
+
+        /// <summary>
+        /// Polls phone presence. A change in d() flips isConnected and runs the connect or
+        /// disconnect path before the title is updated.
+        /// </summary>
+        private void OnPresenceTimerTick(object sender, EventArgs e)
+        {
+            bool connected = this.phone.d();
+            if (connected != this.isConnected)
+            {
+                this.isConnected = connected;
+                if (this.isConnected)
+                    this.F1();
+                else
+                    this.OnDisconnected();
+                this.UpdateTitle();
+            }
+            SessionState state = this.status;
+            if (this.isConnected)
+            {
+                if (this.nextCheckTicks < DateTime.Now.Ticks)
+                {
+                    // MaxValue stops later ticks from queuing another background check until
+                    // nextCheckTicks is lowered again.
+                    this.nextCheckTicks = long.MaxValue;
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(this.C), null);
+                }
+                // Ready when the phone can manage messages, or when the phone or its j() device
+                // reports both d() and X(). Otherwise the phone is busy.
+                if (this.phone.j(global::M.a.a.ManageMessages) || (this.phone.d() && this.phone.X() || this.phone.j() != null && this.phone.j().d() && this.phone.j().X()))
+                    state = SessionState.PhoneReady;
+                else
+                    state = SessionState.PhoneBusy;
+            }
+            else
+            {
+                state = SessionState.PhoneUnplugged;
+            }
+            // The form is refreshed only when the state, the j() mode or the j() sub-mode changes,
+            // so an unchanged tick does no UI work.
+            if (state != this.status || this.phoneMode != this.phone.j() || this.phone.j() != null && this.phoneSubMode != this.phone.j().j())
+            {
+                this.status = state;
+                this.phoneMode = this.phone.j();
+                this.phoneSubMode = this.phone.j() != null ? this.phone.j().j() : default(global::B.ConnectedPhone.A);
+                this.c1();
+                this.UpdateStatus();
+            }
+        }
+
+        public void FocusGroup(PhoneGroup curgroup)
+        {
+            switch (curgroup)
+            {
+                case PhoneGroup.Events:
+                case PhoneGroup.Todos:
+                    this.treeViewEvents.Focus();
+                    return;
+                case PhoneGroup.Contacts:
+                    this.treeViewContacts.Focus();
+                    return;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2:
+                    this.treeViewFiles.Focus();
+                    return;
+                case PhoneGroup.Calls:
+                    this.treeViewCalls.Focus();
+                    return;
+                case PhoneGroup.Messages:
+                    this.treeViewMessages.Focus();
+                    return;
+                default:
+                    return;
+            }
+        }
+
+        private void OnVisibleChangedStopMedia(object sender, EventArgs e)
+        {
+            if (!this.Visible && this.aob != null)
+                this.aob.D();
+        }
+
+        private void OnStatusChanged(object sender, EventArgs e)
+        {
+        }
+
+        public bool IsPictureViewer
+        {
+            get
+            {
+                return this.currentView == ViewType.Picture;
+            }
+        }
+
+        /// <summary>
+        /// Leaving the current view is refused while aob.e() is true and aob.f() is false. With no
+        /// item, every view except Caller, Welcome and Calendar falls back to Default. The content
+        /// step runs on every call, but the viewer visibility changes only when the view type
+        /// changes.
+        /// </summary>
+        public void ShowView(ViewType viewType, bool synchronized, object item)
+        {
+            bool collapsePanel = false;
+            if (this.currentView != viewType)
+            {
+                if (this.aob != null && this.aob.e() && !this.aob.f())
+                    return;
+                if (item == null && viewType != ViewType.Caller && viewType != ViewType.Welcome && viewType != ViewType.Calendar)
+                    viewType = ViewType.Default;
+            }
+            switch (viewType)
+            {
+                case ViewType.Picture:
+                    this.splitContainerPictures.Panel2MinSize = 120;
+                    this.pictureViewer.ClearPicture();
+                    if (item != null)
+                    {
+                        S pictureItem = (S)item;
+                        if (pictureItem.File != null)
+                        {
+                            this.pictureViewer.FileName = pictureItem.File.a();
+                            this.pictureViewer.FileSize = pictureItem.FileSize;
+                            this.pictureViewer.FileType = pictureItem.File.A();
+                            if (pictureItem.File.e() == null || !synchronized || !this.pictureViewer.fgz(pictureItem.File.e()))
+                                this.pictureViewer.ApplyInfoVisibility(false, false);
+                        }
+                    }
+                    break;
+                case ViewType.Sound:
+                case ViewType.Video:
+                    this.splitContainerPictures.Panel2MinSize = 120;
+                    if (item != null)
+                    {
+                        S mediaItem = (S)item;
+                        if (mediaItem.File != null)
+                        {
+                            if (mediaItem.File.e() != null && synchronized)
+                            {
+                                if (this.aob.A(mediaItem.File.A(), mediaItem.File.e()))
+                                {
+                                    this.currentFolder.a();
+                                    // The duration text uses the current culture and holds aob.A()
+                                    // multiplied by 1000.
+                                    mediaItem.File.G(string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));
+                                }
+                            }
+                            else
+                            {
+                                this.aob.A(mediaItem.File.a());
+                                this.aob.C(mediaItem.FileSize);
+                                this.aob.a(mediaItem.File.A());
+                                this.aob.A(false, false, false);
+                            }
+                        }
+                    }
+                    break;
+                case ViewType.Event:
+                case ViewType.Task:
+                    this.splitContainerPictures.Panel2MinSize = 120;
+                    if (item != null)
+                        this.eventViewer.A(viewType, ((EventListItem)item).Event, this.ala.I());
+                    break;
+                case ViewType.Contact:
+                    this.splitContainerPictures.Panel2MinSize = 120;
+                    if (item != null)
+                    {
+                        global::Contacts.ContactListItem contactItem = (global::Contacts.ContactListItem)item;
+                        if (contactItem != null && contactItem.Contact != null)
+                        {
+                            global::k.ContactCaps caps = this.alt.i();
+                            if (contactItem.ContactRepository != null)
+                                caps = contactItem.ContactRepository.i();
+                            this.contactViewer.TrySetContact(caps, contactItem.Contact);
+                        }
+                    }
+                    break;
+                case ViewType.Message:
+                    this.splitContainerPictures.Panel2MinSize = 120;
+                    if (item != null)
+                    {
+                        global::App.Access.MessageListItem messageItem = (global::App.Access.MessageListItem)item;
+                        if (this.messageViewer.A(this.asb, messageItem.MessageIdx, (object)this.asb == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
+                        {
+                            this.defaultViewer.Visible = false;
+                            this.messageViewer.Visible = true;
+                            // asb.I() and asb.i() bracket the update, with i() running even on
+                            // failure. J() runs only when the update completes.
+                            if (!messageItem.MessageIdx.h())
+                            {
+                                this.asb.I();
+                                try
+                                {
+                                    if (!messageItem.MessageIdx.L() && !messageItem.MessageIdx.h())
+                                        messageItem.MessageIdx.I(true);
+                                    messageItem.fja();
+                                    if (messageItem.MessageIdx.l())
+                                    {
+                                        messageItem.Font = new Font(this.apt.Font, FontStyle.Italic);
+                                        messageItem.ForeColor = Color.Gray;
+                                    }
+                                    if (this.treeViewMessages.SelectedNode != null)
+                                        ((FolderTreeNode2)this.treeViewMessages.SelectedNode).fjc();
+                                    this.asb.J();
+                                }
+                                finally
+                                {
+                                    this.asb.i();
+                                }
+                            }
+                        }
+                        else
+                        {
+                            // A message that fails to load falls back to the default view.
+                            viewType = ViewType.Default;
+                        }
+                    }
+                    break;
+                case ViewType.Caller:
+                case ViewType.Welcome:
+                case ViewType.Calendar:
+                    // These three views have no preview, so the preview panel is collapsed.
+                    collapsePanel = true;
+                    break;
+                case ViewType.Default:
+                    break;
+            }
+            this.splitContainerPictures.Panel2Collapsed = collapsePanel;
+            if (this.currentView != viewType)
+            {
+                switch (viewType)
+                {
+                    case ViewType.Default:
+                        this.pictureViewer.Visible = false;
+                        ((Control)this.aob).Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        this.defaultViewer.Visible = true;
+                        break;
+                    case ViewType.Picture:
+                        ((Control)this.aob).Visible = false;
+                        this.defaultViewer.Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        this.pictureViewer.Visible = true;
+                        break;
+                    case ViewType.Sound:
+                    case ViewType.Video:
+                        this.pictureViewer.Visible = false;
+                        this.defaultViewer.Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        ((Control)this.aob).Visible = true;
+                        break;
+                    case ViewType.Contact:
+                        this.pictureViewer.Visible = false;
+                        ((Control)this.aob).Visible = false;
+                        this.defaultViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        this.contactViewer.Visible = true;
+                        break;
+                    case ViewType.Event:
+                    case ViewType.Task:
+                        this.pictureViewer.Visible = false;
+                        ((Control)this.aob).Visible = false;
+                        this.defaultViewer.Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = true;
+                        break;
+                    case ViewType.Message:
+                        this.pictureViewer.Visible = false;
+                        ((Control)this.aob).Visible = false;
+                        this.defaultViewer.Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        this.messageViewer.Visible = true;
+                        break;
+                    case ViewType.Caller:
+                    case ViewType.Welcome:
+                    case ViewType.Calendar:
+                        this.pictureViewer.Visible = false;
+                        ((Control)this.aob).Visible = false;
+                        this.contactViewer.Visible = false;
+                        this.messageViewer.Visible = false;
+                        this.eventViewer.Visible = false;
+                        this.defaultViewer.Visible = false;
+                        break;
+                }
+            }
+            this.currentView = viewType;
+        }
+
+        public ImageList SmallImgListPanels
+        {
+            get
+            {
+                return this.imageList1;
+            }
+        }
+
+        public Color BackGroundPanels
+        {
+            get
+            {
+                return this.backGroundPanels;
+            }
+        }
+
+        public Color BackGroundGroupBox
+        {
+            get
+            {
+                return this.backGroundGroupBox;
+            }
+        }
+
+        public Color ShadowBackGroundGroupBox
+        {
+            get
+            {
+                return this.shadowBackGroundGroupBox;
+            }
+        }
+
+        public global::c.B MediaPlayer
+        {
+            get
+            {
+                return this.aob;
+            }
+        }
+
+        public global::B.ConnectedPhone ThePhone
+        {
+            get
+            {
+                return this.phone;
+            }
+        }
+
+        public void UpdateTopMost()
+        {
+            if (this.TopMost != this.topMost)
+                this.TopMost = this.topMost;
+        }
+
+        private PluginHandler PhoneBooksManager
+        {
+            get
+            {
+                bool created = false;
+                return AppHost.Dashboard.a(this.phone, out created);
+            }
+        }
+
+        private void UpdatePhoneBooksManager(string function)
+        {
+            Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", (object)function));
+            AppHost.Dashboard.a(this.phone);
+        }
+
+        /// <summary>
+        /// The viewer starts hidden and anchored on all sides, 2 px smaller than the panel on the
+        /// right and bottom.
+        /// </summary>
+        private void AddViewer(UserControl control)
+        {
+            this.splitContainerPictures.Panel2.BackColor = Color.Transparent;
+            control.Visible = false;
+            control.AutoScroll = true;
+            control.BorderStyle = BorderStyle.FixedSingle;
+            this.splitContainerPictures.Panel2.Controls.Add(control);
+            Rectangle area = this.splitContainerPictures.Panel2.ClientRectangle;
+            control.Bounds = new Rectangle(area.Left, area.Top, area.Width - 2, area.Height - 2);
+            control.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+        }
+
+        /// <summary>
+        /// Returns false for the index already shown. Otherwise a new tooltip replaces the old one,
+        /// with 1 s before it appears and 2 s on screen.
+        /// </summary>
+        private bool IsNewItemIndex(int index)
+        {
+            if (this.itemIndex == index)
+                return false;
+            this.itemIndex = index;
+            if (this.toolTipItem != null)
+            {
+                this.toolTipItem.Dispose();
+                this.toolTipItem = null;
+            }
+            this.toolTipItem = new System.Windows.Forms.ToolTip();
+            this.toolTipItem.Active = true;
+            this.toolTipItem.AutoPopDelay = 2000;
+            this.toolTipItem.InitialDelay = 1000;
+            this.toolTipItem.ReshowDelay = 1000;
+            this.toolTipItem.ShowAlways = true;
+            return true;
+        }
+
+        private void DisposeItemToolTip()
+        {
+            if (this.toolTipItem != null)
+            {
+                this.toolTipItem.ShowAlways = false;
+                this.toolTipItem.ToolTipTitle = "";
+                this.toolTipItem.Dispose();
+                this.toolTipItem = null;
+            }
+            this.itemIndex = -1;
+        }
+
+        /// <summary>
+        /// Runs only when eue() is true. With zero or one item selected the label shows the total.
+        /// With several selected it shows the selection count.
+        /// </summary>
+        private void UpdateItemCount(ListView lv)
+        {
+            if (lv != null && this.eue())
+            {
+                int count = lv.Items.Count;
+                int selected = lv.SelectedItems.Count;
+                this.statusLabel.ForeColor = Localizer2.CurSkin.a("toolstripstatuslabel", Color.Black);
+                if (selected <= 1)
+                {
+                    this.statusLabel.Text = string.Format(CultureInfo.CurrentCulture, Localize("LB_ITEMS"), count);
+                    return;
+                }
+                this.statusLabel.Text = string.Format(CultureInfo.CurrentCulture, Localize("LB_ITEMS"), selected);
+            }
+        }
+
+        private void StartRefreshTimer()
+        {
+            this.StopRefreshTimer();
+            this.refreshTimer = new Timer();
+            this.refreshTimer.Tick += new EventHandler(this.OnRefreshTimerTick);
+            this.refreshTimer.Enabled = false;
+            this.refreshTimer.Interval = 100;
+        }
+
+        private void StopRefreshTimer()
+        {
+            if (this.refreshTimer != null)
+            {
+                this.refreshTimer.Enabled = false;
+                this.refreshTimer.Tick -= new EventHandler(this.OnRefreshTimerTick);
+                this.refreshTimer.Dispose();
+                this.refreshTimer = null;
+            }
+        }
+
+        /// <summary>
+        /// Delays the preview refresh. Each call rebuilds the 100 ms timer and resets the counter,
+        /// so with counter 3, K1() runs once, about 300 ms after the last selection change.
+        /// </summary>
+        private void SetRefreshDelay(bool enable, int counter)
+        {
+            if (enable)
+            {
+                this.StartRefreshTimer();
+                this.refreshCountdown = counter;
+                this.refreshTimer.Enabled = true;
+                return;
+            }
+            this.StopRefreshTimer();
+        }
+
+        /// <summary>
+        /// The counter never goes below zero. The timer is torn down before K1() so it cannot fire
+        /// again during the refresh.
+        /// </summary>
+        private void OnRefreshTimerTick(object sender, EventArgs e)
+        {
+            if (this.refreshCountdown > 0)
+                this.refreshCountdown--;
+            if (this.refreshCountdown <= 0)
+            {
+                this.StopRefreshTimer();
+                this.K1();
+            }
+        }
+
+        /// <summary>
+        /// When the window is minimised while the video view is shown, aob.c() is called before the
+        /// normal handling.
+        /// </summary>
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.aob != null)
+                this.aob.c();
+            base.WndProc(ref m);
+        }
+
+        protected void RefreshWithSelection()
+        {
+            this.C(true);
+        }
+
+        /// <summary>
+        /// Rebuilds the files tree from apl.D() and keeps the selected folder by its A() id. If
+        /// that folder is gone the first top-level node is chosen. With no nodes, currentFolder
+        /// becomes null.
+        /// </summary>
+        protected void RefreshFolders()
+        {
+            if (this.aqe.View == View.LargeIcon)
+                this.CheckViewMenuItem("iconview");
+            else if (this.aqe.View == View.List)
+                this.CheckViewMenuItem("listview");
+            else
+                this.CheckViewMenuItem("detailsview");
+            if (this.apl != null)
+            {
+                this.UpdateItemCount(this.aqe);
+                string folderId = null;
+                if (this.treeViewFiles.SelectedNode != null)
+                    folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.A();
+                this.treeViewFiles.BeginUpdate();
+                this.treeViewFiles.Nodes.Clear();
+                this.filesRootNode = new PhoneBookTreeNode(this.apl.D(), new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A));
+                foreach (TreeNode node in this.filesRootNode.Nodes)
+                    this.treeViewFiles.Nodes.Add(node);
+                this.treeViewFiles.EndUpdate();
+                PhoneBookTreeNode selected = null;
+                if (folderId != null)
+                    selected = this.filesRootNode.FindNode(folderId);
+                if (selected == null && this.filesRootNode.Nodes.Count > 0)
+                    selected = (PhoneBookTreeNode)this.filesRootNode.Nodes[0];
+                if (selected != null)
+                {
+                    this.treeViewFiles.SelectedNode = selected;
+                    this.currentFolder = selected.Folder;
+                }
+                else
+                {
+                    this.currentFolder = null;
+                }
+                this.RefreshFileList(false);
+                this.a(this.aqe);
+                this.a("", 0, 0, 0, 0);
+            }
+        }
+
+        protected void RefreshFileList(bool iKeepSelection)
+        {
+            this.A(iKeepSelection, (string[])null);
+        }
+
+        /// <summary>
+        /// Does nothing and returns null unless g() is non-empty and J() is false.
+        /// </summary>
+        private AppError SynchronizeFolder(global::App.Contacts.e iFolder)
+        {
+            AppError error = null;
+            if (iFolder.g().Length > 0 && !iFolder.J())
+            {
+                if (UserAction != null)
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+                error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.g), true, iFolder);
+                if (UserAction != null)
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            }
+            return error;
+        }
+
+        private AppError SynchronizeFiles(bool iSyncFilesContent)
+        {
+            return this.B(iSyncFilesContent, false);
+        }
+
+        private AppError DownloadFiles(global::Calls.D[] iFiles)
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.h), true, iFiles, null);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            return error;
+        }
+
+        /// <summary>
+        /// When every file already has E() true, the export runs directly with no progress dialog
+        /// and no device channel. Otherwise it goes through the connected progress path.
+        /// </summary>
+        private AppError ExportFiles(global::Calls.D[] iFiles, string iDestination)
+        {
+            bool allSynchronized = true;
+            foreach (global::Calls.D file in iFiles)
+            {
+                if (!file.E())
+                {
+                    allSynchronized = false;
+                    break;
+                }
+            }
+            if (allSynchronized)
+                return this.RunOperation(new OperationDelegate(this.I), iFiles, iDestination);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.I), true, iFiles, iDestination);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            return error;
+        }
+
+        /// <summary>
+        /// Deletes files one at a time. A failed file gets its exception through I(ex), is reported
+        /// to the dialog, and the loop goes on. An abort throws the abort exception, which the
+        /// worker swallows. ProgressStep advances only for files that were deleted.
+        /// </summary>
+        private void DeleteFilesWorker(object[] iParams)
+        {
+            global::Calls.D[] files = (global::Calls.D[])iParams[0];
+            this.progressDialog.MaxProgressStep = files.Length;
+            this.apl.a();
+            try
+            {
+                foreach (global::Calls.D file in files)
+                {
+                    if (this.aborting)
+                        throw new global::l.e();
+                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.A());
+                    try
+                    {
+                        file.I((Exception)null);
+                        this.progressDialog.ReportProgress(this.progressMessage, "", 0, 100);
+                        this.progressDialog.AddFileFiltered(file.A(), 1, 3, false);
+                        file.c();
+                        this.progressDialog.ProgressStep = this.progressDialog.ProgressStep + 1;
+                        this.progressDialog.CompleteFile(4, (AppError)null);
+                    }
+                    catch (Exception ex)
+                    {
+                        file.I(ex);
+                        this.progressDialog.CompleteFile(4, new AppError(ex));
+                    }
+                }
+            }
+            finally
+            {
+                this.apl.B();
+            }
+        }
+
+        private AppError DeleteFiles(global::Calls.D[] iFiles)
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DELETING_FILES_FROM_0"), 3, new OperationDelegate(this.DeleteFilesWorker), true, iFiles, null);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            return error;
+        }
+
+        private AppError UploadFile(global::Calls.D iFile, string newFileName, bool bUpdateContent)
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.J), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            return error;
+        }
+
+        /// <summary>
+        /// iParams holds [0] the local file paths, [1] the destination folder and [2] an optional
+        /// AppError array. With the array, each file's result goes to the same index (null on
+        /// success) and the loop goes on. Without it, the first failure is rethrown. The abort
+        /// exception ends the loop and leaves later slots null. apl.a() and apl.B() bracket the
+        /// whole copy, with B() in finally.
+        /// </summary>
+        private void CopyFilesToFolderWorker(object[] iParams)
+        {
+            string[] files = (string[])iParams[0];
+            global::App.Contacts.e folder = (global::App.Contacts.e)iParams[1];
+            AppError[] errors = (AppError[])iParams[2];
+            int index = 0;
+            this.apl.a();
+            try
+            {
+                AppError error;
+                FileStream stream;
+                FileInfo info;
+                foreach (string file in files)
+                {
+                    error = null;
+                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), (object)Path.GetFileName(file));
+                    try
+                    {
+                        stream = new FileStream(file, FileMode.Open, FileAccess.Read);
+                        try
+                        {
+                            info = new FileInfo(file);
+                            this.progressDialog.AddFileFiltered(Path.GetFileName(file), (int)info.Length, 4, false);
+                            folder.f(Path.GetFileName(file), stream);
+                            this.progressDialog.CompleteFile(2, (AppError)null);
+                        }
+                        finally
+                        {
+                            stream.Close();
+                        }
+                    }
+                    catch (global::l.e)
+                    {
+                        break;
+                    }
+                    catch (Exception ex)
+                    {
+                        if (errors != null)
+                        {
+                            error = new AppError(ex);
+                            Trace.WriteLine("+++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
+                            Trace.WriteLine(string.Concat("Erreur:", error.Id.ToString()));
+                            Trace.WriteLine(string.Concat("Msg:", error.Msg));
+                            Trace.WriteLine(string.Concat("AdditionalMsg:", error.AdditionalMsg));
+                            Trace.WriteLine("+++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++++");
+                            this.progressDialog.CompleteFile(1, error);
+                        }
+                        else
+                        {
+                            throw;
+                        }
+                    }
+                    if (errors != null)
+                        errors[index++] = error;
+                }
+            }
+            finally
+            {
+                this.apl.B();
+            }
+        }
+
+        private AppError CopyFilesFromForm(PhoneForm iSourceForm, global::Calls.D[] iFiles, global::App.Contacts.e iDestination)
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.K), true, iSourceForm, iFiles, iDestination);
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            return error;
+        }
+
+        private void OnFilesTreeAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.ShowView(ViewType.Default, false, null);
+            this.currentFolder = null;
+            if (this.treeViewFiles.SelectedNode != null)
+                this.currentFolder = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder;
+            this.RefreshFileList(false);
+        }
+
+        /// <summary>
+        /// A folder with I() true and J() false is synchronized before it expands. A failed sync
+        /// cancels the expansion.
+        /// </summary>
+        private void OnFilesTreeBeforeExpand(object sender, TreeViewCancelEventArgs e)
+        {
+            global::App.Contacts.e folder = ((PhoneBookTreeNode)e.Node).Folder;
+            if (!folder.J() && folder.I())
+            {
+                AppError error = this.SynchronizeFolder(folder);
+                if (error != null)
+                    e.Cancel = true;
+            }
+        }
+
+        private void OnFilesMouseDown(object sender, MouseEventArgs e)
+        {
+            this.selectedDragFiles = null;
+            this.draggedFileSelection = null;
+        }
+
+        /// <summary>
+        /// The pending list is taken and cleared before use, so a later tick cannot process it
+        /// again.
+        /// </summary>
+        private void OnDropTimerTick(object sender, EventArgs e)
+        {
+            this.timerDrop.Enabled = false;
+            string[] files = this.pendingDropFiles;
+            this.pendingDropFiles = null;
+            this.evu(files, this.currentFolder);
+            this.A(false, files);
+        }
+
+        private void OnFilesListDragDrop(object sender, DragEventArgs e)
+        {
+            this.DropOnFolder(sender, e, this.currentFolder);
+        }
+
+        /// <summary>
+        /// Files dragged from outside (draggedFiles null) are not copied here. Their paths are
+        /// stored and timerDrop is started, so the copy runs on its tick after this drag event has
+        /// returned. Files dragged from a PhoneForm are copied at once from dragSourceForm.
+        /// </summary>
+        private void DropOnFolder(object sender, DragEventArgs e, global::App.Contacts.e dropFolder)
+        {
+            if (this.droppedFiles != null && dropFolder != null)
+            {
+                Trace.WriteLine("--> begin dragdrop");
+                if (draggedFiles == null)
+                {
+                    this.currentFolder = dropFolder;
+                    this.pendingDropFiles = (string[])this.droppedFiles.ToArray(typeof(string));
+                    this.timerDrop.Enabled = true;
+                }
+                else
+                {
+                    global::Calls.D[] files = (global::Calls.D[])this.droppedFiles.ToArray(typeof(global::Calls.D));
+                    this.CopyFilesFromForm(dragSourceForm, files, dropFolder);
+                    this.RefreshFileList(false);
+                }
+            }
+            this.droppedFiles = null;
+            this.UpdateStatus();
+        }
+
+        private void OnFilesListDragEnter(object sender, DragEventArgs e)
+        {
+            this.a(sender, e, this.currentFolder);
+        }
+
+        private void OnFilesListDragLeave(object sender, EventArgs e)
+        {
+            this.UpdateStatus();
+            this.droppedFiles = null;
+        }
+
+        private void OnFilesTreeDragDrop(object sender, DragEventArgs e)
+        {
+            try
+            {
+                TreeNode node = this.treeViewFiles.GetNodeAt(this.treeViewFiles.PointToClient(new Point(e.X, e.Y)));
+                if (node != null)
+                {
+                    Trace.WriteLine(" --> DragDrop : dropnode = " + node.Text);
+                    this.treeViewFiles.SelectedNode = node;
+                    this.DropOnFolder(sender, e, ((PhoneBookTreeNode)node).Folder);
+                }
+            }
+            catch (Exception ex)
+            {
+                Trace.WriteLine(" --> DragDrop : exception : " + ex.Message + " : " + ex.StackTrace);
+            }
+            this.UpdateStatus();
+        }
+
+        private void OnFilesTreeDragOver(object sender, DragEventArgs e)
+        {
+            TreeNode node = this.treeViewFiles.GetNodeAt(this.treeViewFiles.PointToClient(new Point(e.X, e.Y)));
+            global::App.Contacts.e folder = null;
+            if (node != null)
+                folder = ((PhoneBookTreeNode)node).Folder;
+            this.a(sender, e, folder);
+            Trace.WriteLine(string.Concat((object)" --> DragEnter : ", (object)e.Effect));
+        }
+
+        private void OnFilesItemDrag(object sender, ItemDragEventArgs e)
+        {
+        }
+
+        private void OnFilesTreeDragLeave(object sender, EventArgs e)
+        {
+            this.UpdateStatus();
+            this.droppedFiles = null;
+        }
+
+        /// <summary>
+        /// No tooltip is shown while the left button is held, so dragging shows none. Sizes are in
+        /// kilobytes with two decimals: 2560 bytes shows as 2.50. The tooltip is rebuilt only when
+        /// both the item index and the title change.
+        /// </summary>
+        private void OnFilesMouseMove(object sender, MouseEventArgs e)
+        {
+            if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
+                return;
+            S fileItemAt = (S)this.aqe.GetItemAt(e.X, e.Y);
+            if (fileItemAt != null)
+            {
+                string str = string.Format(CultureInfo.CurrentCulture, "{0}{1:f2} {2}", new object[3]
+                {
+                    (object) Localize("LB_FILESIZE"),
+                    (object) (fileItemAt.FileSize / 1024d),
+                    (object) Localize("LB_KILOBYTE")
+                });
+                if (fileItemAt.HasLabel1)
+                    str = str + "\r\n" + fileItemAt.Label1;
+                if (fileItemAt.HasLabel2)
+                    str += fileItemAt.Label2;
+                bool flag = true;
+                if (this.toolTipItem != null && this.toolTipItem.ToolTipTitle == fileItemAt.File.a())
+                    flag = false;
+                if (flag && this.IsNewItemIndex(fileItemAt.Index))
+                {
+                    this.toolTipItem.Active = true;
+                    this.toolTipItem.ShowAlways = true;
+                    this.toolTipItem.ToolTipTitle = fileItemAt.File.a();
+                    this.toolTipItem.SetToolTip((Control)sender, str);
+                }
+            }
+            else
+                this.DisposeItemToolTip();
+        }
+
+        protected void OnDownloadSelected(object sender, EventArgs e)
+        {
+            ArrayList arrayList = new ArrayList();
+            foreach (S fileItem in this.aqe.SelectedItems)
+            {
+                if (!fileItem.File.E())
+                    arrayList.Add((object)fileItem.File);
+            }
+            if (arrayList.Count <= 0)
+                return;
+            this.DownloadFiles((global::Calls.D[])arrayList.ToArray(typeof(global::Calls.D)));
+            this.RefreshFileList(true);
+        }
+
+        protected void OnFileOpen(object sender, EventArgs e)
+        {
+            S fileItem = (S)this.aqe.SelectedItems[0];
+            if (fileItem != null)
+                this.A(fileItem);
+        }
+
+        private void OnFilesKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && this.apl.d())
+            {
+                this.j1((object)null, (EventArgs)null);
+                e.Handled = true;
+            }
+        }
+
+        private void OnFilesKeyUp(object sender, KeyEventArgs e)
+        {
+            if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && this.apl.d())
+            {
+                S fileItem = (S)this.aqe.Items[this.aqe.SelectedItems[0].Index];
+                if (this.currentFolder != null && this.currentFolder.B() && fileItem != null && fileItem.File.E())
+                    this.BeginRename((object)null, (EventArgs)null);
+            }
+        }
+
+        private ArrayList GetSelectedFiles()
+        {
+            if (this.aqe != null && this.aqe.SelectedItems.Count > 0)
+            {
+                ArrayList files = new ArrayList();
+                foreach (S fileItem in this.aqe.SelectedItems)
+                {
+                    if (this.apl.d() || fileItem.File.E())
+                        files.Add(fileItem.File);
+                }
+                return files;
+            }
+            return null;
+        }
+
+        private void OnCopyFiles(object sender, EventArgs e)
+        {
+            Clipboard.Clear();
+            this.A(this.GetSelectedFiles());
+        }
+
+        private void OnPasteFiles(object sender, EventArgs e)
+        {
+            if (this.apl.d() && Clipboard.ContainsFileDropList())
+                this.euk();
+        }
+
+        /// <summary>
+        /// Puts the inline rename box over the label of the single selected file. LVIR_LABEL is
+        /// passed in A, the field LVM_GETITEMRECT reads on input. The returned corners become the
+        /// box bounds, with width = B - A and height = b - a.
+        /// </summary>
+        protected void BeginRename(object sender, EventArgs e)
+        {
+            if (this.aqe.SelectedItems.Count == 1)
+            {
+                this.renameIndex = this.aqe.SelectedItems[0].Index;
+                global::M.Metrics.a rect = default(global::M.Metrics.a);
+                rect.A = LvirLabel;
+                global::M.Metrics.A(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
+                Rectangle bounds = new Rectangle(rect.A, rect.a, rect.B - rect.A, rect.b - rect.a);
+                this.ShowRenameBox(bounds);
+            }
+        }
+
+        /// <summary>
+        /// The box is at least 100 px wide. Its MaxLength comes from phoneDriver.b().
+        /// </summary>
+        private void ShowRenameBox(Rectangle r)
+        {
+            if (this.renameIndex >= 0)
+            {
+                S fileItem = (S)this.aqe.Items[this.renameIndex];
+                this.textBoxNewFileName.Location = new Point(r.Left, r.Top);
+                int width = r.Width - this.textBoxNewFileName.Left;
+                if (width < 100)
+                    width = 100;
+                this.textBoxNewFileName.Size = new Size(width, r.Height);
+                this.textBoxNewFileName.MaxLength = this.phoneDriver.b();
+                this.textBoxNewFileName.Text = fileItem.File.a();
+                this.textBoxNewFileName.Show();
+                this.textBoxNewFileName.BringToFront();
+                this.textBoxNewFileName.SelectAll();
+                this.textBoxNewFileName.Focus();
+                this.isRenaming = true;
+            }
+        }
+
+        /// <summary>
+        /// Both counts are reset first. When selectedOnly is true and apl.d() is false, only files
+        /// with E() true are counted, and unsynchronizedCount stays 0.
+        /// </summary>
+        private void CountSynchronized(ListView lv, bool selectedOnly, ref int synchronizedCount, ref int unsynchronizedCount)
+        {
+            synchronizedCount = 0;
+            unsynchronizedCount = 0;
+            if (lv != null)
+            {
+                if (selectedOnly)
+                {
+                    if (lv.Items.Count > 0 && lv.SelectedItems.Count > 0)
+                    {
+                        if (this.apl.d())
+                        {
+                            foreach (S fileItem in lv.SelectedItems)
+                            {
+                                if (!fileItem.File.E())
+                                    unsynchronizedCount = unsynchronizedCount + 1;
+                                else
+                                    synchronizedCount = synchronizedCount + 1;
+                            }
+                        }
+                        else
+                        {
+                            foreach (S fileItem in lv.SelectedItems)
+                            {
+                                if (fileItem.File.E())
+                                    synchronizedCount = synchronizedCount + 1;
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    foreach (S fileItem in lv.Items)
+                    {
+                        if (!fileItem.File.E())
+                            unsynchronizedCount = unsynchronizedCount + 1;
+                        else
+                            synchronizedCount = synchronizedCount + 1;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Escape cancels the rename with asf(false). Return commits it with asf(true).
+        /// </summary>
+        private void OnRenameKeyDown(object sender, KeyEventArgs e)
+        {
+            if (this.isRenaming)
+            {
+                if (e.KeyCode == Keys.Escape)
+                    this.asf(false);
+                if (e.KeyCode == Keys.Return)
+                    this.asf(true);
+            }
+        }
+
+        /// <summary>
+        /// Rejects the characters that Windows does not allow in file names.
+        /// </summary>
+        private void OnRenameKeyPress(object sender, KeyPressEventArgs e)
+        {
+            e.Handled = e.KeyChar == '\\' || e.KeyChar == '/' || e.KeyChar == ':' || e.KeyChar == '*' || e.KeyChar == '?' || e.KeyChar == '"' || e.KeyChar == '<' || e.KeyChar == '>' || e.KeyChar == '|';
+        }
+
+        private void OnFilesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            // An open rename is cancelled as soon as the selection changes.
+            if (this.isRenaming)
+                this.asf(false);
+            if (this.aob != null)
+            {
+                this.aob.d(false);
+                // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
+                // the three-tick delay.
+                if (this.aob.a())
+                    this.K1();
+                else
+                    this.SetRefreshDelay(true, 3);
+            }
+            else
+            {
+                this.SetRefreshDelay(true, 3);
+            }
+            if (this.aqe.SelectedItems.Count > 0)
+            {
+                int unsynchronized = 0;
+                int synchronized = 0;
+                bool folderReady = this.currentFolder != null && this.currentFolder.J() && this.currentFolder.I();
+                // The selection counts drive download and rename. The second call below reuses the
+                // same variables for all items to drive downloadall.
+                this.CountSynchronized(this.aqe, true, ref synchronized, ref unsynchronized);
+                this.anj.A("download").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.anj.A("renamefile").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
+                this.anj.A("deletefile").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady);
+                this.anj.A("exportfile").A(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
+                this.anj.A("editpicture").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
+                this.CountSynchronized(this.aqe, false, ref synchronized, ref unsynchronized);
+                this.anj.A("downloadall").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+            }
+            else
+            {
+                this.anj.A("download").A(false);
+                this.anj.A("renamefile").A(false);
+                this.anj.A("deletefile").A(false);
+                this.anj.A("exportfile").A(false);
+                this.anj.A("editpicture").A(false);
+            }
+            this.UpdateItemCount(this.aqe);
+        }
+
+        private void OnFilesScroll(object sender, ScrollEventArgs e)
+        {
+            if (this.isRenaming)
+                this.asf(false);
+        }
+
+        private bool IsPictureEditionDisabled()
+        {
+            return this.phone == null || this.phone.j() == null || this.phone.j().b("SYNCAT") == null || !this.phone.j().b("SYNCAT").F("PICTURE_EDITION", false);
+        }
+
+        /// <summary>
+        /// Requires a selected message and j().b() true on the phone.
+        /// </summary>
+        private bool IsMsgCanBeDeleted
+        {
+            get
+            {
+                bool canDelete = false;
+                bool hasDevice = this.phone != null && this.phone.j() != null && this.phone.j().b();
+                if (this.apt.SelectedItems.Count > 0)
+                {
+                    if (hasDevice)
+                        canDelete = true;
+                }
+                return canDelete;
+            }
+        }
+
+        /// <summary>
+        /// Counts come from j().j() when it has e(), otherwise from j().K(). The status is shown
+        /// only when some capacity is above zero and asb is set. Otherwise it is cleared.
+        /// </summary>
+        protected void RefreshMessageSearch()
+        {
+            if (this.phone != null && this.phone.j() != null && this.CurrentGroup == PhoneGroup.Messages)
+            {
+                int inboxCount = 0;
+                int inboxCapacity = 0;
+                int outboxCount = 0;
+                int outboxCapacity = 0;
+                if (this.phone.j().j() != null && this.phone.j().j().e() != null)
+                {
+                    inboxCount = this.phone.j().j().e().d();
+                    inboxCapacity = this.phone.j().j().e().E();
+                    if (this.phone.j().j().F() != null)
+                    {
+                        outboxCount = this.phone.j().j().F().d();
+                        outboxCapacity = this.phone.j().j().F().E();
+                    }
+                }
+                else if (this.phone.j().K() != null && this.phone.j().K().c() != null)
+                {
+                    inboxCount = this.phone.j().K().c().d();
+                    inboxCapacity = this.phone.j().K().c().E();
+                    if (this.phone.j().K().D() != null)
+                    {
+                        outboxCount = this.phone.j().K().D().d();
+                        outboxCapacity = this.phone.j().K().D().E();
+                    }
+                }
+                if (inboxCapacity > 0 || outboxCapacity > 0)
+                {
+                    if (this.asb != null)
+                    {
+                        this.a(this.asb.a().ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
+                        return;
+                    }
+                }
+                this.a("", 0, 0, 0, 0);
+            }
+        }
+
+        /// <summary>
+        /// Each unit of ms is one 10 ms sleep with message pumping, so Wait(50) blocks about 500
+        /// ms. Values below 10 are raised to 10.
+        /// </summary>
+        private void Wait(int ms)
+        {
+            if (ms < 10)
+                ms = 10;
+            for (int i = 0; i < ms; i++)
+            {
+                Thread.Sleep(10);
+                Application.DoEvents();
+            }
+        }
+
+        private AppError SynchronizeMessages()
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
+            AppError error = this.StartOperation(global::M.a.a.ManageMessages, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
+            foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
+                node.fjc();
+            this.N1();
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
+            return error;
+        }
+
+        private AppError SendAndReceiveMessages()
+        {
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
+            global::App.Core.K.A().A(((Quasato.UserStatistics.CountersEnum)2).ToString());
+            AppError error = this.StartOperation(global::M.a.a.ManageMessages, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
+            foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
+                node.fjc();
+            this.N1();
+            if (UserAction != null)
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
+            return error;
+        }
+
+        private void OnMessagesTreeMouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                FolderTreeNode2 node = (FolderTreeNode2)this.treeViewMessages.GetNodeAt(new Point(e.X, e.Y));
+                if (node != null && !node.IsSelected)
+                    this.treeViewMessages.SelectedNode = node;
+            }
+        }
+
+        private void OnMessagesRefresh(object sender, EventArgs e)
+        {
+            this.O1(sender, e);
+        }
+
+        private void OnMessagesMouseClick(object sender, MouseEventArgs e)
+        {
+        }
+
+        private void OnMessagesDoubleClick(object sender, EventArgs e)
+        {
+            this.n1();
+        }
+
+        private void OnMessagesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
+        {
+            this.SetRefreshDelay(true, 3);
+            this.UpdateItemCount(this.apt);
+        }
+
+        protected void OnShowAllMessages(object sender, EventArgs e)
+        {
+            this.d(false);
+        }
+
+        protected void OnShowUnreadMessages(object sender, EventArgs e)
+        {
+            this.d(true);
+        }
+
+        protected void OnNewMessage(object sender, EventArgs e)
+        {
+            this.h1();
+            MmsComposerForm composer = new MmsComposerForm(this, null, 0, this.SelectedContacts, this.phone, this.phone.j(), this.phone.k(), 0);
+            if (composer != null)
+            {
+                this.ShowModal(composer);
+                if (composer.Sent && this.phone.j(global::M.a.a.ManageMessages))
+                    this.etz();
+                this.N1();
+                composer.Dispose();
+            }
+            this.UpdateTopMost();
+        }
+
+        private void OnMessagesKeyDown(object sender, KeyEventArgs e)
+        {
+            // Delete is marked handled even when deletion is not allowed, so the key goes no
+            // further.
+            if (e.KeyData == Keys.Delete && !e.Handled)
+            {
+                e.Handled = true;
+                if (this.IsMsgCanBeDeleted)
+                    this.q1((object)null, (EventArgs)null);
+            }
+        }
+
+        protected void OnReplyClick(object sender, EventArgs e)
+        {
+            this.ReplyToMessage();
+        }
+
+        protected void OnDeleteClick(object sender, EventArgs e)
+        {
+            this.DeleteMessage();
+        }
+
+        protected void OnForwardClick(object sender, EventArgs e)
+        {
+            this.ForwardMessage();
+        }
+
+        public void ReplyToMessage()
+        {
+            this.A(true, false, false);
+        }
+
+        public void DeleteMessage()
+        {
+            this.A(false, true, false);
+        }
+
+        public void ForwardMessage()
+        {
+            this.A(false, false, true);
+        }
+
+        /// <summary>
+        /// Toggles between Modem and MassStorage on X(). It acts on the phone itself when l() is
+        /// true, otherwise on phone.j().
+        /// </summary>
+        private void SwitchConnectionMode()
+        {
+            if (this.phone.l())
+            {
+                if (this.phone.X())
+                {
+                    AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.Modem);
+                    return;
+                }
+                AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.MassStorage);
+                return;
+            }
+            if (this.phone.X())
+            {
+                AppHost.Dashboard.DashBoardContext.A(this.phone.j(), SwitchTarget.MassStorage);
+                return;
+            }
+            AppHost.Dashboard.DashBoardContext.A(this.phone.j(), SwitchTarget.Modem);
+        }
+
+        private partial class EventListItem : ListViewItem
+        {
+            protected PhoneGroup itemGroup;
+
+            public void RefreshSubItems()
+            {
+                this.SubItems.Clear();
+                this.Text = this.asg.f();
+                if (this.itemGroup == PhoneGroup.Events)
+                {
+                    this.SubItems.Add(this.asg.d() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.d().ToLocalTime().ToLongDateString());
+                    this.SubItems.Add(this.asg.E() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.E().ToLocalTime().ToLongDateString());
+                    string str = Localize("VEVENT_CATEGORY_" + this.asg.C().ToUpper().Replace(' ', '_'));
+                    // When the lookup yields the X-NONE key text itself, the NONE entry is shown
+                    // instead.
+                    if (str == "VEVENT_CATEGORY_X-NONE")
+                        str = Localize("VEVENT_CATEGORY_NONE");
+                    this.SubItems.Add(str);
+                    return;
+                }
+                this.SubItems.Add(this.asg.D() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.D().ToLocalTime().ToLongDateString());
+                string category = Localize("VEVENT_CATEGORY_" + this.asg.C().ToUpper().Replace(' ', '_'));
+                if (category == "VEVENT_CATEGORY_X-NONE")
+                    category = Localize("VEVENT_CATEGORY_NONE");
+                this.SubItems.Add(category);
+            }
+        }
+
+        /// <summary>
+        /// Shared between the calling thread and the pool worker. The worker writes Error, and the
+        /// caller reads it only after the progress dialog has closed.
+        /// </summary>
+        private class AsyncCallContext
+        {
+            public OperationDelegate Callback;
+            public object[] Arguments;
+            public AppError Error;
+            public global::M.a.a Usage;
+        }
+
+        public delegate void WorkHandler();
+
+        /// <summary>
+        /// CurrentGroup casts aps.a().A() directly to this enum.
+        /// </summary>
+        public enum PhoneGroup : uint
+        {
+            Undefined = 0,
+            Messages = 1,
+            Contacts = 2,
+            Events = 3,
+            Todos = 4,
+            Files = 5,
+            Files2 = 6,
+            Calls = 7,
+            Welcome = 8,
+        }
+
+        private delegate void CancelHandler();
+
+        public delegate void RefreshHandler();
+
+        public enum ViewType
+        {
+            Undef = -1,
+            Unknown = 0,
+            Default = 1,
+            Picture = 2,
+            Sound = 3,
+            Video = 4,
+            Contact = 5,
+            Event = 6,
+            Task = 7,
+            Message = 8,
+            Caller = 9,
+            Welcome = 10,
+            Calendar = 11,
+        }
+
+        public delegate void NotifyHandler();
+
+        public delegate void OperationDelegate(object[] iParams);
+    }
+}

@@ -1,0 +1,73 @@
+using Quasato.ContentAccess.Service.Profile.Network;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace ConnectionParameters
+{
+    public partial class PoolSelectionControl : UserControl
+    {
+        private IContainer components;
+        /// <summary>
+        /// Pools start enabled; the write-only EnablePools property is the only way to change this
+        /// flag.
+        /// </summary>
+        private bool poolsEnabled = true;
+        private Label labelTitle;
+        private TextBox textBoxInitString;
+        private Label labelInitString;
+        private PictureBox pictureBoxInitString;
+        private EasyLine easyLine1;
+        private Panel panelPools;
+        public PoolSelectionControl()
+        {
+            a();
+            fan();
+        }
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+        }
+        public string InitString
+        {
+            get
+            {
+                return textBoxInitString.Text;
+            }
+            set
+            {
+                // The text is stored exactly as given, with no trimming or checking.
+                textBoxInitString.Text = value;
+            }
+        }
+        public IList<SyncSettingsPage.MobilePool> Pools
+        {
+            get
+            {
+                // Both accessors hand the list straight through to bwu, so the property keeps no
+                // copy of its own.
+                return bwu.A();
+            }
+            set
+            {
+                bwu.A(value);
+            }
+        }
+        public bool EnablePools
+        {
+            set
+            {
+                poolsEnabled = value;
+            }
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+            {
+                this.components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

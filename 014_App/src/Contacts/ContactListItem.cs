@@ -1,0 +1,253 @@
+namespace Contacts
+{
+    using System;
+    using App.Export;
+    using System.Windows.Forms;
+    using System.Collections;
+    using k;
+
+    public partial class ContactListItem : ListViewItem
+    {
+        protected Contact contact;
+        protected bool suppressPhoneIndex;
+        protected bool isFlagged;
+
+        /// <summary>
+        /// The order here is independent of the column order; a field's column comes from its
+        /// ContactField index.
+        /// </summary>
+        public enum ContactFieldType
+        {
+            None,
+            FullName,
+            Name,
+            FirstName,
+            Number,
+            Company,
+            Index
+        }
+
+        // ==========================================================================
+        public void UpdateDisplay()
+        {
+            // Cleared first so a refresh never adds subitems on top of old ones.
+            this.SubItems.Clear (); 
+            if (parent.fields != null  &&  parent.fields.Count > 0 )
+            {
+                int count = 0;              
+                // Only column positions 0 to 5 are looked up; a field with any other index is
+                // never shown.
+                for (int col = 0; col < 6; col++)
+                {
+                    ContactField field = GetFieldAt (col);
+
+                    if (field != null)
+                    {
+                        bool notShow = false;
+                        // In the PHONE book the Index column is hidden unless suppressPhoneIndex
+                        // is set.
+                        if (parent.Addressbook == "PHONE" && field.FieldType == ContactFieldType.Index && !this.suppressPhoneIndex)
+                            notShow = true;
+
+                        if (!notShow)
+                        {
+
+                            string fieldText = null;
+                            // The counter is incremented before the text is known, so if the first
+                            // shown field has null text, Text is not set by this pass and later
+                            // fields still go to subitems.
+                            count++;
+                            switch (field.FieldType)
+                            {
+                                case ContactFieldType.Index:
+                                    // Only SIM contacts have a position to show; other address
+                                    // books get an empty cell.
+                                    if (parent.Addressbook == "SIM")
+                                        fieldText = contact.StringIndex;
+                                    else
+                                        fieldText = "";
+                                    break;
+
+                                case ContactFieldType.FullName:
+                                    fieldText = contact.FullName;
+                                    break;
+
+                                case ContactFieldType.Name:
+                                    fieldText = contact.Name;
+                                    break;
+
+                                case ContactFieldType.FirstName:
+                                    fieldText = contact.FirstName;
+                                    break;
+
+                                case ContactFieldType.Number:
+                                    fieldText = contact.Number;
+                                    break;
+
+                                case ContactFieldType.Company:
+                                    fieldText = contact.Company;
+                                    break;
+                            }
+
+
+                            if (fieldText != null)
+                            {
+                                if (parent.Addressbook != "SIM")
+                                {
+                                    // Outside the SIM book, a FullName in the first column falls
+                                    // back to another name field when it is empty.
+                                    if (count == 1)
+                                    {
+                                        if (field.FieldType == ContactFieldType.FullName)
+                                            Text = GetAdditionnalOrFullname(fieldText, parent.Caps);
+                                        else
+                                            Text = fieldText;
+                                    }
+                                    else SubItems.Add(fieldText);
+                                }
+                                else
+                                {
+                                    if (count == 1)
+                                        Text = fieldText;
+                                    else SubItems.Add(fieldText);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            else
+            {
+                // Without configured columns, SIM entries and PHONE books without first-name style
+                // show full name and number, unless suppressPhoneIndex switches them to name,
+                // first name and number.
+                if (parent.Addressbook == "SIM"
+                    || (parent.Addressbook == "PHONE"
+                        && !parent.Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FIRST_NAME)))
+                {
+                    if (!suppressPhoneIndex)
+                    {
+                        // SIM Contact
+                        Text = contact.FullName;
+                        SubItems.Add(contact.Number);
+                    }
+                    else
+                    {
+                        Text = GetAdditionnalOrFullname(contact.Name, parent.Caps);
+                        SubItems.Add(contact.FirstName);
+                        SubItems.Add(contact.Number);
+                    }
+                }
+                else
+                {
+                    Text = GetAdditionnalOrFullname(contact.Name, parent.Caps);
+                    SubItems.Add(contact.FirstName);
+                    SubItems.Add(contact.Number);
+                }
+            }
+
+            // The item name mirrors the first column text.
+            Name = Text;
+        }
+
+        // ==========================================================================
+        public ContactField GetFieldAt(int index)
+        {
+            ContactField cf = null;    
+           if(parent.fields != null && parent.fields.Count > 0)
+           {
+                foreach (ContactField fi in parent.fields)
+                {
+                    if (fi.Index == index)
+                    {
+                        cf = fi;
+                        break;
+                    }
+                }
+           }
+            return cf;
+        }
+
+        // ==========================================================================
+        public static bool HasField(ContactFieldType field, ArrayList arr)
+        {
+            bool res = false;
+            if (arr != null && arr.Count > 0)
+            {
+                // Every element is cast to ContactField, so the list must hold only ContactField
+                // objects.
+                foreach (ContactField fi in arr)
+                {
+                    if (fi.FieldType == field)
+                    {
+                        res = true;
+                        break;
+                    }
+                }
+            }
+
+            return res;
+        }
+
+        // ==========================================================================
+        public static ContactField FindField(ContactFieldType field, ArrayList arr)
+        {
+            ContactField cf = null;
+            if (arr != null && arr.Count > 0)
+            {
+                foreach (ContactField fi in arr)
+                {
+                    if (fi.FieldType == field)
+                    {
+                        cf = fi;
+                        break;
+                    }
+                }
+            }
+
+            return cf;
+        }
+
+        // ==========================================================================
+        private string GetAdditionnalOrFullname(string defaultText, ContactCaps Caps)
+        {
+            // Non-empty input is returned unchanged; otherwise the first non-empty field whose
+            // style flag is set is used, in this order: name, first name, company, last name,
+            // nickname, number. It returns an empty string if none applies.
+            if (string.IsNullOrEmpty(defaultText))
+            {
+                string
+                    strText = "";
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FULL_NAME) && !string.IsNullOrEmpty(contact.Name))
+                    strText = contact.Name;
+                else
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FIRST_NAME) && !string.IsNullOrEmpty(contact.FirstName))
+                    strText = contact.FirstName;
+                else
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_COMPANY) && !string.IsNullOrEmpty(contact.Company))
+                    strText = contact.Company;
+                else
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_LAST_NAME) && !string.IsNullOrEmpty(contact.LastName))
+                    strText = contact.LastName;
+                else
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_NICKNAME) && !string.IsNullOrEmpty(contact.Nickname))
+                    strText = contact.Nickname;
+                else
+                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_TEL_HOME) && !string.IsNullOrEmpty(contact.Number))
+                    strText = contact.Number;
+                return strText;
+            }
+            else
+                return defaultText;
+        }
+
+        // ==========================================================================
+        public Contact Contact
+        {
+            get
+            {
+                return contact;
+            }
+        }
+    }
+}

@@ -1,0 +1,853 @@
+using System;
+using System.Collections;
+using System.IO;
+
+namespace App.CallLists
+{
+	public partial class ContactRepository : global::App.Sims.ContactsStore
+	{
+		protected SimCapabilities CapabilityMap;
+		protected global::n.ContactMemory ContactStore;
+		protected string RepositoryKind;
+		protected int OpenCount;
+		protected global::Connections.RecordStorage RecordStore;
+		protected ArrayList Entries = new ArrayList();
+
+		/// <summary>
+		/// Constructeur
+		/// </summary>
+		/// <param name="iPhone">Interface sur le téléphone</param>
+		public ContactRepository(PhoneBase iPhone) : base(iPhone, "PHONE")
+		{
+            this.RepositoryKind = "ME";
+            this.CapabilityMap = new SimCapabilities();
+			A(this.jn.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
+		}
+
+		/// <summary>
+		/// Constructeur
+		/// </summary>
+		/// <param name="iPhone">Interface sur le téléphone ( optionnel )</param>
+		public ContactRepository(PhoneBase iPhone, global::App.Printing.ISimCard iSim) : base(iPhone, iSim, "SIM")
+		{
+            this.Entries = new ArrayList();
+            this.RepositoryKind = "SM";
+            this.CapabilityMap = new SimCapabilities();
+			if (iPhone != null && iPhone.DriverFile != null)
+			{
+                this.CapabilityMap.B(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
+				global::Connections.DriverFile g = iPhone.DriverFile.b();
+				string h = g.c("SIM_MANDATORY_FIELDS", "Name|Telephone");
+                this.CapabilityMap.B(h, ',', '|');				
+			}
+
+            // The SIM cache lives in the SIM cache folder; a cache file left in the phone cache
+            // folder is moved there once, and a failed move is only logged so loading still goes
+            // ahead from the SIM location.
+            string src = this.jo.SimCacheFolder + "\\contacts_SM.cache";
+            if (this.jn != null)
+            {
+                string dest = this.jn.CacheFolder + "\\contacts_SM.cache";
+
+                if (File.Exists(dest))
+                {
+                    try
+                    {
+                        // File.Move throws if the destination already exists, so when both files
+                        // are present the phone-folder copy stays where it is and the failure is
+                        // logged.
+                        File.Move(dest, src);
+                    }
+                    catch (System.Exception ex)
+                    {
+                        global::k.Logger.a("Unable to migrate SIM simple contacts repository : " + ex.Message);
+                    }
+                }
+            }
+
+            A(src);
+		}
+   
+		
+		/// <summary>
+		/// Numero du telephone associé a la carte SIM
+		/// </summary>
+		public string SimNumber
+		{
+			get
+			{
+                byte[] data = this.RecordStore.b(0);
+				if (data == null)
+				{
+					return "";
+				}
+				else
+				{
+					return System.Text.Encoding.ASCII.GetString(data);
+				}
+			}
+			set
+			{
+				byte[] data = System.Text.Encoding.ASCII.GetBytes(value);
+                this.RecordStore.b(0, data);
+			}
+		}
+
+		/// <summary>
+		/// Nettoyage des contacts et preparation pour sauvegarde
+		/// </summary>
+		public override void FlushStore()
+		{
+			base.FlushStore();
+            this.RecordStore.b();
+		}
+
+		public override void CancelChannel()
+		{
+			global::k.ChannelHandle channel = base.gm;
+			if (channel != null)
+			{
+				channel.e();
+			}
+		}	
+
+		protected void ReserveRange(int iPos, int iMax)
+		{
+			SetRange(iPos,iMax,0,0);
+		}
+		protected void SetRange(int iPos, int iMax, int target, int unit)
+		{
+			base.s(iPos,iMax, target, unit);
+		}	
+		
+		/// <summary>
+		/// Demande d'ouverture de la session de synchronisation
+		/// </summary>
+		public override void BeginSession()
+		{
+			// The session counter is reference-counted: only the first BeginSession opens the
+			// channel and only the EndSession that brings the count back to zero closes it and
+			// flushes the record store.
+			this.gn = null;
+			if (this.OpenCount == 0)
+			{
+				OpenChannel();
+			}
+			this.OpenCount++;
+		}
+
+		/// <summary>
+		/// Demande de fermeture de la session de synchronisation	
+		/// </summary>
+		public override void EndSession()
+		{
+			if (this.OpenCount > 0)
+			{
+				this.OpenCount--;
+			}
+			if (this.OpenCount == 0)
+			{
+				CloseChannel();
+                this.RecordStore.c();
+			}
+		}
+
+		/// <summary>
+		/// Ouverture de la session de synchronisation
+		/// </summary>
+		protected void OpenChannel()
+		{
+			if (this.ContactStore == null)
+			{
+                this.ContactStore = this.jn.Driver.i().B(RepositoryKind);
+			}
+            // The contact memory is always resolved, but when a session is already open the
+            // existing channel is kept instead of opening a second one.
+            if (this.OpenCount != 0)
+            {
+                return;
+            }
+			this.gm = this.jn.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
+			this.gm.g(new global::k.ChannelHandle.ChannelStateHandler(A));
+		}
+
+		/// <summary>
+		/// Fermeture de la session de synchronisation
+		/// </summary>
+		protected void CloseChannel()
+		{
+            // While a session is open the channel stays up, so per-operation CloseChannel calls
+            // inside Save, Delete or Synchronize do nothing until EndSession brings the count back
+            // to zero.
+            if (this.OpenCount != 0)
+            {
+                return;
+            }
+			this.jn.ChannelProvider.B(this.gm);
+			this.gm = null;
+		}	
+
+		/// <summary>
+		/// Fermeture de la session
+		/// </summary>
+		public override void ResetState()
+		{
+			base.ResetState();
+            this.Entries.Clear();
+            this.RecordStore.C();
+		}
+
+
+		/// <summary>
+		/// Retourne vrai si la synchronisation des contacts a un sens
+		/// </summary>
+		public override bool CanBeSynchronized
+		{
+			get
+			{
+				if (this.jn == null) return false;
+				global::g.DeviceDriver driver = this.jn.Driver;
+				if (driver == null) return false;
+				global::Network.DriverSession provider = driver.i();
+				if (provider == null) return false;
+				if (provider.B(RepositoryKind) == null) return false;
+				if (this.jo.Phone == null || this.jo.Phone != this.jn) return false;
+				// Synchronisation is also allowed when a channel is already open, even if the
+				// device features do not list this channel usage.
+				return ((this.jn.DeviceFeatures & ChannelUsage) != 0 || gm != null);
+			}
+		}
+
+		/// <summary>
+		/// Retourne un identifiant pour le stockage
+		/// </summary>
+		public override string Id
+		{
+			get
+			{
+				// A SIM store is keyed by the SIM number so each card keeps its own cache; a phone
+				// store is keyed by its memory kind and the base identifier.
+				if (this.RepositoryKind == "SM")
+				{
+					return "SIM:" + this.jn.SimNumber;
+				}
+				return "PHONE_" + RepositoryKind + ":" + base.Id;
+			}
+		}
+
+		/// <summary>
+		/// Synchronisation des donnees
+		/// </summary>
+		public override bool Synchronize()
+		{
+			return SynchronizeWithOptions(false);
+		}
+
+        public override bool SynchronizeWithOptions(bool iEraseAlea)
+        {
+            if (!this.CanBeSynchronized)
+            {
+                return (false);
+            }
+            bool oRes = false;
+            global::g.DeviceDriver driver = this.jn.Driver;
+            //----------- Connexion
+            this.ContactStore = null;
+            OpenChannel();
+            try
+            {
+                this.Entries.Clear();
+                // Local entries and stored records are wiped before reading the device, so the
+                // cache holds exactly what the device returned on this run.
+                this.RecordStore.C();                
+                //------------ Memory
+                this.SimNumber = driver.b1();
+                this.ContactStore.A(this.gm);                
+
+                //------------- Stockage
+                if (this.ContactStore != null)
+                {
+                    this.CapabilityMap.ApplyMemory(this.ContactStore);
+                }
+                // Each device entry gets a fresh record id from the record store and is serialised
+                // immediately, so the cache is written up as reading goes along.
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                {
+                    PhoneBackedContact contact = new PhoneBackedContact(item);
+                    contact.D(this.CapabilityMap);
+                    this.Entries.Add(contact);
+                    contact.TeId = this.RecordStore.C();
+                    System.IO.MemoryStream ms = new MemoryStream();
+                    contact.WriteTo(ms);
+                    this.RecordStore.b(contact.TeId, ms.ToArray());
+                    contact.avt();
+                    // The channel is checked after every entry so a cancellation raised through
+                    // CancelChannel stops the read with a SyncException; the finally block still
+                    // closes the channel.
+                    if (gm.G())
+                    {
+                        throw (new global::l.SyncException());
+                    }
+                }
+                // Record 1 holds the serialised capabilities and record 0 holds the SIM number, so
+                // contact records come from RecordStore.C().
+                MemoryStream oStream = new MemoryStream();
+                CapabilityMap.A(oStream);
+                RecordStore.b(1, oStream.ToArray());
+                RecordStore.c();
+                Synchronized = true;
+                oRes = true;
+            }
+            finally
+            {
+                this.CloseChannel();
+            }
+            return oRes;
+        }
+		
+		public override bool NeedsReload()
+		{
+			return false;
+		}
+		
+		
+		/// <summary>
+		/// Ajoute ou met a jour un contact dans le telephone
+		/// </summary>
+		public override void Save(global::Configuration.Contact iContact)
+		{
+            global::L.PhoneContactRecord pContact = ((PhoneBackedContact)iContact).PhoneContact;
+            bool oForceChange = false;
+            // When the requested identifier differs from the device identifier of the entry, the
+            // entry is deleted from the device and created again under the new identifier instead
+            // of being edited in place.
+            if (!String.IsNullOrEmpty(iContact.MeId) && pContact != null)
+            {
+                if (iContact.MeId != pContact.H().ToString())
+                {
+                    oForceChange = true;
+                    Delete(iContact);
+                }
+            }
+
+            //------------------- Connexion
+            OpenChannel();
+            try
+            {
+				//------------------- Création
+				global::L.PhoneContactRecord newPhoneContact = ((PhoneBackedContact)iContact).PhoneContact;
+                if (oForceChange)
+                {
+                    newPhoneContact = null;
+                }
+                if (newPhoneContact == null)
+				{
+					((PhoneBackedContact)iContact).PhoneContact = ContactStore.b(gm, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
+				}
+				else
+				{
+					//------------------- Modification
+					newPhoneContact.a(iContact.Name);
+					newPhoneContact.b(((PhoneBackedContact)iContact).Number);
+					// Int32.Parse throws if MeId is empty or not numeric, so an entry edited in
+					// place needs a numeric identifier.
+					newPhoneContact.h(Int32.Parse(iContact.MeId));
+					newPhoneContact.e(iContact.Group);
+					newPhoneContact.c(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
+					newPhoneContact.f( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
+					newPhoneContact.d (iContact.Note ) ;	
+					ContactStore.B(gm, newPhoneContact);
+				}
+				// A record id of zero means the contact has never been cached, so a new record is
+				// allocated before writing.
+				if (((PhoneBackedContact)iContact).TeId == 0)
+				{
+                    ((PhoneBackedContact)iContact).TeId = RecordStore.C();
+				}
+
+				//------------------- Sauvegarde du buffer
+				MemoryStream nContact = new MemoryStream();
+				iContact.WriteTo(nContact);
+                this.RecordStore.b(((PhoneBackedContact)iContact).TeId, nContact.ToArray());
+				iContact.avt();
+			}
+			finally
+			{
+				//------------------- Fermeture
+				CloseChannel();
+			}
+
+            // After a delete and re-create, the whole list is read back from the device so the
+            // entries and record ids match what the device now holds; groups read as null are
+            // stored as empty strings.
+            if (oForceChange)
+            {
+                Entries.Clear();
+                RecordStore.C();                
+                //------------- Stockage
+                if (this.ContactStore != null)
+                {
+                    this.CapabilityMap.ApplyMemory(this.ContactStore);
+                }
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                {
+                    PhoneBackedContact contact = new PhoneBackedContact(item);
+                    if (contact.Group == null)
+                    {
+                        contact.Group = "";
+                    }
+                    contact.D(this.CapabilityMap);
+                    this.Entries.Add(contact);
+                    contact.TeId = this.RecordStore.C();
+                    System.IO.MemoryStream ms = new MemoryStream();
+                    contact.WriteTo(ms);
+                    this.RecordStore.b(contact.TeId, ms.ToArray());
+                    contact.avt();
+                }
+                MemoryStream oStream = new MemoryStream();
+                CapabilityMap.A(oStream);
+                RecordStore.b(1, oStream.ToArray());
+                RecordStore.c();
+            }
+        }
+		/// <summary>
+		/// Supprime un contact dans le telephone
+		/// </summary>
+		public override void Delete(global::Configuration.Contact iContact)
+		{
+			global::L.PhoneContactRecord pContact = ((PhoneBackedContact)iContact).PhoneContact;
+			// An entry never written to the device is only dropped from the list; no channel is
+			// opened.
+			if (pContact == null)
+			{
+                this.Entries.Remove(iContact);
+			}
+			else
+			{
+				//------------------- Connexion
+				OpenChannel();
+				try
+				{
+					ContactStore.a(gm, pContact);
+                    this.Entries.Remove(iContact);
+					if (((PhoneBackedContact)iContact).TeId != 0)
+					{
+                        this.RecordStore.b(((PhoneBackedContact)iContact).TeId);
+					}
+				}
+				finally
+				{
+					//------------------- Fermeture
+					CloseChannel();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Ajout d'un contact
+		/// </summary>
+		public override global::Configuration.Contact CreateContact()
+		{
+			// A new entry is refused with null once the list reaches the device limit; MaxContacts
+			// is zero until the contact memory is known, so nothing can be created before that.
+			if (this.Entries.Count >= MaxContacts)
+			{
+				return null;
+			}			
+			global::Configuration.Contact contact= new PhoneBackedContact();
+            this.Entries.Add(contact);
+			return contact;
+		}
+
+		/// <summary>
+		/// Ajout d'un contact
+		/// </summary>
+		public override global::Configuration.Contact CloneContact(global::Configuration.Contact iCopyOf)
+		{
+			if (this.Entries.Count >= MaxContacts)
+			{
+				return null;
+			}			
+			global::Configuration.Contact contact= new PhoneBackedContact(iCopyOf);
+            this.Entries.Add(contact);
+			return contact;
+		}
+
+		/// <summary>
+		/// Retourne la liste des contacts existants
+		/// </summary>
+		public override global::Configuration.Contact[] Contacts
+		{
+			get
+			{
+                return (global::Configuration.Contact[])this.Entries.ToArray(typeof(global::Configuration.Contact));
+			}
+		}
+		
+		/// <summary>
+		/// Retourne le nombre max de contacts géré
+		/// </summary>
+		public override int MaxContacts
+		{
+			get
+			{
+				if (this.ContactStore == null)
+				{
+					return 0;
+				}
+				return this.ContactStore.c();
+			}
+		}
+		
+		/// <summary>
+		/// Retourne vrai si le stockage est valide
+		/// </summary>
+		public override bool IsValid
+		{
+			get
+			{
+				// A store whose contact memory is not resolved yet counts as valid.
+				return this.ContactStore == null || this.ContactStore.H();
+			}
+		}
+
+		/// <summary>
+		/// Interface
+		/// </summary>
+		public override global::k.Capabilities Caps
+		{
+			get
+			{
+                return CapabilityMap;
+			}
+		}
+
+		/// <summary>
+		/// Retourne le nom du simple contact en interne
+		/// </summary>
+		public override	string Name
+		{
+			get
+			{
+				return "";
+			}
+		}
+
+        #region Fils
+
+        #region Table Contact
+        /// <summary>
+		/// Contact SIM
+		/// </summary>
+		public class PhoneBackedContact : global::Configuration.Contact
+		{
+            /// <summary>
+            /// Contrat contact telephone + carte SIM
+            /// </summary>
+			protected global::L.PhoneContactRecord InnerContact;
+
+            /// <summary>
+            /// Id du contact en général dans la base de données interne
+            /// </summary>
+            protected int RecordId;
+
+            /// <summary>
+            /// Permet de forcer l'id en surchargeant éventuellement l id du téléphone
+            /// </summary>
+            protected string MeIdOverride = "";
+
+            /// <summary>
+            /// Constructeur
+            /// </summary>
+			public PhoneBackedContact()
+			{
+				
+			}
+
+			/// <summary>
+			/// Constructeur
+			/// </summary>
+			public PhoneBackedContact(global::L.PhoneContactRecord iPhoneContact)
+			{
+				InnerContact = iPhoneContact;
+				fi = InnerContact.A();
+				// The secondary number goes in slot 1 only when the device has one; the main
+				// number always goes in slot 0, so the array has one or two items.
+				if (InnerContact.C() != "")
+				{
+					ft = new global::Configuration.Contact.ab[2];
+					ft[1] = new global::Configuration.Contact.ab(0,InnerContact.C());
+				}
+				else
+				{
+					ft = new global::Configuration.Contact.ab[1];					
+				}
+				ft[0] = new global::Configuration.Contact.ab(0,InnerContact.B());
+				if (InnerContact.F() != "")
+				{
+					fs = new global::Configuration.Contact.ab[1];
+					fs[0] = new global::Configuration.Contact.ab(0,InnerContact.F());
+				}
+				fo = InnerContact.E();
+				fj = InnerContact.D();
+			}
+	
+			/// <summary>
+			/// Constructeur
+			/// </summary>
+			public PhoneBackedContact(global::Configuration.Contact iCopyOf)
+			{
+				MeIdOverride = "";
+				fi = iCopyOf.Name;
+				// Name and first name are merged into one field with a single space, because a
+				// device entry has only one name field.
+				if (iCopyOf.FirstName != null && iCopyOf.FirstName != "")
+				{
+					if (fi.Length > 0)
+						fi += " ";
+					fi				+= iCopyOf.FirstName;
+				}
+				string number = iCopyOf.PrefPhoneNumber;
+				// A contact with no preferred number gets a placeholder number so the mandatory
+				// telephone field is never empty.
+				if (number == null)
+					number = "0000000000";
+				if (iCopyOf.PhoneNumbers.Length > 1)
+				{
+					ft = new global::Configuration.Contact.ab[2];
+					// Slot 1 takes the first number that differs from the preferred one; if every
+					// number matches, slot 1 stays null.
+					foreach (global::Configuration.Contact.ab pn in iCopyOf.PhoneNumbers)
+					{
+						if (pn.Value != number)
+						{
+							ft[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							break;
+						}
+					}
+				}
+				else
+				{
+					ft = new global::Configuration.Contact.ab[1];					
+				}
+				ft[0] = new global::Configuration.Contact.ab(0,number);
+
+				string email  = iCopyOf.PrefEMail;
+				if (email == null)
+					email = "";
+				if (iCopyOf.EMails.Length > 1)
+				{
+					fs = new global::Configuration.Contact.ab[2];
+					foreach (global::Configuration.Contact.ab pn in iCopyOf.EMails)
+					{
+						if (pn.Value != email)
+						{
+							fs[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							break;
+						}
+					}
+				}
+				else
+				{
+					fs = new global::Configuration.Contact.ab[1];					
+				}
+				fs[0] = new global::Configuration.Contact.ab(0,email);
+
+				fj				= iCopyOf.Note;
+				fo				= iCopyOf.Group;
+			}	
+			
+			/// <summary>
+			/// Numero de telephone
+			/// </summary>
+			public string Number
+			{
+				get
+				{
+					if (this.ft.Length > 0)
+					{
+						return this.ft[0].Value;
+					}
+					return "0000000000";
+				}
+			}
+	
+			/// <summary>
+			/// Sauvegarde du contact
+			/// </summary>
+			public override void WriteTo(Stream oStream)
+			{
+				global::Configuration.Contact.ae wStrm = new global::Configuration.Contact.ae(oStream);
+                // Format version 1 adds the identifier override at the end; ReadFrom still accepts
+                // version 0, which has no identifier.
+                wStrm.Write((byte)1);
+                wStrm.Write(this.fi);
+                wStrm.Write(this.fk);
+                wStrm.Write(this.fl);
+                wStrm.Write(this.fm);
+                wStrm.Write(this.fn);
+                wStrm.Write(this.fo);
+                ((global::i.BinaryCallWriter)wStrm).A(this.fp);
+                ((global::i.BinaryCallWriter)wStrm).A(this.fq);
+                ((global::i.BinaryCallWriter)wStrm).A(this.fr);
+                wStrm.A(this.fs);
+                wStrm.A(this.ft);
+                wStrm.A(this.fu);
+                wStrm.A(this.fv);
+                wStrm.A(this.fw);
+                wStrm.Write(this.fj);
+                wStrm.Write(this.MeId);
+                wStrm.Flush();
+			}
+
+            public override bool ReadFrom(System.IO.Stream iStream)
+            {
+                bool oRes = false;
+                MeIdOverride = "";
+                global::Configuration.Contact.ad rStrm = new global::Configuration.Contact.ad(iStream);
+                try
+                {
+                    int version = rStrm.ReadByte();
+                    // Versions above 1 and read errors leave the fields as they are and return
+                    // false, so a broken cache entry is skipped instead of stopping the load.
+                    if (version <= 1)
+                    {
+                        this.fi = rStrm.ReadString();
+                        this.fk = rStrm.ReadString();
+                        this.fl = rStrm.ReadString();
+                        this.fm = rStrm.ReadString();
+                        this.fn = rStrm.ReadString();
+                        this.fo = rStrm.ReadString();
+                        this.fp = ((global::j.BinaryCallReader)rStrm).A();
+                        this.fq = ((global::j.BinaryCallReader)rStrm).A();
+                        this.fr = ((global::j.BinaryCallReader)rStrm).A();
+                        this.fs = rStrm.A();
+                        this.ft = rStrm.A();
+                        this.fu = rStrm.A();
+                        this.fv = rStrm.A();
+                        this.fw = rStrm.avx();
+                        this.fj = rStrm.ReadString();
+                        if (version >= 1)
+                        {
+                            MeIdOverride = rStrm.ReadString();
+                        }
+                        oRes = true;
+                    }
+                }
+                catch (System.SystemException)
+                {
+                }
+                return (oRes);
+            }	
+
+			/// <summary>
+			/// Champ externe SIM
+			/// </summary>
+			public global::L.PhoneContactRecord PhoneContact
+			{
+				get
+				{
+					return InnerContact;
+				}
+				set
+				{
+					InnerContact = value;
+				}
+			}
+			
+			/// <summary>
+			/// Id en interne
+			/// </summary>
+			public int TeId
+			{
+				get
+				{
+					return RecordId;
+				}
+				set
+				{
+					RecordId = value;
+				}
+			}
+			
+			/// <summary>
+			/// Champ d'identification
+			/// </summary>
+			public override		string	MeId
+			{
+				get																			
+				{	
+					if (InnerContact == null)
+						return MeIdOverride;
+					// A non-empty override wins over the device identifier; Save relies on that
+					// difference to move an entry to a new device slot.
+					if (!String.IsNullOrEmpty(MeIdOverride))
+						return MeIdOverride;
+					return InnerContact.H().ToString();
+				}
+				set																			
+				{	
+					MeIdOverride =value;
+				}
+			}
+
+		}
+        #endregion
+        #region Table Capabilities
+        /// <summary>
+		/// Description du simple contact pour les sim
+		/// </summary>
+		protected class SimCapabilities : global::k.Capabilities
+		{
+			/// <summary>
+			/// Constructeur
+			/// </summary>
+			public SimCapabilities() : base("Contact SIMRep")
+			{
+				B(CapabilityFlag.Name, true);
+				C(CapabilityFlag.Name, 1);
+				b(CapabilityFlag.Name, 1);
+				B(CapabilityFlag.Telephone, true);
+				C(CapabilityFlag.Telephone, 1);
+				// Name and telephone start with a length of 256 and are mandatory, until
+				// ApplyMemory replaces these values with the device limits.
+				B(CapabilityFlag.Name, 256);
+				B(CapabilityFlag.Telephone, 256);
+                this.B("Name|Telephone", ',', '|');
+			}		
+	
+			/// <summary>
+			/// Mise à jour de l'interface
+			/// </summary>
+			public void ApplyMemory(global::n.ContactMemory iMemory)
+			{
+				B(CapabilityFlag.Name ,iMemory.D());
+				b(iMemory.d());
+				B(CapabilityFlag.Telephone ,iMemory.E());
+				B(CapabilityFlag.Group ,iMemory.F());
+				B(CapabilityFlag.Note ,iMemory.e());
+				// A memory that reports secondary numbers allows two telephone fields, otherwise
+				// only one; e-mail is allowed only when the memory gives it a length.
+				if (iMemory.G() > 0)
+				{
+					C(CapabilityFlag.Telephone,2);
+				}
+				else
+				{
+					C(CapabilityFlag.Telephone, 1);
+				}
+				if (iMemory.f() > 0)
+				{
+					C(CapabilityFlag.Email, 1);
+					B(CapabilityFlag.Email,iMemory.f());			
+				}
+				else
+				{
+					C(CapabilityFlag.Email, 0);					
+				}
+			}
+		}	
+		#endregion
+        #endregion
+    }
+}

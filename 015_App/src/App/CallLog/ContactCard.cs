@@ -1,0 +1,32 @@
+namespace App.CallLog
+{
+	public class ContactCard : Configuration.Contact
+	{
+		/// <summary>
+		/// Electronic business card of this contact; its content is only current after LoadCard has
+		/// run.
+		/// </summary>
+		protected Connections.A Card;
+
+		protected void SaveCard()
+		{
+			this.d(Card);
+		}
+
+		protected void LoadCard()
+		{
+			this.D(Card);
+		}
+
+		public new Connections.A VCard
+		{
+			get
+			{
+				// Reloads on every read, so callers see the stored card rather than an earlier
+				// in-memory copy.
+				this.LoadCard();
+				return Card;
+			}
+		}
+	}
+}

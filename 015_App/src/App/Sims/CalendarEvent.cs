@@ -1,0 +1,39 @@
+namespace App.Sims
+{
+  /// <summary>
+  /// Extension d'un événement agenda ou memo.
+  /// </summary>
+  public class CalendarEvent : global::Configuration.RepositoryEvent
+  {
+    protected global::Connections.VCalendarEntry vEvent;
+
+    /// <summary>
+    /// Constructeur
+    /// </summary>
+    public CalendarEvent(string iName)
+    {
+      vEvent = new global::Connections.VCalendarEntry(iName);
+    }
+
+    protected void LoadProperties()
+    {
+      this.LoadFromVEvent(vEvent);
+    }
+
+    protected void StoreProperties()
+    {
+      this.StoreToVEvent(vEvent);
+    }
+
+    public global::Connections.VCalendarEntry VEvent
+    {
+      get
+      {
+        // The properties are written into the entry on every read, so callers always get current
+        // values.
+        this.StoreProperties();
+        return vEvent;
+      }
+    }
+  }
+}

@@ -1,0 +1,23 @@
+namespace Drivers
+{
+    public class DriverBridge : O.d
+    {
+        public DriverBridge(App.CallLists.PhoneBase iPhone)
+            : base(iPhone.Driver)
+        {
+        }
+
+        /// <summary>
+        /// Forwards to the driver object handed to the base constructor by the phone.
+        /// </summary>
+        public override void Connect(k.ChannelHandle iChannel)
+        {
+            base.A.c(iChannel);
+        }
+
+        public override void Disconnect(k.ChannelHandle iChannel)
+        {
+            base.A.D(iChannel);
+        }
+    }
+}
