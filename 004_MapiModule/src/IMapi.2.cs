@@ -2,8 +2,8 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using MapiLibrary;
-using MapiLibrary.Folders;
-using MapiLibrary.Log;
+using static MapiLibrary.Folders;
+using static MapiLibrary.Log;
 
 namespace MapiModule
 {

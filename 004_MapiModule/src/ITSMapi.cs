@@ -3,7 +3,7 @@ using System.Threading;
 
 using Section = global::System.Threading.Monitor;
 using MapiLibrary;
-using MapiLibrary.Folders;
+using static MapiLibrary.Folders;
 using MapiModule;
 
 namespace MapiModule

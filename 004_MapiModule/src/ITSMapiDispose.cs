@@ -3,8 +3,8 @@ using System.Threading;
 
 using Section = global::System.Threading.Monitor;
 using MapiLibrary;
-using MapiLibrary.Folders;
-using MapiLibrary.Log;
+using static MapiLibrary.Folders;
+using static MapiLibrary.Log;
 
 namespace MapiModule
 {

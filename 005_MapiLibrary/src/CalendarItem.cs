@@ -18,7 +18,26 @@ namespace MapiLibrary
 			Anniversary = 1,
 			AllDayEvent = 2,
 			Meeting = 3,
-			Reminder = 4
+			Reminder = 4,
+			/// <summary>Other names of an all-day event.</summary>
+			Event = AllDayEvent,
+			eeRecurringEvent = AllDayEvent
+		}
+
+		/// <summary>
+		/// Event categories (values of Category).
+		/// </summary>
+		public enum EventCategory:int
+		{
+			eeNone = 0,
+			eeMiscellaneous = 1,
+			eeBusiness = 2,
+			eePersonal = 3,
+			eeVacation = 4,
+			eeMeeting = 5,
+			eeTravel = 6,
+			eeAnniversary = 7,
+			eePhoneCall = 8
 		}
 
 		/// <summary>

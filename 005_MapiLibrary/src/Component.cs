@@ -5,6 +5,14 @@ namespace MapiLibrary
 	/// </summary>
 	public abstract class Component
 	{
+		/// <summary>
+		/// Component types (values of ObjectType): a folder of contacts.
+		/// </summary>
+		public enum ComponentType
+		{
+			FOLDER = Folders.FolderItem.Contacts
+		}
+
 		private string	m_name;
 		private object	m_key;
 		private int m_objectType;

@@ -39,7 +39,38 @@ namespace MapiLibrary
 			Notes8x = 13,
 
 			/// <summary>Vista contacts.</summary>
-			ContactVista = 14
+			ContactVista = 14,
+
+			/// <summary>Client unknown (other names of Unknown).</summary>
+			OutlookUnknown = Unknown,
+			UNK = Unknown,
+			/// <summary>Windows address book: the Windows Contacts store, with its Windows
+			/// Calendar, has the capabilities of Vista contacts.</summary>
+			WAB = ContactVista,
+			/// <summary>Windows Calendar, part of the same client as WAB.</summary>
+			Windows = WAB,
+			/// <summary>Vista client reported by neither back-end here, kept apart from WAB.</summary>
+			Vista = 15,
+			Outlook_Vista = Vista,
+			/// <summary>Outlook 98.</summary>
+			Outlook98 = 7,
+			/// <summary>Outlook 97 and 98 (other names).</summary>
+			Outlook_97 = Outlook97,
+			Outlook_98 = Outlook98,
+			/// <summary>Outlook express 4, 5 and 6.</summary>
+			OE_4 = 8,
+			OE_5 = 9,
+			OE_6 = OutlookExpress,
+			/// <summary>Notes 5 to 8 (other names).</summary>
+			Lotus = Notes5x,
+			Lotus6 = Notes6x,
+			Lotus7 = Notes7x,
+			Lotus8 = Notes8x,
+			/// <summary>Notes 5.0, 5.0.1, 6 and 6.5.</summary>
+			LotusNotes50 = Notes5x,
+			LotusNotes501 = 16,
+			LotusNotes6 = Notes6x,
+			LotusNotes65 = 17
 		}
 
 		/// <summary>
@@ -62,6 +93,33 @@ namespace MapiLibrary
 			Tasks = 0X00000010,
 			/// <summary>Journal folder</summary>
 			Journal = 0X00000020,
+			/// <summary>Other names of Contacts, Events and Tasks.</summary>
+			CONTACTS = Contacts,
+			Contact = Contacts,
+			CALENDAR = Events,
+			Calendar = Events,
+			TASK = Tasks,
+			Task = Tasks,
+		}
+
+		/// <summary>
+		/// Folder types to enumerate (bits of FolderItem).
+		/// </summary>
+		[FlagsAttribute]
+		public enum Restrict
+		{
+			Contacts = FolderItem.Contacts,
+			Calendar = FolderItem.Events,
+			Tasks = FolderItem.Tasks,
+		}
+
+		/// <summary>
+		/// Item types a folder can hold.
+		/// </summary>
+		public enum CanContainTypes
+		{
+			/// <summary>Items of every type.</summary>
+			MIX = FolderItem.Contacts | FolderItem.Mail | FolderItem.Events | FolderItem.Notes | FolderItem.Tasks | FolderItem.Journal,
 		}
 
 		/// <summary>

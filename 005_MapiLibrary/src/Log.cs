@@ -10,7 +10,9 @@ namespace MapiLibrary
 		/// The order matters: a severity passes the filter when it is at or below MaxSeverity, so
 		/// Debug, the last value, lets everything through.
 		/// </summary>
-		public enum ESeverity {Error, Warning, Info, Debug};
+		public enum ESeverity {Error, Warning, Info, Debug,
+			/// <summary>Other names of the four severities.</summary>
+			ERROR = Error, WARNING = Warning, INFO = Info, DEBUG = Debug, Emergency = Error, Information = Info};
 		public ESeverity MaxSeverity { get{return m_MaxSeverity;} set{m_MaxSeverity = value;} }
 
 		public delegate void LogHandler(string iCategory, ESeverity iSeverity, string iText);

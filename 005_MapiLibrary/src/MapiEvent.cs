@@ -52,7 +52,52 @@ namespace MapiLibrary
 			Unknown = 0,
 			Contact = 1,
 			Event = 2,
-			Task = 3
+			Task = 3,
+			/// <summary>Other names: a contact changed (in view), a calendar changed, an event
+			/// folder item received (2) or sent (3).</summary>
+			MAPI_ONTVIEW = Contact,
+			ContactEvent = Contact,
+			Calendar = Event,
+			EventReceived = Event,
+			EventSent = Task
+		}
+
+		/// <summary>
+		/// Event types (values of EventType).
+		/// </summary>
+		public enum EventTypeItem
+		{
+			/// <summary>Kind not known yet: the contents need an update (the real kind is in
+			/// CallEvent).</summary>
+			UNKNOW = UpdateNeeded,
+			MAPI_CREATE = ObjectCreated,
+			MAPI_DELETE = ObjectDeleted,
+			MAPI_MODIFY = ObjectModified
+		}
+
+		/// <summary>
+		/// Object types (values of ObjType).
+		/// </summary>
+		public enum ObjTypeItem
+		{
+			MAPI_FOLDER = Folder,
+			MAPI_MESSAGE = Message
+		}
+
+		/// <summary>
+		/// Object types of calendar stores (values of ObjType): a calendar is a folder of events.
+		/// </summary>
+		public enum ObjectType
+		{
+			CALENDAR = Folder
+		}
+
+		/// <summary>
+		/// Flags of EventType: a change to a message whose contents need an update.
+		/// </summary>
+		public enum FlagType
+		{
+			MESSAGE = UpdateNeeded
 		}
 
 		/// <summary>

@@ -1,5 +1,5 @@
 using MapiLibrary;
-using MapiLibrary.Folders;
+using static MapiLibrary.Folders;
 
 namespace NotesWrapper
 {

@@ -9,7 +9,6 @@ using System.Net.Mail;
 using System.Net.Mime;
 using System.IO;
 using System.Drawing.Imaging;
-using Contacts;
 
 
 namespace VistaContacts

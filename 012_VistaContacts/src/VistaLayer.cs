@@ -212,8 +212,8 @@ namespace VistaContacts
         }
 
         /// <summary>
-        /// The version reported while initialized is fixed at Outlook2007 rather than read from the
-        /// system.
+        /// While initialized this is WAB, the client type that the contacts and calendars carry in
+        /// their folders and events, so that the host can match those events to this layer.
         /// </summary>
         public override Folders.Pim ClientVersion
         {
@@ -221,7 +221,7 @@ namespace VistaContacts
             {
                 if (IsInitialized)
                 {
-                    return Folders.Pim.Outlook2007;
+                    return Folders.Pim.WAB;
                 }
                 else
                 {
@@ -534,13 +534,15 @@ namespace VistaContacts
         }
         /// <summary>
         /// Version 6 and above are accepted, so later Windows versions pass as well; IsWinVista
-        /// matches only 6.0.
+        /// matches only 6.0. A Unix host is accepted too: there the contacts and calendar
+        /// libraries' stand-ins serve what Windows would.
         /// </summary>
         private static bool IsWinVistaOrAbove
         {
             get
             {
-                return System.Environment.OSVersion.Platform == PlatformID.Win32NT &&
+                return System.Environment.OSVersion.Platform == PlatformID.Unix ||
+                    System.Environment.OSVersion.Platform == PlatformID.Win32NT &&
                     System.Environment.OSVersion.Version.Major >= 6;
             }
         }

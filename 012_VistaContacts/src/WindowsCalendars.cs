@@ -1365,18 +1365,18 @@ namespace VistaContacts
          private void filesWatcher_Deleted(object sender, FileSystemEventArgs e)
          {
              VistaLayer.GetInstance().Info("filesWatcher_Deleted: " + e.ChangeType.ToString() + " " + e.Name);
-             CalendarChanged((int)MapiEvent.EventType.DELETE, e.FullPath);  
+             CalendarChanged((int)MapiEvent.EventTypeItem.MAPI_DELETE, e.FullPath);  
          }
          private void filesWatcher_Renamed(object sender, RenamedEventArgs e)
          {
              VistaLayer.GetInstance().Info("filesWatcher_Renamed: " + e.ChangeType.ToString() + " " + e.Name);
              // A rename is reported as a modify of the new path. The old path is not passed on.
-             CalendarChanged((int)MapiEvent.EventType.MODIFY, e.FullPath);
+             CalendarChanged((int)MapiEvent.EventTypeItem.MAPI_MODIFY, e.FullPath);
          }
          private void filesWatcher_Created(object sender, FileSystemEventArgs e)
          {
              VistaLayer.GetInstance().Info("filesWatcher_Created: " + e.ChangeType.ToString() + " " + e.Name);
-             CalendarChanged((int)MapiEvent.EventType.INSERT, e.FullPath);
+             CalendarChanged((int)MapiEvent.EventTypeItem.MAPI_CREATE, e.FullPath);
          }
          private void filesWatcher_Changed(object sender, FileSystemEventArgs e)
          {
@@ -1384,7 +1384,7 @@ namespace VistaContacts
              DateTime now = DateTime.Now;
              strTrace = string.Format("filesWatcher_Changed: {0} in <{1}> at {2}", e.ChangeType.ToString(), e.Name, now.ToLongTimeString());
              VistaLayer.GetInstance().Info(strTrace);
-             CalendarChanged((int)MapiEvent.EventType.MODIFY, e.FullPath);
+             CalendarChanged((int)MapiEvent.EventTypeItem.MAPI_MODIFY, e.FullPath);
          }
 
          /// <summary>
@@ -1400,13 +1400,13 @@ namespace VistaContacts
 
              switch (eventType)
              { 
-                 case (int)MapiEvent.EventType.INSERT:
+                 case (int)MapiEvent.EventTypeItem.MAPI_CREATE:
                      bNotify = true;
                      break;
-                 case (int)MapiEvent.EventType.MODIFY:
+                 case (int)MapiEvent.EventTypeItem.MAPI_MODIFY:
                      bNotify = true;
                      break;
-                 case (int)MapiEvent.EventType.DELETE:
+                 case (int)MapiEvent.EventTypeItem.MAPI_DELETE:
                      bNotify = true;
                      break;
              }

@@ -1363,7 +1363,19 @@ namespace Quasato.WifiModule
         /// <summary>WPA-NONE</summary>
         WpaNone = 5, 
         /// <summary>Unknown mode.</summary>
-        Unknown = 6
+        Unknown = 6,
+
+        // The names the connection module and manager use.
+        /// <summary>Same as <see cref="Open"/>.</summary>
+        WifiOpen = Open,
+        /// <summary>Same as <see cref="Wpa"/> (WPA with 802.1x).</summary>
+        WifiWpa8021x = Wpa,
+        /// <summary>Same as <see cref="WpaPreSharedKey"/>.</summary>
+        WifiWpaPsk = WpaPreSharedKey,
+        /// <summary>Same as <see cref="Wpa"/>.</summary>
+        WPA = Wpa,
+        /// <summary>Same as <see cref="WpaPreSharedKey"/>.</summary>
+        WPAPSK = WpaPreSharedKey
 
         #endregion
     }
@@ -1400,7 +1412,26 @@ namespace Quasato.WifiModule
         /// <summary>Third encryption is absent.</summary>
         Encryption3KeyAbsent = 7,
         /// <summary>Status is unknown.</summary>
-        Unknown = 8
+        Unknown = 8,
+
+        // The names the connection module and manager use: the cipher of each encryption, with
+        // its key set ("enabled") or not.
+        /// <summary>Same as <see cref="Disabled"/>.</summary>
+        WifiEncryptionOff = Disabled,
+        /// <summary>Same as <see cref="Encryption1Enabled"/>.</summary>
+        WifiEncryption1Enabled = Encryption1Enabled,
+        /// <summary>WEP, key absent: same as <see cref="Encryption1KeyAbsent"/>.</summary>
+        WEP = Encryption1KeyAbsent,
+        /// <summary>WEP, key set: same as <see cref="Encryption1Enabled"/>.</summary>
+        WEPEnabled = Encryption1Enabled,
+        /// <summary>TKIP, key absent: same as <see cref="Encryption2KeyAbsent"/>.</summary>
+        TKIP = Encryption2KeyAbsent,
+        /// <summary>TKIP, key set: same as <see cref="Encryption2Enabled"/>.</summary>
+        TKIPenabled = Encryption2Enabled,
+        /// <summary>AES, key absent: same as <see cref="Encryption3KeyAbsent"/>.</summary>
+        AES = Encryption3KeyAbsent,
+        /// <summary>AES, key set: same as <see cref="Encryption3Enabled"/>.</summary>
+        AESenabled = Encryption3Enabled
 
         #endregion
     }
@@ -1437,7 +1468,33 @@ namespace Quasato.WifiModule
         /// <summary>An error occurs.</summary>
         Error,
         /// <summary>Operation cancelled by user.</summary>
-        CancelledByUser
+        CancelledByUser,
+
+        // The names the connection module uses.
+        /// <summary>Same as <see cref="Opening"/>.</summary>
+        WifiOpening = Opening,
+        /// <summary>Same as <see cref="Infra"/>.</summary>
+        WifiInfra = Infra,
+        /// <summary>Same as <see cref="Power"/>.</summary>
+        WifiPower = Power,
+        /// <summary>Same as <see cref="WepAuthenticate"/>.</summary>
+        WifiWepAuthenticate = WepAuthenticate,
+        /// <summary>Same as <see cref="Associate"/>.</summary>
+        WifiAssociate = Associate,
+        /// <summary>Same as <see cref="DeAssociating"/>.</summary>
+        WifiDeAssociating = DeAssociating,
+        /// <summary>Same as <see cref="DeAssociated"/>.</summary>
+        WifiDeAssociated = DeAssociated,
+        /// <summary>Same as <see cref="Network"/>.</summary>
+        WifiNetwork = Network,
+        /// <summary>Same as <see cref="Established"/>.</summary>
+        WifiEstablished = Established,
+        /// <summary>Same as <see cref="Unknown"/>.</summary>
+        WifiUnknown = Unknown,
+        /// <summary>Same as <see cref="Error"/>.</summary>
+        WifiError = Error,
+        /// <summary>Same as <see cref="CancelledByUser"/>.</summary>
+        WifiCancelled = CancelledByUser
     }
 
     #endregion // EventStatusEnumeration

@@ -435,7 +435,7 @@ namespace DORRITIX.Software.SystemTools.Log
 							eventLogWriter.EventIdMapper = (EventLogWriter.EventIdMapping) Enum.Parse(typeof(EventLogWriter.EventIdMapping), valueRead, true);
 						foreach (SeverityLevel severity in Enum.GetValues(typeof(SeverityLevel)))
 							if ((valueRead = configurationEventLogWriter[this.keyName = "SeverityEquivalence." + severity.ToString()] as string) != null)
-								configurationEventLogWriter[severity] = (EventLogEntryType) Enum.Parse(typeof(EventLogEntryType), valueRead, true);
+								eventLogWriter[severity] = (EventLogEntryType) Enum.Parse(typeof(EventLogEntryType), valueRead, true);
 						if ((valueRead = configurationEventLogWriter[this.keyName = "StoreContextInfoInRawData"] as string) != null)
 							eventLogWriter.StoreContextInfoInRawData = int.Parse(valueRead, CultureInfo.InvariantCulture) == 0 ? false : true;
 						if ((valueRead = configurationEventLogWriter[this.keyName = "IncludePersistantLogItems"] as string) != null)

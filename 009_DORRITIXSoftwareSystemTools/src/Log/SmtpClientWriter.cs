@@ -721,7 +721,7 @@ namespace DORRITIX.Software.SystemTools.Log
 
                 // StandardizeOutput is applied to the whole body; IsControl decides which
                 // characters it treats as unprintable.
-                retval = SmtpClientWriter.StandardizeOutput(stringBuilder).ToString();
+                retval = this.StandardizeOutput(stringBuilder).ToString();
             }
             catch (LogWriterException)
             {

@@ -90,7 +90,7 @@ namespace ActiveSync
 					{
 						object o;
 
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							ConnectionManager.Logger.Info("RasGetProjectionInfo(" + hRasConn + ", RASP_PppIp" + pRasPppIp + ")");
 
 						retValue =
@@ -139,7 +139,7 @@ namespace ActiveSync
             // This method calls RasValidateEntryName, and ValidateEntryName below calls
             // RasDeleteEntry. Callers get the behaviour of the native call made, not the one the
             // method name suggests.
-            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				ConnectionManager.Logger.Info("RasValidateEntryName(" + phoneBookName + "," + entryName + ")");
 			
             retValue =
@@ -166,7 +166,7 @@ namespace ActiveSync
 		{
 			RasErrorCode retValue;
 			
-            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 ConnectionManager.Logger.Info("RasDeleteEntry(" + phoneBookName + "," + entryName + ")");
 
 			retValue = RasNative.RasDeleteEntry( phoneBookName, entryName);
@@ -191,7 +191,7 @@ namespace ActiveSync
 		{
 			RasErrorCode retValue;
 
-            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+            if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 ConnectionManager.Logger.Info("RasRenameEntry(" + phoneBookName + "," + 
 					oldEntryName + "," + newEntryName + ")");
 
@@ -228,12 +228,12 @@ namespace ActiveSync
 					Marshal.StructureToPtr(connStatus, pConnStatus, false);	//cause the marshaler creates a new block of memory each time we call it, we need to take a local ptr as param.
 					if (pConnStatus != IntPtr.Zero)
 					{
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							ConnectionManager.Logger.Info("RasGetConnectStatus(" + hRasConn + "," + pConnStatus + ")");
 						
 						retValue = RasNative.RasGetConnectStatus(hRasConn, pConnStatus);
 						
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose && 
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug && 
                             retValue != RasErrorCode.RasError_Success)
                             ConnectionManager.Logger.InfoFormat("RasGetConnectStatus returns {0}.", retValue);
 
@@ -271,7 +271,7 @@ namespace ActiveSync
 
 			// This log line repeats the non-success message from above and also reports success or
 			// an invalid handle.
-			if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+			if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				ConnectionManager.Logger.InfoFormat("RasGetConnectStatus returns {0}.", retValue);
 
 			return retValue;
@@ -519,7 +519,7 @@ namespace ActiveSync
 			RasErrorCode retValue = RasErrorCode.RasError_Unknown;
 			if (hRasConn != IntPtr.Zero)
 			{
-                if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+                if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					ConnectionManager.Logger.Info("RasHangUp(" + hRasConn + ")");
 			
 				retValue = RasNative.RasHangUp(hRasConn);
@@ -532,7 +532,7 @@ namespace ActiveSync
 				// FindConnectionHandle no longer reports this connection.
 				if (hashConnEntry.ContainsKey(hRasConn))
 				{
-                    if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+                    if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info(String.Format("RasHangUp: Remove {0}/{1}.", hRasConn, hashConnEntry[hRasConn]));
 					hashConnEntry.Remove(hRasConn);
 				}
@@ -579,7 +579,7 @@ namespace ActiveSync
 				{
 					IntPtr h = IntPtr.Zero;
 
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasDial(NULL," + phoneBookName + "," + pRasDialParams + ",1,...)");
 
 					// The delegate is replaced on every dial. Only the latest one is kept alive by
@@ -602,7 +602,7 @@ namespace ActiveSync
 					{
 						// hRasConn is left unchanged when the dial fails.
 						hRasConn = h;
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							ConnectionManager.Logger.Info(String.Format("RasDial: Add item handle:{0}/{1}.", h, entryName));
 							
 						hashConnEntry[hRasConn] = entryName;
@@ -639,7 +639,7 @@ namespace ActiveSync
 				ArrayList aRasDevInfoLocal = new ArrayList();
 				if (pRasDevInfo != IntPtr.Zero)
 				{
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasEnumDevices(" + pRasDevInfo + "," + cbBufferSizeTemp + "," + neededBufferSize + ")");
 				
 					retValue = RasNative.RasEnumDevices(pRasDevInfo, ref cbBufferSizeTemp, ref neededBufferSize);
@@ -656,7 +656,7 @@ namespace ActiveSync
 					{
 						pRasDevInfo = Marshal.ReAllocHGlobal(pRasDevInfo, new IntPtr(cbBufferSizeTemp));
 						Marshal.WriteInt32(pRasDevInfo, (int)cbBufferSize);
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							ConnectionManager.Logger.Info("RasEnumDevices(" + pRasDevInfo + "," + cbBufferSizeTemp + "," + neededBufferSize + ")");
 				
 						retValue = RasNative.RasEnumDevices(pRasDevInfo, ref cbBufferSizeTemp, ref neededBufferSize);
@@ -736,7 +736,7 @@ namespace ActiveSync
 
 				if (pRasEntryName != IntPtr.Zero)
 				{
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasEnumEntries(NULL," + phoneBookName + "," + pRasEntryName + "," + cbBufferSizeTemp + "," + neededEntriesSize + ")");
 					retValue = RasNative.RasEnumEntries(null, phoneBookName, pRasEntryName, ref cbBufferSizeTemp, ref neededEntriesSize);
 					if (ConnectionManager.Logger != null && retValue != RasErrorCode.RasError_Success)
@@ -757,7 +757,7 @@ namespace ActiveSync
 						// The dwSize of the first element is rewritten after the reallocation so
 						// the second call accepts the buffer.
 						Marshal.WriteInt32(pRasEntryName, (int) cbBufferSize);
-						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+						if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							ConnectionManager.Logger.Info("RasEnumEntries(NULL," + phoneBookName + "," + pRasEntryName + "," + cbBufferSizeTemp + "," + neededEntriesSize + ")");
 
 						retValue = RasNative.RasEnumEntries(null, phoneBookName, pRasEntryName, ref cbBufferSizeTemp, ref neededEntriesSize);
@@ -1079,7 +1079,7 @@ namespace ActiveSync
 					// a count of 0 stands in for the phone-number list.
 					byte apbPhoneNumber = 0;
 					uint cbSubEntries = 0;
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasSetEntryProperties(" + phoneBookName + "," + entryName + "," + pRasEntry + "," 
 							+ rasEntrySize  + ",..)");
 			
@@ -1130,7 +1130,7 @@ namespace ActiveSync
 					byte dummy = 0;
 					uint cbSubEntry = 0;
 
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasGetEntryProperties(" + phoneBookName + "," + entryName + "," + pRasEntry + "," 
 							+ rasEntryBufSize  + ",..)");
 
@@ -1376,7 +1376,7 @@ namespace ActiveSync
 
 				if (pRasCredentials != IntPtr.Zero)
 				{
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasGetCredentials(" + phoneBookName + "," + entryName +
 							"," + pRasCredentials + "," + rasCredentialsBufSize + ",..)");
 
@@ -1449,7 +1449,7 @@ namespace ActiveSync
 
 				if (pRasCredentials != IntPtr.Zero)
 				{
-					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+					if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						ConnectionManager.Logger.Info("RasSetCredentials(" + phoneBookName + "," + entryName +
 							"," + pRasCredentials + "," + rasCredentialsSize + ",..)");
 
@@ -1541,7 +1541,7 @@ namespace ActiveSync
 			RasConnectionStateEventArgs args = new RasConnectionStateEventArgs(hRasConn, rascs, Convert.ToInt32(dwError));
 			OnRasApiEvent(args);
 		
-			if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == TraceLevel.Verbose)
+			if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				ConnectionManager.Logger.Info(String.Format("RasDialFunc: H:{0} - State:{1}.", hRasConn, rascs));
 
             // A non-zero dwError hangs up the connection, which also drops its entry from

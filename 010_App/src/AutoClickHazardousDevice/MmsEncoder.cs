@@ -185,33 +185,33 @@ namespace AutoClickHazardousDevice
 			tBw.Flush();
 
 
-			App.Obex2.B tDecoder=new App.Obex2.B("application/vnd.wap.multipart.related");
-			tDecoder.A("Type",(object)"application/smil");
-			tDecoder.A("Start",(object)"<MAIN>");
+			App.Device.MimeBodyPart tDecoder=new App.Device.MimeBodyPart("application/vnd.wap.multipart.related");
+			tDecoder.AddParameter("Type",(object)"application/smil");
+			tDecoder.AddParameter("Start",(object)"<MAIN>");
 
-			App.Obex2.B tMediaDecoder=new App.Obex2.B("application/smil");
-			tMediaDecoder.A("Name",(object)"MAIN");
-			tMediaDecoder.A("Charset",(object)0x6A);
-			tMediaDecoder.a("Content-ID",(object)"<MAIN>");
-			tMediaDecoder.a("Content-Location",(object)"main.smil");
+			App.Device.MimeBodyPart tMediaDecoder=new App.Device.MimeBodyPart("application/smil");
+			tMediaDecoder.AddParameter("Name",(object)"MAIN");
+			tMediaDecoder.AddParameter("Charset",(object)0x6A);
+			tMediaDecoder.SetField("Content-ID",(object)"<MAIN>");
+			tMediaDecoder.SetField("Content-Location",(object)"main.smil");
 			tMediaDecoder.Value=Encoding.UTF8.GetBytes(smileText);
-			tDecoder.A(tMediaDecoder);
+			tDecoder.AddPart(tMediaDecoder);
 
 			for(int i=0;i<attachmentEntries.Count;i+=3)
 			{
-				tMediaDecoder=new App.Obex2.B((string)attachmentEntries[i]);
+				tMediaDecoder=new App.Device.MimeBodyPart((string)attachmentEntries[i]);
 				string tName=(string)attachmentEntries[i+1];
 				tMediaDecoder.Value=(byte[])attachmentEntries[i+2];
-				tMediaDecoder.A("Name",(object)tName);
+				tMediaDecoder.AddParameter("Name",(object)tName);
 				if(((string)attachmentEntries[i]).IndexOf("text")>=0)
 				{
-					tMediaDecoder.A("Charset",(object)0x6A);
+					tMediaDecoder.AddParameter("Charset",(object)0x6A);
 				}
-				tMediaDecoder.a("Content-ID",(object)("<"+tName+">"));
-				tMediaDecoder.a("Content-Location",(object)tName);
-				tDecoder.A(tMediaDecoder);
+				tMediaDecoder.SetField("Content-ID",(object)("<"+tName+">"));
+				tMediaDecoder.SetField("Content-Location",(object)tName);
+				tDecoder.AddPart(tMediaDecoder);
 			}
-			tDecoder.A(iStream);
+			tDecoder.WriteTo(iStream);
 		}
 
 	}

@@ -166,7 +166,7 @@ namespace CellBroadcast
                     packed[j++] = (byte)(this.PDU[idx + byteLen - 1] >> 1 & 0x7f);
                 }
 
-                this.message = global::DriveSwitching.TextCodecs.GSM.GetString(packed).Trim('\r').Trim('\n');
+                this.message = global::DriveSwitching.EncodingBase.GSM.GetString(packed).Trim('\r').Trim('\n');
 
                 if (global::App.Contacts2.Log.IsDebug)
                     global::App.Contacts2.Log.LogDebug("CBMDecoder: Decoded text: '{0}'.", new object[] { message });

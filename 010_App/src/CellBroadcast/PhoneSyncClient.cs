@@ -307,11 +307,11 @@ namespace CellBroadcast
 				if (t == "")
 				{
 					tCmdId = config.GetStringOrDefault("KPSV_CMD", @"AT+KPSV");
-					r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hnx(tCmdId);
+					r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmdId);
 					if (!r)
 						t = iChannel.Query(tCmdId);
 					else
-						t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hny(tCmdId);
+						t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedValue(tCmdId);
 				}
 
 				int tErrCode;
@@ -323,7 +323,7 @@ namespace CellBroadcast
 
 					throw iChannel.CreateErrorFromReply(t);
 				}
-				((SmartConnect.PhoneDriver)driver).ATCommandsCache.A(tCmdId, t);
+				((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreValue(tCmdId, t);
 
 				protocolVersion = (int.Parse(i.Groups["maj"].Value) * 100) + int.Parse(i.Groups["min"].Value);
 				if (!r)
@@ -348,7 +348,7 @@ namespace CellBroadcast
 					if (t == "")
 					{
 						tCmdId = config.GetStringOrDefault("KPSL_Q_CMD", @"AT+KPSL=?");
-						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hnx(tCmdId);
+						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmdId);
 						if (!r)
 						{
 							t = iChannel.Query(tCmdId);
@@ -356,10 +356,10 @@ namespace CellBroadcast
 								return false;
 
 							iChannel.CheckOk();
-							((SmartConnect.PhoneDriver)driver).ATCommandsCache.A(tCmdId, t);
+							((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreValue(tCmdId, t);
 						}
 						else
-							t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hny(tCmdId);
+							t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedValue(tCmdId);
 					}
 
 					ArrayList tCategories = new ArrayList();
@@ -630,11 +630,11 @@ namespace CellBroadcast
 
 					tObject.ContentCode = tMatch.Groups["content"].Value;
 					if (iChannel.Utf8Encoding)
-						tObject.DisplayName = Encoding.UTF8.GetString(TextCodecs.Byte.GetBytes(tMatch.Groups["name"].Value));
+						tObject.DisplayName = Encoding.UTF8.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(tMatch.Groups["name"].Value));
 					else if (iChannel.Ucs2Encoding)
-						tObject.DisplayName = TextCodecs.UCS2.GetString(TextCodecs.Byte.GetBytes(tMatch.Groups["name"].Value));
+						tObject.DisplayName = DriveSwitching.EncodingBase.UCS2.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(tMatch.Groups["name"].Value));
 					else if (iChannel.Utf7Encoding)
-						tObject.DisplayName = Encoding.UTF7.GetString(TextCodecs.Byte.GetBytes(tMatch.Groups["name"].Value));
+						tObject.DisplayName = Encoding.UTF7.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(tMatch.Groups["name"].Value));
 					else
 						tObject.DisplayName = tMatch.Groups["name"].Value;
 					TypeMapping o = (TypeMapping)typeMappings[tObject.ContentCode];
@@ -690,7 +690,7 @@ namespace CellBroadcast
 					string tCmd = config.GetStringOrDefault("KPSCAP_CMD", @"AT+KPSCAP=""{id}""").Replace("{id}", iId);
 					byte[] r = null;
 
-					bool tCache = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hnx(tCmd);
+					bool tCache = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmd);
 					if (!tCache)
 					{
 						string tRep = iChannel.SendCommand(tCmd, tTimeout);
@@ -705,10 +705,10 @@ namespace CellBroadcast
 
 						r = iChannel.ReadBytes(tSize, tTimeout);
 						AwaitCommandTermination(iChannel, tTimeout);
-						((SmartConnect.PhoneDriver)driver).ATCommandsCache.A(tCmd, r);
+						((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreBytes(tCmd, r);
 					}
 					else
-						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.hnz(tCmd);
+						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedBytes(tCmd);
 
 					return r;
 				}
@@ -951,9 +951,9 @@ namespace CellBroadcast
 
 				string tRevAlea;
 				if (hasUriInfo)
-					tRevAlea = TextCodecs.BinHex.GetString(tData, 0, 10);
+					tRevAlea = DriveSwitching.EncodingBase.BinHex.GetString(tData, 0, 10);
 				else
-					tRevAlea = TextCodecs.BinHex.GetString(tData, 1, 10);
+					tRevAlea = DriveSwitching.EncodingBase.BinHex.GetString(tData, 1, 10);
 				if (tRevAlea != iAlea)
 					return false;
 
@@ -983,7 +983,7 @@ namespace CellBroadcast
 
 						if (tId != "")
 						{
-							tId = Encoding.ASCII.GetString(TextCodecs.UCS2.GetBytes(tId));
+							tId = Encoding.ASCII.GetString(DriveSwitching.EncodingBase.UCS2.GetBytes(tId));
 							object tOldState = tState[tId];
 							if (tOldState != null)
 							{
@@ -1001,7 +1001,7 @@ namespace CellBroadcast
 					for (int i = 1; i < tNumEntries; i++)
 					{
 						iChannel.ReportProgress(1, tNumEntries);
-						string tId = TextCodecs.BinHex.GetString(tData, (i * 11) + 1, 10);
+						string tId = DriveSwitching.EncodingBase.BinHex.GetString(tData, (i * 11) + 1, 10);
 						int tStatus = tData[i * 11];
 						object tOldState = tState[tId];
 						if (tOldState != null)

@@ -69,7 +69,7 @@ namespace CellBroadcast
 		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
 		{
 			// Reads only from the client cache, so the id must have come from an earlier listing.
-			System.IO.MemoryStream stream = new System.IO.MemoryStream(TextCodecs.Byte.GetBytes(syncClient.GetCachedData(iId)));
+			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));
 			CalendarEntry entry = new CalendarEntry(ClassName2);
 			entry.Read(stream);
 			return entry;
@@ -84,7 +84,7 @@ namespace CellBroadcast
 		{
 			System.IO.MemoryStream stream = new System.IO.MemoryStream();
 			iEvent.Write(stream);
-			return syncClient.WriteObject(iChannel, TextCodecs.Byte.GetString(stream.ToArray()), iId);
+			return syncClient.WriteObject(iChannel, EncodingBase.Byte.GetString(stream.ToArray()), iId);
 		}
 
 		public override string ExportEvents(Channel iChannel)
@@ -135,7 +135,7 @@ namespace CellBroadcast
 					{
 						System.IO.MemoryStream stream = new System.IO.MemoryStream();
 						iOperations[index].VEvent.Write(stream);
-						syncOperations[index] = new ObjectSyncClient.SyncOperation(iOperations[index].Id, smlW.SyncFlags.srfEvent, TextCodecs.Byte.GetString(stream.ToArray()));
+						syncOperations[index] = new ObjectSyncClient.SyncOperation(iOperations[index].Id, smlW.SyncFlags.srfEvent, EncodingBase.Byte.GetString(stream.ToArray()));
 					}
 				}
 				try

@@ -284,7 +284,7 @@ namespace CiscoVpn
 		/// </summary>
 		public SerialPortStream()
 		{
-			TextEncoding = DriveSwitching.Encodings.Byte;
+			TextEncoding = DriveSwitching.EncodingBase.Byte;
 		}
 		#endregion
 		#region Logon/Disconnect

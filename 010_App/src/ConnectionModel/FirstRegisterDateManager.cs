@@ -6,6 +6,7 @@ using App.Obex;
 using App.Obex2;
 
 using System.Net.NetworkInformation;
+using SerialNumber2 = App.Configuration.MachineLicense.SerialNumber2;
 
 namespace ConnectionModel
 {
@@ -71,7 +72,7 @@ namespace ConnectionModel
             int daysRegisteredUniqueId;
             foreach (SerialNumber2 oSerial in serials)
             {
-                if (oSerial.Class == SerialNumber2.SerialClass.Standard)
+                if (oSerial.Class == SerialNumber2.SerialClass.Single)
                 {
                     // A stored value of 0 means "not yet registered". Only the first call writes
                     // the date, so later calls never move it.
@@ -210,7 +211,7 @@ namespace ConnectionModel
             List<string> groupSerailsToCheck = new List<string>();
             foreach (SerialNumber2 oSerial in serials)
             {
-                if (oSerial.Class == SerialNumber2.SerialClass.Standard)
+                if (oSerial.Class == SerialNumber2.SerialClass.Single)
                     standardSerialsToCheck.Add(oSerial.Value);
 
                 if (oSerial.Class == SerialNumber2.SerialClass.Group)

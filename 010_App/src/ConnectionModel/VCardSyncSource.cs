@@ -45,7 +45,7 @@ namespace ConnectionModel
 
 		public override VCard ReadCard2(Channel iChannel, string iId)
 		{
-			System.IO.MemoryStream stream = new System.IO.MemoryStream(TextCodecs.Byte.GetBytes(syncClient.GetCachedData(iId)));
+			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));
 			VCard card = new VCard();
 			card.Read(stream);
 			return card;
@@ -65,7 +65,7 @@ namespace ConnectionModel
 			encoderParams.Support8Bits = false;
 			iCard.WriteCard(stream, EncoderParams);
 			encoderParams.Support8Bits = support8Bits;
-			return syncClient.WriteObject(iChannel, TextCodecs.Byte.GetString(stream.ToArray()), iId);
+			return syncClient.WriteObject(iChannel, EncodingBase.Byte.GetString(stream.ToArray()), iId);
 		}
 
 		private void OnListProgress(int iId, smlW.SyncErrorType iError, int iVal, int iMax)
@@ -162,7 +162,7 @@ namespace ConnectionModel
 						encoderParams.Support8Bits = false;
 						iOperations[index].VCard.WriteCard(stream, EncoderParams);
 						encoderParams.Support8Bits = support8Bits;
-						syncOperations[index] = new ObjectSyncClient.SyncOperation(iOperations[index].Id, smlW.SyncFlags.srfVCard, TextCodecs.Byte.GetString(stream.ToArray()));
+						syncOperations[index] = new ObjectSyncClient.SyncOperation(iOperations[index].Id, smlW.SyncFlags.srfVCard, EncodingBase.Byte.GetString(stream.ToArray()));
 					}
 				}
 				try

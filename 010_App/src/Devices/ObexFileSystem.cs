@@ -8,7 +8,7 @@ using T=App.Contacts2;
 using OC=App.Contacts.Simulator;
 using FS=CountedFields;
 using IO=System.IO;
-using BinHex=DriveSwitching.Encodings.BinHex;
+using EncodingBase=DriveSwitching.EncodingBase;
 
 
 #region Obex file system classes
@@ -79,16 +79,16 @@ namespace Devices
 		{
 			Byte[] bytes=new byte[iStream.Length];
 			iStream.Read(bytes,0,Convert.ToInt32(iStream.Length));
-			string rep=BinHex.GetString(bytes);
+			string rep=EncodingBase.BinHex.GetString(bytes);
 			// if header does not exists correct it
 			string string_XML_part   = " version=\"1.0\"?>";
-			int string_XML_part_Size=BinHex.GetString(Encoding.ASCII.GetBytes(string_XML_part)).Length;
-			int ind=rep.IndexOf(BinHex.GetString(Encoding.ASCII.GetBytes(string_XML_part)));
+			int string_XML_part_Size=EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes(string_XML_part)).Length;
+			int ind=rep.IndexOf(EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes(string_XML_part)));
 			if (ind >= 0)
 			{
-				string fixedRep=BinHex.GetString(Encoding.ASCII.GetBytes("<?xml version=\"1.0\"?>"));
+				string fixedRep=EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes("<?xml version=\"1.0\"?>"));
 				fixedRep+=rep.Substring(ind + string_XML_part_Size);
-				bytes=BinHex.GetBytes(fixedRep);    
+				bytes=EncodingBase.BinHex.GetBytes(fixedRep);    
 			}
 			iStream.Dispose();
 			System.IO.MemoryStream output=new System.IO.MemoryStream(bytes,false);
@@ -103,12 +103,12 @@ namespace Devices
 			string rep;
 			for(i=0;i<replaceStrings.Length;i++)
 			{
-				rep=BinHex.GetString(bytes);
+				rep=EncodingBase.BinHex.GetString(bytes);
 				string[] replString=replaceStrings[i].Split(new char[]{'$'});
-				if((replString.Length==2)&&(rep.IndexOf(BinHex.GetString(Encoding.ASCII.GetBytes(replString[0])))>=0))
+				if((replString.Length==2)&&(rep.IndexOf(EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes(replString[0])))>=0))
 				{
-					rep=rep.Replace(BinHex.GetString(Encoding.ASCII.GetBytes(replString[0])), BinHex.GetString(Encoding.ASCII.GetBytes(replString[1])));
-					bytes=BinHex.GetBytes(rep);    
+					rep=rep.Replace(EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes(replString[0])), EncodingBase.BinHex.GetString(Encoding.ASCII.GetBytes(replString[1])));
+					bytes=EncodingBase.BinHex.GetBytes(rep);    
 				}
 			}
 

@@ -21,7 +21,7 @@ namespace Devices {
 		protected IPhonebookStore simVCardApi;
 		protected IPhonebookStore mmsVCardApi;
 
-        public PhoneFileDriver(DriverIniFile iDrvFile) : base(iDrvFile)
+        public PhoneFileDriver(IniFile iDrvFile) : base(iDrvFile)
         {
             
         }

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using DriveSwitching.J;
+using DriveSwitching;
 using Channels;
 
 namespace Devices
@@ -135,12 +135,12 @@ namespace Devices
 			{
 				// GSM is chosen when the text survives a round trip through the GSM alphabet.
 				// Otherwise UCS2 is used.
-				if(iText == GSM.GetString(GSM.GetBytes(iText))) iEncoding=AlphabetType.GSM;
+				if(iText == EncodingBase.GSM.GetString(EncodingBase.GSM.GetBytes(iText))) iEncoding=AlphabetType.GSM;
 				else iEncoding=AlphabetType.UCS2;
 			}
 			byte[] iData;
 			if(iEncoding==AlphabetType.UCS2) iData=System.Text.Encoding.BigEndianUnicode.GetBytes(iText);
-			else iData=GSM.GetBytes(iText);
+			else iData=EncodingBase.GSM.GetBytes(iText);
 			this.SetUserDataWithEncoding(iData, iEncoding);
 		}
 		public void SetUserDataWithEncoding(byte[] iData, AlphabetType iEncoding) { userData = iData; encoding = iEncoding; }

@@ -24,7 +24,7 @@ namespace Devices
         /// The content string is passed as the object type when raw data is uploaded through
         /// AddObjectData.
         /// </summary>
-        public SyncCategory(App.Core.PhoneDriver iDriver, string iCategory, string iContent)
+        public SyncCategory(App.Core.SyncClientDriver iDriver, string iCategory, string iContent)
         {
             SyncLink = iDriver.SyncAT;
 
@@ -37,7 +37,7 @@ namespace Devices
         /// <summary>
         /// Without a content string, AddObjectData uploads with a null type.
         /// </summary>
-        public SyncCategory(App.Core.PhoneDriver iDriver, string iCategory)
+        public SyncCategory(App.Core.SyncClientDriver iDriver, string iCategory)
         {
             SyncLink = iDriver.SyncAT;
 
@@ -158,7 +158,7 @@ namespace Devices
             return CapsData;
         }
 
-        public App.Core.PhoneDriver Driver
+        public App.Core.SyncClientDriver Driver
         {
             get
             {

@@ -191,6 +191,9 @@ namespace DriveSwitching
         Gsm = 2,
         Modem = 3,
         Unknown = -1,
+        WirelessLAN = Wireless,
+        InternetNetworkDialUp = UmtsEdgeGprs,
+        RemoteAccessService = Gsm,
     }
 
     public interface IMmsStorage

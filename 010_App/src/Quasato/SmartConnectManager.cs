@@ -16,6 +16,8 @@ using App.Storage;
 using AutoClickHazardousDevice;
 using CountedFields;
 using DriveSwitching;
+using SmartConnect;
+using ConnectionState = Quasato.Connection.ConnectionState;
 
 namespace Quasato
 {
@@ -36,7 +38,7 @@ namespace Quasato
             #endregion
 
             #region Add profile
-            public void AddProfile(int deviceId, ConnectionProfile profile, string profileBook, IList<PoolInfo> pools)
+            public void AddProfile(int deviceId, ConnectionProfile profile, string profileBook, IList<ControlFile> pools)
             {
                 if (logger != null)
                 {
@@ -65,14 +67,14 @@ namespace Quasato
                 }
 
                 //Query the device
-                SmartConnectDataSet.DeviceRow enableDevice = null;
+                SmartConnectDataSet.DevicesRow2 enableDevice = null;
 
                 try
                 {
                     // Select(...)[0] throws IndexOutOfRangeException when no device row has this
                     // id. The catch turns that into a SmartConnectException carrying catalog
                     // message 7 and the id.
-                    enableDevice = (SmartConnectDataSet.DeviceRow)dataSet.Devices.Select(String.Format("DeviceId = '{0}'", deviceId))[0];
+                    enableDevice = (SmartConnectDataSet.DevicesRow2)dataSet.Devices.Select(String.Format("DeviceId = '{0}'", deviceId))[0];
                 }
                 catch (Exception ex)
                 {
@@ -94,7 +96,7 @@ namespace Quasato
                 }
 
                 //Query the strategy list, search if the profile already exists
-                SmartConnectDataSet.StrategyRow[] profileArray = null;
+                SmartConnectDataSet.StrategyRow2[] profileArray = null;
 
                 try
                 {
@@ -102,11 +104,11 @@ namespace Quasato
                     // Every other type counts as a duplicate by name.
                     if (profile is ConnectionProfileWirelessLan)
                     {
-                        profileArray = (SmartConnectDataSet.StrategyRow[])dataSet.Strategy.Select(string.Format("Bssid = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(((ConnectionProfileWirelessLan)profile).Bssid), EscapeFilterValue(profileBook), enableDevice.DeviceId));
+                        profileArray = (SmartConnectDataSet.StrategyRow2[])dataSet.Strategy.Select(string.Format("Bssid = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(((ConnectionProfileWirelessLan)profile).Bssid), EscapeFilterValue(profileBook), enableDevice.DeviceId));
                     }
                     else
                     {
-                        profileArray = (SmartConnectDataSet.StrategyRow[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(profile.Name), EscapeFilterValue(profileBook), enableDevice.DeviceId));
+                        profileArray = (SmartConnectDataSet.StrategyRow2[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(profile.Name), EscapeFilterValue(profileBook), enableDevice.DeviceId));
                     }
 
                     if ((profileArray != null) && (profileArray.Length > 0))
@@ -125,7 +127,7 @@ namespace Quasato
                         {
                             // The duplicate notice is written only at Loggin severity, but the
                             // early return happens at every severity.
-                            if (logger != null && logger.Severity == SeverityType.Loggin)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 // Cannot overwrite an existing profile
                                 logger.InfoFormat("AddProfile: Profile {0}{1}/{2} - {3} already exists ==> exit.", profile.Name, profile is ConnectionProfileWirelessLan ? string.Format("-{0}", ((ConnectionProfileWirelessLan)profile).Bssid) : "", profileBook, enableDevice.Name);
@@ -167,7 +169,7 @@ namespace Quasato
             #endregion
 
             #region Add profile with access point information
-            public void AddProfile(int deviceId, AccessPointInformation network, IList<PoolInfo> pools)
+            public void AddProfile(int deviceId, AccessPointInformation network, IList<ControlFile> pools)
             {
                 if (logger != null)
                 {
@@ -193,11 +195,11 @@ namespace Quasato
                 }
 
                 // Identity the device
-                SmartConnectDataSet.DeviceRow enableDevice = null;
+                SmartConnectDataSet.DevicesRow2 enableDevice = null;
 
                 try
                 {
-                    enableDevice = (SmartConnectDataSet.DeviceRow)dataSet.Devices.Select(string.Format("DeviceId = '{0}'", deviceId))[0];
+                    enableDevice = (SmartConnectDataSet.DevicesRow2)dataSet.Devices.Select(string.Format("DeviceId = '{0}'", deviceId))[0];
                 }
                 catch
                 {
@@ -205,16 +207,16 @@ namespace Quasato
                 }
 
                 // Network (AP) profile already created?
-                SmartConnectDataSet.StrategyRow[] profileArray = null;
+                SmartConnectDataSet.StrategyRow2[] profileArray = null;
 
                 try
                 {
                     // A duplicate is detected by BSSID alone in the personal phonebook, so the
                     // same SSID seen through another access point still gets its own row.
-                    profileArray = (SmartConnectDataSet.StrategyRow[])dataSet.Strategy.Select(string.Format("Bssid = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(network.Bssid), EscapeFilterValue(connectionManager.PersonalPhonebook), enableDevice.DeviceId));
+                    profileArray = (SmartConnectDataSet.StrategyRow2[])dataSet.Strategy.Select(string.Format("Bssid = '{0}' AND Book = '{1}' AND DeviceId = '{2}'", EscapeFilterValue(network.Bssid), EscapeFilterValue(connectionManager.PersonalPhonebook), enableDevice.DeviceId));
                     if ((profileArray != null) && (profileArray.Length > 0))
                     {
-                        if (logger != null && logger.Severity == SeverityType.Loggin)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             // Cannot overwrite an existing profile
                             logger.InfoFormat("AddProfile: Profile {0}/personal - {1} already exists ==> exit.", network.Ssid, enableDevice.Name);
@@ -232,7 +234,7 @@ namespace Quasato
 
                 // A match on either SSID or BSSID in the friendly list is enough to mark the new
                 // row as a friendly hotspot. With no match it stays HotspotInTheAir.
-                SmartConnectDataSet.FriendlyHotspotRow[] hotspotArray = (SmartConnectDataSet.FriendlyHotspotRow[])dataSet.FriendlyHotspots.Select(string.Format("Ssid = '{0}' OR Bssid = '{1}'", EscapeFilterValue(network.Ssid), EscapeFilterValue(network.Bssid)));
+                SmartConnectDataSet.FriendlyHotspotsRow[] hotspotArray = (SmartConnectDataSet.FriendlyHotspotsRow[])dataSet.FriendlyHotspots.Select(string.Format("Ssid = '{0}' OR Bssid = '{1}'", EscapeFilterValue(network.Ssid), EscapeFilterValue(network.Bssid)));
                 if ((hotspotArray != null) && (hotspotArray.Length > 0))
                 {
                     hotspotType = HotspotType.FriendlyHotspots;
@@ -274,7 +276,7 @@ namespace Quasato
 
                 // This lookup filters only on name and book, and deviceId is never used. A
                 // matching profile is removed from every device that holds it.
-                SmartConnectDataSet.StrategyRow[] profileArray = (SmartConnectDataSet.StrategyRow[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Book = '{1}'", EscapeFilterValue(profileName), EscapeFilterValue(profileBook)));
+                SmartConnectDataSet.StrategyRow2[] profileArray = (SmartConnectDataSet.StrategyRow2[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Book = '{1}'", EscapeFilterValue(profileName), EscapeFilterValue(profileBook)));
                 if (profileArray == null || profileArray.Length == 0)
                 {
                     if (logger != null)
@@ -287,7 +289,7 @@ namespace Quasato
 
                 try
                 {
-                    foreach (SmartConnectDataSet.StrategyRow profileRow in profileArray)
+                    foreach (SmartConnectDataSet.StrategyRow2 profileRow in profileArray)
                     {
                         if (logger != null)
                         {
@@ -312,7 +314,7 @@ namespace Quasato
                     throw new SmartConnectException(16L);
                 }
 
-                if (logger != null && logger.Severity == SeverityType.Loggin)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 {
                     DumpDatabase();
                 }
@@ -405,16 +407,16 @@ namespace Quasato
 
                     try
                     {
-                        IList<PoolInfo> pools = GetPoolsFromProfile2(profileName, network.Bssid);
+                        IList<ControlFile> pools = GetPoolsFromProfile2(profileName, network.Bssid);
                         if (pools != null && pools.Count > 0)
                         {
-                            foreach (PoolInfo pool in pools)
+                            foreach (ControlFile pool in pools)
                             {
                                 // Pool id 0 is skipped, so it never gets a backup entry.
                                 if (pool.PoolId != 0)
                                 {
                                     // Add a pool entry
-                                    SmartConnectDataSet.PoolSettingRow newRow = dataSet.PoolSettings.NewPoolSettingsRow();
+                                    SmartConnectDataSet.PoolProfileRow newRow = dataSet.PoolSettings.NewPoolSettingsRow();
                                     newRow.PoolId = pool.PoolId;
                                     newRow.ProfileName = profileName;
                                     // ProfileId and Priority of -1 leave the saved pool entry
@@ -458,7 +460,7 @@ namespace Quasato
 
                 // The private overload matches name, BSSID and book together and ignores deviceId.
                 // A null macAddress passes through EscapeFilterValue as null.
-                SmartConnectDataSet.StrategyRow[] profileArray = (SmartConnectDataSet.StrategyRow[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Bssid = '{1}' AND Book = '{2}'", EscapeFilterValue(profileName), EscapeFilterValue(macAddress), EscapeFilterValue(profileBook)));
+                SmartConnectDataSet.StrategyRow2[] profileArray = (SmartConnectDataSet.StrategyRow2[])dataSet.Strategy.Select(string.Format("Name = '{0}' AND Bssid = '{1}' AND Book = '{2}'", EscapeFilterValue(profileName), EscapeFilterValue(macAddress), EscapeFilterValue(profileBook)));
                 if (profileArray == null || profileArray.Length == 0)
                 {
                     if (logger != null)
@@ -471,7 +473,7 @@ namespace Quasato
 
                 try
                 {
-                    foreach (SmartConnectDataSet.StrategyRow profileRow in profileArray)
+                    foreach (SmartConnectDataSet.StrategyRow2 profileRow in profileArray)
                     {
                         if (logger != null)
                         {
@@ -494,7 +496,7 @@ namespace Quasato
 
                 // The full database dump runs only at Loggin severity, after the change has been
                 // committed.
-                if (logger != null && logger.Severity == SeverityType.Loggin)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 {
                     DumpDatabase();
                 }
@@ -529,7 +531,7 @@ namespace Quasato
                 try
                 {
                     //Query the profile priority
-                    SmartConnectDataSet.ProfilesPriorityRow[] priorityRow = (SmartConnectDataSet.ProfilesPriorityRow[])dataSet.ProfilesPriority.Select(string.Format("ProfileTypeId = '{0}'", (int)profileType));
+                    SmartConnectDataSet.ProfilesPriorityRow2[] priorityRow = (SmartConnectDataSet.ProfilesPriorityRow2[])dataSet.ProfilesPriority.Select(string.Format("ProfileTypeId = '{0}'", (int)profileType));
                     if (priorityRow == null || priorityRow.Length == 0)
                     {
                         return -1;
@@ -604,7 +606,7 @@ namespace Quasato
                 try
                 {
                     // Query the device
-                    SmartConnectDataSet.DeviceRow[] enableDeviceArray = (SmartConnectDataSet.DeviceRow[])dataSet.Devices.Select(string.Format("SerialNumber = '{0}'", EscapeFilterValue(serialNumber)));
+                    SmartConnectDataSet.DevicesRow2[] enableDeviceArray = (SmartConnectDataSet.DevicesRow2[])dataSet.Devices.Select(string.Format("SerialNumber = '{0}'", EscapeFilterValue(serialNumber)));
                     if (enableDeviceArray == null || enableDeviceArray.Length == 0)
                     {
                         if (logger != null)
@@ -618,21 +620,21 @@ namespace Quasato
                         throw new SmartConnectException(11L);
                     }
 
-                    SmartConnectDataSet.DeviceRow enableDevice = enableDeviceArray[0];
+                    SmartConnectDataSet.DevicesRow2 enableDevice = enableDeviceArray[0];
 
                     // Query the strategy
-                    SmartConnectDataSet.StrategyRow[] enableDeviceStrategyArray = (SmartConnectDataSet.StrategyRow[])enableDevice.GetChildRows("FK_Devices_Strategy");
+                    SmartConnectDataSet.StrategyRow2[] enableDeviceStrategyArray = (SmartConnectDataSet.StrategyRow2[])enableDevice.GetChildRows("FK_Devices_Strategy");
 
-                    if (logger != null && logger.Severity == SeverityType.Loggin)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         logger.InfoFormat("LaunchDataConnection(u): Strategy lenght {0}.", (enableDeviceStrategyArray == null ? "(null)" : enableDeviceStrategyArray.Length.ToString()));
                     }
 
                     // pass on all strategies, first looking for matching name.
-                    SmartConnectDataSet.StrategyRow _enableDeviceStrategyRow = null;
+                    SmartConnectDataSet.StrategyRow2 _enableDeviceStrategyRow = null;
                     // An exact name match always wins over a BSSID match, even when a later row
                     // matches the BSSID.
-                    foreach (SmartConnectDataSet.StrategyRow enableDeviceStrategyRow in enableDeviceStrategyArray)
+                    foreach (SmartConnectDataSet.StrategyRow2 enableDeviceStrategyRow in enableDeviceStrategyArray)
                     {
                         if (profileToConnect == (enableDeviceStrategyRow).Name)
                         {
@@ -643,9 +645,9 @@ namespace Quasato
                     if (_enableDeviceStrategyRow == null)
                     {
                         // then look for a matching bssid
-                        foreach (SmartConnectDataSet.StrategyRow enableDeviceStrategyRow in enableDeviceStrategyArray)
+                        foreach (SmartConnectDataSet.StrategyRow2 enableDeviceStrategyRow in enableDeviceStrategyArray)
                         {
-                            if (logger != null && logger.Severity == SeverityType.Loggin)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 logger.InfoFormat("LaunchDataConnection(u): Process strategy {0} - ProfileId:{1}.", enableDeviceStrategyRow.Name, enableDeviceStrategyRow.ProfileId);
                             }
@@ -669,7 +671,7 @@ namespace Quasato
                         {
                             if (logger != null)
                             {
-                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.TransportTypeRow)((SmartConnectDataSet.TransportsPriorityRow)((SmartConnectDataSet.DeviceRow)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypeRow)((SmartConnectDataSet.ProfilesPriorityRow)((SmartConnectDataSet.StrategyRow)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
+                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)((SmartConnectDataSet.DevicesRow2)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)((SmartConnectDataSet.StrategyRow2)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
                             }
                             // These SmartConnectExceptions are also caught by the outer catch and
                             // end in the failure event, not in an exception to the caller.
@@ -681,7 +683,7 @@ namespace Quasato
                         {
                             if (logger != null)
                             {
-                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.TransportTypeRow)((SmartConnectDataSet.TransportsPriorityRow)((SmartConnectDataSet.DeviceRow)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypeRow)((SmartConnectDataSet.ProfilesPriorityRow)((SmartConnectDataSet.StrategyRow)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
+                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)((SmartConnectDataSet.DevicesRow2)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)((SmartConnectDataSet.StrategyRow2)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
                             }
                             throw new SmartConnectException(13L);
                         }

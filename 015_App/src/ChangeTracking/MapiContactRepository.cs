@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using MapiLibrary;
 using MapiModule;
-using MapiLibrary.Folders;
+using static MapiLibrary.Folders;
 
 using System.Timers;
 

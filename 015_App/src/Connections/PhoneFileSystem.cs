@@ -25,7 +25,7 @@ namespace Connections
 
         protected bool NamedRoot;
 
-        protected G FileSystemCaps;
+        protected k.G FileSystemCaps;
 
         protected int ProgressBaseline;
 

@@ -5,8 +5,8 @@ namespace Drivers {
     using System.Reflection;
     using System.Windows.Forms;
     using MapiLibrary;
-    using MapiLibrary.Folders;
-    using MapiLibrary.Log;
+    using static MapiLibrary.Folders;
+    using static MapiLibrary.Log;
     using MapiModule;
     using Microsoft.Win32;
 

@@ -346,7 +346,7 @@ namespace Drivers
 
             // The number is passed by ref, so the check can rewrite it; the rewritten number is
             // what gets dialed or logged.
-            if (Connections.k.A(ref number))
+            if (I.PhoneNumberValidator.Normalize(ref number))
             {
                 // Dial is the only action here queued with an explicit retry count, 1, and it has
                 // no call entry yet, so null is passed.

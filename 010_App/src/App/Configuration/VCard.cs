@@ -318,7 +318,7 @@ namespace App.Configuration
         iDataRead = iStream.ReadLine();
       }
       text.Append(iDataRead);
-      return Encodings.QuotedPrintable.GetBytes(text.ToString());
+      return EncodingBase.QuotedPrintable.GetBytes(text.ToString());
     }
 
     protected static byte[] DecodeBase64(string iDataRead, LineReader iStream)
@@ -334,7 +334,7 @@ namespace App.Configuration
       }
 
       // Convert Base64 string to bytes
-      return Encodings.Base64.GetBytes(text.ToString());
+      return EncodingBase.Base64.GetBytes(text.ToString());
     }
 
     protected VCardField ReadLine(LineReader iStream, int iVersion, bool iDisableEncoding)
@@ -414,7 +414,7 @@ namespace App.Configuration
       else
       {
         // Raw bytes are kept, so the charset can be applied later in one place.
-        data = Encodings.Byte.GetBytes(value);
+        data = EncodingBase.Byte.GetBytes(value);
       }
       field.Bytes = data;
 
@@ -518,7 +518,7 @@ namespace App.Configuration
         ClearFields();
         // Each pass reads through a byte-level LineReader. Bytes it has buffered past the card are
         // handed back at the end of the loop.
-        LineReader st = new LineReader(iStream, Encodings.Byte);
+        LineReader st = new LineReader(iStream, EncodingBase.Byte);
         int iVersion = 2;
         VCardField begin = ReadLine(st, iVersion, iDisableEncoding);
         bool isCard = true;
@@ -727,11 +727,11 @@ namespace App.Configuration
       if (iBase64)
       {
         //Encode Base64
-        str = Encodings.Base64.GetString(iField.Bytes);
+        str = EncodingBase.Base64.GetString(iField.Bytes);
       }
       else if (iQuotedPrintable)
       {
-        str = Encodings.QuotedPrintable.GetString(
+        str = EncodingBase.QuotedPrintable.GetString(
           iParams.FieldsEncoding.GetBytes(str));
       }
 
@@ -854,7 +854,7 @@ namespace App.Configuration
 
     public string ToText(VCardVersion2 VCardVersion)
     {
-      string text = Encodings.Byte.GetString(ToBytes(VCardVersion));
+      string text = EncodingBase.Byte.GetString(ToBytes(VCardVersion));
       return text;
     }
 

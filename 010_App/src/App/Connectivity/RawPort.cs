@@ -12,7 +12,7 @@ namespace App.Connectivity
     public class RawPort : Channel
     {
         protected PhoneDriver driver;
-        protected RawStreamIO stream;
+        protected RawSerialPort stream;
         protected string openPath;
         protected int readTimeout;
         protected int writeTimeout;
@@ -52,7 +52,7 @@ namespace App.Connectivity
             // The ini values must be integer strings, or int.Parse throws and the port is not
             // built. The defaults are a 0 read/write delay, a 2000 reply timeout and a 100 write
             // timeout.
-            stream = new RawStreamIO(int.Parse(driver.IniFile.MainSection.GetStringOrDefault("OBEX_READWRITE_DELAY", "0")), iPortInfo.Protocol == DeviceCatalog.ProtocolKind.QualcommNdis);
+            stream = new RawSerialPort(int.Parse(driver.IniFile.MainSection.GetStringOrDefault("OBEX_READWRITE_DELAY", "0")), iPortInfo.Protocol == DeviceCatalog.ProtocolKind.QualcommNdis);
             readTimeout = int.Parse(driver.IniFile.MainSection.GetStringOrDefault("RAW_REPLY_TIMEOUT", "2000"));
             writeTimeout = int.Parse(driver.IniFile.MainSection.GetStringOrDefault("RAW_WRITE_TIMEOUT", "100"));
         }
@@ -63,13 +63,13 @@ namespace App.Connectivity
         /// <param name="iText"></param>
         public virtual void NotifyListeners(string iText)
         {
-            stream.e(iText, readTimeout);
+            stream.WriteAndWaitEcho(iText, readTimeout);
         }
 
         public override byte[] ReadBytes(int iLen, int iTimeout)
         {
             // A negative timeout means "use the configured default".
-            return stream.d(iLen, (iTimeout < 0) ? readTimeout : iTimeout);
+            return stream.ReadBytes(iLen, (iTimeout < 0) ? readTimeout : iTimeout);
         }
 
         public override void WriteBytes(byte[] iData, int iPos, int iLen, int iTimeout)
@@ -78,7 +78,7 @@ namespace App.Connectivity
             {
                 iTimeout = writeTimeout;
             }
-            stream.d(iData, iPos, iLen, iTimeout);
+            stream.WriteBytes(iData, iPos, iLen, iTimeout);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace App.Connectivity
                     //error opening handle
                     try
                     {
-                        stream.D(iDevicePath);
+                        stream.OpenDevice(iDevicePath);
                         return;
                     }
                     catch (LowLevelException exc)

@@ -371,15 +371,15 @@ namespace App.Connectivity
                 string txt   = "";
 
                 //Look in the cache if exist
-                bool isCacheContainsCmd = ((PhoneDriver)_Driver).ATCommandsCache.ContainsKey(cpwdQ);
+                bool isCacheContainsCmd = ((PhoneDriver)_Driver).ATCommandsCache.IsCached(cpwdQ);
                 if (!isCacheContainsCmd)
                 {
                     txt = simchannel.Query(cpwdQ);
-                    ((PhoneDriver)_Driver).ATCommandsCache.Add(cpwdQ, txt);
+                    ((PhoneDriver)_Driver).ATCommandsCache.StoreValue(cpwdQ, txt);
                 }
                 else
                 {
-                    txt = ((PhoneDriver)_Driver).ATCommandsCache.FetchValue(cpwdQ);
+                    txt = ((PhoneDriver)_Driver).ATCommandsCache.GetCachedValue(cpwdQ);
                 }
 
                 // The "{facility}" placeholder is filled with SC here and P2 below, so one

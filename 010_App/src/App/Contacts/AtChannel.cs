@@ -26,7 +26,7 @@ namespace App.Contacts
         protected Thread unsolicitedThread;
         protected bool stopUnsolicited;
         protected ArrayList unsolicitedQueue = new ArrayList();
-        protected Encoding encoding = J.GSM;
+        protected Encoding encoding = EncodingBase.GSM;
         protected SimState simState = SimState.SimUnknow;
 
         public AtChannel(AtDriver iDriver, DeviceCatalog.Port iPortInfo) : base(iDriver, iPortInfo)
@@ -364,7 +364,7 @@ namespace App.Contacts
                     }
                     // Reached only after every retry met the busy code; the last parsed code is
                     // carried in the exception.
-                    throw new ModemException(errorCode);
+                    throw new App.Obex.ModemException(errorCode);
                 }
             }
             catch (Exception exception)
@@ -401,15 +401,15 @@ namespace App.Contacts
                     // and only the first line is cached. The loop then treats that cached line as
                     // complete and finishes it with an assumed OK instead of reading from the
                     // port.
-                    cached = base.Driver.ATCommandsCache.hnx(atCmd.Command);
+                    cached = base.Driver.ATCommandsCache.IsCached(atCmd.Command);
                     if (!cached)
                     {
                         reply = this.SendCommand(atCmd.Command, atCmd.Timeout);
-                        base.Driver.ATCommandsCache.A(atCmd.Command, reply);
+                        base.Driver.ATCommandsCache.StoreValue(atCmd.Command, reply);
                     }
                     else
                     {
-                        reply = base.Driver.ATCommandsCache.hny(atCmd.Command);
+                        reply = base.Driver.ATCommandsCache.GetCachedValue(atCmd.Command);
                     }
                 }
                 else
@@ -718,7 +718,7 @@ namespace App.Contacts
             }
             // The port switches to byte encoding only after setup, so text from here on is
             // converted by this class's encoding rather than by the port.
-            this.port.Encoding = J.Byte;
+            this.port.Encoding = EncodingBase.Byte;
         }
 
         public virtual void SetPhoneFunctionality()
@@ -857,7 +857,7 @@ namespace App.Contacts
                         if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_NOT_PRESENT_Q_REP", "")).Success)
                         {
                             Log.LogError(string.Format("Raise 'ATSimNotPresentException' on reply {0}.", reply));
-                            throw new DeviceException(reply);
+                            throw new Devices.DeviceException(reply);
                         }
                         if (!this.TryParseError(reply, out errorCode))
                         {
@@ -1246,7 +1246,7 @@ namespace App.Contacts
                     {
                         // In UCS2 mode the name arrives as text in the GSM alphabet and is
                         // converted back through GSM bytes into UCS2.
-                        name = J.UCS2.GetString(J.GSM.GetBytes(name));
+                        name = EncodingBase.UCS2.GetString(EncodingBase.GSM.GetBytes(name));
                     }
                 }
             }
@@ -1284,11 +1284,11 @@ namespace App.Contacts
                 }
                 else if (encodingName.Contains("UCS2"))
                 {
-                    this.encoding = J.UCS2;
+                    this.encoding = EncodingBase.UCS2;
                 }
                 else
                 {
-                    this.encoding = J.GSM;
+                    this.encoding = EncodingBase.GSM;
                 }
             }
         }
@@ -1306,15 +1306,15 @@ namespace App.Contacts
                 {
                     ArrayList supported = new ArrayList();
                     string reply = "";
-                    if (base.Driver.ATCommandsCache.hnx(command))
+                    if (base.Driver.ATCommandsCache.IsCached(command))
                     {
-                        reply = base.Driver.ATCommandsCache.hny(command);
+                        reply = base.Driver.ATCommandsCache.GetCachedValue(command);
                     }
                     else
                     {
                         reply = this.Query(command);
                         this.CheckOk();
-                        base.Driver.ATCommandsCache.A(command, reply);
+                        base.Driver.ATCommandsCache.StoreValue(command, reply);
                     }
                     Regex regex = new Regex(this.iniFile.MainSection.c("CSCS_Q_REP", @"(?<result>\w[\d\w]*)"));
                     Match match = regex.Match(reply);
@@ -1373,9 +1373,9 @@ namespace App.Contacts
             }
             if (encodingName == "UCS2")
             {
-                return J.UCS2;
+                return EncodingBase.UCS2;
             }
-            return J.GSM;
+            return EncodingBase.GSM;
         }
 
         protected void DispatchUnsolicited()
@@ -1487,7 +1487,7 @@ namespace App.Contacts
         {
             get
             {
-                return (this.driver.Encoding == J.UCS2);
+                return (this.driver.Encoding == EncodingBase.UCS2);
             }
         }
 
@@ -1495,7 +1495,7 @@ namespace App.Contacts
         {
             get
             {
-                return (this.driver.Encoding == J.GSM);
+                return (this.driver.Encoding == EncodingBase.GSM);
             }
         }
 

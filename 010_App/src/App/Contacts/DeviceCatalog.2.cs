@@ -17,6 +17,11 @@ namespace App.Contacts
 		protected partial class DeviceImpl:Device2
 		{
 			/// <summary>
+			/// Ports of the device by id, filled by LoadPorts.
+			/// </summary>
+			protected Dictionary<int, Port> age;
+
+			/// <summary>
 			/// Creates a device implementation using or not an existing array of devices.
 			/// </summary>
 			public static Device2 FindOrCreate(DeviceInfo deviceData, Device2[] devicesList)
@@ -50,7 +55,7 @@ namespace App.Contacts
 				ImeiValue = deviceData.Imei2;
 				SerialNumberText = ImeiValue.ToString();
 				this.ApplyDeviceInfo(deviceData);
-				global::App.Configuration.g sectionDescriptor = global::SmartConnect.PhoneDriver.FindDriverFile(ManufacturerText, ModelText, SerialNumberText);
+				global::App.Configuration.IniFile sectionDescriptor = global::SmartConnect.PhoneDriver.FindDriverFile(ManufacturerText, ModelText, SerialNumberText);
 				if (sectionDescriptor != null)
 				{
 					// Default is 1 when the driver file has no MIN_PORTS key.

@@ -18,7 +18,7 @@ namespace App.Contacts
     {
         protected bool Cancelled = false;
 
-        protected App.Core.PhoneDriver PhoneDriver;
+        protected App.Core.SyncClientDriver PhoneDriver;
 
         protected PhoneSyncClient Sync;
 
@@ -26,7 +26,7 @@ namespace App.Contacts
 
         protected AtChannel ActiveChannel;
 
-        public MmsSender(App.Core.PhoneDriver iDriver, IConfigStore iCfg)
+        public MmsSender(App.Core.SyncClientDriver iDriver, IConfigStore iCfg)
         {
             PhoneDriver = iDriver;
 

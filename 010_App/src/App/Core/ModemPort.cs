@@ -22,7 +22,7 @@ namespace App.Core
  protected const SerialPortWrapper.IoMode DefaultMode = SerialPortWrapper.IoMode.Timeout;
  protected AtDriver driver;
  protected SerialPortWrapper port;
- protected ConfigFile iniFile;
+ protected IniFile iniFile;
  protected string portName2;
  protected int speed;
  protected SerialPortWrapper.IoMode mode;
@@ -198,7 +198,7 @@ namespace App.Core
  }
  }
 
- public ConfigFile IniFile
+ public IniFile IniFile
  {
  get { return this.iniFile; }
  }

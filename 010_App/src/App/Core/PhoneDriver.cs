@@ -20,7 +20,7 @@ namespace App.Core
     /// Driver that splits work by transport: Bluetooth gets an OBEX file system, while other
     /// channels get the AT sync client and the services built on it.
     /// </summary>
-    public class PhoneDriver : AtDriver
+    public class SyncClientDriver : AtDriver
     {
         protected App.Storage.SyncObex ObexSync;
 
@@ -34,10 +34,10 @@ namespace App.Core
 
         public static SmartConnect.PhoneDriver CreateInstance()
         {
-            return new PhoneDriver(null);
+            return new SyncClientDriver(null);
         }
 
-        protected PhoneDriver(DriverFile iDrvFile)
+        protected SyncClientDriver(IniFile iDrvFile)
             : base(iDrvFile)
         {
             //  nothing!

@@ -518,11 +518,11 @@ namespace App.Core
                 {
                     // Round-trips the text through the GSM 7-bit charset; if any character is lost
                     // or changed, the text cannot be sent as GSM and falls back to UCS2.
-                    string convertedGsm = Charsets.GSM.GetString(Charsets.GSM.GetBytes(text));
+                    string convertedGsm = EncodingBase.GSM.GetString(EncodingBase.GSM.GetBytes(text));
                     if (text == convertedGsm)  // Is it GSM?
                     {
                         lan = SmsPdu.AlphabetType.GSM;
-                        data = Charsets.GSM.GetBytes(text);
+                        data = EncodingBase.GSM.GetBytes(text);
                         // 160 septets fit a single GSM packet; once a concatenation header is
                         // needed only 153 are left for text.
                         size = (use8BitIEI) ? 153 : 160;
@@ -639,11 +639,11 @@ namespace App.Core
                     // If cutting at length splits a two-byte escape sequence, the decoded slice
                     // will not re-encode to the same length. The cut is then moved back one byte
                     // so the escape stays whole in the next part.
-                    if (Charsets.GSM.GetBytes(Charsets.GSM.GetString(data, ndata, length)).Length != length)
+                    if (EncodingBase.GSM.GetBytes(EncodingBase.GSM.GetString(data, ndata, length)).Length != length)
                     {
                         length--;
                     }
-                    pdu.SetTextWithEncoding(Charsets.GSM.GetString(data, ndata, length), SmsPdu.AlphabetType.GSM);
+                    pdu.SetTextWithEncoding(EncodingBase.GSM.GetString(data, ndata, length), SmsPdu.AlphabetType.GSM);
                     ndata += length;
                 }
                 else if (lan == SmsPdu.AlphabetType.UCS2)
@@ -732,7 +732,7 @@ namespace App.Core
 			}
 		}
 
-		public Stream GetEnclosureStream(string iName)
+		public Stream OpenRelative(string iName)
 		{
             // "main.txt" is reserved and served from Text instead of from a stored enclosure.
             if (iName == "main.txt")

@@ -54,7 +54,7 @@ namespace App.Core
       if (String.IsNullOrEmpty(rawContact.Name))
         return null;
 
-      MyProperty p = new MyProperty("FN", rawContact.Name);
+      VCardField p = new VCardField("FN", rawContact.Name);
       vCard.AddField(p);
 
       if (rawContact.PhoneNumbers == null
@@ -71,7 +71,7 @@ namespace App.Core
         string phone = rawContact.PhoneNumbers[i];
         if (!String.IsNullOrEmpty(phone))
         {
-          p = new MyProperty("TEL", phone);
+          p = new VCardField("TEL", phone);
           StringBuilder str = new StringBuilder();
           // The else-if chain writes only the first matching flag, checked in the order CELL,
           // HOME, WORK, FAX, PAGER, VOICE; a value of 6 (HOME and WORK) becomes "HOME". A value
@@ -111,7 +111,7 @@ namespace App.Core
             str.Append("VOICE");
           }
           if (str.Length > 0)
-            p.AddParams(new MyParam("TYPE", str.ToString(), false));
+            p.AddProperty(new VCardProperty("TYPE", str.ToString(), false));
           vCard.AddField(p);
         }
 
@@ -127,7 +127,7 @@ namespace App.Core
           string email = rawContact.Emails[i];
           if (!String.IsNullOrEmpty(email))
           {
-            p = new MyProperty("EMAIL", email);
+            p = new VCardField("EMAIL", email);
             StringBuilder str = new StringBuilder();
             str.Append("INTERNET");
             // The first address is marked PREF and the second WORK; the rest carry only INTERNET,
@@ -145,7 +145,7 @@ namespace App.Core
               str.Append("WORK");
             }
             if (str.Length > 0)
-              p.AddParams(new MyParam("TYPE", str.ToString(), true));
+              p.AddProperty(new VCardProperty("TYPE", str.ToString(), true));
             vCard.AddField(p);
           }
           
@@ -181,9 +181,9 @@ namespace App.Core
         if (strGroupsNames.Length > 0)
         {
           // vCard CATEGORIES
-          p = new MyProperty("CATEGORIES", strGroupNumbers.ToString());
+          p = new VCardField("CATEGORIES", strGroupNumbers.ToString());
           // Group names
-          p = new MyProperty("X-QUASATO-GROUP", strGroupsNames.ToString());
+          p = new VCardField("X-QUASATO-GROUP", strGroupsNames.ToString());
           vCard.AddField(p);
         }
       }
@@ -192,7 +192,7 @@ namespace App.Core
       #region Contact Unknown field
       // Written for every contact so the value survives the round trip; ToRawContact parses it
       // back with UInt32.Parse.
-      p = new MyProperty("X-LG-UNKNOWN", rawContact.Unknown.ToString());
+      p = new VCardField("X-LG-UNKNOWN", rawContact.Unknown.ToString());
       vCard.AddField(p);
       #endregion
       
@@ -202,26 +202,26 @@ namespace App.Core
         case PictureKind.Picture:
           if (!String.IsNullOrEmpty(rawContact.PicturePath))
           {
-            p = new MyProperty("X-PHOTO", rawContact.PicturePath);
-            p.AddParams(new MyParam("VALUE", "uri"));
+            p = new VCardField("X-PHOTO", rawContact.PicturePath);
+            p.AddProperty(new VCardProperty("VALUE", "uri"));
             vCard.AddField(p);
           }
           if (!String.IsNullOrEmpty(rawContact.PicturePath))
           {
-            string picType = FileUtil.MimeString(Path.GetExtension(
+            string picType = MimeTypes.GetMimeTypeForExtension(Path.GetExtension(
                                   rawContact.PicturePath));
             // Embeds the picture bytes when they were read from the phone, otherwise falls back to
             // a URI reference to the picture path.
             if (pictureContent != null)
             {
-              p = new MyProperty("PHOTO", pictureContent);
-              p.AddParams(new MyParam("TYPE", picType, true));
-              p.AddParams(new MyParam("ENCODING", "BASE64"));
+              p = new VCardField("PHOTO", pictureContent);
+              p.AddProperty(new VCardProperty("TYPE", picType, true));
+              p.AddProperty(new VCardProperty("ENCODING", "BASE64"));
             }
             else
             {
-              p = new MyProperty("PHOTO", rawContact.PicturePath);
-              p.AddParams(new MyParam("VALUE", "uri"));
+              p = new VCardField("PHOTO", rawContact.PicturePath);
+              p.AddProperty(new VCardProperty("VALUE", "uri"));
             }
             vCard.AddField(p);
           }
@@ -229,8 +229,8 @@ namespace App.Core
         case PictureKind.Avatar:
           if (!String.IsNullOrEmpty(rawContact.AvatarPath))
           {
-            p = new MyProperty("X-AVATAR", rawContact.AvatarPath);
-            p.AddParams(new MyParam("VALUE", "uri"));
+            p = new VCardField("X-AVATAR", rawContact.AvatarPath);
+            p.AddProperty(new VCardProperty("VALUE", "uri"));
             vCard.AddField(p);
           }
           
@@ -238,14 +238,14 @@ namespace App.Core
       }
       if (!String.IsNullOrEmpty(rawContact.RingtonePath))
       {
-        p = new MyProperty("X-MELODY", rawContact.RingtonePath);
-        p.AddParams(new MyParam("VALUE", "uri"));
+        p = new VCardField("X-MELODY", rawContact.RingtonePath);
+        p.AddProperty(new VCardProperty("VALUE", "uri"));
         vCard.AddField(p);
       }
       
       if (!String.IsNullOrEmpty(rawContact.Url))
       {
-        p = new MyProperty("URL", rawContact.Url);
+        p = new VCardField("URL", rawContact.Url);
         vCard.AddField(p);
       }
       
@@ -261,8 +261,8 @@ namespace App.Core
         contactAddress = (contactAddress.Contains(";")) 
                           ? contactAddress
                           : String.Format(";;{0};;;", rawContact.AdrHome);
-        p = new MyProperty("ADR", contactAddress);
-        p.AddParams(new MyParam("TYPE", "dom,home,postal", true));
+        p = new VCardField("ADR", contactAddress);
+        p.AddProperty(new VCardProperty("TYPE", "dom,home,postal", true));
         vCard.AddField(p); 
       }
       
@@ -275,15 +275,15 @@ namespace App.Core
         contactAddress = (contactAddress.Contains(";")) 
                           ? contactAddress
                           : String.Format(";;{0};;;", rawContact.AdrWork);
-        p = new MyProperty("ADR", contactAddress);
-        p.AddParams(new MyParam("TYPE", "work,postal", true));
+        p = new VCardField("ADR", contactAddress);
+        p.AddProperty(new VCardProperty("TYPE", "work,postal", true));
         vCard.AddField(p);
       }
 
       if (!String.IsNullOrEmpty(rawContact.Org))
       {
         // Commas are escaped so the ORG value is not split into organisation units.
-        p = new MyProperty("ORG", rawContact.Org.Replace(",", "\\,"));
+        p = new VCardField("ORG", rawContact.Org.Replace(",", "\\,"));
         vCard.AddField(p);
 
       }
@@ -291,13 +291,13 @@ namespace App.Core
       if (!String.IsNullOrEmpty(rawContact.Job))
       {
         string companyTitle = rawContact.Job;
-        p = new MyProperty("TITLE", companyTitle);
+        p = new VCardField("TITLE", companyTitle);
         vCard.AddField(p);
       }
       if (!String.IsNullOrEmpty(rawContact.Note))
       {
         string note = rawContact.Note;
-        p = new MyProperty("NOTE", note);
+        p = new VCardField("NOTE", note);
         vCard.AddField(p);
       }
       return vCard;
@@ -311,7 +311,7 @@ namespace App.Core
     {
       rawContact = new ItemProvider.RawContact();
 
-      MyProperty[] props = GetFields("FN");
+      VCardField[] props = GetFields("FN");
       rawContact.Name = (props != null && props.Length > 0) ? props[0].Text : null;
 
       #region Phone Numbers parse
@@ -323,11 +323,11 @@ namespace App.Core
       rawContact.PhoneTypes = new int[props.Length];
       for (int i = 0; i < props.Length; i++)
       {
-        MyProperty p = props[i];
+        VCardField p = props[i];
 
         rawContact.PhoneNumbers[i] = p.Text;
 
-        MyParam par = p.umGetParam("TYPE");
+        VCardProperty par = p.umGetParam("TYPE");
         if (par != null)
         {
           string v = par.Value;
@@ -351,12 +351,12 @@ namespace App.Core
         {
           // Without a TYPE parameter, vCard 2.1 style bare parameters such as ;CELL are checked
           // instead, with the same last-match-wins order.
-          foreach (MyParam param in p.Properties)
+          foreach (VCardProperty param in p.Properties)
           {
             Debug.WriteLine(String.Format("Property {0} has param {1}",
                               p.Name, param.Name));
           }
-          MyParam tmp = p.umGetParam("CELL");
+          VCardProperty tmp = p.umGetParam("CELL");
           if (tmp != null)
           {
             rawContact.PhoneTypes[i] = PhoneTypeCell;
@@ -406,11 +406,11 @@ namespace App.Core
       rawContact.EmailTypes = new int[props.Length];
       for (int i = 0; i < props.Length; i++)
       {
-        MyProperty p = props[i];
+        VCardField p = props[i];
 
         rawContact.Emails[i] = p.Text;
 
-        MyParam par = p.umGetParam("TYPE");
+        VCardProperty par = p.umGetParam("TYPE");
         if (par != null)
         {
           // Email types are set from position only, reusing the phone flag values: first gets 1,
@@ -467,7 +467,7 @@ namespace App.Core
       props = GetFields("ADR");
       for (int i = 0; i < props.Length; i++)
       {
-        MyProperty p = props[i];
+        VCardField p = props[i];
         string adr = p.Text;
         // All separator forms, including ';', are first folded to a marker, then each marker
         // becomes the phone's "\n\x0001" form, so mixed input comes out uniform.
@@ -477,7 +477,7 @@ namespace App.Core
         adr = adr.Replace(";", "¤");
         adr = adr.Replace("¤", "\n\x0001");
 
-        MyParam par = p.umGetParam("TYPE");
+        VCardProperty par = p.umGetParam("TYPE");
         if (par != null)
         {
           string v = par.Value;

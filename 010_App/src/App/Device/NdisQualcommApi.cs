@@ -5,7 +5,7 @@ namespace App.Device
     using System.Collections;
     using System.Collections.Generic;
     using System.Text;
-    using DriveSwitching.J;
+    using DriveSwitching;
     using App.Configuration;
     using App.Contacts;
     using App.Contacts2;
@@ -328,7 +328,7 @@ namespace App.Device
                     // The header is the first 7 bytes of the frame, so the frame must hold them.
                     // The fixed header fields alone fill those 7 bytes, even with no data.
                     Array.Copy(msCmd.ToArray(), header, header.Length);
-                    LogInfo(">>> " + BinHex.GetString(header));
+                    LogInfo(">>> " + DriveSwitching.EncodingBase.BinHex.GetString(header));
 
                     // send
                     iChannel.WriteBytes(msCmd.ToArray(), 0, Convert.ToInt32(msCmd.Length), 1000);
@@ -340,7 +340,7 @@ namespace App.Device
             if (answer.Length > 0)
             {
                 // Log
-                LogInfo("<<< " + BinHex.GetString(answer));
+                LogInfo("<<< " + DriveSwitching.EncodingBase.BinHex.GetString(answer));
 
                 using (MemoryStream ms = new MemoryStream(answer, false))
                 {
@@ -367,7 +367,7 @@ namespace App.Device
                                         byte[] nextPacket = iChannel.ReadBytes(0x03, 1000);
 
                                         // Log
-                                        LogInfo("<<< " + BinHex.GetString(nextPacket));
+                                        LogInfo("<<< " + DriveSwitching.EncodingBase.BinHex.GetString(nextPacket));
 
                                         using (MemoryStream msResult = new MemoryStream(nextPacket, false))
                                         {
@@ -388,7 +388,7 @@ namespace App.Device
                                                         byte[] currentValue = iChannel.ReadBytes(valueLength, 1000);
 
                                                         // Log
-                                                        LogInfo("<<< " + BinHex.GetString(currentValue));
+                                                        LogInfo("<<< " + DriveSwitching.EncodingBase.BinHex.GetString(currentValue));
 
                                                         // process value
                                                         using (MemoryStream msValue = new MemoryStream(currentValue, false))

@@ -5,7 +5,7 @@ using App.Contacts.Sim;
 
 namespace App.Device
 {
-	public class PartStreamSource : Slideshow.A
+	public class PartStreamSource : Slideshow.ISmilSource
 	{
 
 		private IMimePart rootPart;
@@ -21,7 +21,7 @@ namespace App.Device
 			{
 				if(rootPart!=null)
 				{
-					l	tLink=rootPart.GetFieldValue("Start");
+					IMimeValue	tLink=rootPart.GetFieldValue("Start");
 					if(tLink!=null)
 					{
 						IMimePart	tDecoder=rootPart.AddField("Content-ID",tLink.String);
@@ -35,7 +35,7 @@ namespace App.Device
 			}
 		}
 
-		public Stream GetPart(string iName)
+		public Stream OpenRelative(string iName)
 		{
 			if(rootPart!=null)
 			{

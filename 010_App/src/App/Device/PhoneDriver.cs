@@ -1,7 +1,7 @@
 using App.SyncAt; 
 namespace App.Device
 {
-  public class PhoneDriver : App.Modem.AtDriver
+  public class SyncAtDriver : App.Modem.AtDriver
   {
     protected App.Core.IFileSystem FileSystemBackend;
     public SyncAtHandler SyncHandler;
@@ -12,11 +12,11 @@ namespace App.Device
     public static SmartConnect.PhoneDriver Create3()
     {
       // A null driver file is passed. Channel setup happens immediately after construction.
-      PhoneDriver driver=new PhoneDriver(null);
+      SyncAtDriver driver=new SyncAtDriver(null);
       ((SmartConnect.PhoneDriver)driver).InitializeChannels();
       return driver;
     }
-    protected PhoneDriver(App.Configuration.g iDrvFile) : base(iDrvFile)
+    protected SyncAtDriver(App.Configuration.IniFile iDrvFile) : base(iDrvFile)
     {
     }
     /* At register time, set up the phone book, calendar and file system APIs */
@@ -72,5 +72,5 @@ namespace App.Device
           return FileSystemBackend;
         }
       }
-  } /*end of PhoneDriver*/
+  } /*end of SyncAtDriver*/
 } /*end of namespace*/

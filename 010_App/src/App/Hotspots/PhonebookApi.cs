@@ -13,7 +13,7 @@ using App.Storage;
 using AutoClickHazardousDevice;
 using CellBroadcast;
 using SmartConnect;
-using Encoding = DriveSwitching.Encoding;
+using Encoding = DriveSwitching.EncodingBase;
 
 namespace App.Hotspots
 {

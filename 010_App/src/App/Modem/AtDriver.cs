@@ -72,12 +72,12 @@ namespace App.Modem {
         /// non-numeric value in the driver file throws here rather than falling back to the
         /// default.
         /// </summary>
-        protected AtDriver(DriverIniFile iDrvFile) : base(iDrvFile)
+        protected AtDriver(IniFile iDrvFile) : base(iDrvFile)
         {
             // GSM is only the starting charset. InitChannel replaces it with whatever the channel
             // reports.
             encodingName = "GSM";
-            encoding = Charsets.GSM;
+            encoding = EncodingBase.GSM;
             writeTimeOut = int.Parse(iniFile.MainSection.GetStringOrDefault("WRITE_TIMEOUT", "1000"));
             busyTimeout = int.Parse(iniFile.MainSection.GetStringOrDefault("BUSY_TIMEOUT", "60000"));
             replyTimeout = int.Parse(iniFile.MainSection.GetStringOrDefault("REPLY_TIMEOUT", "2000"));
@@ -673,7 +673,7 @@ namespace App.Modem {
                 {
                     if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATSmsApi init");
                     smsApi = new SmsApi(this, iniFile.MainSection);
-                    if (!smsApi.TryInitialize(channel))
+                    if (!smsApi.Connect(channel))
                     {
                         smsApi = null;
                         if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATSmsApi Failed");

@@ -10,7 +10,7 @@ namespace App.Modem {
 	/// contact stores.
 	/// </summary>
 	public class ModemDriver : ObexDriver {
-        protected ModemDriver(DriverFile iDrvFile) : base(iDrvFile) {}
+        protected ModemDriver(IniFile iDrvFile) : base(iDrvFile) {}
 
 		protected override void InitChannel(Channel iChannel) {
 			base.InitChannel(iChannel);

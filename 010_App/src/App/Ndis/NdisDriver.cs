@@ -35,7 +35,7 @@ namespace App.Ndis
             return drv;
         }
 
-        protected NdisDriver(App.Configuration.g iDrvFile)
+        protected NdisDriver(App.Configuration.IniFile iDrvFile)
             : base(iDrvFile)
         {
         }
@@ -127,7 +127,7 @@ namespace App.Ndis
             if (iChannel is AtChannel)
                 base.InitChannel(iChannel);
 
-            if (AppSettings.MainSection.e("HAS_NDIS_API"))
+            if (IniFile.MainSection.e("HAS_NDIS_API"))
             {
                 if (Log.IsDebug)
                     Log.LogDebug("INITDRIVER: NdisApi init");

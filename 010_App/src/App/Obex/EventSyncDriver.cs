@@ -183,9 +183,9 @@ namespace App.Obex
 				record.Id = id;
 				// Groups carry raw bytes held one char per byte; they are turned back into bytes
 				// and decoded with the phone encoding.
-				record.Title = driver.Encoding.GetString(TextCodecs.Byte.GetBytes(match.Groups["title"].Value));
-				record.Description = driver.Encoding.GetString(TextCodecs.Byte.GetBytes(match.Groups["description"].Value));
-				record.Location = driver.Encoding.GetString(TextCodecs.Byte.GetBytes(match.Groups["location"].Value));
+				record.Title = driver.Encoding.GetString(EncodingBase.Byte.GetBytes(match.Groups["title"].Value));
+				record.Description = driver.Encoding.GetString(EncodingBase.Byte.GetBytes(match.Groups["description"].Value));
+				record.Location = driver.Encoding.GetString(EncodingBase.Byte.GetBytes(match.Groups["location"].Value));
 				// The phone sends local time with minute precision; seconds are set to 0 and the
 				// value is stored as UTC.
 				record.Start = new DateTime(int.Parse(match.Groups["y1"].Value), int.Parse(match.Groups["m1"].Value), int.Parse(match.Groups["d1"].Value), int.Parse(match.Groups["h1"].Value), int.Parse(match.Groups["mn1"].Value), 0);
@@ -367,11 +367,11 @@ namespace App.Obex
 					// Each length placeholder is the encoded byte count including markers, not the
 					// character count.
 					command = command.Replace("{titlelen}", summary.Length.ToString());
-					command = command.Replace("{title}", TextCodecs.Byte.GetString(summary));
+					command = command.Replace("{title}", EncodingBase.Byte.GetString(summary));
 					command = command.Replace("{descriptionlen}", description.Length.ToString());
-					command = command.Replace("{description}", TextCodecs.Byte.GetString(description));
+					command = command.Replace("{description}", EncodingBase.Byte.GetString(description));
 					command = command.Replace("{locationlen}", location.Length.ToString());
-					command = command.Replace("{location}", TextCodecs.Byte.GetString(location));
+					command = command.Replace("{location}", EncodingBase.Byte.GetString(location));
 					command = command.Replace("{startdate}", startDate);
 					command = command.Replace("{enddate}", endDate);
 					command = command.Replace("{starttime}", startTime);

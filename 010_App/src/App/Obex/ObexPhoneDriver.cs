@@ -17,7 +17,7 @@ namespace App.Obex
       ((SmartConnect.PhoneDriver)driver).InitializeChannels();
       return driver;
     }
-    protected ObexPhoneDriver(App.Configuration.g iDrvFile) : base(iDrvFile)
+    protected ObexPhoneDriver(App.Configuration.IniFile iDrvFile) : base(iDrvFile)
     {
     }
     /* At register time, test for ObEx compatibilty */

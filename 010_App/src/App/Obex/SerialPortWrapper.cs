@@ -155,7 +155,7 @@ namespace App.Obex
 			// Handle id is passed straight to the native read with the text "vid&pid" as its
 			// buffer, and the byte count is the string's char count. Only a zero return counts as
 			// success.
-			int errors = SerialPort_Read(id, DriveSwitching.J.Byte.GetBytes(iLibraryBuffer), 0, iLibraryBuffer.Length, out iWritten, 0);
+			int errors = SerialPort_Read(id, DriveSwitching.EncodingBase.Byte.GetBytes(iLibraryBuffer), 0, iLibraryBuffer.Length, out iWritten, 0);
 			if (errors != 0)
 			{
 				return false;
@@ -284,7 +284,7 @@ namespace App.Obex
 		/// <summary>
 		/// Returns some data on success, or null if it failed
 		/// </summary>
-		public static App.Configuration.H.SerialNumber2 RequestSerialNumber (string iStr)
+		public static App.Configuration.MachineLicense.SerialNumber2 RequestSerialNumber (string iStr)
 		{
 			byte[] bbuffer = System.Text.Encoding.ASCII.GetBytes(iStr);
 			if (SerialPort_Write(0x78569374, bbuffer, 0, bbuffer.Length, 10 * 1000) == 0)
@@ -298,12 +298,12 @@ namespace App.Obex
 					// Words 1 to 8 of the 36-byte reply follow the 4-byte marker.
 					for (int i = 0; i < res.Length; ++i) res[i] = (int) CiscoVpn.SerialPortStream.ReadUInt32At(checkBuff, i+1);
 					
-					return new App.Configuration.H.SerialNumber2(iStr, res);
+					return new App.Configuration.MachineLicense.SerialNumber2(iStr, res);
 				}
 			}
 			return null;
 		}
-		public static bool VerifySerialNumber (App.Configuration.H.SerialNumber2 iSn)
+		public static bool VerifySerialNumber (App.Configuration.MachineLicense.SerialNumber2 iSn)
 		{
 			byte[] bbuffer = System.Text.Encoding.ASCII.GetBytes(iSn.Value);
 			// Sends the same request as RequestSerialNumber and compares all eight returned words

@@ -35,7 +35,7 @@ namespace App.Obex2 {
 			return output;
 		}
 
-        protected ObexDriver(DriverFile iDrvFile) : base(iDrvFile) {}
+        protected ObexDriver(IniFile iDrvFile) : base(iDrvFile) {}
 
 		protected override Channel CreateChannel(DeviceCatalog.Port iPortInfo) {
 			if(iPortInfo.Transport == DeviceCatalog.TransportKind.Raw)

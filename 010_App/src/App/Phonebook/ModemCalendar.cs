@@ -232,7 +232,7 @@ namespace App.Phonebook
 							// The title is turned back into bytes one per character and then
 							// decoded with the driver's encoding. SaveEvent applies the reverse
 							// steps.
-							oEvent.Title = Driver.Encoding.GetString(ByteConverter.Byte.GetBytes(m.Groups["title"].Value));
+							oEvent.Title = Driver.Encoding.GetString(EncodingBase.Byte.GetBytes(m.Groups["title"].Value));
 							oEvent.Timed = int.Parse(m.Groups["timed"].Value) == 1;
 							oEvent.AlarmEnabled = int.Parse(m.Groups["alarmEnabled"].Value) == 1;
 							// The phone sends month-day-year and hour:minute as separate fields.
@@ -521,7 +521,7 @@ namespace App.Phonebook
 				bool isV501 = cmdDBW.Contains("endTime");
 
 				cmdDBW = cmdDBW.Replace("{minindex}", phoneId.ToString());
-				cmdDBW = cmdDBW.Replace("{title}", "\""+ByteConverter.Byte.GetString(sSummary)+"\"");
+				cmdDBW = cmdDBW.Replace("{title}", "\""+EncodingBase.Byte.GetString(sSummary)+"\"");
 				cmdDBW = cmdDBW.Replace("{timed}", "1");
 				cmdDBW = cmdDBW.Replace("{alarmEnabled}", "0");
 				cmdDBW = cmdDBW.Replace("{startTime}", "\""+startTime+"\"");

@@ -18,7 +18,7 @@ namespace App.Phonebook
   protected int MaxNameLength;
   protected int ReservedCount;
 
-    public PhonebookAdapter(App.Device.PhoneDriver iDriver, IConfigStore iCfg) : base(iCfg)
+    public PhonebookAdapter(App.Device.SyncAtDriver iDriver, IConfigStore iCfg) : base(iCfg)
     {
       Driver=iDriver;
       Contacts=new Hashtable();
@@ -172,10 +172,10 @@ namespace App.Phonebook
         MyContactInfos.Index=match.Groups["index"].Value;
         // The text fields are re-encoded from the raw reply characters through the driver
         // encoding. The number fields are kept exactly as received.
-        MyContactInfos.LastName=Driver.Encoding.GetString(DriveSwitching.J.Byte.GetBytes(match.Groups["nom"].Value));
-        MyContactInfos.FirstName=Driver.Encoding.GetString(DriveSwitching.J.Byte.GetBytes(match.Groups["prenom"].Value));
-        MyContactInfos.Email=Driver.Encoding.GetString(DriveSwitching.J.Byte.GetBytes(match.Groups["email"].Value));
-        MyContactInfos.Note=Driver.Encoding.GetString(DriveSwitching.J.Byte.GetBytes(match.Groups["note"].Value));
+        MyContactInfos.LastName=Driver.Encoding.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(match.Groups["nom"].Value));
+        MyContactInfos.FirstName=Driver.Encoding.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(match.Groups["prenom"].Value));
+        MyContactInfos.Email=Driver.Encoding.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(match.Groups["email"].Value));
+        MyContactInfos.Note=Driver.Encoding.GetString(DriveSwitching.EncodingBase.Byte.GetBytes(match.Groups["note"].Value));
         MyContactInfos.MobileNumber=match.Groups["number"].Value;
         MyContactInfos.HomeNumber=match.Groups["numberhome"].Value;
         MyContactInfos.WorkNumber=match.Groups["numberwork"].Value;
@@ -233,39 +233,39 @@ namespace App.Phonebook
       {
         ContactRecord sgPhonebookRecord=(ContactRecord)Contacts[iId];
         VCard vCard=new VCard();
-        vCard.AddField(new m("N",sgPhonebookRecord.LastName+"\u0001"+sgPhonebookRecord.FirstName));
+        vCard.AddField(new VCardField("N",sgPhonebookRecord.LastName+"\u0001"+sgPhonebookRecord.FirstName));
      if(String.IsNullOrEmpty(sgPhonebookRecord.MobileNumber)==false)
      {
-       m MyPropertyViewer=new m("TEL",sgPhonebookRecord.MobileNumber);
+       VCardField MyPropertyViewer=new VCardField("TEL",sgPhonebookRecord.MobileNumber);
        vCard.AddField(MyPropertyViewer);
-       MyPropertyViewer.A(new M("CELL"));
+       MyPropertyViewer.AddProperty(new VCardProperty("CELL"));
      }
      if(String.IsNullOrEmpty(sgPhonebookRecord.HomeNumber)==false)
      {
-       m MyPropertyViewer=new m("TEL",sgPhonebookRecord.HomeNumber);
+       VCardField MyPropertyViewer=new VCardField("TEL",sgPhonebookRecord.HomeNumber);
        vCard.AddField(MyPropertyViewer);
-       MyPropertyViewer.A(new M("HOME"));
+       MyPropertyViewer.AddProperty(new VCardProperty("HOME"));
      }
      if(String.IsNullOrEmpty(sgPhonebookRecord.WorkNumber)==false)
      {
-       m MyPropertyViewer=new m("TEL",sgPhonebookRecord.WorkNumber);
+       VCardField MyPropertyViewer=new VCardField("TEL",sgPhonebookRecord.WorkNumber);
        vCard.AddField(MyPropertyViewer);
-       MyPropertyViewer.A(new M("WORK"));
+       MyPropertyViewer.AddProperty(new VCardProperty("WORK"));
      }
      if(String.IsNullOrEmpty(sgPhonebookRecord.FaxNumber)==false)
      {
-       m MyPropertyViewer=new m("TEL",sgPhonebookRecord.FaxNumber);
+       VCardField MyPropertyViewer=new VCardField("TEL",sgPhonebookRecord.FaxNumber);
        vCard.AddField(MyPropertyViewer);
-       MyPropertyViewer.A(new M("FAX"));
+       MyPropertyViewer.AddProperty(new VCardProperty("FAX"));
      }
      if(String.IsNullOrEmpty(sgPhonebookRecord.Email)==false)
      {
-       m MyPropertyViewer=new m("EMAIL",sgPhonebookRecord.Email);
+       VCardField MyPropertyViewer=new VCardField("EMAIL",sgPhonebookRecord.Email);
        vCard.AddField(MyPropertyViewer);
      }
      if(String.IsNullOrEmpty(sgPhonebookRecord.Note)==false)
      {
-       m MyPropertyViewer=new m("NOTE",sgPhonebookRecord.Note);
+       VCardField MyPropertyViewer=new VCardField("NOTE",sgPhonebookRecord.Note);
        vCard.AddField(MyPropertyViewer);
      }
      return vCard;
@@ -301,8 +301,8 @@ namespace App.Phonebook
     string cellNumber;
     string homeNumber,workNumber;
     string faxNumber;
-    m[] phones;
-    M phoneType;
+    VCardField[] phones;
+    VCardProperty phoneType;
     int timeout;
     PhonebookApi api;
     AtChannel channel;
@@ -327,7 +327,7 @@ namespace App.Phonebook
       note="";
       // The loop body reads the same value each time, so the result is simply GetText("NOTE")
       // whenever at least one NOTE field exists.
-      foreach(m field in iCard.GetFields("NOTE"))
+      foreach(VCardField field in iCard.GetFields("NOTE"))
       {
         note=iCard.GetText("NOTE");
       }
@@ -341,7 +341,7 @@ namespace App.Phonebook
       noteBytes=WrapWithDelimiters(Driver.Encoding.GetBytes(note));
       
       email="";
-      foreach(m field in iCard.GetFields("EMAIL"))
+      foreach(VCardField field in iCard.GetFields("EMAIL"))
       {
         email=iCard.GetText("EMAIL");
       }
@@ -353,12 +353,12 @@ namespace App.Phonebook
       phones=iCard.GetFields("TEL");
       if (phones.Length > 0)
       {
-        foreach(m phone in phones) 
+        foreach(VCardField phone in phones) 
         {
           phoneType=null;
           if (phone.Properties.Count > 0)
           {
-            phoneType=phone.Properties[0] as M;
+            phoneType=phone.Properties[0] as VCardProperty;
           }
           // Only the first property of a TEL field decides its slot. Typed numbers go to their
           // matching slot first. Untyped or duplicate ones fill cell, home and work in order, and
@@ -436,12 +436,12 @@ namespace App.Phonebook
           line=line.Replace("{index}",iId);
         // Length placeholders count encoded bytes, including any delimiters, not characters.
         line=line.Replace("{prenomlen}",firstNameBytes.Length.ToString());
-        line=line.Replace("{prenom}",DriveSwitching.J.Byte.GetString(firstNameBytes));
+        line=line.Replace("{prenom}",DriveSwitching.EncodingBase.Byte.GetString(firstNameBytes));
         line=line.Replace("{nomlen}",lastNameBytes.Length.ToString());
-        line=line.Replace("{nom}",DriveSwitching.J.Byte.GetString(lastNameBytes));
-        line=line.Replace("{email}",DriveSwitching.J.Byte.GetString(Driver.Encoding.GetBytes(email)));
+        line=line.Replace("{nom}",DriveSwitching.EncodingBase.Byte.GetString(lastNameBytes));
+        line=line.Replace("{email}",DriveSwitching.EncodingBase.Byte.GetString(Driver.Encoding.GetBytes(email)));
         line=line.Replace("{notelen}",noteBytes.Length.ToString());
-        line=line.Replace("{note}",DriveSwitching.J.Byte.GetString(noteBytes));
+        line=line.Replace("{note}",DriveSwitching.EncodingBase.Byte.GetString(noteBytes));
         line=line.Replace("{number}",cellNumber);
         line=line.Replace("{numberhome}",homeNumber);
         line=line.Replace("{numberwork}",workNumber);

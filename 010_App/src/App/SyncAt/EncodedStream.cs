@@ -37,12 +37,12 @@ namespace App.SyncAt
             string txt_mark = "<!-- date " + System.DateTime.Now.ToString("r") + " -->\r\n";
 
             byte[] a1 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(txt_mark + System.DateTime.Now.Ticks.ToString()));
-            string txt_md5 = XmlHeader + "<!-- md5 " + DriveSwitching.J.BinHex.GetString(a1) + " -->\r\n";
+            string txt_md5 = XmlHeader + "<!-- md5 " + DriveSwitching.EncodingBase.BinHex.GetString(a1) + " -->\r\n";
 
             string txt_id = "<!-- id " + App.Configuration.D.A(System.Text.Encoding.UTF8.GetBytes(txt_md5 + txt_mark + iText)) + " -->\r\n";
 
             byte[] a2 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(txt_md5 + txt_id + txt_mark + iText + "(c) Quasato " + "2005-2010"));
-            string txt_key = "<!-- guid " + InsertDashes(DriveSwitching.J.BinHex.GetString(a2)) + " -->\r\n";
+            string txt_key = "<!-- guid " + InsertDashes(DriveSwitching.EncodingBase.BinHex.GetString(a2)) + " -->\r\n";
 
             return txt_md5 + txt_id + txt_key + txt_mark + iText;
         }
@@ -58,10 +58,10 @@ namespace App.SyncAt
                 return false;
 
             iText = iText.Replace("<!-- guid " + m.Groups["guid"].Value + " -->\r\n", "");
-            byte[] ba1 = DriveSwitching.J.BinHex.GetBytes(m.Groups["guid"].Value.Replace("-", ""));
+            byte[] ba1 = DriveSwitching.EncodingBase.BinHex.GetBytes(m.Groups["guid"].Value.Replace("-", ""));
             byte[] ba2 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(iText + "(c) Quasato " + "2005-2010"));
 
-            if (DriveSwitching.J.BinHex.GetString(ba1) != DriveSwitching.J.BinHex.GetString(ba2))
+            if (DriveSwitching.EncodingBase.BinHex.GetString(ba1) != DriveSwitching.EncodingBase.BinHex.GetString(ba2))
                 return m.Groups["guid"].Value == "quasato";
 
             m = Regex.Match(iText, "<!-- id (?<id>\\d+) -->");

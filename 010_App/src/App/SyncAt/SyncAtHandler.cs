@@ -6,13 +6,13 @@ namespace App.SyncAt
 {
   public class SyncAtHandler /* SYNCAT configuration parameters for SAMSUNG mobiles */
   {
-    protected App.Device.PhoneDriver Driver;     /*the driver that use this configuration*/
+    protected App.Device.SyncAtDriver Driver;     /*the driver that use this configuration*/
     protected IConfigStore IniConfig;    /*the SYNCAT section of the configuration file*/
     protected Hashtable ExtensionTable;
     protected int PacketSizeValue;
     protected bool WaitAckFlag;
 
-    public SyncAtHandler(App.Device.PhoneDriver iDriver)
+    public SyncAtHandler(App.Device.SyncAtDriver iDriver)
     {
       Driver=iDriver;
       IniConfig=((SmartConnect.PhoneDriver)Driver).IniFile.hom("SYNCAT");

@@ -80,7 +80,7 @@ namespace App.SyncAt {
                     }
                 }
                 // Each type parameter sets one bit in oCaps; unknown names are ignored.
-                foreach (VCardParameter parameter in iField.Properties)
+                foreach (VCardProperty parameter in iField.Properties)
                 {
                     string name = parameter.Name;
                     if (name == null)
@@ -272,7 +272,7 @@ namespace App.SyncAt {
                     {
                         // The URI text is turned into UCS-2 bytes and those bytes are read back as
                         // ASCII.
-                        string uri = Encoding.ASCII.GetString(EncodingBase.Ucs2Encoding.GetBytes(mVar.Text));
+                        string uri = Encoding.ASCII.GetString(EncodingBase.UCS2.GetBytes(mVar.Text));
                         PhoneSyncClient.SyncObject image = this.SyncAgent.GetObject((AtChannel)iChannel, uri);
                         if (image.PrimaryData != null)
                         {

@@ -29,7 +29,7 @@ namespace App.VCardMessaging
                 phoneMemory = null;
             }
 
-            public bool Open(Channel iChannel)
+            public bool Connect(Channel iChannel)
             {               
                 // The static encoders are set here and shared by all instances; SendSmsPdu needs
                 // at least one Open to have run first.
@@ -39,9 +39,26 @@ namespace App.VCardMessaging
                 return true;
             }
 
-            public bool IsOpen(Channel iChannel)
+            public bool Initialize(Channel iChannel)
             {
                 return r_rapi != null;
+            }
+
+            /// <summary>
+            /// Drops the device store taken by Connect.
+            /// </summary>
+            public bool Disconnect(Channel iChannel)
+            {
+                r_rapi = null;
+                return true;
+            }
+
+            /// <summary>
+            /// A handheld's SMS transport has no modem to reset.
+            /// </summary>
+            public bool ResetModem(Channel iChannel)
+            {
+                return false;
             }
 
             public bool IsSending(Channel iChannel)
@@ -49,7 +66,7 @@ namespace App.VCardMessaging
                 return false;
             }
 
-            public int SendSmsPdu(Channel iChannel, byte[] iPduContent)
+            public int SendPdu(Channel iChannel, byte[] iPduContent)
             {
                 int replyID = 0;
                 RapiChannel gsmChannel = (iChannel as RapiChannel);
@@ -87,7 +104,7 @@ namespace App.VCardMessaging
 
             public int SendSms(Channel iChannel, byte[] iPduContent)
             {
-                return SendSmsPdu(iChannel, iPduContent);
+                return SendPdu(iChannel, iPduContent);
             }
 
             public bool IsReceiving(Channel iChannel)
@@ -105,12 +122,12 @@ namespace App.VCardMessaging
             /// <param name="mids">I: Numberic ID of Event, separated by ','</param>
             /// <param name="dcss">I: Not used.</param>
             /// <returns>Flag indicating if method succeeds.</returns>            
-            public bool ReadMessages(Channel iChannel, int mode, string mids, string dcss)
+            public bool SetTextMode(Channel iChannel, int mode, string mids, string dcss)
             {
                 return false;
             }
 
-            public System.Collections.ICollection ReadMemoryMessages(Channel iChannel, string memory, int index, bool ignoreTZ, out int msgCounter)
+            public System.Collections.ICollection ReadMessages(Channel iChannel, string memory, int index, bool ignoreTZ, out int msgCounter)
             {
                 msgCounter = 0;
                 return null;
@@ -121,7 +138,7 @@ namespace App.VCardMessaging
                 return null;
             }
 
-            public bool SetSmscNumber(Channel iChannel, string newSMSC, string code)
+            public bool SetSmsCenter(Channel iChannel, string newSMSC, string code)
             {
                 return false;
             }
@@ -241,7 +258,7 @@ namespace App.VCardMessaging
                 memoryUsed--;
             }
 
-            public ISmsPdu AddPduNoStore(Channel iChannel, byte[] iContent, App.SyncAt.MessageStatus iStatus, out int id)
+            public ISmsPdu SendStoredPdu(Channel iChannel, byte[] iContent, App.SyncAt.MessageStatus iStatus, out int id)
             {
                 id = -1;
                 return null;

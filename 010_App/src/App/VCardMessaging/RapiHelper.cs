@@ -222,7 +222,7 @@ namespace App.VCardMessaging {
       protected global::CountedFields.IPhonebookStore mmsVCardApi;
       protected global::App.Connectivity.IPinManager pinApi;
 
-      public RapiDriver(global::App.Configuration.g iDrvFile) : base(iDrvFile) { }
+      public RapiDriver(global::App.Configuration.IniFile iDrvFile) : base(iDrvFile) { }
 
       /// <summary>
       /// this method is dedicated to check the channel 
@@ -283,7 +283,7 @@ namespace App.VCardMessaging {
         // property null and does not fail the channel.
         if (this.iniFile.MainSection.IsTrue("HAS_SMS_API")) {
           smsApi = new RapiSmsTransport(this, this.iniFile.MainSection);
-          if (!smsApi.Open(iChannel))
+          if (!smsApi.Connect(iChannel))
             smsApi = null;
         }
 

@@ -205,7 +205,7 @@ namespace Quasato.Connection
                                     // All other profiles, including dial-up ones, are always
                                     // removed from the module at shutdown. They remain in the
                                     // saved book, so they persist only in the book files.
-                                    if (Logger != null && Logger.Severity == PIM.ELogSeverity.Fine)
+                                    if (Logger != null && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         Logger.InfoFormat("Remove RAS profile {0}", profile.Name);
                                     }
@@ -547,7 +547,7 @@ namespace Quasato.Connection
                 }
             }
 
-            if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+            if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
             {
                 Logger.Info("<<< ConnectionsCheck");
             }
@@ -1490,7 +1490,7 @@ namespace Quasato.Connection
                 {
                     if (adapter.Id.ToLower() == model.ToLower())
                     {
-                        if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                        if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             Logger.Info(String.Format("CheckForIPAddressUp: model found:{0}.", adapter.Id));
                         }
@@ -1505,7 +1505,7 @@ namespace Quasato.Connection
                     System.Net.NetworkInformation.UnicastIPAddressInformationCollection unicastIPAddressesCollection =
                         adapterProperties.UnicastAddresses;
 
-                    if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                    if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         Logger.Info(String.Format("CheckForIPAddressUp: #GW:{0}.",
                             adapterProperties.GatewayAddresses.Count));
@@ -1515,7 +1515,7 @@ namespace Quasato.Connection
                     {
                         if (address.Address == null || address.IPv4Mask == null)
                         {
-                            if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                            if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 Logger.Info("CheckForIPAddressUp: Invalid ip parameters.");
                             }
@@ -1525,7 +1525,7 @@ namespace Quasato.Connection
                         string ipAddress = address.Address.ToString();
                         string ipMask = address.IPv4Mask.ToString();
 
-                        if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                        if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             Logger.Info(String.Format("CheckForIPAddressUp: Process IP address {0} - {1}.", ipAddress, ipMask));
                         }
@@ -1536,7 +1536,7 @@ namespace Quasato.Connection
                             && !ipAddress.StartsWith("0.0") && !ipAddress.StartsWith("169.254")
                             && !ipMask.StartsWith("0.0"))
                         {
-                            if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                            if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 Logger.Info(String.Format("CheckForIPAddressUp: IP address {0}.", ipAddress));
                             }
@@ -1547,7 +1547,7 @@ namespace Quasato.Connection
                                 foreach (System.Net.IPAddress currentIpAddress in adapterProperties.DnsAddresses)
                                 {
                                     string dnsAddress = currentIpAddress.ToString();
-                                    if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                                    if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         Logger.Info(String.Format("CheckForIPAddressUp: DNS address {0}.", dnsAddress));
                                     }
@@ -1571,7 +1571,7 @@ namespace Quasato.Connection
             {
                 if (null != Logger) Logger.Error(ex.Message + ex.StackTrace);
             }
-            if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+            if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
             {
                 Logger.Info(String.Format("CheckForIPAddressUp: No card found for {0}.", deviceName));
             }
@@ -1596,7 +1596,7 @@ namespace Quasato.Connection
             {
                 if (adapter.Id.ToLower() == model.ToLower())
                 {
-                    if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                    if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         Logger.Info(String.Format("CheckForGatewayUp: model found:{0}.", adapter.Id));
                     }
@@ -1611,7 +1611,7 @@ namespace Quasato.Connection
                 System.Net.NetworkInformation.UnicastIPAddressInformationCollection unicastIPAddressesCollection =
                     adapterProperties.UnicastAddresses;
 
-                if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 {
                     Logger.Info(String.Format("CheckForGatewayUp: #GW:{0}.",
                         adapterProperties.GatewayAddresses.Count));
@@ -1621,7 +1621,7 @@ namespace Quasato.Connection
                 {
                     if (address.IPv4Mask == null)
                     {
-                        if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                        if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             Logger.Info("CheckForGatewayUp: Invalid IP parameters.");
                         }
@@ -1630,14 +1630,14 @@ namespace Quasato.Connection
 
                     string ipMask = address.IPv4Mask.ToString();
 
-                    if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                    if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         Logger.Info(String.Format("CheckForGatewayUp: Process IP address {0} - {1}.", address.Address.ToString(), ipMask));
                     }
 
                     if (adapterProperties.GatewayAddresses.Count != 0 && !String.IsNullOrEmpty(ipMask) && !ipMask.StartsWith("0.0"))
                     {
-                        if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+                        if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             Logger.Info(String.Format("CheckForGatewayUp: IP address {0}.", adapterProperties.GatewayAddresses[0].Address));
                         }
@@ -1646,7 +1646,7 @@ namespace Quasato.Connection
                 }
             }
             
-            if (null != Logger && Logger.Severity == PIM.ELogSeverity.Fine)
+            if (null != Logger && Logger.Severity == global::App.Ndis.LogLevel2.Debug)
             {
                 Logger.Info(String.Format("CheckForGatewayUp: No card found for {0}.", deviceName));
             }

@@ -80,6 +80,8 @@ namespace Quasato.Connection
         /// Cancelled by user, or the connection state monitor has been cancelled
         /// (<b>WIFI Connections only</b>)
         /// </summary>
-        CancelledByUser = 11
+        CancelledByUser = 11,
+
+        NatEstablishmentStart = 12
     }
 }

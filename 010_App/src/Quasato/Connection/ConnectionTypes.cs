@@ -18,6 +18,8 @@ namespace Quasato.Connection
         /// </summary>
         Gsm = 0x00000001,
 
+        NetworkLayer = 0x00000002,
+
         /// <summary>
         /// Packatge switching (GPRS)
         /// </summary>

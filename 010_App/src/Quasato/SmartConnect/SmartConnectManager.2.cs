@@ -51,7 +51,7 @@ namespace Quasato.SmartConnect
             dataConnectionRequested = false;
             dataConnectionStarted = true;
 
-            if (logger != null && logger.Severity == LogSeverity.Verbose)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.Info("LaunchDataConnection: Enter in try/catch.");
 
             try
@@ -67,7 +67,7 @@ namespace Quasato.SmartConnect
                     // search continues after the profile just tried instead of picking it again.
                     if (activeStrategy != null)
                     {
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("LaunchDataConnection: continue current connection process (Name:{0} - ProfileId:{1}, ProfileTypeId:{2}).",
                                 activeStrategy.Name,
@@ -84,7 +84,7 @@ namespace Quasato.SmartConnect
                     // this cached array.
                     if (cachedWirelessRows == null)
                     {
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             logger.Info("LaunchDataConnection: First step of the connection process.");
 
                         // Rows with WirelessProfileTypeId of -1 are left out, and the result is
@@ -92,7 +92,7 @@ namespace Quasato.SmartConnect
                         cachedWirelessRows = (SmartConnectDataSet.WirelessProfilesPriorityRow2[])dataSet.WirelessProfilesPriority.Select("WirelessProfileTypeId > '-1'", "Priority");
                         pendingCount = 0;
 
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("LaunchDataConnection: Set wirelessPriorities: {0} items.", 
                                 cachedWirelessRows.Length);
@@ -104,7 +104,7 @@ namespace Quasato.SmartConnect
                     if (logger != null)
                         logger.Debug(rntex.Message + rntex.StackTrace);
 
-                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.Info("Restart from scratch.");
 
                     // Losing a row mid-read invalidates the resume point, so the search restarts
@@ -114,7 +114,7 @@ namespace Quasato.SmartConnect
                     pendingCount = 0;
                 }
 
-                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     logger.Info("LaunchDataConnection: Enter in loop.");
 
                 // Profile types are walked in Priority order, starting at the type of the strategy
@@ -123,7 +123,7 @@ namespace Quasato.SmartConnect
                 foreach (SmartConnectDataSet.ProfilesPriorityRow2 profilesPriorityRow in
                     dataSet.ProfilesPriority.Select(string.Format("ProfileTypeId >= {0}", currentProfileTypeId), "Priority"))
                 {
-                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         logger.InfoFormat("LaunchDataConnection: Process profiles for profile type {0} (pr:{1}).",
                             ((SmartConnectDataSet.ProfileTypesRow2)profilesPriorityRow.GetParentRow("ProfilesPriority_ProfileTypes")).Label,
@@ -139,7 +139,7 @@ namespace Quasato.SmartConnect
 
                     if (excludedProfileTypesPriorityRows != null && excludedProfileTypesPriorityRows.Length != 0)
                     {
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("LaunchDataConnection: Process profiles for profile type {0} (pr:{1}) is marked as excluded, skip it.",
                                 ((SmartConnectDataSet.ProfileTypesRow2)profilesPriorityRow.GetParentRow("ProfilesPriority_ProfileTypes")).Label,
@@ -158,7 +158,7 @@ namespace Quasato.SmartConnect
                         cachedWirelessRows != null &&
                         cachedWirelessRows.Length != 0)
                     {
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("LaunchDataConnection: Select strategies for Wireless profiles: {0} items.",
                                 cachedWirelessRows.Length);
@@ -185,7 +185,7 @@ namespace Quasato.SmartConnect
                                 // are only compared within a single wireless priority.
                                 pendingCount++;
 
-                                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("LaunchDataConnection: Set currentWirelessPriority to {0} & reset profileId.",
                                         pendingCount);
@@ -201,7 +201,7 @@ namespace Quasato.SmartConnect
                                 // ascending id order.
                                 if (poolEnabled)
                                 {
-                                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId <> '{2}'",
                                             (int)profilesPriorityRow.ProfileTypeId,
@@ -218,7 +218,7 @@ namespace Quasato.SmartConnect
                                 }
                                 else
                                 {
-                                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId > '{2}'",
                                             profilesPriorityRow.ProfileTypeId,
@@ -246,7 +246,7 @@ namespace Quasato.SmartConnect
                                         string.Format("WirelessProfileTypeId = '{0}'", (int)cachedWirelessRows[pendingCount].WirelessProfileTypeId)))[0].Label,
                                         currentProfileId));
 
-                                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                         DumpDatabase();
 
                                     // The cursor advances here so the do/while ends once every
@@ -254,7 +254,7 @@ namespace Quasato.SmartConnect
                                     // cachedWirelessRows.Length.
                                     pendingCount++;
 
-                                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         logger.InfoFormat("LaunchDataConnection: Set currentWirelessPriority to {0} & reset profileId.",
                                         pendingCount);
@@ -267,7 +267,7 @@ namespace Quasato.SmartConnect
                                     // Process strategy rows got from given priority.
                                     if (poolEnabled)
                                     {
-                                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                         {
                                             logger.InfoFormat("LaunchDataConnection: Use Pool, {0} Wireless profiles to process.",
                                             strategyRows.Length);
@@ -284,7 +284,7 @@ namespace Quasato.SmartConnect
 
                                             if (profilesPoolsRows != null && profilesPoolsRows.Length != 0)
                                             {
-                                                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                                 {
                                                     logger.InfoFormat("LaunchDataConnection: Strategy {0} in {1} pools.",
                                                         strategyRow.ProfileId,
@@ -293,7 +293,7 @@ namespace Quasato.SmartConnect
 
                                                 foreach (SmartConnectDataSet.ProfilesPoolsRow pPRow in profilesPoolsRows)
                                                 {
-                                                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                                     {
                                                         logger.InfoFormat("LaunchDataConnection: Process pool item Id:{0} - Name:{1}/{2} - Pr:{3} - Bssid:{4} - Order:{5}.",
                                                             pPRow.PoolId,
@@ -317,7 +317,7 @@ namespace Quasato.SmartConnect
                                         {
                                             pendingCount++;
 
-                                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                             {
                                                 logger.InfoFormat("LaunchDataConnection: Set currentWirelessPriority to {0} & reset profileId.",
                                                 pendingCount);
@@ -342,7 +342,7 @@ namespace Quasato.SmartConnect
 
                                         foreach (SmartConnectDataSet.ProfilesPoolsRow profilesPoolsRow in sortedPoolRows)
                                         {
-                                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                             {
                                                 logger.InfoFormat("LaunchDataConnection: Add pool item Id:{0} - Name:{1}/{2} - Pr:{3} - Bssid:{4} - Order:{5}.",
                                                             profilesPoolsRow.PoolId,
@@ -359,7 +359,7 @@ namespace Quasato.SmartConnect
                                             strategyRows[index++] = (SmartConnectDataSet.StrategyRow2)profilesPoolsRow.GetParentRow("FK_Strategy_ProfilesPools");
                                         }
 
-                                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                         {
                                             logger.InfoFormat("LaunchDataConnection: Found {0} Wireless profiles to process.",
                                             strategyRows.Length);
@@ -367,7 +367,7 @@ namespace Quasato.SmartConnect
                                     }
                                     else
                                     {
-                                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                         {
                                             logger.InfoFormat("LaunchDataConnection: Found {0} Wireless profiles to process.",
                                             strategyRows.Length);
@@ -383,7 +383,7 @@ namespace Quasato.SmartConnect
                         // No Wireless profile found to connect to.
                         if (pendingCount == cachedWirelessRows.Length)
                         {
-                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.Info("LaunchDataConnection: No Wireless profiles found, continue.");
 
                             // Reset for next cycle (sync purpose).
@@ -397,14 +397,14 @@ namespace Quasato.SmartConnect
                     }
                     else
                     {
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             logger.Info("LaunchDataConnection: Select strategies for non Wireless profiles.");
 
                         // Select strategies for non Wireless profiles, i.e. RAS and other. 
                         SmartConnectDataSet.TransportsPriorityRow2[] transportPriorities =
                             (SmartConnectDataSet.TransportsPriorityRow2[])dataSet.TransportsPriority.Select("TransportTypeId > '-1'", "Priority");
 
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             DumpTransportsPriority(transportPriorities);
 
                         // Order by priority and not by rows order (ie. transportTypeId value).
@@ -419,7 +419,7 @@ namespace Quasato.SmartConnect
                             // the current one with a pool, and strictly higher ids without one.
                             if (poolEnabled)
                             {
-                                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId <> '{1}' AND DeviceTransportPriority = '{2}'",
                                         (int)profilesPriorityRow.ProfileTypeId,
@@ -437,7 +437,7 @@ namespace Quasato.SmartConnect
                             }
                             else
                             {
-                                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId > '{1}' AND DeviceTransportPriority = '{2}'",
                                         (int)profilesPriorityRow.ProfileTypeId,
@@ -472,7 +472,7 @@ namespace Quasato.SmartConnect
                             logger.ErrorFormat("LaunchDataConnection: No strategies for {0}.",
                             ((SmartConnectDataSet.ProfileTypesRow2)profilesPriorityRow.GetParentRow("ProfilesPriority_ProfileTypes")).Label);
 
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             DumpDatabase();
                     }
                     else
@@ -481,7 +481,7 @@ namespace Quasato.SmartConnect
                         // selection; wireless pooling was already done inside the loop above.
                         if (poolEnabled && profilesPriorityRow.ProfileTypeId != (int)ProfileType.WirelessLAN)
                         {
-                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 logger.InfoFormat("LaunchDataConnection: Select pool {0}.",
                                     currentPoolId);
@@ -549,7 +549,7 @@ namespace Quasato.SmartConnect
                             Array.Copy(strategyRows1, strategyRows, index);
                         }
 
-                        if (logger != null && logger.Severity == LogSeverity.Verbose)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("LaunchDataConnection: Found {0} profiles.", strategyRows.Length);
                             DumpStrategies(strategyRows);
@@ -557,7 +557,7 @@ namespace Quasato.SmartConnect
 
                         foreach (SmartConnectDataSet.StrategyRow2 row in strategyRows)
                         {
-                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 logger.InfoFormat("LaunchDataConnection: Process strategy {0} - ProfileId:{1}.",
                                             row.Name,
@@ -713,7 +713,7 @@ namespace Quasato.SmartConnect
                 if (logger != null)
                     logger.Debug(rntex.Message + rntex.StackTrace);
 
-                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     logger.Info("Skip this connection.");
             }
             catch (Exception e)
@@ -810,14 +810,14 @@ namespace Quasato.SmartConnect
             {
                 WaitForConnectionTerminated();
 
-                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     logger.Info("AsynchronousDisconnection: " + label + "/" + connectionProfile.Name);
 
                 // If the profile cannot be found, the stored book label is re-applied before
                 // connecting.
                 if (connectionManager.GetProfile(connectionProfile.Name) == null)
                 {
-                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.InfoFormat("AsynchronousDisconnection: profile not found, set the default profile book to {0}.",
                             label);
 
@@ -836,13 +836,13 @@ namespace Quasato.SmartConnect
                     connectionManager.Connect(connectionProfile);
                     Thread.Sleep(retryIntervalMs);
 
-                    if (logger != null && logger.Severity == LogSeverity.Verbose)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.InfoFormat("AsynchronousDisconnection: current state {0}.",
                             connectionState.ToString());
                 }
                 while (loopCount++ < (disconnectTimeout / 8) && connectionState != ConnectionStatus.StateDisconnected);
 
-                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     logger.InfoFormat("AsynchronousDisconnection: current state {0} - Loop counter: {1}.",
                         connectionState, loopCount);
 
@@ -864,7 +864,7 @@ namespace Quasato.SmartConnect
                         {
                             connectionManager.BookExists(label);
 
-                            if (logger != null && logger.Severity == LogSeverity.Verbose)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.InfoFormat("AsynchronousDisconnection: remove profile {0}.",
                                     connectionProfile.Name);
 

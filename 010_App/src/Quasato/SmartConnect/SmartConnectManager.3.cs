@@ -71,7 +71,7 @@ namespace Quasato.SmartConnect
 					logger.Debug ("ExcludedProfileTypesPriority: Not initialized.");
 				throw new SmartConnectException (3L);
 			} else {
-				if (logger != null && logger.Severity == TraceLevel.Off)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.InfoFormat ("ExcludedProfileTypesPriority: exclude {0}/{1}.", new object[] { profileToExclude.ProfileId, profileToExclude.Label });
 
 				try {
@@ -179,7 +179,7 @@ namespace Quasato.SmartConnect
 					logger.Debug ("AutorizedImsi: Invalid parameters.");
 				throw new SmartConnectException (3L);
 			} else {
-				if (logger != null && logger.Severity == TraceLevel.Off)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.InfoFormat ("AutorizedImsi: add {0}.", new object[] { imsi });
 
 				try {
@@ -450,7 +450,7 @@ namespace Quasato.SmartConnect
 		/// <param name="poolName">Pool name.</param>
 		public ControlFile GetPool(String poolName)
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("GetPool.");
 
 			// Verification.
@@ -476,7 +476,7 @@ namespace Quasato.SmartConnect
 		/// </summary>
 		public IList<ControlFile> GetPools()
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("GetPools.");
 
 			// Verification.
@@ -509,7 +509,7 @@ namespace Quasato.SmartConnect
 		/// <param name="poolId">Pool id.</param>
 		public void SetDefaultPool(int poolId)
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("SetDefaultPool.");
 
 			// Verification.
@@ -555,7 +555,7 @@ namespace Quasato.SmartConnect
 					return;
 				}
 
-				if (logger != null && logger.Severity == TraceLevel.Off)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.InfoFormat("SetDefaultPool: {0}.", new object[] { foundPools[0].Label });
 
 				// The id written is the one from the matched row, not the adjusted local poolId.
@@ -578,7 +578,7 @@ namespace Quasato.SmartConnect
 		/// </summary>
 		public ControlFile GetDefaultPool()
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("GetDefaultPool.");
 
 			// Verification.
@@ -620,7 +620,7 @@ namespace Quasato.SmartConnect
 		/// <param name="label">Pool name.</param>
 		public ControlFile AddPools(string label)
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("AddPools.");
 
 			// Verification.
@@ -644,12 +644,12 @@ namespace Quasato.SmartConnect
 				}
 
 				try {
-					if (logger != null && logger.Severity == TraceLevel.Off)
+					if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						logger.InfoFormat("AddPools: {0}.", new object[] { label });
 
 					// New pools are always created writable (Readonly = false). The row is then
 					// selected again by label to read the PoolId the table gave it.
-					dataSet.Pools.AddPoolsRow(label, false);
+					dataSet.Pools.AddPools(label, false);
 
 					// Find the new row.
 					foundPools = (SmartConnectDataSet.PoolsRow2[]) dataSet.Pools.Select(String.Format("Label = '{0}'", EscapeFilterValue(label)));
@@ -683,7 +683,7 @@ namespace Quasato.SmartConnect
 		/// <param name="label">Pool name.</param>
 		public bool RemovePools(string label)
 		{
-			if (logger != null && logger.Severity == TraceLevel.Off)
+			if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				logger.Info("RemovePools.");
 
 			// Verification.
@@ -715,7 +715,7 @@ namespace Quasato.SmartConnect
 				}
 
 				try {
-					if (logger != null && logger.Severity == TraceLevel.Off)
+					if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						logger.InfoFormat("RemovePools: {0}.", new object[] { foundPools[0].Label });
 
 					// Delete only marks the row; the AcceptChanges after it removes it from the
@@ -774,7 +774,7 @@ namespace Quasato.SmartConnect
 							foundRows[0].Delete();
 
 						// Create new row.
-						if (logger != null && logger.Severity == TraceLevel.Off)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.InfoFormat("AddProfileToPools (n): Add {0}/{1}.", new object[] { currentPool.Label, network.Bssid });
 
 						// Search network in database.
@@ -786,7 +786,7 @@ namespace Quasato.SmartConnect
 						}
 
 						// The network is already known.
-						if (logger != null && logger.Severity == TraceLevel.Off)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.InfoFormat("AddProfileToPools (n): {0}: Add {1}/{2} in {3} pool.", new object[] { sourceRows[0].Table.TableName, sourceRows[0].Name, sourceRows[0].Bssid == null ? "(null)" : sourceRows[0].Bssid, currentPool.Label });
 
 						try {
@@ -813,7 +813,7 @@ namespace Quasato.SmartConnect
 						SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[] foundRows = (SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[]) dataSet.ExcludedProfilesFromInternetPool.Select(String.Format("ProfileName = '{0}'", EscapeFilterValue(network.Ssid)));
 						if (foundRows != null && foundRows.Length != 0) {
 							// Remove from the excluded list.
-							if (logger != null && logger.Severity == TraceLevel.Off)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("AddProfileToPools (n): remove {0} from ExcludedProfilesFromInternetPool.", new object[] { network.Ssid });
 
 							foundRows[0].Delete();
@@ -823,14 +823,14 @@ namespace Quasato.SmartConnect
 							dataSet.ExcludedProfilesFromInternetPool.AcceptChanges();
 
 							// Add the row in Profiles table.
-							if (logger != null && logger.Severity == TraceLevel.Off)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("AddProfileToPools (n): Add 'Internet'/{1}.", new object[] { currentPool.Label, network.Ssid });
 
 							SmartConnectDataSet.StrategyRow2[] sourceRows = (SmartConnectDataSet.StrategyRow2[]) dataSet.Strategy.Select(String.Format("Name = '{0}'", EscapeFilterValue(network.Ssid)));
 
 							if (sourceRows != null && sourceRows.Length != 0) {
 								// The network is already known.
-								if (logger != null && logger.Severity == TraceLevel.Off)
+								if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 									logger.InfoFormat("AddProfileToPools (n): {0}: Add {1}/{2} in {3} pool.", new object[] { sourceRows[0].Table.TableName, sourceRows[0].Name, sourceRows[0].Bssid == null ? "(null)" : sourceRows[0].Bssid, currentPool.Label });
 
 								try {
@@ -912,7 +912,7 @@ namespace Quasato.SmartConnect
 						}
 
 						// The network is already known.
-						if (logger != null && logger.Severity == TraceLevel.Off)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.InfoFormat("AddProfileToPools (p): {0}: Add {1}/{2} in {3} pool.", new object[] { sourceRows[0].Table.TableName, sourceRows[0].Name, sourceRows[0].Bssid == null ? "(null)" : sourceRows[0].Bssid, currentPool.Label });
 
 						try {
@@ -941,7 +941,7 @@ namespace Quasato.SmartConnect
 						SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[] foundRows = (SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[]) dataSet.ExcludedProfilesFromInternetPool.Select(String.Format("ProfileName = '{0}'", EscapeFilterValue(profile.Name)));
 						if (foundRows != null && foundRows.Length != 0) {
 							// Remove from the excluded list.
-							if (logger != null && logger.Severity == TraceLevel.Off)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("AddProfileToPools (n): remove {0} from ExcludedProfilesFromInternetPool.", new object[] { profile.Name });
 
 							foundRows[0].Delete();
@@ -949,7 +949,7 @@ namespace Quasato.SmartConnect
 							dataSet.ExcludedProfilesFromInternetPool.AcceptChanges();
 
 							// Add the row in Profiles table.
-							if (logger != null && logger.Severity == TraceLevel.Off)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("AddProfileToPools (n): Add 'Internet'/{1}.", new object[] { currentPool.Label, profile.Name });
 
 							SmartConnectDataSet.StrategyRow2[] sourceRows = (SmartConnectDataSet.StrategyRow2[]) dataSet.Strategy.Select(String.Format("Name = '{0}'", EscapeFilterValue(profile.Name)));
@@ -1008,17 +1008,6 @@ namespace Quasato.SmartConnect
 			}
 
 			return res;
-		}
-
-		/// <summary>
-		/// Escape a value used inside a quoted row filter expression.
-		/// </summary>
-		private static string EscapeFilterValue(string value)
-		{
-			// Doubling each single quote is how a DataTable filter escapes a quote inside a quoted
-			// literal, so "Joe's" becomes "Joe''s" and cannot end the literal early. A null value
-			// passes through as null.
-			return value == null ? null : value.Replace("'", "''");
 		}
 	}
 }

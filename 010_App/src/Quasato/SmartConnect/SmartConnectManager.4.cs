@@ -55,7 +55,7 @@ namespace Quasato.SmartConnect {
         /// <returns>List of profiles in specified priority.</returns>
         public IList<ProfileSummary> GetProfilesFromPools(int poolId)
         {
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.Info("GetProfilesFromPools.");
 
             if (isInitialized == false) {
@@ -64,7 +64,7 @@ namespace Quasato.SmartConnect {
                 return null;
             }
 
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.InfoFormat("GetProfilesFromPools: {0}.", new object[] { poolId });
 
             try {
@@ -96,7 +96,7 @@ namespace Quasato.SmartConnect {
         /// <param name="poolId">The pool id.</param>
         public void RemoveProfileFromPool(ProfileSummary profile, Int32 poolId)
         {
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.Info("RemoveProfileFromPool.");
 
             if (isInitialized == false) {
@@ -111,7 +111,7 @@ namespace Quasato.SmartConnect {
                 return;
             }
 
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.InfoFormat("RemoveProfileFromPool: {0}/{1}.", new object[] { profile.ProfileName, poolId });
 
             SmartConnectDataSet.ProfilesPoolsRow[] foundRows;
@@ -148,7 +148,7 @@ namespace Quasato.SmartConnect {
         /// </summary>
         public void ResetExcludedProfilesFromInternet()
         {
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.Info("ResetExcludedProfilesFromInternet.");
 
             if (isInitialized == false) {
@@ -173,7 +173,7 @@ namespace Quasato.SmartConnect {
         /// <param name="profile">Connection profile to update.</param>
         public void ExcludeProfilesFromInternet(ProfilesToUpdate profile)
         {
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.Info("ExcludeProfilesFromInternet.");
 
             if (isInitialized == false) {
@@ -188,7 +188,7 @@ namespace Quasato.SmartConnect {
                 return;
             }
 
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.InfoFormat("ExcludeProfilesFromInternet: {0}.", new object[] { profile.Profile.Name });
 
             SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow Row;
@@ -233,19 +233,6 @@ namespace Quasato.SmartConnect {
         #endregion
 
         #region PRIVATE Methods
-        /// <summary>
-        /// Escapes a value used inside a quoted row filter.
-        /// </summary>
-        /// <param name="value">The value to escape.</param>
-        /// <returns>The escaped value.</returns>
-        private static string EscapeFilterValue(string value)
-        {
-            // Doubling the single quote is how a DataTable row filter escapes a quote inside a
-            // quoted literal. For example, O'Brien becomes O''Brien. Null is passed through
-            // unchanged.
-            return value == null ? null : value.Replace("'", "''");
-        } // EscapeFilterValue
-
         /// <summary>
         /// Update Strategy according profile properties.
         /// </summary>
@@ -294,7 +281,7 @@ namespace Quasato.SmartConnect {
             Row.Ssid = ssid;
             Row.Bssid = bssid;
 
-            if (logger != null && logger.Severity == LogSeverity.Debug)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 logger.InfoFormat(
                     "UpgradeStrategy: {0}: Add DeviceId:{1} Name:{2} - bssid:{3} - ProfileType:{4} - xport:{5} - WirelessProfileType:{6} - imsi:{7}.",
                     new object[] {
@@ -340,7 +327,7 @@ namespace Quasato.SmartConnect {
                             Row.WirelessProfileTypeId = (Int32) wiFiProfileTypeId;
                             Row.Ssid = ssid;
                             Row.Bssid = bssid;
-                            if (logger != null && logger.Severity == LogSeverity.Debug)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.InfoFormat(
                                     "UpgradeStrategy: {0}: Add DeviceId:{1} Name:{2} - Bssid:{3} - ProfileType:{4} - xport:{5} - WirelessProfileType:{6} - imsi:{7}.",
                                     new object[] {
@@ -363,7 +350,7 @@ namespace Quasato.SmartConnect {
             SmartConnectDataSet.PoolProfileRow[] foundProfilesPoolsRow = GetPoolSettingsForStrategy(Row);
             if (foundProfilesPoolsRow != null && foundProfilesPoolsRow.Length != 0) {
                 foreach (SmartConnectDataSet.PoolProfileRow PoolRow in foundProfilesPoolsRow) {
-                    if (logger != null && logger.Severity == LogSeverity.Debug)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.InfoFormat(
                             "UpgradeStrategy: {0}: Add {1}/{2} in {3} pool.",
                             new object[] {
@@ -407,7 +394,7 @@ namespace Quasato.SmartConnect {
                     }
 
                     // Now remove old one
-                    if (logger != null && logger.Severity == LogSeverity.Debug)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.InfoFormat(
                             "UpgradeStrategy: {0}: Remove {1}/{2}.",
                             new object[] {
@@ -445,7 +432,7 @@ namespace Quasato.SmartConnect {
                                 dataSet.ProfilesPools.Select (String.Format ("PoolId = '0' AND ProfileName = '{0}'", EscapeFilterValue(Row.Name)), "PoolId");
 
                             if (foundRow == null || foundRow.Length == 0) {
-                                if (logger != null && logger.Severity == LogSeverity.Debug)
+                                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     logger.InfoFormat(
                                         "UpgradeStrategy: {0}: Add {1}/{2} in Internet pool.",
                                         new object[] {
@@ -492,7 +479,7 @@ namespace Quasato.SmartConnect {
                             }
                         }
 
-                        if (logger != null && logger.Severity == LogSeverity.Debug)
+                        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             logger.InfoFormat(
                                 "UpgradeStrategy: {0}: Add {1}/{2} in {3} pool.",
                                 new object[] {
@@ -546,7 +533,7 @@ namespace Quasato.SmartConnect {
                             dataSet.ProfilesPools.Select (String.Format ("PoolId = '0' AND ProfileName = '{0}'", EscapeFilterValue(Row.Name)), "PoolId");
 
                         if (foundRow == null || foundRow.Length == 0) {
-                            if (logger != null && logger.Severity == LogSeverity.Debug)
+                            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.InfoFormat(
                                     "UpgradeStrategy: {0}: Add {1}/{2} in Internet pool.",
                                     new object[] {
@@ -593,7 +580,7 @@ namespace Quasato.SmartConnect {
                 return;
             // Network-layer events are ignored; only connection-level events drive the state
             // machine.
-            if (args.Type == ConnectionTypes.NetworkLayer)
+            if (args.Type == (UInt32)ConnectionTypes.NetworkLayer)
                 return;
 
 
@@ -682,7 +669,7 @@ namespace Quasato.SmartConnect {
                     }
                 } else if (args.State == ConnectionState.Failed && connectionState != ConnectionStatus.StateOnError) {
                     // Since it seems sometime failed is send multiple times, need to protect
-                    if (logger != null && logger.Severity == LogSeverity.Debug)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         logger.InfoFormat("OnConnectionManager: State:{0} - Stack:{1}", new object[] { connectionState, new StackTrace(true) });
 
                     connectionState = ConnectionStatus.StateOnError;

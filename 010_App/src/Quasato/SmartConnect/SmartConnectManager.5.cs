@@ -4,6 +4,7 @@ namespace Quasato.SmartConnect
     using System.Collections;
     using System.Collections.Generic;
     using System.Threading;
+    using ActiveSync;
     using Quasato.Connection;
     using App.Connectivity;
     using App.Contacts.Simulator;
@@ -72,7 +73,7 @@ namespace Quasato.SmartConnect
             // dial-up modem path below instead of failing here.
             if (d != null && d.IsNdisPortAvailable)
             {
-                if (logger != null && logger.Severity == LogSeverityType.Debug)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 {
                     logger.Info("ProcessRasConnection: NDIS device and port found");
                 }
@@ -227,7 +228,7 @@ namespace Quasato.SmartConnect
                         if (currentRasDevice.SerialNumber == activeDevice.SerialNumber)
                         {
                             if (logger != null
-                                && logger.Severity == LogSeverityType.Debug)
+                                && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 logger.InfoFormat("ProcessRasConnection: RAS device found for {0}.",
                               (activeDevice == null) ? "(null)" : activeDevice.SerialNumber);
@@ -262,7 +263,7 @@ namespace Quasato.SmartConnect
                     if (!getModemExtraInfoSend && activeDevice != null)
                     {
                         if (logger != null
-                            && logger.Severity == LogSeverityType.Debug)
+                            && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                         {
                             logger.InfoFormat("ProcessRasConnection: Get modem installation failure information for {0}.",
                                 (activeDevice == null) ? "(null)" : activeDevice.SerialNumber);
@@ -274,7 +275,7 @@ namespace Quasato.SmartConnect
                         if (info != null)
                         {
                             if (logger != null
-                                && logger.Severity == LogSeverityType.Debug)
+                                && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                             {
                                 logger.InfoFormat("ProcessRasConnection: Modem installation failure information for {0}: {1}, {2}, {3}.",
                                     (activeDevice == null) ? "(null)" : activeDevice.SerialNumber,
@@ -355,7 +356,7 @@ namespace Quasato.SmartConnect
                 }
                 else if (rasDevice != null)
                 {
-                    if (logger != null && logger.Severity == LogSeverityType.Debug)
+                    if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                     {
                         logger.Info("ProcessRasConnection: RAS device found.");
                     }

@@ -26,7 +26,7 @@ namespace Quasato.SmartConnect
 				{
 					if (device.MacAddress == activeDevice.SerialNumber)
 					{
-						if (logger != null && logger.Severity == LogSeverity.Debug)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.Info("ProcessWirelessConnection: Wifi device found for " + activeDevice.SerialNumber);
 						deviceToConnect = device;
 						break;
@@ -40,7 +40,7 @@ namespace Quasato.SmartConnect
 					return;
 				}
 				
-				if (logger != null && logger.Severity == LogSeverity.Debug)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.Info("ProcessWirelessConnection: Retrieve the lis of AP in the air.");
 				
 				System.Collections.Generic.IList<Quasato.Connection.AccessPointInformation> hotspotList = connectionManager.GetAccessPoints(activeDevice.Name);
@@ -57,7 +57,7 @@ namespace Quasato.SmartConnect
 				
 				currentProfile = null;
 				bookName = null;
-				if (logger != null && logger.Severity == LogSeverity.Debug)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.InfoFormat("ProcessWirelessConnection: Profile:{0}/{1} - WirelessProfileId:{2} - WirelessProfileTypeId:{3}.",
 						              activeStrategy.Ssid, activeStrategy.Bssid, activeStrategy.WirelessProfileTypeId, activeStrategy.WirelessProfileTypeId);
 				// Type 1 is a manually picked access point. It matches on both SSID and BSSID, and
@@ -66,7 +66,7 @@ namespace Quasato.SmartConnect
 				{
 					foreach (Quasato.Connection.AccessPointInformation ap in hotspotList)
 					{
-						if (logger != null && logger.Severity == LogSeverity.Debug)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.InfoFormat("ProcessWirelessConnection: Process {0}/{1} - Hidden:{2}.", ap.Ssid, ap.Bssid, ap.Hidden);
 						if (ap.Ssid == activeStrategy.Ssid && (ap.Bssid == activeStrategy.Bssid))
 						{
@@ -81,7 +81,7 @@ namespace Quasato.SmartConnect
 							}
 							else
 							{
-								if (logger != null && logger.Severity == LogSeverity.Debug)
+								if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 									logger.InfoFormat("ProcessWirelessConnection: Initialize Wifi profile {0}/{1}/{2} for {3}.", ap.Ssid, ap.Bssid, ap.Hidden, activeDevice.SerialNumber);
 								currentProfile = new ConnectionProfileWirelessLan(ap);
 								(currentProfile as ConnectionProfileWirelessLan).Type = true;
@@ -189,7 +189,7 @@ namespace Quasato.SmartConnect
 											break;
 										case 1:
 											(currentProfile as ConnectionProfileWirelessLan).SecurityType = 1;
-											if (logger != null && logger.Severity == LogSeverity.Debug)
+											if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 												logger.InfoFormat("ProcessWirelessConnection: {0} use security {1}", currentProfile.Name, (currentProfile as ConnectionProfileWirelessLan).SecurityType);
 											(currentProfile as ConnectionProfileWirelessLan).WepKeyLength = profileParameters.WepKeyLength;
 											(currentProfile as ConnectionProfileWirelessLan).WepKeyToTransmit = profileParameters.WepKeyToTransmit;
@@ -233,7 +233,7 @@ namespace Quasato.SmartConnect
 									AddProfile(activeDevice.DeviceId, currentProfile, activeStrategy.Book, null);
 								}
 								
-								if (logger != null && logger.Severity == LogSeverity.Debug)
+								if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 									logger.InfoFormat("ProcessWirelessConnection: Create Wifi profile {0}/{1} for {2}.", currentProfile.Name, bookName, deviceToConnect.Name);
 								// The book is assigned after the debug line above, so that line
 								// logs the book name reset at the start of the method.
@@ -256,7 +256,7 @@ namespace Quasato.SmartConnect
 							// Quotes are doubled for the DataTable filter syntax, so SSID O'Hare
 							// becomes 'O''Hare'. The filter matches on SSID or BSSID, and only the
 							// first matching row is used.
-							SmartConnectDataSet.FriendlyHotspotRow[] friendlySecurityParams = (SmartConnectDataSet.FriendlyHotspotRow[])dataSet.FriendlyHotspots.Select(
+							SmartConnectDataSet.FriendlyHotspotsRow[] friendlySecurityParams = (SmartConnectDataSet.FriendlyHotspotsRow[])dataSet.FriendlyHotspots.Select(
 								string.Format("Ssid = '{0}' OR Bssid = '{1}'", (ap.Ssid ?? string.Empty).Replace("'", "''"), (ap.Bssid ?? string.Empty).Replace("'", "''")));
 							
 							if (friendlySecurityParams == null || friendlySecurityParams.Length == 0)
@@ -268,7 +268,7 @@ namespace Quasato.SmartConnect
 								break;
 							}
 							
-							if (logger != null && logger.Severity == LogSeverity.Debug)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("ProcessWirelessConnection: Initialize Wifi profile {0}/{1} for {2}.", ap.Ssid, ap.Bssid, activeDevice.SerialNumber);
 							currentProfile = new ConnectionProfileWirelessLan(ap);
 							(currentProfile as ConnectionProfileWirelessLan).Type = true;
@@ -358,7 +358,7 @@ namespace Quasato.SmartConnect
 									                 (currentProfile as ConnectionProfileRas).Login != null ? (currentProfile as ConnectionProfileRas).Login : "(null)",
 									                 (currentProfile as ConnectionProfileRas).Password != null ? "********" : "(null)",
 									                 (currentProfile as ConnectionProfileWirelessLan).WisprUrl != null ? (currentProfile as ConnectionProfileWirelessLan).WisprUrl : "(null)");
-							if (logger != null && logger.Severity == LogSeverity.Debug)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("ProcessWirelessConnection: Create Wifi profile {0}/{1} for {2}.", currentProfile.Name, bookName, deviceToConnect.Name);
 							bookName = activeStrategy.Book;
 							connectionManager.BookExists(bookName);
@@ -390,14 +390,14 @@ namespace Quasato.SmartConnect
 							// matched.
 							if (string.IsNullOrEmpty((currentProfile as ConnectionProfileWirelessLan).Bssid))
 								(currentProfile as ConnectionProfileWirelessLan).Bssid = ap.Bssid;
-							if (logger != null && logger.Severity == LogSeverity.Debug)
+							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("ProcessWirelessConnection: Use Wireless profile {0}/{1} for {2}.", currentProfile.Name, bookName, deviceToConnect.Name);
 							// A saved profile that has a HiddenPassword can only be used after the
 							// user types the same password. Without a prompt handler, it fails
 							// with ER_WIRELESS_PROFILE_NEED_PASSWORD.
 							if (!string.IsNullOrEmpty((currentProfile as ConnectionProfileWirelessLan).HiddenPassword))
 							{
-								if (logger != null && logger.Severity == LogSeverity.Debug)
+								if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 									logger.InfoFormat("ProcessWirelessConnection: Password protection for {0}.", currentProfile.Name);
 								System.IAsyncResult callbackMethod = null;
 								if (securityPromptHandler != null)
@@ -418,7 +418,7 @@ namespace Quasato.SmartConnect
 										// This is an exact, case-sensitive string comparison.
 										if (profileParameters.Password != ((ConnectionProfileWirelessLan)currentProfile).HiddenPassword)
 										{
-											if (logger != null && logger.Severity == LogSeverity.Debug)
+											if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 												logger.InfoFormat("ProcessWirelessConnection: Invalid given password for {0}.", currentProfile.Name);
 											OnConnectionManagerEvent(this, new Quasato.Connection.ConnectionManagerEventArgs(Quasato.Connection.ConnectionState.Terminated, currentProfile.Name, "Invalid password.", currentProfile.GetType()));
 											return;
@@ -463,7 +463,7 @@ namespace Quasato.SmartConnect
 					return;
 				}
 				(currentProfile as ConnectionProfileWirelessLan).Device = deviceToConnect.Name;
-				if (logger != null && logger.Severity == LogSeverity.Debug)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.InfoFormat("ProcessWirelessConnection: Launch connection for {0} ({1} - {2}) with {3}", currentProfile.Name, (currentProfile as ConnectionProfileWirelessLan).Ssid, (currentProfile as ConnectionProfileWirelessLan).Bssid, (currentProfile as ConnectionProfileWirelessLan).Device);
 				// The last argument is passed as true. Exceptions from this call are handled by
 				// the catch blocks below.
@@ -526,14 +526,14 @@ namespace Quasato.SmartConnect
 			}
 			if (connectionState == ConnectionStatus.StateDisconnected)
 			{
-				if (logger != null && logger.Severity == LogSeverity.Debug)
+				if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 					logger.Info("DataConnectionReleased: current state: StateDisconnected");
 				return;
 			}
 			
 			// The strategy is kept in a local before ResetSelection runs, so the book below comes
 			// from the strategy that was active.
-			SmartConnectDataSet.StrategyRow currentData = activeStrategy;
+			SmartConnectDataSet.StrategyRow2 currentData = activeStrategy;
 			
 			if ((bool)stop)
 				ResetSelection();
@@ -548,7 +548,7 @@ namespace Quasato.SmartConnect
 					ConnectionProfileWirelessLan wifiProfile = currentProfile as ConnectionProfileWirelessLan;
 					if (wifiProfile != null)
 					{
-						if (logger != null && logger.Severity == LogSeverity.Debug)
+						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.Info("DataConnectionReleased: remove profile " + wifiProfile.Name);
 						connectionManager.SaveProfile(wifiProfile);
 					}
@@ -573,7 +573,7 @@ namespace Quasato.SmartConnect
 			{
 				if (asyncConnectionThread.IsAlive)
 				{
-					if (logger != null && logger.Severity == LogSeverity.Debug)
+					if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						logger.Info("WaitForConnectionTerminated: wait for asyncConnection - " + connectTimeoutMs.ToString());
 					// The thread is joined in one-second steps, so the wait rounds up to a whole
 					// second. For example, with connectTimeoutMs at 2500 the loop waits up to 3000
@@ -597,7 +597,7 @@ namespace Quasato.SmartConnect
 			{
 				if (asyncDisconnectionThread.IsAlive)
 				{
-					if (logger != null && logger.Severity == LogSeverity.Debug)
+					if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 						logger.Info("WaitForDisconnectionTerminated: wait for asyncDisconnection - " + connectTimeoutMs.ToString());
 					// This uses the same timeout and one-second steps as the connection wait.
 					int totsleep = 0;

@@ -5,16 +5,14 @@ namespace Quasato.SmartConnect
   using System.Collections.Generic;
   using System.Data;
 
-  using O;
-  using g;
-  using i;
-  using m;
-  using o;
+  using ActiveSync;
+  using App.Contacts.Simulator;
+  using global::SmartConnect;
 
   /// <summary>
   /// Manage apps connectivities transport and profiles.
   /// </summary>
-  public partial class SmartConnectManager : IConnectionService, IDisposable, IEnumerable<PriorityEntry>
+  public partial class SmartConnectManager : IConnectionService, IDisposable, IEnumerable<NetworkProfile>
   {
     #region Fields
 
@@ -25,22 +23,22 @@ namespace Quasato.SmartConnect
 
     #endregion
 
-    #region IEnumerable<PriorityEntry> Membres
+    #region IEnumerable<NetworkProfile> Membres
 
     /// <summary>
     /// Return the prototype of all enumeration methodes.
     /// </summary>
     /// <returns>Returns the prototype of all enumeration methodes.</returns>
-    public IEnumerator<PriorityEntry> GetEnumerator()
+    public IEnumerator<NetworkProfile> GetEnumerator()
     {
       // Rows with a negative ProfileTypeId are skipped, and the rest come out in ascending
       // Priority order, so callers see the lowest priority value first.
-      foreach (SmartConnectDataSet.ProfilesPriorityRow priority in dataSet.ProfilesPriority.Select("ProfileTypeId >= 0", "Priority"))
+      foreach (SmartConnectDataSet.ProfilesPriorityRow2 priority in dataSet.ProfilesPriority.Select("ProfileTypeId >= 0", "Priority"))
       {
         // The label comes from the parent ProfileType row. A priority row with no parent under
         // "ProfilesPriority_ProfileTypes" would throw here, not yield a null label.
-        yield return new PriorityEntry(priority.ProfileTypeId,
-          ((SmartConnectDataSet.ProfileTypeRow) priority.GetParentRow("ProfilesPriority_ProfileTypes")).Label, priority.Priority);
+        yield return new NetworkProfile(priority.ProfileTypeId,
+          ((SmartConnectDataSet.ProfileTypesRow2) priority.GetParentRow("ProfilesPriority_ProfileTypes")).Label, priority.Priority);
       }
     }
 
@@ -65,11 +63,11 @@ namespace Quasato.SmartConnect
     /// Dumps the strategies for the device.
     /// </summary>
     /// <param name="strategies">The strategies.</param>
-    private void DumpStrategies(SmartConnectDataSet.StrategyRow[] strategies)
+    private void DumpStrategies(SmartConnectDataSet.StrategyRow2[] strategies)
     {
       // Entry and exit markers are written only at Verbose severity. Null or empty input is still
       // reported at Debug level whenever a logger exists.
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info(">>> DumpStrategies.");
       }
@@ -85,9 +83,9 @@ namespace Quasato.SmartConnect
       }
       else
       {
-        foreach (SmartConnectDataSet.StrategyRow strategyRow in strategies)
+        foreach (SmartConnectDataSet.StrategyRow2 strategyRow in strategies)
         {
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.Info(string.Format("{0} - ProfileId:{1} - DeviceId:{2} - Name:{3} - Book:{4} - ProfileTypeId:{5} - WProfileTypeId:{6} - ssid:{7}/{8}",
                         strategyRow.Table.TableName,
@@ -106,19 +104,19 @@ namespace Quasato.SmartConnect
 
           foreach (SmartConnectDataSet.ProfilesPoolsRow poolRow in poolRows)
           {
-            if (logger != null && logger.Severity == LogSeverity.Verbose)
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
             {
               // The pool label is read from the parent Pool row. A ProfilesPools row without a
               // parent under "FK_Pools_ProfilesPools" would throw here.
               logger.Info(string.Format("{0} - PoolId:{1}/{2} - ProfileId:{3} - Name:{4} - Priority:{5} - Bssid:{6}.", 
                 poolRow.Table.TableName, poolRow.PoolId,
-                ((SmartConnectDataSet.PoolRow) poolRow.GetParentRow("FK_Pools_ProfilesPools")).Label, poolRow.ProfileId, poolRow.ProfileName, poolRow.Priority, poolRow.Bssid == null ? "(null)" : poolRow.Bssid));
+                ((SmartConnectDataSet.PoolsRow2) poolRow.GetParentRow("FK_Pools_ProfilesPools")).Label, poolRow.ProfileId, poolRow.ProfileName, poolRow.Priority, poolRow.Bssid == null ? "(null)" : poolRow.Bssid));
             }
           }
         }
       }
 
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info("<<< DumpStrategies.");
       }
@@ -132,9 +130,9 @@ namespace Quasato.SmartConnect
     /// Dumps the transport priority.
     /// </summary>
     /// <param name="transportPriorities">The transport priorities.</param>
-    private void DumpTransportsPriority(SmartConnectDataSet.TransportsPriorityRow[] transportPriorities)
+    private void DumpTransportsPriority(SmartConnectDataSet.TransportsPriorityRow2[] transportPriorities)
     {
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info(">>> DumpTransportsPriority.");
       }
@@ -149,19 +147,19 @@ namespace Quasato.SmartConnect
       }
       else
       {
-        foreach (SmartConnectDataSet.TransportsPriorityRow transportPriorityRow in transportPriorities)
+        foreach (SmartConnectDataSet.TransportsPriorityRow2 transportPriorityRow in transportPriorities)
         {
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             // A priority row without a parent TransportType row would throw when its Label is
             // read.
             logger.Info(string.Format("{0} - {1} - Priority:{2}.", transportPriorityRow.Table.TableName,
-              ((SmartConnectDataSet.TransportTypeRow) transportPriorityRow.GetParentRow("TransportsPriority_TransportTypes")).Label, transportPriorityRow.Priority));
+              ((SmartConnectDataSet.Table1ChangingRow) transportPriorityRow.GetParentRow("TransportsPriority_TransportTypes")).Label, transportPriorityRow.Priority));
           }
         }
       }
 
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info("<<< DumpTransportsPriority.");
       }
@@ -178,15 +176,15 @@ namespace Quasato.SmartConnect
     {
       // Writes every table of the settings database to the log. The per-row checks mean almost
       // nothing is written unless severity is Verbose, yet every table is still walked.
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info(">>> DumpDatabase.");
       }
 
       foreach (System.Data.DataRow row in dataSet.Versions.Select())
       {
-        SmartConnectDataSet.VersionRow versionRow = (SmartConnectDataSet.VersionRow) row;
-        if (logger != null && logger.Severity == LogSeverity.Verbose)
+        SmartConnectDataSet.Table5ChangingRow versionRow = (SmartConnectDataSet.Table5ChangingRow) row;
+        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
         {
           // The first column's name is logged as the label for the database version value.
           logger.Info(string.Format("{0} - {1} - {2}.", versionRow.Table.TableName,
@@ -196,38 +194,38 @@ namespace Quasato.SmartConnect
 
       foreach (System.Data.DataRow row in dataSet.ProfilesPriority.Select())
       {
-        SmartConnectDataSet.ProfilesPriorityRow priorityRow = (SmartConnectDataSet.ProfilesPriorityRow) row;
-        if (logger != null && logger.Severity == LogSeverity.Verbose)
+        SmartConnectDataSet.ProfilesPriorityRow2 priorityRow = (SmartConnectDataSet.ProfilesPriorityRow2) row;
+        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
         {
           // The label is looked up by using ProfileTypeId as a row index into ProfileTypes, not by
           // key. This only matches when the type ids equal their row positions (0, 1, 2, ...).
           // Otherwise it shows the wrong label or throws.
           logger.Info(string.Format("{0} - {1} - {2}.", priorityRow.Table.TableName,
-                      ((SmartConnectDataSet.ProfileTypeRow) dataSet.ProfileTypes.Rows[priorityRow.ProfileTypeId]).Label, priorityRow.Priority));
+                      ((SmartConnectDataSet.ProfileTypesRow2) dataSet.ProfileTypes.Rows[priorityRow.ProfileTypeId]).Label, priorityRow.Priority));
         }
       }
 
       foreach (System.Data.DataRow row in dataSet.WirelessProfilesPriority.Select())
       {
-        SmartConnectDataSet.WirelessProfilesPriorityRow priorityRow = (SmartConnectDataSet.WirelessProfilesPriorityRow) row;
-        if (logger != null && logger.Severity == LogSeverity.Verbose)
+        SmartConnectDataSet.WirelessProfilesPriorityRow2 priorityRow = (SmartConnectDataSet.WirelessProfilesPriorityRow2) row;
+        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
         {
           // Same positional lookup as above: WirelessProfileTypeId must equal the row index in
           // WirelessProfileTypes.
           logger.Info(string.Format("{0} - {1} - {2}.", priorityRow.Table.TableName,
-                      ((SmartConnectDataSet.WirelessProfileTypeRow) dataSet.WirelessProfileTypes.Rows[priorityRow.WirelessProfileTypeId]).Label, priorityRow.Priority));
+                      ((SmartConnectDataSet.WirelessProfileTypesRow2) dataSet.WirelessProfileTypes.Rows[priorityRow.WirelessProfileTypeId]).Label, priorityRow.Priority));
         }
       }
 
       foreach (System.Data.DataRow row in dataSet.WirelessDevicesPriority.Select())
       {
-        SmartConnectDataSet.WirelessDevicesPriorityRow priorityRow = (SmartConnectDataSet.WirelessDevicesPriorityRow) row;
-        if (logger != null && logger.Severity == LogSeverity.Verbose)
+        SmartConnectDataSet.WirelessDevicesPriorityRow2 priorityRow = (SmartConnectDataSet.WirelessDevicesPriorityRow2) row;
+        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
         {
           // Same positional lookup: WirelessDeviceTypeId must equal the row index in
           // WirelessDeviceTypes.
           logger.Info(string.Format("{0} - {1} - {2}.", priorityRow.Table.TableName,
-                      ((SmartConnectDataSet.WirelessDeviceTypeRow) dataSet.WirelessDeviceTypes.Rows[priorityRow.WirelessDeviceTypeId]).Label, priorityRow.Priority));
+                      ((SmartConnectDataSet.Table4Row) dataSet.WirelessDeviceTypes.Rows[priorityRow.WirelessDeviceTypeId]).Label, priorityRow.Priority));
         }
       }
 
@@ -237,19 +235,19 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.Devices.Select())
         {
-          SmartConnectDataSet.DeviceRow deviceRow = (SmartConnectDataSet.DeviceRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.DevicesRow2 deviceRow = (SmartConnectDataSet.DevicesRow2) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.Info(string.Format("{0} - DeviceId:{1} - Name:{2} - SN:{3} - xportType:{4} - imsi:{5}.",
               deviceRow.Table.TableName, deviceRow.DeviceId, deviceRow.Name, deviceRow.SerialNumber, deviceRow.TransportTypeId, deviceRow.Imsi == null ? "(null)" : deviceRow.Imsi));
           }
           // Only strategies linked to this device through "FK_Devices_Strategy" are listed here.
-          SmartConnectDataSet.StrategyRow[] strategyRows = (SmartConnectDataSet.StrategyRow[]) deviceRow.GetChildRows("FK_Devices_Strategy");
+          SmartConnectDataSet.StrategyRow2[] strategyRows = (SmartConnectDataSet.StrategyRow2[]) deviceRow.GetChildRows("FK_Devices_Strategy");
           if (strategyRows != null && strategyRows.Length != 0)
           {
-            foreach (SmartConnectDataSet.StrategyRow strategyRow in strategyRows)
+            foreach (SmartConnectDataSet.StrategyRow2 strategyRow in strategyRows)
             {
-              if (logger != null && logger.Severity == LogSeverity.Verbose)
+              if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
               {
                 logger.Info(string.Format("{0} - ProfileId:{1} - DeviceId:{2} - Name:{3} - Book:{4} - ProfileTypeId:{5} - WProfileTypeId:{6} - ssid:{7}/{8}.",
                             strategyRow.Table.TableName, strategyRow.ProfileId, strategyRow.DeviceId, strategyRow.Name, strategyRow.Book, strategyRow.ProfileTypeId, strategyRow.WirelessProfileTypeId, strategyRow.Ssid == null ? "(null)" : strategyRow.Ssid, strategyRow.Bssid == null ? "(null)" : strategyRow.Bssid));
@@ -265,16 +263,16 @@ namespace Quasato.SmartConnect
 
               foreach (SmartConnectDataSet.ProfilesPoolsRow poolRow in poolRows)
               {
-                if (logger != null && logger.Severity == LogSeverity.Verbose)
+                if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                 {
                   logger.Info(string.Format("{0} - PoolId:{1}/{2} - ProfileId:{3} - Name:{4} - Bssid:{5} - Priority:{6}.",
                     poolRow.Table.TableName, poolRow.PoolId,
-                    ((SmartConnectDataSet.PoolRow) poolRow.GetParentRow("FK_Pools_ProfilesPools")).Label, poolRow.ProfileId, poolRow.ProfileName, poolRow.Bssid == null ? "(null)" : poolRow.Bssid, poolRow.Priority));
+                    ((SmartConnectDataSet.PoolsRow2) poolRow.GetParentRow("FK_Pools_ProfilesPools")).Label, poolRow.ProfileId, poolRow.ProfileName, poolRow.Bssid == null ? "(null)" : poolRow.Bssid, poolRow.Priority));
                 }
               }
             }
           }
-          else if (logger != null && logger.Severity == LogSeverity.Verbose)
+          else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("No strategy for {0}.", new object[] { deviceRow.Name });
           }
@@ -282,7 +280,7 @@ namespace Quasato.SmartConnect
       }
       else
       {
-        if (logger != null && logger.Severity == LogSeverity.Verbose)
+        if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
         {
           logger.InfoFormat("{0} is empty.", new object[] { dataSet.Devices.TableName });
         }
@@ -290,7 +288,7 @@ namespace Quasato.SmartConnect
         // With no devices, strategies are still logged on their own, without their pools.
         if (dataSet.Strategy.Rows.Count == 0)
         {
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("{0} is empty.", new object[] { dataSet.Strategy.TableName });
           }
@@ -299,8 +297,8 @@ namespace Quasato.SmartConnect
         {
           foreach (System.Data.DataRow row in dataSet.Strategy.Select())
           {
-            SmartConnectDataSet.StrategyRow strategyRow = (SmartConnectDataSet.StrategyRow) row;
-            if (logger != null && logger.Severity == LogSeverity.Verbose)
+            SmartConnectDataSet.StrategyRow2 strategyRow = (SmartConnectDataSet.StrategyRow2) row;
+            if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
             {
               logger.Info(string.Format("{0} - ProfileId:{1} - DeviceId:{2} - Name:{3} - Bssid:{4} - Book:{5} - ProfileType:{6}",
                 strategyRow.Table.TableName,
@@ -315,14 +313,14 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.AuthorizedImsi.Select())
         {
-          SmartConnectDataSet.AuthorizedImsiRow authorizedImsi = (SmartConnectDataSet.AuthorizedImsiRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.AuthorizedImsiRow2 authorizedImsi = (SmartConnectDataSet.AuthorizedImsiRow2) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("{0} - {1}", new object[] { authorizedImsi.Table.TableName, authorizedImsi.Imsi });
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.AuthorizedImsi.TableName });
       }
@@ -331,14 +329,14 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.FriendlyHotspots.Select())
         {
-          SmartConnectDataSet.FriendlyHotspotRow friendlyHotspot = (SmartConnectDataSet.FriendlyHotspotRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.FriendlyHotspotsRow friendlyHotspot = (SmartConnectDataSet.FriendlyHotspotsRow) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.Info(string.Format("{0} - {1} - {2}", friendlyHotspot.Table.TableName, friendlyHotspot.Ssid, friendlyHotspot.Bssid));
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.FriendlyHotspots.TableName });
       }
@@ -347,14 +345,14 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.ExcludedProfileTypesPriority.Select())
         {
-          SmartConnectDataSet.ExcludedProfileTypeRow excludedProfileTypesPriority = (SmartConnectDataSet.ExcludedProfileTypeRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.ExcludedProfileTypesPriorityRow excludedProfileTypesPriority = (SmartConnectDataSet.ExcludedProfileTypesPriorityRow) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("{0} - {1}", new object[] { excludedProfileTypesPriority.Table.TableName, excludedProfileTypesPriority.ProfileTypeId });
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.ExcludedProfileTypesPriority.TableName });
       }
@@ -363,14 +361,14 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.ExcludedWirelessProfilesPriority.Select())
         {
-          SmartConnectDataSet.ExcludedWirelessProfileRow excludedWirelessProfilesPriority = (SmartConnectDataSet.ExcludedWirelessProfileRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.ExcludedWirelessProfilesPriorityRow excludedWirelessProfilesPriority = (SmartConnectDataSet.ExcludedWirelessProfilesPriorityRow) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("{0} - {1}", new object[] { excludedWirelessProfilesPriority.Table.TableName, excludedWirelessProfilesPriority.WirelessProfileTypeId });
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.ExcludedWirelessProfilesPriority.TableName });
       }
@@ -379,14 +377,14 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.Pools.Select())
         {
-          SmartConnectDataSet.PoolRow pool = (SmartConnectDataSet.PoolRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.PoolsRow2 pool = (SmartConnectDataSet.PoolsRow2) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("{0} - Id:{1} - Lb:{2} - ro:{3}.", new object[] { pool.Table.TableName, pool.PoolId, pool.Label, pool.Readonly });
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.Pools.TableName });
       }
@@ -395,22 +393,22 @@ namespace Quasato.SmartConnect
       {
         foreach (System.Data.DataRow row in dataSet.PoolSettings.Select())
         {
-          SmartConnectDataSet.PoolSettingRow ps = (SmartConnectDataSet.PoolSettingRow) row;
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          SmartConnectDataSet.PoolProfileRow ps = (SmartConnectDataSet.PoolProfileRow) row;
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             // The pool label is found by selecting Pools on PoolId and taking element [0]. A
             // PoolSetting whose PoolId matches no Pool row throws IndexOutOfRangeException here.
             logger.InfoFormat("{0} - Id:{1} - Lb:{2} - Name:{3} - Bssid:{4} - Pr:{5}.",
-                        new object[] { ps.Table.TableName, ps.PoolId, ((SmartConnectDataSet.PoolRow[]) dataSet.Pools.Select(string.Format("PoolId = '{0}'", ps.PoolId)))[0].Label, ps.ProfileName, ps.Bssid == null ? "(null)" : ps.Bssid, ps.Priority });
+                        new object[] { ps.Table.TableName, ps.PoolId, ((SmartConnectDataSet.PoolsRow2[]) dataSet.Pools.Select(string.Format("PoolId = '{0}'", ps.PoolId)))[0].Label, ps.ProfileName, ps.Bssid == null ? "(null)" : ps.Bssid, ps.Priority });
           }
         }
       }
-      else if (logger != null && logger.Severity == LogSeverity.Verbose)
+      else if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("{0} is empty.", new object[] { dataSet.PoolSettings.TableName });
       }
 
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info("<<< DumpDatabase.");
       }
@@ -434,24 +432,11 @@ namespace Quasato.SmartConnect
     #region Private
 
     /// <summary>
-    /// Escapes a value used inside a quoted row filter expression.
-    /// </summary>
-    /// <param name="value">The value.</param>
-    /// <returns>The escaped value.</returns>
-    private static string EscapeFilterValue(string value)
-    {
-      // Doubling single quotes keeps a name such as O'Hare from closing the quoted literal in a
-      // DataTable.Select filter. With this, "O'Hare" becomes "O''Hare". Null passes through
-      // unchanged.
-      return value == null ? null : value.Replace("'", "''");
-    }
-
-    /// <summary>
     /// Get the specified strategy name pool settings.
     /// </summary>
     /// <param name="strategyRow">The strategy row.</param>
     /// <returns>The pool settings.</returns>
-    private SmartConnectDataSet.PoolSettingRow[] GetPoolSettingsForStrategy(SmartConnectDataSet.StrategyRow strategyRow)
+    private SmartConnectDataSet.PoolProfileRow[] GetPoolSettingsForStrategy(SmartConnectDataSet.StrategyRow2 strategyRow)
     {
       // Returns null, not an empty array, when the PoolSettings table has no rows. Callers must
       // check for null.
@@ -460,17 +445,17 @@ namespace Quasato.SmartConnect
         return null;
       }
 
-      SmartConnectDataSet.PoolSettingRow[] poolSettings = null;
+      SmartConnectDataSet.PoolProfileRow[] poolSettings = null;
       // When the strategy has a Bssid, settings must match both name and Bssid. Without one, any
       // setting with the profile name matches, whatever its Bssid. Results are ordered by PoolId.
       if (strategyRow.Bssid != null)
       {
-        poolSettings = (SmartConnectDataSet.PoolSettingRow[]) dataSet.PoolSettings.Select(
+        poolSettings = (SmartConnectDataSet.PoolProfileRow[]) dataSet.PoolSettings.Select(
           string.Format("ProfileName = '{0}' AND Bssid = '{1}'", EscapeFilterValue(strategyRow.Name), EscapeFilterValue(strategyRow.Bssid)), "PoolId");
       }
       else
       {
-        poolSettings = (SmartConnectDataSet.PoolSettingRow[]) dataSet.PoolSettings.Select(
+        poolSettings = (SmartConnectDataSet.PoolProfileRow[]) dataSet.PoolSettings.Select(
           string.Format("ProfileName = '{0}'", EscapeFilterValue(strategyRow.Name)), "PoolId");
       }
       return poolSettings;
@@ -509,9 +494,9 @@ namespace Quasato.SmartConnect
     /// <returns>
     /// List of pool items.
     /// </returns>
-    private IList<PoolInfo> GetPoolsFromProfile2(string profileName, string bssid)
+    private IList<ControlFile> GetPoolsFromProfile2(string profileName, string bssid)
     {
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.Info("GetPoolsFromProfile.");
       }
@@ -538,7 +523,7 @@ namespace Quasato.SmartConnect
         return null;
       }
 
-      if (logger != null && logger.Severity == LogSeverity.Verbose)
+      if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
       {
         logger.InfoFormat("GetPoolsFromProfile: {0}.", new object[] { profileName });
       }
@@ -563,19 +548,19 @@ namespace Quasato.SmartConnect
         return null;
       }
 
-      IList<PoolInfo> pools = new List<PoolInfo>();
+      IList<ControlFile> pools = new List<ControlFile>();
       foreach (SmartConnectDataSet.ProfilesPoolsRow row in rows)
       {
-        SmartConnectDataSet.PoolRow poolRow = (SmartConnectDataSet.PoolRow) row.GetParentRow("FK_Pools_ProfilesPools");
+        SmartConnectDataSet.PoolsRow2 poolRow = (SmartConnectDataSet.PoolsRow2) row.GetParentRow("FK_Pools_ProfilesPools");
         // Profile-pool rows whose pool row cannot be found are left out of the result rather than
         // causing an error.
         if (poolRow != null)
         {
           // The id comes from the ProfilesPools row, while the label and read-only flag come from
           // the parent Pool row.
-          PoolInfo pool = new PoolInfo(row.PoolId, poolRow.Label, poolRow.Readonly);
+          ControlFile pool = new ControlFile(row.PoolId, poolRow.Label, poolRow.Readonly);
 
-          if (logger != null && logger.Severity == LogSeverity.Verbose)
+          if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
           {
             logger.InfoFormat("GetPoolsFromProfile: Add pool {0}.", new object[] { pool.Label });
           }
@@ -599,7 +584,7 @@ namespace Quasato.SmartConnect
     /// <returns>
     /// True if the specified strategy is excluded from the internet pool; otherwise, false.
     /// </returns>
-    private bool IsExcludedFromInternet(SmartConnectDataSet.StrategyRow strategyRow)
+    private bool IsExcludedFromInternet(SmartConnectDataSet.StrategyRow2 strategyRow)
     {
       // A null strategy is treated as not excluded.
       if (strategyRow == null)
@@ -611,7 +596,7 @@ namespace Quasato.SmartConnect
       {
         // Any error raised by the lookup is swallowed and the result is false, so a failing filter
         // never marks a strategy as excluded.
-        SmartConnectDataSet.ExcludedProfileRow[] rows = (SmartConnectDataSet.ExcludedProfileRow[]) dataSet.ExcludedProfilesFromInternetPool.Select(
+        SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[] rows = (SmartConnectDataSet.ExcludedProfilesFromInternetPoolRow[]) dataSet.ExcludedProfilesFromInternetPool.Select(
           string.Format("profileName = '{0}'", EscapeFilterValue(strategyRow.Name)));
 
         if (rows != null && rows.Length > 0)

@@ -313,24 +313,6 @@ namespace Quasato.SmartConnect
         }
         #endregion
 
-        #region IEnumerable implementation
-
-        // this interface method is explicitly implemented, so
-        // the IEnumerable<NetworkProfile>.GetEnumerator method is used
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        // this method is needed to implement IEnumerable<NetworkProfile>
-        public IEnumerator<NetworkProfile> GetEnumerator()
-        {
-            PriorityEnumerator enumerator = new PriorityEnumerator(0);
-            enumerator.Owner = this;
-            return enumerator;
-        }
-        #endregion
-
         #region Custom events declaration
 
         private EventHandler<ConnectionManagerEventArgs> connectionEventSubscribers;
@@ -662,7 +644,7 @@ namespace Quasato.SmartConnect
                 {
                     SmartConnectDataSet.ProfilesPoolsRow pool = (SmartConnectDataSet.ProfilesPoolsRow)row;
 
-                    SmartConnectDataSet.PoolProfileRow settings = dataSet.PoolSettings.NewProfilePoolRow();
+                    SmartConnectDataSet.PoolProfileRow settings = dataSet.PoolSettings.NewPoolSettingsRow();
                     settings.PoolId = pool.PoolId;
                     settings.ProfileId = -1;
                     settings.Priority = pool.Priority;
@@ -831,9 +813,9 @@ namespace Quasato.SmartConnect
 
                 // Wireless device types table & priorities
                 dataSet.WirelessDeviceTypes.Clear();
-                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard._802_11_, "LB_802_11_I");
-                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard._802_11_g, "LB_802_11_G");
-                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard._802_11_b, "LB_802_11_B");
+                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard.Wireless_802_11_i, "LB_802_11_I");
+                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard.Wireless_802_11_g, "LB_802_11_G");
+                dataSet.WirelessDeviceTypes.AddWirelessDeviceTypes((int)WirelessStandard.Wireless_802_11_b, "LB_802_11_B");
 
                 dataSet.WirelessDevicesPriority.Clear();
                 count = 0;

@@ -718,7 +718,7 @@ namespace App.CallLists
                         this.fm = rStrm.ReadString();
                         this.fn = rStrm.ReadString();
                         this.fo = rStrm.ReadString();
-                        this.fp = ((global::j.BinaryCallReader)rStrm).A();
+                        this.fp = ((global::j.BinaryCallReader)rStrm).a();
                         this.fq = ((global::j.BinaryCallReader)rStrm).A();
                         this.fr = ((global::j.BinaryCallReader)rStrm).A();
                         this.fs = rStrm.A();

@@ -19,6 +19,7 @@ using I;
 using j;
 using J;
 using k;
+using Logger = k.Logger;
 using K;
 using m;
 using M;

@@ -19,6 +19,7 @@ using I;
 using J;
 using j;
 using k;
+using Logger = k.Logger;
 using l;
 using M;
 using O;

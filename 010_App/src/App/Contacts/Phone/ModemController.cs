@@ -79,15 +79,15 @@ namespace App.Contacts.Phone
 				string strRep = "";
 				// The indicator-list reply is shared through the driver's command cache, so each
 				// distinct command goes to the device only once.
-				bool fAlreadyExecuted = driver.ATCommandsCache.Contains(strCmd);
+				bool fAlreadyExecuted = driver.ATCommandsCache.IsCached(strCmd);
 				if (!fAlreadyExecuted)
 				{
 					strRep = chnl.Query(strCmd);
-					driver.ATCommandsCache.Add(strCmd, strRep);
+					driver.ATCommandsCache.StoreValue(strCmd, strRep);
 				}
 				else
 				{
-					strRep = driver.ATCommandsCache.GetResponse(strCmd);
+					strRep = driver.ATCommandsCache.GetCachedValue(strCmd);
 				}
 
 				int i;

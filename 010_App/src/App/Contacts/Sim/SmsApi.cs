@@ -14,7 +14,7 @@ using App.Contacts.Simulator;
 using App.Storage;
 using App.SyncAt;
 using AutoClickHazardousDevice;
-using BinHex = DriveSwitching.Utilities.BinHex;
+using EncodingBase = DriveSwitching.EncodingBase;
 
 namespace App.Contacts.Sim
 {
@@ -300,7 +300,7 @@ namespace App.Contacts.Sim
 					{
 						oStatus = (MessageStatus) int.Parse(mMatch.Groups["status"].Value);
 						mReply = iChannel.ReadNonNullReply(mTO);
-						r = BinHex.GetBytes(mReply);
+						r = EncodingBase.BinHex.GetBytes(mReply);
 						mReply = iChannel.ReadNonNullReply(mTO);
 					}
 				}
@@ -405,7 +405,7 @@ namespace App.Contacts.Sim
 							mPdu.Id = int.Parse(mMatch.Groups["id"].Value);
 							mPdu.Status = (MessageStatus)int.Parse(mMatch.Groups["status"].Value);
 							mReply = mChnl.ReadNonNullReply(mTO);
-							mPdu.Content = BinHex.GetBytes(mReply);
+							mPdu.Content = EncodingBase.BinHex.GetBytes(mReply);
 
 							// R??cup??ration du pdu dans la liste
 							this.pdus.Add(mPdu);
@@ -575,7 +575,7 @@ namespace App.Contacts.Sim
 					mReqInst = mReqInst.Replace("{len}", mLen.ToString());
 					mChnl.WriteString(mReqInst);
 					mChnl.SendRaw(this.config.GetStringOrDefault("PDU_READY_TO_RECIEVE", ""), mTO);
-					mChnl.WriteData(BinHex.GetString(iContent));
+					mChnl.WriteData(EncodingBase.BinHex.GetString(iContent));
 					mCtrlZ = new byte[]{26};
 					mChnl.WriteAll(mCtrlZ);
 
@@ -947,7 +947,7 @@ namespace App.Contacts.Sim
 		/// ??tre envoy?? en m??moire.
 		/// </summary>
 		/// <returns></returns>
-		protected virtual bool Initialize(Channel iChannel)
+		public virtual bool Initialize(Channel iChannel)
 		{
 			AtChannel mChnl = (AtChannel)iChannel;
 			lock (mChnl.SyncRoot)
@@ -962,15 +962,15 @@ namespace App.Contacts.Sim
 				if(String.IsNullOrEmpty(mReply))
 				{
 					mReq = this.config.GetStringOrDefault("CPMS_Q_CMD", "AT+CPMS=?");
-					if (!((PhoneDriver)this.driver).ATCommandsCache.Contains(mReq))
+					if (!((PhoneDriver)this.driver).ATCommandsCache.IsCached(mReq))
 					{
 						mReply = mChnl.Query(mReq);
 						mChnl.CheckOk();
-						((PhoneDriver)this.driver).ATCommandsCache.Add(mReq, mReply);
+						((PhoneDriver)this.driver).ATCommandsCache.StoreValue(mReq, mReply);
 					}
 					else
 					{
-						mReply = ((PhoneDriver)this.driver).ATCommandsCache.Get(mReq);
+						mReply = ((PhoneDriver)this.driver).ATCommandsCache.GetCachedValue(mReq);
 					}
 				}
 
@@ -1158,7 +1158,7 @@ namespace App.Contacts.Sim
 		/// Attention, il peut ne pas y avoir d'initialisation suivant la configuration retenu. (notamment
 		/// pour la messageapi de s60v1 en GSM)
 		/// </summary>
-		public bool TryInitialize(Channel iChannel)
+		public bool Connect(Channel iChannel)
 		{
 			AtChannel mChnl = (AtChannel) iChannel;
 			// When DELAYED_SMSAPI is set, initialisation is left to the first call through
@@ -1175,6 +1175,30 @@ namespace App.Contacts.Sim
 		}
 		#endregion
 
+		#region Disconnect
+		/// <summary>
+		/// Forgets the initialisation, so the next use of the API initialises it again.
+		/// </summary>
+		public bool Disconnect(Channel iChannel)
+		{
+			this.initStarted = false;
+			this.isReady = false;
+			return true;
+		}
+		#endregion
+
+		#region ResetModem
+		/// <summary>
+		/// Runs the initialisation again (PDU mode, memories, SMSC).
+		/// </summary>
+		public bool ResetModem(Channel iChannel)
+		{
+			this.initStarted = true;
+			this.isReady = this.Initialize(iChannel);
+			return this.isReady;
+		}
+		#endregion
+
 		#region IsReady
 		public bool IsReady(Channel iChannel)
 		{
@@ -1188,7 +1212,7 @@ namespace App.Contacts.Sim
 		/// <summary>
 		/// On fixe le smsc
 		/// </summary>
-		public bool SetSmsc(Channel iChannel, string newSMSC, string code)
+		public bool SetSmsCenter(Channel iChannel, string newSMSC, string code)
 		{
 			this.EnsureReady(iChannel);
 			AtChannel mChnl = (AtChannel)iChannel;
@@ -1311,13 +1335,18 @@ namespace App.Contacts.Sim
 		{
 		    // None maps to ME as well, so an unset memory still produces a valid CPMS argument;
 		    // unknown values give null and Replace then removes the placeholder.
-		    return iMemory switch
+		    switch (iMemory)
 		    {
-		        PhonebookSource.None or PhonebookSource.Phone => "ME",
-		        PhonebookSource.Sim => "SM",
-		        PhonebookSource.Mixed => "MT",
-		        _ => null,
-		    };
+		        case PhonebookSource.None:
+		        case PhonebookSource.Phone:
+		            return "ME";
+		        case PhonebookSource.Sim:
+		            return "SM";
+		        case PhonebookSource.Mixed:
+		            return "MT";
+		        default:
+		            return null;
+		    }
 		}
 
 		private static string SanitizeAtArgument(string value)
@@ -1579,13 +1608,13 @@ namespace App.Contacts.Sim
 					// (international SMSC address type) and character 5 is '0', that character is
 					// replaced by '+'; e.g. "07911234..." stays unchanged because character 5 is
 					// '2', while "0791320..." becomes "07913+...".
-					if (this.config.GetBoolOrDefault("PDU_ENCODE_SMSC_PLUS_CHAR", false) == true && BinHex.GetString(iContent).Substring(2, 2) == "91" && BinHex.GetString(iContent)[5] == '0')
+					if (this.config.GetBoolOrDefault("PDU_ENCODE_SMSC_PLUS_CHAR", false) == true && EncodingBase.BinHex.GetString(iContent).Substring(2, 2) == "91" && EncodingBase.BinHex.GetString(iContent)[5] == '0')
 					{
-						_str = BinHex.GetString(iContent).Remove(5, 1);
+						_str = EncodingBase.BinHex.GetString(iContent).Remove(5, 1);
 						_str = _str.Insert(5, "+");
 					} else
 					{
-						_str = BinHex.GetString(iContent);
+						_str = EncodingBase.BinHex.GetString(iContent);
 					}
 					mChnl.WriteData(_str);
 				}
@@ -1679,7 +1708,7 @@ namespace App.Contacts.Sim
 		/// <summary>
 		/// D??finit les types de donn??es autoris??es pour la radiodiffusion
 		/// </summary>
-		public bool SetCellBroadcast(Channel iChannel, int mode, string mids, string dcss)
+		public bool SetTextMode(Channel iChannel, int mode, string mids, string dcss)
 		{
 			this.EnsureReady(iChannel);
 
@@ -1840,13 +1869,13 @@ namespace App.Contacts.Sim
 		#endregion
 
 		#region DecodePdu
-		public ICollection DecodePdu(Channel iChannel, string pdu, int index, bool ignoreTZ)
+		public ICollection ListMessages(Channel iChannel, string pdu, int index, bool ignoreTZ)
 		{
 			int mCount = 0;
 			
 			StoredPdu mPDU = new StoredPdu();
 			mPDU.Id=index;
-			mPDU.Content = BinHex.GetBytes(pdu);
+			mPDU.Content = EncodingBase.BinHex.GetBytes(pdu);
 			IList<ISmsPdu> mPduList = new List<ISmsPdu>();
 			mPduList.Add(mPDU);
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Text;
-using DriveSwitching.J;
+using DriveSwitching;
 using App.Contacts.Sim;
 
 namespace App.Contacts.Simulator
@@ -251,7 +251,7 @@ namespace App.Contacts.Simulator
 
 			public void WriteByteSequenceHeader(HeaderId iCmd, string iValue)
 			{
-				Add(iCmd, BinHex.GetBytes(iValue));			
+				Add(iCmd, DriveSwitching.EncodingBase.BinHex.GetBytes(iValue));			
 			}
 
 			/// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using DriveSwitching.J;
+using DriveSwitching;
 using App.Contacts2;
 using Channels;
 using ConnectionModel;
@@ -183,7 +183,7 @@ namespace App.Contacts.Simulator
 					newData[newjj++] = (Byte)((iData[jj + iDataLen - 2] >> 1) & 0x7F);
 				}
 
-				String sAddress = Gsm7Codec.GetString(newData, 0, newjj);
+				String sAddress = DriveSwitching.EncodingBase.GSM.GetString(newData, 0, newjj);
 
 				if (Log.IsDebug)
 				{
@@ -646,7 +646,7 @@ namespace App.Contacts.Simulator
 								newData[newjj++] = (Byte)((iData[index + user_octets - 1] >> 1) & 0x7F);
 							}
 
-							text = Gsm7Codec.GetString(newData);
+							text = DriveSwitching.EncodingBase.GSM.GetString(newData);
 							text = text.Replace(Environment.NewLine, "\n").Replace("\n", Environment.NewLine);
 
 							if (Log.IsDebug)

@@ -1,0 +1,6 @@
+namespace App.CallHistory
+{
+    public class SystemSettings
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.CallLog
+{
+    public class K
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Sims
+{
+    public class FileEntry
+    {
+    }
+}

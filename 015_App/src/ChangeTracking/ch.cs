@@ -1,0 +1,6 @@
+namespace ChangeTracking
+{
+    public class ch
+    {
+    }
+}

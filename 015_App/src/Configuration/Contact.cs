@@ -1,0 +1,1116 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Text;
+
+using CapabilityFlag = k.Capabilities.CapabilityFlag;
+
+namespace Configuration
+{
+    /// <summary>
+    /// One address-book entry as the engine keeps it: scalar fields, the typed value lists (e-mails,
+    /// phone numbers, web pages, instant messaging addresses) and the postal addresses. Stores
+    /// derive from it and fill the protected fields from their own records.
+    /// </summary>
+    public class Contact
+    {
+        #region Value types
+
+        /// <summary>
+        /// A typed value of a list field. AddrType is a set of bits: 1 preferred, 2 home, 4 work,
+        /// 8 fax, 16 mobile, 32 pager, 64 company.
+        /// </summary>
+        public class ab
+        {
+            protected int addrType;
+
+            protected string value;
+
+            public ab(int iType, string iValue)
+            {
+                addrType = iType;
+                value = iValue ?? "";
+            }
+
+            public int AddrType
+            {
+                get { return addrType; }
+                set { addrType = value; }
+            }
+
+            public virtual string Value
+            {
+                get { return value; }
+                set { this.value = value ?? ""; }
+            }
+
+            public bool IsPreferred
+            {
+                get { return (addrType & PreferredBit) != 0; }
+            }
+
+            public virtual ab Clone()
+            {
+                return new ab(addrType, value);
+            }
+        }
+
+        /// <summary>
+        /// Postal address. Its Value is the seven parts joined by ';' in vCard ADR order.
+        /// </summary>
+        public class ac : ab
+        {
+            protected string poBox;
+            protected string extended;
+            protected string street;
+            protected string locality;
+            protected string region;
+            protected string postalCode;
+            protected string country;
+
+            public ac(int iType, string iPoBox, string iExtended, string iStreet, string iLocality, string iRegion, string iPostalCode, string iCountry)
+                : base(iType, "")
+            {
+                poBox = iPoBox ?? "";
+                extended = iExtended ?? "";
+                street = iStreet ?? "";
+                locality = iLocality ?? "";
+                region = iRegion ?? "";
+                postalCode = iPostalCode ?? "";
+                country = iCountry ?? "";
+            }
+
+            public string PoBox { get { return poBox; } }
+            public string Extended { get { return extended; } }
+            public string Street { get { return street; } }
+            public string Locality { get { return locality; } }
+            public string Region { get { return region; } }
+            public string PostalCode { get { return postalCode; } }
+            public string Country { get { return country; } }
+
+            public bool IsEmpty
+            {
+                get { return Parts.TrueForAll(p => p.Trim().Length == 0); }
+            }
+
+            public List<string> Parts
+            {
+                get { return new List<string> { poBox, extended, street, locality, region, postalCode, country }; }
+            }
+
+            public override string Value
+            {
+                get { return String.Join(";", Parts.ToArray()); }
+                set
+                {
+                    string[] parts = (value ?? "").Split(';');
+                    poBox = parts.Length > 0 ? parts[0] : "";
+                    extended = parts.Length > 1 ? parts[1] : "";
+                    street = parts.Length > 2 ? parts[2] : "";
+                    locality = parts.Length > 3 ? parts[3] : "";
+                    region = parts.Length > 4 ? parts[4] : "";
+                    postalCode = parts.Length > 5 ? parts[5] : "";
+                    country = parts.Length > 6 ? String.Join(";", parts, 6, parts.Length - 6) : "";
+                }
+            }
+
+            public override ab Clone()
+            {
+                return new ac(addrType, poBox, extended, street, locality, region, postalCode, country);
+            }
+        }
+
+        /// <summary>
+        /// Reads the binary form written by ae.
+        /// </summary>
+        public class ad : j.BinaryCallReader
+        {
+            public ad(Stream iStream)
+                : base(iStream)
+            {
+            }
+
+            /// <summary>
+            /// Reads a list of typed values.
+            /// </summary>
+            public new ab[] A()
+            {
+                int n = ReadInt32();
+                ab[] r = new ab[n];
+                for (int i = 0; i < n; i++)
+                {
+                    int type = ReadInt32();
+                    r[i] = new ab(type, ReadString());
+                }
+                return r;
+            }
+
+            /// <summary>
+            /// Reads a list of postal addresses.
+            /// </summary>
+            public ac[] avx()
+            {
+                int n = ReadInt32();
+                ac[] r = new ac[n];
+                for (int i = 0; i < n; i++)
+                {
+                    int type = ReadInt32();
+                    string[] p = new string[7];
+                    for (int j = 0; j < 7; j++)
+                    {
+                        p[j] = ReadString();
+                    }
+                    r[i] = new ac(type, p[0], p[1], p[2], p[3], p[4], p[5], p[6]);
+                }
+                return r;
+            }
+        }
+
+        /// <summary>
+        /// Writes the lists of a contact; the scalar helpers come from BinaryCallWriter.
+        /// </summary>
+        public class ae : i.BinaryCallWriter
+        {
+            public ae(Stream iStream)
+                : base(iStream)
+            {
+            }
+
+            public void A(ab[] iValues)
+            {
+                iValues = iValues ?? new ab[0];
+                Write(iValues.Length);
+                foreach (ab v in iValues)
+                {
+                    Write(v.AddrType);
+                    Write(v.Value);
+                }
+            }
+
+            public void A(ac[] iValues)
+            {
+                iValues = iValues ?? new ac[0];
+                Write(iValues.Length);
+                foreach (ac v in iValues)
+                {
+                    Write(v.AddrType);
+                    foreach (string part in v.Parts)
+                    {
+                        Write(part);
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        #region Constants
+
+        /// <summary>
+        /// Bit of AddrType marking the preferred value of a list.
+        /// </summary>
+        public const int PreferredBit = 1;
+
+        /// <summary>
+        /// Version written first by WriteTo.
+        /// </summary>
+        protected const byte FormatVersion = 0;
+
+        #endregion
+
+        #region Fields
+
+        /// <summary>Last name.</summary>
+        protected string fi = "";
+        /// <summary>Note.</summary>
+        protected string fj = "";
+        /// <summary>First name.</summary>
+        protected string fk = "";
+        /// <summary>Full (display) name as given; FullName falls back to first and last name.</summary>
+        protected string fl = "";
+        /// <summary>Job title.</summary>
+        protected string fm = "";
+        /// <summary>Company.</summary>
+        protected string fn = "";
+        /// <summary>Group (category).</summary>
+        protected string fo = "";
+        /// <summary>Birthday, MinValue when none.</summary>
+        protected DateTime fp = DateTime.MinValue;
+        /// <summary>Picture bytes.</summary>
+        protected byte[] fq;
+        /// <summary>Logo bytes.</summary>
+        protected byte[] fr;
+        /// <summary>E-mail addresses.</summary>
+        protected ab[] fs = new ab[0];
+        /// <summary>Phone numbers.</summary>
+        protected ab[] ft = new ab[0];
+        /// <summary>Web pages.</summary>
+        protected ab[] fu = new ab[0];
+        /// <summary>Instant messaging addresses.</summary>
+        protected ab[] fv = new ab[0];
+        /// <summary>Postal addresses.</summary>
+        protected ac[] fw = new ac[0];
+
+        private string meId = "";
+
+        private Image picture;
+
+        private static string sharedCacheFile;
+
+        #endregion
+
+        #region Constructors
+
+        public Contact()
+        {
+        }
+
+        #endregion
+
+        #region Shared cache
+
+        /// <summary>
+        /// Sets the file of the contact cache shared by the engine for this run. Its folder is
+        /// created and a file left by an earlier run is removed.
+        /// </summary>
+        public static void avd(string iPath)
+        {
+            sharedCacheFile = iPath;
+            if (String.IsNullOrEmpty(iPath))
+            {
+                return;
+            }
+            string dir = Path.GetDirectoryName(iPath);
+            if (!String.IsNullOrEmpty(dir) && !Directory.Exists(dir))
+            {
+                Directory.CreateDirectory(dir);
+            }
+            if (File.Exists(iPath))
+            {
+                File.Delete(iPath);
+            }
+        }
+
+        /// <summary>
+        /// Removes the shared cache file at shutdown.
+        /// </summary>
+        public static void avi()
+        {
+            string path = sharedCacheFile;
+            sharedCacheFile = null;
+            if (!String.IsNullOrEmpty(path) && File.Exists(path))
+            {
+                File.Delete(path);
+            }
+        }
+
+        public static string SharedCacheFile
+        {
+            get { return sharedCacheFile; }
+        }
+
+        /// <summary>
+        /// Releases what the contact holds beyond its fields (the decoded picture).
+        /// </summary>
+        public void avt()
+        {
+            if (picture != null)
+            {
+                picture.Dispose();
+                picture = null;
+            }
+        }
+
+        #endregion
+
+        #region Scalar properties
+
+        public string Name
+        {
+            get { return fi; }
+            set { fi = value ?? ""; }
+        }
+
+        public string FirstName
+        {
+            get { return fk; }
+            set { fk = value ?? ""; }
+        }
+
+        /// <summary>
+        /// The full name as stored, empty when none was given.
+        /// </summary>
+        public string RawFulName
+        {
+            get { return fl; }
+            set { fl = value ?? ""; }
+        }
+
+        /// <summary>
+        /// The full name, or "First Last" when none is stored.
+        /// </summary>
+        public string FullName
+        {
+            get
+            {
+                if (!String.IsNullOrEmpty(fl))
+                {
+                    return fl;
+                }
+                return (Trimmed(fk) + " " + Trimmed(fi)).Trim();
+            }
+        }
+
+        public string JobTitle
+        {
+            get { return fm; }
+            set { fm = value ?? ""; }
+        }
+
+        public string Company
+        {
+            get { return fn; }
+            set { fn = value ?? ""; }
+        }
+
+        public string Note
+        {
+            get { return fj; }
+            set { fj = value ?? ""; }
+        }
+
+        public virtual string Group
+        {
+            get { return fo; }
+            set { fo = value; }
+        }
+
+        public DateTime Birthday
+        {
+            get { return fp; }
+            set { fp = value; }
+        }
+
+        public byte[] PictureCS
+        {
+            get { return fq; }
+            set
+            {
+                fq = value;
+                avt();
+            }
+        }
+
+        public byte[] LogoCS
+        {
+            get { return fr; }
+            set { fr = value; }
+        }
+
+        /// <summary>
+        /// The picture decoded from PictureCS, kept until avt releases it; null without a valid
+        /// picture.
+        /// </summary>
+        public Image Picture
+        {
+            get
+            {
+                if (picture == null && fq != null && fq.Length > 0)
+                {
+                    try
+                    {
+                        using (MemoryStream ms = new MemoryStream(fq))
+                        {
+                            picture = new Bitmap(Image.FromStream(ms));
+                        }
+                    }
+                    catch (ArgumentException)
+                    {
+                        picture = null;
+                    }
+                }
+                return picture;
+            }
+        }
+
+        /// <summary>
+        /// Identifier of the contact in its store.
+        /// </summary>
+        public virtual string MeId
+        {
+            get { return meId; }
+            set { meId = value ?? ""; }
+        }
+
+        #endregion
+
+        #region List properties
+
+        public ab[] EMails
+        {
+            get { return fs; }
+            set { fs = value ?? new ab[0]; }
+        }
+
+        public ab[] PhoneNumbers
+        {
+            get { return ft; }
+            set { ft = value ?? new ab[0]; }
+        }
+
+        public ab[] Urls
+        {
+            get { return fu; }
+            set { fu = value ?? new ab[0]; }
+        }
+
+        public ab[] IMs
+        {
+            get { return fv; }
+            set { fv = value ?? new ab[0]; }
+        }
+
+        public ac[] MailAddresses
+        {
+            get { return fw; }
+            set { fw = value ?? new ac[0]; }
+        }
+
+        /// <summary>
+        /// The preferred phone number, else the first one; null without numbers.
+        /// </summary>
+        public string PrefPhoneNumber
+        {
+            get { return Preferred(ft); }
+        }
+
+        /// <summary>
+        /// The preferred e-mail, else the first one; null without e-mails.
+        /// </summary>
+        public string PrefEMail
+        {
+            get { return Preferred(fs); }
+        }
+
+        #endregion
+
+        #region Comparison and merge
+
+        /// <summary>
+        /// Number of filled fields and list entries; a richer contact weighs more.
+        /// </summary>
+        public int Weight
+        {
+            get
+            {
+                int w = 0;
+                foreach (string s in Scalars())
+                {
+                    if (!String.IsNullOrEmpty(s))
+                    {
+                        w++;
+                    }
+                }
+                if (fp != DateTime.MinValue) w++;
+                if (fq != null && fq.Length > 0) w++;
+                if (fr != null && fr.Length > 0) w++;
+                w += Count(fs) + Count(ft) + Count(fu) + Count(fv) + Count(fw);
+                return w;
+            }
+        }
+
+        /// <summary>
+        /// Two contacts are duplicates when they carry the same full name, or when one has no name
+        /// and they share a phone number or an e-mail. oConflict tells that a field filled on both
+        /// sides holds different values, so merging would lose one of them.
+        /// </summary>
+        public bool IsDuplicateOf(Contact iOther, out bool oConflict)
+        {
+            oConflict = false;
+            if (iOther == null || ReferenceEquals(iOther, this))
+            {
+                return false;
+            }
+            string n1 = NormalizeName(FullName);
+            string n2 = NormalizeName(iOther.FullName);
+            bool duplicate;
+            if (n1.Length > 0 && n2.Length > 0)
+            {
+                duplicate = n1 == n2;
+            }
+            else
+            {
+                duplicate = SharesValue(ft, iOther.ft, true) || SharesValue(fs, iOther.fs, false);
+            }
+            if (duplicate)
+            {
+                oConflict = Differs(fi, iOther.fi) || Differs(fk, iOther.fk) || Differs(fm, iOther.fm)
+                    || Differs(fn, iOther.fn) || Differs(fo, iOther.fo) || Differs(fj, iOther.fj)
+                    || (fp != DateTime.MinValue && iOther.fp != DateTime.MinValue && fp != iOther.fp);
+            }
+            return duplicate;
+        }
+
+        public bool D(Contact iOther, out bool oConflict)
+        {
+            return IsDuplicateOf(iOther, out oConflict);
+        }
+
+        /// <summary>
+        /// True when every value of iOther is already in this contact, so deleting iOther loses
+        /// nothing.
+        /// </summary>
+        public bool Includes(Contact iOther)
+        {
+            if (iOther == null)
+            {
+                return true;
+            }
+            string[] mine = Scalars();
+            string[] theirs = iOther.Scalars();
+            for (int i = 0; i < mine.Length; i++)
+            {
+                if (!String.IsNullOrEmpty(theirs[i]) && String.Compare(Trimmed(mine[i]), Trimmed(theirs[i]), StringComparison.OrdinalIgnoreCase) != 0)
+                {
+                    return false;
+                }
+            }
+            if (iOther.fp != DateTime.MinValue && iOther.fp != fp) return false;
+            if (iOther.fq != null && iOther.fq.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fq, iOther.fq)) return false;
+            if (iOther.fr != null && iOther.fr.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fr, iOther.fr)) return false;
+            return ContainsAll(ft, iOther.ft, true) && ContainsAll(fs, iOther.fs, false) && ContainsAll(fu, iOther.fu, false)
+                && ContainsAll(fv, iOther.fv, false) && ContainsAll(fw, iOther.fw, false);
+        }
+
+        /// <summary>
+        /// Fills the empty fields from iOther and adds its list values that this contact lacks.
+        /// </summary>
+        public void MergeFrom(Contact iOther)
+        {
+            if (iOther == null || ReferenceEquals(iOther, this))
+            {
+                return;
+            }
+            if (String.IsNullOrEmpty(fi)) fi = iOther.fi;
+            if (String.IsNullOrEmpty(fj)) fj = iOther.fj;
+            if (String.IsNullOrEmpty(fk)) fk = iOther.fk;
+            if (String.IsNullOrEmpty(fl)) fl = iOther.fl;
+            if (String.IsNullOrEmpty(fm)) fm = iOther.fm;
+            if (String.IsNullOrEmpty(fn)) fn = iOther.fn;
+            if (String.IsNullOrEmpty(fo)) fo = iOther.fo;
+            if (fp == DateTime.MinValue) fp = iOther.fp;
+            if (fq == null || fq.Length == 0) fq = iOther.fq;
+            if (fr == null || fr.Length == 0) fr = iOther.fr;
+            fs = MergeList(fs, iOther.fs, false);
+            ft = MergeList(ft, iOther.ft, true);
+            fu = MergeList(fu, iOther.fu, false);
+            fv = MergeList(fv, iOther.fv, false);
+            List<ac> addresses = new List<ac>(fw);
+            foreach (ac a in iOther.fw)
+            {
+                if (!ContainsValue(fw, a.Value, false))
+                {
+                    addresses.Add((ac)a.Clone());
+                }
+            }
+            fw = addresses.ToArray();
+        }
+
+        /// <summary>
+        /// Replaces every field by the values of iCopyOf.
+        /// </summary>
+        public void D(Contact iCopyOf)
+        {
+            if (iCopyOf == null || ReferenceEquals(iCopyOf, this))
+            {
+                return;
+            }
+            fi = iCopyOf.fi;
+            fj = iCopyOf.fj;
+            fk = iCopyOf.fk;
+            fl = iCopyOf.fl;
+            fm = iCopyOf.fm;
+            fn = iCopyOf.fn;
+            fo = iCopyOf.fo;
+            fp = iCopyOf.fp;
+            fq = iCopyOf.fq;
+            fr = iCopyOf.fr;
+            fs = CloneList(iCopyOf.fs);
+            ft = CloneList(iCopyOf.ft);
+            fu = CloneList(iCopyOf.fu);
+            fv = CloneList(iCopyOf.fv);
+            List<ac> addresses = new List<ac>();
+            foreach (ac a in iCopyOf.fw)
+            {
+                addresses.Add((ac)a.Clone());
+            }
+            fw = addresses.ToArray();
+            avt();
+        }
+
+        /// <summary>
+        /// Overwrites this contact with iSource (used when a copy replaces an existing entry).
+        /// </summary>
+        public void d(Contact iSource)
+        {
+            D(iSource);
+        }
+
+        /// <summary>
+        /// Drops what a store cannot keep: unsupported fields are cleared, texts cut to the allowed
+        /// length and lists cut to the allowed count.
+        /// </summary>
+        public void ApplyCapabilities(k.Capabilities iCaps)
+        {
+            if (iCaps == null)
+            {
+                return;
+            }
+            fi = iCaps.Limit(CapabilityFlag.NOM, fi);
+            fk = iCaps.Limit(CapabilityFlag.PRENOM, fk);
+            fl = iCaps.Limit(CapabilityFlag.DISPLAYNAME, fl);
+            fm = iCaps.Limit(CapabilityFlag.TITRE, fm);
+            fn = iCaps.Limit(CapabilityFlag.COMPANY, fn);
+            fj = iCaps.Limit(CapabilityFlag.NOTE, fj);
+            fo = iCaps.Limit(CapabilityFlag.GROUP, fo);
+            ft = iCaps.Limit(CapabilityFlag.PHONE, ft);
+            fs = iCaps.Limit(CapabilityFlag.EMAIL, fs);
+            fu = iCaps.Limit(CapabilityFlag.WEBSITE, fu);
+            fv = iCaps.Limit(CapabilityFlag.IMADDRESS, fv);
+            fw = iCaps.Limit(CapabilityFlag.ADDR, fw);
+            if (!iCaps.IsSupported(CapabilityFlag.BIRTHDAY))
+            {
+                fp = DateTime.MinValue;
+            }
+            if (!iCaps.AcceptsImage(fq))
+            {
+                fq = null;
+                avt();
+            }
+            if (!iCaps.AcceptsImage(fr))
+            {
+                fr = null;
+            }
+        }
+
+        public void D(k.Capabilities iCaps)
+        {
+            ApplyCapabilities(iCaps);
+        }
+
+        #endregion
+
+        #region Serialization
+
+        /// <summary>
+        /// Writes the contact in the engine's binary form.
+        /// </summary>
+        public virtual void WriteTo(Stream oStream)
+        {
+            ae w = new ae(oStream);
+            w.Write(FormatVersion);
+            WriteFields(w);
+            w.Flush();
+        }
+
+        /// <summary>
+        /// Reads a contact written by WriteTo; false when the data is not readable.
+        /// </summary>
+        public virtual bool ReadFrom(Stream iStream)
+        {
+            ad r = new ad(iStream);
+            try
+            {
+                int version = r.ReadByte();
+                if (version > 1)
+                {
+                    return false;
+                }
+                ReadFields(r);
+                if (version >= 1)
+                {
+                    meId = r.ReadString();
+                }
+                avt();
+                return true;
+            }
+            catch (SystemException)
+            {
+                return false;
+            }
+        }
+
+        protected void WriteFields(ae w)
+        {
+            w.Write(fi);
+            w.Write(fk);
+            w.Write(fl);
+            w.Write(fm);
+            w.Write(fn);
+            w.Write(fo);
+            ((i.BinaryCallWriter)w).A(fp);
+            ((i.BinaryCallWriter)w).A(fq);
+            ((i.BinaryCallWriter)w).A(fr);
+            w.A(fs);
+            w.A(ft);
+            w.A(fu);
+            w.A(fv);
+            w.A(fw);
+            w.Write(fj);
+        }
+
+        protected void ReadFields(ad r)
+        {
+            fi = r.ReadString();
+            fk = r.ReadString();
+            fl = r.ReadString();
+            fm = r.ReadString();
+            fn = r.ReadString();
+            fo = r.ReadString();
+            fp = ((j.BinaryCallReader)r).a();
+            fq = ((j.BinaryCallReader)r).A();
+            fr = ((j.BinaryCallReader)r).A();
+            fs = r.A();
+            ft = r.A();
+            fu = r.A();
+            fv = r.A();
+            fw = r.avx();
+            fj = r.ReadString();
+        }
+
+        public void A(Stream oStream)
+        {
+            WriteTo(oStream);
+        }
+
+        public bool a(Stream iStream)
+        {
+            return ReadFrom(iStream);
+        }
+
+        public void Deserialize(Stream iStream)
+        {
+            ReadFrom(iStream);
+        }
+
+        /// <summary>
+        /// The contact in its binary form.
+        /// </summary>
+        public byte[] SerializedValue
+        {
+            get
+            {
+                MemoryStream ms = new MemoryStream();
+                WriteTo(ms);
+                return ms.ToArray();
+            }
+        }
+
+        #endregion
+
+        #region vCard
+
+        /// <summary>
+        /// Writes the contact into a vCard, replacing the fields it had.
+        /// </summary>
+        public void d(Connections.A oCard)
+        {
+            if (oCard == null)
+            {
+                return;
+            }
+            oCard.ClearFields();
+            oCard.AddField(new App.Configuration.VCardField("N", Escape(fi) + ";" + Escape(fk) + ";;;"));
+            AddText(oCard, "FN", FullName);
+            AddText(oCard, "TITLE", fm);
+            AddText(oCard, "ORG", fn);
+            AddText(oCard, "NOTE", fj);
+            AddText(oCard, "CATEGORIES", fo);
+            if (fp != DateTime.MinValue)
+            {
+                oCard.AddField(new App.Configuration.VCardField("BDAY", App.Configuration.VCard.FormatDate(fp)));
+            }
+            if (fq != null && fq.Length > 0)
+            {
+                oCard.AddField(new App.Configuration.VCardField("PHOTO", fq));
+            }
+            if (fr != null && fr.Length > 0)
+            {
+                oCard.AddField(new App.Configuration.VCardField("LOGO", fr));
+            }
+            AddList(oCard, "TEL", ft);
+            AddList(oCard, "EMAIL", fs);
+            AddList(oCard, "URL", fu);
+            AddList(oCard, "X-IM", fv);
+            foreach (ac a in fw)
+            {
+                App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join(";", a.Parts.ConvertAll(Escape).ToArray()));
+                AddTypes(f, a.AddrType);
+                oCard.AddField(f);
+            }
+        }
+
+        /// <summary>
+        /// Replaces the contact's fields by those of a vCard.
+        /// </summary>
+        public void D(Connections.A iCard)
+        {
+            if (iCard == null)
+            {
+                return;
+            }
+            string[] n = SplitEscaped(iCard.GetText("N"));
+            fi = n.Length > 0 ? n[0] : "";
+            fk = n.Length > 1 ? n[1] : "";
+            fl = iCard.GetText("FN");
+            fm = iCard.GetText("TITLE");
+            fn = SplitEscaped(iCard.GetText("ORG"))[0];
+            fj = Unescape(iCard.GetText("NOTE"));
+            fo = Unescape(iCard.GetText("CATEGORIES"));
+            string bday = iCard.GetText("BDAY");
+            fp = String.IsNullOrEmpty(bday) ? DateTime.MinValue : App.Configuration.VCard.ParseDate(bday);
+            fq = iCard.GetFieldBytes("PHOTO");
+            fr = iCard.GetFieldBytes("LOGO");
+            ft = ReadList(iCard, "TEL");
+            fs = ReadList(iCard, "EMAIL");
+            fu = ReadList(iCard, "URL");
+            fv = ReadList(iCard, "X-IM");
+            List<ac> addresses = new List<ac>();
+            foreach (App.Configuration.VCardField f in iCard.GetFields("ADR"))
+            {
+                string[] p = SplitEscaped(f.Text);
+                Array.Resize(ref p, 7);
+                addresses.Add(new ac(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
+            }
+            fw = addresses.ToArray();
+            avt();
+        }
+
+        private static readonly string[] TypeNames = { "PREF", "HOME", "WORK", "FAX", "CELL", "PAGER", "X-COMPANY" };
+
+        private static void AddText(Connections.A oCard, string iName, string iText)
+        {
+            if (!String.IsNullOrEmpty(iText))
+            {
+                oCard.AddField(new App.Configuration.VCardField(iName, iText));
+            }
+        }
+
+        private static void AddList(Connections.A oCard, string iName, ab[] iValues)
+        {
+            foreach (ab v in iValues)
+            {
+                App.Configuration.VCardField f = new App.Configuration.VCardField(iName, v.Value);
+                AddTypes(f, v.AddrType);
+                oCard.AddField(f);
+            }
+        }
+
+        private static void AddTypes(App.Configuration.VCardField f, int iType)
+        {
+            for (int b = 0; b < TypeNames.Length; b++)
+            {
+                if ((iType & (1 << b)) != 0)
+                {
+                    f.AddProperty(new App.Configuration.VCardProperty(TypeNames[b]));
+                }
+            }
+        }
+
+        private static int ReadTypes(App.Configuration.VCardField f)
+        {
+            int type = 0;
+            foreach (App.Configuration.VCardProperty p in f.Properties)
+            {
+                foreach (string name in (p.Value == null ? p.Name : p.Value).Split(','))
+                {
+                    int b = Array.IndexOf(TypeNames, name.Trim().ToUpperInvariant());
+                    if (b >= 0)
+                    {
+                        type |= 1 << b;
+                    }
+                }
+            }
+            return type;
+        }
+
+        private static ab[] ReadList(Connections.A iCard, string iName)
+        {
+            List<ab> r = new List<ab>();
+            foreach (App.Configuration.VCardField f in iCard.GetFields(iName))
+            {
+                r.Add(new ab(ReadTypes(f), f.Text));
+            }
+            return r.ToArray();
+        }
+
+        private static string Escape(string s)
+        {
+            return (s ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,");
+        }
+
+        private static string Unescape(string s)
+        {
+            return (s ?? "").Replace("\\,", ",").Replace("\\;", ";").Replace("\\\\", "\\");
+        }
+
+        private static string[] SplitEscaped(string s)
+        {
+            List<string> parts = new List<string>();
+            StringBuilder cur = new StringBuilder();
+            s = s ?? "";
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '\\' && i + 1 < s.Length)
+                {
+                    cur.Append(s[++i]);
+                }
+                else if (s[i] == ';')
+                {
+                    parts.Add(cur.ToString());
+                    cur.Length = 0;
+                }
+                else
+                {
+                    cur.Append(s[i]);
+                }
+            }
+            parts.Add(cur.ToString());
+            return parts.ToArray();
+        }
+
+        #endregion
+
+        #region Helpers
+
+        /// <summary>
+        /// Keeps the digits of a phone number and a leading '+', so "+33 (1) 23-45" gives
+        /// "+3312345".
+        /// </summary>
+        public static string Normalize(string iNumber)
+        {
+            if (iNumber == null)
+            {
+                return "";
+            }
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in iNumber.Trim())
+            {
+                if (Char.IsDigit(c) || (c == '+' && sb.Length == 0) || c == '*' || c == '#')
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        public override string ToString()
+        {
+            return FullName;
+        }
+
+        private string[] Scalars()
+        {
+            return new string[] { fi, fk, fl, fm, fn, fo, fj };
+        }
+
+        private static string Trimmed(string s)
+        {
+            return (s ?? "").Trim();
+        }
+
+        private static string NormalizeName(string s)
+        {
+            return String.Join(" ", Trimmed(s).ToLowerInvariant().Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+        }
+
+        private static bool Differs(string a, string b)
+        {
+            return !String.IsNullOrEmpty(a) && !String.IsNullOrEmpty(b) && String.Compare(Trimmed(a), Trimmed(b), StringComparison.OrdinalIgnoreCase) != 0;
+        }
+
+        private static int Count(ab[] iValues)
+        {
+            int n = 0;
+            foreach (ab v in iValues)
+            {
+                if (v != null && !String.IsNullOrEmpty(v.Value)) n++;
+            }
+            return n;
+        }
+
+        private static string Preferred(ab[] iValues)
+        {
+            foreach (ab v in iValues)
+            {
+                if (v != null && v.IsPreferred) return v.Value;
+            }
+            foreach (ab v in iValues)
+            {
+                if (v != null) return v.Value;
+            }
+            return null;
+        }
+
+        private static string Key(string iValue, bool iPhone)
+        {
+            return iPhone ? Normalize(iValue) : Trimmed(iValue).ToLowerInvariant();
+        }
+
+        private static bool ContainsValue(ab[] iValues, string iValue, bool iPhone)
+        {
+            string key = Key(iValue, iPhone);
+            foreach (ab v in iValues)
+            {
+                if (v != null && Key(v.Value, iPhone) == key) return true;
+            }
+            return false;
+        }
+
+        private static bool SharesValue(ab[] a, ab[] b, bool iPhone)
+        {
+            foreach (ab v in a)
+            {
+                if (v != null && Key(v.Value, iPhone).Length > 0 && ContainsValue(b, v.Value, iPhone)) return true;
+            }
+            return false;
+        }
+
+        private static bool ContainsAll(ab[] iMine, ab[] iTheirs, bool iPhone)
+        {
+            foreach (ab v in iTheirs)
+            {
+                if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(iMine, v.Value, iPhone)) return false;
+            }
+            return true;
+        }
+
+        private static ab[] MergeList(ab[] iMine, ab[] iTheirs, bool iPhone)
+        {
+            List<ab> r = new List<ab>(iMine);
+            foreach (ab v in iTheirs)
+            {
+                if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(r.ToArray(), v.Value, iPhone))
+                {
+                    ab copy = v.Clone();
+                    copy.AddrType &= ~PreferredBit;
+                    r.Add(copy);
+                }
+            }
+            return r.ToArray();
+        }
+
+        private static ab[] CloneList(ab[] iValues)
+        {
+            List<ab> r = new List<ab>();
+            foreach (ab v in iValues)
+            {
+                if (v != null) r.Add(v.Clone());
+            }
+            return r.ToArray();
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,6 @@
+namespace Connections
+{
+    public class VCalendarEntry
+    {
+    }
+}

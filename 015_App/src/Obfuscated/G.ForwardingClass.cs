@@ -1,0 +1,6 @@
+namespace G
+{
+    public enum ForwardingClass
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace H
+{
+    public class CapabilitySet
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace I
+{
+    public class PhoneNumberValidator
+    {
+    }
+}

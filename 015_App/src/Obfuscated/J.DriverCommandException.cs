@@ -1,0 +1,6 @@
+namespace J
+{
+    public class DriverCommandException : System.Exception
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace J
+{
+    public class DriverUnavailableException : System.Exception
+    {
+    }
+}

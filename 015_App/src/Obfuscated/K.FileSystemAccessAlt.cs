@@ -1,0 +1,6 @@
+namespace K
+{
+    public class FileSystemAccessAlt
+    {
+    }
+}

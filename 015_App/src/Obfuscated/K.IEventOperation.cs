@@ -1,0 +1,6 @@
+namespace K
+{
+    public interface IEventOperation
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace M
+{
+    public enum CallDirectionKind
+    {
+    }
+}

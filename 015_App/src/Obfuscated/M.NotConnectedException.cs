@@ -1,0 +1,6 @@
+namespace M
+{
+    public class NotConnectedException : System.Exception
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace M
+{
+    public delegate void OperationCallback();
+}

@@ -1,0 +1,6 @@
+namespace O
+{
+    public class AckMessage
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace O
+{
+    public abstract class d
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace P
+{
+    public enum SecurityStatusCode
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace P
+{
+    public class SimLockedException : System.Exception
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Phone
+{
+    public class MmsDriver
+    {
+    }
+}

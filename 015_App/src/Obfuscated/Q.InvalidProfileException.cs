@@ -1,0 +1,6 @@
+namespace Q
+{
+    public class InvalidProfileException : System.Exception
+    {
+    }
+}

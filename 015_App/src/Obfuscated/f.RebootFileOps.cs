@@ -1,0 +1,6 @@
+namespace f
+{
+    public class RebootFileOps
+    {
+    }
+}

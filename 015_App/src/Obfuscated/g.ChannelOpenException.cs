@@ -1,0 +1,6 @@
+namespace g
+{
+    public class ChannelOpenException : System.Exception
+    {
+    }
+}

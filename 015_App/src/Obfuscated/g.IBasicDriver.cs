@@ -1,0 +1,6 @@
+namespace g
+{
+    public interface IBasicDriver
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace h
+{
+    public enum InterfaceStatus
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace i
+{
+    public class DriverInfo
+    {
+    }
+}

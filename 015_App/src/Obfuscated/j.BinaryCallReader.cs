@@ -1,0 +1,42 @@
+namespace j
+{
+    using System;
+    using System.IO;
+
+    /// <summary>
+    /// Reads what i.BinaryCallWriter wrote.
+    /// </summary>
+    public class BinaryCallReader : BinaryReader
+    {
+        public BinaryCallReader(Stream iStream)
+            : base(iStream)
+        {
+        }
+
+        /// <summary>
+        /// Reads a byte array written by BinaryCallWriter.A(byte[]); null when -1 was written.
+        /// </summary>
+        public byte[] A()
+        {
+            int n = ReadInt32();
+            if (n < 0)
+            {
+                return null;
+            }
+            byte[] r = ReadBytes(n);
+            if (r.Length != n)
+            {
+                throw new EndOfStreamException();
+            }
+            return r;
+        }
+
+        /// <summary>
+        /// Reads a date written by BinaryCallWriter.A(DateTime).
+        /// </summary>
+        public DateTime a()
+        {
+            return DateTime.FromBinary(ReadInt64());
+        }
+    }
+}

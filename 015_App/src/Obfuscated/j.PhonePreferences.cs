@@ -1,0 +1,6 @@
+namespace j
+{
+    public class PhonePreferences
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace k
+{
+    public class ChannelHandle
+    {
+    }
+}

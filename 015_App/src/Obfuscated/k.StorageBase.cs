@@ -1,0 +1,6 @@
+namespace k
+{
+    public abstract class StorageBase
+    {
+    }
+}

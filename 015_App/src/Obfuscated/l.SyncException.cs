@@ -1,0 +1,6 @@
+namespace l
+{
+    public class SyncException : System.Exception
+    {
+    }
+}

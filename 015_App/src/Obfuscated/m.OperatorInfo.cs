@@ -1,0 +1,6 @@
+namespace m
+{
+    public class OperatorInfo
+    {
+    }
+}

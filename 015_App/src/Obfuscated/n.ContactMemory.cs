@@ -1,0 +1,6 @@
+namespace n
+{
+    public class ContactMemory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace o
+{
+    public class ConnectionNotifier
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace o
+{
+    public interface IRasSource
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace p
+{
+    public enum LineIdRestrictionValue
+    {
+    }
+}
