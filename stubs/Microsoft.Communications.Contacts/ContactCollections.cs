@@ -13,7 +13,7 @@ namespace Microsoft.Communications.Contacts
     /// </summary>
     public abstract class ContactPropertyCollection<T>
     {
-        private readonly Contact contact;
+        protected readonly Contact contact;
         private readonly string collectionName;
 
         internal ContactPropertyCollection(Contact contact, string collectionName)
@@ -116,10 +116,7 @@ namespace Microsoft.Communications.Contacts
     {
         internal NameCollection(Contact contact) : base(contact, PropertyNames.NameCollection)
         {
-            this.contact = contact;
         }
-
-        private readonly Contact contact;
 
         /// <summary>
         /// The contact's name. Setting it replaces every name.

@@ -19,6 +19,7 @@ namespace ActiveSync
     using System.Runtime.CompilerServices;
     using System.Text;
     using System.Threading;
+    using ConnectionState2 = Quasato.Connection.ConnectionProfile.ConnectionState2;
 
     internal class ConnectionModule : IDisposable
     {
@@ -1066,8 +1067,8 @@ namespace ActiveSync
                                 {
                                     authProtocol += 2;
                                 }
-                                device.ApplyAuthMode((E.PppAuthFlags) authProtocol);
-                                str7 = device.GetAuthSettings((E.PppAuthFlags) authProtocol);
+                                device.ApplyAuthMode((E.PapChapMode) authProtocol);
+                                str7 = device.GetAuthSettings((E.PapChapMode) authProtocol);
                             }
                             catch (GsmErrorException exception5)
                             {
@@ -1169,8 +1170,8 @@ namespace ActiveSync
                                 {
                                     num3 += 2;
                                 }
-                                device.ApplyAuthMode((E.PppAuthFlags) num3);
-                                str10 = device.GetAuthSettings((E.PppAuthFlags) num3);
+                                device.ApplyAuthMode((E.PapChapMode) num3);
+                                str10 = device.GetAuthSettings((E.PapChapMode) num3);
                             }
                             catch (GsmErrorException exception8)
                             {
@@ -1303,7 +1304,7 @@ namespace ActiveSync
                         {
                             ConnectionManager.Logger.InfoFormat("Call with SetUserInitString: {0}.", new object[] { s });
                         }
-                        device.TapiLine.A(s);
+                        device.TapiLine.SetUserInitString(s);
                     }
                 }
                 // The dialer is suspended here but is not resumed on this path. It is resumed in

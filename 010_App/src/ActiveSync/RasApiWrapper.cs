@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 using Microsoft.Win32;
 
-using Quasato.Utilities;
 using Quasato.Connection;
 using App.Storage;
 using App.Obex2;
@@ -967,7 +966,7 @@ namespace ActiveSync
 				dwFOptions |= (EntryOptions)(rasEntry.RequireChap ? (uint)EntryOptions.RASEO_RequireChap : 0);
 				dwFOptions |= (EntryOptions)(rasEntry.RequireMSChap ? (uint)EntryOptions.RASEO_RequireMsCHAP : 0);
 				dwFOptions |= (EntryOptions)(rasEntry.RequireMSChap2 ? (uint)EntryOptions.RASEO_RequireMsCHAP2 : 0);
-				dwFOptions |= (EntryOptions)(rasEntry.RequireW95MSChap ? (uint)EntryOptions.RASEO_RequireW95MsCHAP : 0);
+				dwFOptions |= (EntryOptions)(rasEntry.RequireW95MSChap ? (uint)EntryOptions.RASEO_RequireW95MSCHAP : 0);
 				dwFOptions |= (EntryOptions)(rasEntry.RequireEncryptedPassword ? (uint)EntryOptions.RASEO_RequireEncryptedPw : 0);
 				dwFOptions |= (EntryOptions)(rasEntry.CustomEncryption ? (uint)EntryOptions.RASEO_Custom : 0);
 				dwFOptions |= (EntryOptions)(rasEntry.RequireDataEncryption ? (uint)EntryOptions.RASEO_RequireDataEncryption : 0);
@@ -1064,8 +1063,8 @@ namespace ActiveSync
 				RasNative.SetFieldValue(ref rasEntryLocal, "dwEncryptionType", (uint)rasEntry.EncryptionType);
 				// The entry is always written as PPP framing with IP as the only network protocol,
 				// whatever rasEntry holds.
-				RasNative.SetFieldValue(ref rasEntryLocal, "dwFramingProtocol", (uint)RasFramingType.RASFP_Ppp);
-				RasNative.SetFieldValue(ref rasEntryLocal, "dwfNetProtocols", (uint)RasNetProtocols.RASNP_Ip);
+				RasNative.SetFieldValue(ref rasEntryLocal, "dwFramingProtocol", (uint)FramingProtocols.RASFP_Ppp);
+				RasNative.SetFieldValue(ref rasEntryLocal, "dwfNetProtocols", (uint)NetworkProtocols.RASNP_Ip);
 				RasNative.SetFieldValue(ref rasEntryLocal, "dwfOptions", (uint)dwFOptions);
 				RasNative.SetFieldValue(ref rasEntryLocal, "dwfOptions2", (uint)dwfOptions2);
 				RasNative.SetFieldValue(ref rasEntryLocal, "dwVpnStrategy", (uint)rasEntry.VpnStrategy);

@@ -5,9 +5,9 @@ namespace Animation
 {
 	public interface EditTarget
 	{
-		EditMenuChoice GetItem();
+		EditMenuChoice GetAvailableActions();
 
-		void SetItem(EditMenuChoice iItem);
+		void ExecuteAction(EditMenuChoice iItem);
 	}
 
 	public delegate DragDropEffects SmartDragOverHandler (object sender, DragDropEffects effects);
@@ -18,13 +18,13 @@ namespace Animation
 
 	public interface IFileDropTarget
 	{
-		void AcceptFile(string filename);
+		void DragEnter(string filename);
 
-		void CancelDrop();
+		void DragLeave();
 
-		void BeginDrop();
+		void DragOver();
 
-		void EndDrop();
+		void DragDrop();
 	}
 
 	public enum VerticalAlignment

@@ -410,7 +410,7 @@ namespace Animation
         checkBoxList[0].Top = lRect.Bottom + 20;
       }
       // Apply basic style
-      if (StyleProvider.CanApplyStyle) StyleProvider.ApplyStyle(this, PlatformInfo.IsThemeActive);
+      if (ThemeStyler.CanApplyStyle) ThemeStyler.ApplyStyle(this, PlatformInfo.IsThemeActive);
     }
 
     /// <summary>

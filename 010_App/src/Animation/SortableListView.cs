@@ -924,7 +924,7 @@ namespace Animation {
             }
         }
 
-        public EditMenuChoice GetEditMenuChoice() {
+        public EditMenuChoice GetAvailableActions() {
             if(editMenuOpening!=null) {
                 return editMenuOpening(this);
             }
@@ -937,7 +937,7 @@ namespace Animation {
             return EditMenuChoice.None;
         }
 
-        public void RaiseEditMenuClicked(EditMenuChoice iItem) {
+        public void ExecuteAction(EditMenuChoice iItem) {
             if(editMenuClicked!=null) {
                 editMenuClicked(this, iItem);
             }
@@ -1129,16 +1129,16 @@ namespace Animation {
         /// These interface members do nothing. Dropped data reaches this control only through the
         /// handlers wired in RegisterDropTarget.
         /// </summary>
-        void IFileDropTarget.c() {
+        void IFileDropTarget.DragLeave() {
         }
 
-        void IFileDropTarget.B(string filename) {
+        void IFileDropTarget.DragEnter(string filename) {
         }
 
-        void IFileDropTarget.b() {
+        void IFileDropTarget.DragOver() {
         }
 
-        void IFileDropTarget.C() {
+        void IFileDropTarget.DragDrop() {
         }
     }
 }

@@ -78,8 +78,8 @@ namespace Animation
             _Message.StartPosition = FormStartPosition.Manual;
             _Message.Location = new Point(parent.Location.X + parent.Width / 2 - _Message.Width / 2, parent.Location.Y + parent.Height / 2 - _Message.Height / 2);
           }
-          if (StyleProvider.CanApplyStyle)
-            StyleProvider.ApplyStyle(_Message, PlatformInfo.IsThemeActive);
+          if (ThemeStyler.CanApplyStyle)
+            ThemeStyler.ApplyStyle(_Message, PlatformInfo.IsThemeActive);
           if (minimumDisplayTime > 0)
             _Message.ShowFor(parent, minimumDisplayTime);
           else

@@ -233,14 +233,14 @@ namespace CellBroadcast
 		protected ArrayList textCategories; // Categories handled for text
 		protected Hashtable extensionLookup;
 		protected Hashtable typeMappings = new Hashtable();
-		protected PhoneDriver driver;
+		protected SyncClientDriver driver;
 		protected string[] miniatureExtensions;
 		protected bool buggyNoCarrier;
 		protected bool buggyOkAfterNoCarrier;
 		protected string cachedText;
 		protected Exception lastError;
 
-		public PhoneSyncClient(PhoneDriver iDriver)
+		public PhoneSyncClient(SyncClientDriver iDriver)
 		{
 			driver = iDriver;
 			config = ((SmartConnect.PhoneDriver)driver).IniFile.hom("SYNCAT");
@@ -1149,7 +1149,7 @@ namespace CellBroadcast
 			get { return this.protocolVersion >= 200; }
 		}
 
-		public PhoneDriver Driver
+		public SyncClientDriver Driver
 		{
 			get { return this.driver; }
 		}

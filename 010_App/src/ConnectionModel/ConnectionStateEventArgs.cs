@@ -1,5 +1,6 @@
 using System;
 using App.Core;
+using ConnectionState2 = Quasato.Connection.ConnectionProfile.ConnectionState2;
 
 namespace ConnectionModel
 {

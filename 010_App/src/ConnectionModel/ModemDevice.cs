@@ -973,7 +973,7 @@ namespace ConnectionModel
 
                     if (rasCommand != null)
                     {
-                        networkType = driver.NetworkApi.a(rasCommand);
+                        networkType = driver.NetworkApi.MapNetworkType(rasCommand);
                         Log.LogInfo("GetNetworkType: network is {0} (!CMUX).", networkType);
                     }
                 }

@@ -17,7 +17,7 @@ namespace Devices
     {
         protected PhoneSyncClient Sync;
 
-        public MmsStorage(PhoneDriver iDriver)
+        public MmsStorage(SyncClientDriver iDriver)
         {
             Sync = iDriver.SyncAT;
         }

@@ -666,7 +666,7 @@ namespace SmartConnect
 				get { return null; }
 			}
 
-			public int GetPinAttemptsLeft(CiscoVpn.PinKind iKind)
+			public int GetPinAttemptsLeft(PinType iKind)
 			{
 				return 0;
 			}
@@ -676,7 +676,7 @@ namespace SmartConnect
 				return false;
 			}
 
-			public bool ChangePin(Channel iChannel, CiscoVpn.PinKind iKind, string iOld, string iNew)
+			public bool ChangePin(Channel iChannel, PinType iKind, string iOld, string iNew)
 			{
 				return false;
 			}
@@ -1673,7 +1673,7 @@ namespace SmartConnect
             get { return null; }
         }
 		
-		public virtual DriveSwitching.B DialApi
+		public virtual DriveSwitching.ITelephony DialApi
         {
             get { return null; }
         }
@@ -1688,7 +1688,7 @@ namespace SmartConnect
             get { return null; }
         }
 		
-		public virtual CiscoVpn.f PhotoApi
+		public virtual CiscoVpn.IPhotoStorage PhotoApi
         {
             get { return null; }
         }

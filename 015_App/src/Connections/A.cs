@@ -1,6 +1,13 @@
 namespace Connections
 {
-    public class A
+    /// <summary>
+    /// Electronic business card of a contact: the vCard of 010 (App.Configuration.VCard) under the
+    /// engine's name.
+    /// </summary>
+    public class A : App.Configuration.VCard
     {
+        public A()
+        {
+        }
     }
 }

@@ -3,6 +3,7 @@ namespace Connections
   using System;
   using System.IO;
   using System.Collections;
+  using h;
 
   /// <summary>
   /// Repository kept only in a local cache: it is always synchronized, writable and unbounded.
@@ -19,6 +20,27 @@ namespace Connections
     protected string name;
 
     protected System.Collections.ArrayList events;
+
+    /// <summary>
+    /// Opens the store kept in the cache file iCachePath and loads the events it holds.
+    /// </summary>
+    public LocalEventStore(string iName, string iClassName, string iCachePath)
+      : base(null, iClassName, iName, "LOCAL")
+    {
+      name = iName;
+      caps = H.CapabilitySet.Unrestricted();
+      events = new ArrayList();
+      store = new EventCache(iCachePath);
+      foreach (int id in store.Ids)
+      {
+        LocalEvent oEvent = new LocalEvent();
+        if (oEvent.Deserialize(new MemoryStream(store.Read(id))))
+        {
+          oEvent.TeId = id;
+          events.Add(oEvent);
+        }
+      }
+    }
 
     public override void RefreshChildren()
     {

@@ -2,6 +2,7 @@ namespace H
 {
     using App.Configuration;
     using Connections;
+    using IniFile = App.Configuration.IniFile;
 
     /// <summary>
     /// A phone driver file (.drv) as the engine reads it: the 010 IniFile of the driver, with its

@@ -20,7 +20,7 @@ using DriveSwitching;
 
 namespace App.Connectivity
 {
-    public class VoiceCallControl : IVoice
+    public class VoiceCallControl : ITelephony
     {
         protected AtDriver Driver;// parent
         protected IConfigStore Config;
@@ -48,7 +48,7 @@ namespace App.Connectivity
         {
             private int callId; // Internal call id fro the device.
             private CallState status; // Status of the call.
-            private CallMode mode; // Mode of the call.
+            private TransferMode mode; // Mode of the call.
             private SmsDirection direction; // Direction of the call.
             private PhoneNumberType type; // Type of the destination number.
             private bool isMultiParty; // Is a multi-party call
@@ -62,7 +62,7 @@ namespace App.Connectivity
                 // 1.
                 callId = -1;
                 status = CallState.Unknown;
-                mode = CallMode.Unknown;
+                mode = TransferMode.Unknown;
                 direction = SmsDirection.Unknown;
                 type = PhoneNumberType.Unknown;
                 isMultiParty = false;
@@ -83,7 +83,7 @@ namespace App.Connectivity
                 set { status = value; }
                 get { return status; }
             }
-            public CallMode Mode
+            public TransferMode Mode
             {
                 set { mode = value; }
                 get { return mode; }
@@ -125,12 +125,12 @@ namespace App.Connectivity
         }
 
         [Serializable]
-        public class CallForwardingSettings : CallForwarding
+        public class CallForwardingSettings : ICallForwardingSetting
         {
             string number;
             int timeToWait;
             CallForwardingType reason;
-            ForwardingClass forwardingClass;
+            BearerServices forwardingClass;
             PhoneLockOperation mode;
             PhoneNumberType type;
 
@@ -152,7 +152,7 @@ namespace App.Connectivity
                 set { timeToWait = value; }
             }
 
-            public CallForwardingSettings(ForwardingClass forwardingClass, CallForwardingType forwardingReason)
+            public CallForwardingSettings(BearerServices forwardingClass, CallForwardingType forwardingReason)
             {
                 this.forwardingClass = forwardingClass;
                 reason = forwardingReason;
@@ -180,7 +180,7 @@ namespace App.Connectivity
             /// <summary>
             /// Class
             /// </summary>
-            public ForwardingClass Class
+            public BearerServices Class
             {
                 get { return forwardingClass; }
                 set { forwardingClass = value; }
@@ -237,7 +237,7 @@ namespace App.Connectivity
         /// Detect the voice features supported by the device and init voice
         /// </summary>
         /// <param name="iChannel">Channel</param>
-        public bool Initialize(Channel iChannel)
+        public bool IsAvailable(Channel iChannel)
         {
             VolumeFeedbackSupported = false; // Assume we do not support volume feedback features
             VolumeUpDown = false; // Assume we do not support volume updown features
@@ -298,7 +298,7 @@ namespace App.Connectivity
 
         /// <summary>
         /// Support call forwarding.
-        /// <remarks>Call Initialize() to detect. Only valid after a call of Initialize()</remarks>
+        /// <remarks>Call IsAvailable() to detect. Only valid after a call of IsAvailable()</remarks>
         /// </summary>
         /// <returns>true if supported, false otherwise.</returns>
         public bool HasCallForwardingSupport
@@ -331,7 +331,7 @@ namespace App.Connectivity
         /// <param name="forwardingReason">Reason for the call to be forwarded</param>
         /// <param name="forwardingClass">Class for the communication to be forwarded.</param>
         /// <returns>An initialized CallForwarding entry containing values for (Reason, Class, Number) .</returns>
-        public CallForwarding QueryCallForwarding(Channel iChannel, CallForwardingType forwardingReason, ForwardingClass forwardingClass)
+        public ICallForwardingSetting GetCallForwarding(Channel iChannel, CallForwardingType forwardingReason, BearerServices forwardingClass)
         {
             CallForwardingSettings forwarding = null;
 
@@ -344,7 +344,7 @@ namespace App.Connectivity
                 {
                     string command = Config.GetStringOrDefault("CCFC_CMD", "AT+CCFC={reason},{mode}");
                     command = command.Replace("{reason}", ((int)forwardingReason).ToString());
-                    command = command.Replace("{mode}", ((int)PhoneLockOperation.Interrogate).ToString());
+                    command = command.Replace("{mode}", ((int)PhoneLockOperation.QueryStatus).ToString());
 
                     int timeout = int.Parse(Config.GetStringOrDefault("CCFC_TO", "8000"));
                     Regex parser = new Regex(Config.GetStringOrDefault("CCFC_REP", "^\\+CCFC:\\s*(?<status>\\d+),(?<classX>\\d+)(,\"?(?<number>[^\",]*)\"?,(?<type>\\d+)(,\"?(?<subaddr>[^\",]*)\"?,(?<satype>\\d+)?(,(?<time>\\d+))?)?)?"));
@@ -372,11 +372,11 @@ namespace App.Connectivity
 
                         try
                         {
-                            ForwardingClass mask;
+                            BearerServices mask;
                             // A reply line without a class is taken to concern the requested
                             // class.
                             if (matchQ.Groups["classX"] != null && !string.IsNullOrEmpty(matchQ.Groups["classX"].Value))
-                                mask = (ForwardingClass)int.Parse(matchQ.Groups["classX"].Value);
+                                mask = (BearerServices)int.Parse(matchQ.Groups["classX"].Value);
                             else
                                 mask = forwardingClass;
                             // The reply class is a bit mask and must contain every bit of the
@@ -445,7 +445,7 @@ namespace App.Connectivity
         /// </summary>
         /// <param name="iChannel">Channel</param>
         /// <param name="callForwarding">instance defining of type, mode, class, number and time to wait</param>
-        public bool SetCallForwarding(Channel iChannel, CallForwarding callForwarding)
+        public bool SetCallForwarding(Channel iChannel, ICallForwardingSetting callForwarding)
         {
             bool res;
             // Forwarding with Mode Unknown (as QueryCallForwarding returns when the device listed
@@ -456,7 +456,7 @@ namespace App.Connectivity
                 // same reason. The set command below then sends mode Register instead of Enable,
                 // so the requested Enable is never sent as such in that case.
                 if (Config.GetBoolOrDefault("CCFC_NEED_REGISTER", true) && callForwarding.Mode == PhoneLockOperation.Enable)
-                    this.DeregisterCallForwarding(iChannel, callForwarding.Reason);
+                    this.CancelCallForwarding(iChannel, callForwarding.Reason);
 
                 AtChannel AT = iChannel as AtChannel;
 
@@ -478,7 +478,7 @@ namespace App.Connectivity
                         command = command.Replace("{reason}", ((int)callForwarding.Reason).ToString());
                         // remember the requested mode : if register is needed, mode is forced to 3 until an unregister command is sent later.
                         if (Config.GetBoolOrDefault("CCFC_NEED_REGISTER", true) && callForwarding.Mode == PhoneLockOperation.Enable)
-                            command = command.Replace("{mode}", ((int)PhoneLockOperation.Register).ToString());
+                            command = command.Replace("{mode}", ((int)PhoneLockOperation.Registration).ToString());
                         else
                             command = command.Replace("{mode}", ((int)callForwarding.Mode).ToString());
 
@@ -530,7 +530,7 @@ namespace App.Connectivity
             return res;
         }
 
-        public bool DeregisterCallForwarding(Channel iChannel, CallForwardingType forwardingReason)
+        public bool CancelCallForwarding(Channel iChannel, CallForwardingType forwardingReason)
         {
             bool res;
             if (CallForwardingSupported)
@@ -541,7 +541,7 @@ namespace App.Connectivity
                 {
                     string command = Config.GetStringOrDefault("CCFC_CMD2", "AT+CCFC={reason},{mode},\"{number}\",{type},{class},{subaddr},{satype},{time}");
                     command = command.Replace("{reason}", ((int)forwardingReason).ToString());
-                    command = command.Replace("{mode}", ((int)PhoneLockOperation.Unregister).ToString());
+                    command = command.Replace("{mode}", ((int)PhoneLockOperation.Erasure).ToString());
                     command = command.Replace(",\"{number}\",{type},{class},{subaddr},{satype},{time}", "");
 
                     int timeout = int.Parse(Config.GetStringOrDefault("CCFC_TO", "8000"));
@@ -563,7 +563,7 @@ namespace App.Connectivity
         /// Get caller id restriction options
         /// </summary>
         /// <returns>'actual' restrictions</returns>
-        public NetworkSetting GetLineIdRestriction(Channel iChannel)
+        public NetworkSetting GetRestriction(Channel iChannel)
         {
             NetworkSetting restriction = NetworkSetting.Unknown;
             AtChannel AT = iChannel as AtChannel;
@@ -600,7 +600,7 @@ namespace App.Connectivity
         /// Set caller id restriction options
         /// </summary>
         /// <param name="restriction">Restrictions to be set</param>
-        public void SetLineIdRestriction2(Channel iChannel, NetworkSetting restriction)
+        public void SetRestriction(Channel iChannel, NetworkSetting restriction)
         {
             AtChannel AT = iChannel as AtChannel;
 
@@ -859,7 +859,7 @@ namespace App.Connectivity
         /// <returns>
         /// Callers list of the memory slot requested
         /// </returns>
-        public List<ICall> ReadPhonebook(Channel iChannel, string memStor)
+        public List<ICall> ListCallHistory(Channel iChannel, string memStor)
         {
             AtChannel AT = iChannel as AtChannel;
             List<ICall> calls = new List<ICall>();
@@ -903,7 +903,7 @@ namespace App.Connectivity
                     CallInfo call;
                     call = new CallInfo();
                     call.CallId = int.Parse(match1.Groups["index"].Value);
-                    call.Mode = CallMode.Voice;
+                    call.Mode = TransferMode.Voice;
                     // Only DC and RC imply a direction; MC and any other storage give Unknown.
                     call.Direction = memStor == "DC" ? SmsDirection.MobileOriginated : memStor == "RC" ? SmsDirection.MobileTerminated : SmsDirection.Unknown;
                     call.Number = match1.Groups["number"].Value.Trim("\"".ToCharArray());
@@ -939,7 +939,7 @@ namespace App.Connectivity
             {
                 if (Config.IsTrue("HOLD_CURRENT_CALL_ON_NEW_DIAL"))
                 {
-                    SendCallHoldAction(iChannel, 2);
+                    ControlCall(iChannel, 2);
                     hasTerminated = true;
                 }
             }
@@ -971,7 +971,7 @@ namespace App.Connectivity
                 // If dialing fails after holding the previous call, CHLD=2 is sent again to swap
                 // it back before the error is thrown.
                 if (hasTerminated)
-                    SendCallHoldAction(iChannel, 2);
+                    ControlCall(iChannel, 2);
                 throw AT.CreateErrorFromReply(cmdBis.FullReply);
             }
             else
@@ -985,7 +985,7 @@ namespace App.Connectivity
                     call.CallId = 1;
                     call.Direction = SmsDirection.MobileOriginated;
                     call.IsMultiParty = false;
-                    call.Mode = CallMode.Voice;
+                    call.Mode = TransferMode.Voice;
                     call.Number = number;
                     call.Type = PhoneNumberType.Unknown;
                     call.Status = CallState.Active;
@@ -1010,7 +1010,7 @@ namespace App.Connectivity
         /// <summary>
         /// Respond to an incoming call.
         /// </summary>
-        public void Answer(Channel iChannel)
+        public void AnswerCall(Channel iChannel)
         {
             // With more than one tracked call and HOLD_CURRENT_CALL_ON_NEW_DIAL set, answering
             // holds the active call and accepts the other one through CHLD instead of ATA.
@@ -1081,7 +1081,7 @@ namespace App.Connectivity
             {
                 if (Config.IsTrue("HOLD_CURRENT_CALL_ON_NEW_DIAL"))
                 {
-                    SendCallHoldAction(AT, 1);
+                    ControlCall(AT, 1);
                     return;
                 }
             }
@@ -1105,7 +1105,7 @@ namespace App.Connectivity
         /// 1 : Release the active calls
         /// 2 : Revert for active and held calls
         /// </param>
-        public void SendCallHoldAction(Channel iChannel, int action)
+        public void ControlCall(Channel iChannel, int action)
         {
             AtChannel AT = iChannel as AtChannel;
             string cmd = Config.GetStringOrDefault("CHLD_CMD", "AT+CHLD={action}");
@@ -1119,7 +1119,7 @@ namespace App.Connectivity
         /// Refresh the list of current calls from the device when CLCC is supported.
         /// </summary>
         /// <returns>Current list of calls</returns>
-        public ICall[] QueryCalls(Channel iChannel)
+        public ICall[] GetCalls(Channel iChannel)
         {
             AtChannel AT = iChannel as AtChannel;
             lock (AT.SyncRoot)
@@ -1175,7 +1175,7 @@ namespace App.Connectivity
                                     call.Direction = SmsDirection.MobileTerminated;
                                 //mode
                                 if (match.Groups["mode"].Value != null && match.Groups["mode"].Value != "")
-                                    call.Mode = (CallMode)int.Parse(match.Groups["mode"].Value);
+                                    call.Mode = (TransferMode)int.Parse(match.Groups["mode"].Value);
                                 //multi party
                                 if (match.Groups["mpty"].Value != null && match.Groups["mpty"].Value != "")
                                     call.IsMultiParty = int.Parse(match.Groups["mpty"].Value) == 1;
@@ -1296,7 +1296,7 @@ namespace App.Connectivity
         #endregion Support History Calls
 
         #region Handfree control
-        public void SetHandFree(Channel iChannel, bool activate)
+        public void SetHandsFree(Channel iChannel, bool activate)
         {
             if (HandFreeSupported)
             {
@@ -1399,6 +1399,46 @@ namespace App.Connectivity
             }
         }
         #endregion Volume Control
+
+        #region Incoming calls
+        /// <summary>
+        /// Refuse the incoming call.
+        /// </summary>
+        public void RejectCall(Channel iChannel)
+        {
+            AtChannel AT = iChannel as AtChannel;
+            AtCommand cmd = new AtCommand(Config.GetStringOrDefault("REJECT_CMD", "AT+CHUP"), Config.GetStringOrDefault("REJECT_REP", "OK"));
+            if (!AT.ExecuteCommand(cmd))
+                throw AT.CreateErrorFromReply(cmd.FullReply);
+        }
+
+        /// <summary>
+        /// True while a tracked call is incoming or waiting.
+        /// </summary>
+        public bool HasPendingCall(Channel iChannel)
+        {
+            foreach (CallInfo call in CallList)
+            {
+                if ((call.Status & (CallState.Incoming | CallState.Waiting)) != 0)
+                    return true;
+            }
+            return false;
+        }
+        #endregion Incoming calls
+
+        #region Mute state
+        /// <summary>
+        /// Whether the microphone is muted; false when mute is not supported.
+        /// </summary>
+        public bool IsMuted(Channel iChannel)
+        {
+            if (!MuteSupported)
+                return false;
+            AtChannel AT = iChannel as AtChannel;
+            AtCommand cmd = new AtCommand(Config.GetStringOrDefault("CMUT_Q_CMD", "AT+CMUT?"), Config.GetStringOrDefault("CMUT_Q_REP", @"\+CMUT:\s*(?<mute>\d)"));
+            return AT.ExecuteCommand(cmd) && cmd.MatchReply.Success && cmd.MatchReply.Groups["mute"].Value == "1";
+        }
+        #endregion Mute state
         #endregion Public functions
 
         #region Notification
@@ -1435,7 +1475,7 @@ namespace App.Connectivity
                         CallInfo call = new CallInfo();
                         call.CallId = 1;
                         call.Direction = SmsDirection.MobileTerminated;
-                        call.Mode = CallMode.Voice;
+                        call.Mode = TransferMode.Voice;
                         call.Status = CallState.Incoming;
                         CallList.Add(call);
                     }

@@ -286,7 +286,7 @@ namespace App.Contacts
 							// Existing Device2 objects are looked up in the previous full list a3,
 							// so devices that stay attached keep their identity across rebuilds.
 							devi[i] =  DeviceImpl.FindOrCreate (
-								(DeviceInfo) Marshal.PtrToStructure (new IntPtr (ipDevices.ToInt32 () + i * DeviceInfo.SizeInBytes),
+								(DeviceInfo) Marshal.PtrToStructure (new IntPtr (ipDevices.ToInt64 () + i * DeviceInfo.SizeInBytes),
 								typeof (DeviceInfo)),
 								a3);
 						}

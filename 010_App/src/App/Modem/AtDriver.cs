@@ -704,7 +704,7 @@ namespace App.Modem {
                 {
                     if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATDialApi init");
                     dialApi = new VoiceCallControl(this);
-                    if (!dialApi.Initialize(channel))
+                    if (!dialApi.IsAvailable(channel))
                     {
                         dialApi = null;
                         if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATDialApi Failed");
@@ -846,7 +846,7 @@ namespace App.Modem {
             get { return contactApi; }
         }
 
-        public override IDialApi DialApi
+        public override ITelephony DialApi
         {
             get { return dialApi; }
         }

@@ -38,7 +38,7 @@ namespace App.Obex
 			public int Priority;
 		}
 
-		public EventSyncDriver(PhoneDriver iDriver, IConfigStore iCfg, string iObjName)
+		public EventSyncDriver(SyncAtDriver iDriver, IConfigStore iCfg, string iObjName)
 			: base(iCfg, iObjName)
 		{
 			driver = iDriver;

@@ -5,7 +5,7 @@ namespace App.Obex
     protected Channels.SiemensSession ObexSession;
 
     protected DriveSwitching.IMmsStorage MmsStorageBackend;
-    protected CiscoVpn.f PhotoBackend;
+    protected CiscoVpn.IPhotoStorage PhotoBackend;
     protected App.Core.IFileSystem FileSystemBackend;
 
     /*
@@ -94,7 +94,7 @@ namespace App.Obex
       /*
        * Photo API
        */
-      public override CiscoVpn.f PhotoApi
+      public override CiscoVpn.IPhotoStorage PhotoApi
       {
         get
         {

@@ -24,7 +24,7 @@ namespace App.Obex
         protected PhoneSyncClient SyncAgent;
         protected float EventVersion = 1f;
 
-        public VCalendarSyncHandler(PhoneDriver iDriver, IConfigStore iCfg, string iObjName) : base(iCfg, iObjName)
+        public VCalendarSyncHandler(SyncClientDriver iDriver, IConfigStore iCfg, string iObjName) : base(iCfg, iObjName)
         {
             this.SyncAgent = iDriver.SyncAT;
         }

@@ -23,7 +23,7 @@ namespace App.Obex2 {
 	public class ObexDriver : AtDriver {
 		protected SyncObex ObexSession = null;
 		protected IMmsStorage MmsStore = null;
-		protected IPhotoStore PhotoStore = null;
+		protected IPhotoStorage PhotoStore = null;
 		protected IFileSystem FileStore = null;
 
 		/// <summary>
@@ -144,7 +144,7 @@ namespace App.Obex2 {
 			get { return MmsStore; }
 		}
 
-		public override IPhotoStore PhotoApi {
+		public override IPhotoStorage PhotoApi {
 			get { return PhotoStore; }
 		}
 

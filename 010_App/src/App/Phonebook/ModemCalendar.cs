@@ -348,14 +348,14 @@ namespace App.Phonebook
 		/// Builds a calendar entry from the cached record only. Before DeleteEvents has filled
 		/// Events, every id returns null.
 		/// </summary>
-		public override VEvent GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
 		{
 			EventRecord oEvent;
 			if (Events != null && Events.TryGetValue(Int32.Parse(iId), out oEvent))
 			{
 				string sRRule = "";
 				
-				VEvent oObj = new VEvent(this.ClassName2);
+				CalendarEntry oObj = new CalendarEntry(this.ClassName2);
 			
 				oObj.AddField(new VCardField("SUMMARY", oEvent.Title));
 				oObj.AddField(new VCardField("DTSTART", VCard.FormatDateTime(oEvent.Start)));
@@ -399,7 +399,7 @@ namespace App.Phonebook
 			return null;
 		}
 
-		public override string SaveEvent(Channel iChannel, VEvent iEvent, string iId)
+		public override string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId)
 		{
 			string id = "-1";
 

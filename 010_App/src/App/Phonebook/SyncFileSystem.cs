@@ -23,11 +23,11 @@ namespace App.Phonebook
     {
         protected MergeRoot RootFolder;
 
-        protected PhoneDriver PhoneDriver;
+        protected SyncClientDriver PhoneDriver;
 
         protected IConfigStore Settings;
 
-        public SyncFileSystem(PhoneDriver iDriver, IConfigStore iCfg)
+        public SyncFileSystem(SyncClientDriver iDriver, IConfigStore iCfg)
             : base(iDriver)
         {
             PhoneDriver = iDriver;
@@ -647,7 +647,7 @@ namespace App.Phonebook
         {
             protected System.Collections.ArrayList FolderList = new System.Collections.ArrayList();
 
-            public MergeRoot(PhoneDriver iDriver, Channel iChannel)
+            public MergeRoot(SyncClientDriver iDriver, Channel iChannel)
             {
                 // Example MERGE_FOLDERS value: ("MEDIA",{"PICTURES","SOUNDS"}) adds a folder
                 // "#MEDIA" that holds both categories.

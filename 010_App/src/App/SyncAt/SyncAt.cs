@@ -31,7 +31,7 @@ namespace App.SyncAt
 		/// <summary>
 		/// Gets call mode.
 		/// </summary>
-		CiscoVpn.k Mode
+		CiscoVpn.TransferMode Mode
 		{
 			get;
 		}

@@ -22,7 +22,7 @@ namespace App.SyncAt {
     public class VCardSyncHandler : VCardProviderBase {
         protected PhoneSyncClient SyncAgent;
 
-        public VCardSyncHandler(PhoneDriver iDriver, IConfigStore iCfg) : base(iCfg)
+        public VCardSyncHandler(SyncClientDriver iDriver, IConfigStore iCfg) : base(iCfg)
         {
             this.SyncAgent = iDriver.SyncAT;
         }

@@ -211,7 +211,7 @@ namespace App.VCardMessaging {
     public class RapiDriver : global::SmartConnect.PhoneDriver {
       protected global::AutoClickHazardousDevice.SmsApiBase smsApi;
       protected global::Devices.g textoApi;
-      protected global::DriveSwitching.B dialApi;
+      protected global::DriveSwitching.ITelephony dialApi;
       protected global::SmartConnect.IPhoneModem infoApi;
       protected global::App.Ndis.MmsTransaction mmsSendApi;
       protected global::CountedFields.IDeviceClock dateApi;
@@ -314,7 +314,7 @@ namespace App.VCardMessaging {
         this.RegisterGetter("SimStatus", new global::Channels.ChannelResolver(RapiContactStore.ReadSimStatusFromChannel));
       }
 
-      public override global::DriveSwitching.B DialApi {
+      public override global::DriveSwitching.ITelephony DialApi {
         get { return dialApi; }
       }
 

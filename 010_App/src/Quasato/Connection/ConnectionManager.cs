@@ -129,7 +129,7 @@ namespace Quasato.Connection
                     new EventHandler<NetworkDeviceDetectedEventArgs>(OnNetworkDeviceDetected);
             }
 
-            connectionModule.ConnectionModuleEvent += new EventHandler<ConnectionStateEventArgs>(OnModuleConnectionEvent);
+            connectionModule.ConnectionModuleEvent += new EventHandler<App.Contacts2.ConnectionStateEventArgs>(OnModuleConnectionEvent);
 
             // Books must be loaded before the monitor thread starts, because the thread reads the
             // book dictionary from its first pass.
@@ -1008,7 +1008,7 @@ namespace Quasato.Connection
         /// The match is case-insensitive and only considers profiles that are not Disconnected. The
         /// current book is searched first, then every other book, and the first match wins.
         /// </summary>
-        internal void OnModuleConnectionEvent(object sender, ConnectionStateEventArgs args)
+        internal void OnModuleConnectionEvent(object sender, App.Contacts2.ConnectionStateEventArgs args)
         {
             if (null != Logger)
             {
@@ -1083,7 +1083,7 @@ namespace Quasato.Connection
                     if (args.State == ConnectionState.Authenticating ||
                         args.State == ConnectionState.ConnectionEstablished ||
                         args.State == ConnectionState.Dialing ||
-                        args.State == ConnectionState.OpeningPort ||
+                        args.State == ConnectionState.OpeningCommunicationPort ||
                         args.State == ConnectionState.PreparingDevice ||
                         args.State == ConnectionState.Authenticated)
 

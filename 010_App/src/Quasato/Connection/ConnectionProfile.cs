@@ -72,7 +72,9 @@ namespace Quasato.Connection
 		{	Connecting, 
 			Connected,
 			Disconnecting,
-			Disconnected
+			Disconnected,
+			Opening,
+			Undefined
 		};
 
 		/// <ApprovedNetworks is what modes the dialing device can exchange with the server>
@@ -283,35 +285,35 @@ namespace Quasato.Connection
 				catch (CellBroadcast.LoadFailureException exc)
 				{	/// all exceptions from ConnectionProfile are catched 
 					/// because loading just returns no profile
-					if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: " +exc.Message);	
+					if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: " +exc.Message);	
 					return null;
 				}
 				catch (DirectoryNotFoundException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (WebException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (InvalidOperationException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (UriFormatException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (IOException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (OutOfMemoryException exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				catch (Exception exc)
-				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.E("LoadProfile: "+exc.Message);
+				{	if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Debug("LoadProfile: "+exc.Message);
 					return null;
 				}
 				finally
@@ -330,7 +332,7 @@ namespace Quasato.Connection
 		{
 			// The null check only guards the log text; a null path still throws in the
 			// StreamWriter below.
-			if (ConnectionManager.Logger!=null) ConnectionManager.Logger.C("Saving profile: "+Name+" to "+((profileFile==null)?"(null)":profileFile));
+			if (ConnectionManager.Logger!=null) ConnectionManager.Logger.Warning("Saving profile: "+Name+" to "+((profileFile==null)?"(null)":profileFile));
 			TextWriter writer = new StreamWriter(profileFile);
 			// Saving uses a plain StreamWriter, not the EncodedStream used for loading, so a saved
 			// file is read back only if EncodedStream accepts plain XML.

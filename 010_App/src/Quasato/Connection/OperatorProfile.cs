@@ -141,7 +141,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -149,7 +149,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -157,7 +157,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -165,7 +165,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -173,7 +173,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -181,7 +181,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }
@@ -189,7 +189,7 @@ namespace Quasato.Connection
             {
                 if (ConnectionManager.Logger != null)
                 {
-                    ConnectionManager.Logger.E("LoadProfile: " + g.Message);
+                    ConnectionManager.Logger.Debug("LoadProfile: " + g.Message);
                 }
                 return null;
             }

@@ -246,7 +246,7 @@ namespace Quasato.SmartConnect
                         {
                             // The TAPI device list is refreshed before sleeping, so the next pass
                             // over ConnectedDevices can see a modem that has just been added.
-                            ModemDevice.TapiManager.RefreshTapiDevices();
+                            ModemDevice.TapiManager.Refresh();
                         }
 
                         if (logger != null)
@@ -442,13 +442,13 @@ namespace Quasato.SmartConnect
                             // commands, and they differ from the wanted ones. In every other case
                             // needExtra stays true.
                             if (rasDevice.TapiLine != null
-                                && rasDevice.TapiLine.GetExtraInitializationCommands() != null
-                                && needExtras.CompareTo(rasDevice.TapiLine.GetExtraInitializationCommands().Replace("\"", "")) != 0)
+                                && rasDevice.TapiLine.GetUserInitString() != null
+                                && needExtras.CompareTo(rasDevice.TapiLine.GetUserInitString().Replace("\"", "")) != 0)
                             {
                                 // needExtra becomes false only when the line accepted the new
                                 // commands. If the write fails, the elevated helper is asked to do
                                 // it.
-                                needExtra = !rasDevice.TapiLine.SetExtraInitializationCommands(needExtras);
+                                needExtra = !rasDevice.TapiLine.SetUserInitString(needExtras);
                             }
 
                             if (logger != null)

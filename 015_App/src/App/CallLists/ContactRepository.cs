@@ -76,7 +76,7 @@ namespace App.CallLists
 		{
 			get
 			{
-                byte[] data = this.RecordStore.b(0);
+                byte[] data = this.RecordStore.Read(0);
 				if (data == null)
 				{
 					return "";
@@ -194,7 +194,7 @@ namespace App.CallLists
 		{
 			base.ResetState();
             this.Entries.Clear();
-            this.RecordStore.C();
+            this.RecordStore.Clear();
 		}
 
 
@@ -259,7 +259,7 @@ namespace App.CallLists
                 this.Entries.Clear();
                 // Local entries and stored records are wiped before reading the device, so the
                 // cache holds exactly what the device returned on this run.
-                this.RecordStore.C();                
+                this.RecordStore.Clear();                
                 //------------ Memory
                 this.SimNumber = driver.b1();
                 this.ContactStore.A(this.gm);                
@@ -383,7 +383,7 @@ namespace App.CallLists
             if (oForceChange)
             {
                 Entries.Clear();
-                RecordStore.C();                
+                RecordStore.Clear();                
                 //------------- Stockage
                 if (this.ContactStore != null)
                 {

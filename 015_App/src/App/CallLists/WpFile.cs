@@ -1,7 +1,7 @@
 namespace App.CallLists
 {
     using App.CallHistory;
-    using Configuration;
+    using global::Configuration;
     using System.Collections.Generic;
     using System.IO;
 

@@ -1,6 +1,6 @@
 namespace App.CallLog
 {
-	public class ContactCard : Configuration.Contact
+	public class ContactCard : global::Configuration.Contact
 	{
 		/// <summary>
 		/// Electronic business card of this contact; its content is only current after LoadCard has

@@ -13,6 +13,7 @@ namespace App.Printing
     using App.CallHistory;
     using App.Sims;
     using System.Xml.Serialization;
+    using Repository = Connections.Repository;
 
     public class DeviceSyncStore : Repository
     {
@@ -42,6 +43,27 @@ namespace App.Printing
         protected bool dirty;
         protected int lockDepth;
         protected ArrayList events;
+
+        /// <summary>
+        /// Store of the events (iClassName "VEVENT") or to-dos ("VTODO") of a phone. The cached
+        /// capabilities and events are loaded at once; the store is synchronized only after a
+        /// reload from the phone.
+        /// </summary>
+        public DeviceSyncStore(PhoneBase iDevice, string iClassName, string iKind)
+            : base(null, iClassName, iClassName, iKind)
+        {
+            this.device = iDevice;
+            this.events = new ArrayList();
+            this.store = new EventCache(Path.Combine(iDevice.CacheFolder, iClassName.ToLowerInvariant() + ".cache"));
+            this.capabilities = H.CapabilitySet.Load(this.store.Read(CACHE_CAPS));
+            foreach (int id in this.store.Ids)
+            {
+                DeviceEvent oEvent = new DeviceEvent(iClassName);
+                oEvent.Restore(this.store.Read(id));
+                oEvent.TeId = id;
+                this.events.Add(oEvent);
+            }
+        }
         /// <summary>
         /// La restitore est-elle modifiable par l'utilisateur.
         /// Les restitore des téléphones read-only ne sont ainsi pas modifiables.
@@ -97,7 +119,7 @@ namespace App.Printing
         {
           // The id counter is reset and the in-memory list emptied; entries already in the store
           // are not taken here.
-          this.store.NewId();
+          this.store.Reset();
           this.events.Clear();
         }
 
@@ -226,7 +248,7 @@ namespace App.Printing
             }
             if (!success) {
               // The full read rebuilds everything with fresh cache ids.
-              this.store.NewId();
+              this.store.Reset();
               this.events.Clear();
               ArrayList rgIds = new ArrayList();
               // On recupere les Ids de tous les evenements

@@ -16,6 +16,25 @@ namespace App.Printing
 		protected ArrayList contacts;
 		protected int batchDepth;
 		protected Connections.ContactChanges2 changeTracker;
+
+		/// <summary>
+		/// Opens the store kept in the cache file iCachePath and loads the contacts it holds.
+		/// </summary>
+		public LocalRepository(string iCachePath) : base(null, "LOCAL")
+		{
+			capabilities = new k.Capabilities("LocalRep");
+			contacts = new ArrayList();
+			changeTracker = new Connections.ContactChanges2(iCachePath);
+			foreach (int id in changeTracker.Ids)
+			{
+				LocalContact contact = new LocalContact();
+				if (contact.a(new MemoryStream(changeTracker.Read(id))))
+				{
+					contact.TeId = id;
+					contacts.Add(contact);
+				}
+			}
+		}
 		public override void FlushSubRepositories()
 		{
 			base.FlushSubRepositories();

@@ -15,6 +15,24 @@ namespace App.Sims
       vEvent = new global::Connections.VCalendarEntry(iName);
     }
 
+    /// <summary>
+    /// Event read from the phone: its properties are loaded from the entry.
+    /// </summary>
+    public CalendarEvent(global::Connections.VCalendarEntry iVEvent)
+    {
+      vEvent = iVEvent;
+      this.LoadProperties();
+    }
+
+    /// <summary>
+    /// New event of the given kind holding a copy of iCopyOf.
+    /// </summary>
+    public CalendarEvent(string iName, global::Configuration.RepositoryEvent iCopyOf)
+    {
+      vEvent = new global::Connections.VCalendarEntry(iName);
+      this.CopyFrom(iCopyOf);
+    }
+
     protected void LoadProperties()
     {
       this.LoadFromVEvent(vEvent);

@@ -1,6 +1,6 @@
 namespace App.Telephony
 {
-    using Configuration;
+    using global::Configuration;
     using System;
     using System.Runtime.CompilerServices;
 

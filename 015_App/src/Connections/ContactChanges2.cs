@@ -1,6 +1,0 @@
-namespace Connections
-{
-    public class ContactChanges2
-    {
-    }
-}
