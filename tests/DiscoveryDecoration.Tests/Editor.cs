@@ -199,8 +199,12 @@ namespace DiscoveryDecoration.Tests
                     if (open.Visible && !seen.Contains(open))
                     {
                         seen.Add(open);
-                        if (m_answered < answers.Length)
-                            answers[m_answered++](open);
+                        // A dialog that no answer was meant for is closed and counted, so the
+                        // test fails rather than waits. The answer runs after this tick, so that a
+                        // dialog it opens in turn is answered by later ticks.
+                        Action<Form> answer = m_answered < answers.Length ? answers[m_answered] : (Action<Form>)(dialog => dialog.Close());
+                        m_answered++;
+                        open.BeginInvoke(answer, open);
                         return;
                     }
             };

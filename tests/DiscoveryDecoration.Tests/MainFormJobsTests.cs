@@ -247,7 +247,8 @@ namespace DiscoveryDecoration.Tests
                 ((PortInfo)editor.Get<PropertyGrid>("f_pgPortInfo").SelectedObject).Mac = new byte[] { 0, 1, 2, 3, 4, 255 };
                 editor.Click("updateToolStripMenuItem", Editor.Pattern("USB.*", "Huawei é"));
 
-                editor.Click("btnExport", Editor.FileName(file));
+                // The save dialog asks before it names a file that is there.
+                editor.Click("btnExport", Editor.FileName(file), Editor.Button("OK"));
 
                 Assert.Equal("before\r\n"
                     + "COM.*:Modem.*::0:0:::PortCapsAll:PortCapsNone:PortTransportUnknow:PortProtocolAT:False:0.0.0.0.0.0:False:DriverHackNone:0:PortSpeedUnknow:BtStackTypeNone:\r\n"

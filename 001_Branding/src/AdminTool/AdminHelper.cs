@@ -14,6 +14,12 @@ using Branding;
 using Failures;
 using Installer;
 using Restart;
+using App.CallHistory;
+using App.Configuration;
+using App.Contacts.Phone;
+using App.Obex2;
+using Configuration;
+using Quasato.Connection;
 
 namespace AdminTool
 {
@@ -25,13 +31,13 @@ namespace AdminTool
 
         protected static List<string> supportedLocales = new List<string>();
 
-        protected static f.IStringSource stringsSource;
+        protected static App.Device.IResourceProvider stringsSource;
 
         protected static ArrayList skins;
 
-        protected static A.Skin currentSkin;
+        protected static SkinInfo currentSkin;
 
-        protected static A.ColorTable systemColors = new A.ColorTable();
+        protected static DefaultColorTable systemColors = new DefaultColorTable();
 
         protected static SkinRenderer skinRenderer;
 
@@ -39,7 +45,7 @@ namespace AdminTool
         /// Gets the current artwork skin.
         /// </summary>
         /// <value>The cur skin.</value>
-        public static A.Skin CurSkin
+        public static SkinInfo CurSkin
         {
             get
             {
@@ -47,7 +53,7 @@ namespace AdminTool
             }
         }
 
-        public static A.ColorTable SystemColorTable
+        public static DefaultColorTable SystemColorTable
         {
             get { return systemColors; }
         }
@@ -56,11 +62,11 @@ namespace AdminTool
         /// Gets the localizer.
         /// </summary>
         /// <value>The localizer.</value>
-        public static l.StringLocalizer Localizer
+        public static App.Storage.Localizer Localizer
         {
             get
             {
-                return l.StringLocalizer.A();
+                return App.Storage.Localizer.CurrentLocalizer;
             }
         }
 
@@ -72,14 +78,14 @@ namespace AdminTool
         {
             get
             {
-                string lLocale = e.LocaleProvider.L();
+                string lLocale = App.Sims.UserPreferences.Locale;
                 if (string.IsNullOrEmpty(lLocale))
                 {
                     try
                     {
                         using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine)
                         {
-                            using (Microsoft.Win32.RegistryKey software = key.OpenSubKey(string.Format(@"SOFTWARE\{0}", E.Capabilities.c())))
+                            using (Microsoft.Win32.RegistryKey software = key.OpenSubKey(string.Format(@"SOFTWARE\{0}", ProductSettings.InternalPath)))
                             {
                                 if (software != null)
                                 {
@@ -135,7 +141,7 @@ namespace AdminTool
                     ///<summary>Messages to MSI installer can only be forwarded to an invisible, hidden window that was created on the primary thread of the
                     ///custom action process. Any windows created on any other thread, including the thread created for a modeless dialog, will not
                     ///receive MSI handled Windows messages.</summary>
-                    NativeWindows.WindowHandle lWnd = NativeWindows.A(Localizer.A("LB_APP"));
+                    NativeWindows.WindowHandle lWnd = NativeWindows.A(Localizer.Translate("LB_APP"));
                     if (lWnd != null)
                     {
                         AppInfo.MainLogger.C("Handle of MSI Window found");
@@ -241,7 +247,7 @@ namespace AdminTool
                     // branches, so it assumes a caller process is always set in this mode. A zero
                     // main window handle means the progress UI gets no owner.
                     IntPtr lMainWindowHandle = AppInfo.CallerProcess.MainWindowHandle;
-                    m.DriverInstaller lInstallDriver = new m.DriverInstaller(lDriversToInstallPath, lPlatform, E.Capabilities.J(), E.Capabilities.j(), false);
+                    m.DriverInstaller lInstallDriver = new m.DriverInstaller(lDriversToInstallPath, lPlatform, ProductSettings.DRVTimeBetweenInstallationAndDiscovery, ProductSettings.DRVTimeBeforeStopWindowsAnalysis, false);
                     lInstallDriver.a(new DriverInstallProgress(lMainWindowHandle == System.IntPtr.Zero ? null : new OwnerWindow(lMainWindowHandle)));
                     if (lInstallDriver.B())
                     {
@@ -252,7 +258,7 @@ namespace AdminTool
                 }
                 // The privilege check runs after the driver finalization branch, so finalization
                 // returns before ever reaching it. Every later mode requires the check to pass.
-                if (!f.UpdatePolicy.B())
+                if (!PlatformInfo.HasAdministrationPrivileges)
                 {
                     k.Logger.A(AppInfo.MainLogger);
                     k.Logger.B("Need administration privileges for running AdminHelper");
@@ -264,11 +270,11 @@ namespace AdminTool
                         ///not enought privileges to write into quasato section in HKLM
                         if (startupMode == StartupMode.Installation)
                         {
-                            MessageBox.Show(Localizer.A("MG_ADMIN_REQUIRED"), Localizer.A("LB_ADMIN_REQUIRED_TITLE"));
+                            MessageBox.Show(Localizer.Translate("MG_ADMIN_REQUIRED"), Localizer.Translate("LB_ADMIN_REQUIRED_TITLE"));
                         }
                         else
                         {
-                            MessageBox.Show(Localizer.A("MG_ADMINISTRATION_PRIVILEGES"), Localizer.A("LB_ADMIN_REQUIRED_TITLE"));
+                            MessageBox.Show(Localizer.Translate("MG_ADMINISTRATION_PRIVILEGES"), Localizer.Translate("LB_ADMIN_REQUIRED_TITLE"));
                         }
                     }
                     throw new AccessDeniedException();
@@ -299,12 +305,12 @@ namespace AdminTool
                     /// check logon account change
                     if (AppInfo.CallerProcess != null)
                     {
-                        IdentityReference callerIdentity = IdentityResolver.A(AppInfo.CallerProcess);
-                        IdentityReference currentIdentity = IdentityResolver.A(d.Process.GetCurrentProcess());
+                        IdentityReference callerIdentity = ProcessInspector.GetProcessOwner(AppInfo.CallerProcess);
+                        IdentityReference currentIdentity = ProcessInspector.GetProcessOwner(d.Process.GetCurrentProcess());
                         if (callerIdentity != null)
-                            k.Logger.A().C("IdentityReference Caller = " + callerIdentity);
+                            k.Logger.GetInstance().C("IdentityReference Caller = " + callerIdentity);
                         if (currentIdentity != null)
-                            k.Logger.A().C("IdentityReference of this process = " + currentIdentity);
+                            k.Logger.GetInstance().C("IdentityReference of this process = " + currentIdentity);
                         if (currentIdentity != null && callerIdentity != null)
                         {
                             // This compares the two references with the reference operator, not
@@ -313,13 +319,13 @@ namespace AdminTool
                             // cannot be resolved, the check is skipped.
                             if (callerIdentity != currentIdentity)
                             {
-                                k.Logger.A().E("IdentityReference of caller process and this process differs. Can not perform operation");
+                                k.Logger.GetInstance().E("IdentityReference of caller process and this process differs. Can not perform operation");
                                 NTAccount callerName = (NTAccount)callerIdentity.Translate(typeof(NTAccount));
                                 NTAccount currentName = (NTAccount)currentIdentity.Translate(typeof(NTAccount));
 
-                                string lMessage = Localizer.A("MG_SWITCH_LOGON_ACCOUNT").Replace("{accountname}", currentName.Value).Replace("{newaccountname}", callerName.Value);
+                                string lMessage = Localizer.Translate("MG_SWITCH_LOGON_ACCOUNT").Replace("{accountname}", currentName.Value).Replace("{newaccountname}", callerName.Value);
 
-                                MessageBox.Show(lMessage, Localizer.A("LB_APP"));
+                                MessageBox.Show(lMessage, Localizer.Translate("LB_APP"));
 
                                 throw new SwitchLogonException();
                             }
@@ -384,18 +390,18 @@ namespace AdminTool
                             k.Logger.A("Trying to install modem {0} on port {1}", lModemSpeed, lModemPort);
                             // The speed integer is cast straight to ModemSpeed. A value with no
                             // matching enum member still passes the cast unchanged.
-                            if (!K.TapiModemInstaller.d(lModemPort, (F.ModemSpeed)lModemSpeed, out lbRebootRequired))
+                            if (!TapiManager2.ConfigureModem(lModemPort, (AutoClickHazardousDevice.ModemSpeed)lModemSpeed, out lbRebootRequired))
                             {
                                 k.Logger.B("Failed to install modem {0} on port {1}", lModemSpeed, lModemPort);
                                 throw new InstallFailedException();
                             }
                         }
-                        catch (Q.ModemAttachException)
+                        catch (App.Storage.ModemFailure)
                         {
                             k.Logger.B("Failed to attach modem {0} on port {1}", lModemSpeed, lModemPort);
                             throw new InstallFailedException();
                         }
-                        catch (l.PrivilegeException)
+                        catch (UnauthorizedAccessException)
                         {
                             k.Logger.B("Administration privileges are required for this operation");
                             throw new AccessDeniedException();
@@ -407,7 +413,7 @@ namespace AdminTool
                         }
                         if (lbRebootRequired)
                         {
-                            k.Logger.A("Reboot is needed for finalizing installation of modem");
+                            k.Logger.Info("Reboot is needed for finalizing installation of modem");
                             throw new RebootRequiredException();
                         }
                     }
@@ -422,7 +428,7 @@ namespace AdminTool
                     // success.
                     if (iArgs.Contains("restoreosdefaultsettings"))
                     {
-                        lResult = TcpIpSettings.A(out lbRebootRequired);
+                        lResult = TcpIpOptimiser.CheckSystemOptimised(out lbRebootRequired);
                         
                     }
                     else if (iArgs.Contains("restorelastbackup"))
@@ -438,7 +444,9 @@ namespace AdminTool
                                 break;
                             }
                         }
-                        lResult = TcpIpSettings.A(lDestFile, out lbRebootRequired);
+                        TcpIpOptimiser.TcpIpSettings lBackup;
+                        DateTime lBackupTime;
+                        lResult = TcpIpOptimiser.RestoreTCPIP(lDestFile, out lBackup, out lBackupTime) && lBackup != null && TcpIpOptimiser.OptimiseTCPIP(lBackup, out lbRebootRequired);
                     }
                     else
                     {
@@ -503,9 +511,9 @@ namespace AdminTool
                     string newPackagePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"DirectSync");
                     string newPackageSetupini = Path.Combine(newPackagePath, "setup.ini");
                     bool lReinstallWPXT = false;
-                    if (File.Exists(newPackageSetupini) && L.Client.A() != null)
+                    if (File.Exists(newPackageSetupini) && L.Client.getInstance() != null)
                     {
-                        Version newPackageVersion = L.Client.A().A();
+                        Version newPackageVersion = L.Client.getInstance().getVersion();
                         // Only installed versions at or below 2.2.9999 are uninstalled first. For
                         // example, 2.2.5 is removed before the reinstall, while 2.3.0 is installed
                         // over directly.
@@ -517,11 +525,11 @@ namespace AdminTool
                             {
                                 lReinstallWPXT = true;
                             }
-                            L.Client.A();
+                            L.Client.getInstance();
                             // If the component is still present after the uninstall, the update
                             // stops here with InstallFailedException rather than installing over
                             // it.
-                            if (L.Client.A() != null && L.Client.A().A())
+                            if (L.Client.getInstance() != null && L.Client.getInstance().exists())
                             {
                                 throw new InstallFailedException();
                             }
@@ -540,8 +548,8 @@ namespace AdminTool
                 else if (startupMode == StartupMode.InstallWirelessU3Mode)
                 {
                     k.Logger.A(AppInfo.WirelessLogger);
-                    k.Logger.A().C("Install Wireless component in U3 Mode.");
-                    ComponentInstaller.E();
+                    k.Logger.GetInstance().C("Install Wireless component in U3 Mode.");
+                    App.CallLog.WirelessManager.InstallWirelessU3Mode();
                 }
                 else if (startupMode == StartupMode.RestartWPXT)
                 {
@@ -549,8 +557,8 @@ namespace AdminTool
                     // The caller must have exited before the service restarts, and it is started
                     // again afterwards, so these three steps must stay in this order.
                     WaitForCallerProcess();
-                    k.Logger.A().C("Restart WPXT Service.");
-                    ComponentInstaller.d();
+                    k.Logger.GetInstance().C("Restart WPXT Service.");
+                    App.CallLog.WirelessManager.RestartWpxtService();
                     StartCallerProcess();
                 }
                 else if (startupMode == StartupMode.SwitchSyncATSyncML)
@@ -608,13 +616,13 @@ namespace AdminTool
                 do
                 {
                     Thread.Sleep(1000);
-                    if (!IdentityResolver.A(AppInfo.CallerProcess.Id))
+                    if (!ProcessInspector.ProcessExists(AppInfo.CallerProcess.Id))
                     {
                         break;
                     }
                 } while (x++ < lMaxWait);
 
-                k.Logger.A().C(string.Format("Process {0} terminated.", AppInfo.CallerProcess.ProcessName));
+                k.Logger.GetInstance().C(string.Format("Process {0} terminated.", AppInfo.CallerProcess.ProcessName));
 
                 if (x > lMaxWait)
                     AppInfo.CallerProcess.Kill();
@@ -682,7 +690,7 @@ namespace AdminTool
             string lQuasatoModemInf = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\Tapi\\QUASATO.inf";
             if (File.Exists(lQuasatoModemInf))
             {
-                K.TapiModemInstaller.d(lQuasatoModemInf);
+                TapiManager2.ModemInfPath = lQuasatoModemInf;
                 lModemInfLoaded = true;
             }
             // ~ development environment
@@ -691,7 +699,7 @@ namespace AdminTool
                 lQuasatoModemInf = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\..\\..\\Quasato\\TapiManager\\ModemInf\\QUASATO.inf";
                 if (File.Exists(lQuasatoModemInf))
                 {
-                    K.TapiModemInstaller.d(lQuasatoModemInf);
+                    TapiManager2.ModemInfPath = lQuasatoModemInf;
                     lModemInfLoaded = true;
                 }
                 // ~ development environment
@@ -700,32 +708,32 @@ namespace AdminTool
                     lQuasatoModemInf = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\..\\..\\..\\..\\Quasato\\TapiManager\\ModemInf\\QUASATO.inf";
                     if (File.Exists(lQuasatoModemInf))
                     {
-                        K.TapiModemInstaller.d(lQuasatoModemInf);
+                        TapiManager2.ModemInfPath = lQuasatoModemInf;
                         lModemInfLoaded = true;
                     }
                 }
             }
 
-            K.TapiModemInstaller.E("");
+            TapiManager2.Modem9xInstPath = "";
             return lModemInfLoaded;
         }
 
         protected static bool SelectSkin(string iName)
         {
-            foreach (A.Skin lCandidate in skins)
+            foreach (SkinInfo lCandidate in skins)
             {
-                if (String.Equals(lCandidate.B(), iName, StringComparison.OrdinalIgnoreCase))
+                if (String.Equals(lCandidate.Name, iName, StringComparison.OrdinalIgnoreCase))
                 {
                     // A new renderer is only built when the matching skin's artwork differs from
                     // the current one. Selecting the same skin again keeps the existing renderer.
-                    if (currentSkin == null || lCandidate.a() != currentSkin.a())
+                    if (currentSkin == null || lCandidate.ColorTable != currentSkin.ColorTable)
                     {
                         currentSkin = lCandidate;
-                        skinRenderer = new SkinRenderer(currentSkin.a());
-                        if (currentSkin.B())
+                        skinRenderer = new SkinRenderer(currentSkin.ColorTable);
+                        if (currentSkin.UseColorTableForImages)
                         {
                             skinRenderer.A(true);
-                            skinRenderer.A(currentSkin.a());
+                            skinRenderer.A(currentSkin.ColorTable);
                         }
                     }
                     return true;
@@ -794,10 +802,10 @@ namespace AdminTool
                 }
             }
 
-            g.FormLocalizer.A();
-            g.FormLocalizer.A(typeof(Failures.p), new g.FormLocalizer.A(g.FormLocalizer.A));
+            SmartConnect.FormLocalizer.RegisterDefaultHandlers();
+            SmartConnect.FormLocalizer.RegisterHandler(typeof(Failures.p), new SmartConnect.FormLocalizer.LocalizeHandler(SmartConnect.FormLocalizer.LocalizeListView));
 
-            stringsSource = new H.StringsFile(textFolder + @"\Strings_");
+            stringsSource = new App.Modem.FileResourceResolver(textFolder + @"\Strings_");
             defaultLocale = "en";
 
             // CurrentLocale uses the locale provider first, then the DEFAULTLANGUAGE value in
@@ -817,9 +825,9 @@ namespace AdminTool
 
             // A new localizer replaces the shared one on every call, with "en" as its fallback.
             // The tag it settles on, not the requested locale, drives the thread culture.
-            l.StringLocalizer.A(new l.StringLocalizer(stringsSource, defaultLocale));
-            l.StringLocalizer.A().A(activeLocale);
-            languageTag = l.StringLocalizer.A().a();
+            App.Storage.Localizer.CurrentLocalizer = new App.Storage.Localizer(stringsSource, defaultLocale);
+            App.Storage.Localizer.CurrentLocalizer.SetLocale(activeLocale);
+            languageTag = App.Storage.Localizer.CurrentLocalizer.BestMatch;
 
             CultureInfo lNewCultureInfo = CultureInfo.GetCultureInfoByIetfLanguageTag(languageTag);
             if (lNewCultureInfo != null)
@@ -950,7 +958,7 @@ namespace Installer
                 {
                     lUtilsImplementation = new InstallDriversForm.ProgressUpdater(this.UpdateProgress);
                 }
-                this.progressForm = new InstallDriversForm(l.StringLocalizer.A().A("LB_DRIVER_INSTALLATION"), l.StringLocalizer.A().A("LB_INSTALLDRIVERS"), ProgressBarStyle.Marquee, false, lUtilsImplementation, null);
+                this.progressForm = new InstallDriversForm(App.Storage.Localizer.CurrentLocalizer.Translate("LB_DRIVER_INSTALLATION"), App.Storage.Localizer.CurrentLocalizer.Translate("LB_INSTALLDRIVERS"), ProgressBarStyle.Marquee, false, lUtilsImplementation, null);
 
                 progressForm.StartPosition = FormStartPosition.CenterParent;
                 progressForm.TopMost = true;
@@ -978,7 +986,7 @@ namespace Installer
         {
             if (progressForm != null)
             {
-                this.progressForm.A(string.Format(l.StringLocalizer.A().A("LB_UPDATING_0"), deviceName));
+                this.progressForm.A(string.Format(App.Storage.Localizer.CurrentLocalizer.Translate("LB_UPDATING_0"), deviceName));
             }
         }
 
@@ -1026,11 +1034,11 @@ namespace Installer
         {
             if (this.owner != null)
             {
-                MessageBox.Show(owner, l.StringLocalizer.A().A("LB_DRIVER_INSTALLATION_FAILED"), l.StringLocalizer.A().A("LB_APP"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(owner, App.Storage.Localizer.CurrentLocalizer.Translate("LB_DRIVER_INSTALLATION_FAILED"), App.Storage.Localizer.CurrentLocalizer.Translate("LB_APP"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else
             {
-                MessageBox.Show(l.StringLocalizer.A().A("LB_DRIVER_INSTALLATION_FAILED"), l.StringLocalizer.A().A("LB_APP"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                MessageBox.Show(App.Storage.Localizer.CurrentLocalizer.Translate("LB_DRIVER_INSTALLATION_FAILED"), App.Storage.Localizer.CurrentLocalizer.Translate("LB_APP"), MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
         }
 

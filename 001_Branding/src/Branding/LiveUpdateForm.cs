@@ -7,6 +7,9 @@ using System.Threading;
 using System.Drawing.Drawing2D;
 using System.Security.AccessControl;
 using Microsoft.Win32;
+using App.CallHistory;
+using App.Contacts.Simulator;
+using App.Obex2;
 
 namespace Branding
 {
@@ -17,7 +20,7 @@ namespace Branding
 	/// </summary>
 	public class LiveUpdateForm : System.Windows.Forms.Form
 	{
-		private o.LiveUpdateFinalizer _liveUpdate;
+		private LiveUpdateComponent _liveUpdate;
 		private long _lastBytesTransferred;
 		private bool _exitApplication;
 		private bool _updateCompleted;
@@ -40,14 +43,14 @@ namespace Branding
 		private System.Windows.Forms.Button _closeButton;
 		private System.Windows.Forms.Timer _updateTimer;
 		
-		public LiveUpdateForm(o.LiveUpdateFinalizer liveUpdate)
+		public LiveUpdateForm(LiveUpdateComponent liveUpdate)
 		{
 			this._liveUpdate = liveUpdate;
-			_liveUpdate.C();
+			_liveUpdate.ReinitializeUpdater();
 
 			InitializeComponent();
 
-			g.FormLocalizer.A(AdminTool.AdminHelper.Localizer, this);
+			SmartConnect.FormLocalizer.LocalizeForm(AdminTool.AdminHelper.Localizer, this);
 		}
 		
 		private class CheckState
@@ -78,7 +81,7 @@ namespace Branding
 		{
 			try
 			{
-				((CheckState)res).Result = _liveUpdate.b() ? CheckState.CheckOutcome.Found : CheckState.CheckOutcome.NotFound;
+				((CheckState)res).Result = _liveUpdate.CheckForUpdate() ? CheckState.CheckOutcome.Found : CheckState.CheckOutcome.NotFound;
 			}
 			catch (System.Net.WebException)
 			{
@@ -90,7 +93,7 @@ namespace Branding
 		{
 			try
 			{
-				((CheckState)res).Result = _liveUpdate.C() ? CheckState.CheckOutcome.Found : CheckState.CheckOutcome.NotFound;
+				((CheckState)res).Result = _liveUpdate.CheckPendingUpdates() ? CheckState.CheckOutcome.Found : CheckState.CheckOutcome.NotFound;
 			}
 			catch (System.Net.WebException)
 			{
@@ -100,13 +103,13 @@ namespace Branding
 
 		private void LiveUpdateForm_Load(Object sender, EventArgs e)
 		{
-			AdminTool.AdminHelper.CurSkin.a(this, f.UpdatePolicy.A());
+			AdminTool.AdminHelper.CurSkin.ApplyTheme(this, PlatformInfo.IsThemeActive);
 
 			pictureIcon.BackgroundImage = AppIcons.d().ToBitmap();
 
 			this.Icon = AppIcons.d();
-			this.Text = AdminTool.AdminHelper.Localizer.A("LB_APP");
-			Failures.ProgressDialog.A(this, AdminTool.AdminHelper.Localizer.A("LB_APP"), AdminTool.AdminHelper.Localizer.A("MG_UPDATE_WAITING"), 1500);
+			this.Text = AdminTool.AdminHelper.Localizer.Translate("LB_APP");
+			Failures.ProgressDialog.A(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
 
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
@@ -142,15 +145,15 @@ namespace Branding
 			{
 				Failures.ProgressDialog.A();
 				
-				int files = _liveUpdate.C();
-				long size = _liveUpdate.b();
+				int files = _liveUpdate.FilesTotal;
+				long size = _liveUpdate.BytesTotal;
 				
 				string messsage = "";
-				if (_liveUpdate.B() == k.UpdateStatus.Pending)
+				if (_liveUpdate.Type == MessageState.Pending)
 				{
-					messsage = AdminTool.AdminHelper.Localizer.A("MG_UPDATE_PENDING");
+					messsage = AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_PENDING");
 					
-					_startButton.Text = AdminTool.AdminHelper.Localizer.A("BT_UPDATE_RESUME");
+					_startButton.Text = AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_RESUME");
 					this.ShowUpdateSize(size);
 					ShowUpdateFiles(files);
 					// A pending update is refreshed once right away, so its status and progress
@@ -159,13 +162,13 @@ namespace Branding
 				}
 				else
 				{
-					messsage = AdminTool.AdminHelper.Localizer.A("MG_UPDATE_FOUND");
+					messsage = AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_FOUND");
 					this.ShowUpdateSize(size);
 					ShowUpdateFiles(files);
 				}
 				titleLabel.Text = messsage;
 				
-				if (_liveUpdate.B())
+				if (_liveUpdate.WaitingForRestart)
 				{
 					ShowRestartPrompt();
 				}
@@ -175,8 +178,8 @@ namespace Branding
 				Failures.ProgressDialog.A();
 				
 				string message = "";
-				message += AdminTool.AdminHelper.Localizer.A("MG_UPDATE_NOTFOUND");
-				Failures.Dialogs.A(this, AppIcons.e(), AdminTool.AdminHelper.Localizer.A("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.A("LB_OK") }, true);
+				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_NOTFOUND");
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.e(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 			else if (r.Result == CheckState.CheckOutcome.InternetBroken || res.Result == CheckState.CheckOutcome.InternetBroken)
@@ -184,8 +187,8 @@ namespace Branding
 				Failures.ProgressDialog.A();
 				
 				string message = "";
-				message += AdminTool.AdminHelper.Localizer.A("MG_UPDATE_CHECK_FAILED");
-				Failures.Dialogs.A(this, AppIcons.F(), AdminTool.AdminHelper.Localizer.A("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.A("LB_OK") }, true);
+				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_CHECK_FAILED");
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.F(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 				
@@ -202,16 +205,16 @@ namespace Branding
 		
 		private void ShowRestartPrompt()
 		{
-			if (_liveUpdate.B())
+			if (_liveUpdate.WaitingForRestart)
 			{
-				string title = f.UpdatePolicy.D() ? AdminTool.AdminHelper.Localizer.A("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED_MANUAL") : AdminTool.AdminHelper.Localizer.A("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED");
+				string title = PlatformInfo.IsWinVistaOrAbove ? AdminTool.AdminHelper.Localizer.Translate("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED_MANUAL") : AdminTool.AdminHelper.Localizer.Translate("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED");
 				
 				_updateStatus.Text = title;
 				_startButton.Enabled = true;
 				_closeButton.Enabled = true;
 				
-				_startButton.Text = f.UpdatePolicy.D() ? AdminTool.AdminHelper.Localizer.A("BT_UPDATE_RESTART_NOW_MANUAL") : AdminTool.AdminHelper.Localizer.A("BT_UPDATE_RESTART_NOW");
-				_closeButton.Text = f.UpdatePolicy.D() ? AdminTool.AdminHelper.Localizer.A("BT_UPDATE_RESTART_LATER_MANUAL") : AdminTool.AdminHelper.Localizer.A("BT_UPDATE_RESTART_LATER");
+				_startButton.Text = PlatformInfo.IsWinVistaOrAbove ? AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_RESTART_NOW_MANUAL") : AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_RESTART_NOW");
+				_closeButton.Text = PlatformInfo.IsWinVistaOrAbove ? AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_RESTART_LATER_MANUAL") : AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_RESTART_LATER");
 				
 				_startButton.Focus();
 			}
@@ -221,7 +224,7 @@ namespace Branding
 		{
 			if (size > 0)
 			{
-				_updateSize.Text = AdminTool.SizeFormatter.A(size, AdminTool.AdminHelper.Localizer.A("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_MEGABYTES"));
+				_updateSize.Text = AdminTool.SizeFormatter.A(size, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			}
 		}
 
@@ -239,7 +242,7 @@ namespace Branding
 		/// </summary>
 		private void StartButton_Click(Object sender, EventArgs e)
 		{
-			if (_liveUpdate.B())
+			if (_liveUpdate.WaitingForRestart)
 			{
 				_exitApplication = true;
 				Close();
@@ -250,7 +253,7 @@ namespace Branding
 			_updateTimer.Start();
 			_startButton.Enabled = false;
 			
-			_liveUpdate.c();
+			_liveUpdate.StartUpdateThread();
 		}
 
 		private void UpdateTimer_Tick(Object sender, EventArgs e)
@@ -258,35 +261,35 @@ namespace Branding
 			string message = "-";
 			string time = "-";
 			
-			D.SkinLabelStyle color = AdminTool.AdminHelper.CurSkin.a("label");
-			Color textColor = (color != null ? color.A : System.Drawing.SystemColors.ControlText);
+			App.Telephony.StyleEntry color = AdminTool.AdminHelper.CurSkin.GetStyle("label");
+			Color textColor = (color != null ? color.Color : System.Drawing.SystemColors.ControlText);
 			
 			// Close is disabled while the state is c or D, so the dialog cannot be dismissed
 			// during those phases.
-			_closeButton.Enabled = !(_liveUpdate.B() == G.UpdateState.c || _liveUpdate.B() == G.UpdateState.D);
+			_closeButton.Enabled = !(_liveUpdate.Status == UpdateStatus.Initializing || _liveUpdate.Status == UpdateStatus.None);
 			
-			switch (_liveUpdate.B())
+			switch (_liveUpdate.Status)
 			{
-				case G.UpdateState.c:
+				case UpdateStatus.Initializing:
 					message = "LB_UPDATE_DOWNLOAD_INITIALIZING";
 					break;
-				case G.UpdateState.y:
+				case UpdateStatus.Suspended:
 					message = "LB_UPDATE_DOWNLOAD_SUSPENDED";
 					break;
-				case G.UpdateState.B:
+				case UpdateStatus.Downloading:
 					message = "LB_UPDATE_DOWNLOAD_PROGRESS";
 
 					// The estimate is only recomputed when the byte count moved since the last
 					// tick. Otherwise the shown time is kept, so a stalled tick neither divides by
 					// a stale rate nor blanks the label.
-					if (_lastBytesTransferred != _liveUpdate.B())
+					if (_lastBytesTransferred != _liveUpdate.BytesTransferred)
 					{
 						TimeSpan elapsed = DateTime.Now - _downloadStart;
 						// This rate is bytes per millisecond. For example, 2,000,000 bytes after
 						// 4,000 ms gives 500, and 8,000,000 bytes still to come gives 16,000.
 						// Dividing by the rate therefore yields milliseconds, not seconds.
-						float bps = _liveUpdate.B() / (float)elapsed.TotalMilliseconds;
-						int deltaSeconds = (int)((_liveUpdate.b() - _liveUpdate.B()) / bps);
+						float bps = _liveUpdate.BytesTransferred / (float)elapsed.TotalMilliseconds;
+						int deltaSeconds = (int)((_liveUpdate.BytesTotal - _liveUpdate.BytesTransferred) / bps);
 
 						time = AdminTool.SizeFormatter.A(deltaSeconds);
 					}
@@ -295,30 +298,30 @@ namespace Branding
 						time = _updateTime.Text;
 					}
 					break;
-				case G.UpdateState.t:
+				case UpdateStatus.Downloaded:
 					message = "LB_UPDATE_DOWNLOAD_COMPLETED";
 					break;
-				case G.UpdateState.u:
+				case UpdateStatus.DownloadError:
 					textColor = System.Drawing.Color.Red;
 					message = "LB_UPDATE_DOWNLOAD_ERROR";
 					break;
-				case G.UpdateState.j:
+				case UpdateStatus.ActivationInitializing:
 					message = "LB_UPDATE_ACTIVATION_INITIALIZING";
 					break;
-				case G.UpdateState.h:
+				case UpdateStatus.Activating:
 					message = "LB_UPDATE_ACTIVATION_STARTED";
 					break;
-				case G.UpdateState.i:
+				case UpdateStatus.ActivationError:
 					textColor = System.Drawing.Color.Red;
 					message = "LB_UPDATE_ACTIVATION_ERROR";
 					break;
-				case G.UpdateState.p:
+				case UpdateStatus.Activated:
 					message = "LB_UPDATE_ACTIVATION_COMPLETED";
-					_closeButton.Text = AdminTool.AdminHelper.Localizer.A("BT_UPDATE_CLOSE");
+					_closeButton.Text = AdminTool.AdminHelper.Localizer.Translate("BT_UPDATE_CLOSE");
 					_updateCompleted = true;
 					break;
-				case G.UpdateState.g:
-					message = f.UpdatePolicy.D() ? AdminTool.AdminHelper.Localizer.A("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED_MANUAL") : AdminTool.AdminHelper.Localizer.A("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED");
+				case UpdateStatus.ActivationInitializationAborted:
+					message = PlatformInfo.IsWinVistaOrAbove ? AdminTool.AdminHelper.Localizer.Translate("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED_MANUAL") : AdminTool.AdminHelper.Localizer.Translate("LB_UPDATE_ACTIVATION_INITIALIZATIONABORTED");
 					
 					ShowRestartPrompt();
 					
@@ -343,7 +346,7 @@ namespace Branding
 
 					// The UpdateSKContent marker is created empty, and the current user is then
 					// granted full control over it. Any failure here is ignored as well.
-					if (E.Capabilities.d() > 0 && !File.Exists(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\UpdateSKContent"))
+					if (ProductSettings.UpdateSeamlessKeyPartition > 0 && !File.Exists(System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath) + "\\UpdateSKContent"))
 					{
 						try
 						{
@@ -367,32 +370,32 @@ namespace Branding
 			}
 			_updateTime.Text = time;
 			
-			string bytesTotal = AdminTool.SizeFormatter.A(_liveUpdate.b(), AdminTool.AdminHelper.Localizer.A("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_MEGABYTES"));
-			string bytesTransferred = AdminTool.SizeFormatter.A(_liveUpdate.B(), AdminTool.AdminHelper.Localizer.A("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.A("LB_STATS_MEGABYTES"));
+			string bytesTotal = AdminTool.SizeFormatter.A(_liveUpdate.BytesTotal, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+			string bytesTransferred = AdminTool.SizeFormatter.A(_liveUpdate.BytesTransferred, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			
 			// Message holds a localizer key until this point. Placeholders are substituted only
 			// after the key has been translated.
-			message = AdminTool.AdminHelper.Localizer.A(message);
+			message = AdminTool.AdminHelper.Localizer.Translate(message);
 			message = message.Replace("{bytesTotal}", bytesTotal);
 			message = message.Replace("{bytesTransferred}", bytesTransferred);
-			message = message.Replace("{filesTotal}", _liveUpdate.C().ToString());
-			message = message.Replace("{filesTransferred}", _liveUpdate.b().ToString());
+			message = message.Replace("{filesTotal}", _liveUpdate.FilesTotal.ToString());
+			message = message.Replace("{filesTransferred}", _liveUpdate.FilesTransferred.ToString());
 
-			this.ShowUpdateFiles(_liveUpdate.C());
-			this.ShowUpdateSize(_liveUpdate.b());
+			this.ShowUpdateFiles(_liveUpdate.FilesTotal);
+			this.ShowUpdateSize(_liveUpdate.BytesTotal);
 			
 			_updateStatus.ForeColor = textColor;
 			_updateStatus.Text = message;
 			_statusLabel.ForeColor = textColor;
 
-			if (_liveUpdate.b() > 0)
+			if (_liveUpdate.BytesTotal > 0)
 			{
 				// Percent done is computed in float. The guard above keeps a zero total from
 				// causing a divide by zero.
-				_updateProgress.Value = (int)(((float)_liveUpdate.B() / (float)_liveUpdate.b()) * 100.0f);
+				_updateProgress.Value = (int)(((float)_liveUpdate.BytesTransferred / (float)_liveUpdate.BytesTotal) * 100.0f);
 			}
 			
-			_lastBytesTransferred = _liveUpdate.B();
+			_lastBytesTransferred = _liveUpdate.BytesTransferred;
 		}
 		
 		private void CloseButton_Click(Object sender, EventArgs e)
@@ -405,9 +408,9 @@ namespace Branding
 		/// </summary>
 		private void LiveUpdateForm_FormClosed(Object sender, System.Windows.Forms.FormClosedEventArgs e)
 		{
-			if (!_liveUpdate.B())
+			if (!_liveUpdate.WaitingForRestart)
 			{
-				_liveUpdate.D();
+				_liveUpdate.SuspendAllDownloads();
 			}
 		}
 

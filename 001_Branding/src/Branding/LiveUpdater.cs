@@ -1,6 +1,9 @@
 using System;
 using System.Reflection;
 using Microsoft.Win32;
+using App.CallHistory;
+using App.Contacts.Simulator;
+using App.Obex2;
 
 namespace Branding
 {
@@ -14,18 +17,18 @@ namespace Branding
 		{
 			// Proceeds only when p2 is true and either F holds with A at least 3, or d is true.
 			// Because && binds tighter than ||, d alone can override the F/A condition.
-			if (!E.Capabilities.p2() || (!f.UpdatePolicy.F() || f.UpdatePolicy.A() < 3) && !f.UpdatePolicy.d())
+			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove)
 			{
 				return;
 			}
 			
-			k.Logger.A(">>> CancelPendingUpdates");
-			o.LiveUpdateFinalizer liveUpdate = new o.LiveUpdateFinalizer(E.Capabilities.A(), Failures.AppInfo.MainAppVersion != null ? Failures.AppInfo.MainAppVersion : Assembly.GetExecutingAssembly().GetName().Version, E.Capabilities.K());
+			k.Logger.Info(">>> CancelPendingUpdates");
+			LiveUpdateComponent liveUpdate = new LiveUpdateComponent(ProductSettings.ProductId, Failures.AppInfo.MainAppVersion != null ? Failures.AppInfo.MainAppVersion : Assembly.GetExecutingAssembly().GetName().Version, ProductSettings.LiveUpdateURI);
 			if (liveUpdate != null)
 			{
-				liveUpdate.d();
+				liveUpdate.CancelPendingUpdate();
 			}
-			k.Logger.A("<<< CancelPendingUpdates");
+			k.Logger.Info("<<< CancelPendingUpdates");
 		}
 
 		public static void RunLiveUpdate(IntPtr parentFormHandle, out bool exitApp, out bool needManualExit)
@@ -33,12 +36,12 @@ namespace Branding
 			exitApp = false;
 			needManualExit = false;
 
-			if (!E.Capabilities.p2() || (!f.UpdatePolicy.F() || f.UpdatePolicy.A() < 3) && !f.UpdatePolicy.d())
+			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove)
 			{
 				return;
 			}
 
-			k.Logger.A(">>> LiveUpdate");
+			k.Logger.Info(">>> LiveUpdate");
 
 			/* retrieve Test mode */
 			bool testMode = false;
@@ -60,23 +63,23 @@ namespace Branding
 			}
 
 			/* retrieve update uri */
-			string testUri = E.Capabilities.k();
+			string testUri = ProductSettings.LiveUpdateTestURI;
 
 			// c must contain a backslash that is neither the first nor the last character. The
 			// part before it names the registry key, and the part after it prefixes the _LUTestUri
 			// value name.
-			if (E.Capabilities.c().IndexOf('\\') > 0 && ((E.Capabilities.c().IndexOf('\\') + 1) < E.Capabilities.c().Length))
+			if (ProductSettings.InternalPath.IndexOf('\\') > 0 && ((ProductSettings.InternalPath.IndexOf('\\') + 1) < ProductSettings.InternalPath.Length))
 			{
 				using (RegistryKey localKey = Registry.LocalMachine)
 				{
-					using (RegistryKey key = localKey.OpenSubKey("SOFTWARE\\" + E.Capabilities.c().Substring(0, E.Capabilities.c().IndexOf('\\'))))
+					using (RegistryKey key = localKey.OpenSubKey("SOFTWARE\\" + ProductSettings.InternalPath.Substring(0, ProductSettings.InternalPath.IndexOf('\\'))))
 					{
 						if (key != null)
 						{
-							object val = key.GetValue(E.Capabilities.c().Substring(E.Capabilities.c().IndexOf('\\') + 1) + "_LUTestUri");
+							object val = key.GetValue(ProductSettings.InternalPath.Substring(ProductSettings.InternalPath.IndexOf('\\') + 1) + "_LUTestUri");
 							// The test URI overrides the default only when it is a non-empty
 							// string. It is actually used only when test mode is on.
-							if (val != null && key.GetValueKind(E.Capabilities.c().Substring(E.Capabilities.c().IndexOf('\\') + 1) + "_LUTestUri") == RegistryValueKind.String && !string.IsNullOrEmpty((string)val))
+							if (val != null && key.GetValueKind(ProductSettings.InternalPath.Substring(ProductSettings.InternalPath.IndexOf('\\') + 1) + "_LUTestUri") == RegistryValueKind.String && !string.IsNullOrEmpty((string)val))
 							{
 								testUri = (string)val;
 							}
@@ -85,23 +88,23 @@ namespace Branding
 				}
 			}
 
-			o.LiveUpdateFinalizer liveUpdate = new o.LiveUpdateFinalizer(E.Capabilities.A(), (Failures.AppInfo.MainAppVersion != null ? Failures.AppInfo.MainAppVersion : Assembly.GetExecutingAssembly().GetName().Version), (testMode ? testUri : E.Capabilities.K()));
+			LiveUpdateComponent liveUpdate = new LiveUpdateComponent(ProductSettings.ProductId, (Failures.AppInfo.MainAppVersion != null ? Failures.AppInfo.MainAppVersion : Assembly.GetExecutingAssembly().GetName().Version), (testMode ? testUri : ProductSettings.LiveUpdateURI));
 
 			if (liveUpdate != null)
 			{
 				if (Failures.AppInfo.CallerProcess != null && Failures.AppInfo.MainAppPath != null)
 				{
 					// When D is true, an empty path is passed instead of the main app path.
-					if (!f.UpdatePolicy.D())
+					if (!PlatformInfo.IsWinVistaOrAbove)
 					{
-						liveUpdate.B(Failures.AppInfo.MainAppPath);
+						liveUpdate.ApplicationToRestart = Failures.AppInfo.MainAppPath;
 					}
 					else
 					{
-						liveUpdate.B("");
+						liveUpdate.ApplicationToRestart = "";
 					}
 					
-					liveUpdate.B(Failures.AppInfo.CallerProcess.Id);
+					liveUpdate.WaitForApplicationExitPid = Failures.AppInfo.CallerProcess.Id;
 				}
 				
 				LiveUpdateForm form = new LiveUpdateForm(liveUpdate);
@@ -119,13 +122,13 @@ namespace Branding
 				if (form.ExitApplication)
 				{
 					exitApp = true;
-				} else if (liveUpdate.B())
+				} else if (liveUpdate.WaitingForRestart)
 				{
 					needManualExit = true;
 				}
 			}
 
-			k.Logger.A("<<< LiveUpdate");
+			k.Logger.Info("<<< LiveUpdate");
 		}
 	}
 }

@@ -14,19 +14,19 @@ namespace Installer
 	using AdminTool;
 	using Branding;
 	using Failures;
-	using d;
-	using E;
-	using F;
 	using g;
 	using h;
 	using i;
 	using J;
 	using k;
 	using L;
+	using m;
 	using M;
 	using o;
 	using O;
 	using p;
+	using App.CallHistory;
+	using Logger = k.Logger;
 
 	/// <summary>
 	/// Static setup actions run by the admin helper; reboot and install state is kept as marker
@@ -69,9 +69,9 @@ namespace Installer
 			try
 			{
 				// Configure local notes
-				if (Capabilities.autoDetectedDeviceName().IndexOf("Notes", StringComparison.OrdinalIgnoreCase) != -1)
+				if (ProductSettings.LocalPhoneBooks.IndexOf("Notes", StringComparison.OrdinalIgnoreCase) != -1)
 				{
-					NotesIntegration.NotesCleanup.RunProgram(true);
+					Drivers.ComponentManager.ManagedComponent.InstallNotesExtension(true);
 				}
 				else
 				{
@@ -84,10 +84,10 @@ namespace Installer
 			}
 			#endregion
 
-			ConfigFile installIniFile = null;
+			App.Configuration.IniFile installIniFile = null;
 			if (File.Exists(szInstallFilePath))
 			{
-				installIniFile = new ConfigFile();
+				installIniFile = new App.Configuration.IniFile();
 				// A load failure leaves an object that is not null, so the run goes on with
 				// whatever was read.
 				try
@@ -99,16 +99,16 @@ namespace Installer
 
 			if (installIniFile != null)
 			{
-				ConfigSection IniSectionGeneral = installIniFile.Section("General");
+				App.Configuration.IConfigStore IniSectionGeneral = installIniFile.hom("General");
 
 				// Third-party packages run only on a normal install; a LiveUpdate value other than
 				// 0 skips them.
 				if (IniSectionGeneral.GetIntValue("LiveUpdate", 0) == 0)
 				{
 					// Third Party Installation
-					if (Capabilities.thirdParties() != null && Capabilities.thirdParties().Length > 0)
+					if (ProductSettings.InstallThirdParties != null && ProductSettings.InstallThirdParties.Length > 0)
 					{
-						foreach (string szThirdParty in Capabilities.thirdParties())
+						foreach (string szThirdParty in ProductSettings.InstallThirdParties)
 						{
 							// The reboot flag is overwritten on each loop pass and never feeds the
 							// reboot marker; it is only logged.
@@ -130,7 +130,7 @@ namespace Installer
 				Logger.log("RebootFile detected. Asking for reboot.");
 				if (!mSilentMode)
 				{
-                    System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.localizeString("MG_REBOOT_REQUIRED"), AdminHelper.Localizer.localizeString("LB_REBOOT_REQUIRED_TITLE"));
+                    System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.Translate("MG_REBOOT_REQUIRED"), AdminHelper.Localizer.Translate("LB_REBOOT_REQUIRED_TITLE"));
 				}
 				Logger.log("<<< Install");
 				return false;
@@ -150,7 +150,7 @@ namespace Installer
 
 			#region Closing live update if needed
 
-			ConfigSection mIMainSection = installIniFile.Section("General");
+			App.Configuration.IConfigStore mIMainSection = installIniFile.hom("General");
 
 			// Check Live Update installation has been finalized
 			Logger.log("Finalizing Live Update installation if needed");
@@ -158,7 +158,7 @@ namespace Installer
 
 			// Pending live update work is finalised before drivers, and its reboot flag also
 			// gathers the driver reboot request.
-			LiveUpdateFinalizer.validatePendingInstallation(out liveUpdateNeedReboot);
+			App.Contacts.Simulator.LiveUpdateComponent.FinalizePendingFiles(out liveUpdateNeedReboot);
 
 			Logger.log("Live Update installation finalized. Reboot = {0}", liveUpdateNeedReboot);
 			#endregion
@@ -169,7 +169,7 @@ namespace Installer
 			{
 				bool driversRequireReboot;
 				// Installation
-				ComponentInstaller.install(out driversRequireReboot);
+				App.CallLog.WirelessManager.Install2(out driversRequireReboot);
 
 				// The component reboot request is merged into liveUpdateNeedReboot so one flag
 				// drives the prompt and the marker.
@@ -188,7 +188,7 @@ namespace Installer
 					Logger.log("Reboot needed");
 					if (!mSilentMode)
 					{
-                        System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.localizeString("MG_REBOOT_REQUIRED"), AdminHelper.Localizer.localizeString("LB_REBOOT_REQUIRED_TITLE"));
+                        System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.Translate("MG_REBOOT_REQUIRED"), AdminHelper.Localizer.Translate("LB_REBOOT_REQUIRED_TITLE"));
 					}
 
 					#region Create reboot file
@@ -198,7 +198,7 @@ namespace Installer
 					// the same path.
 					using (TextWriter fileWriter = new StreamWriter(szRebootFile))
 					{
-						FileAcl.generateReboot(szRebootFile, null, 4);
+						f.RebootFileOps.A(szRebootFile, null, 4);
 					}
 					#endregion
 				}
@@ -208,12 +208,12 @@ namespace Installer
 				}
 				bOk = true;
 			}
-			catch (PrivilegeException)
+			catch (UnauthorizedAccessException)
 			{
 				Logger.logError("Administration privileges are needed");
 				if (!mSilentMode)
 				{
-                    System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.localizeString("MG_ADMIN_REQUIRED"), AdminHelper.Localizer.localizeString("LB_ADMIN_REQUIRED_TITLE"));
+                    System.Windows.Forms.MessageBox.Show(AdminHelper.Localizer.Translate("MG_ADMIN_REQUIRED"), AdminHelper.Localizer.Translate("LB_ADMIN_REQUIRED_TITLE"));
 				}
                 // A privilege failure leaves the install file in place so the install can run
                 // again with rights.
@@ -257,9 +257,9 @@ namespace Installer
 			try
 			{
 				// Configure local notes
-				if (Capabilities.autoDetectedDeviceName().IndexOf("Notes", StringComparison.OrdinalIgnoreCase) != -1)
+				if (ProductSettings.LocalPhoneBooks.IndexOf("Notes", StringComparison.OrdinalIgnoreCase) != -1)
 				{
-					NotesIntegration.NotesCleanup.RunProgram();
+					Drivers.ComponentManager.ManagedComponent.UninstallNotesExtension();
 				}
 				else
 				{
@@ -293,15 +293,15 @@ namespace Installer
 				bool requireReboot;
 
 				// Driver uninstallation
-				ComponentInstaller.uninstall(iArgs.Contains("-forceremove"), out requireReboot);
+				App.CallLog.WirelessManager.Uninstall(iArgs.Contains("-forceremove"), out requireReboot);
 
 				// DirectSync Uninstallation
-				if (iArgs.Contains("-forceremove") && Capabilities.supportsDirectSync() && Client.getInstance() != null && Client.getInstance().getUninstallString() != null && Client.getInstance().getUninstallString().Length > 0)
+				if (iArgs.Contains("-forceremove") && ProductSettings.SyncMLDirectSync && Client.getInstance() != null && Client.getInstance().getUninstallString() != null && Client.getInstance().getUninstallString().Length > 0)
 				{
-                    System.Drawing.Icon mIcon = Logo16x16.getImage();
-                    string mTitle = AdminHelper.Localizer.localizeString("LB_APP");
-                    string strText = AdminHelper.Localizer.localizeString("MB_DIRECTSYNC_UNINSTALL");
-                    Dialogs.showMessageDialog(null, mIcon, mTitle, strText, new string[] { AdminHelper.Localizer.localizeString("LB_OK") });
+                    System.Drawing.Icon mIcon = AppIcons.d();
+                    string mTitle = AdminHelper.Localizer.Translate("LB_APP");
+                    string strText = AdminHelper.Localizer.Translate("MB_DIRECTSYNC_UNINSTALL");
+                    Animation.CustomMessageBox.ShowMessage(null, mIcon, mTitle, strText, new string[] { AdminHelper.Localizer.Translate("LB_OK") });
 				}
 
 				// Reboot needed? signal it in the reboot file
@@ -310,7 +310,7 @@ namespace Installer
 					Logger.log("Reboot needed");
 					using (TextWriter fileWriter = new StreamWriter(szRebootFilePath))
 					{
-						FileAcl.generateReboot(szRebootFilePath, null, 4);
+						f.RebootFileOps.A(szRebootFilePath, null, 4);
 					}
 				}
 			}
@@ -329,7 +329,7 @@ namespace Installer
 		{
 			Logger.log(">>> UnInstallDirectSync");
 
-            if (!Capabilities.supportsDirectSync())
+            if (!ProductSettings.SyncMLDirectSync)
 			{
 				Logger.logText("DirectSync not supported by this version");
 				Logger.log("<<< UnInstallDirectSync");
@@ -479,11 +479,11 @@ namespace Installer
 									string entriesRegKey = iArgs[3].Replace("CurrentControlSet", m);
 
                                     Logger.log("SetExtraInitCmds: Create TapiLine {0}, {1}.", iArgs[2], entriesRegKey);
-									TapiLine n = new TapiLine(iArgs[2], entriesRegKey);
+									App.Phonebook.TapiLine n = new App.Phonebook.TapiLine(iArgs[2], entriesRegKey);
 
 									// One failing control set makes the result false, but the
 									// remaining sets are still processed.
-									bOk &= n.addExtraInitCmds(iArgs[1]);
+									bOk &= n.SetUserInitString(iArgs[1]);
 								}
 							}
 						}
@@ -517,16 +517,16 @@ namespace Installer
 			Logger.log("SwitchSyncATToSyncML Path = " + filePath + " Reverse = " + reverse);
 			try
 			{
-			    ConfigFile mIniFile = new ConfigFile();
+			    App.Configuration.IniFile mIniFile = new App.Configuration.IniFile();
 				mIniFile.Load(filePath);
 
                 // With reverse=false, AT command flags become NO and SyncML flags become YES;
                 // reverse=true flips all five.
-                mIniFile.DefaultSection().SetStringValue("OBEX_HAS_SYNCML", reverse ? "NO" : "YES");
-                mIniFile.DefaultSection().SetStringValue("VCARDS_USES_ATCMDS", !reverse ? "NO" : "YES");
-                mIniFile.DefaultSection().SetStringValue("VEVENTS_USES_ATCMDS", !reverse ? "NO" : "YES");
-                mIniFile.DefaultSection().SetStringValue("VCARDS_USES_SYNCML", reverse ? "NO" : "YES");
-                mIniFile.DefaultSection().SetStringValue("VEVENTS_USES_SYNCML", reverse ? "NO" : "YES");
+                mIniFile.MainSection.SetStringValue("OBEX_HAS_SYNCML", reverse ? "NO" : "YES");
+                mIniFile.MainSection.SetStringValue("VCARDS_USES_ATCMDS", !reverse ? "NO" : "YES");
+                mIniFile.MainSection.SetStringValue("VEVENTS_USES_ATCMDS", !reverse ? "NO" : "YES");
+                mIniFile.MainSection.SetStringValue("VCARDS_USES_SYNCML", reverse ? "NO" : "YES");
+                mIniFile.MainSection.SetStringValue("VEVENTS_USES_SYNCML", reverse ? "NO" : "YES");
                 
 				mIniFile.Save(filePath, true);
 
@@ -560,7 +560,7 @@ namespace Installer
 
 
 		        Logger.log("Reloading Drivers folder for recreating IDX file");
-                IndexBuilder.reloadDriverTable(szDriversPath);
+                SmartConnect.PhoneDriver.SetDriversFolder(szDriversPath);
 
 			}
 			catch (Exception e)
@@ -584,7 +584,7 @@ namespace Installer
 
 			oRequireReboot = false;
 
-            if (!Capabilities.supportsDirectSync())
+            if (!ProductSettings.SyncMLDirectSync)
 			{
 				Logger.logText("DirectSync2 not supported by this version");
 				Logger.log("<<< InstallDirectSync2");
@@ -687,7 +687,7 @@ namespace Installer
 
 			try
 			{
-                if (Capabilities.supportsDirectSync())
+                if (ProductSettings.SyncMLDirectSync)
                 {
                     Logger.log("DirectSync: ForceDirectSync={0} silent={1}", forceDirectSync, silent);
 
@@ -778,8 +778,8 @@ namespace Installer
                                                     launchInstallation =
                                                         (System.Windows.Forms.DialogResult.Yes ==
                                                          System.Windows.Forms.MessageBox.Show(
-                                                             AdminHelper.Localizer.localizeString("MG_CONFIRM_DIRECTSYNC_INSTALL"),
-                                                             AdminHelper.Localizer.localizeString("LB_DIRECTSYNC_INSTALL"),
+                                                             AdminHelper.Localizer.Translate("MG_CONFIRM_DIRECTSYNC_INSTALL"),
+                                                             AdminHelper.Localizer.Translate("LB_DIRECTSYNC_INSTALL"),
                                                              System.Windows.Forms.MessageBoxButtons.YesNo));
                                                 }
                                             }
@@ -901,7 +901,7 @@ namespace Installer
                 File.Delete(_sDriversPath + "dev.ser");
             }
 
-            if (Capabilities.supportsDrvInstall())
+            if (ProductSettings.DRVInstallSupport)
             {
                 Logger.log("DRVInstallSupport supported.");
                 try
@@ -927,7 +927,7 @@ namespace Installer
                         mDrvInstaller.setTableFileName(idxFileName + @"\" + mDrvInstaller.getDriverTableFileName());
 
                         // check if we are in INF format or 3F format
-                        if (Capabilities.is3FInstaller())
+                        if (ProductSettings.DRVHotPlugAndInstallSupport)
                         {
                             // Tracks file indexes already processed, because several unsigned
                             // entries can point to the same file.
@@ -993,22 +993,22 @@ namespace Installer
 		public static bool CheckHardwareLock(out string firstDeviceMissing)
 		{
 			firstDeviceMissing = "";
-			if (Capabilities.hardwareLocks().Length == 0)
+			if (ProductSettings.HardwareLocks.Length == 0)
 			{
 				// With no locks configured this returns false, the same result as a missing key.
 				return false;
 			}
 
 			bool bFound = false;
-			foreach (HardwareLock hardwareLock in Capabilities.hardwareLocks())
+			foreach (HardwareLock hardwareLock in ProductSettings.HardwareLocks)
 			{
 				// An exact type match, so subclasses of VidPidLock are skipped.
 				if (hardwareLock.GetType() == typeof(VidPidLock))
 				{
 					VidPidLock vidPidLock = hardwareLock as VidPidLock;
-					if (vidPidLock != null && vidPidLock.getName().CompareTo("seamlessKeyLight") == 0)
+					if (vidPidLock != null && vidPidLock.Name.CompareTo("seamlessKeyLight") == 0)
 					{
-						if (LicenseChecker.isDevicePresent(vidPidLock.getName(), vidPidLock.getVid(), vidPidLock.getPid()))
+						if (LicenseChecker.isDevicePresent(vidPidLock.Name, vidPidLock.Vid, vidPidLock.Pid))
 						{
 							bFound = true;
 							break;
@@ -1017,7 +1017,7 @@ namespace Installer
 						// search.
 						if (firstDeviceMissing.Length == 0)
 						{
-							firstDeviceMissing = vidPidLock.getName();
+							firstDeviceMissing = vidPidLock.Name;
 						}
 					}
 				}

@@ -31,7 +31,7 @@ namespace ActiveSync
 		/// Adds the specified device to the collection.
 		/// </summary>
 		/// <param name="device">The device to add.</param>
-		public void Add(global::CellBroadcast.TapiLine device)
+		public void Add(global::CellBroadcast.LineDevice device)
 		{
 			// Accepts null and duplicates; nothing is checked.
 			dnl.Add(device);
@@ -57,7 +57,7 @@ namespace ActiveSync
 		/// Removes the specified device from the collection.
 		/// </summary>
 		/// <param name="device">The device to remove.</param>
-		public void Remove(global::CellBroadcast.TapiLine device)
+		public void Remove(global::CellBroadcast.LineDevice device)
 		{
 			// Removes only the first entry that Equals the argument. Does nothing if the device is
 			// not present.
@@ -69,7 +69,7 @@ namespace ActiveSync
 		/// </summary>
 		/// <param name="device">The device to check for.</param>
 		/// <returns>True if the device exists in the collection.</returns>
-		public bool Contains(global::CellBroadcast.TapiLine device)
+		public bool Contains(global::CellBroadcast.LineDevice device)
 		{
 			// Uses Equals, so a matching line counts even if it is a different instance.
 			return dnl.Contains(device);

@@ -75,13 +75,13 @@ namespace ActiveSync {
  /// <summary>
  /// Support is claimed for every mass-storage device; the device is not probed here.
  /// </summary>
- public bool IsSupported(PhoneDriver driver)
+ public bool TestSupport(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("testing QualcommDeviceModeSwitcher support");
  return driver.IsMassStorageDevice;
  }
 
- public bool Eject(PhoneDriver driver)
+ public bool Switch(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("using EjectDriveDeviceModeSwitcher");
  if (driver.IsMassStorageDevice) {

@@ -44,11 +44,11 @@ namespace AutoClickHazardousDevice
 
     public interface ContactApiBase
     {
-        bool Open(Channel iChannel);
+        bool Start(Channel iChannel);
 
-        void Close();
+        void Detach();
 
-        App.Hotspots.IPhonebook GetMessage(string iIndex);
+        App.Hotspots.IPhonebook GetMemory(string iIndex);
 
         ICollection Memories
         {

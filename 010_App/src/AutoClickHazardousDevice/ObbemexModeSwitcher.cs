@@ -13,7 +13,7 @@ namespace AutoClickHazardousDevice {
  /// </summary>
  internal class ObbemexModeSwitcher : DeviceSwitcherBase {
 
- public bool IsSupported(PhoneDriver driver)
+ public bool TestSupport(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("testing ObbemexDriveModeSwitcher support");
  if (driver.IsMassStorageDevice) {
@@ -48,7 +48,7 @@ namespace AutoClickHazardousDevice {
  return false;
  }
 
- public bool Eject(PhoneDriver driver)
+ public bool Switch(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("using ObbemexDriveModeSwitcher");
  if (driver.IsMassStorageDevice) {

@@ -112,7 +112,7 @@ namespace App.Modem
 
 		void ReadAllMessages(Channel iChannel, bool ignoreTZ);
 
-		void WriteMessage(Channel iChannel, ISmsMessage iTexto);
+		void DeleteMessage(Channel iChannel, ISmsMessage iTexto);
 
         ISmsMessage SaveMessage(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus);
 

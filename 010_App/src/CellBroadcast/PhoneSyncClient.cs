@@ -15,13 +15,13 @@ using App.Obex2;
 using App.Storage;
 using CountedFields;
 using Channel = App.Contacts2.Channel;
-using TextCodecs = CellBroadcast.AutoClicker.TextCodecs;
+using TextCodecs = DriveSwitching.EncodingBase;
 
 namespace CellBroadcast
 {
 	public partial class PhoneSyncClient
 	{
-		public struct SyncEntry : NotifyHandler.IMediaItem
+		public struct SyncEntry : IMediaItem
 		{
 			public string EntryId;
 			public bool IsHidden;

@@ -194,7 +194,7 @@ namespace CiscoVpn
         /// <summary>
 		/// Occurs when the state of the VPN connection changes.
 		/// </summary>
-		protected event EventHandler<VPNManagerStateEventArgs> VPNManagerEvent
+		protected event EventHandler<VpnEventArgs> VPNManagerEvent
 		{
 			// Synchronized locks on the instance, so concurrent add and remove calls cannot lose a
 			// handler.
@@ -211,12 +211,12 @@ namespace CiscoVpn
 		}
 
 
-		private EventHandler<VPNManagerStateEventArgs> vpnManagerEventHandler;
+		private EventHandler<VpnEventArgs> vpnManagerEventHandler;
 		/// <summary>
 		/// This setter replaces the whole delegate and bypasses the synchronized accessors,
 		/// dropping any handler that was added before.
 		/// </summary>
-		public EventHandler<VPNManagerStateEventArgs> VPNManagerEventHandler
+		public EventHandler<VpnEventArgs> VPNManagerEventHandler
 		{
 			get
 			{
@@ -544,7 +544,7 @@ namespace CiscoVpn
 				// the UI thread itself.
 				if (vpnManagerEventHandler != null)
 				{
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.OpeningCommunicationPort, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.OpeningCommunicationPort, 
 						                                   this.currentProfile.Name,
 						                                   string.Empty));
 				}
@@ -558,7 +558,7 @@ namespace CiscoVpn
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} - {1}.", vpnProcess.StartInfo.FileName, ex.Message));
 			}
-			catch (InvalidOperationException ex)
+			catch (System.InvalidOperationException ex)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} - {1}.", vpnProcess.StartInfo.FileName, ex.Message));
 			}
@@ -577,13 +577,13 @@ namespace CiscoVpn
 				if (vpnProcess.ExitCode == (int)VpnCommandResult.SuccessStart)
 				{
 					isConnected = true;
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Connected, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Connected, 
 															this.currentProfile.Name,
 															string.Empty));
 				}
 				else
 				{
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Failed, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Failed, 
 															this.currentProfile.Name,
 															string.Empty));
 					isConnected = false;
@@ -610,7 +610,7 @@ namespace CiscoVpn
 			{
 				if (vpnManagerEventHandler != null)
 				{
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Disconnecting, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnecting, 
 															this.currentProfile.Name,
 															string.Empty));
 				}
@@ -626,7 +626,7 @@ namespace CiscoVpn
 			if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncDisconnect: {0}.", outputLine));
 			if (vpnManagerEventHandler != null)
 			{
-				vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Disconnected, 
+				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnected, 
 														this.currentProfile.Name,
 														string.Empty));
 			}

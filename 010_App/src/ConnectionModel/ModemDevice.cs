@@ -201,8 +201,8 @@ namespace ConnectionModel
                 LineCollection serialLines = tapiManager.GetDeviceLines(ServiceType.DataModem);
                 if (serialLines != null)
                 {
-                    List<TapiLineInfo> modemLines = new List<TapiLineInfo>();
-                    foreach (TapiLineInfo lineInfo in serialLines)
+                    List<LineDevice> modemLines = new List<LineDevice>();
+                    foreach (LineDevice lineInfo in serialLines)
                     {
                         if (lineInfo.PortNumber > 0)
                         {
@@ -896,7 +896,7 @@ namespace ConnectionModel
                                 // int.Parse throws, and that exception is stored as attachError.
                                 Match portNumberMatch = Regex.Match(foundPortInfo.Name, @"\d+$");
                                 int port = int.Parse(portNumberMatch.Value);
-                                Rate speed = Rate.Rate115200;
+                                BaudRate speed = BaudRate.Rate115200;
                                 bool result;
                                 // The modem is configured at a fixed 115200 rate.
                                 if (TapiManager2.ConfigureModem(port, speed, out result))
@@ -973,7 +973,7 @@ namespace ConnectionModel
 
                     if (rasCommand != null)
                     {
-                        networkType = driver.NetworkApi.MapNetworkType(rasCommand);
+                        networkType = driver.NetworkApi.GetNetworkTechnology(rasCommand);
                         Log.LogInfo("GetNetworkType: network is {0} (!CMUX).", networkType);
                     }
                 }

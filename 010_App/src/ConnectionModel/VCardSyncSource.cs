@@ -19,7 +19,7 @@ namespace ConnectionModel
 		private SyncMlDriver connector;
 		private OperationProgressHandler operationProgress;
 		private Channel progressChannel;
-		private List<CardOperation> pendingOperations = new List<CardOperation>();
+		private List<IContact> pendingOperations = new List<IContact>();
 
 		public VCardSyncSource(IConfigStore iSection, SyncMlDriver iConnector)
 			: base(iSection)
@@ -126,7 +126,7 @@ namespace ConnectionModel
 				{
 					// iId indexes pendingOperations in the same order as the operations passed in;
 					// -1 reports progress with no operation.
-					CardOperation operation = (iId == -1) ? null : pendingOperations[iId];
+					IContact operation = (iId == -1) ? null : pendingOperations[iId];
 					// 200 is success; any other code becomes the operation error, and 0 is treated
 					// as device full.
 					if ((operation != null) && ((int)iError != 200))
@@ -141,7 +141,7 @@ namespace ConnectionModel
 			}
 		}
 
-		public override void ApplyOperations(Channel iChannel, CardOperation[] iOperations, OperationProgressHandler iProgress)
+		public override void ApplyOperations(Channel iChannel, IContact[] iOperations, OperationProgressHandler iProgress)
 		{
 			try
 			{

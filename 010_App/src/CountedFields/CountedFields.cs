@@ -157,7 +157,7 @@ namespace CountedFields
 		/// <summary>
 		/// Event fired when a file must be updated
 		/// </summary>
-		event CiscoVpn.b FileUpdated;
+		event CiscoVpn.FileUpdatedHandler FileUpdated;
 		/// <summary>
 		/// Event fired when a sub folder must be updated
 		/// </summary>
@@ -368,7 +368,7 @@ namespace CountedFields
 		/// <param name="iChannel">Channel on which service is requested.</param>
 		/// <param name="iOperations">Operations to perform.</param>
 		/// <param name="iProgress">Operation progress delegate.</param>
-		void ApplyOperations(App.Contacts2.Channel iChannel, Devices.h[] iOperations, App.Ndis.OperationProgressHandler iProgress);
+		void ApplyOperations(App.Contacts2.Channel iChannel, Devices.IContact[] iOperations, App.Ndis.OperationProgressHandler iProgress);
 		/// <summary>
 		/// A changed fingerprint between calls means the store content changed and cached ids may
 		/// be stale.

@@ -15,9 +15,9 @@ namespace Devices
 	{
 		bool IsReady( Channel iChannel );
 
-		ISmsMessage SendSms( string iRecipient, int iClass, string iText, bool iReqStatusRep );
+		ISmsMessage CreateMessage( string iRecipient, int iClass, string iText, bool iReqStatusRep );
 
-		ISmsMessage SendScheduledSms(string iRecipient, int iClass, int iPeriod, string SmsC, string iText, bool iReqStatusRep);
+		ISmsMessage CreateMessageWithPeriod(string iRecipient, int iClass, int iPeriod, string SmsC, string iText, bool iReqStatusRep);
 
 		int StoreSms( Channel iChannel, ISmsMessage iTexto );
 

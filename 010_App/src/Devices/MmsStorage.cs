@@ -22,7 +22,7 @@ namespace Devices
             Sync = iDriver.SyncAT;
         }
 
-        public bool IsAvailable(Channel iChannel)
+        public bool Enable(Channel iChannel)
         {
             if (!Sync.IsCategorySupported("MMS"))
             {
@@ -32,7 +32,7 @@ namespace Devices
             return true;
         }
 
-        public string[] ListChanges(Channel iChannel, string iAlea)
+        public string[] GetAleaEntries(Channel iChannel, string iAlea)
         {
             System.Collections.ArrayList r = new System.Collections.ArrayList();
 
@@ -47,31 +47,31 @@ namespace Devices
         /// <summary>
         /// Folder names not listed are treated as the inbox.
         /// </summary>
-        protected MmsFolder ParseFolder(string iStr)
+        protected MessageFolder ParseFolder(string iStr)
         {
             switch (iStr)
             {
                 case "INBOX":
-                    return MmsFolder.InBox;
+                    return MessageFolder.InBox;
 
                 case "DRAFT":
-                    return MmsFolder.Draft;
+                    return MessageFolder.Draft;
 
                 case "OUTBOX":
-                    return MmsFolder.OutBox;
+                    return MessageFolder.OutBox;
 
                 case "SENTBOX":
-                    return MmsFolder.SentBox;
+                    return MessageFolder.SentBox;
 
                 case "TRASH":
-                    return MmsFolder.Trash;
+                    return MessageFolder.Trash;
 
                 default:
-                    return MmsFolder.InBox;
+                    return MessageFolder.InBox;
             }
         }
 
-        public string[] ListItems(Channel iChannel)
+        public string[] ListAleaIds(Channel iChannel)
         {
             System.Collections.ArrayList r = new System.Collections.ArrayList();
 
@@ -81,10 +81,10 @@ namespace Devices
 
             foreach (PhoneSyncClient.SyncEntry t in r)
             {
-                MmsFolder u = this.ParseFolder(t.LocationCode);
+                MessageFolder u = this.ParseFolder(t.LocationCode);
 
                 // Only inbox and draft messages are listed.
-                if (u == MmsFolder.InBox || u == MmsFolder.Draft)
+                if (u == MessageFolder.InBox || u == MessageFolder.Draft)
                 {
                     s.Add(t.EntryId + "-" + (int)u);
                 }
@@ -93,32 +93,32 @@ namespace Devices
             return  (string[])s.ToArray(typeof(string));
         }
 
-        public IMmsMessage GetMessage(Channel iChannel, string iId)
+        public AleaEntry GetAleaEntry(Channel iChannel, string iId)
         {
             // Removes the "-<digit>" suffix. This assumes the folder value is a single digit, for
             // example "12-0" becomes entry "12" in folder 0.
             string r = iId.Substring(0, iId.Length - 2);
 
-            MmsFolder s = (MmsFolder)(iId[iId.Length - 1] - (sbyte)'0');
+            MessageFolder s = (MessageFolder)(iId[iId.Length - 1] - (sbyte)'0');
 
             System.IO.MemoryStream t = new System.IO.MemoryStream(Sync.ReadObjectData((AtChannel)iChannel, r));
 
             return new MmsMessage(s, t.ToArray());
         }
 
-        public void DeleteMessage(Channel iChannel, string iId)
+        public void RemoveAlea(Channel iChannel, string iId)
         {
             string r = iId.Substring(0, iId.Length - 2);
 
             Sync.DeleteObject((AtChannel)iChannel, r);
         }
 
-        public string CreateItem(Channel iChannel)
+        public string GetAleaStatus(Channel iChannel)
         {
             return Sync.StartChangeSession((AtChannel)iChannel, "MMS");
         }
 
-        public void ClearAll(Channel iChannel)
+        public void ResetAlea(Channel iChannel)
         {
             Sync.ResetChanges((AtChannel)iChannel);
         }
@@ -131,20 +131,20 @@ namespace Devices
             }
         }
 
-        protected class MmsMessage : IMmsMessage
+        protected class MmsMessage : AleaEntry
         {
-            protected MmsFolder FolderKind;
+            protected MessageFolder FolderKind;
 
             protected byte[] PduData;
 
-            public MmsMessage(MmsFolder iLocation, byte[] iPdu)
+            public MmsMessage(MessageFolder iLocation, byte[] iPdu)
             {
                 FolderKind = iLocation;
 
                 PduData = iPdu;
             }
 
-            public MmsFolder Location
+            public MessageFolder Location
             {
                 get
                 {

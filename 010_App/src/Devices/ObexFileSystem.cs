@@ -522,7 +522,7 @@ namespace Devices
 
 				if(supportedTypes==null && files.Count>0)
 				{
-					String sFileType=B.MimeType.Get(((ObexFile)files[0]).Extension);
+					String sFileType=App.Ndis.MmsTransaction.MmsMessage.GetMimeType(((ObexFile)files[0]).Extension);
 					if(null!=sFileType)
 					{
 						int iPos=sFileType.IndexOf("/");

@@ -300,7 +300,7 @@ namespace Devices
                             // nothing.
                             if( Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Win32NT )
                             {
-                                this.tapiWindow = new NativeWindow(TapiModuleName, TapiApiVersion, IntPtr.Zero, default(TapiBase.WaitMode) );
+                                this.tapiWindow = new WinTapiService(TapiModuleName, TapiApiVersion, IntPtr.Zero, default(TapiBase.WaitMode) );
                             }
 				
                             if (this.tapiWindow != null )

@@ -48,83 +48,6 @@ namespace SmartConnect
     }
 
     /// <summary>
-    /// The serial channel of a phone in its application mode: AT commands until the mode is
-    /// entered, then framed commands tagged with a token.
-    /// </summary>
-    public class ConnectionHandle : AtChannel
-    {
-        private int token;
-        private DateTime lastActivity = DateTime.Now;
-
-        public ConnectionHandle(AtDriver iDriver, DeviceCatalog.Port iPortInfo)
-            : base(iDriver, iPortInfo)
-        {
-        }
-
-        /// <summary>
-        /// Token put in every framed command sent from now on.
-        /// </summary>
-        public int Token
-        {
-            get { return token; }
-            set { token = value; }
-        }
-
-        /// <summary>
-        /// Time of the last exchange with the phone.
-        /// </summary>
-        public DateTime LastActivity
-        {
-            get { return lastActivity; }
-        }
-
-        /// <summary>
-        /// Sends an AT command and reads its reply.
-        /// </summary>
-        public bool SendAtCommand(AtCommand iCommand)
-        {
-            lastActivity = DateTime.Now;
-            return ExecuteCommand(iCommand);
-        }
-
-        /// <summary>
-        /// Sends a framed command and reads the reply frame, up to its closing flag.
-        /// </summary>
-        public ReplyReader SendCommand(CommandEnvelope iCommand)
-        {
-            lock (SyncRoot)
-            {
-                byte[] frame = iCommand.ToBytes();
-                WriteBytes(frame, 0, frame.Length, iCommand.Timeout);
-                MemoryStream reply = new MemoryStream();
-                while (true)
-                {
-                    byte[] b = ReadBytes(1, iCommand.Timeout);
-                    if (b == null || b.Length == 0)
-                        throw new NullReplyException();
-                    if (b[0] == CommandEnvelope.Flag)
-                    {
-                        if (reply.Length == 0)
-                            continue;
-                        break;
-                    }
-                    reply.WriteByte(b[0]);
-                }
-                lastActivity = DateTime.Now;
-                return new ReplyReader(reply.ToArray());
-            }
-        }
-
-        /// <summary>
-        /// Reports the progress of a file or contact transfer to the channel's listener.
-        /// </summary>
-        public ProgressAction OnProgress(OperationProgress iProgress)
-        {
-            return ReportOperationProgress(iProgress);
-        }
-    }
-
-    /// <summary>
     /// Frames a command: its bytes and their CRC-16 (X.25), with 0x7E and 0x7D escaped by 0x7D and
     /// the byte xor 0x20, and a closing 0x7E flag.
     /// </summary>
@@ -987,4 +910,86 @@ namespace SmartConnect
     }
 
     #endregion
+}
+
+namespace App.Contacts
+{
+    using SmartConnect;
+
+    /// <summary>
+    /// The serial channel of a phone in its application mode: AT commands until the mode is
+    /// entered, then framed commands tagged with a token.
+    /// </summary>
+    public class ConnectionHandle : AtChannel
+    {
+        private int token;
+        private DateTime lastActivity = DateTime.Now;
+
+        public ConnectionHandle(AtDriver iDriver, DeviceCatalog.Port iPortInfo)
+            : base(iDriver, iPortInfo)
+        {
+        }
+
+        /// <summary>
+        /// Token put in every framed command sent from now on.
+        /// </summary>
+        public int Token
+        {
+            get { return token; }
+            set { token = value; }
+        }
+
+        /// <summary>
+        /// Time of the last exchange with the phone.
+        /// </summary>
+        public DateTime LastActivity
+        {
+            get { return lastActivity; }
+        }
+
+        /// <summary>
+        /// Sends an AT command and reads its reply.
+        /// </summary>
+        public bool SendAtCommand(AtCommand iCommand)
+        {
+            lastActivity = DateTime.Now;
+            return ExecuteCommand(iCommand);
+        }
+
+        /// <summary>
+        /// Sends a framed command and reads the reply frame, up to its closing flag.
+        /// </summary>
+        public ReplyReader SendCommand(CommandEnvelope iCommand)
+        {
+            lock (SyncRoot)
+            {
+                byte[] frame = iCommand.ToBytes();
+                WriteBytes(frame, 0, frame.Length, iCommand.Timeout);
+                MemoryStream reply = new MemoryStream();
+                while (true)
+                {
+                    byte[] b = ReadBytes(1, iCommand.Timeout);
+                    if (b == null || b.Length == 0)
+                        throw new NullReplyException();
+                    if (b[0] == CommandEnvelope.Flag)
+                    {
+                        if (reply.Length == 0)
+                            continue;
+                        break;
+                    }
+                    reply.WriteByte(b[0]);
+                }
+                lastActivity = DateTime.Now;
+                return new ReplyReader(reply.ToArray());
+            }
+        }
+
+        /// <summary>
+        /// Reports the progress of a file or contact transfer to the channel's listener.
+        /// </summary>
+        public ProgressAction OnProgress(OperationProgress iProgress)
+        {
+            return ReportOperationProgress(iProgress);
+        }
+    }
 }

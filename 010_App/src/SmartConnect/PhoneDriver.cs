@@ -134,7 +134,7 @@ namespace SmartConnect
 			DeviceCatalog.Device2 Dev = DeviceCatalog.FindDevice(SerialNumber);
 			if (Dev == null)
 			{
-				throw new UnknownException();
+				throw new App.Obex2.UnknownException();
 			}
 			foreach (DeviceCatalog.Port PortInfo in Dev.Ports)
 			{
@@ -403,7 +403,7 @@ namespace SmartConnect
 							Channel Channel = CreateChannel(iPortInfo, DeviceCatalog.PortFeatures.Files);
 							try
 							{
-								Channel.g(DeviceCatalog.PortFeatures.None, "discovery");
+								Channel.OpenWithUsage(DeviceCatalog.PortFeatures.None, "discovery");
 								try
 								{
 									Guid FileTransferUUID = new Guid("F9EC7BC4953C11D2984E525400DC9E09");
@@ -447,7 +447,7 @@ namespace SmartConnect
 							Channel Channel = CreateChannel(iPortInfo, DeviceCatalog.PortFeatures.Files);
 							try
 							{
-								Channel.g(DeviceCatalog.PortFeatures.None, "discovery");
+								Channel.OpenWithUsage(DeviceCatalog.PortFeatures.None, "discovery");
 								try
 								{
 									if (ObexTransf.ProbeService(Channel, "F9EC7BC4953C11D2984E525400DC9E09"))
@@ -474,7 +474,7 @@ namespace SmartConnect
 							Channel Channel = CreateChannel(iPortInfo, DeviceCatalog.PortFeatures.SyncML);
 							try
 							{
-								Channel.g(DeviceCatalog.PortFeatures.None, "discovery");
+								Channel.OpenWithUsage(DeviceCatalog.PortFeatures.None, "discovery");
 								try
 								{
 									if (ObexTransf.ProbeService(Channel, "SYNCML-SYNC"))
@@ -501,7 +501,7 @@ namespace SmartConnect
 							Channel Channel = CreateChannel(iPortInfo, DeviceCatalog.PortFeatures.IMRC);
 							try
 							{
-								Channel.g(DeviceCatalog.PortFeatures.None, "discovery");
+								Channel.OpenWithUsage(DeviceCatalog.PortFeatures.None, "discovery");
 								try
 								{
 									if (ObexTransf.ProbeService(Channel, "IRMC-SYNC"))
@@ -1308,7 +1308,7 @@ namespace SmartConnect
 			DeviceCatalog.Device2 Dev = DeviceCatalog.FindDevice(SerialNumber);
 			if (Dev == null)
 			{
-				throw new UnknownException();
+				throw new App.Obex2.UnknownException();
 			}
 
 			int iChannelId = 0;
@@ -1383,11 +1383,11 @@ namespace SmartConnect
 					DeviceCatalog.Port PortInfo = Dev.FindPortByName(SzPort);
 					if (PortInfo == null)
 					{
-						throw new UnknownException();
+						throw new App.Obex2.UnknownException();
 					}
 					Channel iChannel = this.CreateChannel(PortInfo, iUsage);
 					if (! withoutInit)
-						iChannel.g(iUsage, iOwnerName);
+						iChannel.OpenWithUsage(iUsage, iOwnerName);
 					else
 						iChannel.ReopenWithUsage(iUsage, iOwnerName);
 					openedChannelList.Add(iChannel);
@@ -1683,7 +1683,7 @@ namespace SmartConnect
             get { return null; }
         }
 		
-		public virtual Devices.SmsApi TextoApi
+		public virtual Devices.ISmsService TextoApi
         {
             get { return null; }
         }

@@ -188,7 +188,7 @@ namespace Connections
             }
         }
 
-        public G Caps
+        public k.G Caps
         {
             get
             {

@@ -1,34 +1,39 @@
 namespace Connections
 {
     /// <summary>
-    /// One calendar entry (VEVENT or VTODO) in vCalendar form: the vCard reader and writer of 010
-    /// (App.Configuration.VCard) with the VCALENDAR class and the entry kind as sub-class.
+    /// One calendar entry (VEVENT or VTODO) in vCalendar form: the calendar entry of 010
+    /// (App.Configuration.CalendarEntry) under the engine's name.
     /// </summary>
-    public class VCalendarEntry : App.Configuration.VCard
+    public class VCalendarEntry : App.Configuration.CalendarEntry
     {
-        private readonly string entryName;
-
         /// <summary>
         /// iName is the entry kind, "VEVENT" or "VTODO".
         /// </summary>
         public VCalendarEntry(string iName)
+            : base(iName)
         {
-            entryName = iName ?? "";
         }
 
-        public string EntryName
+        /// <summary>
+        /// An entry holding the fields of a calendar entry read by a 010 driver.
+        /// </summary>
+        public static VCalendarEntry From(App.Configuration.CalendarEntry iEntry, string iName)
         {
-            get { return entryName; }
-        }
-
-        protected override string ClassName
-        {
-            get { return "VCALENDAR"; }
-        }
-
-        protected override string SubClassName
-        {
-            get { return entryName; }
+            if (iEntry == null)
+            {
+                return null;
+            }
+            VCalendarEntry r = iEntry as VCalendarEntry;
+            if (r != null)
+            {
+                return r;
+            }
+            r = new VCalendarEntry(string.IsNullOrEmpty(iEntry.EntryName) ? iName : iEntry.EntryName);
+            foreach (App.Configuration.VCardField f in iEntry.Fields)
+            {
+                r.AddField(f);
+            }
+            return r;
         }
     }
 }

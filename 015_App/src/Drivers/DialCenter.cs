@@ -280,7 +280,7 @@ namespace Drivers
         {
             // Only the incoming count and an empty action slot are checked; the call passed in is
             // not checked against null here.
-            var flag = ((CurrentIncomingCalls > 0) && (this.monitor.CurrentQueuedAction == PhoneCommand.None));
+            var flag = ((CurrentIncomingCalls > 0) && (this.monitor.CurrentQueuedAction == 0));
             if (flag)
             {
                 this.ExecuteCallAction(PhoneCommand.Answer, currentCall);

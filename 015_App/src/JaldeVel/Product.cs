@@ -116,6 +116,7 @@ namespace JaldeVel
 		private bool m_manageSimIndex;
 		private bool m_manageATCommandsCache;
 		private bool m_alcaltelFunctionalities;
+		private bool m_sellavelFunctionalities;
 		private bool m_supportWindowsFileExplorer;
 		private int m_discoveryTimeout = 5000;
 		private bool m_massStorageDiscovery = true;
@@ -749,6 +750,13 @@ namespace JaldeVel
 		{
 			get { return this.m_alcaltelFunctionalities; }
 			set { this.m_alcaltelFunctionalities = value; }
+		}
+
+		[XmlElement("SellavelFunctionalities")]
+		public bool SellavelFunctionalities
+		{
+			get { return this.m_sellavelFunctionalities; }
+			set { this.m_sellavelFunctionalities = value; }
 		}
 
 		[XmlElement("SupportWindowsFileExplorer")]

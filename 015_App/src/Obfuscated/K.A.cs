@@ -1,6 +1,64 @@
 namespace K
 {
+    using k;
+
+    /// <summary>
+    /// The file system service of a phone over the file system of its 010 driver
+    /// (App.Core.IFileSystem).
+    /// </summary>
     public class A
     {
+        /// <summary>
+        /// Longest file name the engine proposes when the phone does not tell.
+        /// </summary>
+        public const int DefaultMaxFileNameLen = 255;
+
+        private readonly App.Core.IFileSystem fileSystem;
+
+        public A(App.Core.IFileSystem iFileSystem)
+        {
+            fileSystem = iFileSystem;
+        }
+
+        /// <summary>
+        /// Root folder on the phone.
+        /// </summary>
+        public CountedFields.IFileSystemItem Root
+        {
+            get { return fileSystem.Root; }
+        }
+
+        /// <summary>
+        /// Makes the file system usable on the channel.
+        /// </summary>
+        public void a(ChannelHandle iChannel)
+        {
+            if (!fileSystem.Mount(iChannel.Channel))
+            {
+                throw new J.DriverCommandException("The phone's file system cannot be opened");
+            }
+        }
+
+        /// <summary>
+        /// Releases the file system at the end of its use.
+        /// </summary>
+        public void B(ChannelHandle iChannel)
+        {
+            fileSystem.Unmount(iChannel.Channel);
+        }
+
+        public int C()
+        {
+            return DefaultMaxFileNameLen;
+        }
+
+        /// <summary>
+        /// True when the phone's files follow the phone without an explicit synchronization;
+        /// the driver file systems are read on demand.
+        /// </summary>
+        public bool c()
+        {
+            return false;
+        }
     }
 }

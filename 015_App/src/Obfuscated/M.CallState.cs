@@ -1,6 +1,22 @@
 namespace M
 {
-    public enum CallState
+    using System;
+
+    /// <summary>
+    /// State of a call, with the values of App.Contacts.CallState (Released is its Terminated);
+    /// Accepted marks an incoming call answered but not yet reported active by the phone.
+    /// </summary>
+    [Flags]
+    public enum CallState : uint
     {
+        Active = (uint)App.Contacts.CallState.Active,
+        Held = (uint)App.Contacts.CallState.Held,
+        Dialing = (uint)App.Contacts.CallState.Dialing,
+        Alerting = (uint)App.Contacts.CallState.Alerting,
+        Incoming = (uint)App.Contacts.CallState.Incoming,
+        Waiting = (uint)App.Contacts.CallState.Waiting,
+        Released = (uint)App.Contacts.CallState.Terminated,
+        Unknown = (uint)App.Contacts.CallState.Unknown,
+        Accepted = 0x100
     }
 }

@@ -1,4 +1,7 @@
 namespace M
 {
-    public delegate void OperationCallback();
+    /// <summary>
+    /// Progress of one event operation: iVal of iMax.
+    /// </summary>
+    public delegate void OperationCallback(K.IEventOperation iOperation, int iVal, int iMax);
 }

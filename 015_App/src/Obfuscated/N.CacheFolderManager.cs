@@ -1,6 +1,37 @@
 namespace N
 {
+    using System.IO;
+
+    /// <summary>
+    /// Temporary folder of the engine for this run.
+    /// </summary>
     public class CacheFolderManager
     {
+        /// <summary>
+        /// The folder, under the system's temporary folder and named after the product.
+        /// </summary>
+        public static string A()
+        {
+            string name = App.CallHistory.ProductSettings.InternalPath;
+            return Path.Combine(Path.GetTempPath(), string.IsNullOrEmpty(name) ? "PhoneEngine" : name.Replace('\\', '_'));
+        }
+
+        /// <summary>
+        /// Deletes the folder, with what it holds when iRecursive.
+        /// </summary>
+        public static void A(string iPath, bool iRecursive)
+        {
+            try
+            {
+                if (Directory.Exists(iPath))
+                {
+                    Directory.Delete(iPath, iRecursive);
+                }
+            }
+            catch (IOException e)
+            {
+                k.Logger.LogWarning("CacheFolderManager: {0}: {1}", iPath, e.Message);
+            }
+        }
     }
 }

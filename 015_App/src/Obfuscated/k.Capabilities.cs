@@ -77,7 +77,7 @@ namespace k
 
         protected readonly List<CapabilityFlag> mandatory = new List<CapabilityFlag>();
 
-        protected int maxEntries = -1;
+        protected int unicodeNameLength = -1;
 
         protected int imageSupport;
 
@@ -162,11 +162,12 @@ namespace k
         }
 
         /// <summary>
-        /// Maximum number of entries of the store, -1 for no limit.
+        /// Maximum length of a name holding characters outside the GSM alphabet, which the phone
+        /// stores in UCS2; -1 for no limit.
         /// </summary>
-        public int MaxEntries
+        public int UnicodeNameLength
         {
-            get { return maxEntries; }
+            get { return unicodeNameLength; }
         }
 
         public int ImageLimit { get { return imageLimit; } }
@@ -202,7 +203,23 @@ namespace k
                 return "";
             }
             int len = GetLength(iFlag);
+            if (iFlag == CapabilityFlag.NOM && unicodeNameLength > 0 && NeedsUnicode(iText) && (len <= 0 || unicodeNameLength < len))
+            {
+                len = unicodeNameLength;
+            }
             return (len > 0 && iText.Length > len) ? iText.Substring(0, len) : iText;
+        }
+
+        private static bool NeedsUnicode(string iText)
+        {
+            foreach (char c in iText)
+            {
+                if (c > 0x7F)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
@@ -259,7 +276,7 @@ namespace k
         {
             entries.Clear();
             mandatory.Clear();
-            maxEntries = -1;
+            unicodeNameLength = -1;
             imageSupport = 0;
             imageLimit = -1;
         }
@@ -356,10 +373,10 @@ namespace k
             Get(iFlag).MinCount = iCount;
         }
 
-        /// <summary>Declares the maximum number of entries of the store.</summary>
-        public void b(int iMaxEntries)
+        /// <summary>Declares the maximum length of a name stored in UCS2.</summary>
+        public void b(int iLength)
         {
-            maxEntries = iMaxEntries;
+            unicodeNameLength = iLength;
         }
 
         /// <summary>
@@ -453,7 +470,7 @@ namespace k
         public void A(Stream oStream)
         {
             BinaryWriter w = new BinaryWriter(oStream);
-            w.Write(maxEntries);
+            w.Write(unicodeNameLength);
             w.Write(imageSupport);
             w.Write(imageLimit);
             w.Write(imageMaxWidth);
@@ -488,7 +505,7 @@ namespace k
             try
             {
                 BinaryReader r = new BinaryReader(iStream);
-                maxEntries = r.ReadInt32();
+                unicodeNameLength = r.ReadInt32();
                 imageSupport = r.ReadInt32();
                 imageLimit = r.ReadInt32();
                 imageMaxWidth = r.ReadInt32();

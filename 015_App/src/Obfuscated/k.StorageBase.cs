@@ -1,6 +1,78 @@
 namespace k
 {
-    public abstract class StorageBase
+    using System;
+    using System.IO;
+
+    /// <summary>
+    /// A file tree cached in a folder on disk: the root folder (created by CreateTracker), the
+    /// cache folder of the file contents and the progress reporting of the transfers.
+    /// </summary>
+    public abstract class StorageBase : K.FileSystemAccess
     {
+        public delegate void ProgressHandler(string iLabel, int iPos, int iMax, int target, int unit);
+
+        /// <summary>
+        /// Root folder of the tree.
+        /// </summary>
+        protected Connections.FileFolder abw;
+
+        /// <summary>
+        /// Receives the progress of the transfers.
+        /// </summary>
+        protected ProgressHandler qb;
+
+        private readonly string cacheFolder;
+
+        protected StorageBase(string iCacheFolder)
+        {
+            cacheFolder = iCacheFolder;
+            if (!Directory.Exists(cacheFolder))
+            {
+                Directory.CreateDirectory(cacheFolder);
+            }
+        }
+
+        /// <summary>
+        /// Folder holding the cached files and the index of the tree.
+        /// </summary>
+        public string CacheFolder
+        {
+            get { return cacheFolder; }
+        }
+
+        public event ProgressHandler Progress
+        {
+            add { qb += value; }
+            remove { qb -= value; }
+        }
+
+        /// <summary>
+        /// Creates the root folder of the tree in abw.
+        /// </summary>
+        protected abstract void CreateTracker();
+
+        public override Connections.FileFolder Root
+        {
+            get
+            {
+                if (abw == null)
+                {
+                    CreateTracker();
+                }
+                return abw;
+            }
+        }
+
+        /// <summary>
+        /// The phone's file system service, through which the tree is read.
+        /// </summary>
+        public K.A Source
+        {
+            get
+            {
+                App.CallLists.PhoneBase phone = Phone;
+                return phone == null || phone.Driver == null ? null : phone.Driver.n();
+            }
+        }
     }
 }

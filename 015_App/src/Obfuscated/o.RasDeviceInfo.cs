@@ -1,6 +1,132 @@
 namespace o
 {
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// The dial-up (RAS) modem of a connected phone, kept per serial number so that the connection
+    /// manager can dial through the phone. The modem installer of the product is held here too.
+    /// </summary>
     public class RasDeviceInfo
     {
+        public delegate void DeviceChangedHandler(RasDeviceInfo iDevice);
+
+        #region Static
+
+        private static readonly Dictionary<string, RasDeviceInfo> devices = new Dictionary<string, RasDeviceInfo>();
+
+        private static DeviceChangedHandler changed;
+
+        private static DeviceChangedHandler removed;
+
+        private static N.ModemInfInstaller installer;
+
+        public static void AddDeviceChangedHandler(DeviceChangedHandler iHandler)
+        {
+            lock (devices)
+            {
+                changed -= iHandler;
+                changed += iHandler;
+            }
+        }
+
+        public static void AddDeviceRemovedHandler(DeviceChangedHandler iHandler)
+        {
+            lock (devices)
+            {
+                removed -= iHandler;
+                removed += iHandler;
+            }
+        }
+
+        /// <summary>
+        /// The modem of the phone; a phone no longer discovered loses its modem here.
+        /// </summary>
+        public static RasDeviceInfo GetDevice(string iSerialNumber)
+        {
+            RasDeviceInfo r = null;
+            bool gone = false;
+            lock (devices)
+            {
+                if (iSerialNumber != null && devices.TryGetValue(iSerialNumber, out r))
+                {
+                    if (M.SessionHandler.GetDevice(iSerialNumber) == null)
+                    {
+                        devices.Remove(iSerialNumber);
+                        gone = true;
+                    }
+                }
+            }
+            if (gone)
+            {
+                DeviceChangedHandler h = removed;
+                if (h != null)
+                {
+                    h(r);
+                }
+                return null;
+            }
+            return r;
+        }
+
+        /// <summary>
+        /// Records or refreshes the modem of a connected phone.
+        /// </summary>
+        public static void Update(IRasSource iSource)
+        {
+            if (iSource == null || !iSource.HasRasSupport())
+            {
+                return;
+            }
+            RasDeviceInfo r = new RasDeviceInfo(iSource.GetSerialNumber(), iSource.GetRasDeviceName());
+            lock (devices)
+            {
+                devices[r.SerialNumber] = r;
+            }
+            DeviceChangedHandler h = changed;
+            if (h != null)
+            {
+                h(r);
+            }
+        }
+
+        /// <summary>
+        /// Sets the product's modem installer.
+        /// </summary>
+        public static void B(N.ModemInfInstaller iInstaller)
+        {
+            installer = iInstaller;
+        }
+
+        public static N.ModemInfInstaller B()
+        {
+            return installer;
+        }
+
+        #endregion
+
+        private readonly string serialNumber;
+
+        private readonly string deviceName;
+
+        public RasDeviceInfo(string iSerialNumber, string iDeviceName)
+        {
+            serialNumber = iSerialNumber;
+            deviceName = iDeviceName;
+        }
+
+        public string SerialNumber
+        {
+            get { return serialNumber; }
+        }
+
+        public string DeviceName
+        {
+            get { return deviceName; }
+        }
+
+        public override string ToString()
+        {
+            return deviceName;
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System.IO;
+using System.Text;
+
 namespace App.Configuration
 {
     /// <summary>
@@ -29,6 +32,24 @@ namespace App.Configuration
         protected override string SubClassName
         {
             get { return entryName; }
+        }
+
+        /// <summary>
+        /// Writes the opening lines of the vCalendar 1.0 that wraps written items.
+        /// </summary>
+        public static void b(Stream iStream)
+        {
+            byte[] text = Encoding.ASCII.GetBytes("BEGIN:VCALENDAR\r\nVERSION:1.0\r\n");
+            iStream.Write(text, 0, text.Length);
+        }
+
+        /// <summary>
+        /// Writes the closing line of that vCalendar.
+        /// </summary>
+        public static void C(Stream iStream)
+        {
+            byte[] text = Encoding.ASCII.GetBytes("END:VCALENDAR\r\n");
+            iStream.Write(text, 0, text.Length);
         }
     }
 }

@@ -136,7 +136,7 @@ namespace App.Connectivity
                 attempt = attempt - 1;
             } while (attempt > 0);
             // Thrown only after every round has failed on a retryable error.
-            throw new UnknownException();
+            throw new App.Obex2.UnknownException();
         }
 
         protected override void OpenPort()

@@ -101,7 +101,7 @@ namespace App.Contacts
             }
             while (--retries > 0);
             Log.LogWarning("Port {0} throwing ATDisconnectedException", new object[] { iPortName });
-            throw new App.SyncAt.UnknownException();
+            throw new App.Obex2.UnknownException();
         }
 
         protected override void OpenPort()

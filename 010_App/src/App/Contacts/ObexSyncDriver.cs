@@ -86,7 +86,7 @@ namespace App.Contacts
                 // cast requires the channel to be a ModemPort.
                 int flushSec = mainSection.GetIntOrDefault( "OBEX2AT_FLUSH" , 0 );
                 if( flushSec > 0 )
-                    ((ModemPort)channel).Port.Discard(flushSec);
+                    ((ModemPort)channel).Port.DrainInput(flushSec * 1000);
             }
             finally 
             {

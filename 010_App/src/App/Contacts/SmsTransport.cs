@@ -18,7 +18,7 @@ namespace App.Contacts
 	/// <summary>
 	/// Summary description for Drv_gsm.
 	/// </summary>
-	public class SmsTransport : Devices.DeviceBase
+	public class SmsTransport : Devices.ISmsService
 	{
 		// objets membres
 		protected AtDriver driver;
@@ -536,7 +536,7 @@ namespace App.Contacts
             /// Collect all SMSs contents
             /// </summary>
             /// <param name="iChannel"></param>
-            public void Initialize(Channel iChannel)
+            public void SelectMemory(Channel iChannel)
             {
             }
 
@@ -549,7 +549,7 @@ namespace App.Contacts
             /// Messages already held are not refreshed, and IDs removed on the device stay in the
             /// collection.
             /// </summary>
-            public void ReadMessages(Channel iChannel, bool ignoreTZ)
+            public void ReadAllMessages(Channel iChannel, bool ignoreTZ)
             {
                 needToLoad = true;
 
@@ -586,7 +586,7 @@ namespace App.Contacts
                 }
                 catch
                 {
-                    throw new ErrorException(FileErrorCode.isNotSupported,"operation failed");
+                    throw new ErrorException(FileErrorCode.ENOSYS,"operation failed");
                 }
             }
 
@@ -632,7 +632,7 @@ namespace App.Contacts
                 catch
                 {
                     //rethrow error if ever appended
-                    throw new ErrorException(FileErrorCode.isNotSupported,"operation failed");
+                    throw new ErrorException(FileErrorCode.ENOSYS,"operation failed");
                 }
 
                 return iTexto;
@@ -646,7 +646,7 @@ namespace App.Contacts
             /// <param name="iStatus">SMS status <see cref="MessageStatus"/></param>
             /// <param name="refId">ID of the protocol unit allowing association between Report and sent message</param>
             /// <returns>The stored message</returns>
-            public ISmsMessage SaveMessageWithReference(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus, out int refId)
+            public ISmsMessage SaveMessageWithId(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus, out int refId)
             {
                 refId = -1;
                 return null;
@@ -676,7 +676,7 @@ namespace App.Contacts
             this.config = iCfg;
 			// Both the transport and its phone memory share this one sync client, so reads and
 			// writes go through the same session.
-			syncClient = new ObjectSyncClient(iConnector, SyncFlags.isAcceptResult);
+			syncClient = new ObjectSyncClient(iConnector, SyncFlags.SYNC_JOB8);
             phoneMemory = new MessageStore(iCfg, PhonebookSource.Phone, this.syncClient);
 		}
 
@@ -713,13 +713,13 @@ namespace App.Contacts
 
 		#region Memory Selection functions
 
-        public bool Connect(Channel iChannel)
+        public bool IsReady(Channel iChannel)
         {
             try
             {
                 // Connect succeeds unless Initialize throws. Any exception becomes false and its
                 // detail is lost.
-                this.phoneMemory.Initialize(iChannel);
+                this.phoneMemory.SelectMemory(iChannel);
             }
             catch (Exception )
             {
@@ -761,7 +761,7 @@ namespace App.Contacts
         /// "INBOX". The parent string is built the same way as in SaveMessage. The message gets the
         /// ID returned by WriteObject, and the method returns 0 when it succeeds.
         /// </summary>
-        public int SaveToOutbox(Channel iChannel, ISmsMessage iTexto)
+        public int StoreSms(Channel iChannel, ISmsMessage iTexto)
 		{
             ((SmsTransport.Message2)iTexto).status = "READ";
             ((SmsTransport.Message2)iTexto).box = "INBOX";
@@ -787,7 +787,7 @@ namespace App.Contacts
             }
             catch
             {
-                throw new ErrorException(FileErrorCode.isNotSupported, "operation failed");
+                throw new ErrorException(FileErrorCode.ENOSYS, "operation failed");
             }
             return 0;
         }
@@ -795,7 +795,7 @@ namespace App.Contacts
         #endregion
 		#region Réception d'SMSs
 
-		public ICollection ListMessages(Channel iChannel,  string memory, int index, bool ignoreTZ)
+		public ICollection ReadSmsList(Channel iChannel,  string memory, int index, bool ignoreTZ)
 		{
             return null;
 		}

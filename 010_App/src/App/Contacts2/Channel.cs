@@ -47,7 +47,7 @@ namespace App.Contacts2
 
 		protected ArrayList listeners = new ArrayList();
 
-		private OperationProgressHandler operationProgressHandler;
+		private App.Contacts.Sim.OperationProgressHandler operationProgressHandler;
 
 		protected DeviceCatalog.Port portInfo;
 
@@ -214,7 +214,7 @@ namespace App.Contacts2
 			}
 		}
 
-		public event OperationProgressHandler OpOnProgress
+		public event App.Contacts.Sim.OperationProgressHandler OpOnProgress
 		{
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add

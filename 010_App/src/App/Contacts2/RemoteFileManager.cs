@@ -236,7 +236,7 @@ namespace App.Contacts2
                 // 18 = ERROR_NO_MORE_FILES
                 if (RapiNativeMethods.CeGetLastError() != 18)
                 {
-                    throw new RapiBaseException("Unable to find files with pattern '" + pattern + "'.", new RapiException());                
+                    throw new App.VCardMessaging.RapiException2("Unable to find files with pattern '" + pattern + "'.", new RapiException());                
                 }
             }
             else

@@ -145,10 +145,10 @@ namespace App.Contacts2
 		/// operation is marked with that error without being attempted. Other exceptions stay with
 		/// their own operation.
 		/// </summary>
-		public virtual void ApplyOperations(Channel iChannel, ObexSetIdOperation[] iOperations, OperationProgressHandler iProgress)
+		public virtual void ApplyOperations(Channel iChannel, IContact[] iOperations, OperationProgressHandler iProgress)
 		{
 			Exception exception = null;
-			foreach (ObexSetIdOperation Operation in iOperations)
+			foreach (IContact Operation in iOperations)
 			{
 				if (exception != null)
 				{

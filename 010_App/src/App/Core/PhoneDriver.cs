@@ -185,7 +185,7 @@ namespace App.Core
                         {
                             MmsStorage = new Devices.MmsStorage(this);
 
-                            if (!MmsStorage.IsAvailable(iChannel))
+                            if (!MmsStorage.Enable(iChannel))
                             {
                                 MmsStorage = null;
                             }

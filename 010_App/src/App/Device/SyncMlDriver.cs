@@ -44,7 +44,7 @@ namespace App.Device
         private IPhonebookStore m_cVCardApi;
         private IEventStore     m_cVEventApi;
         private IEventStore     m_cVTodoApi;
-        private SmsService      m_cVSMSApi;
+        private ISmsService     m_cVSMSApi;
         private Dictionary<string, string> m_mapUri2Alea = new Dictionary<string, string>();
         #endregion
 
@@ -231,7 +231,7 @@ namespace App.Device
         public IPhonebookStore                      VCardApi            { get { return m_cVCardApi;                 } }
         public IEventStore                          VEventApi           { get { return m_cVEventApi;                } }
         public IEventStore                          VTodoApi            { get { return m_cVTodoApi;                 } }
-        public SmsService                           VSMSApi    { get { return m_cVSMSApi;        } }
+        public ISmsService                          VSMSApi    { get { return m_cVSMSApi;        } }
         public int                                  SessionId           { get { return session.SessionID;    } }
 
         public static bool                          Supported           { get { return wrapperSupported  ;              } 
@@ -378,7 +378,7 @@ namespace App.Device
                                     if (s=="VCARD")	{ m_cVCardApi  = new VCardSyncSource(iDriver.IniFile.MainSection, this); if(!m_cVCardApi.Initialize(iChannel)) { m_cVCardApi = null; }  }
                                     else if (s=="VEVENT") {m_cVEventApi = new VEventSyncSource(iDriver.IniFile.MainSection, "VEVENT", this); if(!m_cVEventApi.Open(iChannel)) { m_cVEventApi = null; }  }
                                     else if (s=="VTODO") {m_cVTodoApi  = new VEventSyncSource(iDriver.IniFile.MainSection, "VTODO", this); if(!m_cVTodoApi.Open(iChannel)) { m_cVTodoApi = null; }  }
-                                    else if (s=="VMSG")	{ m_cVSMSApi = new SmsTransport(syncIni , this); if( !m_cVSMSApi.Connect(iChannel) ) { m_cVSMSApi = null; }  }
+                                    else if (s=="VMSG")	{ m_cVSMSApi = new SmsTransport(syncIni , this); if( !m_cVSMSApi.IsReady(iChannel) ) { m_cVSMSApi = null; }  }
                                 }
                                 logger.Warning(credit);
                             }

@@ -216,7 +216,7 @@ namespace App.Device
 			// the cache key and the return value.
 			if( iId == null ) // New entry
 			{
-				RawContact	sml_card;
+				App.Core.ItemProvider.RawContact	sml_card;
 				lgCard.ToRawContact(out sml_card);
 
 				int recordID;
@@ -249,7 +249,7 @@ namespace App.Device
 				// message.
 				if( int.TryParse(iId,out record) )
 				{
-					RawContact	sml_card;
+					App.Core.ItemProvider.RawContact	sml_card;
 					lgCard.ToRawContact(out sml_card);
 
 					if( SIM )
@@ -293,7 +293,7 @@ namespace App.Device
 		/// <param name="iChannel">The communication channel.</param>
 		/// <param name="iOperations">The operation list representing the multiple entries operations (write or erase entries). Can't be null.</param>
 		/// <param name="iProgress">The provided progress handler to send progress events defined on the API. Can't be null.</param>
-		public override void ApplyOperations(Channel iChannel, PhonebookOperation[] iOperations, OperationProgressHandler iProgress )
+		public override void ApplyOperations(Channel iChannel, IContact[] iOperations, OperationProgressHandler iProgress )
 		{
 			base.ApplyOperations(iChannel, iOperations, iProgress);
 			return;

@@ -473,7 +473,7 @@ namespace App.Hotspots
       /// This deletes by writing an empty entry at the contact's Id. The call is ignored when the
       /// contact is not in this memory's list.
       /// </summary>
-      public virtual void DeleteContact(Channel iChannel, Contact iContact)
+      public virtual void RemoveContact(Channel iChannel, Contact iContact)
       {
         api.EnsureInitialized(iChannel);
         Monitor.Enter(iChannel.SyncRoot);
@@ -545,7 +545,7 @@ namespace App.Hotspots
       /// This writes, meaning creates or overwrites, the contact at its Id. With CPBW_AUTOID on an
       /// unused slot it sends id 0, and the phone picks the slot.
       /// </summary>
-      public virtual void RemoveContact(Channel iChannel, Contact iContact)
+      public virtual void SaveContact(Channel iChannel, Contact iContact)
       {
         api.EnsureInitialized(iChannel);
         Monitor.Enter(iChannel.SyncRoot);
@@ -751,7 +751,7 @@ namespace App.Hotspots
               // not all operators follow the protocol
               usedSlots[c.Id - minIndex] = true;
               api.CurChannel.CheckOk();
-              RemoveContact(iChannel, iContact);
+              SaveContact(iChannel, iContact);
             }
             else
             {
@@ -829,7 +829,7 @@ namespace App.Hotspots
           c.Email = usimEMail;
           c.Group = usimGroup;
           c.Text = usimNotes;
-          RemoveContact(iChannel, c);
+          SaveContact(iChannel, c);
           // The slot is marked only after the write succeeds. A failure throws before the contact
           // is added to the list.
           usedSlots[c.Id - minIndex] = true;
@@ -1090,15 +1090,15 @@ namespace App.Hotspots
       int cpbsq;
       string response = "";
       string at = config.GetStringOrDefault("CPBS_Q_CMD", "AT+CPBS=?");
-      bool cached = ((PhoneDriver)driver).ATCommandsCache.CacheInfoExists(at);
+      bool cached = ((PhoneDriver)driver).ATCommandsCache.IsCached(at);
       if (!cached)
       {
         response = c.Query(at);
-        ((PhoneDriver)driver).ATCommandsCache.CacheInfo(at, response);
+        ((PhoneDriver)driver).ATCommandsCache.StoreValue(at, response);
       }
       else
       {
-        response = ((PhoneDriver)driver).ATCommandsCache.GetCacheInfo(at);
+        response = ((PhoneDriver)driver).ATCommandsCache.GetCachedValue(at);
       }
 
       // Test for phone saying "YOU CAN JUST OPEN ONE MEMORY" when queried for available ones

@@ -10,7 +10,7 @@ namespace App.Hotspots
 	/// Adds Rapi Exception informations.
 	/// </remarks>
     [Serializable]
-	public class RapiException : RapiBaseException
+	public class RapiException : App.VCardMessaging.RapiException2
 	{
 
 		#region Constructors

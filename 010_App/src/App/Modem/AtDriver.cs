@@ -45,7 +45,7 @@ namespace App.Modem {
 		
         protected RasService rasApi;
         protected SmsApi smsApi;
-		protected ITextoApi textoApi;
+		protected ISmsService textoApi;
 		protected VoiceCallControl dialApi;
 		protected ModemController infoApi;
 		protected MuxInitializer muxApi;
@@ -689,7 +689,7 @@ namespace App.Modem {
                     {
                         if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATTextoApi init");
                         textoApi = new GsmSmsService(this, iniFile.MainSection);
-                        if (!textoApi.Initialize(channel))
+                        if (!textoApi.IsReady(channel))
                         {
                             textoApi = null;
                             if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATTextoApi Failed");
@@ -856,7 +856,7 @@ namespace App.Modem {
             get { return smsApi; }
         }
 
-        public override ITextoApi TextoApi
+        public override ISmsService TextoApi
         {
             get { return textoApi; }
         }
@@ -911,7 +911,7 @@ namespace App.Modem {
                 if (iniFile.MainSection.IsTrue("HAS_MMS_API") &&
                     iniFile.MainSection.IsTrue("HAS_RAS_API") && mmsSendApi == null)
                 {
-                    mmsSendApi = new MmsSender(this);
+                    mmsSendApi = new App.Connectivity.MmsSender(this);
                     mmsSendReady = mmsSendApi.Start(null);
                 }
 

@@ -7,6 +7,8 @@ using App.Contacts;
 using App.Contacts2;
 using App.Obex;
 using ConnectionModel;
+using ConnectionState2 = Quasato.Connection.ConnectionProfile.ConnectionState2;
+using ConnectionStateEventArgs = ConnectionModel.ConnectionStateEventArgs;
 
 namespace App.Ndis
 {

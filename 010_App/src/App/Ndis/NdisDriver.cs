@@ -134,7 +134,7 @@ namespace App.Ndis
                 if (iChannel.PortInfo.Protocol == ProtocolKind.QualcommNdis)
                     ndisApi = new NdisQualcommApi(this);
                 if (iChannel.PortInfo.Protocol == ProtocolKind.IceraATSwitchable)
-                    ndisApi = new Devices.F(this);
+                    ndisApi = new Devices.NdisIceraApi(this);
             }
         }
 

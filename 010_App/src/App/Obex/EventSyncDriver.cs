@@ -280,13 +280,13 @@ namespace App.Obex
 			{
 				EventRecord record = (EventRecord)Records[iId];
 				CalendarEntry entry = new CalendarEntry(ClassName2);
-				entry.AddField(new CardField("CATEGORIES", "NONE"));
-				entry.AddField(new CardField("PRIORITY", "1"));
-				entry.AddField(new CardField("SUMMARY", record.Title));
-				entry.AddField(new CardField("DESCRIPTION", record.Description));
-				entry.AddField(new CardField("LOCATION", record.Location));
-				entry.AddField(new CardField("DTSTART", VCard.FormatDateTime(record.Start)));
-				entry.AddField(new CardField("DTEND", VCard.FormatDateTime(record.End)));
+				entry.AddField(new VCardField("CATEGORIES", "NONE"));
+				entry.AddField(new VCardField("PRIORITY", "1"));
+				entry.AddField(new VCardField("SUMMARY", record.Title));
+				entry.AddField(new VCardField("DESCRIPTION", record.Description));
+				entry.AddField(new VCardField("LOCATION", record.Location));
+				entry.AddField(new VCardField("DTSTART", VCard.FormatDateTime(record.Start)));
+				entry.AddField(new VCardField("DTEND", VCard.FormatDateTime(record.End)));
 				return entry;
 			}
 			return null;

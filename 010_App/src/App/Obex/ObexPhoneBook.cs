@@ -140,9 +140,9 @@ namespace App.Obex
 				B.VCard card=new B.VCard();
 				cardsById=new Hashtable();
 				
-				while (card.ParseStream(mem,false))
+				while (card.Read(mem,false))
 				{
-					B.VCardProperty prop=card.GetField("X-IRMC-LUID");
+					B.VCardField prop=card.GetField("X-IRMC-LUID");
 					if (prop!=null) 
 					{
 						oIds.Add(prop.Text);
@@ -179,7 +179,7 @@ namespace App.Obex
 
 					mem.Position=0;
 					retVal=new B.VCard();
-					if (!retVal.ParseStream(mem,false))
+					if (!retVal.Read(mem,false))
 					{
 						retVal=null;
                     }
@@ -544,9 +544,9 @@ namespace CountedFields
 				B.VCard card=new B.VCard();
 				cardsById=new Hashtable();
 				
-				while (card.ParseStream(mem,false))
+				while (card.Read(mem,false))
 				{
-					B.VCardProperty prop=card.GetField("X-IRMC-LUID");
+					B.VCardField prop=card.GetField("X-IRMC-LUID");
 					if (prop!=null &&  !(cardsById.ContainsKey(prop.Text)))
 					{
 						oIds.Add(prop.Text);
@@ -583,7 +583,7 @@ namespace CountedFields
 
 					mem.Position=0;
 					retVal=new B.VCard();
-					if (!retVal.ParseStream(mem,false))
+					if (!retVal.Read(mem,false))
 					{
 						retVal=null;
                     }

@@ -1,5 +1,6 @@
 namespace App.Obex
 {
+    using VCard = App.Configuration.VCard;
     using App.Configuration;
     using App.Contacts;
     using App.Contacts2;
@@ -61,12 +62,12 @@ namespace App.Obex
                 this.SyncAgent.GetCategoryCounts((AtChannel)iChannel, this.ClassName2, out this.StoredEventCount, out this.StoredMaxSlots);
                 byte[] data = this.SyncAgent.GetCapabilityBlob((AtChannel)iChannel, this.ClassName2);
                 CalendarDocument item = new CalendarDocument(this.ClassName2);
-                item.b(new MemoryStream(data), true);
+                item.Read(new MemoryStream(data), true);
                 string s = item.GetTextOr("VERSION", "1.0");
                 // The version is parsed with en-US rules so "1.0" reads the same on any system
                 // culture; a non-numeric value throws and the open fails.
                 this.EventVersion = float.Parse(s, new CultureInfo("en-US"));
-                VCardProperty mVar = item.GetField("CATEGORIES");
+                VCardField mVar = item.GetField("CATEGORIES");
                 if (mVar != null)
                 {
                     List<string> list = new List<string>();
@@ -143,11 +144,11 @@ namespace App.Obex
             }
         }
 
-        public override N GetEvent2(Channel iChannel, string iId)
+        public override CalendarEntry GetEvent2(Channel iChannel, string iId)
         {
-            MemoryStream stream = new MemoryStream(this.SyncAgent.a((AtChannel)iChannel, iId));
-            N n = new N(this.ClassName2);
-            ((VCard) n).b(stream);
+            MemoryStream stream = new MemoryStream(this.SyncAgent.ReadObjectData((AtChannel)iChannel, iId));
+            CalendarEntry n = new CalendarEntry(this.ClassName2);
+            n.Read(stream);
             return n;
         }
 
@@ -156,14 +157,14 @@ namespace App.Obex
             this.SyncAgent.DeleteObject((AtChannel)iChannel, iId);
         }
 
-        public override string SaveEvent(Channel iChannel, N iEvent, string iId)
+        public override string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId)
         {
             MemoryStream stream = new MemoryStream();
-            // Calls to N.b and N.C put the encoded event between them in the same stream.
-            N.b(stream);
-            ((VCard) iEvent).WriteCard(stream, new EncoderSettings());
-            N.C(stream);
-            return this.SyncAgent.A((AtChannel)iChannel, "VCAL", null, stream.ToArray(), iId);
+            // Calls to CalendarEntry.b and CalendarEntry.C put the encoded event between them in the same stream.
+            CalendarEntry.b(stream);
+            iEvent.WriteCard(stream, new EncoderSettings());
+            CalendarEntry.C(stream);
+            return this.SyncAgent.UploadObjectData((AtChannel)iChannel, "VCAL", null, stream.ToArray(), iId);
         }
 
         public override string ExportEvents(Channel iChannel)

@@ -427,21 +427,21 @@ namespace App.Phonebook
 
 				RecurrenceRule cRRule = new RecurrenceRule(sRRule);
 
-				if (cRRule.Kind == RecurrenceRule.RuleKind.Yearly)
+				if (cRRule.Kind == RecurrenceRule.Yearly)
 				{
 					// Yearly and monthly codes can be configured per phone. Weekly and daily codes
 					// are fixed.
 					repeatType = iChannel.Driver.IniFile.MainSection.GetInt("VEVENT_PERIODICITY_CODE_YEARLY", 5);
 				}
-				else if (cRRule.Kind == RecurrenceRule.RuleKind.Monthly)
+				else if (cRRule.Kind == RecurrenceRule.MonthlyByPosition)
 				{
 					repeatType = iChannel.Driver.IniFile.MainSection.GetInt("VEVENT_PERIODICITY_CODE_MONTHLY", 3);
 				}
-				else if (cRRule.Kind == RecurrenceRule.RuleKind.Weekly)
+				else if (cRRule.Kind == RecurrenceRule.Weekly)
 				{
 					repeatType = 2;
 				}
-				else if (cRRule.Kind == RecurrenceRule.RuleKind.Daily)
+				else if (cRRule.Kind == RecurrenceRule.Daily)
 				{
 					repeatType = 1;
 				}
@@ -461,13 +461,13 @@ namespace App.Phonebook
 					// bit 0. The start weekday is always set. For a Monday start (iOffset 7) with
 					// no extra days, the mask is 1<<6 = 64.
 					int iOffset = 6+(int) myStart.DayOfWeek;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Sunday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Sunday) == RecurrenceRule.WeekdayMask.Sunday)) ? (1 << ((iOffset)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Monday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Monday) == RecurrenceRule.WeekdayMask.Monday)) ? (1 << ((iOffset-1)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Tuesday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Tuesday) == RecurrenceRule.WeekdayMask.Tuesday)) ? (1 << ((iOffset-2)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Wednesday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Wednesday) == RecurrenceRule.WeekdayMask.Wednesday)) ? (1 << ((iOffset-3)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Thursday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Thursday) == RecurrenceRule.WeekdayMask.Thursday)) ? (1 << ((iOffset-4)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Friday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Friday) == RecurrenceRule.WeekdayMask.Friday)) ? (1 << ((iOffset-5)%7)) : 0;
-					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Saturday || ((cRRule.DaysOfWeek & RecurrenceRule.WeekdayMask.Saturday) == RecurrenceRule.WeekdayMask.Saturday)) ? (1 << ((iOffset-6)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Sunday || ((cRRule.DaysOfWeek & RecurrenceRule.Sunday) == RecurrenceRule.Sunday)) ? (1 << ((iOffset)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Monday || ((cRRule.DaysOfWeek & RecurrenceRule.Monday) == RecurrenceRule.Monday)) ? (1 << ((iOffset-1)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Tuesday || ((cRRule.DaysOfWeek & RecurrenceRule.Tuesday) == RecurrenceRule.Tuesday)) ? (1 << ((iOffset-2)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Wednesday || ((cRRule.DaysOfWeek & RecurrenceRule.Wednesday) == RecurrenceRule.Wednesday)) ? (1 << ((iOffset-3)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Thursday || ((cRRule.DaysOfWeek & RecurrenceRule.Thursday) == RecurrenceRule.Thursday)) ? (1 << ((iOffset-4)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Friday || ((cRRule.DaysOfWeek & RecurrenceRule.Friday) == RecurrenceRule.Friday)) ? (1 << ((iOffset-5)%7)) : 0;
+					repeatOnDay += (myStart.DayOfWeek == DayOfWeek.Saturday || ((cRRule.DaysOfWeek & RecurrenceRule.Saturday) == RecurrenceRule.Saturday)) ? (1 << ((iOffset-6)%7)) : 0;
 				}
 		
 				if (repeatType == 3 || repeatType == 5) //monthly, year

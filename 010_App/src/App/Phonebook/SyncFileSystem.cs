@@ -230,7 +230,7 @@ namespace App.Phonebook
                 {
                     foreach (string s in r.SupportedTypes)
                     {
-                        string[] t = MimeTypes.GetExtensions(s);
+                        string[] t = MimeTypes.GetExtensionsByCategory(s);
 
                         foreach (string u in t)
                         {
@@ -394,7 +394,7 @@ namespace App.Phonebook
 
                             if (v != null)
                             {
-                                string w = MimeTypes.GetMimeType(v);
+                                string w = MimeTypes.GetMimeTypeForExtension(v);
 
                                 if (w != null)
                                 {
@@ -425,7 +425,7 @@ namespace App.Phonebook
                             break;
                         }
 
-                        string ap = MimeTypes.GetMimeType(z[0].Replace("\"", "").Replace(".", ""));
+                        string ap = MimeTypes.GetMimeTypeForExtension(z[0].Replace("\"", "").Replace(".", ""));
 
                         // Types already taken from the capabilities are not added twice.
                         if (ap != null && r.IndexOf(ap) == -1)

@@ -16,7 +16,7 @@ using Devices;
 
 namespace App.SyncAt
 {
-    public class GsmSmsService : ModemSmsBase
+    public class GsmSmsService : ISmsService
     {
         #region Campos
 
@@ -83,7 +83,7 @@ namespace App.SyncAt
 
         #endregion
 
-        public bool Initialize(Channel iChannel)
+        public bool IsReady(Channel iChannel)
         {
             AtChannel chn = (AtChannel) iChannel;
             Driver = (AtDriver) chn.Driver;
@@ -103,17 +103,17 @@ namespace App.SyncAt
                 }
             }
 
-            try { simMemory.RefreshMemoryStatus(iChannel); }
+            try { simMemory.SelectMemory(iChannel); }
             catch { simMemory = null; }
 
-            try { phoneMemory.RefreshMemoryStatus(iChannel); }
+            try { phoneMemory.SelectMemory(iChannel); }
             catch { phoneMemory = null; }
 
             // Si simMemory y phoneMemory son null => la memoria es MT y usamos phoneMemory a secas
             if (simMemory == null && phoneMemory == null)
             {
                 phoneMemory = new MemoryAccess(Driver, Config, PhonebookSource.Mixed);
-                try { phoneMemory.RefreshMemoryStatus(iChannel); }
+                try { phoneMemory.SelectMemory(iChannel); }
                 catch { phoneMemory = null; }
             }
             if (StorageHandler != null && !StorageHandler.Initialize(chn))
@@ -154,7 +154,7 @@ namespace App.SyncAt
             };
         }
 
-        public int SendMessage(Channel iChannel, ISmsMessage iTexto)
+        public int StoreSms(Channel iChannel, ISmsMessage iTexto)
         {
             AtChannel chn = (AtChannel) iChannel;
             Driver = (AtDriver) chn.Driver;
@@ -243,7 +243,7 @@ namespace App.SyncAt
         ///     True si ignoramos timezone, False si no lo ignoramos.
         /// </param>
         /// <returns>Colección de mensajes</returns>
-        public ICollection ReadMessage(Channel iChannel, String memory, int index, bool ignoreTZ)
+        public ICollection ReadSmsList(Channel iChannel, String memory, int index, bool ignoreTZ)
         {
             AtChannel chn = (AtChannel)iChannel;
             Driver = (AtDriver)chn.Driver;
@@ -257,11 +257,11 @@ namespace App.SyncAt
                 switch (memory.ToUpper())
                 {
                     case "SM":
-                        simMemory.FillMessage(iChannel, ignoreTZ, ref texto);
+                        simMemory.ReadMessage(iChannel, ignoreTZ, ref texto);
                         break;
                     case "ME":
                     case "MT":
-                        phoneMemory.FillMessage(iChannel, ignoreTZ, ref texto);
+                        phoneMemory.ReadMessage(iChannel, ignoreTZ, ref texto);
                         break;
                 }
 
@@ -365,7 +365,7 @@ namespace App.SyncAt
             public int MemoryUsed { get { return this.UsedCount; } }
             public int MemoryTotal { get { return this.TotalCount; } }
 
-            public void RefreshMemoryStatus(Channel iChannel)
+            public void SelectMemory(Channel iChannel)
             {
                 AtChannel chn = (AtChannel)iChannel;
                 Driver = (AtDriver)chn.Driver;
@@ -409,12 +409,12 @@ namespace App.SyncAt
             /// <param name="iChannel">Canal de comunicaciones</param>
             /// <param name="ignoreTZ">True si hay que ignorar el TimeZone, False si no.</param>
             /// <param name="texto">Texto tratado y decodificado de salida</param>
-            public void FillMessage(Channel iChannel, bool ignoreTZ, ref ISmsMessage texto)
+            public void ReadMessage(Channel iChannel, bool ignoreTZ, ref ISmsMessage texto)
             {
                 AtChannel chn = (AtChannel)iChannel;
                 lock (chn.SyncRoot)
                 {
-                    this.RefreshMemoryStatus(iChannel);
+                    this.SelectMemory(iChannel);
 
                     ISmsMessage tmpTexto = this.ReadMessageAt(iChannel, int.Parse(texto.ID), ignoreTZ);
                     if (tmpTexto != null) texto = tmpTexto;
@@ -586,7 +586,7 @@ namespace App.SyncAt
             /// Método que rellena todos los mensajes de esta memoria en la colección
             /// </summary>
             /// <param name="iChannel"></param>
-            public void LoadAll(Channel iChannel, bool ignoreTZ)
+            public void ReadAllMessages(Channel iChannel, bool ignoreTZ)
             {
                 //No hace falta volver a recargarselo
                 this.needToLoad = false;
@@ -600,7 +600,7 @@ namespace App.SyncAt
                     this.messages.Clear();
 
                     chn.ReportProgress(-1, -1);
-                    this.RefreshMemoryStatus(iChannel);
+                    this.SelectMemory(iChannel);
 
                     int index = 0, tmpIndx = 1;
 
@@ -649,7 +649,7 @@ namespace App.SyncAt
                     String sDelete;
                     int iTimeOut;
 
-                    this.RefreshMemoryStatus(iChannel);
+                    this.SelectMemory(iChannel);
 
                     sDelete = Config.GetStringOrDefault("CMGD_CMD", "AT+CMGD={id}");
                     sDelete = sDelete.Replace("{id}", oTexto.ID.ToString());
@@ -682,7 +682,7 @@ namespace App.SyncAt
                 }
             }
 
-            public ISmsMessage StoreMessage(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus)
+            public ISmsMessage SaveMessage(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus)
             {
                 //Prototipo:
                 //+CMGW: <index>
@@ -694,7 +694,7 @@ namespace App.SyncAt
 
                 lock (chn.SyncRoot)
                 {
-                    this.RefreshMemoryStatus(iChannel);
+                    this.SelectMemory(iChannel);
 
                     int icTimeout = int.Parse(Config.GetStringOrDefault("CMGW_TO", "10000"));
 
@@ -739,7 +739,7 @@ namespace App.SyncAt
                 }
             }
 
-            public ISmsMessage StoreAndSend(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus, out int refId)
+            public ISmsMessage SaveMessageWithId(Channel iChannel, ISmsMessage iTexto, MessageStatus iStatus, out int refId)
             {
                 //Prototipo:
                 //+CMGW: <index>
@@ -749,7 +749,7 @@ namespace App.SyncAt
                 AtChannel chn = (AtChannel)iChannel;
                 Driver = (AtDriver)chn.Driver;
 
-                ISmsMessage loReqRep = this.StoreMessage(iChannel, iTexto, iStatus);
+                ISmsMessage loReqRep = this.SaveMessage(iChannel, iTexto, iStatus);
 
                 int liTempori = int.Parse(Config.GetStringOrDefault("STORE_AND_SEND_TEMPORIZATION", "0"));
                 Thread.Sleep(liTempori);
@@ -854,10 +854,10 @@ namespace App.SyncAt
 
             public IList<ISmsMessage> ReadMessages(Channel channel)
             {
-                return TakeByStatus(channel, MessageStatus.Unsent);
+                return ReadMessagesByStatus(channel, MessageStatus.Unsent);
             }
 
-            public IList<ISmsMessage> TakeByStatus(Channel channel, MessageStatus status)
+            public IList<ISmsMessage> ReadMessagesByStatus(Channel channel, MessageStatus status)
             {
                 IList<ISmsMessage> texts = new List<ISmsMessage>();
 
@@ -871,11 +871,11 @@ namespace App.SyncAt
                             switch (memory)
                             {
                                 case "SM":
-                                    texts.Add(Gateway.SimMemory.StoreMessage(channel, message, status));
+                                    texts.Add(Gateway.SimMemory.SaveMessage(channel, message, status));
                                     break;
                                 case "ME":
                                 case "MT":
-                                    texts.Add(Gateway.PhoneMemory.StoreMessage(channel, message, status));
+                                    texts.Add(Gateway.PhoneMemory.SaveMessage(channel, message, status));
                                     break;
                             }
                         }
@@ -901,11 +901,11 @@ namespace App.SyncAt
                             switch (memory)
                             {
                                 case "SM":
-                                    result.Add(Gateway.SimMemory.StoreAndSend(channel, message, MessageStatus.Unsent, out refId));
+                                    result.Add(Gateway.SimMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
                                     break;
                                 case "ME":
                                 case "MT":
-                                    result.Add(Gateway.PhoneMemory.StoreAndSend(channel, message, MessageStatus.Unsent, out refId));
+                                    result.Add(Gateway.PhoneMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
                                     break;
                             }
                         }

@@ -1,4 +1,5 @@
 namespace App.SyncAt {
+    using VCard = App.Configuration.VCard;
     using Animation;
     using App.Configuration;
     using App.Contacts;
@@ -33,7 +34,7 @@ namespace App.SyncAt {
         /// {20, 15, 0, ...}. oLengthes always has 10 slots so callers can index it without
         /// checking; unset or skipped slots stay 0.
         /// </summary>
-        protected static void ParseFieldLayout(VCardProperty iField, out int oCount, out int oCaps, out int[] oLengthes)
+        protected static void ParseFieldLayout(VCardField iField, out int oCount, out int oCaps, out int[] oLengthes)
         {
             oLengthes = new int[10];
             oCount = 0;
@@ -138,7 +139,7 @@ namespace App.SyncAt {
             {
                 VCard item = new VCard();
                 byte[] x = this.SyncAgent.GetCapabilityBlob((AtChannel)iChannel, "VCARDS");
-                item.b(new MemoryStream(x), true);
+                item.Read(new MemoryStream(x), true);
                 // Lines of the written cards are limited to 0x80 characters.
                 this.encoderParams.MaxLineLength = 0x80;
                 string str = item.GetTextOr("VERSION", "2");
@@ -253,15 +254,15 @@ namespace App.SyncAt {
             MemoryStream stream = null;
             if (this.SyncAgent.Version >= 0xc8)
             {
-                stream = new MemoryStream(this.SyncAgent.a((AtChannel)iChannel, iId));
+                stream = new MemoryStream(this.SyncAgent.ReadObjectData((AtChannel)iChannel, iId));
             }
             else
             {
                 stream = new MemoryStream(this.SyncAgent.ReadPhonebookEntry((AtChannel)iChannel, iId));
             }
             VCard item = new VCard();
-            item.b(stream);
-            VCardProperty mVar = item.GetField("X-OBBEMEX-URI-IMG");
+            item.Read(stream);
+            VCardField mVar = item.GetField("X-OBBEMEX-URI-IMG");
             if (mVar != null)
             {
                 try
@@ -290,7 +291,7 @@ namespace App.SyncAt {
                                 }
                                 stream = new MemoryStream();
                                 original.Save(stream, ImageFormat.Jpeg);
-                                item.AddField(new VCardProperty("PHOTO", stream.ToArray()));
+                                item.AddField(new VCardField("PHOTO", stream.ToArray()));
                                 // The URI field is dropped only once the photo has been added, so
                                 // a failed fetch leaves it on the card.
                                 item.RemoveFieldsNamed("X-OBBEMEX-URI-IMG");
@@ -334,11 +335,11 @@ namespace App.SyncAt {
             bool flag = iCard.GetField("PHOTO") == null;
             if (flag && this.config.GetBoolOrDefault("OBBEMEX_VCF_CREATE_EMPTY_PHOTO", true))
             {
-                iCard.AddField(new VCardProperty("PHOTO", ""));
+                iCard.AddField(new VCardField("PHOTO", ""));
             }
             if ((iCard.GetField("BDAY") == null) && this.config.GetBoolOrDefault("OBBEMEX_VCF_CREATE_EMPTY_BDAY", true))
             {
-                iCard.AddField(new VCardProperty("BDAY", ""));
+                iCard.AddField(new VCardField("BDAY", ""));
             }
             // When the card brings its own photo, the separate image link is removed so the card's
             // photo is the one used.
@@ -355,7 +356,7 @@ namespace App.SyncAt {
             }
             if (this.SyncAgent.Version >= 0xc8)
             {
-                return this.SyncAgent.A((AtChannel)iChannel, "VCRD", null, stream.ToArray(), iId);
+                return this.SyncAgent.UploadObjectData((AtChannel)iChannel, "VCRD", null, stream.ToArray(), iId);
             }
             return this.SyncAgent.A((AtChannel)iChannel, stream.ToArray(), iId);
         }

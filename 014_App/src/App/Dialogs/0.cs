@@ -7,7 +7,7 @@ namespace App.Dialogs
         System.Boolean IsWirelessConnection { get; }
         System.Boolean IsMassStorageDevice { get; }
         System.Boolean IsDirectSyncCompliant { get; }
-        global::Calls.IDevice DefaultPhonebookMobile { get; }
+        global::Drivers.IDevice DefaultPhonebookMobile { get; }
         System.Boolean UserActionInProgress { get; }
 
         void OnKeyDown(System.Object sender, System.Windows.Forms.KeyEventArgs e);
@@ -17,13 +17,13 @@ namespace App.Dialogs
         System.Boolean TryDisconnect();
         System.Boolean IsSynchronizing();
         System.Boolean CanSynchronize();
-        void SwitchPhone(global::B.ConnectedPhone phoneToSwitch, SwitchTarget switchTo);
-        void OnPhoneChanged(System.Object sender, global::B.ConnectedPhone phone);
+        void SwitchPhone(global::App.CallLists.PhoneBase phoneToSwitch, SwitchTarget switchTo);
+        void OnPhoneChanged(System.Object sender, global::App.CallLists.PhoneBase phone);
         void Refresh();
-        System.Boolean IsDeviceSupported(global::Calls.IDevice device);
-        System.Boolean CanUsePhone(global::Calls.IDevice phone);
-        System.Boolean IsPhoneReady(global::Calls.IDevice phone);
-        void SelectNode(global::Calls.IDevice phone, global::ConnectionParameters.y.CallHistoryCategory intialNode);
+        System.Boolean IsDeviceSupported(global::Drivers.IDevice device);
+        System.Boolean CanUsePhone(global::Drivers.IDevice phone);
+        System.Boolean IsPhoneReady(global::Drivers.IDevice phone);
+        void SelectNode(global::Drivers.IDevice phone, global::ConnectionParameters.SettingsForm.SettingsPage intialNode);
         void ResetSession();
         void StartSession();
     }
@@ -64,7 +64,7 @@ namespace App.Dialogs
     {
         void CancelImport();
         void Import();
-        global::Calls.IDevice Device
+        global::Drivers.IDevice Device
         {
             get;
             set;

@@ -4,8 +4,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using App.Common;
 using App.Logging;
-using B;
-using Calls;
+using App.CallLists;
+using Drivers;
 
 namespace App.Dialogs
 {
@@ -101,15 +101,15 @@ namespace App.Dialogs
 		private F detailPopup;
 		private Hashtable pluginHandlers;
 		private System.Windows.Forms.Timer statusTimer;
-		protected X dashboardContext;
-		private ConnectedPhone phone;
+		protected IPhoneSession dashboardContext;
+		private PhoneBase phone;
 		private bool busy;
 
 		/// <summary>
 		/// These pass-through properties read dashboardContext without a null check and throw if it
 		/// is not set yet.
 		/// </summary>
-		public global::l.J ConnectionStatus
+		public global::l.DashboardStatus ConnectionStatus
 		{
 			get
 			{
@@ -157,12 +157,12 @@ namespace App.Dialogs
 			}
 		}
 
-		public void SelectNode(IDevice phone, ConnectionParameters.y.dr intialNode)
+		public void SelectNode(IDevice phone, ConnectionParameters.SettingsForm.SettingsPage intialNode)
 		{
-			this.dashboardContext.A(phone, intialNode);
+			this.dashboardContext.SelectNode(phone, intialNode);
 		}
 
-		public X DashBoardContext
+		public IPhoneSession DashBoardContext
 		{
 			get
 			{
@@ -172,7 +172,7 @@ namespace App.Dialogs
 
 		private void OnDashboardClosing(object sender, EventArgs e)
 		{
-			Localizer2.SystemColorTable.A();
+			Localizer2.SystemColorTable.Reset();
 			if (this.sidebarManager.A())
 			{
 				this.sidebarManager.a();
@@ -186,13 +186,13 @@ namespace App.Dialogs
 		/// </summary>
 		private void UpdateCurrentPhone()
 		{
-			if (this.phone != null && !this.phone.d())
+			if (this.phone != null && !this.phone.IsConnected)
 			{
 				this.phone = null;
 			}
-			if (this.phone == null && ConnectedPhone.j().Length > 0)
+			if (this.phone == null && PhoneBase.ConnectedPhones.Length > 0)
 			{
-				this.phone = ConnectedPhone.j()[0];
+				this.phone = PhoneBase.ConnectedPhones[0];
 			}
 		}
 
@@ -243,7 +243,7 @@ namespace App.Dialogs
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.OnDashboardClosing);
 		}
 
-		public ConnectedPhone Phone
+		public PhoneBase Phone
 		{
 			get
 			{
@@ -279,7 +279,7 @@ namespace App.Dialogs
 			{
 				return;
 			}
-			this.dashboardContext.ffl();
+			this.dashboardContext.Refresh();
 		}
 
 		public void SetTopMost(bool topmost)
@@ -298,7 +298,7 @@ namespace App.Dialogs
 
 		public static string Localize(string iId)
 		{
-			return Localizer2.Localizer.A(iId);
+			return Localizer2.Localizer.Translate(iId);
 		}
 
 		/// <summary>
@@ -306,12 +306,12 @@ namespace App.Dialogs
 		/// </summary>
 		public bool CanUseDevice(IDevice device)
 		{
-			return device != null && this.dashboardContext.A(device);
+			return device != null && this.dashboardContext.CanUsePhone(device);
 		}
 
 		public void Disconnect()
 		{
-			this.dashboardContext.D();
+			this.dashboardContext.TryDisconnect();
 		}
 
 		/// <summary>

@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace App.Logging
 {
-    public partial class CategoryLogger : global::O.g
+    public partial class CategoryLogger : global::App.Obex.ILogger
     {
         /// <summary>
         /// Shared by every CategoryLogger instance; it is not assigned in this file, so writes fail
@@ -12,7 +12,7 @@ namespace App.Logging
         /// </summary>
         static ConfigurableLogger logger;
 
-        private static global::O.g CreateLogger(System.String iCategory)
+        private static global::App.Obex.ILogger CreateLogger(System.String iCategory)
         {
             return new CategoryLogger(iCategory);
         }

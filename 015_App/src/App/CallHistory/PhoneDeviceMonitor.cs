@@ -119,7 +119,7 @@ namespace App.CallHistory
 			this.phone = phone;
 			this.wasConnected = false;
 			this.communicationErrors = 0;
-			this.deviceController = DeviceController.Create(this.phone);
+			this.deviceController = DeviceController.GetOrCreate(this.phone);
 			activeCalls = new Hashtable();
 			queuedActions = new ArrayList();
 			
@@ -142,7 +142,7 @@ namespace App.CallHistory
 			logger.Info("PhoneDeviceMonitor is initializing '" + this.phone.Name + "' ...");
 			try
 			{
-				this.deviceController.Initialize();
+				this.deviceController.Activate();
 				this.communicationErrors = 0;
 
 			}
@@ -331,7 +331,7 @@ namespace App.CallHistory
 				if (queuedActions.Count < MaxQueuedActions ) // Limit to the number of possible action
 				{ 
 					logger.Debug( "Adding Action: " + action.ToString() );
-					QueuedAction paction = new QueuedAction( action, parameter, numberOfRetry);
+					CallModel paction = new CallModel( action, parameter, numberOfRetry);
 					queuedActions.Add(paction);
 				}
 				else
@@ -398,7 +398,7 @@ namespace App.CallHistory
 			{
 				actionList = new ArrayList(queuedActions);
 			}
-			foreach( QueuedAction action in actionList )
+			foreach( CallModel action in actionList )
 			{
 				if( action == null )
 				{
@@ -417,13 +417,13 @@ namespace App.CallHistory
 					try
 					{
 						action.ActionStatus = TransferState.Started;
-						RaiseMonitoringEvent( new QueuedActionEvent( action ) );
+						RaiseMonitoringEvent( new PhoneActionEvent( action ) );
 
 						this.ExecuteAction(action);
 						this.communicationErrors = 0;
 						
 						action.ActionStatus = TransferState.Done;
-						RaiseMonitoringEvent( new QueuedActionEvent( action ) );
+						RaiseMonitoringEvent( new PhoneActionEvent( action ) );
 						break;
 					}
 					catch (PhoneDeviceException exp)
@@ -449,7 +449,7 @@ namespace App.CallHistory
 					}
 
 					action.ActionStatus = TransferState.Failed;
-					RaiseMonitoringEvent( new QueuedActionEvent( action ) );
+					RaiseMonitoringEvent( new PhoneActionEvent( action ) );
 				}
 			}
 
@@ -458,7 +458,7 @@ namespace App.CallHistory
 			{
 				for(int k = queuedActions.Count - 1; k >= 0; k-- )
 				{
-					QueuedAction action = queuedActions[k] as QueuedAction;
+					CallModel action = queuedActions[k] as CallModel;
 					if( action != null )
 					{
 						if( (action.ActionStatus == TransferState.Failed) 
@@ -472,7 +472,7 @@ namespace App.CallHistory
 			
 			try
 			{
-				ICollection deviceCalls = this.deviceController.GetCalls(); 
+				ICollection deviceCalls = this.deviceController.GetCallList(); 
 				SynchronizeCalls( deviceCalls );
 			}
 			catch (PhoneDeviceException exp)
@@ -488,7 +488,7 @@ namespace App.CallHistory
 		/// SubRoutine that process phone device action on a call by its call id
 		/// </summary>
 		/// <param name="pdA">PhoneDeviceAction Instance contains the Action to process</param>
-		protected void ExecuteAction( QueuedAction pdA )
+		protected void ExecuteAction( CallModel pdA )
 		{
 			if( deviceController == null )
 			{
@@ -560,7 +560,7 @@ namespace App.CallHistory
 							// Preparing calls... are identified with the Id -1
 							if(  callToHangUp.CallId == -1 )
 							{
-								deviceController.HangUpAll();
+								deviceController.EndCall();
 								
 								lock(activeCalls.SyncRoot)
 								{
@@ -576,13 +576,13 @@ namespace App.CallHistory
 							}
 							else
 							{
-								this.deviceController.HangUp( callToHangUp );
+								this.deviceController.RejectCall( callToHangUp );
 							}
 						
 						}
 						else
 						{
-							deviceController.HangUpAll();
+							deviceController.EndCall();
 						}
 					}
 					break;
@@ -609,14 +609,14 @@ namespace App.CallHistory
 									if (c != null && c.CallId != callToHold.CallId)
 									{
 										// MConnect can not execute HOLD, we need to UNHOLD the remaining call.
-										deviceController.Unhold(c);
+										deviceController.HoldCall(c);
 										break;
 									}
 								}
 							}
 							else
 							{
-								deviceController.Hold(callToHold);
+								deviceController.HoldCall(callToHold);
 							}
 						}
 					}
@@ -625,7 +625,7 @@ namespace App.CallHistory
 				case PhoneCommand.Conference:
 					if( this.activeCalls.Count >= 2 )
 					{
-						this.deviceController.Conference();
+						this.deviceController.ConferenceCall();
 					}
 					break;
 		
@@ -639,7 +639,7 @@ namespace App.CallHistory
 						{
 							// Only the first character of the string is sent as a tone. An empty
 							// string throws IndexOutOfRangeException here.
-							this.deviceController.SendDtmf( dmtf.ToCharArray()[0] );
+							this.deviceController.SendDtmfDigit( dmtf.ToCharArray()[0] );
 						}
 					}
 					break;
@@ -647,7 +647,7 @@ namespace App.CallHistory
 					if( this.CurrentIncomingCalls > 0 )
 					{
 						logger.Info("Monitoring Answer (Incoming Calls:"+ this.CurrentIncomingCalls+")...");
-						this.deviceController.Answer();
+						this.deviceController.AcceptCall();
 					}
 					else
 					{
@@ -667,20 +667,20 @@ namespace App.CallHistory
 						if( p.EndsWith("%"))
 						{
 							int percent = int.Parse(p.TrimEnd("%".ToCharArray()));
-							this.deviceController.SetVolume(percent);
+							this.deviceController.SetSpeakerVolumePercent(percent);
 						}
 						else if( p == "UP" )
 						{
-							this.deviceController.ChangeMicrophoneGain(true); // Increment Microphone Gain
+							this.deviceController.StepSpeakerVolume(true); // Increment Microphone Gain
 						} 
 						else if( p == "DOWN" )
 						{
-							this.deviceController.ChangeMicrophoneGain(false); // Decrement Microphone Gain
+							this.deviceController.StepSpeakerVolume(false); // Decrement Microphone Gain
 						}
 						else
 						{
 							int gain = int.Parse(p);
-							this.deviceController.SetMicrophoneGain(gain); // Set Microphone Gain
+							this.deviceController.SetSpeakerVolume(gain); // Set Microphone Gain
 						}						
 					}
 					break;
@@ -706,15 +706,15 @@ namespace App.CallHistory
 
 
 				case PhoneCommand.InitParameters:
-					this.deviceController.InitParameters();
+					this.deviceController.LoadSpeakerVolume();
 					break;
 
 				case PhoneCommand.InitSounds:
-					this.deviceController.InitSounds();
+					this.deviceController.LoadSpeakerVolume();
 					break;
 
 				case PhoneCommand.UpdateCallSettings:
-					this.deviceController.UpdateCallSettings();
+					this.deviceController.Activate();
 					break;
 
 				// Expects object[] { ForwardingReason, ForwardingClass }. The result is stored on
@@ -738,7 +738,7 @@ namespace App.CallHistory
 							ForwardingReason cfType = (ForwardingReason)parameters[0];
 							ForwardingClass telephonyFeatures = (ForwardingClass)parameters[1];
 
-							CallForwardingSetting callForward = this.deviceController.GetCallForwarding(cfType, telephonyFeatures);
+							CallForwardingSetting callForward = this.deviceController.GetCallForwardingStatus(cfType, telephonyFeatures);
 
 							pdA.Result = callForward;
 
@@ -762,7 +762,7 @@ namespace App.CallHistory
 							CallForwardingSetting aCallForwarding = parameters[0] as CallForwardingSetting;
 							if( aCallForwarding != null )
 							{
-								pdA.Result = this.deviceController.SetCallForwarding(aCallForwarding);
+								pdA.Result = this.deviceController.SetCallForwardingStatus(aCallForwarding);
 					
 								this.UpdateCallForwardingSetting( aCallForwarding );
 							}												
@@ -797,7 +797,7 @@ namespace App.CallHistory
 						{
 							if( activeCall != null )
 							{
-								deviceController.HangUp( activeCall );
+								deviceController.RejectCall( activeCall );
 							}
 						}
 					}
@@ -1079,7 +1079,7 @@ namespace App.CallHistory
 			}
 
 			// Save the historic to the modem memory
-			deviceController.SaveCallHistory(this.CallsHistory.FullCalls);
+			deviceController.SaveCallsHistory(this.CallsHistory.FullCalls);
 
 		}
 
@@ -1175,7 +1175,7 @@ namespace App.CallHistory
 		{ 
 			if( calls != null && calls.Count > 1 )
 			{
-				IComparer Com = new CallComparer();
+				IComparer Com = new CallDateComparer();
 				calls.Sort( Com );
 			}
 		}
@@ -1492,7 +1492,7 @@ namespace App.CallHistory
 		{
 			try
 			{
-				ICollection deviceCalls = deviceController.GetCalls();
+				ICollection deviceCalls = deviceController.GetCallList();
 				SynchronizeCalls( deviceCalls );
 				communicationErrors = 0;
 			}
@@ -1555,8 +1555,8 @@ namespace App.CallHistory
 				{
 					try
 					{
-						deviceController.Answer();
-						deviceController.HangUpAll();
+						deviceController.AcceptCall();
+						deviceController.EndCall();
 					}
 					catch (Exception)
 					{
@@ -1599,7 +1599,7 @@ namespace App.CallHistory
 				}
 				else if( e.EventClass == CallEventKind.CallAction )
 				{
-					QueuedActionEvent actionEvent = e as QueuedActionEvent;
+					PhoneActionEvent actionEvent = e as PhoneActionEvent;
 					if( actionEvent != null && actionEvent.Action != null )
 					{
 						details = " - Action:" + actionEvent.Action.Action.ToString()

@@ -78,6 +78,24 @@ namespace App.CallLists
             archive.Commit();
         }
 
+        /// <summary>
+        /// The call log of that kind kept for the phone.
+        /// </summary>
+        public static CallRecordList Get(PhoneBase iPhone, CallStorage iStorage)
+        {
+            return new CallArchive(iPhone, iStorage).Read(iStorage);
+        }
+
+        /// <summary>
+        /// Keeps the call log for the phone, under the kind of the list.
+        /// </summary>
+        public static void Save(PhoneBase iPhone, CallRecordList iCalls)
+        {
+            CallArchive archive = new CallArchive(iPhone, iCalls.Storage);
+            archive.Write(iCalls);
+            ArchiveCalls(archive);
+        }
+
         public bool NeedToBeUpdated
         {
             get

@@ -321,7 +321,7 @@ namespace App.CallLists
 							// Mass-storage devices with write access, or any device while a modem
 							// system mode is being restored, are switched to modem mode instead of
 							// being listed.
-							if (IsSupported(oDA) || (ProductSettings.RestoreSystemMode && SystemSettings.SystemModeBck == JaldeVel.SystemMode.Modem))
+							if (IsSupported(oDA) || (ProductSettings.RestoreSystemMode && UserPreferences.SystemModeBck == JaldeVel.SystemMode.Modem))
 							{
 								DriverInfo driverInfo = FindDriverInfo(oDA);
 								if (driverInfo != null && !driverInfo.IsModemMode())
@@ -1225,9 +1225,9 @@ namespace App.CallLists
 					SavePhoneInfo();
 					if (ProductSettings.ManageATCommandsCache && ActivityCache != null)
 					{
-						ActivityCache.SetManufacturer(ManufacturerName);
-						ActivityCache.SetModel(ModelName);
-						ActivityCache.SetSerialNumber(Serial);
+						ActivityCache.DeviceManufacturer = ManufacturerName;
+						ActivityCache.DeviceModel = ModelName;
+						ActivityCache.DeviceSerialNumber = Serial;
 					}
 					// The old partner is kept so LinkedPhoneChanged fires only when the link
 					// actually changes.

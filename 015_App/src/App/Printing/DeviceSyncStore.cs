@@ -104,10 +104,10 @@ namespace App.Printing
           get
           {
             if (this.ClassName == "VTODO") {
-              return (this.device.IsConnected && this.VEventApi != null && ((this.device.DeviceFeatures & DeviceFeatures.RWTask) != 0));                          
+              return (this.device.IsConnected && this.VEventApi != null && ((this.device.DeviceFeatures & SessionHandler.ChannelUsageType.PIMTask) != 0));                          
             }
             else {
-              return (this.device.IsConnected && this.VEventApi != null && ((this.device.DeviceFeatures & DeviceFeatures.RWEvent) != 0));                          
+              return (this.device.IsConnected && this.VEventApi != null && ((this.device.DeviceFeatures & SessionHandler.ChannelUsageType.PIMEvent) != 0));                          
             }
           }
         }

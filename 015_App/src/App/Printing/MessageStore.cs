@@ -204,7 +204,7 @@ namespace App.Printing {
     /// <summary>
     /// Gets a value indicating if the messages currently can be synchronized.
     /// </summary>
-    public bool CanBeSynchronized => devicePhone.IsConnected && (devicePhone.DeviceFeatures & Feature.RW_SMS) != 0;
+    public bool CanBeSynchronized => devicePhone.IsConnected && (devicePhone.DeviceFeatures & SessionHandler.ChannelUsageType.Sms) != 0;
 
     /// <summary>
     /// Gets and sets a value indicating if the messages are synchronized.

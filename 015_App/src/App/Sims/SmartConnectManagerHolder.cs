@@ -5,7 +5,7 @@ namespace App.Sims
 {
     public sealed class SmartConnectManagerHolder
     {
-        private static i.M mISmartConnect = null;
+        private static ActiveSync.IConnectionService mISmartConnect = null;
 
         private SmartConnectManagerHolder()
         {
@@ -14,7 +14,7 @@ namespace App.Sims
         /// <summary>
         /// Lazily creates one shared instance under a lock on the type.
         /// </summary>
-        public static i.M GetSmartConnectManager()
+        public static ActiveSync.IConnectionService GetSmartConnectManager()
         {
             lock (typeof(SmartConnectManagerHolder))
             {

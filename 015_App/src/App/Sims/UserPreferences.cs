@@ -2553,9 +2553,9 @@ namespace App.Sims
             protected bool firstInitAppValue = true;
             protected bool firstLaunchValue = true;
             protected PrefSyncUse syncUseValue = (ProductSettings.SmartSync) ?
-                                                    PrefSyncUse.smartsync :
+                                                    PrefSyncUse.SmartSync :
                                                     ((ProductSettings.SyncMLDirectSync) ?
-                                                    PrefSyncUse.directsync : PrefSyncUse.none);
+                                                    PrefSyncUse.DirectSync : PrefSyncUse.NotAvailable);
             protected int smartSyncSynchronizationModeValue = 4;
             protected int smartSyncResolutionOfConflictValue = 2;
             protected bool smartSyncEnableEventDateValue = true;

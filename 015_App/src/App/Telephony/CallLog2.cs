@@ -221,19 +221,19 @@ namespace App.Telephony
             {
                 if (Progress != null)
                     Progress(ProgressAction.Read, 0, 3, CallRecordList.CallStorage.DialledCalls);
-                rgCompDialedCalls = phoneDevice.LoadCallLogs(CallRecordList.CallStorage.DialledCalls);
+                rgCompDialedCalls = phoneDevice.LoadCallsHistory(CallRecordList.CallStorage.DialledCalls);
             }
             if (storage == CallRecordList.CallStorage.MissedCalls || storage == 0)
             {
                 if (Progress != null)
                     Progress(ProgressAction.Read, 1, 3, CallRecordList.CallStorage.MissedCalls);
-                rgCompMissedCalls = phoneDevice.LoadCallLogs(CallRecordList.CallStorage.MissedCalls);
+                rgCompMissedCalls = phoneDevice.LoadCallsHistory(CallRecordList.CallStorage.MissedCalls);
             }
             if (storage == CallRecordList.CallStorage.ReceivedCalls || storage == 0)
             {
                 if (Progress != null)
                     Progress(ProgressAction.Read, 2, 3, CallRecordList.CallStorage.ReceivedCalls);
-                rgCompReceivedCalls = phoneDevice.LoadCallLogs(CallRecordList.CallStorage.ReceivedCalls);
+                rgCompReceivedCalls = phoneDevice.LoadCallsHistory(CallRecordList.CallStorage.ReceivedCalls);
             }
 			// The closing 3-of-3 notice is sent even when only one kind was requested.
 			if (Progress != null)
@@ -247,7 +247,7 @@ namespace App.Telephony
         /// </summary>
         public void LoadFullCalls()
         {
-            rgCompFullCalls = phoneDevice.LoadCallLogs(CallRecordList.CallStorage.AllCalls);
+            rgCompFullCalls = phoneDevice.LoadCallsHistory(CallRecordList.CallStorage.AllCalls);
             // If the phone returns nothing, an empty oldest-first list is used, so FullCalls is
             // never null after a load.
             if (rgCompFullCalls == null)
@@ -271,10 +271,10 @@ namespace App.Telephony
                 rgCompDialedCalls = null;
             else
             {
-                rgCompDialedCalls = phoneDevice.RetrieveCallLogsFromPhone(CallRecordList.CallStorage.DialledCalls);
+                rgCompDialedCalls = phoneDevice.LogCallsHistory(CallRecordList.CallStorage.DialledCalls);
                 // The list just read is written back only while the phone is still connected.
                 if (phoneDevice.IsConnected)
-                    phoneDevice.SaveCallLogsToPhone(rgCompDialedCalls);
+                    phoneDevice.SaveCallsHistory(rgCompDialedCalls);
             }
         }
 
@@ -292,9 +292,9 @@ namespace App.Telephony
                 rgCompMissedCalls = null;
             else
             {
-                rgCompMissedCalls = phoneDevice.RetrieveCallLogsFromPhone(CallRecordList.CallStorage.MissedCalls);
+                rgCompMissedCalls = phoneDevice.LogCallsHistory(CallRecordList.CallStorage.MissedCalls);
                 if (phoneDevice.IsConnected)
-                    phoneDevice.SaveCallLogsToPhone(rgCompMissedCalls);
+                    phoneDevice.SaveCallsHistory(rgCompMissedCalls);
             }
         }
 
@@ -312,9 +312,9 @@ namespace App.Telephony
                 rgCompReceivedCalls = null;
             else
             {
-                rgCompReceivedCalls = phoneDevice.RetrieveCallLogsFromPhone(CallRecordList.CallStorage.ReceivedCalls);
+                rgCompReceivedCalls = phoneDevice.LogCallsHistory(CallRecordList.CallStorage.ReceivedCalls);
                 if (phoneDevice.IsConnected)
-                    phoneDevice.SaveCallLogsToPhone(rgCompReceivedCalls);
+                    phoneDevice.SaveCallsHistory(rgCompReceivedCalls);
             }
         }
 

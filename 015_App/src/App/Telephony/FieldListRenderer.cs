@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 using E=System.Collections.Generic;
-using J=System.Text;
 
 namespace App.Telephony {
+	using J=System.Text;
 	public abstract class FieldListRenderer {
 		public enum ContactField {
 			FullName,

@@ -12,7 +12,7 @@ namespace App.Contacts.Phone
             set;
         }
         
-        global::App.Configuration.ChannelEvent VEvent
+        global::App.Configuration.CalendarEntry VEvent
         {
             get;
         }

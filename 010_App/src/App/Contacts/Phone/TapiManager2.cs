@@ -189,13 +189,13 @@ namespace App.Contacts.Phone
 		/// <param name="portNumber">The port for which to get a device.</param>
 		/// <param name="type">The type of device to get.</param>
 		/// <returns>The line at the specified port, or null.</returns>
-		public global::CellBroadcast.TapiLine GetPort(int portNumber, global::CountedFields.ServiceType type)
+		public global::CellBroadcast.LineDevice GetPort(int portNumber, global::CountedFields.ServiceType type)
 		{
 			// Rescans on every call, so repeated lookups each query the monitor again.
 			GetDeviceLines(type);
 			if(DeviceLines != null)
 			{
-				foreach(global::CellBroadcast.TapiLine d in DeviceLines)
+				foreach(global::CellBroadcast.LineDevice d in DeviceLines)
 				{
 					// Returns the first line whose port matches. Null entries are skipped.
 					if(d != null && ((d.PortNumber) == portNumber))

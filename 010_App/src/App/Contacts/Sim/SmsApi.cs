@@ -487,7 +487,7 @@ namespace App.Contacts.Sim
 					else
 					{
 						api.RefreshDriver(mChnl);		
-						throw new UnknownException(FileErrorCode.EDELETE, "AT.ATSmsApi.PduMemory.DeletePdu failed.");
+						throw new App.Obex2.UnknownException(FileErrorCode.EDELETE, "AT.ATSmsApi.PduMemory.DeletePdu failed.");
 					}
 				}
 			}

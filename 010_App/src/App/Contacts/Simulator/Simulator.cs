@@ -41,7 +41,7 @@ namespace App.Contacts.Simulator
 		/// </summary>
 		/// <param name="portNumber">Port to get.</param>
 		/// <param name="type">Type of the line.</param>
-		CellBroadcast.K GetPort(int portNumber, CountedFields.ServiceType type);
+		CellBroadcast.LineDevice GetPort(int portNumber, CountedFields.ServiceType type);
 
 		/// <summary>
 		/// Initialize and Shutdown are separate from Dispose, so an implementation may need to

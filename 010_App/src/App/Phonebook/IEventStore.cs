@@ -4,7 +4,7 @@ using App.Contacts;
 using App.Contacts.Phone;
 using App.Contacts2;
 
-namespace App.Modem
+namespace App.Phonebook
 {
     /// <summary>
     /// The events or to-dos of a phone: opened on a channel, listed (all or the changes since an

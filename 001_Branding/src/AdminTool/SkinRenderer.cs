@@ -1,0 +1,36 @@
+using System.Windows.Forms;
+
+namespace AdminTool
+{
+    /// <summary>
+    /// The tool strip renderer of the current skin: drawn with the skin's colour table, and with
+    /// the table for images when the skin asks for it.
+    /// </summary>
+    public class SkinRenderer : ToolStripProfessionalRenderer
+    {
+        protected bool useColorTableForImages;
+
+        protected ProfessionalColorTable imageColorTable;
+
+        public SkinRenderer(ProfessionalColorTable iColorTable)
+            : base(iColorTable)
+        {
+        }
+
+        /// <summary>
+        /// Whether images are drawn with a colour table.
+        /// </summary>
+        public void A(bool iUseColorTableForImages)
+        {
+            useColorTableForImages = iUseColorTableForImages;
+        }
+
+        /// <summary>
+        /// The colour table of the images.
+        /// </summary>
+        public void A(ProfessionalColorTable iColorTable)
+        {
+            imageColorTable = iColorTable;
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Drawing;
+
+namespace Branding
+{
+    /// <summary>
+    /// The icons of the admin helper's windows, from the Art folder: Application.ico,
+    /// Information.ico and Error.ico.
+    /// </summary>
+    public class AppIcons
+    {
+        /// <summary>The program's icon.</summary>
+        public static Icon d()
+        {
+            return ArtworkLoader.GetIcon("Application");
+        }
+
+        /// <summary>The icon of an information message.</summary>
+        public static Icon e()
+        {
+            return ArtworkLoader.GetIcon("Information");
+        }
+
+        /// <summary>The icon of an error message.</summary>
+        public static Icon F()
+        {
+            return ArtworkLoader.GetIcon("Error");
+        }
+    }
+}

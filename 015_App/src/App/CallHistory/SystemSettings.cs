@@ -1,6 +1,0 @@
-namespace App.CallHistory
-{
-    public class SystemSettings
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace I
-{
-    public class QueuedAction
-    {
-    }
-}

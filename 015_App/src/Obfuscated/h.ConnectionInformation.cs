@@ -1,0 +1,76 @@
+namespace h
+{
+    using System.Collections.Generic;
+    using Quasato.Connection;
+
+    /// <summary>
+    /// The engine's calls on the network interfaces and access points of the connection manager
+    /// (Quasato.Connection), which gives them as properties.
+    /// </summary>
+    public static class ConnectionInformation
+    {
+        public static string GetSSID(this AccessPointInformation iAp) { return iAp.Ssid; }
+        public static string GetBSSID(this AccessPointInformation iAp) { return iAp.Bssid; }
+        public static bool GetPrivacy(this AccessPointInformation iAp) { return iAp.Privacy; }
+        public static bool GetHidden(this AccessPointInformation iAp) { return iAp.Hidden; }
+        public static string GetEncryption(this AccessPointInformation iAp) { return iAp.Encryption; }
+
+        public static string GetSerialNumber(this NetworkInterfaceInformation iInterface) { return iInterface.SerialNumber; }
+        public static string GetFriendlyName(this NetworkInterfaceInformation iInterface) { return iInterface.Name; }
+        public static string GetProductName(this NetworkInterfaceInformation iInterface) { return iInterface.Model; }
+        public static string GetManufacturer(this NetworkInterfaceInformation iInterface) { return iInterface.VendorDescription; }
+        public static bool IsWireless(this NetworkInterfaceInformation iInterface) { return iInterface.IsWirelessAdapter; }
+
+        /// <summary>
+        /// InterfaceStatus of the interface, as the connection manager sees it.
+        /// </summary>
+        public static short IsNetworkInterfaceActive(this NetworkInterfaceInformation iInterface)
+        {
+            IConnectionManager manager = Connections.ConnectionManagerHolder.GetDefaultConnectionManager();
+            bool active = manager != null && manager.IsDeviceActive(iInterface.Name);
+            return (short)(active ? InterfaceStatus.INTERFACE_Connected : InterfaceStatus.INTERFACE_Disconnected);
+        }
+
+        /// <summary>
+        /// The wired interfaces, by name.
+        /// </summary>
+        public static IDictionary<string, NetworkInterfaceInformation> GetWiredDevices(this IConnectionManager iManager)
+        {
+            return Select(iManager, false);
+        }
+
+        /// <summary>
+        /// The wireless interfaces, by name.
+        /// </summary>
+        public static IDictionary<string, NetworkInterfaceInformation> GetWirelessDevices(this IConnectionManager iManager)
+        {
+            return Select(iManager, true);
+        }
+
+        /// <summary>
+        /// The access points the wireless interface sees.
+        /// </summary>
+        public static IList<AccessPointInformation> DiscoverAccessPoints(this IConnectionManager iManager, string iDeviceName)
+        {
+            return iManager.GetAccessPoints(iDeviceName);
+        }
+
+        private static IDictionary<string, NetworkInterfaceInformation> Select(IConnectionManager iManager, bool iWireless)
+        {
+            IDictionary<string, NetworkInterfaceInformation> all = iManager.GetNetworkInterfaces();
+            if (all == null)
+            {
+                return null;
+            }
+            Dictionary<string, NetworkInterfaceInformation> r = new Dictionary<string, NetworkInterfaceInformation>();
+            foreach (KeyValuePair<string, NetworkInterfaceInformation> e in all)
+            {
+                if (e.Value != null && e.Value.IsWirelessAdapter == iWireless)
+                {
+                    r[e.Key] = e.Value;
+                }
+            }
+            return r;
+        }
+    }
+}

@@ -1,6 +1,0 @@
-namespace i
-{
-    public class M
-    {
-    }
-}
