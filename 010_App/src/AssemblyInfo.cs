@@ -15,3 +15,6 @@ using System.Reflection;
 
 [assembly: AssemblyDelaySign(false)]
 [assembly: AssemblyKeyFile("")]
+
+// The RAS stand-in (stubs/RasStandIn) derives from the connection module's internal RasApiBase.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RasStandIn")]

@@ -24,6 +24,14 @@ namespace App.ModuleCore.Tests
 		private const string LockedPhone = "356938035643817";
 		private const string FolderBrowsing = "F9EC7BC4953C11D2984E525400DC9E09";
 
+		static DeviceTests()
+		{
+			// The driver class the stand-in phones' driver file names, and the drivers folder the
+			// build fills (Drivers/standin.drv beside the assembly).
+			PhoneDriver.RegisterClass("AtDriver", typeof(AtDriver));
+			PhoneDriver.SetDriversFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers"));
+		}
+
 		public DeviceTests()
 		{
 			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);

@@ -112,7 +112,13 @@ namespace ActiveSync
             {
                 ConnectionManager.Logger.Warning("ConnectionModule component is initializing.");
             }
-            this.rasApi = new RasApiWrapper();
+            // A RAS component named in the program's class-factory table takes the place of
+            // rasapi32 where the program is given one.
+            this.rasApi = SAF.ClassFactory.ClassFactory.GetFactory("WPII-RAS-Component") as RasApiBase;
+            if (this.rasApi == null)
+            {
+                this.rasApi = new RasApiWrapper();
+            }
             // The NDIS handler is attached to a static event and is never detached in
             // ReleaseResources, so the static event keeps a reference to this instance.
             this.rasApi.RasApiEvent += new EventHandler<RasConnectionStateEventArgs>(this.OnRasStateChanged);

@@ -358,7 +358,7 @@ namespace ActiveSync
 
                     retValue = RasErrorCode.RasError_Success;
                 }
-                catch (IOException)
+                catch (System.IO.IOException)
                 {
                     retValue = RasErrorCode.RasError_Unknown;
                 }

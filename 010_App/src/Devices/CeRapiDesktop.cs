@@ -65,9 +65,9 @@ namespace Devices {
 		/// </summary>
 		private static bool deviceConnected=false;
 		
-		protected CeDevice Device;
-		private RapiFileSystem fileSystem;
-		private RegistryHive registry;
+		protected App.Ndis.RapiDevice Device;
+		private App.Contacts2.RemoteFileManager fileSystem;
+		private Channels.RegistryHive registry;
 
 
 		/// <summary>At class initialization, we advise to related microsoft stuff about environment changes</summary>
@@ -119,14 +119,14 @@ namespace Devices {
 		//
 		//
 		/// <summary>Constructor</summary>
-		public CeRapiDesktop(CeDevice RapiDevice) {
+		public CeRapiDesktop(App.Ndis.RapiDevice RapiDevice) {
 			Device=RapiDevice;
 			fileSystem=null;
 			registry=null;
 		}
 
 
-		public int InvokeStream( string DLLPath, string FunctionName, ref IRapiStream pRAPIStream) {
+		public int InvokeStream( string DLLPath, string FunctionName, ref DriveSwitching.IComStream pRAPIStream) {
 			pRAPIStream = null;
 			throw new FeatureNotImplementedException("Not implemented!");
 		}
@@ -207,18 +207,18 @@ namespace Devices {
 		/// <summary>Identify whether a device is currently connected</summary>
 		public static bool HasDeviceConnected { get { return CeRapiDesktop.deviceConnected; } }
 		/// <summary>Connected devices</summary>
-		public static List<CeDevice> ConnectedDevices { get { return AdviseService.ConnectedDevices; } }
+		public static List<App.Ndis.RapiDevice> ConnectedDevices { get { return AdviseService.ConnectedDevices; } }
 
-		public RapiFileSystem FileSystem { get {
+		public App.Contacts2.RemoteFileManager FileSystem { get {
 			// Created once on first use and tied to this device's session.
 			if(fileSystem==null) { 
-				fileSystem = new RapiFileSystem(this.Device.Session);
+				fileSystem = new App.Contacts2.RemoteFileManager(this.Device.Session);
 			}
 			return fileSystem;
 		} }
-		public RegistryHive Registry { get {
+		public Channels.RegistryHive Registry { get {
 			if(registry == null) { 
-				registry = new RegistryHive(this.Device.Session);
+				registry = new Channels.RegistryHive(this.Device.Session);
 			}
 			return registry;
 		} }

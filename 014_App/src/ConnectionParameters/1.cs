@@ -72,7 +72,7 @@ namespace ConnectionParameters
         Manual = 2
     }
 
-    public delegate void PageChangedHandler(ConfirmationMode mode, y.CallHistoryCategory pageName);
+    public delegate void PageChangedHandler(ConfirmationMode mode, SettingsForm.SettingsPage pageName);
 
     /// <summary>
     /// The value is the member's position, not a size; Mms100Ko is 6.

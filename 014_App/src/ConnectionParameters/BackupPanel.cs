@@ -3,11 +3,12 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
+using App.CallLists;
 namespace ConnectionParameters
 {
 	public partial class BackupPanel : System.Windows.Forms.UserControl
 	{
-		private global::B.ConnectedPhone m_iPhone;
+		private global::App.CallLists.PhoneBase m_iPhone;
 		private bool m_bPhotosBackup;
 		private bool m_bFilesBackup;
 		private IContainer components;
@@ -25,14 +26,14 @@ namespace ConnectionParameters
 		private PictureBox pictureBoxFilesBackup;
 		private ErrorProvider errorProvider;
 
-		public BackupPanel(global::Calls.IDevice iPhone,bool photosBackup,bool filesBackup)
+		public BackupPanel(global::Drivers.IDevice iPhone,bool photosBackup,bool filesBackup)
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
 			// Add any constructor code after InitializeComponent call
-			m_iPhone=iPhone as global::B.ConnectedPhone;
-			// Photo backup stays off when the device is not a ConnectedPhone or when its check
+			m_iPhone=iPhone as global::App.CallLists.PhoneBase;
+			// Photo backup stays off when the device is not a PhoneBase or when its check
 			// fails, whatever the caller asked for.
 			m_bPhotosBackup=photosBackup && m_iPhone!=null && m_iPhone.D();
 			// Files backup takes the caller's flag as is and does not depend on the device.

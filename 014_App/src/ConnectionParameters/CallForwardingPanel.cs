@@ -10,6 +10,8 @@ namespace ConnectionParameters
     using Wispr;
     using Calls;
 
+    using App.CallLists;
+    using Drivers;
     /// <summary>
     /// Settings panel for the call forwarding features of the connected device
     /// </summary>
@@ -61,7 +63,7 @@ namespace ConnectionParameters
         ForwardingSetting FwdSetting, FwdBusySetting, FwdNotReachSetting, NoReplySetting;
         int TimeoutInterval;
 
-        private ConnectedPhone _device;
+        private PhoneBase _device;
         private ForwardingService _mastermind;
         private ucNewsForm _actionsFrm;
         System.Windows.Forms.Timer tmrTimeout;
@@ -117,11 +119,11 @@ namespace ConnectionParameters
             set
             {
                 // The check compares references. Assigning the same device again keeps the
-                // displayed states. A value that is not a ConnectedPhone is stored as null and
+                // displayed states. A value that is not a PhoneBase is stored as null and
                 // still clears the panel.
-                if ((object)_device != (object)(value as ConnectedPhone))
+                if ((object)_device != (object)(value as PhoneBase))
                 {
-                    _device = value as ConnectedPhone;
+                    _device = value as PhoneBase;
                     ParamReset();
                 }
             }

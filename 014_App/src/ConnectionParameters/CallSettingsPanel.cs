@@ -7,11 +7,13 @@ using App.Localization;
 using Calls;
 using ColumnTypes;
 
+using App.CallLists;
+using Drivers;
 namespace ConnectionParameters
 {
     public class CallSettingsPanel : UserControl
     {
-        private ConnectedPhone _iPhone;
+        private PhoneBase _iPhone;
         private CallerIdSettings _papcPrf;
         private bool needApply;
 
@@ -28,7 +30,7 @@ namespace ConnectionParameters
             this._iPhone = null;
             InitializeComponent();
             this.Dock = DockStyle.Fill;
-            ControlLocalizer.PI(Resources2.LanguageID, this, null, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
             UpdateFormByStatus();
         }
@@ -43,9 +45,9 @@ namespace ConnectionParameters
             set
             {
 
-                if (_iPhone != value as ConnectedPhone)
+                if (_iPhone != value as PhoneBase)
                 {
-                    _iPhone = value as ConnectedPhone;
+                    _iPhone = value as PhoneBase;
                     UpdateFormByStatus();
                 }
             }

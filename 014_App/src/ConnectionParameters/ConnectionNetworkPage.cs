@@ -1,8 +1,6 @@
 using App.Logging;
 using DORRITIX.Software.SystemTools.Log;
 using Quasato.Connection;
-using Quasato.ContentAccess.Service.Profile.Network;
-using Quasato.Core.Definitions.ContentAccess.Profile.Network;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -26,7 +24,7 @@ namespace ConnectionParameters
         private Button buttonSetDefault;
         private Button buttonRemoveConnection;
         private Button buttonNewConnection;
-        private y parentForm;
+        private SettingsForm parentForm;
         private ListViewItem selectedItem;
         private Label labelConnection;
         private PictureBox pictureBoxConnection;
@@ -76,12 +74,12 @@ namespace ConnectionParameters
         /// <param name="e"></param>
         private void OnNewConnectionClicked(object sender, EventArgs e)
         {
-            y.ceq.Write(y.cer, SeverityLevel.Debug, "ConnectionNetwork.buttonNewConnection_Click.");
+            SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Debug, "ConnectionNetwork.buttonNewConnection_Click.");
 
             try
             {
                 // ein Verbindungsdialog mit Titel "Neue Netzwerk-Verbindung" wird angezeigt
-                ConnectionsEditorForm dialog = new ConnectionsEditorForm(this, bou.Items.Count != 0, true);
+                ConnectionsEditorForm dialog = new ConnectionsEditorForm(this, listviewProfiles.Items.Count != 0, true);
 
                 dialog.BackColorDlg = BackColor;
                 dialog.DarkBackGroundColor = base.DarkBackGroundColor;
@@ -92,14 +90,14 @@ namespace ConnectionParameters
                         // Profile names act as keys in addedProfileMap, and Dictionary.Add would
                         // throw on a second entry with the same name, so a duplicate is turned
                         // into NameExistsException here and reported by the handler below.
-                        if (this.addedProfileMap.ContainsKey(dialog.EditedConnectionProfile.A().a()))
+                        if (this.addedProfileMap.ContainsKey(dialog.EditedConnectionProfile.Profile.Name))
                         {
-                            throw new NameExistsException(dialog.EditedConnectionProfile.A().a());
+                            throw new NameExistsException(dialog.EditedConnectionProfile.Profile.Name);
                         }
-                        y.ceq.Write(y.cer, SeverityLevel.Debug, string.Format("ConnectionNetwork: Add profile {0}.", dialog.EditedConnectionProfile.A().a()));
+                        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Debug, string.Format("ConnectionNetwork: Add profile {0}.", dialog.EditedConnectionProfile.Profile.Name));
                         // The list is only refreshed and marked dirty once the new profile has
                         // been added to the map, so it shows the profile it now holds.
-                        this.addedProfileMap.Add(dialog.EditedConnectionProfile.A().a(), dialog.EditedConnectionProfile);
+                        this.addedProfileMap.Add(dialog.EditedConnectionProfile.Profile.Name, dialog.EditedConnectionProfile);
                         RefreshConnectionList();
                         this.profilesDirty = true;
                     }
@@ -109,24 +107,24 @@ namespace ConnectionParameters
                     return;
                 }
 
-                y.ceq.Write(y.cer, SeverityLevel.Debug, "buttonNewConnection_Click: aborted by user.");
+                SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Debug, "buttonNewConnection_Click: aborted by user.");
             }
             catch (OutOfMemoryException ex)
             {
-                y.ceq.Write(y.cer, SeverityLevel.Error, ex.Message);
+                SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, ex.Message);
             }
             catch (InvalidNameException ex)
             {
                 // The localized message and the details from the exception are joined to form the
                 // text that is logged and shown to the user.
-                string message = Localizer2.Localizer.A("ER_DASHBOARD_INVALIDCONNECTION_NAME") + ex.A();
-                y.ceq.Write(y.cer, SeverityLevel.Error, message);
+                string message = Localizer2.Localizer.Translate("ER_DASHBOARD_INVALIDCONNECTION_NAME") + ex.Name;
+                SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, message);
                 new AppError(message).Show();
             }
             catch (NameExistsException ex)
             {
-                string message = Localizer2.Localizer.A("ER_DASHBOARD_CONNECTIONNAME_ALREADY_EXIST") + ex.A();
-                y.ceq.Write(y.cer, SeverityLevel.Error, message);
+                string message = Localizer2.Localizer.Translate("ER_DASHBOARD_CONNECTIONNAME_ALREADY_EXIST") + ex.Name;
+                SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, message);
                 new AppError(message).Show();
             }
         }
@@ -139,12 +137,12 @@ namespace ConnectionParameters
         /// <param name="e"></param>
         private void OnModifyConnectionClicked(object sender, EventArgs e)
         {
-            y.ceq.Write(y.cer, SeverityLevel.Debug, "ConnectionNetwork.buttonModifyConnection_Click.");
+            SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Debug, "ConnectionNetwork.buttonModifyConnection_Click.");
 
-            if (bou.SelectedItems.Count != 0)
+            if (listviewProfiles.SelectedItems.Count != 0)
             {
                 ListViewItem item = null;
-                item = bou.SelectedItems[0];
+                item = listviewProfiles.SelectedItems[0];
 
                 // Only profiles in the Editable state can be changed; the Tag of every list item
                 // must be a PhonebookSettings, or this cast throws.
@@ -157,7 +155,7 @@ namespace ConnectionParameters
                     return;
                 }
                 
-                new AppError(Localizer2.Localizer.A("ER_PROFILE_CANNOT_BE_MODIFIED")).Show();
+                new AppError(Localizer2.Localizer.Translate("ER_PROFILE_CANNOT_BE_MODIFIED")).Show();
             }
         }
 
@@ -173,8 +171,8 @@ namespace ConnectionParameters
             // Passing -1 redraws the list without choosing a sort column; Invalidate followed by
             // Update forces the repaint at once.
             OnSortIndexChanged(-1);
-            bou.Invalidate();
-            bou.Update();
+            listviewProfiles.Invalidate();
+            listviewProfiles.Update();
         }
 
         #endregion // Public Methods
@@ -268,7 +266,7 @@ namespace ConnectionParameters
             base.Controls.SetChildIndex(this.buttonModifyConnection, 0);
             base.Controls.SetChildIndex(this.labelConnection, 0);
             base.Controls.SetChildIndex(this.buttonSetDefault, 0);
-            base.Controls.SetChildIndex(this.bou, 0);
+            base.Controls.SetChildIndex(this.listviewProfiles, 0);
             ((ISupportInitialize)this.pictureBoxConnection).EndInit();
             ResumeLayout(false);
         }

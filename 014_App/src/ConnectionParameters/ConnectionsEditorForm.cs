@@ -136,8 +136,8 @@ namespace ConnectionParameters
 		/// profiles.</returns>
 		public DialogResult ShowEditorWithOwner(IWin32Window parent)
 		{
-			App.Localization.ControlLocalizer.Localize(global::l.Resources2.Get(), this, null);
-			App.Logging.Localizer2.CurSkin.ProcessLogicChildren(this, App.Core.NetworkInfo.Instance());
+			App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
+			App.Logging.Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.A());
 			return ShowDialog(parent);
 		}
 
@@ -173,7 +173,7 @@ namespace ConnectionParameters
 			// rather than Next.
 			pageHistory.Add(SettingsPage.ConnectionParameters);
 			buttonPrevious.Hide();
-			buttonTerminate.Text = App.Logging.Localizer2.Localizer.GetString("LB_OK");
+			buttonTerminate.Text = App.Logging.Localizer2.Localizer.Translate("LB_OK");
 		}
 
 		#endregion
@@ -380,7 +380,7 @@ namespace ConnectionParameters
 				{
 					case SettingsPage.ProfilesSelector:
 						panel.Controls.Add(pageProfiles);
-						this.SetCaption(App.Logging.Localizer2.Localizer.GetString("LB_SELECTION_PROFILE"));
+						this.SetCaption(App.Logging.Localizer2.Localizer.Translate("LB_SELECTION_PROFILE"));
 
 						// The profile list is put into single selection every time this page is
 						// shown.
@@ -395,15 +395,15 @@ namespace ConnectionParameters
 						// this page is shown.
 						if(ConnectionType==ConnectionSpeed.Network)
 						{
-							this.SetCaption(App.Logging.Localizer2.Localizer.GetString("LB_NETWORK_PARAMETERS"));
+							this.SetCaption(App.Logging.Localizer2.Localizer.Translate("LB_NETWORK_PARAMETERS"));
 						}
 						else if(ConnectionType==ConnectionSpeed.Fast)
 						{
-							this.SetCaption(App.Logging.Localizer2.Localizer.GetString("LB_FAST_PARAMETERS"));
+							this.SetCaption(App.Logging.Localizer2.Localizer.Translate("LB_FAST_PARAMETERS"));
 						}
 						else
 						{
-							this.SetCaption(App.Logging.Localizer2.Localizer.GetString("LB_STANDARD_PARAMETERS"));
+							this.SetCaption(App.Logging.Localizer2.Localizer.Translate("LB_STANDARD_PARAMETERS"));
 						}
 
 						this.TerminateState = true;
@@ -418,7 +418,7 @@ namespace ConnectionParameters
 						pageConnectionSelector.ConnectionsAvailable = profilesAvailable;
 						this.NextState = true;
 						panel.Controls.Add(pageConnectionSelector);
-						this.SetCaption(App.Logging.Localizer2.Localizer.GetString("LB_ADD_CONNECTION"));
+						this.SetCaption(App.Logging.Localizer2.Localizer.Translate("LB_ADD_CONNECTION"));
 						break;
 				}
 
@@ -571,7 +571,7 @@ namespace ConnectionParameters
 		/// This property is used to retrieve the device information object
 		/// </summary>
 		[System.ComponentModel.ReadOnly(true)]
-		public Calls.IDevice Device
+		public Drivers.IDevice Device
 		{
 			get
 			{

@@ -1,5 +1,4 @@
 using DORRITIX.Software.SystemTools.Log;
-using Quasato.ContentAccess.Service.Profile.Network;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -11,12 +10,12 @@ namespace ConnectionParameters
     {
         #region Initialization
 
-        public ContactsPage(y parent)
+        public ContactsPage(SettingsForm parent)
         {
             InitializeComponent();
             parentForm = parent;
             // Subscribes to the parent's apply event; the finalizer removes the handler again.
-            parentForm.OnApplySettings += new y.ApplySettingsHandler(B);
+            parentForm.OnApplySettings += new SettingsForm.ApplySettingsHandler(B);
             fak();
         }
 
@@ -28,7 +27,7 @@ namespace ConnectionParameters
         {
             if (parentForm != null)
             {
-                parentForm.OnApplySettings -= new y.ApplySettingsHandler(B);
+                parentForm.OnApplySettings -= new SettingsForm.ApplySettingsHandler(B);
             }
         }
         #endregion  // Initialization
@@ -41,7 +40,7 @@ namespace ConnectionParameters
             // otherwise the change stays on the radio buttons alone.
             if (this.parentForm.fbq())
             {
-                this.parentForm.A(this.UpdateMode, y.CallHistoryCategory.PhoneContacts);
+                this.parentForm.SaveUpdateMode(this.UpdateMode, SettingsForm.SettingsPage.PhoneContacts);
             }
         }
 
@@ -115,7 +114,7 @@ namespace ConnectionParameters
 
         #region Private Members
 
-        private y parentForm = null;
+        private SettingsForm parentForm = null;
         private bool phoneBookChanged = false;
 
         /// <summary>

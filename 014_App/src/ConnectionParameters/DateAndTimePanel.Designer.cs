@@ -11,7 +11,7 @@ namespace ConnectionParameters
 	/// </summary>
     public partial class DateAndTimePanel : System.Windows.Forms.UserControl
     {
-        protected global::B.ConnectedPhone linkedPhone;
+        protected global::App.CallLists.PhoneBase linkedPhone;
         private System.ComponentModel.IContainer components;
         private EasyLine easyLine2;
         private System.Windows.Forms.RadioButton radioButtonChangeMobileDateTime;
@@ -21,7 +21,7 @@ namespace ConnectionParameters
         private System.Windows.Forms.Label labelDateTime;
         private System.Windows.Forms.PictureBox pictureBoxDateTime;
 
-        public DateAndTimePanel(global::B.ConnectedPhone iPhone)
+        public DateAndTimePanel(global::App.CallLists.PhoneBase iPhone)
         {
             InitializeComponent();
             linkedPhone = iPhone;

@@ -14,7 +14,7 @@ namespace ConnectionParameters
     public class DeviceParametersPanel : System.Windows.Forms.UserControl
     {
         private bool m_bNeedApply;
-        private global::Calls.IDevice m_phone;
+        private global::Drivers.IDevice m_phone;
         private System.ComponentModel.IContainer components;
         private EasyLine easyLine1;
         private System.Windows.Forms.Label labelConnection;
@@ -24,7 +24,7 @@ namespace ConnectionParameters
         private System.Windows.Forms.TextBox textBoxVoiceMail;
         private System.Windows.Forms.Label labelVoiceMail;
 
-        public global::Calls.IDevice Phone
+        public global::Drivers.IDevice Phone
         {
             get { return m_phone; }
         }
@@ -184,7 +184,7 @@ namespace ConnectionParameters
             /// <summary>
             /// The concerned phone
             /// </summary>
-            public global::Calls.IDevice DevicePhone;
+            public global::Drivers.IDevice DevicePhone;
             /// <summary>
             /// The new connection name
             /// </summary>
@@ -199,7 +199,7 @@ namespace ConnectionParameters
             /// <param name="phone">The new connection concerned</param>
             /// <param name="name">Its new name</param>
             /// <param name="voicemail">Its new voicemail num</param>
-            public DeviceParameterEntry(global::Calls.IDevice phone, string name, string voicemail)
+            public DeviceParameterEntry(global::Drivers.IDevice phone, string name, string voicemail)
             {
                 this.DevicePhone = phone;
                 this.mobileName = name;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Calls;
 using App.Logging;
 
+using Drivers;
 namespace ConnectionParameters
 {
     /// <summary>

@@ -40,7 +40,7 @@ namespace ConnectionParameters
             bool isValid = false;
             if (lvPimList.SelectedItems == null || lvPimList.SelectedItems.Count == 0)
             {
-                errorProvider.SetError(lvPimList, global::App.Logging.Localizer2.Localizer.A("ER_DIRECTSYNC"));
+                errorProvider.SetError(lvPimList, global::App.Logging.Localizer2.Localizer.Translate("ER_DIRECTSYNC"));
             }
             else
             {

@@ -198,19 +198,19 @@ namespace ConnectionParameters
             switch (ctrl)
             {
                 case DnsField.ProxyAddress: //"ProxyAddress"
-                    this.errDns.SetError(this.textBoxAddress, Localizer2.Localizer.GetString("MG_FIELD_MUST_BE_FILLED"));
+                    this.errDns.SetError(this.textBoxAddress, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
                     break;
 
                 case DnsField.ProxyPort: //"ProxyPort"
-                    this.errDns.SetError(this.textBoxPort, Localizer2.Localizer.GetString("MG_FIELD_MUST_BE_FILLED"));
+                    this.errDns.SetError(this.textBoxPort, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
                     break;
 
                 case DnsField.PrimaryDns: //"PrimaryDns"
-                    this.errDns.SetError(this.ipAddressPrimaryDns, Localizer2.Localizer.GetString("MG_FIELD_MUST_BE_FILLED"));
+                    this.errDns.SetError(this.ipAddressPrimaryDns, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
                     break;
 
                 case DnsField.SecondaryDns: //"SecondaryDns"
-                    this.errDns.SetError(this.ipAddressSecondaryDns, Localizer2.Localizer.GetString("MG_FIELD_MUST_BE_FILLED"));
+                    this.errDns.SetError(this.ipAddressSecondaryDns, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
                     break;
             }
         }

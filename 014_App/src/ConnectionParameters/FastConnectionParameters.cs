@@ -124,11 +124,11 @@ namespace ConnectionParameters
                 case FastConnectionField.ProfileName:
                     // The message placeholder $LB_SMARTCONNECT$ is replaced with the name
                     // currently typed, so the text shows the rejected value.
-                    this.errConnectionName.SetError(this.textBoxConnectionName, Localizer2.Localizer.GetString("ER_INVALID_POOL_NAME").Replace("$LB_SMARTCONNECT$", textBoxConnectionName.Text));
+                    this.errConnectionName.SetError(this.textBoxConnectionName, Localizer2.Localizer.Translate("ER_INVALID_POOL_NAME").Replace("$LB_SMARTCONNECT$", textBoxConnectionName.Text));
                     return;
 
                 case FastConnectionField.APNName:
-                    this.errConnectionName.SetError(this.textBoxAPNName, Localizer2.Localizer.GetString("MG_FIELD_MUST_BE_FILLED"));
+                    this.errConnectionName.SetError(this.textBoxAPNName, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
                     return;
 
                 case FastConnectionField.Login:

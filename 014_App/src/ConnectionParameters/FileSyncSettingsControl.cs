@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using B;
 
+using App.CallLists;
 namespace ConnectionParameters
 {
 	public partial class FileSyncSettingsControl : UserControl
@@ -10,8 +11,8 @@ namespace ConnectionParameters
 		/// <summary>
 		/// Supplies the category check and the change callback raised by the update-mode buttons.
 		/// </summary>
-		private Settings settings;
-		private ConnectedPhone connectedPhone;
+		private SettingsForm settings;
+		private PhoneBase connectedPhone;
 		private bool initialDisplayHiddenFiles;
 		
 		#region Designer Fields
@@ -32,7 +33,7 @@ namespace ConnectionParameters
 		/// Controls and references are in place before LoadFilesSettings runs, so it can read and
 		/// fill them.
 		/// </summary>
-		public FileSyncSettingsControl( Settings parent, ConnectedPhone phone )
+		public FileSyncSettingsControl( SettingsForm parent, PhoneBase phone )
 		{
 			InitializeComponent();
 
@@ -46,7 +47,7 @@ namespace ConnectionParameters
 		{
 			// Changes are passed on only while the owning settings object accepts notifications.
 			if( settings.CanNotifyChanges() )
-				settings.SettingsChanged( UpdateMode, Settings.CallHistoryCategory.PhoneFiles );
+				settings.SaveUpdateMode( UpdateMode, SettingsForm.SettingsPage.PhoneFiles );
 		}
 
 		private void radioButtonAutomatic_MouseUp( object sender, MouseEventArgs e )

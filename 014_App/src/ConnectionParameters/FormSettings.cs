@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using DORRITIX.Software.SystemTools.Log;
-using JaldeVel.Common.Logging;
 
 
 using Calls;
@@ -17,6 +16,8 @@ using App.Logging;
 using App.Localization;
 using B;
 
+using App.CallLists;
+using Drivers;
 namespace ConnectionParameters
 {
     public partial class SettingsForm : Form
@@ -220,11 +221,11 @@ namespace ConnectionParameters
                     _pageConnectionManager.ImageListSort = _imageListSort;
                     node = new PageTreeNode(SettingsPage.ConnectionManager);
                     node.Text = Localizer2.GetString("LB_MOBILE_CONNECTIONS_SETTINGS");
-                    // Only a Device that is a ConnectedPhone can change the label; Phone is not
+                    // Only a Device that is a PhoneBase can change the label; Phone is not
                     // consulted. When 2G is unsupported, every "2G-" in the localized text is
                     // removed.
-                    ConnectedPhone connectedDevice = Device as ConnectedPhone;
-                    if (connectedDevice != null && !connectedDevice.Supports2G())
+                    PhoneBase connectedDevice = Device as PhoneBase;
+                    if (connectedDevice != null && !connectedDevice.HasGsmSupport)
                     {
                         node.Text = node.Text.Replace("2G-", "");
                     }
@@ -454,7 +455,7 @@ namespace ConnectionParameters
 
         static public string Localize(string iId)
         {
-            return Localizer2.Localizer.LocalizeString(iId);
+            return Localizer2.Localizer.Translate(iId);
         }
 
         /// <summary>
@@ -1107,7 +1108,7 @@ namespace ConnectionParameters
                 // contacts page reports a change. In that case the contacts page must exist, since
                 // it is read without a null check.
                 return Phone != null &&
-                    HasSubItem(Phone.GetPhoneBook(), DataCategory.Contacts) &&
+                    HasSubItem(Phone, DataCategory.Contacts) &&
                     _pagePhoneExplorerContacts.PhoneBookChanged;
             }
         }
@@ -1213,7 +1214,7 @@ namespace ConnectionParameters
     /// </summary>
     public class DeviceCapabilities
     {
-        private ConnectedPhone _objPhone;
+        private PhoneBase _objPhone;
 
         private bool _hasContacts;
         private bool _hasMessages;
@@ -1226,7 +1227,7 @@ namespace ConnectionParameters
         {
             get
             {
-                return _objPhone.GetSerialNumber();
+                return _objPhone.SerialNumber;
             }
         }
 

@@ -10,12 +10,12 @@ namespace ConnectionParameters
 
         private string oldLabelText = "Messages_Apply";
 		private SettingsForm settings;
-		private B.ConnectedPhone phone;
+		private App.CallLists.PhoneBase phone;
 		#endregion
 
 		#region Constructor
 
-		public MessagesPanel(B.ConnectedPhone phone, SettingsForm parent)
+		public MessagesPanel(App.CallLists.PhoneBase phone, SettingsForm parent)
 		{
 			settings = parent;
 
@@ -31,7 +31,7 @@ namespace ConnectionParameters
 			if (!settings.IsNotificationEnabled())
 				return;
 			
-			this.settings.Apply(this.UpdateMode, SettingsForm.CallHistoryCategory.PhoneMessages);
+			this.settings.SaveUpdateMode(this.UpdateMode, SettingsForm.SettingsPage.PhoneMessages);
 		}
 		#endregion
 

@@ -7,13 +7,15 @@ using System.Windows.Forms;
 using App.Logging;
 using B;
 using Calls;
+using App.CallLists;
+using Drivers;
 using RadioAction = App.Logging.g.RadioAction;
 
 namespace ConnectionParameters
 {
     public partial class GeneralPage : UserControl
     {
-        protected ConnectedPhone MobileDevice = null;
+        protected PhoneBase MobileDevice = null;
 
         private List<RadioButton> _lstRB = new List<RadioButton>();
         int newWidth;
@@ -35,7 +37,7 @@ namespace ConnectionParameters
         private CheckBox cbShowLiveContent;
 
         /// <summary>
-        /// iPhone may be any IDevice. P2P support is only queried when it is a ConnectedPhone;
+        /// iPhone may be any IDevice. P2P support is only queried when it is a PhoneBase;
         /// otherwise it counts as unsupported.
         /// </summary>
         public GeneralPage(IDevice iPhone, SettingsForm parent)
@@ -43,7 +45,7 @@ namespace ConnectionParameters
             // This call is required by the designer.
             InitializeComponent();
             _formParent = parent;
-            MobileDevice = iPhone as ConnectedPhone;
+            MobileDevice = iPhone as PhoneBase;
 
             if (MobileDevice != null)
             {

@@ -8,7 +8,7 @@ namespace ConnectionParameters
 	public partial class PimEventSettings : UserControl
 	{
         #region Data
-        private SettingDialog mSettingDialog;
+        private SettingsForm mSettingDialog;
         private bool mPimChanged = false;
 		private System.ComponentModel.IContainer components = null;
         private RadioButton radioButtonAskUser;
@@ -24,7 +24,7 @@ namespace ConnectionParameters
 		#endregion
         #region Constructor
 
-        public PimEventSettings(SettingDialog settingDialog)
+        public PimEventSettings(SettingsForm settingDialog)
 		{
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
@@ -57,7 +57,7 @@ namespace ConnectionParameters
         private void SaveUpdateMode()
         {
             if (mSettingDialog.IsConnected())
-                mSettingDialog.SaveUpdateMode(UpdateMode, SettingDialog.CallHistoryCategory.PhoneEvents);
+                mSettingDialog.SaveUpdateMode(UpdateMode, SettingsForm.SettingsPage.PhoneEvents);
 
         }
         /// <summary>

@@ -312,7 +312,7 @@ namespace ConnectionParameters
                 ListViewItem newConnection = new ListViewItem();
                 newConnection.Font = new System.Drawing.Font(listViewConnections.Font, System.Drawing.FontStyle.Bold);
                 newConnection.ForeColor = System.Drawing.Color.Gray;
-                newConnection.SubItems.Add(Localizer2.Localizer.A("LB_NO_SMARTCONNECT_PROFILE_AVAILABLE"));
+                newConnection.SubItems.Add(Localizer2.Localizer.Translate("LB_NO_SMARTCONNECT_PROFILE_AVAILABLE"));
                 listViewConnections.Items.Add(newConnection);
                 listViewConnections.Enabled = false;
                 buttonRemoveConnection.Enabled = false;
@@ -348,7 +348,7 @@ namespace ConnectionParameters
             }
             else
             {
-                new AppError(Localizer2.Localizer.A("ER_NO_PROFILE_SELECTED")).Show();
+                new AppError(Localizer2.Localizer.Translate("ER_NO_PROFILE_SELECTED")).Show();
             }
         }
 

@@ -319,11 +319,11 @@ namespace ConnectionParameters
                 {
                     // The pool membership is also dropped from the profile's network or dial-up
                     // record, so the change takes effect before OK. Cancel does not undo it.
-                    y.Networks.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
+                    SettingsForm.Networks.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
                 }
                 else
                 {
-                    y.Dialup.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
+                    SettingsForm.Dialup.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
                 }
             }
             listViewPool.EndUpdate();
@@ -519,12 +519,12 @@ namespace ConnectionParameters
                 if(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileWirelessLan)
                 {
                     Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.a(), _Pool.Label, _Pool.PoolId));
-                    y.Networks.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
+                    SettingsForm.Networks.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
                 }
                 else if(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileRas)
                 {
                     Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.a(), _Pool.Label, _Pool.PoolId));
-                    y.Dialup.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
+                    SettingsForm.Dialup.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
                 }
             }
         }

@@ -1,4 +1,3 @@
-using Quasato.ContentAccess.Service.Profile.Network;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -8,6 +8,7 @@ using Calls;
 using App.Dialogs;
 using Quasato.Connection;
 
+using Drivers;
 namespace ConnectionParameters
 {
     /// <summary>
@@ -295,7 +296,7 @@ namespace ConnectionParameters
         {
             foreach (string device in this.addedProfileMap.Keys)
             {
-                if (this.addedProfileMap[device].Profile.ProfileId == profile.ProfileId)
+                if (this.addedProfileMap[device].Profile.ConnectionProfileId == profile.ConnectionProfileId)
                 {
                     if (this.addedProfileMap[device].Pools == null)
                     {
@@ -328,7 +329,7 @@ namespace ConnectionParameters
         {
             foreach (string device in this.addedProfileMap.Keys)
             {
-                if (this.addedProfileMap[device].Profile.ProfileId == profile.ProfileId)
+                if (this.addedProfileMap[device].Profile.ConnectionProfileId == profile.ConnectionProfileId)
                 {
                     if (this.addedProfileMap[device].Pools != null)
                     {

@@ -38,7 +38,7 @@ namespace ConnectionParameters
         private void InitializeLocalization()
         {
             this.Dock = System.Windows.Forms.DockStyle.Fill;
-            ControlLocalizer.Localize(global::l.Resources2.GetResourceManager(), this, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
         }
         #endregion
 

@@ -78,7 +78,7 @@ namespace ConnectionParameters
 			this.Dock = System.Windows.Forms.DockStyle.Fill;
             // Localizes the designer texts (the "_LB_..." placeholders) before the combo boxes are
             // filled below.
-            ControlLocalizer.A(global::l.Resources2.A(), this, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
 			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_1"));
 			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_2"));

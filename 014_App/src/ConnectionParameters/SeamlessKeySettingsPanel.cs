@@ -3,11 +3,12 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 
+using App.CallLists;
 namespace ConnectionParameters
 {
     public partial class SeamlessKeySettingsPanel : UserControl
     {
-        protected ConnectedPhone Device;
+        protected PhoneBase Device;
 
         bool _storePrefsOnSeamlessKeyChanged = false;
         bool _storeCacheOnSeamlessKeyChanged = false;
@@ -30,7 +31,7 @@ namespace ConnectionParameters
         /// <summary>
         /// The controls are built first so that the later steps can refer to them.
         /// </summary>
-        public SeamlessKeySettingsPanel(ConnectedPhone iPhone)
+        public SeamlessKeySettingsPanel(PhoneBase iPhone)
         {
             InitializeComponent();
 

@@ -145,7 +145,7 @@ namespace ConnectionParameters
 		{
 			if(shortcutToModify == null)
 			{
-				y.ceq.Write(y.cer, SeverityLevel.Error, "SetShortcutInfo: Invalid parameters.");
+				SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "SetShortcutInfo: Invalid parameters.");
 				return;
 			}
 
@@ -353,12 +353,12 @@ namespace ConnectionParameters
 			}
 			catch(ArgumentOutOfRangeException ex)
 			{
-				y.ceq.Write(y.cer, SeverityLevel.Error, ex.Message + ex.StackTrace);
+				SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, ex.Message + ex.StackTrace);
 				return false;
 			}
 			catch(ArgumentException ex)
 			{
-				y.ceq.Write(y.cer, SeverityLevel.Error, ex.Message + ex.StackTrace);
+				SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, ex.Message + ex.StackTrace);
 				return false;
 			}
 
@@ -435,7 +435,7 @@ namespace ConnectionParameters
 
 		private void OnBrowseClicked(object sender, EventArgs e)
 		{
-			y.ceq.Write(y.cer, SeverityLevel.Info, "DashboardShortcutForm.btOpenDialog_Clicked");
+			SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Info, "DashboardShortcutForm.btOpenDialog_Clicked");
 
 			// Get file selection.
 			OpenFileDialog openFileDialog = new OpenFileDialog();
@@ -449,7 +449,7 @@ namespace ConnectionParameters
 
 			if (openFileDialog.ShowDialog(this) != DialogResult.OK)
 			{
-				y.ceq.Write(y.cer, SeverityLevel.Info, "DashboardShortcutForm.btOpenDialog_Clicked: Operation aborted");
+				SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Info, "DashboardShortcutForm.btOpenDialog_Clicked: Operation aborted");
 				return;
 			}
 

@@ -26,7 +26,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Parent window.
     /// </summary>
-    private y parentWindow;
+    private SettingsForm parentWindow;
 
     protected string defaultBrowserPath;
 
@@ -79,7 +79,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Creates option page.
     /// </summary>
-    public ShortcutsPanel(y parent)
+    public ShortcutsPanel(SettingsForm parent)
     {
       InitializeComponent();
       this.parentWindow = parent;
@@ -123,7 +123,7 @@ namespace ConnectionParameters
       }
       catch (IOException err)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, err.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, err.Message);
         this.defaultBrowserPath = null;
       }
       // If the write failed, the file may still be left over from an earlier run, in which case
@@ -184,23 +184,23 @@ namespace ConnectionParameters
       }
       catch (ArgumentNullException err)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
       }
       catch (ArgumentException err)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
       }
       catch (ObjectDisposedException exception)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + exception.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + exception.Message);
       }
       catch (SecurityException exception)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + exception.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + exception.Message);
       }
       catch (SystemException err)
       {
-        y.ceq.Write(y.cer, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
+        SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, "MarketingUserInterfaceStrategy: " + err.Message);
       }
     }
 
@@ -456,7 +456,7 @@ namespace ConnectionParameters
             shortcut.ApplicationType = ApplicationKind.MessageApplication;
             break;
           default:
-            y.ceq.Write(y.cer, SeverityLevel.Error, 
+            SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, 
               string.Format(CultureInfo.CurrentCulture, "Invalid application type: {0}", dialog.ApplicationType));
             // An unknown type returns without saving, and shortcutsChanged stays unchanged.
             return;
@@ -545,7 +545,7 @@ namespace ConnectionParameters
                   shortcut.ApplicationType = ApplicationKind.MessageApplication;
                   break;
                 default:
-                  y.ceq.Write(y.cer, SeverityLevel.Error, 
+                  SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, 
                               string.Format(CultureInfo.CurrentCulture, "Invalid application type: {0}", dialog.ApplicationType));
                   return;
               }
@@ -572,14 +572,14 @@ namespace ConnectionParameters
       {
         openFileDialog.InitialDirectory = Environment.
           GetFolderPath(Environment.SpecialFolder.Desktop);
-        openFileDialog.Filter = Localizer2.Localizer.A("LB_SHORCUT_FILTER");
+        openFileDialog.Filter = Localizer2.Localizer.Translate("LB_SHORCUT_FILTER");
         openFileDialog.FilterIndex = 1;
         openFileDialog.RestoreDirectory = true;
         if (openFileDialog.ShowDialog(this) == DialogResult.OK)
         {
           if (this.ImportShortcut(openFileDialog.FileName) != true)
           {
-            string description = string.Format(Localizer2.Localizer.A("MG_ERROR_READING_FILE"), openFileDialog.FileName);
+            string description = string.Format(Localizer2.Localizer.Translate("MG_ERROR_READING_FILE"), openFileDialog.FileName);
             new AppError(description).Show();
           }
           else
@@ -612,13 +612,13 @@ namespace ConnectionParameters
             saveFileDialog.FileName = shortcutName + ".Smartlnk";
             saveFileDialog.InitialDirectory = Environment.
               GetFolderPath(Environment.SpecialFolder.Desktop);
-            saveFileDialog.Filter = Localizer2.Localizer.A("LB_SHORCUT_FILTER");
+            saveFileDialog.Filter = Localizer2.Localizer.Translate("LB_SHORCUT_FILTER");
             saveFileDialog.FilterIndex = 1;
             saveFileDialog.RestoreDirectory = true;
             // ExportShortcut runs only after OK, because of short-circuit evaluation.
             if (saveFileDialog.ShowDialog(this) == DialogResult.OK && (this.ExportShortcut(shortcutName, saveFileDialog.FileName) != true))
             {
-              string description = string.Format(Localizer2.Localizer.A("MG_ERROR_WRITING_FILE"), saveFileDialog.FileName);
+              string description = string.Format(Localizer2.Localizer.Translate("MG_ERROR_WRITING_FILE"), saveFileDialog.FileName);
               new AppError(description).Show();
             }
           }

@@ -4,9 +4,11 @@ namespace ConnectionParameters
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
+	using App.CallLists;
+	using Drivers;
 	public partial class SkinSettingsPanel : System.Windows.Forms.UserControl
 	{
-		protected global::B.ConnectedPhone device;
+		protected global::App.CallLists.PhoneBase device;
 		bool m_bSkinChanged;
 		private IContainer components ;
 		private EasyLine easyLine1;
@@ -22,16 +24,16 @@ namespace ConnectionParameters
 		private ToolTip toolTip;
 		private HelpProvider helpProvider;
 		/// <summary>
-		/// The device is kept only when it is a ConnectedPhone; any other IDevice leaves the field
+		/// The device is kept only when it is a PhoneBase; any other IDevice leaves the field
 		/// null.
 		/// </summary>
-		public SkinSettingsPanel(global::Calls.IDevice iPhone)
+		public SkinSettingsPanel(global::Drivers.IDevice iPhone)
 		{
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
 			// Add any constructor code after InitializeComponent call
-			device=iPhone as global::B.ConnectedPhone;
+			device=iPhone as global::App.CallLists.PhoneBase;
 			eyy();
 		}
 

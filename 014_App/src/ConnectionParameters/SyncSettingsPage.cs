@@ -1,6 +1,5 @@
 using App.Common;
 using DORRITIX.Software.SystemTools.Log;
-using Quasato.Taf.Plugin;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

@@ -13,7 +13,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Manager settings wrapper.
     /// </summary>
-    private y settings;
+    private SettingsForm settings;
 
     /// <summary>
     /// Value indicating if PIM settings were or were not changed.
@@ -36,7 +36,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Creates option page.
     /// </summary>
-    public TasksUpdatePanel(y parent)
+    public TasksUpdatePanel(SettingsForm parent)
     {
       InitializeComponent();
       settings = parent;
@@ -52,7 +52,7 @@ namespace ConnectionParameters
       // local to the panel.
       if (settings.fbq())
       {
-        settings.A(UpdateMode, y.CallHistoryCategory.PhoneTasks);
+        settings.SaveUpdateMode(UpdateMode, SettingsForm.SettingsPage.PhoneTasks);
       }
     }
 

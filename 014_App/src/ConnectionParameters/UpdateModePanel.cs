@@ -10,7 +10,7 @@ namespace ConnectionParameters
 {
 	public partial class UpdateModePanel :  UserControl
 	{
-		private y m_parentSettings;
+		private SettingsForm m_parentSettings;
 		private IContainer components;
 		private RadioButton radioButtonAskUser;
 		private RadioButton radioButtonManual;
@@ -25,10 +25,10 @@ namespace ConnectionParameters
 		/// Subscribes to the parent's apply event before the controls exist, so that handler must
 		/// not touch them if raised during construction.
 		/// </summary>
-		public UpdateModePanel(y parentSettings)
+		public UpdateModePanel(SettingsForm parentSettings)
 		{
 			m_parentSettings=parentSettings;
-			m_parentSettings.OnApplySettings += new y.ApplySettingsHandler(this.a);
+			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.a);
 			InitializeComponent();
 			this.Dock=DockStyle.Fill;
 			eyx();
@@ -41,7 +41,7 @@ namespace ConnectionParameters
 		{
 			if (m_parentSettings!=null)
 			{
-				m_parentSettings.OnApplySettings -= new y.ApplySettingsHandler(this.a);
+				m_parentSettings.OnApplySettings -= new SettingsForm.ApplySettingsHandler(this.a);
 			}
 		}
 		/// <summary>
@@ -93,7 +93,7 @@ namespace ConnectionParameters
 		{
 			if (m_parentSettings.fbq()==true)
 			{
-				m_parentSettings.A(UpdateMode, y.CallHistoryCategory.OutphoneCallsHistory); 
+				m_parentSettings.SaveUpdateMode(UpdateMode, SettingsForm.SettingsPage.OutphoneCallsHistory); 
 			}
 		}
 

@@ -5,6 +5,7 @@ namespace Contacts
     using System.Windows.Forms;
     using System.Collections;
     using k;
+    using Configuration;
 
     public partial class ContactListItem : ListViewItem
     {

@@ -13,7 +13,7 @@ namespace Diagnostics
     using Microsoft.Win32;
     using App.Dialogs;
 
-    using ICSharpCode.SharpZipLib.Checksums;
+    using ICSharpCode.SharpZipLib.Checksum;
     using ICSharpCode.SharpZipLib.Zip;
 
     /// <summary>
@@ -190,8 +190,8 @@ namespace Diagnostics
                     // If MAPI setup throws before this line, the result dialog is never created
                     // and PresentLog falls back to opening the folder.
                     this._diagnosticPresentation = new DiagnosticResultForm();
-                    this._diagnosticPresentation.ToolName = global::l.Resources2.A().A("LB_DIAGNOSTIC");
-                    this._confirmationBoxTitle = "Diagnostic files of " + Localizer2.Localizer.A("LB_APP");
+                    this._diagnosticPresentation.ToolName = global::App.Logging.Localizer2.Localizer.Translate("LB_DIAGNOSTIC");
+                    this._confirmationBoxTitle = "Diagnostic files of " + Localizer2.Localizer.Translate("LB_APP");
                 }
                 catch (COMException comExc)
                 {

@@ -9,6 +9,8 @@ using App.Logging;
 using B;
 using Calls;
 
+using App.CallLists;
+using Configuration;
 namespace Dialer
 {
   /// <summary>
@@ -89,7 +91,7 @@ namespace Dialer
     /// One panel per connected phone, keyed by the phone object. GetInstance adds entries and
     /// Release removes them.
     /// </summary>
-    private static Dictionary<ConnectedPhone, DialerPanel> _zones = new Dictionary<ConnectedPhone, DialerPanel>();
+    private static Dictionary<PhoneBase, DialerPanel> _zones = new Dictionary<PhoneBase, DialerPanel>();
     private static int _callSequence = int.MaxValue;
     private PluginHandler _phoneBooksManager = null;
     private int _lastPhoneBookUsed = 0;
@@ -112,7 +114,7 @@ namespace Dialer
     /// <returns></returns>
     internal static string Translate(string iId)
     {
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     /// <summary>
@@ -120,7 +122,7 @@ namespace Dialer
     /// </summary>
     /// <param name="iPhone"></param>
     /// <returns></returns>
-    public static bool HasInstance(ConnectedPhone iPhone)
+    public static bool HasInstance(PhoneBase iPhone)
     {
       return _zones.ContainsKey(iPhone);
     }
@@ -130,7 +132,7 @@ namespace Dialer
     /// </summary>
     /// <param name="iPhone">phone to get the instance for</param>
     /// <returns></returns>
-    public static DialerPanel GetInstance(ConnectedPhone iPhone)
+    public static DialerPanel GetInstance(PhoneBase iPhone)
     {
       // Returns null for a null phone, or for a phone with no panel yet when there is no dashboard
       // to create one on.
@@ -161,7 +163,7 @@ namespace Dialer
     /// Adds to the map without a key check. It is reached only after ContainsKey has returned
     /// false.
     /// </summary>
-    private static DialerPanel OnGetPhone(ConnectedPhone phone)
+    private static DialerPanel OnGetPhone(PhoneBase phone)
     {
       DialerPanel tmp = new DialerPanel(phone);
       _zones.Add(phone, tmp);
@@ -172,7 +174,7 @@ namespace Dialer
     /// close and dispose a phone instance
     /// </summary>
     /// <param name="iPhone"></param>
-    public static void Release(ConnectedPhone iPhone)
+    public static void Release(PhoneBase iPhone)
     {
       if (iPhone == null)
       {
@@ -193,9 +195,9 @@ namespace Dialer
     /// </summary>
     public static void CloseAll()
     {
-      ConnectedPhone[] arr = new ConnectedPhone[_zones.Keys.Count];
+      PhoneBase[] arr = new PhoneBase[_zones.Keys.Count];
       _zones.Keys.CopyTo(arr, 0);
-      foreach (ConnectedPhone phone in arr)
+      foreach (PhoneBase phone in arr)
       {
         _zones[phone].Close();
       }
@@ -204,11 +206,11 @@ namespace Dialer
 
     public static void ReleaseAll()
     {
-      ConnectedPhone[] arr = new ConnectedPhone[_zones.Keys.Count];
+      PhoneBase[] arr = new PhoneBase[_zones.Keys.Count];
       // Release removes each entry, so the keys are copied first; enumerating _zones while it
       // changes would throw.
       _zones.Keys.CopyTo(arr, 0);
-      foreach (ConnectedPhone phone in arr)
+      foreach (PhoneBase phone in arr)
       {
         Release(phone);
       }
@@ -239,7 +241,7 @@ namespace Dialer
     /// </summary>
     /// <param name="iPhone"></param>
     /// <returns></returns>
-    public static bool HangUp(ConnectedPhone iPhone)
+    public static bool HangUp(PhoneBase iPhone)
     {
       // Returns true when the phone has no panel or no forwarding service, so "nothing to hang up"
       // counts as success.
@@ -263,7 +265,7 @@ namespace Dialer
     /// </summary>
     /// <param name="iPhone"></param>
     /// <returns></returns>
-    public static bool AnswerCall(ConnectedPhone iPhone)
+    public static bool AnswerCall(PhoneBase iPhone)
     {
       // As in HangUp, a phone with no panel or no forwarding service returns true.
       bool bRes = true;
@@ -285,7 +287,7 @@ namespace Dialer
     {
       // HangUp only looks up existing panels, so enumerating the live key collection adds no
       // entries during the loop.
-      foreach (ConnectedPhone phone in _zones.Keys)
+      foreach (PhoneBase phone in _zones.Keys)
       {
         HangUp(phone);
       }
@@ -296,7 +298,7 @@ namespace Dialer
     /// </summary>
     public static void AnswerAll()
     {
-      foreach (ConnectedPhone phone in _zones.Keys)
+      foreach (PhoneBase phone in _zones.Keys)
       {
         AnswerCall(phone);
       }
@@ -307,7 +309,7 @@ namespace Dialer
     /// </summary>
     /// <param name="iPhone"></param>
     /// <returns></returns>
-    public static bool HasActiveCall(ConnectedPhone iPhone)
+    public static bool HasActiveCall(PhoneBase iPhone)
     {
       bool bRes = false;
       if (iPhone != null && HasInstance(iPhone) == true)
@@ -948,7 +950,7 @@ namespace Dialer
       private const int Max = 9;
     }
 
-    private delegate DialerPanel PhoneFactory(ConnectedPhone phone);
+    private delegate DialerPanel PhoneFactory(PhoneBase phone);
     
     #endregion Events handling
 

@@ -39,7 +39,7 @@ namespace Configuration
 		protected DateTime date;
 		protected DateTime ackDate;
 		protected Pdu[] pdus;
-		protected StorageLocation location = null;
+		protected StorageLocation location;
 		#endregion
 
 		#region Constructors

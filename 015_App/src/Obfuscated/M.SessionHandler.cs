@@ -200,11 +200,13 @@ namespace M
         /// </summary>
         public static bool CheckDevicesChanged(ref int ioTag)
         {
+            EnsureStarted();
             return DeviceCatalog.HasChangesSince(ref ioTag);
         }
 
         public static DeviceInfo[] GetDevices()
         {
+            EnsureStarted();
             List<DeviceInfo> r = new List<DeviceInfo>();
             foreach (DeviceCatalog.Device2 d in DeviceCatalog.Devices)
             {
@@ -218,6 +220,7 @@ namespace M
         /// </summary>
         public static DeviceInfo GetDevice(string iSerialNumber)
         {
+            EnsureStarted();
             DeviceCatalog.Device2 d = DeviceCatalog.FindDevice(iSerialNumber);
             return d == null ? null : new DeviceInfo(d);
         }
@@ -233,6 +236,25 @@ namespace M
         public static void Stop()
         {
             DeviceCatalog.Stop();
+        }
+
+        private static bool started;
+
+        /// <summary>
+        /// The discovery runs from the first time the engine looks at the devices, with the
+        /// loaded product's settings (DiscoveryTimeout, MassStorageDiscovery,
+        /// DiscoveryConfiguration), until the process ends.
+        /// </summary>
+        private static void EnsureStarted()
+        {
+            lock (typeof(SessionHandler))
+            {
+                if (!started)
+                {
+                    started = true;
+                    DeviceCatalog.Start(App.CallHistory.ProductSettings.DiscoveryTimeout, App.CallHistory.ProductSettings.MassStorageDiscovery, (DeviceCatalog.DiscoveryConfiguration)App.CallHistory.ProductSettings.DiscoveryConfiguration);
+                }
+            }
         }
 
         #endregion

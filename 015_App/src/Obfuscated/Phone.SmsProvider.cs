@@ -1,6 +1,77 @@
 namespace Phone
 {
+    using System;
+    using System.Collections.Generic;
+    using k;
+
+    /// <summary>
+    /// A phone memory of messages in PDU form (SIM "SM" or phone "ME"), over the storage of the
+    /// 010 SMS service (App.Storage.ISmsStorage).
+    /// </summary>
     public class SmsProvider
     {
+        private readonly App.Storage.ISmsStorage storage;
+
+        private readonly string memory;
+
+        public SmsProvider(App.Storage.ISmsStorage iStorage, string iMemory)
+        {
+            storage = iStorage;
+            memory = iMemory;
+        }
+
+        /// <summary>Reads every message of the memory.</summary>
+        public void a(ChannelHandle iChannel)
+        {
+            storage.SetStatus(iChannel.Channel, App.SyncAt.MessageStatus.All);
+        }
+
+        /// <summary>The messages read.</summary>
+        public g.Pdu[] D()
+        {
+            List<g.Pdu> r = new List<g.Pdu>();
+            if (storage.Pdus != null)
+            {
+                foreach (SmartConnect.ISmsPdu p in storage.Pdus)
+                {
+                    r.Add(new g.Pdu(p));
+                }
+            }
+            return r.ToArray();
+        }
+
+        /// <summary>Messages in the memory.</summary>
+        public int d() { return storage.MemoryUsed; }
+
+        /// <summary>Room of the memory.</summary>
+        public int E() { return storage.MemoryTotal; }
+
+        /// <summary>True when the memory holds messages not read yet.</summary>
+        public bool e() { return storage.NeedToLoadMessage; }
+
+        /// <summary>
+        /// Deletes a message from the memory (+CPMS then +CMGD of 3GPP TS 27.005).
+        /// </summary>
+        public void B(ChannelHandle iChannel, g.Pdu iPdu)
+        {
+            App.Contacts.AtChannel at = iChannel.Channel as App.Contacts.AtChannel;
+            if (at == null)
+            {
+                throw new NotSupportedException("Messages are deleted over an AT channel");
+            }
+            lock (at.SyncRoot)
+            {
+                Check(at.SendCommand("AT+CPMS=\"" + memory + "\"", 5000));
+                Check(at.SendCommand("AT+CMGD=" + iPdu.Id, 5000));
+            }
+        }
+
+        private static void Check(string iReply)
+        {
+            if (iReply == null || !iReply.Trim().EndsWith("OK"))
+            {
+                throw new global::J.DriverCommandException("The phone refused the command: " + iReply);
+            }
+        }
     }
 }

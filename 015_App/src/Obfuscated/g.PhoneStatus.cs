@@ -2,6 +2,7 @@ namespace g
 {
     using System;
     using App.Contacts.Phone;
+    using IPhoneModem = SmartConnect.IPhoneModem;
     using k;
 
     /// <summary>

@@ -18,6 +18,12 @@ namespace k
 
         private static readonly Dictionary<string, O.Logger> loggers = new Dictionary<string, O.Logger>();
 
+        /// <summary>
+        /// Logger the static writers go through; the default category's until A(O.Logger) sets
+        /// another.
+        /// </summary>
+        private static O.Logger current;
+
         #endregion
 
         #region Factory
@@ -51,11 +57,21 @@ namespace k
         }
 
         /// <summary>
-        /// Logger of the default category.
+        /// Logger the static writers go through: the default category's, or the one given to
+        /// A(O.Logger).
         /// </summary>
         public static O.Logger GetInstance()
         {
-            return GetLogger(DefaultCategory);
+            return current ?? GetLogger(DefaultCategory);
+        }
+
+        /// <summary>
+        /// Makes iLogger the logger of the static writers (a tool switching to the log of the
+        /// step it runs).
+        /// </summary>
+        public static void A(O.Logger iLogger)
+        {
+            current = iLogger;
         }
 
         #endregion
@@ -104,6 +120,17 @@ namespace k
         public static void A(string fmt, params object[] args)
         {
             GetInstance().Info(O.Logger.Format(fmt, args));
+        }
+
+        public static void log(string fmt, params object[] args)
+        {
+            GetInstance().Info(O.Logger.Format(fmt, args));
+        }
+
+        /// <summary>Writes the text as it is, with no format arguments.</summary>
+        public static void logText(string iStr)
+        {
+            GetInstance().Info(iStr);
         }
 
         public static void Print(string iStr)
@@ -172,6 +199,11 @@ namespace k
         }
 
         public static void LogError(string fmt, params object[] args)
+        {
+            GetInstance().Error(O.Logger.Format(fmt, args));
+        }
+
+        public static void logError(string fmt, params object[] args)
         {
             GetInstance().Error(O.Logger.Format(fmt, args));
         }

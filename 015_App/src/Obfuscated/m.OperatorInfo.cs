@@ -36,6 +36,24 @@ namespace m
             get { return (NetworkTypeKind)(int)info.NetworkType; }
         }
 
+        /// <summary>Long name ("" when unknown).</summary>
+        public string A()
+        {
+            return LongName ?? "";
+        }
+
+        /// <summary>Numeric code ("" when unknown).</summary>
+        public string B()
+        {
+            return Code ?? "";
+        }
+
+        /// <summary>Short name ("" when unknown).</summary>
+        public string C()
+        {
+            return ShortName ?? "";
+        }
+
         public override string ToString()
         {
             return string.IsNullOrEmpty(LongName) ? (ShortName ?? Code) : LongName;

@@ -13,7 +13,7 @@ namespace App.Connectivity {
  /// </summary>
  internal class TclModeSwitcher : DeviceSwitcherBase {
 
- public bool IsSupported(PhoneDriver driver)
+ public bool TestSupport(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("testing TCLDriveModeSwitcher support");
  if (driver.IsMassStorageDevice) {
@@ -45,7 +45,7 @@ namespace App.Connectivity {
  return false;
  }
 
- public bool Eject(PhoneDriver driver)
+ public bool Switch(PhoneDriver driver)
  {
  DeviceModeSwitcher.LogInfo("using TCLDriveModeSwitcher");
  if (driver.IsMassStorageDevice) {

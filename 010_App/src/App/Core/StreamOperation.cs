@@ -1,10 +1,13 @@
 namespace ActiveSync
 {
     /// <summary>
-    /// Id of a flag of a handheld's file stream (IComStream.GetFlagValue and SetFlagValue); the
-    /// ids are the handheld's own, none is named here.
+    /// Flags of a handheld's remote stream (IComStream.GetFlagValue and SetFlagValue).
     /// </summary>
     public enum StreamOperation : uint
     {
+        /// <summary>
+        /// Seconds a read waits for data.
+        /// </summary>
+        STREAM_TIMEOUT_READ = 0
     }
 }

@@ -113,7 +113,7 @@ namespace App.Device
             {
                 // If opening fails, mChannel stays as it was. With a null channel the method
                 // returns false.
-                this.mChannel = ChannelFactory.z(DeviceCatalog.PortFeatures.Ndis, "NDISCMD", NdisPort.Name);
+                this.mChannel = Driver.OpenChannelOnPort(DeviceCatalog.PortFeatures.Ndis, "NDISCMD", NdisPort.Name);
             }
             catch (Exception exc)
             {

@@ -119,8 +119,8 @@ namespace App.Modem
                 {
                     // The cache is written only after SUCCESS. A failed send is tried again on the
                     // next call.
-                    TransactionResult transactionResult = Server.LogUsagesWithLicenseKeys((int)usage, this.ProductId, cachedUniqueId, idToLog.ToArray(), this.Version.ToString(), licenseKeys);
-                    if (transactionResult == TransactionResult.SUCCESS)
+                    Quasato.WebServices.LicensesServer.Client.ErrorCodesEnum transactionResult = Server.LogUsagesWithLicenseKeys((int)usage, this.ProductId, cachedUniqueId, idToLog.ToArray(), this.Version.ToString(), licenseKeys);
+                    if (transactionResult == Quasato.WebServices.LicensesServer.Client.ErrorCodesEnum.Success)
                     {
                         foreach (string id in idToLog)
                         {

@@ -535,7 +535,7 @@ namespace App.Phonebook
 
                 u.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBilinear;
 
-                System.Drawing.Size v = Animation.ImageScaler.FitInside(r.Size, s);
+                System.Drawing.Size v = Animation.ImageScaler.Fit(r.Size, s);
 
                 // Centring example: a 120 by 160 screen with a fitted image of 120 by 90 gives a
                 // 35 pixel band above and below.

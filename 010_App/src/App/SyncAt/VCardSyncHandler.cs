@@ -286,7 +286,7 @@ namespace App.SyncAt {
                                 // ones are kept at their size but still stored as JPEG.
                                 if ((original.Height > Caps.PrefPictHeight) || (original.Width > Caps.PrefPictWidth))
                                 {
-                                    Size size = ImageScaler.A(original.Size, new Size(Caps.PrefPictWidth, Caps.PrefPictHeight));
+                                    Size size = ImageScaler.Fit(original.Size, new Size(Caps.PrefPictWidth, Caps.PrefPictHeight));
                                     original = new Bitmap(original, size);
                                 }
                                 stream = new MemoryStream();

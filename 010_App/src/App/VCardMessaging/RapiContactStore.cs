@@ -89,7 +89,7 @@ namespace App.VCardMessaging
             try
             {
                  //Need to know if it exist, we check version but exist too
-                CeRegistryKey regR0 = RegistryHive.LocalMachine.OpenSubKey(predPath);
+                CellBroadcast.Logger2 regR0 = Channels.RegistryHive.LocalMachine.OpenSubKey(predPath);
                 if (regR0 == null)
                 {
                     Log.LogWarning("A Windows Mobile device was detected but embeded software is not installed!");
@@ -103,7 +103,7 @@ namespace App.VCardMessaging
 
                 regR0.Close();
 
-                CeRegistryKey regR = RegistryHive.LocalMachine.OpenSubKey(subPath);
+                CellBroadcast.Logger2 regR = Channels.RegistryHive.LocalMachine.OpenSubKey(subPath);
 
                 if (regR == null)
                 {
@@ -215,7 +215,7 @@ namespace App.VCardMessaging
                 return false;
 
             if (!Device.Session.IsOpen)
-                Device.Session.Open(true, 60);
+                Device.Session.OpenWithTimeout(true, 60);
 
             return Device.Session.IsOpen;
         }
@@ -236,9 +236,9 @@ namespace App.VCardMessaging
         {
             // Retrieve Info from Registry.
 
-            CeRegistryKey regLocMachine = RegistryHive.LocalMachine;
-            CeRegistryKey regCurrUser = RegistryHive.CurrentUser;
-            CeRegistryKey regR;
+            CellBroadcast.Logger2 regLocMachine = Channels.RegistryHive.LocalMachine;
+            CellBroadcast.Logger2 regCurrUser = Channels.RegistryHive.CurrentUser;
+            CellBroadcast.Logger2 regR;
 
             
             oManufacturer = "";
@@ -422,7 +422,7 @@ namespace App.VCardMessaging
         {
 
             byte[] stgMemory = new byte[8];
-            VersionInfo ceStgMi;
+            Devices.VersionInfo ceStgMi;
             GetStoreInfo(out ceStgMi);
 
             //Total
@@ -489,9 +489,9 @@ namespace App.VCardMessaging
                     switch ((VCardField)tlv.type)
                     {
                         case VCardField.VCARD_ID:
-                            contactId = asciiEncoding.GetString(tlv.value);
+                            contactId = asciiEncoding.GetString(tlv.mValue);
                             break;
-                        case VCardField.VCARD_INTEGRITY: integrityCheck = asciiEncoding.GetString(tlv.value);
+                        case VCardField.VCARD_INTEGRITY: integrityCheck = asciiEncoding.GetString(tlv.mValue);
                             break;
                         default:
                             throw new RapiException2("DoWriteCard: AddEntry return invalid arguments.");

@@ -24,34 +24,34 @@ namespace App.VCardMessaging {
       /// </summary>
       public Boolean Mount(Channel iChannel) {
         global::Devices.CeRapiDesktop rCeRapi = DeviceSession.CeRapiInstance;
-        global::CellBroadcast.b rCeRegistry = global::Channels.RegistryHive.LocalMachine;
-        global::CellBroadcast.b rCeRegistryKey;
+        global::CellBroadcast.Logger2 rCeRegistry = global::Channels.RegistryHive.LocalMachine;
+        global::CellBroadcast.Logger2 rCeRegistryKey;
         System.Boolean rIsMounted = true;
 
         System.Boolean rIsMMCPluged = false;
         System.Boolean rIsMM2Pluged = false;
 
         //reads the profile of the system looking of the correct storage card info
-        rCeRegistryKey = rCeRegistry.a("System\\StorageManager\\Profiles\\MMC");
-        string rMMCFolder = (string)rCeRegistryKey.gzv("Folder");
-        string rMMCFolderName = (string)rCeRegistryKey.gzv("Name");
+        rCeRegistryKey = rCeRegistry.OpenSubKey("System\\StorageManager\\Profiles\\MMC");
+        string rMMCFolder = (string)rCeRegistryKey.GetValue("Folder");
+        string rMMCFolderName = (string)rCeRegistryKey.GetValue("Name");
         // Each registry key is closed right after reading so the next profile can reuse the
         // variable.
-        rCeRegistryKey.gzw();
+        rCeRegistryKey.Close();
         // An empty profile name gets a default label, used when a mount entry asks for an
         // automatic name.
         if (rMMCFolderName == "") { rMMCFolderName = "MMC Card"; }
-        rIsMMCPluged = rCeRapi.FileSystem.A(rMMCFolder);
+        rIsMMCPluged = rCeRapi.FileSystem.Exists(rMMCFolder);
         if (Log.IsDebug) {
           Log.LogDebug(rIsMMCPluged ? "MMC is pluged!" : "MMC is not pluged.");
         }
 
-        rCeRegistryKey = rCeRegistry.a("System\\StorageManager\\Profiles\\SDMMC");
-        string rSdFolder = (string)rCeRegistryKey.gzv("Folder");
-        string rSdFolderName = (string)rCeRegistryKey.gzv("Name");
-        rCeRegistryKey.gzw();
+        rCeRegistryKey = rCeRegistry.OpenSubKey("System\\StorageManager\\Profiles\\SDMMC");
+        string rSdFolder = (string)rCeRegistryKey.GetValue("Folder");
+        string rSdFolderName = (string)rCeRegistryKey.GetValue("Name");
+        rCeRegistryKey.Close();
         if (rSdFolderName == "") { rSdFolderName = "SDMMC Card"; }
-        rIsMM2Pluged = rCeRapi.FileSystem.A(rSdFolder);
+        rIsMM2Pluged = rCeRapi.FileSystem.Exists(rSdFolder);
         if (Log.IsDebug) {
           Log.LogDebug(rIsMM2Pluged ? "SDMMC is pluged!" : "SDMMC is not pluged.");
         }
@@ -127,19 +127,19 @@ namespace App.VCardMessaging {
                       rRemotePathParts[rRemotePathCount] = rIsMM2Pluged ? rSdFolder : null;
                       break;
                     case "CSIDL_MYMUSIC":
-                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.A(global::App.Contacts.Simulator.ShellFolder.MyMusic);
+                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.GetSpecialFolderPath(global::App.Contacts.Simulator.ShellFolder.MyMusic);
                       break;
                     case "CSIDL_MYPICTURES":
-                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.A(global::App.Contacts.Simulator.ShellFolder.MyPictures);
+                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.GetSpecialFolderPath(global::App.Contacts.Simulator.ShellFolder.MyPictures);
                       if (rRemotePathParts[rRemotePathCount] == null) {
                         //for some HTC handset MyPictures is guided into File Explorer while camera is going in MyDocuments
-                        rCeRegistryKey = rCeRegistry.a("SOFTWARE\\HTC\\Camera\\Image\\SaveFolder_040C");
+                        rCeRegistryKey = rCeRegistry.OpenSubKey("SOFTWARE\\HTC\\Camera\\Image\\SaveFolder_040C");
                         if (rCeRegistryKey != null) {
-                          string rDefaultSaveFolder = (string)rCeRegistryKey.gzv("");
-                          rCeRegistryKey.gzw();
+                          string rDefaultSaveFolder = (string)rCeRegistryKey.GetValue("");
+                          rCeRegistryKey.Close();
                           if (!string.IsNullOrEmpty(rDefaultSaveFolder)) {
                             rDefaultSaveFolder = Path.Combine("\\MyDocuments", rDefaultSaveFolder);
-                            if (rCeRapi.FileSystem.A(rDefaultSaveFolder)) {
+                            if (rCeRapi.FileSystem.Exists(rDefaultSaveFolder)) {
                               rRemotePathParts[rRemotePathCount] = rDefaultSaveFolder;
                             }
                           }
@@ -147,16 +147,16 @@ namespace App.VCardMessaging {
                       }
                       break;
                     case "CSIDL_MYVIDEO":
-                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.A(global::App.Contacts.Simulator.ShellFolder.MyVideo);
+                      rRemotePathParts[rRemotePathCount] = rCeRapi.FileSystem.GetSpecialFolderPath(global::App.Contacts.Simulator.ShellFolder.MyVideo);
                       if (rRemotePathParts[rRemotePathCount] == null) {
                         //for some HTC handset MyVideo is guided into File Explorer while camera is going in MyDocuments
-                        rCeRegistryKey = rCeRegistry.a("SOFTWARE\\HTC\\Camera\\Video\\SaveFolder_040C");
+                        rCeRegistryKey = rCeRegistry.OpenSubKey("SOFTWARE\\HTC\\Camera\\Video\\SaveFolder_040C");
                         if (rCeRegistryKey != null) {
-                          string rDefaultSaveFolder = (string)rCeRegistryKey.gzv("");
-                          rCeRegistryKey.gzw();
+                          string rDefaultSaveFolder = (string)rCeRegistryKey.GetValue("");
+                          rCeRegistryKey.Close();
                           if (!string.IsNullOrEmpty(rDefaultSaveFolder)) {
                             rDefaultSaveFolder = Path.Combine("\\MyDocuments", rDefaultSaveFolder);
-                            if (rCeRapi.FileSystem.A(rDefaultSaveFolder)) {
+                            if (rCeRapi.FileSystem.Exists(rDefaultSaveFolder)) {
                               rRemotePathParts[rRemotePathCount] = rDefaultSaveFolder;
                             }
                           }
@@ -166,7 +166,7 @@ namespace App.VCardMessaging {
                     default:
                       // Unknown CSIDL_ tokens abort the whole mount with an exception rather than
                       // skipping the entry.
-                      throw new global::App.Connectivity.F("Folder not alowed!");
+                      throw new RapiException2("Folder not alowed!");
                   }
                   if (Log.IsDebug) {
                     Log.LogDebug(" ... as " + rRemotePathParts[rRemotePathCount]);
@@ -278,9 +278,9 @@ namespace App.VCardMessaging {
           folders.Clear();
 
           // process all files CF and ensure recursive sequence follows up.
-          List<global::App.Obex.M> ceFIs = CeRapiInstance.FileSystem.gzp(fullRemotePath);
+          List<global::App.Obex.RemoteFileInfo> ceFIs = CeRapiInstance.FileSystem.ListDirectory(fullRemotePath);
           // get/update all root folder files
-          foreach (global::App.Obex.M ceFI in ceFIs) {
+          foreach (global::App.Obex.RemoteFileInfo ceFI in ceFIs) {
             // Hidden and system entries are never listed, so they cannot be browsed, downloaded or
             // deleted.
             if (!ceFI.IsHidden && !ceFI.IsSpecial) {
@@ -294,7 +294,7 @@ namespace App.VCardMessaging {
           }
         }
 
-        internal global::CellBroadcast.IFileItem WrapFile(global::App.Obex.M ceFI) {
+        internal global::CellBroadcast.IFileItem WrapFile(global::App.Obex.RemoteFileInfo ceFI) {
           RapiFile vCeFile = new RapiFile(this, ceFI);
           files.Add(vCeFile);
           return vCeFile;
@@ -309,7 +309,7 @@ namespace App.VCardMessaging {
           // compute the real remote path from file path
           string rRemotePath = Path.Combine(remotePath, iFile.fileInfo.FullName);
 
-          CeRapiInstance.FileSystem.gzq(rRemotePath);
+          CeRapiInstance.FileSystem.DeleteFile(rRemotePath);
 
           // The local entry is removed only after the device delete returns, so a throwing delete
           // keeps the file listed.
@@ -318,7 +318,7 @@ namespace App.VCardMessaging {
           iFile.parentFolder = null;
         }
 
-        internal void AddSubFolder(global::App.Obex.M ceFI) {
+        internal void AddSubFolder(global::App.Obex.RemoteFileInfo ceFI) {
           folders.Add(new RapiFolder(this, ceFI.FullName, null));
         }
 
@@ -354,17 +354,17 @@ namespace App.VCardMessaging {
           string rRemoteFullFilename = Path.Combine(fullRemotePath, fullFileName);
 
           //copy the file to device
-          global::App.Contacts2.F.ju rProgress = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
-            return (global::App.Contacts2.F.jt)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
+          global::App.Contacts2.RemoteFileManager.FileCopyProgressHandler rProgress = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
+            return (global::App.Contacts2.RemoteFileManager.FileCopyProgressResult)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
           };
           // The handler is attached only for this copy; if the copy throws, it is not detached and
           // stays subscribed.
           rRapi.FileSystem.FileCopyOnProgress += rProgress;
-          rRapi.FileSystem.A(iInput, rRemoteFullFilename);
+          rRapi.FileSystem.CopyToDevice(iInput, rRemoteFullFilename);
           rRapi.FileSystem.FileCopyOnProgress -= rProgress;
 
           //update local datas
-          global::App.Obex.M ceFileInfo = new global::App.Obex.M(rRemoteFullFilename);
+          global::App.Obex.RemoteFileInfo ceFileInfo = new global::App.Obex.RemoteFileInfo(rRemoteFullFilename);
           ret = WrapFile(ceFileInfo);
           return ret;
         }
@@ -434,13 +434,13 @@ namespace App.VCardMessaging {
       /// </summary>
       protected class RapiFile : global::CiscoVpn.FileBase, global::CellBroadcast.IFileItem {
         internal RapiFolder parentFolder;
-        internal global::App.Obex.M fileInfo;
+        internal global::App.Obex.RemoteFileInfo fileInfo;
 
         protected global::Devices.CeRapiDesktop CeRapiInstance {
           get { return DeviceSession.CeRapiInstance; }
         }
 
-        public RapiFile(RapiFolder FolderParent, global::App.Obex.M ceFileInfo) {
+        public RapiFile(RapiFolder FolderParent, global::App.Obex.RemoteFileInfo ceFileInfo) {
           parentFolder = FolderParent;
           this.fileInfo = ceFileInfo;
         }
@@ -483,8 +483,8 @@ namespace App.VCardMessaging {
             throw new RapiException2("ceRapi stub as no valid instance!", new global::SmartConnect.ConnectionException());
           }
 
-          global::App.Contacts2.F.ju _ProgressCallBack = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
-            return (global::App.Contacts2.F.jt)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
+          global::App.Contacts2.RemoteFileManager.FileCopyProgressHandler _ProgressCallBack = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
+            return (global::App.Contacts2.RemoteFileManager.FileCopyProgressResult)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
           };
           rRapi.FileSystem.FileCopyOnProgress += _ProgressCallBack;
 
@@ -513,14 +513,14 @@ namespace App.VCardMessaging {
           // can reach the device layer.
           string rRemoteFullName = parentFolder.remotePath + "/" + fileInfo.FullName;
 
-          global::App.Contacts2.F.ju _ProgressCallBack = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
-            return (global::App.Contacts2.F.jt)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
+          global::App.Contacts2.RemoteFileManager.FileCopyProgressHandler _ProgressCallBack = delegate(string FileId, int TotalFileSize, int TotalBytesTransferred) {
+            return (global::App.Contacts2.RemoteFileManager.FileCopyProgressResult)rChannel.RaiseProgress(FileId, TotalFileSize, TotalBytesTransferred);
           };
           rRapi.FileSystem.FileCopyOnProgress += _ProgressCallBack;
 
           // Reads through the static session and not the channel's reference checked above; both
           // resolve to DeviceSession.CeRapiInstance.
-          this.CeRapiInstance.FileSystem.gzt(rRemoteFullName, oOutput);
+          this.CeRapiInstance.FileSystem.CopyFromDevice(rRemoteFullName, oOutput);
 
           rRapi.FileSystem.FileCopyOnProgress -= _ProgressCallBack;
         }

@@ -13,7 +13,7 @@ namespace App.VCardMessaging {
       // Sim Phone number of connected device
       protected static string simNumber;
       // current device being connected
-      protected static global::App.Ndis.E device;
+      protected static global::App.Ndis.RapiDevice device;
       // current rapi session
       protected static RapiContactStore rapi;
       // Last external defined device
@@ -46,7 +46,7 @@ namespace App.VCardMessaging {
         if (rTryGetSuccess) {
           // Pick the first connected device if there's none selected yet
           if (device == null) {
-            System.Collections.Generic.List<global::App.Ndis.E> rDevices = global::Devices.CeRapiDesktop.ConnectedDevices;
+            System.Collections.Generic.List<global::App.Ndis.RapiDevice> rDevices = global::Devices.CeRapiDesktop.ConnectedDevices;
             if (rDevices != null && rDevices.Count > 0) {
               // Only the first device is used; a later device is picked up only after a release
               // sets device back to null.
@@ -210,7 +210,7 @@ namespace App.VCardMessaging {
 
     public class RapiDriver : global::SmartConnect.PhoneDriver {
       protected global::AutoClickHazardousDevice.SmsApiBase smsApi;
-      protected global::Devices.g textoApi;
+      protected global::Devices.ISmsService textoApi;
       protected global::DriveSwitching.ITelephony dialApi;
       protected global::SmartConnect.IPhoneModem infoApi;
       protected global::App.Ndis.MmsTransaction mmsSendApi;
@@ -242,7 +242,7 @@ namespace App.VCardMessaging {
         // The stub channel exists even with nothing connected, so a missing device is reported as
         // an exception here and not later.
         if (rCeDevice == null)
-          throw new global::App.SyncAt.UnknownException();
+          throw new global::App.Obex2.UnknownException();
 
         this.deviceManufacturer = rCeDevice.Manufacturer;
         // The ini file may override manufacturer and model shown upward, while the device's own
@@ -297,11 +297,11 @@ namespace App.VCardMessaging {
         if (!fileSystemApi.Mount(iChannel))
           fileSystemApi = null;
 
-        phoneVCardApi3 = new J(this, this.iniFile.MainSection);
+        phoneVCardApi3 = new PrimaryHandler(this, this.iniFile.MainSection);
         if (!phoneVCardApi3.Initialize(iChannel))
           phoneVCardApi3 = null;
 
-        simVCardApi = new j(this, this.iniFile.MainSection);
+        simVCardApi = new SecondaryHandler(this, this.iniFile.MainSection);
         if (!simVCardApi.Initialize(iChannel))
           simVCardApi = null;
 
@@ -322,7 +322,7 @@ namespace App.VCardMessaging {
         get { return smsApi; }
       }
 
-      public override global::Devices.g TextoApi {
+      public override global::Devices.ISmsService TextoApi {
         get { return textoApi; }
       }
 

@@ -101,18 +101,18 @@ namespace App.VCardMessaging
                 {
                     // Each enclosure is copied as a file into the device temp folder, and only its
                     // device path goes into the stream as tag 24, not the bytes.
-                    string tempDir = ((CeRapiDesktop)rapi).FileSystem.GetSpecialPath(ShellFolder.Temp);
+                    string tempDir = ((CeRapiDesktop)rapi).FileSystem.GetSpecialFolderPath(ShellFolder.Temp);
                     string pathTemp = Path.Combine(tempDir, Enclosure.Name);
                    
                     MemoryStream mStream = new MemoryStream(Enclosure.Data);
                     // Any existing file with the same name is deleted first, so two enclosures
                     // with the same Name overwrite each other and both tags point to the last one
                     // copied.
-                    if(((CeRapiDesktop)rapi).FileSystem.FileExist(pathTemp))
+                    if(((CeRapiDesktop)rapi).FileSystem.Exists(pathTemp))
                     {
                         ((CeRapiDesktop)rapi).FileSystem.DeleteFile(pathTemp);
                     }                                        
-                    ((CeRapiDesktop)rapi).FileSystem.CopyFile(mStream, pathTemp);
+                    ((CeRapiDesktop)rapi).FileSystem.CopyToDevice(mStream, pathTemp);
 
                     tlvstream.Add(new Tlv(24, msEncodingUnicode.GetBytes(pathTemp)));
                 }

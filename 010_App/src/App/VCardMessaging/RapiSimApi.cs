@@ -50,7 +50,7 @@ namespace App.VCardMessaging
         /// <summary>
         /// Set Pin.
         /// </summary>
-        public bool ChangePin(Channel channel, PinId kindOfPin, string previousPinCode, string newPinCode)
+        public bool ChangePin(Channel channel, PinType kindOfPin, string previousPinCode, string newPinCode)
         {
             //get Old and new pin
             if (string.IsNullOrEmpty(previousPinCode) || string.IsNullOrEmpty(newPinCode))
@@ -66,7 +66,7 @@ namespace App.VCardMessaging
 
             // Non-main PINs throw; a main PIN reaches the not-implemented exception below, so a
             // real change never succeeds.
-            if (kindOfPin != PinId.Main)
+            if (kindOfPin != PinType.Pin)
             {
                 throw new RapiException2("RapiPinApi::SetPin fail!\nOnly main Pin query is available!");
             }
@@ -74,7 +74,7 @@ namespace App.VCardMessaging
             throw new Exception("The method SetPin is not implemented yet!");
         }
 
-        public int GetPinAttemptsLeft(PinId iKind)
+        public int GetPinAttemptsLeft(PinType iKind)
         {
             // MaxValue stands for an attempt count that is not tracked.
             return Int32.MaxValue;

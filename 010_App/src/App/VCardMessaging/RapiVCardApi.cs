@@ -7,6 +7,7 @@ using App.Contacts2;
 using App.Core;
 
 namespace App.VCardMessaging {
+	using VCard = App.Configuration.VCard;
 
 	/// <summary>An internal repository class for managing RAPI exchange of vCard</summary>
 	public abstract class RapiVCardApi : VCardProviderBase {
@@ -43,14 +44,14 @@ namespace App.VCardMessaging {
 				while(enumerator.MoveNext()) {
 					Tlv sc1=(Tlv)enumerator.Current;
 					System.Diagnostics.Trace.Assert(sc1.type==1);
-					vCardId=this.AsciiEncoder.GetString(sc1.value);
+					vCardId=this.AsciiEncoder.GetString(sc1.mValue);
 					// The second MoveNext is only checked by an assert; in a release build an odd
 					// element count reuses the last element as the tag.
 					bool res=enumerator.MoveNext();
 					System.Diagnostics.Trace.Assert(res);
 					Tlv sc2=(Tlv)enumerator.Current;
 					System.Diagnostics.Trace.Assert(sc2.type == 2);
-					OcId = this.AsciiEncoder.GetString(sc2.value);
+					OcId = this.AsciiEncoder.GetString(sc2.mValue);
 					
 					IntegrityItem newItem=new IntegrityItem(vCardId,OcId);
 					// Upsert lets a repeated card id keep only its last tag instead of throwing as
@@ -194,7 +195,7 @@ namespace App.VCardMessaging {
 				this.Api.ReadCard(this.AsciiEncoder.GetBytes(this.RepositoryId), sCardId, out vCard);
 				// A null reply throws here; the catch below logs it and an empty card is returned.
 				MemoryStream oStream=new MemoryStream(vCard, 0, vCard.Length);
-				bool parsed = r.Parse(oStream);
+				bool parsed = r.Read(oStream);
 				if(!parsed) {
 					throw new RapiException2("DoReadCard function has badly parsed vCard.");
 				}

@@ -155,4 +155,18 @@ namespace Quasato.Connection
         {
         }
     }
+
+    /// <summary>
+    /// Error raised when a profiles book can't be read or written.
+    /// </summary>
+    [Serializable()]
+    public class IOException : QuasatoConnectionException
+    {
+        /// <summary>
+        /// Initializes a new instance of the class.
+        /// </summary>
+        public IOException() : base()
+        {
+        }
+    }
 }

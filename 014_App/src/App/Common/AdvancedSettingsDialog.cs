@@ -140,7 +140,7 @@ using App.Localization;
                     _ConnectToSecureAccessPoints.Location = new Point(_ConnectToSecureAccessPoints.Location.X, _ConnectToSecureAccessPoints.Location.Y - _selectProfileGroup.Size.Height);
                     _orderProfileInfo.Location = new Point(_orderProfileInfo.Location.X, _orderProfileInfo.Location.Y - _selectProfileGroup.Size.Height);
                 }
-                ControlLocalizer.A(l.Resources2.A(), this, null);
+                ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
             }
             
 

@@ -99,7 +99,7 @@ using P = App.Contacts.D;
                 _networkPools.BackolorEnd = Localizer2.CurSkin.A().ToolStripGradientEnd;
                 _networkPools.BackClickedBegin = Localizer2.CurSkin.A().OverflowButtonGradientBegin;
                 _networkPools.BackClickedEnd = Localizer2.CurSkin.A().OverflowButtonGradientEnd;
-				ControlLocalizer.A(l.Resources2.A(), this, null);
+				ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
             }
             #endregion Implement Method
 

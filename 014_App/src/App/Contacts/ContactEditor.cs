@@ -12,6 +12,7 @@ using Wispr;
 using k;
 using l;
 using M;
+using Configuration;
 
 
 namespace App.Contacts
@@ -134,7 +135,7 @@ namespace App.Contacts
 
 		public static string Localize(string iId)
 		{
-			return Localizer2.Localizer.GetString(iId);
+			return Localizer2.Localizer.Translate(iId);
 		}
 
 		public void RefreshLayout(object sender, EventArgs e)
@@ -1450,7 +1451,7 @@ namespace App.Contacts
 
 			public static new string Localize(string iId)
 			{
-				return Localizer2.Localizer.GetString(iId);
+				return Localizer2.Localizer.Translate(iId);
 			}
 
 			public FieldControl(ContactEditor iParent)
@@ -1490,7 +1491,7 @@ namespace App.Contacts
 				else if ((address.Type & 1) != 0)
 					kind = Localize("MG_PHONE_KIND_PREF");
 				else if ((address.Type & (256 | 512 | 1024 | 2048)) != 0)
-					kind = Localizer2.Localizer.GetString("MG_PHONE_KIND_OTHER");
+					kind = Localizer2.Localizer.Translate("MG_PHONE_KIND_OTHER");
 				else
 					kind = null;
 

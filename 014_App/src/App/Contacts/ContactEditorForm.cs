@@ -5,6 +5,7 @@ using App.Export;
 using App.Gallery;
 using App.Logging;
 using k;
+using Configuration;
 
 namespace App.Contacts
 {
@@ -37,7 +38,7 @@ namespace App.Contacts
 
 		private static string Localize(string iId)
 		{
-			return Localizer2.Localizer.A(iId);
+			return Localizer2.Localizer.Translate(iId);
 		}
 
 		private void AddToolStripButtons(ToolStrip iToolStrip, ToolStripItem[] iItems)

@@ -1,5 +1,6 @@
 using Calls;
 
+using Drivers;
 namespace App.Dialogs
 {
 	public sealed partial class BookConnectionTarget : IConnectionSetup

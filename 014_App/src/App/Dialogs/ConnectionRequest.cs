@@ -1,5 +1,6 @@
 using Calls;
 
+using Drivers;
 namespace App.Dialogs
 {
 	/// <summary>

@@ -293,7 +293,7 @@ namespace App.Dialogs
 			{
 				return;
 			}
-			this.dashboardContext.ffm();
+			this.dashboardContext.Refresh();
 		}
 
 		public static string Localize(string iId)
@@ -345,7 +345,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// Skipped for wireless connections, where the operator label is not driven by the handset.
 		/// </summary>
-		public void UpdateOperator(global::o.a @operator, bool roaming)
+		public void UpdateOperator(global::m.OperatorInfo @operator, bool roaming)
 		{
 			if (this.dashboardContext == null || this.dashboardContext.IsWirelessConnection)
 			{
@@ -375,7 +375,7 @@ namespace App.Dialogs
 				}
 				// With no name to show and the phone reporting NoService, a localized no-service
 				// text is shown instead.
-				if (string.IsNullOrEmpty(text) && this.phone != null && this.phone.j() == global::m.I.NoService)
+				if (string.IsNullOrEmpty(text) && this.phone != null && this.phone.NetworkType == global::m.NetworkTypeKind.NoService)
 				{
 					text = DashboardForm.Localize("LB_NETWORK_NOSERVICE");
 				}

@@ -1,12 +1,14 @@
 using B;
 using Calls;
 
+using App.CallLists;
+using Drivers;
 namespace App.Dialogs
 {
 	public sealed class DeviceConnectionTarget : IConnectionSetup
 	{
 		private M.E connectionInfo;
-		private ConnectedPhone phone;
+		private PhoneBase phone;
 
 		/// <summary>
 		/// This target never carries a profile or book: setters are ignored, the profile reads null
@@ -45,13 +47,13 @@ namespace App.Dialogs
 			{
 				return this.phone;
 			}
-			// Only a ConnectedPhone is accepted. Any other value, null included, clears both the
+			// Only a PhoneBase is accepted. Any other value, null included, clears both the
 			// phone and its connection info.
 			set
 			{
-				if (value is ConnectedPhone)
+				if (value is PhoneBase)
 				{
-					this.phone = (ConnectedPhone)value;
+					this.phone = (PhoneBase)value;
 					// The connection info is rebuilt from the phone each time the phone is set.
 					this.connectionInfo = new M.E(this.phone.j().Z(), 16);
 					this.CancelImport();

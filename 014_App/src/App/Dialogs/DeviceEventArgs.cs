@@ -2,6 +2,8 @@ using System;
 using B;
 using Calls;
 
+using App.CallLists;
+using Drivers;
 namespace App.Dialogs
 {
 	/// <summary>
@@ -10,7 +12,7 @@ namespace App.Dialogs
 	internal class DeviceEventArgs : EventArgs
 	{
 		private IDevice device;
-		private ConnectedPhone.PhoneEvent phoneEvent;
+		private PhoneBase.PhoneEvent phoneEvent;
 
 		public IDevice Device
 		{
@@ -20,7 +22,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public ConnectedPhone.PhoneEvent Event
+		public PhoneBase.PhoneEvent Event
 		{
 			get
 			{
@@ -32,7 +34,7 @@ namespace App.Dialogs
 		{
 		}
 
-		public DeviceEventArgs(ConnectedPhone.PhoneEvent @event, IDevice device)
+		public DeviceEventArgs(PhoneBase.PhoneEvent @event, IDevice device)
 		{
 			this.phoneEvent = @event;
 			this.device = device;

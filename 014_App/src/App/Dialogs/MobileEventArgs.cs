@@ -1,6 +1,7 @@
 using System;
 using Calls;
 
+using Drivers;
 namespace App.Dialogs
 {
     /// <summary>

@@ -1,6 +1,8 @@
 using B;
 using Calls;
 
+using App.CallLists;
+using Drivers;
 namespace App.Dialogs
 {
 	public sealed partial class ProfileConnectionTarget : IConnectionSetup
@@ -9,7 +11,7 @@ namespace App.Dialogs
 		private Quasato.Connection.ConnectionProfile profile;
 		private string book;
 		private M.E connectionInfo;
-		private ConnectedPhone phone;
+		private PhoneBase phone;
 
 		public string Operator
 		{

@@ -1,6 +1,7 @@
 using B;
 using Q;
 
+using App.CallLists;
 namespace App.Dialogs
 {
 	/// <summary>
@@ -9,7 +10,7 @@ namespace App.Dialogs
 	internal class RasPhonePair
 	{
 		private G rasDevice;
-		private ConnectedPhone phone;
+		private PhoneBase phone;
 
 		public G RasDevice
 		{
@@ -19,7 +20,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public ConnectedPhone Phone
+		public PhoneBase Phone
 		{
 			get
 			{
@@ -27,7 +28,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public RasPhonePair(G rasDevice, ConnectedPhone phone)
+		public RasPhonePair(G rasDevice, PhoneBase phone)
 		{
 			this.rasDevice = rasDevice;
 			this.phone = phone;

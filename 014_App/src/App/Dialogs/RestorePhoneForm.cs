@@ -14,7 +14,7 @@ namespace App.Dialogs
   /// </summary>
   public partial class OperatorSelectionForm : Form
   {
-    private B.ConnectedPhone phone;
+    private App.CallLists.PhoneBase phone;
     public delegate void OperatorChangedHandler(OperatorListItem oi, bool end);
     private delegate void UpdateHandler();
     public const string StatusUnknown = "UNKNOWN";      // Operator status unknown or not initialized
@@ -48,7 +48,7 @@ namespace App.Dialogs
     ProgressBar progressBar;
     System.Windows.Forms.Timer progressTimer;
 
-    public OperatorSelectionForm(B.ConnectedPhone phone)
+    public OperatorSelectionForm(App.CallLists.PhoneBase phone)
     {
       this.phone = phone;
 
@@ -67,7 +67,7 @@ namespace App.Dialogs
       {
         this.progressTimer.Enabled = false;
         this.progressBar.Hide();
-        this.messageLabel.Text = Localizer2.Localizer.A("LB_SELECT_YOUR_OPERATOR");
+        this.messageLabel.Text = Localizer2.Localizer.Translate("LB_SELECT_YOUR_OPERATOR");
         // The height added back here equals the height removed in the busy branch. Repeated calls
         // with the same argument would grow or shrink the form each time.
         this.ClientSize = new Size(this.ClientSize.Width, this.ClientSize.Height + this.selectionGroupBox.Height + this.okButton.Height);
@@ -93,9 +93,9 @@ namespace App.Dialogs
       }
       else
       {
-        // Uses a marquee when NetworkInfo.d() is true. Otherwise the timer steps a block bar in a
+        // Uses a marquee when NetworkInfo.A() is true. Otherwise the timer steps a block bar in a
         // loop.
-        if (NetworkInfo.d())
+        if (NetworkInfo.A())
         {
           this.progressBar.Style = ProgressBarStyle.Marquee;
         }
@@ -106,7 +106,7 @@ namespace App.Dialogs
         }
 
         this.progressBar.Show();
-        this.messageLabel.Text = Localizer2.Localizer.A("MG_READING_INFOS_NETWORK");
+        this.messageLabel.Text = Localizer2.Localizer.Translate("MG_READING_INFOS_NETWORK");
 
         this.automaticRadioButton.Hide();
         this.manualRadioButton.Hide();

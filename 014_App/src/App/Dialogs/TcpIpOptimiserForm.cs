@@ -39,7 +39,7 @@ namespace App.Dialogs
         {
             InitializeComponent();
 
-            Localizer2.CurSkin.ApplyToForm(this, NetworkInfo.GetTcpIpTitleMessage());
+            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
             InitializeControls();
             // Starts true so a caller reading AlwaysAsk after Cancel still gets true, since only
             // the OK handler overwrites it.
@@ -53,11 +53,11 @@ namespace App.Dialogs
             this.radioButtonReinitTcpIpOsSettings.Checked = true;
             this.CheckBoxAlwaysAsk.Checked = true;
             // Translate all messages
-            ControlLocalizer.Localize(global::Resources2.GetResourceManager(), this, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
             // Applied again after localization, so the skin and title set here win over anything
             // the resource pass changed.
-            Localizer2.CurSkin.ApplyToForm(this, NetworkInfo.GetTcpIpTitleMessage());
+            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
         }
 
         /// <summary>

@@ -363,7 +363,7 @@ namespace App.Dialogs
 		{
 			// Produces "<localized security label> - <value>"; for example, a value of "Home"
 			// gives the label followed by " - Home".
-			set { this.Text = string.Format("{0} - {1}", global::l.Resources2.A().A("LB_NETWORK_SECURITY"), value); }
+			set { this.Text = string.Format("{0} - {1}", global::App.Logging.Localizer2.Localizer.Translate("LB_NETWORK_SECURITY"), value); }
 		}
 
         #endregion Public Properties

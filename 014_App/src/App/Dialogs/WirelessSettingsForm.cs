@@ -21,8 +21,8 @@ namespace App.Dialogs
         /// </summary>
         private void OnFormLoad(object sender, EventArgs e)
         {
-            global::App.Logging.Localizer2.CurSkin.a(this, global::App.Core.NetworkInfo.A());
-            global::App.Localization.ControlLocalizer.A(global::l.Resources2.A(), this);
+            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.A());
+            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
         }
 
         private void OnOkClick(object sender, EventArgs e)
@@ -80,7 +80,7 @@ namespace App.Dialogs
         {
             set
             {
-                this.Text = string.Format("{0} - {1}", global::l.Resources2.A().A("LB_NETWORK_SECURITY"), value);
+                this.Text = string.Format("{0} - {1}", global::App.Logging.Localizer2.Localizer.Translate("LB_NETWORK_SECURITY"), value);
             }
         }
 

@@ -59,7 +59,7 @@ namespace App.Export
             // nowhere before this line, so List starts selected.
             _printStyleListView.Items[printStyle == StyledPrintDocument.PrintStyle.List ? "LIST" : "MEMO"].Selected = true;
             
-            ControlLocalizer.A(Resources2.A(), this, null, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
         }
 
         #endregion Constructors 

@@ -65,7 +65,7 @@ namespace App.Export
         {
             InitializeComponent();
             UpdateRadioStates();
-            ControlLocalizer.A(Resources2.A(), this, null, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
         }
 
         #endregion Constructors 

@@ -10,7 +10,7 @@ namespace App.Gallery
     /// </summary>
     public partial class BackupRestoreForm : Form
     {
-        private global::B.ConnectedPhone phone;
+        private global::App.CallLists.PhoneBase phone;
         private BackupMode backupMode;
         private MailboxFolders messageCategories = MailboxFolders.None;
 
@@ -37,7 +37,7 @@ namespace App.Gallery
             DraftBox = 8
         }
 
-        public BackupRestoreForm(PhoneForm outphone, global::B.ConnectedPhone iPhone, BackupMode mode)
+        public BackupRestoreForm(PhoneForm outphone, global::App.CallLists.PhoneBase iPhone, BackupMode mode)
         {
             b();
             

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
+using Configuration;
 
 namespace App.Gallery
 {
@@ -10,13 +11,13 @@ namespace App.Gallery
     /// </summary>
     class ContactListItem : ListViewItem
     {
-        global::App.Export.Contact contact;
+        global::Configuration.Contact contact;
         bool deleted;
         bool merged;
         bool modified;
         bool isNew;
 
-        public ContactListItem(String columnState, global::App.Export.Contact contact, int imageIndex)
+        public ContactListItem(String columnState, global::Configuration.Contact contact, int imageIndex)
         {
             Text = columnState;
             this.contact = contact;
@@ -90,7 +91,7 @@ namespace App.Gallery
             }
         }
 
-        public global::App.Export.Contact Contact
+        public global::Configuration.Contact Contact
         {
             get { return contact; }
             set { contact = value; }

@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using ConnectionParameters;
 using App.Logging;
 using App.Export;
+using Configuration;
 
 namespace App.Gallery
 {
@@ -369,7 +370,7 @@ namespace App.Gallery
 
     public static string Localize(string iId)
     {
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     private void ContactViewer_Load(object sender, System.EventArgs e)

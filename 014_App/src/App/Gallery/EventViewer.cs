@@ -49,7 +49,7 @@ namespace App.Gallery
 
     public static string Localize(string iId)
     {
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     /// <summary>

@@ -9,12 +9,13 @@ using B;
 using App.Common;
 using App.Logging;
 
+using App.CallLists;
 namespace App.Gallery
 {
   public partial class FileListViewer : System.Windows.Forms.UserControl{
     private PhoneForm phone;
     private bool stateFlag;
-    private ConnectedPhone connectedPhone;
+    private PhoneBase connectedPhone;
     private global::M.E phoneDriver;
     private ArrayList tempFiles;
     private int itemCount;
@@ -45,7 +46,7 @@ namespace App.Gallery
 
     public static string Localize(string iId)
     {
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     private void DeleteTempFiles()
@@ -67,7 +68,7 @@ namespace App.Gallery
       tempFiles.Clear();
     }
 
-    private PluginHandler FindPluginHandler(ConnectedPhone iPhone)
+    private PluginHandler FindPluginHandler(PhoneBase iPhone)
     {
       bool found = false;
       return AppHost.Dashboard.a(iPhone, out found);

@@ -18,7 +18,7 @@ namespace App.Gallery
 
         public string Localize(string iId)
         {
-            return Localizer2.Localizer.GetText(iId);
+            return Localizer2.Localizer.Translate(iId);
         }
 
         // ==========================================================================

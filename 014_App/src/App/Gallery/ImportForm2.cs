@@ -38,7 +38,7 @@ namespace App.Gallery
 		private int result = 0;
 		private string filenametarget = null;
 
-		private global::B.ConnectedPhone keyPrincipal;
+		private global::App.CallLists.PhoneBase keyPrincipal;
 
 		private int i_ferme;
         private System.Collections.ArrayList _ImportedList;
@@ -277,7 +277,7 @@ namespace App.Gallery
 
 		public static string Localize(string iId)
 		{
-			return Localizer2.Localizer.A(iId); 
+			return Localizer2.Localizer.Translate(iId); 
 
 		}
 

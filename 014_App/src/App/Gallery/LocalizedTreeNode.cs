@@ -9,7 +9,7 @@ namespace App.Gallery
     
     public string Localize(string iId)
     {
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     /// <summary>

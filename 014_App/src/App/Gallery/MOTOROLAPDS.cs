@@ -6,7 +6,7 @@ namespace App.Gallery
     {
         private System.Boolean updatingChecks;
         private ActionHandler importHandler = null;
-        private global::B.ConnectedPhone phone = null;
+        private global::App.CallLists.PhoneBase phone = null;
         private global::M.PhoneDriver driver = null;
         private string[] importedFiles;
         private System.Windows.Forms.ColumnHeader columnHeader1;
@@ -32,7 +32,7 @@ namespace App.Gallery
 
         private void ImportForm_Load(System.Object sender, System.EventArgs e)
         {
-            global::App.Localization.ControlLocalizer.A(global::App.Logging.Localizer2.Localizer, this);
+            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             updatingChecks = false;
             this.eme.D(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientBegin);
             this.eme.d(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientEnd);
@@ -342,11 +342,11 @@ namespace App.Gallery
 
 namespace App.Logging
 {
-    public class SimLockPhone : global::B.ConnectedPhone
+    public class SimLockPhone : global::App.CallLists.PhoneBase
     {
         private static System.Boolean alertDisabled = false;
 
-        private static global::B.ConnectedPhone Create()
+        private static global::App.CallLists.PhoneBase Create()
         {
             return new SimLockPhone();
         }
@@ -355,7 +355,7 @@ namespace App.Logging
         /// Always returns "0" whether or not the alert is shown; the alert text uses the phone's
         /// b() value as its format argument.
         /// </summary>
-        private static System.String OnSimLocked(global::B.ConnectedPhone iPhone)
+        private static System.String OnSimLocked(global::App.CallLists.PhoneBase iPhone)
         {
             if (alertDisabled == false)
             {
@@ -370,10 +370,10 @@ namespace App.Logging
         /// </summary>
         public static void RegisterHandlers()
         {
-            global::B.ConnectedPhone.j(new global::B.ConnectedPhone.a(SimLockPhone.Create));
-            global::B.ConnectedPhone.j(new global::B.ConnectedPhone.B(SimLockPhone.Create));
-            global::B.ConnectedPhone.j(new global::B.ConnectedPhone.b(SimLockPhone.Create));
-            global::B.ConnectedPhone.k(new global::B.ConnectedPhone.b(SimLockPhone.OnSimLocked));
+            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.a(SimLockPhone.Create));
+            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.B(SimLockPhone.Create));
+            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.b(SimLockPhone.Create));
+            global::App.CallLists.PhoneBase.k(new global::App.CallLists.PhoneBase.b(SimLockPhone.OnSimLocked));
         }
 
         public override System.Int32 RefreshInfoFreqInSecs
@@ -400,9 +400,9 @@ namespace App.Logging
     public class PhoneStatusReader
     {
         protected global::Calls.d channelProvider;
-        protected global::B.ConnectedPhone phone;
+        protected global::App.CallLists.PhoneBase phone;
 
-        public PhoneStatusReader(global::B.ConnectedPhone iPhone)
+        public PhoneStatusReader(global::App.CallLists.PhoneBase iPhone)
         {
             this.phone = iPhone;
         }
@@ -488,7 +488,7 @@ namespace App.Logging
         protected System.Int32 totalFiles;
         protected System.String currentFileName;
         protected PhotoBackupEngine.ProgressHandler progressCallback;
-        protected global::B.ConnectedPhone phone;
+        protected global::App.CallLists.PhoneBase phone;
         protected global::App.SmartFilterUi.f pictureSource;
         protected System.String imageDirectory;
         protected bool cancelRequested = false;
@@ -534,12 +534,12 @@ namespace App.Logging
             return index;
         }
 
-        public static void Backup(global::B.ConnectedPhone iPhone, System.String iImageDir)
+        public static void Backup(global::App.CallLists.PhoneBase iPhone, System.String iImageDir)
         {
             BackupWithProgress(iPhone, iImageDir, null);
         }
 
-        public static void BackupWithProgress(global::B.ConnectedPhone iPhone, System.String iImageDir, ProgressHandler iProgressDel)
+        public static void BackupWithProgress(global::App.CallLists.PhoneBase iPhone, System.String iImageDir, ProgressHandler iProgressDel)
         {
             PhotoBackupEngine engine = new PhotoBackupEngine(iPhone, iImageDir);
             engine.Run(iProgressDel);
@@ -584,7 +584,7 @@ namespace App.Logging
         /// The engine sets imageDirectory through ImageDir, which ignores a path it cannot create;
         /// with a null path the field stays null.
         /// </summary>
-        public PhotoBackupEngine(global::B.ConnectedPhone iPhone, System.String iDestPath)
+        public PhotoBackupEngine(global::App.CallLists.PhoneBase iPhone, System.String iDestPath)
         {
             this.phone = iPhone;
             ImageDir = iDestPath;
@@ -752,11 +752,11 @@ namespace App.Logging
         private System.Windows.Forms.Label overallProgressLabel = null;
         private System.Windows.Forms.ProgressBar overallProgressBar = null;
         private System.ComponentModel.Container components = null;
-        protected global::B.ConnectedPhone phone;
+        protected global::App.CallLists.PhoneBase phone;
         protected PhotoBackupEngine engine;
         protected PhotoBackupForm.ProgressState state;
 
-        public PhotoBackupForm(global::B.ConnectedPhone iPhone)
+        public PhotoBackupForm(global::App.CallLists.PhoneBase iPhone)
         {
             InitializeComponent();
             this.phone = iPhone;

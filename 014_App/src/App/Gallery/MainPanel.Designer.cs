@@ -253,7 +253,7 @@ namespace App.Gallery
 
         public static String Localize(String iId)
         {
-            return App.Logging.Localizer2.Localizer.A(iId);
+            return App.Logging.Localizer2.Localizer.Translate(iId);
         }
 
         public event EventHandler<FileOperationEventArgs> XtEventEdited;

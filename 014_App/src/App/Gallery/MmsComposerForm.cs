@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
+using App.CallLists;
 namespace App.Gallery
 {
   internal partial class MmsComposerForm : Form
@@ -42,7 +43,7 @@ namespace App.Gallery
     private int topIndex;
     private ComposerSettings settings = new ComposerSettings();
     private ActionHandler importHandler;
-    private global::ConnectedPhone phone;
+    private global::PhoneBase phone;
     private Button pickRecipientsButton;
     private Button pickSecondaryRecipientsButton;
     private Label recipientsLabel;
@@ -359,7 +360,7 @@ namespace App.Gallery
     }
     public static string Translate(string iId)
     {
-      return global::App.Logging.Localizer2.Localizer.A(iId);
+      return global::App.Logging.Localizer2.Localizer.Translate(iId);
     }
     private static bool TryDeleteFile(string fullFilename)
     {
@@ -386,9 +387,9 @@ namespace App.Gallery
     }
     private void AddRecipients(ArrayList collection)
     {
-      foreach (global::App.Export.Contact contact in collection)
+      foreach (global::Configuration.Contact contact in collection)
       {
-        foreach (global::App.Export.Contact.ContactValue value in contact.d())
+        foreach (global::Configuration.Contact.ContactValue value in contact.d())
         {
           ecr.A(contact.F(), value.A());
           ecs.A(contact.F(), value.A());

@@ -13,6 +13,7 @@ using App.Common;
 using App.Dialogs;
 using App.Export;
 using App.Logging;
+using Configuration;
 using Timer = System.Windows.Forms.Timer;
 
 namespace App.Gallery
@@ -67,7 +68,7 @@ namespace App.Gallery
         private WorkHandler dragWorkHandler;
         private static string[] draggedContactFiles;
         public readonly string DataDirectory;
-        private global::B.ConnectedPhone phone;
+        private global::App.CallLists.PhoneBase phone;
         private bool closeOnDisconnect;
         private SyncProgressForm progressDialog;
         private string progressMessage;
@@ -75,8 +76,8 @@ namespace App.Gallery
         private bool isConnected;
         private SessionState status;
         private long nextCheckTicks;
-        private global::B.ConnectedPhone.A phoneMode;
-        private global::B.ConnectedPhone.A phoneSubMode;
+        private global::App.CallLists.PhoneBase.A phoneMode;
+        private global::App.CallLists.PhoneBase.A phoneSubMode;
         private global::M.E phoneDriver;
         private static object dragSource;
         private static PhoneForm dragSourceForm;
@@ -1558,7 +1559,7 @@ namespace App.Gallery
             return defaultText;
         }
 
-        public static bool IsPhoneOpen(global::B.ConnectedPhone iPhone)
+        public static bool IsPhoneOpen(global::App.CallLists.PhoneBase iPhone)
         {
             return openForms.ContainsKey(iPhone.B());
         }
@@ -1569,7 +1570,7 @@ namespace App.Gallery
             return form;
         }
 
-        public static PhoneForm OpenForPhone(global::B.ConnectedPhone iPhone)
+        public static PhoneForm OpenForPhone(global::App.CallLists.PhoneBase iPhone)
         {
             return OpenForm(iPhone, true);
         }
@@ -1580,12 +1581,12 @@ namespace App.Gallery
         /// k(). A found form is restored if the handle test is true, otherwise shown and raised. If
         /// none is found, a new form is created and registered. sync calls H1() afterwards.
         /// </summary>
-        private static PhoneForm OpenForm(global::B.ConnectedPhone iPhone, bool sync)
+        private static PhoneForm OpenForm(global::App.CallLists.PhoneBase iPhone, bool sync)
         {
             PhoneForm form;
             if (iPhone.j() != null)
             {
-                global::B.ConnectedPhone key = iPhone;
+                global::App.CallLists.PhoneBase key = iPhone;
                 if (IsPhoneOpen(iPhone.j()))
                     key = iPhone.j();
                 form = (PhoneForm)openForms[key.B()];
@@ -1625,7 +1626,7 @@ namespace App.Gallery
         /// Switches to the "messages" group only when it is not already current (compared without
         /// case), then runs "sendreceive".
         /// </summary>
-        public static PhoneForm OpenPhoneMessages(global::B.ConnectedPhone iPhone)
+        public static PhoneForm OpenPhoneMessages(global::App.CallLists.PhoneBase iPhone)
         {
             PhoneForm form = OpenForm(iPhone, false);
             if (form != null && form.aps != null && form.aps.a() != null)
@@ -1652,7 +1653,7 @@ namespace App.Gallery
             }
         }
 
-        public static void CloseForPhone(global::B.ConnectedPhone phone)
+        public static void CloseForPhone(global::App.CallLists.PhoneBase phone)
         {
             PhoneForm form = (PhoneForm)openForms[phone.B()];
             if (form != null)
@@ -1698,7 +1699,7 @@ namespace App.Gallery
             this.ReleaseFileSource();
             if (this.InvokeRequired)
             {
-                this.Invoke(new global::B.ConnectedPhone.e(this.S));
+                this.Invoke(new global::App.CallLists.PhoneBase.e(this.S));
                 return;
             }
             this.S();
@@ -1873,7 +1874,7 @@ namespace App.Gallery
 
         public static string Localize(string iId)
         {
-            return Localizer2.Localizer.A(iId);
+            return Localizer2.Localizer.Translate(iId);
         }
 
         /// <summary>
@@ -1895,7 +1896,7 @@ namespace App.Gallery
         /// The presence timer is stopped while the phone is replaced and then restarted, which also
         /// restarts its interval.
         /// </summary>
-        public global::B.ConnectedPhone CurrentPhone
+        public global::App.CallLists.PhoneBase CurrentPhone
         {
             get
             {
@@ -2449,7 +2450,7 @@ namespace App.Gallery
             {
                 this.status = state;
                 this.phoneMode = this.phone.j();
-                this.phoneSubMode = this.phone.j() != null ? this.phone.j().j() : default(global::B.ConnectedPhone.A);
+                this.phoneSubMode = this.phone.j() != null ? this.phone.j().j() : default(global::App.CallLists.PhoneBase.A);
                 this.c1();
                 this.UpdateStatus();
             }
@@ -2741,7 +2742,7 @@ namespace App.Gallery
             }
         }
 
-        public global::B.ConnectedPhone ThePhone
+        public global::App.CallLists.PhoneBase ThePhone
         {
             get
             {

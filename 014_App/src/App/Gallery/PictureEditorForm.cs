@@ -19,7 +19,7 @@ namespace App.Gallery
 
     private string fileName;
     private string previewFileName;
-    private B.ConnectedPhone phone;
+    private App.CallLists.PhoneBase phone;
     private string pictureKey;
     private Color pictureBackColor;
     private IContainer components;
@@ -79,7 +79,7 @@ namespace App.Gallery
       base.OnLoad(e);
       // Localization runs after base.OnLoad, so it replaces the placeholder texts such as "_LB_OK"
       // that the designer set.
-      ControlLocalizer.A(Localizer2.Localizer, this);
+      ControlLocalizer.Localize(Localizer2.Localizer, this);
     }
     /// <summary>
     /// Backcolor of picture

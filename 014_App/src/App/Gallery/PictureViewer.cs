@@ -229,7 +229,7 @@ namespace App.Gallery
         #region Methodes privees
         static public string GetLocalizedText(string iId)
         {
-            return global::App.Logging.Localizer2.Localizer.A(iId);
+            return global::App.Logging.Localizer2.Localizer.Translate(iId);
         }
 
         #region Evenements

@@ -15,7 +15,7 @@ namespace App.Gallery
 	{
         protected Font nodeFont;
 
-        private static string fit(string iId) { return Localizer2.Localizer.A(iId); }
+        private static string fit(string iId) { return Localizer2.Localizer.Translate(iId); }
 
         /// <summary>
         /// Children are searched before this node, depth first, so a deeper match wins over this
@@ -137,8 +137,8 @@ namespace App.Gallery
             ToolStripProfessionalRenderer hh;
             hh = new ToolStripProfessionalRenderer(Localizer2.CurSkin.a());
 
-            Localizer2.CurSkin.a(this, App.Core.NetworkInfo.A());
-            App.Localization.ControlLocalizer.A(Localizer2.Localizer, this);
+            Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.A());
+            App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, this);
         }
 
         /// <summary>

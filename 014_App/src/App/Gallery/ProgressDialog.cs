@@ -212,7 +212,7 @@ namespace App.Gallery
         // ==========================================================================
         public static string LocalizeText(string iId)
         {
-            return Localizer2.Localizer.GetText(iId);
+            return Localizer2.Localizer.Translate(iId);
         }
     }
 }

@@ -6,7 +6,6 @@ using global::System.ComponentModel;
 using global::System.Diagnostics;
 using global::System.Drawing;
 using global::System.Windows.Forms;
-using global::DORRITIXLogDotNet;
 using global::JaldeVel;
 
 namespace App.Gallery
@@ -26,13 +25,13 @@ namespace App.Gallery
         /// Written by the merge thread in the callback and read by the UI thread. It is volatile so
         /// each side sees the other's latest reference.
         /// </summary>
-        volatile global::App.Export.Contact[] contacts;
-        global::App.Export.Contact currentContact;
+        volatile global::Configuration.Contact[] contacts;
+        global::Configuration.Contact currentContact;
         /// <summary>
         /// Set by the UI thread and read by the merge thread once proceed or formClosed releases it
         /// from the wait loop. It is null when nothing is marked deleted.
         /// </summary>
-        volatile global::App.Export.Contact[] deletedContacts;
+        volatile global::Configuration.Contact[] deletedContacts;
         bool containsMerged;
         global::k.ContactCaps contactCaps;
         ContactViewer contactViewer;
@@ -67,7 +66,7 @@ namespace App.Gallery
             this.listViewContacts.d(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientEnd);
             this.listViewContacts.e(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientBegin);
             this.listViewContacts.F(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientEnd);
-            global::App.Localization.ControlLocalizer.A(global::App.Logging.Localizer2.Localizer, this);
+            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
 
             contactCaps = caps;
             merger = iMerger;
@@ -81,7 +80,7 @@ namespace App.Gallery
             this.panelViewer.Controls.Add(this.contactViewer);
 
             // apply skin:
-            global::App.Logging.Localizer2.CurSkin.a(this, global::App.Core.NetworkInfo.A());
+            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.A());
 
             contactViewer.BackColor = this.BackColor;
             // Places the viewer under the state label with a 10-pixel gap, the same width as the
@@ -167,7 +166,7 @@ namespace App.Gallery
         /// closes, then returns the contacts marked deleted. Closing the form releases the thread
         /// with the current deletedContacts, which may be null.
         /// </summary>
-        private void HandleMergeCallback(global::c.ContactMerger iMerger, global::App.Export.Contact[] iContacts, bool iContainsMerged, bool iHasConflict, out global::App.Export.Contact[] oDeleted)
+        private void HandleMergeCallback(global::c.ContactMerger iMerger, global::Configuration.Contact[] iContacts, bool iContainsMerged, bool iHasConflict, out global::Configuration.Contact[] oDeleted)
         {
             contacts = iContacts;
             containsMerged = iContainsMerged;
@@ -187,7 +186,7 @@ namespace App.Gallery
 		#region Methodes Statiques
 		public static string Localize(string iId)
 		{
-			return global::App.Logging.Localizer2.Localizer.A(iId);
+			return global::App.Logging.Localizer2.Localizer.Translate(iId);
 		}
 		#endregion
 
@@ -315,7 +314,7 @@ namespace App.Gallery
             this.btnProceed.Click -= new System.EventHandler(this.HandleBtnDecleatherClick);
 
             // Collect deleted contacts from UI
-            List<global::App.Export.Contact> deleted = new List<global::App.Export.Contact>();
+            List<global::Configuration.Contact> deleted = new List<global::Configuration.Contact>();
 
             foreach (ContactListItem contact in this.listViewContacts.Items)
             {

@@ -25,7 +25,7 @@ namespace App.Gallery
         private ToolStripStatusLabel statusLabel;
         private ToolStripStatusLabel countLabel;
         private int mode;
-        private global::B.ConnectedPhone phone;
+        private global::App.CallLists.PhoneBase phone;
         private ComboBox classComboBox;
         private Label classLabel;
         private int currentPhoneBook;
@@ -40,7 +40,7 @@ namespace App.Gallery
 
         private void OnFormLoad(object sender, EventArgs e)
         {
-            global::App.Localization.ControlLocalizer.A(global::App.Logging.Localizer2.Localizer, (Form)this);
+            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, (Form)this);
             this.Text = this.Text.Replace("...", "");
             this.C();
             if (this.phone != null) {
@@ -126,8 +126,8 @@ namespace App.Gallery
 
         private void AddRecipients(ArrayList collection)
         {
-            foreach (global::App.Export.Contact local in collection) {
-                foreach (global::App.Export.Contact.ContactValue local2 in local.d()) {
+            foreach (global::Configuration.Contact local in collection) {
+                foreach (global::Configuration.Contact.ContactValue local2 in local.d()) {
                     this.eeb.A(local.F(), local2.A());
                 }
             }
@@ -135,7 +135,7 @@ namespace App.Gallery
 
         private static string Translate(string iId)
         {
-            return global::App.Logging.Localizer2.Localizer.A(iId);
+            return global::App.Logging.Localizer2.Localizer.Translate(iId);
         }
 
         private void AddToolStripButtons(ToolStrip iToolStrip, ToolStripItem[] iItems)

@@ -372,7 +372,7 @@ namespace App.Gallery
 
         private void StateDlg_Load(object sender, System.EventArgs e)
         {
-            ControlLocalizer.A( Localizer2.Localizer, this );
+            ControlLocalizer.Localize( Localizer2.Localizer, this );
 
             listViewFiles.D( Localizer2.CurSkin.a().ToolStripGradientBegin );
             listViewFiles.d( Localizer2.CurSkin.a().ToolStripGradientEnd );
@@ -1049,7 +1049,7 @@ namespace App.Gallery
 
         public static string Translate( string iId)
         {
-            return( Localizer2.Localizer.A( iId));
+            return( Localizer2.Localizer.Translate( iId));
         }
 
         private abstract class ExecutionStateNative

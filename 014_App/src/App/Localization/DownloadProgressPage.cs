@@ -74,7 +74,7 @@ namespace App.Localization
         {
             base.OnLoad(e);
 
-			ControlLocalizer.Apply(l.Resources2.GetResourceManager(), this, null);
+			ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
             // Moving on stays blocked until OnDownloadCompleted changes the wizard page.
             this.wizard.NextState = false;
 

@@ -45,7 +45,7 @@ namespace App.Localization
         {
             base.OnLoad(e);
             // Localizing in OnLoad replaces the "_LB_…" placeholder texts once the control exists.
-            ControlLocalizer.A(Resources2.A(), this, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
         }
 
         protected override void Dispose(bool disposing)

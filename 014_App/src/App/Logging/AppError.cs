@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using m;
+using q;
 
 namespace App.Logging
 {
@@ -145,7 +146,7 @@ namespace App.Logging
 
     public static string Translate(string iId)
     {
-        return Localizer2.Localizer.A(iId);
+        return Localizer2.Localizer.Translate(iId);
     }
 
   }

@@ -30,11 +30,11 @@ namespace App.Logging
       InitializeComponent();
       if (Localizer2.Localizer != null)
       {
-        ControlLocalizer.A(Localizer2.Localizer, this);
+        ControlLocalizer.Localize(Localizer2.Localizer, this);
       }
       if (Localizer2.CurSkin != null)
       {
-        Localizer2.CurSkin.a(this, NetworkInfo.A());
+        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
       }
       rTBShort.BackColor = BackColor;
       rTBShort.Clear();
@@ -71,7 +71,7 @@ namespace App.Logging
       }
       if (Localizer2.CurSkin != null)
       {
-        Localizer2.CurSkin.a(this, NetworkInfo.A());
+        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
       }
     }
 
@@ -102,7 +102,7 @@ namespace App.Logging
       {
         return iId;
       }
-      return Localizer2.Localizer.A(iId);
+      return Localizer2.Localizer.Translate(iId);
     }
 
     protected override void Dispose(bool disposing)

@@ -4,10 +4,10 @@ namespace App.Logging
 {
     public class PhoneActionEventArgs : EventArgs
     {
-        private global::B.ConnectedPhone connectedPhone;
+        private global::App.CallLists.PhoneBase connectedPhone;
         private SyncCommand syncCommand;
 
-        public global::B.ConnectedPhone phone
+        public global::App.CallLists.PhoneBase phone
         {
             get { return connectedPhone; }
         }
@@ -27,7 +27,7 @@ namespace App.Logging
         /// <summary>
         /// Both values are fixed at construction; the properties expose no setters.
         /// </summary>
-        public PhoneActionEventArgs(global::B.ConnectedPhone phone, SyncCommand action)
+        public PhoneActionEventArgs(global::App.CallLists.PhoneBase phone, SyncCommand action)
         {
             this.connectedPhone = phone;
             syncCommand = action;

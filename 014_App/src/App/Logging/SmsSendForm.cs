@@ -79,12 +79,12 @@ namespace App.Logging
 
         private bool isModified;
         private bool multipleRecipients;
-        private B.ConnectedPhone currentPhone;
+        private App.CallLists.PhoneBase currentPhone;
 
         /// <summary>
         /// Телефон, с которого производится отправка
         /// </summary>
-        public B.ConnectedPhone CurrentPhone
+        public App.CallLists.PhoneBase CurrentPhone
         {
             get { return currentPhone; }
             set { currentPhone = value; }
@@ -424,7 +424,7 @@ namespace App.Logging
 
         private string Translate(string iId)
         {
-            return Localizer2.Localizer.A(iId);
+            return Localizer2.Localizer.Translate(iId);
         }
 
         private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using App.Export;
+using Configuration;
 
 namespace App.SmartFilterUi
 {

@@ -117,9 +117,9 @@ namespace App.SmartFilterUi
 		{
 			InitializeComponent();
 
-			Localizer2.CurSkin.Attach(this, NetworkInfo.GetBorderStyle());
+			Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
 
-			ControlLocalizer.Localize(Resources2.GetResourceManager(), this, null);
+			ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
 			m_Filters = iFilter;
 

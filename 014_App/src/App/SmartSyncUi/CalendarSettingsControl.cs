@@ -1,4 +1,5 @@
 using System;
+using B;
 using App.SyncSettings;
 using System.Windows.Forms;
 using App.Logging;
@@ -56,20 +57,20 @@ namespace App.SmartSyncUi
 		}
 		public CalendarSettingsControl(ItemType iType)
 		{
-			SyncTrace.Log(string.Concat(new object[]
+			TraceLog.Write(string.Concat(new object[]
 			{
 				"SyncItemCalSettings::Constructor TYPE[",
 				iType,
 				"]"
 			}));
 			this.InitializeComponent();
-            ControlLocalizer.Localize(Resources2.GetResourceManager(), this, null);
+            ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 			this.type = iType;
-			SyncTrace.LogExit("SyncItemCalSettings::Constructor");
+			TraceLog.WriteEnd("SyncItemCalSettings::Constructor");
 		}
 		public void LoadItem(CalendarSettings iItem)
 		{
-			SyncTrace.Log("SyncItemCalSettings::Init");
+			TraceLog.Write("SyncItemCalSettings::Init");
 			// Must be set before any control below is touched, because setting Checked, Value or
 			// SelectedItem raises the change handlers, which write into this item and report it.
 			this.item = iItem;
@@ -90,7 +91,7 @@ namespace App.SmartSyncUi
 			this.AddAfterDateType(DateUnit.Day, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_DAY");
 			this.AddAfterDateType(DateUnit.Month, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_MONTH");
 			this.AddAfterDateType(DateUnit.Year, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_YEAR");
-			SyncTrace.LogExit("SyncItemCalSettings::Init");
+			TraceLog.WriteEnd("SyncItemCalSettings::Init");
 		}
 
 		/// <summary>
@@ -114,55 +115,55 @@ namespace App.SmartSyncUi
 
 		private void AddBeforeDateType(DateUnit iType, string iId)
 		{
-			SyncTrace.Log("SyncItemCalSettings::AddBeforeDateType TYPE[" + iType + "]");
+			TraceLog.Write("SyncItemCalSettings::AddBeforeDateType TYPE[" + iType + "]");
 			DateTypeItem s = new DateTypeItem(iType, Localizer2.Localizer.Translate(iId));
 			this.cboBeforeDateType.Items.Add(s);
 			if (s.Type == this.item.DateBeforeType)
 			{
-				SyncTrace.Log("Select TYPE[{0}]", new object[]
+				TraceLog.Write("Select TYPE[{0}]", new object[]
 				{
 					iType
 				});
 				this.cboBeforeDateType.SelectedItem = s;
 			}
-			SyncTrace.LogExit("SyncItemCalSettings::AddBeforeDateType");
+			TraceLog.WriteEnd("SyncItemCalSettings::AddBeforeDateType");
 		}
 
 		private void AddAfterDateType(DateUnit iType, string iId)
 		{
-			SyncTrace.Log("SyncItemCalSettings::AddAfterDateType TYPE[" + iType + "]");
+			TraceLog.Write("SyncItemCalSettings::AddAfterDateType TYPE[" + iType + "]");
 			DateTypeItem s = new DateTypeItem(iType, Localizer2.Localizer.Translate(iId));
 			this.cboAfterDateType.Items.Add(s);
 			if (s.Type == this.item.DateAfterType)
 			{
-				SyncTrace.Log("Select TYPE[{0}]", new object[]
+				TraceLog.Write("Select TYPE[{0}]", new object[]
 				{
 					iType
 				});
 				this.cboAfterDateType.SelectedItem = s;
 			}
-			SyncTrace.LogExit("SyncItemCalSettings::AddAfterDateType");
+			TraceLog.WriteEnd("SyncItemCalSettings::AddAfterDateType");
 		}
 
 		private void OnEraseDataChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::CheckBoxErase::Clicked");
+			TraceLog.Write("SyncItemCalSettings::CheckBoxErase::Clicked");
 			this.item.EraseData = this.chkEraseData.Checked;
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemCalSettings::CheckBoxErase::Clicked");
+			TraceLog.WriteEnd("SyncItemCalSettings::CheckBoxErase::Clicked");
 		}
 
 		private void OnEraseAleaChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::CheckBoxAlea::Clicked");
+			TraceLog.Write("SyncItemCalSettings::CheckBoxAlea::Clicked");
 			((IEraseAleaSettings)this.item).EraseAlea = this.chkEraseAlea.Checked;
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemCalSettings::CheckBoxAlea::Clicked");
+			TraceLog.WriteEnd("SyncItemCalSettings::CheckBoxAlea::Clicked");
 		}
 
 		private void OnFilterChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::CheckBoxFilter::Clicked");
+			TraceLog.Write("SyncItemCalSettings::CheckBoxFilter::Clicked");
 			this.item.Filter = this.chkFilter.Checked;
 			this.SettingsChanged(this.item);
 			// The date controls start disabled in the designer. They follow the filter box only
@@ -172,22 +173,22 @@ namespace App.SmartSyncUi
 			this.cboBeforeDateType.Enabled = this.chkFilter.Checked;
 			this.udAfterDate.Enabled = this.chkFilter.Checked;
 			this.cboAfterDateType.Enabled = this.chkFilter.Checked;
-			SyncTrace.LogExit("SyncItemCalSettings::CheckBoxFilter::Clicked");
+			TraceLog.WriteEnd("SyncItemCalSettings::CheckBoxFilter::Clicked");
 		}
 
 		private void OnBeforeDateChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::UpDownBefore::Changed");
+			TraceLog.Write("SyncItemCalSettings::UpDownBefore::Changed");
 			// Value has no decimal places, so its text is a plain integer, for example 12 becomes
 			// "12".
 			this.item.DateBefore = int.Parse(this.udBeforeDate.Value.ToString());
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemCalSettings::UpDownBefore::Changed");
+			TraceLog.WriteEnd("SyncItemCalSettings::UpDownBefore::Changed");
 		}
 
 		private void OnBeforeDateTypeChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::ComboBoxBefore::ItemChanged");
+			TraceLog.Write("SyncItemCalSettings::ComboBoxBefore::ItemChanged");
 			DateTypeItem s = this.cboBeforeDateType.SelectedItem as DateTypeItem;
 			// SelectedItem is null while nothing is selected; then the stored type is left as it
 			// is.
@@ -196,27 +197,27 @@ namespace App.SmartSyncUi
 				this.item.DateBeforeType = s.Type;
 				this.SettingsChanged(this.item);
 			}
-			SyncTrace.LogExit("SyncItemCalSettings::ComboBoxBefore::ItemChanged");
+			TraceLog.WriteEnd("SyncItemCalSettings::ComboBoxBefore::ItemChanged");
 		}
 
 		private void OnAfterDateChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::UpDownAfter::Changed");
+			TraceLog.Write("SyncItemCalSettings::UpDownAfter::Changed");
 			this.item.DateAfter = int.Parse(this.udAfterDate.Value.ToString());
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemCalSettings::UpDownAfter::Changed");
+			TraceLog.WriteEnd("SyncItemCalSettings::UpDownAfter::Changed");
 		}
 
 		private void OnAfterDateTypeChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemCalSettings::ComboBoxAfter::ItemChanged");
+			TraceLog.Write("SyncItemCalSettings::ComboBoxAfter::ItemChanged");
 			DateTypeItem s = this.cboAfterDateType.SelectedItem as DateTypeItem;
 			if (s != null)
 			{
 				this.item.DateAfterType = s.Type;
 				this.SettingsChanged(this.item);
 			}
-			SyncTrace.LogExit("SyncItemCalSettings::ComboBoxAfter::ItemChanged");
+			TraceLog.WriteEnd("SyncItemCalSettings::ComboBoxAfter::ItemChanged");
 		}
 		protected override void Dispose(bool disposing)
 		{

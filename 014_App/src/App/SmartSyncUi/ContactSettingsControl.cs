@@ -1,4 +1,5 @@
 using System;
+using B;
 using System.Windows.Forms;
 using App.SyncSettings;
 using App.SmartFilterUi;
@@ -6,14 +7,15 @@ using App.Localization;
 using App.Resources;
 using System.ComponentModel;
 
+using App.CallLists;
 namespace App.SmartSyncUi
 {
 	public class ContactSettingsControl : UserControl
 	{
-		public delegate void ContactSettingsChangedHandler(ConnectedPhone iItem);
+		public delegate void ContactSettingsChangedHandler(PhoneBase iItem);
 
 		private ItemType type;
-		private ConnectedPhone item;
+		private PhoneBase item;
 		private ContactSettingsChangedHandler settingsChanged;
 		private bool savedEraseData;
 		private IContainer components;
@@ -31,16 +33,16 @@ namespace App.SmartSyncUi
 
 		public ContactSettingsControl(ItemType iType)
 		{
-            SyncTrace.Log("SyncItemContactSettings::Constructor TYPE[" + iType + "]");
+            TraceLog.Write("SyncItemContactSettings::Constructor TYPE[" + iType + "]");
 			this.InitializeComponent();
-			ControlLocalizer.Localize(Resources2.GetResourceManager(), this, null);
+			ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 			this.type = iType;
-            SyncTrace.LogExit("SyncItemContactSettings::Constructor");
+            TraceLog.WriteEnd("SyncItemContactSettings::Constructor");
 		}
 
-		public void LoadItem(ConnectedPhone iItem)
+		public void LoadItem(PhoneBase iItem)
 		{
-			SyncTrace.Log("SyncItemContactSettings::Init");
+			TraceLog.Write("SyncItemContactSettings::Init");
 			this.item = iItem;
 			// Seeds the remembered value so that enabling erase before any disable restores the
 			// loaded setting; setting Checked also raises the change handler, so item must already
@@ -67,7 +69,7 @@ namespace App.SmartSyncUi
 					}
 				}
 			}
-			SyncTrace.LogExit("SyncItemContactSettings::Init");
+			TraceLog.WriteEnd("SyncItemContactSettings::Init");
 		}
 
 		public void SetEraseDataEnabled(bool iEnable)
@@ -86,18 +88,18 @@ namespace App.SmartSyncUi
 
 		private void OnEraseDataChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemContactSettings::CheckBoxErase::Clicked");
+			TraceLog.Write("SyncItemContactSettings::CheckBoxErase::Clicked");
 			this.item.EraseData = this.chkEraseData.Checked;
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemContactSettings::CheckBoxErase::Clicked");
+			TraceLog.WriteEnd("SyncItemContactSettings::CheckBoxErase::Clicked");
 		}
 
 		private void OnEraseAleaChanged(object sender, EventArgs e)
 		{
-			SyncTrace.Log("SyncItemContactSettings::CheckBoxAlea::Clicked");
+			TraceLog.Write("SyncItemContactSettings::CheckBoxAlea::Clicked");
 			this.item.EraseAlea = this.chkEraseAlea.Checked;
 			this.SettingsChanged(this.item);
-			SyncTrace.LogExit("SyncItemContactSettings::CheckBoxAlea::Clicked");
+			TraceLog.WriteEnd("SyncItemContactSettings::CheckBoxAlea::Clicked");
 		}
 
 		/// <summary>

@@ -8,6 +8,7 @@ namespace App.SmartSyncUi
 	using App.Logging;
 	using B;
 
+	using App.CallLists;
 	public partial class SmartSyncForm : Form
 	{
 		// current step of this smart sync
@@ -22,7 +23,7 @@ namespace App.SmartSyncUi
 		};
 
 		#region Private members
-		private ConnectedPhone sd;
+		private PhoneBase sd;
 
 		private Timer syncStateTimer;
 
@@ -126,7 +127,7 @@ namespace App.SmartSyncUi
 				case SyncStep.Settings:
 					TraceLog.Write("Go to progress step");
 					btnSync.Enabled = false;
-					btnClose.Text = Localizer2.Localizer.GetString("LB_CANCEL");
+					btnClose.Text = Localizer2.Localizer.Translate("LB_CANCEL");
 					// The timer is stopped during progress so it cannot turn the Sync button back
 					// on while synchronization runs.
 					syncStateTimer.Stop();
@@ -140,7 +141,7 @@ namespace App.SmartSyncUi
 				case SyncStep.Progress:
 					TraceLog.Write("Return to settings step");
 					btnSync.Enabled = true;
-					btnClose.Text = Localizer2.Localizer.GetString("LB_CLOSE");
+					btnClose.Text = Localizer2.Localizer.Translate("LB_CLOSE");
 					syncStateTimer.Start();
 					syncProgress.Collapse();
 					syncItems.Expand();

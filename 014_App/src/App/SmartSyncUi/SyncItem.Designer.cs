@@ -7,6 +7,7 @@ using JaldeVel;
 using App.Logging;
 using B;
 
+using App.CallLists;
 namespace App.SmartSyncUi
 {
 	public class SyncItem : UserControl
@@ -17,7 +18,7 @@ namespace App.SmartSyncUi
 		private bool isExpanded;
 		private int index;
 		private ItemType itemType;
-		private ConnectedPhone phone;
+		private PhoneBase phone;
 		private IEraseAleaSettings settings;
 		private SyncItem.ItemResizedHandler controlResized;
 		private SyncItem.ItemSettingsHandler settingsChanged;
@@ -72,7 +73,7 @@ namespace App.SmartSyncUi
 			this.collapsedSize = this.Size;
 			TraceLog.Info("SyncItem::Constructor");
 		}
-		public void Initialize(int iIndex, ItemType iType, ConnectedPhone iPhone)
+		public void Initialize(int iIndex, ItemType iType, PhoneBase iPhone)
 		{
 			TraceLog.Debug("SyncItem::Init INDEX[" + iIndex + "] TYPE[" + iType + "]");
 			this.index = iIndex;

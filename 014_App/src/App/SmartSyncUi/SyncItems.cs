@@ -28,7 +28,7 @@ namespace App.SmartSyncUi
         /// </summary>
         public SyncItems()
         {
-            TraceLog.crf("SyncItems::Constructor");
+            TraceLog.Write("SyncItems::Constructor");
 
             InitializeComponent();
 
@@ -43,7 +43,7 @@ namespace App.SmartSyncUi
             _pimTasks.ControlResized = new SyncItem.ItemResizedHandler(OnResizeControl);
             _pimTasks.SettingsChanged = new SyncItem.ItemSettingsHandler(OnSettingsChanged);
 
-            TraceLog.a("SyncItems::Constructor");
+            TraceLog.WriteEnd("SyncItems::Constructor");
         }
 
         /// <summary>
@@ -51,9 +51,9 @@ namespace App.SmartSyncUi
         /// OnResizeControl uses the index it receives back to decide which controls lie below the
         /// one that changed.
         /// </summary>
-        public void InitItems(global::B.ConnectedPhone iPhone)
+        public void InitItems(global::App.CallLists.PhoneBase iPhone)
         {
-            TraceLog.crf("SyncItems::Init");
+            TraceLog.Write("SyncItems::Init");
 
             // The designed size is recorded as the expanded size before anything changes it, so
             // OnTimerTick can grow or shrink it by deltas.
@@ -63,29 +63,29 @@ namespace App.SmartSyncUi
             _pimEvents.Initialize(1, SettingsStore.ItemKind.Event, iPhone);
             _pimTasks.Initialize(2, SettingsStore.ItemKind.Task, iPhone);
 
-            TraceLog.a("SyncItems::Init");
+            TraceLog.WriteEnd("SyncItems::Init");
         }
 
         public void ReloadSettings()
         {
-            TraceLog.crf("SyncItems::ReloadSettings");
+            TraceLog.Write("SyncItems::ReloadSettings");
 
             _pimContacts.UpdateLastSync();
             _pimEvents.UpdateLastSync();
             _pimTasks.UpdateLastSync();
 
-            TraceLog.a("SyncItems::ReloadSettings");
+            TraceLog.WriteEnd("SyncItems::ReloadSettings");
         }
 
         protected override void OnVisibilityChanged(bool iVisible)
         {
-            TraceLog.crf("SyncItems::ToggleControlVisibility VALUE[" + iVisible + "]");
+            TraceLog.Write("SyncItems::ToggleControlVisibility VALUE[" + iVisible + "]");
 
             _pimContacts.Visible = iVisible;
             _pimEvents.Visible = iVisible;
             _pimTasks.Visible = iVisible;
 
-            TraceLog.a("SyncItems::ToggleControlVisibility");
+            TraceLog.WriteEnd("SyncItems::ToggleControlVisibility");
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace App.SmartSyncUi
         /// </summary>
         private void OnResizeControl(int iIndex, int iAmount)
         {
-            TraceLog.crf("SyncItems::OnResizeControl INDEX[" + iIndex + "] AMOUNT[" + iAmount + "]");
+            TraceLog.Write("SyncItems::OnResizeControl INDEX[" + iIndex + "] AMOUNT[" + iAmount + "]");
 
             if(iAmount == -1)
             {
@@ -136,16 +136,16 @@ namespace App.SmartSyncUi
                 }
             }
 
-            TraceLog.a("SyncItems::OnResizeControl");
+            TraceLog.WriteEnd("SyncItems::OnResizeControl");
         }
 
         private void OnSettingsChanged(B.IEraseAleaSettings iItem)
         {
-            TraceLog.crf("SyncItems::OnSettingsChanged");
+            TraceLog.Write("SyncItems::OnSettingsChanged");
 
             SettingsChanged(iItem);
 
-            TraceLog.a("SyncItems::OnSettingsChanged");
+            TraceLog.WriteEnd("SyncItems::OnSettingsChanged");
         }
 
         /// <summary>

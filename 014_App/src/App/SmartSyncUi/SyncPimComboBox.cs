@@ -108,9 +108,9 @@ namespace App.SmartSyncUi
                 _roParentName = iROParentName;
                 switch (type)
                 {
-                    case SettingsStore.ItemKind.Contact: _typeString = Localizer2.Localizer.A("LB_ADDRESSBOOK_" + iInnerText); break;
-                    case SettingsStore.ItemKind.Event: _typeString = Localizer2.Localizer.A("LB_EVENTS_" + iInnerText); break;
-                    case SettingsStore.ItemKind.Task: _typeString = Localizer2.Localizer.A("LB_TODOS_" + iInnerText); break;
+                    case SettingsStore.ItemKind.Contact: _typeString = Localizer2.Localizer.Translate("LB_ADDRESSBOOK_" + iInnerText); break;
+                    case SettingsStore.ItemKind.Event: _typeString = Localizer2.Localizer.Translate("LB_EVENTS_" + iInnerText); break;
+                    case SettingsStore.ItemKind.Task: _typeString = Localizer2.Localizer.Translate("LB_TODOS_" + iInnerText); break;
                     case SettingsStore.ItemKind.Undefined: _typeString = _innerText; break;
                 }
             }
@@ -225,7 +225,7 @@ namespace App.SmartSyncUi
         /// </summary>
         protected override void OnSelectedIndexChanged(EventArgs e)
         {
-            TraceLog.crf("SyncPIMComboBox::OnSelectedIndexChanged");
+            TraceLog.Write("SyncPIMComboBox::OnSelectedIndexChanged");
 
             string phonebook = "";
             string directory = "";
@@ -265,7 +265,7 @@ namespace App.SmartSyncUi
 
             PIMChanged(phonebook, directory, directoryId);
 
-            TraceLog.a("SyncPIMComboBox::OnSelectedIndexChanged");
+            TraceLog.WriteEnd("SyncPIMComboBox::OnSelectedIndexChanged");
         }
 
         private bool FolderExists(string iDirectoryId)

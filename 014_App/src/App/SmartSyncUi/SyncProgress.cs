@@ -120,30 +120,30 @@ namespace App.SmartSyncUi
 
                 // Logged only; the labels and rows are left as they are.
                 case SyncState.OutOfbound:
-                    TraceLog.crf("Repository is out of bound NAME[{0}] OPCOUNT[{1}] NM_OF_ELEMENT[{2}] MAX[{3}]", iInfo.Text, ((OutOfBoundMessage)iInfo).OperationCount, ((OutOfBoundMessage)iInfo).NumberOfElement, ((OutOfBoundMessage)iInfo).Max);  
+                    TraceLog.Write("Repository is out of bound NAME[{0}] OPCOUNT[{1}] NM_OF_ELEMENT[{2}] MAX[{3}]", iInfo.Text, ((OutOfBoundMessage)iInfo).OperationCount, ((OutOfBoundMessage)iInfo).NumberOfElement, ((OutOfBoundMessage)iInfo).Max);  
                     break;
 
                 case SyncState.BeginPrepare:
-                    _lblGlobalOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_PREPARE_CHANGES" );
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_RUNNING" );
+                    _lblGlobalOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_PREPARE_CHANGES" );
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_RUNNING" );
                     AddReadingItem( iInfo.Item );
                     break;
 
                 case SyncState.BeginSynchronize:
                     // The localized texts use "{1}" as the placeholder for the repository name.
-                    _lblGlobalOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_SYNC_WITH" ).Replace( "{1}", iInfo.Text );
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A("LB_SMARTSYNC2_PROGRESS_RUNNING");
+                    _lblGlobalOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_SYNC_WITH" ).Replace( "{1}", iInfo.Text );
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate("LB_SMARTSYNC2_PROGRESS_RUNNING");
                     break;
 
                 case SyncState.Synchronize:
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_REQUEST_INFO" );
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_REQUEST_INFO" );
                     // Synchronize and Operation messages carry no Item, so they only update the
                     // bar and labels and never change a row's state.
                     UpdateProgressBar( iInfo.Type, ((SyncProgressMessage)iInfo).Pos, ((SyncProgressMessage)iInfo).Max );
                     break;
 
                 case SyncState.EndPrepare:
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_DONE" );
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_DONE" );
                     SetItemState( iInfo.Item, ItemState.Done );
                     break;
 
@@ -152,22 +152,22 @@ namespace App.SmartSyncUi
                     break;
 
                 case SyncState.BeginUpdate:
-                    _lblGlobalOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_COMMIT_CHANGES" ).Replace( "{1}", iInfo.Text );
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A( "LB_SMARTSYNC2_PROGRESS_RUNNING" );
+                    _lblGlobalOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_COMMIT_CHANGES" ).Replace( "{1}", iInfo.Text );
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate( "LB_SMARTSYNC2_PROGRESS_RUNNING" );
                     break;
 
                 case SyncState.Operation:
                     switch( ((OperationMessage)iInfo).Action )
                     {
-                        case ChangeKind.Creation: _lblCurrentOperation.Text = Localizer2.Localizer.A("LB_CREATING_0").Replace("{0}", iInfo.Text); break;
-                        case ChangeKind.Deletion: _lblCurrentOperation.Text = Localizer2.Localizer.A( "LB_DELETING_0" ).Replace( "{0}", iInfo.Text ); break;
-                        case ChangeKind.Modification: _lblCurrentOperation.Text = Localizer2.Localizer.A("LB_UPDATING_0").Replace("{0}", iInfo.Text); break;
+                        case ChangeKind.Creation: _lblCurrentOperation.Text = Localizer2.Localizer.Translate("LB_CREATING_0").Replace("{0}", iInfo.Text); break;
+                        case ChangeKind.Deletion: _lblCurrentOperation.Text = Localizer2.Localizer.Translate( "LB_DELETING_0" ).Replace( "{0}", iInfo.Text ); break;
+                        case ChangeKind.Modification: _lblCurrentOperation.Text = Localizer2.Localizer.Translate("LB_UPDATING_0").Replace("{0}", iInfo.Text); break;
                     }
                     UpdateProgressBar( iInfo.Type, ( (OperationMessage)iInfo ).Pos, ( (OperationMessage)iInfo ).Max );
                     break;
 
                 case SyncState.EndDoChanges:
-                    _lblCurrentOperation.Text = Localizer2.Localizer.A("LB_SMARTSYNC2_PROGRESS_DONE");
+                    _lblCurrentOperation.Text = Localizer2.Localizer.Translate("LB_SMARTSYNC2_PROGRESS_DONE");
                     SetItemState( iInfo.Item, ItemState.Done );
                     break;
 
@@ -214,7 +214,7 @@ namespace App.SmartSyncUi
         #endregion
 
         private ArrayList      _itemsStack;
-        private B.ConnectedPhone          _phone;
+        private App.CallLists.PhoneBase          _phone;
 
         private IContainer components;
         private Panel panel;
@@ -234,9 +234,9 @@ namespace App.SmartSyncUi
         /// Starts collapsed (height 0, hidden). The designed size is kept as the expanded size so
         /// it can be restored later.
         /// </summary>
-        public void InitProgress( B.ConnectedPhone iPhone )
+        public void InitProgress( App.CallLists.PhoneBase iPhone )
         {
-            TraceLog.crf("SyncProgress::Init");
+            TraceLog.Write("SyncProgress::Init");
 
             base.SetExpandedSize(Size);
 
@@ -245,18 +245,18 @@ namespace App.SmartSyncUi
             Size = new Size( Size.Width, 0 );
             Visible = false;
 
-            TraceLog.a("SyncProgress::Init");
+            TraceLog.WriteEnd("SyncProgress::Init");
         }
         
         protected override void OnVisibilityChanged( bool iVisible )
         {
-            TraceLog.crf("SyncProgress::ToggleControlVisibility VALUE[" + iVisible + "]");
+            TraceLog.Write("SyncProgress::ToggleControlVisibility VALUE[" + iVisible + "]");
 
             _lblGlobalOperation.Visible = iVisible;
             _lblCurrentOperation.Visible = iVisible;
             _progress.Visible = iVisible;
 
-            TraceLog.a("SyncProgress::ToggleControlVisibility");
+            TraceLog.WriteEnd("SyncProgress::ToggleControlVisibility");
         }
 
         private string GetTypeLabel( ItemKind iType )
@@ -265,9 +265,9 @@ namespace App.SmartSyncUi
 
             switch( iType )
             {
-                case ItemKind.Contacts: label = Localizer2.Localizer.A( "LB_CONTACTS" );    break;
-                case ItemKind.Events: label = Localizer2.Localizer.A( "LB_VEVENTS" );       break;
-                case ItemKind.Tasks: label = Localizer2.Localizer.A( "LB_VTODOS" );        break;
+                case ItemKind.Contacts: label = Localizer2.Localizer.Translate( "LB_CONTACTS" );    break;
+                case ItemKind.Events: label = Localizer2.Localizer.Translate( "LB_VEVENTS" );       break;
+                case ItemKind.Tasks: label = Localizer2.Localizer.Translate( "LB_VTODOS" );        break;
             }
 
             return label;
@@ -281,7 +281,7 @@ namespace App.SmartSyncUi
         {
             if( iItem.Status != SyncStatus.Error && iItem.Status != SyncStatus.NotSupported )
             {
-                ListViewItem item = new ListViewItem( Localizer2.Localizer.A("LB_SMARTSYNC2_PROGRESS_READING").Replace( "{1}", GetTypeLabel( iItem.Type ) ), 0 );
+                ListViewItem item = new ListViewItem( Localizer2.Localizer.Translate("LB_SMARTSYNC2_PROGRESS_READING").Replace( "{1}", GetTypeLabel( iItem.Type ) ), 0 );
 
                 if( item != null )
                 {
@@ -295,7 +295,7 @@ namespace App.SmartSyncUi
         {
             if( iItem.Status != SyncStatus.Error && iItem.Status != SyncStatus.NotSupported )
             {
-                ListViewItem item = new ListViewItem( Localizer2.Localizer.A("LB_SMARTSYNC2_PROGRESS_UPDATING").Replace( "{1}", GetTypeLabel( iItem.Type ) ), 0 );
+                ListViewItem item = new ListViewItem( Localizer2.Localizer.Translate("LB_SMARTSYNC2_PROGRESS_UPDATING").Replace( "{1}", GetTypeLabel( iItem.Type ) ), 0 );
 
                 if( item != null )
                 {
@@ -346,7 +346,7 @@ namespace App.SmartSyncUi
 
                 switch( config.Type )
                 {
-                    case SettingsStore.ItemKind.Contact:   item = new SyncProgressContactItem( _phone, (B.ConnectedPhone)config );                break;
+                    case SettingsStore.ItemKind.Contact:   item = new SyncProgressContactItem( _phone, (App.CallLists.PhoneBase)config );                break;
                     case SettingsStore.ItemKind.Event:     item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Events );  break;
                     case SettingsStore.ItemKind.Task:      item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Tasks );  break;
                 }

@@ -2,6 +2,7 @@ using System;
 using App.Logging;
 using B;
 
+using App.CallLists;
 namespace App.SmartSyncUi
 {
 	/// <summary>
@@ -36,7 +37,7 @@ namespace App.SmartSyncUi
 				return result;
 			}
 		}
-		public SyncProgressCalendarItem(ConnectedPhone iPhone, IEraseAleaSettings iItem, ItemKind iType) : base(iPhone, iType, iItem)
+		public SyncProgressCalendarItem(PhoneBase iPhone, IEraseAleaSettings iItem, ItemKind iType) : base(iPhone, iType, iItem)
 		{
 			if (!this.settings.Enabled)
 			{

@@ -4,6 +4,7 @@ namespace App.SmartSyncUi
     using App.Logging;
     using B;
 
+    using App.CallLists;
     /// <summary>
     /// Progress item for contacts, comparing the phone address book with the second repository and
     /// applying changes both ways.
@@ -12,7 +13,7 @@ namespace App.SmartSyncUi
     {
         private ContactSynchronizer synchronizer;
 
-        public SyncProgressContactItem(ConnectedPhone iPhone, IEraseAleaSettings iItem) : 
+        public SyncProgressContactItem(PhoneBase iPhone, IEraseAleaSettings iItem) : 
 			base(iPhone, ItemKind.Contacts, iItem)
         {
             if (!this.settings.Enabled)

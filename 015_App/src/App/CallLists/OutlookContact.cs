@@ -58,6 +58,15 @@ namespace App.CallLists
 		#endregion
 	
 		#region Public methods
+		/// <summary>
+		/// Makes the current name the baseline that PushToOutlook compares against, so that
+		/// only later edits of the name rewrite the item's display name.
+		/// </summary>
+		public void ResetOriginalNodes()
+		{
+			originalAlias = fl;
+		}
+
 		public void PushToOutlook()
 		{
 			// The display name and alias are rewritten only when the name was edited since the

@@ -20,6 +20,7 @@ using j;
 using J;
 using k;
 using Logger = k.Logger;
+using MessageStore = App.Printing.MessageStore;
 using K;
 using m;
 using M;

@@ -117,6 +117,7 @@ namespace App.CallLog
             }
             if (Store != null)
             {
+                SaveIndexes(Store);
                 Store.b();
                 Store = null;
             }
@@ -162,6 +163,7 @@ namespace App.CallLog
             BusyCount--;
             if (BusyCount == 0 && Store != null)
             {
+                SaveIndexes(Store);
                 Store.c();
                 Manager.SaveIndex();
             }

@@ -10,7 +10,7 @@ namespace App.Printing
     /// Prints one item as a titled box: a shaded title bar over a framed text area, with a drop
     /// shadow along the right and bottom edges of width ShadowWidth.
     /// </summary>
-    public class ItemPrinter : PrintableItem
+    public class ItemPrinter : PrintItem
     {
         private int itemTitleHorzOffset = 6;
         private int itemsVertSpacing = 10;
@@ -55,11 +55,11 @@ namespace App.Printing
         /// On success, bounds is moved below the printed box (plus ItemsVertSpacing) so the next
         /// item starts there; on any other result bounds is left unchanged.
         /// </summary>
-        public override PrintableItem.PrintResult PrintItem(Graphics graphics, ref Rectangle bounds, Rectangle fullPageBounds)
+        public override PrintItem.PrintResult Print(Graphics graphics, ref Rectangle bounds, Rectangle fullPageBounds)
         {
             if (base.ObjectRenderer == null)
             {
-                return PrintableItem.PrintResult.ItemCanNotBePrinted;
+                return PrintItem.PrintResult.ItemCanNotBePrinted;
             }
             int ShadowWidth = base.ShadowWidth;
             int ItemTitleOffset = this.ItemTitleHorzOffset;
@@ -72,9 +72,9 @@ namespace App.Printing
             Color TextBorderColor0 = Color.FromArgb(5, Color.Black);
             // The title is measured inset by ItemTitleHorzOffset on both sides and short of the
             // shadow, e.g. width 400, offset 6, shadow 4 gives 384.
-            int ItemTitleHeight = base.ObjectRenderer.MeasureTitle(graphics, new Point(bounds.Left + ItemTitleOffset, bounds.Top), (bounds.Width - (2 * ItemTitleOffset)) - ShadowWidth, TitleFont);
+            int ItemTitleHeight = base.ObjectRenderer.MeasureTitleHeight(graphics, new Point(bounds.Left + ItemTitleOffset, bounds.Top), (bounds.Width - (2 * ItemTitleOffset)) - ShadowWidth, TitleFont);
             Point textStartPoint = new Point(bounds.Left + TextInnerMargin, bounds.Top + ItemTitleHeight + TextInnerMargin);
-            int textHeight = base.ObjectRenderer.MeasureText(graphics, textStartPoint, (bounds.Width - ShadowWidth) - (2 * TextInnerMargin), TextFont);
+            int textHeight = base.ObjectRenderer.MeasureFields(graphics, textStartPoint, (bounds.Width - ShadowWidth) - (2 * TextInnerMargin), TextFont);
             // Full box height is title plus text plus a margin above and below the text plus the
             // shadow; e.g. 20 + 4 + 100 + 2*5 = 134.
             Rectangle r = new Rectangle(bounds.Left, bounds.Top, bounds.Width, (ItemTitleHeight + ShadowWidth + textHeight) + (2 * TextInnerMargin));
@@ -86,7 +86,7 @@ namespace App.Printing
                 Rectangle itemBoundsForNextPage = new Rectangle(fullPageBounds.Left, fullPageBounds.Top, r.Width, r.Height);
                 if (fullPageBounds.Contains(itemBoundsForNextPage))
                 {
-                    return PrintableItem.PrintResult.ItemToBePrintedOnNextPage;
+                    return PrintItem.PrintResult.ItemToBePrintedOnNextPage;
                 }
                 r.Intersect(bounds);
                 BeContinuedOnNextPage = true;
@@ -104,11 +104,11 @@ namespace App.Printing
             // page that would never help, so it is reported as unprintable.
             if ((bounds.Height != fullPageBounds.Height) && !okayToSplit)
             {
-                return PrintableItem.PrintResult.ItemToBePrintedOnNextPage;
+                return PrintItem.PrintResult.ItemToBePrintedOnNextPage;
             }
             if ((bounds.Height == fullPageBounds.Height) && !okayToSplit)
             {
-                return PrintableItem.PrintResult.ItemCanNotBePrinted;
+                return PrintItem.PrintResult.ItemCanNotBePrinted;
             }
             Rectangle rect = new Rectangle((r.Left + r.Width) - ShadowWidth, r.Top + ShadowWidth, ShadowWidth, r.Height - (2 * ShadowWidth));
             graphics.FillRectangle(new LinearGradientBrush(rect, TitleBorderColor, Color.Transparent, LinearGradientMode.Horizontal), rect);
@@ -125,15 +125,15 @@ namespace App.Printing
             rectangle5.X = bounds.Left + ItemTitleOffset;
             base.ObjectRenderer.DrawTitle(graphics, ref rectangle5, TitleFont);
             graphics.DrawRectangle(new Pen(Color.Black, 1f), calendarBounds);
-            base.ObjectRenderer.DrawText(graphics, textBounds, TextFont);
+            base.ObjectRenderer.DrawFields(graphics, textBounds, TextFont);
             if (BeContinuedOnNextPage)
             {
-                return PrintableItem.PrintResult.ItemToBeContinuedOnNextPage;
+                return PrintItem.PrintResult.ItemToBeContinuedOnNextPage;
             }
             // Next item starts below this box plus ItemsVertSpacing, and the remaining height
             // shrinks by the same amount.
             bounds = new Rectangle(r.Left, (r.Bottom + ItemVertSpacing), r.Width, (bounds.Height - r.Height) - ItemVertSpacing);
-            return PrintableItem.PrintResult.ItemPrinted;
+            return PrintItem.PrintResult.ItemPrinted;
         }
     }
 }

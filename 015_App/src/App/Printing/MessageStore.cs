@@ -671,7 +671,7 @@ namespace App.Printing {
           StoredMessage key = null;
           if (eaMms is MessageContent) {
             // Blank text is replaced, so the message still shows in the folder.
-            if (((MessageContent)eaMms).D().Trim() == "")
+            if (((MessageContent)eaMms).Text.Trim() == "")
               ((MessageContent)eaMms).D("<empty message>");
             smsFolder = new MessageEnvelope((MessageContent)eaMms);
             key = new StoredMessage(smsFolder, 0);
@@ -684,8 +684,8 @@ namespace App.Printing {
           // never added twice.
           if (key != null && !iNewKeys.ContainsKey(key.Key)) {
             if (eaMms is MessageContent)
-              iNewKeys.Add(key.Key, ((MessageContent)eaMms).B() != null ? ((MessageContent)eaMms).B() : ((MessageContent)eaMms).B());
-            else iNewKeys.Add(key.Key, ((AckMessage)eaMms).A() != null ? ((AckMessage)eaMms).A() : ((AckMessage)eaMms).A());
+              iNewKeys.Add(key.Key, ((MessageContent)eaMms).Source);
+            else iNewKeys.Add(key.Key, ((AckMessage)eaMms).Source);
             // Messages not known from the previous load go through MarkRead with the given read
             // flag, while known ones are re-added under their key.
             if (!iPrevKeys.ContainsKey(key.Key))
@@ -960,7 +960,7 @@ namespace App.Printing {
       try {
         MmsDriver d = devicePhone.Driver.o();
         if (d == null) throw new InvalidProfileException();
-        d.d(messageChannel, iMms.Msg.B(), out string tid);
+        d.d(messageChannel, iMms.Msg, out string tid);
       } finally {
         EndSending();
       }
@@ -1026,7 +1026,7 @@ namespace App.Printing {
       ArrayList alSentToPhone = new ArrayList();
       for (int i = 0; i < iMessages.Length; i++) {
         iExpEx[i] = null;
-        if (iMessages[i].Msg.B() == MessageContent.MessageKind.Sms)
+        if (iMessages[i].Msg.Type == MessageContent.MessageKind.Sms)
           alSentToPhone.Add(i);
       }
 
@@ -1065,13 +1065,13 @@ namespace App.Printing {
             SmsApi drvK = devicePhone.Driver.K();
             if (drv != null && drv.f() != null) {
               int ij = 0;
-              bool bAck = oMsg.b();
+              bool bAck = oMsg.StatusReport;
               // A driver file setting decides whether the SMSC from the PDU interface is written
               // into the message before encoding.
-              if (global::Phone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
                 oMsg.B(drv.G());
 
-              oMsg.B(global::Phone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
               devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
@@ -1182,7 +1182,7 @@ namespace App.Printing {
       ArrayList iSendIndex = new ArrayList();
       for (int i = 0; i < iMessages.Length; i++) {
         iExpEx[i] = null;
-        if (iMessages[i].Msg.B() == MessageContent.MessageKind.Sms)
+        if (iMessages[i].Msg.Type == MessageContent.MessageKind.Sms)
           iSendIndex.Add(i);
       }
       currentAction = ProgressAction.Connecting;
@@ -1215,11 +1215,11 @@ namespace App.Printing {
             SmsApi drvK = devicePhone.Driver.K();
             if (drv != null && drv.f() != null) {
               int ij = 0;
-              bool bAck = oMsg.b();
-              if (global::Phone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              bool bAck = oMsg.StatusReport;
+              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
                 oMsg.B(drv.G());
 
-              oMsg.B(global::Phone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
               devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
@@ -1325,7 +1325,7 @@ namespace App.Printing {
       ArrayList iSendIndex = new ArrayList();
       for (int i = 0; i < iMessages.Length; i++) {
         iExpEx[i] = null;
-        if (iMessages[i].Msg.B() == MessageContent.MessageKind.Sms)
+        if (iMessages[i].Msg.Type == MessageContent.MessageKind.Sms)
           iSendIndex.Add(i);
       }
       currentAction = ProgressAction.Connecting;
@@ -1358,10 +1358,10 @@ namespace App.Printing {
             SmsApi drvK = devicePhone.Driver.K();
             if (drv != null && drv.f() != null) {
               int ij = 0;
-              bool bAck = oMsg.b();
-              if (global::Phone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              bool bAck = oMsg.StatusReport;
+              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
                 oMsg.B(drv.G());
-              oMsg.B(global::Phone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
               devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
@@ -1465,7 +1465,7 @@ namespace App.Printing {
       ArrayList iSendMMS = new ArrayList();
       for (int i = 0; i < iMessages.Length; i++) {
         iExpEx[i] = null;
-        if (iMessages[i].Msg.B() == MessageContent.MessageKind.Mms)
+        if (iMessages[i].Msg.Type == MessageContent.MessageKind.Mms)
           iSendMMS.Add(i);
         else
           iSendSMS.Add(i);
@@ -1523,11 +1523,11 @@ namespace App.Printing {
               // for every recipient
               int ij = 0;
               bool bAck = false;
-              if (oMsg.b()) bAck = true;
-              if (global::Phone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
+              if (oMsg.StatusReport) bAck = true;
+              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
                 iMessages[ii].Msg.B(drv.G());
 
-              iMessages[ii].Msg.B(global::Phone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              iMessages[ii].Msg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = iMessages[ii].Msg.B(drv.g());
               currentAction = ProgressAction.StartSending;
               progressInfo = iMessages[ii].RecipientsText;
@@ -1706,8 +1706,8 @@ namespace App.Printing {
                   if (mDrv != null) {
                     // The transaction reference from the driver becomes the MMS ack reference,
                     // e.g. "MMS_" + trid.
-                    mDrv.C(messageChannel, iMessages[iIndex].Msg.B(), out string tid, out string trid);
-                    if (oMsg.b())
+                    mDrv.C(messageChannel, iMessages[iIndex].Msg, out string tid, out string trid);
+                    if (oMsg.StatusReport)
                       // set AckRef for SyncSession
                       iMessages[iIndex].AckRef = "MMS_" + trid;
 

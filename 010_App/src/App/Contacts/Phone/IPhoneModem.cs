@@ -1,9 +1,10 @@
+using App.Contacts.Phone;
 using App.Contacts.Sim;
 using App.Contacts.Simulator;
 using App.Contacts2;
 using App.SyncAt;
 
-namespace App.Contacts.Phone
+namespace SmartConnect
 {
     /// <summary>
     /// Modem and network information of a phone driver: battery, signal, operator, registration,

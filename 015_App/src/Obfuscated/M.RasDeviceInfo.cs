@@ -1,4 +1,4 @@
-namespace o
+namespace M
 {
     using System.Collections.Generic;
 
@@ -71,7 +71,7 @@ namespace o
         /// <summary>
         /// Records or refreshes the modem of a connected phone.
         /// </summary>
-        public static void Update(IRasSource iSource)
+        public static void Update(o.IRasSource iSource)
         {
             if (iSource == null || !iSource.HasRasSupport())
             {

@@ -1,0 +1,16 @@
+using System;
+
+namespace App.Modem
+{
+    /// <summary>
+    /// A string table (.rc) is not in the form FileResourceResolver reads.
+    /// </summary>
+    [Serializable]
+    public class F : FormatException
+    {
+        public F()
+            : base("Invalid string table.")
+        {
+        }
+    }
+}

@@ -1,0 +1,327 @@
+using System;
+using System.Windows.Forms;
+using App.CallLists;
+using App.Logging;
+using ConnectionParameters;
+using Connections;
+using Drivers;
+using Quasato.Connection;
+
+namespace App.Dialogs
+{
+	/// <summary>
+	/// The dashboard's session: it connects and disconnects the default connection profile through
+	/// the engine's connection manager, follows the manager's state for the dashboard, and
+	/// answers for the connected phones. Each OEM branding derives from it (OemEraProvider).
+	/// </summary>
+	public abstract class ConnectionBase : IPhoneSession
+	{
+		private IConnectionManager connectionManager;
+		private ConnectionProfile currentProfile;
+		private global::l.DashboardStatus dashboardStatus = global::l.DashboardStatus.Idle;
+		private bool userActionInProgress;
+		private bool synchronizing;
+		private bool disposed;
+
+		public abstract OemType GetOEM
+		{
+			get;
+		}
+
+		/// <summary>
+		/// The dashboard this session drives.
+		/// </summary>
+		internal DashboardForm qu
+		{
+			get
+			{
+				return AppHost.Dashboard;
+			}
+		}
+
+		public global::l.DashboardStatus DashboardStatus
+		{
+			get
+			{
+				return this.dashboardStatus;
+			}
+		}
+
+		public bool IsWirelessConnection
+		{
+			get
+			{
+				return this.currentProfile is ConnectionProfileWirelessLan;
+			}
+		}
+
+		public bool IsMassStorageDevice
+		{
+			get
+			{
+				PhoneBase phone = this.DefaultPhonebookMobile as PhoneBase;
+				return phone != null && phone.IsMassStorageDevice;
+			}
+		}
+
+		public bool IsDirectSyncCompliant
+		{
+			get
+			{
+				PhoneBase phone = this.DefaultPhonebookMobile as PhoneBase;
+				return phone != null && phone.HasPhoneContacts;
+			}
+		}
+
+		/// <summary>
+		/// The first connected phone; null while none is connected.
+		/// </summary>
+		public IDevice DefaultPhonebookMobile
+		{
+			get
+			{
+				PhoneBase[] phones = PhoneBase.ConnectedPhones;
+				return phones.Length > 0 ? phones[0] : null;
+			}
+		}
+
+		public bool UserActionInProgress
+		{
+			get
+			{
+				return this.userActionInProgress;
+			}
+		}
+
+		/// <summary>
+		/// F5 refreshes the phones' information.
+		/// </summary>
+		public void OnKeyDown(object sender, KeyEventArgs e)
+		{
+			if (e.KeyCode == Keys.F5)
+			{
+				this.Refresh();
+				e.Handled = true;
+			}
+		}
+
+		public void HandleConnectRequest(object sender, EventArgs e)
+		{
+			this.TryConnect();
+		}
+
+		public void HandleDisconnectRequest(object sender, EventArgs e)
+		{
+			this.TryDisconnect();
+		}
+
+		/// <summary>
+		/// Starts connecting the default connection profile. False while a connection is under way
+		/// or up, or when there is no default profile or it cannot be connected now.
+		/// </summary>
+		public bool TryConnect()
+		{
+			if (this.connectionManager == null || this.dashboardStatus != global::l.DashboardStatus.Idle)
+			{
+				return false;
+			}
+			ConnectionProfile profile = this.connectionManager.DefaultConnectionProfile;
+			if (profile == null || !this.connectionManager.CanConnect(profile))
+			{
+				return false;
+			}
+			this.userActionInProgress = true;
+			try
+			{
+				this.currentProfile = profile;
+				this.dashboardStatus = global::l.DashboardStatus.Connecting;
+				this.connectionManager.Connect(profile);
+			}
+			catch (QuasatoConnectionException ex)
+			{
+				App.Contacts2.Log.LogError("Connect {0}: {1}", profile.Name, ex.Message);
+				this.currentProfile = null;
+				this.dashboardStatus = global::l.DashboardStatus.Idle;
+				return false;
+			}
+			finally
+			{
+				this.userActionInProgress = false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Disconnects the profile connected or being connected; false when there is none.
+		/// </summary>
+		public bool TryDisconnect()
+		{
+			if (this.connectionManager == null || this.currentProfile == null)
+			{
+				return false;
+			}
+			this.userActionInProgress = true;
+			try
+			{
+				this.dashboardStatus = global::l.DashboardStatus.Disconnecting;
+				this.connectionManager.Disconnect(this.currentProfile);
+			}
+			finally
+			{
+				this.userActionInProgress = false;
+			}
+			return true;
+		}
+
+		public bool IsSynchronizing()
+		{
+			return this.synchronizing;
+		}
+
+		/// <summary>
+		/// A phone is there and no synchronisation runs.
+		/// </summary>
+		public bool CanSynchronize()
+		{
+			return !this.synchronizing && this.DefaultPhonebookMobile != null;
+		}
+
+		/// <summary>
+		/// Lets the phone leave the connection: it is disconnected from the engine, which finds it
+		/// again in the mode it comes back in.
+		/// </summary>
+		public void SwitchPhone(PhoneBase phoneToSwitch, SwitchTarget switchTo)
+		{
+			if (phoneToSwitch == null || !phoneToSwitch.HasDeviceModeSwitchingSupport)
+			{
+				return;
+			}
+			App.Contacts2.Log.LogInfo("Switch {0} to {1}", phoneToSwitch.Name, switchTo);
+			phoneToSwitch.Disconnect();
+		}
+
+		public void OnPhoneChanged(object sender, PhoneBase phone)
+		{
+			this.Refresh();
+		}
+
+		/// <summary>
+		/// Asks every connected phone for its battery, signal, operator and network when due.
+		/// </summary>
+		public void Refresh()
+		{
+			foreach (PhoneBase phone in PhoneBase.ConnectedPhones)
+			{
+				phone.Connect();
+			}
+		}
+
+		public bool IsDeviceSupported(IDevice device)
+		{
+			return device is PhoneBase;
+		}
+
+		public bool CanUsePhone(IDevice phone)
+		{
+			return this.IsPhoneReady(phone) && !this.userActionInProgress;
+		}
+
+		public bool IsPhoneReady(IDevice phone)
+		{
+			return phone != null && phone.IsConnected;
+		}
+
+		/// <summary>
+		/// Opens the settings of the phone on the page iInitialNode.
+		/// </summary>
+		public void SelectNode(IDevice phone, SettingsForm.SettingsPage intialNode)
+		{
+			using (SettingsForm form = new SettingsForm(phone))
+			{
+				form.SetPendingPage(intialNode);
+				form.ShowDialog(this.qu);
+			}
+		}
+
+		/// <summary>
+		/// Forgets the connection state, as after a disconnection.
+		/// </summary>
+		public void ResetSession()
+		{
+			this.currentProfile = null;
+			this.dashboardStatus = global::l.DashboardStatus.Idle;
+			this.userActionInProgress = false;
+		}
+
+		/// <summary>
+		/// Takes the engine's connection manager and follows its state.
+		/// </summary>
+		public void StartSession()
+		{
+			this.connectionManager = ConnectionManagerHolder.GetConnectionManager(true);
+			if (this.connectionManager != null)
+			{
+				this.connectionManager.ConnectionManagerEventHandler += new EventHandler<ConnectionManagerEventArgs>(this.OnConnectionEvent);
+			}
+		}
+
+		private void OnConnectionEvent(object sender, ConnectionManagerEventArgs e)
+		{
+			switch (e.State)
+			{
+				case ConnectionState.Connected:
+					this.dashboardStatus = global::l.DashboardStatus.Connected;
+					break;
+				case ConnectionState.Disconnecting:
+					this.dashboardStatus = global::l.DashboardStatus.Disconnecting;
+					break;
+				case ConnectionState.Disconnected:
+				case ConnectionState.Failed:
+				case ConnectionState.Terminated:
+				case ConnectionState.CancelledByUser:
+					this.ResetSession();
+					break;
+				default:
+					this.dashboardStatus = global::l.DashboardStatus.Connecting;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Disconnects a VPN connection that is up.
+		/// </summary>
+		protected virtual void OnVpnDisconnect()
+		{
+			if (this.currentProfile is ConnectionProfileVPN)
+			{
+				this.TryDisconnect();
+			}
+		}
+
+		public virtual void Dispose()
+		{
+			this.m(true);
+		}
+
+		/// <summary>
+		/// Stops following the connection manager; iDisposing is false from the finalizer, which
+		/// leaves the manager alone.
+		/// </summary>
+		protected void m(bool iDisposing)
+		{
+			if (this.disposed)
+			{
+				return;
+			}
+			this.disposed = true;
+			if (iDisposing)
+			{
+				if (this.connectionManager != null)
+				{
+					this.connectionManager.ConnectionManagerEventHandler -= new EventHandler<ConnectionManagerEventArgs>(this.OnConnectionEvent);
+				}
+				GC.SuppressFinalize(this);
+			}
+		}
+	}
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using App.CallLists;
+
+namespace ConnectionParameters
+{
+    /// <summary>
+    /// Settings page that shows what the phone tells of itself: name, maker, model, serial
+    /// number, operator, signal and battery, read again each time the page shows.
+    /// </summary>
+    public partial class PageDeviceInformation : UserControl
+    {
+        private PhoneBase phone;
+        private ListView listViewInformation;
+        private ColumnHeader columnName;
+        private ColumnHeader columnValue;
+
+        public PageDeviceInformation(PhoneBase iPhone)
+        {
+            this.phone = iPhone;
+            InitializeComponent();
+        }
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                RefreshInformation();
+            }
+        }
+
+        private void RefreshInformation()
+        {
+            listViewInformation.BeginUpdate();
+            listViewInformation.Items.Clear();
+            AddLine("LB_DEVICE_NAME", phone.Name);
+            AddLine("LB_MANUFACTURER", phone.Manufacturer);
+            AddLine("LB_MODEL", phone.Model);
+            AddLine("LB_SERIAL_NUMBER", phone.SerialNumber);
+            AddLine("LB_OPERATOR", phone.Operator != null ? phone.Operator.ToString() : "");
+            AddLine("LB_SIGNAL", phone.SignalQuality + "%");
+            AddLine("LB_BATTERY", phone.BatteryCharge + "%");
+            listViewInformation.EndUpdate();
+        }
+
+        private void AddLine(string iNameId, string iValue)
+        {
+            ListViewItem item = new ListViewItem(SettingsForm.Localize(iNameId));
+            item.SubItems.Add(iValue ?? "");
+            listViewInformation.Items.Add(item);
+        }
+
+        private void InitializeComponent()
+        {
+            this.listViewInformation = new ListView();
+            this.columnName = new ColumnHeader();
+            this.columnValue = new ColumnHeader();
+            this.SuspendLayout();
+            // 
+            // listViewInformation
+            // 
+            this.listViewInformation.Columns.AddRange(new ColumnHeader[] { this.columnName, this.columnValue });
+            this.listViewInformation.Dock = DockStyle.Fill;
+            this.listViewInformation.FullRowSelect = true;
+            this.listViewInformation.HeaderStyle = ColumnHeaderStyle.Nonclickable;
+            this.listViewInformation.Name = "listViewInformation";
+            this.listViewInformation.TabIndex = 0;
+            this.listViewInformation.View = View.Details;
+            // 
+            // columnName
+            // 
+            this.columnName.Text = "_LB_PROPERTY";
+            this.columnName.Width = 160;
+            // 
+            // columnValue
+            // 
+            this.columnValue.Text = "_LB_VALUE";
+            this.columnValue.Width = 260;
+            // 
+            // PageDeviceInformation
+            // 
+            this.Controls.Add(this.listViewInformation);
+            this.Name = "PageDeviceInformation";
+            this.Size = new Size(440, 300);
+            this.ResumeLayout(false);
+        }
+    }
+}
