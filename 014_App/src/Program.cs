@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using App.CallLog;
+using App.Device;
 using App.Dialogs;
 using App.Gallery;
 using App.Logging;

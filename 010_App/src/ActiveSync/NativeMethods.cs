@@ -73,7 +73,7 @@ namespace ActiveSync
     /// The kernel32 calls that open a volume, send it a control code and close it: A(path, ...)
     /// is CreateFile, A(handle, code, ...) DeviceIoControl and a(handle) CloseHandle.
     /// </summary>
-    public static class K
+    public static partial class K
     {
         [Flags]
         public enum b : uint

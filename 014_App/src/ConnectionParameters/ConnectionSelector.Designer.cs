@@ -40,7 +40,7 @@ namespace ConnectionParameters
 
         private void timerCheckDevice_Tick(object sender, EventArgs e)
         {
-            if (m_parent.Device == null || !m_parent.Device.d())
+            if (m_parent.Device == null || !m_parent.Device.IsConnected)
             {
                 this.radioButtonUsePredefinedConnection.Enabled = false;
                 this.radioButtonCopyAndModify.Enabled = false;

@@ -424,7 +424,7 @@ namespace ConnectionParameters
 
 				// Styles from the descendent of Control
 				// Only for the user controls, not the dialog itself
-				App.Logging.Localizer2.CurSkin.ProcessLogicChildren(panel);
+				App.Logging.Localizer2.CurSkin.ApplyStyleToControl(panel);
 			}
 		}
 

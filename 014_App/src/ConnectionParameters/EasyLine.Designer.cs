@@ -139,6 +139,6 @@ namespace ConnectionParameters
 
 	} // class
 
-	public enum VerticalAlignment { Top, Middle, Bottom };
+	// VerticalAlignment stands in 1.cs (the same values).
 
 } // namespace

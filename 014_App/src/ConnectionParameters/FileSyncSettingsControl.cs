@@ -46,7 +46,7 @@ namespace ConnectionParameters
 		private void fireSettingsChanged()
 		{
 			// Changes are passed on only while the owning settings object accepts notifications.
-			if( settings.CanNotifyChanges() )
+			if( settings.IsConnected() )
 				settings.SaveUpdateMode( UpdateMode, SettingsForm.SettingsPage.PhoneFiles );
 		}
 

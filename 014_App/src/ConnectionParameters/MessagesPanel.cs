@@ -28,7 +28,7 @@ namespace ConnectionParameters
 		private void ApplyAndNotify()
 		{
 			// Nothing is applied while the settings form has notifications turned off.
-			if (!settings.IsNotificationEnabled())
+			if (!settings.IsConnected())
 				return;
 			
 			this.settings.SaveUpdateMode(this.UpdateMode, SettingsForm.SettingsPage.PhoneMessages);

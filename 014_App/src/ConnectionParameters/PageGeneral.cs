@@ -147,7 +147,7 @@ namespace ConnectionParameters
         
             
             // The skin is applied before measuring, so its fonts are the ones measured.
-            Localizer2.CurSkin.ApplySkin(this);
+            Localizer2.CurSkin.ApplyStyleToControl(this);
 
             int maxRight = Width;
 

@@ -419,7 +419,7 @@ namespace ConnectionParameters
       if (imageListSort != null)
       {
         // Skinning only applies when a sort image list has been supplied before load.
-        listViewExistingShortcuts.SetGradient(Localizer2.CurSkin.a().ToolStripGradientBegin, Localizer2.CurSkin.a().ToolStripGradientEnd, Localizer2.CurSkin.a().OverflowButtonGradientBegin, Localizer2.CurSkin.a().OverflowButtonGradientEnd)
+        listViewExistingShortcuts.SetGradient(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin, Localizer2.CurSkin.ColorTable.ToolStripGradientEnd, Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin, Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd)
 ;
         listViewExistingShortcuts.SetImageList(imageListSort);
         listViewExistingShortcuts.Redraw();

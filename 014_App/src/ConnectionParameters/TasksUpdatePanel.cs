@@ -50,7 +50,7 @@ namespace ConnectionParameters
     {
       // The mode is pushed to settings only when fbq() holds; otherwise the radio choice stays
       // local to the panel.
-      if (settings.fbq())
+      if (settings.IsConnected())
       {
         settings.SaveUpdateMode(UpdateMode, SettingsForm.SettingsPage.PhoneTasks);
       }

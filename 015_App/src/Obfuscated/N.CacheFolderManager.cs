@@ -8,12 +8,12 @@ namespace N
     public class CacheFolderManager
     {
         /// <summary>
-        /// The folder, under the system's temporary folder and named after the product.
+        /// The folder, under the system's temporary folder. The start creates it before any
+        /// product is loaded, so it does not depend on the product.
         /// </summary>
         public static string A()
         {
-            string name = App.CallHistory.ProductSettings.InternalPath;
-            return Path.Combine(Path.GetTempPath(), string.IsNullOrEmpty(name) ? "PhoneEngine" : name.Replace('\\', '_'));
+            return Path.Combine(Path.GetTempPath(), "PhoneEngine");
         }
 
         /// <summary>

@@ -74,5 +74,10 @@ namespace App.Configuration
         bool e(string iKey);
 
         string C(string iKey);
+
+        /// <summary>
+        /// Sets a key of this section in memory; IniFile.Save writes it.
+        /// </summary>
+        void SetStringValue(string iKey, string iValue);
     }
 }

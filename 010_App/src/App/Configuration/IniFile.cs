@@ -94,6 +94,34 @@ namespace App.Configuration
         }
 
         /// <summary>
+        /// Writes this file's own sections (not its parent's) to iPath: the main section's
+        /// KEY=VALUE lines, then each [SECTION] with its lines, in the order read or set. Comments
+        /// of a loaded file are not kept. An existing file is replaced only when iOverwrite is true.
+        /// </summary>
+        public void Save(string iPath, bool iOverwrite)
+        {
+            if (!iOverwrite && File.Exists(iPath))
+            {
+                throw new IOException(iPath + " exists");
+            }
+            using (StreamWriter writer = new StreamWriter(iPath, false, Encoding.Default))
+            {
+                foreach (Section section in sections)
+                {
+                    if (section.Name.Length > 0)
+                    {
+                        writer.WriteLine("[" + section.Name + "]");
+                    }
+                    foreach (string key in section.Keys)
+                    {
+                        writer.WriteLine(key + "=" + section.Entries[key]);
+                    }
+                }
+            }
+            path = iPath;
+        }
+
+        /// <summary>
         /// Forgets every section.
         /// </summary>
         public void hoh()
@@ -374,6 +402,11 @@ namespace App.Configuration
             public string C(string iKey)
             {
                 return GetRawString(iKey);
+            }
+
+            public void SetStringValue(string iKey, string iValue)
+            {
+                Set(iKey, iValue);
             }
 
             protected static bool ParseBool(string iValue)

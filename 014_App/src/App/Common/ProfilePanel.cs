@@ -95,10 +95,10 @@ using P = App.Contacts.D;
 			void WiFiNetworkPools_Load(object sender, EventArgs e)
 			{
                 this.Dock = DockStyle.Fill;
-                _networkPools.BackolorBegin = Localizer2.CurSkin.A().ToolStripGradientBegin;
-                _networkPools.BackolorEnd = Localizer2.CurSkin.A().ToolStripGradientEnd;
-                _networkPools.BackClickedBegin = Localizer2.CurSkin.A().OverflowButtonGradientBegin;
-                _networkPools.BackClickedEnd = Localizer2.CurSkin.A().OverflowButtonGradientEnd;
+                _networkPools.BackolorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                _networkPools.BackolorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                _networkPools.BackClickedBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                _networkPools.BackClickedEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
 				ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
             }
             #endregion Implement Method

@@ -1135,8 +1135,8 @@ namespace App.Contacts
 
 			private void OnTitleMouseDown(object sender, MouseEventArgs e)
 			{
-				ContextMenuStrip.Renderer = new ToolStripProfessionalRenderer(Localizer2.CurSkin.GetColorTable());
-				Localizer2.CurSkin.Apply(ContextMenuStrip);
+				ContextMenuStrip.Renderer = new ToolStripProfessionalRenderer(Localizer2.CurSkin.ColorTable);
+				Localizer2.CurSkin.ApplyStyleToControl(ContextMenuStrip);
 			}
 
 			public void SaveFields()
@@ -1590,8 +1590,8 @@ namespace App.Contacts
 						separated = AddSeparator(menu);
 					menu.Items.Add(new KindMenuItem(this, 128, Localize("MG_PHONE_KIND_OTHER")));
 				}
-				menu.Renderer = new ToolStripProfessionalRenderer(Localizer2.CurSkin.GetColorTable());
-				Localizer2.CurSkin.Apply(menu);
+				menu.Renderer = new ToolStripProfessionalRenderer(Localizer2.CurSkin.ColorTable);
+				Localizer2.CurSkin.ApplyStyleToControl(menu);
 				return menu;
 			}
 
@@ -2076,7 +2076,7 @@ namespace App.Contacts
 			public void OnItemsChanged(object sender, EventArgs e)
 			{
 				Control added = AddItem(null, templates);
-				Localizer2.CurSkin.Apply(added);
+				Localizer2.CurSkin.ApplyStyleToControl(added);
 				if (added.GetType() == typeof(PhoneField))
 					((PhoneField)added).FocusEditor();
 

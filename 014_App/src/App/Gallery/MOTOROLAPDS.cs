@@ -34,10 +34,10 @@ namespace App.Gallery
         {
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             updatingChecks = false;
-            this.eme.D(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientBegin);
-            this.eme.d(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientEnd);
-            this.eme.e(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-            this.eme.F(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            this.eme.D(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+            this.eme.d(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+            this.eme.e(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+            this.eme.F(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             this.eme.D((System.Windows.Forms.ImageList)null);
             this.eme.G();
         }
@@ -104,7 +104,7 @@ namespace App.Gallery
         private void OnNextClick(System.Object sender, System.EventArgs e)
         {
             this.emm.A(this.BackColor);
-            this.emm.a(global::App.Logging.Localizer2.CurSkin.a().MenuStripGradientBegin);
+            this.emm.a(global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin);
             this.hintLabel.Visible = false;
             this.eme.Visible = false;
             this.emm.Visible = true;
@@ -283,7 +283,7 @@ namespace App.Gallery
                     }
                 }
             }
-            global::App.Logging.Localizer2.CurSkin.a(this.emm);
+            global::App.Logging.Localizer2.CurSkin.ApplyStyleToControl(this.emm);
         }
 
         /// <summary>
@@ -353,27 +353,25 @@ namespace App.Logging
 
         /// <summary>
         /// Always returns "0" whether or not the alert is shown; the alert text uses the phone's
-        /// b() value as its format argument.
+        /// name as its format argument.
         /// </summary>
         private static System.String OnSimLocked(global::App.CallLists.PhoneBase iPhone)
         {
             if (alertDisabled == false)
             {
-                new AppError(System.String.Format(Localizer2.epd("MG_ALERT_SIM_LOCK"), iPhone.b())).Show();
+                new AppError(System.String.Format(Localizer2.epd("MG_ALERT_SIM_LOCK"), iPhone.Name)).Show();
             }
             return "0";
         }
 
         /// <summary>
-        /// Registers Create under three delegate types, then OnSimLocked as the handler for the
-        /// SIM-lock case.
+        /// Registers Create as the factory of the phones the engine finds, then OnSimLocked as the
+        /// handler for the SIM-lock case.
         /// </summary>
         public static void RegisterHandlers()
         {
-            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.a(SimLockPhone.Create));
-            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.B(SimLockPhone.Create));
-            global::App.CallLists.PhoneBase.j(new global::App.CallLists.PhoneBase.b(SimLockPhone.Create));
-            global::App.CallLists.PhoneBase.k(new global::App.CallLists.PhoneBase.b(SimLockPhone.OnSimLocked));
+            global::App.CallLists.PhoneBase.Factory += new global::App.CallLists.PhoneBase.PhoneFactory(SimLockPhone.Create);
+            global::App.CallLists.PhoneBase.OnAlertSimLock += new global::App.CallLists.PhoneBase.SecurityCodeHandler(SimLockPhone.OnSimLocked);
         }
 
         public override System.Int32 RefreshInfoFreqInSecs
@@ -384,11 +382,11 @@ namespace App.Logging
         /// <summary>
         /// Refresh failures are swallowed, so a failing refresh never reaches the caller.
         /// </summary>
-        public override void Refresh()
+        public override void Connect()
         {
             try
             {
-                base.Refresh();
+                base.Connect();
             }
             catch (System.Exception)
             {

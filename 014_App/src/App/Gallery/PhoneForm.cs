@@ -1812,9 +1812,9 @@ namespace App.Gallery
                 return;
             this.formUpdating = false;
             if (this.anr != null)
-                this.anr.A(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.anr.A(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
             if (this.anq != null)
-                this.anq.A(Localizer2.CurSkin.a().ToolStripGradientEnd);
+                this.anq.A(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
         }
 
         /// <summary>
@@ -1825,38 +1825,38 @@ namespace App.Gallery
             this.formUpdating = true;
             if (this.apt != null)
             {
-                this.apt.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
-                this.apt.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
-                this.apt.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-                this.apt.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+                this.apt.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+                this.apt.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.apt.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+                this.apt.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             }
             if (this.apz != null)
             {
-                this.apz.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
-                this.apz.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
-                this.apz.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-                this.apz.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+                this.apz.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+                this.apz.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.apz.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+                this.apz.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             }
             if (this.aqe != null)
             {
-                this.aqe.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
-                this.aqe.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
-                this.aqe.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-                this.aqe.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+                this.aqe.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+                this.aqe.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.aqe.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+                this.aqe.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             }
             if (this.aqa != null)
             {
-                this.aqa.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
-                this.aqa.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
-                this.aqa.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-                this.aqa.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+                this.aqa.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+                this.aqa.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.aqa.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+                this.aqa.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             }
             if (this.aqj != null)
             {
-                this.aqj.D(Localizer2.CurSkin.a().ToolStripGradientBegin);
-                this.aqj.d(Localizer2.CurSkin.a().ToolStripGradientEnd);
-                this.aqj.e(Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-                this.aqj.F(Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+                this.aqj.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+                this.aqj.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.aqj.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+                this.aqj.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             }
         }
 
@@ -2389,7 +2389,7 @@ namespace App.Gallery
         {
             get
             {
-                return !(AppHost.Dashboard.ConnectionStatus == global::l.J.Idle);
+                return !(AppHost.Dashboard.ConnectionStatus == global::l.DashboardStatus.Idle);
             }
         }
 
@@ -2832,7 +2832,7 @@ namespace App.Gallery
             {
                 int count = lv.Items.Count;
                 int selected = lv.SelectedItems.Count;
-                this.statusLabel.ForeColor = Localizer2.CurSkin.a("toolstripstatuslabel", Color.Black);
+                this.statusLabel.ForeColor = Localizer2.CurSkin.GetStyleColorOr("toolstripstatuslabel", Color.Black);
                 if (selected <= 1)
                 {
                     this.statusLabel.Text = string.Format(CultureInfo.CurrentCulture, Localize("LB_ITEMS"), count);

@@ -135,7 +135,7 @@ namespace App.Gallery
             InitializeComponent();
 
             ToolStripProfessionalRenderer hh;
-            hh = new ToolStripProfessionalRenderer(Localizer2.CurSkin.a());
+            hh = new ToolStripProfessionalRenderer(Localizer2.CurSkin.ColorTable);
 
             Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.A());
             App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, this);

@@ -62,10 +62,10 @@ namespace App.Gallery
             InitializeComponent();
 
 			//Définition des couleurs de la toolstrip.
-            this.listViewContacts.D(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientBegin);
-            this.listViewContacts.d(global::App.Logging.Localizer2.CurSkin.a().ToolStripGradientEnd);
-            this.listViewContacts.e(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientBegin);
-            this.listViewContacts.F(global::App.Logging.Localizer2.CurSkin.a().OverflowButtonGradientEnd);
+            this.listViewContacts.D(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
+            this.listViewContacts.d(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+            this.listViewContacts.e(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
+            this.listViewContacts.F(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
 
             contactCaps = caps;

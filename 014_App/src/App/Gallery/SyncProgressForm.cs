@@ -374,17 +374,17 @@ namespace App.Gallery
         {
             ControlLocalizer.Localize( Localizer2.Localizer, this );
 
-            listViewFiles.D( Localizer2.CurSkin.a().ToolStripGradientBegin );
-            listViewFiles.d( Localizer2.CurSkin.a().ToolStripGradientEnd );
-            listViewFiles.e( Localizer2.CurSkin.a().OverflowButtonGradientBegin );
-            listViewFiles.F( Localizer2.CurSkin.a().OverflowButtonGradientEnd );
+            listViewFiles.D( Localizer2.CurSkin.ColorTable.ToolStripGradientBegin );
+            listViewFiles.d( Localizer2.CurSkin.ColorTable.ToolStripGradientEnd );
+            listViewFiles.e( Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin );
+            listViewFiles.F( Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd );
             listViewFiles.D( (ImageList)null );
             listViewFiles.G();
 
-            listView_Errors.D( Localizer2.CurSkin.a().ToolStripGradientBegin );
-            listView_Errors.d( Localizer2.CurSkin.a().ToolStripGradientEnd );
-            listView_Errors.e( Localizer2.CurSkin.a().OverflowButtonGradientBegin );
-            listView_Errors.F( Localizer2.CurSkin.a().OverflowButtonGradientEnd );
+            listView_Errors.D( Localizer2.CurSkin.ColorTable.ToolStripGradientBegin );
+            listView_Errors.d( Localizer2.CurSkin.ColorTable.ToolStripGradientEnd );
+            listView_Errors.e( Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin );
+            listView_Errors.F( Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd );
             listView_Errors.D( (ImageList)null );
             listView_Errors.G();
 

@@ -158,7 +158,7 @@ namespace App.SmartFilterUi
 			FilterItemControl item = new FilterItemControl(iIndex);
 
 			if (item != null) {
-				Localizer2.CurSkin.Attach(item);
+				Localizer2.CurSkin.ApplyStyleToControl(item);
 				item.ControlRemoveMe = new FilterItemControl.RemoveRequestedHandler(RemoveAt);
 				item.ControlAddMore = new FilterItemControl.AddRequestedHandler(OnAddControl);
 				item.Field = iField;

@@ -67,7 +67,7 @@ namespace App.SmartSyncUi
 
 			foreach (IEraseAleaSettings _Item in syncItemsChanged)
 			{
-				if (_Item.IsChanged() && sd.IsConnected())
+				if (_Item.IsChanged() && sd.IsConnected)
 				{
 					btnSync.Enabled = true;
 					return;
@@ -101,7 +101,7 @@ namespace App.SmartSyncUi
 			// reverted while the dialog is open.
 			foreach (IEraseAleaSettings _Item in syncItemsChanged)
 			{
-				if (_Item.IsChanged() && sd.IsConnected())
+				if (_Item.IsChanged() && sd.IsConnected)
 				{
 					btnSync.Enabled = true;
 					return;

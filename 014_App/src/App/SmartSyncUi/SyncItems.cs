@@ -32,9 +32,9 @@ namespace App.SmartSyncUi
 
             InitializeComponent();
 
-            _pimContacts.BackColor = Localizer2.CurSkin.B("smartsync_panel", _pimContacts.BackColor);
-            _pimEvents.BackColor = Localizer2.CurSkin.B("smartsync_panel", _pimEvents.BackColor);
-            _pimTasks.BackColor = Localizer2.CurSkin.B("smartsync_panel", _pimTasks.BackColor);
+            _pimContacts.BackColor = Localizer2.CurSkin.GetColorOrDefault("smartsync_panel", _pimContacts.BackColor);
+            _pimEvents.BackColor = Localizer2.CurSkin.GetColorOrDefault("smartsync_panel", _pimEvents.BackColor);
+            _pimTasks.BackColor = Localizer2.CurSkin.GetColorOrDefault("smartsync_panel", _pimTasks.BackColor);
 
             _pimContacts.ControlResized = new SyncItem.ItemResizedHandler(OnResizeControl);
             _pimContacts.SettingsChanged = new SyncItem.ItemSettingsHandler(OnSettingsChanged);

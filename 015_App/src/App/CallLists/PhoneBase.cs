@@ -1764,7 +1764,7 @@ namespace App.CallLists
 		/// <summary>
 		/// Starts a background information refresh when one is due
 		/// </summary>
-		public void Connect()
+		public virtual void Connect()
 		{
 			if (HasFeature(SessionHandler.ChannelUsageType.STK) && (NextRefreshTime < DateTime.Now) && (Driver.GetPhoneStatus() != null))
 			{

@@ -215,7 +215,7 @@ namespace App.Contacts.Phone
 		/// <param name="modemSpeed">Speed setting of the modem.</param>
 		/// <param name="bootRequired">Set to true if a reboot is required to complete the install.</param>
 		/// <returns>True if successfully installed.</returns>
-		public static bool ConfigureModem(int portNumber, global::AutoClickHazardousDevice.ModemSpeed modemSpeed, out bool bootRequired)
+		public static bool ConfigureModem(int portNumber, global::AutoClickHazardousDevice.BaudRate modemSpeed, out bool bootRequired)
 		{	
 			// Stays false unless InstallModem is reached and sets it.
 			bootRequired = false;
@@ -228,13 +228,13 @@ namespace App.Contacts.Phone
 			// the method returns false without trying to install.
 			switch (modemSpeed)
 			{
-				case global::AutoClickHazardousDevice.ModemSpeed.Rate19200:
+				case global::AutoClickHazardousDevice.BaudRate.Rate19200:
 					deviceName = "Quasato Mobile 19200";
 					break;
-				case global::AutoClickHazardousDevice.ModemSpeed.Rate57600:
+				case global::AutoClickHazardousDevice.BaudRate.Rate57600:
 					deviceName = "Quasato Mobile 57600";
 					break;
-				case global::AutoClickHazardousDevice.ModemSpeed.Rate115200:
+				case global::AutoClickHazardousDevice.BaudRate.Rate115200:
 					deviceName = "Quasato Mobile 115200";
 					break;
 			}

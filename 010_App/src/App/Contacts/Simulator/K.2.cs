@@ -1,0 +1,46 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace ActiveSync
+{
+    /// <summary>
+    /// The setupapi and cfgmgr32 calls EjectModeSwitcher ejects a phone's CD-ROM with: the USB
+    /// devices present, their ids, and the eject request. Windows host calls; elsewhere they
+    /// throw DllNotFoundException.
+    /// </summary>
+    public static partial class K
+    {
+        /// <summary>
+        /// SP_DEVINFO_DATA: A is the size of the structure, a the device instance.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        public struct qd
+        {
+            public int A;
+            public Guid ClassGuid;
+            public uint a;
+            public IntPtr Reserved;
+        }
+
+        [DllImport("setupapi.dll", EntryPoint = "SetupDiGetClassDevs", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern IntPtr A(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags);
+
+        [DllImport("setupapi.dll", EntryPoint = "SetupDiEnumDeviceInfo", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData);
+
+        [DllImport("setupapi.dll", EntryPoint = "SetupDiDestroyDeviceInfoList", SetLastError = true)]
+        [return: MarshalAs(UnmanagedType.Bool)]
+        public static extern bool A(IntPtr DeviceInfoSet);
+
+        [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID_Size")]
+        public static extern int A(out uint pulLen, uint dnDevInst, int ulFlags);
+
+        [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID", CharSet = CharSet.Auto)]
+        public static extern int A(uint dnDevInst, StringBuilder Buffer, uint BufferLen, int ulFlags);
+
+        [DllImport("cfgmgr32.dll", EntryPoint = "CM_Request_Device_Eject", CharSet = CharSet.Auto)]
+        public static extern int A(uint dnDevInst, ref App.SetupApi.PnpVetoType pVetoType, StringBuilder pszVetoName, uint ulNameLength, int ulFlags);
+    }
+}
