@@ -6,14 +6,6 @@ namespace App.Dialogs
 
     public partial class RequestPasswordForm
     {
-        /// <summary>
-        /// The password typed.
-        /// </summary>
-        public string Password
-        {
-            get { return this.passwordTextBox.Text; }
-        }
-
         private void OnFormLoad(object sender, EventArgs e)
         {
             if (Localizer2.Localizer != null)

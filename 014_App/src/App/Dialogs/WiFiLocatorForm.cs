@@ -234,7 +234,7 @@ public partial class WiFiLocatorForm : Form
             lbTitle.ForeColor = System.Drawing.Color.FromArgb((RGB & 0xff0000) >> 16, (RGB & 0xff00) >> 8, RGB & 0xff);
             lbMessage.ForeColor = lbTitle.ForeColor;
             lbAddress.ForeColor = lbTitle.ForeColor;
-            lbSsid.ForeColor = lbTitle.ForeColor;
+            lbHotspot.ForeColor = lbTitle.ForeColor;
             lbDpt.ForeColor = lbTitle.ForeColor;
             lbTown.ForeColor = lbTitle.ForeColor;
             lbCountries.ForeColor = lbTitle.ForeColor;
