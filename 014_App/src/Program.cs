@@ -16,7 +16,8 @@ namespace App
 {
 	/// <summary>
 	/// The program's start: string tables and skin, the phone engine, then the dashboard until it
-	/// closes. "/background" (the autostart argument) starts the dashboard minimised.
+	/// closes. "/background" (the autostart argument) starts the dashboard minimised. When the
+	/// engine cannot start, its reason is shown in the error dialog and the program ends.
 	/// </summary>
 	internal static class Program
 	{
@@ -39,9 +40,19 @@ namespace App
 			CategoryLogger.Register(SettingsForm.SettingsLogger);
 
 			SimLockPhone.RegisterHandlers();
-			WirelessManager.InitializeWireless(ProductId, true, null);
 			try
 			{
+				try
+				{
+					WirelessManager.InitializeWireless(ProductId, true, null);
+				}
+				catch (ApplicationException e)
+				{
+					// The engine could not start (no product, no drivers): the user is told why,
+					// and the program ends.
+					AppError.Show(e);
+					return;
+				}
 				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
 				if (Array.IndexOf(args, StartupRegistry.BackgroundArgument) >= 0)
 				{

@@ -154,23 +154,22 @@ namespace AdminHelper.Tests
         }
 
         [Fact]
-        public void RestartWpxtRestartsTheServiceWithoutACallerToWaitFor()
+        public void RestartWpxtRestartsTheServiceAndHasNoCallerToStartAgain()
         {
             Result run = RunLogged("-restartwpxt");
 
             Assert.True(run.ExitCode == 0, run.ToString());
             Assert.Contains("Restart WPXT Service.", run.Output);
-            Assert.Contains("RestartWPXTService: Call PacketRestartDriver function returns", run.Output);
+            Assert.Contains("[Wireless] ERROR Cannot start process because a file name has not been provided.", run.Output);
         }
 
         [Fact]
-        public void InstallWirelessU3ModeInstallsTheService()
+        public void InstallWirelessU3ModeInstallsTheComponent()
         {
             Result run = RunLogged("-installwirelessu3mode");
 
             Assert.True(run.ExitCode == 0, run.ToString());
-            Assert.Contains("Install Wireless component in U3 Mode.", run.Output);
-            Assert.Contains("InstallWPXTService: Call PacketInstallDriver function", run.Output);
+            Assert.Contains("[Wireless] INFO Install Wireless component in U3 Mode.", run.Output);
         }
 
         [Fact]

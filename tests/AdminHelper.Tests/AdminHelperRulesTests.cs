@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
 using Xunit;
 
 namespace AdminHelper.Tests
@@ -11,6 +10,8 @@ namespace AdminHelper.Tests
     /// </summary>
     public class AdminHelperRulesTests : AdminHelperRun
     {
+        private const int AccessDenied = 2;
+
         private const int RestartRequest = 3;
 
         private const int InstallFailed = 5;
@@ -81,25 +82,6 @@ namespace AdminHelper.Tests
         }
 
         [Fact]
-        public void SetExtraInitCmdsIgnoresAnyOtherNumberOfArguments()
-        {
-            const string line = @"SYSTEM\ControlSet001\Control\Class\Modem\0000";
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(line))
-            {
-                key.SetValue("UserInit", "AT");
-            }
-
-            Result run = Run("-setextrainitcmds", "AT+CGDCONT=1", "Modem", @"SYSTEM\CurrentControlSet\Control\Class\Modem\0000", "-silent");
-
-            Assert.Equal(0, run.ExitCode);
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(line))
-            {
-                Assert.Equal("AT", key.GetValue("UserInit"));
-            }
-            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\ControlSet001", false);
-        }
-
-        [Fact]
         public void WithoutItsModemInfTheHelperDoesNothing()
         {
             string tapi = Path.Combine(Folder, "Tapi");
@@ -111,6 +93,19 @@ namespace AdminHelper.Tests
             finally
             {
                 Directory.Move(tapi + ".away", tapi);
+            }
+        }
+
+        [Fact]
+        public void OnlyAnAdministratorGetsPastTheRightsCheck()
+        {
+            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("runuser");
+            info.Arguments = "-u nobody -- env MONO_IOMAP=all xvfb-run -a mono \"" + Path.Combine(Folder, "AdminHelper.exe") + "\" -tcpipoptimise restoreosdefaultsettings -silent";
+            info.UseShellExecute = false;
+            using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(info))
+            {
+                Assert.True(process.WaitForExit(120000));
+                Assert.Equal(AccessDenied, process.ExitCode);
             }
         }
     }

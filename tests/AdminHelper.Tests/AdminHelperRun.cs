@@ -29,6 +29,7 @@ namespace AdminHelper.Tests
         {
             File.Delete(InstallFile);
             File.Delete(RebootFile);
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\" + Launcher.InternalPath, false);
         }
 
         public class Result

@@ -44,7 +44,7 @@ namespace AdminHelper.Tests
                 sub.LiveUpdate = true;
                 Product product = new Product();
                 product.Id = 7;
-                product.InternalPath = InternalPath;
+                product.InternalPath = Launcher.InternalPath;
                 product.SubProducts = new SubProduct[] { sub };
                 CurrentProduct = product;
                 AddProfile(product.Id, 0);

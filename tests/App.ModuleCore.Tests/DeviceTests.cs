@@ -26,9 +26,15 @@ namespace App.ModuleCore.Tests
 
 		static DeviceTests()
 		{
-			// The driver class the stand-in phones' driver file names, and the drivers folder the
-			// build fills (Drivers/standin.drv beside the assembly).
-			PhoneDriver.RegisterClass("AtDriver", typeof(AtDriver));
+			// The driver class of driver files that name none, and the drivers folder the build
+			// fills (Drivers/standin.drv beside the assembly), as the phone engine sets them.
+			try
+			{
+				PhoneDriver.RegisterClass("Driver", typeof(AtDriver));
+			}
+			catch (ArgumentException)
+			{
+			}
 			PhoneDriver.SetDriversFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers"));
 		}
 

@@ -388,9 +388,9 @@ namespace AdminTool
                         try
                         {
                             k.Logger.A("Trying to install modem {0} on port {1}", lModemSpeed, lModemPort);
-                            // The speed integer is cast straight to ModemSpeed. A value with no
+                            // The speed integer is cast straight to BaudRate. A value with no
                             // matching enum member still passes the cast unchanged.
-                            if (!TapiManager2.ConfigureModem(lModemPort, (AutoClickHazardousDevice.ModemSpeed)lModemSpeed, out lbRebootRequired))
+                            if (!TapiManager2.ConfigureModem(lModemPort, (AutoClickHazardousDevice.BaudRate)lModemSpeed, out lbRebootRequired))
                             {
                                 k.Logger.B("Failed to install modem {0} on port {1}", lModemSpeed, lModemPort);
                                 throw new InstallFailedException();

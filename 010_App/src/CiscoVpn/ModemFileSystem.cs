@@ -1298,7 +1298,7 @@ namespace CiscoVpn
 							}
 						}
 						else
-							throw new UnknownException(FileErrorCode.EREAD,"");
+							throw new global::App.Obex2.UnknownException(FileErrorCode.EREAD,"");
 					}
 
 				}

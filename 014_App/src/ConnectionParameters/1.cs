@@ -29,7 +29,8 @@ namespace ConnectionParameters
         NewConnectionStandard = 2,
         NewConnectionNetwork = 3,
         CopyAndModifyPredefined = 4,
-        Modify = 5
+        Modify = 5,
+        ExiteFromStandard = 6
     }
     
     public enum MmsDelay

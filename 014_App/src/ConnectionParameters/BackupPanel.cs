@@ -35,7 +35,7 @@ namespace ConnectionParameters
 			m_iPhone=iPhone as global::App.CallLists.PhoneBase;
 			// Photo backup stays off when the device is not a PhoneBase or when its check
 			// fails, whatever the caller asked for.
-			m_bPhotosBackup=photosBackup && m_iPhone!=null && m_iPhone.D();
+			m_bPhotosBackup=photosBackup && m_iPhone!=null && m_iPhone.CanBackupPhotos;
 			// Files backup takes the caller's flag as is and does not depend on the device.
 			m_bFilesBackup=filesBackup;
 			A();

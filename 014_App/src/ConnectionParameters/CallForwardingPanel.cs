@@ -11,7 +11,12 @@ namespace ConnectionParameters
     using Calls;
 
     using App.CallLists;
+    using App.Sims;
+    using ChangeTracking;
     using Drivers;
+    using G;
+    using I;
+    using q;
     /// <summary>
     /// Settings panel for the call forwarding features of the connected device
     /// </summary>
@@ -32,7 +37,7 @@ namespace ConnectionParameters
         /// Returning false from a handler stops the query or apply chain after the current reason,
         /// and the panel then treats the sequence as finished.
         /// </summary>
-        public delegate bool ForwardingChangedHandler(ForwardingReason forwardingReason, ForwardingEventKind status);
+        public delegate bool ForwardingChangedHandler(ForwardingReason forwardingReason, TransferState status);
 
         #endregion local types
         
@@ -60,7 +65,7 @@ namespace ConnectionParameters
         ForwardingStatus Status4;
 
         // Saved call forwarding settings
-        ForwardingSetting FwdSetting, FwdBusySetting, FwdNotReachSetting, NoReplySetting;
+        CallForwardingSetting FwdSetting, FwdBusySetting, FwdNotReachSetting, NoReplySetting;
         int TimeoutInterval;
 
         private PhoneBase _device;
@@ -438,7 +443,7 @@ namespace ConnectionParameters
         /// <param name="eventArgs"></param>
         private void RDPEvent(object eventArgs)
         {
-            DeviceEventArgs curEventArgs = eventArgs as DeviceEventArgs;
+            MonitoringEventArgs curEventArgs = eventArgs as MonitoringEventArgs;
 
             if (curEventArgs == null)
             {
@@ -446,58 +451,58 @@ namespace ConnectionParameters
             }
 
             // device is gone, forget all known states
-            if ((curEventArgs.GetCode() == DeviceEventCode.Disconnected)
-                || (curEventArgs.GetCode() == DeviceEventCode.Removed))
+            if ((curEventArgs.EventType == PhoneEventKind.PhoneDisconnected)
+                || (curEventArgs.EventType == PhoneEventKind.LowComProblem))
             {
                 ParamReset();
             }
 
-            if (curEventArgs.GetCode() != DeviceEventCode.ServiceEvent)
+            if (curEventArgs.EventType != PhoneEventKind.PhoneAction)
             {
                 return;
             }
 
-            ServiceEventArgs serviceEventArgs = eventArgs as ServiceEventArgs;
+            PhoneActionEvent serviceEventArgs = eventArgs as PhoneActionEvent;
             if (serviceEventArgs == null)
             {
                 return;
             }
 
-            ServiceEvent serviceEvent = serviceEventArgs.GetEvent();
-            ForwardingEventKind opState = serviceEvent.GetStatus();
+            CallModel serviceEvent = serviceEventArgs.Action;
+            TransferState opState = serviceEvent.ActionStatus;
             // Only Succeeded and Failed end a step. Other states only report progress through
             // ProgressEvent and never start the next reason.
-            bool bFinished = (opState == ForwardingEventKind.Succeeded) || (opState == ForwardingEventKind.Failed);
+            bool bFinished = (opState == TransferState.Done) || (opState == TransferState.Failed);
             bool bMsgBox = false;
             bool bContinue = true;
 
-            if (serviceEvent.GetKind() == PayloadKind.QueryCallForwarding)
+            if (serviceEvent.Action == PhoneCommand.GetCallForwarding)
             {
                 // A query event must carry exactly the reason as its first argument out of two.
                 // Any other shape is ignored.
-                if (serviceEvent.GetArguments().GetType() == typeof(object[]))
+                if (serviceEvent.Parameters.GetType() == typeof(object[]))
                 {
-                    object[] queryArgs = (object[])serviceEvent.GetArguments();
+                    object[] queryArgs = (object[])serviceEvent.Parameters;
                     if ((queryArgs != null) && (queryArgs.Length == 2) && (queryArgs[0] != null)
                         && (queryArgs[0].GetType() == typeof(ForwardingReason)))
                     {
                         ForwardingReason cfReason = (ForwardingReason)queryArgs[0];
-                        ForwardingSetting cfSetting = serviceEvent.GetResult() as ForwardingSetting;
+                        CallForwardingSetting cfSetting = serviceEvent.Result as CallForwardingSetting;
                         ForwardingStatus cfState = ForwardingStatus.Unknown;
                         // Displayed and stored data change only on success with a setting object.
                         // A failed or empty result keeps the previous values.
-                        bool isPayloadValid = (opState == ForwardingEventKind.Succeeded) && (cfSetting != null);
+                        bool isPayloadValid = (opState == TransferState.Done) && (cfSetting != null);
 
                         if (isPayloadValid)
                         {
                             // A flag other than Enabled or Disabled leaves the state Unknown even
                             // on success.
-                            switch (cfSetting.GetEnabled())
+                            switch (cfSetting.GetStatus())
                             {
-                                case EnabledFlag.Enabled:
+                                case true:
                                     cfState = ForwardingStatus.Enabled;
                                     break;
-                                case EnabledFlag.Disabled:
+                                case false:
                                     cfState = ForwardingStatus.Disabled;
                                     break;
                                 default:
@@ -607,23 +612,23 @@ namespace ConnectionParameters
                     }
                 }
             }
-            else if ((serviceEvent.GetKind() == PayloadKind.SetCallForwarding)
-                && (serviceEvent.GetArguments().GetType() == typeof(object[])))
+            else if ((serviceEvent.Action == PhoneCommand.SetCallForwarding)
+                && (serviceEvent.Parameters.GetType() == typeof(object[])))
             {
-                object[] setArgs = (object[])serviceEvent.GetArguments();
-                // A set event must carry exactly one ForwardingMessage argument.
+                object[] setArgs = (object[])serviceEvent.Parameters;
+                // A set event must carry exactly one CallForwardingSetting argument.
                 if ((setArgs != null) && (setArgs.Length == 1) && (setArgs[0] != null)
-                    && (setArgs[0].GetType() == typeof(ForwardingMessage)))
+                    && (setArgs[0].GetType() == typeof(CallForwardingSetting)))
                 {
                     bool isSetDone = false;
                     // A null result counts as not done. A non-null result is cast to bool, so any
                     // other result type throws.
-                    if (serviceEvent.GetResult() != null)
+                    if (serviceEvent.Result != null)
                     {
-                        isSetDone = (bool)serviceEvent.GetResult() && (opState == ForwardingEventKind.Succeeded);
+                        isSetDone = (bool)serviceEvent.Result && (opState == TransferState.Done);
                     }
 
-                    ForwardingMessage cfMessage = setArgs[0] as ForwardingMessage;
+                    CallForwardingSetting cfMessage = setArgs[0] as CallForwardingSetting;
                     if (cfMessage != null)
                     {
                         ForwardingReason cfReason = cfMessage.GetReason();
@@ -650,14 +655,14 @@ namespace ConnectionParameters
                                 // On failure the stored setting of this reason is read back for
                                 // display, so it has to be non-null when a set for this reason
                                 // fails.
-                                oldState = (FwdSetting.GetEnabled() == EnabledFlag.Enabled) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
+                                oldState = (FwdSetting.GetStatus()) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
                                 oldNumber = FwdSetting.GetNumber();
                             }
 
                             if (bContinue && bFinished)
                             {
                                 // an unconditional forwarding overrides all others
-                                if ((cfMessage.GetEnabled() == EnabledFlag.Enabled) && (opState == ForwardingEventKind.Succeeded))
+                                if ((cfMessage.GetStatus()) && (opState == TransferState.Done))
                                 {
                                     Status2 = ForwardingStatus.Unknown;
                                     Status3 = ForwardingStatus.Unknown;
@@ -687,7 +692,7 @@ namespace ConnectionParameters
                             }
                             else
                             {
-                                oldState = (FwdBusySetting.GetEnabled() == EnabledFlag.Enabled) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
+                                oldState = (FwdBusySetting.GetStatus()) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
                                 oldNumber = FwdBusySetting.GetNumber();
                             }
 
@@ -709,7 +714,7 @@ namespace ConnectionParameters
                             }
                             else
                             {
-                                oldState = (NoReplySetting.GetEnabled() == EnabledFlag.Enabled) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
+                                oldState = (NoReplySetting.GetStatus()) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
                                 oldNumber = NoReplySetting.GetNumber();
                                 // Only no reply carries a delay. For the other reasons oldTime
                                 // stays 0, which hides the delay list when the old state is
@@ -735,7 +740,7 @@ namespace ConnectionParameters
                             }
                             else
                             {
-                                oldState = (FwdNotReachSetting.GetEnabled() == EnabledFlag.Enabled) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
+                                oldState = (FwdNotReachSetting.GetStatus()) ? ForwardingStatus.Enabled : ForwardingStatus.Disabled;
                                 oldNumber = FwdNotReachSetting.GetNumber();
                             }
 
@@ -747,7 +752,7 @@ namespace ConnectionParameters
                         }
 
                         // Show the old CF params again, the change has failed
-                        if (opState == ForwardingEventKind.Failed)
+                        if (opState == TransferState.Failed)
                         {
                             SetCfFeature(cfReason, oldState, oldNumber, oldTime);
                         }
@@ -807,7 +812,7 @@ namespace ConnectionParameters
                         return;
                 }
 
-				_mastermind.GetCallForwarding(forwardingReason, ForwardingOrigin.Voice);
+				_mastermind.GetCallForwarding(forwardingReason, ForwardingClass.Voice);
             }
         }
 
@@ -821,19 +826,19 @@ namespace ConnectionParameters
             // settings. Unknown reasons are skipped by recursing to the next reason.
             if (_mastermind != null)
             {
-                ForwardingMessage callForwardingParams;
+                CallForwardingSetting callForwardingParams;
 
                 switch (forwardingReason)
                 {
                     case ForwardingReason.CallForwardingUnconditional:
                         if (Status1 != ForwardingStatus.Unknown)
                         {                                                  
-							callForwardingParams = new ForwardingMessage(ForwardingOrigin.Voice, ForwardingReason.CallForwardingUnconditional);
-							callForwardingParams.SetEnabled((checkBoxFwdAlways.Checked) ? EnabledFlag.Enabled : EnabledFlag.Disabled);
+							callForwardingParams = new CallForwardingSetting(ForwardingReason.CallForwardingUnconditional, ForwardingClass.Voice, false, "", NumberTypeNational, 0);
+							callForwardingParams.SetStatus(checkBoxFwdAlways.Checked);
 							callForwardingParams.SetNumber(textBoxFwdAlways.Text);
 							// A number starting with '+' is sent as international and any other as
 							// national; an empty number counts as national.
-							callForwardingParams.SetTone(textBoxFwdAlways.Text.IndexOf('+') == 0 ? DivertTone.International : DivertTone.National);
+							callForwardingParams.SetNumberType(textBoxFwdAlways.Text.IndexOf('+') == 0 ? NumberTypeInternational : NumberTypeNational);
 				
                             _mastermind.SetCallForwarding(callForwardingParams);
                         }
@@ -846,10 +851,10 @@ namespace ConnectionParameters
                     case ForwardingReason.CallForwardingOnMsIsBusy:
                         if (Status2 != ForwardingStatus.Unknown)
                         {
-							callForwardingParams = new ForwardingMessage(ForwardingOrigin.Voice, ForwardingReason.CallForwardingOnMsIsBusy);
-							callForwardingParams.SetEnabled((checkBoxFwdBusy.Checked) ? EnabledFlag.Enabled : EnabledFlag.Disabled);
+							callForwardingParams = new CallForwardingSetting(ForwardingReason.CallForwardingOnMsIsBusy, ForwardingClass.Voice, false, "", NumberTypeNational, 0);
+							callForwardingParams.SetStatus(checkBoxFwdBusy.Checked);
 							callForwardingParams.SetNumber(textBoxFwdBusy.Text);
-							callForwardingParams.SetTone(textBoxFwdBusy.Text.IndexOf('+') == 0 ? DivertTone.International : DivertTone.National);
+							callForwardingParams.SetNumberType(textBoxFwdBusy.Text.IndexOf('+') == 0 ? NumberTypeInternational : NumberTypeNational);
 					
 							_mastermind.SetCallForwarding(callForwardingParams);
                         }
@@ -861,10 +866,10 @@ namespace ConnectionParameters
                     case ForwardingReason.CallForwardingOnNoReply:
                         if (Status3 != ForwardingStatus.Unknown)
                         {
-						    callForwardingParams = new ForwardingMessage(ForwardingOrigin.Voice, ForwardingReason.CallForwardingOnNoReply);
-							callForwardingParams.SetEnabled((checkBoxFwdNoReply.Checked) ? EnabledFlag.Enabled : EnabledFlag.Disabled);
+						    callForwardingParams = new CallForwardingSetting(ForwardingReason.CallForwardingOnNoReply, ForwardingClass.Voice, false, "", NumberTypeNational, 0);
+							callForwardingParams.SetStatus(checkBoxFwdNoReply.Checked);
 							callForwardingParams.SetNumber(textBoxFwdNoReply.Text);
-							callForwardingParams.SetTone(textBoxFwdNoReply.Text.IndexOf('+') == 0 ? DivertTone.International : DivertTone.National);
+							callForwardingParams.SetNumberType(textBoxFwdNoReply.Text.IndexOf('+') == 0 ? NumberTypeInternational : NumberTypeNational);
 							// With no delay selected, 0 is sent as the no-reply time.
 							callForwardingParams.SetNoReplyTime(comboBoxTime.SelectedItem != null ? (int)comboBoxTime.SelectedItem : 0);
 							
@@ -878,10 +883,10 @@ namespace ConnectionParameters
                     case ForwardingReason.CallForwardingOnMsNotReachable:
                         if (Status4 != ForwardingStatus.Unknown)
                         {
-							callForwardingParams = new ForwardingMessage(ForwardingOrigin.Voice, ForwardingReason.CallForwardingOnMsNotReachable);
-							callForwardingParams.SetEnabled((checkBoxFwdNotReach.Checked) ? EnabledFlag.Enabled : EnabledFlag.Disabled);
+							callForwardingParams = new CallForwardingSetting(ForwardingReason.CallForwardingOnMsNotReachable, ForwardingClass.Voice, false, "", NumberTypeNational, 0);
+							callForwardingParams.SetStatus(checkBoxFwdNotReach.Checked);
 							callForwardingParams.SetNumber(textBoxFwdNotReach.Text);
-							callForwardingParams.SetTone(textBoxFwdNotReach.Text.IndexOf('+') == 0 ? DivertTone.International : DivertTone.National);
+							callForwardingParams.SetNumberType(textBoxFwdNotReach.Text.IndexOf('+') == 0 ? NumberTypeInternational : NumberTypeNational);
 					
 							_mastermind.SetCallForwarding(callForwardingParams);
                         }

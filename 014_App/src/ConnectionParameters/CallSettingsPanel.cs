@@ -9,12 +9,13 @@ using ColumnTypes;
 
 using App.CallLists;
 using Drivers;
+using p;
 namespace ConnectionParameters
 {
     public class CallSettingsPanel : UserControl
     {
         private PhoneBase _iPhone;
-        private CallerIdSettings _papcPrf;
+        private App.Sims.DeviceController _papcPrf;
         private bool needApply;
 
         private IContainer components = null;
@@ -76,22 +77,22 @@ namespace ConnectionParameters
 
             // Without a live service connection, the panel stays hidden and no provisioning is
             // read.
-            if (_iPhone != null && _iPhone.Service != null && _iPhone.Service.Connection != null)
+            if (_iPhone != null && _iPhone.IsConnected)
             {
-                _papcPrf = CallerIdSettings.GetInstance(_iPhone);
+                _papcPrf = App.Sims.DeviceController.GetOrCreate(_iPhone);
 
                 // When the phone offers the service, its provisioning replaces the locally stored
                 // value and is persisted before it is shown.
-                if (_papcPrf.ServiceExists())
+                if (_papcPrf.HasLineIdRestrictionSupport)
                 {
-                    _iPhone.CallerLineIdRestriction = (int)_papcPrf.ReadProvisioning();
-                    _iPhone.StoreSettings();
+                    _iPhone.CallerLineIdRestriction = (int)_papcPrf.LineIdRestriction;
+                    _iPhone.SavePhoneInfo();
                 }
 
                 // If the service is missing, the last stored value is shown instead.
-                CallerLineIdRestriction = (CallerIdRestriction)_iPhone.CallerLineIdRestriction;
+                CallerLineIdRestriction = (LineIdRestrictionValue)_iPhone.CallerLineIdRestriction;
                 // The choices are shown only when the service exists and the line is provisioned.
-                sergVisible = _papcPrf.ServiceExists() && !(CallerLineIdRestriction == CallerIdRestriction.NotProvisioned);
+                sergVisible = _papcPrf.HasLineIdRestrictionSupport && !(CallerLineIdRestriction == LineIdRestrictionValue.Unknown);
             }
 
             easyLine2.Visible = radioButtonHideNumber.Visible = radioButtonNetworkDefault.Visible = radioButtonShowNumber.Visible = sergVisible;
@@ -105,39 +106,39 @@ namespace ConnectionParameters
             base.OnLoad(e);
         }
 
-        public CallerIdRestriction CallerLineIdRestriction
+        public LineIdRestrictionValue CallerLineIdRestriction
         {
-            // Show maps to Suppression and network default maps to Network. Anything else,
-            // including no radio checked, reads as Invocation.
+            // Show maps to Allowed and network default maps to SubscriptionDefault. Anything else,
+            // including no radio checked, reads as Restricted.
             get
             {
                 if (radioButtonShowNumber.Checked)
                 {
-                    return CallerIdRestriction.Suppression;
+                    return LineIdRestrictionValue.Allowed;
                 }
 
                 if (radioButtonNetworkDefault.Checked)
                 {
-                    return CallerIdRestriction.Network;
+                    return LineIdRestrictionValue.SubscriptionDefault;
                 }
 
-                return CallerIdRestriction.Invocation;
+                return LineIdRestrictionValue.Restricted;
             }
 
-            // Every radio is cleared first. Any value other than Suppression or Network,
-            // NotProvisioned included, checks Hide.
+            // Every radio is cleared first. Any value other than Allowed or SubscriptionDefault,
+            // Unknown included, checks Hide.
             set
             {
                 radioButtonShowNumber.Checked = false;
                 radioButtonNetworkDefault.Checked = false;
                 radioButtonHideNumber.Checked = false;
 
-                if (value == CallerIdRestriction.Suppression)
+                if (value == LineIdRestrictionValue.Allowed)
                 {
                     radioButtonShowNumber.Checked = true;
                     return;
                 }
-                if (value == CallerIdRestriction.Network)
+                if (value == LineIdRestrictionValue.SubscriptionDefault)
                 {
                     radioButtonNetworkDefault.Checked = true;
                     return;
@@ -158,9 +159,9 @@ namespace ConnectionParameters
                 // unchanged Apply costs no round trip.
                 if ((int) CallerLineIdRestriction != _iPhone.CallerLineIdRestriction)
                 {
-                    _papcPrf.WriteProvisioning(CallerLineIdRestriction);
+                    _papcPrf.LineIdRestriction = CallerLineIdRestriction;
                     _iPhone.CallerLineIdRestriction = (int) CallerLineIdRestriction;
-                    _iPhone.StoreSettings();
+                    _iPhone.SavePhoneInfo();
                 }
 
                 return true;

@@ -53,7 +53,7 @@ namespace ConnectionParameters
             set
             {
                 _backGroundColor = value;
-                darkTabControl.SetDarkBackGroundColor(_backGroundColor);
+                darkTabControl.DarkBackGroundColor = _backGroundColor;
             }
         }
 
@@ -67,13 +67,13 @@ namespace ConnectionParameters
             {
                 // The brush is set from the colour, then read back so that the control and every
                 // tab page share one brush.
-                darkTabControl.BackBrush(value);
-                darkTabControl.BackColor = darkTabControl.BackBrush();
+                darkTabControl.BackGroundColor = value;
+                darkTabControl.BackColor = darkTabControl.BackGroundColor;
 
-                tabPageWisprAuth.BackColor = darkTabControl.BackBrush();
-                tabPageWireless.BackColor = darkTabControl.BackBrush();
-                tabPageWifiSecurity.BackColor = darkTabControl.BackBrush();
-                tabPageFavorites.BackColor = darkTabControl.BackBrush();
+                tabPageWisprAuth.BackColor = darkTabControl.BackGroundColor;
+                tabPageWireless.BackColor = darkTabControl.BackGroundColor;
+                tabPageWifiSecurity.BackColor = darkTabControl.BackGroundColor;
+                tabPageFavorites.BackColor = darkTabControl.BackGroundColor;
             }
         }
 
@@ -138,12 +138,12 @@ namespace ConnectionParameters
         private void UpdatePools()
         {
             Point controlStart, poolRadio;
-            IList<MobilePool> pools;
+            IList<ActiveSync.ControlFile> pools;
 
             controlStart = label1.Location;
             // Pools start 10 px right of label1 and 15 px below the hotspot checkbox.
             poolRadio = new Point(controlStart.X + 10, checkBoxUseSelectedWifiHotspot.Location.Y + checkBoxUseSelectedWifiHotspot.Size.Height + 15);
-            pools = WirelessService.GetInstance().GetPools();
+            pools = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager().GetPools();
 
             // The pool radios are built only once. If the first fetch returns no pools, a later
             // call tries again.
@@ -153,7 +153,7 @@ namespace ConnectionParameters
                 int hRadio = 0;
 
                 _isPoolDownloaded = true;
-                foreach (MobilePool pool in pools)
+                foreach (ActiveSync.ControlFile pool in pools)
                 {
                     RadioButton rbtnPool = new RadioButton();
 
@@ -175,7 +175,7 @@ namespace ConnectionParameters
                     rbtnPool.TabStop = true;
                     // They stay hidden until UpdatePoolControls shows them.
                     rbtnPool.Visible = false;
-                    rbtnPool.Text = Localizer2.Decode(pool.Name);
+                    rbtnPool.Text = Localizer2.Decode(pool.Label);
                     rbtnPool.UseVisualStyleBackColor = true;
                     rbtnPool.Click += new System.EventHandler(RadioButtons_Changed);
 

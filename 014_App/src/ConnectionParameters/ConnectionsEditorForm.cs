@@ -17,7 +17,7 @@ namespace ConnectionParameters
 		//
 		private ProfileManagerBase parentManager;
 		private bool profilesAvailable;
-		private PageConnectionSelector pageConnectionSelector;
+		private ConnectionSelector pageConnectionSelector;
 		private ProfilesSelection pageProfiles;
 		private SyncSettingsPage pageParameters;
 		private SettingsPage currentPage;
@@ -99,7 +99,7 @@ namespace ConnectionParameters
 			// pick Next or Terminate.
 			pageHistory = new System.Collections.ArrayList();
 
-			pageConnectionSelector = new PageConnectionSelector(this);
+			pageConnectionSelector = new ConnectionSelector(this);
 
 			pageProfiles = new ProfilesSelection(this);
 
@@ -252,8 +252,8 @@ namespace ConnectionParameters
 			    // its name.
 			    if( pageParameters.ValidateSelection())
 			    {
-			        EditedConnectionProfile.GetConnectionProfile().SetName( parentManager.MakeUniqueName(
-			            EditedConnectionProfile.GetConnectionProfile().GetName() ) );
+			        EditedConnectionProfile.Profile.Name = parentManager.MakeUniqueName(
+			            EditedConnectionProfile.Profile.Name );
 			    }
 			    else hasError = true;
 			}
@@ -271,12 +271,12 @@ namespace ConnectionParameters
 
 			// If the Connections editor doesn't exit from create a new network (Wifi or Mobile) or create from a
 			// predefined profile, then the available pools must be updated
-			if(!hasError && Settings.Pools !=null )
+			if(!hasError && SettingsForm.Pools !=null )
 			{
 			    // The edited profile is passed as both arguments, and the call runs only when
 			    // validation succeeded and pools exist.
-			    Settings.Pools.Touch(
-			        EditedConnectionProfile.GetConnectionProfile(), EditedConnectionProfile.GetConnectionProfile());
+			    SettingsForm.Pools.Touch(
+			        EditedConnectionProfile.Profile, EditedConnectionProfile.Profile);
 			}
 		}
 
@@ -461,11 +461,11 @@ namespace ConnectionParameters
 
 				// The match is on the exact type, so any other profile type, subclasses included,
 				// is treated as Network.
-				if(this.editedProfile.GetConnectionProfile().GetType() == typeof(ConnectionProfileUmtsEdgeGprs))
+				if(this.editedProfile.Profile.GetType() == typeof(ConnectionProfileUmtsEdgeGprs))
 				{
 					ConnectionType = ConnectionSpeed.Fast;
 				}
-				else if (this.editedProfile.GetConnectionProfile().GetType() == typeof(ConnectionProfileGsm))
+				else if (this.editedProfile.Profile.GetType() == typeof(ConnectionProfileGsm))
 				{
 					ConnectionType = ConnectionSpeed.Standard;
 				}

@@ -36,9 +36,9 @@ namespace ConnectionParameters
 
         private void ApplyUpdateMode()
         {
-            // The chosen mode is passed to the parent only when its fbq() check returns true;
+            // The chosen mode is passed to the parent only when its IsConnected() check returns true;
             // otherwise the change stays on the radio buttons alone.
-            if (this.parentForm.fbq())
+            if (this.parentForm.IsConnected())
             {
                 this.parentForm.SaveUpdateMode(this.UpdateMode, SettingsForm.SettingsPage.PhoneContacts);
             }

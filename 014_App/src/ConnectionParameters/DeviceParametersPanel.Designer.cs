@@ -14,7 +14,7 @@ namespace ConnectionParameters
     public class DeviceParametersPanel : System.Windows.Forms.UserControl
     {
         private bool m_bNeedApply;
-        private global::Drivers.IDevice m_phone;
+        private global::App.CallLists.PhoneBase m_phone;
         private System.ComponentModel.IContainer components;
         private EasyLine easyLine1;
         private System.Windows.Forms.Label labelConnection;
@@ -24,7 +24,21 @@ namespace ConnectionParameters
         private System.Windows.Forms.TextBox textBoxVoiceMail;
         private System.Windows.Forms.Label labelVoiceMail;
 
-        public global::Drivers.IDevice Phone
+        /// <summary>
+        /// The name and voice mail number of the phone, applied by ApplyParameters once the pane
+        /// is validated.
+        /// </summary>
+        public DeviceParametersPanel(global::App.CallLists.PhoneBase iPhone)
+        {
+            InitializeComponent();
+            m_phone = iPhone;
+            m_devParamAttr = new Dictionary<string, DeviceParameterEntry>();
+            App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
+            textBoxMobileName.Text = iPhone.Name;
+            textBoxVoiceMail.Text = iPhone.VoiceMailNumber;
+        }
+
+        public global::App.CallLists.PhoneBase Phone
         {
             get { return m_phone; }
         }
@@ -45,9 +59,9 @@ namespace ConnectionParameters
             SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Info, "DeviceParameters.Apply.");
             foreach (DeviceParameterEntry paramAttr in m_devParamAttr.Values)
             {
-                paramAttr.DevicePhone.SetConnection(paramAttr.mobileName);
-                if (paramAttr.DevicePhone.GetVoicemailNum() != paramAttr.voiceMail)
-                    paramAttr.DevicePhone.SetVoicemailNum(paramAttr.voiceMail);
+                paramAttr.DevicePhone.Name = paramAttr.mobileName;
+                if (paramAttr.DevicePhone.VoiceMailNumber != paramAttr.voiceMail)
+                    paramAttr.DevicePhone.VoiceMailNumber = paramAttr.voiceMail;
                 paramAttr.DevicePhone.Disconnect();
             }
         }
@@ -67,11 +81,11 @@ namespace ConnectionParameters
 
         private void DeviceParameters_Validating(object sender, CancelEventArgs e)
         {
-            if (!m_devParamAttr.ContainsKey(m_phone.GetConnection()))
-                m_devParamAttr.Add(m_phone.GetConnection(), 
+            if (!m_devParamAttr.ContainsKey(m_phone.Name))
+                m_devParamAttr.Add(m_phone.Name, 
                     new DeviceParameterEntry(m_phone, textBoxMobileName.Text, textBoxVoiceMail.Text));
             else
-                m_devParamAttr[m_phone.GetConnection()] =  
+                m_devParamAttr[m_phone.Name] =  
                     new DeviceParameterEntry(m_phone, textBoxMobileName.Text, textBoxVoiceMail.Text);
         }
 
@@ -184,7 +198,7 @@ namespace ConnectionParameters
             /// <summary>
             /// The concerned phone
             /// </summary>
-            public global::Drivers.IDevice DevicePhone;
+            public global::App.CallLists.PhoneBase DevicePhone;
             /// <summary>
             /// The new connection name
             /// </summary>
@@ -199,7 +213,7 @@ namespace ConnectionParameters
             /// <param name="phone">The new connection concerned</param>
             /// <param name="name">Its new name</param>
             /// <param name="voicemail">Its new voicemail num</param>
-            public DeviceParameterEntry(global::Drivers.IDevice phone, string name, string voicemail)
+            public DeviceParameterEntry(global::App.CallLists.PhoneBase phone, string name, string voicemail)
             {
                 this.DevicePhone = phone;
                 this.mobileName = name;

@@ -97,7 +97,7 @@ namespace ConnectionParameters
         /// </summary>
         public void ApplySecurity()
         {
-            Debug.WriteLine(TraceLevel.DEBUG, "DeviceSecurity.Apply.");
+            SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, DORRITIX.Software.SystemTools.Log.SeverityLevel.Debug, "DeviceSecurity.Apply.");
             // apply Pin settings only if SIM is unlocked, 
             // and Apply button is enable
             if ( !isSimLock && this.btPinSettingsApply.Enabled && this.tbPinCode.Text.Length != 0)
@@ -163,7 +163,7 @@ namespace ConnectionParameters
         /// Update the Pin tries label
         /// </summary>
         /// <param name="pinTries"></param>
-        void UpdatePinTries(ConnectionSettingsDialog.PinTriesInfo pinTries)
+        void UpdatePinTries(P.PinTriesInfo pinTries)
         {
             // With no tries info, the label is hidden rather than left with old text.
             if (pinTries == null)
@@ -172,7 +172,7 @@ namespace ConnectionParameters
                 return;
             }
             // The attempts count is placed into the localized message format.
-            this.lbPintries.Text = string.Format(PinEntryDialog.Localize("MG_PIN_TRIES"), pinTries.Attempts);
+            this.lbPintries.Text = string.Format(SettingsForm.Localize("MG_PIN_TRIES"), pinTries.Pin);
             this.lbPintries.Visible = true;
 
         }

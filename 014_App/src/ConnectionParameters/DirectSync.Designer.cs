@@ -79,7 +79,7 @@ namespace ConnectionParameters
                 
                     lvPimList.Items.Add(new ListViewItem(value));
                     // If the measured pim is the same as the one defined for the connection, then it is checked
-                    if (global::L.h.A().A(lvPimList.Items[lvPimList.Items.Count - 1].Text).A())
+                    if (lvPimList.Items[lvPimList.Items.Count - 1].Text == global::App.Sims.UserPreferences.DefaultPim)
                     {
                         lvPimList.Items[lvPimList.Items.Count - 1].Checked = true;
                         lvPimList.Items[lvPimList.Items.Count - 1].Selected = true;

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using App.CallHistory;
 using App.CallLists;
 using App.Logging;
+using App.Sims;
 using Drivers;
 
 namespace ConnectionParameters
@@ -11,6 +12,11 @@ namespace ConnectionParameters
     public partial class SettingsForm
     {
         private Label _labelTitle;
+
+        /// <summary>
+        /// The page that holds the call forwarding panel.
+        /// </summary>
+        private ucCallForwardingSetting _pageCallForwardingSetting;
 
         /// <summary>
         /// Creates the pages this form shows and their tree: the program's pages (general,
@@ -34,13 +40,20 @@ namespace ConnectionParameters
                 _pageConnectionManager = new DialupConnectionControl();
                 _hasTcpIpOptimise = true;
                 _pageTcpIpOptimise = new TcpIpOptimisePanel();
+                _hasNetworkConnection = true;
+                _pageNetworkConnections = new ConnectionNetworkPage();
                 _hasDialup = true;
                 _pageDialupManagerVPN = new VpnPage();
                 _hasPoolOfConnections = true;
                 _pagePoolOfConnections = new PoolOfConnections();
                 _hasWispr = true;
                 _pageWisprPage = new WisprCredentialsPanel();
-                                _hasShorcuts = true;
+                _pageWisprPage.Login = UserPreferences.WisprLogin;
+                _pageWisprPage.Password = UserPreferences.WisprPassword;
+                Dialup = _pageConnectionManager;
+                Networks = _pageNetworkConnections;
+                Pools = _pagePoolOfConnections;
+                _hasShorcuts = true;
                 _pageShortCuts = new ShortcutsPanel(this);
                 _hasDirectSync = isMobileSupportDirectSync;
                 if (_hasDirectSync)
@@ -114,6 +127,61 @@ namespace ConnectionParameters
             _pages.ExpandAll();
             FitGeneralPage();
             Shown += new EventHandler(OnSettingsShown);
+            FormClosed += new FormClosedEventHandler(OnSettingsClosed);
+        }
+
+        /// <summary>
+        /// Closing with the Close button keeps what was changed.
+        /// </summary>
+        private void OnSettingsClosed(object sender, FormClosedEventArgs e)
+        {
+            if (DialogResult == DialogResult.OK)
+            {
+                SaveChangedSettings();
+            }
+        }
+
+        /// <summary>
+        /// Saves what the pages changed: the mobile, network and VPN profiles into the connection
+        /// manager, the pools into SmartConnect, the WISPr credentials (also handed to
+        /// SmartConnect for the friendly hotspots) and the skin into the preferences; then the
+        /// preferences, where the TCP/IP choice is kept too.
+        /// </summary>
+        public void SaveChangedSettings()
+        {
+            if (_hasGeneral)
+            {
+                _pageGeneral.SaveSettings();
+            }
+            if (ProfilesChanged)
+            {
+                _pageConnectionManager.SaveProfiles();
+            }
+            if (NetworkProfilesChanged)
+            {
+                _pageNetworkConnections.SaveProfiles();
+            }
+            if (VPNProfilesChanged)
+            {
+                _pageDialupManagerVPN.SaveProfiles();
+            }
+            if (PoolOfConnectionsChanged)
+            {
+                _pagePoolOfConnections.SaveChanges();
+            }
+            if (WisprCredentialsChanged)
+            {
+                UserPreferences.WisprLogin = _pageWisprPage.Login;
+                UserPreferences.WisprPassword = _pageWisprPage.Password;
+                ((Quasato.SmartConnect.SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager()).SetCredentialsForFriendlyHotspots(_pageWisprPage.Login, _pageWisprPage.Password);
+            }
+            if (SkinChanged && _pageAppearance.SelectedSkin != null)
+            {
+                UserPreferences.Skin = _pageAppearance.SelectedSkin.Name;
+                UserPreferences.UserHasChangedSkin = true;
+                Localizer2.CurSkin = _pageAppearance.SelectedSkin;
+            }
+            UserPreferences.SavePreferences();
         }
 
         /// <summary>
@@ -183,6 +251,19 @@ namespace ConnectionParameters
                     break;
                 case SettingsPage.SimPinCode:
                     ShowPage(_pageSimPinCode);
+                    break;
+                case SettingsPage.CallsParameters:
+                    ShowPage(_pageCallsParameters);
+                    break;
+                case SettingsPage.CallForwarding:
+                    if (_pageCallForwardingSetting == null)
+                    {
+                        _pageCallForwardingSetting = new ucCallForwardingSetting(this, Phone as PhoneBase);
+                    }
+                    ShowPage(_pageCallForwardingSetting);
+                    break;
+                case SettingsPage.DeviceSecurity:
+                    ShowPage(_pageDeviceSecurity);
                     break;
                 case SettingsPage.DebugView:
                     if (_pageDebugView == null)

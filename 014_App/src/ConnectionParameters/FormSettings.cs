@@ -199,8 +199,33 @@ namespace ConnectionParameters
         {
         }
 
+        /// <summary>
+        /// The pages of the phone's own settings: calls and call forwardings when it manages
+        /// calls, the SIM security when it manages the PIN.
+        /// </summary>
         private void AddDeviceNodes(TreeNode parentNode)
         {
+            PhoneBase phone = Phone as PhoneBase;
+            TreeNode node;
+            if (phone.CanManageCalls)
+            {
+                _pageCallsParameters = new CallSettingsPanel();
+                _pageCallsParameters.CurrentDevice = phone;
+                node = new PageTreeNode(SettingsPage.CallsParameters);
+                node.Text = Localizer2.GetString("LB_CALLS_SETTINGS");
+                parentNode.Nodes.Add(node);
+                node = new PageTreeNode(SettingsPage.CallForwarding);
+                node.Text = Localizer2.GetString("LB_CALL_FORWARDING");
+                parentNode.Nodes.Add(node);
+            }
+            if (phone.HasPinManagement)
+            {
+                _pageDeviceSecurity = new DeviceSecurityPanel();
+                _pageDeviceSecurity.Phone = phone;
+                node = new PageTreeNode(SettingsPage.DeviceSecurity);
+                node.Text = Localizer2.GetString("LB_DEVICE_SECURITY");
+                parentNode.Nodes.Add(node);
+            }
         }
 
         /// <summary>

@@ -15,11 +15,25 @@ namespace ConnectionParameters
         private ListView listViewInformation;
         private ColumnHeader columnName;
         private ColumnHeader columnValue;
+        private Button buttonSelectOperator;
 
         public PageDeviceInformation(PhoneBase iPhone)
         {
             this.phone = iPhone;
             InitializeComponent();
+            this.buttonSelectOperator.Visible = iPhone.HasOperatorSelection;
+        }
+
+        /// <summary>
+        /// Lets the user choose the phone's operator, then shows the phone's state again.
+        /// </summary>
+        private void OnSelectOperatorClick(object sender, EventArgs e)
+        {
+            using (App.Dialogs.OperatorSelectionForm form = new App.Dialogs.OperatorSelectionForm(phone))
+            {
+                form.ShowDialog(this);
+            }
+            RefreshInformation();
         }
 
         protected override void OnVisibleChanged(EventArgs e)
@@ -57,7 +71,18 @@ namespace ConnectionParameters
             this.listViewInformation = new ListView();
             this.columnName = new ColumnHeader();
             this.columnValue = new ColumnHeader();
+            this.buttonSelectOperator = new Button();
             this.SuspendLayout();
+            // 
+            // buttonSelectOperator
+            // 
+            this.buttonSelectOperator.Dock = DockStyle.Bottom;
+            this.buttonSelectOperator.Name = "buttonSelectOperator";
+            this.buttonSelectOperator.Size = new Size(440, 23);
+            this.buttonSelectOperator.TabIndex = 1;
+            this.buttonSelectOperator.Text = SettingsForm.Localize("LB_OPERATOR_SELECTION");
+            this.buttonSelectOperator.UseVisualStyleBackColor = true;
+            this.buttonSelectOperator.Click += new EventHandler(this.OnSelectOperatorClick);
             // 
             // listViewInformation
             // 
@@ -82,6 +107,7 @@ namespace ConnectionParameters
             // PageDeviceInformation
             // 
             this.Controls.Add(this.listViewInformation);
+            this.Controls.Add(this.buttonSelectOperator);
             this.Name = "PageDeviceInformation";
             this.Size = new Size(440, 300);
             this.ResumeLayout(false);

@@ -90,7 +90,7 @@ namespace ConnectionParameters
         /// Gets the new user-defined pools to be added.
         /// </summary>
         [ReadOnly(true)]
-        public IList<m.M> NewUserDefinedPools
+        public IList<ActiveSync.ControlFile> NewUserDefinedPools
         {
             // Returns null, not an empty list, when nothing was added, so callers must test for
             // null.
@@ -98,19 +98,19 @@ namespace ConnectionParameters
             {
                 if(_UserDefinedPoolsToAdd.Count != 0)
                 {
-                    IList<m.M> poolToAdd = new List<m.M>();
+                    IList<ActiveSync.ControlFile> poolToAdd = new List<ActiveSync.ControlFile>();
                     ListViewItem lvitem;
                     foreach(String poolLabel in _UserDefinedPoolsToAdd.Keys)
                     {
                         // Find returns an array, and [0] throws when no item has this name, so the
                         // null test below never catches a missing item. Each added label must have
                         // a list item named after its localized label.
-                        lvitem = listViewConnections.Items.Find(poolLabel, false)[0];
+                        lvitem = listviewProfiles.Items.Find(poolLabel, false)[0];
                         if(lvitem != null)
                         {
                             Log.Write(SeverityLevel.Debug, string.Format("PoolDescription.NewUserDefinedPools: Add {0}/{1}.", ((ProfileDescriptor) lvitem.Tag).Label, ((ProfileDescriptor) lvitem.Tag).PoolId));
                             // New pools are always built with a last argument of false.
-                            poolToAdd.Add(new m.M(((ProfileDescriptor) lvitem.Tag).PoolId, ((ProfileDescriptor) lvitem.Tag).Label, false));
+                            poolToAdd.Add(new ActiveSync.ControlFile(((ProfileDescriptor) lvitem.Tag).PoolId, ((ProfileDescriptor) lvitem.Tag).Label, false));
                         }
                     }
                     return poolToAdd;
@@ -123,18 +123,18 @@ namespace ConnectionParameters
         /// Gets the removed pools.
         /// </summary>
         [ReadOnly(true)]
-        public IList<m.M> RemovedUserDefinedPools
+        public IList<ActiveSync.ControlFile> RemovedUserDefinedPools
         {
             get
             {
                 // Returns null, not an empty list, when nothing was removed.
                 if(_UserDefinedPoolsToRemove.Count != 0)
                 {
-                    IList<m.M> pool = new List<m.M>();
+                    IList<ActiveSync.ControlFile> pool = new List<ActiveSync.ControlFile>();
                     foreach(string label in _UserDefinedPoolsToRemove.Keys)
                     {
                         Log.Write(SeverityLevel.Debug, string.Format("PoolDescription.RemovedUserDefinedPools: Add {0}/{1}.", _UserDefinedPoolsToRemove[label].Label, _UserDefinedPoolsToRemove[label].PoolId));
-                        pool.Add(new m.M(_UserDefinedPoolsToRemove[label].PoolId, _UserDefinedPoolsToRemove[label].Label, false));
+                        pool.Add(new ActiveSync.ControlFile(_UserDefinedPoolsToRemove[label].PoolId, _UserDefinedPoolsToRemove[label].Label, false));
                     }
                     return pool;
                 }
@@ -169,20 +169,20 @@ namespace ConnectionParameters
             Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnections.PopulateAvailableProfile: {0}.", poolid));
             int firstSelectedIndex = 0;
             bool defaultFound = false;
-            listViewConnections.BeginUpdate();
+            listviewProfiles.BeginUpdate();
             // Clearing discards every earlier item, so _DefaultSelectedPool still points to an old
             // item and is compared by its text only.
-            listViewConnections.Items.Clear();
+            listviewProfiles.Items.Clear();
 
             // Set the pools
-            IList<m.M> userDefinedPools = D.A().GetPools();
+            IList<ActiveSync.ControlFile> userDefinedPools = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager().GetPools();
             // Pending pools have no store id yet, so they are listed with pool id -1. The poolid
             // test below excludes -1 so that a -1 argument never matches them.
             if(_UserDefinedPoolsToAdd.Count != 0)
             {
                 foreach(string poolLabel in _UserDefinedPoolsToAdd.Keys)
                 {
-                    userDefinedPools.Add(new m.M(-1, poolLabel, false));
+                    userDefinedPools.Add(new ActiveSync.ControlFile(-1, poolLabel, false));
                 }
             }
             if(_UserDefinedPoolsToEdit.Count != 0)
@@ -193,9 +193,9 @@ namespace ConnectionParameters
                 foreach(string poolLabel in _UserDefinedPoolsToEdit.Keys)
                 {
                     found = false;
-                    foreach(m.M p in userDefinedPools)
+                    foreach(ActiveSync.ControlFile p in userDefinedPools)
                     {
-                        if(p.A() == poolLabel)
+                        if(p.Label == poolLabel)
                         {
                             found = true;
                             break;
@@ -203,7 +203,7 @@ namespace ConnectionParameters
                     }
                     if(!found)
                     {
-                        userDefinedPools.Add(new m.M(-1, poolLabel, false));
+                        userDefinedPools.Add(new ActiveSync.ControlFile(-1, poolLabel, false));
                     }
                 }
             }
@@ -211,10 +211,10 @@ namespace ConnectionParameters
             ListViewItem lvitem;
             bool isDefault;
             Font f = null;
-            foreach(m.M p in userDefinedPools)
+            foreach(ActiveSync.ControlFile p in userDefinedPools)
             {
                 // Removed pools are hidden until they are saved.
-                if(_UserDefinedPoolsToRemove.ContainsKey(p.A()))
+                if(_UserDefinedPoolsToRemove.ContainsKey(p.Label))
                 {
                     continue;
                 }
@@ -222,20 +222,20 @@ namespace ConnectionParameters
                 f = null;
                 lvitem = new ListViewItem();
                 lvitem.Tag = new ProfileDescriptor();
-                ((ProfileDescriptor) lvitem.Tag).Label = Localizer2.epd(p.A());
+                ((ProfileDescriptor) lvitem.Tag).Label = Localizer2.epd(p.Label);
                 lvitem.Name = ((ProfileDescriptor) lvitem.Tag).Label;
                 lvitem.SubItems.Add(((ProfileDescriptor) lvitem.Tag).Label);
-                ((ProfileDescriptor) lvitem.Tag).PoolId = p.A();
-                ((ProfileDescriptor) lvitem.Tag).ReadOnly = p.A();
-                ((ProfileDescriptor) lvitem.Tag).Identifier = p.A();
-                if(p.A())
+                ((ProfileDescriptor) lvitem.Tag).PoolId = p.PoolId;
+                ((ProfileDescriptor) lvitem.Tag).ReadOnly = p.ReadOnly;
+                ((ProfileDescriptor) lvitem.Tag).Identifier = p.Label;
+                if(p.ReadOnly)
                 {
                     ((ProfileDescriptor) lvitem.Tag).State = ProfileState.ReadOnlyButRemovable;
                 }
                 else
                 {
                     ((ProfileDescriptor) lvitem.Tag).State = ProfileState.Editable;
-                    if(p.A())
+                    if(p.ReadOnly)
                     {
                         lvitem.ForeColor = System.Drawing.Color.Gray;
                     }
@@ -243,13 +243,13 @@ namespace ConnectionParameters
                 // A match on the previous default's label wins only once per rebuild, through
                 // defaultFound. A non -1 poolid match may still mark a later item, and the last
                 // match sets firstSelectedIndex.
-                if((_DefaultSelectedPool != null && Localizer2.epd(p.A()) == _DefaultSelectedPool.SubItems[1].Text && !defaultFound) || ((poolid == p.A()) && (p.A() != -1)))
+                if((_DefaultSelectedPool != null && Localizer2.epd(p.Label) == _DefaultSelectedPool.SubItems[1].Text && !defaultFound) || ((poolid == p.PoolId) && (p.PoolId != -1)))
                 {
                     ((ProfileDescriptor) lvitem.Tag).Default = true;
-                    lvitem.Font = new System.Drawing.Font(listViewConnections.Font, FontStyle.Bold);
+                    lvitem.Font = new System.Drawing.Font(listviewProfiles.Font, FontStyle.Bold);
                     isDefault = true;
                     // Count before Add is the index this item is about to get.
-                    firstSelectedIndex = listViewConnections.Items.Count;
+                    firstSelectedIndex = listviewProfiles.Items.Count;
                     defaultFound = true;
                     _DefaultSelectedPool = lvitem;
                 }
@@ -263,7 +263,7 @@ namespace ConnectionParameters
                 }
                 if(isDefault)
                 {
-                    if(p.A())
+                    if(p.ReadOnly)
                     {
                         lvitem.ImageIndex = 1;
                     }
@@ -272,7 +272,7 @@ namespace ConnectionParameters
                         lvitem.ImageIndex = 3;
                     }
                 }
-                else if(p.A())
+                else if(p.ReadOnly)
                 {
                     lvitem.ImageIndex = 0;
                 }
@@ -280,26 +280,26 @@ namespace ConnectionParameters
                 {
                     lvitem.ImageIndex = 2;
                 }
-                listViewConnections.Items.Add(lvitem);
+                listviewProfiles.Items.Add(lvitem);
             }
             // With no default match, firstSelectedIndex stays 0, so the first item becomes the
             // default. Here it is made bold, selected, and stored as _DefaultSelectedPool.
-            if(listViewConnections.Items.Count != 0)
+            if(listviewProfiles.Items.Count != 0)
             {
-                listViewConnections.Items[firstSelectedIndex].Focused = true;
-                listViewConnections.Items[firstSelectedIndex].Selected = true;
-                listViewConnections.Items[firstSelectedIndex].Font = new System.Drawing.Font(listViewConnections.Font, System.Drawing.FontStyle.Bold);
-                if(((ProfileDescriptor) listViewConnections.Items[firstSelectedIndex].Tag).ReadOnly)
+                listviewProfiles.Items[firstSelectedIndex].Focused = true;
+                listviewProfiles.Items[firstSelectedIndex].Selected = true;
+                listviewProfiles.Items[firstSelectedIndex].Font = new System.Drawing.Font(listviewProfiles.Font, System.Drawing.FontStyle.Bold);
+                if(((ProfileDescriptor) listviewProfiles.Items[firstSelectedIndex].Tag).ReadOnly)
                 {
-                    listViewConnections.Items[firstSelectedIndex].ImageIndex = 1;
+                    listviewProfiles.Items[firstSelectedIndex].ImageIndex = 1;
                 }
                 else
                 {
-                    listViewConnections.Items[firstSelectedIndex].ImageIndex = 3;
+                    listviewProfiles.Items[firstSelectedIndex].ImageIndex = 3;
                 }
-                _DefaultSelectedPool = listViewConnections.Items[firstSelectedIndex];
-                listViewConnections.Items[firstSelectedIndex].EnsureVisible();
-                listViewConnections.Enabled = true;
+                _DefaultSelectedPool = listviewProfiles.Items[firstSelectedIndex];
+                listviewProfiles.Items[firstSelectedIndex].EnsureVisible();
+                listviewProfiles.Enabled = true;
                 buttonRemoveConnection.Enabled = true;
                 buttonSetDefault.Enabled = true;
                 buttonModifyConnection.Enabled = true;
@@ -310,16 +310,16 @@ namespace ConnectionParameters
                 // buttons are disabled so no handler reads that missing Tag.
                 // buttonSetDefault_Click skips untagged items for the same reason.
                 ListViewItem newConnection = new ListViewItem();
-                newConnection.Font = new System.Drawing.Font(listViewConnections.Font, System.Drawing.FontStyle.Bold);
+                newConnection.Font = new System.Drawing.Font(listviewProfiles.Font, System.Drawing.FontStyle.Bold);
                 newConnection.ForeColor = System.Drawing.Color.Gray;
                 newConnection.SubItems.Add(Localizer2.Localizer.Translate("LB_NO_SMARTCONNECT_PROFILE_AVAILABLE"));
-                listViewConnections.Items.Add(newConnection);
-                listViewConnections.Enabled = false;
+                listviewProfiles.Items.Add(newConnection);
+                listviewProfiles.Enabled = false;
                 buttonRemoveConnection.Enabled = false;
                 buttonSetDefault.Enabled = false;
                 buttonModifyConnection.Enabled = false;
             }
-            listViewConnections.EndUpdate();
+            listviewProfiles.EndUpdate();
         }
 
         /// <summary>
@@ -331,16 +331,16 @@ namespace ConnectionParameters
         {
             Log.Write(SeverityLevel.Information, "PoolOfConnections.buttonSetDefault_Click.");
             // Only the first selected item becomes the default, even when several are selected.
-            if(listViewConnections.SelectedItems.Count != 0)
+            if(listviewProfiles.SelectedItems.Count != 0)
             {
-                foreach(ListViewItem lvitem in listViewConnections.Items)
+                foreach(ListViewItem lvitem in listviewProfiles.Items)
                 {
                     if(lvitem.Tag == null)
                         continue;
                     ((ProfileDescriptor) lvitem.Tag).Default = false;
                 }
-                Log.Write(SeverityLevel.Information, string.Format("PoolOfConnections.buttonSetDefault_Click: New default: {0}.", listViewConnections.SelectedItems[0].Name));
-                _DefaultSelectedPool = listViewConnections.SelectedItems[0];
+                Log.Write(SeverityLevel.Information, string.Format("PoolOfConnections.buttonSetDefault_Click: New default: {0}.", listviewProfiles.SelectedItems[0].Name));
+                _DefaultSelectedPool = listviewProfiles.SelectedItems[0];
                 // -1 makes the rebuild pick the default from _DefaultSelectedPool's label, not
                 // from a store id.
                 OnSortIndexChanged(-1);
@@ -435,11 +435,11 @@ namespace ConnectionParameters
             }
             // Add throws if this profile's key is already in the removed map, so removing the same
             // profile twice fails here.
-            removedProfileMap.Add(profileToRemove.a(), new Quasato.Connection.ProfilesToUpdate(profileToRemove, null));
+            removedProfileMap.Add(profileToRemove.Name, new Quasato.Connection.ProfilesToUpdate(profileToRemove, null));
             // Remove the current profile from the pools to add if it has been added
-            if(addedProfileMap.ContainsKey(profileToRemove.a()))
+            if(addedProfileMap.ContainsKey(profileToRemove.Name))
             {
-                addedProfileMap.Remove(profileToRemove.a());
+                addedProfileMap.Remove(profileToRemove.Name);
             }
         }
 
@@ -455,72 +455,72 @@ namespace ConnectionParameters
             {
                 return;
             }
-            if(!replacedProfiles.ContainsKey(previousProfile.A().a()))
+            if(!replacedProfiles.ContainsKey(previousProfile.Profile.Name))
             {
-                replacedProfiles.Add(previousProfile.A().a(), nextProfile);
+                replacedProfiles.Add(previousProfile.Profile.Name, nextProfile);
             }
             else
             {
-                replacedProfiles[previousProfile.A().a()] = nextProfile;
+                replacedProfiles[previousProfile.Profile.Name] = nextProfile;
             }
-            if(!removedProfileMap.ContainsKey(previousProfile.A().a()))
+            if(!removedProfileMap.ContainsKey(previousProfile.Profile.Name))
             {
-                removedProfileMap.Add(previousProfile.A().a(), previousProfile);
+                removedProfileMap.Add(previousProfile.Profile.Name, previousProfile);
             }
             else
             {
-                removedProfileMap[previousProfile.A().a()] = previousProfile;
+                removedProfileMap[previousProfile.Profile.Name] = previousProfile;
             }
             // The next profile enters the added map only when the previous one was pending
             // addition. A profile already in the store keeps its removed and replaced entries
             // only.
-            if(addedProfileMap.ContainsKey(previousProfile.A().a()))
+            if(addedProfileMap.ContainsKey(previousProfile.Profile.Name))
             {
-                addedProfileMap.Remove(previousProfile.A().a());
-                if(!addedProfileMap.ContainsKey(nextProfile.A().a()))
+                addedProfileMap.Remove(previousProfile.Profile.Name);
+                if(!addedProfileMap.ContainsKey(nextProfile.Profile.Name))
                 {
-                    addedProfileMap.Add(nextProfile.A().a(), nextProfile);
+                    addedProfileMap.Add(nextProfile.Profile.Name, nextProfile);
                 }
             }
             ProfileDescriptor lvitemFound;
             bool found;
-            IList<m.M> poolsToAdd, poolToAdd;
+            IList<ActiveSync.ControlFile> poolsToAdd, poolToAdd;
             // For each pool the previous profile belonged to, a pending edit list swaps the old
             // entry out. The new profile is added to the pool only when that list does not already
             // hold it. Pools with no pending edit always get the new profile added.
-            foreach(m.M p in previousProfile.A())
+            foreach(ActiveSync.ControlFile p in previousProfile.Pools)
             {
-                if(_UserDefinedPoolsToEdit.ContainsKey(p.A()))
+                if(_UserDefinedPoolsToEdit.ContainsKey(p.Label))
                 {
                     lvitemFound = null;
                     found = false;
-                    foreach(ProfileDescriptor tag in _UserDefinedPoolsToEdit[p.A()])
+                    foreach(ProfileDescriptor tag in _UserDefinedPoolsToEdit[p.Label])
                     {
-                        if(tag.MenuItemTag.Profile == previousProfile.A())
+                        if(tag.MenuItemTag.Profile == previousProfile.Profile)
                         {
                             lvitemFound = tag;
                         }
-                        if(tag.MenuItemTag.Profile == nextProfile.A())
+                        if(tag.MenuItemTag.Profile == nextProfile.Profile)
                         {
                             found = true;
                         }
                     }
                     if(lvitemFound != null) // here the item may not be found (a new one has been added then)
                     {
-                        _UserDefinedPoolsToEdit[p.A()].Remove(lvitemFound);
+                        _UserDefinedPoolsToEdit[p.Label].Remove(lvitemFound);
                     }
                     if(!found)
                     {
-                        poolsToAdd = new List<m.M>();
+                        poolsToAdd = new List<ActiveSync.ControlFile>();
                         poolsToAdd.Add(p);
-                        AddPoolToProfile(nextProfile.A(), poolsToAdd);
+                        AddPoolToProfile(nextProfile.Profile, poolsToAdd);
                     }
                 }
                 else // Need to add the new profile to the pool
                 {
-                    poolToAdd = new List<m.M>();
+                    poolToAdd = new List<ActiveSync.ControlFile>();
                     poolToAdd.Add(p);
-                    AddPoolToProfile(nextProfile.A(), poolToAdd);
+                    AddPoolToProfile(nextProfile.Profile, poolToAdd);
                 }
             }
         }
@@ -677,7 +677,7 @@ namespace ConnectionParameters
             this.Controls.SetChildIndex(this.buttonModifyConnection, 0);
             this.Controls.SetChildIndex(this.labelConnection, 0);
             this.Controls.SetChildIndex(this.buttonSetDefault, 0);
-            this.Controls.SetChildIndex(this.listViewConnections, 0);
+            this.Controls.SetChildIndex(this.listviewProfiles, 0);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxConnection)).EndInit();
             this.ResumeLayout(false);
 
@@ -686,7 +686,7 @@ namespace ConnectionParameters
         #endregion
 
         /// <summary>
-        /// These controls are created in InitializeComponent. listViewConnections comes from
+        /// These controls are created in InitializeComponent. listviewProfiles comes from
         /// ProfileManagerBase.
         /// </summary>
         private Button buttonSetDefault;

@@ -5,8 +5,8 @@ using System.Windows.Forms;
 
 using App.Contacts;
 using App.Logging;
-using k;
-using o;
+using App.Contacts.Simulator;
+using App.Contacts2;
 using DORRITIX.Software.SystemTools.Log;
 
 namespace ConnectionParameters
@@ -29,13 +29,13 @@ namespace ConnectionParameters
         /// Connection descriptions whose profile type is not excluded from priority ordering. They
         /// are gathered once in the constructor and feed both lists.
         /// </summary>
-        private IList<IConnectionDescription> _Connections;
+        private IList<NetworkProfile> _Connections;
 
         /// <summary>
-        /// Wireless profiles not excluded, keyed by the value from connection.A(). Add throws if
+        /// Wireless profiles not excluded, keyed by the value from connection.ProfileId. Add throws if
         /// two profiles share that key.
         /// </summary>
-        private IDictionary<int, Wireless> _WirelessConnections;
+        private IDictionary<int, DeviceProfile> _WirelessConnections;
 
         /// <summary>
         /// The current selected pool.
@@ -157,7 +157,7 @@ namespace ConnectionParameters
                     foreach(ListViewItem profile in listViewConnections.Items)
                     {
                         // Add throws if two left-list items share a profile key.
-                        profilesToRemove.Add(((ProfileDescriptor) profile.Tag).MenuItemTag.Profile.a(), new Quasato.Connection.ProfilesToUpdate(((ProfileDescriptor) profile.Tag).MenuItemTag.Profile, null));
+                        profilesToRemove.Add(((ProfileDescriptor) profile.Tag).MenuItemTag.Profile.Name, new Quasato.Connection.ProfilesToUpdate(((ProfileDescriptor) profile.Tag).MenuItemTag.Profile, null));
                     }
                     return profilesToRemove;
                 }
@@ -177,7 +177,7 @@ namespace ConnectionParameters
                         {
                             itemToRemove = listViewConnections.Items[profileLabel];
                             // this is due to sliced(wlan) networks
-                            if(((ProfileDescriptor) itemToRemove.Tag).Identifier == profileLabel || ((((ProfileDescriptor) itemToRemove.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileWirelessLan) && (((ProfileDescriptor) itemToRemove.Tag).Identifier == ((Quasato.Connection.ConnectionProfileWirelessLan) ((ProfileDescriptor) itemToRemove.Tag).MenuItemTag.Profile).b())))
+                            if(((ProfileDescriptor) itemToRemove.Tag).Identifier == profileLabel || ((((ProfileDescriptor) itemToRemove.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileWirelessLan) && (((ProfileDescriptor) itemToRemove.Tag).Identifier == ((Quasato.Connection.ConnectionProfileWirelessLan) ((ProfileDescriptor) itemToRemove.Tag).MenuItemTag.Profile).Ssid)))
                             {
                                 listViewConnections.Items.Remove(itemToRemove);
                             }
@@ -210,20 +210,20 @@ namespace ConnectionParameters
             // The candidate lists are built before any Pool or Profiles value can be set, so the
             // left list always starts with every allowed profile.
             InitializeComponent();
-            this._Connections = new List<IConnectionDescription>();
-            foreach(IConnectionDescription connection in D.A())
+            this._Connections = new List<NetworkProfile>();
+            foreach(NetworkProfile connection in SmartConnect)
             {
-                if(!D.A().IsExcludedProfileTypesPriority(connection.A()))
+                if(!SmartConnect.IsExcludedProfileTypesPriority(connection.ProfileId))
                 {
                     _Connections.Add(connection);
                 }
             }
-            this._WirelessConnections = new Dictionary<int, Wireless>();
-            foreach(Wireless connection in D.A().GetWirelessProfiles())
+            this._WirelessConnections = new Dictionary<int, DeviceProfile>();
+            foreach(DeviceProfile connection in SmartConnect.GetWirelessProfiles())
             {
-                if(!D.A().IsExcludedWirelessProfileTypesPriority(connection.A()))
+                if(!SmartConnect.IsExcludedWirelessProfileTypesPriority(connection.ProfileId))
                 {
-                    _WirelessConnections.Add(connection.A(), connection);
+                    _WirelessConnections.Add(connection.ProfileId, connection);
                 }
             }
             PopulateLeftList();
@@ -241,21 +241,21 @@ namespace ConnectionParameters
             Log.Write(SeverityLevel.Debug, "PoolOfConnectionsEditor.PopulateLeftList.");
             listViewConnections.BeginUpdate();
             listViewConnections.Items.Clear();
-            foreach (IConnectionDescription c in _Connections)
+            foreach (NetworkProfile c in _Connections)
             {
                 // Type codes: 0 is USB/Ethernet, 1 is WWAN, 2 is WLAN. Any other code is left out
                 // of the left list.
-                if( c.A() == 0 ) // USB/Ethernet
+                if( c.ProfileId == 0 ) // USB/Ethernet
                 {
-                    AddEthernetUsbProfile(c.a());
+                    AddEthernetUsbProfile(c.Priority);
                 }
-                else if (c.A() == 1) // WWAN
+                else if (c.ProfileId == 1) // WWAN
                 {
-                    AddWwanProfile(c.a());
+                    AddWwanProfile(c.Priority);
                 }
-                else if (c.A() == 2) // WLAN
+                else if (c.ProfileId == 2) // WLAN
                 {
-                    AddWlanProfile(c.a());
+                    AddWlanProfile(c.Priority);
                 }
             }
             listViewConnections.EndUpdate();
@@ -272,7 +272,7 @@ namespace ConnectionParameters
             listViewPool.Items.Clear();
             if (profiles != null && profiles.Count != 0)
             {
-                foreach (IConnectionDescription connection in _Connections)
+                foreach (NetworkProfile connection in _Connections)
                 {
                     AddConnection(connection, profiles);
                 }
@@ -302,9 +302,9 @@ namespace ConnectionParameters
             listViewPool.BeginUpdate();
             foreach (ListViewItem lvipool in listViewPool.SelectedItems)
             {
-                // In the pool whose identifier matches D.A().L(), Editable items may not leave.
+                // In the pool whose identifier matches SmartConnect.Internet, Editable items may not leave.
                 // The loop stops at the first one, so items after it stay too.
-                if(_Pool != null && _Pool.Identifier == D.A().L() && ((ProfileDescriptor) lvipool.Tag).State == ProfileManagerBase.ProfileState.Editable)
+                if(_Pool != null && _Pool.Identifier == SmartConnect.Internet && ((ProfileDescriptor) lvipool.Tag).State == ProfileManagerBase.ProfileState.Editable)
                 {
                     errorProvider.SetError(this.listViewPool, Localizer2.epd("ER_POOL_CANNOT_MOVE_ITEM"));
                     break; // cannot move several items at a time
@@ -319,11 +319,11 @@ namespace ConnectionParameters
                 {
                     // The pool membership is also dropped from the profile's network or dial-up
                     // record, so the change takes effect before OK. Cancel does not undo it.
-                    SettingsForm.Networks.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
+                    SettingsForm.Networks.RemovePoolFromProfile(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
                 }
                 else
                 {
-                    SettingsForm.Dialup.B(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
+                    SettingsForm.Dialup.RemovePoolFromProfile(((ProfileDescriptor) lvipool.Tag).MenuItemTag.Profile, _Pool);
                 }
             }
             listViewPool.EndUpdate();
@@ -518,13 +518,13 @@ namespace ConnectionParameters
             {
                 if(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileWirelessLan)
                 {
-                    Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.a(), _Pool.Label, _Pool.PoolId));
-                    SettingsForm.Networks.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
+                    Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.Name, _Pool.Label, _Pool.PoolId));
+                    SettingsForm.Networks.AddPoolToProfile(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new ActiveSync.ControlFile(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
                 }
                 else if(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile is Quasato.Connection.ConnectionProfileRas)
                 {
-                    Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.a(), _Pool.Label, _Pool.PoolId));
-                    SettingsForm.Dialup.a(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new m.M(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
+                    Log.Write(SeverityLevel.Debug, string.Format("PoolOfConnectionsEditor.InsertItemInPoolList: {0} - {1}/{2}.", ((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile.Name, _Pool.Label, _Pool.PoolId));
+                    SettingsForm.Dialup.AddPoolToProfile(((ProfileDescriptor) lvitem.Tag).MenuItemTag.Profile, new ActiveSync.ControlFile(_Pool.PoolId, _Pool.Identifier, _Pool.ReadOnly));
                 }
             }
         }

@@ -40,17 +40,17 @@ namespace ConnectionParameters
                 textBoxInitString.Text = value;
             }
         }
-        public IList<SyncSettingsPage.MobilePool> Pools
+        public IList<ActiveSync.ControlFile> Pools
         {
             get
             {
                 // Both accessors hand the list straight through to bwu, so the property keeps no
                 // copy of its own.
-                return bwu.A();
+                return bwu.Pools;
             }
             set
             {
-                bwu.A(value);
+                bwu.Pools = value;
             }
         }
         public bool EnablePools

@@ -292,7 +292,7 @@ namespace ConnectionParameters
         /// The pool is only attached to added profiles whose ProfileId matches. The Pools list is
         /// created on first use. A pool whose Name is already present is not added a second time.
         /// </summary>
-        public virtual void AddPoolToProfile(ConnectionProfile profile, SyncSettingsPage.MobilePool pool)
+        public virtual void AddPoolToProfile(ConnectionProfile profile, ActiveSync.ControlFile pool)
         {
             foreach (string device in this.addedProfileMap.Keys)
             {
@@ -300,12 +300,12 @@ namespace ConnectionParameters
                 {
                     if (this.addedProfileMap[device].Pools == null)
                     {
-                        this.addedProfileMap[device].Pools = new System.Collections.Generic.List<SyncSettingsPage.MobilePool>();
+                        this.addedProfileMap[device].Pools = new System.Collections.Generic.List<ActiveSync.ControlFile>();
                     }
                     bool bPoolAlreadyExist = false;
-                    foreach (SyncSettingsPage.MobilePool existPool in this.addedProfileMap[device].Pools)
+                    foreach (ActiveSync.ControlFile existPool in this.addedProfileMap[device].Pools)
                     {
-                        if (existPool.Name == pool.Name)
+                        if (existPool.Label == pool.Label)
                         {
                             bPoolAlreadyExist = true;
                             break;
@@ -333,9 +333,9 @@ namespace ConnectionParameters
                 {
                     if (this.addedProfileMap[device].Pools != null)
                     {
-                        foreach (SyncSettingsPage.MobilePool existPool in this.addedProfileMap[device].Pools)
+                        foreach (ActiveSync.ControlFile existPool in this.addedProfileMap[device].Pools)
                         {
-                            if (existPool.Name == pool.Identifier)
+                            if (existPool.Label == pool.Identifier)
                             {
                                 this.addedProfileMap[device].Pools.Remove(existPool);
                                 // Leaving the loop right after Remove is required. Continuing to

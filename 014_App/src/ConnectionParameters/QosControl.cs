@@ -2,7 +2,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using Localizer = App.Logging.Localizer2.Localizer;
+using App.Logging;
 
 namespace ConnectionParameters {
 	/// <summary>
@@ -19,60 +19,60 @@ namespace ConnectionParameters {
 			InitializeComponent();
 
 			// fill priority
-			ComboBoxPriority.Items.Add(		Localizer.A("LB_SUBSCRIBED"));
+			ComboBoxPriority.Items.Add(		Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 			// The first entry of priority, latency and reliability is the subscribed value, so
 			// index 0 means no explicit setting; the item order is the index order read back from
 			// these combos.
-			ComboBoxPriority.Items.Add(		Localizer.A("LB_HIGH_PRIORITY"));
-			ComboBoxPriority.Items.Add(		Localizer.A("LB_NORMAL_PRIORITY"));
-			ComboBoxPriority.Items.Add(		Localizer.A("LB_LOW_PRIORITY"));
+			ComboBoxPriority.Items.Add(		Localizer2.Localizer.Translate("LB_HIGH_PRIORITY"));
+			ComboBoxPriority.Items.Add(		Localizer2.Localizer.Translate("LB_NORMAL_PRIORITY"));
+			ComboBoxPriority.Items.Add(		Localizer2.Localizer.Translate("LB_LOW_PRIORITY"));
 			// fill latency
-			ComboBoxLatency.Items.Add(		Localizer.A("LB_SUBSCRIBED"));
+			ComboBoxLatency.Items.Add(		Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 			// Latency offers classes 1 to 4 at indexes 1 to 4, for example index 2 is class 2.
-			ComboBoxLatency.Items.Add(		Localizer.A("LB_CLASS_1"));
-			ComboBoxLatency.Items.Add(		Localizer.A("LB_CLASS_2"));
-			ComboBoxLatency.Items.Add(		Localizer.A("LB_CLASS_3"));
-			ComboBoxLatency.Items.Add(		Localizer.A("LB_CLASS_4"));
+			ComboBoxLatency.Items.Add(		Localizer2.Localizer.Translate("LB_CLASS_1"));
+			ComboBoxLatency.Items.Add(		Localizer2.Localizer.Translate("LB_CLASS_2"));
+			ComboBoxLatency.Items.Add(		Localizer2.Localizer.Translate("LB_CLASS_3"));
+			ComboBoxLatency.Items.Add(		Localizer2.Localizer.Translate("LB_CLASS_4"));
 			// fill reliability
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_SUBSCRIBED"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 			// Reliability offers classes 1 to 5 at indexes 1 to 5.
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_GTP_CLASS_1"));
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_GTP_CLASS_2"));
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_GTP_CLASS_3"));
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_GTP_CLASS_4"));
-			ComboBoxReliability.Items.Add(	Localizer.A("LB_GTP_CLASS_5"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_GTP_CLASS_1"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_GTP_CLASS_2"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_GTP_CLASS_3"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_GTP_CLASS_4"));
+			ComboBoxReliability.Items.Add(	Localizer2.Localizer.Translate("LB_GTP_CLASS_5"));
 			// fill peak
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_1"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_2"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_3"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_4"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_5"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_6"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_7"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_8"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_9"));
-			ComboBoxPeak.Items.Add(			Localizer.A("LB_PEAK_10"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_1"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_2"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_3"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_4"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_5"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_6"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_7"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_8"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_9"));
+			ComboBoxPeak.Items.Add(			Localizer2.Localizer.Translate("LB_PEAK_10"));
 			// fill average
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_1"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_2"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_3"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_4"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_5"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_6"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_7"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_8"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_9"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_10"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_11"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_12"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_13"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_14"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_15"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_16"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_17"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_18"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_19"));
-			ComboBoxAverage.Items.Add(		Localizer.A("LB_AVERAGE_20"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_1"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_2"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_3"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_4"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_5"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_6"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_7"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_8"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_9"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_10"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_11"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_12"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_13"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_14"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_15"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_16"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_17"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_18"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_19"));
+			ComboBoxAverage.Items.Add(		Localizer2.Localizer.Translate("LB_AVERAGE_20"));
 		}
 
 		#region Public Properties

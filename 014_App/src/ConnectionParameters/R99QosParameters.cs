@@ -6,7 +6,7 @@ namespace ConnectionParameters
 	using System.ComponentModel;
 	using System.Windows.Forms;
 	using App.Localization;
-	using Localizer = App.Logging.Localizer2.Localizer;
+	using App.Logging;
 
 	/// <summary>
 	/// Hosts two identical QoS panels: r99Qos1 holds the requested values, r99Qos2 the minimum
@@ -80,48 +80,48 @@ namespace ConnectionParameters
             // filled below.
             ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
-			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_1"));
-			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_2"));
-			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_3"));
-			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_4"));
+			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_1"));
+			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_2"));
+			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_3"));
+			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_4"));
 			// Only the requested panel offers the subscribed choice for traffic class, delivery
 			// order and delivery of erroneous data, so the same index can mean different things in
 			// the two panels.
-			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_SUBSCRIBED"));
+			r99Qos1.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 		
-			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer.A("LB_DELIVERY_ORDER_1"));
-			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer.A("LB_DELIVERY_ORDER_2"));
-			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer.A("LB_SUBSCRIBED"));
+			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_1"));
+			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_2"));
+			r99Qos1.ComboBoxDeliveryOrder.Items.Add(Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 
-			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ORDER_1"));
-			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ORDER_2"));
-			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ERREUR"));
-			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_SUBSCRIBED"));
+			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_1"));
+			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_2"));
+			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ERREUR"));
+			r99Qos1.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
 
 			// Here the subscribed choice is first, at index 0, in both panels, unlike the other
 			// lists where it comes last.
-			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("LB_SUBSCRIBED"));
-			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("1"));
-			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("2"));
-			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("3"));
+			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
+			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("1"));
+			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("2"));
+			r99Qos1.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("3"));
 
 
-			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_1"));
-			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_2"));
-			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_3"));
-			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer.A("LB_TRAFFIC_CLASS_4"));
+			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_1"));
+			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_2"));
+			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_3"));
+			r99Qos2.ComboBoxTrafficClass.Items.Add(Localizer2.Localizer.Translate("LB_TRAFFIC_CLASS_4"));
 		
-			r99Qos2.ComboBoxDeliveryOrder.Items.Add(Localizer.A("LB_DELIVERY_ORDER_1"));
-			r99Qos2.ComboBoxDeliveryOrder.Items.Add(Localizer.A("LB_DELIVERY_ORDER_2"));
+			r99Qos2.ComboBoxDeliveryOrder.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_1"));
+			r99Qos2.ComboBoxDeliveryOrder.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_2"));
 
-			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ORDER_1"));
-			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ORDER_2"));
-			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer.A("LB_DELIVERY_ERREUR"));
+			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_1"));
+			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ORDER_2"));
+			r99Qos2.ComboBoxDeliveryofErr.Items.Add(Localizer2.Localizer.Translate("LB_DELIVERY_ERREUR"));
 
-			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("LB_SUBSCRIBED"));
-			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("1"));
-			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("2"));
-			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer.A("3"));
+			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("LB_SUBSCRIBED"));
+			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("1"));
+			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("2"));
+			r99Qos2.ComboBoxTrafficHandlingPriority.Items.Add(Localizer2.Localizer.Translate("3"));
 
 
 			InitRatioArrays();
@@ -132,7 +132,7 @@ namespace ConnectionParameters
 			ratioArray1.Clear();
 			// "0E0" is the stored value for the subscribed choice and stays at index 0 so the
 			// default selection below picks it.
-			ratioArray1.Add(new RatioOption(Localizer.A("LB_SUBSCRIBED"),"0E0"));
+			ratioArray1.Add(new RatioOption(Localizer2.Localizer.Translate("LB_SUBSCRIBED"),"0E0"));
 			ratioArray1.Add(new RatioOption("10^-2","1E2"));
 			ratioArray1.Add(new RatioOption("7*10^-3","7E3"));
 			ratioArray1.Add(new RatioOption("10^-3","1E3"));
@@ -144,7 +144,7 @@ namespace ConnectionParameters
 			ratioArray1.Add(new RatioOption("10^-1","1E1"));
 
 			ratioArray2.Clear();
-			ratioArray2.Add(new RatioOption(Localizer.A("LB_SUBSCRIBED"),"0E0"));
+			ratioArray2.Add(new RatioOption(Localizer2.Localizer.Translate("LB_SUBSCRIBED"),"0E0"));
 			ratioArray2.Add(new RatioOption("5*10^-2","5E2"));
 			ratioArray2.Add(new RatioOption("10^-2","1E2"));
 			ratioArray2.Add(new RatioOption("5*10^-3","5E3"));

@@ -8,8 +8,9 @@ using System.Text.RegularExpressions;
 
 using DORRITIX.Software.SystemTools.Log;
 using App.Dialogs;
+using Shortcut = App.Dialogs.Shortcut;
 using Quasato.Connection;
-using Localizer = App.Logging.Localizer2.Localizer;
+using App.Logging;
 
 namespace ConnectionParameters
 {
@@ -223,14 +224,14 @@ namespace ConnectionParameters
 		{
 			if(tbShortcutName.Text.Length == 0)
 			{
-				errorProvider.SetError(tbShortcutName, Localizer.A("ER_INFO_REQUIRED"));
+				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_INFO_REQUIRED"));
 				e.Cancel = true;
 				return;
 			}
 			
 			if (!IsShortcutNameValid())
 			{
-				errorProvider.SetError(tbShortcutName, Localizer.A("ER_INVALID_CHARACTERS"));
+				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_INVALID_CHARACTERS"));
 				e.Cancel = true;
 				return;
 			}
@@ -239,7 +240,7 @@ namespace ConnectionParameters
 			// shortcut itself.
 			if(originalName != tbShortcutName.Text && shortcutStore.A(tbShortcutName.Text) != null)
 			{
-				errorProvider.SetError(tbShortcutName, Localizer.A("ER_SHORTCUT_NAME_ALREADY_EXIST"));
+				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_SHORTCUT_NAME_ALREADY_EXIST"));
 				e.Cancel = true;
 				return;
 			}
@@ -369,7 +370,7 @@ namespace ConnectionParameters
 		{
 			if(!ResolveApplication())
 			{
-				errorProvider.SetError(tbApplicationName, Localizer.A("ER_INVALID_APPLICATION_NAME"));
+				errorProvider.SetError(tbApplicationName, Localizer2.Localizer.Translate("ER_INVALID_APPLICATION_NAME"));
 				e.Cancel = true;
 				return;
 			}
@@ -383,24 +384,24 @@ namespace ConnectionParameters
 			bool err = false;
 			if(tbShortcutName.Text.Length == 0)
 			{
-				errorProvider.SetError(tbShortcutName, Localizer.A("ER_INFO_REQUIRED"));
+				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_INFO_REQUIRED"));
 				err = true;
 			}
 			else if (!IsShortcutNameValid())
 			{
-				errorProvider.SetError(tbShortcutName, Localizer.A("ER_INVALID_CHARACTERS"));
+				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_INVALID_CHARACTERS"));
 				err = true;
 			}
 			else if(this.ApplicationType == 0)
 			{
 				if(tbApplicationName.Text.Length == 0)
 				{
-					errorProvider.SetError(tbApplicationName, Localizer.A("ER_INFO_REQUIRED"));
+					errorProvider.SetError(tbApplicationName, Localizer2.Localizer.Translate("ER_INFO_REQUIRED"));
 					err = true;
 				}
 				else if(!ResolveApplication())
 				{
-					errorProvider.SetError(tbApplicationName, Localizer.A("ER_INVALID_APPLICATION_NAME"));
+					errorProvider.SetError(tbApplicationName, Localizer2.Localizer.Translate("ER_INVALID_APPLICATION_NAME"));
 					err = true;
 				}
 			}
@@ -441,7 +442,7 @@ namespace ConnectionParameters
 			OpenFileDialog openFileDialog = new OpenFileDialog();
 
 			openFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-			openFileDialog.Filter = Localizer.A("LB_ALL_FILES");
+			openFileDialog.Filter = Localizer2.Localizer.Translate("LB_ALL_FILES");
 
 			openFileDialog.Multiselect = false;
 			openFileDialog.FilterIndex = 2;
@@ -843,11 +844,11 @@ namespace ConnectionParameters
 			{
 				if (connectionProfile != null)
 				{
-					return connectionProfile.a();
+					return connectionProfile.Name;
 				}
 				if (accessPoint != null)
 				{
-					return accessPoint.A();
+					return accessPoint.Ssid;
 				}
 				return "";
 			}

@@ -6,6 +6,7 @@ using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using App.Dialogs;
+using Shortcut = App.Dialogs.Shortcut;
 using App.Logging;
 using DORRITIX.Software.SystemTools.Log;
 using Quasato.Connection;
@@ -121,7 +122,7 @@ namespace ConnectionParameters
           writer.Write(" ");
         }
       }
-      catch (IOException err)
+      catch (System.IO.IOException err)
       {
         SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Error, err.Message);
         this.defaultBrowserPath = null;
@@ -276,7 +277,7 @@ namespace ConnectionParameters
             stream.Close();
           }
         }
-        catch (IOException err)
+        catch (System.IO.IOException err)
         {
           if (parentWindow != null)
           {
@@ -348,7 +349,7 @@ namespace ConnectionParameters
               stream.Close();
             }
           }
-          catch (IOException err)
+          catch (System.IO.IOException err)
           {
             if (parentWindow != null)
             {
@@ -419,10 +420,12 @@ namespace ConnectionParameters
       if (imageListSort != null)
       {
         // Skinning only applies when a sort image list has been supplied before load.
-        listViewExistingShortcuts.SetGradient(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin, Localizer2.CurSkin.ColorTable.ToolStripGradientEnd, Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin, Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd)
-;
-        listViewExistingShortcuts.SetImageList(imageListSort);
-        listViewExistingShortcuts.Redraw();
+        listViewExistingShortcuts.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+        listViewExistingShortcuts.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+        listViewExistingShortcuts.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+        listViewExistingShortcuts.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+        listViewExistingShortcuts.SetHeaderImageList(imageListSort);
+        listViewExistingShortcuts.RedrawHeader();
       }
       // Default applications are looked up before the list is filled.
       this.GetDefaultApplication();
@@ -567,7 +570,7 @@ namespace ConnectionParameters
     /// <param name="e">Empty arguments.</param>
     private void Import_Clicked(object sender, EventArgs e)
     {
-      OpenFileDialog openFileDialog = new OpenFileDialog();
+      System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
       if (openFileDialog != null)
       {
         openFileDialog.InitialDirectory = Environment.
@@ -605,7 +608,7 @@ namespace ConnectionParameters
         string shortcutName = listViewExistingShortcuts.SelectedItems[0].Text;
         if (shortcutName != null)
         {
-          SaveFileDialog saveFileDialog = new SaveFileDialog();
+          System.Windows.Forms.SaveFileDialog saveFileDialog = new System.Windows.Forms.SaveFileDialog();
           if (saveFileDialog != null)
           {
             // Proposes the shortcut name with the .Smartlnk extension.

@@ -4,7 +4,7 @@ namespace ConnectionParameters
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using Localizer = App.Logging.Localizer2.Localizer;
+	using App.Logging;
 
 	public partial class StandardConnectionParameters : System.Windows.Forms.UserControl
 	{
@@ -41,10 +41,10 @@ namespace ConnectionParameters
 				case ConnectionField.ProfileName:
 					// The localized message carries a $LB_SMARTCONNECT$ token that is replaced
 					// with the current profile name.
-					errorProvider1.SetError(this.textBoxConnectionName, Localizer.A("ER_INVALID_POOL_NAME").Replace("$LB_SMARTCONNECT$", textBoxConnectionName.Text));
+					errorProvider1.SetError(this.textBoxConnectionName, Localizer2.Localizer.Translate("ER_INVALID_POOL_NAME").Replace("$LB_SMARTCONNECT$", textBoxConnectionName.Text));
 					break;
 				case ConnectionField.PhoneNumber:
-					errorProvider1.SetError(this.textBoxTelephoneNumber, Localizer.A("MG_FIELD_MUST_BE_FILLED"));
+					errorProvider1.SetError(this.textBoxTelephoneNumber, Localizer2.Localizer.Translate("MG_FIELD_MUST_BE_FILLED"));
 					break;
 				case ConnectionField.Login :
 				case ConnectionField.PassWord :

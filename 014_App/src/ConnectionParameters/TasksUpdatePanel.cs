@@ -48,7 +48,7 @@ namespace ConnectionParameters
     /// </summary>
     private void UpdateOptionPimChanged()
     {
-      // The mode is pushed to settings only when fbq() holds; otherwise the radio choice stays
+      // The mode is pushed to settings only when IsConnected() holds; otherwise the radio choice stays
       // local to the panel.
       if (settings.IsConnected())
       {

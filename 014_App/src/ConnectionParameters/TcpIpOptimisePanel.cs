@@ -15,7 +15,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Last backed up TCP/IP settings.
     /// </summary>
-    private TcpIpOptimiser.TcpIpOptimiserService backupSettings;
+    private TcpIpOptimiser.TcpIpSettings backupSettings;
 
     /// <summary>
     /// An empty name is passed to the backup lookup as-is.
@@ -55,9 +55,9 @@ namespace ConnectionParameters
     private void UpdateInfo()
     {
       DateTime timeStamp;
-      TcpIpOptimiser.TcpIpOptimiserService orig = TcpIpOptimiser.A();
+      TcpIpOptimiser.TcpIpSettings orig = TcpIpOptimiser.ReadCurrentSettings();
       // Loads the named backup and its time; MinValue means no usable time.
-      TcpIpOptimiser.A(backupName, out backupSettings, out timeStamp);
+      TcpIpOptimiser.RestoreTCPIP(backupName, out backupSettings, out timeStamp);
       if (backupSettings != null && timeStamp != DateTime.MinValue)
       {
         linkRestoreBackup.Text = string.Format(Localizer2.epd("LB_LAST_BACKUP_SETTINGS"), timeStamp.ToString("g"));
@@ -68,9 +68,9 @@ namespace ConnectionParameters
       }
       // Restoring a backup is offered only when both the backup and current settings exist and
       // they differ.
-      linkRestoreBackup.Enabled = backupSettings != null && orig != null && !TcpIpOptimiser.A(orig, backupSettings);
-      // Restoring OS defaults is offered only when TcpIpOptimiser.A() is false.
-      linkRestoreOS.Enabled = !TcpIpOptimiser.A();
+      linkRestoreBackup.Enabled = backupSettings != null && orig != null && !TcpIpOptimiser.CompareSettings(orig, backupSettings);
+      // Restoring OS defaults is offered only when TcpIpOptimiser.IsSystemOptimised() is false.
+      linkRestoreOS.Enabled = !TcpIpOptimiser.IsSystemOptimised();
     }
 
     private void restoreBackup_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -91,7 +91,7 @@ namespace ConnectionParameters
 		/// </summary>
 		private void radioButtonUpdateMode_Click(object sender, System.EventArgs e)
 		{
-			if (m_parentSettings.fbq()==true)
+			if (m_parentSettings.IsConnected()==true)
 			{
 				m_parentSettings.SaveUpdateMode(UpdateMode, SettingsForm.SettingsPage.OutphoneCallsHistory); 
 			}

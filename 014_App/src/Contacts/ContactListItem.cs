@@ -33,7 +33,7 @@ namespace Contacts
         {
             // Cleared first so a refresh never adds subitems on top of old ones.
             this.SubItems.Clear (); 
-            if (parent.fields != null  &&  parent.fields.Count > 0 )
+            if (parent.ColumnField != null  &&  parent.ColumnField.Count > 0 )
             {
                 int count = 0;              
                 // Only column positions 0 to 5 are looked up; a field with any other index is
@@ -47,7 +47,7 @@ namespace Contacts
                         bool notShow = false;
                         // In the PHONE book the Index column is hidden unless suppressPhoneIndex
                         // is set.
-                        if (parent.Addressbook == "PHONE" && field.FieldType == ContactFieldType.Index && !this.suppressPhoneIndex)
+                        if (parent.Kind == "PHONE" && field.FieldType == ContactFieldType.Index && !this.suppressPhoneIndex)
                             notShow = true;
 
                         if (!notShow)
@@ -63,8 +63,8 @@ namespace Contacts
                                 case ContactFieldType.Index:
                                     // Only SIM contacts have a position to show; other address
                                     // books get an empty cell.
-                                    if (parent.Addressbook == "SIM")
-                                        fieldText = contact.StringIndex;
+                                    if (parent.Kind == "SIM")
+                                        fieldText = contact.MeId;
                                     else
                                         fieldText = "";
                                     break;
@@ -82,7 +82,7 @@ namespace Contacts
                                     break;
 
                                 case ContactFieldType.Number:
-                                    fieldText = contact.Number;
+                                    fieldText = contact.PrefPhoneNumber;
                                     break;
 
                                 case ContactFieldType.Company:
@@ -93,7 +93,7 @@ namespace Contacts
 
                             if (fieldText != null)
                             {
-                                if (parent.Addressbook != "SIM")
+                                if (parent.Kind != "SIM")
                                 {
                                     // Outside the SIM book, a FullName in the first column falls
                                     // back to another name field when it is empty.
@@ -122,28 +122,28 @@ namespace Contacts
                 // Without configured columns, SIM entries and PHONE books without first-name style
                 // show full name and number, unless suppressPhoneIndex switches them to name,
                 // first name and number.
-                if (parent.Addressbook == "SIM"
-                    || (parent.Addressbook == "PHONE"
-                        && !parent.Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FIRST_NAME)))
+                if (parent.Kind == "SIM"
+                    || (parent.Kind == "PHONE"
+                        && !parent.Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_FIRST_NAME)))
                 {
                     if (!suppressPhoneIndex)
                     {
                         // SIM Contact
                         Text = contact.FullName;
-                        SubItems.Add(contact.Number);
+                        SubItems.Add(contact.PrefPhoneNumber);
                     }
                     else
                     {
                         Text = GetAdditionnalOrFullname(contact.Name, parent.Caps);
                         SubItems.Add(contact.FirstName);
-                        SubItems.Add(contact.Number);
+                        SubItems.Add(contact.PrefPhoneNumber);
                     }
                 }
                 else
                 {
                     Text = GetAdditionnalOrFullname(contact.Name, parent.Caps);
                     SubItems.Add(contact.FirstName);
-                    SubItems.Add(contact.Number);
+                    SubItems.Add(contact.PrefPhoneNumber);
                 }
             }
 
@@ -155,9 +155,9 @@ namespace Contacts
         public ContactField GetFieldAt(int index)
         {
             ContactField cf = null;    
-           if(parent.fields != null && parent.fields.Count > 0)
+           if(parent.ColumnField != null && parent.ColumnField.Count > 0)
            {
-                foreach (ContactField fi in parent.fields)
+                foreach (ContactField fi in parent.ColumnField)
                 {
                     if (fi.Index == index)
                     {
@@ -210,7 +210,7 @@ namespace Contacts
         }
 
         // ==========================================================================
-        private string GetAdditionnalOrFullname(string defaultText, ContactCaps Caps)
+        private string GetAdditionnalOrFullname(string defaultText, Capabilities Caps)
         {
             // Non-empty input is returned unchanged; otherwise the first non-empty field whose
             // style flag is set is used, in this order: name, first name, company, last name,
@@ -219,23 +219,23 @@ namespace Contacts
             {
                 string
                     strText = "";
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FULL_NAME) && !string.IsNullOrEmpty(contact.Name))
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_FULL_NAME) && !string.IsNullOrEmpty(contact.Name))
                     strText = contact.Name;
                 else
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_FIRST_NAME) && !string.IsNullOrEmpty(contact.FirstName))
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_FIRST_NAME) && !string.IsNullOrEmpty(contact.FirstName))
                     strText = contact.FirstName;
                 else
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_COMPANY) && !string.IsNullOrEmpty(contact.Company))
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_COMPANY) && !string.IsNullOrEmpty(contact.Company))
                     strText = contact.Company;
                 else
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_LAST_NAME) && !string.IsNullOrEmpty(contact.LastName))
-                    strText = contact.LastName;
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_LAST_NAME) && !string.IsNullOrEmpty(contact.Name))
+                    strText = contact.Name;
                 else
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_NICKNAME) && !string.IsNullOrEmpty(contact.Nickname))
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_NICKNAME) && !string.IsNullOrEmpty(contact.Nickname))
                     strText = contact.Nickname;
                 else
-                if (Caps.HasFlag(ContactCaps.CapsFlag.ADDRBOOK_STYLE_TEL_HOME) && !string.IsNullOrEmpty(contact.Number))
-                    strText = contact.Number;
+                if (Caps.HasFlag(Capabilities.CapabilityFlag.ADDRBOOK_STYLE_TEL_HOME) && !string.IsNullOrEmpty(contact.PrefPhoneNumber))
+                    strText = contact.PrefPhoneNumber;
                 return strText;
             }
             else

@@ -87,7 +87,7 @@ namespace Diagnostics
         #region Fields
 
         // Logger.
-        private O.g _logger;
+        private O.Logger _logger;
 
         // Mapi instance
         private q.a _MapiInstance;

@@ -253,7 +253,7 @@ namespace Dialer
         DialerPanel f = GetInstance(iPhone);
         if (f != null && f._communicationManager != null)
         {
-          bRes = f._communicationManager.D();
+          bRes = f._communicationManager.TryReset();
         }
         f = null;
       }
@@ -274,7 +274,7 @@ namespace Dialer
         DialerPanel f = GetInstance(iPhone);
         if (f != null && f._communicationManager != null)
         {
-          bRes = f._communicationManager.d();
+          bRes = f._communicationManager.TryRelease();
         }
         f = null;
       }
@@ -317,7 +317,7 @@ namespace Dialer
         DialerPanel f = GetInstance(iPhone);
         if (f != null && f._communicationManager != null)
         {
-          bRes = f._communicationManager.a() > 0;
+          bRes = f._communicationManager.CurrentCalls > 0;
         }
       }
       return bRes;
@@ -398,7 +398,7 @@ namespace Dialer
     /// </summary>
     protected void EndCall(int callId)
     {
-        _communicationManager.B(callId);
+        _communicationManager.HangUpCallById(callId);
     }
 
     /// <summary>
@@ -408,7 +408,7 @@ namespace Dialer
     {
         // These call-control helpers act on _directingCallId and require _communicationManager to
         // be set.
-        _communicationManager.B(_directingCallId);
+        _communicationManager.HangUpCallById(_directingCallId);
     }
 
     /// <summary>
@@ -416,7 +416,7 @@ namespace Dialer
     /// </summary>
     protected void AnswerActiveCall()
     {
-        _communicationManager.a(_directingCallId);
+        _communicationManager.AnswerCallById(_directingCallId);
     }
 
     /// <summary>
@@ -424,7 +424,7 @@ namespace Dialer
     /// </summary>
     protected void HoldActiveCall()
     {
-        _communicationManager.A(_directingCallId);
+        _communicationManager.HoldCallById(_directingCallId);
     }
 
     /// <summary>
@@ -432,7 +432,7 @@ namespace Dialer
     /// </summary>
     protected void ResumeActiveCall()
     {
-        _communicationManager.b(_directingCallId);
+        _communicationManager.ActivateCallById(_directingCallId);
     }
 
     /// <summary>
@@ -440,7 +440,7 @@ namespace Dialer
     /// </summary>
     protected void SendDtmf(string dmtfChar)
     {
-        _communicationManager.A(_directingCallId, dmtfChar);
+        _communicationManager.SendDtmfById(_directingCallId, dmtfChar);
     }
 
     /// <summary>
@@ -448,7 +448,7 @@ namespace Dialer
     /// </summary>
     protected void ToggleMicrophone()
     {
-        _communicationManager.a(!_communicationManager.c());
+        _communicationManager.SetMute(!_communicationManager.IsDeviceMute);
     }
 
     /// <summary>
@@ -456,7 +456,7 @@ namespace Dialer
     /// </summary>
     protected void ToggleSpeaker()
     {
-        _communicationManager.A(!_communicationManager.C());
+        _communicationManager.SetHandFree(!_communicationManager.IsDeviceHandFree);
     }
 
     /// <summary>
@@ -485,23 +485,23 @@ namespace Dialer
       // percentage. For example, step 5 up gives 6, sent as round(100 * 6 / 9) = round(66.67) =
       // 67. Step 9 up stays at 9 and sends 100, and step 0 down stays at 0. No step from 0 to 9
       // lands on .5, so ToEven never changes the result.
-      if (_communicationManager.A().D())
+      if (_communicationManager.PhoneDevice.HasSpeakerVolumeMinMax)
       {
         int newVolume = _currentMessageVolume + (upVolume == true ? 1 : -1);
         newVolume = Math.Max(MIN_VOLUME_VALUE, Math.Min(MAX_VOLUME_VALUE, newVolume));
         double val = 100.0 * ((double)newVolume / (double)MAX_VOLUME_VALUE);
-        _communicationManager.a((short)Math.Round(val, MidpointRounding.ToEven));
+        _communicationManager.SetVolumePercent((short)Math.Round(val, MidpointRounding.ToEven));
         _currentMessageVolume = newVolume;
       }
       else
       {
         if (upVolume)
         {
-          _communicationManager.B();
+          _communicationManager.VolumeUp();
         }
         else
         {
-          _communicationManager.b();
+          _communicationManager.VolumeDown();
         }
       }
     }
@@ -513,10 +513,10 @@ namespace Dialer
         /// </summary>
         protected void SetVolumeLevel(int volume)
         {
-            if (_communicationManager.A().D())
+            if (_communicationManager.PhoneDevice.HasSpeakerVolumeMinMax)
             {
                 int iVolume = Math.Max(MIN_VOLUME_VALUE, Math.Min(MAX_VOLUME_VALUE, volume));
-                _communicationManager.A((short)iVolume);
+                _communicationManager.SetVolume((short)iVolume);
                 _currentMessageVolume = iVolume;
             }
         }
@@ -566,7 +566,7 @@ namespace Dialer
       }
       if (dov != null)
       {
-        dov.Enabled = activate && _communicationManager.A().G();
+        dov.Enabled = activate && !string.IsNullOrEmpty(_communicationManager.Phone.VoiceMailNumber);
       }
 
       if (dow != null)
@@ -703,7 +703,7 @@ namespace Dialer
             {
                 // With more than one call and an explicit id, only that call ends. Otherwise the
                 // directing call is dropped.
-                if (_communicationManager != null && _communicationManager.a() > 1 && callId != -1)
+                if (_communicationManager != null && _communicationManager.CurrentCalls > 1 && callId != -1)
                 {
                     EndCall(callId);
                 }
@@ -745,7 +745,7 @@ namespace Dialer
         if (_phoneBooksManager == null)
         {
           bool dummy = false;
-          _phoneBooksManager = AppHost.Dashboard.a(_communicationManager.A(), out dummy);
+          _phoneBooksManager = AppHost.Dashboard.a(_communicationManager.Phone, out dummy);
         }
         return _phoneBooksManager;
       }
@@ -767,12 +767,12 @@ namespace Dialer
             PhoneBookPicker dlg = null;
             try
             {
-                _communicationManager.D();
+                _communicationManager.TryReset();
                 Cursor.Current = Cursors.WaitCursor;
                 Capture = true;
                 //affiche la browse
                 dlg = new PhoneBookPicker(phbMgr, _lastPhoneBookUsed, false, true, null);
-                _communicationManager.a();
+                _communicationManager.TryRelease();
                 Capture = false;
                 Cursor.Current = Cursors.Default;
                 if (dlg != null)
@@ -985,7 +985,7 @@ namespace Dialer
     {
       get
       {
-          return _communicationManager.a() < _maxOffering;
+          return _communicationManager.CurrentCalls < _maxOffering;
       }
     }
 
@@ -994,7 +994,7 @@ namespace Dialer
             // With no call, a key opens the number area. When no further dial is allowed, the area
             // closes. Otherwise its current visibility decides between typing the number and
             // sending a tone.
-            if (_communicationManager.a() == 0)
+            if (_communicationManager.CurrentCalls == 0)
             {
                 UserInputAreaVisible = true;
             }
@@ -1039,7 +1039,7 @@ namespace Dialer
             }
             else
             {                
-                if (_communicationManager.C() > 0)
+                if (_communicationManager.CurrentActiveCalls > 0)
                 {
                     char dtmfChar = '\0';
                     // Outside the number area, '+' sends no tone. Other keys send their own

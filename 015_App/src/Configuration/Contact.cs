@@ -254,6 +254,8 @@ namespace Configuration
 
         private string meId = "";
 
+        private string nickname = "";
+
         private Image picture;
 
         private static string sharedCacheFile;
@@ -360,6 +362,12 @@ namespace Configuration
                 }
                 return (Trimmed(fk) + " " + Trimmed(fi)).Trim();
             }
+        }
+
+        public string Nickname
+        {
+            get { return nickname; }
+            set { nickname = value ?? ""; }
         }
 
         public string JobTitle
@@ -599,6 +607,7 @@ namespace Configuration
             if (String.IsNullOrEmpty(fm)) fm = iOther.fm;
             if (String.IsNullOrEmpty(fn)) fn = iOther.fn;
             if (String.IsNullOrEmpty(fo)) fo = iOther.fo;
+            if (String.IsNullOrEmpty(nickname)) nickname = iOther.nickname;
             if (fp == DateTime.MinValue) fp = iOther.fp;
             if (fq == null || fq.Length == 0) fq = iOther.fq;
             if (fr == null || fr.Length == 0) fr = iOther.fr;
@@ -633,6 +642,7 @@ namespace Configuration
             fm = iCopyOf.fm;
             fn = iCopyOf.fn;
             fo = iCopyOf.fo;
+            nickname = iCopyOf.nickname;
             fp = iCopyOf.fp;
             fq = iCopyOf.fq;
             fr = iCopyOf.fr;
@@ -697,6 +707,42 @@ namespace Configuration
         public void D(k.Capabilities iCaps)
         {
             ApplyCapabilities(iCaps);
+        }
+
+        /// <summary>
+        /// Gives the national phone numbers the international prefix iPrefix: iPattern's group
+        /// "number" is the part kept ("0612 34" with "[^1-9(]*(?&lt;number&gt;.*)" and "+33" gives
+        /// "+33612 34"). Numbers starting with '+' stay as they are; the new numbers are cut to the
+        /// length iCaps allows. True when a number changed.
+        /// </summary>
+        public bool D(string iPattern, string iPrefix, k.Capabilities iCaps)
+        {
+            bool changed = false;
+            System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(iPattern);
+            foreach (ab number in ft)
+            {
+                string value = number.Value ?? "";
+                if (value.Length == 0 || value.StartsWith("+"))
+                {
+                    continue;
+                }
+                System.Text.RegularExpressions.Match match = regex.Match(value);
+                if (!match.Success)
+                {
+                    continue;
+                }
+                string international = iPrefix + match.Groups["number"].Value;
+                if (iCaps != null)
+                {
+                    international = iCaps.Limit(CapabilityFlag.PHONE, international);
+                }
+                if (international != value)
+                {
+                    number.Value = international;
+                    changed = true;
+                }
+            }
+            return changed;
         }
 
         #endregion

@@ -186,6 +186,66 @@ namespace Connections
         }
 
         /// <summary>
+        /// Deletes a file from the phone and from the folder.
+        /// </summary>
+        public void DeleteFile(FileEntry iEntry)
+        {
+            CachedFile cached = iEntry as CachedFile;
+            if (cached == null || cached.File == null || !cached.File.c())
+            {
+                throw new InvalidOperationException("The file cannot be deleted");
+            }
+            fileSystem.Open();
+            try
+            {
+                cached.File.Delete(fileSystem.Channel);
+                lock (files)
+                {
+                    files.Remove(iEntry);
+                }
+                cached.DetachSource();
+                changed = true;
+            }
+            finally
+            {
+                fileSystem.Close();
+            }
+        }
+
+        /// <summary>
+        /// Copies a file into the folder on the phone, under iFileName ("name.ext"); the new entry
+        /// is returned.
+        /// </summary>
+        public FileEntry AddFile(string iFileName, Stream iInput)
+        {
+            if (source == null || !source.CanAddFile)
+            {
+                throw new InvalidOperationException("No file can be added to the folder");
+            }
+            fileSystem.Open();
+            try
+            {
+                string ext = Path.GetExtension(iFileName);
+                if (ext.StartsWith("."))
+                {
+                    ext = ext.Substring(1);
+                }
+                CellBroadcast.IFileItem added = source.AddFile(fileSystem.Channel.Channel, Path.GetFileNameWithoutExtension(iFileName), ext, iInput);
+                CachedFile entry = new CachedFile(this, new L.SourceFile(added));
+                lock (files)
+                {
+                    files.Add(entry);
+                }
+                changed = true;
+                return entry;
+            }
+            finally
+            {
+                fileSystem.Close();
+            }
+        }
+
+        /// <summary>
         /// Shows another tree's root as a sub-folder of this one.
         /// </summary>
         public void Adopt(FileFolder iRoot)

@@ -754,6 +754,16 @@ namespace Drivers
         }
 
         /// <summary>
+        /// Ask DialCenter to update forwarding parameters, given as the phone reports them (the
+        /// form the monitor's SetCallForwarding action takes).
+        /// </summary>
+        public void SetCallForwarding(I.CallForwardingSetting cfSetting)
+        {
+            this.ExecuteActionWithParameters(PhoneCommand.SetCallForwarding, new object[] {
+                        cfSetting});
+        }
+
+        /// <summary>
         /// <P>Queues an action with no parameter
         /// </summary>
         /// <PARAM NAME="action">

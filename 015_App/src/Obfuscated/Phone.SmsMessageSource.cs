@@ -42,6 +42,12 @@ namespace Phone
             return memory.Textos != null && memory.Textos.Count > 0;
         }
 
+        /// <summary>Messages held by the memory.</summary>
+        public int d() { return memory.MemoryUsed; }
+
+        /// <summary>Messages the memory can hold.</summary>
+        public int E() { return memory.MemoryTotal; }
+
         /// <summary>Deletes a message.</summary>
         public void b(ChannelHandle iChannel, SmsMessage iMessage)
         {

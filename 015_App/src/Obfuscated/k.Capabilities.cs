@@ -47,11 +47,36 @@ namespace k
             BIRTHDAY,
             PHOTO,
             LOGO,
+            NICKNAME,
+            ADDRPOBOX_DEFAULT,
+            ADDREXT_DEFAULT,
+            ADDRBOOK_STYLE_FULL_NAME,
+            ADDRBOOK_STYLE_FIRST_NAME,
+            ADDRBOOK_STYLE_LAST_NAME,
+            ADDRBOOK_STYLE_COMPANY,
+            ADDRBOOK_STYLE_NICKNAME,
+            ADDRBOOK_STYLE_TEL_HOME,
             Name = NOM,
             Telephone = PHONE,
             Email = EMAIL,
             Note = NOTE,
-            Group = GROUP
+            Group = GROUP,
+            FirstName = PRENOM,
+            FullName = DISPLAYNAME,
+            JobTitle = TITRE,
+            Company = COMPANY,
+            Phone = PHONE,
+            Url = WEBSITE,
+            InstantMessenger = IMADDRESS,
+            Address = ADDR,
+            Nickname = NICKNAME,
+            Street = ADDRADDR1_DEFAULT,
+            ExtendedAddress = ADDREXT_DEFAULT,
+            PoBox = ADDRPOBOX_DEFAULT,
+            PostalCode = ADDRZIP_DEFAULT,
+            Locality = ADDRCITY_DEFAULT,
+            Region = ADDRSTATE_DEFAULT,
+            Country = ADDRCOUNTRY_DEFAULT
         }
 
         /// <summary>
@@ -123,6 +148,42 @@ namespace k
         public bool IsMandatory(CapabilityFlag iFlag)
         {
             return mandatory.Contains(iFlag);
+        }
+
+        /// <summary>
+        /// True when the field is declared and supported; an address-book style (ADDRBOOK_STYLE_*)
+        /// holds only when the store declares it.
+        /// </summary>
+        public bool HasFlag(CapabilityFlag iFlag)
+        {
+            return IsDeclared(iFlag) && IsSupported(iFlag);
+        }
+
+        /// <summary>
+        /// The fields the store can keep, each once.
+        /// </summary>
+        public CapabilityFlag[] AvailableFields
+        {
+            get
+            {
+                List<CapabilityFlag> fields = new List<CapabilityFlag>();
+                foreach (CapabilityFlag f in Enum.GetValues(typeof(CapabilityFlag)))
+                {
+                    if (!fields.Contains(f) && IsSupported(f))
+                    {
+                        fields.Add(f);
+                    }
+                }
+                return fields.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// True when iField is iFlag and the store keeps it.
+        /// </summary>
+        public bool Check(CapabilityFlag iField, CapabilityFlag iFlag)
+        {
+            return iField == iFlag && IsSupported(iFlag);
         }
 
         /// <summary>

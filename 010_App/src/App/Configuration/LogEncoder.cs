@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Net.NetworkInformation;
 using System.Text;
 
-namespace App
+namespace App.Configuration
 {
     /// <summary>
     /// Text helpers: the live-update log as sent in a form field, phone-safe file names and
@@ -34,6 +34,31 @@ namespace App
                 }
             }
             return text.ToString().Normalize(NormalizationForm.FormC);
+        }
+
+        /// <summary>
+        /// Trims the text in place; true when what is left is plain printable ASCII, which every
+        /// phone stores as it stands.
+        /// </summary>
+        public static bool A(ref string ioText)
+        {
+            ioText = (ioText == null) ? "" : ioText.Trim();
+            foreach (char ch in ioText)
+            {
+                if (ch < ' ' || ch > '~')
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The text made storable by a phone: accents dropped, as Transliterate does.
+        /// </summary>
+        public static string C(string iText)
+        {
+            return Transliterate(iText);
         }
 
         /// <summary>

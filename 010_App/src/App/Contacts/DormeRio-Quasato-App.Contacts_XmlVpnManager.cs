@@ -171,7 +171,7 @@ namespace App.Contacts
 		/// <summary>
 		/// Occurs when the state of the VPN connection changes.
 		/// </summary>
-		protected event EventHandler<VPNManagerStateEventArgs> VPNManagerEvent
+		protected event EventHandler<VpnEventArgs> VPNManagerEvent
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
@@ -185,8 +185,8 @@ namespace App.Contacts
 			}
 		}
 
-		private EventHandler<VPNManagerStateEventArgs> vpnManagerEventHandler;
-		public EventHandler<VPNManagerStateEventArgs> VPNManagerEventHandler
+		private EventHandler<VpnEventArgs> vpnManagerEventHandler;
+		public EventHandler<VpnEventArgs> VPNManagerEventHandler
 		{
 			get
 			{
@@ -389,7 +389,7 @@ namespace App.Contacts
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(ex.Message + ex.StackTrace);
 				return false;
 			}
-			catch (IOException ex)
+			catch (System.IO.IOException ex)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(ex.Message + ex.StackTrace);
 				return false;
@@ -441,7 +441,7 @@ namespace App.Contacts
 				if (vpnManagerEventHandler != null)
 				{
 					// Handlers run on the worker thread, not on the UI thread.
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.OpeningCommunicationPort, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.OpeningCommunicationPort, 
 						                                   this.currentProfile.Name, 
 						                                   string.Empty));
 				}
@@ -463,7 +463,7 @@ namespace App.Contacts
 				this.vpnProcess = null;
 				return;
 			}
-			catch (InvalidOperationException)
+			catch (System.InvalidOperationException)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
 				this.isConnected = false;
@@ -474,7 +474,7 @@ namespace App.Contacts
 
 			if (vpnManagerEventHandler != null)
 			{
-				vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Connected, 
+				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Connected, 
 														this.currentProfile.Name,
 														string.Empty));
 			}
@@ -500,7 +500,7 @@ namespace App.Contacts
 			{
 				if (vpnManagerEventHandler != null)
 				{
-					vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Disconnecting, 
+					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnecting, 
 															this.currentProfile.Name,
 															string.Empty));
 				}
@@ -519,7 +519,7 @@ namespace App.Contacts
 
 			if (vpnManagerEventHandler != null)
 			{
-				vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Disconnected, 
+				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnected, 
 														this.currentProfile.Name,
 														string.Empty));
 			}
@@ -563,7 +563,7 @@ namespace App.Contacts
 			// handlers may see Disconnected twice.
 			if (vpnManagerEventHandler != null)
 			{
-				vpnManagerEventHandler(this, new VPNManagerStateEventArgs(ConnectionState.Disconnected, 
+				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnected, 
 														this.currentProfile.Name,
 														string.Empty));
 			}

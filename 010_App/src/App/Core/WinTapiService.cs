@@ -258,6 +258,19 @@ namespace App.Core {
 			return Result;
 		}
 
+		//**********************************************************************
+		/// <summary>
+		/// Line events that TAPI calls back with: nothing here waits for them, so they are logged.
+		/// </summary>
+		//**********************************************************************
+		private void InitializeLine(uint dwDevice, uint dwMessage, uint dwInstance, uint dwParam1, uint dwParam2, uint dwParam3)
+		{
+			if(TapiManager2.Logger != null)
+			{
+				TapiManager2.Logger.Debug(string.Format("TAPI line event {0} on device {1:X} ({2:X}, {3:X}, {4:X})", dwMessage, dwDevice, dwParam1, dwParam2, dwParam3));
+			}
+		}
+
 		//*****************************************************************
 		private void Cleanup()
 		{

@@ -11,8 +11,8 @@ namespace App.Device
         [FieldOffset(0)]
         public global::App.Ndis.HandleRecord Header;
         [FieldOffset(12)]
-        public nint Function;
+        public IntPtr Function;
         [FieldOffset(16)]
-        public nint Context;
+        public IntPtr Context;
     }
 }

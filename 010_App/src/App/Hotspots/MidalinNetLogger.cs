@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 
 using App.Contacts2;
+using App.Hotspots;
 using CiscoVpn;
 
 namespace App.Hotspots

@@ -42,7 +42,7 @@ namespace App.Modem {
 
 				if(phoneVCardApi == null) {
 					try {
-						phoneVCardApi = new VCardBook(this,iniFile.MainSection);
+						phoneVCardApi = new PhonebookAdapter(this,iniFile.MainSection);
 						if(!phoneVCardApi.Initialize(iChannel))
 							phoneVCardApi = null;
 					} catch {

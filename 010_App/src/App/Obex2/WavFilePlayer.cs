@@ -199,9 +199,9 @@ namespace App.Obex2
                     duration = (int) media.Duration;
                     currentTime = 0;
 
-                    // Only files whose format field A equals 1 are accepted; any other value
+                    // Only files whose format tag equals 1 (PCM) are accepted; any other value
                     // returns false but leaves the temp copy in place until the next CloseMedia.
-                    if (media.Format.A == 1)
+                    if (media.Format.FormatTag == 1)
                     {
                         soundPlayer.SoundLocation = tempFileName;
                         // Load is synchronous, so IsLoadCompleted is true when Open returns true.

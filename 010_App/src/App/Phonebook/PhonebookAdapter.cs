@@ -18,7 +18,7 @@ namespace App.Phonebook
   protected int MaxNameLength;
   protected int ReservedCount;
 
-    public PhonebookAdapter(App.Device.SyncAtDriver iDriver, IConfigStore iCfg) : base(iCfg)
+    public PhonebookAdapter(App.Modem.AtDriver iDriver, IConfigStore iCfg) : base(iCfg)
     {
       Driver=iDriver;
       Contacts=new Hashtable();

@@ -74,7 +74,11 @@ namespace Quasato.Connection
 			Disconnecting,
 			Disconnected,
 			Opening,
-			Undefined
+			/// <summary>
+			/// The state of a profile whose outcome the module has still to report: the connection
+			/// manager takes the module's events for it, as it does while Disconnecting.
+			/// </summary>
+			Undefined = Connecting
 		};
 
 		/// <ApprovedNetworks is what modes the dialing device can exchange with the server>

@@ -9,7 +9,7 @@ namespace App.Access
     /// <summary>
     /// senderName is protected behind a read-only property, so only derived items can set it.
     /// </summary>
-    internal class MessageListItem : ListViewItem
+    internal partial class MessageListItem : ListViewItem
     {
         protected bool isImported;
 

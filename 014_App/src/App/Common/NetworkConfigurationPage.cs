@@ -98,7 +98,7 @@ namespace App.Common
 		{
 			get
 			{
-				if (addressIP.IsValid)
+				if (addressIP.IsValid())
 				{
 					return addressIP.Address;
 				}
@@ -118,7 +118,7 @@ namespace App.Common
 		{
 			get
 			{
-				if (addressNetmask.IsValid)
+				if (addressNetmask.IsValid())
 				{
 					return addressNetmask.Address;
 				}
@@ -163,7 +163,7 @@ namespace App.Common
 			{
 				// Getters return "" for invalid input rather than partial text, so callers treat
 				// "" as not set.
-				if (addressPrimaryDns.IsValid)
+				if (addressPrimaryDns.IsValid())
 				{
 					return addressPrimaryDns.Address;
 				}
@@ -185,7 +185,7 @@ namespace App.Common
 		{
 			get
 			{
-				if (addressSecondaryDns.IsValid)
+				if (addressSecondaryDns.IsValid())
 				{
 					return addressSecondaryDns.Address;
 				}

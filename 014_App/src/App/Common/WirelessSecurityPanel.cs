@@ -17,32 +17,32 @@
             #region Properties
             public bool ManualSettings
             {
-                get { return _WiFiCtrl.GroupExpanded; }
-                set { _WiFiCtrl.GroupExpanded = value; }
+                get { return _WiFiCtrl.GetGroupExpanded(); }
+                set { _WiFiCtrl.SetGroupExpanded(value); }
             }
 
             public int SecurityType
             {
-                get { return _WiFiCtrl.SecurityType; }
-                set { _WiFiCtrl.SecurityType = value; }
+                get { return _WiFiCtrl.GetSecurityType(); }
+                set { _WiFiCtrl.SetSecurityType(value); }
             }
 
             public int WepKeyLength
             {
-                get { return _WiFiCtrl.WepKeyLength; }
-                set { _WiFiCtrl.WepKeyLength = value; }
+                get { return _WiFiCtrl.GetWepKeyLength(); }
+                set { _WiFiCtrl.SetWepKeyLength(value); }
             }
 
             public int WepKeyType
             {
-                get { return _WiFiCtrl.WepKeyType; }
-                set { _WiFiCtrl.WepKeyType = value; }
+                get { return _WiFiCtrl.GetWepKeyType(); }
+                set { _WiFiCtrl.SetWepKeyType(value); }
             }
 
             public int WepKeyToTransmit
             {
-                get { return _WiFiCtrl.WepKeyToTransmit; }
-                set { _WiFiCtrl.WepKeyToTransmit = value; }
+                get { return _WiFiCtrl.GetWepKeyToTransmit(); }
+                set { _WiFiCtrl.SetWepKeyToTransmit(value); }
             }
 
             /// <summary>
@@ -50,86 +50,86 @@
             /// </summary>
             public byte[] WepKey
             {
-                get { return _WiFiCtrl.WepKey; }
-                set { _WiFiCtrl.WepKey = value; }
+                get { return _WiFiCtrl.GetWepKey(); }
+                set { _WiFiCtrl.SetWepKey(value); }
             }
 
             public byte[] Key1
             {
-                get { return _WiFiCtrl.Key1; }
-                set { _WiFiCtrl.Key1 = value; }
+                get { return _WiFiCtrl.GetKey1(); }
+                set { _WiFiCtrl.SetKey1(value); }
             }
 
             public byte[] Key2
             {
-                get { return _WiFiCtrl.Key2; }
-                set { _WiFiCtrl.Key2 = value; }
+                get { return _WiFiCtrl.GetKey2(); }
+                set { _WiFiCtrl.SetKey2(value); }
             }
 
             public byte[] Key3
             {
-                get { return _WiFiCtrl.Key3; }
-                set { _WiFiCtrl.Key3 = value; }
+                get { return _WiFiCtrl.GetKey3(); }
+                set { _WiFiCtrl.SetKey3(value); }
             }
 
             public byte[] Key4
             {
-                get { return _WiFiCtrl.Key4; }
-                set { _WiFiCtrl.Key4 = value; }
+                get { return _WiFiCtrl.GetKey4(); }
+                set { _WiFiCtrl.SetKey4(value); }
             }
 
             public byte[] PskPassPhrase
             {
-                get { return _WiFiCtrl.PskPassPhrase; }
-                set { _WiFiCtrl.PskPassPhrase = value; }
+                get { return _WiFiCtrl.GetPskPassPhrase(); }
+                set { _WiFiCtrl.SetPskPassPhrase(value); }
             }
 
             public string Identity
             {
-                get { return _WiFiCtrl.Identity; }
-                set { _WiFiCtrl.Identity = value; }
+                get { return _WiFiCtrl.GetIdentity(); }
+                set { _WiFiCtrl.SetIdentity(value); }
             }
 
             public string Password
             {
-                get { return _WiFiCtrl.Password; }
-                set { _WiFiCtrl.Password = value; }
+                get { return _WiFiCtrl.GetPassword(); }
+                set { _WiFiCtrl.SetPassword(value); }
             }
 
             public string ClientCertificate
             {
-                get { return _WiFiCtrl.ClientCertificate; }
-                set { _WiFiCtrl.ClientCertificate = value; }
+                get { return _WiFiCtrl.GetClientCertificate(); }
+                set { _WiFiCtrl.SetClientCertificate(value); }
             }
 
             public int WpaProtocol
             {
-                get { return _WiFiCtrl.WpaProtocol; }
-                set { _WiFiCtrl.WpaProtocol = value; }
+                get { return _WiFiCtrl.GetWpaProtocol(); }
+                set { _WiFiCtrl.SetWpaProtocol(value); }
             }
 
             public string SimCode
             {
-                get { return _WiFiCtrl.SimCode; }
-                set { _WiFiCtrl.SimCode = value; }
+                get { return _WiFiCtrl.GetSimCode(); }
+                set { _WiFiCtrl.SetSimCode(value); }
             }
 
             public bool EapSimSupport
             {
-                get { return _WiFiCtrl.EapSimSupport; }
-                set { _WiFiCtrl.EapSimSupport = value; }
+                get { return _WiFiCtrl.GetEapSimSupport(); }
+                set { _WiFiCtrl.SetEapSimSupport(value); }
             }
 
             public string WisprLogin
             {
-                get { return _WiFiCtrl.WisprLogin; }
-                set { _WiFiCtrl.WisprLogin = value; }
+                get { return _WiFiCtrl.GetWisprLogin(); }
+                set { _WiFiCtrl.SetWisprLogin(value); }
             }
 
             public string WisprPassword
             {
-                get { return _WiFiCtrl.WisprPassword; }
-                set { _WiFiCtrl.WisprPassword = value; }
+                get { return _WiFiCtrl.GetWisprPassword(); }
+                set { _WiFiCtrl.SetWisprPassword(value); }
             }
             #endregion Properties
 
@@ -158,7 +158,7 @@
             /// </summary>
             public override int GetDefaultValue()
 			{
-                return _WiFiCtrl.Append();
+                return _WiFiCtrl.ValidateSettings();
 			}
             #endregion Implement Method
 

@@ -1,4 +1,3 @@
-using Calls;
 
 using Drivers;
 namespace App.Dialogs

@@ -103,6 +103,34 @@ namespace App.Dialogs
 				this.Refresh();
 				e.Handled = true;
 			}
+			else if (App.CallHistory.ProductSettings.SecretKeysDiagnostic != 0 && (int)e.KeyData == App.CallHistory.ProductSettings.SecretKeysDiagnostic)
+			{
+				this.ToggleDiagnostic(sender as Control);
+				e.Handled = true;
+			}
+		}
+
+		/// <summary>
+		/// The product's diagnostic keys start the diagnostic mode, and end it: its logs are then
+		/// packed into an archive that the user is offered to mail or find.
+		/// </summary>
+		private void ToggleDiagnostic(Control iWindow)
+		{
+			global::Diagnostics.DiagnosticManager manager = global::Diagnostics.DiagnosticManagerProvider.GetInstance();
+			if (manager == null)
+			{
+				return;
+			}
+			if (manager.IsRunning)
+			{
+				manager.Terminate();
+				return;
+			}
+			if (iWindow != null)
+			{
+				manager.Handle = iWindow.Handle;
+			}
+			manager.Launch(null);
 		}
 
 		public void HandleConnectRequest(object sender, EventArgs e)

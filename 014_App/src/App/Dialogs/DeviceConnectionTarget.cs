@@ -1,5 +1,4 @@
 using B;
-using Calls;
 
 using App.CallLists;
 using Drivers;

@@ -1,6 +1,5 @@
 using System;
 using B;
-using Calls;
 
 using App.CallLists;
 using Drivers;

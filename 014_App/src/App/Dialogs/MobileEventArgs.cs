@@ -1,5 +1,4 @@
 using System;
-using Calls;
 
 using Drivers;
 namespace App.Dialogs

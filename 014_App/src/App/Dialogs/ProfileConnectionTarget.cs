@@ -1,5 +1,4 @@
 using B;
-using Calls;
 
 using App.CallLists;
 using Drivers;
@@ -77,7 +76,7 @@ namespace App.Dialogs
 			{
 				if (this.profile != null)
 				{
-					return this.profile.a();
+					return this.profile.Name;
 				}
 				return null;
 			}

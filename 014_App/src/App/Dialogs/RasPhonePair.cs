@@ -1,5 +1,5 @@
 using B;
-using Q;
+using M;
 
 using App.CallLists;
 namespace App.Dialogs
@@ -9,10 +9,10 @@ namespace App.Dialogs
 	/// </summary>
 	internal class RasPhonePair
 	{
-		private G rasDevice;
+		private RasDeviceInfo rasDevice;
 		private PhoneBase phone;
 
-		public G RasDevice
+		public RasDeviceInfo RasDevice
 		{
 			get
 			{
@@ -28,7 +28,7 @@ namespace App.Dialogs
 			}
 		}
 
-		public RasPhonePair(G rasDevice, PhoneBase phone)
+		public RasPhonePair(RasDeviceInfo rasDevice, PhoneBase phone)
 		{
 			this.rasDevice = rasDevice;
 			this.phone = phone;

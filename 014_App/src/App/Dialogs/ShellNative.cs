@@ -42,6 +42,23 @@ namespace App.Dialogs
 			return ptr;
 		}
 
+		/// <summary>
+		/// The program the shell opens fileName with; null when there is none, or no shell to
+		/// tell it.
+		/// </summary>
+		public static string A(string fileName)
+		{
+			StringBuilder program = new StringBuilder(260);
+			try
+			{
+				return NativeMethods.FindExecutable(fileName, null, program) > 32 ? program.ToString() : null;
+			}
+			catch (DllNotFoundException)
+			{
+				return null;
+			}
+		}
+
 		public static bool IsWindowIconic(IntPtr hWnd)
 		{
 			return NativeMethods.IsIconic(hWnd);

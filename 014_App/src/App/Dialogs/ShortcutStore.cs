@@ -9,7 +9,7 @@ namespace App.Dialogs
 	/// Process-wide singleton serialized as "shortcut-list"; reach it through GetInstance.
 	/// </summary>
 	[XmlRoot("shortcut-list")]
-	public sealed class ShortcutStore
+	public sealed partial class ShortcutStore
 	{
 		private static ShortcutStore current;
 		private string fileName = "shortcutList";
@@ -35,7 +35,7 @@ namespace App.Dialogs
                 {
                     try
                     {
-                        current = new ShortcutStore();
+                        current = ShortcutStore.Load();
                     }
                     catch (NullReferenceException ex)
                     {
@@ -60,7 +60,7 @@ namespace App.Dialogs
 		{
 			get
 			{
-				return Path.Combine(i.h.b(), "Shortcuts");
+				return Path.Combine(i.AppPaths.b(), "Shortcuts");
 			}
 		}
 
@@ -69,11 +69,11 @@ namespace App.Dialogs
 		/// assigning twice, as deserialization may, accumulates entries.
 		/// </summary>
 		[XmlArray, XmlArrayItem("Shortcut")]
-		public z[] ShortcutList
+		public Shortcut[] ShortcutList
 		{
 			get
 			{
-				return (z[])this.shortcuts.ToArray(typeof(z));
+				return (Shortcut[])this.shortcuts.ToArray(typeof(Shortcut));
 			}
 			set
 			{
@@ -85,7 +85,7 @@ namespace App.Dialogs
 		/// Each access copies the whole list; index bounds follow the array rules.
 		/// </summary>
 		[XmlIgnore]
-		public z this[int index]
+		public Shortcut this[int index]
 		{
 			get
 			{

@@ -70,7 +70,7 @@ namespace App.Dialogs
 		{
             // A zero from the security control's c() means the dialog can finish here after
             // validation; any other value sends the user to the security tab instead of closing.
-            if (securityControl.c() == 0x00)
+            if (securityControl.GetSecurityType() == 0x00)
 			{
                 if (ValidateInput())
                 {
@@ -189,8 +189,8 @@ namespace App.Dialogs
         /// <value>The type of the security.</value>
         public int SecurityType
 		{
-			get { return securityControl.A(); }
-			set { securityControl.A(value); }
+			get { return securityControl.GetSecurityType(); }
+			set { securityControl.SetSecurityType(value); }
 		}
 
         /// <summary>
@@ -199,8 +199,8 @@ namespace App.Dialogs
         /// <value>The length of the key.</value>
         public int WepKeyLength
 		{
-			get { return securityControl.a(); }
-			set { securityControl.a(value); }
+			get { return securityControl.GetWepKeyLength(); }
+			set { securityControl.SetWepKeyLength(value); }
 		}
 
         /// <summary>
@@ -209,8 +209,8 @@ namespace App.Dialogs
         /// <value>The type of the key.</value>
         public int WepKeyType
 		{
-			get { return securityControl.B(); }
-			set { securityControl.B(value); }
+			get { return securityControl.GetWepKeyType(); }
+			set { securityControl.SetWepKeyType(value); }
 		}
 
         /// <summary>
@@ -219,8 +219,8 @@ namespace App.Dialogs
         /// <value>The index key to transmit.</value>
         public int WepKeyToTransmit
 		{
-			get { return securityControl.b(); }
-			set { securityControl.b(value); }
+			get { return securityControl.GetWepKeyToTransmit(); }
+			set { securityControl.SetWepKeyToTransmit(value); }
 		}
 
         /// <summary>
@@ -229,8 +229,8 @@ namespace App.Dialogs
         /// <value>The key.</value>
         public byte[] WepKey
 		{
-			get { return securityControl.A(); }
-			set { securityControl.A(value); }
+			get { return securityControl.GetWepKey(); }
+			set { securityControl.SetWepKey(value); }
 		}
 
         /// <summary>
@@ -239,8 +239,8 @@ namespace App.Dialogs
         /// <value>The key1.</value>
         public byte[] Key1
 		{
-			get { return securityControl.a(); }
-			set { securityControl.a(value); }
+			get { return securityControl.GetKey1(); }
+			set { securityControl.SetKey1(value); }
 		}
 
         /// <summary>
@@ -249,8 +249,8 @@ namespace App.Dialogs
         /// <value>The key2.</value>
         public byte[] Key2
 		{
-			get { return securityControl.B(); }
-			set { securityControl.B(value); }
+			get { return securityControl.GetKey2(); }
+			set { securityControl.SetKey2(value); }
 		}
 
         /// <summary>
@@ -259,8 +259,8 @@ namespace App.Dialogs
         /// <value>The key3.</value>
         public byte[] Key3
 		{
-			get { return securityControl.b(); }
-			set { securityControl.b(value); }
+			get { return securityControl.GetKey3(); }
+			set { securityControl.SetKey3(value); }
 		}
 
         /// <summary>
@@ -269,8 +269,8 @@ namespace App.Dialogs
         /// <value>The key4.</value>
         public byte[] Key4
 		{
-			get { return securityControl.C(); }
-			set { securityControl.C(value); }
+			get { return securityControl.GetKey4(); }
+			set { securityControl.SetKey4(value); }
 		}
 
         /// <summary>
@@ -279,8 +279,8 @@ namespace App.Dialogs
         /// <value>The PSK Pass phrase.</value>
         public byte[] PskPassPhrase
 		{
-			get { return securityControl.c(); }
-			set { securityControl.c(value); }
+			get { return securityControl.GetPskPassPhrase(); }
+			set { securityControl.SetPskPassPhrase(value); }
 		}
 
         /// <summary>
@@ -289,8 +289,8 @@ namespace App.Dialogs
         /// <value>The identity.</value>
         public string Identity
 		{
-			get { return securityControl.A(); }
-			set { securityControl.A(value); }
+			get { return securityControl.GetIdentity(); }
+			set { securityControl.SetIdentity(value); }
 		}
 
         /// <summary>
@@ -299,8 +299,8 @@ namespace App.Dialogs
         /// <value>The password.</value>
         public string Password
 		{
-			get { return securityControl.a(); }
-			set { securityControl.a(value); }
+			get { return securityControl.GetPassword(); }
+			set { securityControl.SetPassword(value); }
 		}
 
         /// <summary>
@@ -309,8 +309,8 @@ namespace App.Dialogs
         /// <value>The client certificate.</value>
         public string ClientCertificate
 		{
-			get { return securityControl.B(); }
-			set { securityControl.B(value); }
+			get { return securityControl.GetClientCertificate(); }
+			set { securityControl.SetClientCertificate(value); }
 		}
 
         /// <summary>
@@ -319,8 +319,8 @@ namespace App.Dialogs
         /// <value>The WPA protocol.</value>
         public int WpaProtocol
 		{
-			get { return securityControl.C(); }
-			set { securityControl.C(value); }
+			get { return securityControl.GetWpaProtocol(); }
+			set { securityControl.SetWpaProtocol(value); }
 		}
 
         /// <summary>
@@ -329,8 +329,8 @@ namespace App.Dialogs
         /// <value>The SIM code.</value>
         public string SimCode
 		{
-			get { return securityControl.b(); }
-			set { securityControl.b(value); }
+			get { return securityControl.GetSimCode(); }
+			set { securityControl.SetSimCode(value); }
 		}
 
         /// <summary>
@@ -339,8 +339,8 @@ namespace App.Dialogs
         /// <value>The hotspot login.</value>
         public string WisprLogin
 		{
-			get { return securityControl.C(); }
-			set { securityControl.C(value); }
+			get { return securityControl.GetWisprLogin(); }
+			set { securityControl.SetWisprLogin(value); }
 		}
 
         /// <summary>
@@ -349,8 +349,8 @@ namespace App.Dialogs
         /// <value>The hotspot password.</value>
         public string WisprPassword
 		{
-			get { return securityControl.c(); }
-			set { securityControl.c(value); }
+			get { return securityControl.GetWisprPassword(); }
+			set { securityControl.SetWisprPassword(value); }
 		}
 
         #endregion Interface Properties

@@ -211,9 +211,9 @@ namespace App.Export
         destFile = sfd.B();
 
         // If the chosen filter index is not in the table, StyleExporting keeps its previous value.
-        if (ht.ContainsKey(sfd.A()))
+        if (ht.ContainsKey(sfd.FilterIndex))
         {
-          StyleExporting = (ExportFormat)ht[sfd.A()];
+          StyleExporting = (ExportFormat)ht[sfd.FilterIndex];
         }
       }
 

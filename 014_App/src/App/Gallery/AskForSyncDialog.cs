@@ -35,6 +35,12 @@ namespace App.Gallery
 			}
 		}
 
+        public AskForSyncDialog()
+        {
+            InitializeComponent();
+            App.Localization.ControlLocalizer.Localize(App.Logging.Localizer2.Localizer, this);
+        }
+
         /// <summary>
         /// Widens the form when the checkbox would come within 20 pixels of the Now button, then
         /// shrinks or grows it to fit the wrapped text.

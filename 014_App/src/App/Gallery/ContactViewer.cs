@@ -32,7 +32,7 @@ namespace App.Gallery
     private int currentTop;
     private Contact contact;
     private bool locked;
-    private k.ContactCaps caps;
+    private k.Capabilities caps;
     private int lastWidth;
     private int lineHeight;
     private System.ComponentModel.IContainer components = null;
@@ -55,7 +55,7 @@ namespace App.Gallery
     /// Applies the contact only while the viewer is unlocked and returns whether it did; when
     /// locked, the stored contact and caps stay as they were.
     /// </summary>
-    public bool TrySetContact(k.ContactCaps caps, Contact contact)
+    public bool TrySetContact(k.Capabilities caps, Contact contact)
     {
       bool returnValue = false;
       if (!locked)

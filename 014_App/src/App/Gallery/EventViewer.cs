@@ -8,7 +8,7 @@ using App.Logging;
 
 namespace App.Gallery
 {
-  public class EventViewer : System.Windows.Forms.UserControl
+  public partial class EventViewer : System.Windows.Forms.UserControl
   {
     private PhoneForm phone = null;
     private System.ComponentModel.IContainer components = null;

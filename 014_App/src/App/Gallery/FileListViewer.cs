@@ -16,7 +16,7 @@ namespace App.Gallery
     private PhoneForm phone;
     private bool stateFlag;
     private PhoneBase connectedPhone;
-    private global::M.E phoneDriver;
+    private global::K.FileSystemAccess phoneDriver;
     private ArrayList tempFiles;
     private int itemCount;
     private System.ComponentModel.IContainer components = null;

@@ -51,7 +51,7 @@ namespace App.Gallery
         {
             // Sync folders and non-browsable nodes get no menu; the whole subtree is updated
             // recursively.
-            if (parent.node_browsable && !syncFlag)
+            if (parent.IsSyncSource && !syncFlag)
             {
                 this.ContextMenuStrip = iMenu;
             }
@@ -72,7 +72,7 @@ namespace App.Gallery
         {
             // Depth-first search that checks this node before its children; it returns null when
             // no node matches.
-            if (parent.node_id == iId)
+            if (parent.Id == iId)
                 return this;
 
             foreach (FolderTreeNode tanChild in this.Nodes)
@@ -92,7 +92,7 @@ namespace App.Gallery
             // wins. The node itself is never checked.
             foreach (FolderTreeNode tanChild in this.Nodes)
             {
-                if (tanChild.parent.node_browsable)
+                if (tanChild.parent.IsSyncSource)
                     return tanChild;
             }
 

@@ -928,7 +928,7 @@ namespace App.Gallery
       {
         checked
         {
-          global::Metrics.A(global::Metrics.MetricKind.IconWidth);
+          global::M.Metrics.GetSystemMetric(global::M.Metrics.MetricKind.IconWidth);
           int t = 75;
           return t;
         }

@@ -7,7 +7,7 @@ namespace App.Gallery
     {
         private System.Timers.Timer refreshTimer;
         private FolderNodeUpdatedHandler folderNodeUpdated;
-        protected global::App.Contacts.e folder;
+        protected global::Connections.FileFolder folder;
 
         private void RestartTimer()
         {
@@ -32,13 +32,13 @@ namespace App.Gallery
                     return found;
                 }
             }
-            if (iName == this.folder.A()) {
+            if (iName == this.folder.FullName) {
                 return this;
             }
             return null;
         }
 
-        public global::App.Contacts.e Folder
+        public global::Connections.FileFolder Folder
         {
             get
             {

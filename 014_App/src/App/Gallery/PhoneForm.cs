@@ -32,8 +32,8 @@ namespace App.Gallery
         private const int LvirLabel = 2;
         private const int SwRestore = 9;
 
-        private g viewState;
-        protected global::Calls.ForwardingService fileSource;
+        private ViewType viewState;
+        protected global::Drivers.DialCenter fileSource;
         internal ProgressForm syncProgress;
         private LocalizedTreeNode dropTargetNode;
         private LocalizedTreeNode dragStartNode;
@@ -76,15 +76,15 @@ namespace App.Gallery
         private bool isConnected;
         private SessionState status;
         private long nextCheckTicks;
-        private global::App.CallLists.PhoneBase.A phoneMode;
-        private global::App.CallLists.PhoneBase.A phoneSubMode;
-        private global::M.E phoneDriver;
+        private global::App.CallLists.PhoneBase phoneMode;
+        private global::App.CallLists.PhoneBase.DeviceStatus phoneSubMode;
+        private global::K.FileSystemAccess phoneDriver;
         private static object dragSource;
         private static PhoneForm dragSourceForm;
         private Rectangle listViewRect;
         private bool isClosingAll;
         private bool aborting;
-        private global::k.I currentChannel;
+        private global::k.ChannelHandle currentChannel;
         private bool isLoaded;
         private ToolStripMenuItem toolStripMenuItemUtilities;
         private ToolStripMenuItem toolStripMenuItemAdvanced;
@@ -175,10 +175,10 @@ namespace App.Gallery
         private ColumnHeader columnHeader5;
         private CalendarControl calendar;
         private PhoneBookTreeNode filesRootNode;
-        private global::App.Contacts.e currentFolder;
-        private static global::Calls.D[] draggedFiles;
-        private global::Calls.D[] selectedDragFiles;
-        private global::Calls.D[] draggedFileSelection;
+        private global::Connections.FileFolder currentFolder;
+        private static global::App.Sims.FileEntry[] draggedFiles;
+        private global::App.Sims.FileEntry[] selectedDragFiles;
+        private global::App.Sims.FileEntry[] draggedFileSelection;
         private ArrayList droppedFiles;
         protected string[] pendingDropFiles;
         protected bool isDragAccepted;
@@ -191,7 +191,7 @@ namespace App.Gallery
 
         protected static Hashtable openForms = new Hashtable();
 
-        private void OnChannelChanged(global::k.I chnl, bool ignore)
+        private void OnChannelChanged(global::k.ChannelHandle chnl, bool ignore)
         {
             this.SetActiveChannel(chnl, ignore);
         }
@@ -202,7 +202,7 @@ namespace App.Gallery
         /// </summary>
         private AppError Backup(string iPath, global::App.Access.B.an categories)
         {
-            global::M.a.a usage = this.phone.j().u() ? global::M.a.a.ManageMemory : global::M.a.a.ManageMessages;
+            global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
             return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.A), false, this, iPath, categories);
         }
 
@@ -216,7 +216,7 @@ namespace App.Gallery
             try
             {
                 global::Dialer.DialerPanel.HangUp(((PhoneForm)iParams[0]).phone);
-                global::App.Access.B.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], (global::M.E)iParams[3], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+                global::App.Access.B.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
             }
             finally
             {
@@ -227,9 +227,9 @@ namespace App.Gallery
         /// <summary>
         /// Uses progress dialog mode 4, unlike the backup's 0.
         /// </summary>
-        private AppError Restore(string iPath, global::App.Access.B.an categories, global::M.E driverPhone)
+        private AppError Restore(string iPath, global::App.Access.B.an categories, global::K.FileSystemAccess driverPhone)
         {
-            global::M.a.a usage = this.phone.j().u() ? global::M.a.a.ManageMemory : global::M.a.a.ManageMessages;
+            global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
             return this.StartOperation(usage, Localize("LB_RESTORING_0"), 4, new OperationDelegate(this.RestoreWorker), false, this, iPath, categories, driverPhone);
         }
 
@@ -286,7 +286,7 @@ namespace App.Gallery
             if (this.akq != null)
                 this.akq = null;
             if (this.fileSource != null)
-                global::Calls.ForwardingService.A(ref this.fileSource);
+                global::Drivers.DialCenter.Release(ref this.fileSource);
         }
 
         private void OnCallsTreeAfterSelect(object sender, TreeViewEventArgs e)
@@ -319,14 +319,14 @@ namespace App.Gallery
         /// </summary>
         protected void OnCallItemsClick(object sender, EventArgs e)
         {
-            global::B.IEraseAleaSettings settings;
+            global::App.CallLists.CallRecordList settings;
             foreach (global::k.A item in this.aqj.SelectedItems)
             {
                 if (item != null && item.Call != null)
                 {
-                    settings = this.treeViewCalls.SelectedNode.Tag as global::B.IEraseAleaSettings;
+                    settings = this.treeViewCalls.SelectedNode.Tag as global::App.CallLists.CallRecordList;
                     if (settings != null)
-                        settings.A(settings.A(item.Call));
+                        settings.RemoveCall(item.Call);
                 }
             }
             this.RefreshAfterSelection();
@@ -366,14 +366,14 @@ namespace App.Gallery
 
         private void RefreshContactsIfConnected()
         {
-            if (this.phone.j() != null)
+            if (this.phone.Driver != null)
                 this.asf((object)null, (EventArgs)null);
         }
 
         protected void UpdateStatusLabel()
         {
             if (this.ala != null)
-                this.a(this.ala.s().ToUpper(), this.ala.g().Length, this.ala.i(), 0, 0);
+                this.a(this.ala.Name.ToUpper(), this.ala.Events.Length, this.ala.MaxEvents, 0, 0);
         }
 
         private AppError SynchronizeItems(bool updateItemsCounter, bool forceSynchronization)
@@ -409,9 +409,9 @@ namespace App.Gallery
             {
                 this.contextNode = (LocalizedTreeNode)e.Node;
                 this.contextNode.ContextMenu = new ContextMenu();
-                if (this.contextNode.Repository.Q() && this.contextNode.Repository.M())
+                if (this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.IsSyncSource)
                     this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.i)));
-                else if (!this.contextNode.Repository.Q() && this.contextNode.Repository.T() != "TRASH")
+                else if (!this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.Name != "TRASH")
                     this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.J)));
                 // Set to null rather than left empty, so nothing pops up.
                 if (this.contextNode.ContextMenu.MenuItems.Count == 0)
@@ -448,13 +448,13 @@ namespace App.Gallery
         private void OnEditEvent(object sender, EventArgs e)
         {
             MemoryStream backup;
-            global::B.ItemType editor;
+            EventEditorForm editor;
             foreach (EventListItem item in this.aqa.SelectedItems)
             {
                 backup = new MemoryStream();
-                item.Event.A(backup);
+                item.Event.Serialize(backup);
                 // The third argument is 2 when ala.n() is true, otherwise 1.
-                editor = new global::B.ItemType(item.Event, this.ala.I(), this.ala.n() ? 2 : 1, this.ala.s());
+                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
                 if (this.ShowModal(editor) != DialogResult.OK)
                     break;
                 // The preview shows the default view while the event is saved, then shows the
@@ -463,13 +463,13 @@ namespace App.Gallery
                 if (this.A(this.ala, item.Event) != null)
                 {
                     backup.Position = 0L;
-                    item.Event.a(backup);
+                    item.Event.Deserialize(backup);
                 }
                 else
                 {
                     item.RefreshSubItems();
                 }
-                this.ShowView(ViewType.Event, this.ala.n(), item);
+                this.ShowView(ViewType.Event, this.ala.CanWriteEvent, item);
                 break;
             }
         }
@@ -503,7 +503,7 @@ namespace App.Gallery
         /// </summary>
         private void OnEventsListDragEnter(object sender, DragEventArgs e)
         {
-            if (dragSource == sender || this.ala == null || !this.ala.n())
+            if (dragSource == sender || this.ala == null || !this.ala.CanWriteEvent)
                 this.draggedEventFiles = null;
             else
                 this.A(e);
@@ -551,18 +551,18 @@ namespace App.Gallery
         protected void OnOpenEvents(object sender, EventArgs e)
         {
             MemoryStream backup;
-            global::B.ItemType editor;
+            EventEditorForm editor;
             foreach (EventListItem item in this.aqa.SelectedItems)
             {
                 backup = new MemoryStream();
-                item.Event.A(backup);
-                editor = new global::B.ItemType(item.Event, this.ala.I(), this.ala.n() ? 2 : 1, this.ala.s());
+                item.Event.Serialize(backup);
+                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
                     if (this.A(this.ala, item.Event) != null)
                     {
                         backup.Position = 0L;
-                        item.Event.a(backup);
+                        item.Event.Deserialize(backup);
                     }
                     else
                     {
@@ -626,12 +626,12 @@ namespace App.Gallery
                 LocalizedTreeNode node = (LocalizedTreeNode)this.treeViewEvents.GetNodeAt(this.treeViewEvents.PointToClient(new Point(e.X, e.Y)));
                 if (node != null)
                 {
-                    if (node.Repository.h())
+                    if (node.Repository.IsTrash)
                     {
                         if ((object)dragSourceForm != (object)this)
                             node = null;
                     }
-                    else if (!node.Repository.n() || !node.Repository.H())
+                    else if (!node.Repository.CanWriteEvent || !node.Repository.Synchronized)
                     {
                         node = null;
                     }
@@ -652,7 +652,7 @@ namespace App.Gallery
                 e.Effect = DragDropEffects.None;
                 return;
             }
-            e.Effect = this.dropTargetNode.Repository.h() ? DragDropEffects.Move : DragDropEffects.Copy;
+            e.Effect = this.dropTargetNode.Repository.IsTrash ? DragDropEffects.Move : DragDropEffects.Copy;
         }
 
         /// <summary>
@@ -691,12 +691,12 @@ namespace App.Gallery
 
         protected void RefreshPhoneData()
         {
-            this.phone.N();
+            this.phone.SavePhoneInfo();
         }
 
         private void RefreshPhoneIfConnected()
         {
-            if (this.phone.j() != null || this.phone.k() != null)
+            if (this.phone.Driver != null || this.phone.LinkedPhone != null)
                 this.l((object)null, (EventArgs)null);
         }
 
@@ -860,7 +860,7 @@ namespace App.Gallery
             if (this.alt != null)
             {
                 global::M.Metrics.A(this.apz, false);
-                foreach (Contact contact in this.alt.H())
+                foreach (Contact contact in this.alt.Contacts)
                     this.apz.Items.Add(new global::Contacts.ContactListItem(contact, this.alt));
                 global::M.Metrics.A(this.apz, true);
             }
@@ -874,10 +874,10 @@ namespace App.Gallery
         {
             if (this.alt != null)
             {
-                int count = this.alt.H().Length;
-                int capacity = this.alt.J();
+                int count = this.alt.Contacts.Length;
+                int capacity = this.alt.MaxContacts;
                 string source = this.contactSource.ToUpper();
-                if (this.alt.k() != null && this.alt.k().GetType() == typeof(global::c.C))
+                if (this.alt.GetType() == typeof(global::ChangeTracking.MapiContactRepository))
                 {
                     source = "MAPI";
                     capacity = 0;
@@ -905,15 +905,15 @@ namespace App.Gallery
         {
             if (this.alt != null)
             {
-                this.A(this.alt, this.apz.D());
-                this.a(this.alt, (int)this.apz.D());
+                this.A(this.alt, this.apz.HeaderColumnItem);
+                this.a(this.alt, (int)this.apz.OrderSort);
                 ArrayList fields = this.evf(this.alt);
                 if (fields != null)
                 {
                     int index = 0;
                     foreach (global::Contacts.ContactField field in fields)
                     {
-                        if (this.alt.Q() == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                        if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
                             field.Width = 100;
                         else
                             field.Width = this.apz.Columns[index++].Width;
@@ -925,7 +925,7 @@ namespace App.Gallery
         private void RefreshDeviceContacts()
         {
             if (this.phone != null && this.IsDisplayAllsContacts)
-                this.A("DEVICE", true, this.phone.o() && this.A("SIM", false, false).h() || this.phone.q() && this.A("PHONE", false, false).h());
+                this.A("DEVICE", true, this.phone.HasSimContacts && this.A("SIM", false, false).CanWriteContact || this.phone.HasPhoneContacts && this.A("PHONE", false, false).CanWriteContact);
         }
 
         /// <summary>
@@ -1016,7 +1016,7 @@ namespace App.Gallery
                 }
                 if (node != null)
                 {
-                    if (node.Repository.I())
+                    if (node.Repository.IsTrash)
                     {
                         if ((object)dragSourceForm != (object)this)
                         {
@@ -1024,7 +1024,7 @@ namespace App.Gallery
                             Trace.Write(" s_OutPhoneDragSource!=this");
                         }
                     }
-                    else if (!node.Repository.h())
+                    else if (!node.Repository.CanWriteContact)
                     {
                         this.contactDropNode = null;
                         Trace.Write(" CanWriteContact=false");
@@ -1038,7 +1038,7 @@ namespace App.Gallery
                 if (this.contactDropNode == null)
                     effect = DragDropEffects.None;
                 else
-                    effect = this.contactDropNode.Repository.I() ? DragDropEffects.Move : DragDropEffects.Copy;
+                    effect = this.contactDropNode.Repository.IsTrash ? DragDropEffects.Move : DragDropEffects.Copy;
             }
             else
             {
@@ -1107,7 +1107,7 @@ namespace App.Gallery
                 try
                 {
                     DragDropEffects effects = DragDropEffects.Copy;
-                    if (this.alt != null && this.alt.h())
+                    if (this.alt != null && this.alt.CanWriteContact)
                         effects |= DragDropEffects.Move;
                     this.apz.DoDragDrop(data, effects);
                 }
@@ -1171,7 +1171,7 @@ namespace App.Gallery
             try
             {
                 DragDropEffects effects = DragDropEffects.Copy;
-                if (this.alt != null && this.alt.h())
+                if (this.alt != null && this.alt.CanWriteContact)
                     effects |= DragDropEffects.Move;
                 this.apz.DoDragDrop(data, effects);
             }
@@ -1217,10 +1217,10 @@ namespace App.Gallery
             this.contactDropEffect = DragDropEffects.None;
             this.ClearPendingPastes();
             bool hasRoom = false;
-            if (this.alt != null && this.alt.H() != null && this.alt.h())
+            if (this.alt != null && this.alt.Contacts != null && this.alt.CanWriteContact)
             {
-                int count = this.alt.H().Length;
-                int capacity = this.alt.J();
+                int count = this.alt.Contacts.Length;
+                int capacity = this.alt.MaxContacts;
                 if (count < capacity)
                     hasRoom = true;
             }
@@ -1282,7 +1282,7 @@ namespace App.Gallery
                         node.IsSync = false;
                 }
                 this.syncFolderNode.IsSync = true;
-                this.syncedFolderId = this.syncFolderNode.Repository.p();
+                this.syncedFolderId = this.syncFolderNode.Repository.Id;
             }
         }
 
@@ -1358,7 +1358,7 @@ namespace App.Gallery
         protected void OnSendContactMessage(object sender, EventArgs e)
         {
             global::Contacts.ContactListItem item = this.apz.SelectedItems[0] as global::Contacts.ContactListItem;
-            if (item != null && item.Contact != null && item.Contact.d().Length > 0)
+            if (item != null && item.Contact != null && item.Contact.PhoneNumbers.Length > 0)
             {
                 global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
                 if (dialer != null && dialer.PickContact(item.Contact))
@@ -1423,18 +1423,18 @@ namespace App.Gallery
         /// </summary>
         private void MergeContactsWorker(object[] iParams)
         {
-            global::c.ContactMerger merger = (global::c.ContactMerger)iParams[0];
+            global::ChangeTracking.ContactMerger merger = (global::ChangeTracking.ContactMerger)iParams[0];
             this.progressDialog.SetAbortVisible(false);
-            this.alt.F();
-            this.progressDialog.SetCancelCallback(new SyncProgressForm.CancelCallback(merger.A));
+            this.alt.BeginBatch();
+            this.progressDialog.SetCancelCallback(new SyncProgressForm.CancelCallback(merger.Cancel));
             try
             {
-                merger.A(new global::c.ContactMerger.a(this.OnMergeProgress));
-                merger.B();
+                merger.Progress += new global::ChangeTracking.ContactMerger.ProgressHandler(this.OnMergeProgress);
+                merger.CommitChanges();
             }
             finally
             {
-                this.alt.f();
+                this.alt.EndBatch();
             }
         }
 
@@ -1471,12 +1471,12 @@ namespace App.Gallery
         {
             string pattern = (string)iParams[0];
             string prefix = (string)iParams[1];
-            this.alt.F();
+            this.alt.BeginBatch();
             try
             {
                 int count = this.apz.SelectedItems.Count;
                 int index = 1;
-                global::k.ContactCaps caps;
+                global::k.Capabilities caps;
                 foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
                 {
                     this.progressDialog.ProgressStep = index;
@@ -1484,18 +1484,18 @@ namespace App.Gallery
                     this.SetProgress(-1, -1);
                     if (this.aborting)
                         break;
-                    caps = item.ContactRepository.i();
+                    caps = item.ContactRepository.Caps;
                     if (item.Contact.D(pattern, prefix, caps))
                     {
-                        this.progressMessage = string.Format(Localize("MG_UPDATING_0"), item.Contact.F());
-                        item.ContactRepository.a(item.Contact);
+                        this.progressMessage = string.Format(Localize("MG_UPDATING_0"), item.Contact.FullName);
+                        item.ContactRepository.SaveContact(item.Contact);
                     }
                     index++;
                 }
             }
             finally
             {
-                this.alt.f();
+                this.alt.EndBatch();
             }
         }
 
@@ -1516,11 +1516,11 @@ namespace App.Gallery
             {
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncContacts), null, null);
-                global::M.a.a usage = default(global::M.a.a);
-                if (this.phone.j() != null)
-                    usage |= this.phone.j().s();
-                if (this.phone.k() != null)
-                    usage |= this.phone.k().s();
+                global::M.SessionHandler.ChannelUsageType usage = default(global::M.SessionHandler.ChannelUsageType);
+                if (this.phone.SimContacts != null)
+                    usage |= this.phone.SimContacts.ChannelUsage;
+                if (this.phone.PhoneContacts != null)
+                    usage |= this.phone.PhoneContacts.ChannelUsage;
                 error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.asf), false, new object[0]);
                 this.RefreshContactsTree();
                 this.eur(updateItemsCounter, false);
@@ -1537,23 +1537,23 @@ namespace App.Gallery
         /// company, nickname, e-mail, each used only if the caps allow it and it is non-empty. The
         /// UNTITLED check applies to the name only. Returns "" when nothing qualifies.
         /// </summary>
-        private string GetDisplayText(string defaultText, Contact contact, global::k.ContactCaps Caps)
+        private string GetDisplayText(string defaultText, Contact contact, global::k.Capabilities Caps)
         {
             if (string.IsNullOrEmpty(defaultText) || defaultText.CompareTo("UNTITLED") == 0)
             {
                 string text = "";
-                if (Caps.B(global::k.ContactCaps.CapsFlag.Name) > 0 && !string.IsNullOrEmpty(contact.D()) && contact.D().CompareTo("UNTITLED") != 0)
-                    text = contact.D();
-                else if (Caps.B(global::k.ContactCaps.CapsFlag.FirstName) > 0 && !string.IsNullOrEmpty(contact.E()))
-                    text = contact.E();
-                else if (Caps.B(global::k.ContactCaps.CapsFlag.FullName) > 0 && !string.IsNullOrEmpty(contact.g()))
-                    text = contact.g();
-                else if (Caps.B(global::k.ContactCaps.CapsFlag.Company) > 0 && !string.IsNullOrEmpty(contact.h()))
-                    text = contact.h();
-                else if (Caps.B(global::k.ContactCaps.CapsFlag.Nickname) > 0 && !string.IsNullOrEmpty(contact.J()))
-                    text = contact.J();
-                else if (Caps.B(global::k.ContactCaps.CapsFlag.Email) > 0 && !string.IsNullOrEmpty(contact.I()))
-                    text = contact.I();
+                if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.Name) && !string.IsNullOrEmpty(contact.Name) && contact.Name.CompareTo("UNTITLED") != 0)
+                    text = contact.Name;
+                else if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.FirstName) && !string.IsNullOrEmpty(contact.FirstName))
+                    text = contact.FirstName;
+                else if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.FullName) && !string.IsNullOrEmpty(contact.FullName))
+                    text = contact.FullName;
+                else if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.Company) && !string.IsNullOrEmpty(contact.Company))
+                    text = contact.Company;
+                else if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.Nickname) && !string.IsNullOrEmpty(contact.Nickname))
+                    text = contact.Nickname;
+                else if (Caps.IsSupported(global::k.Capabilities.CapabilityFlag.Email) && !string.IsNullOrEmpty(contact.PrefEMail))
+                    text = contact.PrefEMail;
                 return text;
             }
             return defaultText;
@@ -1561,7 +1561,7 @@ namespace App.Gallery
 
         public static bool IsPhoneOpen(global::App.CallLists.PhoneBase iPhone)
         {
-            return openForms.ContainsKey(iPhone.B());
+            return openForms.ContainsKey(iPhone.DeviceId);
         }
 
         public static PhoneForm FindBySerialNumber(string serialNumber)
@@ -1584,18 +1584,18 @@ namespace App.Gallery
         private static PhoneForm OpenForm(global::App.CallLists.PhoneBase iPhone, bool sync)
         {
             PhoneForm form;
-            if (iPhone.j() != null)
+            if (iPhone.LinkedPhone != null)
             {
                 global::App.CallLists.PhoneBase key = iPhone;
-                if (IsPhoneOpen(iPhone.j()))
-                    key = iPhone.j();
-                form = (PhoneForm)openForms[key.B()];
-                if (form != null && form.CurrentPhone != null && form.CurrentPhone.k() != iPhone.k())
+                if (IsPhoneOpen(iPhone.LinkedPhone))
+                    key = iPhone.LinkedPhone;
+                form = (PhoneForm)openForms[key.DeviceId];
+                if (form != null && form.CurrentPhone != null && form.CurrentPhone.IsConnected != iPhone.IsConnected)
                     form.CurrentPhone = iPhone;
             }
             else
             {
-                form = (PhoneForm)openForms[iPhone.B()];
+                form = (PhoneForm)openForms[iPhone.DeviceId];
             }
             if (form != null)
             {
@@ -1615,7 +1615,7 @@ namespace App.Gallery
             else
             {
                 form = new PhoneForm(iPhone);
-                openForms.Add(iPhone.B(), form);
+                openForms.Add(iPhone.DeviceId, form);
             }
             if (sync)
                 form.H1();
@@ -1655,7 +1655,7 @@ namespace App.Gallery
 
         public static void CloseForPhone(global::App.CallLists.PhoneBase phone)
         {
-            PhoneForm form = (PhoneForm)openForms[phone.B()];
+            PhoneForm form = (PhoneForm)openForms[phone.DeviceId];
             if (form != null)
             {
                 form.isClosingAll = true;
@@ -1692,14 +1692,14 @@ namespace App.Gallery
         /// </summary>
         private void ResetPhone()
         {
-            this.phone.n();
+            this.phone.ClearMsgMgr();
             this.K();
             this.h();
             this.RefreshPhoneData();
             this.ReleaseFileSource();
             if (this.InvokeRequired)
             {
-                this.Invoke(new global::App.CallLists.PhoneBase.e(this.S));
+                this.Invoke(new global::App.CallLists.PhoneBase.PhoneChangedHandler(this.S));
                 return;
             }
             this.S();
@@ -1711,8 +1711,8 @@ namespace App.Gallery
         /// </summary>
         public void SaveContactColumns()
         {
-            this.fileColumns.Column = this.aqe.D();
-            this.fileColumns.Order = (int)this.aqe.D();
+            this.fileColumns.Column = this.aqe.HeaderColumnItem;
+            this.fileColumns.Order = (int)this.aqe.OrderSort;
             for (int i = 0; i < this.fileColumns.ColumnNumber; i++)
             {
                 if (i < this.aqe.Columns.Count)
@@ -1739,8 +1739,8 @@ namespace App.Gallery
 
         private void SaveColumns(ColumnSettings settings)
         {
-            settings.Column = this.apt.D();
-            settings.Order = (int)this.apt.D();
+            settings.Column = this.apt.HeaderColumnItem;
+            settings.Order = (int)this.apt.OrderSort;
             for (int i = 0; i < settings.ColumnNumber; i++)
             {
                 if (i < this.apt.Columns.Count)
@@ -1764,8 +1764,8 @@ namespace App.Gallery
         {
             if (this.eventsGroup == PhoneGroup.Events)
             {
-                this.eventsColumns.Column = this.aqa.D();
-                this.eventsColumns.Order = (int)this.aqa.D();
+                this.eventsColumns.Column = this.aqa.HeaderColumnItem;
+                this.eventsColumns.Order = (int)this.aqa.OrderSort;
                 for (int i = 0; i < this.eventsColumns.ColumnNumber; i++)
                 {
                     if (i < this.aqa.Columns.Count)
@@ -1775,8 +1775,8 @@ namespace App.Gallery
             }
             if (this.eventsGroup == PhoneGroup.Todos)
             {
-                this.todosColumns.Column = this.aqa.D();
-                this.todosColumns.Order = (int)this.aqa.D();
+                this.todosColumns.Column = this.aqa.HeaderColumnItem;
+                this.todosColumns.Order = (int)this.aqa.OrderSort;
                 for (int i = 0; i < this.todosColumns.ColumnNumber; i++)
                 {
                     if (i < this.aqa.Columns.Count)
@@ -1787,8 +1787,8 @@ namespace App.Gallery
 
         public void SaveCallColumns()
         {
-            this.callsColumns.Column = this.aqj.D();
-            this.callsColumns.Order = (int)this.aqj.D();
+            this.callsColumns.Column = this.aqj.HeaderColumnItem;
+            this.callsColumns.Order = (int)this.aqj.OrderSort;
             for (int i = 0; i < this.callsColumns.ColumnNumber; i++)
             {
                 if (i < this.aqj.Columns.Count)
@@ -1812,9 +1812,9 @@ namespace App.Gallery
                 return;
             this.formUpdating = false;
             if (this.anr != null)
-                this.anr.A(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.anr.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
             if (this.anq != null)
-                this.anq.A(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
+                this.anq.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
         }
 
         /// <summary>
@@ -1825,38 +1825,38 @@ namespace App.Gallery
             this.formUpdating = true;
             if (this.apt != null)
             {
-                this.apt.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-                this.apt.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-                this.apt.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-                this.apt.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+                this.apt.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.apt.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.apt.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.apt.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
             if (this.apz != null)
             {
-                this.apz.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-                this.apz.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-                this.apz.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-                this.apz.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+                this.apz.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.apz.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.apz.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.apz.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
             if (this.aqe != null)
             {
-                this.aqe.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-                this.aqe.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-                this.aqe.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-                this.aqe.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+                this.aqe.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.aqe.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.aqe.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.aqe.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
             if (this.aqa != null)
             {
-                this.aqa.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-                this.aqa.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-                this.aqa.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-                this.aqa.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+                this.aqa.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.aqa.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.aqa.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.aqa.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
             if (this.aqj != null)
             {
-                this.aqj.D(Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-                this.aqj.d(Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-                this.aqj.e(Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-                this.aqj.F(Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+                this.aqj.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.aqj.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.aqj.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.aqj.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
         }
 
@@ -2115,14 +2115,14 @@ namespace App.Gallery
         /// released in finally. Any exception, including a missing j() device, comes back as an
         /// AppError instead of being thrown.
         /// </summary>
-        public AppError RunOperationWithUsage(global::M.a.a iUsage, OperationDelegate iDlgt, params object[] iParams)
+        public AppError RunOperationWithUsage(global::M.SessionHandler.ChannelUsageType iUsage, OperationDelegate iDlgt, params object[] iParams)
         {
             this.aborting = false;
             try
             {
-                global::Calls.d device = this.phone.j();
+                global::Drivers.DriverBridge device = this.phone.ChannelProvider;
                 if (device == null)
-                    throw new global::p.I();
+                    throw new global::M.NotConnectedException();
                 this.currentChannel = ((global::O.d)device).B(iUsage, "outphone");
                 try
                 {
@@ -2141,7 +2141,7 @@ namespace App.Gallery
             return null;
         }
 
-        public AppError StartOperation(global::M.a.a iUsage, string iText, int syncFiles, OperationDelegate iDlgt, bool iConnect, params object[] iParams)
+        public AppError StartOperation(global::M.SessionHandler.ChannelUsageType iUsage, string iText, int syncFiles, OperationDelegate iDlgt, bool iConnect, params object[] iParams)
         {
             return this.RunWithProgress(iUsage, iText, syncFiles, iDlgt, iConnect, iParams);
         }
@@ -2154,7 +2154,7 @@ namespace App.Gallery
         /// returned error is the one the worker stored in the context.
         /// </summary>
         private AppError RunWithProgress(
-            global::M.a.a iUsage,
+            global::M.SessionHandler.ChannelUsageType iUsage,
             string iText,
             int syncFiles,
             OperationDelegate iDlgt,
@@ -2163,28 +2163,28 @@ namespace App.Gallery
         {
             this.aborting = false;
             this.progressDialog = new SyncProgressForm(this, new SyncProgressForm.CancelCallback(this.OnProgressCancel), syncFiles);
-            this.progressDialog.Text = string.Format(iText, (object)this.phone.b());
+            this.progressDialog.Text = string.Format(iText, (object)this.phone.Name);
             this.progressDialog.ReportProgress(Localize("MG_CONNECTING___"), "", 0, 0);
             // The user-action prompt and the abort visibility apply only to ManageMemory
             // operations on a phone whose j() is present.
-            if (this.phone.j() != null && iUsage == global::M.a.a.ManageMemory)
+            if (this.phone.DriverFile != null && iUsage == global::M.SessionHandler.ChannelUsageType.ContainerFileSystem)
             {
                 switch (syncFiles)
                 {
                     case 1:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("WRITE_FILE_REQUIRE_USER_ACTION");
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("WRITE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 2:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("READ_FILE_REQUIRE_USER_ACTION");
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("READ_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 3:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.j().b().e("DELETE_FILE_REQUIRE_USER_ACTION");
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("DELETE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                 }
-                if (this.phone.j() != null && syncFiles == 0)
-                    this.progressDialog.SetAbortVisible(!this.phone.j().h());
-                if (this.phone.K() != null && syncFiles == 0)
-                    this.progressDialog.SetAbortVisible(!this.phone.K().h());
+                if (this.phone.FileSystem != null && syncFiles == 0)
+                    this.progressDialog.SetAbortVisible(!this.phone.FileSystem.AutoSync);
+                if (this.phone.FileSystem2 != null && syncFiles == 0)
+                    this.progressDialog.SetAbortVisible(!this.phone.FileSystem2.AutoSync);
             }
             AsyncCallContext context = new AsyncCallContext();
             context.Callback = iDlgt;
@@ -2250,12 +2250,12 @@ namespace App.Gallery
                 while (!this.progressDialog.Created)
                     Thread.Sleep(10);
             }
-            global::Calls.d device = this.phone.j();
+            global::Drivers.DriverBridge device = this.phone.ChannelProvider;
             try
             {
                 // A missing j() device ends up as an AppError through the general catch below.
                 if (device == null)
-                    throw new global::p.I();
+                    throw new global::M.NotConnectedException();
                 this.currentChannel = ((global::O.d)device).B(context.Usage, "outphone");
                 try
                 {
@@ -2298,7 +2298,7 @@ namespace App.Gallery
         /// Lets code running inside an operation replace the channel that a cancel will target.
         /// ignore is passed on to the dialog only while one is open.
         /// </summary>
-        public void SetActiveChannel(global::k.I chnl, bool ignore)
+        public void SetActiveChannel(global::k.ChannelHandle chnl, bool ignore)
         {
             this.currentChannel = chnl;
             if (this.progressDialog == null)
@@ -2315,7 +2315,7 @@ namespace App.Gallery
             this.aborting = true;
             // The field is copied first because the worker thread may set it to null between the
             // test and the call.
-            global::k.I channel = this.currentChannel;
+            global::k.ChannelHandle channel = this.currentChannel;
             if (channel != null)
                 channel.e();
             if (this.CancelEvt != null)
@@ -2398,7 +2398,7 @@ namespace App.Gallery
         /// </summary>
         protected void UpdateTitle()
         {
-            this.Text = string.Format("{0} ({1})", (object)this.phone.b(), (object)Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
+            this.Text = string.Format("{0} ({1})", (object)this.phone.Name, (object)Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
             this.UpdateStatus();
         }
 
@@ -2413,7 +2413,7 @@ namespace App.Gallery
         /// </summary>
         private void OnPresenceTimerTick(object sender, EventArgs e)
         {
-            bool connected = this.phone.d();
+            bool connected = this.phone.IsConnected;
             if (connected != this.isConnected)
             {
                 this.isConnected = connected;
@@ -2435,7 +2435,7 @@ namespace App.Gallery
                 }
                 // Ready when the phone can manage messages, or when the phone or its j() device
                 // reports both d() and X(). Otherwise the phone is busy.
-                if (this.phone.j(global::M.a.a.ManageMessages) || (this.phone.d() && this.phone.X() || this.phone.j() != null && this.phone.j().d() && this.phone.j().X()))
+                if (this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms) || (this.phone.IsConnected && this.phone.IsMassStorageDevice || this.phone.LinkedPhone != null && this.phone.LinkedPhone.IsConnected && this.phone.LinkedPhone.IsMassStorageDevice))
                     state = SessionState.PhoneReady;
                 else
                     state = SessionState.PhoneBusy;
@@ -2446,11 +2446,11 @@ namespace App.Gallery
             }
             // The form is refreshed only when the state, the j() mode or the j() sub-mode changes,
             // so an unchanged tick does no UI work.
-            if (state != this.status || this.phoneMode != this.phone.j() || this.phone.j() != null && this.phoneSubMode != this.phone.j().j())
+            if (state != this.status || this.phoneMode != this.phone.LinkedPhone || this.phone.LinkedPhone != null && this.phoneSubMode != this.phone.LinkedPhone.Status)
             {
                 this.status = state;
-                this.phoneMode = this.phone.j();
-                this.phoneSubMode = this.phone.j() != null ? this.phone.j().j() : default(global::App.CallLists.PhoneBase.A);
+                this.phoneMode = this.phone.LinkedPhone;
+                this.phoneSubMode = this.phone.LinkedPhone != null ? this.phone.LinkedPhone.Status : default(global::App.CallLists.PhoneBase.DeviceStatus);
                 this.c1();
                 this.UpdateStatus();
             }
@@ -2526,10 +2526,10 @@ namespace App.Gallery
                         S pictureItem = (S)item;
                         if (pictureItem.File != null)
                         {
-                            this.pictureViewer.FileName = pictureItem.File.a();
+                            this.pictureViewer.FileName = pictureItem.File.FileName;
                             this.pictureViewer.FileSize = pictureItem.FileSize;
-                            this.pictureViewer.FileType = pictureItem.File.A();
-                            if (pictureItem.File.e() == null || !synchronized || !this.pictureViewer.fgz(pictureItem.File.e()))
+                            this.pictureViewer.FileType = pictureItem.File.Extension;
+                            if (!pictureItem.File.Synchronized || !synchronized || !this.pictureViewer.fgz(pictureItem.File.CacheFilePath))
                                 this.pictureViewer.ApplyInfoVisibility(false, false);
                         }
                     }
@@ -2542,21 +2542,21 @@ namespace App.Gallery
                         S mediaItem = (S)item;
                         if (mediaItem.File != null)
                         {
-                            if (mediaItem.File.e() != null && synchronized)
+                            if (mediaItem.File.Synchronized && synchronized)
                             {
-                                if (this.aob.A(mediaItem.File.A(), mediaItem.File.e()))
+                                if (this.aob.A(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
                                     this.currentFolder.a();
                                     // The duration text uses the current culture and holds aob.A()
                                     // multiplied by 1000.
-                                    mediaItem.File.G(string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));
+                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));
                                 }
                             }
                             else
                             {
-                                this.aob.A(mediaItem.File.a());
+                                this.aob.A(mediaItem.File.FileName);
                                 this.aob.C(mediaItem.FileSize);
-                                this.aob.a(mediaItem.File.A());
+                                this.aob.a(mediaItem.File.Extension);
                                 this.aob.A(false, false, false);
                             }
                         }
@@ -2566,7 +2566,7 @@ namespace App.Gallery
                 case ViewType.Task:
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
-                        this.eventViewer.A(viewType, ((EventListItem)item).Event, this.ala.I());
+                        this.eventViewer.A(viewType, ((EventListItem)item).Event, this.ala.Caps);
                     break;
                 case ViewType.Contact:
                     this.splitContainerPictures.Panel2MinSize = 120;
@@ -2575,9 +2575,9 @@ namespace App.Gallery
                         global::Contacts.ContactListItem contactItem = (global::Contacts.ContactListItem)item;
                         if (contactItem != null && contactItem.Contact != null)
                         {
-                            global::k.ContactCaps caps = this.alt.i();
+                            global::k.Capabilities caps = this.alt.Caps;
                             if (contactItem.ContactRepository != null)
-                                caps = contactItem.ContactRepository.i();
+                                caps = contactItem.ContactRepository.Caps;
                             this.contactViewer.TrySetContact(caps, contactItem.Contact);
                         }
                     }
@@ -2593,26 +2593,26 @@ namespace App.Gallery
                             this.messageViewer.Visible = true;
                             // asb.I() and asb.i() bracket the update, with i() running even on
                             // failure. J() runs only when the update completes.
-                            if (!messageItem.MessageIdx.h())
+                            if (!messageItem.MessageIdx.IsRead)
                             {
-                                this.asb.I();
+                                this.asb.Open();
                                 try
                                 {
-                                    if (!messageItem.MessageIdx.L() && !messageItem.MessageIdx.h())
-                                        messageItem.MessageIdx.I(true);
+                                    if (!messageItem.MessageIdx.IsIncomplete && !messageItem.MessageIdx.IsRead)
+                                        this.asb.MarkRead(this.asb.GetMessage(messageItem.MessageIdx.MessageId), true);
                                     messageItem.fja();
-                                    if (messageItem.MessageIdx.l())
+                                    if (messageItem.MessageIdx.IsIncomplete)
                                     {
                                         messageItem.Font = new Font(this.apt.Font, FontStyle.Italic);
                                         messageItem.ForeColor = Color.Gray;
                                     }
                                     if (this.treeViewMessages.SelectedNode != null)
                                         ((FolderTreeNode2)this.treeViewMessages.SelectedNode).fjc();
-                                    this.asb.J();
+                                    this.phone.MsgMgr.SaveIndex();
                                 }
                                 finally
                                 {
-                                    this.asb.i();
+                                    this.asb.Close();
                                 }
                             }
                         }
@@ -2927,10 +2927,10 @@ namespace App.Gallery
                 this.UpdateItemCount(this.aqe);
                 string folderId = null;
                 if (this.treeViewFiles.SelectedNode != null)
-                    folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.A();
+                    folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.FullName;
                 this.treeViewFiles.BeginUpdate();
                 this.treeViewFiles.Nodes.Clear();
-                this.filesRootNode = new PhoneBookTreeNode(this.apl.D(), new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A));
+                this.filesRootNode = new PhoneBookTreeNode(this.apl.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A));
                 foreach (TreeNode node in this.filesRootNode.Nodes)
                     this.treeViewFiles.Nodes.Add(node);
                 this.treeViewFiles.EndUpdate();
@@ -2962,14 +2962,14 @@ namespace App.Gallery
         /// <summary>
         /// Does nothing and returns null unless g() is non-empty and J() is false.
         /// </summary>
-        private AppError SynchronizeFolder(global::App.Contacts.e iFolder)
+        private AppError SynchronizeFolder(global::Connections.FileFolder iFolder)
         {
             AppError error = null;
-            if (iFolder.g().Length > 0 && !iFolder.J())
+            if (iFolder.Name.Length > 0 && iFolder.Files.Length == 0)
             {
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-                error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.g), true, iFolder);
+                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.g), true, iFolder);
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             }
@@ -2981,11 +2981,11 @@ namespace App.Gallery
             return this.B(iSyncFilesContent, false);
         }
 
-        private AppError DownloadFiles(global::Calls.D[] iFiles)
+        private AppError DownloadFiles(global::App.Sims.FileEntry[] iFiles)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.h), true, iFiles, null);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.h), true, iFiles, null);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -2995,12 +2995,12 @@ namespace App.Gallery
         /// When every file already has E() true, the export runs directly with no progress dialog
         /// and no device channel. Otherwise it goes through the connected progress path.
         /// </summary>
-        private AppError ExportFiles(global::Calls.D[] iFiles, string iDestination)
+        private AppError ExportFiles(global::App.Sims.FileEntry[] iFiles, string iDestination)
         {
             bool allSynchronized = true;
-            foreach (global::Calls.D file in iFiles)
+            foreach (global::App.Sims.FileEntry file in iFiles)
             {
-                if (!file.E())
+                if (!file.Synchronized)
                 {
                     allSynchronized = false;
                     break;
@@ -3010,7 +3010,7 @@ namespace App.Gallery
                 return this.RunOperation(new OperationDelegate(this.I), iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.I), true, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.I), true, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3023,53 +3023,53 @@ namespace App.Gallery
         /// </summary>
         private void DeleteFilesWorker(object[] iParams)
         {
-            global::Calls.D[] files = (global::Calls.D[])iParams[0];
+            global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
-            this.apl.a();
+            this.apl.Open();
             try
             {
-                foreach (global::Calls.D file in files)
+                foreach (global::App.Sims.FileEntry file in files)
                 {
                     if (this.aborting)
                         throw new global::l.e();
-                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.A());
+                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.FileName);
                     try
                     {
-                        file.I((Exception)null);
+                        file.LastException = null;
                         this.progressDialog.ReportProgress(this.progressMessage, "", 0, 100);
-                        this.progressDialog.AddFileFiltered(file.A(), 1, 3, false);
-                        file.c();
+                        this.progressDialog.AddFileFiltered(file.FileName, 1, 3, false);
+                        this.currentFolder.DeleteFile(file);
                         this.progressDialog.ProgressStep = this.progressDialog.ProgressStep + 1;
                         this.progressDialog.CompleteFile(4, (AppError)null);
                     }
                     catch (Exception ex)
                     {
-                        file.I(ex);
+                        file.LastException = ex;
                         this.progressDialog.CompleteFile(4, new AppError(ex));
                     }
                 }
             }
             finally
             {
-                this.apl.B();
+                this.apl.Close();
             }
         }
 
-        private AppError DeleteFiles(global::Calls.D[] iFiles)
+        private AppError DeleteFiles(global::App.Sims.FileEntry[] iFiles)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_DELETING_FILES_FROM_0"), 3, new OperationDelegate(this.DeleteFilesWorker), true, iFiles, null);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DELETING_FILES_FROM_0"), 3, new OperationDelegate(this.DeleteFilesWorker), true, iFiles, null);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
         }
 
-        private AppError UploadFile(global::Calls.D iFile, string newFileName, bool bUpdateContent)
+        private AppError UploadFile(global::App.Sims.FileEntry iFile, string newFileName, bool bUpdateContent)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.J), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.J), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3085,10 +3085,10 @@ namespace App.Gallery
         private void CopyFilesToFolderWorker(object[] iParams)
         {
             string[] files = (string[])iParams[0];
-            global::App.Contacts.e folder = (global::App.Contacts.e)iParams[1];
+            global::Connections.FileFolder folder = (global::Connections.FileFolder)iParams[1];
             AppError[] errors = (AppError[])iParams[2];
             int index = 0;
-            this.apl.a();
+            this.apl.Open();
             try
             {
                 AppError error;
@@ -3105,7 +3105,7 @@ namespace App.Gallery
                         {
                             info = new FileInfo(file);
                             this.progressDialog.AddFileFiltered(Path.GetFileName(file), (int)info.Length, 4, false);
-                            folder.f(Path.GetFileName(file), stream);
+                            folder.AddFile(Path.GetFileName(file), stream);
                             this.progressDialog.CompleteFile(2, (AppError)null);
                         }
                         finally
@@ -3140,15 +3140,15 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.B();
+                this.apl.Close();
             }
         }
 
-        private AppError CopyFilesFromForm(PhoneForm iSourceForm, global::Calls.D[] iFiles, global::App.Contacts.e iDestination)
+        private AppError CopyFilesFromForm(PhoneForm iSourceForm, global::App.Sims.FileEntry[] iFiles, global::Connections.FileFolder iDestination)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMemory, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.K), true, iSourceForm, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.K), true, iSourceForm, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3169,8 +3169,8 @@ namespace App.Gallery
         /// </summary>
         private void OnFilesTreeBeforeExpand(object sender, TreeViewCancelEventArgs e)
         {
-            global::App.Contacts.e folder = ((PhoneBookTreeNode)e.Node).Folder;
-            if (!folder.J() && folder.I())
+            global::Connections.FileFolder folder = ((PhoneBookTreeNode)e.Node).Folder;
+            if (folder.Files.Length == 0 && folder.Source != null)
             {
                 AppError error = this.SynchronizeFolder(folder);
                 if (error != null)
@@ -3207,7 +3207,7 @@ namespace App.Gallery
         /// stored and timerDrop is started, so the copy runs on its tick after this drag event has
         /// returned. Files dragged from a PhoneForm are copied at once from dragSourceForm.
         /// </summary>
-        private void DropOnFolder(object sender, DragEventArgs e, global::App.Contacts.e dropFolder)
+        private void DropOnFolder(object sender, DragEventArgs e, global::Connections.FileFolder dropFolder)
         {
             if (this.droppedFiles != null && dropFolder != null)
             {
@@ -3220,7 +3220,7 @@ namespace App.Gallery
                 }
                 else
                 {
-                    global::Calls.D[] files = (global::Calls.D[])this.droppedFiles.ToArray(typeof(global::Calls.D));
+                    global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])this.droppedFiles.ToArray(typeof(global::App.Sims.FileEntry));
                     this.CopyFilesFromForm(dragSourceForm, files, dropFolder);
                     this.RefreshFileList(false);
                 }
@@ -3262,7 +3262,7 @@ namespace App.Gallery
         private void OnFilesTreeDragOver(object sender, DragEventArgs e)
         {
             TreeNode node = this.treeViewFiles.GetNodeAt(this.treeViewFiles.PointToClient(new Point(e.X, e.Y)));
-            global::App.Contacts.e folder = null;
+            global::Connections.FileFolder folder = null;
             if (node != null)
                 folder = ((PhoneBookTreeNode)node).Folder;
             this.a(sender, e, folder);
@@ -3302,13 +3302,13 @@ namespace App.Gallery
                 if (fileItemAt.HasLabel2)
                     str += fileItemAt.Label2;
                 bool flag = true;
-                if (this.toolTipItem != null && this.toolTipItem.ToolTipTitle == fileItemAt.File.a())
+                if (this.toolTipItem != null && this.toolTipItem.ToolTipTitle == fileItemAt.File.FileName)
                     flag = false;
                 if (flag && this.IsNewItemIndex(fileItemAt.Index))
                 {
                     this.toolTipItem.Active = true;
                     this.toolTipItem.ShowAlways = true;
-                    this.toolTipItem.ToolTipTitle = fileItemAt.File.a();
+                    this.toolTipItem.ToolTipTitle = fileItemAt.File.FileName;
                     this.toolTipItem.SetToolTip((Control)sender, str);
                 }
             }
@@ -3321,12 +3321,12 @@ namespace App.Gallery
             ArrayList arrayList = new ArrayList();
             foreach (S fileItem in this.aqe.SelectedItems)
             {
-                if (!fileItem.File.E())
+                if (!fileItem.File.Synchronized)
                     arrayList.Add((object)fileItem.File);
             }
             if (arrayList.Count <= 0)
                 return;
-            this.DownloadFiles((global::Calls.D[])arrayList.ToArray(typeof(global::Calls.D)));
+            this.DownloadFiles((global::App.Sims.FileEntry[])arrayList.ToArray(typeof(global::App.Sims.FileEntry)));
             this.RefreshFileList(true);
         }
 
@@ -3339,7 +3339,7 @@ namespace App.Gallery
 
         private void OnFilesKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && this.apl.d())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && !this.apl.IsReadOnly)
             {
                 this.j1((object)null, (EventArgs)null);
                 e.Handled = true;
@@ -3348,10 +3348,10 @@ namespace App.Gallery
 
         private void OnFilesKeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && this.apl.d())
+            if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && !this.apl.IsReadOnly)
             {
                 S fileItem = (S)this.aqe.Items[this.aqe.SelectedItems[0].Index];
-                if (this.currentFolder != null && this.currentFolder.B() && fileItem != null && fileItem.File.E())
+                if (this.currentFolder != null && !this.currentFolder.FileSystem.IsReadOnly && fileItem != null && fileItem.File.Synchronized)
                     this.BeginRename((object)null, (EventArgs)null);
             }
         }
@@ -3363,7 +3363,7 @@ namespace App.Gallery
                 ArrayList files = new ArrayList();
                 foreach (S fileItem in this.aqe.SelectedItems)
                 {
-                    if (this.apl.d() || fileItem.File.E())
+                    if (!this.apl.IsReadOnly || fileItem.File.Synchronized)
                         files.Add(fileItem.File);
                 }
                 return files;
@@ -3379,7 +3379,7 @@ namespace App.Gallery
 
         private void OnPasteFiles(object sender, EventArgs e)
         {
-            if (this.apl.d() && Clipboard.ContainsFileDropList())
+            if (!this.apl.IsReadOnly && Clipboard.ContainsFileDropList())
                 this.euk();
         }
 
@@ -3393,7 +3393,7 @@ namespace App.Gallery
             if (this.aqe.SelectedItems.Count == 1)
             {
                 this.renameIndex = this.aqe.SelectedItems[0].Index;
-                global::M.Metrics.a rect = default(global::M.Metrics.a);
+                global::M.Metrics.ItemRect rect = default(global::M.Metrics.ItemRect);
                 rect.A = LvirLabel;
                 global::M.Metrics.A(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
                 Rectangle bounds = new Rectangle(rect.A, rect.a, rect.B - rect.A, rect.b - rect.a);
@@ -3414,8 +3414,8 @@ namespace App.Gallery
                 if (width < 100)
                     width = 100;
                 this.textBoxNewFileName.Size = new Size(width, r.Height);
-                this.textBoxNewFileName.MaxLength = this.phoneDriver.b();
-                this.textBoxNewFileName.Text = fileItem.File.a();
+                this.textBoxNewFileName.MaxLength = this.phoneDriver.MaxFileNameLen;
+                this.textBoxNewFileName.Text = fileItem.File.FileName;
                 this.textBoxNewFileName.Show();
                 this.textBoxNewFileName.BringToFront();
                 this.textBoxNewFileName.SelectAll();
@@ -3438,11 +3438,11 @@ namespace App.Gallery
                 {
                     if (lv.Items.Count > 0 && lv.SelectedItems.Count > 0)
                     {
-                        if (this.apl.d())
+                        if (!this.apl.IsReadOnly)
                         {
                             foreach (S fileItem in lv.SelectedItems)
                             {
-                                if (!fileItem.File.E())
+                                if (!fileItem.File.Synchronized)
                                     unsynchronizedCount = unsynchronizedCount + 1;
                                 else
                                     synchronizedCount = synchronizedCount + 1;
@@ -3452,7 +3452,7 @@ namespace App.Gallery
                         {
                             foreach (S fileItem in lv.SelectedItems)
                             {
-                                if (fileItem.File.E())
+                                if (fileItem.File.Synchronized)
                                     synchronizedCount = synchronizedCount + 1;
                             }
                         }
@@ -3462,7 +3462,7 @@ namespace App.Gallery
                 {
                     foreach (S fileItem in lv.Items)
                     {
-                        if (!fileItem.File.E())
+                        if (!fileItem.File.Synchronized)
                             unsynchronizedCount = unsynchronizedCount + 1;
                         else
                             synchronizedCount = synchronizedCount + 1;
@@ -3516,17 +3516,17 @@ namespace App.Gallery
             {
                 int unsynchronized = 0;
                 int synchronized = 0;
-                bool folderReady = this.currentFolder != null && this.currentFolder.J() && this.currentFolder.I();
+                bool folderReady = this.currentFolder != null && this.currentFolder.Source != null;
                 // The selection counts drive download and rename. The second call below reuses the
                 // same variables for all items to drive downloadall.
                 this.CountSynchronized(this.aqe, true, ref synchronized, ref unsynchronized);
-                this.anj.A("download").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
-                this.anj.A("renamefile").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
-                this.anj.A("deletefile").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady);
+                this.anj.A("download").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.anj.A("renamefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
+                this.anj.A("deletefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
                 this.anj.A("exportfile").A(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
-                this.anj.A("editpicture").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
+                this.anj.A("editpicture").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
                 this.CountSynchronized(this.aqe, false, ref synchronized, ref unsynchronized);
-                this.anj.A("downloadall").A(this.apl.d() && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.anj.A("downloadall").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
             }
             else
             {
@@ -3547,7 +3547,7 @@ namespace App.Gallery
 
         private bool IsPictureEditionDisabled()
         {
-            return this.phone == null || this.phone.j() == null || this.phone.j().b("SYNCAT") == null || !this.phone.j().b("SYNCAT").F("PICTURE_EDITION", false);
+            return this.phone == null || this.phone.DriverFile == null || this.phone.DriverFile.b("SYNCAT") == null || !this.phone.DriverFile.b("SYNCAT").F("PICTURE_EDITION", false);
         }
 
         /// <summary>
@@ -3558,7 +3558,7 @@ namespace App.Gallery
             get
             {
                 bool canDelete = false;
-                bool hasDevice = this.phone != null && this.phone.j() != null && this.phone.j().b();
+                bool hasDevice = this.phone != null && this.phone.MsgMgr != null && this.phone.IsConnected;
                 if (this.apt.SelectedItems.Count > 0)
                 {
                     if (hasDevice)
@@ -3574,37 +3574,37 @@ namespace App.Gallery
         /// </summary>
         protected void RefreshMessageSearch()
         {
-            if (this.phone != null && this.phone.j() != null && this.CurrentGroup == PhoneGroup.Messages)
+            if (this.phone != null && this.phone.Driver != null && this.CurrentGroup == PhoneGroup.Messages)
             {
                 int inboxCount = 0;
                 int inboxCapacity = 0;
                 int outboxCount = 0;
                 int outboxCapacity = 0;
-                if (this.phone.j().j() != null && this.phone.j().j().e() != null)
+                if (this.phone.Driver.j() != null && this.phone.Driver.j().e() != null)
                 {
-                    inboxCount = this.phone.j().j().e().d();
-                    inboxCapacity = this.phone.j().j().e().E();
-                    if (this.phone.j().j().F() != null)
+                    inboxCount = this.phone.Driver.j().e().d();
+                    inboxCapacity = this.phone.Driver.j().e().E();
+                    if (this.phone.Driver.j().F() != null)
                     {
-                        outboxCount = this.phone.j().j().F().d();
-                        outboxCapacity = this.phone.j().j().F().E();
+                        outboxCount = this.phone.Driver.j().F().d();
+                        outboxCapacity = this.phone.Driver.j().F().E();
                     }
                 }
-                else if (this.phone.j().K() != null && this.phone.j().K().c() != null)
+                else if (this.phone.Driver.K() != null && this.phone.Driver.K().c() != null)
                 {
-                    inboxCount = this.phone.j().K().c().d();
-                    inboxCapacity = this.phone.j().K().c().E();
-                    if (this.phone.j().K().D() != null)
+                    inboxCount = this.phone.Driver.K().c().d();
+                    inboxCapacity = this.phone.Driver.K().c().E();
+                    if (this.phone.Driver.K().D() != null)
                     {
-                        outboxCount = this.phone.j().K().D().d();
-                        outboxCapacity = this.phone.j().K().D().E();
+                        outboxCount = this.phone.Driver.K().D().d();
+                        outboxCapacity = this.phone.Driver.K().D().E();
                     }
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)
                 {
                     if (this.asb != null)
                     {
-                        this.a(this.asb.a().ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
+                        this.a(this.asb.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
                         return;
                     }
                 }
@@ -3631,7 +3631,7 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
-            AppError error = this.StartOperation(global::M.a.a.ManageMessages, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.fjc();
             this.N1();
@@ -3644,8 +3644,8 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
-            global::App.Core.K.A().A(((Quasato.UserStatistics.CountersEnum)2).ToString());
-            AppError error = this.StartOperation(global::M.a.a.ManageMessages, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
+            global::App.Obex2.UserStatistics2.Instance.Increment(((Quasato.UserStatistics.CountersEnum)2).ToString());
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.fjc();
             this.N1();
@@ -3697,11 +3697,11 @@ namespace App.Gallery
         protected void OnNewMessage(object sender, EventArgs e)
         {
             this.h1();
-            MmsComposerForm composer = new MmsComposerForm(this, null, 0, this.SelectedContacts, this.phone, this.phone.j(), this.phone.k(), 0);
+            MmsComposerForm composer = new MmsComposerForm(this, null, 0, this.SelectedContacts, this.phone, this.phone.MsgMgr, this.phone.Driver, 0);
             if (composer != null)
             {
                 this.ShowModal(composer);
-                if (composer.Sent && this.phone.j(global::M.a.a.ManageMessages))
+                if (composer.Sent && this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms))
                     this.etz();
                 this.N1();
                 composer.Dispose();
@@ -3757,9 +3757,9 @@ namespace App.Gallery
         /// </summary>
         private void SwitchConnectionMode()
         {
-            if (this.phone.l())
+            if (this.phone.HasDeviceModeSwitchingSupport)
             {
-                if (this.phone.X())
+                if (this.phone.IsMassStorageDevice)
                 {
                     AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.Modem);
                     return;
@@ -3767,12 +3767,12 @@ namespace App.Gallery
                 AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.MassStorage);
                 return;
             }
-            if (this.phone.X())
+            if (this.phone.IsMassStorageDevice)
             {
-                AppHost.Dashboard.DashBoardContext.A(this.phone.j(), SwitchTarget.MassStorage);
+                AppHost.Dashboard.DashBoardContext.A(this.phone.LinkedPhone, SwitchTarget.MassStorage);
                 return;
             }
-            AppHost.Dashboard.DashBoardContext.A(this.phone.j(), SwitchTarget.Modem);
+            AppHost.Dashboard.DashBoardContext.A(this.phone.LinkedPhone, SwitchTarget.Modem);
         }
 
         private partial class EventListItem : ListViewItem
@@ -3782,12 +3782,12 @@ namespace App.Gallery
             public void RefreshSubItems()
             {
                 this.SubItems.Clear();
-                this.Text = this.asg.f();
+                this.Text = this.asg.Summary;
                 if (this.itemGroup == PhoneGroup.Events)
                 {
-                    this.SubItems.Add(this.asg.d() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.d().ToLocalTime().ToLongDateString());
-                    this.SubItems.Add(this.asg.E() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.E().ToLocalTime().ToLongDateString());
-                    string str = Localize("VEVENT_CATEGORY_" + this.asg.C().ToUpper().Replace(' ', '_'));
+                    this.SubItems.Add(this.asg.StartDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.StartDate.ToLocalTime().ToLongDateString());
+                    this.SubItems.Add(this.asg.EndDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.EndDate.ToLocalTime().ToLongDateString());
+                    string str = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
                     // When the lookup yields the X-NONE key text itself, the NONE entry is shown
                     // instead.
                     if (str == "VEVENT_CATEGORY_X-NONE")
@@ -3795,8 +3795,8 @@ namespace App.Gallery
                     this.SubItems.Add(str);
                     return;
                 }
-                this.SubItems.Add(this.asg.D() == DateTime.MinValue ? Localize("LB_NONE") : this.asg.D().ToLocalTime().ToLongDateString());
-                string category = Localize("VEVENT_CATEGORY_" + this.asg.C().ToUpper().Replace(' ', '_'));
+                this.SubItems.Add(this.asg.DueDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.DueDate.ToLocalTime().ToLongDateString());
+                string category = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
                 if (category == "VEVENT_CATEGORY_X-NONE")
                     category = Localize("VEVENT_CATEGORY_NONE");
                 this.SubItems.Add(category);
@@ -3812,7 +3812,7 @@ namespace App.Gallery
             public OperationDelegate Callback;
             public object[] Arguments;
             public AppError Error;
-            public global::M.a.a Usage;
+            public global::M.SessionHandler.ChannelUsageType Usage;
         }
 
         public delegate void WorkHandler();

@@ -29,7 +29,7 @@ namespace App.Gallery
                 FolderTreeNode2 fit2 = node.FindNode(iName);
                 if (fit2 != null) return fit2;
             }
-            if (iName == this._Folder.a())
+            if (iName == this._Folder.Name)
             {
                 return this;
             }
@@ -46,7 +46,20 @@ namespace App.Gallery
     public class FileSelection
     {
         private string[] _aFilenames;
+        private global::App.CallHistory.Repository _folder;
         private bool _bTreeView;
+
+        public FileSelection(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTreeView)
+        {
+            _aFilenames = iFiles;
+            _folder = iFolder;
+            _bTreeView = iTreeView;
+        }
+
+        public global::App.CallHistory.Repository Folder
+        {
+            get { return _folder; }
+        }
 
         public string[] Files
         {

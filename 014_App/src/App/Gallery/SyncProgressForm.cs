@@ -374,19 +374,19 @@ namespace App.Gallery
         {
             ControlLocalizer.Localize( Localizer2.Localizer, this );
 
-            listViewFiles.D( Localizer2.CurSkin.ColorTable.ToolStripGradientBegin );
-            listViewFiles.d( Localizer2.CurSkin.ColorTable.ToolStripGradientEnd );
-            listViewFiles.e( Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin );
-            listViewFiles.F( Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd );
-            listViewFiles.D( (ImageList)null );
-            listViewFiles.G();
+            listViewFiles.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            listViewFiles.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            listViewFiles.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            listViewFiles.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+            listViewFiles.SetHeaderImageList( (ImageList)null );
+            listViewFiles.ApplyHeaderStyle();
 
-            listView_Errors.D( Localizer2.CurSkin.ColorTable.ToolStripGradientBegin );
-            listView_Errors.d( Localizer2.CurSkin.ColorTable.ToolStripGradientEnd );
-            listView_Errors.e( Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin );
-            listView_Errors.F( Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd );
-            listView_Errors.D( (ImageList)null );
-            listView_Errors.G();
+            listView_Errors.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            listView_Errors.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            listView_Errors.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            listView_Errors.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+            listView_Errors.SetHeaderImageList( (ImageList)null );
+            listView_Errors.ApplyHeaderStyle();
 
             // State code 0 hides the tab control and shrinks the form down to the main progress
             // bar.
@@ -872,7 +872,7 @@ namespace App.Gallery
         
         public void CompleteFile( int operation, AppError error)
         {
-            AppGlobals.Logger.b( "{0} >>> End of Transfert  ProgressFile.State({1}),  Cu.Task={2}\n",
+            AppGlobals.Logger.c( "{0} >>> End of Transfert  ProgressFile.State({1}),  Cu.Task={2}\n",
                                  new object[] { logPrefix, operation, currentItemIndex } );
 
 			if ( guiState != SyncProgressForm.StateCode0 && listViewFiles.Items.Count > 0 && currentItemIndex >= 0 && currentItemIndex < listViewFiles.Items.Count )
@@ -912,12 +912,12 @@ namespace App.Gallery
                     
                     // Only the long-timeout message has its {name} placeholder filled, and only
                     // when a phone name is available.
-                    if ( dProg.ErrorText == Translate( "ER_LONG_TIMEOUT" ) && phoneForm != null && phoneForm.ThePhone != null && phoneForm.ThePhone.b() != null )
+                    if ( dProg.ErrorText == Translate( "ER_LONG_TIMEOUT" ) && phoneForm != null && phoneForm.ThePhone != null && phoneForm.ThePhone.Name != null )
                     {
-                        dProg.ErrorText = dProg.ErrorText.Replace( "{name}", phoneForm.ThePhone.b() );
+                        dProg.ErrorText = dProg.ErrorText.Replace( "{name}", phoneForm.ThePhone.Name );
                     }
 
-                    AppGlobals.Logger.b( "{0} ProgressFile.State() Error {1}={2}", new object[] { logPrefix, error.Id, error.Msg } );
+                    AppGlobals.Logger.c( "{0} ProgressFile.State() Error {1}={2}", new object[] { logPrefix, error.Id, error.Msg } );
                 }
 
                 dProg.ItemIndex = currentItemIndex;

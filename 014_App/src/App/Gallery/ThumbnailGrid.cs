@@ -172,7 +172,7 @@ namespace App.Gallery
       this.Dock = System.Windows.Forms.DockStyle.Fill;
 
       // The panel starts below the header band that GridPaint draws, with 20 pixels of extra gap.
-      this.itemPanel.Top = this.Renderer.a() + 20;
+      this.itemPanel.Top = this.Renderer.HeaderHeight + 20;
       this.itemPanel.Left = 0;
       this.itemPanel.Width = this.ClientRectangle.Width; ;
       this.itemPanel.Height = this.ClientRectangle.Height - itemPanel.Top;
@@ -188,15 +188,15 @@ namespace App.Gallery
     }
     private void GridPaint(object sender,PaintEventArgs e)
     {
-      Rectangle rect = new Rectangle(0, 0, this.Width, this.Renderer.a());
+      Rectangle rect = new Rectangle(0, 0, this.Width, this.Renderer.HeaderHeight);
 
       e.Graphics.FillRectangle(new LinearGradientBrush(rect, Renderer.A().OverflowButtonGradientBegin, Renderer.A().OverflowButtonGradientEnd, LinearGradientMode.Vertical), rect);
 
       rect.X = 6;
-      rect.Y = rect.Y + (rect.Height - this.Renderer.a().Height) / 2;
-      rect.Height = this.Renderer.a().Height;
+      rect.Y = rect.Y + (rect.Height - this.Renderer.Font.Height) / 2;
+      rect.Height = this.Renderer.Font.Height;
 
-      e.Graphics.DrawString(DateTime.Now.ToLongDateString(), Renderer.a(), Renderer.a(), rect);
+      e.Graphics.DrawString(DateTime.Now.ToLongDateString(), Renderer.Font, Renderer.TextBrush, rect);
     }
     /// <summary>
     /// Highlights an item if the mouse over it.

@@ -56,6 +56,19 @@ namespace App.Logging
 			}
 		}
 
+		/// <summary>
+		/// Where the events that the engine raises on its own threads are handed to the windows:
+		/// the dashboard's thread; null before the dashboard exists, the events then being
+		/// handled where they are raised.
+		/// </summary>
+		public static System.ComponentModel.ISynchronizeInvoke AsyncEventList
+		{
+			get
+			{
+				return AppHost.Dashboard;
+			}
+		}
+
 		public static string GetString(string iId)
 		{
 			return localizer.Translate(iId);

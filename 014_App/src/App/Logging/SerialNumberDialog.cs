@@ -9,7 +9,7 @@ namespace App.Logging
 	/// Dialog that takes a 20-character serial as a 4-character prefix plus four 4-character
 	/// groups, each in its own text box.
 	/// </summary>
-	public class SerialNumberDialog : System.Windows.Forms.Form
+	public partial class SerialNumberDialog : System.Windows.Forms.Form
 	{
 		/// <summary>
 		/// The only characters accepted in a serial; typed input and pasted text are both filtered

@@ -284,10 +284,10 @@ namespace App.SmartFilterUi
 			switch (iField)
 			{
 				case ContactField.Name:
-					return new string[] { iContact.GetName() };
+					return new string[] { iContact.Name };
 
 				case ContactField.FirstName:
-					return new string[] { iContact.GetFirstName() };
+					return new string[] { iContact.FirstName };
 
 				case ContactField.AddressPOBox:
 					return this.GetAddressValues(ContactField.AddressPOBox, iContact);
@@ -317,16 +317,16 @@ namespace App.SmartFilterUi
 					return this.GetUrlValues(iContact);
 
 				case ContactField.Org:
-					return new string[] { iContact.GetOrganization() };
+					return new string[] { iContact.Company };
 
 				case ContactField.FullName:
-					return new string[] { iContact.GetFullName() };
+					return new string[] { iContact.FullName };
 
 				case ContactField.Title:
-					return new string[] { iContact.GetJobTitle() };
+					return new string[] { iContact.JobTitle };
 
 				case ContactField.Group:
-					return new string[] { iContact.GetGroup() };
+					return new string[] { iContact.Group };
 
 				case ContactField.IM:
 					return this.GetMessengerValues(iContact);
@@ -345,9 +345,9 @@ namespace App.SmartFilterUi
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-			for (int i = 0; i < iContact.GetAddresses().Length; i++)
+			for (int i = 0; i < iContact.MailAddresses.Length; i++)
 			{
-				Contact.PostalAddress address = iContact.GetAddresses()[i];
+				Contact.ac address = iContact.MailAddresses[i];
 
 				if (address == null)
 					continue;
@@ -355,33 +355,33 @@ namespace App.SmartFilterUi
 				switch (iField)
 				{
 					case ContactField.AddressPOBox:
-						if (!(string.IsNullOrEmpty(address.GetPOBox())))
-							list.Add(address.GetPOBox());
+						if (!(string.IsNullOrEmpty(address.PoBox)))
+							list.Add(address.PoBox);
 						break;
 
 					case ContactField.AddressStreet:
-						if (!(string.IsNullOrEmpty(address.GetStreet())))
-							list.Add(address.GetStreet());
+						if (!(string.IsNullOrEmpty(address.Street)))
+							list.Add(address.Street);
 						break;
 
 					case ContactField.AddressLocality:
-						if (!(string.IsNullOrEmpty(address.GetLocality())))
-							list.Add(address.GetLocality());
+						if (!(string.IsNullOrEmpty(address.Locality)))
+							list.Add(address.Locality);
 						break;
 
 					case ContactField.AddressRegion:
-						if (!(string.IsNullOrEmpty(address.GetRegion())))
-							list.Add(address.GetRegion());
+						if (!(string.IsNullOrEmpty(address.Region)))
+							list.Add(address.Region);
 						break;
 
 					case ContactField.AddressPostal:
-						if (!(string.IsNullOrEmpty(address.GetPostalCode())))
-							list.Add(address.GetPostalCode());
+						if (!(string.IsNullOrEmpty(address.PostalCode)))
+							list.Add(address.PostalCode);
 						break;
 
 					case ContactField.AddressCountry:
-						if (!(string.IsNullOrEmpty(address.GetCountry())))
-							list.Add(address.GetCountry());
+						if (!(string.IsNullOrEmpty(address.Country)))
+							list.Add(address.Country);
 						break;
 				}
 			}
@@ -399,15 +399,15 @@ namespace App.SmartFilterUi
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-			for (int i = 0; i < iContact.GetEmailAddresses().Length; i++)
+			for (int i = 0; i < iContact.EMails.Length; i++)
 			{
-				Contact.ContactValue value = iContact.GetEmailAddresses()[i];
+				Contact.ab value = iContact.EMails[i];
 
 				if (value == null)
 					continue;
 
-				if (!(string.IsNullOrEmpty(value.GetValue())))
-					list.Add(value.GetValue());
+				if (!(string.IsNullOrEmpty(value.Value)))
+					list.Add(value.Value);
 			}
 
 			return (string[])list.ToArray(typeof(string));
@@ -421,15 +421,15 @@ namespace App.SmartFilterUi
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-			for (int i = 0; i < iContact.GetPhoneNumbers().Length; i++)
+			for (int i = 0; i < iContact.PhoneNumbers.Length; i++)
 			{
-				Contact.ContactValue value = iContact.GetPhoneNumbers()[i];
+				Contact.ab value = iContact.PhoneNumbers[i];
 
 				if (value == null)
 					continue;
 
-				if (!(string.IsNullOrEmpty(value.GetValue())))
-					list.Add(value.GetValue());
+				if (!(string.IsNullOrEmpty(value.Value)))
+					list.Add(value.Value);
 			}
 
 			return (string[])list.ToArray(typeof(string));
@@ -443,15 +443,15 @@ namespace App.SmartFilterUi
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-			for (int i = 0; i < iContact.GetUrls().Length; i++)
+			for (int i = 0; i < iContact.Urls.Length; i++)
 			{
-				Contact.ContactValue value = iContact.GetUrls()[i];
+				Contact.ab value = iContact.Urls[i];
 
 				if (value == null)
 					continue;
 
-				if (!(string.IsNullOrEmpty(value.GetValue())))
-					list.Add(value.GetValue());
+				if (!(string.IsNullOrEmpty(value.Value)))
+					list.Add(value.Value);
 			}
 
 			return (string[])list.ToArray(typeof(string));
@@ -465,15 +465,15 @@ namespace App.SmartFilterUi
 		{
 			System.Collections.ArrayList list = new System.Collections.ArrayList();
 
-			for (int i = 0; i < iContact.GetInstantMessengers().Length; i++)
+			for (int i = 0; i < iContact.IMs.Length; i++)
 			{
-				Contact.ContactValue value = iContact.GetInstantMessengers()[i];
+				Contact.ab value = iContact.IMs[i];
 
 				if (value == null)
 					continue;
 
-				if (!(string.IsNullOrEmpty(value.GetValue())))
-					list.Add(value.GetValue());
+				if (!(string.IsNullOrEmpty(value.Value)))
+					list.Add(value.Value);
 			}
 
 			return (string[])list.ToArray(typeof(string));

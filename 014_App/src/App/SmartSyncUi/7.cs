@@ -27,7 +27,10 @@ namespace App.SmartSyncUi
         Operation = 12,
         EndUpdate = 13,
         EndDoChanges = 14,
-        Done = 15
+        Done = 15,
+        // How an item's last synchronization ended, as its settings keep it.
+        Failed = 16,
+        NeverSynced = 17
     }
 
     public enum ItemKind

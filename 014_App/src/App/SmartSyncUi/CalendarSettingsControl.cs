@@ -1,10 +1,9 @@
 using System;
 using B;
-using App.SyncSettings;
+using JaldeVel;
 using System.Windows.Forms;
 using App.Logging;
 using App.Localization;
-using App.Resources;
 using System.ComponentModel;
 
 namespace App.SmartSyncUi
@@ -42,10 +41,10 @@ namespace App.SmartSyncUi
 		/// </summary>
 		private class DateTypeItem
 		{
-			private DateUnit type;
+			private SmartSyncDateType type;
 			private string label;
-			public DateUnit Type { get { return this.type; } }
-			public DateTypeItem(DateUnit iType, string iLabel)
+			public SmartSyncDateType Type { get { return this.type; } }
+			public DateTypeItem(SmartSyncDateType iType, string iLabel)
 			{
 				type = iType;
 				label = iLabel;
@@ -84,13 +83,13 @@ namespace App.SmartSyncUi
 			this.udBeforeDate.Value = iItem.DateBefore;
 			// A unit is selected only when it equals the stored type; if none matches, the combo
 			// stays empty and the stored type is left unchanged.
-			this.AddBeforeDateType(DateUnit.Day, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_DAY");
-			this.AddBeforeDateType(DateUnit.Month, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_MONTH");
-			this.AddBeforeDateType(DateUnit.Year, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_YEAR");
+			this.AddBeforeDateType(SmartSyncDateType.Day, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_DAY");
+			this.AddBeforeDateType(SmartSyncDateType.Month, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_MONTH");
+			this.AddBeforeDateType(SmartSyncDateType.Year, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_YEAR");
 			this.udAfterDate.Value = iItem.DateAfter;
-			this.AddAfterDateType(DateUnit.Day, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_DAY");
-			this.AddAfterDateType(DateUnit.Month, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_MONTH");
-			this.AddAfterDateType(DateUnit.Year, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_YEAR");
+			this.AddAfterDateType(SmartSyncDateType.Day, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_DAY");
+			this.AddAfterDateType(SmartSyncDateType.Month, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_MONTH");
+			this.AddAfterDateType(SmartSyncDateType.Year, "LB_SMARTSYNC_SETTINGS_DEVICES_DATE_YEAR");
 			TraceLog.WriteEnd("SyncItemCalSettings::Init");
 		}
 
@@ -113,7 +112,7 @@ namespace App.SmartSyncUi
 			this.chkEraseData.Enabled = iEnable;
 		}
 
-		private void AddBeforeDateType(DateUnit iType, string iId)
+		private void AddBeforeDateType(SmartSyncDateType iType, string iId)
 		{
 			TraceLog.Write("SyncItemCalSettings::AddBeforeDateType TYPE[" + iType + "]");
 			DateTypeItem s = new DateTypeItem(iType, Localizer2.Localizer.Translate(iId));
@@ -129,7 +128,7 @@ namespace App.SmartSyncUi
 			TraceLog.WriteEnd("SyncItemCalSettings::AddBeforeDateType");
 		}
 
-		private void AddAfterDateType(DateUnit iType, string iId)
+		private void AddAfterDateType(SmartSyncDateType iType, string iId)
 		{
 			TraceLog.Write("SyncItemCalSettings::AddAfterDateType TYPE[" + iType + "]");
 			DateTypeItem s = new DateTypeItem(iType, Localizer2.Localizer.Translate(iId));

@@ -1,21 +1,18 @@
 using System;
 using B;
 using System.Windows.Forms;
-using App.SyncSettings;
 using App.SmartFilterUi;
 using App.Localization;
-using App.Resources;
 using System.ComponentModel;
 
-using App.CallLists;
 namespace App.SmartSyncUi
 {
 	public class ContactSettingsControl : UserControl
 	{
-		public delegate void ContactSettingsChangedHandler(PhoneBase iItem);
+		public delegate void ContactSettingsChangedHandler(ContactSettings iItem);
 
 		private ItemType type;
-		private PhoneBase item;
+		private ContactSettings item;
 		private ContactSettingsChangedHandler settingsChanged;
 		private bool savedEraseData;
 		private IContainer components;
@@ -40,7 +37,7 @@ namespace App.SmartSyncUi
             TraceLog.WriteEnd("SyncItemContactSettings::Constructor");
 		}
 
-		public void LoadItem(PhoneBase iItem)
+		public void LoadItem(ContactSettings iItem)
 		{
 			TraceLog.Write("SyncItemContactSettings::Init");
 			this.item = iItem;

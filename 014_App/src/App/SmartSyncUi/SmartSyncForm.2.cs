@@ -24,12 +24,15 @@ namespace App.SmartSyncUi
 			syncStateTimer = new Timer(components);
 			syncStateTimer.Interval = 1000;
 			syncStateTimer.Tick += new EventHandler(OnTimer);
-			syncItems.InitItems(sd);
-			syncProgress.InitProgress(sd);
+			// The items report their settings while they are initialized, so the handlers come
+			// first.
 			syncItems.SettingsChanged = new SyncCustomControl.ControlSettingsHandler(OnSettingsChanged);
+			syncProgress.SettingsChanged = new SyncCustomControl.ControlSettingsHandler(OnProgressSettingsChanged);
 			syncItems.ControlResized = new SyncCustomControl.ControlResizedHandler(Resize);
 			syncProgress.ControlResized = new SyncCustomControl.ControlResizedHandler(Resize);
-			syncProgress.ProgressFinished = new SyncProgress.ProgressFinishedHandler(AdvanceStep);
+			syncProgress.ProgressFinished = new SyncProgress.ProgressFinishedHandler(OnProgressFinished);
+			syncItems.InitItems(sd);
+			syncProgress.InitProgress(sd);
 			Load += new EventHandler(OnSmartSyncLoad);
 		}
 
@@ -37,6 +40,24 @@ namespace App.SmartSyncUi
 		{
 			syncStep1();
 			syncStateTimer.Start();
+		}
+
+		/// <summary>
+		/// The progress panel ends its run on its worker thread; the form goes back to the items
+		/// panel on its own thread.
+		/// </summary>
+		private void OnProgressFinished()
+		{
+			BeginInvoke(new MethodInvoker(AdvanceStep));
+		}
+
+		/// <summary>
+		/// An item that ended its run has its outcome (date, state) shown once the items panel is
+		/// back.
+		/// </summary>
+		private void OnProgressSettingsChanged(IEraseAleaSettings iItem)
+		{
+			BeginInvoke(new MethodInvoker(syncItems.ReloadSettings));
 		}
 
 		/// <summary>

@@ -83,23 +83,23 @@ namespace App.SmartSyncUi
 			switch (this.itemType)
 			{
 			case ItemType.Contact:
-				if (!this.phone.SupportsContacts() && !this.phone.SupportsSimContacts())
+				if (!this.phone.HasPhoneContacts && !this.phone.HasSimContacts)
 				{
-					this.InvalidateControl(this.phone.GetModelName());
+					this.InvalidateControl(this.phone.Model);
 					return;
 				}
 				break;
 			case ItemType.Event:
-				if (!this.phone.SupportsEvents())
+				if (!this.phone.HasEvents)
 				{
-					this.InvalidateControl(this.phone.GetModelName());
+					this.InvalidateControl(this.phone.Model);
 					return;
 				}
 				break;
 			case ItemType.Task:
-				if (!this.phone.SupportsTasks())
+				if (!this.phone.HasToDos)
 				{
-					this.InvalidateControl(this.phone.GetModelName());
+					this.InvalidateControl(this.phone.Model);
 					return;
 				}
 				break;

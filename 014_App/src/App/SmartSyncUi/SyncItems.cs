@@ -1,4 +1,5 @@
 using App.Logging;
+using B;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -59,9 +60,9 @@ namespace App.SmartSyncUi
             // OnTimerTick can grow or shrink it by deltas.
             base.SetExpandedSize(Size);
 
-            _pimContacts.Initialize(0, SettingsStore.ItemKind.Contact, iPhone);
-            _pimEvents.Initialize(1, SettingsStore.ItemKind.Event, iPhone);
-            _pimTasks.Initialize(2, SettingsStore.ItemKind.Task, iPhone);
+            _pimContacts.Initialize(0, B.ItemType.Contact, iPhone);
+            _pimEvents.Initialize(1, B.ItemType.Event, iPhone);
+            _pimTasks.Initialize(2, B.ItemType.Task, iPhone);
 
             TraceLog.WriteEnd("SyncItems::Init");
         }

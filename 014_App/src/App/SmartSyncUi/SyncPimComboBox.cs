@@ -1,4 +1,5 @@
 using App.Logging;
+using B;
 using System;
 using System.Windows.Forms;
 using System.Drawing;
@@ -9,7 +10,7 @@ namespace App.SmartSyncUi
     /// Combo box listing PIM sources and their folders. Entries whose ParentIndex is -1 are
     /// top-level sources, and the others point at their source by list index.
     /// </summary>
-    internal class SyncPimComboBox : ComboBox
+    internal partial class SyncPimComboBox : ComboBox
     {
         /// <summary>
         /// Values are used directly as image indices into _imageList, so the images must be added
@@ -97,7 +98,7 @@ namespace App.SmartSyncUi
             /// The display text is looked up under a key built from the item kind and the inner
             /// text. An Undefined kind shows the inner text as it is.
             /// </summary>
-            public PimComboItem(string iInnerText, string iId, SettingsStore.ItemKind type, int iParentIndex, int iIndex, int iIndent, string iROParentName)
+            public PimComboItem(string iInnerText, string iId, B.ItemType type, int iParentIndex, int iIndex, int iIndent, string iROParentName)
             {
                 _type = GetTypeId(iInnerText);
                 _innerText = iInnerText;
@@ -108,10 +109,10 @@ namespace App.SmartSyncUi
                 _roParentName = iROParentName;
                 switch (type)
                 {
-                    case SettingsStore.ItemKind.Contact: _typeString = Localizer2.Localizer.Translate("LB_ADDRESSBOOK_" + iInnerText); break;
-                    case SettingsStore.ItemKind.Event: _typeString = Localizer2.Localizer.Translate("LB_EVENTS_" + iInnerText); break;
-                    case SettingsStore.ItemKind.Task: _typeString = Localizer2.Localizer.Translate("LB_TODOS_" + iInnerText); break;
-                    case SettingsStore.ItemKind.Undefined: _typeString = _innerText; break;
+                    case B.ItemType.Contact: _typeString = Localizer2.Localizer.Translate("LB_ADDRESSBOOK_" + iInnerText); break;
+                    case B.ItemType.Event: _typeString = Localizer2.Localizer.Translate("LB_EVENTS_" + iInnerText); break;
+                    case B.ItemType.Task: _typeString = Localizer2.Localizer.Translate("LB_TODOS_" + iInnerText); break;
+                    case B.ItemType.Undefined: _typeString = _innerText; break;
                 }
             }
 

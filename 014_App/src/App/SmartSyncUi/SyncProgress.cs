@@ -1,4 +1,5 @@
 using App.Logging;
+using B;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -346,9 +347,9 @@ namespace App.SmartSyncUi
 
                 switch( config.Type )
                 {
-                    case SettingsStore.ItemKind.Contact:   item = new SyncProgressContactItem( _phone, (App.CallLists.PhoneBase)config );                break;
-                    case SettingsStore.ItemKind.Event:     item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Events );  break;
-                    case SettingsStore.ItemKind.Task:      item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Tasks );  break;
+                    case B.ItemType.Contact:   item = new SyncProgressContactItem( _phone, (B.ContactSettings)config );                break;
+                    case B.ItemType.Event:     item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Events );  break;
+                    case B.ItemType.Task:      item = new SyncProgressCalendarItem( _phone, (B.CalendarSettings)config, ItemKind.Tasks );  break;
                 }
 
                 if( item != null )
@@ -364,7 +365,7 @@ namespace App.SmartSyncUi
 
         /// <summary>
         /// Runs on a thread-pool thread. Every item first runs F. The changes are applied with f
-        /// only if the user confirms and _phone.d() returns true, and the result dialog is shown
+        /// only if the user confirms and _phone.IsConnected returns true, and the result dialog is shown
         /// only after that. G then runs for every item either way, before ProgressFinished is
         /// raised.
         /// </summary>
@@ -377,7 +378,7 @@ namespace App.SmartSyncUi
             }
 
             SyncDialog confirm = new SyncDialog( _phone, _itemsStack, SyncDialog.SyncDialogStage.BeforeSynchronization );
-            if( confirm.ShowDialog(this) == DialogResult.OK && _phone.d() )
+            if( confirm.ShowDialog(this) == DialogResult.OK && _phone.IsConnected )
             {
                 foreach( global::SyncItem PIMSync in _itemsStack )
                 {

@@ -9,7 +9,7 @@ namespace App.SmartSyncUi
     /// Progress item for contacts, comparing the phone address book with the second repository and
     /// applying changes both ways.
     /// </summary>
-    internal class SyncProgressContactItem : global::SyncItem
+    internal partial class SyncProgressContactItem : global::SyncItem
     {
         private ContactSynchronizer synchronizer;
 

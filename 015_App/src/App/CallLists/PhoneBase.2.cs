@@ -180,6 +180,32 @@ namespace App.CallLists
 			return PreferenceStore.TryGetValue(iKey, out value) ? value : "";
 		}
 
+		/// <summary>
+		/// Whether the phone shows the caller's number (a p.LineIdRestrictionValue), as last read
+		/// from or written to the phone; kept in the phone's preferences by SavePhoneInfo, -1 when
+		/// never known.
+		/// </summary>
+		public int CallerLineIdRestriction
+		{
+			get
+			{
+				int value;
+				return PreferenceStore.TryGetValue("CallerLineIdRestriction", out value) ? value : -1;
+			}
+			set
+			{
+				PreferenceStore.SetValue("CallerLineIdRestriction", value);
+			}
+		}
+
+		/// <summary>
+		/// True when the phone synchronises straight with the computer, over its SyncML channel.
+		/// </summary>
+		public bool SupportP2P()
+		{
+			return HasFeature(M.SessionHandler.ChannelUsageType.SyncML);
+		}
+
 		private bool ReadBool(string iKey)
 		{
 			bool value;

@@ -35,7 +35,7 @@ namespace App.Contacts.Phone
         Log.LogError("LgBridge, ReadMeContactsInfo returns error!");
         return;
       }
-      bOutcome = DeviceSession.GetContacts(out meGroups);
+      bOutcome = DeviceSession.GetGroupList(out meGroups);
       if (bOutcome == false)
       {
         Log.LogError("LgBridge, ReadMeContactsGroups returns error!");

@@ -493,7 +493,7 @@ namespace App.Contacts.Phone
                     DeviceSession.NotifyFileProgress(this.Name, FileOperation.DirdList, 100, 30);
 
 					Dictionary<string, string> fileRestrictions;
-					DeviceSession.GetContacts(out fileRestrictions);
+					DeviceSession.GetFoldersPermissions(out fileRestrictions);
 					// Restrictions must be installed before the listed folders are added, because
 					// SupportedTypes reads them.
 					RemoteFolder.SetRestrictions(fileRestrictions);

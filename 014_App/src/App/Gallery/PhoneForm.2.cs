@@ -1,0 +1,2229 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using App.CallHistory;
+using App.CallLists;
+using App.Localization;
+using App.Logging;
+using Configuration;
+
+namespace App.Gallery
+{
+    public partial class PhoneForm
+    {
+        /// <summary>
+        /// Adds the event files iFiles to the folder iFolder; iTree tells they were dropped on the
+        /// folder tree.
+        /// </summary>
+        private delegate void EventsDropHandler(string[] iFiles, Connections.Repository iFolder, bool iTree);
+
+        #region Members of the shown items
+
+        private CommandTable anj;
+        private GroupBar aps;
+        private global::c.B aob;
+        private global::App.CallHistory.Repository alt;
+        private global::App.CallHistory.Repository ame;
+        private Connections.Repository ala;
+        private global::K.FileSystemAccess apl;
+        private IMailboxNode asb;
+        private IMailboxNode ape;
+        private EventsDropHandler alg;
+        private RepositoryEvent[] alc;
+        private global::App.Telephony.CallLog2 akq;
+        private bool showUnreadOnly;
+
+        #endregion
+
+        #region Constructor
+
+        /// <summary>
+        /// The phone explorer of iPhone: its groups (messages, contacts, events, to-dos, files,
+        /// calls) as the phone supports them. The window shows itself.
+        /// </summary>
+        public PhoneForm(PhoneBase iPhone)
+        {
+            this.phone = iPhone;
+            this.DataDirectory = Path.Combine(Path.Combine(Path.GetTempPath(), "PhoneExplorer"), PhoneForm.SafeName(iPhone.DeviceId));
+            Directory.CreateDirectory(this.DataDirectory);
+            this.InitializeComponent();
+            this.AddPanelImages();
+
+            this.inboxColumns = new ColumnSettings(0, 1);
+            this.outboxColumns = new ColumnSettings(0, 1);
+            this.sentColumns = new ColumnSettings(0, 1);
+            this.draftColumns = new ColumnSettings(0, 1);
+            this.trashColumns = new ColumnSettings(0, 1);
+            this.eventsColumns = new ColumnSettings(0, 1);
+            this.todosColumns = new ColumnSettings(0, 1);
+            this.fileColumns = new ColumnSettings(0, 1);
+            this.callsColumns = new ColumnSettings(0, 1);
+            this.syncedFolderId = "";
+            this.contactSource = "";
+            this.itemIndex = -1;
+            this.renameIndex = -1;
+            this.userActionEnabled = true;
+            this.currentView = ViewType.Undef;
+
+            if (Localizer2.CurSkin != null)
+            {
+                this.backGroundPanels = Localizer2.CurSkin.BkGndPanels;
+                this.backGroundGroupBox = Localizer2.CurSkin.BkGndGroupBox;
+                this.shadowBackGroundGroupBox = Localizer2.CurSkin.ShadowBkGndGroupBox;
+            }
+            else
+            {
+                this.backGroundPanels = SystemColors.Window;
+                this.backGroundGroupBox = SystemColors.Control;
+                this.shadowBackGroundGroupBox = SystemColors.ControlDark;
+            }
+
+            this.defaultViewer = new DefaultViewer(this);
+            this.pictureViewer = new PictureViewer(this);
+            this.contactViewer = new ContactViewer(this);
+            this.messageViewer = new FileListViewer(this);
+            this.eventViewer = new EventViewer(this);
+            this.aob = new global::c.B();
+            this.AddViewer(this.defaultViewer);
+            this.AddViewer(this.pictureViewer);
+            this.AddViewer(this.contactViewer);
+            this.AddViewer(this.messageViewer);
+            this.AddViewer(this.eventViewer);
+            this.AddViewer(this.aob);
+
+            this.anj = new CommandTable();
+            this.anj.Add(this.menuStrip1);
+            this.anj.Updating += new EventHandler(this.OnCommandsUpdating);
+            this.aps = new GroupBar(this.treeViewGroups);
+            this.aps.GroupChanged += new EventHandler(this.OnGroupChanged);
+
+            this.eventsRefreshHandler = new RefreshHandler(this.I);
+            this.contactsRefreshHandler = new RefreshHandler(this.RefreshContactsTree);
+            this.contactsDropHandler = new cg(this.a);
+            this.alg = new EventsDropHandler(this.AddEventFiles);
+            this.dragWorkHandler = new WorkHandler(this.StartContactsDrag);
+            this.apl = iPhone.FileSystem;
+            this.phoneDriver = iPhone.FileSystem;
+
+            ControlLocalizer.Localize(Localizer2.Localizer, this);
+            this.BuildGroups();
+            this.UpdateTitle();
+            this.Show();
+            this.timerPhonePresence.Enabled = true;
+            this.OnPresenceTimerTick(this, EventArgs.Empty);
+        }
+
+        private static string SafeName(string iName)
+        {
+            string name = string.IsNullOrEmpty(iName) ? "phone" : iName;
+            foreach (char c in Path.GetInvalidFileNameChars())
+            {
+                name = name.Replace(c, '_');
+            }
+            return name;
+        }
+
+        /// <summary>
+        /// The viewers show pictures of the panels' image list (the alarm one is the fifth), so
+        /// it holds plain ones.
+        /// </summary>
+        private void AddPanelImages()
+        {
+            for (int i = 0; i < 8; i++)
+            {
+                this.imageList1.Images.Add(new Bitmap(16, 16));
+            }
+        }
+
+        /// <summary>
+        /// The groups the phone supports, then the welcome group shown first.
+        /// </summary>
+        private void BuildGroups()
+        {
+            this.aps.Clear();
+            this.aps.Add(new d("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
+            if (this.phone.HasSmsSupport || this.phone.HasMmsStorage)
+            {
+                this.aps.Add(new d("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
+            }
+            if (this.phone.HasSimContacts || this.phone.HasPhoneContacts)
+            {
+                this.aps.Add(new d("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
+            }
+            if (this.phone.HasEvents)
+            {
+                this.aps.Add(new d("events", PhoneGroup.Events, Localize("LB_EVENTS")));
+            }
+            if (this.phone.HasToDos)
+            {
+                this.aps.Add(new d("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
+            }
+            if (this.phone.HasFileSystem)
+            {
+                this.aps.Add(new d("files", PhoneGroup.Files, Localize("LB_FILES")));
+            }
+            if (this.phone.CanManageCalls || this.phone.HasCallsHistory)
+            {
+                this.aps.Add(new d("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
+            }
+            this.welcomePanel.ClearItems();
+            foreach (d node in this.treeViewGroups.Nodes)
+            {
+                if (node.Group != PhoneGroup.Welcome)
+                {
+                    GalleryItem item = new GalleryItem(node.Text, null, node.Group);
+                    item.ItemClicked += new EventHandler<GalleryItem.ItemClickedEventArgs>(this.OnWelcomeItemClicked);
+                    this.welcomePanel.AddItem(item);
+                }
+            }
+            this.aps.a(PhoneGroup.Welcome);
+        }
+
+        private void OnWelcomeItemClicked(object sender, GalleryItem.ItemClickedEventArgs e)
+        {
+            this.aps.a((PhoneGroup)e.Object);
+        }
+
+        #endregion
+
+        #region Groups and commands
+
+        /// <summary>
+        /// Shows the tree, the list and the commands of the group chosen.
+        /// </summary>
+        private void OnGroupChanged(object sender, EventArgs e)
+        {
+            PhoneGroup group = this.CurrentGroup;
+            this.treeViewMessages.Visible = group == PhoneGroup.Messages;
+            this.treeViewContacts.Visible = group == PhoneGroup.Contacts;
+            this.treeViewEvents.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
+            this.treeViewFiles.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
+            this.treeViewCalls.Visible = group == PhoneGroup.Calls;
+            this.apt.Visible = group == PhoneGroup.Messages;
+            this.apz.Visible = group == PhoneGroup.Contacts;
+            this.aqa.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
+            this.aqe.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
+            this.aqj.Visible = group == PhoneGroup.Calls;
+            this.UpdateWelcomePanel();
+            foreach (ToolStripMenuItem menu in this.menuStrip1.Items)
+            {
+                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.a().a(), true) == 0
+                    || (menu.Name == "events" && group == PhoneGroup.Todos);
+            }
+            this.toolStripPanels.Items.Clear();
+            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.a().a()] as ToolStripMenuItem;
+            if (groupMenu != null)
+            {
+                ToolStripItem[] items = new ToolStripItem[groupMenu.DropDownItems.Count];
+                groupMenu.DropDownItems.CopyTo(items, 0);
+                this.AddToolStripButtons(this.toolStripPanels, items);
+            }
+            switch (group)
+            {
+                case PhoneGroup.Messages:
+                    this.N1();
+                    this.ShowView(ViewType.Default, false, null);
+                    break;
+                case PhoneGroup.Contacts:
+                    this.B(true);
+                    this.ShowView(ViewType.Default, false, null);
+                    break;
+                case PhoneGroup.Events:
+                case PhoneGroup.Todos:
+                    this.eventsGroup = group;
+                    this.a(true);
+                    this.ShowView(ViewType.Default, false, null);
+                    break;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2:
+                    this.RefreshFolders();
+                    this.ShowView(ViewType.Default, false, null);
+                    break;
+                case PhoneGroup.Calls:
+                    this.eum();
+                    this.ShowView(ViewType.Default, false, null);
+                    break;
+                default:
+                    this.ShowView(ViewType.Welcome, false, null);
+                    break;
+            }
+            this.UpdateGroupStatus();
+            this.anj.A();
+            this.UpdateToolStripSeparators(this.toolStripPanels);
+        }
+
+        private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        {
+            this.OnCommandClick(e.ClickedItem, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Runs the command named iName: a group name shows the group.
+        /// </summary>
+        private void b(string iName)
+        {
+            this.aps.a(iName);
+        }
+
+        private void b(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.F5 && !e.Handled)
+            {
+                e.Handled = true;
+                this.C(true);
+            }
+        }
+
+        /// <summary>
+        /// Runs the command named iName.
+        /// </summary>
+        private void C(string iName)
+        {
+            switch (iName)
+            {
+                case "close": this.Close(); break;
+                case "phonesettings": this.ShowPhoneSettings(); break;
+                case "backup": this.ShowBackupRestore(BackupRestoreForm.BackupMode.Backup); break;
+                case "restore": this.ShowBackupRestore(BackupRestoreForm.BackupMode.Restore); break;
+                case "iconview": this.SetFilesView(View.LargeIcon, iName); break;
+                case "listview": this.SetFilesView(View.List, iName); break;
+                case "detailsview": this.SetFilesView(View.Details, iName); break;
+                case "sendreceive": this.SendAndReceiveMessages(); this.N1(); break;
+                case "synccontacts": this.SynchronizeContacts(true, true); break;
+                case "newcontact": this.NewContact(); break;
+                case "importcontacts": this.ImportContacts(); break;
+                case "exportcontacts": this.ExportContacts(); break;
+                case "printcontacts": this.PrintContacts(); break;
+                case "removeduplicates": this.RemoveDuplicates(); break;
+                case "syncevents": this.SynchronizeItems(true, true); break;
+                case "newevent": this.NewEvent(); break;
+                case "deleteevent": this.g(this, EventArgs.Empty); break;
+                case "syncfiles": this.SynchronizeFiles(false); this.RefreshFolders(); break;
+                case "downloadall": this.DownloadAllFiles(); break;
+                case "deletefile": this.j1(this, EventArgs.Empty); break;
+                case "exportfile": this.ExportSelectedFile(); break;
+                case "uploadfile": this.AddFilesToFolder(); break;
+                case "editpicture": this.EditSelectedPicture(); break;
+                case "synccalls": this.eum(); break;
+                case "dialcall": this.DialSelectedCall(); break;
+                default: this.b(iName); break;
+            }
+        }
+
+        /// <summary>
+        /// Enables the commands for the phone's state and the selection.
+        /// </summary>
+        private void OnCommandsUpdating(object sender, EventArgs e)
+        {
+            bool ready = this.status == SessionState.PhoneReady;
+            bool contacts = this.alt != null;
+            bool writable = contacts && this.alt.CanWriteContact;
+            int contactCount = this.apz.SelectedItems.Count;
+            this.anj.A("sendreceive").A(ready && this.phone.MsgMgr != null);
+            this.anj.A("newmessage").A(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
+            this.anj.A("reply").A(this.apt.SelectedItems.Count == 1);
+            this.anj.A("forward").A(this.apt.SelectedItems.Count == 1);
+            this.anj.A("deletemessage").A(this.IsMsgCanBeDeleted);
+            this.anj.A("synccontacts").A(ready);
+            this.anj.A("newcontact").A(writable);
+            this.anj.A("editcontact").A(contactCount == 1);
+            this.anj.A("deletecontact").A(writable && contactCount > 0);
+            this.anj.A("cutcontact").A(writable && contactCount > 0);
+            this.anj.A("copycontact").A(contactCount > 0);
+            this.anj.A("pastecontact").A(writable);
+            this.anj.A("importcontacts").A(writable);
+            this.anj.A("exportcontacts").A(contacts && this.alt.Contacts.Length > 0);
+            this.anj.A("printcontacts").A(contacts && this.alt.Contacts.Length > 0);
+            this.anj.A("removeduplicates").A(writable && this.alt.Contacts.Length > 1);
+            this.anj.A("internationalize").A(writable && contactCount > 0);
+            this.anj.A("sendcontactmessage").A(contactCount == 1 && this.phone.CanManageCalls);
+            this.anj.A("showdialer").A(this.phone.CanManageCalls);
+            bool events = this.ala != null;
+            this.anj.A("syncevents").A(ready);
+            this.anj.A("newevent").A(events && this.ala.CanWriteEvent);
+            this.anj.A("editevent").A(this.aqa.SelectedItems.Count == 1);
+            this.anj.A("deleteevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
+            this.anj.A("cutevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
+            this.anj.A("copyevent").A(this.aqa.SelectedItems.Count > 0);
+            this.anj.A("pasteevent").A(events && this.ala.CanWriteEvent);
+            this.anj.A("syncfiles").A(ready && this.apl != null);
+            this.anj.A("uploadfile").A(ready && this.apl != null && !this.apl.IsReadOnly && this.currentFolder != null);
+            this.anj.A("openfile").A(this.aqe.SelectedItems.Count == 1);
+            this.anj.A("copyfile").A(this.aqe.SelectedItems.Count > 0);
+            this.anj.A("pastefile").A(ready && this.apl != null && !this.apl.IsReadOnly);
+            this.anj.A("synccalls").A(this.phone.CanManageCalls);
+            this.anj.A("deletecall").A(this.aqj.SelectedItems.Count > 0);
+            this.anj.A("dialcall").A(this.aqj.SelectedItems.Count == 1 && this.phone.CanManageCalls);
+            this.anj.A("backup").A(ready);
+            this.anj.A("restore").A(ready);
+        }
+
+        /// <summary>
+        /// The state of the window follows the phone's: commands, title and status.
+        /// </summary>
+        private void c1()
+        {
+            this.anj.A();
+            this.UpdateToolStripSeparators(this.toolStripPanels);
+        }
+
+        /// <summary>
+        /// Brings the status bar up to date; false while no phone answers.
+        /// </summary>
+        private bool eue()
+        {
+            switch (this.status)
+            {
+                case SessionState.PhoneReady:
+                    this.statusLabel3.Text = Localize("MG_CONNECTED");
+                    return true;
+                case SessionState.PhoneBusy:
+                case SessionState.UsingPhone:
+                    this.statusLabel3.Text = Localize("MG_BUSY");
+                    return true;
+                default:
+                    this.statusLabel3.Text = Localize("MG_DISCONNECTED");
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The status bar text: iSource (SIM, PHONE...) with how many items of how many it holds,
+        /// then the same for a second memory.
+        /// </summary>
+        private void a(string iSource, int iCount, int iCapacity, int iCount2, int iCapacity2)
+        {
+            if (string.IsNullOrEmpty(iSource))
+            {
+                this.statusLabel2.Text = "";
+                return;
+            }
+            string text = iCapacity > 0 ? string.Format("{0}: {1}/{2}", iSource, iCount, iCapacity) : string.Format("{0}: {1}", iSource, iCount);
+            if (iCapacity2 > 0)
+            {
+                text += string.Format(" - {0}/{1}", iCount2, iCapacity2);
+            }
+            this.statusLabel2.Text = text;
+        }
+
+        private void OnPhoneStateChanged()
+        {
+            this.c1();
+        }
+
+        /// <summary>
+        /// The phone came back: the shown group is read again.
+        /// </summary>
+        private void F1()
+        {
+            this.BuildGroups();
+            this.c1();
+        }
+
+        /// <summary>
+        /// Everything the phone holds is read again after the window opened for it.
+        /// </summary>
+        private void H1()
+        {
+            this.C(true);
+        }
+
+        /// <summary>
+        /// Reads the phone's state again on the pool thread, then allows the next check 30 s later.
+        /// </summary>
+        private void C(object iUnused)
+        {
+            try
+            {
+                this.phone.UpdateRasDevice();
+            }
+            catch (Exception)
+            {
+            }
+            this.nextCheckTicks = DateTime.Now.AddSeconds(30).Ticks;
+        }
+
+        /// <summary>
+        /// Refreshes the shown group, keeping the selection (F5).
+        /// </summary>
+        private void C(bool iKeepSelection)
+        {
+            switch (this.CurrentGroup)
+            {
+                case PhoneGroup.Messages: this.N1(); break;
+                case PhoneGroup.Contacts: this.eur(true, false); break;
+                case PhoneGroup.Events:
+                case PhoneGroup.Todos: this.I(); break;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2: this.RefreshFileList(iKeepSelection); break;
+                case PhoneGroup.Calls: this.eum(); break;
+            }
+        }
+
+        private void o()
+        {
+            this.UpdateTitle();
+            this.c1();
+        }
+
+        private void O()
+        {
+            this.anj.A();
+        }
+
+        /// <summary>
+        /// Drops TopMost while a dialog of the window is shown; UpdateTopMost puts it back.
+        /// </summary>
+        public void h1()
+        {
+            this.topMost = this.TopMost;
+            this.TopMost = false;
+        }
+
+        /// <summary>
+        /// The lists are read again after the phone's caches were dropped.
+        /// </summary>
+        private void S()
+        {
+            this.BuildGroups();
+        }
+
+        private void SetFilesView(View iView, string iCommand)
+        {
+            this.aqe.View = iView;
+            this.CheckViewMenuItem(iCommand);
+        }
+
+        private void OnFormClosing(object sender, FormClosingEventArgs e)
+        {
+            this.timerPhonePresence.Enabled = false;
+            this.StopRefreshTimer();
+            if (this.aob != null)
+            {
+                this.aob.D();
+            }
+        }
+
+        private void OnFormClosed(object sender, FormClosedEventArgs e)
+        {
+            this.ReleaseFileSource();
+            if (!this.isClosingAll && openForms[this.phone.DeviceId] == this)
+            {
+                openForms.Remove(this.phone.DeviceId);
+            }
+        }
+
+        /// <summary>
+        /// Refreshes the preview of the item selected in the shown list.
+        /// </summary>
+        private void K1()
+        {
+            ListView list = null;
+            ViewType view = ViewType.Default;
+            switch (this.CurrentGroup)
+            {
+                case PhoneGroup.Messages: list = this.apt; view = ViewType.Message; break;
+                case PhoneGroup.Contacts: list = this.apz; view = ViewType.Contact; break;
+                case PhoneGroup.Events: list = this.aqa; view = ViewType.Event; break;
+                case PhoneGroup.Todos: list = this.aqa; view = ViewType.Task; break;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2: list = this.aqe; view = ViewType.Picture; break;
+            }
+            if (list == null || list.SelectedItems.Count != 1)
+            {
+                this.ShowView(ViewType.Default, false, null);
+                this.anj.A();
+                return;
+            }
+            object item = list.SelectedItems[0];
+            S file = item as S;
+            if (file != null)
+            {
+                view = this.IsPicture(file.File) ? ViewType.Picture : ViewType.Default;
+            }
+            this.ShowView(view, true, item);
+            this.anj.A();
+        }
+
+        #endregion
+
+        #region Messages
+
+        public IMailboxNode InBoxMsgFolder { get { return this.FindMessageFolder("INBOX"); } }
+
+        public IMailboxNode OutBoxMsgFolder { get { return this.FindMessageFolder("OUTBOX"); } }
+
+        public IMailboxNode SentMsgFolder { get { return this.FindMessageFolder("SENTBOX"); } }
+
+        public IMailboxNode DraftMsgFolder { get { return this.FindMessageFolder("DRAFTBOX"); } }
+
+        public IMailboxNode TrashMsgFolder { get { return this.FindMessageFolder("TRASH"); } }
+
+        /// <summary>
+        /// The folder of the message store whose name holds iName ("INBOX", "@INBOX"...).
+        /// </summary>
+        private IMailboxNode FindMessageFolder(string iName)
+        {
+            if (this.phone.MsgMgr == null || this.phone.MsgMgr.Root == null)
+            {
+                return null;
+            }
+            foreach (IMailboxNode folder in this.phone.MsgMgr.Root.Children)
+            {
+                if (folder.Name.ToUpperInvariant().Contains(iName))
+                {
+                    return folder;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The folders of the message store and the messages of the folder chosen.
+        /// </summary>
+        private void N1()
+        {
+            if (this.phone.MsgMgr == null)
+            {
+                return;
+            }
+            string selected = this.asb != null ? this.asb.Name : null;
+            this.treeViewMessages.BeginUpdate();
+            this.treeViewMessages.Nodes.Clear();
+            this.messagesRootNode = new FolderTreeNode2(this.phone.MsgMgr.Root);
+            foreach (TreeNode node in this.messagesRootNode.Nodes)
+            {
+                this.treeViewMessages.Nodes.Add(node);
+            }
+            this.treeViewMessages.EndUpdate();
+            FolderTreeNode2 select = selected != null ? this.messagesRootNode.FindNode(selected) : null;
+            if (select == null && this.treeViewMessages.Nodes.Count > 0)
+            {
+                select = (FolderTreeNode2)this.treeViewMessages.Nodes[0];
+            }
+            if (select != null)
+            {
+                this.treeViewMessages.SelectedNode = select;
+            }
+            this.FillMessages();
+        }
+
+        private void OnMessagesTreeAfterSelect(object sender, TreeViewEventArgs e)
+        {
+            this.SaveMessageColumns();
+            FolderTreeNode2 node = this.treeViewMessages.SelectedNode as FolderTreeNode2;
+            this.asb = node != null ? node.Folder : null;
+            this.ape = this.asb;
+            this.FillMessages();
+        }
+
+        private void FillMessages()
+        {
+            this.apt.BeginUpdate();
+            this.apt.Items.Clear();
+            if (this.asb != null)
+            {
+                foreach (StoredMessage message in this.asb.Indexes)
+                {
+                    if (!this.showUnreadOnly || !message.IsRead)
+                    {
+                        this.apt.Items.Add(new global::App.Access.MessageListItem(message));
+                    }
+                }
+            }
+            this.apt.EndUpdate();
+            this.RefreshMessageSearch();
+            this.UpdateItemCount(this.apt);
+        }
+
+        private void O1(object sender, EventArgs e)
+        {
+            this.SynchronizeMessages();
+        }
+
+        private void d(bool iUnreadOnly)
+        {
+            this.showUnreadOnly = iUnreadOnly;
+            this.FillMessages();
+        }
+
+        /// <summary>
+        /// Opens the message chosen: a draft in the composer, any other in the viewer.
+        /// </summary>
+        private void n1()
+        {
+            if (this.apt.SelectedItems.Count != 1)
+            {
+                return;
+            }
+            if (this.asb == this.DraftMsgFolder)
+            {
+                this.A(false, false, true);
+                return;
+            }
+            this.ShowView(ViewType.Message, true, this.apt.SelectedItems[0]);
+        }
+
+        /// <summary>
+        /// Replies to, deletes or forwards the selected messages.
+        /// </summary>
+        private void A(bool iReply, bool iDelete, bool iForward)
+        {
+            if (this.asb == null || this.apt.SelectedItems.Count == 0)
+            {
+                return;
+            }
+            if (iDelete)
+            {
+                this.q1(this, EventArgs.Empty);
+                return;
+            }
+            global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.apt.SelectedItems[0];
+            global::App.CallHistory.IDeviceMessage message = this.asb.GetMessage(item.MessageIdx.MessageId);
+            this.h1();
+            using (MmsComposerForm composer = new MmsComposerForm(this, this.asb, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
+            {
+                if (message != null && message.Msg != null)
+                {
+                    if (iReply)
+                    {
+                        composer.SetRecipients(message.Msg.Sender);
+                        composer.SetSubject(message.Msg.Subject);
+                    }
+                    else
+                    {
+                        composer.SetSubject(message.Msg.Subject);
+                        composer.SetText(message.Msg.Text);
+                    }
+                }
+                this.ShowModal(composer);
+                if (composer.Sent)
+                {
+                    this.N1();
+                }
+            }
+            this.UpdateTopMost();
+        }
+
+        /// <summary>
+        /// Deletes the selected messages from the phone and the store.
+        /// </summary>
+        private void q1(object sender, EventArgs e)
+        {
+            if (this.asb == null)
+            {
+                return;
+            }
+            ArrayList messages = new ArrayList();
+            foreach (global::App.Access.MessageListItem item in this.apt.SelectedItems)
+            {
+                messages.Add(item.MessageIdx);
+            }
+            this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteMessagesWorker), false, messages);
+            this.N1();
+        }
+
+        private void DeleteMessagesWorker(object[] iParams)
+        {
+            ArrayList messages = (ArrayList)iParams[0];
+            int index = 0;
+            foreach (StoredMessage message in messages)
+            {
+                if (this.aborting)
+                {
+                    throw new global::l.e();
+                }
+                this.progressMessage = Localize("MG_DELETING_MESSAGE");
+                this.SetProgressWithTarget(index++, messages.Count, 0);
+                this.phone.MsgMgr.DeleteMessage(message);
+            }
+            this.phone.MsgMgr.SaveIndex();
+        }
+
+        /// <summary>
+        /// Reads the messages of the phone.
+        /// </summary>
+        private void c(object[] iParams)
+        {
+            this.phone.MsgMgr.Receive();
+            this.phone.MsgMgr.SaveIndex();
+        }
+
+        /// <summary>
+        /// Reads the messages of the phone and sends the waiting ones.
+        /// </summary>
+        private void l(object[] iParams)
+        {
+            this.c(iParams);
+        }
+
+        private void l(object sender, EventArgs e)
+        {
+            if (this.CurrentGroup == PhoneGroup.Messages)
+            {
+                this.N1();
+            }
+        }
+
+        private void etz()
+        {
+            this.SendAndReceiveMessages();
+        }
+
+        #endregion
+
+        #region Contacts
+
+        public bool IsDisplayAllsContacts
+        {
+            get { return this.CurrentGroup == PhoneGroup.Contacts; }
+        }
+
+        /// <summary>
+        /// The contact folders of the phone: the SIM and the phone's memory.
+        /// </summary>
+        private List<global::App.CallHistory.Repository> ContactFolders()
+        {
+            List<global::App.CallHistory.Repository> folders = new List<global::App.CallHistory.Repository>();
+            if (this.phone.HasSimContacts && this.phone.SimContacts != null)
+            {
+                folders.Add(this.phone.SimContacts);
+            }
+            if (this.phone.HasPhoneContacts && this.phone.PhoneContacts != null)
+            {
+                folders.Add(this.phone.PhoneContacts);
+            }
+            return folders;
+        }
+
+        /// <summary>
+        /// The contact folder of kind iKind ("SIM", "PHONE"; "DEVICE" the first of them); iSelect
+        /// shows it, iRefresh reads its contacts again.
+        /// </summary>
+        private global::App.CallHistory.Repository A(string iKind, bool iSelect, bool iRefresh)
+        {
+            global::App.CallHistory.Repository found = null;
+            foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
+            {
+                if (iKind == "DEVICE" || folder.Kind == iKind)
+                {
+                    found = folder;
+                    break;
+                }
+            }
+            if (found != null && iSelect)
+            {
+                FolderTreeNode node = this.contactsRootNode != null ? this.contactsRootNode.FindNodeById(found.Id) : null;
+                if (node != null)
+                {
+                    this.treeViewContacts.SelectedNode = node;
+                }
+                if (iRefresh)
+                {
+                    this.eur(true, false);
+                }
+            }
+            return found;
+        }
+
+        /// <summary>
+        /// True when the contact folders differ from the tree's.
+        /// </summary>
+        private bool etq()
+        {
+            return this.contactsRootNode == null || this.contactsRootNode.Nodes.Count != this.ContactFolders().Count;
+        }
+
+        /// <summary>
+        /// Builds the tree of the contact folders again (iSelect shows the first one).
+        /// </summary>
+        private void B(bool iSelect)
+        {
+            this.treeViewContacts.BeginUpdate();
+            this.treeViewContacts.Nodes.Clear();
+            this.contactsRootNode = new FolderTreeNode(new ContactFolderList(this.ContactFolders()), "FOLDER");
+            foreach (TreeNode node in this.contactsRootNode.Nodes)
+            {
+                this.treeViewContacts.Nodes.Add(node);
+            }
+            this.treeViewContacts.EndUpdate();
+            if (iSelect && this.treeViewContacts.Nodes.Count > 0 && this.treeViewContacts.SelectedNode == null)
+            {
+                this.treeViewContacts.SelectedNode = this.treeViewContacts.Nodes[0];
+            }
+            this.eur(true, false);
+        }
+
+        /// <summary>
+        /// Shows the contacts of the folder chosen; iRebuildColumns lays the columns out again.
+        /// </summary>
+        private void eur(bool iUpdateCounter, bool iRebuildColumns)
+        {
+            FolderTreeNode node = this.treeViewContacts.SelectedNode as FolderTreeNode;
+            global::App.CallHistory.Repository folder = node != null ? node.Repository : null;
+            if (folder != this.alt || iRebuildColumns || this.apz.Columns.Count == 0)
+            {
+                this.alt = folder;
+                this.BuildContactColumns();
+            }
+            this.contactSource = folder != null ? folder.Kind : "";
+            this.FillContactList(null);
+            if (iUpdateCounter)
+            {
+                this.UpdateContactStatus();
+                this.UpdateItemCount(this.apz);
+            }
+            this.anj.A();
+        }
+
+        private void BuildContactColumns()
+        {
+            this.apz.Columns.Clear();
+            ArrayList fields = this.evf(this.alt);
+            if (fields == null)
+            {
+                return;
+            }
+            foreach (global::Contacts.ContactField field in fields)
+            {
+                if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                {
+                    continue;
+                }
+                this.apz.Columns.Add(Localize("LB_CONTACT_" + field.FieldType.ToString().ToUpperInvariant()), field.Width);
+            }
+        }
+
+        /// <summary>
+        /// The columns of a contact folder, made on first use: index (SIM), full name, number.
+        /// </summary>
+        private ArrayList evf(global::App.CallHistory.Repository iFolder)
+        {
+            if (iFolder == null)
+            {
+                return null;
+            }
+            if (iFolder.ColumnField == null)
+            {
+                ArrayList fields = new ArrayList();
+                if (iFolder.Kind == "SIM")
+                {
+                    fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.Index));
+                }
+                fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.FullName));
+                fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.Number));
+                iFolder.ColumnField = fields;
+            }
+            return iFolder.ColumnField;
+        }
+
+        /// <summary>
+        /// Remembers the sort column of the folder's list.
+        /// </summary>
+        private void A(global::App.CallHistory.Repository iFolder, int iColumn)
+        {
+            ArrayList fields = this.evf(iFolder);
+            if (fields == null)
+            {
+                return;
+            }
+            int index = 0;
+            foreach (global::Contacts.ContactField field in fields)
+            {
+                field.Sorted = index++ == iColumn;
+            }
+        }
+
+        /// <summary>
+        /// Remembers the sort order of the folder's list.
+        /// </summary>
+        private void a(global::App.CallHistory.Repository iFolder, int iOrder)
+        {
+            ArrayList fields = this.evf(iFolder);
+            if (fields == null)
+            {
+                return;
+            }
+            foreach (global::Contacts.ContactField field in fields)
+            {
+                if (field.Sorted)
+                {
+                    field.OrderSort = iOrder;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the phone's contacts (the contact stores of the phone).
+        /// </summary>
+        private void asf(object[] iParams)
+        {
+            foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
+            {
+                if (this.aborting)
+                {
+                    throw new global::l.e();
+                }
+                global::App.Sims.ContactsStore store = folder as global::App.Sims.ContactsStore;
+                if (store != null)
+                {
+                    this.progressMessage = string.Format(Localize("MG_SYNCHRONIZING_0"), Localize("LB_" + store.Kind));
+                    store.ProgressHandler += new global::App.CallHistory.Repository.ProgressCallback(this.SetProgressUnit);
+                    try
+                    {
+                        store.Synchronize();
+                    }
+                    finally
+                    {
+                        store.ProgressHandler -= new global::App.CallHistory.Repository.ProgressCallback(this.SetProgressUnit);
+                    }
+                }
+            }
+        }
+
+        private void asf(object sender, EventArgs e)
+        {
+            this.SynchronizeContacts(true);
+        }
+
+        private void c(object sender, EventArgs e)
+        {
+            this.SynchronizeContacts(true, true);
+        }
+
+        private void K()
+        {
+            this.alt = null;
+            this.apz.Items.Clear();
+        }
+
+        /// <summary>
+        /// Edits the contact chosen.
+        /// </summary>
+        private void U(object sender, EventArgs e)
+        {
+            this.Q();
+        }
+
+        private void Q()
+        {
+            if (this.alt == null || this.apz.SelectedItems.Count != 1)
+            {
+                return;
+            }
+            global::Contacts.ContactListItem item = (global::Contacts.ContactListItem)this.apz.SelectedItems[0];
+            this.EditContact(item.ContactRepository ?? this.alt, item.Contact);
+        }
+
+        private void NewContact()
+        {
+            if (this.alt == null || !this.alt.CanWriteContact)
+            {
+                return;
+            }
+            Contact contact = this.alt.CreateContact();
+            if (contact != null)
+            {
+                this.EditContact(this.alt, contact);
+            }
+        }
+
+        /// <summary>
+        /// The contact editor on iContact; what is kept is written to iFolder.
+        /// </summary>
+        private void EditContact(global::App.CallHistory.Repository iFolder, Contact iContact)
+        {
+            this.h1();
+            using (global::App.Contacts.ContactEditorForm editor = new global::App.Contacts.ContactEditorForm(this, iContact, iFolder.Caps, iFolder.Contacts, new int[0], 0, iFolder.MaxContacts))
+            {
+                if (this.ShowModal(editor) == DialogResult.OK && iFolder.CanWriteContact)
+                {
+                    this.RunOperation(new OperationDelegate(this.SaveContactWorker), iFolder, iContact);
+                    this.eur(true, false);
+                    this.SelectContact(iContact);
+                }
+            }
+            this.UpdateTopMost();
+        }
+
+        private void SaveContactWorker(object[] iParams)
+        {
+            global::App.CallHistory.Repository folder = (global::App.CallHistory.Repository)iParams[0];
+            Contact contact = (Contact)iParams[1];
+            contact.ApplyCapabilities(folder.Caps);
+            folder.SaveContact(contact);
+        }
+
+        /// <summary>
+        /// Deletes iContacts from iFolder.
+        /// </summary>
+        private void a(global::App.CallHistory.Repository iFolder, ArrayList iContacts)
+        {
+            if (iFolder == null || iContacts.Count == 0)
+            {
+                return;
+            }
+            this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteContactsWorker), false, iFolder, iContacts);
+            this.eur(true, false);
+        }
+
+        private void DeleteContactsWorker(object[] iParams)
+        {
+            global::App.CallHistory.Repository folder = (global::App.CallHistory.Repository)iParams[0];
+            ArrayList contacts = (ArrayList)iParams[1];
+            folder.BeginBatch();
+            try
+            {
+                int index = 0;
+                foreach (Contact contact in contacts)
+                {
+                    if (this.aborting)
+                    {
+                        throw new global::l.e();
+                    }
+                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), contact.FullName);
+                    this.SetProgressWithTarget(index++, contacts.Count, 0);
+                    folder.DeleteContact(contact);
+                }
+            }
+            finally
+            {
+                folder.EndBatch();
+            }
+        }
+
+        /// <summary>
+        /// Adds the contacts of the vCard files iFiles to iFolder. With no files, the contacts
+        /// dragged from another phone window are copied.
+        /// </summary>
+        private void A(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree, bool iMove)
+        {
+            if (iFolder == null || !iFolder.CanWriteContact)
+            {
+                return;
+            }
+            List<Contact> contacts = new List<Contact>();
+            if (iFiles == null)
+            {
+                if (draggedContacts != null)
+                {
+                    contacts.AddRange(draggedContacts);
+                }
+            }
+            else
+            {
+                foreach (string file in iFiles)
+                {
+                    contacts.AddRange(ContactFiles.Read(file));
+                }
+            }
+            if (contacts.Count == 0)
+            {
+                return;
+            }
+            this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_COPYING_CONTACTS_TO_0"), 0, new OperationDelegate(this.AddContactsWorker), false, iFolder, contacts);
+            this.eur(true, false);
+        }
+
+        private void AddContactsWorker(object[] iParams)
+        {
+            global::App.CallHistory.Repository folder = (global::App.CallHistory.Repository)iParams[0];
+            List<Contact> contacts = (List<Contact>)iParams[1];
+            folder.BeginBatch();
+            try
+            {
+                int index = 0;
+                foreach (Contact contact in contacts)
+                {
+                    if (this.aborting)
+                    {
+                        throw new global::l.e();
+                    }
+                    if (folder.Contacts.Length >= folder.MaxContacts)
+                    {
+                        throw new global::l.ContactException(global::q.ErrorCode.DEFAULT, Localize("MG_PHONEBOOK_FULL"));
+                    }
+                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), contact.FullName);
+                    this.SetProgressWithTarget(index++, contacts.Count, 0);
+                    Contact copy = folder.CopyContact(contact);
+                    copy.ApplyCapabilities(folder.Caps);
+                    folder.SaveContact(copy);
+                }
+            }
+            finally
+            {
+                folder.EndBatch();
+            }
+        }
+
+        /// <summary>
+        /// The paste of the queued files (see SchedulePaste).
+        /// </summary>
+        private void a(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree)
+        {
+            if (this.pendingPastes != null)
+            {
+                this.AddPendingPaste(new FileSelection(iFiles, iFolder, iTree));
+            }
+            else
+            {
+                this.A(iFiles, iFolder, iTree, false);
+            }
+        }
+
+        /// <summary>
+        /// Writes iContacts into a vCard file of the window's folder and returns its path.
+        /// </summary>
+        private string A(Contact[] iContacts)
+        {
+            string path = Path.Combine(this.DataDirectory, "contacts.vcf");
+            ContactFiles.Write(path, iContacts);
+            return path;
+        }
+
+        /// <summary>
+        /// One vCard file per dragged contact, named after it.
+        /// </summary>
+        private string[] evc(Contact[] iContacts)
+        {
+            if (iContacts == null)
+            {
+                return new string[0];
+            }
+            List<string> files = new List<string>();
+            foreach (Contact contact in iContacts)
+            {
+                string name = PhoneForm.SafeName(string.IsNullOrEmpty(contact.FullName) ? "contact" : contact.FullName);
+                string path = Path.Combine(this.DataDirectory, name + ".vcf");
+                ContactFiles.Write(path, new Contact[] { contact });
+                files.Add(path);
+            }
+            return files.ToArray();
+        }
+
+        private void ImportContacts()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Filter = Localize("LB_VCARD_FILTER") + "|*.vcf";
+                dialog.Multiselect = true;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.A(dialog.FileNames, this.alt, false, false);
+                }
+            }
+        }
+
+        private void ExportContacts()
+        {
+            if (this.alt == null)
+            {
+                return;
+            }
+            this.h1();
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            exporter.Export(null);
+            this.UpdateTopMost();
+        }
+
+        private void PrintContacts()
+        {
+            if (this.alt == null)
+            {
+                return;
+            }
+            this.h1();
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            exporter.ShowPrintDialog();
+            this.UpdateTopMost();
+        }
+
+        /// <summary>
+        /// Finds the duplicates of the folder shown; what the user keeps is written back.
+        /// </summary>
+        private void RemoveDuplicates()
+        {
+            if (this.alt == null)
+            {
+                return;
+            }
+            global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.alt);
+            this.h1();
+            using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.alt.Caps))
+            {
+                if (this.ShowModal(form) == DialogResult.OK && form.HasMergeChanges())
+                {
+                    this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("LB_MERGING_0"), 0, new OperationDelegate(this.MergeContactsWorker), false, merger);
+                }
+            }
+            this.UpdateTopMost();
+            this.eur(true, false);
+        }
+
+        /// <summary>
+        /// Writes the internationalised numbers of the selected contacts back.
+        /// </summary>
+        private void euz(string iPattern, string iPrefix)
+        {
+            this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_UPDATING_CONTACTS_OF_0"), 0, new OperationDelegate(this.InternationalizeWorker), false, iPattern, iPrefix);
+            this.eur(true, false);
+        }
+
+        /// <summary>
+        /// The root of the contact folder tree: the phone's contact folders as its sub-folders.
+        /// </summary>
+        private class ContactFolderList : global::App.CallHistory.Repository
+        {
+            private readonly List<global::App.CallHistory.Repository> folders;
+
+            public ContactFolderList(List<global::App.CallHistory.Repository> iFolders)
+                : base(null, "DEVICE")
+            {
+                this.folders = iFolders;
+            }
+
+            public override string Name
+            {
+                get { return "DEVICE"; }
+            }
+
+            public override global::App.CallHistory.Repository[] SubRepositories
+            {
+                get { return this.folders.ToArray(); }
+            }
+
+            public override bool HasPendingChanges()
+            {
+                return false;
+            }
+
+            public override void Refresh()
+            {
+            }
+
+            public override bool Purge(bool iEraseAlea)
+            {
+                return false;
+            }
+
+            public override bool IsAvailable()
+            {
+                return true;
+            }
+        }
+
+        #endregion
+
+        #region Events and to-dos
+
+        /// <summary>
+        /// The events or to-dos of the phone.
+        /// </summary>
+        private Connections.Repository EventFolder
+        {
+            get { return this.eventsGroup == PhoneGroup.Todos ? (Connections.Repository)this.phone.ToDos : this.phone.Events; }
+        }
+
+        /// <summary>
+        /// Builds the tree of the event folders again and shows the events of the first one.
+        /// </summary>
+        private void a(bool iSelect)
+        {
+            this.treeViewEvents.BeginUpdate();
+            this.treeViewEvents.Nodes.Clear();
+            Connections.Repository folder = this.EventFolder;
+            if (folder != null)
+            {
+                this.treeViewEvents.Nodes.Add(new LocalizedTreeNode(folder));
+            }
+            this.treeViewEvents.EndUpdate();
+            if (iSelect && this.treeViewEvents.Nodes.Count > 0)
+            {
+                this.treeViewEvents.SelectedNode = this.treeViewEvents.Nodes[0];
+            }
+            this.I();
+        }
+
+        /// <summary>
+        /// Shows the events of the folder chosen.
+        /// </summary>
+        private void I()
+        {
+            this.aqa.BeginUpdate();
+            this.aqa.Items.Clear();
+            if (this.ala != null)
+            {
+                foreach (RepositoryEvent item in this.ala.Events)
+                {
+                    this.aqa.Items.Add(new EventListItem(item, this.eventsGroup));
+                }
+            }
+            this.aqa.EndUpdate();
+            this.UpdateStatusLabel();
+            this.UpdateItemCount(this.aqa);
+            this.anj.A();
+        }
+
+        private void h()
+        {
+            this.ala = null;
+            this.aqa.Items.Clear();
+        }
+
+        /// <summary>
+        /// Reads the events of the phone again.
+        /// </summary>
+        private void i(object sender, EventArgs e)
+        {
+            this.SynchronizeItems(true, true);
+        }
+
+        private void J(object sender, EventArgs e)
+        {
+            this.J();
+        }
+
+        private void J()
+        {
+            if (this.ala != null)
+            {
+                this.ala.Refresh();
+            }
+            this.I();
+        }
+
+        /// <summary>
+        /// Reads the events and to-dos of the phone.
+        /// </summary>
+        private AppError A(bool iUpdateCounter, bool iForce, string iFolderId)
+        {
+            AppError error = null;
+            if (this.status == SessionState.PhoneReady || iForce)
+            {
+                if (UserAction != null)
+                {
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncEvents), null, null);
+                }
+                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.PIMEvent, Localize("MG_SYNCHRONIZING_EVENTS_OF_0"), 0, new OperationDelegate(this.SyncEventsWorker), false, new object[0]);
+                this.a(true);
+                if (UserAction != null)
+                {
+                    UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncEvents), null, null);
+                }
+            }
+            return error;
+        }
+
+        private void SyncEventsWorker(object[] iParams)
+        {
+            Connections.Repository folder = this.EventFolder;
+            if (folder != null)
+            {
+                folder.ProgressProc = new Connections.Repository.ProgressHandler(this.SetProgressUnit);
+                try
+                {
+                    folder.Reload(false);
+                }
+                finally
+                {
+                    folder.ProgressProc = null;
+                }
+            }
+        }
+
+        private void A(bool iForce)
+        {
+            switch (this.CurrentGroup)
+            {
+                case PhoneGroup.Contacts: this.SynchronizeContacts(true, iForce); break;
+                case PhoneGroup.Events:
+                case PhoneGroup.Todos: this.SynchronizeItems(true, iForce); break;
+                case PhoneGroup.Messages: this.SynchronizeMessages(); break;
+                case PhoneGroup.Files:
+                case PhoneGroup.Files2: this.SynchronizeFiles(false); break;
+            }
+        }
+
+        private void NewEvent()
+        {
+            if (this.ala == null || !this.ala.CanWriteEvent)
+            {
+                return;
+            }
+            RepositoryEvent item = this.ala.NewEvent();
+            this.h1();
+            using (EventEditorForm editor = new EventEditorForm(item, this.ala.Caps, 2, this.ala.Name))
+            {
+                if (this.ShowModal(editor) == DialogResult.OK)
+                {
+                    this.A(this.ala, item);
+                    this.I();
+                }
+            }
+            this.UpdateTopMost();
+        }
+
+        /// <summary>
+        /// Writes iEvent to iFolder; the error when it failed.
+        /// </summary>
+        private AppError A(Connections.Repository iFolder, RepositoryEvent iEvent)
+        {
+            return this.RunOperation(new OperationDelegate(this.SaveEventWorker), iFolder, iEvent);
+        }
+
+        private void SaveEventWorker(object[] iParams)
+        {
+            Connections.Repository folder = (Connections.Repository)iParams[0];
+            folder.AddEvent((RepositoryEvent)iParams[1]);
+            folder.Commit();
+        }
+
+        public RepositoryEvent[] SelectedEvents
+        {
+            get
+            {
+                List<RepositoryEvent> events = new List<RepositoryEvent>();
+                foreach (EventListItem item in this.aqa.SelectedItems)
+                {
+                    events.Add(item.Event);
+                }
+                return events.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Deletes the selected events.
+        /// </summary>
+        private void g(object sender, EventArgs e)
+        {
+            if (this.ala == null)
+            {
+                return;
+            }
+            this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
+            this.I();
+        }
+
+        private void DeleteEventsWorker(object[] iParams)
+        {
+            Connections.Repository folder = (Connections.Repository)iParams[0];
+            folder.BeginBatch();
+            try
+            {
+                foreach (RepositoryEvent item in (RepositoryEvent[])iParams[1])
+                {
+                    folder.DeleteEvent(item);
+                }
+            }
+            finally
+            {
+                folder.EndBatch();
+            }
+            folder.Commit();
+        }
+
+        /// <summary>
+        /// Puts the events on the clipboard as vCalendar files.
+        /// </summary>
+        private void eus(RepositoryEvent[] iEvents)
+        {
+            StringCollection files = new StringCollection();
+            int index = 0;
+            foreach (RepositoryEvent item in iEvents)
+            {
+                string path = Path.Combine(this.DataDirectory, string.Format("event{0}.vcs", index++));
+                EventFiles.Write(path, item);
+                files.Add(path);
+            }
+            if (files.Count > 0)
+            {
+                Clipboard.SetFileDropList(files);
+            }
+        }
+
+        /// <summary>
+        /// The event files dragged into the window, kept in draggedEventFiles.
+        /// </summary>
+        private void A(DragEventArgs e)
+        {
+            this.draggedEventFiles = null;
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+            if (files == null)
+            {
+                return;
+            }
+            ArrayList accepted = new ArrayList();
+            foreach (string file in files)
+            {
+                if (this.IsEventFile(file))
+                {
+                    accepted.Add(file);
+                }
+            }
+            if (accepted.Count > 0)
+            {
+                this.draggedEventFiles = accepted;
+            }
+        }
+
+        /// <summary>
+        /// Adds the events of the vCalendar files iFiles to iFolder.
+        /// </summary>
+        private void A(string[] iFiles, Connections.Repository iFolder)
+        {
+            this.AddEventFiles(iFiles, iFolder, false);
+        }
+
+        private void AddEventFiles(string[] iFiles, Connections.Repository iFolder, bool iTree)
+        {
+            if (iFolder == null || !iFolder.CanWriteEvent || iFiles == null)
+            {
+                return;
+            }
+            List<RepositoryEvent> events = new List<RepositoryEvent>();
+            foreach (string file in iFiles)
+            {
+                foreach (RepositoryEvent item in EventFiles.Read(file, iFolder))
+                {
+                    events.Add(item);
+                }
+            }
+            if (events.Count > 0)
+            {
+                this.RunOperation(new OperationDelegate(this.AddEventsWorker), iFolder, events);
+                this.I();
+            }
+        }
+
+        private void AddEventsWorker(object[] iParams)
+        {
+            Connections.Repository folder = (Connections.Repository)iParams[0];
+            folder.BeginBatch();
+            try
+            {
+                foreach (RepositoryEvent item in (List<RepositoryEvent>)iParams[1])
+                {
+                    folder.AddEvent(item);
+                }
+            }
+            finally
+            {
+                folder.EndBatch();
+            }
+            folder.Commit();
+        }
+
+        private partial class EventListItem
+        {
+            private RepositoryEvent asg;
+
+            public EventListItem(RepositoryEvent iEvent, PhoneGroup iGroup)
+            {
+                this.asg = iEvent;
+                this.itemGroup = iGroup;
+                this.RefreshSubItems();
+            }
+
+            public RepositoryEvent Event
+            {
+                get { return this.asg; }
+            }
+        }
+
+        #endregion
+
+        #region Files
+
+        public bool SelectedItemIsImage
+        {
+            get
+            {
+                return this.aqe.SelectedItems.Count == 1 && this.IsPicture(((S)this.aqe.SelectedItems[0]).File);
+            }
+        }
+
+        private bool IsPicture(global::App.Sims.FileEntry iFile)
+        {
+            switch (iFile.Extension.ToLowerInvariant())
+            {
+                case "jpg":
+                case "jpeg":
+                case "gif":
+                case "png":
+                case "bmp":
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Shows the files of the folder chosen; iKeepSelection keeps the files chosen, iSelect
+        /// chooses the files named.
+        /// </summary>
+        private void A(bool iKeepSelection, string[] iSelect)
+        {
+            List<string> selected = new List<string>();
+            if (iKeepSelection)
+            {
+                foreach (S item in this.aqe.SelectedItems)
+                {
+                    selected.Add(item.File.FileName);
+                }
+            }
+            if (iSelect != null)
+            {
+                foreach (string file in iSelect)
+                {
+                    selected.Add(Path.GetFileName(file));
+                }
+            }
+            this.aqe.BeginUpdate();
+            this.aqe.Items.Clear();
+            if (this.currentFolder != null)
+            {
+                foreach (global::App.Sims.FileEntry file in this.currentFolder.Files)
+                {
+                    S item = new S(file, this.IsPicture(file) ? 1 : 0);
+                    this.aqe.Items.Add(item);
+                    item.Selected = selected.Contains(file.FileName);
+                }
+            }
+            this.aqe.EndUpdate();
+            this.UpdateItemCount(this.aqe);
+            this.anj.A();
+        }
+
+        private void A(PhoneBookTreeNode iNode)
+        {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A), iNode);
+                return;
+            }
+            if (iNode.Folder == this.currentFolder)
+            {
+                this.RefreshFileList(true);
+            }
+        }
+
+        /// <summary>
+        /// Applies the column widths of the file list.
+        /// </summary>
+        private void a(ListView iList)
+        {
+            for (int i = 0; i < iList.Columns.Count && i < this.fileColumns.ColumnNumber; i++)
+            {
+                int width = this.fileColumns.GetColumnWidth(i);
+                if (width > 0)
+                {
+                    iList.Columns[i].Width = width;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Opens the file chosen: its contents are read from the phone first.
+        /// </summary>
+        private void A(S iItem)
+        {
+            if (!iItem.File.Synchronized)
+            {
+                this.DownloadFiles(new global::App.Sims.FileEntry[] { iItem.File });
+            }
+            if (iItem.File.Synchronized)
+            {
+                this.ShowView(this.IsPicture(iItem.File) ? ViewType.Picture : ViewType.Default, true, iItem);
+            }
+        }
+
+        /// <summary>
+        /// Puts the files on the clipboard, read from the phone first.
+        /// </summary>
+        private void A(ArrayList iFiles)
+        {
+            if (iFiles == null || iFiles.Count == 0)
+            {
+                return;
+            }
+            global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iFiles.ToArray(typeof(global::App.Sims.FileEntry));
+            this.ExportFiles(files, this.DataDirectory);
+            StringCollection paths = new StringCollection();
+            foreach (global::App.Sims.FileEntry file in files)
+            {
+                paths.Add(Path.Combine(this.DataDirectory, file.FileName));
+            }
+            Clipboard.SetFileDropList(paths);
+        }
+
+        /// <summary>
+        /// Pastes the files of the clipboard into the folder shown.
+        /// </summary>
+        private void euk()
+        {
+            StringCollection files = Clipboard.GetFileDropList();
+            string[] paths = new string[files.Count];
+            files.CopyTo(paths, 0);
+            this.evu(paths, this.currentFolder);
+            this.A(false, paths);
+        }
+
+        /// <summary>
+        /// Copies the files iFiles of the computer into iFolder on the phone.
+        /// </summary>
+        private void evu(string[] iFiles, Connections.FileFolder iFolder)
+        {
+            if (iFiles == null || iFiles.Length == 0 || iFolder == null)
+            {
+                return;
+            }
+            if (UserAction != null)
+            {
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            }
+            this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 1, new OperationDelegate(this.CopyFilesToFolderWorker), true, iFiles, iFolder, new AppError[iFiles.Length]);
+            if (UserAction != null)
+            {
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            }
+        }
+
+        /// <summary>
+        /// Evaluates files dragged over the file list or tree: files of the computer or of another
+        /// phone window, into a folder that can take them.
+        /// </summary>
+        private void a(object sender, DragEventArgs e, Connections.FileFolder iFolder)
+        {
+            this.droppedFiles = null;
+            e.Effect = DragDropEffects.None;
+            if (iFolder == null || this.apl == null || this.apl.IsReadOnly)
+            {
+                return;
+            }
+            if (draggedFiles != null)
+            {
+                if (dragSourceForm != this)
+                {
+                    this.droppedFiles = new ArrayList(draggedFiles);
+                    e.Effect = DragDropEffects.Copy;
+                }
+                return;
+            }
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+            if (files != null && files.Length > 0)
+            {
+                this.droppedFiles = new ArrayList(files);
+                e.Effect = DragDropEffects.Copy;
+            }
+        }
+
+        /// <summary>
+        /// Reads the folders of the phone's file system (iContent: their files' contents too).
+        /// </summary>
+        private AppError B(bool iContent, bool iForce)
+        {
+            if (this.apl == null)
+            {
+                return null;
+            }
+            if (UserAction != null)
+            {
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
+            }
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.SyncFilesWorker), true, iContent);
+            if (UserAction != null)
+            {
+                UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
+            }
+            return error;
+        }
+
+        private void SyncFilesWorker(object[] iParams)
+        {
+            this.apl.Open();
+            try
+            {
+                this.apl.Root.h(true);
+                if ((bool)iParams[0])
+                {
+                    this.MaterializeAll(this.apl.Root);
+                }
+                this.apl.Root.a();
+            }
+            finally
+            {
+                this.apl.Close();
+            }
+        }
+
+        private void MaterializeAll(Connections.FileFolder iFolder)
+        {
+            foreach (global::App.Sims.FileEntry file in iFolder.Files)
+            {
+                if (this.aborting)
+                {
+                    throw new global::l.e();
+                }
+                file.Materialize();
+            }
+            foreach (Connections.FileFolder sub in iFolder.Folders)
+            {
+                this.MaterializeAll(sub);
+            }
+        }
+
+        /// <summary>
+        /// Reads the folder iParams[0] from the phone.
+        /// </summary>
+        private void g(object[] iParams)
+        {
+            Connections.FileFolder folder = (Connections.FileFolder)iParams[0];
+            this.apl.Open();
+            try
+            {
+                folder.h(false);
+                this.apl.Root.a();
+            }
+            finally
+            {
+                this.apl.Close();
+            }
+        }
+
+        /// <summary>
+        /// Reads the contents of the files iParams[0] from the phone.
+        /// </summary>
+        private void h(object[] iParams)
+        {
+            global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
+            this.progressDialog.MaxProgressStep = files.Length;
+            this.apl.Open();
+            try
+            {
+                foreach (global::App.Sims.FileEntry file in files)
+                {
+                    if (this.aborting)
+                    {
+                        throw new global::l.e();
+                    }
+                    this.progressMessage = string.Format(Localize("MG_DOWNLOADING_0"), file.FileName);
+                    this.progressDialog.AddFileFiltered(file.FileName, file.Size, 2, false);
+                    try
+                    {
+                        file.Materialize();
+                        this.progressDialog.CompleteFile(2, null);
+                    }
+                    catch (Exception ex)
+                    {
+                        file.LastException = ex;
+                        this.progressDialog.CompleteFile(2, new AppError(ex));
+                    }
+                    this.progressDialog.ProgressStep = this.progressDialog.ProgressStep + 1;
+                }
+            }
+            finally
+            {
+                this.apl.Close();
+            }
+        }
+
+        /// <summary>
+        /// Copies the files iParams[0] into the folder iParams[1] of the computer.
+        /// </summary>
+        private void I(object[] iParams)
+        {
+            global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
+            string destination = (string)iParams[1];
+            foreach (global::App.Sims.FileEntry file in files)
+            {
+                if (this.aborting)
+                {
+                    throw new global::l.e();
+                }
+                string target = Directory.Exists(destination) ? Path.Combine(destination, file.FileName) : destination;
+                using (FileStream output = new FileStream(target, FileMode.Create, FileAccess.Write))
+                {
+                    file.WriteTo(output);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Renames the file iParams[0] to iParams[3].
+        /// </summary>
+        private void J(object[] iParams)
+        {
+            global::App.Sims.FileEntry file = (global::App.Sims.FileEntry)iParams[0];
+            Connections.FileFolder folder = (Connections.FileFolder)iParams[1];
+            string newName = (string)iParams[3];
+            if (!string.IsNullOrEmpty(newName) && newName != file.FileName)
+            {
+                folder.M(file, newName);
+                folder.a();
+            }
+        }
+
+        /// <summary>
+        /// Copies the files iParams[1] of the phone window iParams[0] into the folder iParams[2].
+        /// </summary>
+        private void K(object[] iParams)
+        {
+            global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[1];
+            Connections.FileFolder destination = (Connections.FileFolder)iParams[2];
+            foreach (global::App.Sims.FileEntry file in files)
+            {
+                if (this.aborting)
+                {
+                    throw new global::l.e();
+                }
+                using (MemoryStream data = new MemoryStream())
+                {
+                    file.WriteTo(data);
+                    data.Position = 0;
+                    destination.AddFile(file.FileName, data);
+                }
+            }
+            destination.a();
+        }
+
+        /// <summary>
+        /// Deletes the selected files.
+        /// </summary>
+        private void j1(object sender, EventArgs e)
+        {
+            ArrayList files = this.GetSelectedFiles();
+            if (files != null && files.Count > 0)
+            {
+                this.DeleteFiles((global::App.Sims.FileEntry[])files.ToArray(typeof(global::App.Sims.FileEntry)));
+                this.RefreshFileList(false);
+            }
+        }
+
+        /// <summary>
+        /// Ends the rename of a file: iCommit renames it on the phone.
+        /// </summary>
+        private void asf(bool iCommit)
+        {
+            if (!this.isRenaming)
+            {
+                return;
+            }
+            this.isRenaming = false;
+            this.textBoxNewFileName.Hide();
+            if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.aqe.Items.Count)
+            {
+                S item = (S)this.aqe.Items[this.renameIndex];
+                string name = this.textBoxNewFileName.Text.Trim();
+                if (name.Length > 0 && name != item.File.FileName)
+                {
+                    this.UploadFile(item.File, name, false);
+                    this.RefreshFileList(false);
+                }
+            }
+            this.renameIndex = -1;
+        }
+
+        private void OnRenameLeave(object sender, EventArgs e)
+        {
+            this.asf(false);
+        }
+
+        private void DownloadAllFiles()
+        {
+            if (this.currentFolder == null)
+            {
+                return;
+            }
+            List<global::App.Sims.FileEntry> files = new List<global::App.Sims.FileEntry>();
+            foreach (global::App.Sims.FileEntry file in this.currentFolder.Files)
+            {
+                if (!file.Synchronized)
+                {
+                    files.Add(file);
+                }
+            }
+            if (files.Count > 0)
+            {
+                this.DownloadFiles(files.ToArray());
+                this.RefreshFileList(true);
+            }
+        }
+
+        private void ExportSelectedFile()
+        {
+            if (this.aqe.SelectedItems.Count != 1)
+            {
+                return;
+            }
+            S item = (S)this.aqe.SelectedItems[0];
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.FileName = item.File.FileName;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.ExportFiles(new global::App.Sims.FileEntry[] { item.File }, dialog.FileName);
+                }
+            }
+        }
+
+        private void AddFilesToFolder()
+        {
+            using (OpenFileDialog dialog = new OpenFileDialog())
+            {
+                dialog.Multiselect = true;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.evu(dialog.FileNames, this.currentFolder);
+                    this.A(false, dialog.FileNames);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The picture editor on the picture chosen; the edited picture is copied to the phone.
+        /// </summary>
+        private void EditSelectedPicture()
+        {
+            if (!this.SelectedItemIsImage || this.IsPictureEditionDisabled())
+            {
+                return;
+            }
+            S item = (S)this.aqe.SelectedItems[0];
+            this.A(item);
+            if (!item.File.Synchronized)
+            {
+                return;
+            }
+            this.h1();
+            using (PictureEditorForm editor = new PictureEditorForm(item.File.CacheFilePath, this.apl))
+            {
+                if (this.ShowModal(editor) == DialogResult.OK && editor.SavedFile != null)
+                {
+                    this.evu(new string[] { editor.SavedFile }, this.currentFolder);
+                    this.A(false, new string[] { editor.SavedFile });
+                }
+            }
+            this.UpdateTopMost();
+        }
+
+        #endregion
+
+        #region Calls
+
+        /// <summary>
+        /// Reads the call log and shows the lists of calls.
+        /// </summary>
+        private void eum()
+        {
+            if (this.fileSource == null && this.phone.CanManageCalls)
+            {
+                try
+                {
+                    this.fileSource = new Drivers.DialCenter(this.phone);
+                }
+                catch (Exception)
+                {
+                    this.fileSource = null;
+                }
+            }
+            if (this.fileSource != null && this.akq == null)
+            {
+                this.akq = this.fileSource.CallsHistory;
+            }
+            string selected = this.treeViewCalls.SelectedNode != null ? this.treeViewCalls.SelectedNode.Name : "DIALED";
+            this.treeViewCalls.BeginUpdate();
+            this.treeViewCalls.Nodes.Clear();
+            if (this.akq != null)
+            {
+                this.AddCallList("DIALED", this.akq.DialedCalls);
+                this.AddCallList("RECEIVED", this.akq.ReceivedCalls);
+                this.AddCallList("MISSED", this.akq.MissedCalls);
+            }
+            this.treeViewCalls.EndUpdate();
+            TreeNode[] found = this.treeViewCalls.Nodes.Find(selected, false);
+            if (found.Length > 0)
+            {
+                this.treeViewCalls.SelectedNode = found[0];
+            }
+            this.e();
+        }
+
+        private void AddCallList(string iName, CallRecordList iCalls)
+        {
+            TreeNode node = new TreeNode(Localize("LB_CALLS_" + iName));
+            node.Name = iName;
+            node.Tag = iCalls;
+            this.treeViewCalls.Nodes.Add(node);
+        }
+
+        /// <summary>
+        /// Shows the calls of the list chosen.
+        /// </summary>
+        private void e()
+        {
+            this.aqj.BeginUpdate();
+            this.aqj.Items.Clear();
+            CallRecordList calls = this.treeViewCalls.SelectedNode != null ? this.treeViewCalls.SelectedNode.Tag as CallRecordList : null;
+            if (calls != null)
+            {
+                foreach (global::App.CallLog.CallRecord call in calls)
+                {
+                    this.aqj.Items.Add(new global::k.A(call));
+                }
+            }
+            this.aqj.EndUpdate();
+        }
+
+        private void DialSelectedCall()
+        {
+            if (this.aqj.SelectedItems.Count != 1)
+            {
+                return;
+            }
+            global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
+            if (dialer != null)
+            {
+                dialer.a((IWin32Window)null);
+                dialer.Dial(((global::k.A)this.aqj.SelectedItems[0]).Call.Number);
+            }
+        }
+
+        #endregion
+
+        #region Backup and restore
+
+        private void ShowBackupRestore(BackupRestoreForm.BackupMode iMode)
+        {
+            this.h1();
+            using (BackupRestoreForm form = new BackupRestoreForm(this, this.phone, iMode))
+            {
+                if (this.ShowModal(form) == DialogResult.OK)
+                {
+                    if (iMode == BackupRestoreForm.BackupMode.Backup)
+                    {
+                        this.Backup(form.FileName, form.Categories);
+                    }
+                    else
+                    {
+                        this.Restore(form.FileName, form.Categories, this.apl);
+                        this.BuildGroups();
+                    }
+                }
+            }
+            this.UpdateTopMost();
+        }
+
+        /// <summary>
+        /// Writes the categories iParams[2] of the phone into the file iParams[1].
+        /// </summary>
+        private void A(object[] iParams)
+        {
+            global::App.Access.B.a((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+        }
+
+        #endregion
+    }
+}

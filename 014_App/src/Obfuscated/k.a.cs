@@ -1,0 +1,24 @@
+namespace k
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// A row of the error page of the progress window: the file, then the error text.
+    /// </summary>
+    public class a : ListViewItem
+    {
+        private readonly ColumnTypes.b entry;
+
+        public a(ColumnTypes.b iEntry)
+        {
+            entry = iEntry;
+            Text = iEntry.FileName;
+            SubItems.Add(iEntry.Comment);
+        }
+
+        public ColumnTypes.b Entry
+        {
+            get { return entry; }
+        }
+    }
+}

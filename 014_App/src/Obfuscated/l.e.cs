@@ -1,0 +1,16 @@
+namespace l
+{
+    using System;
+
+    /// <summary>
+    /// Ends an operation of the phone explorer that the user cancelled; the operation's worker
+    /// catches it and reports no error.
+    /// </summary>
+    public class e : Exception
+    {
+        public e()
+            : base("The operation was cancelled")
+        {
+        }
+    }
+}

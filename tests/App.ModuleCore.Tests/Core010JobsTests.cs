@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+using ActiveSync;
+using Animation;
+using App.Obex;
+using App.Obex2;
+using App.Phonebook;
+using ConnectionModel;
+using LicensesServer;
+using Microsoft.Win32;
+using Quasato.Connection;
+using Quasato.SmartConnect;
+using Slideshow;
+using Xunit;
+
+namespace App.ModuleCore.Tests
+{
+	/// <summary>
+	/// The connection jobs of 010's core, each through the classes the program hands out
+	/// (ConnectionManager, OperatorManager, SmartConnectManager, TcpIpOptimiser), with the
+	/// stand-ins of the class-factory table in this project's App.config: the Wi-Fi component
+	/// (wifi-air.txt beside the tests), the SyncML engine and RAS.
+	/// </summary>
+	[Collection("Core010")]
+	public class Core010JobsTests : IDisposable
+	{
+		private readonly string folder;
+
+		public Core010JobsTests()
+		{
+			folder = Path.Combine(Path.GetTempPath(), "core010-jobs-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(folder, true);
+		}
+
+		/// <summary>
+		/// A connection manager with its profile books under the test folder.
+		/// </summary>
+		private ConnectionManager NewConnectionManager(bool enableWifi)
+		{
+			return new ConnectionManager(folder + Path.DirectorySeparatorChar, "Data", enableWifi);
+		}
+
+		/// <summary>
+		/// A free port of this machine for a stand-in server.
+		/// </summary>
+		internal static int FreePort()
+		{
+			System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		internal static void WaitFor(Func<bool> iCondition, string iWhat)
+		{
+			for (int i = 0; i < 200; i++)
+			{
+				if (iCondition())
+				{
+					return;
+				}
+				Thread.Sleep(50);
+			}
+			throw new TimeoutException(iWhat);
+		}
+
+		[Fact]
+		public void WifiScanFindsTheAccessPointsAndConnectsToOne()
+		{
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				Assert.True(manager.IsComponentAvailable(ComponentEnums.Wifi));
+				IList<AccessPointInformation> accessPoints = manager.GetAccessPoints("wlan0");
+				Assert.Equal(new string[] { "HomeNetwork", "CityHotspot" }, new string[] { accessPoints[0].Ssid, accessPoints[1].Ssid });
+				Assert.True(accessPoints[0].Privacy);
+
+				ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoints[1]);
+				DeviceInfo adapter = DeviceInfo.GetOrAdd("wlan0", "Wireless LAN adapter", accessPoints[1].NetworkInterface.SerialNumber);
+				Assert.True(manager.AssignDevice(profile, adapter));
+				Assert.Equal(profile, manager.GetProfile(profile.Name));
+
+				// ApplyProfile connects: the module associates and reports the link established,
+				// and the monitor keeps the link's statistics while it is up.
+				Assert.True(manager.CanUseDevice(profile, adapter));
+				WaitFor(() => manager.GetStatistics(profile) != null, "no statistics while connected");
+				// Connect disconnects: the monitor sees the adapter left the access point and
+				// closes the statistics into the book's log.
+				Assert.True(manager.CanConnect(profile));
+				ConnectionStatistics[] closed = manager.StatisticsManager.GetStatistics();
+				Assert.Equal("CityHotspot", closed[closed.Length - 1].Name);
+				Assert.Equal(ConnectionTypes.WirelessLan, closed[closed.Length - 1].Type);
+			}
+		}
+			[Fact]
+		public void OperatorsOfACountryLeadToTheirShippedProfiles()
+		{
+			// The operator list and profiles that ship beside the program.
+			string programFolder = AppDomain.CurrentDomain.BaseDirectory;
+			OperatorManager manager = new OperatorManager(Path.Combine(programFolder, "Operators"), Path.Combine(programFolder, "Profiles"));
+
+			OperatorProfile[] operators = manager.GetOperatorsByCountry("001");
+			Assert.Equal(new string[] { "Test Mobile", "Test Telecom" }, new string[] { operators[0].Name, operators[1].Name });
+
+			ConnectionProfileIdx[] indexes = manager.GetProfileIndexesByOperator(operators[0].CountryNetworkCode, operators[0].OperatorNetworkCode);
+			Assert.Equal(2, indexes.Length);
+			ConnectionProfileUmtsEdgeGprs profile = manager.GetProfileByIndex(indexes[0]) as ConnectionProfileUmtsEdgeGprs;
+			Assert.Equal("Test Mobile Internet", profile.Name);
+			Assert.Equal("internet.test", profile.AccessPointName);
+			Assert.IsType<ConnectionProfileGsm>(manager.GetProfileByIndex(indexes[1]));
+		}
+
+		[Fact]
+		public void TcpIpSettingsAreOptimisedBackedUpAndRestored()
+		{
+			// The TCP/IP parameters key of the machine (Mono's registry here).
+			Registry.LocalMachine.CreateSubKey(@"SYSTEM\CurrentControlSet\Services\Tcpip\Parameters").Close();
+			TcpIpOptimiser.TcpIpSettings original = TcpIpOptimiser.ReadCurrentSettings();
+			TcpIpOptimiser.BackupCurrentSettings(folder);
+
+			bool needAdmin;
+			TcpIpOptimiser.TcpIpSettings tuned = new TcpIpOptimiser.TcpIpSettings(256960, 256960, 1, 0, 64);
+			Assert.True(TcpIpOptimiser.OptimiseTCPIP(tuned, out needAdmin));
+			Assert.False(needAdmin);
+			Assert.True(TcpIpOptimiser.CompareSettings(tuned, TcpIpOptimiser.ReadCurrentSettings()));
+
+			TcpIpOptimiser.TcpIpSettings saved;
+			DateTime savedAt;
+			Assert.True(TcpIpOptimiser.RestoreTCPIP(folder, out saved, out savedAt));
+			Assert.True(TcpIpOptimiser.CompareSettings(original, saved));
+			Assert.True(TcpIpOptimiser.OptimiseTCPIP(saved, out needAdmin));
+			Assert.True(TcpIpOptimiser.CompareSettings(original, TcpIpOptimiser.ReadCurrentSettings()));
+			Assert.True((DateTime.Now - savedAt).TotalMinutes < 5);
+		}
+			[Fact]
+		public void SmartConnectConnectsTheChosenHotspotOfAnAdapter()
+		{
+			using (ConnectionManager manager = NewConnectionManager(true))
+			using (SmartConnectManager smartConnect = new SmartConnectManager())
+			{
+				// The program starts in its own folder, where SmartConnect\SmartConnect.xml ships.
+				Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+				// The program's data folder, where the connection manager keeps Connect\\.
+				string internalPath = Path.Combine(folder, "Data");
+				Assert.Equal(0L, smartConnect.Initialize(internalPath, manager, null));
+				Assert.True(File.Exists(Path.Combine(internalPath, "Connect\\SmartConnect.xml")));
+				List<ConnectionManagerEventArgs> events = new List<ConnectionManagerEventArgs>();
+				smartConnect.ConnectionEventHandler += delegate(object sender, ConnectionManagerEventArgs args) { lock (events) events.Add(args); };
+
+				// The adapter as the engine hands it on: its access points become the device's
+				// hotspots in the air.
+				NetworkInterfaceInformation adapter = manager.GetNetworkInterface("wlan0");
+				DeviceInfo.GetOrAdd(adapter.Name, adapter.Model, adapter.SerialNumber);
+				WirelessDevice device = new WirelessDevice(adapter.Name, adapter.SerialNumber, DeviceTransport.TransportNetwork, null, WirelessStandard.Wireless_802_11_g);
+				smartConnect.AddDevice(ref device);
+				Assert.Equal(adapter.SerialNumber, smartConnect.GetDeviceFromSN(adapter.SerialNumber).SerialNumber);
+
+				smartConnect.LaunchDataConnection(adapter.SerialNumber, "CityHotspot", null);
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Connected && e.Name == "CityHotspot"); }, "CityHotspot was not connected");
+				Assert.Equal(ConnectionState.PreparingDevice, events[0].State);
+
+				smartConnect.StopDataConnection(false);
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Terminated); }, "the connection was not terminated");
+			}
+		}
+			[Fact]
+		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
+		{
+			int port = FreePort();
+			using (LicensesServerStandIn server = new LicensesServerStandIn(port))
+			{
+				server.Start();
+				// The licence server setting names the stand-in on this machine.
+				string url = "http://localhost:" + port + "/LicensesServer.asmx";
+				FirstRegisterDateManager dates = new FirstRegisterDateManager(url, 1, new Version(1, 0), true, "01 23 45 67 89 AB CD EF", "FE DC BA 98 76 54 32 10");
+				Assert.True(dates.IsClockValid());
+				dates.RegisterSerialsOffline(new App.Configuration.MachineLicense.SerialNumber2[0]);
+				Assert.True(server.RefusedCount > 0);
+				// Nothing was granted: without a serial the product counts as expired.
+				Assert.True(dates.CheckExpiration(new App.Configuration.MachineLicense.SerialNumber2[0], 30));
+			}
+		}
+			[Fact]
+		public void MessageBoxesWaitDialogAndSmilPlayerShowAndAnswer()
+		{
+			using (Form owner = new Form())
+			{
+				owner.Show();
+				// The message box is modal: a timer of this thread answers it with its second button.
+				System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer();
+				answer.Interval = 50;
+				answer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms)
+					{
+						if (open is CustomMessageBox && open.Visible)
+						{
+							answer.Stop();
+							List<Button> buttons = new List<Button>();
+							foreach (Control control in open.Controls)
+							{
+								if (control is Button) buttons.Add((Button)control);
+							}
+							buttons.Find(b => b.Text == "No").PerformClick();
+							return;
+						}
+					}
+				};
+				answer.Start();
+				Assert.Equal(1, CustomMessageBox.ShowMessage(owner, (System.Drawing.Image)null, "Connection", "Disconnect now?", new string[] { "Yes", "No" }));
+
+				// The alert box is not modal: it shows, and the clicked button is its result.
+				AlertButton later = new AlertButton("later", "Later");
+				AlertBox alert = AlertBox.Display(owner, "A new version is available.", "Update", new AlertButton[] { new AlertButton("now", "Now"), later });
+				Assert.True(alert.Visible);
+				later.PerformClick();
+				Assert.Equal("later", alert.AlertBoxResult.Name);
+
+				WaitDialog.ShowWait(owner, "Please wait", "Connecting...");
+				Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is WaitDialog && f.Visible && f.Text == "Please wait");
+				WaitDialog.CloseWait();
+				Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is WaitDialog);
+
+				// The SMIL player plays a slide of a presentation from files.
+				File.WriteAllText(Path.Combine(folder, "note.txt"), "Hello");
+				File.WriteAllText(Path.Combine(folder, "show.smil"),
+					"<smil><head><layout><root-layout width=\"160\" height=\"120\"/>" +
+					"<region id=\"Text\" top=\"0\" left=\"0\" width=\"160\" height=\"120\"/></layout></head>" +
+					"<body><par dur=\"2000ms\"><text src=\"note.txt\" region=\"Text\"/></par></body></smil>");
+				using (SmilControl player = new SmilControl())
+				{
+					owner.Controls.Add(player);
+					Assert.True(player.Load(new FileSource(Path.Combine(folder, "show.smil"))));
+					Assert.Equal(new System.Drawing.Size(160, 120), player.CalcDefaultSize);
+					player.Play();
+					Assert.Equal(SmilControl.PlayState.Running, player.Status);
+					player.Pause();
+					Assert.Equal(SmilControl.PlayState.Paused, player.Status);
+					player.Resume();
+					player.Stop();
+					Assert.Equal(SmilControl.PlayState.Stopped, player.Status);
+				}
+			}
+		}
+	}
+}
