@@ -53,6 +53,7 @@ namespace App
 					AppError.Show(e);
 					return;
 				}
+				SettingsForm.LoadSavedSettings(skins);
 				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
 				if (Array.IndexOf(args, StartupRegistry.BackgroundArgument) >= 0)
 				{

@@ -27,7 +27,8 @@ namespace WiFiComponent
         {
             lock (typeof(WifiLayer))
             {
-                if (instance == null)
+                // A disposed component is released: the next caller gets a new one.
+                if (instance == null || instance.IsDisposed)
                 {
                     instance = new WiFiStandIn();
                 }
@@ -360,7 +361,14 @@ namespace WiFiComponent
         public void Dispose()
         {
             Uninitialize();
+            associated = null;
+            AssociateResultComplete = null;
+            DeAssociateResultComplete = null;
+            NetworkDeviceDetected = null;
+            IsDisposed = true;
         }
+
+        internal bool IsDisposed { get; private set; }
 
         private static bool KeyMatches(AirEntry target, BssidInformation request)
         {

@@ -1531,6 +1531,33 @@ static int cmd_cops(session *s, command *c)
 	return RES_OK;
 }
 
+/* Registration on the network: home network once the SIM is open, unless deregistered */
+static int cmd_creg(session *s, command *c)
+{
+	phone *ph = s->ph;
+	at_state *at = &s->port->at;
+	if (c->type == 't')
+		reply_info(s, "+CREG: (0-2)");
+	else if (c->type == 'r')
+	{
+		int stat = sim_error(ph) == 0 && ph->cops_mode != 2 ? 1 : 0;
+		if (at->creg == 2 && stat == 1)
+			reply_info(s, "+CREG: 2,1,\"00C3\",\"1A2B\"");
+		else
+			reply_info(s, "+CREG: %d,%d", at->creg, stat);
+	}
+	else if (c->type == 's')
+	{
+		int v = arg_int(c, 0, 0);
+		if (v < 0 || v > 2)
+			return RES_ERROR;
+		at->creg = v;
+	}
+	else
+		return RES_ERROR;
+	return RES_OK;
+}
+
 static int cmd_cclk(session *s, command *c)
 {
 	phone *ph = s->ph;
@@ -1716,6 +1743,7 @@ static int run_extended(session *s, command *c)
 		return RES_OK;
 	}
 	if (strcmp(n, "COPS") == 0) return cmd_cops(s, c);
+	if (strcmp(n, "CREG") == 0) return cmd_creg(s, c);
 	if (strcmp(n, "CCLK") == 0) return cmd_cclk(s, c);
 	if (strcmp(n, "CPROT") == 0) return cmd_cprot(s, c);
 	return RES_ERROR;

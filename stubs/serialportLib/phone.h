@@ -58,6 +58,7 @@ typedef struct at_state
 	int charset;
 	int cpbs;           /* 0 = SM, 1 = ME */
 	int cpms[3];        /* read/delete, write/send, receive: 0 = SM, 1 = ME */
+	int creg;
 } at_state;
 
 typedef struct port_def

@@ -62,6 +62,29 @@ namespace App.ModuleCore.Tests
 			return port;
 		}
 
+		/// <summary>
+		/// Runs SOAP client calls. Mono's System.Web puts its web configuration system in place
+		/// when a SOAP client first reads its settings; in the test runner's application domain
+		/// that hides the appSettings of this domain (the class-factory table) from the tests that
+		/// follow, so the client configuration system is put back afterwards.
+		/// </summary>
+		internal static void WithSoapClients(Action iCalls)
+		{
+			System.Reflection.FieldInfo system = typeof(System.Configuration.ConfigurationManager).GetField("configSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			object clientSystem = system == null ? null : system.GetValue(null);
+			try
+			{
+				iCalls();
+			}
+			finally
+			{
+				if (clientSystem != null)
+				{
+					system.SetValue(null, clientSystem);
+				}
+			}
+		}
+
 		internal static void WaitFor(Func<bool> iCondition, string iWhat)
 		{
 			for (int i = 0; i < 200; i++)
@@ -97,6 +120,7 @@ namespace App.ModuleCore.Tests
 				// Connect disconnects: the monitor sees the adapter left the access point and
 				// closes the statistics into the book's log.
 				Assert.True(manager.CanConnect(profile));
+				WaitFor(() => manager.StatisticsManager.GetStatistics().Length > 0, "no statistics were closed");
 				ConnectionStatistics[] closed = manager.StatisticsManager.GetStatistics();
 				Assert.Equal("CityHotspot", closed[closed.Length - 1].Name);
 				Assert.Equal(ConnectionTypes.WirelessLan, closed[closed.Length - 1].Type);
@@ -178,6 +202,7 @@ namespace App.ModuleCore.Tests
 		{
 			int port = FreePort();
 			using (LicensesServerStandIn server = new LicensesServerStandIn(port))
+			WithSoapClients(delegate
 			{
 				server.Start();
 				// The licence server setting names the stand-in on this machine.
@@ -188,7 +213,7 @@ namespace App.ModuleCore.Tests
 				Assert.True(server.RefusedCount > 0);
 				// Nothing was granted: without a serial the product counts as expired.
 				Assert.True(dates.CheckExpiration(new App.Configuration.MachineLicense.SerialNumber2[0], 30));
-			}
+			});
 		}
 			[Fact]
 		public void MessageBoxesWaitDialogAndSmilPlayerShowAndAnswer()
@@ -250,6 +275,52 @@ namespace App.ModuleCore.Tests
 					player.Stop();
 					Assert.Equal(SmilControl.PlayState.Stopped, player.Status);
 				}
+			}
+		}
+			[Fact]
+		public void ProfilesAreCreatedEditedDeletedAndReadBackFromTheirBooks()
+		{
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				IList<AccessPointInformation> air = manager.GetAccessPoints("wlan0");
+				DeviceInfo adapter = DeviceInfo.GetOrAdd("wlan0", "Wireless LAN adapter", air[0].NetworkInterface.SerialNumber);
+				ConnectionProfileWirelessLan office = new ConnectionProfileWirelessLan(air[0]);
+				office.Name = "Office";
+				office.SecurityType = 4;
+				office.WpaPskPassPhrase = System.Text.Encoding.ASCII.GetBytes("homesecret");
+				Assert.True(manager.AssignDevice(office, adapter));
+
+				// An edit is a removal and a new profile of the same name.
+				ConnectionProfileWirelessLan edited = (ConnectionProfileWirelessLan)manager.GetProfile("Office");
+				Assert.True(manager.SaveProfile(edited));
+				edited.Comment = "third floor";
+				Assert.True(manager.AssignDevice(edited, adapter));
+
+				// A second book, and a profile in it.
+				Assert.True(manager.DeleteProfiles("Travel"));
+				Assert.True(manager.BookExists("Travel"));
+				Assert.True(manager.AssignDevice(new ConnectionProfileWirelessLan(air[1]), adapter));
+				Assert.Throws<NameExistsException>(() => manager.DeleteProfiles("Travel"));
+			}
+
+			// A new start reads the books back.
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				Assert.Equal(new string[] { "Travel", "default" }, manager.ListProfileNames().OrderBy(n => n, StringComparer.Ordinal).ToArray());
+				Assert.True(manager.BookExists("default"));
+				ConnectionProfileWirelessLan office = (ConnectionProfileWirelessLan)manager.GetProfile("Office");
+				Assert.Equal("third floor", office.Comment);
+				Assert.Equal("HomeNetwork", office.Ssid);
+				Assert.True(manager.SaveProfile(office));
+				Assert.True(manager.BookExists("Travel"));
+				Assert.Equal("CityHotspot", manager.ListProfiles()[0].Name);
+				// Deleting the current book (named IsReady here) drops its file.
+				Assert.True(manager.IsReady());
+			}
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				Assert.Equal(new string[] { "default" }, manager.ListProfileNames());
+				Assert.Null(manager.GetProfile("Office"));
 			}
 		}
 	}

@@ -261,24 +261,26 @@ namespace App.ModuleCore.Tests
 		{
 			int port = Core010JobsTests.FreePort();
 			string url = "http://localhost:" + port + "/LicensesServer.asmx";
-			using (LicensesServerStandIn server = new LicensesServerStandIn(port))
+			Core010JobsTests.WithSoapClients(delegate
 			{
-				server.Start();
-				LicensesServerProxy proxy = new LicensesServerProxy(url);
-				// A key is neither cleared from the black list nor counted.
-				Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => proxy.IsLicenseKeyBlackListed("ABCD1234EFGH5678"));
-				Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => proxy.LicenseKeyCount("ABCD1234EFGH5678", "0000000000000000"));
+				using (LicensesServerStandIn server = new LicensesServerStandIn(port))
+				{
+					server.Start();
+					// The usage log goes to the server, which refuses it; the caller goes on.
+					UsageLogger usages = new UsageLogger(url, 1, new Version(1, 0), new string[] { "IMEI", "IMSI", "other" }, "01 23 45 67 89 AB CD EF", "FE DC BA 98 76 54 32 10");
+					Assert.Equal(new UsageLogger.UsageKind[] { UsageLogger.UsageKind.IMEI, UsageLogger.UsageKind.IMSI }, usages.Usages);
+					usages.LogUsage(UsageLogger.UsageKind.IMEI, new string[] { "356938035643809" });
+					Assert.True(server.RefusedCount > 0);
 
-				// The usage log goes to the server, which refuses it; the caller goes on.
-				UsageLogger usages = new UsageLogger(url, 1, new Version(1, 0), new string[] { "IMEI", "IMSI", "other" }, null, null);
-				Assert.Equal(new UsageLogger.UsageKind[] { UsageLogger.UsageKind.IMEI, UsageLogger.UsageKind.IMSI }, usages.Usages);
-				int refused = server.RefusedCount;
-				usages.LogUsage(UsageLogger.UsageKind.IMEI, new string[] { "356938035643809" });
-				Assert.True(server.RefusedCount > refused);
-			}
+					// A key is neither cleared from the black list nor counted.
+					LicensesServerProxy proxy = new LicensesServerProxy(url);
+					Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => proxy.IsLicenseKeyBlackListed("ABCD1234EFGH5678"));
+					Assert.ThrowsAny<System.Web.Services.Protocols.SoapException>(() => proxy.LicenseKeyCount("ABCD1234EFGH5678", "0000000000000000"));
+				}
 
-			// With the server gone, the client still fails closed.
-			Assert.ThrowsAny<System.Net.WebException>(() => new LicensesServerProxy(url).IsLicenseKeyBlackListed("ABCD1234EFGH5678"));
+				// With the server gone, the client still fails closed.
+				Assert.ThrowsAny<System.Net.WebException>(() => new LicensesServerProxy(url).IsLicenseKeyBlackListed("ABCD1234EFGH5678"));
+			});
 		}
 
 		private static string Hex(byte[] iData)

@@ -15,31 +15,20 @@ namespace App.ModuleCore.Tests
 {
 	/// <summary>
 	/// The device jobs of 010 on the stand-in phones of stubs/serialportLib (standin-phone.txt):
-	/// discovery and port locking, an AT exchange and an OBEX exchange. They share the discovery
-	/// thread and the phones, so they sit in one class and run one after the other.
+	/// discovery and port locking, an AT exchange and an OBEX exchange. The tests of the
+	/// StandinPhone collection share the discovery thread and the phones, so they run one after
+	/// the other.
 	/// </summary>
+	[Collection("StandinPhone")]
 	public class DeviceTests : IDisposable
 	{
 		private const string UnlockedPhone = "356938035643809";
 		private const string LockedPhone = "356938035643817";
 		private const string FolderBrowsing = "F9EC7BC4953C11D2984E525400DC9E09";
 
-		static DeviceTests()
-		{
-			// The driver class of driver files that name none, and the drivers folder the build
-			// fills (Drivers/standin.drv beside the assembly), as the phone engine sets them.
-			try
-			{
-				PhoneDriver.RegisterClass("Driver", typeof(AtDriver));
-			}
-			catch (ArgumentException)
-			{
-			}
-			PhoneDriver.SetDriversFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers"));
-		}
-
 		public DeviceTests()
 		{
+			App010Drivers.Register();
 			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);
 		}
 
@@ -113,9 +102,10 @@ namespace App.ModuleCore.Tests
 				DeviceCatalog.ReleasePort(first);
 				DeviceCatalog.ReleasePort(second);
 			}
-			Assert.NotNull(DeviceCatalog.LockDevice(UnlockedPhone, DeviceCatalog.PortFeatures.None, false, "DeviceTests"));
-			DeviceCatalog.ReleasePort(first);
-			DeviceCatalog.ReleasePort(second);
+			// A released port can be locked again.
+			string again = DeviceCatalog.LockDevice(UnlockedPhone, DeviceCatalog.PortFeatures.None, false, "DeviceTests");
+			Assert.NotNull(again);
+			DeviceCatalog.ReleasePort(again);
 		}
 
 		[Fact]
@@ -137,7 +127,9 @@ namespace App.ModuleCore.Tests
 				Assert.Equal("+CPBR: " + index + ",\"+33123456789\",145,\"Test Entry\"", channel.Query("AT+CPBR=" + index));
 				channel.CheckOk();
 
-				// A command the phone does not know ends in an error the driver reads.
+				Assert.Equal("OK", channel.Query("AT+CPBW=" + index));
+
+				// An index beyond the phone book ends in the error code the driver reads.
 				int error;
 				Assert.True(channel.TryParseError(channel.Query("AT+CPBR=9999"), out error));
 				Assert.Equal(21, error);
@@ -156,7 +148,7 @@ namespace App.ModuleCore.Tests
 
 			driver.SecurityCode = "0000";
 			AtChannel channel = new AtChannel(driver, port);
-			Assert.ThrowsAny<Exception>(() => channel.OpenWithUsage(DeviceCatalog.PortFeatures.ATCmds, "DeviceTests"));
+			Assert.Throws<App.Connectivity.SimPinException>(() => channel.OpenWithUsage(DeviceCatalog.PortFeatures.ATCmds, "DeviceTests"));
 			Assert.True(driver.SecurityCodeFailed);
 
 			driver.SecurityCode = "1234";

@@ -64,6 +64,22 @@ namespace CellBroadcast
         }
 
         /// <summary>
+        /// Opens a sub key, creating it when it does not exist yet.
+        /// </summary>
+        public Logger2 CreateSubKey(string sSubKeyName)
+        {
+            Logger2 subKey = new Logger2(m_regHive, BuildSubKeyName(sSubKeyName));
+            int disposition;
+            int hResult = RapiNativeMethods.CeRegCreateKeyEx((uint)m_regHive, subKey.m_sName, 0, null, 0, (int)RegistryRights.FullControl, IntPtr.Zero, out subKey.m_hKey, out disposition);
+            Marshal.ThrowExceptionForHR(hResult);
+            if (hResult != 0)
+            {
+                throw new RapiException();
+            }
+            return subKey;
+        }
+
+        /// <summary>
         /// Strips leading and trailing backslashes. Under "Software", "\Foo\" becomes
         /// "Software\Foo"; at the root, "\A" becomes "A".
         /// </summary>

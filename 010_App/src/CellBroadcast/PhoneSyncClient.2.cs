@@ -3,6 +3,7 @@ using System.IO;
 using System.Text.RegularExpressions;
 
 using App.Contacts;
+using App.Hotspots;
 using App.Obex2;
 using App.Storage;
 using CountedFields;
@@ -123,6 +124,51 @@ namespace CellBroadcast
                     throw iChannel.CreateErrorFromReply(tRep);
                 iChannel.CheckOk();
                 return tMatch.Groups["id"].Value;
+            }
+        }
+
+        /// <summary>
+        /// Writes a contact's vCard into the phonebook of a phone of the first protocol version
+        /// (below 2.00), as a new entry or in place of the entry at an index.
+        /// </summary>
+        /// <param name="iChannel">The channel used to send/receive data.</param>
+        /// <param name="iData">The vCard.</param>
+        /// <param name="iId">The index of the entry to replace, or null for a new entry.</param>
+        /// <returns>The index the phone gives the entry.</returns>
+        public string A(AtChannel iChannel, byte[] iData, string iId)
+        {
+            lastError = null;
+            PhonebookApi tContactApi = (PhonebookApi)driver.ContactApi;
+            tContactApi.SelectMemory(iChannel, "ME");
+            lock (iChannel.SyncRoot)
+            {
+                int tTimeout = int.Parse(config.GetStringOrDefault("KPBW_TO", "2000"));
+
+                string tCmd = config.GetStringOrDefault("KPBW_WRITE_CMD", @"AT+KPBW={index},{size}")
+                    .Replace("{index}", iId ?? "").Replace("{size}", iData.Length.ToString());
+                string tRep = iChannel.SendCommand(tCmd, tTimeout);
+                if (!Regex.Match(tRep, "CONNECT").Success)
+                    throw iChannel.CreateErrorFromReply(tRep);
+
+                int tSent = 0;
+                while (tSent < iData.Length)
+                {
+                    iChannel.ReportProgress(tSent, iData.Length);
+                    if (iChannel.Aborting)
+                        throw new GsmOtherException();
+
+                    int tToWrite = Math.Min(1024, iData.Length - tSent);
+                    iChannel.WriteBytes(iData, tSent, tToWrite, tTimeout);
+                    tSent += tToWrite;
+                }
+                iChannel.ReportProgress(iData.Length, iData.Length);
+
+                tRep = iChannel.ReadNonNullReply(tTimeout);
+                Match tMatch = Regex.Match(tRep, config.GetStringOrDefault("KPBW_WRITE_REP", @"^\+KPBW:\s*(?<index>\d+)"));
+                if (!tMatch.Success)
+                    throw iChannel.CreateErrorFromReply(tRep);
+                iChannel.CheckOk();
+                return tMatch.Groups["index"].Value;
             }
         }
     }

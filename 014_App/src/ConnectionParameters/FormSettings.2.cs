@@ -185,6 +185,26 @@ namespace ConnectionParameters
         }
 
         /// <summary>
+        /// Reads back at the program's start what the settings saved: the preferences (the skin
+        /// among iSkins, the WISPr credentials, the choices of the pages), and SmartConnect's pools
+        /// from the engine's data folder over its connection manager.
+        /// </summary>
+        public static void LoadSavedSettings(Configuration.SkinInfo[] iSkins)
+        {
+            UserPreferences.LoadPreferences();
+            foreach (Configuration.SkinInfo skin in iSkins)
+            {
+                if (skin.Name == UserPreferences.Skin)
+                {
+                    Localizer2.CurSkin = skin;
+                }
+            }
+            Quasato.SmartConnect.SmartConnectManager smartConnect = (Quasato.SmartConnect.SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager();
+            smartConnect.Initialize(i.AppPaths.b(), Connections.ConnectionManagerHolder.GetConnectionManager(true), Localizer2.CurSkin != null ? Localizer2.CurSkin.ColorTable : null);
+            smartConnect.SetCredentialsForFriendlyHotspots(UserPreferences.WisprLogin, UserPreferences.WisprPassword);
+        }
+
+        /// <summary>
         /// Selects the pending page when one was set, else the first page.
         /// </summary>
         private void OnSettingsShown(object sender, EventArgs e)
@@ -251,6 +271,24 @@ namespace ConnectionParameters
                     break;
                 case SettingsPage.SimPinCode:
                     ShowPage(_pageSimPinCode);
+                    break;
+                case SettingsPage.PhoneContacts:
+                    ShowPage(_pagePhoneExplorerContacts);
+                    break;
+                case SettingsPage.PhoneMessages:
+                    ShowPage(_pagePhoneExplorerMessages);
+                    break;
+                case SettingsPage.PhoneEvents:
+                    ShowPage(_pagePhoneExplorerEvents);
+                    break;
+                case SettingsPage.PhoneTasks:
+                    ShowPage(_pagePhoneExplorerTasks);
+                    break;
+                case SettingsPage.PhoneFiles:
+                    ShowPage(_pagePhoneExplorerFiles);
+                    break;
+                case SettingsPage.OutphoneCallsHistory:
+                    ShowPage(_pagePhoneExplorerCallsHistory);
                     break;
                 case SettingsPage.CallsParameters:
                     ShowPage(_pageCallsParameters);

@@ -195,8 +195,50 @@ namespace ConnectionParameters
             }
         }
 
+        /// <summary>
+        /// The pages of the data the phone keeps: contacts, messages, events, to-dos, files and
+        /// calls history, each one only when the phone has that kind of data.
+        /// </summary>
         private void AddPhoneExplorerNodes(TreeNode parentNode)
         {
+            PhoneBase phone = Phone as PhoneBase;
+            if (HasSubItem(phone, DataCategory.Contacts))
+            {
+                _pagePhoneExplorerContacts = new ContactsPage(this);
+                AddPageNode(parentNode, SettingsPage.PhoneContacts, "LB_CONTACTS");
+            }
+            if (HasSubItem(phone, DataCategory.Messages))
+            {
+                _pagePhoneExplorerMessages = new MessagesPanel(phone, this);
+                AddPageNode(parentNode, SettingsPage.PhoneMessages, "LB_MESSAGES");
+            }
+            if (HasSubItem(phone, DataCategory.Events))
+            {
+                _pagePhoneExplorerEvents = new PimEventSettings(this);
+                AddPageNode(parentNode, SettingsPage.PhoneEvents, "LB_EVENTS");
+            }
+            if (HasSubItem(phone, DataCategory.ToDos))
+            {
+                _pagePhoneExplorerTasks = new TasksUpdatePanel(this);
+                AddPageNode(parentNode, SettingsPage.PhoneTasks, "LB_TASKS");
+            }
+            if (HasSubItem(phone, DataCategory.FilesSystem))
+            {
+                _pagePhoneExplorerFiles = new FileSyncSettingsControl(this, phone);
+                AddPageNode(parentNode, SettingsPage.PhoneFiles, "LB_FILES");
+            }
+            if (HasSubItem(phone, DataCategory.CallsHistory))
+            {
+                _pagePhoneExplorerCallsHistory = new UpdateModePanel(this);
+                AddPageNode(parentNode, SettingsPage.OutphoneCallsHistory, "LB_CALLS_HISTORY");
+            }
+        }
+
+        private void AddPageNode(TreeNode parentNode, SettingsPage pageName, string iTextId)
+        {
+            TreeNode node = new PageTreeNode(pageName);
+            node.Text = Localizer2.GetString(iTextId);
+            parentNode.Nodes.Add(node);
         }
 
         /// <summary>

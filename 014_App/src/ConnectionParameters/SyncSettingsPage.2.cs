@@ -161,33 +161,33 @@ namespace ConnectionParameters
 
         private void ShowQos(ConnectionProfileUmtsEdgeGprs fast)
         {
-            qosParameters.RequestedComboBoxPriority = fast.RequestedQualityOfService.Precedence;
-            qosParameters.RequestedComboBoxLatency = fast.RequestedQualityOfService.Delay;
-            qosParameters.RequestedComboBoxReliability = fast.RequestedQualityOfService.Reliability;
-            qosParameters.RequestedComboBoxPeak = fast.RequestedQualityOfService.Peak;
-            qosParameters.RequestedComboBoxAverage = fast.RequestedQualityOfService.Mean;
-            qosParameters.MinimumComboBoxPriority = fast.MinimumQualityOfService.Precedence;
-            qosParameters.MinimumComboBoxLatency = fast.MinimumQualityOfService.Delay;
-            qosParameters.MinimumComboBoxReliability = fast.MinimumQualityOfService.Reliability;
-            qosParameters.MinimumComboBoxPeak = fast.MinimumQualityOfService.Peak;
-            qosParameters.MinimumComboBoxAverage = fast.MinimumQualityOfService.Mean;
+            SelectIndex(delegate(int index) { qosParameters.RequestedComboBoxPriority = index; }, fast.RequestedQualityOfService.Precedence);
+            SelectIndex(delegate(int index) { qosParameters.RequestedComboBoxLatency = index; }, fast.RequestedQualityOfService.Delay);
+            SelectIndex(delegate(int index) { qosParameters.RequestedComboBoxReliability = index; }, fast.RequestedQualityOfService.Reliability);
+            SelectIndex(delegate(int index) { qosParameters.RequestedComboBoxPeak = index; }, fast.RequestedQualityOfService.Peak);
+            SelectIndex(delegate(int index) { qosParameters.RequestedComboBoxAverage = index; }, fast.RequestedQualityOfService.Mean);
+            SelectIndex(delegate(int index) { qosParameters.MinimumComboBoxPriority = index; }, fast.MinimumQualityOfService.Precedence);
+            SelectIndex(delegate(int index) { qosParameters.MinimumComboBoxLatency = index; }, fast.MinimumQualityOfService.Delay);
+            SelectIndex(delegate(int index) { qosParameters.MinimumComboBoxReliability = index; }, fast.MinimumQualityOfService.Reliability);
+            SelectIndex(delegate(int index) { qosParameters.MinimumComboBoxPeak = index; }, fast.MinimumQualityOfService.Peak);
+            SelectIndex(delegate(int index) { qosParameters.MinimumComboBoxAverage = index; }, fast.MinimumQualityOfService.Mean);
 
             QualityOfServiceR99 requested = fast.RequestedQualityOfServiceR99;
             QualityOfServiceR99 minimum = fast.MinimumQualityOfServiceR99;
-            r99QosParameters.RequestedComboBoxTrafficClass = requested.TrafficClass;
-            r99QosParameters.RequestedComboBoxDeliveryOrder = requested.DeliveryOrder;
-            r99QosParameters.RequestedComboBoxDeliveryofErr = requested.DeliveryOfErroneousSdus;
-            r99QosParameters.RequestedComboBoxTrafficHandlingPriority = requested.TrafficHandlingPriority;
+            SelectIndex(delegate(int index) { r99QosParameters.RequestedComboBoxTrafficClass = index; }, requested.TrafficClass);
+            SelectIndex(delegate(int index) { r99QosParameters.RequestedComboBoxDeliveryOrder = index; }, requested.DeliveryOrder);
+            SelectIndex(delegate(int index) { r99QosParameters.RequestedComboBoxDeliveryofErr = index; }, requested.DeliveryOfErroneousSdus);
+            SelectIndex(delegate(int index) { r99QosParameters.RequestedComboBoxTrafficHandlingPriority = index; }, requested.TrafficHandlingPriority);
             r99QosParameters.RequestedTextBoxMaxSDUSize = requested.MaximumSduSize.ToString();
             r99QosParameters.RequestedTextBoxTransferDelay = requested.TransferDelay.ToString();
             r99QosParameters.RequestedTextBoxMaxUpload = requested.MaximumBitrateUpload.ToString();
             r99QosParameters.RequestedTextBoxMaxDownload = requested.MaximumBitrateDownload.ToString();
             r99QosParameters.RequestedTextBoxGuaranteedBitRateUpload = requested.GuaranteedBitrateUpload.ToString();
             r99QosParameters.RequestedTextBoxGuaranteedBitRateDownload = requested.GuaranteedBitrateDownload.ToString();
-            r99QosParameters.MinimumComboBoxTrafficClass = minimum.TrafficClass;
-            r99QosParameters.MinimumComboBoxDeliveryOrder = minimum.DeliveryOrder;
-            r99QosParameters.MinimumComboBoxDeliveryofErr = minimum.DeliveryOfErroneousSdus;
-            r99QosParameters.MinimumComboBoxTrafficHandlingPriority = minimum.TrafficHandlingPriority;
+            SelectIndex(delegate(int index) { r99QosParameters.MinimumComboBoxTrafficClass = index; }, minimum.TrafficClass);
+            SelectIndex(delegate(int index) { r99QosParameters.MinimumComboBoxDeliveryOrder = index; }, minimum.DeliveryOrder);
+            SelectIndex(delegate(int index) { r99QosParameters.MinimumComboBoxDeliveryofErr = index; }, minimum.DeliveryOfErroneousSdus);
+            SelectIndex(delegate(int index) { r99QosParameters.MinimumComboBoxTrafficHandlingPriority = index; }, minimum.TrafficHandlingPriority);
             r99QosParameters.MinimumTextBoxMaxSDUSize = minimum.MaximumSduSize.ToString();
             r99QosParameters.MinimumTextBoxTransferDelay = minimum.TransferDelay.ToString();
             r99QosParameters.MinimumTextBoxMaxUpload = minimum.MaximumBitrateUpload.ToString();
@@ -196,6 +196,22 @@ namespace ConnectionParameters
             r99QosParameters.MinimumTextBoxGuaranteedBitRateDownload = minimum.GuaranteedBitrateDownload.ToString();
             r99QosParameters.SelectSduErrorRatio(requested.SduErrorRatio, minimum.SduErrorRatio);
             r99QosParameters.SelectResidualBer(requested.ResidualBitErrorRatio, minimum.ResidualBitErrorRatio);
+        }
+
+        /// <summary>
+        /// Selects the choice of a stored value; a value the list does not offer selects the
+        /// first choice.
+        /// </summary>
+        private static void SelectIndex(Action<int> iSelect, int iIndex)
+        {
+            try
+            {
+                iSelect(iIndex);
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                iSelect(0);
+            }
         }
 
         /// <summary>

@@ -85,10 +85,13 @@ namespace App.Configuration
                     current = GetOrAddSection(text.Substring(1, text.Length - 2).Trim());
                     continue;
                 }
+                // A value keeps its trailing spaces: some are text that a phone sends, such as
+                // the "> " prompt of a PDU entry.
                 int equal = text.IndexOf('=');
                 if (equal > 0)
                 {
-                    current.Set(text.Substring(0, equal).Trim(), text.Substring(equal + 1).Trim());
+                    string value = line.TrimStart();
+                    current.Set(text.Substring(0, equal).Trim(), value.Substring(value.IndexOf('=') + 1).TrimStart());
                 }
             }
         }

@@ -82,6 +82,9 @@ namespace App.Storage
         [DllImport(Rapi, CharSet = CharSet.Unicode)]
         public static extern int CeRegOpenKeyEx(uint hKey, string lpszSubKey, int ulOptions, int samDesired, out uint phkResult);
 
+        [DllImport(Rapi, CharSet = CharSet.Unicode)]
+        public static extern int CeRegCreateKeyEx(uint hKey, string lpszSubKey, int Reserved, string lpszClass, int ulOptions, int samDesired, IntPtr lpSecurityAttributes, out uint phkResult, out int lpdwDisposition);
+
         [DllImport(Rapi)]
         public static extern int CeRegCloseKey(uint hKey);
 

@@ -44,36 +44,36 @@ using App.Localization;
             /// Works the same way as the profile list in SmartConnectDialog. Each item's index is
             /// stamped and used as its array slot, so the array follows the list order.
             /// </summary>
-            public k.m[] Profiles
+            public App.Contacts2.DeviceProfile[] Profiles
             {
                 get
                 {
-                    k.m[] profs = new k.m[_listProfiles.Items.Count];
-                    k.m profile;
+                    App.Contacts2.DeviceProfile[] profs = new App.Contacts2.DeviceProfile[_listProfiles.Items.Count];
+                    App.Contacts2.DeviceProfile profile;
                     foreach (ListViewItem item in _listProfiles.Items)
                     {
-                        profile = (k.m)item.Tag;
-                        ((App.Contacts.B)profile).A(item.Index);
-                        profs[((App.Contacts.B)profile).a()] = profile;
+                        profile = (App.Contacts2.DeviceProfile)item.Tag;
+                        profile.Priority = item.Index;
+                        profs[profile.Priority] = profile;
                     }
                     return profs;
                 }
             }
 
-            public k.m[] ExcludedProfiles
+            public App.Contacts2.DeviceProfile[] ExcludedProfiles
             {
                 get
                 {
                     // Sized to the number of unchecked rows, and filled in list order.
-                    k.m[] profs = new k.m[_listProfiles.Items.Count - _listProfiles.CheckedItems.Count];
+                    App.Contacts2.DeviceProfile[] profs = new App.Contacts2.DeviceProfile[_listProfiles.Items.Count - _listProfiles.CheckedItems.Count];
                     int j = 0;
-                    k.m profile;
+                    App.Contacts2.DeviceProfile profile;
                     foreach (ListViewItem item in _listProfiles.Items)
                     {
                         if (!item.Checked)
                         {
-                            profile = (k.m)item.Tag;
-                            ((App.Contacts.B)profile).A(item.Index);
+                            profile = (App.Contacts2.DeviceProfile)item.Tag;
+                            profile.Priority = item.Index;
                             profs[j++] = profile;
                         }
                     }

@@ -12,5 +12,6 @@ namespace App.Common
         System.Boolean MatchControl(global::App.Common.BaseUserControl control, System.String name);
         System.Boolean IsNamedControl(global::App.Common.BaseUserControl control, System.String name);
         System.Boolean ExistsControl(System.String name);
+        void AddControl(global::App.Common.BaseUserControl userControl);
     }
 }

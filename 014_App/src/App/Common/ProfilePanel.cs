@@ -8,7 +8,6 @@ using App.Logging;
 
 using App.Localization;
 
-using P = App.Contacts.D;
 	
 	
 	namespace App.Common
@@ -24,41 +23,41 @@ using P = App.Contacts.D;
 			/// Pools held here are pushed into the control whenever visibility changes. Null or
 			/// empty lists are skipped, so they never clear the pools already shown.
 			/// </summary>
-			IList<m.M> pools;
+			IList<ActiveSync.ControlFile> pools;
             private System.ComponentModel.IContainer components;
             #endregion Filed
 
             #region Properties
 
-            public i.M SmartConnectInstance
+            public ActiveSync.IConnectionService SmartConnectInstance
             {
                 set { _networkPools.SmartConnectInstance = value; }
             }
 
             public string SetLabel
             {
-                set { _networkPools.Set_Label(value); }
+                set { _networkPools.SetLabel = value; }
             }
 
             public Bitmap AddImage
             {
-                set { _networkPools.Set_AddImage(value); }
+                set { _networkPools.AddImage = value; }
             }
 
             public Bitmap SetPicture
             {
-                set { _networkPools.Set_SetPicture(value); }
+                set { _networkPools.SetPicture = value; }
             }
 
-            public IList<m.M> Pools
+            public IList<ActiveSync.ControlFile> Pools
             {
                 // Reads and writes go straight to the control. This is separate from
                 // NewUserDefinedPools, which is held here.
-                get { return _networkPools.Get_Pools(); }
-                set { _networkPools.Set_Pools(value); }
+                get { return _networkPools.Pools; }
+                set { _networkPools.Pools = value; }
             }
 
-            public IList<m.M> NewUserDefinedPools
+            public IList<ActiveSync.ControlFile> NewUserDefinedPools
             {
                 get { return pools; }
                 set { pools = value; }
@@ -75,7 +74,7 @@ using P = App.Contacts.D;
 				this.VisibleChanged += new EventHandler(DGeneralPoolsPanel_ControlAdded);
 				this.parent = parent;
 				// The connection source is set once, at construction, from P.A().
-				_networkPools.Connection = P.A();
+				_networkPools.SmartConnectInstance = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager();
 			}
             #endregion Constructor
 
@@ -84,7 +83,7 @@ using P = App.Contacts.D;
             {
                 if (pools != null && pools.Count != 0)
                 {
-                    _networkPools.Set_Pools(pools);
+                    _networkPools.NewUserDefinedPools = pools;
                 }
             }
 
@@ -95,10 +94,10 @@ using P = App.Contacts.D;
 			void WiFiNetworkPools_Load(object sender, EventArgs e)
 			{
                 this.Dock = DockStyle.Fill;
-                _networkPools.BackolorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                _networkPools.BackolorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                _networkPools.BackClickedBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                _networkPools.BackClickedEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                _networkPools.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                _networkPools.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                _networkPools.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                _networkPools.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
 				ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
             }
             #endregion Implement Method

@@ -9,7 +9,6 @@ using App.Dialogs;
 
 using App.Logging;
 
-using P = App.Contacts.D;
 
 namespace App.Common
 {
@@ -57,19 +56,19 @@ namespace App.Common
         /// array is the row position. Each profile is first given its row index through A(int),
         /// then stored at the slot that a() reports back.
         /// </summary>
-        public o.h[] Profiles
+        public App.Contacts.Simulator.NetworkProfile[] Profiles
         {
             get
             {
                 // Sized to every row, checked or not, so unchecked profiles are still part of the
                 // ranked result.
-                o.h[] profs = new o.h[_networkList.Items.Count];
-                o.h profile;
+                App.Contacts.Simulator.NetworkProfile[] profs = new App.Contacts.Simulator.NetworkProfile[_networkList.Items.Count];
+                App.Contacts.Simulator.NetworkProfile profile;
                 foreach (ListViewItem item in _networkList.Items)
                 {
-                    profile = (o.h)item.Tag;
-                    ((App.Contacts.B)profile).A(item.Index);
-                    profs[((App.Contacts.B)profile).a()] = profile;
+                    profile = (App.Contacts.Simulator.NetworkProfile)item.Tag;
+                    profile.Priority = item.Index;
+                    profs[profile.Priority] = profile;
                 }
                 return profs;
             }
@@ -79,21 +78,21 @@ namespace App.Common
         /// Returns only the unchecked rows, in list order, each one also stamped with its current
         /// row index.
         /// </summary>
-        public o.h[] ExcludedProfiles
+        public App.Contacts.Simulator.NetworkProfile[] ExcludedProfiles
         {
             get
             {
                 // Sized as all rows minus checked rows, so it fills exactly when every unchecked
                 // row is visited. With 5 rows and 3 checked, the array holds 2.
-                o.h[] profs = new o.h[_networkList.Items.Count - _networkList.CheckedItems.Count];
+                App.Contacts.Simulator.NetworkProfile[] profs = new App.Contacts.Simulator.NetworkProfile[_networkList.Items.Count - _networkList.CheckedItems.Count];
                 int j = 0;
-                o.h profile;
+                App.Contacts.Simulator.NetworkProfile profile;
                 foreach (ListViewItem item in _networkList.Items)
                 {
                     if (!item.Checked)
                     {
-                        profile = (o.h)item.Tag;
-                        ((App.Contacts.B)profile).A(item.Index);
+                        profile = (App.Contacts.Simulator.NetworkProfile)item.Tag;
+                        profile.Priority = item.Index;
                         profs[j++] = profile;
                     }
                 }
@@ -326,7 +325,7 @@ namespace App.Common
         /// </summary>
         private void ClearClickHandler(object sender, EventArgs e)
         {
-            P.A().ResetStrategy();
+            ((Quasato.SmartConnect.SmartConnectManager)App.Sims.SmartConnectManagerHolder.GetSmartConnectManager()).ResetStrategy();
             SelectedFirst();
             if (_ucAdvanced != null)
             {
@@ -458,11 +457,11 @@ namespace App.Common
             if (_networkList.Items.Count > 0)
             {
                 int priority = 1;
-                App.Contacts.B profile;
+                App.Core.ControlBase profile;
                 foreach (ListViewItem item in _networkList.Items)
                 {
-                    profile = (App.Contacts.B)item.Tag;
-                    if (profile.A() == "LB_PROFILE_TYPE_WIRELESS")
+                    profile = (App.Core.ControlBase)item.Tag;
+                    if (profile.Label == "LB_PROFILE_TYPE_WIRELESS")
                         if (_WiFi != null)
                             _WiFi.WiFiPriority = priority;
                     priority++;

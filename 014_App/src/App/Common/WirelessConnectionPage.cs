@@ -180,18 +180,18 @@ namespace App.Common
 						item.Focused = true;
 						item.EnsureVisible();
 						AccessPointInformation accessPointInformation = (AccessPointInformation) item.Tag;
-						// Security type comes from the access point's b() text: empty gives 0,
+						// Security type comes from the access point's encryption text: empty gives 0,
 						// text containing "wep" gives 1, "psk" gives 4, anything else 3. The "wep"
 						// test runs first, so text holding both maps to 1.
-						if (accessPointInformation.b().Length == 0)
+						if (accessPointInformation.Encryption.Length == 0)
 						{
 							SecurityType = 0;
 						}
-						else if (accessPointInformation.b().ToLower().LastIndexOf("wep") != -1)
+						else if (accessPointInformation.Encryption.ToLower().LastIndexOf("wep") != -1)
 						{
 							SecurityType = 1;
 						}
-						else if (accessPointInformation.b().ToLower().LastIndexOf("psk") != -1)
+						else if (accessPointInformation.Encryption.ToLower().LastIndexOf("psk") != -1)
 						{
 							SecurityType = 4;
 						}

@@ -65,7 +65,7 @@ namespace App.Contacts
 		// Заполнитель для удобства отображения данных о контакте
 		protected Contact[] templateContacts;
 		protected bool isReadOnly;
-		protected ContactCaps capabilities;
+		protected Capabilities capabilities;
 		protected Contact contactRecord;
 		private Timer _layoutTimer;
 		private int _layoutCounter;
@@ -85,7 +85,7 @@ namespace App.Contacts
 		/// Constructor for non-template editor
 		/// </summary>
 
-		public ContactEditor(Contact iContact, ContactCaps iCaps, bool iReadOnly, ProfessionalColorTable iColorTable, int[] freePositions, int minIndex, int maxIndex)
+		public ContactEditor(Contact iContact, Capabilities iCaps, bool iReadOnly, ProfessionalColorTable iColorTable, int[] freePositions, int minIndex, int maxIndex)
 		{
 			isReadOnly = iReadOnly;
 			contactRecord = iContact;
@@ -101,7 +101,7 @@ namespace App.Contacts
 		/// Constructor for templates editor
 		/// </summary>
 
-		public ContactEditor(Contact iContact, ContactCaps iCaps, Contact[] iTemplates, ProfessionalColorTable iColorTable, int[] freePositions, int minIndex, int maxIndex)
+		public ContactEditor(Contact iContact, Capabilities iCaps, Contact[] iTemplates, ProfessionalColorTable iColorTable, int[] freePositions, int minIndex, int maxIndex)
 		{
 			templateContacts = iTemplates;
 			isReadOnly = false;
@@ -157,7 +157,7 @@ namespace App.Contacts
 			return _telephones.CountFilled();
 		}
 
-		public Contact.ContactValue[] Emails
+		public Contact.ab[] Emails
 		{
 			get
 			{
@@ -169,8 +169,8 @@ namespace App.Contacts
 
 		public string GetName(out int maxlen, out int maxUnicodelen)
 		{
-			maxlen = capabilities.GetMaxLengthInChars(ContactCaps.CapsFlag.Name);
-			maxUnicodelen = ((ILengthLimit)capabilities).GetUnicodeMaxLengthInChars();
+			maxlen = capabilities.GetLength(Capabilities.CapabilityFlag.Name);
+			maxUnicodelen = capabilities.UnicodeNameLength;
 			if (_lastName == null)
 				return null;
 			return _lastName.Text;
@@ -182,29 +182,29 @@ namespace App.Contacts
 		public bool HasNoData()
 		{
 			bool ret = true;
-			foreach (ContactCaps.CapsFlag curCap in capabilities.AvailableFields)
+			foreach (Capabilities.CapabilityFlag curCap in capabilities.AvailableFields)
 			{
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.Name)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.Name)
 					&& _lastName != null
 					&& !String.IsNullOrEmpty(_lastName.Text))
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.FirstName)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.FirstName)
 					&& _fName != null
 					&& !String.IsNullOrEmpty(_fName.Text))
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.FullName)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.FullName)
 					&& _fullName != null
 					&& !String.IsNullOrEmpty(_fullName.Text))
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.JobTitle)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.JobTitle)
 					&& _position != null
 					&& !String.IsNullOrEmpty(_position.Text))
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.Phone) && PhoneCount() > 0)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.Phone) && PhoneCount() > 0)
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.Email) && _eMails.CountFilled() > 0)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.Email) && _eMails.CountFilled() > 0)
 					ret = false;
-				if (capabilities.Check(curCap, ContactCaps.CapsFlag.Url) && _urls.CountFilled() > 0)
+				if (capabilities.Check(curCap, Capabilities.CapabilityFlag.Url) && _urls.CountFilled() > 0)
 					ret = false;
 			}
 			return ret;
@@ -224,7 +224,7 @@ namespace App.Contacts
 			if (_fName != null)
 				contactRecord.FirstName = _fName.Text;
 			if (_fullName != null)
-				contactRecord.FullName = _fullName.Text;
+				contactRecord.RawFulName = _fullName.Text;
 			if (_lastName != null && !String.IsNullOrEmpty(_lastName.Text))
 			{
 				string name = _lastName.Text;
@@ -233,10 +233,10 @@ namespace App.Contacts
 				// longer than the limit. Example: with a limit of 5, a 7-character name that does
 				// not round-trip is saved as its first 5 characters. A name that does round-trip
 				// is saved at full length.
-				if (((ILengthLimit)capabilities).GetUnicodeMaxLengthInChars() > 0
-					&& name != EncodingProvider.GetEncoding().GetString(EncodingProvider.GetEncoding().GetBytes(name))
-					&& _lastName.Text.Length > ((ILengthLimit)capabilities).GetUnicodeMaxLengthInChars())
-					name = _lastName.Text.Substring(0, ((ILengthLimit)capabilities).GetUnicodeMaxLengthInChars());
+				if (capabilities.UnicodeNameLength > 0
+					&& name != global::DriveSwitching.EncodingBase.GSM.GetString(global::DriveSwitching.EncodingBase.GSM.GetBytes(name))
+					&& _lastName.Text.Length > capabilities.UnicodeNameLength)
+					name = _lastName.Text.Substring(0, capabilities.UnicodeNameLength);
 				contactRecord.Name = name;
 			}
 			else
@@ -247,37 +247,37 @@ namespace App.Contacts
 			if (_position != null)
 				contactRecord.JobTitle = _position.Text;
 			if (_company != null)
-				contactRecord.company = _company.Text;
+				contactRecord.Company = _company.Text;
 
 			if (_dateBirthday != null)
-				contactRecord.DateBirthday = _dateBirthday.Value;
+				contactRecord.Birthday = _dateBirthday.Value;
 
 			if (_noteText != null)
 				contactRecord.Note = _noteText.Text;
 
 			if (_logo != null)
-				contactRecord.Logo = _logo.Value;
+				contactRecord.LogoCS = _logo.Value;
 
 			if (_picture != null)
-				contactRecord.Picture = _picture.Value;
+				contactRecord.PictureCS = _picture.Value;
 
 			if (_telephones != null)
-				contactRecord.Telephones = _telephones.Addresses;
+				contactRecord.PhoneNumbers = _telephones.Addresses;
 
 			if (_eMails != null)
 				contactRecord.EMails = _eMails.Addresses;
 
 			if (_addresses != null)
-				contactRecord.Addresses = (Contact.PostalAddress[])_addresses.Addresses;
+				contactRecord.MailAddresses = (Contact.ac[])_addresses.Addresses;
 
 			if (_urls != null)
-				contactRecord.URLs = _urls.Addresses;
+				contactRecord.Urls = _urls.Addresses;
 
 			if (_imAdr != null)
 				contactRecord.IMs = _imAdr.Addresses;
 
 			if (_nupRecordingNumber != null)
-				contactRecord.RecordingNumber = _nupRecordingNumber.Value.ToString();
+				contactRecord.MeId = _nupRecordingNumber.Value.ToString();
 		}
 
 		#region Tabs
@@ -418,10 +418,10 @@ namespace App.Contacts
 			MeasureField(_lastName, ref MaxLabelBox, ref MaxFieldBox);
 			MeasureField(_fName, ref MaxLabelBox, ref MaxFieldBox);
 
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Phone) >= 1 && _telephones.GetAddresses != null && _telephones.GetAddresses.Count > 0)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Phone) >= 1 && _telephones.GetAddresses != null && _telephones.GetAddresses.Count > 0)
 				MeasureGroup(_telephones, ref MaxLabelBox, ref MaxFieldBox);
 
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Address) >= 1 && _addresses.GetAddresses != null && _addresses.GetAddresses.Count > 0)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Address) >= 1 && _addresses.GetAddresses != null && _addresses.GetAddresses.Count > 0)
 			{
 				// Only the first address and its first positioned subfield are measured, to obtain
 				// the shared edit width.
@@ -440,10 +440,10 @@ namespace App.Contacts
 				}
 			}
 
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Email) >= 1 && _eMails.GetAddresses != null && _eMails.GetAddresses.Count > 0)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Email) >= 1 && _eMails.GetAddresses != null && _eMails.GetAddresses.Count > 0)
 				MeasureGroup(_eMails, ref MaxLabelBox, ref MaxFieldBox);
 
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Url) >= 1 && _urls.GetAddresses != null && _urls.GetAddresses.Count > 0)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Url) >= 1 && _urls.GetAddresses != null && _urls.GetAddresses.Count > 0)
 				MeasureGroup(_urls, ref MaxLabelBox, ref MaxFieldBox);
 
 			// Every edit box is aligned to the right edge of the widest label, not to the widest
@@ -474,47 +474,47 @@ namespace App.Contacts
 			// Tab indices are set in fixed bands of 20 per section. Single-item groups use 30 to
 			// 110 and multi-item groups use 130 to 190, followed by picture 210, logo 230, notes
 			// 250 and position 270. Each band leaves room for a section's controls.
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Phone) == 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Phone) == 1)
 			{
 				tabIndex = 30;
 				AlignGroup(_telephones, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Email) == 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Email) == 1)
 			{
 				tabIndex = 50;
 				AlignGroup(_eMails, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Url) == 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Url) == 1)
 			{
 				tabIndex = 70;
 				AlignGroup(_urls, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.InstantMessenger) == 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.InstantMessenger) == 1)
 			{
 				tabIndex = 90;
 				AlignGroup(_imAdr, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Address) == 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Address) == 1)
 			{
 				tabIndex = 110;
 				AlignAddressGroup(_addresses, tabIndex, subctrl, MaxFieldBox);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Phone) > 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Phone) > 1)
 			{
 				tabIndex = 130;
 				AlignGroup(_telephones, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Email) > 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Email) > 1)
 			{
 				tabIndex = 150;
 				AlignGroup(_eMails, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Url) > 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Url) > 1)
 			{
 				tabIndex = 170;
 				AlignGroup(_urls, tabIndex, subctrl, MaxFieldBox, MaxFieldWidth);
 			}
-			if (capabilities.GetMaxCount(ContactCaps.CapsFlag.Address) > 1)
+			if (capabilities.GetMaxCount(Capabilities.CapabilityFlag.Address) > 1)
 			{
 				tabIndex = 190;
 				AlignAddressGroup(_addresses, tabIndex, subctrl, MaxFieldBox);
@@ -654,7 +654,7 @@ namespace App.Contacts
 			get { return isReadOnly; }
 		}
 
-		public virtual ContactCaps Caps
+		public virtual Capabilities Caps
 		{
 			get { return capabilities; }
 		}
@@ -981,7 +981,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ContactValue tmpl in template.Telephones)
+					foreach (Contact.ab tmpl in template.Telephones)
 						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
 							namesList.Add(tmpl.Address);
 
@@ -1002,7 +1002,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ContactValue tmpl in template.URLs)
+					foreach (Contact.ab tmpl in template.URLs)
 						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
 							namesList.Add(tmpl.Address);
 
@@ -1023,7 +1023,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ContactValue tmpl in template.IMs)
+					foreach (Contact.ab tmpl in template.IMs)
 						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
 							namesList.Add(tmpl.Address);
 
@@ -1044,7 +1044,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ContactValue tmpl in template.EMails)
+					foreach (Contact.ab tmpl in template.EMails)
 						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
 							namesList.Add(tmpl.Address);
 
@@ -1108,12 +1108,12 @@ namespace App.Contacts
 		{
 			protected const int BoxPadding = 10;
 			private ContactEditor owner;
-			private Contact.PostalAddress address;
+			private Contact.ac address;
 			private TextField[] fields;
 			private int labelWidth;
 			private Label titleLabel;
 
-			public AddressBox(ContactEditor iParent, Contact.PostalAddress iAddress)
+			public AddressBox(ContactEditor iParent, Contact.ac iAddress)
 			{
 				owner = iParent;
 				address = iAddress;
@@ -1188,13 +1188,13 @@ namespace App.Contacts
 					titleLabel.MouseDown += new MouseEventHandler(OnTitleMouseDown);
 
 				TextField[] created = new TextField[7];
-				created[0] = AddField(Localize("LB_ADR_STREET"), address.Street, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.Street));
-				created[1] = AddField(Localize("LB_ADR_EXTENTED"), address.Extended, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.ExtendedAddress));
-				created[2] = AddField(Localize("LB_ADR_POBOX"), address.PoBox, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.PoBox));
-				created[3] = AddField(Localize("LB_ADR_POSTALCODE"), address.PostalCode, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.PostalCode));
-				created[4] = AddField(Localize("LB_ADR_LOCALITY"), address.Locality, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.Locality));
-				created[5] = AddField(Localize("LB_ADR_REGION"), address.Region, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.Region));
-				created[6] = AddField(Localize("LB_ADR_COUNTRY"), address.Country, owner.Caps.GetMaxLengthInChars(ContactCaps.CapsFlag.Country));
+				created[0] = AddField(Localize("LB_ADR_STREET"), address.Street, owner.Caps.GetLength(Capabilities.CapabilityFlag.Street));
+				created[1] = AddField(Localize("LB_ADR_EXTENTED"), address.Extended, owner.Caps.GetLength(Capabilities.CapabilityFlag.ExtendedAddress));
+				created[2] = AddField(Localize("LB_ADR_POBOX"), address.PoBox, owner.Caps.GetLength(Capabilities.CapabilityFlag.PoBox));
+				created[3] = AddField(Localize("LB_ADR_POSTALCODE"), address.PostalCode, owner.Caps.GetLength(Capabilities.CapabilityFlag.PostalCode));
+				created[4] = AddField(Localize("LB_ADR_LOCALITY"), address.Locality, owner.Caps.GetLength(Capabilities.CapabilityFlag.Locality));
+				created[5] = AddField(Localize("LB_ADR_REGION"), address.Region, owner.Caps.GetLength(Capabilities.CapabilityFlag.Region));
+				created[6] = AddField(Localize("LB_ADR_COUNTRY"), address.Country, owner.Caps.GetLength(Capabilities.CapabilityFlag.Country));
 				fields = created;
 
 				foreach (TextField field in fields)
@@ -1443,7 +1443,7 @@ namespace App.Contacts
 		protected partial class FieldControl : Control
 		{
 			protected ContactEditor owner;
-			protected Contact.ContactValue address;
+			protected Contact.ab address;
 			protected PictureBox addIcon;
 			protected PictureBox removeIcon;
 			protected Label addLabel;
@@ -1600,7 +1600,7 @@ namespace App.Contacts
 				return false;
 			}
 
-			public Contact.ContactValue Address
+			public Contact.ab Address
 			{
 				get { return address; }
 			}
@@ -1948,10 +1948,10 @@ namespace App.Contacts
 				itemCounter = 0;
 			}
 
-			public virtual Control AddItem(Contact.ContactValue iAddress, string[] iTemplates)
+			public virtual Control AddItem(Contact.ab iAddress, string[] iTemplates)
 			{
 				if (iAddress == null)
-					iAddress = new Contact.ContactValue(0, "");
+					iAddress = new Contact.ab(0, "");
 				PhoneField first = null;
 				if (items.Count > 0)
 					first = (PhoneField)items[0];
@@ -1970,7 +1970,7 @@ namespace App.Contacts
 				return field;
 			}
 
-			public void Load(Contact.ContactValue[] iAddresses, string[] iTemplates)
+			public void Load(Contact.ab[] iAddresses, string[] iTemplates)
 			{
 				if (maxItems == 0)
 					return;
@@ -1987,7 +1987,7 @@ namespace App.Contacts
 					Controls.Add(dividerBox);
 				}
 				templates = iTemplates;
-				foreach (Contact.ContactValue address in iAddresses)
+				foreach (Contact.ab address in iAddresses)
 					AddItem(address, templates);
 				// An empty group still shows one blank entry.
 				if (items.Count == 0)
@@ -2043,13 +2043,13 @@ namespace App.Contacts
 				return count;
 			}
 
-			public virtual Contact.ContactValue[] Addresses
+			public virtual Contact.ab[] Addresses
 			{
 				get
 				{
 					ArrayList list = new ArrayList();
 					CollectAddresses(list);
-					return (Contact.ContactValue[])list.ToArray(typeof(Contact.ContactValue));
+					return (Contact.ab[])list.ToArray(typeof(Contact.ab));
 				}
 			}
 
@@ -2064,9 +2064,9 @@ namespace App.Contacts
 				// on the chosen one, which is then moved to index 0, so only the first item
 				// carries the flag. When iControl is already first, clearing then setting leaves
 				// the bit set.
-				Contact.ContactValue first = ((FieldControl)items[0]).Address;
+				Contact.ab first = ((FieldControl)items[0]).Address;
 				first.Type = first.Type & ~1;
-				Contact.ContactValue selected = iControl.Address;
+				Contact.ab selected = iControl.Address;
 				selected.Type = selected.Type | 1;
 				items.Remove(iControl);
 				items.Insert(0, iControl);
@@ -2172,10 +2172,10 @@ namespace App.Contacts
 			{
 			}
 
-			public override Control AddItem(Contact.ContactValue iAddress, string[] iTemplates)
+			public override Control AddItem(Contact.ab iAddress, string[] iTemplates)
 			{
 				if (iAddress == null)
-					iAddress = new Contact.PostalAddress(0, "");
+					iAddress = new Contact.ac(0, "");
 				AddressField field = new AddressField(owner);
 				Controls.Add(field);
 				items.Add(field);
@@ -2202,13 +2202,13 @@ namespace App.Contacts
 				return field;
 			}
 
-			public override Contact.ContactValue[] Addresses
+			public override Contact.ab[] Addresses
 			{
 				get
 				{
 					ArrayList list = new ArrayList();
 					CollectAddresses(list);
-					return (Contact.PostalAddress[])list.ToArray(typeof(Contact.PostalAddress));
+					return (Contact.ac[])list.ToArray(typeof(Contact.ac));
 				}
 			}
 		}

@@ -21,7 +21,7 @@ namespace App.Contacts
 		public const int EditModeLocked = 3;
 		private bool canSave;
 		private Contact contact;
-		private ContactCaps caps;
+		private Capabilities caps;
 		private bool cancelled;
 		private ContactEditor editor;
 		private Panel panel;
@@ -174,7 +174,7 @@ namespace App.Contacts
 			int num = this.editor.PhoneCount();
 			// Rejects the contact when it has fewer phone numbers than the capability set
 			// requires, and shows a localized error first.
-			if (num < this.caps.b(ContactCaps.CapsFlag.MinPhoneNumbers))
+			if (this.caps != null && num < this.caps.GetMinCount(Capabilities.CapabilityFlag.PHONE))
 			{
 				string @string = ContactEditorForm.Localize("MG_PHONE_NUMBER_REQUIRED");
 				new AppError(ContactEditorForm.Localize("LB_ERROR"), @string).A(this);
@@ -256,7 +256,7 @@ namespace App.Contacts
 			this.editor.RefreshLayout(null, null);
 			// This contact type gets a fixed, non-resizable border; every other type stays
 			// resizable with a 300x200 minimum.
-			if (this.editor.Contact.GetType() == typeof(B.CalendarSettings.MobileContact))
+			if (this.editor.Contact.GetType() == typeof(global::App.CallLists.ContactRepository.PhoneBackedContact))
 			{
 				this.FormBorderStyle = FormBorderStyle.FixedSingle;
 				this.SizeGripStyle = SizeGripStyle.Hide;

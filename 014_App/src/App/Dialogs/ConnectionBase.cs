@@ -153,7 +153,81 @@ namespace App.Dialogs
 			{
 				return false;
 			}
-			ConnectionProfile profile = this.connectionManager.DefaultConnectionProfile;
+			return this.Connect(this.connectionManager.DefaultConnectionProfile);
+		}
+
+		/// <summary>
+		/// Scans with the wireless adapters and connects the access point the user picks: a
+		/// secured one once its security is given, and with the hotspot login (WISPr) when the
+		/// user asks for it. False when the user cancels or it cannot be connected now.
+		/// </summary>
+		public bool TryConnectWireless(IWin32Window iOwner)
+		{
+			if (this.connectionManager == null || this.dashboardStatus != global::l.DashboardStatus.Idle)
+			{
+				return false;
+			}
+			AccessPointInformation accessPoint;
+			bool wisprLogin;
+			using (NetworkSelectionForm2 selection = new NetworkSelectionForm2(this.connectionManager))
+			{
+				if (selection.ShowDialog(iOwner) != DialogResult.OK || selection.AccessPoint == null)
+				{
+					return false;
+				}
+				accessPoint = selection.AccessPoint;
+				wisprLogin = selection.WisprLogin;
+			}
+			ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoint);
+			profile.Type = true;
+			if (accessPoint.Privacy)
+			{
+				using (WirelessSettingsForm security = new WirelessSettingsForm())
+				{
+					security.Title = accessPoint.Ssid;
+					if (security.ShowDialog(iOwner) != DialogResult.OK)
+					{
+						return false;
+					}
+					profile.SecurityType = security.SecurityType;
+					profile.WepKeyLength = security.WepKeyLength;
+					profile.WepKeyToTransmit = security.WepKeyToTransmit;
+					profile.WepKey = security.WepKey;
+					profile.WpaPskPassPhrase = security.PskPassPhrase;
+					profile.WpaProtocol = security.WpaProtocol;
+					profile.Identity = security.Identity;
+					profile.WifiPassword = security.Password;
+					profile.Thumbprint = security.ClientCertificate;
+					profile.EapSim = security.SimCode;
+					profile.Login = security.WisprLogin;
+					profile.Password = security.WisprPassword;
+				}
+			}
+			else
+			{
+				profile.SecurityType = 0;
+			}
+			if (wisprLogin)
+			{
+				using (global::Wispr.WisprCredentialsDialog login = new global::Wispr.WisprCredentialsDialog())
+				{
+					if (login.ShowDialog(iOwner) != DialogResult.OK)
+					{
+						return false;
+					}
+					profile.Login = login.WisprLogin;
+					profile.Password = login.WisprPassword;
+				}
+			}
+			return this.Connect(profile);
+		}
+
+		/// <summary>
+		/// Starts connecting iProfile; false when there is none or it cannot be connected now.
+		/// </summary>
+		private bool Connect(ConnectionProfile iProfile)
+		{
+			ConnectionProfile profile = iProfile;
 			if (profile == null || !this.connectionManager.CanConnect(profile))
 			{
 				return false;

@@ -208,6 +208,30 @@ namespace App.Dialogs
 			}
 		}
 
+		/// <summary>
+		/// The Wi-Fi indicator lists the wireless networks around; the one picked is connected.
+		/// </summary>
+		private void OnWifiClick(object sender, EventArgs e)
+		{
+			ConnectionBase session = this.dashboardContext as ConnectionBase;
+			if (session != null)
+			{
+				session.TryConnectWireless(this);
+			}
+			this.UpdateStatus();
+		}
+
+		/// <summary>
+		/// The hotspot locator: the Wi-Fi hotspots of a country, on a map.
+		/// </summary>
+		private void OnWifiLocatorClick(object sender, EventArgs e)
+		{
+			using (WiFiLocatorForm form = new WiFiLocatorForm())
+			{
+				form.ShowDialog(this);
+			}
+		}
+
 		private void OnSettingsClick(object sender, EventArgs e)
 		{
 			using (SettingsForm form = new SettingsForm(this.phone, null, this.IsDirectSyncCompliant))

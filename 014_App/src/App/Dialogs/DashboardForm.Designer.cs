@@ -11,6 +11,8 @@ namespace App.Dialogs
 		private System.Windows.Forms.Button helpButton;
 		private System.Windows.Forms.Button minimizeButton;
 		private System.Windows.Forms.Button quitButton;
+		private System.Windows.Forms.Button wifiIndicator;
+		private System.Windows.Forms.Button wifiLocatorButton;
 		private System.Windows.Forms.Label titleIndicator;
 		private System.Windows.Forms.Label connectLabelIndicator;
 		private System.Windows.Forms.Label connectedIndicator;
@@ -38,6 +40,8 @@ namespace App.Dialogs
 			this.helpButton = new System.Windows.Forms.Button();
 			this.minimizeButton = new System.Windows.Forms.Button();
 			this.quitButton = new System.Windows.Forms.Button();
+			this.wifiIndicator = new System.Windows.Forms.Button();
+			this.wifiLocatorButton = new System.Windows.Forms.Button();
 			this.titleIndicator = new System.Windows.Forms.Label();
 			this.connectLabelIndicator = new System.Windows.Forms.Label();
 			this.connectedIndicator = new System.Windows.Forms.Label();
@@ -208,6 +212,24 @@ namespace App.Dialogs
 			this.quitButton.UseVisualStyleBackColor = true;
 			this.quitButton.Click += new System.EventHandler(this.OnQuitClick);
 			// 
+			// wifiIndicator
+			// 
+			this.wifiIndicator.Name = "IND_WIFI";
+			this.wifiIndicator.Size = new System.Drawing.Size(150, 28);
+			this.wifiIndicator.TabIndex = 9;
+			this.wifiIndicator.Text = "_LB_WIFI";
+			this.wifiIndicator.UseVisualStyleBackColor = true;
+			this.wifiIndicator.Click += new System.EventHandler(this.OnWifiClick);
+			// 
+			// wifiLocatorButton
+			// 
+			this.wifiLocatorButton.Name = "IMG_WIFILOCATOR";
+			this.wifiLocatorButton.Size = new System.Drawing.Size(150, 28);
+			this.wifiLocatorButton.TabIndex = 10;
+			this.wifiLocatorButton.Text = "_LB_HOTSPOT_LOCATOR";
+			this.wifiLocatorButton.UseVisualStyleBackColor = true;
+			this.wifiLocatorButton.Click += new System.EventHandler(this.OnWifiLocatorClick);
+			// 
 			// shortcutsPanel
 			// 
 			this.shortcutsPanel.Controls.Add(this.connectButton);
@@ -215,6 +237,8 @@ namespace App.Dialogs
 			this.shortcutsPanel.Controls.Add(this.phoneExplorerButton);
 			this.shortcutsPanel.Controls.Add(this.smartSyncButton);
 			this.shortcutsPanel.Controls.Add(this.dialerButton);
+			this.shortcutsPanel.Controls.Add(this.wifiIndicator);
+			this.shortcutsPanel.Controls.Add(this.wifiLocatorButton);
 			this.shortcutsPanel.Controls.Add(this.settingsButton);
 			this.shortcutsPanel.Controls.Add(this.helpButton);
 			this.shortcutsPanel.Controls.Add(this.minimizeButton);
@@ -223,12 +247,12 @@ namespace App.Dialogs
 			this.shortcutsPanel.Location = new System.Drawing.Point(0, 112);
 			this.shortcutsPanel.Name = "IMG_SHORTCUTS";
 			this.shortcutsPanel.Padding = new System.Windows.Forms.Padding(8);
-			this.shortcutsPanel.Size = new System.Drawing.Size(328, 180);
+			this.shortcutsPanel.Size = new System.Drawing.Size(328, 214);
 			this.shortcutsPanel.TabIndex = 1;
 			// 
 			// DashboardForm
 			// 
-			this.ClientSize = new System.Drawing.Size(328, 292);
+			this.ClientSize = new System.Drawing.Size(328, 326);
 			this.Controls.Add(this.shortcutsPanel);
 			this.Controls.Add(this.statusPanel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using App.Access.B;
+using static App.Access.B;
 
 namespace App.Gallery
 {

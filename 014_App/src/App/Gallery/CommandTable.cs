@@ -98,7 +98,7 @@ namespace App.Gallery
         {
             foreach (ToolStripItem item in iItems)
             {
-                if (!string.IsNullOrEmpty(item.Name) && !(item is ToolStripSeparator))
+                if (!(item is ToolStripSeparator))
                 {
                     A(item.Name).Add(item);
                 }

@@ -25,10 +25,10 @@ namespace App.Gallery
             this.modified = false;
             this.isNew = false;
 
-            SubItems.Add(this.contact.D());
-            SubItems.Add(this.contact.E());
-            SubItems.Add(this.contact.i());
-            SubItems.Add(this.contact.h());
+            SubItems.Add(this.contact.Name);
+            SubItems.Add(this.contact.FirstName);
+            SubItems.Add(this.contact.PrefPhoneNumber);
+            SubItems.Add(this.contact.Company);
 
             // A negative index leaves the row without an icon.
             if (imageIndex >= 0)
@@ -39,10 +39,10 @@ namespace App.Gallery
         {
             // Index 0 is the state caption, so the contact fields live at indices 1 to 4, in the
             // order they were added.
-            SubItems[1].Text = contact.D();
-            SubItems[2].Text = contact.E();
-            SubItems[3].Text = contact.i();
-            SubItems[4].Text = contact.h();
+            SubItems[1].Text = contact.Name;
+            SubItems[2].Text = contact.FirstName;
+            SubItems[3].Text = contact.PrefPhoneNumber;
+            SubItems[4].Text = contact.Company;
         }
 
         #region Attributes

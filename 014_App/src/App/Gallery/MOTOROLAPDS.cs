@@ -28,7 +28,7 @@ namespace App.Gallery
         private System.Windows.Forms.ToolStripStatusLabel statusLabel3;
         private System.Windows.Forms.Label hintLabel;
         private System.String statusText = "";
-        private global::App.Contacts.e contactData = null;
+        private global::Connections.FileFolder contactData = null;
 
         private void ImportForm_Load(System.Object sender, System.EventArgs e)
         {
@@ -397,7 +397,7 @@ namespace App.Logging
 
     public class PhoneStatusReader
     {
-        protected global::Calls.d channelProvider;
+        protected global::Drivers.DriverBridge channelProvider;
         protected global::App.CallLists.PhoneBase phone;
 
         public PhoneStatusReader(global::App.CallLists.PhoneBase iPhone)
@@ -411,14 +411,14 @@ namespace App.Logging
         /// </summary>
         public System.Boolean TryRunCommand()
         {
-            if ((this.channelProvider != null) && (this.phone.d() == true) && (this.phone.j().p() != null))
+            if ((this.channelProvider != null) && (this.phone.IsConnected == true) && (this.phone.Driver.p() != null))
             {
-                global::k.I channel = ((global::O.d)this.channelProvider).B(global::M.a.a.RvFcBattery, "info");
+                global::k.ChannelHandle channel = ((global::O.d)this.channelProvider).B(global::M.SessionHandler.ChannelUsageType.PropertyManager, "info");
                 if (channel != null)
                 {
                     try
                     {
-                        this.phone.j().p().F(channel);
+                        this.phone.Driver.p().RefreshCellInfo(channel);
                         return true;
                     }
                     finally
@@ -438,9 +438,9 @@ namespace App.Logging
         {
             get
             {
-                if ((this.phone.j() != null) && (this.phone.j().p() != null))
+                if ((this.phone.Driver != null) && (this.phone.Driver.p() != null))
                 {
-                    return this.phone.j().p().a();
+                    return this.phone.Driver.p().GetBatteryCharge();
                 }
                 else
                 {
@@ -453,9 +453,9 @@ namespace App.Logging
         {
             get
             {
-                if ((this.phone.j() != null) && (this.phone.j().p() != null))
+                if ((this.phone.Driver != null) && (this.phone.Driver.p() != null))
                 {
-                    return this.phone.j().p().B();
+                    return this.phone.Driver.p().GetSignalQuality();
                 }
                 else
                 {
@@ -464,7 +464,7 @@ namespace App.Logging
             }
         }
 
-        public global::Calls.d ChannelProvider
+        public global::Drivers.DriverBridge ChannelProvider
         {
             get
             {
@@ -487,7 +487,7 @@ namespace App.Logging
         protected System.String currentFileName;
         protected PhotoBackupEngine.ProgressHandler progressCallback;
         protected global::App.CallLists.PhoneBase phone;
-        protected global::App.SmartFilterUi.f pictureSource;
+        protected global::CiscoVpn.IPhotoStorage pictureSource;
         protected System.String imageDirectory;
         protected bool cancelRequested = false;
 
@@ -549,10 +549,10 @@ namespace App.Logging
         /// </summary>
         public void Run(PhotoBackupEngine.ProgressHandler iProgressDel)
         {
-            global::k.I channel = phone.j(global::M.a.a.PhotosBackup, "PhotoBackup");
+            global::k.ChannelHandle channel = phone.OpenChannel(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, "PhotoBackup");
             try
             {
-                pictureSource = phone.j().k();
+                pictureSource = phone.Driver.GetPhotoSystem() as global::CiscoVpn.IPhotoStorage;
                 if (pictureSource != null)
                 {
                     Download(channel, iProgressDel);
@@ -560,7 +560,7 @@ namespace App.Logging
             }
             finally
             {
-                channel.d();
+                channel.Close();
             }
         }
 
@@ -632,21 +632,21 @@ namespace App.Logging
             this.cancelRequested = true;
             if (this.pictureSource != null)
             {
-                this.pictureSource.B();
+                this.pictureSource.Cancel();
             }
         }
 
-        public void Download(global::k.I iChannel, PhotoBackupEngine.ProgressHandler iProgressDel)
+        public void Download(global::k.ChannelHandle iChannel, PhotoBackupEngine.ProgressHandler iProgressDel)
         {
             this.cancelRequested = false;
-            iChannel.g(new global::k.I.B(this.ReportProgress));
+            iChannel.g(new global::k.ChannelHandle.ChannelStateHandler(this.ReportProgressDetail));
             this.progressCallback = iProgressDel;
             this.currentFileName = "";
             this.filesDone = 0;
             this.totalFiles = 0;
             System.Collections.ArrayList pending = new System.Collections.ArrayList();
             System.Collections.ArrayList pictures = new System.Collections.ArrayList();
-            this.pictureSource.A(iChannel, pictures);
+            this.pictureSource.ListPhotos(iChannel.Channel, pictures);
             System.Int32 totalSize = 0;
             foreach (global::Diagnostics.J picture in pictures)
             {
@@ -897,14 +897,14 @@ namespace App.Logging
             AppError error = null;
             try
             {
-                global::k.I channel = this.phone.j(global::M.a.a.PhotosBackup, "PhotoBackup");
+                global::k.ChannelHandle channel = this.phone.OpenChannel(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, "PhotoBackup");
                 try
                 {
                     this.engine.Download(channel, new PhotoBackupEngine.ProgressHandler(this.OnProgress));
                 }
                 finally
                 {
-                    channel.d();
+                    channel.Close();
                 }
             }
             catch (System.ApplicationException exception)

@@ -43,7 +43,7 @@ namespace App.Gallery
     private int topIndex;
     private ComposerSettings settings = new ComposerSettings();
     private ActionHandler importHandler;
-    private global::PhoneBase phone;
+    private global::App.CallLists.PhoneBase phone;
     private Button pickRecipientsButton;
     private Button pickSecondaryRecipientsButton;
     private Label recipientsLabel;
@@ -389,10 +389,10 @@ namespace App.Gallery
     {
       foreach (global::Configuration.Contact contact in collection)
       {
-        foreach (global::Configuration.Contact.ContactValue value in contact.d())
+        foreach (global::Configuration.Contact.ab value in contact.PhoneNumbers)
         {
-          ecr.A(contact.F(), value.A());
-          ecs.A(contact.F(), value.A());
+          ecr.A(contact.FullName, value.Value);
+          ecs.A(contact.FullName, value.Value);
         }
       }
     }
@@ -446,7 +446,7 @@ namespace App.Gallery
           bool enabled = true;
           if (eaz != null)
           {
-            if (eaz.a() == "@INBOX" || eaz.a() == "@SENTBOX")
+            if (eaz.Name == "@INBOX" || eaz.Name == "@SENTBOX")
             {
               enabled = false;
             }
@@ -488,7 +488,7 @@ namespace App.Gallery
     [DebuggerStepThrough]
     private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-      eas.A(e.ClickedItem.Name);
+      eas.Execute(e.ClickedItem.Name);
     }
     [DebuggerStepThrough]
     private void OnCommandRequested(object sender, EventArgs e)

@@ -235,7 +235,7 @@ namespace App.Gallery
 
         private void ShowPhoneSettings()
         {
-            G settings = new G(this.phone);
+            global::ConnectionParameters.SettingsForm settings = new global::ConnectionParameters.SettingsForm(this.phone);
             this.ShowModal(settings);
             this.a(false);
             this.B(false);
@@ -2046,7 +2046,7 @@ namespace App.Gallery
 
         private void OnCommandClick(object sender, EventArgs e)
         {
-            if (this.anj.A(((ToolStripItem)sender).Name))
+            if (this.anj.Refuses(((ToolStripItem)sender).Name))
                 return;
             this.C(((ToolStripItem)sender).Name);
         }
@@ -3761,18 +3761,18 @@ namespace App.Gallery
             {
                 if (this.phone.IsMassStorageDevice)
                 {
-                    AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.Modem);
+                    AppHost.Dashboard.DashBoardContext.SwitchPhone(this.phone, SwitchTarget.Modem);
                     return;
                 }
-                AppHost.Dashboard.DashBoardContext.A(this.phone, SwitchTarget.MassStorage);
+                AppHost.Dashboard.DashBoardContext.SwitchPhone(this.phone, SwitchTarget.MassStorage);
                 return;
             }
             if (this.phone.IsMassStorageDevice)
             {
-                AppHost.Dashboard.DashBoardContext.A(this.phone.LinkedPhone, SwitchTarget.MassStorage);
+                AppHost.Dashboard.DashBoardContext.SwitchPhone(this.phone.LinkedPhone, SwitchTarget.MassStorage);
                 return;
             }
-            AppHost.Dashboard.DashBoardContext.A(this.phone.LinkedPhone, SwitchTarget.Modem);
+            AppHost.Dashboard.DashBoardContext.SwitchPhone(this.phone.LinkedPhone, SwitchTarget.Modem);
         }
 
         private partial class EventListItem : ListViewItem

@@ -15,7 +15,7 @@ namespace App.Gallery
   public partial class PictureEditorForm : Form
   {
     private ImageEditor imageEditor;
-    private global::M.E resizeEditor;
+    private global::K.FileSystemAccess resizeEditor;
 
     private string fileName;
     private string previewFileName;

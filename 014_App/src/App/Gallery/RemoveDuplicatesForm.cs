@@ -18,7 +18,7 @@ namespace App.Gallery
         /// </summary>
         private const int CloseDelay = 250;
         
-		global::c.ContactMerger merger;
+		global::ChangeTracking.ContactMerger merger;
         bool formClosed;
         bool proceed;
         /// <summary>
@@ -33,7 +33,7 @@ namespace App.Gallery
         /// </summary>
         volatile global::Configuration.Contact[] deletedContacts;
         bool containsMerged;
-        global::k.ContactCaps contactCaps;
+        global::k.Capabilities contactCaps;
         ContactViewer contactViewer;
         int closeCountdown;
         bool workDone;
@@ -57,15 +57,15 @@ namespace App.Gallery
         private System.Windows.Forms.Label labelContactState;
         private System.Windows.Forms.Button btnRestore;
                 
-        public RemoveDuplicatesForm(global::c.ContactMerger iMerger, global::k.ContactCaps caps)
+        public RemoveDuplicatesForm(global::ChangeTracking.ContactMerger iMerger, global::k.Capabilities caps)
 		{
             InitializeComponent();
 
 			//Définition des couleurs de la toolstrip.
-            this.listViewContacts.D(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-            this.listViewContacts.d(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-            this.listViewContacts.e(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-            this.listViewContacts.F(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
+            this.listViewContacts.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            this.listViewContacts.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            this.listViewContacts.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            this.listViewContacts.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
 
             contactCaps = caps;
@@ -91,7 +91,7 @@ namespace App.Gallery
 
             // Registers the callback before the worker starts, so the merger can hand duplicates
             // to this dialog.
-            merger.SetCallback(new global::c.ContactMerger.MergeCallback(this.HandleMergeCallback));
+            merger.FullMerge += new global::ChangeTracking.ContactMerger.MergeHandler(this.HandleMergeCallback);
             // Starts in the stopped state with proceed already true. A callback that comes before
             // the user acts is not held back.
             this.UpdateUIStopAndQuit();
@@ -107,18 +107,18 @@ namespace App.Gallery
         /// </summary>
         void ThreadRunner(object iUnused)
         {
-            merger.Run();
+            merger.MergeDuplicates();
 
             workDone = true;
             closeCountdown = -1;
 
             Cursor = Cursors.Default;
 
-            if (merger.IsCanceled() == false)
+            if (merger.Canceled == false)
             {
-                int ctCorrespond = merger.GetMatchedCount();
-                int ctFinalNeutral = merger.GetNeutralCount();
-                int mergedContactCount = merger.GetMergedCount();
+                int ctCorrespond = merger.ToBeDeleted;
+                int ctFinalNeutral = merger.ToBeModified;
+                int mergedContactCount = merger.ToBeAdded;
                 // The total shown to the user counts merged plus matched contacts. Neutral
                 // contacts are counted apart.
                 int ctFinal = mergedContactCount + ctCorrespond;
@@ -166,7 +166,7 @@ namespace App.Gallery
         /// closes, then returns the contacts marked deleted. Closing the form releases the thread
         /// with the current deletedContacts, which may be null.
         /// </summary>
-        private void HandleMergeCallback(global::c.ContactMerger iMerger, global::Configuration.Contact[] iContacts, bool iContainsMerged, bool iHasConflict, out global::Configuration.Contact[] oDeleted)
+        private void HandleMergeCallback(global::ChangeTracking.ContactMerger iMerger, global::Configuration.Contact[] iContacts, bool iContainsMerged, bool iHasConflict, out global::Configuration.Contact[] oDeleted)
         {
             contacts = iContacts;
             containsMerged = iContainsMerged;
@@ -504,7 +504,7 @@ namespace App.Gallery
 		#region Methodes publiques
 		public bool HasMergeChanges()
 		{
-            return this.merger != null && this.merger.HasChanges();
+            return this.merger != null && (this.merger.ToBeDeleted + this.merger.ToBeModified + this.merger.ToBeAdded) > 0;
 		}
         #endregion
 

@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+
+using App.Connectivity;
+using App.Contacts;
+using App.Contacts.Phone;
+using App.Contacts.Simulator;
+using App.Contacts2;
+using App.Hotspots;
+using App.Modem;
+using App.SyncAt;
+using CellBroadcast;
+using CiscoVpn;
+using CountedFields;
+using DriveSwitching;
+using SmartConnect;
+using Xunit;
+
+namespace App.ModuleCore.Tests
+{
+	/// <summary>
+	/// The phone jobs of 010_App/src/App on the stand-in phone GSM100 of stubs/serialportLib, as the
+	/// phone engine joins them: the driver the driver files name is created, its channels opened,
+	/// and each job goes through the service the driver built for it.
+	/// </summary>
+	[Collection("StandinPhone")]
+	public class App010JobsTests : IDisposable
+	{
+		private const string Imei = "356938035643809";
+
+		private readonly AtDriver driver;
+		private readonly Channel channel;
+
+		static App010JobsTests()
+		{
+			App010Drivers.Register();
+		}
+
+		public App010JobsTests()
+		{
+			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);
+			DeviceCatalog.Device2 device = null;
+			for (int i = 0; i < 100 && (device == null || device.Ports.Length == 0); i++)
+			{
+				Thread.Sleep(50);
+				device = DeviceCatalog.FindDevice(Imei);
+			}
+			Assert.NotNull(device);
+			driver = (AtDriver)PhoneDriver.CreateDriver(device.Manufacturer, device.Model, device.SerialNumber);
+			// As the engine's phone does before it opens the channels.
+			driver.OutphoneSupported = true;
+			driver.ATCommandsCache = new App.Configuration.AtCommandCache();
+			driver.InitializeChannels();
+			channel = driver.OpenChannelForOwner(DeviceCatalog.PortFeatures.ATCmds, "App010JobsTests");
+		}
+
+		public void Dispose()
+		{
+			if (channel != null)
+			{
+				channel.Close();
+			}
+			DeviceCatalog.Stop();
+		}
+
+		private static List<string> Names(IPhonebook iBook)
+		{
+			List<string> names = new List<string>();
+			foreach (Contact c in iBook.Contacts)
+			{
+				names.Add(c.Name + "=" + c.Number);
+			}
+			return names;
+		}
+
+		[Fact]
+		public void Phonebook_SimAndPhoneMemoriesListAddEditDelete()
+		{
+			foreach (string memory in new string[] { "SM", "ME" })
+			{
+				IPhonebook book = driver.ContactApi.GetMemory(memory);
+				book.LoadContacts(channel);
+				Assert.Contains(memory == "SM" ? "Alice Martin=+33612345678" : "Bob Durand=+33698765432", Names(book));
+
+				Contact added = book.CreateContact(channel, "Jobs Test", "+33611110000", null, null, null, null, null);
+				book.SaveContact(channel, added);
+				added.Name = "Jobs Renamed";
+				book.SaveContact(channel, added);
+				book.LoadContacts(channel);
+				Assert.Contains("Jobs Renamed=+33611110000", Names(book));
+				Assert.DoesNotContain("Jobs Test=+33611110000", Names(book));
+
+				foreach (Contact c in book.Contacts)
+				{
+					if (c.Name == "Jobs Renamed")
+					{
+						book.RemoveContact(channel, c);
+					}
+				}
+				book.LoadContacts(channel);
+				Assert.DoesNotContain("Jobs Renamed=+33611110000", Names(book));
+			}
+		}
+
+		[Fact]
+		public void Sms_ListDecodeSendStoreAndDelete()
+		{
+			AutoClickHazardousDevice.SmsApiBase sms = driver.SmsApi;
+			Assert.Equal("+33609001390", sms.SMSCNumber);
+
+			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			List<string> texts = new List<string>();
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				PduDecoder decoded = new PduDecoder(pdu.Content, false, false);
+				texts.Add(decoded.Sender + ": " + decoded.Text);
+			}
+			Assert.Contains("+33612345678: See you at noon.", texts);
+
+			Devices.SmsPdu submit = new Devices.SmsPdu();
+			submit.SetDestination("+33612345678");
+			submit.SetText("Sent by the jobs test");
+			Assert.True(sms.SendPdu(channel, submit.Encode()) > 0);
+
+			int used = sms.SimMemory.MemoryUsed;
+			int id;
+			sms.SimMemory.SendStoredPdu(channel, submit.Encode(), MessageStatus.Unsent, out id);
+			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			Assert.Equal(used + 1, sms.SimMemory.MemoryUsed);
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				if (pdu.Id == id)
+				{
+					// WritePdu deletes the message (AT+CMGD).
+					sms.SimMemory.WritePdu(channel, pdu);
+				}
+			}
+			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			Assert.Equal(used, sms.SimMemory.MemoryUsed);
+		}
+
+		[Fact]
+		public void Calls_DialHangUpAndForwarding()
+		{
+			ITelephony dial = driver.DialApi;
+			dial.Dial(channel, "0612345678");
+			Assert.Single(dial.GetCalls(channel));
+			dial.HangUp(channel);
+			Assert.Empty(dial.GetCalls(channel));
+
+			ICallForwardingSetting busy = dial.GetCallForwarding(channel, CallForwardingType.MobileBusy, BearerServices.Voice);
+			busy.Number = "+33600000099";
+			busy.Mode = App.Contacts.Sim.PhoneLockOperation.Registration;
+			Assert.True(dial.SetCallForwarding(channel, busy));
+			Assert.Equal("+33600000099", dial.GetCallForwarding(channel, CallForwardingType.MobileBusy, BearerServices.Voice).Number);
+			Assert.True(dial.CancelCallForwarding(channel, CallForwardingType.MobileBusy));
+			Assert.Equal("", dial.GetCallForwarding(channel, CallForwardingType.MobileBusy, BearerServices.Voice).Number);
+		}
+
+		[Fact]
+		public void SimPin_WrongPinIsRefusedAndTheRightOneEnablesAndChangesIt()
+		{
+			IPinManager pin = driver.PinApi;
+			Assert.Equal(SimState.SimReady, pin.GetPinState(channel));
+			Assert.False(pin.IsPinVerified(channel));
+			// The PIN is asked for once it is enabled, and only then can it be changed.
+			Assert.False(pin.EnablePin(channel, true, "0000"));
+			Assert.True(pin.EnablePin(channel, true, "1234"));
+			Assert.True(pin.IsPinVerified(channel));
+			Assert.False(pin.ChangePin(channel, PinType.Pin, "0000", "4321"));
+			Assert.True(pin.ChangePin(channel, PinType.Pin, "1234", "4321"));
+			Assert.True(pin.ChangePin(channel, PinType.Pin, "4321", "1234"));
+			Assert.True(pin.EnablePin(channel, false, "1234"));
+			Assert.False(pin.IsPinVerified(channel));
+		}
+
+		[Fact]
+		public void ModemAndNetworkInformation()
+		{
+			ModemController info = (ModemController)driver.InfoApi;
+			info.Refresh(channel);
+			Assert.Equal(80, info.BatteryCharge);
+			Assert.True(info.SignalQuality > 0);
+			Assert.Equal("Standin Telecom", info.CurrentOperator.LongOperatorName);
+			Assert.Equal("208150123456789", driver.SimNumber);
+			Assert.True(Math.Abs((driver.DateApi.GetDeviceTime(channel) - DateTime.Now).TotalMinutes) < 5);
+		}
+	}
+}
+
+namespace App.ModuleCore.Tests
+{
+	/// <summary>
+	/// The live update of 010 against a stand-in update server: a manifests document and the files
+	/// of an update in a folder, reached through file: URIs.
+	/// </summary>
+	public class App010LiveUpdateTests
+	{
+		[Fact]
+		public void LiveUpdate_FindsDownloadsAndActivatesANewerManifest()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "App010Updates" + Guid.NewGuid().ToString("N"));
+			string installed = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "App010LiveUpdate.txt");
+			Directory.CreateDirectory(server);
+			try
+			{
+				File.WriteAllText(Path.Combine(server, "App010LiveUpdate.txt"), "version 2");
+				File.WriteAllText(Path.Combine(server, "manifests.xml"),
+					"<manifests>"
+					+ "<manifest id=\"{5B0C1F2E-8D52-4C55-9D0B-6A3E1C2B7F10}\" version=\"1.0.0.0\"><file source=\"Old.txt\" filesize=\"1\"/></manifest>"
+					+ "<manifest id=\"{0E2B7C44-1A9F-4F0E-8B3D-2C5A6D7E8F90}\" version=\"2.0.0.0\"><file source=\"App010LiveUpdate.txt\" filesize=\"9\"/></manifest>"
+					+ "</manifests>");
+
+				using (LiveUpdateComponent update = new LiveUpdateComponent(4242, new Version(1, 5), new Uri(Path.Combine(server, "manifests.xml")).AbsoluteUri))
+				{
+					// Only the manifest above the running version is offered.
+					Assert.True(update.CheckForUpdate());
+					Assert.Equal(1, update.FilesTotal);
+					Assert.Equal(9, update.BytesTotal);
+					Assert.Equal(MessageState.New, update.Type);
+
+					update.StartUpdateThread();
+					for (int i = 0; i < 200 && update.Status != UpdateStatus.Activated; i++)
+					{
+						Thread.Sleep(50);
+					}
+					Assert.Equal(UpdateStatus.Activated, update.Status);
+					Assert.Equal("version 2", File.ReadAllText(installed));
+					Assert.Equal(1, update.FilesTransferred);
+				}
+			}
+			finally
+			{
+				File.Delete(installed);
+				Directory.Delete(server, true);
+			}
+		}
+	}
+}

@@ -1,0 +1,175 @@
+using System;
+using System.IO;
+using System.Text;
+
+using App.Configuration;
+using App.Contacts.Simulator;
+using App.Contacts2;
+using App.Modem;
+using App.Storage;
+using App.VCardMessaging;
+using DriveSwitching;
+using SmartConnect;
+using Xunit;
+using ContactField = App.Contacts2.ContactCapabilities.ContactField;
+
+namespace App.ModuleCore.Tests
+{
+	/// <summary>
+	/// The rules the phone jobs of 010_App/src/App rest on: AT error replies, the GSM and UCS2
+	/// codecs, PDU decoding, vCards, driver files, contact capabilities and string tables.
+	/// </summary>
+	[Collection("StandinPhone")]
+	public class App010RulesTests
+	{
+		static App010RulesTests()
+		{
+			App010Drivers.Register();
+		}
+
+		private static byte[] Hex(string iHex)
+		{
+			byte[] bytes = new byte[iHex.Length / 2];
+			for (int i = 0; i < bytes.Length; i++)
+			{
+				bytes[i] = Convert.ToByte(iHex.Substring(2 * i, 2), 16);
+			}
+			return bytes;
+		}
+
+		[Fact]
+		public void AtErrorRepliesGiveTheirCodesAndPinErrors()
+		{
+			AtDriver driver = (AtDriver)PhoneDriver.CreateDriver("Standin", "GSM100", "356938035643809");
+			int code;
+			Assert.True(driver.TryParseError("+CME ERROR: 16", out code));
+			Assert.Equal(16, code);
+			Assert.Equal("incorrect password", driver.GetErrorText(code));
+			Assert.True(driver.TryParseError("+CME ERROR: 11", out code));
+			Assert.Equal("SIM PIN required", driver.GetErrorText(code));
+			// Message service errors are moved above 1000, away from the equipment errors.
+			Assert.True(driver.TryParseError("+CMS ERROR: 42", out code));
+			Assert.Equal(1042, code);
+			Assert.True(driver.TryParseError("ERROR", out code));
+			Assert.Equal(999, code);
+			Assert.False(driver.TryParseError("OK", out code));
+			Assert.False(driver.TryParseError("+CPIN: READY", out code));
+		}
+
+		[Fact]
+		public void DriverFilesInheritTheGenericDriverAndKeepTrailingSpaces()
+		{
+			IniFile file = PhoneDriver.FindDriverFile("Standin", "GSM200", "356938035643817");
+			// The stand-in phones' file names no [VOICE] section; the generic gsm.drv gives it.
+			Assert.True(file.GetSection("VOICE").GetBoolOrDefault("SUPPORT_VOICE", false));
+			Assert.Equal("AT+CSCA?", file.MainSection.GetStringOrDefault("CSCA_Q_CMD", ""));
+			Assert.Equal("> ", file.MainSection.GetStringOrDefault("PDU_READY_TO_RECIEVE", ""));
+			Assert.Null(file.GetSection("NO_SUCH_SECTION"));
+			Assert.Null(PhoneDriver.FindDriverFile("Other", "GSM100", "356938035643809"));
+		}
+
+		[Fact]
+		public void GsmAndUcs2CodecsMapTheirAlphabets()
+		{
+			Encoding gsm = EncodingBase.GSM;
+			// '@' is 0x00; the euro sign and brackets take the escape 0x1B; é is 0x05.
+			Assert.Equal(Hex("00486920 1B651B3C051B3E".Replace(" ", "")), gsm.GetBytes("@Hi €[é]"));
+			Assert.Equal("@Hi €[é]", gsm.GetString(Hex("004869201B651B3C051B3E")));
+			// A character outside the alphabet becomes '?'.
+			Assert.Equal(new byte[] { 0x3F }, gsm.GetBytes("\u0416"));
+
+			Encoding ucs2 = EncodingBase.UCS2;
+			Assert.Equal("04160061", Encoding.ASCII.GetString(ucs2.GetBytes("\u0416a")));
+			Assert.Equal("\u0416a", ucs2.GetString(Encoding.ASCII.GetBytes("04160061")));
+		}
+
+		[Fact]
+		public void PduDecoderReadsSeptetsUcs2AndConcatenatedParts()
+		{
+			PduDecoder text = new PduDecoder(Hex("07911326040000F0040B916407281553F800004230500151004005C8329BFD06"), false, true);
+			Assert.Equal("+31624000000", text.Smsc);
+			Assert.Equal("+46708251358", text.Sender);
+			Assert.Equal("Hello", text.Text);
+			Assert.False(text.IsMultiPart);
+			Assert.Equal(new DateTime(2024, 3, 5, 10, 15, 0), text.RecvDate);
+
+			// A user data header (0x44) of a concatenated message, then UCS2 text.
+			PduDecoder part = new PduDecoder(Hex("07911326040000F0440B916407281553F80008423050015100400A0500032A020104160061"), false, true);
+			Assert.Equal("\u0416a", part.Text);
+			Assert.True(part.IsMultiPart);
+			Assert.Equal(0x2A, part.MultiPartRef);
+			Assert.Equal(1, part.MultiPartSeqNum);
+			Assert.Equal(2, part.MultiPartSeqCount);
+		}
+
+		[Fact]
+		public void VCardReadsQuotedPrintableAndWritesBothVersions()
+		{
+			string text = "BEGIN:VCARD\r\nVERSION:2.1\r\nN;CHARSET=UTF-8;ENCODING=QUOTED-PRINTABLE:Dur=C3=A9;Zo=\r\n=C3=A9\r\n"
+				+ "TEL;CELL:+33612345678\r\nTEL;WORK;VOICE:0140000000\r\nEND:VCARD\r\n";
+			VCard card = new VCard();
+			Assert.True(card.Read(new MemoryStream(Encoding.ASCII.GetBytes(text))));
+			Assert.Equal("Dur\u00e9\u0001Zo\u00e9", card.GetText("N").Replace(";", "\u0001"));
+			Assert.Equal(2, card.GetFields("TEL").Length);
+
+			foreach (VCardVersion2 version in new VCardVersion2[] { VCardVersion2.vCard21, VCardVersion2.vCard30 })
+			{
+				VCard again = new VCard();
+				Assert.True(again.Read(new MemoryStream(card.ToBytes(version))));
+				Assert.Equal(card.GetText("N"), again.GetText("N"));
+				Assert.Equal("+33612345678", again.GetFields("TEL")[0].Text);
+			}
+		}
+
+		[Fact]
+		public void CapabilitiesOfAHandsetFallBackToTheShippedDefault()
+		{
+			DefaultCapabilities caps = new DefaultCapabilities();
+			// A document that does not read gives the default capabilities of WmeCapabilities.xml.
+			caps.SetCapabilitiesFromXml(Encoding.UTF8.GetBytes("<not-capabilities/>"), null);
+			Assert.Equal(1000, caps.EntriesCapacity);
+			Assert.Equal(6, caps.ContactCaps.GetMaxCount(ContactField.Telephone));
+			Assert.Equal(3, caps.ContactCaps.GetMaxCount(ContactField.eMail));
+			Assert.Equal(2, caps.ContactCaps.GetMaxCount(ContactField.Address));
+			Assert.Equal(256, caps.ContactCaps.GetMaxLength(ContactField.Telephone));
+
+			string handset = "<?xml version=\"1.0\"?><!DOCTYPE CAPABILITIES SYSTEM \"WmeCapabilities.dtd\"><CAPABILITIES>"
+				+ "<REPOSITORY Id=\"SIM\" ContactsCapacity=\"250\"><FN Length=\"0-14\"/><TEL Type=\"CELL\" Length=\"0-20\"/></REPOSITORY>"
+				+ "</CAPABILITIES>";
+			DefaultCapabilities sim = new DefaultCapabilities();
+			sim.SetCapabilitiesFromXml(Encoding.UTF8.GetBytes(handset), "SIM");
+			Assert.Equal(250, sim.EntriesCapacity);
+			Assert.Equal(14, sim.ContactCaps.GetMaxLength(ContactField.FullName));
+			Assert.Equal(1, sim.ContactCaps.GetMaxCount(ContactField.Telephone));
+		}
+
+		[Fact]
+		public void StringTablesFallBackToTheDefaultLanguage()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "App010Strings" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				File.WriteAllText(Path.Combine(folder, "Strings_en.rc"), "STRINGTABLE\nBEGIN\n// comment\nLB_APP \"Phone Manager\"\nLB_QUOTE \"Say \\\"hi\\\"\"\nEND\n");
+				File.WriteAllText(Path.Combine(folder, "Strings_fr.rc"), "STRINGTABLE\nBEGIN\nLB_APP \"Gestionnaire\"\nEND\n");
+				Localizer localizer = new Localizer(new FileResourceResolver(Path.Combine(folder, "Strings_")), "en");
+				localizer.SetLocale("fr");
+				Assert.Equal("Gestionnaire", localizer.Translate("LB_APP"));
+				Assert.Equal("Say \"hi\"", localizer.Translate("LB_QUOTE"));
+
+				// An id no table holds is shown as it is.
+				Assert.Equal("LB_MISSING", localizer.Translate("LB_MISSING"));
+				localizer.SetLocale("en-GB");
+				Assert.Equal("en", localizer.BestMatch);
+				Assert.Equal("Phone Manager", localizer.Translate("LB_APP"));
+
+				File.WriteAllText(Path.Combine(folder, "Strings_de.rc"), "STRINGTABLE\nBEGIN\nnot a string line\nEND\n");
+				Assert.ThrowsAny<Exception>(() => new FileResourceResolver(Path.Combine(folder, "Strings_")).GetResources("de"));
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
+	}
+}

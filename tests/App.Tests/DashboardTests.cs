@@ -1,0 +1,234 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Windows.Forms;
+
+using App.CallLists;
+using App.Dialogs;
+using App.Logging;
+using ICSharpCode.SharpZipLib.Zip;
+using Quasato.Connection;
+using Wispr;
+using Xunit;
+
+namespace App.Tests
+{
+	/// <summary>
+	/// The program's start, then the dashboard and the windows it opens: connection and phone
+	/// state, connecting a profile and a wireless network (with its hotspot login), the hotspot
+	/// locator, About, the diagnostic archive; and the error and serial-number dialogs.
+	/// </summary>
+	[Collection("Program")]
+	public class DashboardTests
+	{
+		private static DashboardForm OpenDashboard()
+		{
+			TestProgram.Start();
+			DashboardForm dashboard = new DashboardForm(new OemEraProvider());
+			AppHost.Dashboard = dashboard;
+			dashboard.Show();
+			TestProgram.Pump(300);
+			return dashboard;
+		}
+
+		private static string Text(Control iParent, string iName)
+		{
+			return TestProgram.Find<Control>(iParent, iName).Text;
+		}
+
+		[Fact]
+		public void TheStart_WithoutAProduct_ShowsWhyInTheErrorDialogInsteadOfEnding()
+		{
+			string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../014_App/bin/Debug/App.exe"));
+			ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + exe + "\"");
+			start.UseShellExecute = false;
+			start.RedirectStandardError = true;
+			start.EnvironmentVariables["MONO_IOMAP"] = "all";
+			using (Process program = Process.Start(start))
+			{
+				// The engine refuses the start at once; the program then waits on its error dialog.
+				bool ended = program.WaitForExit(15000);
+				if (!ended)
+				{
+					program.Kill();
+					program.WaitForExit();
+				}
+				string errors = program.StandardError.ReadToEnd();
+				Assert.False(ended, "The program ended: " + errors);
+				Assert.DoesNotContain("Unhandled", errors);
+			}
+		}
+
+		[Fact]
+		public void TheErrorDialog_ShowsTheEnginesReason()
+		{
+			TestProgram.StartUi();
+			string shown = null;
+			Timer answer = TestProgram.Answer<ErrorDialog>(delegate(ErrorDialog dialog)
+			{
+				shown = Text(dialog, "rTBShort");
+				dialog.Close();
+			});
+			AppError.Show(new ApplicationException("Could not load features"));
+			answer.Stop();
+			Assert.Equal("Could not load features", shown);
+		}
+
+		[Fact]
+		public void TheDashboard_ShowsThePhoneAndOpensAbout()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			using (DashboardForm dashboard = OpenDashboard())
+			{
+				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.SignalIndicator).EndsWith("%"); }, 30, "No phone shown");
+				Assert.Equal(phone.SignalQuality + "%", Text(dashboard, DashboardForm.SignalIndicator));
+				Assert.Equal(phone.BatteryCharge + "%", Text(dashboard, DashboardForm.BatteryIndicator));
+				Assert.True(TestProgram.Find<Control>(dashboard, DashboardForm.PhoneExplorerButton).Enabled);
+				Assert.Equal("Not connected", Text(dashboard, DashboardForm.ConnectLabelIndicator));
+
+				string about = null;
+				Timer answer = TestProgram.Answer<AboutForm>(delegate(AboutForm form)
+				{
+					about = Text(form, "rtBox1");
+					form.Close();
+				});
+				TestProgram.Find<Button>(dashboard, DashboardForm.HelpButton).PerformClick();
+				answer.Stop();
+				Assert.StartsWith("Phone Manager", about);
+				dashboard.Close();
+			}
+		}
+
+		[Fact]
+		public void Connect_DialsTheDefaultProfileThroughTheRasStandIn_AndDisconnectHangsUp()
+		{
+			TestProgram.Start();
+			IConnectionManager manager = Connections.ConnectionManagerHolder.GetConnectionManager(true);
+			if (manager.DefaultConnectionProfile == null)
+			{
+				manager.DefaultConnectionProfile = manager.ListProfiles()[0];
+			}
+			using (DashboardForm dashboard = OpenDashboard())
+			{
+				TestProgram.Find<Button>(dashboard, DashboardForm.ConnectButton).PerformClick();
+				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Connected"; }, 60, "Not connected");
+				Assert.True(TestProgram.Find<Control>(dashboard, DashboardForm.DisconnectButton).Visible);
+				TestProgram.Find<Button>(dashboard, DashboardForm.DisconnectButton).PerformClick();
+				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Not connected"; }, 60, "Not disconnected");
+				dashboard.Close();
+			}
+		}
+
+		[Fact]
+		public void TheWifiIndicator_ConnectsTheHotspotPicked_WithItsWisprLogin()
+		{
+			TestProgram.Start();
+			using (DashboardForm dashboard = OpenDashboard())
+			{
+				string[] listed = null;
+				Timer pick = TestProgram.Answer<NetworkSelectionForm2>(delegate(NetworkSelectionForm2 form)
+				{
+					ListView networks = TestProgram.Find<ListView>(form, "networkList");
+					listed = new string[networks.Items.Count];
+					foreach (ListViewItem item in networks.Items)
+					{
+						listed[item.Index] = item.Text;
+						item.Selected = item.Text == "CityHotspot";
+					}
+					TestProgram.Find<CheckBox>(form, "optionCheckBox").Checked = true;
+					TestProgram.Find<Button>(form, "okButton").PerformClick();
+				});
+				Timer login = TestProgram.Answer<WisprCredentialsDialog>(delegate(WisprCredentialsDialog dialog)
+				{
+					TestProgram.Find<TextBox>(dialog, "tbWisprLogin").Text = "ada@hotspot";
+					TestProgram.Find<TextBox>(dialog, "tbWiprPassword").Text = "secret";
+					TestProgram.Find<Button>(dialog, "btOk").PerformClick();
+				});
+				TestProgram.Find<Button>(dashboard, DashboardForm.WifiIndicator).PerformClick();
+				pick.Stop();
+				login.Stop();
+				Assert.Equal(new string[] { "HomeNetwork", "CityHotspot" }, listed);
+				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Connected"; }, 60, "Not connected");
+				ConnectionBase session = (ConnectionBase)typeof(DashboardForm).GetField("dashboardContext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard);
+				Assert.True(session.IsWirelessConnection);
+				Assert.True(session.TryDisconnect());
+				dashboard.Close();
+			}
+		}
+
+		[Fact]
+		public void TheHotspotLocator_OpensFromTheDashboard()
+		{
+			using (DashboardForm dashboard = OpenDashboard())
+			{
+				bool opened = false;
+				Timer answer = TestProgram.Answer<WiFiLocatorForm>(delegate(WiFiLocatorForm form)
+				{
+					opened = true;
+					form.Close();
+				});
+				TestProgram.Find<Button>(dashboard, DashboardForm.WifiLocatorImage).PerformClick();
+				answer.Stop();
+				Assert.True(opened);
+				dashboard.Close();
+			}
+		}
+
+		[Fact]
+		public void TheDiagnosticKeys_PackTheLogsOfTheRunIntoAnArchive()
+		{
+			using (DashboardForm dashboard = OpenDashboard())
+			{
+				IPhoneSession session = (IPhoneSession)typeof(DashboardForm).GetField("dashboardContext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard);
+				session.OnKeyDown(dashboard, new KeyEventArgs(TestProduct.DiagnosticKeys));
+				global::Diagnostics.DiagnosticManager manager = global::Diagnostics.DiagnosticManagerProvider.GetInstance();
+				TestProgram.PumpUntil(delegate { return manager.IsRunning; }, 10, "Diagnostic not started");
+				TestProgram.Pump(1500);
+				k.Logger.GetLogger("Tests").Error("diagnostic marker line");
+				TestProgram.Pump(500);
+				session.OnKeyDown(dashboard, new KeyEventArgs(TestProduct.DiagnosticKeys));
+				global::Diagnostics.DiagnosticResultForm result = null;
+				TestProgram.PumpUntil(delegate { result = TestProgram.OpenForm<global::Diagnostics.DiagnosticResultForm>(); return result != null && result.Visible; }, 30, "No result shown");
+				string archive = (string)result.Invoke(new Func<string>(delegate
+				{
+					TestProgram.Find<RadioButton>(result, "rbDoNothing").Checked = true;
+					string path = result.PathResultFile;
+					TestProgram.Find<Button>(result, "btnOK").PerformClick();
+					return path;
+				}));
+				manager.WaitForShutdown();
+				using (ZipFile zip = new ZipFile(archive))
+				{
+					ZipEntry entry = zip.GetEntry("Diagnostic.log");
+					Assert.NotNull(entry);
+					using (StreamReader reader = new StreamReader(zip.GetInputStream(entry)))
+					{
+						Assert.Contains("diagnostic marker line", reader.ReadToEnd());
+					}
+				}
+				dashboard.Close();
+			}
+		}
+
+		[Fact]
+		public void TheSerialNumberDialog_TakesOnlyAWellFormedSerial()
+		{
+			TestProgram.StartUi();
+			using (SerialNumberDialog dialog = new SerialNumberDialog())
+			{
+				dialog.Show();
+				Button ok = TestProgram.Find<Button>(dialog, "f_OkBtn");
+				Assert.False(ok.Enabled);
+				dialog.SerialNumber = "6RZ2AFBG8KLMQ345VW7P";
+				Assert.True(ok.Enabled);
+				Assert.Equal("AFBG8KLMQ345VW7P", dialog.SerialNumber);
+				TestProgram.Find<TextBox>(dialog, "f_Edit3").Text = "Q34I";
+				Assert.False(ok.Enabled);
+				Assert.Null(dialog.SerialNumber);
+				TestProgram.Find<TextBox>(dialog, "f_Edit3").Text = "Q345";
+				TestProgram.Find<Button>(dialog, "f_CancelBtn").PerformClick();
+				Assert.Null(dialog.SerialNumber);
+			}
+		}
+	}
+}

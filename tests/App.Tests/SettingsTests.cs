@@ -1,0 +1,459 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+
+using ActiveSync;
+using App.CallLists;
+using App.Dialogs;
+using App.Logging;
+using App.Sims;
+using Configuration;
+using Connections;
+using ConnectionParameters;
+using Quasato.Connection;
+using Quasato.SmartConnect;
+using Xunit;
+
+namespace App.Tests
+{
+	/// <summary>
+	/// The settings window as the dashboard opens it: its pages changed, the window closed with
+	/// Close, and what was kept read back (connection profiles with their quality of service,
+	/// pools, WISPr login, TCP/IP settings, skin); the phone's pages on the stand-in phone (PIN
+	/// change, operator choice). Then the rules those pages follow.
+	/// </summary>
+	[Collection("Program")]
+	public class SettingsTests
+	{
+		private static bool settingsLoaded;
+
+		/// <summary>
+		/// The program's start, with what the settings saved read back (as Program.Main does once
+		/// the engine runs).
+		/// </summary>
+		private static void Start()
+		{
+			TestProgram.Start();
+			if (!settingsLoaded)
+			{
+				SettingsForm.LoadSavedSettings(SkinInfo.LoadFromFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins"), "en", "en"));
+				settingsLoaded = true;
+			}
+		}
+
+		/// <summary>
+		/// The settings window shown on the page iPage, for iPhone (null: the program's own pages).
+		/// </summary>
+		private static SettingsForm OpenSettings(PhoneBase iPhone, SettingsForm.SettingsPage iPage)
+		{
+			Start();
+			SettingsForm form = iPhone == null ? new SettingsForm(null, null, false) : new SettingsForm(iPhone);
+			form.SetPendingPage(iPage);
+			form.Show();
+			TestProgram.Pump(300);
+			return form;
+		}
+
+		/// <summary>
+		/// Closes the window with its Close button, which keeps what was changed.
+		/// </summary>
+		private static void CloseSettings(SettingsForm iForm)
+		{
+			TestProgram.Find<Button>(iForm, "_buttonClose").PerformClick();
+			TestProgram.Pump(200);
+			Assert.True(iForm.IsDisposed || !iForm.Visible);
+		}
+
+		/// <summary>
+		/// The first control of type T under iParent.
+		/// </summary>
+		private static T FindType<T>(Control iParent) where T : Control
+		{
+			foreach (Control child in iParent.Controls)
+			{
+				if (child is T)
+				{
+					return (T)child;
+				}
+				T found = FindType<T>(child);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
+		private static void Select(ListView iList, string iText, int iColumn)
+		{
+			foreach (ListViewItem item in iList.Items)
+			{
+				if (item.SubItems[iColumn].Text == iText)
+				{
+					item.Selected = true;
+					item.Focused = true;
+					return;
+				}
+			}
+			Assert.True(false, iText + " is not listed.");
+		}
+
+		private static bool Lists(ListView iList, string iText, int iColumn)
+		{
+			foreach (ListViewItem item in iList.Items)
+			{
+				if (item.SubItems.Count > iColumn && item.SubItems[iColumn].Text == iText)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static IConnectionManager Manager
+		{
+			get { return ConnectionManagerHolder.GetConnectionManager(true); }
+		}
+
+		private static SmartConnectManager SmartConnect
+		{
+			get { return (SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager(); }
+		}
+
+		/// <summary>
+		/// Answers the connection wizard: a new GPRS/EDGE/3G connection of that name and access
+		/// point, with the requested quality of service given.
+		/// </summary>
+		private static Timer AnswerNewFastConnection(string iName, string iApn, int iPriority, string iMaxDownload)
+		{
+			return TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				TestProgram.Find<RadioButton>(wizard, "radioButtonCreateNewConnection").Checked = true;
+				TestProgram.Find<RadioButton>(wizard, "radioButtonFastConnection").Checked = true;
+				TestProgram.Find<Button>(wizard, "buttonNext").PerformClick();
+				TestProgram.Find<TextBox>(wizard, "textBoxConnectionName").Text = iName;
+				TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text = iApn;
+				FindType<QosParameters>(wizard).RequestedComboBoxPriority = iPriority;
+				FindType<R99QosParameters>(wizard).RequestedTextBoxMaxDownload = iMaxDownload;
+				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
+			});
+		}
+
+		[Fact]
+		public void ConnectionProfiles_AddModifyDelete_KeptInTheConnectionManager()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			DialupConnectionControl page = FindType<DialupConnectionControl>(form);
+			Timer answer = AnswerNewFastConnection("Office GPRS", "internet.office", 0, "0");
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			ConnectionProfileUmtsEdgeGprs added = Manager.GetProfile("Office GPRS") as ConnectionProfileUmtsEdgeGprs;
+			Assert.NotNull(added);
+			Assert.Equal("internet.office", added.AccessPointName);
+
+			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			page = FindType<DialupConnectionControl>(form);
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1);
+			answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				Assert.Equal("internet.office", TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text);
+				TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text = "web.office";
+				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonModifyConnection").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			Assert.Equal("web.office", ((ConnectionProfileUmtsEdgeGprs)Manager.GetProfile("Office GPRS")).AccessPointName);
+
+			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			page = FindType<DialupConnectionControl>(form);
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1);
+			TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
+			Assert.False(Lists(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1));
+			CloseSettings(form);
+			Assert.Null(Manager.GetProfile("Office GPRS"));
+		}
+
+		[Fact]
+		public void QualityOfService_OfAFastConnection_IsSavedAndShownAgain()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			Timer answer = AnswerNewFastConnection("QoS GPRS", "internet.qos", 2, "384");
+			TestProgram.Find<Button>(FindType<DialupConnectionControl>(form), "buttonNewConnection").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			ConnectionProfileUmtsEdgeGprs saved = (ConnectionProfileUmtsEdgeGprs)Manager.GetProfile("QoS GPRS");
+			Assert.Equal(2, saved.RequestedQualityOfService.Precedence);
+			Assert.Equal(384, saved.RequestedQualityOfServiceR99.MaximumBitrateDownload);
+
+			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			DialupConnectionControl page = FindType<DialupConnectionControl>(form);
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "QoS GPRS", 1);
+			int shownPriority = -1;
+			string shownDownload = null;
+			answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				shownPriority = FindType<QosParameters>(wizard).RequestedComboBoxPriority;
+				shownDownload = FindType<R99QosParameters>(wizard).RequestedTextBoxMaxDownload;
+				TestProgram.Find<Button>(wizard, "buttonCancel").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonModifyConnection").PerformClick();
+			answer.Stop();
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "QoS GPRS", 1);
+			TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
+			CloseSettings(form);
+			Assert.Equal(2, shownPriority);
+			Assert.Equal("384", shownDownload);
+		}
+
+		[Fact]
+		public void Pools_NewPoolSetAsDefault_KeptInSmartConnect()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.PoolOfConnections);
+			PoolOfConnections page = FindType<PoolOfConnections>(form);
+			Timer answer = TestProgram.Answer<PoolOfConnectionsEditor>(delegate(PoolOfConnectionsEditor editor)
+			{
+				TestProgram.Find<TextBox>(editor, "textBoxPoolName").Text = "Travel";
+				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			ListView pools = TestProgram.Find<ListView>(page, "listviewProfiles");
+			Select(pools, "Travel", 1);
+			TestProgram.Find<Button>(page, "buttonSetDefault").PerformClick();
+			CloseSettings(form);
+			ControlFile travel = SmartConnect.GetPool("Travel");
+			Assert.NotNull(travel);
+			Assert.Equal(travel.PoolId, SmartConnect.GetDefaultPool().PoolId);
+
+			form = OpenSettings(null, SettingsForm.SettingsPage.PoolOfConnections);
+			pools = TestProgram.Find<ListView>(FindType<PoolOfConnections>(form), "listviewProfiles");
+			Assert.True(Lists(pools, "Travel", 1));
+			Select(pools, "Travel", 1);
+			TestProgram.Find<Button>(FindType<PoolOfConnections>(form), "buttonRemoveConnection").PerformClick();
+			CloseSettings(form);
+			Assert.Null(SmartConnect.GetPool("Travel"));
+		}
+
+		[Fact]
+		public void WisprLogin_IsSavedInThePreferencesAndShownAgain()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.Wispr);
+			WisprCredentialsPanel page = FindType<WisprCredentialsPanel>(form);
+			TestProgram.Find<TextBox>(page, "tbWisprLogin").Text = "ada@hotspot";
+			TestProgram.Find<TextBox>(page, "tbWisprPassword").Text = "engine";
+			CloseSettings(form);
+
+			UserPreferences.LoadPreferences();
+			Assert.Equal("ada@hotspot", UserPreferences.WisprLogin);
+			form = OpenSettings(null, SettingsForm.SettingsPage.Wispr);
+			page = FindType<WisprCredentialsPanel>(form);
+			Assert.Equal("ada@hotspot", page.Login);
+			Assert.Equal("engine", page.Password);
+			form.Close();
+		}
+
+		[Fact]
+		public void TcpIpOptimiser_RestoresTheLastBackupIntoTheRegistry()
+		{
+			Start();
+			TcpIpOptimiser.BackupTCPIP(i.AppPaths.b(), new TcpIpOptimiser.TcpIpSettings(65535, -1, 1, -1, 64));
+			bool needAdmin;
+			Assert.True(TcpIpOptimiser.OptimiseTCPIP(new TcpIpOptimiser.TcpIpSettings(8192, -1, 0, -1, 128), out needAdmin));
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.TcpIpOptimal);
+			TcpIpOptimisePanel page = FindType<TcpIpOptimisePanel>(form);
+			LinkLabel restore = TestProgram.Find<LinkLabel>(page, "linkRestoreBackup");
+			Assert.True(restore.Enabled);
+			typeof(TcpIpOptimisePanel).GetMethod("restoreBackup_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { restore, null });
+			form.Close();
+			TcpIpOptimiser.TcpIpSettings current = TcpIpOptimiser.ReadCurrentSettings();
+			Assert.Equal(65535, current.TcpWindowSize);
+			Assert.Equal(64, current.DefaultTTL);
+		}
+
+		[Fact]
+		public void Skin_ChosenSkin_IsTheOneTheNextStartUses()
+		{
+			string skins = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins");
+			string night = Path.Combine(skins, "Night.wpskininfo");
+			File.WriteAllText(night, File.ReadAllText(Path.Combine(skins, "Default.wpskininfo")).Replace("<label>Default</label>", "<label>Night</label>").Replace("<label_en>Default</label_en>", "<label_en>Night</label_en>"));
+			File.Copy(Path.Combine(skins, "Default.wpskin"), Path.Combine(skins, "Night.wpskin"), true);
+			SkinInfo startSkin = Localizer2.CurSkin;
+			try
+			{
+				SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.Appearance);
+				ListView list = TestProgram.Find<ListView>(FindType<SkinSettingsPanel>(form), "listViewSkin");
+				list.Items["Night"].Selected = true;
+				CloseSettings(form);
+
+				Localizer2.CurSkin = startSkin;
+				SettingsForm.LoadSavedSettings(SkinInfo.LoadFromFolder(skins, "en", "en"));
+				Assert.Equal("Night", Localizer2.CurSkin.Name);
+			}
+			finally
+			{
+				File.Delete(night);
+				File.Delete(Path.Combine(skins, "Night.wpskin"));
+				UserPreferences.Skin = startSkin.Name;
+				UserPreferences.SavePreferences();
+				Localizer2.CurSkin = startSkin;
+			}
+		}
+
+		[Fact]
+		public void PinChange_ChangesTheStandinSimPin()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			SettingsForm form = OpenSettings(phone, SettingsForm.SettingsPage.SimPinCode);
+			PinChangeControl page = FindType<PinChangeControl>(form);
+			try
+			{
+				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "1234";
+				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "4321";
+				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "4321";
+				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
+				Assert.Equal(Localizer2.GetString("MG_PIN_CHANGED"), TestProgram.Find<Label>(page, "labelResult").Text);
+
+				// The old PIN is now refused.
+				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "1234";
+				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "1111";
+				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "1111";
+				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
+				Assert.Equal(Localizer2.GetString("LB_BAD_SIM_PIN"), TestProgram.Find<Label>(page, "labelResult").Text);
+			}
+			finally
+			{
+				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "4321";
+				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "1234";
+				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "1234";
+				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
+				form.Close();
+			}
+		}
+
+		[Fact]
+		public void OperatorSelection_ManualChoiceOfTheListedOperator_IsTakenByThePhone()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			SettingsForm form = OpenSettings(phone, SettingsForm.SettingsPage.DeviceInfo);
+			OperatorSelectionForm shown = null;
+			Timer answer = TestProgram.Answer<OperatorSelectionForm>(delegate(OperatorSelectionForm dialog)
+			{
+				shown = dialog;
+				ListView operators = TestProgram.Find<ListView>(dialog, "operatorList");
+				TestProgram.PumpUntil(delegate { return operators.Items.Count > 0 && operators.Enabled; }, 30, "No operator was listed.");
+				operators.Items[0].Selected = true;
+				TestProgram.Find<Button>(dialog, "okButton").PerformClick();
+				TestProgram.PumpUntil(delegate { return dialog.DialogResult != DialogResult.None; }, 30, "The phone did not answer the choice.");
+			});
+			TestProgram.Find<Button>(FindType<PageDeviceInformation>(form), "buttonSelectOperator").PerformClick();
+			answer.Stop();
+			form.Close();
+			Assert.NotNull(shown);
+			Assert.True(shown.HasChanged);
+			Assert.Equal(DialogResult.OK, shown.DialogResult);
+			Assert.Equal("20815", shown.OperatorCode);
+		}
+
+		/// <summary>
+		/// A page of profiles, to see its rules on the rows given.
+		/// </summary>
+		private class ProfilesPage : ProfileManagerBase
+		{
+			public void Show(params string[] iNames)
+			{
+				List<ConnectionProfile> profiles = new List<ConnectionProfile>();
+				foreach (string name in iNames)
+				{
+					ConnectionProfileGsm profile = new ConnectionProfileGsm();
+					profile.Name = name;
+					profiles.Add(profile);
+				}
+				FillProfiles(profiles);
+			}
+		}
+
+		[Fact]
+		public void UniqueProfileName_TakesTheFirstFreeNumber()
+		{
+			Start();
+			ProfilesPage page = new ProfilesPage();
+			page.Show("Work", "Work (2)", "Home");
+			Assert.Equal("Work (3)", page.MakeUniqueName("Work"));
+			Assert.Equal("Home (2)", page.MakeUniqueName("Home"));
+			Assert.Equal("Travel", page.MakeUniqueName("Travel"));
+		}
+
+		[Fact]
+		public void ConnectionWizard_WithoutAccessPoint_StaysOpenAndAddsNothing()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
+			DialupConnectionControl page = FindType<DialupConnectionControl>(form);
+			bool stayedOpen = false;
+			Timer answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				TestProgram.Find<RadioButton>(wizard, "radioButtonCreateNewConnection").Checked = true;
+				TestProgram.Find<RadioButton>(wizard, "radioButtonFastConnection").Checked = true;
+				TestProgram.Find<Button>(wizard, "buttonNext").PerformClick();
+				TestProgram.Find<TextBox>(wizard, "textBoxConnectionName").Text = "No APN";
+				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
+				TestProgram.Pump(200);
+				stayedOpen = wizard.Visible;
+				TestProgram.Find<Button>(wizard, "buttonCancel").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			Assert.True(stayedOpen);
+			Assert.Null(Manager.GetProfile("No APN"));
+		}
+
+		[Fact]
+		public void PinChange_RefusesBadPinsBeforeAskingThePhone()
+		{
+			Assert.True(PinChangeControl.IsValidPin("1234"));
+			Assert.True(PinChangeControl.IsValidPin("12345678"));
+			Assert.False(PinChangeControl.IsValidPin("123"));
+			Assert.False(PinChangeControl.IsValidPin("123456789"));
+			Assert.False(PinChangeControl.IsValidPin("12a4"));
+			Assert.False(PinChangeControl.IsValidPin(null));
+		}
+
+		[Fact]
+		public void Pools_APoolAddedThenRemovedBeforeSaving_NeverReachesSmartConnect()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.PoolOfConnections);
+			PoolOfConnections page = FindType<PoolOfConnections>(form);
+			Timer answer = TestProgram.Answer<PoolOfConnectionsEditor>(delegate(PoolOfConnectionsEditor editor)
+			{
+				TestProgram.Find<TextBox>(editor, "textBoxPoolName").Text = "Weekend";
+				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			ListView pools = TestProgram.Find<ListView>(page, "listviewProfiles");
+			Select(pools, "Weekend", 1);
+			TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
+			Assert.False(Lists(pools, "Weekend", 1));
+			Assert.Null(page.NewUserDefinedPools);
+			Assert.Null(page.RemovedUserDefinedPools);
+			CloseSettings(form);
+			Assert.Null(SmartConnect.GetPool("Weekend"));
+		}
+
+		[Fact]
+		public void PoolEditor_AnEmptyName_IsRefused()
+		{
+			Start();
+			PoolOfConnectionsEditor editor = new PoolOfConnectionsEditor();
+			editor.Show();
+			TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
+			Assert.Equal(DialogResult.None, editor.DialogResult);
+			Assert.True(editor.Visible);
+			editor.Close();
+		}
+	}
+}

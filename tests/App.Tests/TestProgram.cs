@@ -1,0 +1,261 @@
+using System;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+using App.CallHistory;
+using App.CallLists;
+using App.CallLog;
+using App.Gallery;
+using App.Logging;
+using App.Storage;
+using Configuration;
+using ConnectionParameters;
+using JaldeVel;
+using Xunit;
+
+namespace App.Tests
+{
+	/// <summary>
+	/// The program's tests share its static state (product, engine, phones, windows): they run in
+	/// this one collection, and the engine and the logger are stopped at its end, as the program
+	/// does on exit.
+	/// </summary>
+	[CollectionDefinition("Program")]
+	public class ProgramCollection : ICollectionFixture<ProgramFixture>
+	{
+	}
+
+	public class ProgramFixture : IDisposable
+	{
+		public void Dispose()
+		{
+			if (TestProgram.EngineStarted)
+			{
+				WirelessManager.Shutdown();
+			}
+			SettingsForm.DisposeLogger();
+		}
+	}
+
+	/// <summary>
+	/// Sets the product object the way a successful ProductSettings.TryLoadProduct does (the
+	/// product, then its sub-product 0): products.xml is not readable, so the jobs behind the
+	/// product are tried from here. The product's PIM back-end is the Vista one.
+	/// </summary>
+	public class TestProduct : ProductSettings
+	{
+		public const int ProductId = 7014;
+
+		/// <summary>The product's diagnostic keys (Ctrl+Shift+D).</summary>
+		public const Keys DiagnosticKeys = Keys.Control | Keys.Shift | Keys.D;
+
+		public static void Set()
+		{
+			if (CurrentProduct != null)
+			{
+				return;
+			}
+			Product product = new Product();
+			product.Id = ProductId;
+			product.Name = "Program tests";
+			product.InstallName = "ProgramTests";
+			product.DisplayName = "Program tests";
+			product.Vendor = "Tests";
+			product.InternalPath = "ProgramTests";
+			product.MessageKey = "01 23 45 67 89 AB CD EF";
+			product.MessageIV = "FE DC BA 98 76 54 32 10";
+			product.DiscoveryTimeout = 100;
+			product.SecretKeysDiagnostic = (int)DiagnosticKeys;
+			SubProduct sub = new SubProduct();
+			sub.Id = 0;
+			sub.Name = "Tests";
+			sub.StoreDataInApplicationDrive = true;
+			sub.LocalPhoneBooks = "Vista";
+			sub.SmartSync = true;
+			product.SubProducts = new SubProduct[] { sub };
+			CurrentProduct = product;
+			AddProfile(ProductId, 0);
+		}
+
+		public static void Clear()
+		{
+			CurrentProduct = null;
+			Profiles.Clear();
+		}
+
+		public static bool IsSet
+		{
+			get { return CurrentProduct != null; }
+		}
+	}
+
+	/// <summary>
+	/// The program's start as Program.Main does it (string tables, skin, log factory, SIM-lock
+	/// handlers, engine), with the test product; and what the tests need to drive windows.
+	/// </summary>
+	public static class TestProgram
+	{
+		/// <summary>IMEI of the stand-in phone whose SIM asks no PIN.</summary>
+		public const string StandinSerial = "356938035643809";
+
+		private static bool uiReady;
+		private static bool engineStarted;
+
+		static TestProgram()
+		{
+			// The contacts and calendars of the Vista back-end go to a folder of this run.
+			string home = Path.Combine(Path.GetTempPath(), "App.Tests." + Guid.NewGuid().ToString("N"));
+			Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(home, "Ada"));
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
+		}
+
+		public static bool EngineStarted
+		{
+			get { return engineStarted; }
+		}
+
+		/// <summary>
+		/// String tables, skin and log factory, as Program.Main loads them beside App.exe.
+		/// </summary>
+		public static void StartUi()
+		{
+			if (uiReady)
+			{
+				return;
+			}
+			string folder = AppDomain.CurrentDomain.BaseDirectory;
+			Localizer2.Localizer = new Localizer(new FileResourceResolver(Path.Combine(Path.Combine(folder, "Strings"), "strings_")), "en");
+			Localizer2.Localizer.SetLocale("en");
+			SkinInfo[] skins = SkinInfo.LoadFromFolder(Path.Combine(folder, "Skins"), "en", "en");
+			Localizer2.CurSkin = skins.Length > 0 ? skins[0] : null;
+			CategoryLogger.Register(SettingsForm.SettingsLogger);
+			uiReady = true;
+		}
+
+		/// <summary>
+		/// The engine started by the program with the test product.
+		/// </summary>
+		public static void Start()
+		{
+			StartUi();
+			if (engineStarted)
+			{
+				return;
+			}
+			TestProduct.Set();
+			SimLockPhone.RegisterHandlers();
+			WirelessManager.InitializeWireless(TestProduct.ProductId, true, null);
+			engineStarted = true;
+		}
+
+		/// <summary>
+		/// The stand-in phone once the engine has connected it.
+		/// </summary>
+		public static PhoneBase Phone
+		{
+			get
+			{
+				Start();
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (DateTime.Now < end)
+				{
+					foreach (PhoneBase phone in PhoneBase.ConnectedPhones)
+					{
+						if (phone.SerialNumber == StandinSerial)
+						{
+							return phone;
+						}
+					}
+					PhoneBase.RefreshDevices();
+					Pump(200);
+				}
+				throw new TimeoutException("The engine did not connect the stand-in phone " + StandinSerial + ".");
+			}
+		}
+
+		/// <summary>
+		/// Lets the windows of this thread work for iMilliseconds.
+		/// </summary>
+		public static void Pump(int iMilliseconds)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(iMilliseconds);
+			do
+			{
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			while (DateTime.Now < end);
+		}
+
+		/// <summary>
+		/// Lets the windows work until iCondition holds; fails after iSeconds.
+		/// </summary>
+		public static void PumpUntil(Func<bool> iCondition, int iSeconds, string iWhat)
+		{
+			DateTime end = DateTime.Now.AddSeconds(iSeconds);
+			while (!iCondition())
+			{
+				if (DateTime.Now > end)
+				{
+					throw new TimeoutException(iWhat);
+				}
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+		}
+
+		/// <summary>
+		/// The open window of type T, null when there is none.
+		/// </summary>
+		public static T OpenForm<T>() where T : Form
+		{
+			foreach (Form form in Application.OpenForms)
+			{
+				if (form is T)
+				{
+					return (T)form;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Answers the next modal window of type T shown on this thread: iAnswer runs on it once it
+		/// is shown (a button click...).
+		/// </summary>
+		public static System.Windows.Forms.Timer Answer<T>(Action<T> iAnswer) where T : Form
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				T form = OpenForm<T>();
+				if (form != null && form.Visible)
+				{
+					timer.Stop();
+					iAnswer(form);
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		/// <summary>
+		/// The control named iName in iParent (a skin id, a designer name).
+		/// </summary>
+		public static T Find<T>(Control iParent, string iName) where T : Control
+		{
+			Control[] found = iParent.Controls.Find(iName, true);
+			Assert.True(found.Length > 0, "No control " + iName + " in " + iParent.Name);
+			return (T)found[0];
+		}
+
+		public static string NewFolder(string iName)
+		{
+			string path = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "work"), iName + "-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(path);
+			return path;
+		}
+	}
+}
