@@ -18,3 +18,4 @@ using System.Reflection;
 
 // The RAS stand-in (stubs/RasStandIn) derives from the connection module's internal RasApiBase.
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("RasStandIn")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TapiStandIn")]

@@ -26,10 +26,7 @@ namespace AdminHelper.Tests
             base.Dispose();
             Registry.LocalMachine.DeleteSubKeyTree(DirectSyncKey, false);
             Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\Tcpip", false);
-            if (Directory.Exists(DriversFolder))
-            {
-                Directory.Delete(DriversFolder, true);
-            }
+            File.Delete(Path.Combine(DriversFolder, "switch-test.drv"));
         }
 
         [Fact]
@@ -129,8 +126,7 @@ namespace AdminHelper.Tests
         [Fact]
         public void SwitchSyncAtSyncMlRewritesTheDriverFileAndIndexesTheDrivers()
         {
-            Directory.CreateDirectory(DriversFolder);
-            string driver = Path.Combine(DriversFolder, "phone.drv");
+            string driver = Path.Combine(DriversFolder, "switch-test.drv");
             File.WriteAllLines(driver, new[] { "MANUFACTURER=Standin", "OBEX_HAS_SYNCML=NO", "VCARDS_USES_ATCMDS=YES" });
 
             Result run = Run("-switchSyncATSyncML", "SyncML", driver);
@@ -151,6 +147,16 @@ namespace AdminHelper.Tests
             rewritten.Load(driver);
             Assert.Equal("NO", rewritten.MainSection.GetValue("OBEX_HAS_SYNCML"));
             Assert.Equal("YES", rewritten.MainSection.GetValue("VCARDS_USES_ATCMDS"));
+        }
+
+        [Fact]
+        public void InstallModemHandsTheModemOfTheSpeedToTapiOnThePort()
+        {
+            Result run = RunLogged("-installmodem", "-port", "3");
+
+            // 010's TAPI stand-in refuses to install a modem class device outside Windows.
+            Assert.True(run.ExitCode == 5, run.ToString());
+            Assert.Contains("Installing the modem Quasato Mobile 115200 on COM3 needs the Windows setup API.", run.Output);
         }
 
         [Fact]

@@ -71,14 +71,22 @@ namespace AdminHelper.Tests
         [Fact]
         public void SwitchSyncAtSyncMlWithoutTheDriversFolderFailsAfterSaving()
         {
+            string drivers = Path.Combine(Folder, "Drivers");
             string driver = Path.Combine(Folder, "nodrivers.drv");
             File.WriteAllLines(driver, new[] { "OBEX_HAS_SYNCML=NO" });
+            Directory.Move(drivers, drivers + ".away");
+            try
+            {
+                Result run = Run("-switchSyncATSyncML", "SyncML", driver);
 
-            Result run = Run("-switchSyncATSyncML", "SyncML", driver);
-
-            Assert.Equal(InstallFailed, run.ExitCode);
-            Assert.Contains("OBEX_HAS_SYNCML=YES", File.ReadAllText(driver));
-            File.Delete(driver);
+                Assert.Equal(InstallFailed, run.ExitCode);
+                Assert.Contains("OBEX_HAS_SYNCML=YES", File.ReadAllText(driver));
+            }
+            finally
+            {
+                Directory.Move(drivers + ".away", drivers);
+                File.Delete(driver);
+            }
         }
 
         [Fact]

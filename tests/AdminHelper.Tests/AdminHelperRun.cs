@@ -14,7 +14,12 @@ namespace AdminHelper.Tests
     /// </summary>
     public abstract class AdminHelperRun : IDisposable
     {
-        public static readonly string Folder = Path.GetDirectoryName(typeof(Launcher).Assembly.Location);
+        /// <summary>
+        /// The build folder (the runner loads this assembly from a shadow copy).
+        /// </summary>
+        public static readonly string LauncherPath = new Uri(typeof(Launcher).Assembly.CodeBase).LocalPath;
+
+        public static readonly string Folder = Path.GetDirectoryName(LauncherPath);
 
         public static readonly string InstallFile = Path.Combine(Folder, "install");
 
@@ -57,7 +62,7 @@ namespace AdminHelper.Tests
         /// </summary>
         protected static Result RunLogged(params string[] args)
         {
-            return Start(typeof(Launcher).Assembly.Location, args);
+            return Start(LauncherPath, args);
         }
 
         /// <summary>
@@ -68,7 +73,7 @@ namespace AdminHelper.Tests
             string[] all = new string[args.Length + 1];
             all[0] = Launcher.ProductFlag;
             args.CopyTo(all, 1);
-            return Start(typeof(Launcher).Assembly.Location, all);
+            return Start(LauncherPath, all);
         }
 
         private static Result Start(string exe, string[] args)

@@ -28,6 +28,7 @@ namespace AdminHelper.Tests
                 TestProduct.Use();
             }
             App.Contacts2.Log.LogFactory += category => new ConsoleLog(category);
+            App.Contacts2.Log.Logger = new ConsoleLog("Log");
             return AdminTool.AdminHelper.Main(rest.ToArray());
         }
 

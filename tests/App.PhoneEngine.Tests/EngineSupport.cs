@@ -54,6 +54,8 @@ namespace App.PhoneEngine.Tests
 			sub.Id = 0;
 			sub.Name = "Tests";
 			sub.StoreDataInApplicationDrive = true;
+			// A product that manages phones (not only data cards).
+			sub.Outphone = true;
 			product.SubProducts = new SubProduct[] { sub };
 			CurrentProduct = product;
 			AddProfile(ProductId, 0);
@@ -105,6 +107,9 @@ namespace App.PhoneEngine.Tests
 			TestProductSettings.Set();
 			PhoneBase.Factory += delegate { return new TestPhone(); };
 			WirelessManager.InitializeWireless(TestProductSettings.ProductId, false, null);
+			// The devices known from their caches and the SIM registry, which the connection of a
+			// phone looks its SIM up in.
+			PhoneBase.LoadDevices(false);
 			started = true;
 		}
 
@@ -127,7 +132,8 @@ namespace App.PhoneEngine.Tests
 					PhoneBase.RefreshDevices();
 					foreach (PhoneBase p in PhoneBase.ConnectedPhones)
 					{
-						if (p.SerialNumber == StandinSerial)
+						// Connected once a later refresh has raised its Connected event.
+						if (p.SerialNumber == StandinSerial && p.IsConnected)
 						{
 							phone = p;
 							return phone;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Windows.Forms;
-using App.Sims;
 using Configuration;
 using Failures;
 using Installer;
@@ -59,8 +58,7 @@ namespace AdminTool
         }
 
         /// <summary>
-        /// Loads the skins of the Skins folder and selects the user's skin, else the first one
-        /// found.
+        /// Loads the skins of the Skins folder and selects the first one found.
         /// </summary>
         /// <returns>false when no skin is found.</returns>
         protected static bool LoadSkins()
@@ -72,7 +70,7 @@ namespace AdminTool
                 AppInfo.B("No skin found in " + lSkinsPath);
                 return false;
             }
-            return SelectSkin(UserPreferences.Skin) || SelectSkin(((SkinInfo)skins[0]).Name);
+            return SelectSkin(((SkinInfo)skins[0]).Name);
         }
     }
 }

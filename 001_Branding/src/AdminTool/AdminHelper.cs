@@ -78,7 +78,7 @@ namespace AdminTool
         {
             get
             {
-                string lLocale = App.Sims.UserPreferences.Locale;
+                string lLocale = e.LocaleProvider.L();
                 if (string.IsNullOrEmpty(lLocale))
                 {
                     try

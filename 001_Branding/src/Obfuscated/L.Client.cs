@@ -1,6 +1,7 @@
 namespace L
 {
     using System;
+    using System.IO;
     using Microsoft.Win32;
 
     /// <summary>
@@ -15,46 +16,40 @@ namespace L
         /// </summary>
         public const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\DirectSync";
 
-        protected bool installed;
-
         protected string version;
 
         protected string path;
 
         protected string uninstallString;
 
-        protected Client()
+        protected Client(RegistryKey iKey)
+        {
+            version = iKey.GetValue("DisplayVersion") as string;
+            path = iKey.GetValue("DisplayIcon") as string;
+            uninstallString = iKey.GetValue("UninstallString") as string;
+        }
+
+        /// <summary>
+        /// DirectSync as installed now; null when it is not installed.
+        /// </summary>
+        public static Client getInstance()
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(UninstallKey))
             {
-                if (key != null)
-                {
-                    installed = true;
-                    version = key.GetValue("DisplayVersion") as string;
-                    path = key.GetValue("DisplayIcon") as string;
-                    uninstallString = key.GetValue("UninstallString") as string;
-                }
+                return key == null ? null : new Client(key);
             }
         }
 
         /// <summary>
-        /// The state of DirectSync read now; never null.
-        /// </summary>
-        public static Client getInstance()
-        {
-            return new Client();
-        }
-
-        /// <summary>
-        /// True when DirectSync is installed.
+        /// True when the installed program is on the disk.
         /// </summary>
         public bool exists()
         {
-            return installed;
+            return !String.IsNullOrEmpty(path) && File.Exists(path);
         }
 
         /// <summary>
-        /// The installed version; null when DirectSync is not installed or gives none.
+        /// The installed version; null when it gives none.
         /// </summary>
         public Version getVersion()
         {
@@ -69,7 +64,7 @@ namespace L
         }
 
         /// <summary>
-        /// Path of the installed program; null when not installed.
+        /// Path of the installed program.
         /// </summary>
         public string getPath()
         {
@@ -77,7 +72,7 @@ namespace L
         }
 
         /// <summary>
-        /// Command that removes DirectSync; null when not installed.
+        /// Command that removes DirectSync.
         /// </summary>
         public string getUninstallString()
         {

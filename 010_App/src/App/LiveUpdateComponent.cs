@@ -1131,10 +1131,11 @@ namespace App
                             }
                         }
                     }
-                    catch (Win32Exception)
+                    catch (Exception e) when (e is Win32Exception || e is InvalidOperationException)
                     {
-                        // When a process's module cannot be read, the pass is abandoned without
-                        // sleeping. It still counts as one of the 30 passes.
+                        // When a process's module cannot be read, or the process ended while the
+                        // list was read, the pass is abandoned without sleeping. It still counts
+                        // as one of the 30 passes.
                         continue;
                     }
                     Thread.Sleep(100);

@@ -296,11 +296,16 @@ namespace Devices
                             // Write a message informing the user about the operations that have been started.
                             if(TapiManager2.Logger != null) TapiManager2.Logger.Warning(TapiModuleName + ": Thread detecting new TAPI devices is running.");
 					
-                            // On any other platform tapiWindow stays null and the pass does
-                            // nothing.
+                            // On any other platform the TAPI provider named in the program's
+                            // class-factory table is used; without one tapiWindow stays null and
+                            // the pass does nothing.
                             if( Environment.OSVersion.Platform == PlatformID.Win32Windows || Environment.OSVersion.Platform == PlatformID.Win32NT )
                             {
                                 this.tapiWindow = new WinTapiService(TapiModuleName, TapiApiVersion, IntPtr.Zero, default(TapiBase.WaitMode) );
+                            }
+                            else
+                            {
+                                this.tapiWindow = SAF.ClassFactory.ClassFactory.GetFactory("WPII-TAPI-Component") as TapiProviderBase;
                             }
 				
                             if (this.tapiWindow != null )

@@ -51,6 +51,23 @@ namespace ConnectionParameters
             }
         }
 
+        /// <summary>
+        /// True hides the choice of the default profile (SmartConnect chooses); the list is shown
+        /// again.
+        /// </summary>
+        public bool DisableButtonDefault
+        {
+            get
+            {
+                return this.loadCompleted;
+            }
+            set
+            {
+                this.loadCompleted = value;
+                this.OnSortIndexChanged(-1);
+            }
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
@@ -74,7 +91,7 @@ namespace ConnectionParameters
             bool selected = listviewProfiles.SelectedItems.Count != 0;
             buttonModifyConnection.Enabled = selected;
             buttonRemoveConnection.Enabled = selected;
-            buttonSetDefault.Enabled = selected;
+            buttonSetDefault.Enabled = selected && !DisableButtonDefault;
         }
 
         private void OnNewConnectionClicked(object sender, EventArgs e)

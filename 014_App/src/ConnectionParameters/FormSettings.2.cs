@@ -187,7 +187,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Reads back at the program's start what the settings saved: the preferences (the skin
         /// among iSkins, the WISPr credentials, the choices of the pages), and SmartConnect's pools
-        /// from the engine's data folder over its connection manager.
+        /// (Connect/SmartConnect.xml, beside the connection manager's profile books).
         /// </summary>
         public static void LoadSavedSettings(Configuration.SkinInfo[] iSkins)
         {
@@ -200,7 +200,7 @@ namespace ConnectionParameters
                 }
             }
             Quasato.SmartConnect.SmartConnectManager smartConnect = (Quasato.SmartConnect.SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager();
-            smartConnect.Initialize(i.AppPaths.b(), Connections.ConnectionManagerHolder.GetConnectionManager(true), Localizer2.CurSkin != null ? Localizer2.CurSkin.ColorTable : null);
+            smartConnect.Initialize(global::SmartConnect.AppDirectories.LocalApplicationDataDir, Connections.ConnectionManagerHolder.GetConnectionManager(true), Localizer2.CurSkin != null ? Localizer2.CurSkin.ColorTable : null);
             smartConnect.SetCredentialsForFriendlyHotspots(UserPreferences.WisprLogin, UserPreferences.WisprPassword);
         }
 

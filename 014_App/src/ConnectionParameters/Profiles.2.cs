@@ -250,9 +250,26 @@ namespace ConnectionParameters
                     Manager.SaveProfile(stored);
                 }
             }
+            // A dial-up profile goes to the modem of the page's phone, or to the first modem there
+            // is; the system may refuse it without one.
+            global::ConnectionModel.ModemDevice[] modems = global::ConnectionModel.ModemDevice.ConnectedDevices;
+            global::ConnectionModel.ModemDevice modem = connectedDevice != null ? global::ConnectionModel.ModemDevice.FindDevice(connectedDevice.SerialNumber) : null;
+            if (modem == null && modems.Length != 0)
+            {
+                modem = modems[0];
+            }
             foreach (ProfilesToUpdate added in addedProfileMap.Values)
             {
-                Manager.AssignDevice(added.Profile, null);
+                try
+                {
+                    Manager.AssignDevice(added.Profile, added.Profile is ConnectionProfileWirelessLan ? null : modem);
+                }
+                catch (QuasatoConnectionException e)
+                {
+                    Log.Write(DORRITIX.Software.SystemTools.Log.SeverityLevel.Error, string.Format("SaveProfiles: {0}: {1}", added.Profile.Name, e.GetType().Name));
+                    new App.Logging.AppError(App.Logging.Localizer2.GetString("ER_PROFILE_NOT_SAVED") + added.Profile.Name).Show();
+                    continue;
+                }
                 if (added.Pools != null && added.Pools.Count != 0)
                 {
                     ((Quasato.SmartConnect.SmartConnectManager)App.Sims.SmartConnectManagerHolder.GetSmartConnectManager()).AddProfileToPools(added.Profile, added.Pools, 0);

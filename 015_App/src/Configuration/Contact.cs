@@ -81,13 +81,23 @@ namespace Configuration
                 country = iCountry ?? "";
             }
 
-            public string PoBox { get { return poBox; } }
-            public string Extended { get { return extended; } }
-            public string Street { get { return street; } }
-            public string Locality { get { return locality; } }
-            public string Region { get { return region; } }
-            public string PostalCode { get { return postalCode; } }
-            public string Country { get { return country; } }
+            /// <summary>
+            /// An address of the type iType from its ';'-joined Value (the contact editor's new
+            /// address starts empty).
+            /// </summary>
+            public ac(int iType, string iValue)
+                : this(iType, "", "", "", "", "", "", "")
+            {
+                Value = iValue;
+            }
+
+            public string PoBox { get { return poBox; } set { poBox = value ?? ""; } }
+            public string Extended { get { return extended; } set { extended = value ?? ""; } }
+            public string Street { get { return street; } set { street = value ?? ""; } }
+            public string Locality { get { return locality; } set { locality = value ?? ""; } }
+            public string Region { get { return region; } set { region = value ?? ""; } }
+            public string PostalCode { get { return postalCode; } set { postalCode = value ?? ""; } }
+            public string Country { get { return country; } set { country = value ?? ""; } }
 
             public bool IsEmpty
             {

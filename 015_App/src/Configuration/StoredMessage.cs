@@ -129,8 +129,9 @@ namespace Configuration
 				iWr.Write(recipients);
 				iWr.Write(subject);
 				iWr.Write(date.Ticks);
-				iWr.Write(meId);
-				iWr.Write(ackRef);
+				// A message read from the phone has no MeId (MMS only) and no receipt reference yet.
+				iWr.Write(meId ?? string.Empty);
+				iWr.Write(ackRef ?? string.Empty);
 				iWr.Write(isMms);
 				iWr.Write(isRead);
 

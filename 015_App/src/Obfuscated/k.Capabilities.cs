@@ -11,7 +11,7 @@ namespace k
     /// limits. A field never declared is kept as it is; a field declared with length 0 or as
     /// unsupported is dropped by Contact.ApplyCapabilities.
     /// </summary>
-    public class Capabilities : l.CapabilityBase
+    public class Capabilities : l.CapabilityBase, ILengthLimit
     {
         #region Types
 
@@ -236,6 +236,14 @@ namespace k
         public int ImageMaxHeight { get { return imageMaxHeight; } }
         public int ImageBestWidth { get { return imageBestWidth; } }
         public int ImageBestHeight { get { return imageBestHeight; } }
+
+        /// <summary>
+        /// True unless the store declares a picture limit of 0 bytes (no picture).
+        /// </summary>
+        public bool IsPictureSupported()
+        {
+            return imageLimit != 0;
+        }
 
         /// <summary>
         /// True when a picture of these bytes may be kept: no picture, no declared limit, or a

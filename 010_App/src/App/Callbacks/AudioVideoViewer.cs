@@ -2540,7 +2540,7 @@ namespace App.Callbacks
           Trace.WriteLine("mediaPlayer_PlayerEvent=" + e.Mode.ToString());
           if (player != null)
           {
-              switch (e.Mode)
+              switch ((PlaybackMode)e.Mode)
               {
                   case PlaybackMode.Play:
                       ShowPlayMode(PlaybackMode.Pause);

@@ -1,6 +1,6 @@
 namespace App.Controls {
     public class BackgroundGauge : SkinnedControl {
-        public BackgroundGauge(SkinFile iFile, ButtonNode iData, SkinForm iForm) : base(iFile, iData, iForm) {
+        public BackgroundGauge(SkinArchive iFile, ButtonNode iData, SkinForm iForm) : base(iFile, iData, iForm) {
         }
         public override bool IsBackground {
 			get {return true;}

@@ -42,7 +42,7 @@ namespace App.Controls
                 return bitmap;
             }
 
-            public ButtonVisual(DisplayMode displayMode, M iFile, ButtonNode iData)
+            public ButtonVisual(DisplayMode displayMode, SkinArchive iFile, ButtonNode iData)
             {
                 switch (displayMode)
                 {
@@ -103,7 +103,7 @@ namespace App.Controls
         protected ButtonVisual PressedStyle;
         protected ButtonVisual DefaultStyle;
 
-        public ButtonBase(M iFile, ButtonNode iData, SkinForm iForm)
+        public ButtonBase(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
             : base(iFile, iData, iForm)
         {
             // UserPaint together with AllPaintingInWmPaint sends background painting through

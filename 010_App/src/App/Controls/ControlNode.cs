@@ -385,6 +385,10 @@ namespace App.Controls
             public Rectangle SourceRect;
             public Rectangle TargetRect;
             public int Flags;
+
+            // The names the controls read them under
+            public string A { get { return ImagePath; } }
+            public Rectangle ekl { get { return SourceRect; } }
         };
 
         public struct VisualState
@@ -392,6 +396,9 @@ namespace App.Controls
             public SkinImage Image;                 // The image
             public FrameStyle Style;
             public Insets Margins;                  // The image offsets
+
+            // The name the controls read it under
+            public FrameStyle ekp { get { return Style; } }
         };
 
         public struct FrameLayout
@@ -405,6 +412,10 @@ namespace App.Controls
             public Rectangle BottomLeftRect;
             public Rectangle BottomRect;
             public Rectangle BottomRightRect;
+
+            // The names the frame reads them under
+            public Rectangle TopLeft { get { return TopLeftRect; } }
+            public Rectangle BottomRight { get { return BottomRightRect; } }
         };
 
         public struct ImageSpec
@@ -412,6 +423,10 @@ namespace App.Controls
             public string FileName;
             public Rectangle Region;
             public ImageLayout Layout;
+
+            // The names the form reads them under
+            public string A { get { return FileName; } }
+            public Rectangle eki { get { return Region; } }
         };
 
         public struct FontSpec
@@ -426,6 +441,9 @@ namespace App.Controls
             public Color BackColor;                 // Background color
             public Color ForeColor;                 // Color
             public int Spacing;
+
+            // The name the controls read it under
+            public Color ekn { get { return ForeColor; } }
         };
 
         public struct FrameImages

@@ -14,7 +14,7 @@ namespace App.Controls {
 		private int _animindex;
 		private List<ImageState> anims = new List<ImageState>();
 
-		public CyclingButton(M iFile, ButtonNode iData, SkinForm iForm)
+		public CyclingButton(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
 			: base (iFile, iData, iForm)
 		{
 			Visible = false;

@@ -13,7 +13,7 @@ namespace App.Controls
 	/// </summary>
 	public class ItemListBox : ButtonBase
 	{
-		public ItemListBox(M iFile, ButtonNode iData, SkinForm iForm)
+		public ItemListBox(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
 			: base (iFile, iData, iForm)
 		{
 			items = new ItemCollection(this);

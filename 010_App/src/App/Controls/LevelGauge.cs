@@ -4,7 +4,7 @@ namespace App.Controls {
         SkinnedControl.ImageState[] levelImages;
         int currentLevel = 0;
 
-		public LevelGauge(SkinFile iFile, ButtonNode iData, SkinForm iForm) : base(iFile, iData, iForm) {
+		public LevelGauge(SkinArchive iFile, ButtonNode iData, SkinForm iForm) : base(iFile, iData, iForm) {
         }
         
         public override void LoadStateImages() {

@@ -23,7 +23,7 @@ namespace App.Controls {
 			get { return false; }
 		}
 
-		public PopupButton(M iFile, ButtonNode iData, SkinForm iForm)
+		public PopupButton(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
 			: base (iFile, iData, iForm)
 		{
 			MustShowHandCursorFlag = true;

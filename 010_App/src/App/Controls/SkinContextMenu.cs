@@ -21,7 +21,7 @@ namespace App.Controls
 
 		#region Variables
 
-		protected M skinFile;
+		protected SkinArchive skinFile;
 		protected string layoutName;
 		protected MenuNode menuData;
 		protected SkinRegionImage separatorImage;
@@ -64,7 +64,7 @@ namespace App.Controls
 		#endregion
 
 
-		public SkinContextMenu(M iFile, string iName)
+		public SkinContextMenu(SkinArchive iFile, string iName)
 		{
 			this.skinFile = iFile;
 			this.layoutName = iName;
@@ -161,7 +161,7 @@ namespace App.Controls
 			this.popupForm.Closed += new System.EventHandler(this.HandlePopupClosed);
 			this.popupForm.SkinPaint += new SkinForm2.SkinPaintHandler(this.HandleSkinPaint);
 
-			this.regularFont = A.cwf(this.menuData.CaptionFont);
+			this.regularFont = FontLoader.LoadFont(this.menuData.CaptionFont);
 			this.boldFont = new Font(this.regularFont, FontStyle.Bold);
 			this.normalBrush = new SolidBrush(this.menuData.NormalStyle.ekn);
 			this.grayedBrush = new SolidBrush(this.menuData.GrayedStyle.ekn);

@@ -17,11 +17,11 @@ namespace App.Controls
 	public class SkinForm : m
 	{
 		private System.ComponentModel.Container components = null;
-		private M fileize;
+		private SkinArchive fileize;
 		private Bitmap fname; // Background Image
 		private Rectangle backgroundArea; // Background area
 		private bool flag;
-		private l iFileContents; // Form info
+		private LayoutNode iFileContents; // Form info
 		private SkinnedControl hoverBtn;
 		private SkinnedControl curBtn;
 
@@ -41,7 +41,7 @@ namespace App.Controls
 		/// The window is layered only when the background bitmap has 32-bit alpha and the platform
 		/// is not Win9x.
 		/// </summary>
-		protected static object DetectLayeredSupport(M iFile, string iName)
+		protected static object DetectLayeredSupport(SkinArchive iFile, string iName)
 		{
 			// Reset on every call because the flag is static and shared by all instances; a
 			// previous form's result must not leak into this one.
@@ -49,7 +49,7 @@ namespace App.Controls
 
 			if (App.Obex2.PlatformInfo.IsWin9x == false)
 			{
-				l lFormInfo = iFile.hjx(iName);
+				LayoutNode lFormInfo = iFile.hjx(iName);
 				if (lFormInfo != null)
 				{
 					Bitmap lSkinImage = iFile.A(lFormInfo.Background.A);
@@ -73,10 +73,10 @@ namespace App.Controls
 		/// The base constructor receives the result of DetectLayeredSupport, which forces the
 		/// layered check to run before any handle exists.
 		/// </summary>
-		public SkinForm(M iFile, string iName) : base(DetectLayeredSupport(iFile, iName))
+		public SkinForm(SkinArchive iFile, string iName) : base(DetectLayeredSupport(iFile, iName))
 		{
 			this.fileize = iFile;
-			l lFormInfo = this.fileize.hjx(iName);
+			LayoutNode lFormInfo = this.fileize.hjx(iName);
 
 			this.InitializeComponent();
 
@@ -191,13 +191,13 @@ namespace App.Controls
 						obj = new PopupButton(this.fileize, iData, this);
 						break;
 					case "IND" :
-						obj = new F(this.fileize, iData, this);
+						obj = new LevelGauge(this.fileize, iData, this);
 						break;
 					case "NOT" :
 						obj = new CyclingButton(this.fileize, iData, this);
 						break;
 					case "IMG" :
-						obj = new SkinImage(this.fileize, iData, this);
+						obj = new BackgroundGauge(this.fileize, iData, this);
 						break;
 					case "TBC" :
 						obj = new SkinnedEditBox(this.fileize, iData, this);
@@ -262,7 +262,7 @@ namespace App.Controls
 		}
 
 		// Recursivity to add controls
-		protected void ApplyLayout(l iData)
+		protected void ApplyLayout(LayoutNode iData)
 		{
 			this.iFileContents = iData;
 			
@@ -393,7 +393,29 @@ namespace App.Controls
 			if (bitmap.PixelFormat != PixelFormat.Format32bppArgb)
 				return;
 
-			IntPtr screenDc = LayeredWindowNative.GetDC(IntPtr.Zero);
+			IntPtr screenDc;
+			try
+			{
+				screenDc = LayeredWindowNative.GetDC(IntPtr.Zero);
+			}
+			catch (TypeLoadException)
+			{
+				// Stand-in for the layered window where user32 has none (X11 under Mono): the
+				// form draws the composed bitmap with its own painting, over its child windows
+				// too, which a layered window does not draw by themselves.
+				using (Graphics g = this.CreateGraphics())
+				{
+					g.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
+				}
+				foreach (Control child in this.Controls)
+				{
+					using (Graphics g = child.CreateGraphics())
+					{
+						g.DrawImage(bitmap, new Rectangle(Point.Empty, child.Size), child.Bounds, GraphicsUnit.Pixel);
+					}
+				}
+				return;
+			}
 			IntPtr hBitmap = IntPtr.Zero;
 			IntPtr oldBitmap = IntPtr.Zero;
 			// A DC supplied by the caller belongs to the caller and is left open; only a DC
@@ -582,9 +604,9 @@ namespace App.Controls
 			// Change this to action the correct object whose bounds match
 			// the point clicked.
 			SkinnedControl iCtrl = this.FindControlAt(e);
-			// F controls never take a click. A press on one, or on empty space, starts a window
+			// LevelGauge controls never take a click. A press on one, or on empty space, starts a window
 			// drag instead.
-			if (iCtrl != null && iCtrl.GetType() != typeof(F))
+			if (iCtrl != null && iCtrl.GetType() != typeof(LevelGauge))
 			{
 				// Track object about to be click
 				this.curBtn = iCtrl;

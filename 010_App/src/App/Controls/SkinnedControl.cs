@@ -22,7 +22,7 @@ namespace App.Controls
         protected ImageState HighlightedImage;
         protected ImageState DisabledImage;
         protected ImageState CurrentImage;
-        protected M Archive;
+        protected SkinArchive Archive;
         protected SkinForm HostForm;
         protected int PaddingLeft;
         protected int PaddingRight;
@@ -42,7 +42,7 @@ namespace App.Controls
             protected Bitmap Source;
             protected Rectangle Area;            
 
-            public ImageState(M iFile, ControlNode.VisualState iState)
+            public ImageState(SkinArchive iFile, ControlNode.VisualState iState)
             {
                 Area = iState.Image.ekl;
                 // The bitmap is loaded only when the skin gives a non-empty area, so an empty area
@@ -127,7 +127,7 @@ namespace App.Controls
         /// Takes name, bounds, font and text colour from the skin node, then parses padding and
         /// alignment from its parameter string.
         /// </summary>
-        public SkinnedControl(M iFile, ButtonNode iData, SkinForm iForm)
+        public SkinnedControl(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
         {
             HostForm = iForm;
             Archive = iFile;

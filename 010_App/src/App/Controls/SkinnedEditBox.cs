@@ -9,7 +9,7 @@ namespace App.Controls
     /// </summary>
     public class SkinnedEditBox : SkinnedTextBox
     {
-        public SkinnedEditBox(M iFile, ButtonNode iData, SkinForm iForm)
+        public SkinnedEditBox(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
             : base(iFile, iData, iForm)
         {
             SetStyle(ControlStyles.Selectable, true);

@@ -10,7 +10,7 @@ namespace App.Controls
     /// </summary>
     public class SkinnedListBox : SkinnedControl
     {
-        public SkinnedListBox(M iFile, ButtonNode iData, SkinForm iForm) : 
+        public SkinnedListBox(SkinArchive iFile, ButtonNode iData, SkinForm iForm) : 
             base (iFile, iData, iForm)
         {
             ItemView = new ListView();

@@ -10,7 +10,7 @@ namespace App.Controls
     /// </summary>
     public class SkinnedPushButton : SkinnedTextBox, IButtonControl
     {
-        public SkinnedPushButton(M iFile, ButtonNode iData, SkinForm iForm)
+        public SkinnedPushButton(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
             : base(iFile, iData, iForm)
         {
             SetStyle(ControlStyles.Selectable, true);

@@ -12,7 +12,7 @@ namespace App.Controls
     {
         #region SkinnedTextBox构造函数
 
-        public SkinnedTextBox(M iFile, ButtonNode iData, SkinForm iForm)
+        public SkinnedTextBox(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
             : base(iFile, iData, iForm)
         {
             SetStyle(ControlStyles.Selectable, false);

@@ -52,7 +52,7 @@ namespace App.Controls
 
 		#endregion Events
 
-		public Slider(M iFile, ButtonNode iData, SkinForm iForm)
+		public Slider(SkinArchive iFile, ButtonNode iData, SkinForm iForm)
 			: base (iFile, iData, iForm)
 		{
 			NormalStyle = new ButtonVisual(DisplayMode.Normal, iFile, iData);

@@ -67,7 +67,7 @@ namespace App.Controls
         /// </summary>
         private string descriptorPattern = "\\s*((?<tag>\\w+(-\\w+)?)\\s*:\\s*#?(?<value>[0-9a-zA-Z%+.]+)\\s*;)+\\s*";
         
-        public WebMessageControl(SkinFile iFile, ButtonNode iData, SkinForm iForm) : 
+        public WebMessageControl(SkinArchive iFile, ButtonNode iData, SkinForm iForm) : 
                 base(iFile, iData, iForm)
         {
             this.Name = "WEB_MESSAGE";

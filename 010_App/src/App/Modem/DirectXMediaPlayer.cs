@@ -529,7 +529,7 @@ namespace App.Modem
                 m_VideoControl.Hide();
 
                 // Get size.
-                Size videoSize = this.FitSize(m_VideoMedia.Size, rcVideo.Size);
+                Size videoSize = FitSize(m_VideoMedia.Size, rcVideo.Size);
 
                 // Renew sizes.
                 m_VideoControl.Left = (rcVideo.Width - videoSize.Width) / 2 + rcVideo.Left;
@@ -839,7 +839,7 @@ namespace App.Modem
         #region GLOBAL
 
         // Adapt a rect to another rect based on a specific ratio.
-        private Size FitSize(Size imageSize, Size rectSize)
+        internal static Size FitSize(Size imageSize, Size rectSize)
         {
             // Image.
             double imageHeight = (double)imageSize.Height;

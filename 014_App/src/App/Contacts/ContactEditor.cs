@@ -916,8 +916,8 @@ namespace App.Contacts
 
 				foreach (Contact template in templateContacts)
 				{
-					if (!String.IsNullOrEmpty(template.company) && namesList.Contains(template.company) == false)
-						namesList.Add(template.company);
+					if (!String.IsNullOrEmpty(template.Company) && namesList.Contains(template.Company) == false)
+						namesList.Add(template.Company);
 				}
 
 				if (namesList.Count <= 1)
@@ -981,9 +981,9 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.Telephones)
-						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
-							namesList.Add(tmpl.Address);
+					foreach (Contact.ab tmpl in template.PhoneNumbers)
+						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
+							namesList.Add(tmpl.Value);
 
 				if (namesList.Count <= 1)
 					return null;
@@ -1002,9 +1002,9 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.URLs)
-						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
-							namesList.Add(tmpl.Address);
+					foreach (Contact.ab tmpl in template.Urls)
+						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
+							namesList.Add(tmpl.Value);
 
 				if (namesList.Count <= 1)
 					return null;
@@ -1024,8 +1024,8 @@ namespace App.Contacts
 
 				foreach (Contact template in templateContacts)
 					foreach (Contact.ab tmpl in template.IMs)
-						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
-							namesList.Add(tmpl.Address);
+						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
+							namesList.Add(tmpl.Value);
 
 				if (namesList.Count <= 1)
 					return null;
@@ -1045,8 +1045,8 @@ namespace App.Contacts
 
 				foreach (Contact template in templateContacts)
 					foreach (Contact.ab tmpl in template.EMails)
-						if (!String.IsNullOrEmpty(tmpl.Address) && namesList.Contains(tmpl.Address) == false)
-							namesList.Add(tmpl.Address);
+						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
+							namesList.Add(tmpl.Value);
 
 				if (namesList.Count <= 1)
 					return null;
@@ -1478,27 +1478,27 @@ namespace App.Contacts
 				string kind;
 				// Kind bits are tested in a fixed priority order. The first set bit decides the
 				// label, so an entry with both the Home (2) and Work (4) bits shows "Home".
-				if ((address.Type & 32) != 0)
+				if ((address.AddrType & 32) != 0)
 					kind = Localize("MG_PHONE_KIND_ASSISTANT");
-				else if ((address.Type & 64) != 0)
+				else if ((address.AddrType & 64) != 0)
 					kind = Localize("MG_PHONE_KIND_COMPANY");
-				else if ((address.Type & 2) != 0)
+				else if ((address.AddrType & 2) != 0)
 					kind = Localize("MG_PHONE_KIND_HOME");
-				else if ((address.Type & 4) != 0)
+				else if ((address.AddrType & 4) != 0)
 					kind = Localize("MG_PHONE_KIND_WORK");
-				else if ((address.Type & 128) != 0)
+				else if ((address.AddrType & 128) != 0)
 					kind = Localize("MG_PHONE_KIND_OTHER");
-				else if ((address.Type & 1) != 0)
+				else if ((address.AddrType & 1) != 0)
 					kind = Localize("MG_PHONE_KIND_PREF");
-				else if ((address.Type & (256 | 512 | 1024 | 2048)) != 0)
+				else if ((address.AddrType & (256 | 512 | 1024 | 2048)) != 0)
 					kind = Localizer2.Localizer.Translate("MG_PHONE_KIND_OTHER");
 				else
 					kind = null;
 
 				string type;
-				if ((address.Type & 16) != 0)
+				if ((address.AddrType & 16) != 0)
 					type = Localize("MG_PHONE_TYPE_MOBILE");
-				else if ((address.Type & 8) != 0)
+				else if ((address.AddrType & 8) != 0)
 					type = Localize("MG_PHONE_TYPE_FAX");
 				else
 					type = null;
@@ -1617,10 +1617,10 @@ namespace App.Contacts
 					// primary, because primary is only moved by choosing another entry.
 					if (iType == 1)
 					{
-						Enabled = (iControl.address.Type & iType) == 0;
+						Enabled = (iControl.address.AddrType & iType) == 0;
 						return;
 					}
-					Checked = (iControl.address.Type & iType) != 0;
+					Checked = (iControl.address.AddrType & iType) != 0;
 				}
 			}
 		}
@@ -1780,8 +1780,8 @@ namespace App.Contacts
 
 			public override bool CommitValue()
 			{
-				address.Address = EditCtrl.Text;
-				return !string.IsNullOrEmpty(address.Address);
+				address.Value = EditCtrl.Text;
+				return !string.IsNullOrEmpty(address.Value);
 			}
 
 			public Point LabelRightLocation
@@ -1909,7 +1909,7 @@ namespace App.Contacts
 				box.SaveFields();
 				// Character U+0001 is stripped before the emptiness test, so an address made only
 				// of that character counts as empty.
-				return !string.IsNullOrEmpty(address.Address.Replace("\u0001", ""));
+				return !string.IsNullOrEmpty(address.Value.Replace("\u0001", ""));
 			}
 
 			public AddressBox Box
@@ -2065,9 +2065,9 @@ namespace App.Contacts
 				// carries the flag. When iControl is already first, clearing then setting leaves
 				// the bit set.
 				Contact.ab first = ((FieldControl)items[0]).Address;
-				first.Type = first.Type & ~1;
+				first.AddrType = first.AddrType & ~1;
 				Contact.ab selected = iControl.Address;
-				selected.Type = selected.Type | 1;
+				selected.AddrType = selected.AddrType | 1;
 				items.Remove(iControl);
 				items.Insert(0, iControl);
 				Arrange();
@@ -2087,7 +2087,7 @@ namespace App.Contacts
 					for (int i = items.Count - 1; i >= 0; i--)
 					{
 						FieldControl item = (FieldControl)items[i];
-						if (item != null && item.GetType() == typeof(PhoneField) && item.Address.Type == 0)
+						if (item != null && item.GetType() == typeof(PhoneField) && item.Address.AddrType == 0)
 							((PhoneField)item).LabelAddress = "  " + defaultName + " " + (i + 1).ToString() + ":";
 					}
 				}
@@ -2098,12 +2098,12 @@ namespace App.Contacts
 				{
 					ArrayList usedKinds = new ArrayList();
 					for (int i = 0; i < items.Count; i++)
-						usedKinds.Add(((FieldControl)items[i]).Address.Type);
+						usedKinds.Add(((FieldControl)items[i]).Address.AddrType);
 
 					for (int i = 0; i < items.Count; i++)
 					{
 						FieldControl item = (FieldControl)items[i];
-						if (item.Address.Type != 0)
+						if (item.Address.AddrType != 0)
 							continue;
 
 						// This finds the lowest allowed kind bit, among the first 8, that no item
@@ -2112,17 +2112,17 @@ namespace App.Contacts
 						// each pass.
 						for (int bit = 0; bit < 8; bit++)
 						{
-							item.Address.Type = 0;
+							item.Address.AddrType = 0;
 							int kind = 1 << bit;
 							if ((allowedKinds & kind) != 0)
-								item.Address.Type = kind;
+								item.Address.AddrType = kind;
 
-							if (item.Address.Type != 0)
+							if (item.Address.AddrType != 0)
 							{
 								bool unused = true;
 								foreach (int used in usedKinds)
 								{
-									if (used == item.Address.Type)
+									if (used == item.Address.AddrType)
 										unused = false;
 								}
 								if (unused)
@@ -2133,7 +2133,7 @@ namespace App.Contacts
 									// untyped address cannot be given the same kind.
 									usedKinds.Clear();
 									for (int j = 0; j < items.Count; j++)
-										usedKinds.Add(((FieldControl)items[j]).Address.Type);
+										usedKinds.Add(((FieldControl)items[j]).Address.AddrType);
 									break;
 								}
 							}
@@ -2190,12 +2190,12 @@ namespace App.Contacts
 				// Home is not allowed.
 				if (itemCounter == 1)
 				{
-					if (field.Address.Type == 0)
+					if (field.Address.AddrType == 0)
 					{
 						if ((allowedKinds & 2) != 0)
-							field.Address.Type = 2;
+							field.Address.AddrType = 2;
 						else if ((allowedKinds & 4) != 0)
-							field.Address.Type = 4;
+							field.Address.AddrType = 4;
 					}
 					field.RefreshLabel();
 				}

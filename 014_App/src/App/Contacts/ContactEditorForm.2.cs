@@ -25,6 +25,7 @@ namespace App.Contacts
 			this.InitializeComponent();
 			ProfessionalColorTable colors = Localizer2.CurSkin != null ? Localizer2.CurSkin.ColorTable : new ProfessionalColorTable();
 			this.editor = new ContactEditor(iContact, iCaps, iTemplates, colors, iFreePositions, iMinIndex, iMaxIndex);
+			this.editor.CreateFields();
 			this.editor.Dock = DockStyle.Fill;
 			this.editor.OnChanged += new ContactEditor.ChangedHandler(this.UpdateOkButton);
 			this.panel.Controls.Add(this.editor);

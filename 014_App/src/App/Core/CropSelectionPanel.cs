@@ -117,13 +117,13 @@ namespace App.Core
                 calculateImagePosition(e.X, e.Y);
                 if (pResizeSelectionAuto) {
                     PointF pointMouse = new PointF(e.X, e.Y);
-                    pResizeSelectionTop = imgCls.GetSelection().RectTop().Contains(pointMouse);
-                    pResizeSelectionRight = imgCls.GetSelection().RectRight().Contains(pointMouse);
-                    pResizeSelectionBottom = imgCls.GetSelection().RectBottom().Contains(pointMouse);
-                    pResizeSelectionLeft = imgCls.GetSelection().RectLeft().Contains(pointMouse);
+                    pResizeSelectionTop = imgCls.GetSelection().GetTopHandle().Contains(pointMouse);
+                    pResizeSelectionRight = imgCls.GetSelection().GetRightHandle().Contains(pointMouse);
+                    pResizeSelectionBottom = imgCls.GetSelection().GetBottomHandle().Contains(pointMouse);
+                    pResizeSelectionLeft = imgCls.GetSelection().GetLeftHandle().Contains(pointMouse);
                     // Both operands come from the selection, so a zero height gives Infinity or
                     // NaN instead of an exception.
-                    pResizeSelectionRatio = imgCls.GetSelection().Width() / imgCls.GetSelection().Height();
+                    pResizeSelectionRatio = imgCls.GetSelection().GetImageWidth() / imgCls.GetSelection().GetImageHeight();
 
                     pObjectToChange = Picture.ChangeTarget.ObjectToChange_None;
                 }
@@ -193,16 +193,16 @@ namespace App.Core
             }
             else
             {
-                RectangleF rectTop = imgCls.GetSelection().RectTop();
+                RectangleF rectTop = imgCls.GetSelection().GetTopHandle();
                 bool bolOnTheTop = rectTop.Contains(pointMouse);
 
-                RectangleF rectRight = imgCls.GetSelection().RectRight();
+                RectangleF rectRight = imgCls.GetSelection().GetRightHandle();
                 bool bolOnTheRight = rectRight.Contains(pointMouse);
 
-                RectangleF rectBottom = imgCls.GetSelection().RectBottom();
+                RectangleF rectBottom = imgCls.GetSelection().GetBottomHandle();
                 bool bolOnTheBottom = rectBottom.Contains(pointMouse);
 
-                RectangleF rectLeft = imgCls.GetSelection().RectLeft();
+                RectangleF rectLeft = imgCls.GetSelection().GetLeftHandle();
                 bool bolOnTheLeft = rectLeft.Contains(pointMouse);
 
                 // Hovering defaults to the selection as target. The branches below only set which
@@ -537,8 +537,8 @@ namespace App.Core
         public Size SelectionValue {
             get {
                 if (imgCls != null && pImageLoaded)
-                    return new Size((int)imgCls.GetSelection().Width(),
-                        (int)imgCls.GetSelection().Height());
+                    return new Size((int)imgCls.GetSelection().GetImageWidth(),
+                        (int)imgCls.GetSelection().GetImageHeight());
                 else
                     return new Size(0,0);
             }
@@ -553,7 +553,7 @@ namespace App.Core
             get 
             {
                 if (imgCls != null)
-                    return imgCls.GetSelection().GetBufferSelectedWithoutFrame();
+                    return imgCls.GetSelection().GetRenderBitmap();
                 else
                     return null;
             }
@@ -631,7 +631,7 @@ namespace App.Core
                     int miniatureHeight = imgCls.PreviewSize.Height;
                     double ratioOnWidth = ((double)miniatureWidth / (double)miniatureHeight);
                     double ratioOnHeight =
-                        ((double)imgCls.GetSelection().Width() / (double)imgCls.GetSelection().Height());
+                        ((double)imgCls.GetSelection().GetImageWidth() / (double)imgCls.GetSelection().GetImageHeight());
 
                     double tollerance = 0.0000001;
 
@@ -654,7 +654,7 @@ namespace App.Core
                         do
                         {
                             i++;
-                            heightValue = (int)imgCls.GetSelection().Height() - i;
+                            heightValue = (int)imgCls.GetSelection().GetImageHeight() - i;
                             widthValue = ((double)heightValue * (double)miniatureWidth / (double)miniatureHeight);
                             if (heightValue <= imgCls.PreviewSize.Height)
                                 break;
@@ -669,16 +669,16 @@ namespace App.Core
                         do
                         {
                             i++;
-                            widthValue = (int)imgCls.GetSelection().Width() - i;
+                            widthValue = (int)imgCls.GetSelection().GetImageWidth() - i;
                             heightValue = ((double)widthValue * (double)miniatureHeight / (double)miniatureWidth);
                         } while ((widthValue > imgCls.MaximumImageSize.Width) && Math.Abs(Math.Floor(heightValue) - heightValue) > tollerance);
                     }
 
                     // The height is set before the width, and both are set before the layout and
                     // zoom fit are redone.
-                    imgCls.GetSelection().Height(
+                    imgCls.GetSelection().SetImageHeight(
                         (float)heightValue);
-                    imgCls.GetSelection().Width(
+                    imgCls.GetSelection().SetImageWidth(
                         (float)widthValue);
 
                     imgCls.GetSelection().ImagePreview(true);

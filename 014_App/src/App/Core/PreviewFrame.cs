@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace App.Core
 {
-    public class PreviewFrame
+    public partial class PreviewFrame
     {
         private System.Drawing.RectangleF leftHandle;
         private System.Drawing.RectangleF rightHandle;

@@ -44,7 +44,7 @@ namespace App.Gallery
         private System.Collections.ArrayList _ImportedList;
         private Delegate _delegateRefresh = null;
 		private ProgressBar progressBar;
-		private ContactListItem.PhoneDriver aMessageW;
+		private global::M.PhoneDriver aMessageW;
 		private string currentName;
 
 

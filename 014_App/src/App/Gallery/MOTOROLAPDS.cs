@@ -21,7 +21,7 @@ namespace App.Gallery
         private System.Windows.Forms.TabPage tabPage1;
         private System.Windows.Forms.TabPage tabPage2;
         private System.Windows.Forms.Button nextButton;
-        private V importer = null;
+        private ImportForm2 importer = null;
         private System.Windows.Forms.CheckBox doNotAddCheckBox;
         private System.Windows.Forms.ToolStripStatusLabel statusLabel1;
         private System.Windows.Forms.ToolStripStatusLabel statusLabel2;
@@ -34,12 +34,12 @@ namespace App.Gallery
         {
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             updatingChecks = false;
-            this.eme.D(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin);
-            this.eme.d(global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd);
-            this.eme.e(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin);
-            this.eme.F(global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd);
-            this.eme.D((System.Windows.Forms.ImageList)null);
-            this.eme.G();
+            this.eme.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            this.eme.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            this.eme.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            this.eme.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+            this.eme.SetHeaderImageList((System.Windows.Forms.ImageList)null);
+            this.eme.ApplyHeaderStyle();
         }
 
         /// <summary>
@@ -103,8 +103,8 @@ namespace App.Gallery
         /// </summary>
         private void OnNextClick(System.Object sender, System.EventArgs e)
         {
-            this.emm.A(this.BackColor);
-            this.emm.a(global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin);
+            this.emm.BackGroundColor = this.BackColor;
+            this.emm.DarkBackGroundColor = global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin;
             this.hintLabel.Visible = false;
             this.eme.Visible = false;
             this.emm.Visible = true;
@@ -200,8 +200,8 @@ namespace App.Gallery
                 System.Int32 index;
                 for (index = 0; index < this.importer.ImportedList.Count; index++)
                 {
-                    V.gy imported = (V.gy)(this.importer.ImportedList[index]);
-                    files.Add(imported.A);
+                    ImportForm2.ImportName imported = (ImportForm2.ImportName)(this.importer.ImportedList[index]);
+                    files.Add(imported.Name);
                 }
                 this.importedFiles = (System.String[])files.ToArray(typeof(System.String));
             }
@@ -217,7 +217,7 @@ namespace App.Gallery
             }
             if (this.importer != null)
             {
-                this.importer.fis();
+                this.importer.Dispose();
             }
         }
 
@@ -228,14 +228,14 @@ namespace App.Gallery
         {
             this.emm.Controls.Clear();
             this.emm.TabPages.Clear();
-            this.emm.A();
+            this.emm.ResetTabRegions();
             System.Int32 tabCount = 0;
 
             foreach (global::L.a item in this.eme.Items)
             {
                 // A tab is made only for checked items that pass both File tests, so the tab count
                 // can be lower than the number of checked items.
-                if ((item.Checked == true) && (item.File.D() == 1))
+                if ((item.Checked == true) && (item.File.A() == 1))
                 {
                     if ((item.File.d() == 1) || (item.File.d() == 3))
                     {
@@ -251,7 +251,7 @@ namespace App.Gallery
                         global::App.Core.ImageEditor editor = new global::App.Core.ImageEditor(page);
                         if (editor != null)
                         {
-                            global::M.PhoneDriver.a settings = this.driver.A();
+                            global::M.PhoneDriver.PictureSettings settings = this.driver.A();
                             // The size limits and export settings from the driver apply only when
                             // settings.b is positive; otherwise the editor keeps its own defaults.
                             if (settings.b > 0)
@@ -332,8 +332,8 @@ namespace App.Gallery
                 }
                 if (files.Count > 0)
                 {
-                    this.importer = new V(this.phone, 2, this.importHandler, this.driver);
-                    this.importer.A(this, files);
+                    this.importer = new ImportForm2(this.phone, 2, this.importHandler, this.driver);
+                    this.importer.ShowImportDialog(this, files);
                 }
             }
         }
@@ -648,12 +648,12 @@ namespace App.Logging
             System.Collections.ArrayList pictures = new System.Collections.ArrayList();
             this.pictureSource.ListPhotos(iChannel.Channel, pictures);
             System.Int32 totalSize = 0;
-            foreach (global::Diagnostics.J picture in pictures)
+            foreach (global::CellBroadcast.IMediaItem picture in pictures)
             {
                 // totalSize includes cached pictures and is not used later; only the pending ones
                 // count towards totalFiles.
-                totalSize += picture.b();
-                if (this.cacheIndex.ContainsKey(picture.A()) == false)
+                totalSize += picture.Size;
+                if (this.cacheIndex.ContainsKey(picture.Id) == false)
                 {
                     pending.Add(picture);
                 }
@@ -663,7 +663,7 @@ namespace App.Logging
             this.totalFiles = pending.Count;
             try
             {
-                foreach (global::Diagnostics.J picture in pending)
+                foreach (global::CellBroadcast.IMediaItem picture in pending)
                 {
                     // Cancelling throws l.e, which stops the loop; the finally below still clears
                     // the callback.
@@ -674,18 +674,18 @@ namespace App.Logging
                     // filesDone is raised before each file, so progress is 1-based while that file
                     // is loading.
                     this.filesDone++;
-                    this.currentFileName = picture.a();
-                    System.String savedName = this.A(iChannel, picture.A(), picture.a(), picture.B());
+                    this.currentFileName = picture.Name;
+                    System.String savedName = this.A(iChannel, picture.Id, picture.Name, picture.Extension);
                     if (savedName != null)
                     {
-                        this.bytesDone += picture.b();
+                        this.bytesDone += picture.Size;
                         // Only successful saves go into the index; a failed picture is listed in
                         // errors and tried again on the next run.
-                        this.cacheIndex.Add(picture.A(), savedName);
+                        this.cacheIndex.Add(picture.Id, savedName);
                     }
                     else
                     {
-                        this.errors.Add(picture.a() + "." + picture.B());
+                        this.errors.Add(picture.Name + "." + picture.Extension);
                     }
                 }
             }

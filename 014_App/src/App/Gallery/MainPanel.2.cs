@@ -1,7 +1,188 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+
+using Configuration;
 
 namespace App.Gallery
 {
+    public partial class CalendarControl
+    {
+        /// <summary>
+        /// The events of the days chosen, in the folder shown.
+        /// </summary>
+        private ArrayList aci;
+
+        /// <summary>
+        /// The folder whose events are shown; none until A(folder).
+        /// </summary>
+        private Connections.Repository ack;
+
+        private ContextMenuStrip editMenu;
+
+        /// <summary>
+        /// Shows the events of iFolder.
+        /// </summary>
+        public void A(Connections.Repository iFolder)
+        {
+            this.ack = iFolder;
+            this.aci = new ArrayList();
+            this.esq();
+        }
+
+        /// <summary>
+        /// The calendar on top, the day bar below it and the event of the day under them; the
+        /// menu cuts, copies and pastes events as vCalendar files.
+        /// </summary>
+        private void d()
+        {
+            this.calendar = new App.Export.A();
+            this.dayNavigator = new App.Export.G();
+            this.eventViewer = new EventViewer();
+            this.editMenu = new ContextMenuStrip();
+            this.SuspendLayout();
+            this.calendar.Location = new System.Drawing.Point(0, 0);
+            this.calendar.Name = "calendar";
+            this.calendar.DateSelected += new DateRangeEventHandler(this.OnMonthDaysSelected);
+            this.dayNavigator.Dock = DockStyle.None;
+            this.dayNavigator.Location = new System.Drawing.Point(0, 170);
+            this.dayNavigator.Name = "dayNavigator";
+            this.dayNavigator.DateSelected += new EventHandler<App.Export.g>(this.OnDateSelected);
+            this.eventViewer.Location = new System.Drawing.Point(0, 200);
+            this.eventViewer.Name = "eventViewer";
+            this.eventViewer.Visible = false;
+            this.editMenu.Items.Add(Localize("LB_CUT"), null, new EventHandler(this.OnCutClick)).Name = "cut";
+            this.editMenu.Items.Add(Localize("LB_COPY"), null, new EventHandler(this.OnCopyClick)).Name = "copy";
+            this.editMenu.Items.Add(Localize("LB_PASTE"), null, new EventHandler(this.OnPasteClick)).Name = "paste";
+            this.eventViewer.ContextMenuStrip = this.editMenu;
+            this.Controls.Add(this.eventViewer);
+            this.Controls.Add(this.dayNavigator);
+            this.Controls.Add(this.calendar);
+            this.AllowDrop = true;
+            this.Name = "CalendarControl";
+            this.Load += new EventHandler(this.OnControlLoad);
+            this.Resize += new EventHandler(this.OnControlResize);
+            this.DragEnter += new DragEventHandler(this.OnDragEnter);
+            this.DragOver += new DragEventHandler(this.OnDragOver);
+            this.DragDrop += new DragEventHandler(this.OnDragDrop);
+            this.DragLeave += new EventHandler(this.OnDragLeave);
+            this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// The files dragged over the calendar that it takes (backups and vCalendar files).
+        /// </summary>
+        private void OnDragOver(object sender, DragEventArgs e)
+        {
+            string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
+            this.droppedFiles = new ArrayList();
+            if (files != null)
+            {
+                foreach (string file in files)
+                {
+                    if (this.IsSupportedFile(file))
+                    {
+                        this.droppedFiles.Add(file);
+                    }
+                }
+            }
+            e.Effect = this.droppedFiles.Count > 0 ? DragDropEffects.Copy : DragDropEffects.None;
+        }
+
+        private void OnMonthDaysSelected(object sender, DateRangeEventArgs e)
+        {
+            this.dayNavigator.A(e.Start);
+        }
+
+        /// <summary>
+        /// First show: today's events.
+        /// </summary>
+        private void esp()
+        {
+            this.calendar.b(DateTime.Today);
+            this.esq();
+        }
+
+        /// <summary>
+        /// Lists the events of the folder that fall on the days chosen and shows the first.
+        /// </summary>
+        private void esq()
+        {
+            if (this.aci == null)
+            {
+                return;
+            }
+            this.aci.Clear();
+            if (this.ack != null)
+            {
+                DateTime first = this.SelectionStart.Date;
+                DateTime last = this.SelectionEnd.Date.AddDays(1);
+                foreach (RepositoryEvent item in this.ack.Events)
+                {
+                    DateTime start = item.StartDate.ToLocalTime();
+                    DateTime end = item.EndDate > item.StartDate ? item.EndDate.ToLocalTime() : start;
+                    if (start < last && end >= first)
+                    {
+                        this.aci.Add(item);
+                    }
+                }
+            }
+            this.eventViewer.Visible = this.aci.Count > 0;
+            if (this.aci.Count > 0)
+            {
+                this.eventViewer.A(PhoneForm.ViewType.Event, (RepositoryEvent)this.aci[0], this.ack.Caps);
+            }
+        }
+
+        /// <summary>
+        /// A day was chosen on the day bar.
+        /// </summary>
+        private void b()
+        {
+            this.esq();
+        }
+
+        /// <summary>
+        /// Deletes the events listed from their folder.
+        /// </summary>
+        private void D(object sender, EventArgs e)
+        {
+            if (this.ack == null || this.aci == null)
+            {
+                return;
+            }
+            foreach (RepositoryEvent item in this.aci)
+            {
+                this.ack.DeleteEvent(item);
+            }
+            this.esq();
+        }
+
+        /// <summary>
+        /// The events listed, each written to a vCalendar file.
+        /// </summary>
+        private string[] SelectedEvents
+        {
+            get
+            {
+                List<string> files = new List<string>();
+                if (this.aci != null)
+                {
+                    int index = 0;
+                    foreach (RepositoryEvent item in this.aci)
+                    {
+                        string path = Path.Combine(Path.GetTempPath(), string.Format("event{0}.vcs", index++));
+                        EventFiles.Write(path, item);
+                        files.Add(path);
+                    }
+                }
+                return files.ToArray();
+            }
+        }
+    }
+
     public partial class DroppedFilesEventArgs
     {
         private Connections.Repository repository;

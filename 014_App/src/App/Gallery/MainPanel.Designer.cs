@@ -96,7 +96,7 @@ namespace App.Gallery
         /// </summary>
         public int NumberOfDays
 		{
-			get { return calendar.C(); }
+			get { return CountDays(calendar.C(), calendar.c()); }
 		}
 
 		public System.Drawing.Image AlarmeImage
@@ -208,7 +208,7 @@ namespace App.Gallery
 
         private void OnCutClick(object sender, EventArgs e)
         {
-            if (ack != null && ack.n())
+            if (ack != null && ack.CanWriteEvent)
             {
                 if (XtEventEdited != null)
                     XtEventEdited(this, new FileOperationEventArgs(SelectedEvents, CalendarAction.Cut));

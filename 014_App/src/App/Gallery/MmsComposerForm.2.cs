@@ -371,6 +371,15 @@ namespace App.Gallery
   internal class RecipientBox : TextBox
   {
     /// <summary>
+    /// How many recipients are typed.
+    /// </summary>
+    public int A()
+    {
+      string[] numbers = PhoneNumberParser.SplitNumbers(Text);
+      return numbers != null ? numbers.Length : 0;
+    }
+
+    /// <summary>
     /// Adds the recipient iNumber, named iName.
     /// </summary>
     public void A(string iName, string iNumber)

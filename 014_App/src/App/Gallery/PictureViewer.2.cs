@@ -77,11 +77,27 @@ namespace App.Gallery
         private const int TagSoftware = 0x0131;
         private const int TagDateTime = 0x0132;
 
-        private readonly Image image;
+        private readonly System.Drawing.Imaging.PropertyItem[] items;
 
         public MetadataCollection(Image iImage)
+            : this(iImage.PropertyItems)
         {
-            image = iImage;
+        }
+
+        /// <summary>
+        /// The fields of a picture's property items (none when iItems is null).
+        /// </summary>
+        public MetadataCollection(System.Drawing.Imaging.PropertyItem[] iItems)
+        {
+            items = iItems ?? new System.Drawing.Imaging.PropertyItem[0];
+        }
+
+        /// <summary>
+        /// The picture's property items.
+        /// </summary>
+        public System.Collections.Generic.List<System.Drawing.Imaging.PropertyItem> PropertyItems()
+        {
+            return new System.Collections.Generic.List<System.Drawing.Imaging.PropertyItem>(items);
         }
 
         public string ImageTitle { get { return GetText(TagImageDescription); } }
@@ -99,19 +115,12 @@ namespace App.Gallery
         /// </summary>
         private string GetText(int iTag)
         {
-            try
+            foreach (System.Drawing.Imaging.PropertyItem item in items)
             {
-                foreach (int id in image.PropertyIdList)
+                if (item.Id == iTag)
                 {
-                    if (id == iTag)
-                    {
-                        byte[] value = image.GetPropertyItem(id).Value;
-                        return System.Text.Encoding.ASCII.GetString(value ?? new byte[0]).TrimEnd('\0').Trim();
-                    }
+                    return System.Text.Encoding.ASCII.GetString(item.Value ?? new byte[0]).TrimEnd('\0').Trim();
                 }
-            }
-            catch (Exception)
-            {
             }
             return "";
         }

@@ -44,7 +44,7 @@ namespace App.Gallery
             this.Text = this.Text.Replace("...", "");
             this.C();
             if (this.phone != null) {
-                this.splitCheckBox.Visible = this.phone.u() && (this.mode != 1);
+                this.splitCheckBox.Visible = this.phone.HasMessageStoreAndSendOnMultiPdusSupport && (this.mode != 1);
             }
         }
 
@@ -73,7 +73,7 @@ namespace App.Gallery
 
         private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            edi.A(e.ClickedItem.Name);
+            edi.Execute(e.ClickedItem.Name);
         }
 
         private void OnCommandClick(object sender, EventArgs e)
@@ -84,7 +84,7 @@ namespace App.Gallery
         private void OnSelectRecipientsClick(object sender, EventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
-            Z z = new Z(this.PhoneBooksManager, this.currentPhoneBook, false, false, this.eeb.Text);
+            RecipientPickerDialog z = new RecipientPickerDialog(this.PhoneBooksManager, this.currentPhoneBook, false, false, this.eeb.Text);
             this.Cursor = Cursors.Default;
             if (z.ShowDialog(this) == DialogResult.OK) {
                 ListView listViewRecipients = null;
@@ -127,8 +127,8 @@ namespace App.Gallery
         private void AddRecipients(ArrayList collection)
         {
             foreach (global::Configuration.Contact local in collection) {
-                foreach (global::Configuration.Contact.ContactValue local2 in local.d()) {
-                    this.eeb.A(local.F(), local2.A());
+                foreach (global::Configuration.Contact.ab local2 in local.PhoneNumbers) {
+                    this.eeb.A(local.FullName, local2.Value);
                 }
             }
         }

@@ -141,7 +141,7 @@ namespace App.Printing {
     /// <summary>
     /// MMS are looked up by their MeId, while SIM and phone messages are looked up by Key.
     /// </summary>
-    public bool HasPhoneKey(StoredMessage iIndex) => phoneKeys.ContainsKey(iIndex.Key) || mmsKeys.ContainsKey(iIndex.MeId);
+    public bool HasPhoneKey(StoredMessage iIndex) => phoneKeys.ContainsKey(iIndex.Key) || (iIndex.MeId != null && mmsKeys.ContainsKey(iIndex.MeId));
 
     #endregion
 

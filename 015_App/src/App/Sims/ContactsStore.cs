@@ -21,7 +21,8 @@ namespace App.Sims
         protected PhoneBase jn;
 
         /// <summary>
-        /// The SIM holding the contacts; null for the phone memory.
+        /// The SIM holding the contacts; for the phone memory, the SIM in the phone when the store
+        /// was made (the store is synchronized only while that SIM is in this phone).
         /// </summary>
         protected ISimCard jo;
 
@@ -45,6 +46,7 @@ namespace App.Sims
             : base(null, iKind)
         {
             jn = iPhone;
+            jo = iPhone == null ? null : iPhone.ActiveSim;
         }
 
         protected ContactsStore(PhoneBase iPhone, ISimCard iSim, string iKind)

@@ -1,0 +1,26 @@
+namespace L
+{
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// A row of the picture import list: one file (its name, its kind and its folder), ticked to
+    /// be imported.
+    /// </summary>
+    internal class a : ListViewItem
+    {
+        private readonly global::App.Gallery.ProgressDialog.ImportedFile file;
+
+        public a(global::App.Gallery.ProgressDialog.ImportedFile iFile)
+            : base(iFile.c())
+        {
+            file = iFile;
+            SubItems.Add(iFile.KindName);
+            SubItems.Add(System.IO.Path.GetDirectoryName(iFile.C()));
+        }
+
+        public global::App.Gallery.ProgressDialog.ImportedFile File
+        {
+            get { return file; }
+        }
+    }
+}
