@@ -1709,6 +1709,20 @@ static int run_extended(session *s, command *c)
 	if (strcmp(n, "CMGW") == 0) return cmd_sms_entry(s, c, 0);
 	if (strcmp(n, "CLCC") == 0) return cmd_clcc(s, c);
 	if (strcmp(n, "CHLD") == 0) return cmd_chld(s, c);
+	if (strcmp(n, "CHUP") == 0)
+	{
+		/* hangs up the calls in progress (active, dialling, alerting, incoming, waiting); held calls stay */
+		if (c->type == 't')
+			return RES_OK;
+		if (c->type != 'x')
+			return RES_ERROR;
+		for (int stat = 0; stat <= 5; stat++)
+		{
+			if (stat != 1)
+				release_calls(ph, stat);
+		}
+		return RES_OK;
+	}
 	if (strcmp(n, "VTS") == 0) return cmd_vts(s, c);
 	if (strcmp(n, "CCFC") == 0) return cmd_ccfc(s, c);
 	if (strcmp(n, "CLIR") == 0) return cmd_value(s, c, &ph->clir, 2, "(0-2)", 0);

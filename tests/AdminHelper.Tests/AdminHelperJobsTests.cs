@@ -25,7 +25,6 @@ namespace AdminHelper.Tests
         {
             base.Dispose();
             Registry.LocalMachine.DeleteSubKeyTree(DirectSyncKey, false);
-            Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\CurrentControlSet\Services\Tcpip", false);
             File.Delete(Path.Combine(DriversFolder, "switch-test.drv"));
         }
 
@@ -70,25 +69,32 @@ namespace AdminHelper.Tests
         [Fact]
         public void TcpIpRestoreLastBackupWritesTheBackedUpValues()
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(TcpIpKey))
-            {
-                key.SetValue("DefaultTTL", 128);
-            }
             string backupFolder = Path.Combine(Folder, "tcpip-backup");
             Directory.CreateDirectory(backupFolder);
-            TcpIpOptimiser.BackupTCPIP(backupFolder, new TcpIpOptimiser.TcpIpSettings(65535, -1, 1, -1, 64));
-
-            Result run = Run("-tcpipoptimise", "restorelastbackup", backupFolder);
-
-            Assert.True(run.ExitCode == 0, run.ToString());
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(TcpIpKey))
+            try
             {
-                Assert.Equal(65535, key.GetValue("TcpWindowSize"));
-                Assert.Equal(1, key.GetValue("EnablePMTUDiscovery"));
-                Assert.Equal(64, key.GetValue("DefaultTTL"));
-                Assert.Null(key.GetValue("GlobalMaxTcpWindowSize"));
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(TcpIpKey))
+                {
+                    key.SetValue("DefaultTTL", 128);
+                }
+                TcpIpOptimiser.BackupTCPIP(backupFolder, new TcpIpOptimiser.TcpIpSettings(65535, -1, 1, -1, 64));
+
+                Result run = Run("-tcpipoptimise", "restorelastbackup", backupFolder);
+
+                Assert.True(run.ExitCode == 0, run.ToString());
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(TcpIpKey))
+                {
+                    Assert.Equal(65535, key.GetValue("TcpWindowSize"));
+                    Assert.Equal(1, key.GetValue("EnablePMTUDiscovery"));
+                    Assert.Equal(64, key.GetValue("DefaultTTL"));
+                    Assert.Null(key.GetValue("GlobalMaxTcpWindowSize"));
+                }
             }
-            Directory.Delete(backupFolder, true);
+            finally
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(TcpIpKey, false);
+                Directory.Delete(backupFolder, true);
+            }
         }
 
         [Fact]
@@ -140,7 +146,7 @@ namespace AdminHelper.Tests
             Assert.Equal("NO", rewritten.MainSection.GetValue("VEVENTS_USES_ATCMDS"));
             Assert.Equal("YES", rewritten.MainSection.GetValue("VCARDS_USES_SYNCML"));
             Assert.Equal("YES", rewritten.MainSection.GetValue("VEVENTS_USES_SYNCML"));
-            Assert.True(File.Exists(Path.Combine(DriversFolder, "Drivers.idx")));
+            Assert.Contains("[switch-test]", File.ReadAllText(Path.Combine(DriversFolder, "Drivers.idx")));
 
             Assert.Equal(0, Run("-switchSyncATSyncML", "SyncAT", driver).ExitCode);
             rewritten = new App.Configuration.IniFile();

@@ -144,53 +144,59 @@ namespace App.Tests
 		[Fact]
 		public void ConnectionProfiles_AddModifyDelete_KeptInTheConnectionManager()
 		{
-			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
-			DialupConnectionControl page = FindType<DialupConnectionControl>(form);
-			Timer answer = AnswerNewFastConnection("Office GPRS", "internet.office", 0, "0");
+			// A network (Wi-Fi) profile: the connection manager keeps it without a phone's modem.
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.SettingsNetworkConnectionManager);
+			ConnectionNetworkPage page = FindType<ConnectionNetworkPage>(form);
+			Timer answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				TestProgram.Find<TextBox>(wizard, "textBoxProfileName").Text = "Office Wi-Fi";
+				TestProgram.Find<RadioButton>(wizard, "radioButtonManual").Checked = true;
+				TestProgram.Find<TextBox>(wizard, "textBoxSsid").Text = "OfficeNet";
+				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
+			});
 			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
 			answer.Stop();
 			CloseSettings(form);
-			ConnectionProfileUmtsEdgeGprs added = Manager.GetProfile("Office GPRS") as ConnectionProfileUmtsEdgeGprs;
+			ConnectionProfileWirelessLan added = Manager.GetProfile("Office Wi-Fi") as ConnectionProfileWirelessLan;
 			Assert.NotNull(added);
-			Assert.Equal("internet.office", added.AccessPointName);
+			Assert.Equal("OfficeNet", added.Ssid);
 
-			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
-			page = FindType<DialupConnectionControl>(form);
-			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1);
+			form = OpenSettings(null, SettingsForm.SettingsPage.SettingsNetworkConnectionManager);
+			page = FindType<ConnectionNetworkPage>(form);
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office Wi-Fi", 1);
 			answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
 			{
-				Assert.Equal("internet.office", TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text);
-				TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text = "web.office";
+				Assert.Equal("OfficeNet", TestProgram.Find<TextBox>(wizard, "textBoxSsid").Text);
+				TestProgram.Find<TextBox>(wizard, "textBoxSsid").Text = "OfficeNet5";
 				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
 			});
 			TestProgram.Find<Button>(page, "buttonModifyConnection").PerformClick();
 			answer.Stop();
 			CloseSettings(form);
-			Assert.Equal("web.office", ((ConnectionProfileUmtsEdgeGprs)Manager.GetProfile("Office GPRS")).AccessPointName);
+			Assert.Equal("OfficeNet5", ((ConnectionProfileWirelessLan)Manager.GetProfile("Office Wi-Fi")).Ssid);
 
-			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
-			page = FindType<DialupConnectionControl>(form);
-			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1);
+			form = OpenSettings(null, SettingsForm.SettingsPage.SettingsNetworkConnectionManager);
+			page = FindType<ConnectionNetworkPage>(form);
+			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office Wi-Fi", 1);
 			TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
-			Assert.False(Lists(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office GPRS", 1));
+			Assert.False(Lists(TestProgram.Find<ListView>(page, "listviewProfiles"), "Office Wi-Fi", 1));
 			CloseSettings(form);
-			Assert.Null(Manager.GetProfile("Office GPRS"));
+			Assert.Null(Manager.GetProfile("Office Wi-Fi"));
 		}
 
 		[Fact]
-		public void QualityOfService_OfAFastConnection_IsSavedAndShownAgain()
+		public void QualityOfService_OfAFastConnection_IsKeptInTheProfileAndShownAgain()
 		{
 			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
-			Timer answer = AnswerNewFastConnection("QoS GPRS", "internet.qos", 2, "384");
-			TestProgram.Find<Button>(FindType<DialupConnectionControl>(form), "buttonNewConnection").PerformClick();
-			answer.Stop();
-			CloseSettings(form);
-			ConnectionProfileUmtsEdgeGprs saved = (ConnectionProfileUmtsEdgeGprs)Manager.GetProfile("QoS GPRS");
-			Assert.Equal(2, saved.RequestedQualityOfService.Precedence);
-			Assert.Equal(384, saved.RequestedQualityOfServiceR99.MaximumBitrateDownload);
-
-			form = OpenSettings(null, SettingsForm.SettingsPage.ConnectionManager);
 			DialupConnectionControl page = FindType<DialupConnectionControl>(form);
+			Timer answer = AnswerNewFastConnection("QoS GPRS", "internet.qos", 2, "384");
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			ConnectionProfileUmtsEdgeGprs edited = (ConnectionProfileUmtsEdgeGprs)page.AddedProfiles["QoS GPRS"].Profile;
+			Assert.Equal("internet.qos", edited.AccessPointName);
+			Assert.Equal(2, edited.RequestedQualityOfService.Precedence);
+			Assert.Equal(384, edited.RequestedQualityOfServiceR99.MaximumBitrateDownload);
+
 			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "QoS GPRS", 1);
 			int shownPriority = -1;
 			string shownDownload = null;
@@ -202,9 +208,8 @@ namespace App.Tests
 			});
 			TestProgram.Find<Button>(page, "buttonModifyConnection").PerformClick();
 			answer.Stop();
-			Select(TestProgram.Find<ListView>(page, "listviewProfiles"), "QoS GPRS", 1);
-			TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
-			CloseSettings(form);
+			// Closed without Close: nothing is saved (a dial-up profile needs the phone's modem).
+			form.Close();
 			Assert.Equal(2, shownPriority);
 			Assert.Equal("384", shownDownload);
 		}
@@ -260,6 +265,8 @@ namespace App.Tests
 		public void TcpIpOptimiser_RestoresTheLastBackupIntoTheRegistry()
 		{
 			Start();
+			// The system's TCP/IP key, as Windows has it.
+			Microsoft.Win32.Registry.LocalMachine.CreateSubKey("SYSTEM\\CurrentControlSet\\Services\\Tcpip\\Parameters").Close();
 			TcpIpOptimiser.BackupTCPIP(i.AppPaths.b(), new TcpIpOptimiser.TcpIpSettings(65535, -1, 1, -1, 64));
 			bool needAdmin;
 			Assert.True(TcpIpOptimiser.OptimiseTCPIP(new TcpIpOptimiser.TcpIpSettings(8192, -1, 0, -1, 128), out needAdmin));

@@ -446,7 +446,7 @@ namespace App.Gallery
             // cmd_sendcontactmessage
             // 
             this.cmd_sendcontactmessage.Name = "sendcontactmessage";
-            this.cmd_sendcontactmessage.Text = "_LB_CALL_CONTACT...";
+            this.cmd_sendcontactmessage.Text = "_LB_CALL_CONTACT";
             this.cmd_sendcontactmessage.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_showdialer

@@ -165,7 +165,7 @@ namespace App.Gallery
             this.Name = "ProgressDialog";
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "_LB_COPYING...";
+            this.Text = "_LB_COPYING";
             this.Load += new EventHandler(this.OnLoadForm);
             this.Activated += new EventHandler(this.OnActivate);
             this.Paint += new PaintEventHandler(this.OnPaint);

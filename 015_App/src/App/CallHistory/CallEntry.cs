@@ -6,8 +6,8 @@ namespace App.CallHistory
     using p;
 
     /// <summary>
-    /// Call as seen live from the device, with id, state and direction. A number-only entry has id
-    /// -1 and unknown state and direction.
+    /// Call as seen live from the device, with id, state and direction. A number-only entry is the
+    /// placeholder of a dial: id -1, unknown state, outgoing, so that the phone's call replaces it.
     /// </summary>
     public class CallEntry : CallRecordBase
     {
@@ -21,7 +21,7 @@ namespace App.CallHistory
             this.number = (callNumber == null) ? string.Empty : callNumber;
             this.callId = -1;
             this.callState = CallState.Unknown;
-            this.callDirection = CallDirectionKind.Undefined;
+            this.callDirection = CallDirectionKind.Outgoing;
         }
 
         public CallEntry(DeviceCall call) : base(call)
