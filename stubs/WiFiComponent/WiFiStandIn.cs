@@ -66,6 +66,9 @@ namespace WiFiComponent
         private ArrayList lastScan;
         private bool initialized;
         private AirEntry associated;
+        private int association;
+        private int pending;
+        private readonly object pendingLock = new object();
 
         public EventHandler<WifiEventArgs> AssociateResultComplete { get; set; }
 
@@ -234,7 +237,7 @@ namespace WiFiComponent
                 }
             }
             string name = ssid.Ssid;
-            ThreadPool.QueueUserWorkItem(delegate
+            Queue(delegate
             {
                 Raise(AssociateResultComplete, name, 0, EventStatusEnumeration.Opening);
                 if (target == null || !KeyMatches(target, ssid))
@@ -243,6 +246,7 @@ namespace WiFiComponent
                     return;
                 }
                 Raise(AssociateResultComplete, name, 0, EventStatusEnumeration.Associate);
+                association++;
                 associated = target;
                 adapter.CurrentBssid.Ssid = target.Bssid.Ssid;
                 adapter.CurrentBssid.Bssid = target.Bssid.Bssid;
@@ -261,11 +265,16 @@ namespace WiFiComponent
                 throw new WifiException("The adapter is not associated.");
             }
             string name = previous.Bssid.Ssid;
-            ThreadPool.QueueUserWorkItem(delegate
+            int ended = association;
+            Queue(delegate
             {
                 Raise(DeAssociateResultComplete, name, 0, EventStatusEnumeration.DeAssociating);
-                associated = null;
-                adapter.HardwareStatus = HardwareStatusEnumeration.Disconnected;
+                // Only the association that was asked to end ends, not one made since.
+                if (association == ended)
+                {
+                    associated = null;
+                    adapter.HardwareStatus = HardwareStatusEnumeration.Disconnected;
+                }
                 Raise(DeAssociateResultComplete, name, 0, EventStatusEnumeration.DeAssociated);
             });
         }
@@ -358,8 +367,46 @@ namespace WiFiComponent
         {
         }
 
+        /// <summary>
+        /// Runs an operation of the adapter on another thread, as the adapter's events come.
+        /// </summary>
+        private void Queue(ThreadStart iOperation)
+        {
+            lock (pendingLock)
+            {
+                pending++;
+            }
+            ThreadPool.QueueUserWorkItem(delegate
+            {
+                try
+                {
+                    iOperation();
+                }
+                finally
+                {
+                    lock (pendingLock)
+                    {
+                        pending--;
+                        Monitor.PulseAll(pendingLock);
+                    }
+                }
+            });
+        }
+
+        /// <summary>
+        /// Releases the component: the operations under way end first (for at most ten seconds),
+        /// so their events go to those that asked for them.
+        /// </summary>
         public void Dispose()
         {
+            lock (pendingLock)
+            {
+                DateTime end = DateTime.Now.AddSeconds(10);
+                while (pending > 0 && DateTime.Now < end)
+                {
+                    Monitor.Wait(pendingLock, 100);
+                }
+            }
             Uninitialize();
             associated = null;
             AssociateResultComplete = null;

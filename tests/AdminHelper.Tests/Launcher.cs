@@ -19,6 +19,8 @@ namespace AdminHelper.Tests
 
         public const string InternalPath = @"QUASATO\AdminHelperTests";
 
+        public const string ExitLine = "[Launcher] exit ";
+
         public static int Main(string[] args)
         {
             List<string> rest = new List<string>(args);
@@ -29,6 +31,8 @@ namespace AdminHelper.Tests
             }
             App.Contacts2.Log.LogFactory += category => new ConsoleLog(category);
             App.Contacts2.Log.Logger = new ConsoleLog("Log");
+            // Main ends the process itself (Environment.Exit): the code is printed on the way out.
+            AppDomain.CurrentDomain.ProcessExit += delegate { Console.Out.WriteLine(ExitLine + Environment.ExitCode); };
             return AdminTool.AdminHelper.Main(rest.ToArray());
         }
 

@@ -9,6 +9,7 @@ using App.CallLists;
 using App.CallLog;
 using App.Printing;
 using App.Sims;
+using ChangeTracking;
 using Configuration;
 using Drivers;
 using Xunit;
@@ -81,16 +82,74 @@ namespace App.PhoneEngine.Tests
 			Assert.True(Directory.Exists(phone.CacheFolder));
 		}
 
-		[Fact]
-		public void Calls_DialThenHangUp()
+		/// <summary>
+		/// A DialCenter as the dialer opens it: monitoring every event of the phone.
+		/// </summary>
+		private static DialCenter OpenDialCenter()
 		{
 			DialCenter center = new DialCenter(Engine.Phone);
+			center.MonitoringMode = EventFilter.AllEvents;
+			return center;
+		}
+
+		private static CallEntry CallTo(DialCenter iCenter, string iNumber)
+		{
+			foreach (CallEntry call in iCenter.CurrentCallList)
+			{
+				if (call.Number == iNumber)
+				{
+					return call;
+				}
+			}
+			return null;
+		}
+
+		[Fact]
+		public void Calls_DialThenHangUpIsLoggedInTheCallLog()
+		{
+			// The call log file outlives the run, so only a call of this run counts.
+			DateTime dialled = DateTime.Now.AddSeconds(-1);
+			DialCenter center = OpenDialCenter();
 			try
 			{
 				Assert.True(center.DialNumber("0612345678"));
-				WaitUntil(() => center.CurrentCalls == 1, "The dialled call did not show.");
+				WaitUntil(() => center.CurrentActiveCalls == 1 && center.CurrentCalls == 1, "The dialled call did not become active.");
 				center.HangUpAllCalls();
 				WaitUntil(() => center.CurrentCalls == 0, "The call was not hung up.");
+			}
+			finally
+			{
+				DialCenter.Release(ref center);
+			}
+			// The ended call was flushed into the phone's call log file, and reads back from it.
+			CallRecord logged = null;
+			foreach (CallRecord call in CallRecordList.Get(Engine.Phone, CallRecordList.CallStorage.AllCalls))
+			{
+				if (call.Number == "0612345678" && call.DateOfCall >= dialled)
+				{
+					logged = call;
+				}
+			}
+			Assert.NotNull(logged);
+			Assert.Equal(CallRecord.CallStatus.OutgoingTerminated, logged.CallState);
+		}
+
+		[Fact]
+		public void Calls_SecondDialHoldsTheFirstThenConferenceAndDtmf()
+		{
+			DialCenter center = OpenDialCenter();
+			try
+			{
+				Assert.True(center.DialNumber("0612345678"));
+				WaitUntil(() => center.CurrentActiveCalls == 1, "The first call did not become active.");
+				Assert.True(center.SendDtmf(CallTo(center, "0612345678"), "12#"));
+				Assert.True(center.DialNumber("0698765432"));
+				WaitUntil(() => center.CountCalls(M.CallState.Held) == 1 && center.CurrentActiveCalls == 1, "The first call was not held.");
+				Assert.Equal(M.CallState.Held, CallTo(center, "0612345678").CallState);
+				Assert.True(center.ConferenceCall(CallTo(center, "0612345678")));
+				WaitUntil(() => center.CurrentActiveCalls == 2, "The conference did not join both calls.");
+				center.HangUpAllCalls();
+				WaitUntil(() => center.CurrentCalls == 0, "The calls were not hung up.");
 			}
 			finally
 			{
@@ -99,22 +158,98 @@ namespace App.PhoneEngine.Tests
 		}
 
 		[Fact]
+		public void Calls_ForwardingIsSetOnThePhoneAndReadBack()
+		{
+			DialCenter center = OpenDialCenter();
+			PhoneDeviceMonitor monitor = PhoneDeviceMonitor.GetInstance(Engine.Phone);
+			try
+			{
+				center.SetCallForwarding(new I.CallForwardingSetting(q.ForwardingReason.CallForwardingOnMsIsBusy, G.ForwardingClass.Voice, true, "+33611111111", 145, 0));
+				WaitUntil(() => monitor.CallForwardingSettingList.Length == 1, "The forwarding was not set.");
+				// What is read back comes from the phone, not from what was set.
+				monitor.ClearCallForwardingSettings();
+				center.GetCallForwarding(q.ForwardingReason.CallForwardingOnMsIsBusy, G.ForwardingClass.Voice);
+				WaitUntil(() => monitor.CallForwardingSettingList.Length == 1, "The forwarding was not read back.");
+				I.CallForwardingSetting read = monitor.CallForwardingSettingList[0];
+				Assert.True(read.GetStatus());
+				Assert.Equal("+33611111111", read.GetNumber());
+			}
+			finally
+			{
+				PhoneDeviceMonitor.ReleaseInstance(ref monitor);
+				DialCenter.Release(ref center);
+			}
+		}
+
+		private static StoredMessage FindMessage(IMailboxNode iFolder, string iText)
+		{
+			foreach (StoredMessage index in iFolder.Indexes)
+			{
+				IDeviceMessage message = iFolder.GetMessage(index.MessageId);
+				if (message != null && !message.IsAck && message.Msg.Text == iText)
+				{
+					return index;
+				}
+			}
+			return null;
+		}
+
+		[Fact]
 		public void Messages_ReceiveFillsTheFoldersFromThePhone()
 		{
 			MessageStore store = Engine.Phone.MsgMgr;
 			store.Receive();
-			IMailboxNode inbox = store.Root.AddChild("@INBOX");
-			List<string> texts = new List<string>();
-			foreach (StoredMessage index in inbox.Indexes)
+			// The SIM's received message goes to the inbox, the phone memory's unsent one to the
+			// drafts (the product reads drafts and sent messages).
+			StoredMessage received = FindMessage(store.Root.AddChild("@INBOX"), "See you at noon.");
+			Assert.NotNull(received);
+			Assert.True(store.IsInSimKeys(received));
+			StoredMessage draft = FindMessage(store.Root.AddChild("@DRAFT"), "Draft: meeting moved to Friday");
+			Assert.NotNull(draft);
+			Assert.True(store.HasPhoneKey(draft));
+		}
+
+		[Fact]
+		public void Messages_SendSmsOfALongTextGoesAsTwoPdus()
+		{
+			MessageStore store = Engine.Phone.MsgMgr;
+			Connections.MessageEnvelope message = new Connections.MessageEnvelope();
+			message.RecipientsText = "+33612345678";
+			message.Msg.Recipients = new string[] { "+33612345678" };
+			message.Msg.Text = new string('a', 150) + " and more than one text message can hold.";
+			int parts = 0;
+			store.ProgressProc = delegate(MessageStore.ProgressAction iAction, int iPos, int iMax, int iTarget, int iUnit, string iInfo, Exception iResult)
 			{
-				IDeviceMessage message = inbox.GetMessage(index.MessageId);
-				if (message != null && !message.IsAck)
+				if (iAction == MessageStore.ProgressAction.Sending)
 				{
-					texts.Add(message.Msg.Text);
+					parts = Math.Max(parts, iMax);
 				}
+			};
+			try
+			{
+				// The phone refuses a submit PDU it cannot decode.
+				store.SendSms(message);
 			}
-			Assert.Contains("See you at noon.", texts);
-			Assert.Contains("Call me back please", texts);
+			finally
+			{
+				store.ProgressProc = null;
+			}
+			Assert.Equal(2, parts);
+		}
+
+		[Fact]
+		public void Messages_DeleteRemovesTheMessageFromThePhone()
+		{
+			MessageStore store = Engine.Phone.MsgMgr;
+			store.Receive();
+			StoredMessage index = FindMessage(store.Root.AddChild("@INBOX"), "Call me back please");
+			Assert.True(store.IsInSimKeys(index));
+			store.DeleteMessage(index);
+			store.SaveIndex();
+			// Read again, the SIM no longer holds it; the computer keeps its copy.
+			store.Receive();
+			Assert.False(store.IsInSimKeys(index));
+			Assert.NotNull(FindMessage(store.Root.AddChild("@INBOX"), "Call me back please"));
 		}
 
 		[Fact]
@@ -130,6 +265,90 @@ namespace App.PhoneEngine.Tests
 			}
 			Assert.Contains("Bob Durand", names);
 			Assert.Contains("Claire Petit", names);
+		}
+
+		private static bool HasContact(ContactsStore iStore, string iName, string iNumber)
+		{
+			foreach (Contact contact in iStore.Contacts)
+			{
+				if (contact.FullName == iName && contact.PrefPhoneNumber == iNumber)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		[Fact]
+		public void Contacts_WrittenToTheSimAreOnThePhoneAndInTheCache()
+		{
+			PhoneBase phone = Engine.Phone;
+			ContactsStore sim = phone.SimContacts;
+			sim.Synchronize();
+			Contact contact = sim.CreateContact();
+			contact.Name = "Denis";
+			contact.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33655555555") };
+			contact.ApplyCapabilities(sim.Caps);
+			sim.SaveContact(contact);
+
+			// Read again from the SIM, then from the cache alone.
+			sim.Synchronize();
+			Assert.True(HasContact(sim, "Denis", "+33655555555"));
+			Assert.True(HasContact(sim, "Alice Martin", "+33612345678"));
+			Assert.True(HasContact(ContactsStore.LoadSimContacts(phone, phone.ActiveSim), "Denis", "+33655555555"));
+		}
+
+		private static Connections.FileFolder Folder(Connections.FileFolder iParent, string iName)
+		{
+			foreach (Connections.FileFolder folder in iParent.Folders)
+			{
+				if (folder.Name == iName)
+				{
+					return folder;
+				}
+			}
+			return null;
+		}
+
+		[Fact]
+		public void Files_AreReadAndAddedOnThePhone()
+		{
+			K.FileSystemAccess files = Engine.Phone.FileSystem;
+			files.Open();
+			try
+			{
+				files.Root.h(true);
+				Connections.FileFolder documents = Folder(files.Root, "Documents");
+				FileEntry readme = Array.Find(documents.Files, x => x.FileName == "readme.txt");
+				readme.Materialize();
+				using (MemoryStream content = new MemoryStream())
+				{
+					readme.WriteTo(content);
+					Assert.Equal("Files kept by the stand-in phone.", System.Text.Encoding.ASCII.GetString(content.ToArray()));
+				}
+				documents.AddFile("notes.txt", new MemoryStream(System.Text.Encoding.ASCII.GetBytes("Written by the engine.")));
+				documents.a();
+			}
+			finally
+			{
+				files.Close();
+			}
+
+			// A fresh view of the phone's files lists the new one.
+			Engine.Phone.ClearFileSystem();
+			files = Engine.Phone.FileSystem;
+			files.Open();
+			try
+			{
+				files.Root.h(true);
+				FileEntry notes = Array.Find(Folder(files.Root, "Documents").Files, x => x.FileName == "notes.txt");
+				Assert.NotNull(notes);
+				Assert.Equal(22, notes.Size);
+			}
+			finally
+			{
+				files.Close();
+			}
 		}
 	}
 }

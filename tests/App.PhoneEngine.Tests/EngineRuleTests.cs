@@ -19,7 +19,8 @@ namespace App.PhoneEngine.Tests
 {
 	/// <summary>
 	/// The rules the jobs rest on, through the engine's own classes and the files they keep:
-	/// preferences, call logs, the message cache, duplicate merging and printing.
+	/// preferences, call logs, the message cache and PDUs, duplicate merging and change tracking,
+	/// skins and printing.
 	/// </summary>
 	[Collection("Engine")]
 	public class EngineRuleTests
@@ -103,7 +104,7 @@ namespace App.PhoneEngine.Tests
 
 		#endregion
 
-		#region Message cache
+		#region Message cache and PDUs
 
 		private static MessageEnvelope Message(string iText)
 		{
@@ -141,9 +142,30 @@ namespace App.PhoneEngine.Tests
 			Assert.False(inbox2.Outgoing);
 		}
 
+		private static int PduCount(string iText, params string[] iRecipients)
+		{
+			MessageEnvelope message = new MessageEnvelope();
+			message.Msg.Recipients = iRecipients;
+			message.Msg.Text = iText;
+			// 1: the phone takes user data headers, so long texts are concatenated parts.
+			return message.Msg.B(1).Count;
+		}
+
+		[Fact]
+		public void Pdus_TextsAreSplitAtTheirAlphabetsLimitForEachRecipient()
+		{
+			// 160 characters of the GSM alphabet fit one message, 70 of UCS2.
+			Assert.Equal(1, PduCount(new string('a', 160), "+33612345678"));
+			Assert.Equal(2, PduCount(new string('a', 161), "+33612345678"));
+			Assert.Equal(1, PduCount(new string('\u0416', 70), "+33612345678"));
+			Assert.Equal(2, PduCount(new string('\u0416', 71), "+33612345678"));
+			// Each recipient gets its own parts.
+			Assert.Equal(4, PduCount(new string('a', 161), "+33612345678", "0140000000"));
+		}
+
 		#endregion
 
-		#region Duplicates
+		#region Duplicates and changes
 
 		[Fact]
 		public void Duplicates_SameNameOrSharedNumberWithConflicts()
@@ -208,6 +230,60 @@ namespace App.PhoneEngine.Tests
 			Assert.Equal("+33612345678", ann.PrefPhoneNumber);
 			Assert.Equal("ann@example.org", ann.PrefEMail);
 			Assert.False(new ContactMerger(reopened).HasDuplicates());
+		}
+
+		[Fact]
+		public void Changes_CommonToBothSidesCancelOut()
+		{
+			Contact before = new Contact();
+			before.Name = "Lee";
+			before.PhoneNumbers = new Contact.ab[] { new Contact.ab(2, "+33612345678") };
+			// On the phone: the number's preferred bit set (not a change) and a number added.
+			Contact phone = new Contact();
+			phone.Name = "Lee";
+			phone.PhoneNumbers = new Contact.ab[] { new Contact.ab(3, "+33612345678"), new Contact.ab(16, "+33699999999") };
+			// On the computer: the same number added, and the name changed.
+			Contact computer = new Contact();
+			computer.Name = "Lee-Smith";
+			computer.PhoneNumbers = new Contact.ab[] { new Contact.ab(2, "+33612345678"), new Contact.ab(16, "+33699999999") };
+
+			ContactChanges onPhone = new ContactChanges(before, phone);
+			ContactChanges onComputer = new ContactChanges(before, computer);
+			Assert.Single(onPhone.Fields);
+			Assert.Equal(ContactChanges.ChangeAction.Created, onPhone.Fields[0].Action);
+			Assert.Equal("+33699999999", onPhone.Fields[0].Value);
+
+			ContactChanges.CancelOutCommon(onPhone, onComputer);
+			Assert.True(onPhone.IsEmpty);
+			Assert.Single(onComputer.Fields);
+			Assert.Equal(ContactChanges.ChangeField.Name, onComputer.Fields[0].Id);
+			Assert.Equal(ContactChanges.ChangeAction.Modified, onComputer.Fields[0].Action);
+		}
+
+		#endregion
+
+		#region Skins
+
+		[Fact]
+		public void Skins_OnlyThoseWithTheirSkinFileAreLoaded()
+		{
+			string folder = Engine.NewFolder("skins");
+			string info = "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<wp2skin><label>Night</label><label_fr>Nuit</label_fr>"
+				+ "<color-table><MenuStripGradientBegin red=\"10\" green=\"20\" blue=\"30\" /></color-table>"
+				+ "<controls-backcolor><default red=\"1\" green=\"2\" blue=\"3\" /><smartsync_panel red=\"4\" green=\"5\" blue=\"6\" /></controls-backcolor></wp2skin>";
+			File.WriteAllText(Path.Combine(folder, "Night.wpskininfo"), info);
+			File.WriteAllText(Path.Combine(folder, "Night.wpskin"), "");
+			// A skin description without its skin file is not offered.
+			File.WriteAllText(Path.Combine(folder, "Day.wpskininfo"), info);
+
+			SkinInfo[] skins = SkinInfo.LoadFromFolder(folder, "fr", "en");
+			Assert.Single(skins);
+			Assert.Equal("Night", skins[0].Name);
+			Assert.Equal("Nuit", skins[0].Label);
+			Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), skins[0].ColorTable.MenuStripGradientBegin.ToArgb());
+			Assert.Equal(Color.FromArgb(4, 5, 6).ToArgb(), skins[0].GetColor("smartsync_panel").ToArgb());
+			// A control without a colour of its own takes the default one.
+			Assert.Equal(Color.FromArgb(1, 2, 3).ToArgb(), skins[0].GetColor("dashboard").ToArgb());
 		}
 
 		#endregion

@@ -54,8 +54,10 @@ namespace App.PhoneEngine.Tests
 			sub.Id = 0;
 			sub.Name = "Tests";
 			sub.StoreDataInApplicationDrive = true;
-			// A product that manages phones (not only data cards).
+			// A product that manages phones (not only data cards), and reads their drafts and sent
+			// messages.
 			sub.Outphone = true;
+			sub.MessagesReadDraftsSent = true;
 			product.SubProducts = new SubProduct[] { sub };
 			CurrentProduct = product;
 			AddProfile(ProductId, 0);

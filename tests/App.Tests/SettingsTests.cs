@@ -310,34 +310,60 @@ namespace App.Tests
 			}
 		}
 
+		/// <summary>
+		/// Turns the SIM's PIN request on or off on the phone's security page, with the PIN iPin.
+		/// </summary>
+		private static void SetPinRequest(PhoneBase iPhone, bool iEnabled, string iPin)
+		{
+			SettingsForm form = OpenSettings(iPhone, SettingsForm.SettingsPage.DeviceSecurity);
+			try
+			{
+				DeviceSecurityPanel page = FindType<DeviceSecurityPanel>(form);
+				TestProgram.Find<RadioButton>(page, iEnabled ? "radioButtonEnable" : "radioButtonDisable").Checked = true;
+				TestProgram.Find<TextBox>(page, "tbPinCode").Text = iPin;
+				System.IO.File.AppendAllText("/tmp/s14diag.txt", "sec vis=" + page.Visible + " tb=" + TestProgram.Find<TextBox>(page, "tbPinCode").Enabled + " bt=" + TestProgram.Find<Button>(page, "btPinSettingsApply").Enabled + " en=" + TestProgram.Find<RadioButton>(page, "radioButtonEnable").Enabled + "\n");
+				TestProgram.Find<Button>(page, "btPinSettingsApply").PerformClick();
+				Assert.Equal(iEnabled, TestProgram.Find<RadioButton>(page, "radioButtonEnable").Checked);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		/// <summary>
+		/// Types the PINs on the PIN page and clicks Change; returns the result shown.
+		/// </summary>
+		private static string ChangePin(PinChangeControl iPage, string iCurrent, string iNew)
+		{
+			TestProgram.Find<TextBox>(iPage, "textBoxCurrentPin").Text = iCurrent;
+			TestProgram.Find<TextBox>(iPage, "textBoxNewPin").Text = iNew;
+			TestProgram.Find<TextBox>(iPage, "textBoxConfirmPin").Text = iNew;
+			TestProgram.Find<Button>(iPage, "buttonChange").PerformClick();
+			return TestProgram.Find<Label>(iPage, "labelResult").Text;
+		}
+
 		[Fact]
 		public void PinChange_ChangesTheStandinSimPin()
 		{
 			PhoneBase phone = TestProgram.Phone;
+			// A SIM changes its PIN only while it asks for it: turned on first on the security page.
+			SetPinRequest(phone, true, "1234");
 			SettingsForm form = OpenSettings(phone, SettingsForm.SettingsPage.SimPinCode);
 			PinChangeControl page = FindType<PinChangeControl>(form);
 			try
 			{
-				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "1234";
-				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "4321";
-				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "4321";
-				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
-				Assert.Equal(Localizer2.GetString("MG_PIN_CHANGED"), TestProgram.Find<Label>(page, "labelResult").Text);
-
+				string r1 = ChangePin(page, "1234", "4321");
+				System.IO.File.AppendAllText("/tmp/s14diag.txt", "r1 " + r1 + "\n");
+				Assert.Equal(Localizer2.GetString("MG_PIN_CHANGED"), r1);
 				// The old PIN is now refused.
-				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "1234";
-				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "1111";
-				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "1111";
-				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
-				Assert.Equal(Localizer2.GetString("LB_BAD_SIM_PIN"), TestProgram.Find<Label>(page, "labelResult").Text);
+				Assert.Equal(Localizer2.GetString("LB_BAD_SIM_PIN"), ChangePin(page, "1234", "1111"));
 			}
 			finally
 			{
-				TestProgram.Find<TextBox>(page, "textBoxCurrentPin").Text = "4321";
-				TestProgram.Find<TextBox>(page, "textBoxNewPin").Text = "1234";
-				TestProgram.Find<TextBox>(page, "textBoxConfirmPin").Text = "1234";
-				TestProgram.Find<Button>(page, "buttonChange").PerformClick();
+				System.IO.File.AppendAllText("/tmp/s14diag.txt", "back " + ChangePin(page, "4321", "1234") + "\n");
 				form.Close();
+				SetPinRequest(phone, false, "1234");
 			}
 		}
 

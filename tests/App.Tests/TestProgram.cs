@@ -8,6 +8,7 @@ using App.CallLists;
 using App.CallLog;
 using App.Gallery;
 using App.Logging;
+using App.Modem;
 using App.Storage;
 using Configuration;
 using ConnectionParameters;
@@ -73,6 +74,8 @@ namespace App.Tests
 			sub.StoreDataInApplicationDrive = true;
 			sub.LocalPhoneBooks = "Vista";
 			sub.SmartSync = true;
+			// A product that manages phones (not only data cards).
+			sub.Outphone = true;
 			product.SubProducts = new SubProduct[] { sub };
 			CurrentProduct = product;
 			AddProfile(ProductId, 0);
@@ -146,6 +149,9 @@ namespace App.Tests
 			TestProduct.Set();
 			SimLockPhone.RegisterHandlers();
 			WirelessManager.InitializeWireless(TestProduct.ProductId, true, null);
+			// The devices known from their caches and the SIM registry, which the connection of a
+			// phone looks its SIM up in.
+			PhoneBase.LoadDevices(false);
 			engineStarted = true;
 		}
 
@@ -162,7 +168,8 @@ namespace App.Tests
 				{
 					foreach (PhoneBase phone in PhoneBase.ConnectedPhones)
 					{
-						if (phone.SerialNumber == StandinSerial)
+						// Connected once a later refresh has raised its Connected event.
+						if (phone.SerialNumber == StandinSerial && phone.IsConnected)
 						{
 							return phone;
 						}

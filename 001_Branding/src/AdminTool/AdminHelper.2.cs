@@ -14,10 +14,19 @@ namespace AdminTool
         /// <summary>
         /// Runs the switch of the command line. The exit code tells the caller how it ended: 0
         /// done, then one code for each outcome that Run throws (a reboot or restart asked for is
-        /// an outcome, not an error). Any other exception ends the process unhandled.
+        /// an outcome, not an error). Any other exception ends the process unhandled. Run may
+        /// leave the dummy form of the installer's or the caller's window running its message
+        /// loop on a foreground thread that nothing closes, so the process ends here.
         /// </summary>
         [STAThread]
         public static int Main(string[] iArgs)
+        {
+            int lExitCode = RunSwitch(iArgs);
+            Environment.Exit(lExitCode);
+            return lExitCode;
+        }
+
+        private static int RunSwitch(string[] iArgs)
         {
             try
             {

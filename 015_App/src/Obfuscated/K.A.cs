@@ -40,11 +40,12 @@ namespace K
         }
 
         /// <summary>
-        /// Releases the file system at the end of its use.
+        /// Releases the file system at the end of its use. Each operation of a 010 file system
+        /// begins and ends its own transaction with the phone (its Unmount and Synchronize), so
+        /// nothing is left open here.
         /// </summary>
         public void B(ChannelHandle iChannel)
         {
-            fileSystem.Unmount(iChannel.Channel);
         }
 
         public int C()

@@ -50,28 +50,12 @@ namespace Phone
         public bool e() { return storage.NeedToLoadMessage; }
 
         /// <summary>
-        /// Deletes a message from the memory (+CPMS then +CMGD of 3GPP TS 27.005).
+        /// Deletes a message read from the memory (+CMGD of 3GPP TS 27.005, through the 010
+        /// storage, which makes its memory the active one first).
         /// </summary>
         public void B(ChannelHandle iChannel, g.Pdu iPdu)
         {
-            App.Contacts.AtChannel at = iChannel.Channel as App.Contacts.AtChannel;
-            if (at == null)
-            {
-                throw new NotSupportedException("Messages are deleted over an AT channel");
-            }
-            lock (at.SyncRoot)
-            {
-                Check(at.SendCommand("AT+CPMS=\"" + memory + "\"", 5000));
-                Check(at.SendCommand("AT+CMGD=" + iPdu.Id, 5000));
-            }
-        }
-
-        private static void Check(string iReply)
-        {
-            if (iReply == null || !iReply.Trim().EndsWith("OK"))
-            {
-                throw new global::J.DriverCommandException("The phone refused the command: " + iReply);
-            }
+            storage.WritePdu(iChannel.Channel, iPdu.Source);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace App.Gallery
             this.defaultImageKey = iImageKey;
             this.ImageKey = iImageKey;
             this.SelectedImageKey = iImageKey;
-            this.Text = this.Localize(iRepository.Name);
+            this.Text = this.Localize(string.IsNullOrEmpty(iRepository.Name) ? "LB_" + iRepository.Kind : iRepository.Name);
             this.Name = iRepository.Id;
             foreach (global::App.CallHistory.Repository child in iRepository.SubRepositories)
             {

@@ -899,7 +899,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The columns of a contact folder, made on first use: index (SIM), full name, number.
+        /// The columns of a contact folder, made on first use: full name and number (each field
+        /// has its fixed place in the row, and the SIM index shares the full name's).
         /// </summary>
         private ArrayList evf(global::App.CallHistory.Repository iFolder)
         {
@@ -910,10 +911,6 @@ namespace App.Gallery
             if (iFolder.ColumnField == null)
             {
                 ArrayList fields = new ArrayList();
-                if (iFolder.Kind == "SIM")
-                {
-                    fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.Index));
-                }
                 fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.FullName));
                 fields.Add(new global::Contacts.ContactField(global::Contacts.ContactListItem.ContactFieldType.Number));
                 iFolder.ColumnField = fields;
@@ -2133,20 +2130,24 @@ namespace App.Gallery
             {
                 this.akq = this.fileSource.CallsHistory;
             }
-            string selected = this.treeViewCalls.SelectedNode != null ? this.treeViewCalls.SelectedNode.Name : "DIALED";
-            this.treeViewCalls.BeginUpdate();
-            this.treeViewCalls.Nodes.Clear();
-            if (this.akq != null)
+            // The lists are put in the tree once for the call log read; choosing one of them
+            // comes back here (RefreshAfterSelection) and only shows its calls.
+            bool built = this.akq != null && this.treeViewCalls.Nodes.Count > 0 && this.treeViewCalls.Nodes[0].Tag == this.akq.DialedCalls;
+            if (!built)
             {
-                this.AddCallList("DIALED", this.akq.DialedCalls);
-                this.AddCallList("RECEIVED", this.akq.ReceivedCalls);
-                this.AddCallList("MISSED", this.akq.MissedCalls);
-            }
-            this.treeViewCalls.EndUpdate();
-            TreeNode[] found = this.treeViewCalls.Nodes.Find(selected, false);
-            if (found.Length > 0)
-            {
-                this.treeViewCalls.SelectedNode = found[0];
+                this.treeViewCalls.BeginUpdate();
+                this.treeViewCalls.Nodes.Clear();
+                if (this.akq != null)
+                {
+                    this.AddCallList("DIALED", this.akq.DialedCalls);
+                    this.AddCallList("RECEIVED", this.akq.ReceivedCalls);
+                    this.AddCallList("MISSED", this.akq.MissedCalls);
+                }
+                this.treeViewCalls.EndUpdate();
+                if (this.treeViewCalls.Nodes.Count > 0)
+                {
+                    this.treeViewCalls.SelectedNode = this.treeViewCalls.Nodes[0];
+                }
             }
             this.e();
         }

@@ -290,19 +290,19 @@ namespace App.Gallery
             // cmd_phonesettings
             // 
             this.cmd_phonesettings.Name = "phonesettings";
-            this.cmd_phonesettings.Text = "_LB_PHONE_SETTINGS...";
+            this.cmd_phonesettings.Text = "_LB_PHONE_SETTINGS";
             this.cmd_phonesettings.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_backup
             // 
             this.cmd_backup.Name = "backup";
-            this.cmd_backup.Text = "_LB_BACKUP...";
+            this.cmd_backup.Text = "_LB_BACKUP";
             this.cmd_backup.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_restore
             // 
             this.cmd_restore.Name = "restore";
-            this.cmd_restore.Text = "_LB_RESTORE...";
+            this.cmd_restore.Text = "_LB_RESTORE";
             this.cmd_restore.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_close
@@ -338,19 +338,19 @@ namespace App.Gallery
             // cmd_newmessage
             // 
             this.cmd_newmessage.Name = "newmessage";
-            this.cmd_newmessage.Text = "_LB_NEW_MESSAGE...";
+            this.cmd_newmessage.Text = "_LB_NEW_MESSAGE";
             this.cmd_newmessage.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_reply
             // 
             this.cmd_reply.Name = "reply";
-            this.cmd_reply.Text = "_LB_REPLY...";
+            this.cmd_reply.Text = "_LB_REPLY";
             this.cmd_reply.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_forward
             // 
             this.cmd_forward.Name = "forward";
-            this.cmd_forward.Text = "_LB_FORWARD...";
+            this.cmd_forward.Text = "_LB_FORWARD";
             this.cmd_forward.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_deletemessage
@@ -380,13 +380,13 @@ namespace App.Gallery
             // cmd_newcontact
             // 
             this.cmd_newcontact.Name = "newcontact";
-            this.cmd_newcontact.Text = "_LB_NEW_CONTACT...";
+            this.cmd_newcontact.Text = "_LB_NEW_CONTACT";
             this.cmd_newcontact.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_editcontact
             // 
             this.cmd_editcontact.Name = "editcontact";
-            this.cmd_editcontact.Text = "_LB_EDIT_CONTACT...";
+            this.cmd_editcontact.Text = "_LB_EDIT_CONTACT";
             this.cmd_editcontact.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_deletecontact
@@ -416,31 +416,31 @@ namespace App.Gallery
             // cmd_importcontacts
             // 
             this.cmd_importcontacts.Name = "importcontacts";
-            this.cmd_importcontacts.Text = "_LB_IMPORT...";
+            this.cmd_importcontacts.Text = "_LB_IMPORT";
             this.cmd_importcontacts.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_exportcontacts
             // 
             this.cmd_exportcontacts.Name = "exportcontacts";
-            this.cmd_exportcontacts.Text = "_LB_EXPORT...";
+            this.cmd_exportcontacts.Text = "_LB_EXPORT";
             this.cmd_exportcontacts.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_printcontacts
             // 
             this.cmd_printcontacts.Name = "printcontacts";
-            this.cmd_printcontacts.Text = "_LB_PRINT...";
+            this.cmd_printcontacts.Text = "_LB_PRINT";
             this.cmd_printcontacts.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_removeduplicates
             // 
             this.cmd_removeduplicates.Name = "removeduplicates";
-            this.cmd_removeduplicates.Text = "_LB_REMOVE_DUPLICATES...";
+            this.cmd_removeduplicates.Text = "_LB_REMOVE_DUPLICATES";
             this.cmd_removeduplicates.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_internationalize
             // 
             this.cmd_internationalize.Name = "internationalize";
-            this.cmd_internationalize.Text = "_LB_INTERNATIONALIZE...";
+            this.cmd_internationalize.Text = "_LB_INTERNATIONALIZE";
             this.cmd_internationalize.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_sendcontactmessage
@@ -464,13 +464,13 @@ namespace App.Gallery
             // cmd_newevent
             // 
             this.cmd_newevent.Name = "newevent";
-            this.cmd_newevent.Text = "_LB_NEW_EVENT...";
+            this.cmd_newevent.Text = "_LB_NEW_EVENT";
             this.cmd_newevent.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_editevent
             // 
             this.cmd_editevent.Name = "editevent";
-            this.cmd_editevent.Text = "_LB_EDIT_EVENT...";
+            this.cmd_editevent.Text = "_LB_EDIT_EVENT";
             this.cmd_editevent.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_deleteevent
@@ -536,13 +536,13 @@ namespace App.Gallery
             // cmd_exportfile
             // 
             this.cmd_exportfile.Name = "exportfile";
-            this.cmd_exportfile.Text = "_LB_EXPORT...";
+            this.cmd_exportfile.Text = "_LB_EXPORT";
             this.cmd_exportfile.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_uploadfile
             // 
             this.cmd_uploadfile.Name = "uploadfile";
-            this.cmd_uploadfile.Text = "_LB_ADD_FILES...";
+            this.cmd_uploadfile.Text = "_LB_ADD_FILES";
             this.cmd_uploadfile.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_copyfile
@@ -560,7 +560,7 @@ namespace App.Gallery
             // cmd_editpicture
             // 
             this.cmd_editpicture.Name = "editpicture";
-            this.cmd_editpicture.Text = "_LB_EDIT_PICTURE...";
+            this.cmd_editpicture.Text = "_LB_EDIT_PICTURE";
             this.cmd_editpicture.Click += new System.EventHandler(this.OnCommandClick);
             // 
             // cmd_synccalls
