@@ -112,7 +112,7 @@ namespace App.PhoneEngine.Tests
 			DialCenter center = OpenDialCenter();
 			try
 			{
-				Assert.True(center.DialNumber("0612345678"));
+				Assert.True(center.DialNumber("0687654321"));
 				WaitUntil(() => center.CurrentActiveCalls == 1 && center.CurrentCalls == 1, "The dialled call did not become active.");
 				center.HangUpAllCalls();
 				WaitUntil(() => center.CurrentCalls == 0, "The call was not hung up.");
@@ -125,7 +125,7 @@ namespace App.PhoneEngine.Tests
 			CallRecord logged = null;
 			foreach (CallRecord call in CallRecordList.Get(Engine.Phone, CallRecordList.CallStorage.AllCalls))
 			{
-				if (call.Number == "0612345678" && call.DateOfCall >= dialled)
+				if (call.Number == "0687654321" && call.DateOfCall >= dialled)
 				{
 					logged = call;
 				}

@@ -59,6 +59,68 @@ namespace App.Tests
 			}
 		}
 
+		/// <summary>
+		/// The text boxes of iParent, in the order they were added.
+		/// </summary>
+		private static TextBox[] TextBoxes(Control iParent)
+		{
+			return iParent.Controls.Cast<Control>().SelectMany(c => c is TextBox ? new[] { (TextBox)c } : TextBoxes(c)).ToArray();
+		}
+
+		private static ListViewItem Row(ListView iList, string iText)
+		{
+			return iList.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == iText);
+		}
+
+		/// <summary>
+		/// The contact editor answered: iName and iNumber typed in its name and first phone box,
+		/// then OK.
+		/// </summary>
+		private static void AnswerEditor(string iName, string iNumber)
+		{
+			TestProgram.Answer<ContactEditorForm>(editor =>
+			{
+				TextBox[] boxes = TextBoxes(editor);
+				boxes[0].Text = iName;
+				boxes[1].Text = iNumber;
+				Shot("/tmp/editor.png"); Console.WriteLine("boxes " + boxes.Length + " ok " + TestProgram.Find<Button>(editor, "buttonOk").Enabled);
+				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
+				Console.WriteLine("result " + editor.DialogResult + " visible " + editor.Visible);
+			});
+		}
+
+		[Fact]
+		public void Contacts_AreListedAddedEditedAndDeleted_OnTheSim()
+		{
+			PhoneForm form = Open("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+
+			AnswerEditor("Denise Roy", "+33655555555");
+			Command(form, "newcontact");
+			TestProgram.PumpUntil(() => Row(list, "Denise Roy") != null, 30, "the new contact is not listed");
+
+			list.SelectedItems.Clear();
+			Row(list, "Denise Roy").Selected = true;
+			AnswerEditor("Denise Roy-Leblanc", "+33655555556");
+			Command(form, "editcontact");
+			TestProgram.PumpUntil(() => Row(list, "Denise Roy-Leblanc") != null, 30, "the edited contact is not listed");
+
+			// The phone keeps what it was given: read again, the SIM gives the edited contact back.
+			Command(form, "synccontacts");
+			TestProgram.Pump(2000);
+			ListViewItem edited = Row(list, "Denise Roy-Leblanc");
+			Assert.NotNull(edited);
+			Assert.Equal("+33655555556", edited.SubItems[1].Text);
+
+			list.SelectedItems.Clear();
+			edited.Selected = true;
+			TestProgram.Answer<Form>(f => { if (f.AcceptButton != null) ((Button)f.AcceptButton).PerformClick(); });
+			Command(form, "deletecontact");
+			TestProgram.PumpUntil(() => Row(list, "Denise Roy-Leblanc") == null, 30, "the contact is not deleted");
+		}
+
 		[Fact]
 		public void Contacts_AreListed_AddedWithTheEditor()
 		{

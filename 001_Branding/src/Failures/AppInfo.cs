@@ -22,9 +22,12 @@ namespace Failures
 
         private static Process callerProcess;
 
+        private static string mainAppPath;
+
         /// <summary>
-        /// The process that started the admin helper; null when it has ended or cannot be found
-        /// (the parent lookup is a Windows call).
+        /// The process that started the admin helper (its parent); null when it cannot be found.
+        /// Its name and executable are read when it is found, as they are not known once it has
+        /// ended.
         /// </summary>
         public static Process CallerProcess
         {
@@ -39,12 +42,20 @@ namespace Failures
                         if (lCallerId != 0 && ProcessInspector.ProcessExists(lCallerId))
                         {
                             callerProcess = Process.GetProcessById(lCallerId);
+                            MainLogger.C(string.Format("Caller process {0} ({1})", callerProcess.ProcessName, lCallerId));
+                            mainAppPath = callerProcess.MainModule.FileName;
                         }
                     }
                     catch (Exception e)
                     {
-                        MainLogger.E("Caller process not found: " + e.Message);
+                        MainLogger.E("Caller process not known: " + e.Message);
                     }
+                }
+                else if (callerProcess != null)
+                {
+                    // Mono goes on finding an ended process by its id (ProcessInspector.ProcessExists)
+                    // while it holds a handle to it that no wait has seen end: this is that wait.
+                    callerProcess.WaitForExit(0);
                 }
                 return callerProcess;
             }
@@ -57,14 +68,7 @@ namespace Failures
         {
             get
             {
-                try
-                {
-                    return CallerProcess != null ? CallerProcess.MainModule.FileName : null;
-                }
-                catch (Exception)
-                {
-                    return null;
-                }
+                return CallerProcess != null ? mainAppPath : null;
             }
         }
 

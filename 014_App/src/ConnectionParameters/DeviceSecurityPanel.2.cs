@@ -1,6 +1,7 @@
 using System;
 using App.CallLists;
 using App.Connectivity;
+using App.Contacts.Phone;
 using App.Localization;
 using App.Logging;
 using k;
@@ -50,12 +51,16 @@ namespace ConnectionParameters
             }
             try
             {
-                this.isSecuredSim = pins.IsPinLocked(handle.Channel);
-                this.isSimLock = !pins.IsPinVerified(handle.Channel);
+                // IsPinLocked reads which PINs the SIM has; IsPinVerified whether it asks for its
+                // PIN; a SIM still waiting for its PIN or PUK can't be changed.
+                bool hasPin = pins.IsPinLocked(handle.Channel);
+                this.isSecuredSim = pins.IsPinVerified(handle.Channel);
+                SimState state = pins.GetPinState(handle.Channel);
+                this.isSimLock = state == SimState.SimPin || state == SimState.SimPuk;
                 this.radioButtonEnable.Checked = this.isSecuredSim;
                 this.radioButtonDisable.Checked = !this.isSecuredSim;
                 this.enableSecuredSim = this.isSecuredSim;
-                this.radioButtonEnable.Enabled = this.radioButtonDisable.Enabled = !this.isSimLock;
+                this.radioButtonEnable.Enabled = this.radioButtonDisable.Enabled = hasPin && !this.isSimLock;
                 UpdatePinTries(P.PinTriesInfo.From(pins.GetPinInfo(handle.Channel)));
             }
             finally

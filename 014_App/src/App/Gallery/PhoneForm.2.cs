@@ -310,6 +310,30 @@ namespace App.Gallery
                 case "editpicture": this.EditSelectedPicture(); break;
                 case "synccalls": this.eum(); break;
                 case "dialcall": this.DialSelectedCall(); break;
+                case "deletecall": this.OnCallItemsClick(this, EventArgs.Empty); break;
+                case "newmessage": this.OnNewMessage(this, EventArgs.Empty); break;
+                case "reply": this.OnReplyClick(this, EventArgs.Empty); break;
+                case "forward": this.OnForwardClick(this, EventArgs.Empty); break;
+                case "deletemessage": this.OnDeleteClick(this, EventArgs.Empty); break;
+                case "showall": this.OnShowAllMessages(this, EventArgs.Empty); break;
+                case "showunread": this.OnShowUnreadMessages(this, EventArgs.Empty); break;
+                case "editcontact": this.U(this, EventArgs.Empty); break;
+                case "deletecontact": this.OnDeleteContacts(this, EventArgs.Empty); break;
+                case "cutcontact": this.OnCutContacts(this, EventArgs.Empty); break;
+                case "copycontact": this.OnCopyContacts(this, EventArgs.Empty); break;
+                case "pastecontact": this.OnPasteContacts(this, EventArgs.Empty); break;
+                case "internationalize": this.OnOpenSettings(this, EventArgs.Empty); break;
+                case "sendcontactmessage": this.OnSendContactMessage(this, EventArgs.Empty); break;
+                case "showdialer": this.OnShowPhoneBookClick(this, EventArgs.Empty); break;
+                case "editevent": this.OnEditEvent(this, EventArgs.Empty); break;
+                case "cutevent": this.OnCutEvents(this, EventArgs.Empty); break;
+                case "copyevent": this.OnCopyEvents(this, EventArgs.Empty); break;
+                case "pasteevent": this.OnPasteEvents(this, EventArgs.Empty); break;
+                case "download": this.OnDownloadSelected(this, EventArgs.Empty); break;
+                case "openfile": this.OnFileOpen(this, EventArgs.Empty); break;
+                case "renamefile": this.BeginRename(this, EventArgs.Empty); break;
+                case "copyfile": this.OnCopyFiles(this, EventArgs.Empty); break;
+                case "pastefile": this.OnPasteFiles(this, EventArgs.Empty); break;
                 default: this.b(iName); break;
             }
         }
