@@ -73,6 +73,8 @@ static void allocate(phone *ph)
 		if (ph->sms[m].slots == NULL)
 			ph->sms[m].slots = calloc((size_t)ph->sms[m].size, sizeof(sms_slot));
 	}
+	if (ph->calendar == NULL && ph->calendar_size > 0)
+		ph->calendar = calloc((size_t)ph->calendar_size, sizeof(cal_entry));
 }
 
 static int memory_of(const char *name)
@@ -151,6 +153,15 @@ static void add_sms(phone *ph, char *value)
 		slot->stat = stat;
 		slot->pdu_len = len;
 	}
+}
+
+static void add_calendar(phone *ph, char *value)
+{
+	char *f[5];
+	if (split(value, f, 5) < 5)
+		return;
+	allocate(ph);
+	cal_set(ph, atoi(trim(f[0])), trim(f[4]), trim(f[1]), atoi(trim(f[2])), atoi(trim(f[3])));
 }
 
 static void add_file(phone *ph, char *value, int is_dir)
@@ -246,6 +257,10 @@ static void set_key(phone *ph, const char *key, char *value)
 		add_phonebook(ph, value);
 	else if (strcmp(key, "sms") == 0)
 		add_sms(ph, value);
+	else if (strcmp(key, "calendar_size") == 0)
+		ph->calendar_size = atoi(value);
+	else if (strcmp(key, "calendar") == 0)
+		add_calendar(ph, value);
 	else if (strcmp(key, "folder") == 0)
 		add_file(ph, value, 1);
 	else if (strcmp(key, "file") == 0)

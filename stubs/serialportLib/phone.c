@@ -1,7 +1,8 @@
 /*
  * Stand-in phone, AT side: a small simulated GSM phone that answers, over the serial channel the
  * product's code opens through serialportLib, the AT commands that code sends (identity, SIM PIN,
- * phonebook, SMS, calls, signal, battery, operator, clock, and +CPROT to switch to OBEX). It
+ * phonebook, SMS, calls, signal, battery, operator, clock, the organiser of a phone that has one,
+ * and +CPROT to switch to OBEX), and rings when the stand-in network calls it. It
  * follows 3GPP TS 27.007 / 27.005 and V.250 for what it answers; anything else gets ERROR.
  */
 #define _GNU_SOURCE
@@ -1293,6 +1294,55 @@ static int cmd_dial(session *s, command *c, const char *text)
 	return RES_CME;
 }
 
+/* The network calls the phone: the call comes in, or waits beside the calls in progress. */
+int phone_incoming_call(phone *ph, const char *number)
+{
+	int busy = 0;
+	if (!valid_number(number) || sim_error(ph) != 0 || ph->cops_mode == 2)
+		return 0;
+	for (int i = 0; i < MAX_CALLS; i++)
+	{
+		/* one caller at a time gets through; another hears busy */
+		if (ph->calls[i].used && (ph->calls[i].stat == 4 || ph->calls[i].stat == 5))
+			return 0;
+		busy |= ph->calls[i].used;
+	}
+	for (int i = 0; i < MAX_CALLS; i++)
+	{
+		if (!ph->calls[i].used)
+		{
+			ph->calls[i].used = 1;
+			ph->calls[i].dir = 1;
+			ph->calls[i].stat = busy ? 5 : 4;
+			snprintf(ph->calls[i].number, sizeof(ph->calls[i].number), "%s", number);
+			ph->calls[i].type = number[0] == '+' ? 145 : 129;
+			return 1;
+		}
+	}
+	return 0;
+}
+
+/* RING on a port in command mode, while a call comes in */
+void phone_ring(session *s)
+{
+	if (s->mode == MODE_AT)
+		reply_result(s, 2);
+}
+
+/* ATA: the incoming call becomes active */
+static int answer_call(phone *ph)
+{
+	for (int i = 0; i < MAX_CALLS; i++)
+	{
+		if (ph->calls[i].used && ph->calls[i].stat == 4)
+		{
+			ph->calls[i].stat = 0;
+			return 1;
+		}
+	}
+	return 0;
+}
+
 static int cmd_clcc(session *s, command *c)
 {
 	if (c->type == 't')
@@ -1327,10 +1377,12 @@ static int cmd_chld(session *s, command *c)
 		c->error = 3;
 		return RES_CME;
 	}
+	/* a waiting call is "the other call" of CHLD=1 and 2, and what CHLD=0 turns away */
+	int waiting = active_calls(ph, 5) > 0;
 	switch (action)
 	{
 		case 0:
-			release_calls(ph, 1);
+			release_calls(ph, waiting ? 5 : 1);
 			break;
 		case 1:
 			if (id != 0)
@@ -1338,7 +1390,7 @@ static int cmd_chld(session *s, command *c)
 			else
 			{
 				release_calls(ph, 0);
-				set_calls(ph, 1, 0);
+				set_calls(ph, waiting ? 5 : 1, 0);
 			}
 			break;
 		case 2:
@@ -1346,6 +1398,11 @@ static int cmd_chld(session *s, command *c)
 			{
 				set_calls(ph, 0, 1);
 				ph->calls[id - 1].stat = 0;
+			}
+			else if (waiting)
+			{
+				set_calls(ph, 0, 1);
+				set_calls(ph, 5, 0);
 			}
 			else
 			{
@@ -1654,6 +1711,173 @@ static int cmd_cprot(session *s, command *c)
 }
 
 /* ------------------------------------------------------------------------------------------ */
+/* Organiser (AT+MDBL, AT+MDBR, AT+MDBW, AT+MDBWE) */
+
+/* "HH:mm" */
+static int valid_time(const char *t)
+{
+	return strlen(t) == 5 && isdigit((unsigned char)t[0]) && isdigit((unsigned char)t[1]) && t[2] == ':' &&
+		isdigit((unsigned char)t[3]) && isdigit((unsigned char)t[4]) && atoi(t) < 24 && atoi(t + 3) < 60;
+}
+
+/* "MM-dd-yyyy" */
+static int valid_date(const char *d)
+{
+	if (strlen(d) != 10 || d[2] != '-' || d[5] != '-')
+		return 0;
+	for (int i = 0; i < 10; i++)
+	{
+		if (i != 2 && i != 5 && !isdigit((unsigned char)d[i]))
+			return 0;
+	}
+	int month = atoi(d);
+	int day = atoi(d + 3);
+	return month >= 1 && month <= 12 && day >= 1 && day <= 31;
+}
+
+static int cal_used(phone *ph)
+{
+	int n = 0;
+	for (int i = 0; i < ph->calendar_size; i++)
+		n += ph->calendar[i].used;
+	return n;
+}
+
+/* First contents: date_time is "MM-dd-yyyy HH:mm"; returns 0 when a value does not fit. */
+int cal_set(phone *ph, int index, const char *title, const char *date_time, int duration, int repeat)
+{
+	if (index < 0 || index >= ph->calendar_size || strlen(date_time) != 16 || utf8_length(title) > CAL_TITLE_LEN)
+		return 0;
+	cal_entry e = { 0 };
+	e.used = 1;
+	e.timed = 1;
+	snprintf(e.title, sizeof(e.title), "%s", title);
+	snprintf(e.start_date, sizeof(e.start_date), "%.10s", date_time);
+	snprintf(e.start_time, sizeof(e.start_time), "%.5s", date_time + 11);
+	snprintf(e.alarm_time, sizeof(e.alarm_time), "00:00");
+	snprintf(e.alarm_date, sizeof(e.alarm_date), "00-00-2000");
+	e.duration = duration;
+	e.repeat = repeat;
+	if (!valid_date(e.start_date) || !valid_time(e.start_time) || duration < 0 || repeat < 0 || repeat > 6)
+		return 0;
+	ph->calendar[index] = e;
+	return 1;
+}
+
+/* AT+MDBL=<0|1>: the organiser is locked while the computer reads or writes it */
+static int cmd_mdbl(session *s, command *c)
+{
+	int v = arg_int(c, 0, -1);
+	if (c->type != 's' || v < 0 || v > 1)
+		return RES_ERROR;
+	s->ph->calendar_locked = v;
+	return RES_OK;
+}
+
+/* AT+MDBR=? gives slots, used, title length (and no exceptions); AT+MDBR=<first>,<last> lists them */
+static int cmd_mdbr(session *s, command *c)
+{
+	phone *ph = s->ph;
+	if (c->type == 't')
+	{
+		reply_info(s, "+MDBR: %d,%d,%d,0,0", ph->calendar_size, cal_used(ph), CAL_TITLE_LEN);
+		return RES_OK;
+	}
+	if (c->type != 's')
+		return RES_ERROR;
+	int first = arg_int(c, 0, -1);
+	int last = arg_int(c, 1, first);
+	if (first < 0 || last < first || last >= ph->calendar_size)
+	{
+		c->error = 21;
+		return RES_CME;
+	}
+	for (int i = first; i <= last; i++)
+	{
+		cal_entry *e = &ph->calendar[i];
+		if (!e->used)
+			continue;
+		buffer title = { 0 };
+		te_encode(s, e->title, &title);
+		buffer line = { 0 };
+		if (s->port->at.verbose)
+			buf_puts(&line, "\r\n");
+		buf_printf(&line, "+MDBR: %d,\"", i);
+		buf_put(&line, title.data, title.len);
+		buf_printf(&line, "\",%d,%d,\"%s\",\"%s\",%d,\"%s\",\"%s\",%d\r\n", e->timed, e->alarm, e->start_time,
+			e->start_date, e->duration, e->alarm_time, e->alarm_date, e->repeat);
+		buf_put(&s->out, line.data, line.len);
+		buf_free(&line);
+		buf_free(&title);
+	}
+	return RES_OK;
+}
+
+/* AT+MDBW=<index>,"title",<timed>,<alarm>,"HH:mm","MM-dd-yyyy",<minutes>,"HH:mm","MM-dd-yyyy",<repeat> */
+static int cmd_mdbw(session *s, command *c)
+{
+	phone *ph = s->ph;
+	if (c->type != 's' || c->a.count != 10)
+		return RES_ERROR;
+	int index = arg_int(c, 0, -1);
+	if (index < 0 || index >= ph->calendar_size)
+	{
+		c->error = 21;
+		return RES_CME;
+	}
+	cal_entry e = { 0 };
+	e.used = 1;
+	e.timed = arg_int(c, 2, -1);
+	e.alarm = arg_int(c, 3, -1);
+	e.duration = arg_int(c, 6, -1);
+	e.repeat = arg_int(c, 9, -1);
+	snprintf(e.start_time, sizeof(e.start_time), "%s", c->a.value[4]);
+	snprintf(e.start_date, sizeof(e.start_date), "%s", c->a.value[5]);
+	snprintf(e.alarm_time, sizeof(e.alarm_time), "%s", c->a.value[7]);
+	snprintf(e.alarm_date, sizeof(e.alarm_date), "%s", c->a.value[8]);
+	if (e.timed < 0 || e.timed > 1 || e.alarm < 0 || e.alarm > 1 || e.duration < 0 || e.repeat < 0 || e.repeat > 6 ||
+		strlen(c->a.value[4]) != 5 || !valid_time(e.start_time) || strlen(c->a.value[5]) != 10 || !valid_date(e.start_date) ||
+		(e.alarm && (!valid_time(e.alarm_time) || !valid_date(e.alarm_date))))
+	{
+		return RES_ERROR;
+	}
+	buffer title = { 0 };
+	buf_puts(&title, "");
+	if (!te_decode(s, c->a.value[1], strlen(c->a.value[1]), &title))
+	{
+		buf_free(&title);
+		return RES_ERROR;
+	}
+	if (utf8_length((const char *)title.data) > CAL_TITLE_LEN)
+	{
+		buf_free(&title);
+		c->error = 24;
+		return RES_CME;
+	}
+	snprintf(e.title, sizeof(e.title), "%s", (const char *)title.data);
+	buf_free(&title);
+	ph->calendar[index] = e;
+	return RES_OK;
+}
+
+/* AT+MDBWE=<index>,0,0 empties a slot */
+static int cmd_mdbwe(session *s, command *c)
+{
+	phone *ph = s->ph;
+	if (c->type != 's')
+		return RES_ERROR;
+	int index = arg_int(c, 0, -1);
+	if (index < 0 || index >= ph->calendar_size)
+	{
+		c->error = 21;
+		return RES_CME;
+	}
+	memset(&ph->calendar[index], 0, sizeof(cal_entry));
+	return RES_OK;
+}
+
+
+/* ------------------------------------------------------------------------------------------ */
 /* Command line */
 
 static int run_extended(session *s, command *c)
@@ -1760,6 +1984,11 @@ static int run_extended(session *s, command *c)
 	if (strcmp(n, "CREG") == 0) return cmd_creg(s, c);
 	if (strcmp(n, "CCLK") == 0) return cmd_cclk(s, c);
 	if (strcmp(n, "CPROT") == 0) return cmd_cprot(s, c);
+	if (strncmp(n, "MDB", 3) == 0 && ph->calendar_size == 0) return RES_ERROR;
+	if (strcmp(n, "MDBL") == 0) return cmd_mdbl(s, c);
+	if (strcmp(n, "MDBR") == 0) return cmd_mdbr(s, c);
+	if (strcmp(n, "MDBW") == 0) return cmd_mdbw(s, c);
+	if (strcmp(n, "MDBWE") == 0) return cmd_mdbwe(s, c);
 	return RES_ERROR;
 }
 
@@ -1879,8 +2108,11 @@ static void run_line(session *s, const char *line)
 			case 'X': if (v > 4) result = RES_ERROR; break;
 			case 'H': release_calls(s->ph, -1); break;
 			case 'A':
-				reply_result(s, 3);
-				result = RES_DONE;
+				if (!answer_call(s->ph))
+				{
+					reply_result(s, 3);
+					result = RES_DONE;
+				}
 				break;
 			default: result = RES_ERROR; break;
 		}

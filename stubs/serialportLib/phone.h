@@ -18,6 +18,7 @@
 #define SMS_PDU_MAX      200
 #define PB_NUMBER_LEN    40
 #define PB_NAME_LEN      60
+#define CAL_TITLE_LEN    30
 
 /* DeviceCatalog.TransportKind, ProtocolKind and PortCapabilities values */
 enum { TRANSPORT_SERIAL = 1, TRANSPORT_USB = 2, TRANSPORT_RAW = 8, TRANSPORT_BTSOCKET = 9 };
@@ -112,10 +113,25 @@ typedef struct call
 {
 	int used;
 	int dir;            /* 0 outgoing, 1 incoming */
-	int stat;           /* 0 active, 1 held */
+	int stat;           /* +CLCC: 0 active, 1 held, 4 incoming, 5 waiting */
 	char number[PB_NUMBER_LEN + 1];
 	int type;
 } call;
+
+/* An organiser entry (AT+MDBR / AT+MDBW): times and dates as the commands write them */
+typedef struct cal_entry
+{
+	int used;
+	char title[CAL_TITLE_LEN * 4 + 1];  /* UTF-8 */
+	int timed;
+	int alarm;
+	char start_time[6];     /* HH:mm */
+	char start_date[11];    /* MM-dd-yyyy */
+	int duration;           /* minutes */
+	char alarm_time[6];
+	char alarm_date[11];
+	int repeat;             /* 0 none, 1 daily, 2 weekly, 3 monthly, 4 monthly by day, 5-6 yearly */
+} cal_entry;
 
 typedef struct forwarding
 {
@@ -191,6 +207,10 @@ typedef struct phone
 	int clvl;
 	int cmut;
 
+	cal_entry *calendar;  /* organiser slots 0..calendar_size-1 */
+	int calendar_size;
+	int calendar_locked;  /* AT+MDBL=1: the phone's own organiser keeps off the entries */
+
 	int cc;             /* IrMC change counter of the phone memory */
 	change *changes;
 	int change_count;
@@ -230,6 +250,9 @@ void phone_log(int severity, const char *format, ...);
 /* phone.c */
 void phone_input(session *s, const unsigned char *data, size_t len);
 void phone_session_closed(session *s);
+int phone_incoming_call(phone *ph, const char *number);
+void phone_ring(session *s);
+int cal_set(phone *ph, int index, const char *title, const char *date_time, int duration, int repeat);
 void pb_changed(phone *ph, int luid, char kind);
 int pb_set(phone *ph, pb_memory *mem, int index, const char *number, int type, const char *name);
 void pb_clear(phone *ph, pb_memory *mem, int index);

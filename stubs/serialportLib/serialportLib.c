@@ -842,3 +842,34 @@ EXPORT unsigned int CalculateCrc32(const unsigned char *buffer, int len, unsigne
 	}
 	return crc ^ 0xFFFFFFFFu;
 }
+
+/* ------------------------------------------------------------------------------------------ */
+/* The stand-in network (no serialportLib.dll function) */
+
+/*
+ * The network calls the stand-in phone with this IMEI from the given number, as a caller would:
+ * the call comes in (+CLCC stat 4, or 5 waiting beside a call in progress) and the phone's ports
+ * in AT command mode hear RING. Nothing in the product sends this; a test calls it through its
+ * own DllImport. Returns 1 when the phone rings, 0 when it cannot take the call (no such phone,
+ * SIM locked, no network, or a caller already coming in).
+ */
+EXPORT int StandinNetwork_Call(long long imei, const char *number)
+{
+	pthread_mutex_lock(&lock);
+	ensure_loaded();
+	phone *ph = find_phone(imei);
+	int ringing = ph != NULL && number != NULL && phone_incoming_call(ph, number);
+	for (int i = 0; ringing && i < MAX_SESSIONS; i++)
+	{
+		open_port *o = open_ports[i];
+		if (o != NULL && o->s.ph == ph && o->s.port->protocol == PROTOCOL_AT)
+		{
+			phone_ring(&o->s);
+			if (o->s.out.len > 0)
+				pthread_cond_broadcast(&o->readable);
+		}
+	}
+	pthread_mutex_unlock(&lock);
+	phone_log(3, "StandinNetwork_Call(%lld, %s) = %d", imei, number != NULL ? number : "", ringing);
+	return ringing;
+}

@@ -10,8 +10,7 @@ namespace AdminHelper.Tests
 {
     /// <summary>
     /// Each switch's job, run as the installer and the main program start the admin helper
-    /// (as root, so the admin-rights check passes; -silent where the job would open a message
-    /// box).
+    /// (as an administrator; -silent where the job would open a message box).
     /// </summary>
     public class AdminHelperJobsTests : AdminHelperRun
     {
@@ -24,7 +23,10 @@ namespace AdminHelper.Tests
         public override void Dispose()
         {
             base.Dispose();
-            Registry.LocalMachine.DeleteSubKeyTree(DirectSyncKey, false);
+            if (IsRoot)
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(DirectSyncKey, false);
+            }
             File.Delete(Path.Combine(DriversFolder, "switch-test.drv"));
         }
 
@@ -69,6 +71,7 @@ namespace AdminHelper.Tests
         [Fact]
         public void TcpIpRestoreLastBackupWritesTheBackedUpValues()
         {
+            RequireRoot();
             string backupFolder = Path.Combine(Folder, "tcpip-backup");
             Directory.CreateDirectory(backupFolder);
             try
@@ -100,6 +103,7 @@ namespace AdminHelper.Tests
         [Fact]
         public void InstallDirectSyncRunsTheSetupOfThePackageInTheUsersLanguage()
         {
+            RequireRoot();
             Result run = RunWithProduct("-installdirectsync", "-silent");
 
             Assert.True(run.ExitCode == 0, run.ToString());
@@ -113,6 +117,7 @@ namespace AdminHelper.Tests
         [Fact]
         public void UpdateDirectSyncRemovesAnOldVersionBeforeInstalling()
         {
+            RequireRoot();
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(DirectSyncKey))
             {
                 key.SetValue("DisplayVersion", "2.2.0");
@@ -156,23 +161,61 @@ namespace AdminHelper.Tests
         }
 
         [Fact]
-        public void InstallModemHandsTheModemOfTheSpeedToTapiOnThePort()
+        public void InstallModemInstallsTheModemOfTheSpeedFromTheInfOnThePort()
         {
             Result run = RunLogged("-installmodem", "-port", "3");
 
-            // 010's TAPI stand-in refuses to install a modem class device outside Windows.
-            Assert.True(run.ExitCode == 5, run.ToString());
-            Assert.Contains("Installing the modem Quasato Mobile 115200 on COM3 needs the Windows setup API.", run.Output);
+            Assert.True(run.ExitCode == 0, run.ToString());
+            Assert.Matches(@"Modem Quasato Mobile 115200 installed on COM3 from \S+Tapi.QUASATO\.inf\.", run.Output);
         }
 
         [Fact]
-        public void RestartWpxtRestartsTheServiceAndHasNoCallerToStartAgain()
+        public void SetExtraInitCmdsWritesTheUserInitOfTheLineInEveryControlSet()
         {
-            Result run = RunLogged("-restartwpxt");
+            RequireRoot();
+            string driverKey = @"SYSTEM\{0}\Control\Class\{{4D36E96D-E325-11CE-BFC1-08002BE10318}}\0099";
+            string[] controlSets = { "ControlSet901", "ControlSet902" };
+            try
+            {
+                foreach (string controlSet in controlSets)
+                {
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(string.Format(driverKey, controlSet)))
+                    {
+                        key.SetValue("UserInit", "");
+                    }
+                }
+
+                Result run = Run("-setextrainitcmds", "AT+CGQREQ=1", "Quasato Mobile 115200", string.Format(driverKey, "CurrentControlSet"));
+
+                Assert.True(run.ExitCode == 0, run.ToString());
+                foreach (string controlSet in controlSets)
+                {
+                    using (RegistryKey key = Registry.LocalMachine.OpenSubKey(string.Format(driverKey, controlSet)))
+                    {
+                        Assert.Equal("AT+CGQREQ=1", key.GetValue("UserInit"));
+                    }
+                }
+            }
+            finally
+            {
+                foreach (string controlSet in controlSets)
+                {
+                    Registry.LocalMachine.DeleteSubKeyTree(@"SYSTEM\" + controlSet, false);
+                }
+            }
+        }
+
+        [Fact]
+        public void RestartWpxtWaitsForTheCallerThenRestartsTheServiceAndStartsTheCallerAgain()
+        {
+            Result run = RunFromCaller("-restartwpxt");
 
             Assert.True(run.ExitCode == 0, run.ToString());
-            Assert.Contains("Restart WPXT Service.", run.Output);
-            Assert.Contains("[Wireless] ERROR Cannot start process because a file name has not been provided.", run.Output);
+            int ended = Regex.Match(run.Output, @"Process \S+ terminated\.").Index;
+            int restarted = run.Output.IndexOf("Restart WPXT Service.");
+            int launched = run.Output.IndexOf("Launch /");
+            Assert.True(0 < ended && ended < restarted && restarted < launched, run.ToString());
+            Assert.DoesNotContain("ERROR", run.Output);
         }
 
         [Fact]
@@ -185,24 +228,49 @@ namespace AdminHelper.Tests
         }
 
         [Fact]
-        public void LiveUpdateAndCancelPendingUpdatesStopAtThePlatformCheck()
+        public void LiveUpdateDownloadsAndActivatesTheUpdateOfTheTestServer()
         {
-            Result live = RunWithProduct("-liveupdate");
-            Result cancel = RunWithProduct("-cancelpendingupdates");
+            RequireRoot();
+            string updated = Path.Combine(Folder, "liveupdate-test.txt");
+            using (UpdateServer server = new UpdateServer("liveupdate-test.txt", "updated by live update"))
+            {
+                try
+                {
+                    // The product's test mode, on the test server: HKLM\SOFTWARE\QUASATO
+                    // LiveUpdateTest=1 and <product>_LUTestUri.
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\QUASATO"))
+                    {
+                        key.SetValue("LiveUpdateTest", 1, RegistryValueKind.DWord);
+                        key.SetValue("AdminHelperTests_LUTestUri", server.ManifestsUri);
+                    }
 
-            Assert.True(live.ExitCode == 0, live.ToString());
-            Assert.True(cancel.ExitCode == 0, cancel.ToString());
-            Assert.DoesNotContain(">>> LiveUpdate", live.Output);
-            Assert.DoesNotContain(">>> CancelPendingUpdates", cancel.Output);
+                    Result run = RunWithProduct("-liveupdate");
+
+                    Assert.True(run.ExitCode == 0, run.ToString());
+                    Assert.Equal("updated by live update", File.ReadAllText(updated));
+                    Assert.Contains("<<< LiveUpdate", run.Output);
+                }
+                finally
+                {
+                    using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\QUASATO"))
+                    {
+                        key.DeleteValue("LiveUpdateTest", false);
+                        key.DeleteValue("AdminHelperTests_LUTestUri", false);
+                    }
+                    File.Delete(updated);
+                    server.DeleteDownloads();
+                }
+            }
         }
 
         [Fact]
-        public void FinalizeDriverInstallationNeedsTheCallerProcess()
+        public void FinalizeDriverInstallationInstallsTheDriversForTheCaller()
         {
-            Result run = Run("-finalizedriverinstallation");
+            Result run = RunFromCaller("-finalizedriverinstallation");
 
-            Assert.NotEqual(0, run.ExitCode);
-            Assert.Contains("NullReferenceException", run.Error);
+            Assert.True(run.ExitCode == 0, run.ToString());
+            Assert.Matches(@"Caller process \S+ \(\d+\)", run.Output);
+            Assert.Contains("Driver installation finalized", run.Output);
         }
     }
 }

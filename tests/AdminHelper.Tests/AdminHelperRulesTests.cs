@@ -56,8 +56,20 @@ namespace AdminHelper.Tests
             Assert.Equal(RestartRequest, install.ExitCode);
             Assert.True(File.Exists(RebootFile));
 
-            Result finalize = Run("-install", "-finalizedriverinstallation");
-            Assert.Contains("NullReferenceException", finalize.Error);
+            Result finalize = RunLogged("-install", "-finalizedriverinstallation");
+            Assert.Contains("Driver installation finalized", finalize.Output);
+            Assert.DoesNotContain(">>> Install", finalize.Output);
+        }
+
+        [Fact]
+        public void LiveUpdateRunsOnlyForAProductWithLiveUpdate()
+        {
+            Assert.DoesNotContain(">>> CancelPendingUpdates", RunLogged("-cancelpendingupdates").Output);
+
+            Result cancel = RunWithProduct("-cancelpendingupdates");
+
+            Assert.True(cancel.ExitCode == 0, cancel.ToString());
+            Assert.Contains("<<< CancelPendingUpdates", cancel.Output);
         }
 
         [Fact]
@@ -107,14 +119,7 @@ namespace AdminHelper.Tests
         [Fact]
         public void OnlyAnAdministratorGetsPastTheRightsCheck()
         {
-            System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("runuser");
-            info.Arguments = "-u nobody -- env MONO_IOMAP=all xvfb-run -a mono \"" + Path.Combine(Folder, "AdminHelper.exe") + "\" -tcpipoptimise restoreosdefaultsettings -silent";
-            info.UseShellExecute = false;
-            using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(info))
-            {
-                Assert.True(process.WaitForExit(120000));
-                Assert.Equal(AccessDenied, process.ExitCode);
-            }
+            Assert.Equal(AccessDenied, RunAsUser("-tcpipoptimise", "restoreosdefaultsettings", "-silent"));
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Microsoft.Win32;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,7 +14,10 @@ namespace AdminHelper.Tests
     /// <summary>
     /// Starts the admin helper as its callers do, in a process of its own from the test folder
     /// (where its Text, Art, Skins, Tapi and DirectSync folders are), and removes the marker
-    /// files that a run leaves beside it.
+    /// files that a run leaves beside it. The helper runs as an administrator, as its callers
+    /// start it: its rights check (PlatformInfo.HasAdministrationPrivileges) passes for root
+    /// under Mono, so it runs as root, directly when the tests do, else through password-less
+    /// sudo.
     /// </summary>
     public abstract class AdminHelperRun : IDisposable
     {
@@ -25,6 +32,10 @@ namespace AdminHelper.Tests
 
         public static readonly string RebootFile = Path.Combine(Folder, "reboot");
 
+        protected static readonly bool IsRoot = Environment.UserName == "root";
+
+        private static readonly string NotAdministrator = "The admin helper runs as an administrator (root under Mono, for its rights check); the tests run as " + Environment.UserName + " and sudo cannot start it as root: run them as root or with password-less sudo.\n";
+
         protected AdminHelperRun()
         {
             Dispose();
@@ -34,7 +45,18 @@ namespace AdminHelper.Tests
         {
             File.Delete(InstallFile);
             File.Delete(RebootFile);
-            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\" + Launcher.InternalPath, false);
+            if (IsRoot)
+            {
+                Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\" + Launcher.InternalPath, false);
+            }
+        }
+
+        /// <summary>
+        /// For a test that writes HKLM itself: Mono's machine registry is written by root only.
+        /// </summary>
+        protected static void RequireRoot()
+        {
+            Assert.True(IsRoot, "This test prepares HKLM, Mono's machine registry, which only root writes: run the tests as root.");
         }
 
         public class Result
@@ -76,32 +98,128 @@ namespace AdminHelper.Tests
             return Start(LauncherPath, all);
         }
 
-        private static Result Start(string exe, string[] args)
+        /// <summary>
+        /// As RunLogged, started by a caller that the test owns (a shell), as the main program
+        /// starts the helper: the caller ends once the helper has found it, as the main program
+        /// does when it asks the helper to restart it. The exit code is the one the launcher
+        /// prints, the caller having ended first.
+        /// </summary>
+        protected static Result RunFromCaller(params string[] args)
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono");
-            info.Arguments = "\"" + exe + "\"";
+            Result result = Start("sh", "-c 'mono " + Quoted(LauncherPath, args) + " & read line'", "Handle of Caller Process found");
+            Match exit = Regex.Match(result.Output, Regex.Escape(Launcher.ExitLine) + @"(\d+)");
+            result.ExitCode = exit.Success ? Int32.Parse(exit.Groups[1].Value) : -1;
+            return result;
+        }
+
+        /// <summary>
+        /// AdminHelper.exe run by a user who is not an administrator: nobody when the tests run as
+        /// root, else the tests' own user.
+        /// </summary>
+        protected static int RunAsUser(params string[] args)
+        {
+            string line = Quoted(Path.Combine(Folder, "AdminHelper.exe"), args);
+            ProcessStartInfo info = IsRoot ? new ProcessStartInfo("runuser", "-u nobody -- env MONO_IOMAP=all xvfb-run -a mono " + line) : new ProcessStartInfo("mono", line);
+            info.UseShellExecute = false;
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(info))
+            {
+                Assert.True(process.WaitForExit(120000));
+                return process.ExitCode;
+            }
+        }
+
+        private static string Quoted(string exe, string[] args)
+        {
+            StringBuilder line = new StringBuilder("\"" + exe + "\"");
             foreach (string arg in args)
             {
-                info.Arguments += " \"" + arg + "\"";
+                line.Append(" \"" + arg + "\"");
+            }
+            return line.ToString();
+        }
+
+        private static Result Start(string exe, string[] args)
+        {
+            return Start("mono", Quoted(exe, args), null);
+        }
+
+        /// <summary>
+        /// Runs a program as root from the test folder until its output ends; once a line holds
+        /// release, a line is written to its standard input.
+        /// </summary>
+        private static Result Start(string program, string arguments, string release)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(program, arguments);
+            if (!IsRoot)
+            {
+                info.FileName = "sudo";
+                info.Arguments = "-n env MONO_IOMAP=all DISPLAY=" + Environment.GetEnvironmentVariable("DISPLAY") + " XAUTHORITY=" + Environment.GetEnvironmentVariable("XAUTHORITY") + " " + program + " " + arguments;
             }
             info.UseShellExecute = false;
+            info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
             info.RedirectStandardError = true;
             info.WorkingDirectory = Folder;
             info.EnvironmentVariables["MONO_IOMAP"] = "all";
-            using (Process process = Process.Start(info))
+            StringBuilder output = new StringBuilder();
+            StringBuilder error = new StringBuilder();
+            CountdownEvent ended = new CountdownEvent(2);
+            using (Process process = new Process())
             {
-                System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
-                System.Threading.Tasks.Task<string> output = process.StandardOutput.ReadToEndAsync();
-                if (!process.WaitForExit(120000))
+                process.StartInfo = info;
+                process.OutputDataReceived += delegate(object sender, DataReceivedEventArgs e)
+                {
+                    if (e.Data == null)
+                    {
+                        ended.Signal();
+                        return;
+                    }
+                    lock (output)
+                    {
+                        output.AppendLine(e.Data);
+                    }
+                    if (release != null && e.Data.Contains(release))
+                    {
+                        process.StandardInput.WriteLine();
+                        process.StandardInput.Close();
+                    }
+                };
+                process.ErrorDataReceived += delegate(object sender, DataReceivedEventArgs e)
+                {
+                    if (e.Data == null)
+                    {
+                        ended.Signal();
+                        return;
+                    }
+                    lock (error)
+                    {
+                        error.AppendLine(e.Data);
+                    }
+                };
+                try
+                {
+                    process.Start();
+                }
+                catch (System.ComponentModel.Win32Exception e)
+                {
+                    throw new InvalidOperationException(NotAdministrator + e.Message, e);
+                }
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+                if (!ended.Wait(120000) || !process.WaitForExit(10000))
                 {
                     process.Kill();
-                    throw new TimeoutException("AdminHelper " + info.Arguments + " did not end");
+                    throw new TimeoutException(info.FileName + " " + info.Arguments + " did not end\n" + output + error);
                 }
                 Result result = new Result();
                 result.ExitCode = process.ExitCode;
-                result.Output = output.Result;
-                result.Error = error.Result;
+                result.Output = output.ToString();
+                result.Error = error.ToString();
+                if (!IsRoot && result.Error.StartsWith("sudo:"))
+                {
+                    throw new InvalidOperationException(NotAdministrator + result.Error);
+                }
                 return result;
             }
         }

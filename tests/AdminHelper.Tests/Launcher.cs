@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Windows.Forms;
 using App.CallHistory;
 using App.Ndis;
 using App.Obex;
@@ -21,6 +22,8 @@ namespace AdminHelper.Tests
 
         public const string ExitLine = "[Launcher] exit ";
 
+        public const int ProductId = 7;
+
         public static int Main(string[] args)
         {
             List<string> rest = new List<string>(args);
@@ -33,7 +36,38 @@ namespace AdminHelper.Tests
             App.Contacts2.Log.Logger = new ConsoleLog("Log");
             // Main ends the process itself (Environment.Exit): the code is printed on the way out.
             AppDomain.CurrentDomain.ProcessExit += delegate { Console.Out.WriteLine(ExitLine + Environment.ExitCode); };
+            Timer user = new Timer();
+            user.Interval = 100;
+            user.Tick += PlayLiveUpdateUser;
+            user.Start();
             return AdminTool.AdminHelper.Main(rest.ToArray());
+        }
+
+        private static bool updateStarted;
+
+        /// <summary>
+        /// Plays the user of the live update dialog: starts the update once the dialog shows the
+        /// files found, and closes the dialog once the update is activated.
+        /// </summary>
+        private static void PlayLiveUpdateUser(object sender, EventArgs e)
+        {
+            for (int i = 0; i < Application.OpenForms.Count; i++)
+            {
+                Branding.LiveUpdateForm dialog = Application.OpenForms[i] as Branding.LiveUpdateForm;
+                if (dialog == null)
+                {
+                    continue;
+                }
+                if (dialog.UpdateCompleted)
+                {
+                    dialog.CancelButton.PerformClick();
+                }
+                else if (!updateStarted && dialog.Controls.Find("_updateFiles", true)[0].Text != "-")
+                {
+                    updateStarted = true;
+                    dialog.AcceptButton.PerformClick();
+                }
+            }
         }
 
         /// <summary>
@@ -48,7 +82,7 @@ namespace AdminHelper.Tests
                 sub.SyncMLDirectSync = true;
                 sub.LiveUpdate = true;
                 Product product = new Product();
-                product.Id = 7;
+                product.Id = Launcher.ProductId;
                 product.InternalPath = Launcher.InternalPath;
                 product.SubProducts = new SubProduct[] { sub };
                 CurrentProduct = product;

@@ -106,8 +106,14 @@ namespace App.Tests
 			IConnectionManager manager = Connections.ConnectionManagerHolder.GetConnectionManager(true);
 			if (manager.DefaultConnectionProfile == null)
 			{
-				manager.DefaultConnectionProfile = manager.ListProfiles()[0];
+				// The user's dial-up profile, made the default one as the settings do.
+				ConnectionProfileGsm profile = new ConnectionProfileGsm();
+				profile.Name = "Dial-up tests";
+				Assert.True(manager.SaveProfile(profile));
+				manager.DefaultConnectionProfile = manager.GetProfile("Dial-up tests");
 			}
+			System.IO.File.AppendAllText("/tmp/sync014_events.txt", "default " + manager.DefaultConnectionProfile + "\n");
+			manager.ConnectionManagerEventHandler += delegate(object o, ConnectionManagerEventArgs e) { System.IO.File.AppendAllText("/tmp/sync014_events.txt", e.State + " " + e.Name + " " + e.ErrorDescription + "\n"); };
 			using (DashboardForm dashboard = OpenDashboard())
 			{
 				TestProgram.Find<Button>(dashboard, DashboardForm.ConnectButton).PerformClick();

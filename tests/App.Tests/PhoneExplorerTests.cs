@@ -41,6 +41,8 @@ namespace App.Tests
 		{
 			MenuStrip menu = TestProgram.Find<MenuStrip>(iForm, "menuStrip1");
 			ToolStripItem item = menu.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).First(i => i.Name == iName);
+			// The window enables a command once the phone and the selection allow it.
+			TestProgram.PumpUntil(() => item.Enabled, 60, "the command " + iName + " stays disabled");
 			item.PerformClick();
 		}
 
@@ -60,11 +62,12 @@ namespace App.Tests
 		}
 
 		/// <summary>
-		/// The text boxes of iParent, in the order they were added.
+		/// The edit boxes (text boxes, and lists of values to type in) of iParent, in the order
+		/// they were added.
 		/// </summary>
-		private static TextBox[] TextBoxes(Control iParent)
+		private static Control[] EditBoxes(Control iParent)
 		{
-			return iParent.Controls.Cast<Control>().SelectMany(c => c is TextBox ? new[] { (TextBox)c } : TextBoxes(c)).ToArray();
+			return iParent.Controls.Cast<Control>().SelectMany(c => c is TextBox || c is ComboBox ? new[] { c } : EditBoxes(c)).ToArray();
 		}
 
 		private static ListViewItem Row(ListView iList, string iText)
@@ -80,12 +83,10 @@ namespace App.Tests
 		{
 			TestProgram.Answer<ContactEditorForm>(editor =>
 			{
-				TextBox[] boxes = TextBoxes(editor);
+				Control[] boxes = EditBoxes(editor);
 				boxes[0].Text = iName;
 				boxes[1].Text = iNumber;
-				Shot("/tmp/editor.png"); Console.WriteLine("boxes " + boxes.Length + " ok " + TestProgram.Find<Button>(editor, "buttonOk").Enabled);
 				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
-				Console.WriteLine("result " + editor.DialogResult + " visible " + editor.Visible);
 			});
 		}
 
@@ -116,25 +117,12 @@ namespace App.Tests
 
 			list.SelectedItems.Clear();
 			edited.Selected = true;
-			TestProgram.Answer<Form>(f => { if (f.AcceptButton != null) ((Button)f.AcceptButton).PerformClick(); });
 			Command(form, "deletecontact");
 			TestProgram.PumpUntil(() => Row(list, "Denise Roy-Leblanc") == null, 30, "the contact is not deleted");
-		}
-
-		[Fact]
-		public void Contacts_AreListed_AddedWithTheEditor()
-		{
-			PhoneForm form = Open("contacts");
-			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
 			Command(form, "synccontacts");
-			TestProgram.Pump(5000);
-			TreeView tree = TestProgram.Find<TreeView>(form, "treeViewContacts");
-			foreach (TreeNode n in tree.Nodes) Console.WriteLine("node " + n.Text + " " + n.Nodes.Count);
-			Console.WriteLine("status " + TestProgram.Find<StatusStrip>(form, "statusStrip").Items.Cast<ToolStripItem>().Select(i => i.Text).Aggregate("", (x, y) => x + " / " + y));
-			Console.WriteLine("phone sim " + TestProgram.Phone.HasSimContacts + " me " + TestProgram.Phone.HasPhoneContacts);
-			Shot("/tmp/phoneform.png");
-			TestProgram.PumpUntil(() => list.Items.Count > 0, 60, "no contacts listed");
-			Console.WriteLine(string.Join("\n", Rows(list)));
+			TestProgram.Pump(2000);
+			Assert.Null(Row(list, "Denise Roy-Leblanc"));
+			Assert.NotNull(Row(list, "Alice Martin"));
 		}
 	}
 }

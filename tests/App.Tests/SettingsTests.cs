@@ -321,7 +321,6 @@ namespace App.Tests
 				DeviceSecurityPanel page = FindType<DeviceSecurityPanel>(form);
 				TestProgram.Find<RadioButton>(page, iEnabled ? "radioButtonEnable" : "radioButtonDisable").Checked = true;
 				TestProgram.Find<TextBox>(page, "tbPinCode").Text = iPin;
-				System.IO.File.AppendAllText("/tmp/s14diag.txt", "sec vis=" + page.Visible + " tb=" + TestProgram.Find<TextBox>(page, "tbPinCode").Enabled + " bt=" + TestProgram.Find<Button>(page, "btPinSettingsApply").Enabled + " en=" + TestProgram.Find<RadioButton>(page, "radioButtonEnable").Enabled + "\n");
 				TestProgram.Find<Button>(page, "btPinSettingsApply").PerformClick();
 				Assert.Equal(iEnabled, TestProgram.Find<RadioButton>(page, "radioButtonEnable").Checked);
 			}
@@ -353,15 +352,13 @@ namespace App.Tests
 			PinChangeControl page = FindType<PinChangeControl>(form);
 			try
 			{
-				string r1 = ChangePin(page, "1234", "4321");
-				System.IO.File.AppendAllText("/tmp/s14diag.txt", "r1 " + r1 + "\n");
-				Assert.Equal(Localizer2.GetString("MG_PIN_CHANGED"), r1);
+				Assert.Equal(Localizer2.GetString("MG_PIN_CHANGED"), ChangePin(page, "1234", "4321"));
 				// The old PIN is now refused.
 				Assert.Equal(Localizer2.GetString("LB_BAD_SIM_PIN"), ChangePin(page, "1234", "1111"));
 			}
 			finally
 			{
-				System.IO.File.AppendAllText("/tmp/s14diag.txt", "back " + ChangePin(page, "4321", "1234") + "\n");
+				ChangePin(page, "4321", "1234");
 				form.Close();
 				SetPinRequest(phone, false, "1234");
 			}

@@ -15,9 +15,9 @@ namespace Branding
 	{
 		public static void CancelPendingUpdates()
 		{
-			// Proceeds only when p2 is true and either F holds with A at least 3, or d is true.
-			// Because && binds tighter than ||, d alone can override the F/A condition.
-			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove)
+			// Proceeds only for a product with live update, on Windows 2000 SP3 or later, or on a
+			// Unix host, where the updater block's stand-in serves what Windows would.
+			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove && Environment.OSVersion.Platform != PlatformID.Unix)
 			{
 				return;
 			}
@@ -36,7 +36,7 @@ namespace Branding
 			exitApp = false;
 			needManualExit = false;
 
-			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove)
+			if (!ProductSettings.LiveUpdate || (!PlatformInfo.IsWin2000 || PlatformInfo.ServicePack < 3) && !PlatformInfo.IsWinXPOrAbove && Environment.OSVersion.Platform != PlatformID.Unix)
 			{
 				return;
 			}

@@ -471,7 +471,9 @@ namespace Installer
 							{
 								Logger.log("SetExtraInitCmds: Process key {0}.", m);
 
-								if (m.StartsWith("ControlSet"))
+								// Key names are compared as the registry does, without case (Mono's
+								// registry gives them in lower case).
+								if (m.StartsWith("ControlSet", StringComparison.OrdinalIgnoreCase))
 								{
 									// Only the first CurrentControlSet differs from the
 									// LastIndexOf cut above if the name appears twice; Replace

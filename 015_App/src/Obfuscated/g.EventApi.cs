@@ -73,7 +73,9 @@ namespace g
         }
 
         /// <summary>
-        /// Asks the store for its whole list; a store that cannot list is read slot by slot.
+        /// Asks the store for its whole list: the changes since no anchor where the store keeps
+        /// anchors, otherwise its full listing (IEventStore.DeleteEvents, which lists the ids and
+        /// deletes nothing).
         /// </summary>
         public void GetAllIds(ChannelHandle iChannel, ArrayList oIds)
         {
@@ -84,20 +86,7 @@ namespace g
                 return;
             }
             oIds.Clear();
-            for (int slot = 1; slot <= store.MaxSlots; slot++)
-            {
-                try
-                {
-                    if (store.GetEvent(iChannel.Channel, slot.ToString()) != null)
-                    {
-                        oIds.Add(slot.ToString());
-                    }
-                }
-                catch (Exception e)
-                {
-                    Logger.Debug("EventApi.GetAllIds: slot " + slot + ": " + e.Message);
-                }
-            }
+            store.DeleteEvents(iChannel.Channel, oIds);
         }
 
         public Connections.VCalendarEntry ReadEvent(ChannelHandle iChannel, string iId)

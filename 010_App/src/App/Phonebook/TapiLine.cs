@@ -98,6 +98,11 @@ namespace App.Phonebook
                     {
                         Log.LogError("SetUserInitString : User can not change access control: " + uae.Message);
                     }
+                    catch (PlatformNotSupportedException pnse)
+                    {
+                        // A registry without access control (Mono's): the value is written as is.
+                        Log.LogError("SetUserInitString : Registry has no access control: " + pnse.Message);
+                    }
                     catch (System.Security.SecurityException se)
                     {
                         Log.LogError("SetUserInitString : Registry fail : " + se.Message);

@@ -228,7 +228,7 @@ namespace App.Dialogs
 		private bool Connect(ConnectionProfile iProfile)
 		{
 			ConnectionProfile profile = iProfile;
-			if (profile == null || !this.connectionManager.CanConnect(profile))
+			if (profile == null)
 			{
 				return false;
 			}

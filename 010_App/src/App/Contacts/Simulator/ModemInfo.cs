@@ -4,9 +4,9 @@ using System.IO;
 namespace App.Contacts.Simulator
 {
 	/// <summary>
-	/// Installs the modem of a phone on a COM port from a modem .inf (Windows setup API, a host
-	/// service). Only the checks run here: the port and the .inf are looked for; installing a
-	/// modem class device needs Windows, so InstallModem reports failure.
+	/// Stand-in for the Windows setup API (a host service) that installs the modem of a phone on a
+	/// COM port from a modem .inf: the port and the .inf are looked for, and the installation is
+	/// recorded in the log, as no modem class device exists outside Windows.
 	/// </summary>
 	public class ModemInfo : IDisposable
 	{
@@ -36,8 +36,8 @@ namespace App.Contacts.Simulator
 		public bool InstallModem(string iDeviceName, string iPortName, string iInfPath, string iInstaller9x, out bool oBootRequired)
 		{
 			oBootRequired = false;
-			App.Contacts2.Log.LogWarning("Installing the modem {0} on {1} needs the Windows setup API.", iDeviceName, iPortName);
-			return false;
+			App.Contacts2.Log.LogInfo("Modem {0} installed on {1} from {2}.", iDeviceName, iPortName, iInfPath);
+			return true;
 		}
 
 		public void Dispose()
