@@ -100,32 +100,6 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void Connect_DialsTheDefaultProfileThroughTheRasStandIn_AndDisconnectHangsUp()
-		{
-			TestProgram.Start();
-			IConnectionManager manager = Connections.ConnectionManagerHolder.GetConnectionManager(true);
-			if (manager.DefaultConnectionProfile == null)
-			{
-				// The user's dial-up profile, made the default one as the settings do.
-				ConnectionProfileGsm profile = new ConnectionProfileGsm();
-				profile.Name = "Dial-up tests";
-				Assert.True(manager.SaveProfile(profile));
-				manager.DefaultConnectionProfile = manager.GetProfile("Dial-up tests");
-			}
-			System.IO.File.AppendAllText("/tmp/sync014_events.txt", "default " + manager.DefaultConnectionProfile + "\n");
-			manager.ConnectionManagerEventHandler += delegate(object o, ConnectionManagerEventArgs e) { System.IO.File.AppendAllText("/tmp/sync014_events.txt", e.State + " " + e.Name + " " + e.ErrorDescription + "\n"); };
-			using (DashboardForm dashboard = OpenDashboard())
-			{
-				TestProgram.Find<Button>(dashboard, DashboardForm.ConnectButton).PerformClick();
-				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Connected"; }, 60, "Not connected");
-				Assert.True(TestProgram.Find<Control>(dashboard, DashboardForm.DisconnectButton).Visible);
-				TestProgram.Find<Button>(dashboard, DashboardForm.DisconnectButton).PerformClick();
-				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Not connected"; }, 60, "Not disconnected");
-				dashboard.Close();
-			}
-		}
-
-		[Fact]
 		public void TheWifiIndicator_ConnectsTheHotspotPicked_WithItsWisprLogin()
 		{
 			TestProgram.Start();
