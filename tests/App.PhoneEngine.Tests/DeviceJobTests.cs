@@ -15,13 +15,14 @@ namespace App.PhoneEngine.Tests
 	/// <summary>
 	/// The engine's jobs that rest on what the stand-in phones of stubs/serialportLib do beyond
 	/// answering commands: a call the network makes to the phone, and the organiser of the phone
-	/// GSM300 (its calendar over AT, driven by 010's ModemDriver).
+	/// GSM200 (its calendar over AT, driven by 010's ModemDriver), whose SIM asks for its PIN.
 	/// </summary>
 	[Collection("Engine")]
 	public class DeviceJobTests
 	{
-		/// <summary>IMEI of the stand-in phone with an organiser (standin-phone.txt).</summary>
-		private const string OrganiserSerial = "356938035643825";
+		/// <summary>IMEI of the stand-in phone with an organiser (standin-phone.txt), and its PIN.</summary>
+		private const string OrganiserSerial = "356938035643817";
+		private const string OrganiserPin = "1234";
 
 		/// <summary>
 		/// The stand-in network calls a stand-in phone (stubs/serialportLib, not a serialportLib.dll
@@ -44,25 +45,38 @@ namespace App.PhoneEngine.Tests
 		}
 
 		/// <summary>
-		/// A phone other than GSM100 once the engine's refresh loop has connected it.
+		/// The phone whose SIM asks for its PIN once the engine's refresh loop has connected it,
+		/// the PIN given when the engine asks for it (as the program's PIN prompt does).
 		/// </summary>
-		private static PhoneBase ConnectedPhone(string iSerial)
+		private static PhoneBase ConnectedOrganiserPhone()
 		{
 			Engine.Start();
-			DateTime end = DateTime.Now.AddSeconds(60);
-			while (DateTime.Now < end)
+			PhoneBase.SecurityCodeHandler pin = delegate(PhoneBase iPhone)
 			{
-				PhoneBase.RefreshDevices();
-				foreach (PhoneBase p in PhoneBase.ConnectedPhones)
+				return iPhone.SerialNumber == OrganiserSerial ? OrganiserPin : null;
+			};
+			PhoneBase.OnReadSecurityCode += pin;
+			try
+			{
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (DateTime.Now < end)
 				{
-					if (p.SerialNumber == iSerial && p.IsConnected)
+					PhoneBase.RefreshDevices();
+					foreach (PhoneBase p in PhoneBase.ConnectedPhones)
 					{
-						return p;
+						if (p.SerialNumber == OrganiserSerial && p.IsConnected)
+						{
+							return p;
+						}
 					}
+					Thread.Sleep(200);
 				}
-				Thread.Sleep(200);
 			}
-			throw new TimeoutException("The engine did not connect the stand-in phone " + iSerial + ".");
+			finally
+			{
+				PhoneBase.OnReadSecurityCode -= pin;
+			}
+			throw new TimeoutException("The engine did not connect the stand-in phone " + OrganiserSerial + ".");
 		}
 
 		[Fact]
@@ -121,7 +135,7 @@ namespace App.PhoneEngine.Tests
 		[Fact]
 		public void Calendar_EventsAreReadWrittenAndDeletedOnThePhone()
 		{
-			PhoneBase phone = ConnectedPhone(OrganiserSerial);
+			PhoneBase phone = ConnectedOrganiserPhone();
 			Assert.True(phone.HasEvents);
 			DeviceSyncStore events = phone.Events;
 			Assert.True(events.CanBeSynchronized);

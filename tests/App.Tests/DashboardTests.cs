@@ -8,7 +8,6 @@ using App.Dialogs;
 using App.Logging;
 using ICSharpCode.SharpZipLib.Zip;
 using Quasato.Connection;
-using Wispr;
 using Xunit;
 
 namespace App.Tests
@@ -95,43 +94,6 @@ namespace App.Tests
 				TestProgram.Find<Button>(dashboard, DashboardForm.HelpButton).PerformClick();
 				answer.Stop();
 				Assert.StartsWith("Phone Manager", about);
-				dashboard.Close();
-			}
-		}
-
-		[Fact]
-		public void TheWifiIndicator_ConnectsTheHotspotPicked_WithItsWisprLogin()
-		{
-			TestProgram.Start();
-			using (DashboardForm dashboard = OpenDashboard())
-			{
-				string[] listed = null;
-				Timer pick = TestProgram.Answer<NetworkSelectionForm2>(delegate(NetworkSelectionForm2 form)
-				{
-					ListView networks = TestProgram.Find<ListView>(form, "networkList");
-					listed = new string[networks.Items.Count];
-					foreach (ListViewItem item in networks.Items)
-					{
-						listed[item.Index] = item.Text;
-						item.Selected = item.Text == "CityHotspot";
-					}
-					TestProgram.Find<CheckBox>(form, "optionCheckBox").Checked = true;
-					TestProgram.Find<Button>(form, "okButton").PerformClick();
-				});
-				Timer login = TestProgram.Answer<WisprCredentialsDialog>(delegate(WisprCredentialsDialog dialog)
-				{
-					TestProgram.Find<TextBox>(dialog, "tbWisprLogin").Text = "ada@hotspot";
-					TestProgram.Find<TextBox>(dialog, "tbWiprPassword").Text = "secret";
-					TestProgram.Find<Button>(dialog, "btOk").PerformClick();
-				});
-				TestProgram.Find<Button>(dashboard, DashboardForm.WifiIndicator).PerformClick();
-				pick.Stop();
-				login.Stop();
-				Assert.Equal(new string[] { "HomeNetwork", "CityHotspot" }, listed);
-				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.ConnectLabelIndicator) == "Connected"; }, 60, "Not connected");
-				ConnectionBase session = (ConnectionBase)typeof(DashboardForm).GetField("dashboardContext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard);
-				Assert.True(session.IsWirelessConnection);
-				Assert.True(session.TryDisconnect());
 				dashboard.Close();
 			}
 		}

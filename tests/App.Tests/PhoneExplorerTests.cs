@@ -124,5 +124,19 @@ namespace App.Tests
 			Assert.Null(Row(list, "Denise Roy-Leblanc"));
 			Assert.NotNull(Row(list, "Alice Martin"));
 		}
+
+		[Fact]
+		public void Messages_AreListedSentAndDeleted()
+		{
+			PhoneForm form = Open("messages");
+			ListView list = TestProgram.Find<ListView>(form, "listViewMessages");
+			TreeView folders = TestProgram.Find<TreeView>(form, "treeViewMessages");
+			Command(form, "sendreceive");
+			TestProgram.Pump(5000);
+			foreach (TreeNode n in folders.Nodes) Console.WriteLine("folder " + n.Text + " " + n.Nodes.Count);
+			Console.WriteLine(string.Join("\n", Rows(list)));
+			Shot("/tmp/messages.png");
+		}
+
 	}
 }

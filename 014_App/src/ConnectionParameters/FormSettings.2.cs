@@ -325,6 +325,8 @@ namespace ConnectionParameters
         {
             if (page != null)
             {
+                // Pages whose designer gives string ids ("_LB_...") show them translated.
+                App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, page);
                 _panelPage.Controls.Add(page);
             }
         }
@@ -469,6 +471,8 @@ namespace ConnectionParameters
             // SettingsForm
             // 
             this.AcceptButton = this._buttonClose;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(684, 471);
             this.Controls.Add(this._pages);
             this.Controls.Add(this._labelTitle);

@@ -224,7 +224,12 @@ namespace Dialer
     /// <param name="disposing"></param>
     protected override void Dispose(bool disposing)
     {
-      HideDialer();
+      // The window is hidden only from the window's own thread: the finalizer's call (disposing
+      // false) may not touch it.
+      if (disposing)
+      {
+        HideDialer();
+      }
       if (_communicationManager != null)
       {
         _communicationManager.a(OnCommandAction);

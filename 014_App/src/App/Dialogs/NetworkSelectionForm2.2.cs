@@ -54,7 +54,6 @@ namespace App.Dialogs
 					{
 						continue;
 					}
-					this.manager.RefreshDevice(adapter.Name);
 					IList<AccessPointInformation> found = this.manager.GetAccessPoints(adapter.Name);
 					if (found == null)
 					{

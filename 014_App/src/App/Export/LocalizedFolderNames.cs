@@ -26,7 +26,7 @@ namespace App.Export
         /// </summary>
         /// <param name="foldername">Foldername in english</param>
         /// <returns></returns>
-        private string LocalizeFolderName(string foldername)
+        internal static string LocalizeFolderName(string foldername)
         {
             // Null or empty names skip the lookup and come back unchanged.
             if (!String.IsNullOrEmpty(foldername))

@@ -46,7 +46,7 @@ namespace App.Gallery
                     unread++;
                 }
             }
-            string text = fit(_Folder.Name);
+            string text = App.Export.LocalizedFolderNames.LocalizeFolderName(_Folder.Name);
             if (unread > 0)
             {
                 text = string.Format("{0} ({1})", text, unread);

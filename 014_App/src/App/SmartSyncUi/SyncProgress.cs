@@ -242,6 +242,7 @@ namespace App.SmartSyncUi
             base.SetExpandedSize(Size);
 
             _phone = iPhone;
+            _itemsStack = new ArrayList();
 
             Size = new Size( Size.Width, 0 );
             Visible = false;
