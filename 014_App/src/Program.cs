@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
+using App.CallLists;
 using App.CallLog;
 using App.Device;
 using App.Dialogs;
@@ -53,6 +54,9 @@ namespace App
 					AppError.Show(e);
 					return;
 				}
+				// The phones and SIMs known from their caches; the dashboard's status timer then
+				// finds the phones that are there.
+				PhoneBase.LoadDevices(false);
 				SettingsForm.LoadSavedSettings(skins);
 				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
 				if (Array.IndexOf(args, StartupRegistry.BackgroundArgument) >= 0)

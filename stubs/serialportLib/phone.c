@@ -2,8 +2,9 @@
  * Stand-in phone, AT side: a small simulated GSM phone that answers, over the serial channel the
  * product's code opens through serialportLib, the AT commands that code sends (identity, SIM PIN,
  * phonebook, SMS, calls, signal, battery, operator, clock, the organiser of a phone that has one,
- * and +CPROT to switch to OBEX), and rings when the stand-in network calls it. It
- * follows 3GPP TS 27.007 / 27.005 and V.250 for what it answers; anything else gets ERROR.
+ * +CPROT to switch to OBEX, and $LGAPP to the application mode of appmode.c), and rings when
+ * the stand-in network calls it. It follows 3GPP TS 27.007 / 27.005 and V.250 for what it
+ * answers; anything else gets ERROR.
  */
 #define _GNU_SOURCE
 #include <ctype.h>
@@ -2132,6 +2133,18 @@ void phone_input(session *s, const unsigned char *data, size_t len)
 	for (size_t i = 0; i < len; i++)
 	{
 		unsigned char b = data[i];
+		if (s->mode == MODE_APP)
+		{
+			buf_put(&s->in, data + i, len - i);
+			app_input(s);
+			if (s->mode == MODE_APP || s->in.len == 0)
+				return;
+			buffer rest = s->in;
+			memset(&s->in, 0, sizeof(s->in));
+			phone_input(s, rest.data, rest.len);
+			buf_free(&rest);
+			return;
+		}
 		if (s->mode == MODE_OBEX)
 		{
 			buf_put(&s->in, data + i, len - i);
@@ -2175,7 +2188,12 @@ void phone_input(session *s, const unsigned char *data, size_t len)
 		{
 			buffer line = s->in;
 			memset(&s->in, 0, sizeof(s->in));
-			if (line.len >= 2 && toupper(line.data[0]) == 'A' && toupper(line.data[1]) == 'T')
+			if (line.len >= 3 && toupper(line.data[0]) == 'A' && toupper(line.data[1]) == 'T' && line.data[2] == '$')
+			{
+				if (!app_at_command(s, (const char *)line.data + 3))
+					reply_result(s, 4);
+			}
+			else if (line.len >= 2 && toupper(line.data[0]) == 'A' && toupper(line.data[1]) == 'T')
 				run_line(s, (const char *)line.data + 2);
 			buf_free(&line);
 		}
@@ -2194,4 +2212,5 @@ void phone_input(session *s, const unsigned char *data, size_t len)
 void phone_session_closed(session *s)
 {
 	obex_free(s);
+	app_free(s);
 }

@@ -29,7 +29,7 @@ enum { CAPS_RAS = 1, CAPS_OBEX = 2, CAPS_ATCMDS = 4 };
 enum { SIM_READY = 0, SIM_PIN = 1, SIM_PUK = 2, SIM_BLOCKED = 3 };
 
 /* Modes of one open connection */
-enum { MODE_AT = 0, MODE_SMS_INPUT = 1, MODE_OBEX = 2 };
+enum { MODE_AT = 0, MODE_SMS_INPUT = 1, MODE_OBEX = 2, MODE_APP = 3 };
 
 /* Character sets of AT+CSCS */
 enum { CS_GSM = 0, CS_IRA = 1, CS_UCS2 = 2, CS_UTF8 = 3, CS_8859 = 4 };
@@ -221,6 +221,7 @@ typedef struct phone
 } phone;
 
 struct obex_state;
+struct app_state;
 
 /* One open connection from the host to a port of a phone */
 typedef struct session
@@ -238,6 +239,7 @@ typedef struct session
 	char sms_number[PB_NUMBER_LEN + 1];
 	int sms_type;
 	struct obex_state *obex;
+	struct app_state *app;   /* application mode (appmode.c) */
 } session;
 
 extern phone phones[MAX_PHONES];
@@ -272,5 +274,10 @@ int gsm_to_unicode(const unsigned char *in, int len, int *used);
 void obex_input(session *s);
 void obex_free(session *s);
 void irmc_vcard(phone *ph, pb_entry *e, buffer *b);
+
+/* appmode.c */
+void app_input(session *s);
+int app_at_command(session *s, const char *command);
+void app_free(session *s);
 
 #endif

@@ -46,6 +46,14 @@ namespace App.Tests
 			item.PerformClick();
 		}
 
+		/// <summary>
+		/// A click on the tool button iItem of iStrip, as the tool bar reports it.
+		/// </summary>
+		private static void Click(ToolStrip iStrip, ToolStripItem iItem)
+		{
+			typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(iStrip, new object[] { new ToolStripItemClickedEventArgs(iItem) });
+		}
+
 		private static string[] Rows(ListView iList)
 		{
 			return iList.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray())).ToArray();
@@ -132,11 +140,109 @@ namespace App.Tests
 			ListView list = TestProgram.Find<ListView>(form, "listViewMessages");
 			TreeView folders = TestProgram.Find<TreeView>(form, "treeViewMessages");
 			Command(form, "sendreceive");
-			TestProgram.Pump(5000);
-			foreach (TreeNode n in folders.Nodes) Console.WriteLine("folder " + n.Text + " " + n.Nodes.Count);
-			Console.WriteLine(string.Join("\n", Rows(list)));
-			Shot("/tmp/messages.png");
+			TestProgram.PumpUntil(() => Rows(list).Any(r => r.StartsWith("+33698765432")), 60, "the inbox is not listed");
+			Assert.Equal("Inbox (2)", folders.Nodes[0].Text);
+
+			bool sent = false;
+			TestProgram.Answer<MmsComposerForm>(composer =>
+			{
+				TestProgram.Find<TextBox>(composer, "ecr").Text = "+33611112222";
+				TestProgram.Find<TextBox>(composer, "messageTextBox").Text = "On my way";
+				ToolStrip tools = TestProgram.Find<ToolStrip>(composer, "toolStrip");
+				Click(tools, tools.Items.Cast<ToolStripItem>().First(i => i.Name == ""));
+				sent = composer.Sent;
+			});
+			Command(form, "newmessage");
+			Assert.True(sent, "the message is not sent");
+
+			list.SelectedItems.Clear();
+			list.Items.Cast<ListViewItem>().First(r => r.Text == "+33612345678").Selected = true;
+			Command(form, "deletemessage");
+			TestProgram.PumpUntil(() => !Rows(list).Any(r => r.StartsWith("+33612345678")), 30, "the message is not deleted");
+			Command(form, "sendreceive");
+			TestProgram.Pump(3000);
+			Assert.False(Rows(list).Any(r => r.StartsWith("+33612345678")));
+			Assert.True(Rows(list).Any(r => r.StartsWith("+33698765432")));
 		}
 
+
+		[Fact]
+		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()
+		{
+			PhoneForm form = Open("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Office") != null, 60, "the SIM contacts are not listed");
+			AnswerEditor("Office", "0140000000");
+			Command(form, "newcontact");
+			TestProgram.PumpUntil(() => list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office") == 2, 30, "the second contact is not listed");
+
+			// The duplicates window goes on (Next, then Proceed) until it closes.
+			Timer proceed = new Timer();
+			proceed.Interval = 300;
+			proceed.Tick += delegate
+			{
+				RemoveDuplicatesForm duplicates = TestProgram.OpenForm<RemoveDuplicatesForm>();
+				if (duplicates != null && duplicates.Visible)
+				{
+					Button next = TestProgram.Find<Button>(duplicates, "btnProceed");
+					if (next.Visible && next.Enabled)
+					{
+						next.PerformClick();
+					}
+				}
+			};
+			proceed.Start();
+			try
+			{
+				Command(form, "removeduplicates");
+			}
+			finally
+			{
+				proceed.Stop();
+			}
+			TestProgram.PumpUntil(() => list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office") == 1, 30, "the duplicate is left");
+			Command(form, "synccontacts");
+			TestProgram.Pump(2000);
+			Assert.Equal(1, list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office"));
+		}
+
+		/// <summary>
+		/// The backup window answered: iFile typed as the backup file, every category ticked,
+		/// then OK.
+		/// </summary>
+		private static void AnswerBackup(string iFile)
+		{
+			TestProgram.Answer<BackupRestoreForm>(backup =>
+			{
+				TestProgram.Find<TextBox>(backup, "fileNameTextBox").Text = iFile;
+				TestProgram.Find<Button>(backup, "selectAllButton").PerformClick();
+				TestProgram.Find<Button>(backup, "okButton").PerformClick();
+			});
+		}
+
+		[Fact]
+		public void BackupAndRestore_BringBackADeletedContact()
+		{
+			PhoneForm form = Open("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			string file = Path.Combine(TestProgram.NewFolder("backup"), "standin.backup");
+			AnswerBackup(file);
+			Command(form, "backup");
+			TestProgram.PumpUntil(() => File.Exists(file), 60, "no backup written");
+
+			list.SelectedItems.Clear();
+			Row(list, "Alice Martin").Selected = true;
+			Command(form, "deletecontact");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") == null, 30, "the contact is not deleted");
+
+			AnswerBackup(file);
+			Command(form, "restore");
+			form.RunAction("contacts");
+			Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the contact is not restored");
+		}
 	}
 }

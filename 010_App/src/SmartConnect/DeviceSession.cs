@@ -29,6 +29,9 @@ using CountedFields;
 using Devices;
 using DriveSwitching;
 
+// The contact record is App.Core.ItemProvider.RawContact, which the contact stores read.
+using ContactRecord = App.Core.ItemProvider.RawContact;
+
 namespace SmartConnect
 {
     /// <summary>

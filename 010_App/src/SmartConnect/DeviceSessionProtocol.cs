@@ -10,32 +10,10 @@ using App.Modem;
 using App.Obex;
 using App.Obex2;
 
+using ContactRecord = App.Core.ItemProvider.RawContact;
+
 namespace SmartConnect
 {
-    /// <summary>
-    /// One contact as the phone's application mode sends and takes it.
-    /// </summary>
-    public struct ContactRecord
-    {
-        public int contactId;
-        public string[] name;
-        public string SpeedDial;
-        public string[] phone;
-        public string memory;
-        public string[] email;
-        public string url;
-        public string company;
-        public string note;
-        public int? groupId;
-        public int? pictureId;
-        public int ringtoneId;
-        public PictureKind privateFlag;
-        public int? position;
-        public DateTime? birthday;
-        public int? calendarMode;
-        public int? poemId;
-    }
-
     /// <summary>
     /// Raised when the phone sends no reply that can be read for a command.
     /// </summary>

@@ -48,6 +48,7 @@ namespace ConnectionParameters
                 _pagePoolOfConnections = new PoolOfConnections();
                 _hasWispr = true;
                 _pageWisprPage = new WisprCredentialsPanel();
+                App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, _pageWisprPage);
                 _pageWisprPage.Login = UserPreferences.WisprLogin;
                 _pageWisprPage.Password = UserPreferences.WisprPassword;
                 Dialup = _pageConnectionManager;

@@ -36,10 +36,13 @@ namespace ConnectionParameters
             RefreshInformation();
         }
 
-        protected override void OnVisibleChanged(EventArgs e)
+        /// <summary>
+        /// The settings window adds the page to its panel each time it shows it.
+        /// </summary>
+        protected override void OnParentChanged(EventArgs e)
         {
-            base.OnVisibleChanged(e);
-            if (Visible)
+            base.OnParentChanged(e);
+            if (Parent != null)
             {
                 RefreshInformation();
             }

@@ -58,6 +58,7 @@ namespace M
             }
             if (gone)
             {
+                ConnectionModel.ModemDevice.RemoveDevice(iSerialNumber);
                 DeviceChangedHandler h = removed;
                 if (h != null)
                 {
@@ -69,13 +70,23 @@ namespace M
         }
 
         /// <summary>
-        /// Records or refreshes the modem of a connected phone.
+        /// Records or refreshes the modem of a connected phone; the modem of an AT phone
+        /// (ModemDevice) then attaches to its TAPI line, which the installer looks for at once.
         /// </summary>
         public static void Update(o.IRasSource iSource)
         {
             if (iSource == null || !iSource.HasRasSupport())
             {
                 return;
+            }
+            g.DeviceDriver driver = iSource as g.DeviceDriver;
+            if (driver != null && driver.Driver is App.Modem.AtDriver)
+            {
+                ConnectionModel.ModemDevice.ForDriver((App.Modem.AtDriver)driver.Driver);
+                if (installer != null)
+                {
+                    installer.Refresh();
+                }
             }
             RasDeviceInfo r = new RasDeviceInfo(iSource.GetSerialNumber(), iSource.GetRasDeviceName());
             lock (devices)

@@ -8,12 +8,13 @@ namespace N
     public class CacheFolderManager
     {
         /// <summary>
-        /// The folder, under the system's temporary folder. The start creates it before any
-        /// product is loaded, so it does not depend on the product.
+        /// The folder of this process under the system's temporary folder (010's
+        /// FileHelper.GetUniqueTempDir, where the media players copy what they open). The start
+        /// creates it before any product is loaded, so it does not depend on the product.
         /// </summary>
         public static string A()
         {
-            return Path.Combine(Path.GetTempPath(), "PhoneEngine");
+            return App.Configuration.FileHelper.GetUniqueTempDir;
         }
 
         /// <summary>

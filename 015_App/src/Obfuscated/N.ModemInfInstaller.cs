@@ -1,54 +1,49 @@
 namespace N
 {
-    using System;
-    using System.Collections.Generic;
+    using ConnectionModel;
+    using App.Contacts.Phone;
 
     /// <summary>
-    /// The modem description files (.inf) of the product. The system's modem installer (TAPI)
-    /// installs the modems from them on Windows; here the files are recorded for it.
+    /// The TAPI manager of the engine (010's TapiManager2): the modem description file (.inf) and
+    /// the Windows 9x install path its modems are installed from, and the TAPI lines of the
+    /// modems, which the phones' modems (ModemDevice) attach to.
     /// </summary>
-    public class ModemInfInstaller : IDisposable
+    public class ModemInfInstaller : TapiManager2
     {
-        private static readonly List<string> infFiles = new List<string>();
-
-        private static string modemFilter = "";
-
-        private bool watching;
-
         /// <summary>
-        /// Registers a modem description file.
+        /// Sets the modem description file of the product.
         /// </summary>
         public static void d(string iInfPath)
         {
-            lock (infFiles)
-            {
-                if (!infFiles.Contains(iInfPath))
-                {
-                    infFiles.Add(iInfPath);
-                    k.Logger.Log("ModemInfInstaller: modem description {0}", iInfPath);
-                }
-            }
+            ModemInfPath = iInfPath;
+            k.Logger.Log("ModemInfInstaller: modem description {0}", iInfPath);
         }
 
         /// <summary>
-        /// Sets the modem name the product's modems start with; empty takes every modem.
+        /// Sets the Windows 9x install path of the modems; empty for none.
         /// </summary>
-        public static void E(string iFilter)
+        public static void E(string iPath)
         {
-            modemFilter = iFilter ?? "";
+            Modem9xInstPath = iPath;
         }
 
         /// <summary>
-        /// Starts following the RAS modems of the phones.
+        /// Starts following the TAPI lines of the modems (TapiManager2's Shutdown starts the
+        /// detection), for the modems of the phones.
         /// </summary>
         public void C()
         {
-            watching = true;
+            ModemDevice.TapiManager = this;
+            Shutdown();
         }
 
-        public void Dispose()
+        protected override void ReleaseResources(bool disposing)
         {
-            watching = false;
+            if (disposing && ModemDevice.TapiManager == this)
+            {
+                ModemDevice.TapiManager = null;
+            }
+            base.ReleaseResources(disposing);
         }
     }
 }

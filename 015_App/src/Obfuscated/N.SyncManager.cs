@@ -1,20 +1,15 @@
 namespace N
 {
     /// <summary>
-    /// Whether the product synchronizes the PIM data through SyncML.
+    /// Whether the product synchronizes the PIM data through SyncML: the switch of 010's SyncML
+    /// driver (SyncMlDriver.Supported), which turns itself off when the SyncML component
+    /// ("WPII-smlM-Component") does not load.
     /// </summary>
     public class SyncManager
     {
-        private static bool syncML;
-
         public static void C(bool iSyncML)
         {
-            syncML = iSyncML;
-        }
-
-        public static bool UsesSyncML
-        {
-            get { return syncML; }
+            App.Device.SyncMlDriver.Supported = iSyncML;
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 using App.CallLists;
 using App.Logging;
 using ConnectionParameters;
+using App.Phonebook;
+using ConnectionModel;
 using Connections;
 using Drivers;
 using Quasato.Connection;
@@ -153,7 +155,29 @@ namespace App.Dialogs
 			{
 				return false;
 			}
-			return this.Connect(this.connectionManager.DefaultConnectionProfile);
+			ConnectionProfile profile = this.connectionManager.DefaultConnectionProfile;
+			return this.Connect(profile, this.FindDevice(profile));
+		}
+
+		/// <summary>
+		/// The device iProfile connects on: for a wireless profile the adapter it names, for a
+		/// dial-up one the modem of the current phone, or the first modem whose line is found.
+		/// </summary>
+		private IDeviceConnection FindDevice(ConnectionProfile iProfile)
+		{
+			ConnectionProfileWirelessLan wireless = iProfile as ConnectionProfileWirelessLan;
+			if (wireless != null)
+			{
+				NetworkInterfaceInformation adapter = this.connectionManager.GetNetworkInterface(wireless.Device);
+				return adapter == null ? null : DeviceInfo.GetOrAdd(adapter.Name, adapter.Model, adapter.SerialNumber);
+			}
+			PhoneBase phone = this.DefaultPhonebookMobile as PhoneBase;
+			ModemDevice modem = phone != null ? ModemDevice.FindDevice(phone.SerialNumber) : null;
+			if ((modem == null || modem.TapiLine == null) && ModemDevice.ConnectedDevices.Length > 0)
+			{
+				modem = ModemDevice.ConnectedDevices[0];
+			}
+			return modem;
 		}
 
 		/// <summary>
@@ -179,6 +203,7 @@ namespace App.Dialogs
 				wisprLogin = selection.WisprLogin;
 			}
 			ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoint);
+			// Built from the scan (Type): kept in the book while it is connected.
 			profile.Type = true;
 			if (accessPoint.Privacy)
 			{
@@ -219,16 +244,19 @@ namespace App.Dialogs
 					profile.Password = login.WisprPassword;
 				}
 			}
-			return this.Connect(profile);
+			NetworkInterfaceInformation adapter = accessPoint.NetworkInterface;
+			return this.Connect(profile, DeviceInfo.GetOrAdd(adapter.Name, adapter.Model, adapter.SerialNumber));
 		}
 
 		/// <summary>
-		/// Starts connecting iProfile; false when there is none or it cannot be connected now.
+		/// Starts connecting iProfile on iDevice; false when there is none or it cannot be
+		/// connected now. A wireless profile built from the scan joins the book first, so that
+		/// the connection manager follows its state, as SmartConnect does.
 		/// </summary>
-		private bool Connect(ConnectionProfile iProfile)
+		private bool Connect(ConnectionProfile iProfile, IDeviceConnection iDevice)
 		{
 			ConnectionProfile profile = iProfile;
-			if (profile == null)
+			if (profile == null || iDevice == null)
 			{
 				return false;
 			}
@@ -237,7 +265,14 @@ namespace App.Dialogs
 			{
 				this.currentProfile = profile;
 				this.dashboardStatus = global::l.DashboardStatus.Connecting;
-				this.connectionManager.Connect(profile);
+				ConnectionProfileWirelessLan wireless = profile as ConnectionProfileWirelessLan;
+				if (wireless != null && wireless.Type)
+				{
+					// 010's AssignDevice adds the profile to the current book.
+					this.connectionManager.AssignDevice(profile, iDevice);
+				}
+				// 010's ApplyProfile connects the profile on the device.
+				this.connectionManager.ApplyProfile(profile, iDevice, true);
 			}
 			catch (QuasatoConnectionException ex)
 			{
@@ -266,7 +301,8 @@ namespace App.Dialogs
 			try
 			{
 				this.dashboardStatus = global::l.DashboardStatus.Disconnecting;
-				this.connectionManager.Disconnect(this.currentProfile);
+				// 010's Connect hangs the profile up; its monitor then releases the device.
+				this.connectionManager.Connect(this.currentProfile);
 			}
 			finally
 			{
@@ -381,6 +417,12 @@ namespace App.Dialogs
 				case ConnectionState.Failed:
 				case ConnectionState.Terminated:
 				case ConnectionState.CancelledByUser:
+					ConnectionProfileWirelessLan wireless = this.currentProfile as ConnectionProfileWirelessLan;
+					if (wireless != null && wireless.Type)
+					{
+						// 010's SaveProfile removes the profile built from the scan from the book.
+						this.connectionManager.SaveProfile(wireless);
+					}
 					this.ResetSession();
 					break;
 				default:

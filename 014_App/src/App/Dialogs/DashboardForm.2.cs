@@ -7,6 +7,7 @@ using App.Gallery;
 using App.Localization;
 using App.Logging;
 using App.SmartSyncUi;
+using ConnectionModel;
 using ConnectionParameters;
 using Dialer;
 
@@ -61,6 +62,16 @@ namespace App.Dialogs
 			this.busy = true;
 			try
 			{
+				// The engine finds the phones and connects them; their modems find their lines.
+				PhoneBase.RefreshDevices();
+				try
+				{
+					ModemDevice.AttachDevices();
+				}
+				catch (Exception ex)
+				{
+					App.Contacts2.Log.LogError("AttachDevices: {0}", ex.Message);
+				}
 				this.tickCount++;
 				if (this.tickCount % RefreshTicks == 0)
 				{

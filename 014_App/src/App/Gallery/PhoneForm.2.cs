@@ -308,7 +308,7 @@ namespace App.Gallery
                 case "exportfile": this.ExportSelectedFile(); break;
                 case "uploadfile": this.AddFilesToFolder(); break;
                 case "editpicture": this.EditSelectedPicture(); break;
-                case "synccalls": this.eum(); break;
+                case "synccalls": this.ReadCallLog(); break;
                 case "dialcall": this.DialSelectedCall(); break;
                 case "deletecall": this.OnCallItemsClick(this, EventArgs.Empty); break;
                 case "newmessage": this.OnNewMessage(this, EventArgs.Empty); break;
@@ -763,7 +763,9 @@ namespace App.Gallery
                 }
                 this.progressMessage = Localize("MG_DELETING_MESSAGE");
                 this.SetProgressWithTarget(index++, messages.Count, 0);
-                this.phone.MsgMgr.DeleteMessage(message);
+                // Deleted on the phone, then from the folder shown.
+                this.asb.Delete(message.MessageId);
+                this.asb.RemoveMessage(message.MessageId);
             }
             this.phone.MsgMgr.SaveIndex();
         }
@@ -2174,6 +2176,27 @@ namespace App.Gallery
                 }
             }
             this.e();
+        }
+
+        /// <summary>
+        /// Reads the call log of the phone again and shows it.
+        /// </summary>
+        private void ReadCallLog()
+        {
+            this.eum();
+            if (this.akq == null)
+            {
+                return;
+            }
+            try
+            {
+                this.akq.ReloadAll();
+            }
+            catch (Exception ex)
+            {
+                new AppError(ex).A((IWin32Window)this);
+            }
+            this.eum();
         }
 
         private void AddCallList(string iName, CallRecordList iCalls)

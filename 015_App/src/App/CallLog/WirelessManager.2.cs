@@ -28,8 +28,8 @@ namespace App.CallLog
             typeof(App.SyncAt.MassStorageDriver),
             typeof(App.Device.SyncAtDriver),
             typeof(App.Core.SyncClientDriver),
-            typeof(App.VCardMessaging.RapiDriver)
-            // Devices.PhoneFileDriver joins this list once 010 builds it (it is Compile Removed there).
+            typeof(App.VCardMessaging.RapiDriver),
+            typeof(Devices.PhoneFileDriver)
         };
 
         /// <summary>

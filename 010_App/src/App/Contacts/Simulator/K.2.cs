@@ -6,8 +6,8 @@ namespace ActiveSync
 {
     /// <summary>
     /// The setupapi and cfgmgr32 calls EjectModeSwitcher ejects a phone's CD-ROM with: the USB
-    /// devices present, their ids, and the eject request. Windows host calls; elsewhere they
-    /// throw DllNotFoundException.
+    /// devices present, their ids, and the eject request. Windows host calls; elsewhere the device
+    /// list stands in for a host without Windows devices: it is empty, so nothing is ejected.
     /// </summary>
     public static partial class K
     {
@@ -23,16 +23,41 @@ namespace ActiveSync
             public IntPtr Reserved;
         }
 
+        /// <summary>
+        /// The handle of the empty device list where setupapi is not there.
+        /// </summary>
+        private static readonly IntPtr EmptyDeviceInfoSet = new IntPtr(1);
+
+        private static bool HasSetupApi
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT; }
+        }
+
         [DllImport("setupapi.dll", EntryPoint = "SetupDiGetClassDevs", SetLastError = true, CharSet = CharSet.Auto)]
-        public static extern IntPtr A(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags);
+        private static extern IntPtr SetupDiGetClassDevs(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags);
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiEnumDeviceInfo", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData);
+        private static extern bool SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData);
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiDestroyDeviceInfoList", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool A(IntPtr DeviceInfoSet);
+        private static extern bool SetupDiDestroyDeviceInfoList(IntPtr DeviceInfoSet);
+
+        public static IntPtr A(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags)
+        {
+            return HasSetupApi ? SetupDiGetClassDevs(ref ClassGuid, Enumerator, hwndParent, Flags) : EmptyDeviceInfoSet;
+        }
+
+        public static bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData)
+        {
+            return HasSetupApi && SetupDiEnumDeviceInfo(DeviceInfoSet, MemberIndex, ref DeviceInfoData);
+        }
+
+        public static bool A(IntPtr DeviceInfoSet)
+        {
+            return !HasSetupApi || SetupDiDestroyDeviceInfoList(DeviceInfoSet);
+        }
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID_Size")]
         public static extern int A(out uint pulLen, uint dnDevInst, int ulFlags);
