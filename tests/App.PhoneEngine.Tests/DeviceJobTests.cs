@@ -20,10 +20,6 @@ namespace App.PhoneEngine.Tests
 	[Collection("Engine")]
 	public class DeviceJobTests
 	{
-		/// <summary>IMEI of the stand-in phone with an organiser (standin-phone.txt), and its PIN.</summary>
-		private const string OrganiserSerial = "356938035643817";
-		private const string OrganiserPin = "1234";
-
 		/// <summary>
 		/// The stand-in network calls a stand-in phone (stubs/serialportLib, not a serialportLib.dll
 		/// function): the phone rings as when a caller dials its number.
@@ -45,38 +41,26 @@ namespace App.PhoneEngine.Tests
 		}
 
 		/// <summary>
-		/// The phone whose SIM asks for its PIN once the engine's refresh loop has connected it,
-		/// the PIN given when the engine asks for it (as the program's PIN prompt does).
+		/// The phone whose SIM asks for its PIN once the engine's refresh loop has connected it
+		/// (the engine got the PIN from the prompt Engine.Start registers).
 		/// </summary>
-		private static PhoneBase ConnectedOrganiserPhone()
+		private static PhoneBase OrganiserPhone()
 		{
 			Engine.Start();
-			PhoneBase.SecurityCodeHandler pin = delegate(PhoneBase iPhone)
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (DateTime.Now < end)
 			{
-				return iPhone.SerialNumber == OrganiserSerial ? OrganiserPin : null;
-			};
-			PhoneBase.OnReadSecurityCode += pin;
-			try
-			{
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while (DateTime.Now < end)
+				PhoneBase.RefreshDevices();
+				foreach (PhoneBase p in PhoneBase.ConnectedPhones)
 				{
-					PhoneBase.RefreshDevices();
-					foreach (PhoneBase p in PhoneBase.ConnectedPhones)
+					if (p.SerialNumber == Engine.LockedSerial && p.IsConnected)
 					{
-						if (p.SerialNumber == OrganiserSerial && p.IsConnected)
-						{
-							return p;
-						}
+						return p;
 					}
-					Thread.Sleep(200);
 				}
+				Thread.Sleep(200);
 			}
-			finally
-			{
-				PhoneBase.OnReadSecurityCode -= pin;
-			}
-			throw new TimeoutException("The engine did not connect the stand-in phone " + OrganiserSerial + ".");
+			throw new TimeoutException("The engine did not connect the stand-in phone " + Engine.LockedSerial + ".");
 		}
 
 		[Fact]
@@ -135,7 +119,7 @@ namespace App.PhoneEngine.Tests
 		[Fact]
 		public void Calendar_EventsAreReadWrittenAndDeletedOnThePhone()
 		{
-			PhoneBase phone = ConnectedOrganiserPhone();
+			PhoneBase phone = OrganiserPhone();
 			Assert.True(phone.HasEvents);
 			DeviceSyncStore events = phone.Events;
 			Assert.True(events.CanBeSynchronized);

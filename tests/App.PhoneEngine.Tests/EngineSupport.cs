@@ -96,6 +96,10 @@ namespace App.PhoneEngine.Tests
 		/// <summary>IMEI of the stand-in phone whose SIM asks no PIN (standin-phone.txt).</summary>
 		public const string StandinSerial = "356938035643809";
 
+		/// <summary>IMEI of the stand-in phone whose SIM asks for its PIN, and that PIN.</summary>
+		public const string LockedSerial = "356938035643817";
+		public const string LockedPin = "1234";
+
 		private static bool started;
 
 		private static PhoneBase phone;
@@ -108,6 +112,9 @@ namespace App.PhoneEngine.Tests
 			}
 			TestProductSettings.Set();
 			PhoneBase.Factory += delegate { return new TestPhone(); };
+			// The program's PIN prompt (014 registers its own before the start): the engine asks it
+			// for the code of a phone whose SIM is locked.
+			PhoneBase.OnReadSecurityCode += delegate(PhoneBase iPhone) { return iPhone.SerialNumber == LockedSerial ? LockedPin : null; };
 			WirelessManager.InitializeWireless(TestProductSettings.ProductId, false, null);
 			// The devices known from their caches and the SIM registry, which the connection of a
 			// phone looks its SIM up in.

@@ -53,7 +53,7 @@ namespace App.Tests
 
 				TestProgram.Find<Button>(dashboard, DashboardForm.ConnectButton).PerformClick();
 				TestProgram.PumpUntil(delegate { return State(dashboard) == "Connected"; }, 60, "Not connected: " + State(dashboard));
-				Assert.NotNull(manager.GetStatistics(profile));
+				TestProgram.PumpUntil(delegate { return manager.GetStatistics(profile) != null; }, 30, "No statistics while connected");
 
 				TestProgram.Find<Button>(dashboard, DashboardForm.DisconnectButton).PerformClick();
 				TestProgram.PumpUntil(delegate { return State(dashboard) == "Not connected"; }, 60, "Not hung up: " + State(dashboard));

@@ -244,5 +244,74 @@ namespace App.Tests
 			Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the contact is not restored");
 		}
+
+		/// <summary>
+		/// Answers the windows an export or an import opens: its options (OK), then the file
+		/// dialog, given iFile; stop the timer returned when done.
+		/// </summary>
+		private static Timer AnswerFile(string iFile)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+				{
+					if (!open.Visible || !open.Modal || open.AcceptButton == null)
+					{
+						continue;
+					}
+					ComboBox name = open.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+					if (name != null)
+					{
+						name.Text = iFile;
+					}
+					((Button)open.AcceptButton).PerformClick();
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		[Fact]
+		public void Contacts_AreExportedAndImportedAsVCards()
+		{
+			PhoneForm form = Open("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			string file = Path.Combine(TestProgram.NewFolder("export"), "contacts.vcf");
+			Timer answer = AnswerFile(file);
+			try
+			{
+				Command(form, "exportcontacts");
+			}
+			finally
+			{
+				answer.Stop();
+			}
+			string cards = File.ReadAllText(file);
+			Assert.Contains("Alice Martin", cards);
+			Assert.Contains("0140000000", cards);
+
+			// The contact deleted comes back from the file.
+			list.SelectedItems.Clear();
+			Row(list, "Office").Selected = true;
+			Command(form, "deletecontact");
+			TestProgram.PumpUntil(() => Row(list, "Office") == null, 30, "the contact is not deleted");
+			answer = AnswerFile(file);
+			try
+			{
+				Command(form, "importcontacts");
+				TestProgram.PumpUntil(() => Row(list, "Office") != null, 60, "the contact is not imported");
+			}
+			finally
+			{
+				answer.Stop();
+			}
+			Command(form, "synccontacts");
+			TestProgram.Pump(2000);
+			Assert.NotNull(Row(list, "Office"));
+		}
 	}
 }

@@ -154,29 +154,37 @@ namespace App.Access
             }
         }
 
+        /// <summary>
+        /// The cards are written where they can be rewound (a card's writer goes back over its
+        /// preamble), then put in the archive.
+        /// </summary>
         private static void WriteContacts(ZipOutputStream iZip, string iName, Contact[] iContacts)
         {
-            iZip.PutNextEntry(new ZipEntry(iName));
+            MemoryStream cards = new MemoryStream();
             foreach (Contact contact in iContacts)
             {
                 Connections.A card = new Connections.A();
                 contact.d(card);
-                card.Write(iZip);
+                card.Write(cards);
             }
+            iZip.PutNextEntry(new ZipEntry(iName));
+            cards.WriteTo(iZip);
             iZip.CloseEntry();
         }
 
         private static void WriteEvents(ZipOutputStream iZip, string iName, RepositoryEvent[] iEvents, string iKind)
         {
-            iZip.PutNextEntry(new ZipEntry(iName));
-            App.Configuration.CalendarEntry.b(iZip);
+            MemoryStream calendar = new MemoryStream();
+            App.Configuration.CalendarEntry.b(calendar);
             foreach (RepositoryEvent item in iEvents)
             {
                 Connections.VCalendarEntry entry = new Connections.VCalendarEntry(iKind);
                 item.StoreToVEvent(entry);
-                entry.Write(iZip);
+                entry.Write(calendar);
             }
-            App.Configuration.CalendarEntry.C(iZip);
+            App.Configuration.CalendarEntry.C(calendar);
+            iZip.PutNextEntry(new ZipEntry(iName));
+            calendar.WriteTo(iZip);
             iZip.CloseEntry();
         }
 
