@@ -78,7 +78,8 @@ namespace App.Tests
 						item.Selected = item.Text == "CityHotspot";
 					}
 					TestProgram.Find<CheckBox>(form, "optionCheckBox").Checked = true;
-					TestProgram.Find<Button>(form, "okButton").PerformClick();
+					// Nothing to pick (the assert below tells): the window is cancelled.
+					TestProgram.Find<Button>(form, networks.SelectedItems.Count > 0 ? "okButton" : "cancelButton").PerformClick();
 				});
 				Timer login = TestProgram.Answer<WisprCredentialsDialog>(delegate(WisprCredentialsDialog dialog)
 				{
@@ -95,7 +96,8 @@ namespace App.Tests
 
 				dashboard.Disconnect();
 				TestProgram.PumpUntil(delegate { return State(dashboard) == "Not connected"; }, 60, "Not disconnected: " + State(dashboard));
-				Assert.Null(ConnectionManagerHolder.GetConnectionManager(true).GetProfile("CityHotspot"));
+				// The network picked from the scan leaves the book with its connection.
+				TestProgram.PumpUntil(delegate { return ConnectionManagerHolder.GetConnectionManager(true).GetProfile("CityHotspot") == null; }, 30, "CityHotspot kept in the book");
 				dashboard.Close();
 			}
 		}

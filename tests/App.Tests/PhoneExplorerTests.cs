@@ -98,6 +98,31 @@ namespace App.Tests
 			});
 		}
 
+		private static int Count(ListView iList, string iText)
+		{
+			return iList.Items.Cast<ListViewItem>().Count(i => i.Text == iText);
+		}
+
+		/// <summary>
+		/// A contact added to the folder shown with the contact editor.
+		/// </summary>
+		private static void AddContact(PhoneForm iForm, ListView iList, string iName, string iNumber)
+		{
+			int count = Count(iList, iName);
+			AnswerEditor(iName, iNumber);
+			Command(iForm, "newcontact");
+			TestProgram.PumpUntil(() => Count(iList, iName) == count + 1, 30, "the contact " + iName + " is not added");
+		}
+
+		private static void DeleteContact(PhoneForm iForm, ListView iList, string iName)
+		{
+			int count = Count(iList, iName);
+			iList.SelectedItems.Clear();
+			Row(iList, iName).Selected = true;
+			Command(iForm, "deletecontact");
+			TestProgram.PumpUntil(() => Count(iList, iName) == count - 1, 30, "the contact " + iName + " is not deleted");
+		}
+
 		[Fact]
 		public void Contacts_AreListedAddedEditedAndDeleted_OnTheSim()
 		{
@@ -172,10 +197,9 @@ namespace App.Tests
 			PhoneForm form = Open("contacts");
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
 			Command(form, "synccontacts");
-			TestProgram.PumpUntil(() => Row(list, "Office") != null, 60, "the SIM contacts are not listed");
-			AnswerEditor("Office", "0140000000");
-			Command(form, "newcontact");
-			TestProgram.PumpUntil(() => list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office") == 2, 30, "the second contact is not listed");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			AddContact(form, list, "Gaston Lagaffe", "+33600000077");
+			AddContact(form, list, "Gaston Lagaffe", "+33600000077");
 
 			// The duplicates window goes on (Next, then Proceed) until it closes.
 			Timer proceed = new Timer();
@@ -201,10 +225,10 @@ namespace App.Tests
 			{
 				proceed.Stop();
 			}
-			TestProgram.PumpUntil(() => list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office") == 1, 30, "the duplicate is left");
+			TestProgram.PumpUntil(() => Count(list, "Gaston Lagaffe") == 1, 30, "the duplicate is left");
 			Command(form, "synccontacts");
 			TestProgram.Pump(2000);
-			Assert.Equal(1, list.Items.Cast<ListViewItem>().Count(i => i.Text == "Office"));
+			Assert.Equal(1, Count(list, "Gaston Lagaffe"));
 		}
 
 		/// <summary>
@@ -228,22 +252,20 @@ namespace App.Tests
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
 			Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			AddContact(form, list, "Spirou", "+33600000088");
 			string file = Path.Combine(TestProgram.NewFolder("backup"), "standin.backup");
 			AnswerBackup(file);
 			Command(form, "backup");
 			TestProgram.PumpUntil(() => File.Exists(file), 60, "no backup written");
 
-			list.SelectedItems.Clear();
-			Row(list, "Alice Martin").Selected = true;
-			Command(form, "deletecontact");
-			TestProgram.PumpUntil(() => Row(list, "Alice Martin") == null, 30, "the contact is not deleted");
-
+			DeleteContact(form, list, "Spirou");
 			AnswerBackup(file);
 			Command(form, "restore");
 			form.RunAction("contacts");
 			Command(form, "synccontacts");
-			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the contact is not restored");
+			TestProgram.PumpUntil(() => Row(list, "Spirou") != null, 60, "the contact is not restored");
 		}
+
 
 		/// <summary>
 		/// Answers the windows an export or an import opens: its options (OK), then the file
@@ -280,6 +302,7 @@ namespace App.Tests
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
 			Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			AddContact(form, list, "Fantasio", "+33600000099");
 			string file = Path.Combine(TestProgram.NewFolder("export"), "contacts.vcf");
 			Timer answer = AnswerFile(file);
 			try
@@ -291,19 +314,16 @@ namespace App.Tests
 				answer.Stop();
 			}
 			string cards = File.ReadAllText(file);
-			Assert.Contains("Alice Martin", cards);
-			Assert.Contains("0140000000", cards);
+			Assert.Contains("Fantasio", cards);
+			Assert.Contains("+33600000099", cards);
 
 			// The contact deleted comes back from the file.
-			list.SelectedItems.Clear();
-			Row(list, "Office").Selected = true;
-			Command(form, "deletecontact");
-			TestProgram.PumpUntil(() => Row(list, "Office") == null, 30, "the contact is not deleted");
+			DeleteContact(form, list, "Fantasio");
 			answer = AnswerFile(file);
 			try
 			{
 				Command(form, "importcontacts");
-				TestProgram.PumpUntil(() => Row(list, "Office") != null, 60, "the contact is not imported");
+				TestProgram.PumpUntil(() => Row(list, "Fantasio") != null, 60, "the contact is not imported");
 			}
 			finally
 			{
@@ -311,7 +331,8 @@ namespace App.Tests
 			}
 			Command(form, "synccontacts");
 			TestProgram.Pump(2000);
-			Assert.NotNull(Row(list, "Office"));
+			Assert.NotNull(Row(list, "Fantasio"));
 		}
+
 	}
 }

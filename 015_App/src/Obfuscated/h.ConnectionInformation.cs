@@ -32,19 +32,19 @@ namespace h
         }
 
         /// <summary>
-        /// The wired interfaces, by name.
+        /// The wired interfaces (010's GetNetworkInterfaces), by hardware address.
         /// </summary>
         public static IDictionary<string, NetworkInterfaceInformation> GetWiredDevices(this IConnectionManager iManager)
         {
-            return Select(iManager, false);
+            return iManager.GetNetworkInterfaces();
         }
 
         /// <summary>
-        /// The wireless interfaces, by name.
+        /// The wireless interfaces (010's GetAllNetworkInterfaces), by hardware address.
         /// </summary>
         public static IDictionary<string, NetworkInterfaceInformation> GetWirelessDevices(this IConnectionManager iManager)
         {
-            return Select(iManager, true);
+            return iManager.GetAllNetworkInterfaces();
         }
 
         /// <summary>
@@ -53,24 +53,6 @@ namespace h
         public static IList<AccessPointInformation> DiscoverAccessPoints(this IConnectionManager iManager, string iDeviceName)
         {
             return iManager.GetAccessPoints(iDeviceName);
-        }
-
-        private static IDictionary<string, NetworkInterfaceInformation> Select(IConnectionManager iManager, bool iWireless)
-        {
-            IDictionary<string, NetworkInterfaceInformation> all = iManager.GetNetworkInterfaces();
-            if (all == null)
-            {
-                return null;
-            }
-            Dictionary<string, NetworkInterfaceInformation> r = new Dictionary<string, NetworkInterfaceInformation>();
-            foreach (KeyValuePair<string, NetworkInterfaceInformation> e in all)
-            {
-                if (e.Value != null && e.Value.IsWirelessAdapter == iWireless)
-                {
-                    r[e.Key] = e.Value;
-                }
-            }
-            return r;
         }
     }
 }

@@ -55,16 +55,15 @@ namespace App.Common
 		{
 			listViewAccessPoints.Items.Clear();
 			IConnectionManager manager = Connections.ConnectionManagerHolder.GetDefaultConnectionManager();
-			if (manager == null)
+			// 010's GetAllNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
+			// wired ones); null without a Wi-Fi component or adapter.
+			IDictionary<string, NetworkInterfaceInformation> adapters = manager != null ? manager.GetAllNetworkInterfaces() : null;
+			if (adapters == null)
 			{
 				return;
 			}
-			foreach (NetworkInterfaceInformation adapter in manager.GetNetworkInterfaces().Values)
+			foreach (NetworkInterfaceInformation adapter in adapters.Values)
 			{
-				if (!adapter.IsWirelessAdapter)
-				{
-					continue;
-				}
 				IList<AccessPointInformation> found = manager.GetAccessPoints(adapter.Name);
 				if (found == null)
 				{

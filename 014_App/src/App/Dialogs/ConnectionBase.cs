@@ -420,8 +420,11 @@ namespace App.Dialogs
 					ConnectionProfileWirelessLan wireless = this.currentProfile as ConnectionProfileWirelessLan;
 					if (wireless != null && wireless.Type)
 					{
-						// 010's SaveProfile removes the profile built from the scan from the book.
-						this.connectionManager.SaveProfile(wireless);
+						// 010's SaveProfile removes the profile built from the scan from the book,
+						// once the manager's monitor, which may be raising this event, has let go
+						// of the book's profiles.
+						IConnectionManager manager = this.connectionManager;
+						System.Threading.ThreadPool.QueueUserWorkItem(delegate { manager.SaveProfile(wireless); });
 					}
 					this.ResetSession();
 					break;

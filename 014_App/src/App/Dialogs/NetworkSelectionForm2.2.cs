@@ -46,14 +46,13 @@ namespace App.Dialogs
 		{
 			this.accessPoints.Clear();
 			this.networkList.Items.Clear();
-			if (this.manager != null)
+			// 010's GetAllNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
+			// wired ones); null without a Wi-Fi component or adapter.
+			IDictionary<string, NetworkInterfaceInformation> adapters = this.manager != null ? this.manager.GetAllNetworkInterfaces() : null;
+			if (adapters != null)
 			{
-				foreach (NetworkInterfaceInformation adapter in this.manager.GetNetworkInterfaces().Values)
+				foreach (NetworkInterfaceInformation adapter in adapters.Values)
 				{
-					if (!adapter.IsWirelessAdapter)
-					{
-						continue;
-					}
 					IList<AccessPointInformation> found = this.manager.GetAccessPoints(adapter.Name);
 					if (found == null)
 					{
