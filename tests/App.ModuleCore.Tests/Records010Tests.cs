@@ -35,14 +35,6 @@ namespace App.ModuleCore.Tests
 		static Records010Tests()
 		{
 			App010Drivers.Register();
-			try
-			{
-				// As the phone engine's start (WirelessManager.LoadDrivers) registers it.
-				PhoneDriver.RegisterClass("PhoneFileDriver", typeof(PhoneFileDriver));
-			}
-			catch (ArgumentException)
-			{
-			}
 		}
 
 		public Records010Tests()
