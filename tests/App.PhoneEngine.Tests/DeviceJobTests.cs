@@ -40,29 +40,6 @@ namespace App.PhoneEngine.Tests
 			}
 		}
 
-		/// <summary>
-		/// The phone whose SIM asks for its PIN once the engine's refresh loop has connected it
-		/// (the engine got the PIN from the prompt Engine.Start registers).
-		/// </summary>
-		private static PhoneBase OrganiserPhone()
-		{
-			Engine.Start();
-			DateTime end = DateTime.Now.AddSeconds(60);
-			while (DateTime.Now < end)
-			{
-				PhoneBase.RefreshDevices();
-				foreach (PhoneBase p in PhoneBase.ConnectedPhones)
-				{
-					if (p.SerialNumber == Engine.LockedSerial && p.IsConnected)
-					{
-						return p;
-					}
-				}
-				Thread.Sleep(200);
-			}
-			throw new TimeoutException("The engine did not connect the stand-in phone " + Engine.LockedSerial + ".");
-		}
-
 		[Fact]
 		public void Calls_AnIncomingCallRingsAndIsAnswered()
 		{
@@ -119,7 +96,9 @@ namespace App.PhoneEngine.Tests
 		[Fact]
 		public void Calendar_EventsAreReadWrittenAndDeletedOnThePhone()
 		{
-			PhoneBase phone = OrganiserPhone();
+			// The phone whose SIM asks for its PIN: the engine got it from the prompt Engine.Start
+			// registers.
+			PhoneBase phone = Engine.Connected(Engine.LockedSerial);
 			Assert.True(phone.HasEvents);
 			DeviceSyncStore events = phone.Events;
 			Assert.True(events.CanBeSynchronized);

@@ -120,38 +120,49 @@ namespace App.PhoneEngine.Tests
 			// phone looks its SIM up in.
 			PhoneBase.LoadDevices(false);
 			started = true;
+			// The program's refresh loop calls RefreshDevices every few hundred ms from the start,
+			// and a pass only scans while the last one is under 10 s old (or the device list
+			// changed): both phones the tests use are connected here, at once, for the whole run.
+			phone = Connected(StandinSerial);
+			Connected(LockedSerial);
 		}
 
-		/// <summary>
-		/// The stand-in phone once the engine has connected it, as the program's refresh loop
-		/// does (PhoneBase.RefreshDevices every few hundred ms).
-		/// </summary>
+		/// <summary>The stand-in phone whose SIM asks no PIN, connected by the engine.</summary>
 		public static PhoneBase Phone
 		{
 			get
 			{
 				Start();
-				if (phone != null && phone.IsConnected)
+				if (phone == null || !phone.IsConnected)
 				{
-					return phone;
+					phone = Connected(StandinSerial);
 				}
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while (DateTime.Now < end)
-				{
-					PhoneBase.RefreshDevices();
-					foreach (PhoneBase p in PhoneBase.ConnectedPhones)
-					{
-						// Connected once a later refresh has raised its Connected event.
-						if (p.SerialNumber == StandinSerial && p.IsConnected)
-						{
-							phone = p;
-							return phone;
-						}
-					}
-					Thread.Sleep(200);
-				}
-				throw new TimeoutException("The engine did not connect the stand-in phone " + StandinSerial + ".");
+				return phone;
 			}
+		}
+
+		/// <summary>
+		/// The stand-in phone of that IMEI once the engine has connected it, as the program's
+		/// refresh loop does (PhoneBase.RefreshDevices every few hundred ms).
+		/// </summary>
+		public static PhoneBase Connected(string iSerial)
+		{
+			Start();
+			DateTime end = DateTime.Now.AddSeconds(60);
+			while (DateTime.Now < end)
+			{
+				PhoneBase.RefreshDevices();
+				foreach (PhoneBase p in PhoneBase.ConnectedPhones)
+				{
+					// Connected once a later refresh has raised its Connected event.
+					if (p.SerialNumber == iSerial && p.IsConnected)
+					{
+						return p;
+					}
+				}
+				Thread.Sleep(200);
+			}
+			throw new TimeoutException("The engine did not connect the stand-in phone " + iSerial + ".");
 		}
 
 		/// <summary>A fresh folder under the test output for one test's files.</summary>
