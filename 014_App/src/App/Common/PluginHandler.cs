@@ -67,6 +67,22 @@ namespace App.Common
 		}
 
 		/// <summary>
+		/// The recipients iRecipients ("number;" each) with the name of the contact that has each
+		/// number: "number&lt;name&gt;;", or "number;" for a number no contact has.
+		/// </summary>
+		public string ResolveNames(string iRecipients)
+		{
+			string text = "";
+			string[] numbers = global::App.Logging.PhoneNumberParser.SplitNumbers(iRecipients ?? "");
+			foreach (string number in numbers ?? new string[0])
+			{
+				Contact contact = this.A(number);
+				text += contact != null ? number + "<" + contact.FullName + ">;" : number + ";";
+			}
+			return text;
+		}
+
+		/// <summary>
 		/// Lets the phone's contacts go.
 		/// </summary>
 		public void a()

@@ -273,7 +273,7 @@ namespace App.Logging
             var matches = regex.Matches(aea.Text);
             if (matches.Count == 0)
             {
-                aea.Text = PhoneBooksManager.A(aea.Text);
+                aea.Text = PhoneBooksManager.ResolveNames(aea.Text);
                 return;
             }
 
@@ -281,7 +281,7 @@ namespace App.Logging
             {
                 if (!m.Success)
                 {
-                    aea.Text = PhoneBooksManager.A(aea.Text);
+                    aea.Text = PhoneBooksManager.ResolveNames(aea.Text);
                     break;
                 }
             }
@@ -429,7 +429,7 @@ namespace App.Logging
 
         private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            acy.A(e.ClickedItem.Name);
+            acy.Execute(e.ClickedItem.Name);
         }
 
         private void OnCommandButtonClick(object sender, EventArgs e)
@@ -442,7 +442,7 @@ namespace App.Logging
             var phoneBooksManager = PhoneBooksManager;
             Cursor = Cursors.WaitCursor;
             Capture = true;
-            var dialog = new Z(phoneBooksManager, currentPhoneBook, false, false, aea.Text);
+            var dialog = new RecipientPickerDialog(phoneBooksManager, currentPhoneBook, false, false, aea.Text);
             Cursor = Cursors.Default;
             Capture = false;
             if (dialog.ShowDialog(this) == DialogResult.OK)

@@ -1,0 +1,23 @@
+namespace n
+{
+    /// <summary>
+    /// A message storage of the phone, named as the phone's message stores name it ("SM", "ME").
+    /// </summary>
+    public class a
+    {
+        private readonly string name;
+
+        public a(string iName)
+        {
+            name = iName;
+        }
+
+        /// <summary>
+        /// The storage's name.
+        /// </summary>
+        public string g()
+        {
+            return name;
+        }
+    }
+}
