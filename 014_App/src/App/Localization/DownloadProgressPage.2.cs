@@ -22,7 +22,7 @@ namespace App.Localization
         /// <summary>
         /// Runs on a pool thread: downloads the phone's pictures into the wizard's target folder,
         /// shows the progress and the end on the page's thread. A failed or cancelled download is
-        /// logged and ends the page too.
+        /// logged and ends the page too, unless its window is closed.
         /// </summary>
         void RunDownload(object iUnused)
         {
@@ -38,7 +38,14 @@ namespace App.Localization
             {
                 global::k.Logger.a("Picture download ended: " + ex.Message);
             }
-            this.BeginInvoke(new System.Threading.WaitCallback(this.OnDownloadCompleted), new object[] { null });
+            try
+            {
+                this.BeginInvoke(new System.Threading.WaitCallback(this.OnDownloadCompleted), new object[] { null });
+            }
+            catch (InvalidOperationException)
+            {
+                // The wizard's window was closed meanwhile (which cancelled the download).
+            }
         }
     }
 }
