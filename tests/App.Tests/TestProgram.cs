@@ -182,6 +182,34 @@ namespace App.Tests
 		}
 
 		/// <summary>
+		/// The stand-in phone whose SIM asks for its PIN (Standin GSM200), once the engine has
+		/// connected it with the PIN entered for it (again when a try without it cleared it).
+		/// </summary>
+		public static PhoneBase LockedPhone
+		{
+			get
+			{
+				Start();
+				DateTime end = DateTime.Now.AddSeconds(60);
+				while (DateTime.Now < end)
+				{
+					PhoneBase phone = PhoneBase.GetBySerialNumber("356938035643817");
+					if (phone != null && phone.IsConnected)
+					{
+						return phone;
+					}
+					if (phone != null && string.IsNullOrEmpty(phone.SecurityCode))
+					{
+						phone.SecurityCode = "1234";
+					}
+					PhoneBase.RefreshDevices();
+					Pump(200);
+				}
+				throw new TimeoutException("The engine did not connect the stand-in phone whose SIM asks for its PIN.");
+			}
+		}
+
+		/// <summary>
 		/// Lets the windows of this thread work for iMilliseconds.
 		/// </summary>
 		public static void Pump(int iMilliseconds)

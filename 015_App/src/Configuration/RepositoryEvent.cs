@@ -327,7 +327,7 @@ namespace Configuration
             summary = iEntry.GetText("SUMMARY");
             description = iEntry.GetText("DESCRIPTION");
             location = iEntry.GetText("LOCATION");
-            category = iEntry.GetTextOr("CATEGORIES", null);
+            category = iEntry.GetText("CATEGORIES");
             recurrenceRule = iEntry.GetText("RRULE");
             int p;
             priority = Int32.TryParse(iEntry.GetText("PRIORITY"), out p) ? p : 0;
