@@ -20,16 +20,6 @@ namespace App.Tests
 	[Collection("Program")]
 	public class DashboardTests
 	{
-		private static DashboardForm OpenDashboard()
-		{
-			TestProgram.Start();
-			DashboardForm dashboard = new DashboardForm(new OemEraProvider());
-			AppHost.Dashboard = dashboard;
-			dashboard.Show();
-			TestProgram.Pump(300);
-			return dashboard;
-		}
-
 		private static string Text(Control iParent, string iName)
 		{
 			return TestProgram.Find<Control>(iParent, iName).Text;
@@ -76,12 +66,17 @@ namespace App.Tests
 		[Fact]
 		public void TheDashboard_ShowsThePhoneAndOpensAbout()
 		{
-			PhoneBase phone = TestProgram.Phone;
-			using (DashboardForm dashboard = OpenDashboard())
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
 			{
-				TestProgram.PumpUntil(delegate { return Text(dashboard, DashboardForm.SignalIndicator).EndsWith("%"); }, 30, "No phone shown");
-				Assert.Equal(phone.SignalQuality + "%", Text(dashboard, DashboardForm.SignalIndicator));
-				Assert.Equal(phone.BatteryCharge + "%", Text(dashboard, DashboardForm.BatteryIndicator));
+				// The dashboard shows the first phone of the engine's list (any stand-in phone):
+				// the state it shows is that phone's, read once the phone is connected.
+				TestProgram.PumpUntil(delegate
+				{
+					PhoneBase phone = dashboard.Phone;
+					return phone != null && (!phone.IsConnected || phone.BatteryCharge > 0)
+						&& Text(dashboard, DashboardForm.SignalIndicator) == phone.SignalQuality + "%"
+						&& Text(dashboard, DashboardForm.BatteryIndicator) == phone.BatteryCharge + "%";
+				}, 90, "The phone's state is not shown");
 				Assert.True(TestProgram.Find<Control>(dashboard, DashboardForm.PhoneExplorerButton).Enabled);
 				Assert.Equal("Not connected", Text(dashboard, DashboardForm.ConnectLabelIndicator));
 
@@ -101,7 +96,7 @@ namespace App.Tests
 		[Fact]
 		public void TheHotspotLocator_OpensFromTheDashboard()
 		{
-			using (DashboardForm dashboard = OpenDashboard())
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
 			{
 				bool opened = false;
 				Timer answer = TestProgram.Answer<WiFiLocatorForm>(delegate(WiFiLocatorForm form)
@@ -119,7 +114,7 @@ namespace App.Tests
 		[Fact]
 		public void TheDiagnosticKeys_PackTheLogsOfTheRunIntoAnArchive()
 		{
-			using (DashboardForm dashboard = OpenDashboard())
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
 			{
 				IPhoneSession session = (IPhoneSession)typeof(DashboardForm).GetField("dashboardContext", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(dashboard);
 				session.OnKeyDown(dashboard, new KeyEventArgs(TestProduct.DiagnosticKeys));

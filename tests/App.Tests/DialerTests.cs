@@ -36,11 +36,8 @@ namespace App.Tests
 		public void TheDialer_DialsSendsAToneHangsUpCallsTheVoicemail_AndShowsForwarding()
 		{
 			PhoneBase phone = TestProgram.Phone;
-			if (AppHost.Dashboard == null)
-			{
-				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
-				AppHost.Dashboard.Show();
-			}
+			// A dashboard of its own, which closes the dialer with it.
+			DashboardForm dashboard = TestProgram.OpenDashboard();
 			// The voicemail number, as the phone's settings keep it.
 			phone.VoiceMailNumber = "+33612000000";
 			DialerPanel dialer = DialerPanel.GetInstance(phone);
@@ -91,6 +88,7 @@ namespace App.Tests
 			finally
 			{
 				DialCenter.Release(ref calls);
+				dashboard.Close();
 			}
 		}
 	}

@@ -20,15 +20,6 @@ namespace App.Tests
 	[Collection("Program")]
 	public class JoinsTests
 	{
-		private static DashboardForm OpenDashboard()
-		{
-			TestProgram.Start();
-			DashboardForm dashboard = new DashboardForm(new OemEraProvider());
-			AppHost.Dashboard = dashboard;
-			dashboard.Show();
-			return dashboard;
-		}
-
 		private static string State(DashboardForm iDashboard)
 		{
 			return TestProgram.Find<Control>(iDashboard, DashboardForm.ConnectLabelIndicator).Text;
@@ -38,7 +29,7 @@ namespace App.Tests
 		public void TheDashboard_DialsTheDefaultProfileOnThePhonesModem_AndHangsUp()
 		{
 			PhoneBase phone = TestProgram.Phone;
-			using (DashboardForm dashboard = OpenDashboard())
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
 			{
 				// The status timer attaches the phone's modem to its TAPI line.
 				ModemDevice modem = null;
@@ -65,7 +56,7 @@ namespace App.Tests
 		[Fact]
 		public void TheWifiIndicator_ConnectsTheHotspotPicked_WithItsWisprLogin()
 		{
-			using (DashboardForm dashboard = OpenDashboard())
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
 			{
 				string[] listed = null;
 				Timer pick = TestProgram.Answer<NetworkSelectionForm2>(delegate(NetworkSelectionForm2 form)

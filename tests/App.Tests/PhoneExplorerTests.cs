@@ -22,10 +22,11 @@ namespace App.Tests
 		private static PhoneForm Open(string iGroup)
 		{
 			PhoneBase phone = TestProgram.Phone;
-			if (AppHost.Dashboard == null)
+			// The explorer works for the program's dashboard: a test that closed its own leaves
+			// none open. The program keeps one explorer per phone, which shows again here.
+			if (AppHost.Dashboard == null || AppHost.Dashboard.IsDisposed)
 			{
-				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
-				AppHost.Dashboard.Show();
+				TestProgram.OpenDashboard();
 			}
 			PhoneForm form = PhoneForm.OpenForPhone(phone);
 			TestProgram.Pump(300);

@@ -149,8 +149,9 @@ namespace App.Tests
 			ConnectionNetworkPage page = FindType<ConnectionNetworkPage>(form);
 			Timer answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
 			{
-				TestProgram.Find<TextBox>(wizard, "textBoxProfileName").Text = "Office Wi-Fi";
+				// The scan lists networks: the manual choice (which empties the name) comes first.
 				TestProgram.Find<RadioButton>(wizard, "radioButtonManual").Checked = true;
+				TestProgram.Find<TextBox>(wizard, "textBoxProfileName").Text = "Office Wi-Fi";
 				TestProgram.Find<TextBox>(wizard, "textBoxSsid").Text = "OfficeNet";
 				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
 			});

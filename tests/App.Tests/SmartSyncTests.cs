@@ -41,7 +41,7 @@ namespace App.Tests
 			return false;
 		}
 
-		[Fact(Skip = "The run ends Done, but the phone's contacts do not hold the computer's one yet (see the report).")]
+		[Fact]
 		public void SmartSync_ShareData_GivesEachSideTheOthersContacts()
 		{
 			PhoneBase phone = TestProgram.Phone;
@@ -61,6 +61,7 @@ namespace App.Tests
 			contacts.DirectoryId = folder.Id;
 			contacts.Method = SyncMethod.ShareData;
 			contacts.EraseData = false;
+			contacts.State = SyncState.NeverSynced;
 			SettingsStore.SetItem(phone, contacts);
 			foreach (ItemType calendar in new ItemType[] { ItemType.Event, ItemType.Task })
 			{
@@ -97,9 +98,12 @@ namespace App.Tests
 			Assert.Equal(2, dialogs);
 			Assert.Equal(SyncState.Done, contacts.State);
 			Assert.True(contacts.LastSync > DateTime.Now.AddMinutes(-5), "last sync");
-			Assert.True(Holds(phone.PhoneContacts.Contacts, "Lovelace"), "phone");
+			// Read again from the phone: an entry there has one name field, the name then the
+			// first name.
+			Assert.True(phone.PhoneContacts.SynchronizeWithOptions(false));
+			Assert.True(Holds(phone.PhoneContacts.Contacts, "Lovelace Ada"), "phone");
 			folder.Purge(false);
-			Assert.True(Holds(folder.Contacts, "Turing"), "computer");
+			Assert.True(Holds(folder.Contacts, "Turing Alan"), "computer");
 		}
 
 		/// <summary>

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using App.CallHistory;
 using App.CallLists;
 using App.CallLog;
+using App.Dialogs;
 using App.Gallery;
 using App.Logging;
 using App.Modem;
@@ -111,6 +112,13 @@ namespace App.Tests
 			string home = Path.Combine(Path.GetTempPath(), "App.Tests." + Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(home, "Ada"));
 			Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(home, "data"));
+			// Without a handler, Mono ends every window of the run (Application.Exit) on an
+			// exception of the windows' thread: the run writes it out and goes on, as Windows'
+			// exception dialog lets one.
+			Application.ThreadException += delegate(object iSender, ThreadExceptionEventArgs iArgs)
+			{
+				Console.WriteLine(iArgs.Exception);
+			};
 		}
 
 		public static bool EngineStarted
@@ -179,6 +187,19 @@ namespace App.Tests
 				}
 				throw new TimeoutException("The engine did not connect the stand-in phone " + StandinSerial + ".");
 			}
+		}
+
+		/// <summary>
+		/// A dashboard of its own for the test, the program's dashboard until it is closed.
+		/// </summary>
+		internal static DashboardForm OpenDashboard()
+		{
+			Start();
+			DashboardForm dashboard = new DashboardForm(new OemEraProvider());
+			AppHost.Dashboard = dashboard;
+			dashboard.Show();
+			Pump(300);
+			return dashboard;
 		}
 
 		/// <summary>

@@ -132,6 +132,8 @@ namespace ConnectionParameters
             }
             if (wlan != null)
             {
+                // An edited profile keeps its name when its network is not in the scan.
+                wirelessConnectionPage.ModifyProfile = parentForm.ConnectionMaker == ConnectionChoice.Modify;
                 wirelessConnectionPage.ProfileName = wlan.Name;
                 wirelessConnectionPage.SsidName = wlan.Ssid;
                 wirelessConnectionPage.SecurityType = wlan.SecurityType;

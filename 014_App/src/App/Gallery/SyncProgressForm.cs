@@ -563,6 +563,13 @@ namespace App.Gallery
 
         public void CompleteTransfer()
         {
+            // The phone form's workers call this and ReportProgress from their own threads: the
+            // window changes on its own thread, as Windows does for them.
+            if ( InvokeRequired )
+            {
+                Invoke( new RefreshCallback( CompleteTransfer ) );
+                return;
+            }
             completed = true;
 
             // In clipBoard mode, the dialog has to be closed
@@ -603,6 +610,11 @@ namespace App.Gallery
 
         public void ReportProgress( string action, string iName, int iVal, int iMax )
         {
+            if ( InvokeRequired )
+            {
+                Invoke( (MethodInvoker) delegate { ReportProgress( action, iName, iVal, iMax ); } );
+                return;
+            }
             if ( progressIgnored )
             {
                 return; 
