@@ -21,11 +21,16 @@ namespace App.Tests
 	{
 		private static PhoneForm Open(string iGroup)
 		{
-			PhoneBase phone = TestProgram.Phone;
-			if (AppHost.Dashboard == null)
+			return Open(TestProgram.Phone, iGroup);
+		}
+
+		internal static PhoneForm Open(PhoneBase phone, string iGroup)
+		{
+			// The explorer works for the program's dashboard: a test that closed its own leaves
+			// none open. The program keeps one explorer per phone, which shows again here.
+			if (AppHost.Dashboard == null || AppHost.Dashboard.IsDisposed)
 			{
-				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
-				AppHost.Dashboard.Show();
+				TestProgram.OpenDashboard();
 			}
 			PhoneForm form = PhoneForm.OpenForPhone(phone);
 			TestProgram.Pump(300);
@@ -37,7 +42,7 @@ namespace App.Tests
 		/// <summary>
 		/// Clicks the menu command iName of the window, as the user does.
 		/// </summary>
-		private static void Command(PhoneForm iForm, string iName)
+		internal static void Command(PhoneForm iForm, string iName)
 		{
 			MenuStrip menu = TestProgram.Find<MenuStrip>(iForm, "menuStrip1");
 			ToolStripItem item = menu.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).First(i => i.Name == iName);
@@ -78,7 +83,7 @@ namespace App.Tests
 			return iParent.Controls.Cast<Control>().SelectMany(c => c is TextBox || c is ComboBox ? new[] { c } : EditBoxes(c)).ToArray();
 		}
 
-		private static ListViewItem Row(ListView iList, string iText)
+		internal static ListViewItem Row(ListView iList, string iText)
 		{
 			return iList.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Text == iText);
 		}
