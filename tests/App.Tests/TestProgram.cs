@@ -1,11 +1,13 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
 using App.CallHistory;
 using App.CallLists;
 using App.CallLog;
+using App.Dialogs;
 using App.Gallery;
 using App.Logging;
 using App.Modem;
@@ -256,6 +258,45 @@ namespace App.Tests
 			Control[] found = iParent.Controls.Find(iName, true);
 			Assert.True(found.Length > 0, "No control " + iName + " in " + iParent.Name);
 			return (T)found[0];
+		}
+
+		/// <summary>
+		/// The phone explorer of the stand-in phone, opened as the dashboard opens it, showing the
+		/// group iGroup.
+		/// </summary>
+		public static PhoneForm OpenExplorer(string iGroup)
+		{
+			PhoneBase phone = Phone;
+			if (AppHost.Dashboard == null)
+			{
+				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
+				AppHost.Dashboard.Show();
+			}
+			PhoneForm form = PhoneForm.OpenForPhone(phone);
+			Pump(300);
+			form.RunAction(iGroup);
+			Pump(300);
+			return form;
+		}
+
+		/// <summary>
+		/// Clicks the menu command iName of the window, as the user does, once the window enables
+		/// it (for the phone and the selection).
+		/// </summary>
+		public static void Command(PhoneForm iForm, string iName)
+		{
+			MenuStrip menu = Find<MenuStrip>(iForm, "menuStrip1");
+			ToolStripItem item = menu.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).First(i => i.Name == iName);
+			PumpUntil(() => item.Enabled, 60, "the command " + iName + " stays disabled");
+			item.PerformClick();
+		}
+
+		/// <summary>
+		/// The rows of iList, their columns joined by '|'.
+		/// </summary>
+		public static string[] Rows(ListView iList)
+		{
+			return iList.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray())).ToArray();
 		}
 
 		public static string NewFolder(string iName)

@@ -10,6 +10,7 @@ namespace Q
     {
         private readonly PrintDialog dialog = new PrintDialog();
         private Control panel;
+        private bool selection;
 
         /// <summary>True when the selection may be printed.</summary>
         public bool B()
@@ -25,10 +26,7 @@ namespace Q
         /// <summary>Starts with the selection chosen.</summary>
         public void E(bool iSelection)
         {
-            if (dialog.PrinterSettings != null)
-            {
-                dialog.PrinterSettings.PrintRange = iSelection ? PrintRange.Selection : PrintRange.AllPages;
-            }
+            selection = iSelection;
         }
 
         /// <summary>The panel of the print styles.</summary>
@@ -69,6 +67,11 @@ namespace Q
                         return DialogResult.Cancel;
                     }
                 }
+            }
+            // Set once the document is given: the dialog shows the document's own settings.
+            if (dialog.PrinterSettings != null)
+            {
+                dialog.PrinterSettings.PrintRange = selection ? PrintRange.Selection : PrintRange.AllPages;
             }
             return dialog.ShowDialog();
         }

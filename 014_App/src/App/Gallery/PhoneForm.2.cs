@@ -1869,7 +1869,8 @@ namespace App.Gallery
             this.apl.Open();
             try
             {
-                this.apl.Root.h(true);
+                // The tree read from the phone; the files become writable once it is.
+                this.apl.BeginSync();
                 if ((bool)iParams[0])
                 {
                     this.MaterializeAll(this.apl.Root);
@@ -2214,15 +2215,42 @@ namespace App.Gallery
         {
             this.aqj.BeginUpdate();
             this.aqj.Items.Clear();
-            CallRecordList calls = this.treeViewCalls.SelectedNode != null ? this.treeViewCalls.SelectedNode.Tag as CallRecordList : null;
+            TreeNode node = this.treeViewCalls.SelectedNode;
+            CallRecordList calls = node != null ? node.Tag as CallRecordList : null;
+            // A list the phone does not keep comes from the engine's own log of the calls, as in
+            // CallLog2.GetLastCalls.
+            if (node != null && calls == null && this.akq != null)
+            {
+                calls = this.akq.FullCalls;
+            }
             if (calls != null)
             {
                 foreach (global::App.CallLog.CallRecord call in calls)
                 {
-                    this.aqj.Items.Add(new global::k.A(call));
+                    if (node.Tag != null || PhoneForm.IsOfCallList(node.Name, call.CallState))
+                    {
+                        this.aqj.Items.Add(new global::k.A(call));
+                    }
                 }
             }
             this.aqj.EndUpdate();
+        }
+
+        private static bool IsOfCallList(string iName, global::App.CallLog.CallRecord.CallStatus iState)
+        {
+            switch (iState)
+            {
+                case global::App.CallLog.CallRecord.CallStatus.OutgoingTerminated:
+                case global::App.CallLog.CallRecord.CallStatus.OutgoingAborted:
+                    return iName == "DIALED";
+                case global::App.CallLog.CallRecord.CallStatus.IncomingReplied:
+                case global::App.CallLog.CallRecord.CallStatus.IncomingRejected:
+                    return iName == "RECEIVED";
+                case global::App.CallLog.CallRecord.CallStatus.IncomingMissed:
+                    return iName == "MISSED";
+                default:
+                    return false;
+            }
         }
 
         private void DialSelectedCall()
