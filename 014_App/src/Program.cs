@@ -41,6 +41,7 @@ namespace App
 			CategoryLogger.Register(SettingsForm.SettingsLogger);
 
 			SimLockPhone.RegisterHandlers();
+			PhoneBase.OnReadSecurityCode += Calls.PinEntryDialog.ReadSecurityCode;
 			try
 			{
 				try

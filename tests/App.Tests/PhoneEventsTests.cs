@@ -20,9 +20,9 @@ namespace App.Tests
 		[Fact]
 		public void Events_AreListedAddedAndDeleted_OnThePhonesOrganiser()
 		{
-			PhoneForm form = PhoneExplorerTests.Open(TestProgram.LockedPhone, "events");
+			PhoneForm form = TestProgram.OpenExplorer(TestProgram.LockedPhone, "events");
 			ListView list = TestProgram.Find<ListView>(form, "listViewEvents");
-			PhoneExplorerTests.Command(form, "syncevents");
+			TestProgram.Command(form, "syncevents");
 			TestProgram.PumpUntil(() => PhoneExplorerTests.Row(list, "Dentist") != null, 60, "the phone's events are not listed");
 
 			DateTime start = new DateTime(2024, 4, 2, 12, 15, 0);
@@ -34,11 +34,11 @@ namespace App.Tests
 				dates[1].Value = start.AddMinutes(90);
 				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
 			});
-			PhoneExplorerTests.Command(form, "newevent");
+			TestProgram.Command(form, "newevent");
 			TestProgram.PumpUntil(() => PhoneExplorerTests.Row(list, "Lunch with Bob") != null, 30, "the new event is not listed");
 
 			// Read again from the phone, the event is there with its dates.
-			PhoneExplorerTests.Command(form, "syncevents");
+			TestProgram.Command(form, "syncevents");
 			TestProgram.Pump(2000);
 			ListViewItem lunch = PhoneExplorerTests.Row(list, "Lunch with Bob");
 			Assert.NotNull(lunch);
@@ -46,9 +46,9 @@ namespace App.Tests
 
 			list.SelectedItems.Clear();
 			lunch.Selected = true;
-			PhoneExplorerTests.Command(form, "deleteevent");
+			TestProgram.Command(form, "deleteevent");
 			TestProgram.PumpUntil(() => PhoneExplorerTests.Row(list, "Lunch with Bob") == null, 30, "the event is not deleted");
-			PhoneExplorerTests.Command(form, "syncevents");
+			TestProgram.Command(form, "syncevents");
 			TestProgram.Pump(2000);
 			Assert.Null(PhoneExplorerTests.Row(list, "Lunch with Bob"));
 			Assert.NotNull(PhoneExplorerTests.Row(list, "Dentist"));

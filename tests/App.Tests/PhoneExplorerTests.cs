@@ -19,49 +19,12 @@ namespace App.Tests
 	[Collection("Program")]
 	public class PhoneExplorerTests
 	{
-		private static PhoneForm Open(string iGroup)
-		{
-			return Open(TestProgram.Phone, iGroup);
-		}
-
-		internal static PhoneForm Open(PhoneBase phone, string iGroup)
-		{
-			// The explorer works for the program's dashboard: a test that closed its own leaves
-			// none open. The program keeps one explorer per phone, which shows again here.
-			if (AppHost.Dashboard == null || AppHost.Dashboard.IsDisposed)
-			{
-				TestProgram.OpenDashboard();
-			}
-			PhoneForm form = PhoneForm.OpenForPhone(phone);
-			TestProgram.Pump(300);
-			form.RunAction(iGroup);
-			TestProgram.Pump(300);
-			return form;
-		}
-
-		/// <summary>
-		/// Clicks the menu command iName of the window, as the user does.
-		/// </summary>
-		internal static void Command(PhoneForm iForm, string iName)
-		{
-			MenuStrip menu = TestProgram.Find<MenuStrip>(iForm, "menuStrip1");
-			ToolStripItem item = menu.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).First(i => i.Name == iName);
-			// The window enables a command once the phone and the selection allow it.
-			TestProgram.PumpUntil(() => item.Enabled, 60, "the command " + iName + " stays disabled");
-			item.PerformClick();
-		}
-
 		/// <summary>
 		/// A click on the tool button iItem of iStrip, as the tool bar reports it.
 		/// </summary>
 		private static void Click(ToolStrip iStrip, ToolStripItem iItem)
 		{
 			typeof(ToolStrip).GetMethod("OnItemClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(iStrip, new object[] { new ToolStripItemClickedEventArgs(iItem) });
-		}
-
-		private static string[] Rows(ListView iList)
-		{
-			return iList.Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray())).ToArray();
 		}
 
 		internal static void Shot(string iPath)
@@ -115,7 +78,7 @@ namespace App.Tests
 		{
 			int count = Count(iList, iName);
 			AnswerEditor(iName, iNumber);
-			Command(iForm, "newcontact");
+			TestProgram.Command(iForm, "newcontact");
 			TestProgram.PumpUntil(() => Count(iList, iName) == count + 1, 30, "the contact " + iName + " is not added");
 		}
 
@@ -124,30 +87,30 @@ namespace App.Tests
 			int count = Count(iList, iName);
 			iList.SelectedItems.Clear();
 			Row(iList, iName).Selected = true;
-			Command(iForm, "deletecontact");
+			TestProgram.Command(iForm, "deletecontact");
 			TestProgram.PumpUntil(() => Count(iList, iName) == count - 1, 30, "the contact " + iName + " is not deleted");
 		}
 
 		[Fact]
 		public void Contacts_AreListedAddedEditedAndDeleted_OnTheSim()
 		{
-			PhoneForm form = Open("contacts");
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
 
 			AnswerEditor("Denise Roy", "+33655555555");
-			Command(form, "newcontact");
+			TestProgram.Command(form, "newcontact");
 			TestProgram.PumpUntil(() => Row(list, "Denise Roy") != null, 30, "the new contact is not listed");
 
 			list.SelectedItems.Clear();
 			Row(list, "Denise Roy").Selected = true;
 			AnswerEditor("Denise Roy-Leblanc", "+33655555556");
-			Command(form, "editcontact");
+			TestProgram.Command(form, "editcontact");
 			TestProgram.PumpUntil(() => Row(list, "Denise Roy-Leblanc") != null, 30, "the edited contact is not listed");
 
 			// The phone keeps what it was given: read again, the SIM gives the edited contact back.
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.Pump(2000);
 			ListViewItem edited = Row(list, "Denise Roy-Leblanc");
 			Assert.NotNull(edited);
@@ -155,9 +118,9 @@ namespace App.Tests
 
 			list.SelectedItems.Clear();
 			edited.Selected = true;
-			Command(form, "deletecontact");
+			TestProgram.Command(form, "deletecontact");
 			TestProgram.PumpUntil(() => Row(list, "Denise Roy-Leblanc") == null, 30, "the contact is not deleted");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.Pump(2000);
 			Assert.Null(Row(list, "Denise Roy-Leblanc"));
 			Assert.NotNull(Row(list, "Alice Martin"));
@@ -166,11 +129,11 @@ namespace App.Tests
 		[Fact]
 		public void Messages_AreListedSentAndDeleted()
 		{
-			PhoneForm form = Open("messages");
+			PhoneForm form = TestProgram.OpenExplorer("messages");
 			ListView list = TestProgram.Find<ListView>(form, "listViewMessages");
 			TreeView folders = TestProgram.Find<TreeView>(form, "treeViewMessages");
-			Command(form, "sendreceive");
-			TestProgram.PumpUntil(() => Rows(list).Any(r => r.StartsWith("+33698765432")), 60, "the inbox is not listed");
+			TestProgram.Command(form, "sendreceive");
+			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith("+33698765432")), 60, "the inbox is not listed");
 			Assert.Equal("Inbox (2)", folders.Nodes[0].Text);
 
 			bool sent = false;
@@ -182,26 +145,26 @@ namespace App.Tests
 				Click(tools, tools.Items.Cast<ToolStripItem>().First(i => i.Name == ""));
 				sent = composer.Sent;
 			});
-			Command(form, "newmessage");
+			TestProgram.Command(form, "newmessage");
 			Assert.True(sent, "the message is not sent");
 
 			list.SelectedItems.Clear();
 			list.Items.Cast<ListViewItem>().First(r => r.Text == "+33612345678").Selected = true;
-			Command(form, "deletemessage");
-			TestProgram.PumpUntil(() => !Rows(list).Any(r => r.StartsWith("+33612345678")), 30, "the message is not deleted");
-			Command(form, "sendreceive");
+			TestProgram.Command(form, "deletemessage");
+			TestProgram.PumpUntil(() => !TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")), 30, "the message is not deleted");
+			TestProgram.Command(form, "sendreceive");
 			TestProgram.Pump(3000);
-			Assert.False(Rows(list).Any(r => r.StartsWith("+33612345678")));
-			Assert.True(Rows(list).Any(r => r.StartsWith("+33698765432")));
+			Assert.False(TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")));
+			Assert.True(TestProgram.Rows(list).Any(r => r.StartsWith("+33698765432")));
 		}
 
 
 		[Fact]
 		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()
 		{
-			PhoneForm form = Open("contacts");
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
 			AddContact(form, list, "Gaston Lagaffe", "+33600000077");
 			AddContact(form, list, "Gaston Lagaffe", "+33600000077");
@@ -224,14 +187,14 @@ namespace App.Tests
 			proceed.Start();
 			try
 			{
-				Command(form, "removeduplicates");
+				TestProgram.Command(form, "removeduplicates");
 			}
 			finally
 			{
 				proceed.Stop();
 			}
 			TestProgram.PumpUntil(() => Count(list, "Gaston Lagaffe") == 1, 30, "the duplicate is left");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.Pump(2000);
 			Assert.Equal(1, Count(list, "Gaston Lagaffe"));
 		}
@@ -253,21 +216,21 @@ namespace App.Tests
 		[Fact]
 		public void BackupAndRestore_BringBackADeletedContact()
 		{
-			PhoneForm form = Open("contacts");
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
 			AddContact(form, list, "Spirou", "+33600000088");
 			string file = Path.Combine(TestProgram.NewFolder("backup"), "standin.backup");
 			AnswerBackup(file);
-			Command(form, "backup");
+			TestProgram.Command(form, "backup");
 			TestProgram.PumpUntil(() => File.Exists(file), 60, "no backup written");
 
 			DeleteContact(form, list, "Spirou");
 			AnswerBackup(file);
-			Command(form, "restore");
+			TestProgram.Command(form, "restore");
 			form.RunAction("contacts");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Spirou") != null, 60, "the contact is not restored");
 		}
 
@@ -303,16 +266,16 @@ namespace App.Tests
 		[Fact]
 		public void Contacts_AreExportedAndImportedAsVCards()
 		{
-			PhoneForm form = Open("contacts");
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
 			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
 			AddContact(form, list, "Fantasio", "+33600000099");
 			string file = Path.Combine(TestProgram.NewFolder("export"), "contacts.vcf");
 			Timer answer = AnswerFile(file);
 			try
 			{
-				Command(form, "exportcontacts");
+				TestProgram.Command(form, "exportcontacts");
 			}
 			finally
 			{
@@ -327,14 +290,14 @@ namespace App.Tests
 			answer = AnswerFile(file);
 			try
 			{
-				Command(form, "importcontacts");
+				TestProgram.Command(form, "importcontacts");
 				TestProgram.PumpUntil(() => Row(list, "Fantasio") != null, 60, "the contact is not imported");
 			}
 			finally
 			{
 				answer.Stop();
 			}
-			Command(form, "synccontacts");
+			TestProgram.Command(form, "synccontacts");
 			TestProgram.Pump(2000);
 			Assert.NotNull(Row(list, "Fantasio"));
 		}

@@ -183,5 +183,16 @@ namespace App.Tests
 				answer.Stop();
 			}
 		}
+
+		/// <summary>
+		/// A phone whose SIM asks for its PIN: the program's PIN dialog is shown again after a
+		/// wrong PIN, and the right one lets the engine connect the phone.
+		/// </summary>
+		[Fact]
+		public void TheSimPin_AskedAgainAfterAWrongOne_ConnectsThePhoneWithTheRightOne()
+		{
+			Assert.True(TestProgram.LockedPhone.IsConnected);
+			Assert.Equal(2, TestProgram.PinRequests);
+		}
 	}
 }

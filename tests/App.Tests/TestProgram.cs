@@ -191,30 +191,63 @@ namespace App.Tests
 		}
 
 		/// <summary>
+		/// The PIN requests the program's PIN dialog has shown for the stand-in phone whose SIM
+		/// asks for its PIN.
+		/// </summary>
+		public static int PinRequests;
+
+		/// <summary>
 		/// The stand-in phone whose SIM asks for its PIN (Standin GSM200), once the engine has
-		/// connected it with the PIN entered for it (again when a try without it cleared it).
+		/// connected it: its PIN dialog, registered as Program.Main does, is answered with a wrong
+		/// PIN first, then with the right one (1234).
 		/// </summary>
 		public static PhoneBase LockedPhone
 		{
 			get
 			{
 				Start();
-				DateTime end = DateTime.Now.AddSeconds(60);
-				while (DateTime.Now < end)
+				PhoneBase.SecurityCodeHandler ask = Calls.PinEntryDialog.ReadSecurityCode;
+				PhoneBase.OnReadSecurityCode += ask;
+				// The program's status timer scans from its start, every few hundred ms; a test
+				// calls RefreshDevices only while it waits, and the engine skips its scan once 10 s
+				// have passed since the last one: the scan is forced, as the engine forces it.
+				Rescan.Force();
+				System.Windows.Forms.Timer answer = null;
+				answer = Answer<Calls.PinEntryDialog>(delegate(Calls.PinEntryDialog dialog)
 				{
-					PhoneBase phone = PhoneBase.GetBySerialNumber("356938035643817");
-					if (phone != null && phone.IsConnected)
+					Find<TextBox>(dialog, "textBoxPin").Text = ++PinRequests == 1 ? "0000" : "1234";
+					Find<Button>(dialog, "buttonOk").PerformClick();
+					answer.Start();
+				});
+				try
+				{
+					DateTime end = DateTime.Now.AddSeconds(90);
+					while (DateTime.Now < end)
 					{
-						return phone;
+						PhoneBase phone = PhoneBase.GetBySerialNumber("356938035643817");
+						if (phone != null && phone.IsConnected)
+						{
+							return phone;
+						}
+						PhoneBase.RefreshDevices();
+						Pump(200);
 					}
-					if (phone != null && string.IsNullOrEmpty(phone.SecurityCode))
-					{
-						phone.SecurityCode = "1234";
-					}
-					PhoneBase.RefreshDevices();
-					Pump(200);
 				}
-				throw new TimeoutException("The engine did not connect the stand-in phone whose SIM asks for its PIN.");
+				finally
+				{
+					answer.Stop();
+					PhoneBase.OnReadSecurityCode -= ask;
+				}
+				PhoneBase locked = PhoneBase.GetBySerialNumber("356938035643817");
+				throw new TimeoutException("The engine did not connect the stand-in phone whose SIM asks for its PIN (" + PinRequests + " requests, " + (locked == null ? "not found" : locked.Status + " " + locked.SecurityStatus) + ").");
+			}
+		}
+
+		private abstract class Rescan : PhoneBase
+		{
+			public static void Force()
+			{
+				ForceRescan = true;
 			}
 		}
 
@@ -314,13 +347,18 @@ namespace App.Tests
 		/// </summary>
 		public static PhoneForm OpenExplorer(string iGroup)
 		{
-			PhoneBase phone = Phone;
-			if (AppHost.Dashboard == null)
+			return OpenExplorer(Phone, iGroup);
+		}
+
+		public static PhoneForm OpenExplorer(PhoneBase iPhone, string iGroup)
+		{
+			// The explorer works for the program's dashboard: a test that closed its own leaves
+			// none open. The program keeps one explorer per phone, which shows again here.
+			if (AppHost.Dashboard == null || AppHost.Dashboard.IsDisposed)
 			{
-				AppHost.Dashboard = new DashboardForm(new OemEraProvider());
-				AppHost.Dashboard.Show();
+				OpenDashboard();
 			}
-			PhoneForm form = PhoneForm.OpenForPhone(phone);
+			PhoneForm form = PhoneForm.OpenForPhone(iPhone);
 			Pump(300);
 			form.RunAction(iGroup);
 			Pump(300);

@@ -172,7 +172,7 @@ namespace ConnectionParameters
                 return;
             }
             // The attempts count is placed into the localized message format.
-            this.lbPintries.Text = string.Format(SettingsForm.Localize("MG_PIN_TRIES"), pinTries.Pin);
+            this.lbPintries.Text = string.Format(PinEntryDialog.Localize("MG_PIN_TRIES"), pinTries.Pin);
             this.lbPintries.Visible = true;
 
         }
