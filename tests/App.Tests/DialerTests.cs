@@ -82,7 +82,20 @@ namespace App.Tests
 					forwardingShown = Shown<ConnectionParameters.CallForwardingPanel>(settings);
 					settings.Close();
 				});
-				TestProgram.Find<Button>(dialer, "BTN_DIALSETTINGS").PerformClick();
+				// The phone's call controller refuses a channel while another of its reads opens one
+				// (the dialer reads the calls each second): the user clicks again.
+				for (int attempt = 1; ; attempt++)
+				{
+					try
+					{
+						TestProgram.Find<Button>(dialer, "BTN_DIALSETTINGS").PerformClick();
+						break;
+					}
+					catch (InvalidOperationException) when (attempt < 3)
+					{
+						TestProgram.Pump(500);
+					}
+				}
 				Assert.True(forwardingShown);
 			}
 			finally
