@@ -82,8 +82,10 @@ namespace App.Tests
 					forwardingShown = Shown<ConnectionParameters.CallForwardingPanel>(settings);
 					settings.Close();
 				});
-				// The phone's call controller refuses a channel while another of its reads opens one
-				// (the dialer reads the calls each second): the user clicks again.
+				// The phone's call controller refuses a channel while another of its reads waits
+				// for the phone's port (up to some 10 s, the dialer reads the calls each second):
+				// the user clicks again.
+				DialCenter.Release(ref calls);
 				for (int attempt = 1; ; attempt++)
 				{
 					try
@@ -91,9 +93,9 @@ namespace App.Tests
 						TestProgram.Find<Button>(dialer, "BTN_DIALSETTINGS").PerformClick();
 						break;
 					}
-					catch (InvalidOperationException) when (attempt < 3)
+					catch (InvalidOperationException) when (attempt < 20)
 					{
-						TestProgram.Pump(500);
+						TestProgram.Pump(1000);
 					}
 				}
 				Assert.True(forwardingShown);
