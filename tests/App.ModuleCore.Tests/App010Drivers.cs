@@ -1,7 +1,11 @@
 using System;
 using System.IO;
+using System.Threading;
+
+using App.Contacts;
 
 using SmartConnect;
+using Xunit;
 
 namespace App.ModuleCore.Tests
 {
@@ -41,6 +45,23 @@ namespace App.ModuleCore.Tests
 				PhoneDriver.SetDriversFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Drivers"));
 				registered = true;
 			}
+		}
+		/// <summary>
+		/// The driver of the stand-in phone iImei, created from its driver file once the device
+		/// catalog has found the phone and its ports.
+		/// </summary>
+		public static PhoneDriver CreateDriver(string iImei)
+		{
+			Register();
+			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);
+			DeviceCatalog.Device2 device = null;
+			for (int i = 0; i < 100 && (device == null || device.Ports.Length == 0); i++)
+			{
+				Thread.Sleep(50);
+				device = DeviceCatalog.FindDevice(iImei);
+			}
+			Assert.NotNull(device);
+			return PhoneDriver.CreateDriver(device.Manufacturer, device.Model, device.SerialNumber);
 		}
 	}
 }

@@ -40,15 +40,7 @@ namespace App.ModuleCore.Tests
 
 		public App010JobsTests()
 		{
-			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);
-			DeviceCatalog.Device2 device = null;
-			for (int i = 0; i < 100 && (device == null || device.Ports.Length == 0); i++)
-			{
-				Thread.Sleep(50);
-				device = DeviceCatalog.FindDevice(Imei);
-			}
-			Assert.NotNull(device);
-			driver = (AtDriver)PhoneDriver.CreateDriver(device.Manufacturer, device.Model, device.SerialNumber);
+			driver = (AtDriver)App010Drivers.CreateDriver(Imei);
 			// As the engine's phone does before it opens the channels.
 			driver.OutphoneSupported = true;
 			driver.ATCommandsCache = new App.Configuration.AtCommandCache();

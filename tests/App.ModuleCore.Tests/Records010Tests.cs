@@ -39,15 +39,7 @@ namespace App.ModuleCore.Tests
 
 		public Records010Tests()
 		{
-			DeviceCatalog.Start(50, false, DeviceCatalog.DiscoveryConfiguration.DiscoveryConfiguration_All);
-			DeviceCatalog.Device2 device = null;
-			for (int i = 0; i < 100 && (device == null || device.Ports.Length == 0); i++)
-			{
-				Thread.Sleep(50);
-				device = DeviceCatalog.FindDevice(Imei);
-			}
-			Assert.NotNull(device);
-			driver = PhoneDriver.CreateDriver(device.Manufacturer, device.Model, device.SerialNumber);
+			driver = App010Drivers.CreateDriver(Imei);
 			Assert.IsType<PhoneFileDriver>(driver);
 			((AtDriver)driver).ATCommandsCache = new AtCommandCache();
 			driver.InitializeChannels();

@@ -69,14 +69,7 @@ namespace App.PhoneEngine.Tests
 			{
 				DialCenter.Release(ref center);
 			}
-			CallRecord logged = null;
-			foreach (CallRecord record in CallRecordList.Get(Engine.Phone, CallRecordList.CallStorage.AllCalls))
-			{
-				if (record.Number == "+33622222222" && record.DateOfCall >= rang)
-				{
-					logged = record;
-				}
-			}
+			CallRecord logged = EngineJobTests.LoggedCall("+33622222222", rang);
 			Assert.NotNull(logged);
 			Assert.Equal(CallRecord.CallStatus.IncomingReplied, logged.CallState);
 		}

@@ -85,6 +85,22 @@ namespace App.PhoneEngine.Tests
 		/// <summary>
 		/// A DialCenter as the dialer opens it: monitoring every event of the phone.
 		/// </summary>
+		/// <summary>
+		/// The last call with iNumber that the phone's call log holds from iSince on, or null.
+		/// </summary>
+		internal static CallRecord LoggedCall(string iNumber, DateTime iSince)
+		{
+			CallRecord logged = null;
+			foreach (CallRecord call in CallRecordList.Get(Engine.Phone, CallRecordList.CallStorage.AllCalls))
+			{
+				if (call.Number == iNumber && call.DateOfCall >= iSince)
+				{
+					logged = call;
+				}
+			}
+			return logged;
+		}
+
 		private static DialCenter OpenDialCenter()
 		{
 			DialCenter center = new DialCenter(Engine.Phone);
@@ -122,14 +138,7 @@ namespace App.PhoneEngine.Tests
 				DialCenter.Release(ref center);
 			}
 			// The ended call was flushed into the phone's call log file, and reads back from it.
-			CallRecord logged = null;
-			foreach (CallRecord call in CallRecordList.Get(Engine.Phone, CallRecordList.CallStorage.AllCalls))
-			{
-				if (call.Number == "0687654321" && call.DateOfCall >= dialled)
-				{
-					logged = call;
-				}
-			}
+			CallRecord logged = LoggedCall("0687654321", dialled);
 			Assert.NotNull(logged);
 			Assert.Equal(CallRecord.CallStatus.OutgoingTerminated, logged.CallState);
 		}
