@@ -6,4 +6,4 @@ set -euo pipefail
 cd "$(dirname "$0")"
 mkdir -p bin
 gcc -std=gnu11 -O2 -Wall -Wno-format-truncation -fPIC -shared -fvisibility=hidden -o bin/libserialportLib.so \
-    serialportLib.c phone.c sms.c obex.c load.c appmode.c -ldl -lpthread
+    serialportLib.c phone.c sms.c obex.c load.c appmode.c syncat.c -ldl -lpthread

@@ -265,6 +265,20 @@ static void set_key(phone *ph, const char *key, char *value)
 		add_file(ph, value, 1);
 	else if (strcmp(key, "file") == 0)
 		add_file(ph, value, 0);
+	else if (strcmp(key, "sync_category") == 0 && ph->sync_category_count < MAX_SYNC_CATEGORIES)
+	{
+		char *f[2] = { value, "100" };
+		split(value, f, 2);
+		sync_category *cat = &ph->sync_categories[ph->sync_category_count++];
+		snprintf(cat->name, sizeof(cat->name), "%s", trim(f[0]));
+		cat->max = atoi(trim(f[1]));
+	}
+	else if (strcmp(key, "sync") == 0)
+	{
+		char *f[3];
+		if (split(value, f, 3) == 3)
+			sync_add(ph, trim(f[0]), trim(f[1]), trim(f[2]));
+	}
 }
 
 static void file_path(char *out, size_t size)

@@ -2,9 +2,10 @@
  * Stand-in phone, AT side: a small simulated GSM phone that answers, over the serial channel the
  * product's code opens through serialportLib, the AT commands that code sends (identity, SIM PIN,
  * phonebook, SMS, calls, signal, battery, operator, clock, the organiser of a phone that has one,
- * +CPROT to switch to OBEX, and $LGAPP to the application mode of appmode.c), and rings when
- * the stand-in network calls it. It follows 3GPP TS 27.007 / 27.005 and V.250 for what it
- * answers; anything else gets ERROR.
+ * +CPROT to switch to OBEX, $LGAPP to the application mode of appmode.c, and the sync commands
+ * AT+KPS... of syncat.c on a phone with sync categories), and rings when the stand-in network
+ * calls it. It follows 3GPP TS 27.007 / 27.005 and V.250 for what it answers; anything else gets
+ * ERROR.
  */
 #define _GNU_SOURCE
 #include <ctype.h>
@@ -15,25 +16,6 @@
 #include <time.h>
 
 #include "phone.h"
-
-enum { RES_OK = 0, RES_DONE = 1, RES_ERROR = 2, RES_CME = 3, RES_CMS = 4 };
-
-#define MAX_ARGS 10
-
-typedef struct args
-{
-	int count;
-	char value[MAX_ARGS][512];
-	int quoted[MAX_ARGS];
-} args;
-
-typedef struct command
-{
-	const char *name;
-	char type;          /* 'x' action, 'r' read (?), 't' test (=?), 's' set (=) */
-	args a;
-	int error;          /* CME / CMS code for RES_CME / RES_CMS */
-} command;
 
 /* ------------------------------------------------------------------------------------------ */
 /* Buffers and UTF-8 */
@@ -283,7 +265,7 @@ static void reply_line(session *s, const char *text)
 	buf_puts(&s->out, "\r\n");
 }
 
-static void reply_info(session *s, const char *format, ...)
+void reply_info(session *s, const char *format, ...)
 {
 	char text[1024];
 	va_list list;
@@ -294,7 +276,7 @@ static void reply_info(session *s, const char *format, ...)
 }
 
 /* 0 OK, 1 CONNECT, 2 RING, 3 NO CARRIER, 4 ERROR */
-static void reply_result(session *s, int code)
+void reply_result(session *s, int code)
 {
 	if (s->port->at.quiet)
 		return;
@@ -326,7 +308,7 @@ static const char *cme_text(int code)
 	}
 }
 
-static void reply_error(session *s, const char *kind, int code)
+void reply_error(session *s, const char *kind, int code)
 {
 	if (s->port->at.quiet)
 		return;
@@ -1990,6 +1972,7 @@ static int run_extended(session *s, command *c)
 	if (strcmp(n, "MDBR") == 0) return cmd_mdbr(s, c);
 	if (strcmp(n, "MDBW") == 0) return cmd_mdbw(s, c);
 	if (strcmp(n, "MDBWE") == 0) return cmd_mdbwe(s, c);
+	if (strncmp(n, "KPS", 3) == 0 && ph->sync_category_count > 0) return sync_command(s, c);
 	return RES_ERROR;
 }
 
@@ -2133,25 +2116,19 @@ void phone_input(session *s, const unsigned char *data, size_t len)
 	for (size_t i = 0; i < len; i++)
 	{
 		unsigned char b = data[i];
-		if (s->mode == MODE_APP)
+		if (s->mode == MODE_APP || s->mode == MODE_OBEX || s->mode == MODE_SYNC_DATA)
 		{
+			int mode = s->mode;
 			buf_put(&s->in, data + i, len - i);
-			app_input(s);
-			if (s->mode == MODE_APP || s->in.len == 0)
+			if (mode == MODE_APP)
+				app_input(s);
+			else if (mode == MODE_OBEX)
+				obex_input(s);
+			else
+				sync_input(s);
+			if (s->mode == mode || s->in.len == 0)
 				return;
-			buffer rest = s->in;
-			memset(&s->in, 0, sizeof(s->in));
-			phone_input(s, rest.data, rest.len);
-			buf_free(&rest);
-			return;
-		}
-		if (s->mode == MODE_OBEX)
-		{
-			buf_put(&s->in, data + i, len - i);
-			obex_input(s);
-			if (s->mode == MODE_OBEX || s->in.len == 0)
-				return;
-			/* OBEX ended: what follows is AT again */
+			/* the mode ended: what follows is AT again */
 			buffer rest = s->in;
 			memset(&s->in, 0, sizeof(s->in));
 			phone_input(s, rest.data, rest.len);

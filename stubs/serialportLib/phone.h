@@ -1,7 +1,8 @@
 /*
  * Stand-in for the product's own native serialportLib.dll and for the phone behind it:
  * declarations shared by the library part (serialportLib.c) and the simulated GSM phone
- * (phone.c for AT commands, sms.c for SMS PDUs, obex.c for OBEX and the IrMC phonebook).
+ * (phone.c for AT commands, sms.c for SMS PDUs, obex.c for OBEX and the IrMC phonebook,
+ * syncat.c for the object categories of the sync AT commands).
  * Nothing here is real hardware: the phone lives in the memory of the process that loads the
  * library, and its first contents come from standin-phone.txt (see load.c).
  */
@@ -29,7 +30,7 @@ enum { CAPS_RAS = 1, CAPS_OBEX = 2, CAPS_ATCMDS = 4 };
 enum { SIM_READY = 0, SIM_PIN = 1, SIM_PUK = 2, SIM_BLOCKED = 3 };
 
 /* Modes of one open connection */
-enum { MODE_AT = 0, MODE_SMS_INPUT = 1, MODE_OBEX = 2, MODE_APP = 3 };
+enum { MODE_AT = 0, MODE_SMS_INPUT = 1, MODE_OBEX = 2, MODE_APP = 3, MODE_SYNC_DATA = 4 };
 
 /* Character sets of AT+CSCS */
 enum { CS_GSM = 0, CS_IRA = 1, CS_UCS2 = 2, CS_UTF8 = 3, CS_8859 = 4 };
@@ -159,6 +160,31 @@ typedef struct obex_file
 	struct obex_file *next;
 } obex_file;
 
+/* An object of a sync category (syncat.c): an MMS, or a vCalendar event or to-do */
+typedef struct sync_object
+{
+	char id[21];            /* 20 digits: ten bytes in the changes list of AT+KPSA */
+	int number;
+	char category[12];
+	char content[8];        /* "MMS" or "VCAL" */
+	char folder[8];         /* MMS: INBOX, DRAFT, OUTBOX, SENTBOX; "" otherwise */
+	unsigned char *data;
+	size_t len;
+	struct sync_object *next;
+} sync_object;
+
+/* A sync category: its size and its changes since the host's last anchor (AT+KPSC) */
+typedef struct sync_category
+{
+	char name[12];
+	int max;
+	unsigned char anchor[10];
+	unsigned char *changes;  /* 11 bytes a change: 1 new, 2 removed, 3 updated, then the id */
+	int change_count;
+} sync_category;
+
+#define MAX_SYNC_CATEGORIES 4
+
 typedef struct phone
 {
 	char manufacturer[64];
@@ -218,6 +244,11 @@ typedef struct phone
 	int next_luid;
 
 	obex_file *files;
+
+	sync_category sync_categories[MAX_SYNC_CATEGORIES];  /* none: no sync AT commands */
+	int sync_category_count;
+	sync_object *sync_objects;
+	int sync_next_number;
 } phone;
 
 struct obex_state;
@@ -240,6 +271,10 @@ typedef struct session
 	int sms_type;
 	struct obex_state *obex;
 	struct app_state *app;   /* application mode (appmode.c) */
+	/* object upload after AT+KPSW (syncat.c) */
+	size_t sync_size;
+	char sync_content[8];
+	char sync_id[21];
 } session;
 
 extern phone phones[MAX_PHONES];
@@ -249,7 +284,29 @@ extern int phone_count;
 void phones_load(void);
 void phone_log(int severity, const char *format, ...);
 
-/* phone.c */
+/* phone.c: one parsed AT command, and the results of a command */
+enum { RES_OK = 0, RES_DONE = 1, RES_ERROR = 2, RES_CME = 3, RES_CMS = 4 };
+
+#define MAX_ARGS 10
+
+typedef struct args
+{
+	int count;
+	char value[MAX_ARGS][512];
+	int quoted[MAX_ARGS];
+} args;
+
+typedef struct command
+{
+	const char *name;
+	char type;          /* 'x' action, 'r' read (?), 't' test (=?), 's' set (=) */
+	args a;
+	int error;          /* CME / CMS code for RES_CME / RES_CMS */
+} command;
+
+void reply_info(session *s, const char *format, ...);
+void reply_result(session *s, int code);
+void reply_error(session *s, const char *kind, int code);
 void phone_input(session *s, const unsigned char *data, size_t len);
 void phone_session_closed(session *s);
 int phone_incoming_call(phone *ph, const char *number);
@@ -274,6 +331,11 @@ int gsm_to_unicode(const unsigned char *in, int len, int *used);
 void obex_input(session *s);
 void obex_free(session *s);
 void irmc_vcard(phone *ph, pb_entry *e, buffer *b);
+
+/* syncat.c */
+int sync_command(session *s, command *c);
+void sync_input(session *s);
+void sync_add(phone *ph, const char *category, const char *folder, const char *value);
 
 /* appmode.c */
 void app_input(session *s);

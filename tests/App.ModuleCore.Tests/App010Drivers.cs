@@ -25,7 +25,7 @@ namespace App.ModuleCore.Tests
 				{
 					return;
 				}
-				foreach (Type type in new Type[] { typeof(App.Modem.AtDriver), typeof(App.Modem.ModemDriver), typeof(App.Obex2.ObexDriver), typeof(Devices.PhoneFileDriver) })
+				foreach (Type type in new Type[] { typeof(App.Modem.AtDriver), typeof(App.Modem.ModemDriver), typeof(App.Obex2.ObexDriver), typeof(Devices.PhoneFileDriver), typeof(App.Core.SyncClientDriver) })
 				{
 					try
 					{
