@@ -33,6 +33,8 @@ namespace g
 
         private object activityCache;
 
+        private global::Phone.MmsDriver mmsDriver;
+
         private bool connected;
 
         #endregion
@@ -564,11 +566,16 @@ namespace g
         }
 
         /// <summary>
-        /// MMS sending.
+        /// MMS sending; one for the driver, which keeps the transaction started by its first
+        /// message until the message store ends the session.
         /// </summary>
         public global::Phone.MmsDriver o()
         {
-            return driver.MmsSendApi == null ? null : new global::Phone.MmsDriver(driver.MmsSendApi);
+            if (mmsDriver == null && driver.MmsSendApi != null)
+            {
+                mmsDriver = new global::Phone.MmsDriver(driver.MmsSendApi);
+            }
+            return mmsDriver;
         }
 
         /// <summary>

@@ -112,6 +112,12 @@ namespace App.Gallery
       {
         if (items.Count > 0)
         {
+          // The files chosen go with the message, which is then a multimedia one.
+          message.Msg.Message.Type = global::App.Core.SmsMessage.MessageType.MMS;
+          foreach (MediaFileItem item in items)
+          {
+            message.Msg.Message.AddEnclosureFile(item.FullFileName);
+          }
           store.SendMms(message);
         }
         else

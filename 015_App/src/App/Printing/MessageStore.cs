@@ -383,10 +383,10 @@ namespace App.Printing {
       try {
         // MMS keys are deleted through the MMS store by MeId. The key is kept if the driver has no
         // MMS store.
-        if (mmsKeys.ContainsKey(iIndex.Key)) {
+        if (iIndex.MeId != null && mmsKeys.ContainsKey(iIndex.MeId)) {
           if (drv.P() != null) {
             drv.P().C(messageChannel, iIndex.MeId);
-            mmsKeys.Remove(iIndex.Key);
+            mmsKeys.Remove(iIndex.MeId);
           }
         } else {
           Hashtable table = null;
