@@ -583,7 +583,7 @@ namespace App.Gallery
 
         public IMailboxNode SentMsgFolder { get { return this.FindMessageFolder("SENTBOX"); } }
 
-        public IMailboxNode DraftMsgFolder { get { return this.FindMessageFolder("DRAFTBOX"); } }
+        public IMailboxNode DraftMsgFolder { get { return this.FindMessageFolder("DRAFT"); } }
 
         public IMailboxNode TrashMsgFolder { get { return this.FindMessageFolder("TRASH"); } }
 

@@ -2599,7 +2599,7 @@ namespace App.Gallery
                                 try
                                 {
                                     if (!messageItem.MessageIdx.IsIncomplete && !messageItem.MessageIdx.IsRead)
-                                        this.asb.MarkRead(this.asb.GetMessage(messageItem.MessageIdx.MessageId), true);
+                                        messageItem.MessageIdx.IsRead = true;
                                     messageItem.fja();
                                     if (messageItem.MessageIdx.IsIncomplete)
                                     {
