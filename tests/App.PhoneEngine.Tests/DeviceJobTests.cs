@@ -7,6 +7,7 @@ using App.CallLists;
 using App.CallLog;
 using App.Printing;
 using ChangeTracking;
+using Configuration;
 using Drivers;
 using Xunit;
 
@@ -14,8 +15,9 @@ namespace App.PhoneEngine.Tests
 {
 	/// <summary>
 	/// The engine's jobs that rest on what the stand-in phones of stubs/serialportLib do beyond
-	/// answering commands: a call the network makes to the phone, and the organiser of the phone
-	/// GSM200 (its calendar over AT, driven by 010's ModemDriver), whose SIM asks for its PIN.
+	/// answering commands: a call the network makes to the phone, the organiser of the phone
+	/// GSM200 (its calendar over AT, driven by 010's ModemDriver), whose SIM asks for its PIN, and
+	/// the MMS of the phone GSM400 (sync AT objects, driven by 010's SyncClientDriver).
 	/// </summary>
 	[Collection("Engine")]
 	public class DeviceJobTests
@@ -86,6 +88,30 @@ namespace App.PhoneEngine.Tests
 			return null;
 		}
 
+		/// <summary>
+		/// A new item of iStore named iSummary, iSet on it, written to the phone and read back
+		/// (iCheck on what is read), then deleted: read again, it is gone and iKept is still there.
+		/// </summary>
+		private static void WrittenReadBackAndDeleted(DeviceSyncStore iStore, string iSummary, Action<global::Configuration.RepositoryEvent> iSet, Action<global::Configuration.RepositoryEvent> iCheck, string iKept)
+		{
+			global::Configuration.RepositoryEvent item = iStore.NewEvent();
+			item.Summary = iSummary;
+			iSet(item);
+			iStore.AddEvent(item);
+			Assert.False(string.IsNullOrEmpty(item.MeId));
+
+			// Read again from the phone, the new item is there as it was written.
+			Assert.True(iStore.Reload(true));
+			item = FindEvent(iStore, iSummary);
+			Assert.NotNull(item);
+			iCheck(item);
+
+			iStore.DeleteEvent(item);
+			Assert.True(iStore.Reload(true));
+			Assert.Null(FindEvent(iStore, iSummary));
+			Assert.NotNull(FindEvent(iStore, iKept));
+		}
+
 		[Fact]
 		public void Calendar_EventsAreReadWrittenAndDeletedOnThePhone()
 		{
@@ -103,24 +129,60 @@ namespace App.PhoneEngine.Tests
 			Assert.Equal(new DateTime(2024, 3, 18, 9, 30, 0), dentist.StartDate);
 			Assert.Equal(new DateTime(2024, 3, 18, 10, 30, 0), dentist.EndDate);
 
-			global::Configuration.RepositoryEvent lunch = events.NewEvent();
-			lunch.Summary = "Lunch with Bob";
-			lunch.StartDate = new DateTime(2024, 4, 2, 12, 15, 0);
-			lunch.EndDate = new DateTime(2024, 4, 2, 13, 45, 0);
-			events.AddEvent(lunch);
-			Assert.False(string.IsNullOrEmpty(lunch.MeId));
-
-			// Read again from the phone, the new event is there as it was written.
-			Assert.True(events.Reload(true));
-			lunch = FindEvent(events, "Lunch with Bob");
-			Assert.NotNull(lunch);
-			Assert.Equal(new DateTime(2024, 4, 2, 12, 15, 0), lunch.StartDate);
-			Assert.Equal(new DateTime(2024, 4, 2, 13, 45, 0), lunch.EndDate);
-
-			events.DeleteEvent(lunch);
-			Assert.True(events.Reload(true));
-			Assert.Null(FindEvent(events, "Lunch with Bob"));
-			Assert.NotNull(FindEvent(events, "Dentist"));
+			DateTime start = new DateTime(2024, 4, 2, 12, 15, 0);
+			WrittenReadBackAndDeleted(events, "Lunch with Bob",
+				x => { x.StartDate = start; x.EndDate = start.AddMinutes(90); },
+				x => { Assert.Equal(start, x.StartDate); Assert.Equal(start.AddMinutes(90), x.EndDate); },
+				"Dentist");
 		}
+
+		private static StoredMessage FindMms(IMailboxNode iFolder, string iSubject)
+		{
+			foreach (StoredMessage index in iFolder.Indexes)
+			{
+				IDeviceMessage message = iFolder.GetMessage(index.MessageId);
+				if (index.IsMms && message != null && message.Msg.Subject == iSubject)
+				{
+					return index;
+				}
+			}
+			return null;
+		}
+
+		[Fact]
+		public void Mms_TheInboxIsReadOneIsSentAndOneDeleted()
+		{
+			PhoneBase phone = Engine.Connected(Engine.SyncSerial);
+			Assert.True(phone.HasMmsStorage);
+			Assert.True(phone.CanSendMms);
+			MessageStore store = phone.MsgMgr;
+
+			// The received MMS of the phone's store goes to the inbox, with its text part.
+			store.Receive();
+			IMailboxNode inbox = store.Root.AddChild("@INBOX");
+			StoredMessage holiday = FindMms(inbox, "Holiday");
+			Assert.NotNull(holiday);
+			Assert.Contains("Greetings from the sea", inbox.GetMessage(holiday.MessageId).Msg.Text);
+			Assert.True(store.HasPhoneKey(holiday));
+
+			// An MMS with a picture, sent through the phone: the one recipient's result is "0".
+			Connections.MessageEnvelope mms = new Connections.MessageEnvelope();
+			mms.RecipientsText = "+33698765432";
+			mms.Msg.Recipients = new string[] { "+33698765432" };
+			mms.Msg.Message.Type = App.Core.SmsMessage.MessageType.MMS;
+			mms.Msg.Subject = "Photo";
+			mms.Msg.Text = "Seen from the boat";
+			mms.Msg.Message.AddEnclosure("boat.gif", System.Text.Encoding.ASCII.GetBytes("GIF89a"));
+			Exception[] errors = store.SendAllMessages(new IDeviceMessage[] { mms });
+			Assert.Null(errors[0]);
+			Assert.Equal(new string[] { "0" }, mms.Msg.Result);
+
+			// Deleted from the phone: read again, the phone no longer holds it.
+			store.DeleteMessage(holiday);
+			store.SaveIndex();
+			store.Receive();
+			Assert.False(store.HasPhoneKey(holiday));
+		}
+
 	}
 }

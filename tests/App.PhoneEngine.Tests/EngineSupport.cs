@@ -100,6 +100,9 @@ namespace App.PhoneEngine.Tests
 		public const string LockedSerial = "356938035643817";
 		public const string LockedPin = "1234";
 
+		/// <summary>IMEI of the stand-in phone whose MMS, events and to-dos go over sync AT.</summary>
+		public const string SyncSerial = "356938035643833";
+
 		private static bool started;
 
 		private static PhoneBase phone;
@@ -122,9 +125,10 @@ namespace App.PhoneEngine.Tests
 			started = true;
 			// The program's refresh loop calls RefreshDevices every few hundred ms from the start,
 			// and a pass only scans while the last one is under 10 s old (or the device list
-			// changed): both phones the tests use are connected here, at once, for the whole run.
+			// changed): the phones the tests use are connected here, at once, for the whole run.
 			phone = Connected(StandinSerial);
 			Connected(LockedSerial);
+			Connected(SyncSerial);
 		}
 
 		/// <summary>The stand-in phone whose SIM asks no PIN, connected by the engine.</summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -126,6 +128,35 @@ namespace App.Tests
 			Assert.NotNull(Row(list, "Alice Martin"));
 		}
 
+		/// <summary>
+		/// A message written in the composer by iCompose, sent with its send button from the
+		/// explorer's new-message command.
+		/// </summary>
+		private static void Send(PhoneForm iForm, Action<MmsComposerForm> iCompose)
+		{
+			bool sent = false;
+			TestProgram.Answer<MmsComposerForm>(composer =>
+			{
+				iCompose(composer);
+				ToolStrip tools = TestProgram.Find<ToolStrip>(composer, "toolStrip");
+				Click(tools, tools.Items.Cast<ToolStripItem>().First(i => i.Name == ""));
+				sent = composer.Sent;
+			});
+			TestProgram.Command(iForm, "newmessage");
+			Assert.True(sent, "the message is not sent");
+		}
+
+		/// <summary>
+		/// The message of iSender deleted with the explorer's command.
+		/// </summary>
+		private static void DeleteMessage(PhoneForm iForm, ListView iList, string iSender)
+		{
+			iList.SelectedItems.Clear();
+			iList.Items.Cast<ListViewItem>().First(r => r.Text == iSender).Selected = true;
+			TestProgram.Command(iForm, "deletemessage");
+			TestProgram.PumpUntil(() => !TestProgram.Rows(iList).Any(r => r.StartsWith(iSender)), 30, "the message is not deleted");
+		}
+
 		[Fact]
 		public void Messages_AreListedSentAndDeleted()
 		{
@@ -136,28 +167,50 @@ namespace App.Tests
 			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith("+33698765432")), 60, "the inbox is not listed");
 			Assert.Equal("Inbox (2)", folders.Nodes[0].Text);
 
-			bool sent = false;
-			TestProgram.Answer<MmsComposerForm>(composer =>
+			Send(form, composer =>
 			{
 				TestProgram.Find<TextBox>(composer, "ecr").Text = "+33611112222";
 				TestProgram.Find<TextBox>(composer, "messageTextBox").Text = "On my way";
-				ToolStrip tools = TestProgram.Find<ToolStrip>(composer, "toolStrip");
-				Click(tools, tools.Items.Cast<ToolStripItem>().First(i => i.Name == ""));
-				sent = composer.Sent;
 			});
-			TestProgram.Command(form, "newmessage");
-			Assert.True(sent, "the message is not sent");
-
-			list.SelectedItems.Clear();
-			list.Items.Cast<ListViewItem>().First(r => r.Text == "+33612345678").Selected = true;
-			TestProgram.Command(form, "deletemessage");
-			TestProgram.PumpUntil(() => !TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")), 30, "the message is not deleted");
+			DeleteMessage(form, list, "+33612345678");
 			TestProgram.Command(form, "sendreceive");
 			TestProgram.Pump(3000);
 			Assert.False(TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")));
 			Assert.True(TestProgram.Rows(list).Any(r => r.StartsWith("+33698765432")));
 		}
 
+		/// <summary>
+		/// The MMS of the stand-in phone whose MMS store goes over sync AT (Standin GSM400).
+		/// </summary>
+		[Fact]
+		public void Mms_AreListedSentWithAPictureAndDeleted()
+		{
+			PhoneForm form = TestProgram.OpenExplorer(TestProgram.SyncPhone, "messages");
+			ListView list = TestProgram.Find<ListView>(form, "listViewMessages");
+			TestProgram.Command(form, "sendreceive");
+			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")), 60, "the inbox MMS is not listed");
+
+			// The composer's picture is dropped on its file list, as from the file manager.
+			string picture = Path.Combine(TestProgram.NewFolder("mms"), "boat.gif");
+			using (Bitmap bitmap = new Bitmap(8, 8))
+			{
+				bitmap.Save(picture, ImageFormat.Gif);
+			}
+			Send(form, composer =>
+			{
+				TestProgram.Find<TextBox>(composer, "ecr").Text = "+33698765432";
+				TestProgram.Find<TextBox>(composer, "subjectTextBox").Text = "Photo";
+				TestProgram.Find<TextBox>(composer, "messageTextBox").Text = "Seen from the boat";
+				ListView files = TestProgram.Find<ListView>(composer, "listViewFiles");
+				typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(files, new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[] { picture }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+				Assert.Equal(1, files.Items.Count);
+			});
+			DeleteMessage(form, list, "+33612345678");
+			// Read again, the phone no longer gives it back.
+			TestProgram.Command(form, "sendreceive");
+			TestProgram.Pump(3000);
+			Assert.False(TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")));
+		}
 
 		[Fact]
 		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()

@@ -221,16 +221,10 @@ namespace App.Tests
 				});
 				try
 				{
-					DateTime end = DateTime.Now.AddSeconds(90);
-					while (DateTime.Now < end)
+					PhoneBase phone = WaitConnected("356938035643817", 90);
+					if (phone != null)
 					{
-						PhoneBase phone = PhoneBase.GetBySerialNumber("356938035643817");
-						if (phone != null && phone.IsConnected)
-						{
-							return phone;
-						}
-						PhoneBase.RefreshDevices();
-						Pump(200);
+						return phone;
 					}
 				}
 				finally
@@ -241,6 +235,48 @@ namespace App.Tests
 				PhoneBase locked = PhoneBase.GetBySerialNumber("356938035643817");
 				throw new TimeoutException("The engine did not connect the stand-in phone whose SIM asks for its PIN (" + PinRequests + " requests, " + (locked == null ? "not found" : locked.Status + " " + locked.SecurityStatus) + ").");
 			}
+		}
+
+		/// <summary>IMEI of the stand-in phone whose MMS, events and to-dos go over sync AT.</summary>
+		public const string SyncSerial = "356938035643833";
+
+		/// <summary>
+		/// The stand-in phone with an MMS store and to-dos (Standin GSM400), once the engine has
+		/// connected it (the scan forced, as for LockedPhone).
+		/// </summary>
+		public static PhoneBase SyncPhone
+		{
+			get
+			{
+				Start();
+				Rescan.Force();
+				PhoneBase phone = WaitConnected(SyncSerial, 60);
+				if (phone == null)
+				{
+					throw new TimeoutException("The engine did not connect the stand-in phone " + SyncSerial + ".");
+				}
+				return phone;
+			}
+		}
+
+		/// <summary>
+		/// The phone of that IMEI once connected, refreshing as the program's status timer does;
+		/// null after iSeconds.
+		/// </summary>
+		private static PhoneBase WaitConnected(string iSerial, int iSeconds)
+		{
+			DateTime end = DateTime.Now.AddSeconds(iSeconds);
+			while (DateTime.Now < end)
+			{
+				PhoneBase phone = PhoneBase.GetBySerialNumber(iSerial);
+				if (phone != null && phone.IsConnected)
+				{
+					return phone;
+				}
+				PhoneBase.RefreshDevices();
+				Pump(200);
+			}
+			return null;
 		}
 
 		private abstract class Rescan : PhoneBase
