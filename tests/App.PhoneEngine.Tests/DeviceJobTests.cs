@@ -17,7 +17,7 @@ namespace App.PhoneEngine.Tests
 	/// The engine's jobs that rest on what the stand-in phones of stubs/serialportLib do beyond
 	/// answering commands: a call the network makes to the phone, the organiser of the phone
 	/// GSM200 (its calendar over AT, driven by 010's ModemDriver), whose SIM asks for its PIN, and
-	/// the MMS of the phone GSM400 (sync AT objects, driven by 010's SyncClientDriver).
+	/// the MMS and to-dos of the phone GSM400 (sync AT objects, driven by 010's SyncClientDriver).
 	/// </summary>
 	[Collection("Engine")]
 	public class DeviceJobTests
@@ -184,5 +184,16 @@ namespace App.PhoneEngine.Tests
 			Assert.False(store.HasPhoneKey(holiday));
 		}
 
+		[Fact]
+		public void ToDos_AreReadWrittenAndDeletedOnThePhone()
+		{
+			DeviceSyncStore todos = Engine.Connected(Engine.SyncSerial).ToDos;
+			Assert.True(todos.CanBeSynchronized);
+			Assert.True(todos.Reload(true));
+			Assert.NotNull(FindEvent(todos, "Buy flowers"));
+
+			DateTime due = new DateTime(2024, 4, 5, 8, 0, 0);
+			WrittenReadBackAndDeleted(todos, "Call the plumber", x => x.DueDate = due, x => Assert.Equal(due, x.DueDate), "Buy flowers");
+		}
 	}
 }
