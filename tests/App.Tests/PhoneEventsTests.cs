@@ -85,6 +85,9 @@ namespace App.Tests
 		[Fact]
 		public void ToDos_AreListedAddedAndEdited_OverSyncAt()
 		{
+			// The phone's to-dos are read on a port with the to-do feature; without one the read
+			// fails in the explorer's error dialog.
+			Assert.True(TestProgram.SyncPhone.ToDos.CanBeSynchronized);
 			ListView list;
 			PhoneForm form = OpenRead(TestProgram.SyncPhone, "todos", "Buy flowers", out list);
 			DateTime due = new DateTime(2024, 4, 5, 8, 0, 0);
