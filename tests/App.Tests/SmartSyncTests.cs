@@ -41,6 +41,51 @@ namespace App.Tests
 			return false;
 		}
 
+		/// <summary>
+		/// SmartSync set to share the contacts of the phone and of iFolder of the Vista back-end,
+		/// and nothing else.
+		/// </summary>
+		private static IEraseAleaSettings SyncContactsOnly(PhoneBase iPhone, App.CallHistory.Repository iFolder)
+		{
+			IEraseAleaSettings contacts = SettingsStore.GetItem(iPhone, ItemType.Contact);
+			contacts.Enabled = true;
+			contacts.Phonebook = "Vista";
+			contacts.Directory = iFolder.Name;
+			contacts.DirectoryId = iFolder.Id;
+			contacts.Method = SyncMethod.ShareData;
+			contacts.EraseData = false;
+			contacts.State = SyncState.NeverSynced;
+			SettingsStore.SetItem(iPhone, contacts);
+			foreach (ItemType calendar in new ItemType[] { ItemType.Event, ItemType.Task })
+			{
+				IEraseAleaSettings item = SettingsStore.GetItem(iPhone, calendar);
+				item.Enabled = false;
+				SettingsStore.SetItem(iPhone, item);
+			}
+			return contacts;
+		}
+
+		/// <summary>
+		/// Confirms each change list SmartSync shows (SyncDialog), calling iAnswered for each.
+		/// </summary>
+		private static Timer AnswerSyncDialogs(Action iAnswered)
+		{
+			Timer answer = new Timer();
+			answer.Interval = 100;
+			answer.Tick += delegate
+			{
+				SyncDialog dialog = TestProgram.OpenForm<SyncDialog>();
+				if (dialog != null && dialog.Visible && dialog.Tag == null)
+				{
+					dialog.Tag = "answered";
+					iAnswered();
+					TestProgram.Find<Button>(dialog, "btnOK").PerformClick();
+				}
+			};
+			answer.Start();
+			return answer;
+		}
+
 		[Fact]
 		public void SmartSync_ShareData_GivesEachSideTheOthersContacts()
 		{
@@ -54,36 +99,9 @@ namespace App.Tests
 			Contact onPhone = phone.PhoneContacts.CloneContact(NewContact("Alan", "Turing", "+44207946000"));
 			phone.PhoneContacts.Save(onPhone);
 
-			IEraseAleaSettings contacts = SettingsStore.GetItem(phone, ItemType.Contact);
-			contacts.Enabled = true;
-			contacts.Phonebook = "Vista";
-			contacts.Directory = folder.Name;
-			contacts.DirectoryId = folder.Id;
-			contacts.Method = SyncMethod.ShareData;
-			contacts.EraseData = false;
-			contacts.State = SyncState.NeverSynced;
-			SettingsStore.SetItem(phone, contacts);
-			foreach (ItemType calendar in new ItemType[] { ItemType.Event, ItemType.Task })
-			{
-				IEraseAleaSettings item = SettingsStore.GetItem(phone, calendar);
-				item.Enabled = false;
-				SettingsStore.SetItem(phone, item);
-			}
-
+			IEraseAleaSettings contacts = SyncContactsOnly(phone, folder);
 			int dialogs = 0;
-			Timer answer = new Timer();
-			answer.Interval = 100;
-			answer.Tick += delegate
-			{
-				SyncDialog dialog = TestProgram.OpenForm<SyncDialog>();
-				if (dialog != null && dialog.Visible && dialog.Tag == null)
-				{
-					dialog.Tag = "answered";
-					dialogs++;
-					TestProgram.Find<Button>(dialog, "btnOK").PerformClick();
-				}
-			};
-			answer.Start();
+			Timer answer = AnswerSyncDialogs(delegate { dialogs++; });
 			using (SmartSyncForm form = new SmartSyncForm(phone))
 			{
 				form.Show();
@@ -104,6 +122,37 @@ namespace App.Tests
 			Assert.True(Holds(phone.PhoneContacts.Contacts, "Lovelace Ada"), "phone");
 			folder.Purge(false);
 			Assert.True(Holds(folder.Contacts, "Turing Alan"), "computer");
+		}
+
+		[Fact]
+		public void SmartSync_ThreeRunsInARow_EachEndsAndTheWindowStaysUsable()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			IEraseAleaSettings contacts = SyncContactsOnly(phone, ComponentManager.Components["Vista"].RootContact.SubRepositories[0]);
+			Timer answer = AnswerSyncDialogs(delegate { });
+			using (SmartSyncForm form = new SmartSyncForm(phone))
+			{
+				form.Show();
+				Button sync = TestProgram.Find<Button>(form, "btnSync");
+				Control items = TestProgram.Find<Control>(form, "syncItems");
+				Control buttons = TestProgram.Find<Control>(form, "f_buttonsPanel");
+				// Phone replaces computer, computer replaces phone, share data (the list reads
+				// computer replaces phone, phone replaces computer, share): the phone keeps its own.
+				foreach (int method in new int[] { 1, 0, 2 })
+				{
+					TestProgram.Find<ComboBox>(form, "cboMethod").SelectedIndex = method;
+					TestProgram.PumpUntil(delegate { return sync.Enabled; }, 30, "Sync never enabled");
+					sync.PerformClick();
+					TestProgram.PumpUntil(delegate { return sync.Enabled; }, 120, "SmartSync did not end");
+					Assert.Equal(SyncState.Done, contacts.State);
+					// The items are back over the room above the buttons, no more: the next run's
+					// collapse ends when the window has shrunk to its buttons.
+					Assert.Equal(buttons.Top, items.Bottom);
+				}
+				TestProgram.Find<Button>(form, "btnClose").PerformClick();
+				Assert.True(form.IsDisposed, "the window did not close");
+			}
+			answer.Stop();
 		}
 
 		/// <summary>

@@ -40,7 +40,9 @@ namespace App.SmartSyncUi
 		#endregion Private members
 		
 		/// <summary>
-		/// private method Resize
+		/// private method Resize: the form grows or shrinks by iAmount and the sync panels fill
+		/// the room above the buttons, so a collapsing panel is 0 high once that room is gone,
+		/// whatever height earlier runs left a hidden panel at.
 		/// </summary>
 		/// <param name="iAmount">
 		/// An integer indicating the amount to change.
@@ -48,6 +50,7 @@ namespace App.SmartSyncUi
 		private void Resize(int iAmount)
 		{
 			Size = new System.Drawing.Size(Size.Width, Size.Height + iAmount);
+			syncItems.Height = syncProgress.Height = Math.Max(0, f_buttonsPanel.Top);
 		}
 
 		private void OnSettingsChanged(IEraseAleaSettings iItem)
