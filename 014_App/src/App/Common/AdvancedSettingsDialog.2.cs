@@ -5,6 +5,7 @@ namespace App.Common
 	using System.Drawing;
 	using System.Windows.Forms;
 	using App.Contacts2;
+	using App.Logging;
 	using ConnectionParameters;
 
 	public partial class AdvancedSettingsDialog
@@ -40,7 +41,7 @@ namespace App.Common
 				profiles.Sort(delegate(DeviceProfile a, DeviceProfile b) { return a.Priority.CompareTo(b.Priority); });
 				foreach (DeviceProfile profile in profiles)
 				{
-					ListViewItem item = new ListViewItem(profile.Label);
+					ListViewItem item = new ListViewItem(Localizer2.GetString(profile.Label));
 					item.Name = profile.Label;
 					item.Tag = profile;
 					item.Checked = !smartConnect.IsExcludedWirelessProfileTypesPriority(profile.ProfileId);
