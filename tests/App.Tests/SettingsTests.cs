@@ -10,6 +10,7 @@ using App.Dialogs;
 using App.Logging;
 using App.Sims;
 using Configuration;
+using ConnectionModel;
 using Connections;
 using ConnectionParameters;
 using Quasato.Connection;
@@ -20,9 +21,10 @@ namespace App.Tests
 {
 	/// <summary>
 	/// The settings window as the dashboard opens it: its pages changed, the window closed with
-	/// Close, and what was kept read back (connection profiles with their quality of service,
-	/// pools, WISPr login, TCP/IP settings, skin); the phone's pages on the stand-in phone (PIN
-	/// change, operator choice). Then the rules those pages follow.
+	/// Close, and what was kept read back (connection profiles with their quality of service, a
+	/// mobile one dialled by the dashboard's Connect, pools, WISPr login, TCP/IP settings, skin);
+	/// the phone's pages on the stand-in phone (PIN change, operator choice). Then the rules those
+	/// pages follow.
 	/// </summary>
 	[Collection("Program")]
 	public class SettingsTests
@@ -135,6 +137,8 @@ namespace App.Tests
 				TestProgram.Find<Button>(wizard, "buttonNext").PerformClick();
 				TestProgram.Find<TextBox>(wizard, "textBoxConnectionName").Text = iName;
 				TestProgram.Find<TextBox>(wizard, "textBoxAPNName").Text = iApn;
+				TestProgram.Find<TextBox>(wizard, "textBoxUserName").Text = "ada";
+				TestProgram.Find<TextBox>(wizard, "textBoxPassword").Text = "secret";
 				FindType<QosParameters>(wizard).RequestedComboBoxPriority = iPriority;
 				FindType<R99QosParameters>(wizard).RequestedTextBoxMaxDownload = iMaxDownload;
 				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
@@ -213,6 +217,86 @@ namespace App.Tests
 			form.Close();
 			Assert.Equal(2, shownPriority);
 			Assert.Equal("384", shownDownload);
+		}
+
+		/// <summary>
+		/// The settings window as the dashboard's Settings button opens it, on its 2G-3G page;
+		/// iChange runs there, then Close.
+		/// </summary>
+		private static void ChangeMobileConnections(DashboardForm iDashboard, Action<DialupConnectionControl> iChange)
+		{
+			Timer answer = TestProgram.Answer<SettingsForm>(delegate(SettingsForm form)
+			{
+				TreeView pages = TestProgram.Find<TreeView>(form, "_pages");
+				foreach (TreeNode node in pages.Nodes)
+				{
+					foreach (TreeNode child in node.Nodes)
+					{
+						if (child.Text == Localizer2.GetString("LB_MOBILE_CONNECTIONS_SETTINGS"))
+						{
+							pages.SelectedNode = child;
+						}
+					}
+				}
+				iChange(FindType<DialupConnectionControl>(form));
+				CloseSettings(form);
+			});
+			TestProgram.Find<Button>(iDashboard, DashboardForm.SettingsButton).PerformClick();
+			answer.Stop();
+		}
+
+		[Fact]
+		public void AFastConnectionMadeInTheWizard_IsSavedOnThePhonesModem_DialledByConnectAndHungUp()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			using (DashboardForm dashboard = TestProgram.OpenDashboard())
+			{
+				// The status timer attaches the phone's modem to its TAPI line.
+				TestProgram.PumpUntil(delegate { ModemDevice modem = ModemDevice.FindDevice(phone.SerialNumber); return modem != null && modem.TapiLine != null; }, 90, "The phone's modem found no line");
+				string name = "Standin Web " + Guid.NewGuid().ToString("N").Substring(0, 6);
+				ChangeMobileConnections(dashboard, delegate(DialupConnectionControl page)
+				{
+					Timer wizard = AnswerNewFastConnection(name, "internet.standin", 2, "384");
+					TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+					wizard.Stop();
+					Select(TestProgram.Find<ListView>(page, "listviewProfiles"), name, 1);
+					TestProgram.Find<Button>(page, "buttonSetDefault").PerformClick();
+				});
+				ConnectionProfileUmtsEdgeGprs profile = (ConnectionProfileUmtsEdgeGprs)Manager.GetProfile(name);
+				Assert.Equal("internet.standin|ada|secret", profile.AccessPointName + "|" + profile.Login + "|" + profile.Password);
+				Assert.Same(profile, Manager.DefaultConnectionProfile);
+
+				Control state = TestProgram.Find<Control>(dashboard, DashboardForm.ConnectLabelIndicator);
+				TestProgram.Find<Button>(dashboard, DashboardForm.ConnectButton).PerformClick();
+				TestProgram.PumpUntil(delegate { return state.Text == "Connected"; }, 60, "Not connected: " + state.Text);
+				TestProgram.PumpUntil(delegate { return Manager.GetStatistics(profile) != null; }, 30, "No statistics while connected");
+				TestProgram.Find<Button>(dashboard, DashboardForm.DisconnectButton).PerformClick();
+				TestProgram.PumpUntil(delegate { return state.Text == "Not connected"; }, 60, "Not hung up: " + state.Text);
+
+				// Reopened, Modify shows the saved quality of service (on the screen, though the
+				// settings centred on the dashboard overflow it); Delete removes the profile.
+				string shown = null;
+				bool onScreen = false;
+				ChangeMobileConnections(dashboard, delegate(DialupConnectionControl page)
+				{
+					ListView list = TestProgram.Find<ListView>(page, "listviewProfiles");
+					Select(list, name, 1);
+					Timer modify = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+					{
+						shown = FindType<QosParameters>(wizard).RequestedComboBoxPriority + "|" + FindType<R99QosParameters>(wizard).RequestedTextBoxMaxDownload;
+						onScreen = Screen.FromControl(wizard).WorkingArea.Contains(wizard.Location);
+						TestProgram.Find<Button>(wizard, "buttonCancel").PerformClick();
+					});
+					TestProgram.Find<Button>(page, "buttonModifyConnection").PerformClick();
+					modify.Stop();
+					Select(list, name, 1);
+					TestProgram.Find<Button>(page, "buttonRemoveConnection").PerformClick();
+				});
+				Assert.Equal("2|384", shown);
+				Assert.True(onScreen);
+				Assert.Null(Manager.GetProfile(name));
+				dashboard.Close();
+			}
 		}
 
 		[Fact]
@@ -432,7 +516,7 @@ namespace App.Tests
 				TestProgram.Find<TextBox>(wizard, "textBoxConnectionName").Text = "No APN";
 				TestProgram.Find<Button>(wizard, "buttonTerminate").PerformClick();
 				TestProgram.Pump(200);
-				stayedOpen = wizard.Visible;
+				stayedOpen = wizard.Visible && wizard.DialogResult == DialogResult.None;
 				TestProgram.Find<Button>(wizard, "buttonCancel").PerformClick();
 			});
 			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();

@@ -78,6 +78,15 @@ namespace ConnectionParameters
 		}
 
 		/// <summary>
+		/// The wizard, centred on the settings, stays on the screen.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			M.Metrics.KeepOnScreen(this);
+			base.OnShown(e);
+		}
+
+		/// <summary>
 		/// The pages take the wizard's colours. On a network page that the caller opened with no
 		/// page chosen, the wizard starts on the parameters of a new network connection.
 		/// </summary>

@@ -241,6 +241,7 @@ namespace ConnectionParameters
 			if( ConnectionMaker == ConnectionChoice.ExiteFromStandard)
 			{
 			    pageProfiles.CollectSelectedProfiles();
+			    DialogResult = DialogResult.OK;
 			    return;
 			}
 
@@ -277,6 +278,13 @@ namespace ConnectionParameters
 			    // validation succeeded and pools exist.
 			    SettingsForm.Pools.Touch(
 			        EditedConnectionProfile.Profile, EditedConnectionProfile.Profile);
+			}
+
+			// The wizard closes once the profile validated: Mono raises FormClosing as soon as a
+			// button sets the DialogResult, before its Click.
+			if(!hasError)
+			{
+			    DialogResult = DialogResult.OK;
 			}
 		}
 
@@ -653,7 +661,6 @@ namespace ConnectionParameters
 			// buttonTerminate
 			// 
 			this.buttonTerminate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.buttonTerminate.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonTerminate.Location = new System.Drawing.Point(417, 408);
 			this.buttonTerminate.Name = "buttonTerminate";
 			this.buttonTerminate.Size = new System.Drawing.Size(100, 23);

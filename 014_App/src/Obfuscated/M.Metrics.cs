@@ -154,6 +154,17 @@ namespace M
         }
 
         /// <summary>
+        /// Keeps a window that started at the centre of its owner within its screen, as Windows
+        /// places a CenterParent window: Mono centres it without looking at the screen, so a
+        /// window bigger than its owner opens partly off-screen.
+        /// </summary>
+        public static void KeepOnScreen(Form iForm)
+        {
+            Rectangle area = Screen.FromControl(iForm).WorkingArea;
+            iForm.Location = new Point(Math.Max(area.Left, Math.Min(iForm.Left, area.Right - iForm.Width)), Math.Max(area.Top, Math.Min(iForm.Top, area.Bottom - iForm.Height)));
+        }
+
+        /// <summary>
         /// A system size (GetSystemMetrics).
         /// </summary>
         public static int GetSystemMetric(MetricKind iKind)

@@ -17,6 +17,15 @@ namespace App.Dialogs
     private ListView operatorList;
 
     /// <summary>
+    /// The dialog, centred on the settings, stays on the screen.
+    /// </summary>
+    protected override void OnShown(EventArgs e)
+    {
+      M.Metrics.KeepOnScreen(this);
+      base.OnShown(e);
+    }
+
+    /// <summary>
     /// True when the phone lets the user choose the operator and found some.
     /// </summary>
     private bool IsOperatorAvailable
