@@ -6,6 +6,7 @@ using App.CallHistory;
 using App.CallLists;
 using App.Dialogs;
 using App.Logging;
+using ChangeTracking;
 using Dialer;
 using Drivers;
 using Xunit;
@@ -14,8 +15,8 @@ namespace App.Tests
 {
 	/// <summary>
 	/// The dialer of the stand-in phone, opened as the phone explorer opens it: a number typed on
-	/// its keypad and dialled, a key sent as a tone during the call, the call hung up, and the
-	/// voicemail number dialled.
+	/// its keypad and dialled, the call hung up, and the voicemail number dialled; a key sent as a
+	/// tone during a call, the call held and taken back, and two calls switched.
 	/// </summary>
 	[Collection("Program")]
 	public class DialerTests
@@ -58,12 +59,6 @@ namespace App.Tests
 				Assert.Equal("0612345678", ((CallEntry)calls.CurrentCallList[0]).Number);
 				// The dialer reads the calls in progress each second.
 				TestProgram.Pump(1500);
-
-				// During the call a key is a tone for the call, not a digit of a new number.
-				TestProgram.Find<Button>(dialer, "BTN_DIALNUM_5").PerformClick();
-				Assert.DoesNotContain("5", number.Visible ? number.Text : "");
-				Assert.Equal(1, calls.CurrentCalls);
-
 				TestProgram.Find<Button>(dialer, "BTN_HANGUP").PerformClick();
 				TestProgram.PumpUntil(() => calls.CurrentCalls == 0, 30, "the call is not hung up");
 
@@ -105,6 +100,76 @@ namespace App.Tests
 				DialCenter.Release(ref calls);
 				dashboard.Close();
 			}
+		}
+
+		[Fact]
+		public void TheDialer_SendsATone_HoldsAndTakesBackTheCall_AndSwitchesTwoCalls()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			DashboardForm dashboard = TestProgram.OpenDashboard();
+			DialerPanel dialer = DialerPanel.GetInstance(phone);
+			dialer.a((IWin32Window)null);
+			DialCenter calls = new DialCenter(phone);
+			// The tones the phone has taken: the engine's DTMF actions done on the phone.
+			string tones = "";
+			calls.MonitoringMode = EventFilter.AllEvents;
+			calls.DialCenterEvent += delegate(object iSender, MonitoringEventArgs iArgs)
+			{
+				PhoneActionEvent done = iArgs as PhoneActionEvent;
+				if (done != null && done.Action.Action == App.Sims.PhoneCommand.Dmtf && done.Action.ActionStatus == TransferState.Done)
+				{
+					tones += done.Action.Parameters;
+				}
+			};
+			Func<string, M.CallState> state = iNumber => calls.CurrentCallList.Cast<CallEntry>().First(c => c.Number == iNumber).CallState;
+			Action<string> dial = iNumber =>
+			{
+				foreach (char digit in iNumber)
+				{
+					TestProgram.Find<Button>(dialer, "BTN_DIALNUM_" + digit).PerformClick();
+				}
+				TestProgram.Find<Button>(dialer, "BTN_DIAL").PerformClick();
+				TestProgram.PumpUntil(() => calls.CurrentCallList.Cast<CallEntry>().Any(c => c.Number == iNumber && c.CallState == M.CallState.Active), 30, iNumber + " is not dialled");
+				// The dialer reads the calls in progress each second.
+				TestProgram.Pump(1500);
+			};
+			Button hold = TestProgram.Find<Button>(dialer, "BTN_TRANSFERT");
+			try
+			{
+				dial("0612345678");
+				// During the call a key is a tone for the call, not a digit of a new number.
+				TestProgram.Find<Button>(dialer, "BTN_DIALNUM_POUND").PerformClick();
+				TestProgram.PumpUntil(() => tones == "#", 30, "the tone did not reach the phone");
+
+				hold.PerformClick();
+				TestProgram.PumpUntil(() => state("0612345678") == M.CallState.Held, 30, "the call is not held");
+				TestProgram.PumpUntil(() => TestProgram.Find<Control>(dialer, "LBC_EDIT_NUM").Text.Contains("LB_CALL_HELD"), 5, "the dialer does not show the call held");
+				hold.PerformClick();
+				TestProgram.PumpUntil(() => state("0612345678") == M.CallState.Active, 30, "the call is not taken back");
+
+				// A second number, typed after the dial key, holds the first call; hold switches.
+				TestProgram.Find<Button>(dialer, "BTN_DIAL").PerformClick();
+				dial("0698765432");
+				Assert.Equal(M.CallState.Held, state("0612345678"));
+				hold.PerformClick();
+				TestProgram.PumpUntil(() => state("0612345678") == M.CallState.Active && state("0698765432") == M.CallState.Held, 30, "the calls are not switched");
+			}
+			finally
+			{
+				// Hanging up ends the active calls only: the calls are joined first.
+				if (calls.CurrentCalls == 2)
+				{
+					calls.ConferenceCall((CallEntry)calls.CurrentCallList[0]);
+					TestProgram.PumpUntil(() => calls.CurrentActiveCalls == 2, 30, "the calls are not joined");
+				}
+				calls.HangUpAllCalls();
+				TestProgram.PumpUntil(() => calls.CurrentCalls == 0, 30, "the calls are not hung up");
+				DialCenter.Release(ref calls);
+				dashboard.Close();
+			}
+			// The dashboard's close disposes the dialer while the engine runs (not the finalizer
+			// at exit, once the engine is shut down).
+			Assert.False(DialerPanel.HasInstance(phone));
 		}
 	}
 }

@@ -76,8 +76,9 @@ namespace App.Tests
 			sub.StoreDataInApplicationDrive = true;
 			sub.LocalPhoneBooks = "Vista";
 			sub.SmartSync = true;
-			// A product that manages phones (not only data cards).
+			// A product that manages phones (not only data cards), two calls at a time.
 			sub.Outphone = true;
+			sub.SimultaneousCalls = 2;
 			product.SubProducts = new SubProduct[] { sub };
 			CurrentProduct = product;
 			AddProfile(ProductId, 0);

@@ -336,22 +336,12 @@ namespace Dialer
     }
 
     /// <summary>
-    /// Puts the call the keys act on on hold, or takes it back.
+    /// Puts the call the keys act on on hold, or takes it back: the phone's call hold switches
+    /// between the active and the held calls.
     /// </summary>
     private void OnTransferClick(object sender, EventArgs e)
     {
-      CallEntry call = _communicationManager.GetCallById(_directingCallId);
-      if (call != null)
-      {
-        if (call.CallState == M.CallState.Held)
-        {
-          ResumeActiveCall();
-        }
-        else
-        {
-          HoldActiveCall();
-        }
-      }
+      HoldActiveCall();
       b(true);
     }
 

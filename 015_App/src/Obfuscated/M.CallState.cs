@@ -4,7 +4,8 @@ namespace M
 
     /// <summary>
     /// State of a call, with the values of App.Contacts.CallState (Released is its Terminated);
-    /// Accepted marks an incoming call answered but not yet reported active by the phone.
+    /// Accepted is a call the phone has put through, active or held: the calls that call hold
+    /// (+CHLD=2) holds or switches to.
     /// </summary>
     [Flags]
     public enum CallState : uint
@@ -17,6 +18,6 @@ namespace M
         Waiting = (uint)App.Contacts.CallState.Waiting,
         Released = (uint)App.Contacts.CallState.Terminated,
         Unknown = (uint)App.Contacts.CallState.Unknown,
-        Accepted = 0x100
+        Accepted = Active | Held
     }
 }

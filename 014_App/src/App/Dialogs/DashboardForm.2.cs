@@ -41,12 +41,13 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// The session ends with the window; the phone windows and dialers close with it.
+		/// The session ends with the window; the dialers are disposed with it (closing a dialer only
+		/// hides it), while the engine still runs.
 		/// </summary>
 		private void OnDashboardClosed(object sender, EventArgs e)
 		{
 			this.statusTimer.Enabled = false;
-			DialerPanel.CloseAll();
+			DialerPanel.ReleaseAll();
 			if (this.dashboardContext != null)
 			{
 				this.dashboardContext.Dispose();

@@ -928,7 +928,7 @@ namespace App.Sims
         {
             if (call != null)
             {
-                if (call.CallState == CallState.Accepted)
+                if ((call.CallState & CallState.Accepted) != 0)
                 {
                     DeviceDriver driver = this.phoneLine.Driver;
 
@@ -966,7 +966,7 @@ namespace App.Sims
         {
             if (call != null)
             {
-                if (call.CallState == CallState.Accepted)
+                if ((call.CallState & CallState.Accepted) != 0)
                 {
                     DeviceDriver driver = this.phoneLine.Driver;
 
