@@ -143,7 +143,7 @@ namespace App.Tests
 
 				hold.PerformClick();
 				TestProgram.PumpUntil(() => state("0612345678") == M.CallState.Held, 30, "the call is not held");
-				TestProgram.PumpUntil(() => TestProgram.Find<Control>(dialer, "LBC_EDIT_NUM").Text.Contains("LB_CALL_HELD"), 5, "the dialer does not show the call held");
+				TestProgram.PumpUntil(() => TestProgram.Find<Control>(dialer, "LBC_EDIT_NUM").Text.Contains("On hold"), 5, "the dialer does not show the call held");
 				hold.PerformClick();
 				TestProgram.PumpUntil(() => state("0612345678") == M.CallState.Active, 30, "the call is not taken back");
 
