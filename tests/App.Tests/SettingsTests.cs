@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 
 using ActiveSync;
+using App.CallHistory;
+using App.Contacts.Simulator;
 using App.CallLists;
 using App.Dialogs;
 using App.Logging;
@@ -12,6 +16,8 @@ using App.Sims;
 using Configuration;
 using Connections;
 using ConnectionParameters;
+using Dialer;
+using Drivers;
 using Quasato.Connection;
 using Quasato.SmartConnect;
 using Xunit;
@@ -19,10 +25,12 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// The settings window as the dashboard opens it: its pages changed, the window closed with
-	/// Close, and what was kept read back (connection profiles with their quality of service,
-	/// pools, WISPr login, TCP/IP settings, skin); the phone's pages on the stand-in phone (PIN
-	/// change, operator choice). Then the rules those pages follow.
+	/// The settings window as the dashboard opens it, with the pages the product has: its pages
+	/// changed, the window closed with Close, and what was kept read back (connection profiles
+	/// with their quality of service, pools, WISPr login, TCP/IP settings, skin, SmartConnect's
+	/// strategy, Mobile IP, expert, live update, seamless key); the phone's pages on the stand-in
+	/// phone (PIN change, operator choice, name and voicemail number, date and time, backup
+	/// folder). Then the rules those pages follow.
 	/// </summary>
 	[Collection("Program")]
 	public class SettingsTests
@@ -49,7 +57,7 @@ namespace App.Tests
 		private static SettingsForm OpenSettings(PhoneBase iPhone, SettingsForm.SettingsPage iPage)
 		{
 			Start();
-			SettingsForm form = iPhone == null ? new SettingsForm(null, null, false) : new SettingsForm(iPhone);
+			SettingsForm form = ConnectionBase.SetProductPages(new SettingsForm(iPhone, null, false));
 			form.SetPendingPage(iPage);
 			form.Show();
 			TestProgram.Pump(300);
@@ -64,6 +72,27 @@ namespace App.Tests
 			TestProgram.Find<Button>(iForm, "_buttonClose").PerformClick();
 			TestProgram.Pump(200);
 			Assert.True(iForm.IsDisposed || !iForm.Visible);
+		}
+
+		/// <summary>
+		/// The page T shown on iPage, changed by iChange, the window closed with Close and the
+		/// preferences read back; then the window opened again on that page, where iCheck sees it.
+		/// </summary>
+		private static void ChangeAndReopen<T>(PhoneBase iPhone, SettingsForm.SettingsPage iPage, Action<T> iChange, Action<T> iCheck) where T : Control
+		{
+			SettingsForm form = OpenSettings(iPhone, iPage);
+			iChange(FindType<T>(form));
+			CloseSettings(form);
+			UserPreferences.LoadPreferences();
+			form = OpenSettings(iPhone, iPage);
+			try
+			{
+				iCheck(FindType<T>(form));
+			}
+			finally
+			{
+				form.Close();
+			}
 		}
 
 		/// <summary>
@@ -387,6 +416,244 @@ namespace App.Tests
 			Assert.True(shown.HasChanged);
 			Assert.Equal(DialogResult.OK, shown.DialogResult);
 			Assert.Equal("20815", shown.OperatorCode);
+		}
+
+		/// <summary>
+		/// The nodes of the tree, each followed by its children.
+		/// </summary>
+		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection iNodes)
+		{
+			foreach (TreeNode node in iNodes)
+			{
+				yield return node;
+				foreach (TreeNode child in Nodes(node.Nodes))
+				{
+					yield return child;
+				}
+			}
+		}
+
+		[Fact]
+		public void TheDashboardsSettings_ShowThePagesOfTheProduct_OnTheScreen()
+		{
+			Assert.NotNull(TestProgram.Phone);
+			Start();
+			DashboardForm dashboard = TestProgram.OpenDashboard();
+			// The dashboard's phone: the first the engine lists, connected or not.
+			TestProgram.PumpUntil(() => dashboard.Phone != null, 60, "The dashboard shows no phone.");
+			List<Type> shown = new List<Type>();
+			Rectangle bounds = Rectangle.Empty;
+			Timer answer = TestProgram.Answer<SettingsForm>(delegate(SettingsForm form)
+			{
+				bounds = form.Bounds;
+				TreeView tree = TestProgram.Find<TreeView>(form, "_pages");
+				foreach (TreeNode node in Nodes(tree.Nodes))
+				{
+					tree.SelectedNode = node;
+					Control.ControlCollection pages = TestProgram.Find<Panel>(form, "_panelPage").Controls;
+					shown.Add(pages.Count > 0 ? pages[0].GetType() : null);
+				}
+				form.Close();
+			});
+			TestProgram.Find<Button>(dashboard, DashboardForm.SettingsButton).PerformClick();
+			answer.Stop();
+			dashboard.Close();
+			Assert.True(Screen.PrimaryScreen.WorkingArea.Contains(bounds), bounds + " is off the screen.");
+			foreach (Type page in new Type[] { typeof(App.Common.SmartConnectDialog), typeof(PageDialupAdvanced), typeof(MobileIPPanel), typeof(ExpertSettings), typeof(LiveUpdatePanel), typeof(SeamlessKeySettingsPanel), typeof(PhoneExplorerPanel), typeof(DeviceParametersPanel), typeof(DateAndTimePanel), typeof(BackupPanel) })
+			{
+				Assert.Contains(page, shown);
+			}
+		}
+
+		[Fact]
+		public void DeviceParameters_NameAndVoicemailNumber_KeptByThePhone_AndDialledByTheVoicemailKey()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			string name = phone.Name;
+			string voicemail = "+3361" + DateTime.Now.ToString("HHmmssff");
+			try
+			{
+				ChangeAndReopen<DeviceParametersPanel>(phone, SettingsForm.SettingsPage.DeviceParameters, delegate(DeviceParametersPanel page)
+				{
+					TestProgram.Find<TextBox>(page, "textBoxMobileName").Text = "Ada's phone";
+					TestProgram.Find<TextBox>(page, "textBoxVoiceMail").Text = voicemail;
+					// The page keeps what it holds once the user leaves it (for Close).
+					TestProgram.Find<TextBox>(page, "textBoxVoiceMail").Focus();
+					TestProgram.Find<Button>(page.FindForm(), "_buttonClose").Focus();
+				}, delegate(DeviceParametersPanel page)
+				{
+					Assert.Equal("Ada's phone", TestProgram.Find<TextBox>(page, "textBoxMobileName").Text);
+					Assert.Equal(voicemail, TestProgram.Find<TextBox>(page, "textBoxVoiceMail").Text);
+				});
+				Assert.Equal("Ada's phone", phone.Name);
+
+				DashboardForm dashboard = TestProgram.OpenDashboard();
+				DialerPanel dialer = DialerPanel.GetInstance(phone);
+				dialer.a((IWin32Window)null);
+				DialCenter calls = new DialCenter(phone);
+				try
+				{
+					Button key = TestProgram.Find<Button>(dialer, "BTN_VOICEMAIL");
+					TestProgram.PumpUntil(() => key.Enabled, 30, "The voicemail key stays disabled.");
+					key.PerformClick();
+					TestProgram.PumpUntil(() => calls.CurrentCalls == 1, 30, "The voicemail is not dialled.");
+					Assert.Equal(voicemail, ((CallEntry)calls.CurrentCallList[0]).Number);
+					TestProgram.Pump(1500);
+					TestProgram.Find<Button>(dialer, "BTN_HANGUP").PerformClick();
+					TestProgram.PumpUntil(() => calls.CurrentCalls == 0, 30, "The voicemail call is not hung up.");
+				}
+				finally
+				{
+					DialCenter.Release(ref calls);
+					dashboard.Close();
+				}
+			}
+			finally
+			{
+				phone.Name = name;
+			}
+		}
+
+		[Fact]
+		public void SmartConnect_KindsReorderedAndOneLeftOut_KeptInItsStrategy()
+		{
+			Start();
+			List<NetworkProfile> start = new List<NetworkProfile>(SmartConnect);
+			string first = null;
+			string last = null;
+			try
+			{
+				ChangeAndReopen<App.Common.SmartConnectDialog>(null, SettingsForm.SettingsPage.SmartConnect, delegate(App.Common.SmartConnectDialog page)
+				{
+					TestProgram.Find<CheckBox>(page, "_open_WiFi_NextTimeChk").Checked = false;
+					ListView kinds = TestProgram.Find<ListView>(page, "_networkList");
+					first = kinds.Items[0].Name;
+					last = kinds.Items[kinds.Items.Count - 1].Name;
+					// The first kind moved one down (the button named Up), the last one left out.
+					kinds.Items[0].Selected = true;
+					TestProgram.Find<Button>(page, "_upBtn").PerformClick();
+					kinds.Items[kinds.Items.Count - 1].Checked = false;
+				}, delegate(App.Common.SmartConnectDialog page)
+				{
+					ListView kinds = TestProgram.Find<ListView>(page, "_networkList");
+					Assert.Equal(first, kinds.Items[1].Name);
+					Assert.False(kinds.Items[kinds.Items.Count - 1].Checked);
+				});
+				List<NetworkProfile> kept = new List<NetworkProfile>(SmartConnect);
+				Assert.Equal(first, kept[1].Label);
+				Assert.True(SmartConnect.IsExcludedProfileTypesPriority(kept.Find(p => p.Label == last).ProfileId));
+			}
+			finally
+			{
+				foreach (NetworkProfile profile in start)
+				{
+					SmartConnect.ModifyProfileTypesPriority(profile);
+				}
+				SmartConnect.ResetExcludedProfileTypesPriority();
+			}
+		}
+
+		[Fact]
+		public void MobileIP_Parameters_KeptInThePreferences()
+		{
+			string nai = "ada" + DateTime.Now.Ticks + "@home.example";
+			ChangeAndReopen<MobileIPPanel>(null, SettingsForm.SettingsPage.MobileIPParameters, delegate(MobileIPPanel page)
+			{
+				page.HomeAgents = new string[0];
+				TestProgram.Find<App.Common.AddressInput>(page, "smipaHomeAddress").SetAddress("192.0.2.10");
+				TestProgram.Find<TextBox>(page, "tbNai").Text = nai;
+				TestProgram.Find<TextBox>(page, "tbAssociationKey").Text = "secret";
+				TestProgram.Find<App.Common.AddressInput>(page, "smipaHomeAgent").SetAddress("192.0.2.1");
+				TestProgram.Find<TextBox>(page, "tbIPMask").Text = "32";
+				TestProgram.Find<Button>(page, "btAdd").PerformClick();
+			}, delegate(MobileIPPanel page)
+			{
+				Assert.Equal(nai, TestProgram.Find<TextBox>(page, "tbNai").Text);
+				Assert.Equal(new object[] { "192.0.2.1/32" }, TestProgram.Find<ListBox>(page, "lbHomeAgents").Items.Cast<object>().ToArray());
+			});
+			Assert.Equal("192.0.2.10", UserPreferences.MobileIPHomeAddress);
+			Assert.Equal("secret", UserPreferences.MobileIPAssociationKey);
+		}
+
+		[Fact]
+		public void SeamlessKey_StorePreferencesOnTheKey_KeptInThePreferences()
+		{
+			bool onKey = false;
+			ChangeAndReopen<SeamlessKeySettingsPanel>(null, SettingsForm.SettingsPage.SeamlessKey, delegate(SeamlessKeySettingsPanel page)
+			{
+				CheckBox box = TestProgram.Find<CheckBox>(page, "checkBoxStorePrefs");
+				onKey = box.Checked = !box.Checked;
+			}, delegate(SeamlessKeySettingsPanel page)
+			{
+				Assert.Equal(onKey, TestProgram.Find<CheckBox>(page, "checkBoxStorePrefs").Checked);
+			});
+			Assert.Equal(onKey, UserPreferences.StorePrefsOnSeamlessKey);
+		}
+
+		[Fact]
+		public void DateAndTime_Synchronisation_KeptInThePreferences()
+		{
+			DateSyncMode mode = (DateSyncMode)UserPreferences.DateCheck == DateSyncMode.ChangeMobileDateTime ? DateSyncMode.AskSynchronize : DateSyncMode.ChangeMobileDateTime;
+			ChangeAndReopen<DateAndTimePanel>(TestProgram.Phone, SettingsForm.SettingsPage.DateAndTime, delegate(DateAndTimePanel page)
+			{
+				TestProgram.Find<RadioButton>(page, mode == DateSyncMode.AskSynchronize ? "radioButtonAskForSync" : "radioButtonChangeMobileDateTime").Checked = true;
+			}, delegate(DateAndTimePanel page)
+			{
+				Assert.Equal(mode, page.SyncMode);
+			});
+			Assert.Equal((int)mode, UserPreferences.DateCheck);
+		}
+
+		[Fact]
+		public void Backup_FilesFolder_KeptInThePreferences()
+		{
+			string folder = TestProgram.NewFolder("backup");
+			ChangeAndReopen<BackupPanel>(TestProgram.Phone, SettingsForm.SettingsPage.Backup, delegate(BackupPanel page)
+			{
+				TestProgram.Find<TextBox>(page, "textBoxFilesTargetdirectory").Text = folder;
+			}, delegate(BackupPanel page)
+			{
+				Assert.Equal(folder, TestProgram.Find<TextBox>(page, "textBoxFilesTargetdirectory").Text);
+			});
+			Assert.Equal(folder, UserPreferences.FilesBackupDir);
+		}
+
+		/// <summary>
+		/// The check box iCheck of the program's page T turned over and its number iNumber stepped
+		/// (after iMax, 1 again): both shown again after Close; returns them.
+		/// </summary>
+		private static Tuple<bool, decimal> ToggleAndStep<T>(SettingsForm.SettingsPage iPage, string iCheck, string iNumber, int iMax) where T : Control
+		{
+			bool on = false;
+			decimal value = 0;
+			ChangeAndReopen<T>(null, iPage, delegate(T page)
+			{
+				CheckBox box = TestProgram.Find<CheckBox>(page, iCheck);
+				on = box.Checked = !box.Checked;
+				NumericUpDown number = TestProgram.Find<NumericUpDown>(page, iNumber);
+				value = number.Value = number.Value % iMax + 1;
+			}, delegate(T page)
+			{
+				Assert.Equal(on, TestProgram.Find<CheckBox>(page, iCheck).Checked);
+				Assert.Equal(value, TestProgram.Find<NumericUpDown>(page, iNumber).Value);
+			});
+			return Tuple.Create(on, value);
+		}
+
+		[Fact]
+		public void ExpertSettings_StatusRefresh_KeptInThePreferences()
+		{
+			Tuple<bool, decimal> refresh = ToggleAndStep<ExpertSettings>(SettingsForm.SettingsPage.ExpertSettings, "checkBoxRefreshInfo", "numericUpDownRefreshInfo", 30);
+			Assert.Equal(refresh.Item1, UserPreferences.RefreshInfo);
+			Assert.Equal((int)refresh.Item2 * 60, UserPreferences.RefreshInfoFeqInSeq);
+		}
+
+		[Fact]
+		public void LiveUpdate_BackgroundChecks_KeptInThePreferences()
+		{
+			Tuple<bool, decimal> checks = ToggleAndStep<LiveUpdatePanel>(SettingsForm.SettingsPage.Liveupdate, "checkBoxEnableBackgroundUpdate", "numericUpDownUpdate", 24);
+			Assert.Equal(checks.Item1, UserPreferences.AutoCheckUpdates);
+			Assert.Equal((int)checks.Item2 * 3600 * 1000, UserPreferences.AutoCheckUpdatesInterval);
 		}
 
 		/// <summary>

@@ -70,6 +70,12 @@ namespace App.Tests
 			product.MessageIV = "FE DC BA 98 76 54 32 10";
 			product.DiscoveryTimeout = 100;
 			product.SecretKeysDiagnostic = (int)DiagnosticKeys;
+			// The settings pages of a product that has them all.
+			product.Connections = true;
+			product.SmartConnect = true;
+			product.DoNotUseSmartConnect = false;
+			product.UsePoolOfConnection = true;
+			product.SupportBackupRestore = true;
 			SubProduct sub = new SubProduct();
 			sub.Id = 0;
 			sub.Name = "Tests";
@@ -78,6 +84,10 @@ namespace App.Tests
 			sub.SmartSync = true;
 			// A product that manages phones (not only data cards).
 			sub.Outphone = true;
+			sub.Appearance = sub.Wifi = sub.TcpIpOptimise = sub.Wispr = sub.VPN = sub.MobileIP = true;
+			sub.SupportCnxParametersAdvanced = sub.SupportExpertSettings = sub.SupportDebugSettings = true;
+			sub.LiveUpdate = sub.ShowSeamlessKeySettings = sub.DateTimeSyncSettings = true;
+			sub.ShortcutSupport = 1;
 			product.SubProducts = new SubProduct[] { sub };
 			CurrentProduct = product;
 			AddProfile(ProductId, 0);

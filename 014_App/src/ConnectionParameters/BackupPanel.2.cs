@@ -24,6 +24,14 @@ namespace ConnectionParameters
 		}
 
 		/// <summary>
+		/// The folder the files are backed up to (FilesBackupDir of the preferences).
+		/// </summary>
+		public string FilesBackupDir
+		{
+			get { return textBoxFilesTargetDirectory.Text; }
+		}
+
+		/// <summary>
 		/// The photos folder typed must exist.
 		/// </summary>
 		private void bje(object sender, EventArgs e)

@@ -1,25 +1,45 @@
-using App.CallHistory;
 using App.Localization;
 using App.Logging;
+using App.Sims;
 
 namespace ConnectionParameters
 {
     public partial class DateAndTimePanel
     {
         /// <summary>
-        /// Texts in the user's language; the computer's clock is set from the phone when the
-        /// product says so, else the user is asked.
+        /// Texts in the user's language and the synchronisation of the date and time kept in the
+        /// preferences (DateCheck, a DateSyncMode).
         /// </summary>
         private void LoadDateTimeSettings()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
-            if (ProductSettings.ChangeComputerDateTime)
+            switch ((DateSyncMode)UserPreferences.DateCheck)
             {
-                this.radioButtonChangeComputerDateTime.Checked = true;
+                case DateSyncMode.ChangeMobileDateTime:
+                    this.radioButtonChangeMobileDateTime.Checked = true;
+                    break;
+                case DateSyncMode.ChangeComputerDateTime:
+                    this.radioButtonChangeComputerDateTime.Checked = true;
+                    break;
+                case DateSyncMode.AskSynchronize:
+                    this.radioButtonAskForSync.Checked = true;
+                    break;
+                default:
+                    this.radioButtonSyncDateNever.Checked = true;
+                    break;
             }
-            else
+        }
+
+        /// <summary>
+        /// The synchronisation checked.
+        /// </summary>
+        public DateSyncMode SyncMode
+        {
+            get
             {
-                this.radioButtonAskForSync.Checked = true;
+                return this.radioButtonChangeMobileDateTime.Checked ? DateSyncMode.ChangeMobileDateTime :
+                    this.radioButtonChangeComputerDateTime.Checked ? DateSyncMode.ChangeComputerDateTime :
+                    this.radioButtonAskForSync.Checked ? DateSyncMode.AskSynchronize : DateSyncMode.NeverSynchronize;
             }
         }
     }

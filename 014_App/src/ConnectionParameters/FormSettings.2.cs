@@ -19,12 +19,24 @@ namespace ConnectionParameters
         private ucCallForwardingSetting _pageCallForwardingSetting;
 
         /// <summary>
-        /// Creates the pages this form shows and their tree: the program's pages (general,
-        /// appearance, connections, shortcuts) unless it was opened for a phone alone, then the
-        /// phone's pages when a phone is given. The first page, or the pending one, is selected
-        /// once the form shows.
+        /// The pages follow the switches the opener sets once the form is made (HasSmartConnect,
+        /// HasLiveUpdate...): they are created with their tree when the form loads.
         /// </summary>
         private void BuildPages(bool isMobileSupportDirectSync)
+        {
+            _hasDirectSync = isMobileSupportDirectSync;
+            Load += new EventHandler(OnSettingsLoad);
+            Shown += new EventHandler(OnSettingsShown);
+            FormClosed += new FormClosedEventHandler(OnSettingsClosed);
+        }
+
+        /// <summary>
+        /// Creates the pages this form shows and their tree: the program's pages whose switches
+        /// are on (general, appearance, connections, shortcuts, expert settings, live update,
+        /// seamless key) unless it was opened for a phone alone, then the phone's pages when a
+        /// phone is given. The first page, or the pending one, is selected once the form shows.
+        /// </summary>
+        private void OnSettingsLoad(object sender, EventArgs e)
         {
             PhoneBase phone = Phone as PhoneBase;
             _darkBackColor = ControlPaint.Dark(BackColor, 0.05f);
@@ -33,34 +45,100 @@ namespace ConnectionParameters
             {
                 _hasGeneral = true;
                 _pageGeneral = new GeneralPage(Phone, this);
-                _hasAppearance = true;
-                _pageAppearance = new SkinSettingsPanel(Phone);
-
-                _hasConnection = true;
-                _pageConnectionManager = new DialupConnectionControl();
-                _hasTcpIpOptimise = true;
-                _pageTcpIpOptimise = new TcpIpOptimisePanel();
-                _hasNetworkConnection = true;
-                _pageNetworkConnections = new ConnectionNetworkPage();
-                _hasDialup = true;
-                _pageDialupManagerVPN = new VpnPage();
-                _hasPoolOfConnections = true;
-                _pagePoolOfConnections = new PoolOfConnections();
-                _hasWispr = true;
-                _pageWisprPage = new WisprCredentialsPanel();
-                App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, _pageWisprPage);
-                _pageWisprPage.Login = UserPreferences.WisprLogin;
-                _pageWisprPage.Password = UserPreferences.WisprPassword;
-                Dialup = _pageConnectionManager;
-                Networks = _pageNetworkConnections;
-                Pools = _pagePoolOfConnections;
-                _hasShorcuts = true;
-                _pageShortCuts = new ShortcutsPanel(this);
-                _hasDirectSync = isMobileSupportDirectSync;
+                if (_hasAppearance)
+                {
+                    _pageAppearance = new SkinSettingsPanel(Phone);
+                }
+                if (_hasConnection)
+                {
+                    _pageConnectionManager = new DialupConnectionControl();
+                    Dialup = _pageConnectionManager;
+                }
+                if (_hasTcpIpOptimise)
+                {
+                    _pageTcpIpOptimise = new TcpIpOptimisePanel();
+                }
+                if (_hasNetworkConnection)
+                {
+                    _pageNetworkConnections = new ConnectionNetworkPage();
+                    Networks = _pageNetworkConnections;
+                }
+                // VPN and Mobile IP have no switch of their own: the product says.
+                _hasDialup = ProductSettings.VPN;
+                if (_hasDialup)
+                {
+                    _pageDialupManagerVPN = new VpnPage();
+                }
+                if (_hasPoolOfConnections)
+                {
+                    _pagePoolOfConnections = new PoolOfConnections();
+                    Pools = _pagePoolOfConnections;
+                }
+                if (_hasWispr)
+                {
+                    _pageWisprPage = new WisprCredentialsPanel();
+                    App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, _pageWisprPage);
+                    _pageWisprPage.Login = UserPreferences.WisprLogin;
+                    _pageWisprPage.Password = UserPreferences.WisprPassword;
+                }
+                if (_hasSmartConnect)
+                {
+                    _pageSmartConnect = new App.Common.SmartConnectDialog();
+                    _pageSmartConnect.ConnectionDialup = _pageConnectionManager;
+                    _pageSmartConnect.ConnectionNetwork = _pageNetworkConnections;
+                    _pageSmartConnect.AlwaysShowSmartconnectWizard = UserPreferences.AlwaysShowSmartconnectWizard;
+                    _pageSmartConnect.DoNotUseSmartConnect = UserPreferences.DoNotUseSmartConnect;
+                    _pageSmartConnect.UseLan = UserPreferences.UseLanDevice;
+                }
+                if (_hasConnectionAdvanced)
+                {
+                    _pageDialupAdvanced = new PageDialupAdvanced();
+                }
+                _hasMobileIP = ProductSettings.MobileIP;
+                if (_hasMobileIP)
+                {
+                    _pageMobileIPParameters = new MobileIPPanel();
+                    _pageMobileIPParameters.HomeAddress = UserPreferences.MobileIPHomeAddress;
+                    _pageMobileIPParameters.HomeAgents = UserPreferences.MobileIPHomeAgents;
+                    _pageMobileIPParameters.Nai = UserPreferences.MobileIPNai;
+                    _pageMobileIPParameters.AssociationKey = UserPreferences.MobileIPAssociationKey;
+                }
+                if (_hasShorcuts)
+                {
+                    _pageShortCuts = new ShortcutsPanel(this);
+                }
                 if (_hasDirectSync)
                 {
                     _pageDirectSync = new DirectSyncPanel();
                 }
+                if (_hasExpertSettings)
+                {
+                    _pageExpertSettingsPage = new ExpertSettings(_pageSmartConnect);
+                    _pageExpertSettingsPage.RefreshInfo = UserPreferences.RefreshInfo;
+                    _pageExpertSettingsPage.RefreshInfoSeconds = UserPreferences.RefreshInfoFeqInSeq;
+                    _pageExpertSettingsPage.UseLan = UserPreferences.UseLanDevice;
+                    if (_pageSmartConnect != null)
+                    {
+                        _pageSmartConnect.ExpertSettings = _pageExpertSettingsPage;
+                    }
+                }
+                if (_hasLiveUpdate)
+                {
+                    _pageLiveUpdate = new LiveUpdatePanel();
+                    _pageLiveUpdate.EnableBackgroundUpdate = UserPreferences.AutoCheckUpdates;
+                    _pageLiveUpdate.UpdateTime = UserPreferences.AutoCheckUpdatesInterval;
+                }
+                if (_hasSeamlessKey)
+                {
+                    _pageSeamlessKey = new SeamlessKeySettingsPanel(phone);
+                }
+            }
+            else
+            {
+                // Opened for a phone alone: the program's pages stay out, whatever their switches.
+                _hasAppearance = _hasConnection = _hasNetworkConnection = _hasConnectionAdvanced = _hasTcpIpOptimise = false;
+                _hasSmartConnect = _hasPoolOfConnections = _hasWispr = _hasShorcuts = _hasDirectSync = false;
+                _hasExpertSettings = _hasLiveUpdate = _hasSeamlessKey = false;
             }
             if (phone != null && phone.HasPinManagement)
             {
@@ -70,6 +148,19 @@ namespace ConnectionParameters
             {
                 _hasDeviceInfo = true;
                 _pageDeviceInformation = new PageDeviceInformation(phone);
+                _pageDeviceParameters = new DeviceParametersPanel(phone);
+                if (_hasPhoneExplorer)
+                {
+                    _pagePhoneExplorerGeneral = new PhoneExplorerPanel(new PhoneExplorerModeHandler(OnPhoneExplorerModeChanged));
+                }
+                if (_hasDateAndTime)
+                {
+                    _pageDateAndTimePage = new DateAndTimePanel(phone);
+                }
+                if (_hasBackup)
+                {
+                    _pageBackup = new BackupPanel(phone, ProductSettings.BackupPhotos, true);
+                }
             }
 
             TreeNode node;
@@ -91,6 +182,7 @@ namespace ConnectionParameters
                 node.Text = Localizer2.GetString("LB_CONNECTIONS_SETTINGS");
                 _pages.Nodes.Add(node);
                 AddConnectionNodes(node);
+                AddPageNode(_pageMobileIPParameters, node.Nodes, SettingsPage.MobileIPParameters, "LB_MOBILEIP_SETTINGS");
             }
             if (_hasShorcuts)
             {
@@ -105,11 +197,15 @@ namespace ConnectionParameters
                 node.Text = Localizer2.GetString("LB_DIRECTSYNC_SETTINGS");
                 _pages.Nodes.Add(node);
             }
+            AddPageNode(_pageExpertSettingsPage, _pages.Nodes, SettingsPage.ExpertSettings, "LB_EXPERT_SETTINGS");
+            AddPageNode(_pageLiveUpdate, _pages.Nodes, SettingsPage.Liveupdate, "LB_LIVEUPDATE_SETTINGS");
+            AddPageNode(_pageSeamlessKey, _pages.Nodes, SettingsPage.SeamlessKey, "LB_SEAMLESSKEY_SETTINGS");
             if (phone != null)
             {
                 node = new PageTreeNode(SettingsPage.DeviceOnLine);
                 node.Text = phone.Name;
                 _pages.Nodes.Add(node);
+                AddPageNode(_pagePhoneExplorerGeneral, node.Nodes, SettingsPage.PhoneExplorer, "LB_PHONEEXPLORER_SETTINGS");
                 AddPhoneExplorerNodes(node);
                 AddDeviceNodes(node);
                 if (_hasDeviceInfo)
@@ -124,11 +220,22 @@ namespace ConnectionParameters
                     child.Text = Localizer2.GetString("LB_SIM_PIN_CODE");
                     node.Nodes.Add(child);
                 }
+                AddPageNode(_pageDeviceParameters, node.Nodes, SettingsPage.DeviceParameters, "LB_DEVICE_SETTINGS");
+                AddPageNode(_pageDateAndTimePage, node.Nodes, SettingsPage.DateAndTime, "LB_DATETIME_SYNC");
+                AddPageNode(_pageBackup, node.Nodes, SettingsPage.Backup, "LB_BACKUP_TITLE");
             }
             _pages.ExpandAll();
             FitGeneralPage();
-            Shown += new EventHandler(OnSettingsShown);
-            FormClosed += new FormClosedEventHandler(OnSettingsClosed);
+        }
+
+        /// <summary>
+        /// The update mode chosen on the phone explorer's general page.
+        /// </summary>
+        private delegate void PhoneExplorerModeHandler(ConfirmationMode mode);
+
+        private void OnPhoneExplorerModeChanged(ConfirmationMode mode)
+        {
+            SaveUpdateMode(mode, SettingsPage.PhoneExplorer);
         }
 
         /// <summary>
@@ -145,8 +252,10 @@ namespace ConnectionParameters
         /// <summary>
         /// Saves what the pages changed: the mobile, network and VPN profiles into the connection
         /// manager, the pools into SmartConnect, the WISPr credentials (also handed to
-        /// SmartConnect for the friendly hotspots) and the skin into the preferences; then the
-        /// preferences, where the TCP/IP choice is kept too.
+        /// SmartConnect for the friendly hotspots); the phone's name and voicemail number into the
+        /// phone; SmartConnect's strategy; the Mobile IP, seamless key, date and time, backup,
+        /// expert, live update choices and the skin into the preferences; then the preferences,
+        /// where the TCP/IP choice is kept too.
         /// </summary>
         public void SaveChangedSettings()
         {
@@ -176,6 +285,52 @@ namespace ConnectionParameters
                 UserPreferences.WisprPassword = _pageWisprPage.Password;
                 ((Quasato.SmartConnect.SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager()).SetCredentialsForFriendlyHotspots(_pageWisprPage.Login, _pageWisprPage.Password);
             }
+            if (_pageDeviceParameters != null)
+            {
+                _pageDeviceParameters.ApplyParameters();
+            }
+            if (SmartConnectChanged)
+            {
+                SaveSmartConnect();
+            }
+            if (MobileIPChanged)
+            {
+                UserPreferences.MobileIPHomeAddress = _pageMobileIPParameters.HomeAddress;
+                UserPreferences.MobileIPHomeAgents = _pageMobileIPParameters.HomeAgents;
+                UserPreferences.MobileIPNai = _pageMobileIPParameters.Nai;
+                UserPreferences.MobileIPAssociationKey = _pageMobileIPParameters.AssociationKey;
+            }
+            if (StorePrefsOnSeamlessKeyChanged)
+            {
+                UserPreferences.StorePrefsOnSeamlessKey = _pageSeamlessKey.StorePrefsOnSeamlessKey;
+            }
+            if (StoreCacheOnSeamlessKeyChanged)
+            {
+                UserPreferences.StoreCacheOnSeamlessKey = _pageSeamlessKey.StoreCacheOnSeamlessKey;
+            }
+            if (RemoveCacheFromHardDiskChanged)
+            {
+                UserPreferences.RemoveCacheFromHardDisk = _pageSeamlessKey.RemoveCacheFromHardDisk;
+            }
+            if (_pageDateAndTimePage != null)
+            {
+                UserPreferences.DateCheck = (int)_pageDateAndTimePage.SyncMode;
+            }
+            if (_pageBackup != null)
+            {
+                UserPreferences.FilesBackupDir = _pageBackup.FilesBackupDir;
+            }
+            if (_pageExpertSettingsPage != null)
+            {
+                UserPreferences.RefreshInfo = _pageExpertSettingsPage.RefreshInfo;
+                UserPreferences.RefreshInfoFeqInSeq = _pageExpertSettingsPage.RefreshInfoSeconds;
+                UserPreferences.UseLanDevice = _pageExpertSettingsPage.UseLan;
+            }
+            if (_pageLiveUpdate != null)
+            {
+                UserPreferences.AutoCheckUpdates = _pageLiveUpdate.EnableBackgroundUpdate;
+                UserPreferences.AutoCheckUpdatesInterval = _pageLiveUpdate.UpdateTime;
+            }
             if (SkinChanged && _pageAppearance.SelectedSkin != null)
             {
                 UserPreferences.Skin = _pageAppearance.SelectedSkin.Name;
@@ -183,6 +338,27 @@ namespace ConnectionParameters
                 Localizer2.CurSkin = _pageAppearance.SelectedSkin;
             }
             UserPreferences.SavePreferences();
+        }
+
+        /// <summary>
+        /// SmartConnect's strategy as its page shows it: the kinds of connection in their order,
+        /// the unchecked ones left out; and the page's choices in the preferences.
+        /// </summary>
+        private void SaveSmartConnect()
+        {
+            Quasato.SmartConnect.SmartConnectManager smartConnect = (Quasato.SmartConnect.SmartConnectManager)SmartConnectManagerHolder.GetSmartConnectManager();
+            foreach (App.Contacts.Simulator.NetworkProfile profile in _pageSmartConnect.Profiles)
+            {
+                smartConnect.ModifyProfileTypesPriority(profile);
+            }
+            smartConnect.ResetExcludedProfileTypesPriority();
+            foreach (App.Contacts.Simulator.NetworkProfile profile in _pageSmartConnect.ExcludedProfiles)
+            {
+                smartConnect.ExcludedProfileTypesPriority(profile);
+            }
+            UserPreferences.AlwaysShowSmartconnectWizard = _pageSmartConnect.AlwaysShowSmartconnectWizard;
+            UserPreferences.DoNotUseSmartConnect = _pageSmartConnect.DoNotUseSmartConnect;
+            UserPreferences.UseLanDevice = _pageSmartConnect.UseLan;
         }
 
         /// <summary>
@@ -206,10 +382,14 @@ namespace ConnectionParameters
         }
 
         /// <summary>
-        /// Selects the pending page when one was set, else the first page.
+        /// Keeps the window, centred on its parent, inside the screen's working area (as Windows
+        /// places it; Mono may leave it at a negative position), then selects the pending page
+        /// when one was set, else the first page.
         /// </summary>
         private void OnSettingsShown(object sender, EventArgs e)
         {
+            Rectangle screen = Screen.FromControl(this).WorkingArea;
+            Location = new Point(Math.Max(screen.X, Math.Min(Left, screen.Right - Width)), Math.Max(screen.Y, Math.Min(Top, screen.Bottom - Height)));
             TreeNode node = _pendingPage != SettingsPage.None ? FindNode(_pages.Nodes, _pendingPage) : null;
             if (node == null && _pages.Nodes.Count > 0)
             {
@@ -297,9 +477,34 @@ namespace ConnectionParameters
                 case SettingsPage.CallForwarding:
                     if (_pageCallForwardingSetting == null)
                     {
-                        _pageCallForwardingSetting = new ucCallForwardingSetting(this, Phone as PhoneBase);
+                        _pageCallForwarding = new CallForwardingPanel();
+                        _pageCallForwardingSetting = new ucCallForwardingSetting(this, _pageCallForwarding, Phone as PhoneBase);
                     }
                     ShowPage(_pageCallForwardingSetting);
+                    break;
+                case SettingsPage.DeviceParameters:
+                    ShowPage(_pageDeviceParameters);
+                    break;
+                case SettingsPage.PhoneExplorer:
+                    ShowPage(_pagePhoneExplorerGeneral);
+                    break;
+                case SettingsPage.DateAndTime:
+                    ShowPage(_pageDateAndTimePage);
+                    break;
+                case SettingsPage.Backup:
+                    ShowPage(_pageBackup);
+                    break;
+                case SettingsPage.ExpertSettings:
+                    ShowPage(_pageExpertSettingsPage);
+                    break;
+                case SettingsPage.Liveupdate:
+                    ShowPage(_pageLiveUpdate);
+                    break;
+                case SettingsPage.SeamlessKey:
+                    ShowPage(_pageSeamlessKey);
+                    break;
+                case SettingsPage.MobileIPParameters:
+                    ShowPage(_pageMobileIPParameters);
                     break;
                 case SettingsPage.DeviceSecurity:
                     ShowPage(_pageDeviceSecurity);

@@ -205,40 +205,46 @@ namespace ConnectionParameters
             if (HasSubItem(phone, DataCategory.Contacts))
             {
                 _pagePhoneExplorerContacts = new ContactsPage(this);
-                AddPageNode(parentNode, SettingsPage.PhoneContacts, "LB_CONTACTS");
+                AddPageNode(_pagePhoneExplorerContacts, parentNode.Nodes, SettingsPage.PhoneContacts, "LB_CONTACTS");
             }
             if (HasSubItem(phone, DataCategory.Messages))
             {
                 _pagePhoneExplorerMessages = new MessagesPanel(phone, this);
-                AddPageNode(parentNode, SettingsPage.PhoneMessages, "LB_MESSAGES");
+                AddPageNode(_pagePhoneExplorerMessages, parentNode.Nodes, SettingsPage.PhoneMessages, "LB_MESSAGES");
             }
             if (HasSubItem(phone, DataCategory.Events))
             {
                 _pagePhoneExplorerEvents = new PimEventSettings(this);
-                AddPageNode(parentNode, SettingsPage.PhoneEvents, "LB_EVENTS");
+                AddPageNode(_pagePhoneExplorerEvents, parentNode.Nodes, SettingsPage.PhoneEvents, "LB_EVENTS");
             }
             if (HasSubItem(phone, DataCategory.ToDos))
             {
                 _pagePhoneExplorerTasks = new TasksUpdatePanel(this);
-                AddPageNode(parentNode, SettingsPage.PhoneTasks, "LB_TASKS");
+                AddPageNode(_pagePhoneExplorerTasks, parentNode.Nodes, SettingsPage.PhoneTasks, "LB_TASKS");
             }
             if (HasSubItem(phone, DataCategory.FilesSystem))
             {
                 _pagePhoneExplorerFiles = new FileSyncSettingsControl(this, phone);
-                AddPageNode(parentNode, SettingsPage.PhoneFiles, "LB_FILES");
+                AddPageNode(_pagePhoneExplorerFiles, parentNode.Nodes, SettingsPage.PhoneFiles, "LB_FILES");
             }
             if (HasSubItem(phone, DataCategory.CallsHistory))
             {
                 _pagePhoneExplorerCallsHistory = new UpdateModePanel(this);
-                AddPageNode(parentNode, SettingsPage.OutphoneCallsHistory, "LB_CALLS_HISTORY");
+                AddPageNode(_pagePhoneExplorerCallsHistory, parentNode.Nodes, SettingsPage.OutphoneCallsHistory, "LB_CALLS_HISTORY");
             }
         }
 
-        private void AddPageNode(TreeNode parentNode, SettingsPage pageName, string iTextId)
+        /// <summary>
+        /// Adds the node of iPage to iNodes when the page was created.
+        /// </summary>
+        private void AddPageNode(Control iPage, TreeNodeCollection iNodes, SettingsPage pageName, string iTextId)
         {
-            TreeNode node = new PageTreeNode(pageName);
-            node.Text = Localizer2.GetString(iTextId);
-            parentNode.Nodes.Add(node);
+            if (iPage != null)
+            {
+                TreeNode node = new PageTreeNode(pageName);
+                node.Text = Localizer2.GetString(iTextId);
+                iNodes.Add(node);
+            }
         }
 
         /// <summary>

@@ -27,10 +27,14 @@ namespace ConnectionParameters
         }
 
         /// <summary>
-        /// Sets the home adress
+        /// Gets or sets the home adress
         /// </summary>
         public string HomeAddress
         {
+            get
+            {
+                return this.smipaHomeAddress.GetAddress();
+            }
             set
             {
                 // The address is passed to the address input as text.
@@ -39,10 +43,14 @@ namespace ConnectionParameters
         }
 
         /// <summary>
-        /// Sets the NAI field.
+        /// Gets or sets the NAI field.
         /// </summary>
         public string Nai
         {
+            get
+            {
+                return this.tbNai.Text;
+            }
             set
             {
                 this.tbNai.Text = value;
@@ -50,10 +58,14 @@ namespace ConnectionParameters
         }
 
         /// <summary>
-        /// Sets the association key
+        /// Gets or sets the association key
         /// </summary>
         public string AssociationKey
         {
+            get
+            {
+                return this.tbAssociationKey.Text;
+            }
             set
             {
                 this.tbAssociationKey.Text = value;

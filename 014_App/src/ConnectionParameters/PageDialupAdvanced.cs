@@ -14,6 +14,7 @@ namespace ConnectionParameters
         public PageDialupAdvanced()
         {
             InitializeComponent();
+            App.Localization.ControlLocalizer.Localize(App.Logging.Localizer2.Localizer, this);
         }
 
         private void InitializeComponent()

@@ -5,8 +5,8 @@ using App.CallLists;
 namespace ConnectionParameters
 {
     /// <summary>
-    /// The settings page of the call forwardings: the forwarding panel of the phone. While the
-    /// panel talks to the phone the settings cannot be closed.
+    /// The settings page of the call forwardings: the settings' forwarding panel of the phone.
+    /// While the panel talks to the phone the settings cannot be closed.
     /// </summary>
     public class ucCallForwardingSetting : UserControl
     {
@@ -14,9 +14,10 @@ namespace ConnectionParameters
         private Panel panelForwarding;
         private CallForwardingPanel callForwardingPanel;
 
-        public ucCallForwardingSetting(SettingsForm iSettings, PhoneBase iPhone)
+        public ucCallForwardingSetting(SettingsForm iSettings, CallForwardingPanel iPanel, PhoneBase iPhone)
         {
             this.settings = iSettings;
+            this.callForwardingPanel = iPanel;
             InitializeComponent();
             this.callForwardingPanel.CurrentDevice = iPhone;
         }
@@ -35,7 +36,6 @@ namespace ConnectionParameters
         private void InitializeComponent()
         {
             this.panelForwarding = new Panel();
-            this.callForwardingPanel = new CallForwardingPanel();
             this.panelForwarding.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -129,19 +129,21 @@ namespace App.Common
             this._networkList.SelectedIndexChanged += new EventHandler(this.NetworkList_SelectedIndexChanged);
             this._networkList.ItemCheck += new ItemCheckEventHandler(this.NetworkList_ItemCheck);
             this._networkList.ItemChecked += new ItemCheckedEventHandler(delegate(object sender, ItemCheckedEventArgs e) { this.OnNetworkListChanged(sender, e); });
-            this._upBtn.Location = new Point(472, 82);
+            // The buttons are named opposite to the direction they move (see
+            // NetworkList_SelectedIndexChanged): _upBtn moves the kind down, _downBtn up.
+            this._upBtn.Location = new Point(472, 111);
             this._upBtn.Name = "_upBtn";
             this._upBtn.Size = new Size(75, 23);
-            this._upBtn.TabIndex = 3;
-            this._upBtn.Text = "_LB_UP";
-            this._upBtn.Click += new EventHandler(this.ButtonUp_Click);
+            this._upBtn.TabIndex = 4;
+            this._upBtn.Text = "_LB_DOWN";
+            this._upBtn.Click += new EventHandler(this.ButtonDown_Click);
             this._upBtn.Click += new EventHandler(this.OnNetworkListChanged);
-            this._downBtn.Location = new Point(472, 111);
+            this._downBtn.Location = new Point(472, 82);
             this._downBtn.Name = "_downBtn";
             this._downBtn.Size = new Size(75, 23);
-            this._downBtn.TabIndex = 4;
-            this._downBtn.Text = "_LB_DOWN";
-            this._downBtn.Click += new EventHandler(this.ButtonDown_Click);
+            this._downBtn.TabIndex = 3;
+            this._downBtn.Text = "_LB_UP";
+            this._downBtn.Click += new EventHandler(this.ButtonUp_Click);
             this._downBtn.Click += new EventHandler(this.OnNetworkListChanged);
             this._orderInfoLabel.Location = new Point(66, 196);
             this._orderInfoLabel.Name = "_orderInfoLabel";

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using App.CallHistory;
 using App.CallLists;
 using App.Logging;
 using ConnectionParameters;
@@ -374,11 +375,36 @@ namespace App.Dialogs
 		/// </summary>
 		public void SelectNode(IDevice phone, SettingsForm.SettingsPage intialNode)
 		{
-			using (SettingsForm form = new SettingsForm(phone))
+			using (SettingsForm form = SetProductPages(new SettingsForm(phone)))
 			{
 				form.SetPendingPage(intialNode);
 				form.ShowDialog(this.qu);
 			}
+		}
+
+		/// <summary>
+		/// Turns on the settings pages the product has, as each window that opens the settings
+		/// does before showing it.
+		/// </summary>
+		public static SettingsForm SetProductPages(SettingsForm iSettings)
+		{
+			iSettings.HasAppearance = ProductSettings.Appearance;
+			iSettings.HasConnection = ProductSettings.Connections;
+			iSettings.HasNetworkConnection = ProductSettings.Wifi;
+			iSettings.HasConnectionAdvanced = ProductSettings.SupportCnxParametersAdvanced;
+			iSettings.HasTcpIpOptimise = ProductSettings.TcpIpOptimise;
+			iSettings.HasSmartConnect = ProductSettings.SmartConnect;
+			iSettings.HasPoolOfConnections = ProductSettings.UsePoolOfConnection;
+			iSettings.HasWispr = ProductSettings.Wispr;
+			iSettings.HasShorcuts = ProductSettings.ShortcutSupport > 0;
+			iSettings.HasExpertSettings = ProductSettings.SupportExpertSettings;
+			iSettings.HasLiveUpdate = ProductSettings.LiveUpdate;
+			iSettings.HasSeamlessKey = ProductSettings.ShowSeamlessKeySettings;
+			iSettings.HasDebugView = ProductSettings.SupportDebugSettings;
+			iSettings.HasPhoneExplorer = ProductSettings.Outphone;
+			iSettings.HasDateAndTime = ProductSettings.DateTimeSyncSettings;
+			iSettings.HasBackup = ProductSettings.SupportBackupRestore;
+			return iSettings;
 		}
 
 		/// <summary>

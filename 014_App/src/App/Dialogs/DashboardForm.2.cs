@@ -245,7 +245,7 @@ namespace App.Dialogs
 
 		private void OnSettingsClick(object sender, EventArgs e)
 		{
-			using (SettingsForm form = new SettingsForm(this.phone, null, this.IsDirectSyncCompliant))
+			using (SettingsForm form = ConnectionBase.SetProductPages(new SettingsForm(this.phone, null, this.IsDirectSyncCompliant)))
 			{
 				form.ShowDialog(this);
 			}

@@ -235,7 +235,7 @@ namespace App.Gallery
 
         private void ShowPhoneSettings()
         {
-            global::ConnectionParameters.SettingsForm settings = new global::ConnectionParameters.SettingsForm(this.phone);
+            global::ConnectionParameters.SettingsForm settings = ConnectionBase.SetProductPages(new global::ConnectionParameters.SettingsForm(this.phone));
             this.ShowModal(settings);
             this.a(false);
             this.B(false);
