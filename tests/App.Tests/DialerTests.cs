@@ -71,7 +71,7 @@ namespace App.Tests
 
 				// The dialer's settings key opens the phone's settings on its call forwarding.
 				bool forwardingShown = false;
-				TestProgram.Answer<ConnectionParameters.SettingsForm>(settings =>
+				System.Windows.Forms.Timer answer = TestProgram.Answer<ConnectionParameters.SettingsForm>(settings =>
 				{
 					TestProgram.Pump(500);
 					forwardingShown = Shown<ConnectionParameters.CallForwardingPanel>(settings);
@@ -79,20 +79,15 @@ namespace App.Tests
 				});
 				// The phone's call controller refuses a channel while another of its reads waits
 				// for the phone's port (up to some 10 s, the dialer reads the calls each second):
-				// the user clicks again.
+				// the settings then open without the phone's pages, and the user clicks again.
 				DialCenter.Release(ref calls);
-				for (int attempt = 1; ; attempt++)
+				for (int attempt = 1; !forwardingShown && attempt <= 20; attempt++)
 				{
-					try
-					{
-						TestProgram.Find<Button>(dialer, "BTN_DIALSETTINGS").PerformClick();
-						break;
-					}
-					catch (InvalidOperationException) when (attempt < 20)
-					{
-						TestProgram.Pump(1000);
-					}
+					answer.Start();
+					TestProgram.Find<Button>(dialer, "BTN_DIALSETTINGS").PerformClick();
+					TestProgram.Pump(1000);
 				}
+				answer.Stop();
 				Assert.True(forwardingShown);
 			}
 			finally
