@@ -72,13 +72,17 @@ namespace App.Tests
 			Assert.NotNull(lunch);
 			Assert.Equal(start.ToLongDateString(), lunch.SubItems[1].Text);
 
+			// Deleted with an event just added, not read again from the phone.
+			Edit(form, list, "newevent", "Coffee with Ann", start, start.AddMinutes(30));
 			list.SelectedItems.Clear();
-			lunch.Selected = true;
+			PhoneExplorerTests.Row(list, "Lunch with Bob").Selected = true;
+			PhoneExplorerTests.Row(list, "Coffee with Ann").Selected = true;
 			TestProgram.Command(form, "deleteevent");
-			TestProgram.PumpUntil(() => PhoneExplorerTests.Row(list, "Lunch with Bob") == null, 30, "the event is not deleted");
+			TestProgram.PumpUntil(() => PhoneExplorerTests.Row(list, "Lunch with Bob") == null && PhoneExplorerTests.Row(list, "Coffee with Ann") == null, 30, "the events are not deleted");
 			TestProgram.Command(form, "syncevents");
 			TestProgram.Pump(2000);
 			Assert.Null(PhoneExplorerTests.Row(list, "Lunch with Bob"));
+			Assert.Null(PhoneExplorerTests.Row(list, "Coffee with Ann"));
 			Assert.NotNull(PhoneExplorerTests.Row(list, "Dentist"));
 		}
 

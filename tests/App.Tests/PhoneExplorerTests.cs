@@ -335,16 +335,18 @@ namespace App.Tests
 				answer.Stop();
 			}
 			string cards = File.ReadAllText(file);
-			Assert.Contains("Fantasio", cards);
+			// The name's components as the vCard writer separates them.
+			Assert.Contains("N:Fantasio;;;;", cards);
 			Assert.Contains("+33600000099", cards);
+			// The contact deleted comes back from the file, with a card of family and given name.
+			File.AppendAllText(file, "BEGIN:VCARD\r\nVERSION:2.1\r\nN:Import;Henri\r\nTEL:+33600000098\r\nEND:VCARD\r\n");
 
-			// The contact deleted comes back from the file.
 			DeleteContact(form, list, "Fantasio");
 			answer = AnswerFile(file);
 			try
 			{
 				TestProgram.Command(form, "importcontacts");
-				TestProgram.PumpUntil(() => Row(list, "Fantasio") != null, 60, "the contact is not imported");
+				TestProgram.PumpUntil(() => Row(list, "Fantasio") != null && Row(list, "Import Henri") != null, 60, "the contacts are not imported");
 			}
 			finally
 			{

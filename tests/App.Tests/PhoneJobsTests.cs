@@ -3,10 +3,12 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 using App.Export;
 using App.Gallery;
+using App.Logging;
 using ChangeTracking;
 using Configuration;
 using Drivers;
@@ -69,43 +71,143 @@ namespace App.Tests
 			Assert.Equal(1, TestProgram.Rows(list).Count(r => r.StartsWith(number + "|")));
 		}
 
-		[Fact]
-		public void Files_AreListedAndAFileIsUploaded()
+		/// <summary>
+		/// The explorer's files read from the phone, its folder iFolder shown.
+		/// </summary>
+		private static PhoneForm OpenFiles(string iFolder, out ListView oList)
 		{
 			PhoneForm form = TestProgram.OpenExplorer("files");
 			TreeView folders = TestProgram.Find<TreeView>(form, "treeViewFiles");
-			ListView list = TestProgram.Find<ListView>(form, "listViewFiles");
+			oList = TestProgram.Find<ListView>(form, "listViewFiles");
 			TestProgram.Command(form, "syncfiles");
-			folders.SelectedNode = folders.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Documents"));
-			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith("readme.txt|")), 60, "the files of the phone are not listed");
+			folders.SelectedNode = folders.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith(iFolder));
+			return form;
+		}
 
-			string name = "notes-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt";
-			string file = Path.Combine(TestProgram.NewFolder("upload"), name);
-			File.WriteAllText(file, "Taken to the phone.");
-			// The file dialog: the file typed as its name, then OK.
+		private static PhoneForm OpenDocuments(out ListView oList)
+		{
+			PhoneForm form = OpenFiles("Documents", out oList);
+			ListView list = oList;
+			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith("readme.txt|")), 60, "the files of the phone are not listed");
+			return form;
+		}
+
+		/// <summary>
+		/// The file iFile of the computer added to the folder shown with the upload command, its
+		/// file dialog answered with the file's name.
+		/// </summary>
+		private static void Upload(PhoneForm iForm, ListView iList, string iFile)
+		{
 			Timer answer = AnswerDialogs(dialog =>
 			{
 				ComboBox box = dialog.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(c.Controls.Cast<Control>())).OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
 				if (box != null)
 				{
-					box.Text = file;
+					box.Text = iFile;
 					((Button)dialog.AcceptButton).PerformClick();
 				}
 			});
 			try
 			{
-				TestProgram.Command(form, "uploadfile");
+				TestProgram.Command(iForm, "uploadfile");
 			}
 			finally
 			{
 				answer.Stop();
 			}
-			TestProgram.PumpUntil(() => TestProgram.Rows(list).Any(r => r.StartsWith(name + "|")), 60, "the file is not uploaded");
+			TestProgram.PumpUntil(() => TestProgram.Rows(iList).Any(r => r.StartsWith(Path.GetFileName(iFile) + "|")), 60, "the file is not uploaded");
+		}
+
+		/// <summary>
+		/// The command iName on the file iFile. The file commands follow the selection while the
+		/// phone is ready: the file is selected again until the command is offered.
+		/// </summary>
+		private static void FileCommand(PhoneForm iForm, ListView iList, string iFile, string iName)
+		{
+			ToolStripItem item = TestProgram.Find<MenuStrip>(iForm, "menuStrip1").Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.Cast<ToolStripItem>()).First(i => i.Name == iName);
+			TestProgram.PumpUntil(() => { iList.SelectedItems.Clear(); iList.Items.Cast<ListViewItem>().First(i => i.Text == iFile).Selected = true; return item.Enabled; }, 30, iName + " is not offered");
+			item.PerformClick();
+		}
+
+		[Fact]
+		public void Files_AreListedAndAFileIsUploaded()
+		{
+			ListView list;
+			PhoneForm form = OpenDocuments(out list);
+			TreeView folders = TestProgram.Find<TreeView>(form, "treeViewFiles");
+
+			string name = "notes-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".txt";
+			string file = Path.Combine(TestProgram.NewFolder("upload"), name);
+			File.WriteAllText(file, "Taken to the phone.");
+			Upload(form, list, file);
 			// Read again from the phone, the folder holds the file.
 			TestProgram.Command(form, "syncfiles");
 			folders.SelectedNode = folders.Nodes.Cast<TreeNode>().First(n => n.Text.StartsWith("Documents"));
 			TestProgram.Pump(1000);
 			Assert.Contains(TestProgram.Rows(list), r => r.StartsWith(name + "|"));
+		}
+
+		/// <summary>
+		/// The stand-in phone's OBEX files can't be renamed (their class can't): the rename typed
+		/// in the explorer ends in the program's error, and the file keeps its name.
+		/// </summary>
+		[Fact]
+		public void AFileThePhoneCannotRename_GivesTheProgramsError()
+		{
+			ListView list;
+			PhoneForm form = OpenDocuments(out list);
+			// A file is renamed once its copy is read.
+			FileCommand(form, list, "readme.txt", "download");
+			string shown = null;
+			Timer answer = TestProgram.Answer<ErrorDialog>(dialog =>
+			{
+				shown = TestProgram.Find<Control>(dialog, "rTBShort").Text;
+				dialog.Close();
+			});
+			FileCommand(form, list, "readme.txt", "renamefile");
+			TextBox name = TestProgram.Find<TextBox>(form, "textBoxNewFileName");
+			name.Text = "notes2.txt";
+			typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(name, new object[] { new KeyEventArgs(Keys.Return) });
+			answer.Stop();
+			Assert.Equal("The file cannot be renamed", shown);
+			Assert.Contains(TestProgram.Rows(list), r => r.StartsWith("readme.txt|"));
+		}
+
+		/// <summary>
+		/// A picture of the phone opened in the picture editor from the explorer: zoomed out, it
+		/// goes back to the phone under its name.
+		/// </summary>
+		[Fact]
+		public void APictureOfThePhone_IsEditedFromTheExplorer_AndGoesBackToThePhone()
+		{
+			ListView list;
+			PhoneForm form = OpenFiles("Pictures", out list);
+			string name = "sunset-" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".png";
+			string file = Path.Combine(TestProgram.NewFolder("picture"), name);
+			// A picture of noise, whose file shrinks with the picture.
+			using (Bitmap picture = new Bitmap(200, 100))
+			{
+				Random random = new Random(1);
+				for (int i = 0; i < 200 * 100; i++)
+				{
+					picture.SetPixel(i % 200, i / 200, Color.FromArgb(random.Next(256), random.Next(256), random.Next(256)));
+				}
+				picture.Save(file);
+			}
+			Upload(form, list, file);
+			string uploaded = TestProgram.Rows(list).Single(r => r.StartsWith(name + "|"));
+			TestProgram.Answer<PictureEditorForm>(editor =>
+			{
+				for (int i = 0; i < 5; i++)
+				{
+					PictureEditorTests.Key(editor, Keys.Subtract);
+				}
+				TestProgram.Find<Button>(editor, "buttonOk").PerformClick();
+			});
+			FileCommand(form, list, name, "editpicture");
+			// Read again from the phone, the file is the edited picture, smaller.
+			OpenFiles("Pictures", out list);
+			TestProgram.PumpUntil(() => TestProgram.Rows(list).Count(r => r.StartsWith(name + "|")) == 1 && !TestProgram.Rows(list).Contains(uploaded), 30, "the edited picture is not on the phone");
 		}
 
 		/// <summary>

@@ -16,7 +16,7 @@ namespace App.Tests
 	[Collection("Program")]
 	public class PictureEditorTests
 	{
-		private static void Key(Form iForm, Keys iKey)
+		internal static void Key(Form iForm, Keys iKey)
 		{
 			typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(iForm, new object[] { new KeyEventArgs(iKey) });
 		}

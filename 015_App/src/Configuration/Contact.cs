@@ -877,7 +877,7 @@ namespace Configuration
                 return;
             }
             oCard.ClearFields();
-            oCard.AddField(new App.Configuration.VCardField("N", Escape(fi) + ";" + Escape(fk) + ";;;"));
+            oCard.AddField(new App.Configuration.VCardField("N", fi + "\x1" + fk + "\x1\x1\x1"));
             AddText(oCard, "FN", FullName);
             AddText(oCard, "TITLE", fm);
             AddText(oCard, "ORG", fn);
@@ -901,7 +901,7 @@ namespace Configuration
             AddList(oCard, "X-IM", fv);
             foreach (ac a in fw)
             {
-                App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join(";", a.Parts.ConvertAll(Escape).ToArray()));
+                App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join("\x1", a.Parts.ToArray()));
                 AddTypes(f, a.AddrType);
                 oCard.AddField(f);
             }
@@ -1001,39 +1001,18 @@ namespace Configuration
             return r.ToArray();
         }
 
-        private static string Escape(string s)
-        {
-            return (s ?? "").Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,");
-        }
-
         private static string Unescape(string s)
         {
             return (s ?? "").Replace("\\,", ",").Replace("\\;", ";").Replace("\\\\", "\\");
         }
 
+        /// <summary>
+        /// The components of a structured field as the vCard reader gives them: split at \x1
+        /// (an unescaped ';' of the file), a literal ';' already unescaped.
+        /// </summary>
         private static string[] SplitEscaped(string s)
         {
-            List<string> parts = new List<string>();
-            StringBuilder cur = new StringBuilder();
-            s = s ?? "";
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] == '\\' && i + 1 < s.Length)
-                {
-                    cur.Append(s[++i]);
-                }
-                else if (s[i] == ';')
-                {
-                    parts.Add(cur.ToString());
-                    cur.Length = 0;
-                }
-                else
-                {
-                    cur.Append(s[i]);
-                }
-            }
-            parts.Add(cur.ToString());
-            return parts.ToArray();
+            return (s ?? "").Split('\x1');
         }
 
         #endregion

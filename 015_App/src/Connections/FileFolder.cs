@@ -150,12 +150,13 @@ namespace Connections
         }
 
         /// <summary>
-        /// Renames a file on the phone; the entry is replaced by the renamed one.
+        /// Renames a file on the phone where its file class can; the entry is replaced by the
+        /// renamed one.
         /// </summary>
         public void M(FileEntry iEntry, string iNewName)
         {
             CachedFile cached = iEntry as CachedFile;
-            if (cached == null || cached.File == null)
+            if (cached == null || cached.File == null || !cached.File.f())
             {
                 throw new InvalidOperationException("The file cannot be renamed");
             }

@@ -1527,7 +1527,11 @@ namespace App.Gallery
             {
                 return;
             }
-            this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
+            AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
+            if (error != null)
+            {
+                error.A((IWin32Window)this);
+            }
             this.I();
         }
 
@@ -2122,7 +2126,11 @@ namespace App.Gallery
                 return;
             }
             this.h1();
-            using (PictureEditorForm editor = new PictureEditorForm(item.File.CacheFilePath, this.apl))
+            // The editor works on a copy named as the phone's file, the name the edited picture
+            // goes back to the phone under.
+            string picture = Path.Combine(global::App.Configuration.FileHelper.CreateTempDir(this.phone.SerialNumber, true), item.File.FileName);
+            File.Copy(item.File.CacheFilePath, picture, true);
+            using (PictureEditorForm editor = new PictureEditorForm(picture, this.apl))
             {
                 if (this.ShowModal(editor) == DialogResult.OK && editor.SavedFile != null)
                 {
