@@ -107,9 +107,13 @@ namespace App.SmartSyncUi
             TraceLog.WriteEnd("SyncPIMComboBox::SelectPim");
         }
 
+        /// <summary>
+        /// A folder is shown under its own name (kind Undefined); only the sources are looked up
+        /// as texts of the item's kind.
+        /// </summary>
         private void AddFolder(App.CallHistory.Repository iFolder, ItemType iType, int iParentIndex, int iIndent)
         {
-            Items.Add(new PimComboItem(iFolder.Name, iFolder.Id, iType, iParentIndex, Items.Count, iIndent, null));
+            Items.Add(new PimComboItem(iFolder.Name, iFolder.Id, ItemType.Undefined, iParentIndex, Items.Count, iIndent, null));
             foreach (App.CallHistory.Repository child in iFolder.SubRepositories)
             {
                 AddFolder(child, iType, iParentIndex, iIndent + 1);
@@ -118,7 +122,7 @@ namespace App.SmartSyncUi
 
         private void AddFolder(Connections.Repository iFolder, ItemType iType, int iParentIndex, int iIndent)
         {
-            Items.Add(new PimComboItem(iFolder.Name, iFolder.Id, iType, iParentIndex, Items.Count, iIndent, null));
+            Items.Add(new PimComboItem(iFolder.Name, iFolder.Id, ItemType.Undefined, iParentIndex, Items.Count, iIndent, null));
             foreach (Connections.Repository child in iFolder.SubRepositories)
             {
                 AddFolder(child, iType, iParentIndex, iIndent + 1);
