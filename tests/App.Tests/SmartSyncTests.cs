@@ -155,6 +155,37 @@ namespace App.Tests
 			answer.Stop();
 		}
 
+		[Fact]
+		public void SmartSync_ComputerReplacesPhone_KeepsTheNameOfAOneNameContact()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			App.CallHistory.Repository folder = ComponentManager.Components["Vista"].RootContact.SubRepositories[0];
+			Contact pc = folder.CreateContact();
+			pc.D(NewContact("Hypatia", "", "+302101234567"));
+			folder.SaveContact(pc);
+			IEraseAleaSettings contacts = SyncContactsOnly(phone, folder);
+			Timer answer = AnswerSyncDialogs(delegate { });
+			using (SmartSyncForm form = new SmartSyncForm(phone))
+			{
+				form.Show();
+				Button sync = TestProgram.Find<Button>(form, "btnSync");
+				// Share data, then computer replaces phone.
+				foreach (int method in new int[] { 2, 0 })
+				{
+					TestProgram.Find<ComboBox>(form, "cboMethod").SelectedIndex = method;
+					TestProgram.PumpUntil(delegate { return sync.Enabled; }, 30, "Sync never enabled");
+					sync.PerformClick();
+					TestProgram.PumpUntil(delegate { return sync.Enabled; }, 120, "SmartSync did not end");
+					Assert.Equal(SyncState.Done, contacts.State);
+				}
+				form.Close();
+			}
+			answer.Stop();
+
+			Assert.True(phone.PhoneContacts.SynchronizeWithOptions(false));
+			Assert.True(Holds(phone.PhoneContacts.Contacts, "Hypatia"), "phone");
+		}
+
 		/// <summary>
 		/// A contact store kept in memory, as a side of a synchronization.
 		/// </summary>

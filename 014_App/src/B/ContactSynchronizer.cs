@@ -81,7 +81,7 @@ namespace B
 					operation = new App.CallHistory.Repository.UpdateOperation(change.Target);
 					break;
 				case ChangeAction.Overwrite:
-					change.Target.D(change.Source);
+					change.Target.d(change.Source);
 					operation = new App.CallHistory.Repository.UpdateOperation(change.Target);
 					break;
 				default:

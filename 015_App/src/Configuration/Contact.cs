@@ -672,7 +672,7 @@ namespace Configuration
         /// <summary>
         /// Overwrites this contact with iSource (used when a copy replaces an existing entry).
         /// </summary>
-        public void d(Contact iSource)
+        public virtual void d(Contact iSource)
         {
             D(iSource);
         }

@@ -656,6 +656,14 @@ namespace App.CallLists
 				fj				= iCopyOf.Note;
 				fo				= iCopyOf.Group;
 			}	
+
+			/// <summary>
+			/// Overwritten as a copy is made: one name field, the name then the first name
+			/// </summary>
+			public override void d(global::Configuration.Contact iSource)
+			{
+				D(new PhoneBackedContact(iSource));
+			}
 			
 			/// <summary>
 			/// Numero de telephone
