@@ -31,8 +31,8 @@ namespace App.Tests
 	/// with their quality of service, a mobile one dialled by the dashboard's Connect, pools,
 	/// WISPr login, TCP/IP settings, skin, SmartConnect's strategy, Mobile IP, expert, live
 	/// update, seamless key); the phone's pages on the stand-in phone (PIN change, operator
-	/// choice, name and voicemail number, date and time, backup folder). Then the rules those
-	/// pages follow.
+	/// choice, call forwarding, name and voicemail number, date and time, backup folder). Then
+	/// the rules those pages follow.
 	/// </summary>
 	[Collection("Program")]
 	public class SettingsTests
@@ -546,6 +546,47 @@ namespace App.Tests
 			foreach (Type page in new Type[] { typeof(App.Common.SmartConnectDialog), typeof(PageDialupAdvanced), typeof(MobileIPPanel), typeof(ExpertSettings), typeof(LiveUpdatePanel), typeof(SeamlessKeySettingsPanel), typeof(PhoneExplorerPanel), typeof(DeviceParametersPanel), typeof(DateAndTimePanel), typeof(BackupPanel) })
 			{
 				Assert.Contains(page, shown);
+			}
+		}
+
+		/// <summary>
+		/// The page's button iButton clicked (Check all, Apply) and its work done: the page is
+		/// enabled again once its notice closes, then reads the four forwardings again.
+		/// </summary>
+		private static void ClickAndWait(CallForwardingPanel iPage, string iButton)
+		{
+			TestProgram.Find<Button>(iPage, iButton).PerformClick();
+			TestProgram.PumpUntil(() => iPage.Enabled && TestProgram.Find<CheckBox>(iPage, "checkBoxFwdNotReach").Enabled, 30, iButton + " did not reach the phone.");
+			TestProgram.Pump(4000);
+		}
+
+		[Fact]
+		public void CallForwarding_ReadAndApplied_WithNoDialerOpen()
+		{
+			PhoneBase phone = TestProgram.Phone;
+			string number = "+3362" + DateTime.Now.ToString("HHmmssf");
+			// The dashboard, whose thread the phone's events are handed to.
+			DashboardForm dashboard = TestProgram.OpenDashboard();
+			SettingsForm form = OpenSettings(phone, SettingsForm.SettingsPage.CallForwarding);
+			try
+			{
+				CallForwardingPanel page = FindType<CallForwardingPanel>(form);
+				ClickAndWait(page, "btCallForwardingSettingsCheckAllStatus");
+				TestProgram.Find<CheckBox>(page, "checkBoxFwdBusy").Checked = true;
+				TestProgram.Find<TextBox>(page, "textBoxFwdBusy").Text = number;
+				ClickAndWait(page, "btCallForwardingSettingsApply");
+				form.Close();
+				// Read back by a new window.
+				form = OpenSettings(phone, SettingsForm.SettingsPage.CallForwarding);
+				page = FindType<CallForwardingPanel>(form);
+				ClickAndWait(page, "btCallForwardingSettingsCheckAllStatus");
+				Assert.Equal(CheckState.Checked, TestProgram.Find<CheckBox>(page, "checkBoxFwdBusy").CheckState);
+				Assert.Equal(number, TestProgram.Find<TextBox>(page, "textBoxFwdBusy").Text);
+			}
+			finally
+			{
+				form.Close();
+				dashboard.Close();
 			}
 		}
 

@@ -23,7 +23,8 @@ namespace ConnectionParameters
 
         /// <summary>
         /// The call service of the panel's phone, created the first time the forwardings are read
-        /// or sent.
+        /// or sent and released with the panel; it turns the phone's events on, as the dialer's
+        /// does, so that the phone's monitor runs the reads and writes queued on it.
         /// </summary>
         private ForwardingService Mastermind
         {
@@ -32,6 +33,7 @@ namespace ConnectionParameters
                 if (_mastermind == null && _device != null)
                 {
                     _mastermind = new ForwardingService(_device);
+                    _mastermind.MonitoringMode = ChangeTracking.EventFilter.AllEvents;
                 }
                 return _mastermind;
             }

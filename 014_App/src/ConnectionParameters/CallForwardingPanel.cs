@@ -971,6 +971,11 @@ namespace ConnectionParameters
             {
                 components.Dispose();
             }
+            if (_mastermind != null)
+            {
+                _mastermind.Dispose();
+                _mastermind = null;
+            }
             base.Dispose(disposing);
         }
 
