@@ -658,7 +658,7 @@ namespace App.CallLists
 			}	
 
 			/// <summary>
-			/// Overwritten as a copy is made: one name field, the name then the first name
+			/// Overwritten as a copy is made: one name field, the name then the first name.
 			/// </summary>
 			public override void d(global::Configuration.Contact iSource)
 			{
