@@ -16,7 +16,7 @@ namespace AdminTool
         /// done, then one code for each outcome that Run throws (a reboot or restart asked for is
         /// an outcome, not an error). Any other exception ends the process unhandled. Run may
         /// leave the dummy form of the installer's or the caller's window running its message
-        /// loop on a foreground thread that nothing closes, so the process ends here.
+        /// loop on a background thread that nothing closes; the process ends here.
         /// </summary>
         [STAThread]
         public static int Main(string[] iArgs)

@@ -171,6 +171,7 @@ namespace AdminTool
                         // started and the form is simply not shown.
                         if (lReadCommandLineThread.TrySetApartmentState(System.Threading.ApartmentState.STA))
                         {
+                            lReadCommandLineThread.IsBackground = true;
                             lReadCommandLineThread.Start();
                         }
                     }
