@@ -179,9 +179,12 @@ namespace Installer
 					liveUpdateNeedReboot = true;
 				}
 
-				// Any reboot that InstallDrivers reports lands in driversRequireReboot after the
-				// merge above, so it raises no prompt or marker.
-				InstallDrivers(ref driversRequireReboot);
+				// Any reboot that InstallDrivers reports is merged the same way.
+				bool driversOk = InstallDrivers(ref driversRequireReboot);
+				if (driversRequireReboot)
+				{
+					liveUpdateNeedReboot = true;
+				}
 
 				if (liveUpdateNeedReboot)
 				{
@@ -206,7 +209,7 @@ namespace Installer
 				{
 					Logger.log("No reboot required");
 				}
-				bOk = true;
+				bOk = driversOk;
 			}
 			catch (UnauthorizedAccessException)
 			{
