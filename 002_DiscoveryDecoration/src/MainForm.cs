@@ -86,6 +86,7 @@ namespace DiscoveryDecoration
       }
 
       m_fileParser = new FileParser();
+      m_strFileName = null;
       bFileSaved = false;
 
       UpdateMenu();
@@ -185,6 +186,9 @@ namespace DiscoveryDecoration
 
       if (dlg.ShowDialog(this) == DialogResult.OK)
       {
+        if ( !bFileSaved && MessageBox.Show(this, "Save current file ?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes )
+          saveToolStripMenuItem_Click(sender, e);
+
         if ( m_fileParser == null )
           m_fileParser = new FileParser();
 
@@ -351,9 +355,10 @@ namespace DiscoveryDecoration
         if (f_tvPatterns.SelectedNode.Tag is DecorationFilePattern)
         {
           devicePath = f_tvPatterns.SelectedNode.Text;
-          // Editing a path node edits the pair made of that path and its first name pattern. This
-          // needs at least one child node.
-          deviceName = f_tvPatterns.SelectedNode.Nodes[0].Text;
+          // Editing a path node edits the pair made of that path and its first name pattern. With
+          // no child node the name starts empty.
+          if (f_tvPatterns.SelectedNode.Nodes.Count > 0)
+            deviceName = f_tvPatterns.SelectedNode.Nodes[0].Text;
         }
         else if (f_tvPatterns.SelectedNode.Tag is DecorationFileSubPattern)
         {
@@ -478,7 +483,10 @@ namespace DiscoveryDecoration
       // Choosing No closes without saving.
       if (!bFileSaved)
         if (MessageBox.Show(this, "Save current file ?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+        {
           saveToolStripMenuItem_Click(sender, e);
+          e.Cancel = !bFileSaved;
+        }
 
     }
 
@@ -488,8 +496,8 @@ namespace DiscoveryDecoration
 
       if (dialog.ShowDialog() == DialogResult.OK)
       {
-        // Append mode adds lines to the end of an existing file rather than replacing it.
-        using (FileStream fs = new FileStream(dialog.FileName, FileMode.Append))
+        // Create mode replaces an existing file rather than adding to its end.
+        using (FileStream fs = new FileStream(dialog.FileName, FileMode.Create))
         {
           foreach (TreeNode patternNode in f_tvPatterns.Nodes)
           {

@@ -51,6 +51,48 @@ namespace DiscoveryDecoration.Tests
         }
 
         [Fact]
+        public void OpenWithUnsavedChangesOffersToSaveThemFirst()
+        {
+            Editor.Run(editor =>
+            {
+                string file = Path.Combine(editor.Folder, "rules.dyf");
+                string edits = Path.Combine(editor.Folder, "edits.dyf");
+                new FileParser().WriteFile(file);
+                editor.NewFile("COM.*", "Modem.*");
+
+                editor.Click("openToolStripMenuItem", Editor.FileName(file), Editor.Button("Yes"), Editor.FileName(edits));
+
+                FileParser saved = new FileParser();
+                saved.ReadFile(edits);
+                Assert.Equal("COM.*", saved.Patterns.patterns[0].szDevicePath);
+                Assert.Equal("Discovery Decoration [rules.dyf]", editor.Title);
+            });
+        }
+
+        [Fact]
+        public void NewAfterOpenAsksForANameOnSaveAndKeepsTheOpenedFile()
+        {
+            Editor.Run(editor =>
+            {
+                string file = Path.Combine(editor.Folder, "rules.dyf");
+                string other = Path.Combine(editor.Folder, "other.dyf");
+                FileParser parser = new FileParser();
+                parser.AddPattern("COM.*", "Modem.*");
+                parser.WriteFile(file);
+                editor.Click("openToolStripMenuItem", Editor.FileName(file));
+
+                editor.Click("newToolStripMenuItem", Editor.Button("No"));
+                Assert.Equal("Discovery Decoration*", editor.Title);
+                editor.Click("f_btAdd", Editor.Pattern("USB.*", "Huawei.*"));
+                editor.Click("saveToolStripMenuItem", Editor.FileName(other));
+
+                parser.ReadFile(file);
+                Assert.Equal("COM.*", parser.Patterns.patterns[0].szDevicePath);
+                Assert.Equal("Discovery Decoration [other.dyf]", editor.Title);
+            });
+        }
+
+        [Fact]
         public void SaveAsWritesTheFileAndSaveWritesItAgainUnderItsName()
         {
             Editor.Run(editor =>
@@ -134,6 +176,21 @@ namespace DiscoveryDecoration.Tests
                 editor.Click("updateToolStripMenuItem", Editor.Pattern("COM[0-9]+", null));
                 Assert.Equal("COM[0-9]+(Nokia.*) USB.*(Modem[0-9])", editor.TreeText());
                 Assert.Equal("Discovery Decoration*", editor.Title);
+            });
+        }
+
+        [Fact]
+        public void UpdateOfAPathWithNoNameLeftOpensTheDialog()
+        {
+            Editor.Run(editor =>
+            {
+                editor.NewFile("COM.*", "Modem.*");
+                editor.Select("COM.*", "Modem.*");
+                editor.Click("f_btRemove");
+
+                editor.Select("COM.*");
+                editor.Click("f_btUpdate", Editor.Button("Cancel"));
+                Assert.Equal("COM.*()", editor.TreeText());
             });
         }
 
@@ -236,7 +293,7 @@ namespace DiscoveryDecoration.Tests
         }
 
         [Fact]
-        public void ExportAppendsOneLinePerNameToTheTextFile()
+        public void ExportWritesOneLinePerNameToTheTextFile()
         {
             Editor.Run(editor =>
             {
@@ -250,8 +307,7 @@ namespace DiscoveryDecoration.Tests
                 // The save dialog asks before it names a file that is there.
                 editor.Click("btnExport", Editor.FileName(file), Editor.Button("OK"));
 
-                Assert.Equal("before\r\n"
-                    + "COM.*:Modem.*::0:0:::PortCapsAll:PortCapsNone:PortTransportUnknow:PortProtocolAT:False:0.0.0.0.0.0:False:DriverHackNone:0:PortSpeedUnknow:BtStackTypeNone:\r\n"
+                Assert.Equal("COM.*:Modem.*::0:0:::PortCapsAll:PortCapsNone:PortTransportUnknow:PortProtocolAT:False:0.0.0.0.0.0:False:DriverHackNone:0:PortSpeedUnknow:BtStackTypeNone:\r\n"
                     + "USB.*:Huawei é::0:0:::PortCapsAll:PortCapsNone:PortTransportUnknow:PortProtocolAT:False:0.1.2.3.4.255:False:DriverHackNone:0:PortSpeedUnknow:BtStackTypeNone:\r\n",
                     File.ReadAllText(file, new UTF8Encoding(false)));
             });
@@ -270,6 +326,20 @@ namespace DiscoveryDecoration.Tests
                 FileParser saved = new FileParser();
                 saved.ReadFile(file);
                 Assert.Equal("COM.*", saved.Patterns.patterns[0].szDevicePath);
+            });
+        }
+
+        [Fact]
+        public void QuitWithUnsavedChangesStaysOpenWhenTheSaveIsCancelled()
+        {
+            Editor.Run(editor =>
+            {
+                editor.NewFile("COM.*", "Modem.*");
+
+                editor.Click("quitToolStripMenuItem", Editor.Button("Yes"), Editor.Button("Cancel"));
+
+                Assert.True(editor.Form.Visible);
+                Assert.Equal("Discovery Decoration*", editor.Title);
             });
         }
     }
