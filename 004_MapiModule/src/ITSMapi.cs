@@ -774,9 +774,15 @@ namespace MapiModule
             _oCall[0] = m_iMapi;
             _oCall[1] = id;
             _eWakeUp.Set();
-            // This blocks until DoCall signals done. If DoCall throws, _eDone is never set and the
-            // caller waits forever.
+            // This blocks until DoCall signals done. If the call failed, DoCall leaves the
+            // exception in slot 2 and it is raised here on the caller's thread.
             _eDone.WaitOne();
+            Exception callError = _oCall[2] as Exception;
+            if (callError != null)
+            {
+                _oCall[2] = null;
+                throw new InvalidOperationException(callError.Message, callError);
+            }
             // A stale value from a previous call stays in slot 2 for kDestroyComponent, which
             // never writes a result.
             return _oCall[2];
@@ -790,7 +796,7 @@ namespace MapiModule
         {
             // The first reference creates the single static call thread, and later instances reuse
             // it.
-            Section.Enter(this);
+            Section.Enter(typeof(ITSMapi));
             try
             {
                 _refCount++;
@@ -807,7 +813,7 @@ namespace MapiModule
             }
             finally
             {
-                Section.Exit(this);
+                Section.Exit(typeof(ITSMapi));
             }
             return;
         }
@@ -851,6 +857,8 @@ namespace MapiModule
             while (Thread.CurrentThread.IsAlive == true)
             {
                 _eWakeUp.WaitOne();
+                try
+                {
                 IMapi mapi = (IMapi)_oCall[0];
                 TSCallMethodsId callId = (TSCallMethodsId)_oCall[1];
                 // Only kCreateComponent may run without a component, because it produces the
@@ -937,6 +945,11 @@ namespace MapiModule
                         break;
                     default:
                         throw new Exception("Invalid call method ID");
+                }
+                }
+                catch (Exception ex)
+                {
+                    _oCall[2] = ex;
                 }
                 // Set only after slot 2 is written, so the waiting caller reads this call's
                 // result.
