@@ -13,6 +13,8 @@ namespace MapiModule
     /// </summary>
     public partial class ITSMapi : IDisposable
     {
+        private int m_released;
+
         /// <summary>
         /// Start the call thread and create the component on it.
         /// </summary>
@@ -61,7 +63,10 @@ namespace MapiModule
 
             // Deref runs even when the component was never created, which balances the Ref made in
             // the constructor.
-            Deref();
+            if (Interlocked.Exchange(ref m_released, 1) == 0)
+            {
+                Deref();
+            }
             Dispose(true);
 
             GC.SuppressFinalize(this);

@@ -43,5 +43,21 @@ namespace MapiModule.Tests
                 Assert.Equal(MapiErrorLevel.Unknown, mapi.Initialize());
             }
         }
+
+        /// <summary>
+        /// Disposing one facade twice leaves the call thread to the facades still open.
+        /// </summary>
+        [Fact]
+        public void ASecondDisposeLeavesTheOtherFacadesWorking()
+        {
+            using (ITSMapi mapi = new ITSMapi("WPII-Memory-Component"))
+            {
+                ITSMapi other = new ITSMapi("WPII-Memory-Component");
+                other.Dispose();
+                other.Dispose();
+
+                Assert.Equal(MapiErrorLevel.Successful, mapi.Initialize());
+            }
+        }
     }
 }
