@@ -1153,9 +1153,9 @@ namespace MapiLibrary
 			try
 			{
 				ext = GetExtension(filePath);
-				// Matching is case-sensitive, so ".JPG" or ".Png" is rejected. The forms without a
+				// Matching ignores case, so ".JPG" or ".Png" is accepted. The forms without a
 				// dot never come from GetExtension, which always includes it.
-				switch (ext)
+				switch (ext == null ? null : ext.ToLowerInvariant())
 				{
 					case "jpg":
 					case ".jpg":
