@@ -285,11 +285,13 @@ namespace MapiLibrary
 						{
 							if (string.Compare(lfldr.Name, directoryName, true) != 0)
 							{
-								// A miss in one root subtree sets fldr to null or to the subtree's
-								// result, but the loop keeps going, so only a match at a later
-								// root level breaks out. A subtree hit can be overwritten by a
-								// later root's search.
+								// The loop stops at the first root that matches or whose subtree
+								// holds a match.
 								fldr = FindParent(name, lfldr);
+								if (fldr != null)
+								{
+									break;
+								}
 							}
 							else
 							{
@@ -311,6 +313,10 @@ namespace MapiLibrary
 								if (string.Compare(tdirname, directoryName, true) != 0)
 								{
 									fldr = FindParent(name, tfldr);
+									if (fldr != null)
+									{
+										break;
+									}
 								}
 								else
 								{
