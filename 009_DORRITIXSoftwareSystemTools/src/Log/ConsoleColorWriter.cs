@@ -79,7 +79,14 @@ namespace DORRITIX.Software.SystemTools.Log
             Console.BackgroundColor = color;
             // Clear is needed so that the new background fills the whole window, not only the text
             // written afterwards.
-            Console.Clear();
+            try
+            {
+                Console.Clear();
+            }
+            catch (System.IO.IOException)
+            {
+                // No console window to clear when the output is redirected.
+            }
         }
 
         /// <summary>
@@ -103,9 +110,8 @@ namespace DORRITIX.Software.SystemTools.Log
                         // has no effect on any other severity.
                         lock(categoryColorList)
                         {
-                            // A null Category makes TryGetValue throw ArgumentNullException, which
-                            // ends up wrapped as a LogWriterException.
-                            if (!categoryColorList.TryGetValue(logItem.Category, 
+                            // A null Category falls back to the Info severity color.
+                            if (logItem.Category == null || !categoryColorList.TryGetValue(logItem.Category, 
                                 out severityForegroundColor))
                             {
                                 severityForegroundColor = GetSeverityColor(SeverityLevel.Info);
