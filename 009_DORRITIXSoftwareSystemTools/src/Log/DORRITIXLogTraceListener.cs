@@ -116,10 +116,10 @@ namespace DORRITIX.Software.SystemTools.Log
             set  {
                 lock(this.logger)
                 {
-                    // An assigned logger is not cloned and does not get DefaultContextInfo set to
-                    // this listener. Its items therefore pass the writers' self-filters and can
-                    // loop back through Debug or Trace.
-                    this.logger = value;
+                    // An assigned logger is shallow-cloned and gets DefaultContextInfo set to
+                    // this listener, so the writers' self-filters recognise its items.
+                    this.logger = (Logger)value.MemberwiseClone();
+                    this.logger.DefaultContextInfo = this;
                 }
             }
         }
