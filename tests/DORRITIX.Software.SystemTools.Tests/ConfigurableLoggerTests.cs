@@ -68,5 +68,33 @@ namespace DORRITIX.Software.SystemTools.Tests
                 Console.SetError(standardError);
             }
         }
+
+        /// <summary>
+        /// A log file that can't be written is reported once on the other writers, and the queue
+        /// empties: the logger goes on with the next items.
+        /// </summary>
+        [Fact]
+        public void AFileThatCannotBeWrittenIsReportedOnceAndTheQueueEmpties()
+        {
+            ThreadRecordingWriter console = new ThreadRecordingWriter();
+            TextWriter standardError = Console.Error;
+            Console.SetError(console);
+            Logger.RemoveWriter();
+            SimpleTextFileWriter file = new SimpleTextFileWriter(Path.Combine("no-such-folder", "disk.log"), false);
+            file.TimeoutIOException = 0;
+            Logger logger = new Logger(8, file);
+            Logger.AddWriter(new ConsoleWriter());
+            logger.Write("Disk", SeverityLevel.Warning, "almost full");
+            Logger.Flush(5000, 500);
+
+            // Removing the writers waits for the item in hand; the file writer is turned off first.
+            file.Enabled = false;
+            Logger.RemoveWriter();
+            logger.Dispose();
+            Console.SetError(standardError);
+
+            Assert.Contains("|Disk|almost full", console.ToString());
+            Assert.Single(Array.FindAll(console.ToString().Split('\n'), line => line.Contains("|LogWriterException|")));
+        }
     }
 }

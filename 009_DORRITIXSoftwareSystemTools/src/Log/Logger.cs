@@ -972,6 +972,7 @@ namespace DORRITIX.Software.SystemTools.Log
             // writer-list lock, so this wait does not deadlock with AddWriter, which calls here
             // while holding that lock.
             consumerThreadAlive.Reset();
+            onAbort.Reset();
             consumerThread.Name = new MethodReflection().OwnerObjectFullName + ".Consumer";
             consumerThread.Start();
             consumerThreadAlive.WaitOne();
@@ -1099,6 +1100,7 @@ namespace DORRITIX.Software.SystemTools.Log
                     while (WaitHandle.WaitAny(handles) != 0)
                         if (Monitor.TryEnter(logWriters.SyncRoot, 10))
                         {
+                            List<object> writerWarnings = new List<object>();
                             // Drains the whole queue in one pass while holding the writer list, so
                             // writers cannot be added or removed mid-item. Count drops at Dequeue,
                             // before the writers run, so Flush can see an empty queue while the
@@ -1117,14 +1119,19 @@ namespace DORRITIX.Software.SystemTools.Log
                                         }
                                         catch (LogWriterException logWriterException)
                                         {
-                                            // Soft writer exceptions are dropped. Other
+                                            // Soft writer exceptions are dropped, as are those
+                                            // raised while writing a warning made here. Other
                                             // LogWriterExceptions, and any other exception type,
                                             // become Warning items enqueued directly, bypassing
                                             // Emit: no queue limit, no Persist copy and no
                                             // AutoSync. They are picked up by this same drain
                                             // loop.
-                                            if (logWriterException.Severity != LogWriterException.ExceptionSeverity.Soft)
-                                                logItemQueue.Enqueue(new LogWriter.LogItem(logItem.LoggerId, logWriterException.Message, SeverityLevel.Warning, "LogWriterException", 0, new DORRITIXLogClientExceptionContainer(logWriterException)));
+                                            if (logWriterException.Severity != LogWriterException.ExceptionSeverity.Soft && !writerWarnings.Contains(logItem.ContextInfo))
+                                            {
+                                                DORRITIXLogClientExceptionContainer warningContainer = new DORRITIXLogClientExceptionContainer(logWriterException);
+                                                writerWarnings.Add(warningContainer);
+                                                logItemQueue.Enqueue(new LogWriter.LogItem(logItem.LoggerId, logWriterException.Message, SeverityLevel.Warning, "LogWriterException", 0, warningContainer));
+                                            }
                                         }
                                         catch (Exception e)
                                         {
@@ -1286,6 +1293,7 @@ namespace DORRITIX.Software.SystemTools.Log
 
         public static void RemoveWriter(LogWriter logWriter)
         {
+            lock (typeof(Logger))
             lock (logWriters.SyncRoot)
             {
                 // Removing a writer that is not registered changes nothing. An empty list stops
@@ -1298,6 +1306,7 @@ namespace DORRITIX.Software.SystemTools.Log
 
         public static void RemoveWriter()
         {
+            lock (typeof(Logger))
             lock (logWriters.SyncRoot)
             {
                 // Writers are cleared first. Queued items stay in the queue.
