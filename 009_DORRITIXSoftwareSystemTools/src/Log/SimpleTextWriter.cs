@@ -757,10 +757,10 @@ namespace DORRITIX.Software.SystemTools.Log
 				}
 
 				// Stored persistent items come before the current message, each followed by the
-				// separator. The list is read under this object's lock while it is enumerated.
+				// separator. The list is read under its SyncRoot while it is enumerated.
 				if (IncludePersistantLogItems)
 				{
-					lock(this)
+					lock(PersistantLogItems.SyncRoot)
 					{
 						foreach (string item in PersistantLogItems)
 						{
