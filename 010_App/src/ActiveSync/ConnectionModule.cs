@@ -1297,10 +1297,10 @@ namespace ActiveSync
                             {
                                 ConnectionManager.Logger.InfoFormat("str: {0}.", new object[] { str2 });
                             }
-                            // LastIndexOf returns -1 when the first 48 characters hold no ';', and
-                            // Substring(0, -1) then throws. The string must therefore contain a
-                            // separator within that range.
-                            s = str2.Substring(0, str2.LastIndexOf(";"));
+                            // LastIndexOf returns -1 when the first 48 characters hold no ';'. In
+                            // that case the first 48 characters are sent as they are.
+                            int separatorIndex = str2.LastIndexOf(";");
+                            s = (separatorIndex >= 0) ? str2.Substring(0, separatorIndex) : str2;
                             if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
                             {
                                 ConnectionManager.Logger.InfoFormat("extra: {0}.", new object[] { s });
@@ -1839,9 +1839,9 @@ namespace ActiveSync
                         {
                             ConnectionManager.Logger.Debug(exception3.Message + exception3.StackTrace);
                         }
-                        // A failed SSID scan, or an empty list, raises Connected rather than
-                        // Failed, along with the message.
-                        this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(ConnectionState.Connected, wifiProfileToConnect.Name, exception3.Message));
+                        // A failed SSID scan, or an empty list, raises Failed along with the
+                        // message.
+                        this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(ConnectionState.Failed, wifiProfileToConnect.Name, exception3.Message));
                         return;
                     }
                     if (list == null)
@@ -1850,7 +1850,7 @@ namespace ActiveSync
                         {
                             ConnectionManager.Logger.Error("Connecting WIFI Profile warning: No AP in the air.");
                         }
-                        this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(ConnectionState.Connected, wifiProfileToConnect.Name, "No AP in the air"));
+                        this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(ConnectionState.Failed, wifiProfileToConnect.Name, "No AP in the air"));
                     }
                     else
                     {
@@ -1960,11 +1960,12 @@ namespace ActiveSync
         {
             ConnectionState unknown = ConnectionState.Unknown;
             // Events are matched to profiles by SSID through wifiProfiles. An SSID not in the
-            // table yields a null entry, and reading Name from it throws.
-            string profileName = ((ConnectionProfileWirelessLan)wifiProfiles[args.GetSsid]).Name;
+            // table yields a null entry, and the SSID itself is then used as the profile name.
+            ConnectionProfileWirelessLan eventProfile = (ConnectionProfileWirelessLan)wifiProfiles[args.GetSsid];
+            string profileName = (eventProfile != null) ? eventProfile.Name : args.GetSsid;
             if (ConnectionManager.Logger != null && ConnectionManager.Logger.IsDebug)
             {
-                ConnectionManager.Logger.InfoFormat("Process profile {0} - {1}", new object[] { profileName, string.IsNullOrEmpty(((ConnectionProfileWirelessLan)wifiProfiles[args.GetSsid]).Bssid) ? "(null)" : ((ConnectionProfileWirelessLan)wifiProfiles[args.GetSsid]).Bssid });
+                ConnectionManager.Logger.InfoFormat("Process profile {0} - {1}", new object[] { profileName, ((eventProfile == null) || string.IsNullOrEmpty(eventProfile.Bssid)) ? "(null)" : eventProfile.Bssid });
             }
             switch (args.GetStatus)
             {
