@@ -157,6 +157,27 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void ForwardedMmsDecodesTheHeadersAfterItsPreviouslySentFields()
+		{
+			MmsEncoder encoder = new MmsEncoder();
+			encoder.AddRecipient("+33612345678", MmsEncoder.RecipientType.To);
+			encoder.Subject = "Fwd: Holiday";
+			encoder.Smile = "<smil><body><par><text src=\"note.txt\"/></par></body></smil>";
+			encoder.AddAttachment("text/plain", "note.txt", Encoding.UTF8.GetBytes("See you"));
+			MemoryStream stream = new MemoryStream();
+			encoder.WriteTo(stream);
+			// After the message type: previously sent by +33600000001, and on 2024-03-05 10:15.
+			List<byte> pdu = new List<byte>(stream.ToArray());
+			pdu.InsertRange(2, new byte[] { 0xA0, 0x0E, 0x81 });
+			pdu.InsertRange(5, Encoding.ASCII.GetBytes("+33600000001\0"));
+			pdu.InsertRange(18, new byte[] { 0xA1, 0x06, 0x81, 0x04, 0x65, 0xE6, 0xF0, 0xA4 });
+
+			MmsDecoder decoder = new MmsDecoder(pdu.ToArray());
+			Assert.Equal(new string[] { "+33612345678/TYPE=PLMN" }, decoder.To);
+			Assert.Equal("Fwd: Holiday", decoder.Subject);
+		}
+
+		[Fact]
 		public void WapPdusReadAndWriteTheirFields()
 		{
 			// uintvar: seven bits a byte, high bit set while more follow.

@@ -444,6 +444,7 @@ namespace ActiveSync
 				case HeaderField.XMmsPreviouslySentBy:
 				case HeaderField.XMmsPreviouslySentDate:
 				{
+					SkipValue();
 					break;
 				}
 				case HeaderField.ContentType:
@@ -453,6 +454,7 @@ namespace ActiveSync
 				}
 				default:
 				{
+					SkipValue();
 					break;
 				}
 			}
@@ -532,7 +534,8 @@ namespace ActiveSync
 			if(data[position++]==128)
 			{
 				DateTime dateTime=ReadDate();
-				return (int)((dateTime.Ticks-dateValue.Ticks)/10000000);
+				DateTime baseDate=dateValue==DateTime.MinValue?DateTime.UtcNow:dateValue;
+				return (int)((dateTime.Ticks-baseDate.Ticks)/10000000);
 			}
 			else
 			{
@@ -554,6 +557,22 @@ namespace ActiveSync
 			}
 			tLen=(tLen<<7)+data[position++];
 			return tLen;
+		}
+		private void SkipValue()
+		{
+			if(data[position]<=0x1F)
+			{
+				int len=ReadLength();
+				position+=len;
+			}
+			else if(data[position]<128)
+			{
+				ReadString();
+			}
+			else
+			{
+				position++;
+			}
 		}
 		protected void ReadContent	()
 		{
