@@ -97,7 +97,7 @@ namespace ActiveSync {
  }
  foreach (string str in split) {
  // The first piece for which the native call reports no error ends the search with success.
- if (!string.IsNullOrEmpty(str) && (SendSwitchCommand(SwitchCommand.TF_DEVSWIT_CMD_4_TEMP, null, 0, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero) == SwitchError.TF_DEVSWIT_ERR_NONE)) {
+ if (!string.IsNullOrEmpty(str) && (SendSwitchCommand(SwitchCommand.TF_DEVSWIT_CMD_4_TEMP, str, str.Length, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero) == SwitchError.TF_DEVSWIT_ERR_NONE)) {
  return true;
  }
  }
