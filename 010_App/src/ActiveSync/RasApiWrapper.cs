@@ -469,9 +469,9 @@ namespace ActiveSync
 						// example, with a 412-byte structure, element 2 starts at offset 824.
 						for (int i = 0; i < neededBufferSize ; i++)
 						{
-							// The address is computed through an int cast, so it assumes pointers
-							// fit in 32 bits.
-							IntPtr pItem = new IntPtr((int)pRasConn + (i * cbBufferSize));
+							// The address is computed as a 64-bit value, so it works for any
+							// pointer width.
+							IntPtr pItem = new IntPtr(pRasConn.ToInt64() + (i * cbBufferSize));
 							ActiveConnection item = new ActiveConnection();
 							object o = Marshal.PtrToStructure(pItem, rasConnLocal.GetType());
 							if (o != null)
@@ -670,7 +670,7 @@ namespace ActiveSync
 						// cbBufferSize bytes from the start of the buffer.
 						for (int i = 0; i < neededBufferSize ; i++)
 						{
-							IntPtr pItem = new IntPtr((int)pRasDevInfo + (i * cbBufferSize));
+							IntPtr pItem = new IntPtr(pRasDevInfo.ToInt64() + (i * cbBufferSize));
 							DeviceInfo item = new DeviceInfo();
 							// The element type is fixed to RasNative.DeviceInfo, while the buffer
 							// was sized from the type that CreateDeviceInfo returned. The two must
@@ -769,7 +769,7 @@ namespace ActiveSync
 						// pRasEntryName + i * cbBufferSize.
 						for (int i = 0; i < neededEntriesSize ; i++)
 						{
-							IntPtr pItem = new IntPtr((int)pRasEntryName + (i * cbBufferSize));
+							IntPtr pItem = new IntPtr(pRasEntryName.ToInt64() + (i * cbBufferSize));
 							EntryIdentifier item = new EntryIdentifier();
 							object o = Marshal.PtrToStructure(pItem, rasEntryNameLocal.GetType());
 							if (o != null)
