@@ -126,7 +126,7 @@ namespace ActiveSync
         }
 
         /// <summary>
-        /// Here the device name comes before the device type, the reverse of the other connection
+        /// Here the device type comes before the device name, as in the other connection
         /// layouts. Swapping them would shift every later offset.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
@@ -136,10 +136,10 @@ namespace ActiveSync
             public IntPtr hrasconn;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
             public string szEntryName;
-            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
-            public string szDeviceName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
             public string szDeviceType;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
+            public string szDeviceName;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
             public string szPhoneBook;
             public UInt32 dwSubEntry;
@@ -1474,6 +1474,13 @@ namespace ActiveSync
                 // Marshal.SizeOf counts the ByValTStr buffers in characters times the CharSet
                 // width. The entry layouts are therefore much larger under Unicode than under
                 // ANSI.
+                entryStruct.dwSize = (uint) Marshal.SizeOf(entryStruct);
+                rasEntry = entryStruct;
+            }
+            else if (PlatformInfo.IsWin9x)
+            {
+                EntryPropertiesWin98 entryStruct = new EntryPropertiesWin98();
+
                 entryStruct.dwSize = (uint) Marshal.SizeOf(entryStruct);
                 rasEntry = entryStruct;
             }
