@@ -179,8 +179,8 @@ namespace Animation
 		/// </summary>
 		private void On_Enabled_Changed(object sender, EventArgs e)
 		{
-			datePicker.Enabled = checkBox.Checked;
-			timePicker.Enabled = checkBox.Checked;
+			datePicker.Enabled = !isReadOnly && checkBox.Checked;
+			timePicker.Enabled = !isReadOnly && checkBox.Checked;
 		}
 
 
@@ -209,8 +209,8 @@ namespace Animation
 				}
 
 				checkBox.Checked = checkme;
-				datePicker.Enabled = checkme;
-				timePicker.Enabled = checkme;
+				datePicker.Enabled = !isReadOnly && checkme;
+				timePicker.Enabled = !isReadOnly && checkme;
 			}
 		}
 
