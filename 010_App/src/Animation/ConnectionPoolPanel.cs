@@ -127,6 +127,12 @@ namespace Animation
 								item.ImageIndex = 1;
 							}
 
+							if (1 == lvPoolOfConnections.Items.Count && null == lvPoolOfConnections.Items[0].Tag)
+							{
+								lvPoolOfConnections.Items.Clear();
+								lvPoolOfConnections.Enabled = true;
+							}
+
 							lvPoolOfConnections.Items.Add(item);
 						}
 					}
@@ -212,8 +218,8 @@ namespace Animation
 				item.ForeColor = Color.Gray;
 				item.SubItems.Add(Localizer.CurrentLocalizer.Translate("LB_NO_POOL_AVAILABLE"));
 				lvPoolOfConnections.Items.Add(item);
-				// The list is disabled when empty and never re-enabled here, even if pools are
-				// added later.
+				// The list is disabled when empty and never re-enabled here; adding user-defined
+				// pools removes this item and enables it again.
 				lvPoolOfConnections.Enabled = false;
 			}
 
