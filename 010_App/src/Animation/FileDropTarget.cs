@@ -190,9 +190,8 @@ namespace Animation
 				// The block starts with the item count and is followed by one descriptor per item.
 				ShellDragNative.FileGroupDescriptor fgd = (ShellDragNative.FileGroupDescriptor)Marshal.PtrToStructure(ptr, typeof(ShellDragNative.FileGroupDescriptor));
 				fileDescriptors = new ShellDragNative.FileDescriptor[fgd.cItems];
-				// Steps past the count field using the size of a pointer. The pointer is also
-				// narrowed through int, which ties this arithmetic to the process pointer width.
-				ptr = (IntPtr)((int)ptr + Marshal.SizeOf(ptr));
+				// Steps past the 4-byte count field, keeping the full pointer width.
+				ptr = (IntPtr)((long)ptr + 4);
 				for (int i = 0;i < fgd.cItems;i++)
 				{
 					// Both layouts are read at the same address, but only the one matching the
@@ -230,7 +229,7 @@ namespace Animation
 					}
 					// The step is the size of the negotiated descriptor type, because ANSI and
 					// Unicode records differ in length.
-					ptr = (IntPtr)((int)ptr + Marshal.SizeOf(filedescriptorType));
+					ptr = (IntPtr)((long)ptr + Marshal.SizeOf(filedescriptorType));
 				}
 
 			}
@@ -367,7 +366,7 @@ namespace Animation
 				// through the Windows Forms API; anything else is read as a raw COM data object.
 				if (pDataObj.GetType() != typeof(DataObject))
 				{
-					if (QueryFileDescriptor((ShellDragNative.IDataObject)pDataObj ))
+					if (QueryFileDescriptor((ShellDragNative.IDataObject)pDataObj ) || GetDropFileNames((ShellDragNative.IDataObject)pDataObj) != null)
 					{
 						ShellDragNative.IDataObject dataObject = (ShellDragNative.IDataObject)pDataObj;
 						ShellDragNative.FileDescriptor[] fileDescriptors = GetFileDescriptors(dataObject);
