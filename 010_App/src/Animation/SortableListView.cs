@@ -228,7 +228,7 @@ namespace Animation {
                         // Each accepted key throws away the previous timer and builds a fresh one.
                         // A pending search is therefore postponed, never run twice.
                         StartSearchTimer();
-                        searchText=searchText+((char) e.KeyValue);
+                        searchText=searchText+KeyToSearchChar(e.KeyCode, e.KeyValue);
                         // The search fires after three 100 ms ticks, about 300 ms after the last
                         // key. Keys typed within that window add to one query.
                         searchTicks=SortableListView.DefaultCount;
@@ -245,6 +245,22 @@ namespace Animation {
             }
 
             base.OnKeyDown(e);
+        }
+
+        private static char KeyToSearchChar(System.Windows.Forms.Keys key, int keyValue) {
+            if(key>=System.Windows.Forms.Keys.NumPad0&&key<=System.Windows.Forms.Keys.NumPad9) {
+                return (char) ('0'+(key-System.Windows.Forms.Keys.NumPad0));
+            }
+            if(key==System.Windows.Forms.Keys.Subtract) {
+                return '-';
+            }
+            if(key==System.Windows.Forms.Keys.Separator) {
+                string separator=System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
+                if(!string.IsNullOrEmpty(separator)) {
+                    return separator[0];
+                }
+            }
+            return (char) keyValue;
         }
 
         protected override void OnSystemColorsChanged(System.EventArgs e) {
@@ -269,9 +285,9 @@ namespace Animation {
 
             // wParam and lParam are narrowed to 32 bits before the switch.
             IntPtr w=m.WParam;
-            wParamValue=w.ToInt32();
+            wParamValue=unchecked((int) w.ToInt64());
 
-            int l=m.LParam.ToInt32();
+            int l=unchecked((int) m.LParam.ToInt64());
 
             switch(m.Msg) {
                 // WM_DESTROY
