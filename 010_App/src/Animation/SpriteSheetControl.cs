@@ -79,8 +79,8 @@ namespace Animation
             Bitmap bitmap = new Bitmap(frameWidth, frameHeight);
             Rectangle rectangle = new Rectangle(currentFrame * frameWidth, 0, frameWidth, frameHeight);
             Rectangle rectangle2 = new Rectangle(0, 0, frameWidth, frameHeight);
-            rectangle2.Y += (Height - frameHeight) / 2;
-            rectangle2.X += (Width - frameWidth) / 2;
+            rectangle2.Y += (bitmap.Height - frameHeight) / 2;
+            rectangle2.X += (bitmap.Width - frameWidth) / 2;
             Graphics.FromImage(bitmap).DrawImage(image, rectangle2, rectangle, GraphicsUnit.Pixel);
             return bitmap;
 		}
