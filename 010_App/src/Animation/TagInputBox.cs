@@ -197,7 +197,7 @@ namespace Animation
 		{
 			// Same rule as the Return/Tab branch in OnTextBoxKeyDown: an entry is taken only from
 			// a visible, non-empty list with a selection.
-			if (listBox.Visible == true && listBox.Items.Count > 0 && listBox.SelectedIndex != -1)
+			if (listBox != null && listBox.Visible == true && listBox.Items.Count > 0 && listBox.SelectedIndex != -1)
 			{
 				OnDoubleClick();
 			}
@@ -223,7 +223,7 @@ namespace Animation
 		{
 			// When focus moves into the list (a click on an entry), the list must stay open so the
 			// click or double-click can reach it.
-			if (this.listBox.Focused == false)
+			if (this.listBox != null && this.listBox.Focused == false)
 			{
 				Show(false);
 			}
@@ -348,7 +348,7 @@ namespace Animation
 					// Backspace removes the character before the caret and Delete the one at it.
 					// That character decides below whether a whole <...> tag is deleted.
 					temp = this.textBox.Text[pos - 1];
-					adaptPos = pos;
+					adaptPos = pos - 1;
 				}
 
 				// mit Del entfernen
@@ -402,7 +402,7 @@ namespace Animation
 				}
 
 				// manuell entfernen
-				if(temp == '>')
+				if(temp == '>' && this.textBox.Text.LastIndexOf('<', adaptPos) != -1)
 				{
 					bool toBreak = false;
 					while(this.textBox.Text.Length > 0 && toBreak == false)
@@ -439,7 +439,7 @@ namespace Animation
                     // coordinates.
                     Point loc = new Point(textBox.Left + this.listOffset, textBox.Bottom - 1);
                     Size size = new Size(textBox.Width, textBox.Height);
-                    loc = this.Parent.PointToClient(this.PointToScreen(loc));
+                    loc = this.listBox.Parent.PointToClient(this.PointToScreen(loc));
                     this.listBox.Location = new Point(loc.X, loc.Y);
                     // Width is the text box width minus listOffset plus listWidthReduction (35).
                     // Example: 349 gives 314. Height is fixed at 70.
@@ -695,7 +695,7 @@ namespace Animation
 				{
 					Point loc = new Point(this.textBox.Left + listOffset, this.textBox.Bottom - 1);
 					Size size = new Size(this.textBox.Width, this.textBox.Height);
-					loc = this.Parent.PointToClient(this.PointToScreen(loc));
+					loc = listBox.Parent.PointToClient(this.PointToScreen(loc));
 					listBox.Location = new Point(loc.X, loc.Y);
 					listBox.Size = new Size(size.Width - (this.listOffset + this.listWidthReduction), this.listHeight);
 				}
