@@ -73,7 +73,7 @@ namespace Animation
 			// is indexed by tab index, so it must hold one region per tab.
 			if( null != tabRegions && tabRegions.Count > 0 )
 			{
-				for( int nIndex = 0; nIndex < TabCount; nIndex++ )
+				for( int nIndex = 0; nIndex < TabCount && nIndex < tabRegions.Count; nIndex++ )
 				{
 					Region r = (Region) tabRegions[nIndex];
 					// The position is read from the current cursor rather than from e.
