@@ -415,7 +415,7 @@ namespace Animation
             ToolStripMenuItem copy = new ToolStripMenuItem(iLocalizer.Translate("LB_COPY"), null, (EventHandler)null, "copy");
             copy.ShortcutKeys = Keys.C | Keys.Control;
             ToolStripMenuItem paste = new ToolStripMenuItem(iLocalizer.Translate("LB_PASTE"), null, (EventHandler)null, "paste");
-            paste.ShortcutKeys = Keys.P | Keys.Control;
+            paste.ShortcutKeys = Keys.V | Keys.Control;
             ToolStripMenuItem clear = new ToolStripMenuItem(iLocalizer.Translate("LB_CLEAR"), null, (EventHandler)null, "clear");
             ToolStripSeparator toolStripMenuItem3 = new ToolStripSeparator();
             ToolStripMenuItem selectAll = new ToolStripMenuItem(iLocalizer.Translate("LB_SELECT_ALL"), null, (EventHandler)null, "selectall");
