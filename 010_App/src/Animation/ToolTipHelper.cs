@@ -54,9 +54,12 @@ namespace Animation
 			Form fdd = new ToolTipAnchorForm(iPos);
 
 			fdd.Show();
-			// The balloon is shown for 2000 ms, and the anchor form is closed right after.
+			// The balloon is shown for 2000 ms, and the anchor form is closed once that time has passed.
 			tll.Show(iText, fdd, 2000);
-			fdd.Close();
+			Timer tmr = new Timer();
+			tmr.Interval = 2000;
+			tmr.Tick += delegate { tmr.Stop(); tmr.Dispose(); fdd.Close(); };
+			tmr.Start();
 		}
 
 		private class ToolTipAnchorForm : Form {
