@@ -62,7 +62,7 @@ namespace Animation
     /// </summary>
     public static void ShowWait(Form parent, string title, string text, int minimumDisplayTime)
     {
-      if (_Message == null)
+      if (_Message == null || _Message.IsDisposed)
       {
         _Message = new WaitDialog(title, text);
         if (_Message != null)
