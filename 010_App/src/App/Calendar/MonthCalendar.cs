@@ -1082,14 +1082,14 @@ namespace App.Calendar
             bool blnIsTheDayTobeSelected = false;
             bool blnIsTheDayTobeHilighted = false;
             // Nothing is drawn until onLoad has cleared this flag, because it starts as true.
-            // After that, every paint rebuilds the date grid and the brushes from the current
-            // SelectedDate, so any property change only needs an Invalidate to show.
+            // After that, every paint rebuilds the date grid and the brushes from the displayed
+            // month and year, so any property change only needs an Invalidate to show.
             if (!blnIsAppDateSetAtRunTime)
             {
                 /*When onPaint call fires then calculates the dates of given month, year and stores it into
                  * multidimensional DateTime array.
                  */
-                BuildDayGrid(this.SelectedDate);
+                BuildDayGrid(new DateTime(this.YearNumber, this.MonthNumber, 1));
                 // Brushes are rebuilt from the current colour fields on every paint.
                 InitGDIObjects();//Set the setting of graphics object
                 // The header label follows the displayed month and year, using the current
