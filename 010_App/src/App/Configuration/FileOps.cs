@@ -202,14 +202,14 @@ namespace App.Configuration
                         break;
                     }
                 }
-                // The search pattern is the destination name without its extension, so "app.xap"
-                // looks for a source entry named exactly "app". As the code stands, a destination
-                // file is deleted only when no such entry exists and its path is in
-                // filesToExclude.
-                iaux = Directory.GetFiles(iSrcFolder, Path.GetFileNameWithoutExtension(tDestFile));
+                // The search pattern is the destination name without its extension, then any
+                // extension, so "app.xap" looks for a source entry such as "app.xap" or
+                // "app.wm5.xap". A destination file is deleted only when no such entry exists and
+                // its path is not in filesToExclude.
+                iaux = Directory.GetFiles(iSrcFolder, Path.GetFileNameWithoutExtension(tDestFile) + ".*");
                 if (iaux.Length == 0)
                 {
-                    if (caux)
+                    if (!caux)
                     {
                         File.SetAttributes(tDestFile, FileAttributes.Normal);
                         File.Delete(tDestFile);
@@ -300,12 +300,11 @@ namespace App.Configuration
         {
             // estimate the storage card requirements
             GetFolderSize(iSrcFolder);
-            // Space already taken by the destination is counted as free because its contents are
-            // expected to be replaced.
+            // Space already taken by the destination is added back per stage, as each stage
+            // replaces its own destination content.
             long lFree = GetFolderSize(iDestFolder);
-            // Example: 50 MB on the destination plus 200 MB free on its drive gives a budget of
-            // 250 MB.
-            long lTotalFree = GetFreeDiskSpace(iDestFolder) + lFree;
+            // Example: 200 MB free on the destination drive gives a starting budget of 200 MB.
+            long lTotalFree = GetFreeDiskSpace(iDestFolder);
 
             // Determine if the Shortcuts folder exists on the Phone (actually, it could be named any language)
 
