@@ -16,11 +16,11 @@
 /* PROCESS_BASIC_INFORMATION as ProcessInspector.NativeMethods.ProcessBasicInfo lays it out. */
 struct process_basic_info {
     int32_t exit_status;
-    int32_t peb_base_address;
-    int32_t affinity_mask;
+    intptr_t peb_base_address;
+    intptr_t affinity_mask;
     int32_t base_priority;
-    int32_t unique_process_id;
-    int32_t inherited_from_process_id;
+    intptr_t unique_process_id;
+    intptr_t inherited_from_process_id;
 };
 
 /* Reads the parent id of a process; -1 when the process does not exist. The command name in
@@ -66,7 +66,7 @@ EXPORT int32_t NtQueryInformationProcess(intptr_t handle, int32_t info_class, st
     if (ppid < 0)
         return STATUS_INVALID_HANDLE;
     memset(info, 0, sizeof *info);
-    info->unique_process_id = (int32_t)handle;
+    info->unique_process_id = handle;
     info->inherited_from_process_id = ppid;
     if (return_length != NULL)
         *return_length = sizeof *info;

@@ -50,7 +50,7 @@ namespace App.Configuration {
                     int status = NativeMethods.NtQueryInformationProcess(processHandle, NativeMethods.ProcessInfoClass.ProcessBasicInformation, ref pbi, pbi.Size, ref returnLength);
 
                     if (-1 != status) {
-                        callerid = pbi.InheritedFromProcessId;
+                        callerid = pbi.InheritedFromProcessId.ToInt32();
                     }
 
                 }
@@ -336,14 +336,14 @@ namespace App.Configuration {
 
             public struct ProcessBasicInfo {
                 public Int32 ExitStatus;
-                public Int32 PebBaseAddress;
-                public Int32 AffinityMask;
+                public IntPtr PebBaseAddress;
+                public IntPtr AffinityMask;
                 public Int32 BasePriority;
-                public Int32 UniqueProcessId;
-                public Int32 InheritedFromProcessId;
+                public IntPtr UniqueProcessId;
+                public IntPtr InheritedFromProcessId;
                 public Int32 Size {
                     get {
-                        return 6 * Marshal.SizeOf(typeof(Int32));
+                        return Marshal.SizeOf(typeof(ProcessBasicInfo));
                     }
                 }
             }
