@@ -335,11 +335,16 @@ namespace App.Configuration
 			m = Regex.Match(iStr, @"^(?<y>\d\d\d\d)[^\d]*(?<m>\d\d)[^\d]*(?<d>\d\d)");
 			if ( m.Success )
 			{
-				DurationCount = -1 ;
-				// Month and day values are not range-checked, so an impossible date such as month
-				// 13 throws ArgumentOutOfRangeException from the constructor.
-				UntilDate = new System.DateTime(Int32.Parse(m.Groups["y"].Value), Int32.Parse(m.Groups["m"].Value), Int32.Parse(m.Groups["d"].Value) , 0,0,0) ;
-				return ;
+				// An impossible date such as month 13 falls through and makes the rule Undefined.
+				int year = Int32.Parse(m.Groups["y"].Value);
+				int month = Int32.Parse(m.Groups["m"].Value);
+				int day = Int32.Parse(m.Groups["d"].Value);
+				if( year >= 1 && month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month) )
+				{
+					DurationCount = -1 ;
+					UntilDate = new System.DateTime(year, month, day , 0,0,0) ;
+					return ;
+				}
 			}
 	
 			RuleKind = 0 ;
