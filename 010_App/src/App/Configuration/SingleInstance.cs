@@ -88,13 +88,18 @@ namespace App.Configuration
 			Process[] procesi = Process.GetProcessesByName (currentProc.ProcessName) ;
 			foreach (Process p in procesi)
 			{		
-				if (p.MainWindowHandle != IntPtr.Zero &&
-					p.MainModule.FileName == currentProc.MainModule.FileName &&
-					p.Id != currentProc.Id)
+				try
 				{
-					hWnd = p.MainWindowHandle ;
-					break;
+					if (p.MainWindowHandle != IntPtr.Zero &&
+						p.MainModule.FileName == currentProc.MainModule.FileName &&
+						p.Id != currentProc.Id)
+					{
+						hWnd = p.MainWindowHandle ;
+						break;
+					}
 				}
+				catch (System.ComponentModel.Win32Exception) {}
+				catch (InvalidOperationException) {}
 			}
 			
 			return hWnd ;
