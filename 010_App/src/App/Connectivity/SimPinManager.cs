@@ -92,17 +92,17 @@ namespace App.Connectivity
                     // patterns below.
                     if (!Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_READY_Q_REP", "READY")).Success)
                     {
-                        if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPIN_Q_REP", "SIM PIN$")).Success)
+                        if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_PH_SIMPIN_Q_REP", "PH-SIM PIN")).Success)
+                        {
+                            result = SimState.PhSimPin;
+                        }
+                        else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPIN_Q_REP", "SIM PIN$")).Success)
                         {
                             result = SimState.SimPin;
                         }
                         else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPUK_Q_REP", "SIM PUK$")).Success)
                         {
                             result = SimState.SimPuk;
-                        }
-                        else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPUK_Q_REP", "PH-SIM PIN")).Success)
-                        {
-                            result = SimState.PhSimPin;
                         }
                         else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPIN2_Q_REP", "SIM PIN2$")).Success)
                         {
@@ -369,6 +369,7 @@ namespace App.Connectivity
                     return null;
 
                 string txt   = "";
+                int errorCode;
 
                 //Look in the cache if exist
                 bool isCacheContainsCmd = ((PhoneDriver)_Driver).ATCommandsCache.IsCached(cpwdQ);
@@ -419,6 +420,12 @@ namespace App.Connectivity
                     {
                         result = new SimPinInfo("SC", pin, "P2", pin2);
                     }
+                }
+                else if (isCacheContainsCmd == false && txt != "OK" && !_Driver.TryParseError(txt, out errorCode))
+                {
+                    // An information reply without the SC entry is still followed by its OK;
+                    // a bare OK or an error reply is the whole answer.
+                    simchannel.CheckOk();
                 }
             }
             catch (UnknownException)
