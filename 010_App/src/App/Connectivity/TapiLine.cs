@@ -102,8 +102,7 @@ namespace App.Connectivity {
 		/// </summary>
 		~TapiLine()
 		{
-			// Only the finalizer closes the line; once Dispose has suppressed finalization, call
-			// Drop2 explicitly to close it.
+			// Closes the line when Dispose was not called.
 			Drop2();
 		}
 
@@ -112,7 +111,9 @@ namespace App.Connectivity {
 
 		public void Dispose()
 		{
-			// This only stops the finalizer and releases nothing itself.
+			// Closes the line, then stops the finalizer.
+			Drop2();
+			m_LineHandle = IntPtr.Zero;
 			GC.SuppressFinalize(this);
 		}
 		#endregion
