@@ -143,6 +143,9 @@ namespace App.Contacts
             {
                 if (base.listeners.Count > 0)
                 {
+                    this.unsolicitedThread = new Thread(new ThreadStart(this.RunUnsolicitedThread));
+                    this.unsolicitedThread.Name = "Unsolicited command";
+                    this.unsolicitedThread.IsBackground = true;
                     this.unsolicitedThread.Start();
                 }
             }
@@ -264,6 +267,10 @@ namespace App.Contacts
                         }
                         this.unsolicitedQueue.Add(item);
                     }
+                }
+                else if (this.driver.IsMustReadNextLine(item))
+                {
+                    this.port.ReadLine(iTimeout);
                 }
                 item = this.port.ReadLine(iTimeout);
             }
@@ -797,7 +804,7 @@ namespace App.Contacts
                     {
                         state = SimState.SimPin2;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPUK_Q_REP", "SIM PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPUK_Q_REP", "\\bSIM PUK$")).Success)
                     {
                         state = SimState.SimPuk;
                     }
@@ -1122,7 +1129,7 @@ namespace App.Contacts
                             if (!string.IsNullOrEmpty(match.Groups["pin"].Value))
                             {
                                 string status;
-                                if (((status = match.Groups["status"].Value) != null) && !(status == "1"))
+                                if (!string.IsNullOrEmpty(status = match.Groups["status"].Value) && !(status == "1"))
                                 {
                                     if (status == "2")
                                     {
