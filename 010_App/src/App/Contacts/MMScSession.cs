@@ -592,9 +592,12 @@ namespace App.Contacts
 			}
 			finally
 			{
-				// Throws if Abort's delayed release has already set Transport to null.
-				Transport.Close();
-				Transport = null;
+				// Abort's delayed release may already have set Transport to null.
+				if (Transport != null)
+				{
+					Transport.Close();
+					Transport = null;
+				}
 			}
 		}
 	}
