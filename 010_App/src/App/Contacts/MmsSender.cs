@@ -194,6 +194,8 @@ namespace App.Contacts
                     {
                         throw new GsmErrorException(FileErrorCode.UNKNOWN, l, "");
                     }
+
+                    oTransactionId = rep.Groups["trid"].Value;
                 }
             }
             finally
