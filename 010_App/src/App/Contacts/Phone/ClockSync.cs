@@ -77,9 +77,9 @@ namespace App.Contacts.Phone
       AtChannel c = (AtChannel)iChannel;
 
       string format = config.GetStringOrDefault("CCLK_FORMAT", @"yy/MM/dd,HH:mm:ss");
-      // The current local time is formatted, not iDate. Each non-digit character is then replaced
+      // iDate is formatted. Each non-digit character is then replaced
       // by the matching character of the format.
-      string sdate = DateTime.Now.ToString(format);
+      string sdate = iDate.ToString(format);
       StringBuilder sd = new StringBuilder("");
       // If the formatted length differs from the format length, the date is sent empty.
       if (sdate.Length == format.Length)
