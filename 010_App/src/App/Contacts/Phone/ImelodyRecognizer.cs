@@ -150,7 +150,7 @@ namespace App.Contacts.Phone
                     int num = version.IndexOf('.');
                     // For "1.2", num is 1 and the length is 3, so the major part is Substring(0,
                     // 1) = "1" and the minor part is "2".
-                    majorVersion = Int16.Parse(version.Substring(0, version.Length - (num + 1)));
+                    majorVersion = Int16.Parse(version.Substring(0, num >= 0 ? num : version.Length));
                     minorVersion = Int16.Parse(version.Substring(num + 1, version.Length - (num + 1)));
                     know = true;
                 }
