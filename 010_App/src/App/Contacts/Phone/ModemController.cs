@@ -478,10 +478,10 @@ namespace App.Contacts.Phone
 			if (!string.IsNullOrEmpty(strQCmd))
 			{
 				string sReply = iChannel.SendCommand(strQCmd, config.GetIntOrDefault("CREG_TO", 1000));
-				// The optional lac and cid groups accept only letters, spaces and '+'. When they
+				// The optional lac and cid groups accept letters, digits, spaces and '+'. When they
 				// fail to match, the optional part is skipped, but the "$" anchor then needs the
 				// line to end after stat.
-				Match m = Regex.Match(sReply, config.GetStringOrDefault("CREG_REP", "^(\\+CREG:\\s*)\\s*(?<n>\\d+)\\s*,\\s*(?<stat>\\d+)(\\s*,\\s*\"(?<lac>[a-zA-Z +]+)\"\\s*,\\s*\"(?<cid>[a-zA-Z +]+)\")?$"));
+				Match m = Regex.Match(sReply, config.GetStringOrDefault("CREG_REP", "^(\\+CREG:\\s*)\\s*(?<n>\\d+)\\s*,\\s*(?<stat>\\d+)(\\s*,\\s*\"(?<lac>[a-zA-Z0-9 +]+)\"\\s*,\\s*\"(?<cid>[a-zA-Z0-9 +]+)\")?$"));
 				if (m.Success)
 				{
 					int stat = int.Parse(m.Groups["stat"].Value);
