@@ -154,6 +154,11 @@ namespace App.ModuleCore.Tests
 				content = new MemoryStream();
 				pictures.Files.Single(f => f.Name == "photo").Download(channel, content);
 				Assert.Equal(picture, content.ToArray());
+				// A renamed file is read and deleted under its new name.
+				added = added.Rename(channel, "holiday.jpg");
+				content = new MemoryStream();
+				added.Download(channel, content);
+				Assert.Equal(picture, content.ToArray());
 				added.Delete(channel);
 				pictures.Reload(channel);
 				Assert.Empty(pictures.Files);

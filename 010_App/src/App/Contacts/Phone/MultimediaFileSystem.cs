@@ -663,6 +663,7 @@ namespace App.Contacts.Phone
 					throw new System.IO.IOException(string.Format("Unable to rename from '{0}' to '{1}'.", oFromFileName, oToFileName));
 				}
 
+				this.mFile = new FileEntry(path + "/" + oToFileName);
 				((FileSystemEntry)this.mFile).IsValid = false;
 				// The entry is marked invalid first so that Refresh re-reads it from the device.
 				this.mFile.Refresh();
