@@ -268,8 +268,8 @@ namespace App.Contacts.Phone
 		[Flags]
 		public enum ReplyIdKind : uint
 		{
-			Address = 1,
-			Line = 2,
+			Address = 2,
+			Line = 1,
 			Call = 4,
 			DeviceId = 8,
 			CallId = 16
