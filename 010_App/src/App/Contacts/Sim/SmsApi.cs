@@ -194,10 +194,10 @@ namespace App.Contacts.Sim
 				{
 					// On appelle CPMS avec les param??tres ad??quats
 					mReqMem = this.api.CPMS_Cmd;
-					// Both read and receive slots get this store's memory, so reading counts also
-					// redirects where new messages are received.
+					// The read slot gets this store's memory while the receive slot keeps the
+					// chosen receive memory.
 					mReqMem = mReqMem.Replace("{activemem}", SmsApi.GetMemoryName(this.memory));
-					mReqMem = mReqMem.Replace("{receivemem}", SmsApi.GetMemoryName(this.memory));
+					mReqMem = mReqMem.Replace("{receivemem}", SmsApi.GetMemoryName(this.api.ReceiveMemory));
 					mReply = mChnl.Query(mReqMem);
 
 					// on lit la r??ponse
@@ -523,23 +523,22 @@ namespace App.Contacts.Sim
 					
 					lock (mChnl.SyncRoot)
 					{
-						// The memory is selected under the lock, but CMSS and its replies are sent
-						// after the lock is released.
+						// The memory is selected and CMSS and its replies are sent under the lock.
 						api.SetActiveMemory(mChnl, this.memory);
-					}
 
-					mTO = int.Parse(this.config.GetStringOrDefault("CMGS_TO", "20000"));
-					mReqInst = this.config.GetStringOrDefault("CMSS_CMD", "AT+CMSS={id}");
-					mReqInst = mReqInst.Replace("{id}", mPdu2.Id.ToString());
-					mReply = mChnl.SendCommand(mReqInst, mTO);
-					mRx = new Regex(this.config.GetStringOrDefault("CMSS_REP", @"\+CMSS:\s*(?<id>\d+)"));
-					mMatch = mRx.Match(mReply);
-					if (mMatch.Success == false)
-					{
-						throw mChnl.CreateErrorFromReply(mReply);
+						mTO = int.Parse(this.config.GetStringOrDefault("CMGS_TO", "20000"));
+						mReqInst = this.config.GetStringOrDefault("CMSS_CMD", "AT+CMSS={id}");
+						mReqInst = mReqInst.Replace("{id}", mPdu2.Id.ToString());
+						mReply = mChnl.SendCommand(mReqInst, mTO);
+						mRx = new Regex(this.config.GetStringOrDefault("CMSS_REP", @"\+CMSS:\s*(?<id>\d+)"));
+						mMatch = mRx.Match(mReply);
+						if (mMatch.Success == false)
+						{
+							throw mChnl.CreateErrorFromReply(mReply);
+						}
+						mChnl.CheckOk();
+						id = mPdu2.Id;
 					}
-					mChnl.CheckOk();
-					id = mPdu2.Id;
 				}
 				return mPdu;
 			}
@@ -1766,8 +1765,8 @@ namespace App.Contacts.Sim
 				ICollection mDatas = null;
 				StoredPdu mPDU = new StoredPdu();
 				mPDU.Id=index;
-				// A memory name other than SM, ME or MT reads nothing and decodes an empty
-				// message; the switch uses a null store when that memory failed to initialise.
+				// A memory name other than SM, ME or MT reads nothing and no message is decoded;
+				// the switch uses a null store when that memory failed to initialise.
 				switch (memory.ToUpper())
 				{
 					case "SM":
@@ -1783,9 +1782,8 @@ namespace App.Contacts.Sim
 						break;
 				}
 				#region Extraction des informations si le pdu a ??t?? trouv?? en m??moire
-				// mPDU is never null here; the decoding always runs, even when no message was read
-				// at that index.
-				if (mPDU != null) // Nouveau mode
+				// Decoding only runs when a message was read at that index.
+				if (mPDU.Content != null) // Nouveau mode
 				{
 					// On reconstruit le pdu pour chaque
 					IList<ISmsPdu> mPduList = new List<ISmsPdu>();
