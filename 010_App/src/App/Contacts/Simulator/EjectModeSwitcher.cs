@@ -25,7 +25,7 @@ namespace App.Contacts.Simulator
 
 			IntPtr deviceInfoSet = ActiveSync.K.A(ref SetupApi.DeviceSetupClass.A, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
 			if (deviceInfoSet == IntPtr.Zero ||
-				 	deviceInfoSet.ToInt32() == -1)
+				 	deviceInfoSet.ToInt64() == -1)
 			{
 				DeviceModeSwitcher.LogWarning("EjectDeviceModeSwitcher: SetupDiGetDevClass fails ({0}).", Marshal.GetLastWin32Error());
 				return false;
