@@ -745,8 +745,6 @@ namespace App.Contacts.Simulator
 		public bool GetNamed(string iName)
 		{
 			Request iBuilder = new Request(OpCode.GetWithHighBitSet);
-			iBuilder.WriteByte((byte)0);
-			iBuilder.WriteByte((byte)0);
 			if (connectionId!=0x7EADBEEF)
 			{
 				iBuilder.Add(HeaderId.ConnectionID, connectionId);
