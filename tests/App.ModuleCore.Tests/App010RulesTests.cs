@@ -103,6 +103,22 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void PduDecoderReadsAlphanumericSendersAndStatusReports()
+		{
+			// Eight characters fill the seven octets of the address.
+			PduDecoder text = new PduDecoder(Hex("07911326040000F0040ED0537AD84D4EBB6300004230500151004005C8329BFD06"), false, true);
+			Assert.Equal("Standin1", text.Sender);
+			Assert.Equal("Hello", text.Text);
+
+			// A report on message reference 0, stamped by the centre before midnight and delivered after.
+			PduDecoder report = new PduDecoder(Hex("07911326040000F006000B916407281553F8423050329500004230600010000000"), false, true);
+			Assert.True(report.IsAck);
+			Assert.Equal("+46708251358", report.Sender);
+			Assert.Equal(new DateTime(2024, 3, 5, 23, 59, 0), report.RecvDate);
+			Assert.Equal(new DateTime(2024, 3, 6, 0, 1, 0), report.AckDate);
+		}
+
+		[Fact]
 		public void VCardReadsQuotedPrintableAndWritesBothVersions()
 		{
 			string text = "BEGIN:VCARD\r\nVERSION:2.1\r\nN;CHARSET=UTF-8;ENCODING=QUOTED-PRINTABLE:Dur=C3=A9;Zo=\r\n=C3=A9\r\n"

@@ -180,7 +180,7 @@ namespace App.Contacts.Simulator
 				// take care of the last byte which, for sure, is complete
 				if (shift == 7 && newjj < length)
 				{
-					newData[newjj++] = (Byte)((iData[jj + iDataLen - 2] >> 1) & 0x7F);
+					newData[newjj++] = (Byte)((iData[jj - 1] >> 1) & 0x7F);
 				}
 
 				String sAddress = DriveSwitching.EncodingBase.GSM.GetString(newData, 0, newjj);
@@ -413,7 +413,7 @@ namespace App.Contacts.Simulator
 					}
 
 					// message is not a status report
-					if (ackRef == 0)
+					if (IsStatusReportType(firstOctet) == false)
 					{
 						if (isSubmit == false)
 						{
@@ -530,7 +530,7 @@ namespace App.Contacts.Simulator
 								Int32 num_value = iData[index + iei++];
 								iei_len = iData[index + iei];
 
-								if ((iei_len + 1) != user_data_header_len - 1)
+								if ((iei + iei_len + 1) > user_data_header_len)
 								{
 									// udl cannot match indicated data, otherwise buffer overrun could append
 									throw new StackException();
@@ -662,7 +662,7 @@ namespace App.Contacts.Simulator
 							throw new RadioException();
 						}
 
-						DecodeBcd(iData[index++]);
+						int scDay = DecodeBcd(iData[index++]);
 
 						int hour = DecodeBcd(iData[index++]);
 						int minute = DecodeBcd(iData[index++]);
@@ -682,7 +682,7 @@ namespace App.Contacts.Simulator
 
 						try
 						{
-							recvDate = new DateTime(year, month, dayag, hour, minute, second, 0);
+							recvDate = new DateTime(DecodeBcd(protocolId) + 2000, DecodeBcd(dataCoding), scDay, hour, minute, second, 0);
 
 							if (Log.IsDebug)
 							{
@@ -765,6 +765,20 @@ namespace App.Contacts.Simulator
 						smsc = "";
 						sender = "";
 						recipient = "";
+
+						firstOctet = 0;
+						isSubmit = false;
+						requireAck = false;
+						tpMsgRef = 0;
+						ackRef = 0;
+						ackValue = 0;
+						multiPartRef = 0;
+						multiPartSeqCount = 0;
+						multiPartSeqNum = 0;
+						recvDate = default(DateTime);
+						ackDate = default(DateTime);
+						data = null;
+						text = null;
 
 						iOmitSMSC = true;
 						retry = true;
@@ -865,7 +879,7 @@ namespace App.Contacts.Simulator
 		{
 			get
 			{
-				return (ackRef != 0);
+				return IsStatusReportType(firstOctet);
 			}
 		}
 
