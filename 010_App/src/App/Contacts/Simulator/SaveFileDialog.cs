@@ -18,7 +18,7 @@ namespace App.Contacts.Simulator
         {
             public int StructSize;
             public IntPtr Owner;
-            public int Instance;
+            public IntPtr Instance;
             [MarshalAs(UnmanagedType.LPTStr)]
             public string Filter2;
             [MarshalAs(UnmanagedType.LPTStr)]
@@ -40,7 +40,7 @@ namespace App.Contacts.Simulator
             public short FileExtension;
             [MarshalAs(UnmanagedType.LPTStr)]
             public string DefaultExt2;
-            public int CustData;
+            public IntPtr CustData;
             /// <summary>
             /// This delegate is only referenced from the struct while the call runs; since
             /// GetSaveFileName is synchronous, it stays alive for the whole dialog.
@@ -52,7 +52,7 @@ namespace App.Contacts.Simulator
             /// The last three fields are the extended tail; ShowDialog drops their 12 bytes from
             /// StructSize on non-NT platforms.
             /// </summary>
-            public int Reserved;
+            public IntPtr Reserved;
             public int Reserved2;
             public int FlagsEx;
         }
