@@ -21,7 +21,7 @@ namespace App.Contacts.Simulator
 			SetMinCount( ContactField.eMail, 0 );
 			// Set last, so eMail ends up supported with a max count of 0.
 			SetMaxLength( ContactField.eMail, 128 );
-			SetTypes( ContactField.eMail, PhoneBookCapabilities.CapabilityFlags.Cell );
+			SetTypes( ContactField.Telephone, PhoneBookCapabilities.CapabilityFlags.Cell );
 		}
 	}
 }
