@@ -160,6 +160,74 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Mp3TagsGiveTheirTextFramesInTheirEncodings()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "App010Tags" + Guid.NewGuid().ToString("N") + ".mp3");
+			try
+			{
+				// ID3v2.3: a UTF-16 title, 2000 bytes of cover art (a plain 32-bit size), then a
+				// big-endian UTF-16 artist and a Latin-1 album, and padding.
+				MemoryStream frames = new MemoryStream();
+				Id3Frame(frames, "TIT2", Concat(new byte[] { 1, 0xFF, 0xFE }, Encoding.Unicode.GetBytes("Caf\u00e9")));
+				Id3Frame(frames, "APIC", new byte[2000]);
+				Id3Frame(frames, "TPE1", Concat(new byte[] { 1, 0xFE, 0xFF }, Encoding.BigEndianUnicode.GetBytes("Zo\u00eb")));
+				Id3Frame(frames, "TALB", Concat(new byte[] { 0 }, Encoding.ASCII.GetBytes("Album")));
+				frames.Write(new byte[64], 0, 64);
+				File.WriteAllBytes(file, Id3Tag(3, frames.ToArray()));
+				Mp3Reader reader = new Mp3Reader(file);
+				Assert.True(reader.HasID3V2);
+				Assert.Equal("Caf\u00e9", reader.GetHeaderV2.Title);
+				Assert.Equal("Zo\u00eb", reader.GetHeaderV2.Artist);
+				Assert.Equal("Album", reader.GetHeaderV2.Album);
+
+				// ID3v2.2: three-letter ids and three-byte sizes, no flags.
+				frames = new MemoryStream();
+				foreach (string[] frame in new string[][] { new string[] { "TT2", "Song" }, new string[] { "TP1", "Band" } })
+				{
+					byte[] text = Concat(new byte[] { 0 }, Encoding.ASCII.GetBytes(frame[1]));
+					frames.Write(Encoding.ASCII.GetBytes(frame[0]), 0, 3);
+					frames.Write(new byte[] { 0, 0, (byte)text.Length }, 0, 3);
+					frames.Write(text, 0, text.Length);
+				}
+				frames.Write(new byte[64], 0, 64);
+				File.WriteAllBytes(file, Id3Tag(2, frames.ToArray()));
+				reader = new Mp3Reader(file);
+				Assert.Equal("Song", reader.GetHeaderV2.Title);
+				Assert.Equal("Band", reader.GetHeaderV2.Artist);
+			}
+			finally
+			{
+				File.Delete(file);
+			}
+		}
+
+		private static byte[] Concat(byte[] iFirst, byte[] iSecond)
+		{
+			byte[] bytes = new byte[iFirst.Length + iSecond.Length];
+			iFirst.CopyTo(bytes, 0);
+			iSecond.CopyTo(bytes, iFirst.Length);
+			return bytes;
+		}
+
+		private static void Id3Frame(MemoryStream oFrames, string iId, byte[] iData)
+		{
+			oFrames.Write(Encoding.ASCII.GetBytes(iId), 0, 4);
+			oFrames.Write(new byte[] { 0, 0, (byte)(iData.Length >> 8), (byte)iData.Length, 0, 0 }, 0, 6);
+			oFrames.Write(iData, 0, iData.Length);
+		}
+
+		/// <summary>
+		/// An ID3v2 tag of that version round the frames (its size in 7-bit groups), then a little
+		/// audio.
+		/// </summary>
+		private static byte[] Id3Tag(byte iVersion, byte[] iFrames)
+		{
+			int size = iFrames.Length;
+			byte[] header = new byte[] { (byte)'I', (byte)'D', (byte)'3', iVersion, 0, 0, (byte)((size >> 21) & 0x7F), (byte)((size >> 14) & 0x7F), (byte)((size >> 7) & 0x7F), (byte)(size & 0x7F) };
+			return Concat(Concat(header, iFrames), new byte[256]);
+		}
+
+		[Fact]
 		public void StringTablesFallBackToTheDefaultLanguage()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "App010Strings" + Guid.NewGuid().ToString("N"));

@@ -165,42 +165,42 @@ namespace App.Contacts2
                     byte[] data = ((Id3Frame)Frames["TT2"]).Data;
 
                     if (data != null)
-                        Title = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Title = DecodeText(data);
                 }
                 if (Frames.Contains("TP1"))
                 {
                     byte[] data = ((Id3Frame)Frames["TP1"]).Data;
 
                     if (data != null)
-                        Artist = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Artist = DecodeText(data);
                 }
                 if (Frames.Contains("TAL"))
                 {
                     byte[] data = ((Id3Frame)Frames["TAL"]).Data;
 
                     if (data != null)
-                        Album = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Album = DecodeText(data);
                 }
                 if (Frames.Contains("TYE"))
                 {
                     byte[] data = ((Id3Frame)Frames["TYE"]).Data;
 
                     if (data != null)
-                        Year = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Year = DecodeText(data);
                 }
                 if (Frames.Contains("TRK"))
                 {
                     byte[] data = ((Id3Frame)Frames["TRK"]).Data;
 
                     if (data != null)
-                        Track = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Track = DecodeText(data);
                 }
                 if (Frames.Contains("TCO"))
                 {
                     byte[] data = ((Id3Frame)Frames["TCO"]).Data;
 
                     if (data != null)
-                        Genre = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Genre = DecodeText(data);
                 }
                 if (Frames.Contains("COM"))
                 {
@@ -216,37 +216,37 @@ namespace App.Contacts2
                     byte[] data = ((Id3Frame)Frames["TIT2"]).Data;
                     
                     if (data != null)
-                        Title = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Title = DecodeText(data);
                 }
                 if (Frames.Contains("TPE1"))
                 {
                     byte[] data = ((Id3Frame)Frames["TPE1"]).Data;
                     if (data != null)
-                        Artist = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Artist = DecodeText(data);
                 }
                 if (Frames.Contains("TALB"))
                 {
                     byte[] data = ((Id3Frame)Frames["TALB"]).Data;
                     if (data != null)
-                        Album = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Album = DecodeText(data);
                 }
                 if (Frames.Contains("TYER"))
                 {
                     byte[] data = ((Id3Frame)Frames["TYER"]).Data;
                     if (data != null)
-                        Year = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Year = DecodeText(data);
                 }
                 if (Frames.Contains("TRCK"))
                 {
                     byte[] data = ((Id3Frame)Frames["TRCK"]).Data;
                     if (data != null)
-                        Track = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Track = DecodeText(data);
                 }
                 if (Frames.Contains("TCON"))
                 {
                     byte[] data = ((Id3Frame)Frames["TCON"]).Data;
                     if (data != null)
-                        Genre = System.Text.Encoding.Default.GetString(data, 1, data.Length - 1);
+                        Genre = DecodeText(data);
                 }
                 if (Frames.Contains("COMM"))
                 {
@@ -262,6 +262,33 @@ namespace App.Contacts2
             Track = track_arr[0];
             if (track_arr.Length > 1)
                TrackTotal = track_arr[1];
+        }
+
+        // Decodes a text frame body according to its leading encoding byte.
+        private static string DecodeText(byte[] data)
+        {
+            int start = 1;
+            bool trim = true;
+            Encoding enc;
+            if (data.Length > 0 && data[0] == 1)
+            {
+                enc = Encoding.Unicode;
+                if (data.Length >= 3 && data[1] == 0xFE && data[2] == 0xFF)
+                    enc = Encoding.BigEndianUnicode;
+                if (data.Length >= 3 && ((data[1] == 0xFE && data[2] == 0xFF) || (data[1] == 0xFF && data[2] == 0xFE)))
+                    start = 3;
+            }
+            else if (data.Length > 0 && data[0] == 2)
+                enc = Encoding.BigEndianUnicode;
+            else if (data.Length > 0 && data[0] == 3)
+                enc = Encoding.UTF8;
+            else
+            {
+                enc = Encoding.Default;
+                trim = false;
+            }
+            string text = enc.GetString(data, start, data.Length - start);
+            return trim ? text.TrimEnd('\0') : text;
         }
 
         /// <summary>
@@ -450,11 +477,16 @@ namespace App.Contacts2
                 arrFrameSize[3] = 0x0F & (sizeBytes[0] >> 3);
                 tmpFrameSize = (uint)((arrFrameSize[0]) | (arrFrameSize[1] << 8) |
                     (arrFrameSize[2] << 16) | (arrFrameSize[3] << 24));
+                if (version == 3)
+                    tmpFrameSize = ((ulong)sizeBytes[0] << 24) | ((ulong)sizeBytes[1] << 16) | ((ulong)sizeBytes[2] << 8) | (ulong)sizeBytes[3];
             }
             //The first 2 bytes in the Frame Head is consist of the Flags which show the attributes of this Frame
             frame.Size = tmpFrameSize;
-            // Version 2 frames have no flag bytes, and their data is never read here, so Data
-            // stays null.
+            // Version 2 frames have no flag bytes, so only their data is read.
+            if (version == 2 && frame.Size > 0)
+            {
+                frame.Data = br.ReadBytes((int)frame.Size);
+            }
             if (version > 2)
             {
                 if (version == 3)
@@ -485,10 +517,13 @@ namespace App.Contacts2
                     frame.IsUnsynchronised = arrbool_second[6];
                     frame.HasDataLengthIndicator = arrbool_second[7];
                 }
-                // A frame larger than 1024 bytes is given size 0 and its data is not read, so its
-                // body is left unconsumed and the next frame read starts inside it.
+                // A frame larger than 1024 bytes is skipped and given size 0, so its data is not
+                // read and the next frame read starts after it.
                 if (frame.Size > 1024)
+                {
+                    br.BaseStream.Seek((long)frame.Size, SeekOrigin.Current);
                     frame.Size = 0;
+                }
 
                 Trace.WriteLine(string.Format("id3v2Frame ReadFrame size ={0}", frame.Size));
 
