@@ -307,7 +307,11 @@ namespace App.Contacts2
 				#region Begin our transfer cycle
 			
 				// read the *whole* stream data into memory
-				dwTotalFileSize = fromLocalStream.Read(data, 0, (int) fromLocalStream.Length);
+				int iRead;
+				while (dwTotalFileSize < data.Length && (iRead = fromLocalStream.Read(data, dwTotalFileSize, data.Length - dwTotalFileSize)) > 0)
+					dwTotalFileSize += iRead;
+				if (dwTotalFileSize < data.Length)
+					Array.Resize(ref data, dwTotalFileSize);
 
 				// Update a possible progress listener
 				if (FileCopyOnProgress != null)
@@ -315,7 +319,7 @@ namespace App.Contacts2
 
 				#region Transmit using CERapi
 
-				// The full array is written, whatever count Read returned.
+				// Only the bytes actually read are written.
 				WriteFileData(hFile, data);
 			
 				#endregion
@@ -551,7 +555,7 @@ namespace App.Contacts2
 		    System.Text.UnicodeEncoding enc = new System.Text.UnicodeEncoding();
 
 		    // The path comes back as UTF-16, two bytes per character.
-		    byte[] devicePath = new byte[128];
+		    byte[] devicePath = new byte[128 * 2];
 
 		    int result;
 		    // Temp has its own native call. Every other value is passed to CeGetSpecialFolderPath
