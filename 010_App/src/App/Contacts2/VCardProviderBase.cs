@@ -232,8 +232,7 @@ namespace App.Contacts2
 
 		/// <summary>
 		/// Combines TYPE= tokens into flags, for example ";TYPE=HOME;CELL" gives 0x02|0x10 = 0x12.
-		/// The inner pattern captures ';' as well, so "HOME;CELL" becomes a single token and
-		/// matches no case.
+		/// The inner pattern splits the captured list at ';', so "HOME;CELL" gives two tokens.
 		/// </summary>
 		protected int GetTypeFlags(string iText)
 		{
@@ -241,7 +240,7 @@ namespace App.Contacts2
 			var mTotal = System.Text.RegularExpressions.Regex.Match(iText, @";TYPE=(?<type>[A-Z;]+)");
 			while (mTotal.Success)
 			{
-				var m = System.Text.RegularExpressions.Regex.Match(mTotal.Groups["type"].Value, @"(?<type>[A-Z;]+)");
+				var m = System.Text.RegularExpressions.Regex.Match(mTotal.Groups["type"].Value, @"(?<type>[A-Z]+)");
 				while (m.Success)
 				{
 					switch (m.Groups["type"].Value)
@@ -311,11 +310,11 @@ namespace App.Contacts2
 				switch (name)
 				{
 					case "N":
-						// With two indexes, the first limits FirstName and the second limits Name.
+						// With two indexes, the first limits Name and the second limits FirstName.
 						if (indexes != null && indexes.Length > 1)
 						{
-							caps.SetMaxLength(ContactCapabilities.ContactField.FirstName, indexes[0]);
-							caps.SetMaxLength(ContactCapabilities.ContactField.Name, indexes[1]);
+							caps.SetMaxLength(ContactCapabilities.ContactField.Name, indexes[0]);
+							caps.SetMaxLength(ContactCapabilities.ContactField.FirstName, indexes[1]);
 						}
 						else if (indexes != null)
 						{
