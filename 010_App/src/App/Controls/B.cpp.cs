@@ -338,6 +338,9 @@ namespace App.Controls
 
 			this.SetBitmap(result, 255);
 
+			iDest.Dispose();
+			result.Dispose();
+
 		}
 
 		public Point ClientTopLeft
@@ -392,6 +395,11 @@ namespace App.Controls
 			{
 				components.Dispose();
 			}
+			if (disposing && frameBackground != null)
+			{
+				frameBackground.Dispose();
+				frameBackground = null;
+			}
 			base.Dispose(disposing);
 		}
 
@@ -441,6 +449,8 @@ namespace App.Controls
 
 			g.Dispose();
 
+			if (frameBackground != null)
+				frameBackground.Dispose();
 			frameBackground = newImage;
 		}
 
