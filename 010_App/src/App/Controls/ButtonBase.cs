@@ -179,7 +179,11 @@ namespace App.Controls
         }
         protected override void OnPaintBackground(PaintEventArgs pevent)
         {
+            // DrawBackground draws at Bounds, in the host form's coordinates as OnPaint does, so
+            // the control's own Graphics is moved to match.
+            pevent.Graphics.TranslateTransform(-Left, -Top);
             DrawBackground(pevent.Graphics);
+            pevent.Graphics.TranslateTransform(Left, Top);
         }
 
         /// <summary>
