@@ -236,7 +236,7 @@ namespace App.Controls
             byte b = iBr.ReadByte();
             byte a = iBr.ReadByte();
 
-            return Color.FromArgb((int)r, (int)g, (int)b, (int)a);
+            return Color.FromArgb((int)a, (int)r, (int)g, (int)b);
         }
 
         protected static Color ReadColorInt(BinaryReader iBr)
