@@ -109,7 +109,7 @@ namespace App.Controls
 				// Changing the font recomputes capacity and overrides any explicit Capacity.
 				// itemSize is never smaller than one icon.
 				this.capacity = (int)Math.Floor(Bounds.Height / Font.Size);
-				this.itemSize.Height = Math.Max(Bounds.Height / capacity, imageList.ImageSize.Height);
+				this.itemSize.Height = Math.Max(Bounds.Height / Math.Max(capacity, 1), imageList.ImageSize.Height);
 				this.itemSize.Width = Bounds.Width - imageList.ImageSize.Width - 4;
 			}
 		}
