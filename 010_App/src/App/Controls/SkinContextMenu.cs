@@ -149,11 +149,12 @@ namespace App.Controls
 		{
 			if (this.menuData == null)
 			{
-				base.Show(null, iPos);
+				base.Show(iPos);
 				return;
 			}
 
 			this.closeCallback = iCloseEvent;
+			this.selectedIndex = -1;
 			this.popupForm = new SkinForm2(this.skinFile, this.menuData);
 
 			this.popupForm.ShowInTaskbar = false;
@@ -563,6 +564,7 @@ namespace App.Controls
 				// does not have it torn down straight away.
 				this.CloseMenusUntil(null); // Clear all menus
 				mi.PerformClick();
+				return;
 			}
 
 			if (this.parentMenu != null)
