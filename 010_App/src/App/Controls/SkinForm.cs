@@ -256,7 +256,9 @@ namespace App.Controls
 				{
 					// Type 4 marks a button node, the same test ApplyLayout uses when it creates
 					// controls.
-					this.FindControl(((ButtonNode)iChild).Name).LoadStateImages();
+					SkinnedControl lCtrl = this.FindControl(((ButtonNode)iChild).Name);
+					if (lCtrl != null)
+						lCtrl.LoadStateImages();
 				}
 			}
 		}
