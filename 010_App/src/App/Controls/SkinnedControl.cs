@@ -261,11 +261,12 @@ namespace App.Controls
             }
             else
             {
-                Graphics g = Graphics.FromHwnd(HostForm.Handle);
+                using (Graphics g = Graphics.FromHwnd(HostForm.Handle))
+                {
+                    g.DrawImage(HostForm.Image, Bounds, Bounds, GraphicsUnit.Pixel);
 
-                g.DrawImage(HostForm.Image, Bounds, Bounds, GraphicsUnit.Pixel);
-
-                PaintControl(g);
+                    PaintControl(g);
+                }
             }
         }
 
