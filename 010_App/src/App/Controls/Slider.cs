@@ -66,6 +66,7 @@ namespace App.Controls
 			int levelCount = Math.Max(images.Height, images.Width) / baseRes;
 			Orientation imagesOrientation = (images.Height > images.Width) ? Orientation.Vertical : Orientation.Horizontal;
 			thumbImages = new ImageList();
+			thumbImages.ImageSize = new Size(baseRes, baseRes);
 			for (int i = 0; i < levelCount; i++)
 			{
 				Rectangle imageRect;
