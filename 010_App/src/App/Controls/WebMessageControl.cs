@@ -65,7 +65,7 @@ namespace App.Controls
         /// Each "name: value;" pair gives a tag group such as "font-size" and a value group such as
         /// "12pt"; a leading '#' on colours is dropped by the pattern.
         /// </summary>
-        private string descriptorPattern = "\\s*((?<tag>\\w+(-\\w+)?)\\s*:\\s*#?(?<value>[0-9a-zA-Z%+.]+)\\s*;)+\\s*";
+        private string descriptorPattern = "\\s*((?<tag>\\w+(-\\w+)?)\\s*:\\s*#?(?<value>[0-9a-zA-Z%+.]+)\\s*;)\\s*";
         
         public WebMessageControl(SkinArchive iFile, ButtonNode iData, SkinForm iForm) : 
                 base(iFile, iData, iForm)
@@ -414,8 +414,8 @@ namespace App.Controls
             }
             
             /// <summary>
-            /// An empty or null collection leaves descriptors null, and Inherit or Clone would then
-            /// throw when called on this style.
+            /// An empty or null collection leaves descriptors empty, so the style keeps the default
+            /// font and colour.
             /// </summary>
             public CssStyle(global::System.Collections.Specialized.NameValueCollection descriptors)
             {
@@ -424,6 +424,10 @@ namespace App.Controls
                 {
                     this.descriptors = new global::System.Collections.Specialized.NameValueCollection(descriptors);
                     this.ApplyDescriptors();
+                }
+                else
+                {
+                    this.descriptors = new global::System.Collections.Specialized.NameValueCollection();
                 }
                 this.font = new global::System.Drawing.Font(this.fontFamily, ((float)(this.fontSize)), (this.weightStyle | this.variantStyle));
             }
