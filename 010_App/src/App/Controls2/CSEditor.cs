@@ -783,7 +783,7 @@ namespace App.Controls2
                 g.InterpolationMode = InterpolationMode.HighQualityBilinear; 
                 // When disabled, the grayscale background is drawn explicitly underneath the
                 // handle.
-                if(!Enabled) 
+                if(!Enabled && BackgroundImage != null) 
                     g.DrawImage(BackgroundImage,new Rectangle(0, 0, Width, Height),  
                         new Rectangle(0, 0, BackgroundImage.Width, BackgroundImage.Height),  
                         GraphicsUnit.Pixel); 
