@@ -152,12 +152,12 @@ namespace App.Controls2
         /// <param name="max">the maximum value</param>
         public void SetFirstOctetRange(int min, int max)
         {
-            // A minimum outside 0-255 falls back to 0. A maximum that is not above the minimum, or
-            // is above 255, falls back to 255. So (132, 132) gives 132-255, and (300, 10) gives
+            // A minimum outside 0-255 falls back to 0. A maximum that is below the minimum, or
+            // is above 255, falls back to 255. So (132, 132) gives 132 only, and (300, 10) gives
             // 0-10.
             if (min < 0 || min > 255)
                 min = 0;
-            if (max <= min || max > 255)
+            if (max < min || max > 255)
                 max = 255;
 
             range[0, 0] = min;
@@ -173,7 +173,7 @@ namespace App.Controls2
         {
             if (min < 0 || min > 255)
                 min = 0;
-            if (max <= min || max > 255)
+            if (max < min || max > 255)
                 max = 255;
 
             range[1, 0] = min;
@@ -189,7 +189,7 @@ namespace App.Controls2
         {
             if (min < 0 || min > 255)
                 min = 0;
-            if (max <= min || max > 255)
+            if (max < min || max > 255)
                 max = 255;
 
             range[2, 0] = min;
@@ -205,7 +205,7 @@ namespace App.Controls2
         {
             if (min < 0 || min > 255)
                 min = 0;
-            if (max <= min || max > 255)
+            if (max < min || max > 255)
                 max = 255;
 
             range[3, 0] = min;
