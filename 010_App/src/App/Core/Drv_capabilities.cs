@@ -130,15 +130,14 @@ namespace App.Core
                 settings.XmlResolver = new CapabilityResolver();
                 settings.ValidationEventHandler += new System.Xml.Schema.ValidationEventHandler(helper.OnValidationError);
                 XmlReader reader = XmlReader.Create(xmlData, settings);
-                // The reader has not read anything at this point, so hasError is still false.
-                // Validation errors found during doc.Load are only logged and set the flag; they
-                // do not stop the load.
+                // Validation errors found during doc.Load are logged and set the flag, which is
+                // checked once the load is done.
+                doc.Load( reader );
+
                 if (helper.hasError)
                 {
                     throw new CapabilitiesException();
                 }
-
-                doc.Load( reader );
             }
             catch (Exception ex)
             {
@@ -353,9 +352,8 @@ namespace App.Core
                             contactCaps.SetMaxLength(ContactField.IM, imaddress.Length.Last);
                         }
 
-                        // For IM the sum of occurrence maxima goes to the minimum count, not the
-                        // maximum, so the maximum count stays unchanged.
-                        contactCaps.SetMinCount(ContactField.IM, contactCaps.GetMinCount(ContactField.IM) + imaddress.Occurrence.Last);
+                        // For IM the sum of occurrence maxima goes to the maximum count.
+                        contactCaps.SetMaxCount(ContactField.IM, contactCaps.GetMaxCount(ContactField.IM) + imaddress.Occurrence.Last);
                     }
 
                     contactCaps.SetExtTypes(ContactField.IM, messTypes.Count > 0 ? messTypes.ToArray() : null);
@@ -513,7 +511,7 @@ namespace App.Core
             {
                 string s = "Capabilities validation " + vargs.Severity + "\t Ligne : " + vargs.Exception.LineNumber + " Position : " + vargs.Exception.LinePosition + "\r\n" + vargs.Message + "\r\n";
                 Log.LogError(s);
-                // Only records the error; nothing in LoadDocument checks the flag after loading.
+                // Only records the error; LoadDocument checks the flag after loading.
                 hasError = true;
             }
 
