@@ -54,7 +54,7 @@ namespace App.Core
         /// </returns>
         public bool Open(bool bWaitForInit)
         {
-            return OpenWithTimeout(bWaitForInit, 0);
+            return OpenWithTimeout(bWaitForInit, Timeout.Infinite);
         }
 
         /// <summary>
@@ -89,10 +89,10 @@ namespace App.Core
             	// released.
             	oEvent.SafeWaitHandle = new SafeWaitHandle(stCERapiNtfy.ConnectionHandle, true);
 
-                // The timeout is in milliseconds, so 30 seconds becomes 30000. Open passes 0, so
-                // the wait succeeds only if the connection is already signalled. Keep
+                // The timeout is in milliseconds, so 30 seconds becomes 30000. Open passes
+                // Timeout.Infinite, so the wait has no time limit. Keep
                 // nTimeoutSeconds at or below 2147483, or the product no longer fits an int.
-                if (!oEvent.WaitOne(nTimeoutSeconds * 1000, true))
+                if (!oEvent.WaitOne(nTimeoutSeconds == Timeout.Infinite ? Timeout.Infinite : nTimeoutSeconds * 1000, true))
                 {
                     // The open flag is still false at this point, so Close makes no native call
                     // and the method returns false.
