@@ -134,6 +134,31 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Sms_ADraftWithoutRecipientsIsEncodedAndStored()
+		{
+			AutoClickHazardousDevice.SmsApiBase sms = driver.SmsApi;
+			// A draft has no recipient yet; its packets are written to the SIM as the engine
+			// stores a message.
+			App.Core.SmsMessage draft = new App.Core.SmsMessage();
+			draft.Text = "Draft without a recipient";
+			System.Collections.ArrayList pdus = draft.GetSubmitPdus(sms.HasHeaderSupport);
+			Assert.Single(pdus);
+			int id;
+			sms.SimMemory.SendStoredPdu(channel, (byte[])pdus[0], MessageStatus.Unsent, out id);
+			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			ISmsPdu stored = null;
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				if (pdu.Id == id)
+				{
+					stored = pdu;
+				}
+			}
+			Assert.Equal("Draft without a recipient", new PduDecoder(stored.Content, false, false).Text);
+			sms.SimMemory.WritePdu(channel, stored);
+		}
+
+		[Fact]
 		public void Calls_DialHangUpAndForwarding()
 		{
 			ITelephony dial = driver.DialApi;

@@ -585,7 +585,7 @@ namespace App.Core
                 // Requires acknowledgation
                 pdu.SetStatusReportRequest((i == 0) ? iReqAck : false);
                 // Recipient, then SMSC
-                if (!string.IsNullOrEmpty(iRecipient))
+                if (iRecipient != null)
                     pdu.SetDestination(iRecipient);
 
                 if (iMsg.Smsc != null && iMsg.Smsc.Length > 0)
@@ -680,10 +680,11 @@ namespace App.Core
             ArrayList oPdus = new ArrayList();
             string[] recipients = Recipients;
             bool reqAck = RequireAck;
-            // With no recipients the loop below adds nothing, so an empty list comes back.
+            // With no recipients one set of packets is encoded with an empty destination.
             if (recipients.Length < 1)
             {
                 reqAck = false;
+                EncodeSubmitPdus(this, reqAck, "", iHasHeaderSupport, oPdus);
             }
             for (int i = 0; i < recipients.Length; i++)
             {
