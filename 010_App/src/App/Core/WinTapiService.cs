@@ -96,7 +96,7 @@ namespace App.Core {
 					{
 						m_HashLines.Add(lineName, newone);
 					}
-					else
+					else if(TapiManager2.Logger != null)
 					{
 						TapiManager2.Logger.ErrorFormat("Line N° {0}: (PermanentLineID={1} ,Line Name={2}) already exist!", new Object[] {newone.DeviceId, newone.PermanentLineId, newone.LineName});
 					}
