@@ -396,6 +396,8 @@ namespace App.Device
                         {
                             return true;
                         }
+                        FreeSyncMLSession();
+                        session.SessionID = -1;
                     }
                     catch
                     {
