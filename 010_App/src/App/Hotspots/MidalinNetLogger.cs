@@ -40,7 +40,7 @@ namespace App.Hotspots
         /// QueryServiceConfig can be passed straight in.
         /// </summary>
         [DllImport("advapi32.dll", EntryPoint = "ChangeServiceConfig", CharSet = CharSet.Auto, SetLastError = true)]
-        public static extern bool ChangeServiceConfig(IntPtr hService, UInt32 dwServiceType, UInt32 dwStartType, UInt32 dwErrorControl, string pBinaryPathName, string pLoadOrderGroup, UInt32 pdwTagId, string pDependencies, string pServiceStartName, string pPassword, string pDisplayName);
+        public static extern bool ChangeServiceConfig(IntPtr hService, UInt32 dwServiceType, UInt32 dwStartType, UInt32 dwErrorControl, string pBinaryPathName, string pLoadOrderGroup, IntPtr pdwTagId, string pDependencies, string pServiceStartName, string pPassword, string pDisplayName);
 
         [DllImport("advapi32.dll", EntryPoint = "StartService", CharSet = CharSet.Auto, SetLastError = true)]
         public static extern bool StartService(IntPtr hService, UInt32 dwNumServiceArgs, string[] lpServiceArgVectors);
@@ -332,7 +332,7 @@ namespace CiscoVpn
                     config.ErrorControlValue,
                     config.BinaryPath,
                     config.LoadOrderGroup,
-                    config.TagId,
+                    IntPtr.Zero,
                     config.Dependencies,
                     config.StartAccountName,
                     null,
@@ -556,22 +556,22 @@ namespace CiscoVpn
             [MarshalAs(UnmanagedType.U4)]
             public UInt32 ErrorControlValue;
 
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPTStr)]
             public string BinaryPath;
 
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPTStr)]
             public string LoadOrderGroup;
 
             [MarshalAs(UnmanagedType.U4)]
             public UInt32 TagId;
 
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPTStr)]
             public string Dependencies;
 
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPTStr)]
             public string StartAccountName;
 
-            [MarshalAs(UnmanagedType.LPStr)]
+            [MarshalAs(UnmanagedType.LPTStr)]
             public string DisplayName;
         };
 
