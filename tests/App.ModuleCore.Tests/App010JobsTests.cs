@@ -97,6 +97,24 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Phonebook_ReadIndexByIndexWithTheDefaultMemoryReplyPattern()
+		{
+			// A phone that reads its phone book one index at a time; the AT+CPBS? reply pattern is
+			// the default one, which gives no used count.
+			driver.IniFile.Read(new StringReader("CPBR_MULTIPLE=FALSE\n"));
+			try
+			{
+				IPhonebook book = driver.ContactApi.GetMemory("SM");
+				book.LoadContacts(channel);
+				Assert.Contains("Alice Martin=+33612345678", Names(book));
+			}
+			finally
+			{
+				driver.IniFile.Read(new StringReader("CPBR_MULTIPLE=TRUE\n"));
+			}
+		}
+
+		[Fact]
 		public void Sms_ListDecodeSendStoreAndDelete()
 		{
 			AutoClickHazardousDevice.SmsApiBase sms = driver.SmsApi;

@@ -416,15 +416,16 @@ namespace App.Hotspots
               Regex rsub = new Regex(x);
               Match msub = rsub.Match(subreply);
               int used = 0;
-              if (msub.Success)
+              bool haveUsed = msub.Success && msub.Groups["used"].Success;
+              if (haveUsed)
               {
                 used = int.Parse(msub.Groups["used"].Value); //this is a guess
-                int.Parse(msub.Groups["total"].Value); //this is a guess
+                if (msub.Groups["total"].Success) int.Parse(msub.Groups["total"].Value); //this is a guess
               }
               api.CurChannel.CheckOk();
-              // Without a match the loop probes every index. With a match it stops early when the
+              // Without a used count the loop probes every index. With one it stops early when the
               // loaded count reaches the used count.
-              for (int atIndex = minIndex; (atIndex <= maxIndex) && (!msub.Success || contacts.Count < used); atIndex++)
+              for (int atIndex = minIndex; (atIndex <= maxIndex) && (!haveUsed || contacts.Count < used); atIndex++)
               {
                 string thisat = at.Replace("{minindex}", atIndex.ToString());
                 thisat = thisat.Replace(",{maxindex}", "");
