@@ -96,7 +96,7 @@ namespace App.Modem {
 
             // The named group "result" is what TryParseError reads. A custom pattern without that
             // group makes every match count as error 999.
-            errorPattern = iniFile.MainSection.GetStringOrDefault("ERROR_PATTERN", @"^ERROR$|^\+CME ERROR: (?<result>-?\d+)$");
+            errorPattern = iniFile.MainSection.GetStringOrDefault("ERROR_PATTERN", @"^ERROR$|^\+CM[ES] ERROR: (?<result>-?\d+)$");
 
             unsolicitedRaw = new Hashtable();
             // Raw keys are compared against the whole reply line, so they must match it exactly.
