@@ -898,7 +898,7 @@ namespace App.Modem
         private int m_MinimumDuration;
         private int m_MaximumDuration;
         private int m_CurrentVolume;
-        private int m_DurationMultiplier;
+        private int m_DurationMultiplier = 1;
         private int m_CurrentPosition;
         private Size m_VideoSize;
         private Size m_OriginalVideoSize;
