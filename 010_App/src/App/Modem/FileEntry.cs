@@ -37,9 +37,10 @@ namespace App.Modem
  public override void Refresh()
  {
  ushort mode;
- // Refresh resets the attributes to None, so a ReadOnly flag set earlier is dropped.
+ // Refresh takes the read-only flag from the mode the device reports: bit 0x8000 of the
+ // device attribute word, as RemoteFolder.RefreshAttributes reads it.
  base.IsValid = DeviceSession.GetFileDetails(directoryName, fileName, out mode, out length, out creationTime);
- attributes = FileFlags.None;
+ attributes = ((mode & 0x8000) == 0x8000) ? FileFlags.ReadOnly : FileFlags.None;
  }
 
  public override string ToString()
