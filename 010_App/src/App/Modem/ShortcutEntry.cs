@@ -37,10 +37,10 @@ namespace App.Modem
 
         public override int GetHashCode()
         {
-            // A null path, link or name throws here, while Equals tolerates nulls.
-            return path.GetHashCode() ^ 
-                link.GetHashCode() ^ 
-                name.GetHashCode();
+            // A null path, link or name contributes zero, matching how Equals tolerates nulls.
+            return (path == null ? 0 : path.GetHashCode()) ^ 
+                (link == null ? 0 : link.GetHashCode()) ^ 
+                (name == null ? 0 : name.GetHashCode());
         }
 
         public String Path
