@@ -41,11 +41,11 @@ namespace App.Modem
 
 		public void LoadCapabilityFlags(string iPrefix)
 		{
-			// The presence test uses the unprefixed key while the value comes from the prefixed
-			// key; if the unprefixed key is absent, the existing categories are kept.
-			if (Config.GetRawString("CATEGORIES") != null)
+			// The presence test uses the same prefixed key as the value; if that key is absent,
+			// the existing categories are kept.
+			if (Config.GetRawString(iPrefix + "CATEGORIES") != null)
 				Capabilities.Categories = Config.GetStringArray(iPrefix + "CATEGORIES");
-			if (Config.GetRawString("CLASSES") != null)
+			if (Config.GetRawString(iPrefix + "CLASSES") != null)
 				Capabilities.Classes = Config.GetStringArray(iPrefix + "CLASSES");
 			// Each flag falls back to its current value, so a missing key leaves the default from
 			// SyncCapabilities untouched.
