@@ -519,7 +519,7 @@ namespace App.Ndis
             lock (syncRoot)
             {
                 stats = new ConnectionStatistics2();
-                if (this.Adapter != null)
+                if (this.Adapter != null && startStatistics != null)
                 {
                     try
                     {
