@@ -43,7 +43,7 @@ namespace App.Ndis
 				try
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(ConnectionProfileBook));
-                    fileStream = new FileStream(completeFilePath, FileMode.Open);
+                    fileStream = new FileStream(completeFilePath, FileMode.Open, FileAccess.Read, FileShare.Read);
 					XmlTextReader textReader = new XmlTextReader(fileStream);
 					// DTD processing is prohibited and no resolver is set, so the book file cannot
 					// pull in external entities while it is deserialized.
@@ -127,6 +127,12 @@ namespace App.Ndis
 				if (book != null) {
 					return book;
 				} else {
+					// A file that cannot be opened right now is not treated as corrupt.
+					try {
+						using (new FileStream(completeFilePath, FileMode.Open, FileAccess.Read, FileShare.Read)) { }
+					} catch {
+						throw new Quasato.Connection.IOException();
+					}
 					// Delete the corrupt file.
 					try {
                         File.Delete(completeFilePath);
