@@ -345,11 +345,15 @@ namespace App.Ndis
 
 
             //  Dispose the VPN handler
+            WaitForConnectionTerminated();
             vpnHandler.Dispose();
 
 
             //  Log
-            logger.Warning("VPN component is un-initializing.");
+            if (logger != null)
+            {
+                logger.Warning("VPN component is un-initializing.");
+            }
 
 
             //  Set flags
