@@ -241,9 +241,9 @@ namespace App.Obex
         {
             get
             {
-                // This is an exact comparison, not a bit test. A file whose attributes are 32 is
-                // neither IsFile nor IsDirectory.
-                if (m_dwFileAttributes == FileAttributeNormal)
+                // Any item without the directory bit counts as a file, so a file whose attributes
+                // are 32 is IsFile.
+                if ((m_dwFileAttributes & FileAttributeDirectory) == 0)
                     return true;
                 return false;
             }
