@@ -492,20 +492,21 @@ namespace App.Obex2 {
 				if (Directory.Exists(e.FullPath)) {
 					lock (SubFolders) {
 						FolderEntry fp = null;
-						// Takes the name relative to the parent. When this folder is the drive
-						// root, Parent is null and this line throws.
-						String newname = e.FullPath.Substring(this.Parent.FullPath.Length + 1);
-						if (this.Parent.SubFolders.TryGetValue(newname, out fp)) {
-							Parent.SubFolders.Remove(newname);
-							FolderEntry np = new FolderEntry(this.Parent, newname, UseWatcher);
-							this.Parent.SubFolders.Add(np.Name, np);
+						// Takes the name relative to the parent when the event is for this folder
+						// itself, otherwise relative to this folder.
+						FolderEntry owner = (e.FullPath == this.FullPath) ? this.Parent : this;
+						String newname = e.FullPath.Substring(owner.FullPath.Length + 1);
+						if (owner.SubFolders.TryGetValue(newname, out fp)) {
+							owner.SubFolders.Remove(newname);
+							FolderEntry np = new FolderEntry(owner, newname, UseWatcher);
+							owner.SubFolders.Add(np.Name, np);
 							np.Refresh(null, true);
-							this.Parent.OnSubFolderUpdated(fp, np);
+							owner.OnSubFolderUpdated(fp, np);
 						} else {
-							FolderEntry np = new FolderEntry(this.Parent, newname, UseWatcher);
-							this.Parent.SubFolders.Add(np.Name, np);
+							FolderEntry np = new FolderEntry(owner, newname, UseWatcher);
+							owner.SubFolders.Add(np.Name, np);
 							np.Refresh(null, true);
-							this.OnSubFolderUpdated(null, np);
+							owner.OnSubFolderUpdated(null, np);
 						}
 					}
 				} else {
@@ -614,9 +615,10 @@ namespace App.Obex2 {
 				if (iChannel.Aborting) throw new GsmOtherException();
 				// The name is changed before the move, so if the move fails this entry keeps the
 				// new name while the disk keeps the old one.
+				string oldPath = this.FullPath;
 				FolderName = iNewName;
 				try {
-					System.IO.Directory.Move(this.FullPath, Parent.FullPath + Path.DirectorySeparatorChar + iNewName);
+					System.IO.Directory.Move(oldPath, Parent.FullPath + Path.DirectorySeparatorChar + iNewName);
 				} catch (Exception e) {
 					throw new GsmErrorException(FileErrorCode.EIO, e.Message);
 				}
@@ -794,6 +796,16 @@ namespace App.Obex2 {
 						if (iChannel != null)
 						{
 						    iChannel.ReportProgress(-1, -1);
+						}
+						if (FullPath == "")
+						{
+							foreach (FolderEntry old in SubFolders.Values)
+							{
+								if (old.mWatcher != null)
+								{
+									old.mWatcher.Dispose();
+								}
+							}
 						}
 						FileEntries.Clear();
 						SubFolders.Clear();
