@@ -33,6 +33,9 @@ namespace App.Obex2
 
         private static global::App.Obex.ILogger logger = null;
 
+        private static int instanceCount = 0;
+        // number of initialized instances sharing the logger
+
         private global::App.Device.AudioMixer mixer = null;
         // media mixer - we use the mixer.Volume property for current player volume
 
@@ -61,8 +64,8 @@ namespace App.Obex2
             {
                 if (null == logger)
                 {
-                    // The logger is static and shared by all instances; Release on any instance
-                    // clears it.
+                    // The logger is static and shared by all instances; Release clears it when
+                    // the last initialized instance is released.
                     logger = global::App.Contacts2.Log.GetLogger(LoggerCategory);
                 }
 
@@ -86,6 +89,7 @@ namespace App.Obex2
 
             if (initialized)
             {
+                instanceCount++;
 
                 timer = new System.Windows.Forms.Timer();
                 timer.Enabled = false;
@@ -145,10 +149,11 @@ namespace App.Obex2
                 
                 initialized = false;
 
-                if (null != logger)
+                instanceCount--;
+                if (null != logger && instanceCount <= 0)
                 {
-                    // Later Logger.Warning calls, such as those in OnTimerTick, fail until another
-                    // Initialize creates the logger again.
+                    // Only the last initialized instance clears the shared logger; another
+                    // Initialize creates it again.
                     logger = null;
                 }
 
