@@ -134,6 +134,12 @@ namespace App.PhoneEngine.Tests
 				x => { x.StartDate = start; x.EndDate = start.AddMinutes(90); },
 				x => { Assert.Equal(start, x.StartDate); Assert.Equal(start.AddMinutes(90), x.EndDate); },
 				"Dentist");
+
+			// A title holding the letters of the phone's final OK is read as an event all the same.
+			WrittenReadBackAndDeleted(events, "TOKYO trip",
+				x => { x.StartDate = start; x.EndDate = start.AddMinutes(90); },
+				x => Assert.Equal(start, x.StartDate),
+				"Dentist");
 		}
 
 		private static StoredMessage FindMms(IMailboxNode iFolder, string iSubject)

@@ -206,9 +206,9 @@ namespace App.Phonebook
 					}
 
 					Match m = reg.Match(rs);
-					// Reply lines are consumed until one matches MDBR_OK_REP. Lines that fail the
-					// record pattern are skipped, and an error line throws.
-					while (rs != null && !Regex.Match(rs, Config.GetStringOrDefault("MDBR_OK_REP", @"OK")).Success)
+					// Reply lines are consumed until a line that is not a record matches MDBR_OK_REP.
+					// Lines that fail the record pattern are skipped, and an error line throws.
+					while (rs != null && (m.Success || !Regex.Match(rs, Config.GetStringOrDefault("MDBR_OK_REP", @"OK")).Success))
 					{
 						if (m.Success)
 						{
@@ -489,8 +489,8 @@ namespace App.Phonebook
 						iZero = 40;
 
 					// Encodes the weekday in steps of 8, starting at Monday = 0, plus the week of
-					// the month counted as Day/7. For example, Wednesday the 15th gives 16+2 = 18.
-					repeatOnDay = (iZero < 0)?0:iZero+(myStart.Day/7);
+					// the month counted as (Day-1)/7. For example, Wednesday the 15th gives 16+2 = 18.
+					repeatOnDay = (iZero < 0)?0:iZero+((myStart.Day-1)/7);
 				}
 
 				startDate = myStart.ToString("MM-dd-yyyy");
