@@ -454,7 +454,7 @@ namespace App.Phonebook
         line=line.Replace("{numtype4}",(faxNumber.IndexOf("+")==-1)?"129":"145");
         string reply;
         reply=channel.SendCommand(line,timeout);
-        match=Regex.Match(reply,config.GetStringOrDefault("SPBW_REP",""));
+        match=Regex.Match(reply,config.GetStringOrDefault("SPBW_REP","OK"));
         if (match.Success)
         {
           // When SPBW_REP matches something other than a bare OK, the trailing OK still has to be
