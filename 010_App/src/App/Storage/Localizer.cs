@@ -22,6 +22,8 @@ namespace App.Storage
 		protected string fallbackLocale = "";
 		protected string locale = "";
 		protected string bestMatchLocale = "";
+		private string rawLocale = "";
+		private string rawFallbackLocale = "";
 
 		protected IResourceProvider resolver;
 		/// <summary>
@@ -33,18 +35,19 @@ namespace App.Storage
 		public Localizer( IResourceProvider iResolver, string iFallbackLocale )
 		{
 			fallbackLocale = iFallbackLocale.Replace( "-", "" ).ToLower();
+			rawFallbackLocale = iFallbackLocale;
 			this.SetResolver( iResolver );
 		}
 
 		public void SetResolver( IResourceProvider iResolver )
 		{
 			resolver = iResolver;
-			this.SetLocale( locale, fallbackLocale );
+			this.SetLocale( rawLocale, rawFallbackLocale );
 		}
 
 		public void SetLocale( string iLocale )
 		{
-			this.SetLocale( iLocale, fallbackLocale );
+			this.SetLocale( iLocale, rawFallbackLocale );
 		}
 
 		/// <summary>
@@ -55,6 +58,8 @@ namespace App.Storage
 		{
 			locale = iLocale.Replace( "-", "" ).ToLower();
 			fallbackLocale = iFallbackLocale.Replace( "-", "" ).ToLower();
+			rawLocale = iLocale;
+			rawFallbackLocale = iFallbackLocale;
 
 			int index = 0;
 
