@@ -153,6 +153,8 @@ namespace App.SyncAt
 				// running scan early.
 				while (mIsEnabled)
 				{
+					try
+					{
 					lock (mDevices)
 					{
 						pauseCpt = mnPauseCpt;
@@ -270,11 +272,17 @@ namespace App.SyncAt
 						}
 					}
 					Thread.Sleep(cSLEEP_TIME);
+					}
+					catch (Exception passEx)
+					{
+						mLogger.ErrorFormat("Error during MS discovery pass : {0} - {1}", passEx.Message, passEx.StackTrace);
+						Thread.Sleep(cSLEEP_TIME);
+					}
 				}
 			}
 			catch (Exception ex)
 			{
-				// Any exception ends the thread for good; scanning does not restart.
+				// An exception outside a scan pass ends the thread for good; scanning does not restart.
 				mLogger.DebugFormat("Unexpected error occurs in MS discovery : {0} - {1}", ex.Message, ex.StackTrace);
 			}
 		}
@@ -480,9 +488,10 @@ namespace App.SyncAt
 									IntPtr.Zero, 0, pointerStruct, (uint)nSize, ref dwBytesRead, IntPtr.Zero))
 			{
 				NativeMethods.StorageDeviceNumber stDeviceNumber = (NativeMethods.StorageDeviceNumber)Marshal.PtrToStructure(pointerStruct, typeof(NativeMethods.StorageDeviceNumber));
-				// The partition number goes in the high bits and the device number in the low 8
-				// bits. For example, partition 1 on device 2 gives 258.
-				nDeviceNumber = (uint)((stDeviceNumber.PartitionNumber << 8) + stDeviceNumber.DeviceNumber);
+				// The device type goes in the high bits and the device number in the low 8 bits; the
+				// partition is left out, so a volume matches the disk it lives on. For example, disk 2
+				// (type 7) gives 1794.
+				nDeviceNumber = (uint)((stDeviceNumber.DeviceType << 8) + stDeviceNumber.DeviceNumber);
 			}
 			NativeMethods.CloseHandle(hDevice);
 			Marshal.FreeHGlobal(pointerStruct);
