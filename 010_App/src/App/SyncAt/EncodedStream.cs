@@ -62,7 +62,7 @@ namespace App.SyncAt
             byte[] ba2 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(iText + "(c) Quasato " + "2005-2010"));
 
             if (DriveSwitching.EncodingBase.BinHex.GetString(ba1) != DriveSwitching.EncodingBase.BinHex.GetString(ba2))
-                return m.Groups["guid"].Value == "quasato";
+                return false;
 
             m = Regex.Match(iText, "<!-- id (?<id>\\d+) -->");
             if (!m.Success)
