@@ -68,10 +68,9 @@ namespace App.SyncAt
     {
       foreach(ExtensionEntry r in ExtensionTable.Values)
       {
-        // The stored extension is compared with plain string equality, so a lower-cased argument
-        // matches only entries written in lower case in the ini. A null ext throws here, and so
-        // does any call before LoadExtensions has run.
-        if (r.Extension == ext.ToLower())
+        // The stored extension is compared without regard to case, as the table keys are. A null
+        // ext throws here, and so does any call before LoadExtensions has run.
+        if (string.Equals(r.Extension, ext.ToLower(), StringComparison.InvariantCultureIgnoreCase))
             return r.Index;
       }
       return -1;
