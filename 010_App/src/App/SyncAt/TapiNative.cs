@@ -50,7 +50,7 @@ namespace App.SyncAt
 		protected internal static extern TapiBase.TapiError lineGetDevCapsW(IntPtr hLineApp, uint dwDeviceID, uint dwAPIVersion, uint dwExtVersion, IntPtr lpLineDevCaps);
 
 		[DllImport("Tapi32.dll", EntryPoint = "lineGetDevConfig", CharSet = CharSet.Auto, SetLastError = true)]
-		protected internal static extern TapiBase.TapiError lineGetDevConfig(uint dwDeviceID, ref LineDeviceConfig DeviceConfig, string DeviceClass);
+		protected internal static extern TapiBase.TapiError lineGetDevConfig(uint dwDeviceID, [In, Out] LineDeviceConfig DeviceConfig, string DeviceClass);
 
 		[DllImport("Tapi32.dll", EntryPoint = "lineGetID", CharSet = CharSet.Auto, SetLastError = true)]
 		protected internal static extern TapiBase.TapiError lineGetID(IntPtr hLine, uint dwAddressID, IntPtr hCall, uint dwSelect, IntPtr deviceId, string DeviceClass);
