@@ -689,7 +689,7 @@ namespace App.VCardMessaging
                 }
                 else
                 {
-                    throw new RapiException2("GetMessageStatus return status error: 0x" + resStatus.ToString("X2") + " : " + resStatus.ToString() + ".");
+                    throw new RapiException2("GetMessageStatus return status error: 0x" + ((int)resStatus).ToString("X2") + " : " + resStatus.ToString() + ".");
                 }
             }
         }
