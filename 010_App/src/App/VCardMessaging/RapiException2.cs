@@ -109,9 +109,9 @@ namespace App.VCardMessaging {
         case 84:
           return "Generic error related to handset location ctact storage access.";
         default:
-          // Any code without a message throws instead of returning generic text, so constructing a
-          // RapiException2 with such a code fails with ArgumentOutOfRangeException.
-          throw new ArgumentOutOfRangeException();
+          // Any code without a message gets generic text that carries the code, so constructing a
+          // RapiException2 with such a code still keeps it.
+          return "Unknown RAPI error: " + err + ".";
       }
     }
   }
