@@ -65,6 +65,8 @@ namespace App.VCardMessaging {
                 string.IsNullOrEmpty(model) ||
                 string.IsNullOrEmpty(serialNumber) ||
                 string.IsNullOrEmpty(simNumber)) {
+                if (rapi == null)
+                  rapi = new RapiContactStore(device);
                 rapi.ReadDeviceInfo(
                   out manufacturer,
                   out model,
@@ -270,7 +272,7 @@ namespace App.VCardMessaging {
             throw new global::App.Connectivity.SimPinException();
           }
           try {
-            RapiSimApi.SetPinCode(iChannel, null);
+            RapiSimApi.SetPinCode(iChannel, SecurityCode);
           } catch (Exception) {
             // Any failure setting the PIN is reported as a PIN error and clears the stored code so
             // a wrong code is not reused.
