@@ -82,6 +82,7 @@ namespace App.VCardMessaging
                     tlvstream.Add(new Tlv(17, msEncodingUnicode.GetBytes(Address)));
                 }
 
+                if (iMms.CCs != null)
                 foreach (string Address in iMms.CCs)
                 {
                     tlvstream.Add(new Tlv(18, msEncodingUnicode.GetBytes(Address)));
@@ -97,6 +98,7 @@ namespace App.VCardMessaging
 
                 sm.RaiseProgress("SendMms", 100, 40);
 
+                if (iMms.Enclosures != null)
                 foreach (MmsEnclosure Enclosure in iMms.Enclosures)
                 {
                     // Each enclosure is copied as a file into the device temp folder, and only its
@@ -307,7 +309,7 @@ namespace App.VCardMessaging
                     streamMms.Write(TOsBytes, 0, TOsBytes.Length);
 
                     // Cc
-                    byte[] CCsBytes = enc.GetBytes(String.Join(",", iMms.CCs));
+                    byte[] CCsBytes = enc.GetBytes((iMms.CCs == null) ? "" : String.Join(",", iMms.CCs));
                     int CCsLength = CCsBytes.Length;
                     streamMms.Write(new byte[] { (byte)((CCsLength >> 8) & 0xff), (byte)((CCsLength >> 0) & 0xff) }, 0, 2);
                     streamMms.Write(CCsBytes, 0, CCsBytes.Length);
