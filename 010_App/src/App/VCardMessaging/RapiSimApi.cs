@@ -175,8 +175,12 @@ namespace App.VCardMessaging
             byte[] outBuffer;
 
             RapiContactStore rapi = ((iChannel as RapiChannel).ceRapi as RapiContactStore);
-            // The reply buffer is ignored, so a wrong PIN is not reported to the caller.
+            // The reply buffer is ignored; the SIM state is queried afterwards to detect a wrong PIN.
             rapi.VerifyPinCode(inBuffer, out outBuffer);                        
+            if (IsSimLocked(iChannel))
+            {
+                throw new RapiException2("RapiPinApi::SetPinCode fail!\nPIN was not accepted!");
+            }
         }
 
         #endregion
