@@ -193,7 +193,7 @@ namespace App.VCardMessaging {
 			try {
 				byte[] vCard;
 				this.Api.ReadCard(this.AsciiEncoder.GetBytes(this.RepositoryId), sCardId, out vCard);
-				// A null reply throws here; the catch below logs it and an empty card is returned.
+				// A null reply throws here; the catch below logs it and passes the error on.
 				MemoryStream oStream=new MemoryStream(vCard, 0, vCard.Length);
 				bool parsed = r.Read(oStream);
 				if(!parsed) {
@@ -202,6 +202,7 @@ namespace App.VCardMessaging {
 			} catch(Exception ex) {
 				string szMsg=string.Format("RapiVCardApi::DoReadCard raise ERROR: {0}", ex.ToString());
 				Log.LogError(szMsg);
+				throw;
 			}
 			return r;
 		}
