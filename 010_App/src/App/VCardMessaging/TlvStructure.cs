@@ -107,9 +107,8 @@ namespace App.VCardMessaging
 		{
 			bool tRet = true;
 			
-			// Reads the length bytes even when the array is shorter than 3, so a 1 or 2 byte array
-			// throws instead of returning false.
-			tRet &= (byteArray.Length >= 3);
+			// An array shorter than 3 bytes has no complete header and is rejected.
+			if (byteArray.Length < 3) return false;
 			int length = ((byteArray[1] & 0xFF) << 8) + (byteArray[2] & 0xFF);
 			tRet &= (byteArray.Length == (3 + length));
 			
@@ -199,9 +198,8 @@ namespace App.VCardMessaging
         /// <returns>Enumerator instance.</returns>
 		public IEnumerator GetEnumerator()
 		{
-			// The enumerator shares the buffer's stream and its position, so two enumerators or a
-			// concurrent Add interfere with each other.
-			return new TlvEnumerator(buffer);
+			// The enumerator reads its own copy of the buffer's contents from the start.
+			return new TlvEnumerator(new MemoryStream(ToArray()));
 		}
 		#endregion
 
@@ -262,7 +260,7 @@ namespace App.VCardMessaging
             /// </summary>
 			public void Reset()
 			{
-                // Resets the shared stream, which also moves the position used by TlvBuffer.
+                // Rewinds the enumerator's stream to its start.
                 this.stream.Position = 0;
 			}
 
