@@ -125,10 +125,34 @@ namespace AutoClickHazardousDevice
 			}
 			
 			byte[] bInput=Encoding.UTF8.GetBytes(iValue);
-			iBw.Write((byte) (bInput.Length+2));
+			int tLength=bInput.Length+2;
+			if(tLength<=30)
+			{
+				iBw.Write((byte) tLength);
+			}
+			else
+			{
+				iBw.Write((byte) 31);
+				WriteUintvar(iBw,(uint) tLength);
+			}
 			iBw.Write((byte) 128);
 			iBw.Write(bInput);
 			iBw.Write((byte) 0);
+		}
+
+		private static void WriteUintvar(BinaryWriter iBw, uint iValue)
+		{
+			byte[] tBuf=new byte[5];
+			int tPos=4;
+			tBuf[tPos]=(byte)(iValue&0x7F);
+			iValue>>=7;
+			while(iValue!=0)
+			{
+				tPos--;
+				tBuf[tPos]=(byte)((iValue&0x7F)|0x80);
+				iValue>>=7;
+			}
+			iBw.Write(tBuf,tPos,5-tPos);
 		}
 
 		protected void WriteByteHeader(BinaryWriter iBw, HeaderField iField, byte iValue)
