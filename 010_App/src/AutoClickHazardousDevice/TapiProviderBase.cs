@@ -15,7 +15,7 @@ namespace AutoClickHazardousDevice
 		/// bits; for example 0x00010003 is 1.3 and 0x00020002 is 2.2.
 		/// </summary>
 		public const uint ApiVersion13 = 0x00010003;
-		public const uint ApiVersion20 = 0x00020002;
+		public const uint ApiVersion20 = 0x00020000;
 		public const uint MinApiVersion = 0x00010001;
 		public const uint DefaultApiVersion = 0x00010001;
 
