@@ -53,7 +53,7 @@ namespace CellBroadcast
                 if (CryptUnprotectData(ref m_sgIn, null, ref m_sgEntropy, IntPtr.Zero, ref sPrompt, 0, ref m_sgOut) == true)
                 {
                     // The last character is a \0 we need to pass it later
-                    m_sgOut.DataSize--;
+                    m_sgOut.DataSize -= 2;
 
                     // An empty stored password leaves only the terminator, so the result is null
                     // rather than an empty string.
