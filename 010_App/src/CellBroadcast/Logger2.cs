@@ -127,9 +127,9 @@ namespace CellBroadcast
             {
                 nType = 1;      // REG_SZ
             }
-            // The value is sent as text, and nLength counts characters.
+            // The value is sent as text, and nLength counts bytes including the terminator.
             sbData.Append(value);
-            nLength = sbData.Length;
+            nLength = (sbData.Length + 1) * 2;
             hResult = RapiNativeMethods.CeRegSetValueEx(m_hKey, name, IntPtr.Zero, nType, sbData, nLength);
             // Only negative HRESULTs throw here; a positive Win32 error code passes without an
             // exception.
