@@ -263,7 +263,7 @@ namespace CellBroadcast
 		{
 			TypeMapping o = new TypeMapping();
 			o.MediaType = iType;
-			this.typeMappings.Add(iType, o);
+			this.typeMappings[iType] = o;
 			string tFormat = config.GetStringOrDefault("SGMFMT_" + iType, "");
 
 			Match i = Regex.Match(tFormat, @"^(?<id>\d+):(?<ext>[\w\d]+)(?<others>.*)");
