@@ -239,6 +239,8 @@ namespace CellBroadcast
 					idleThread.Abort();
 				}
 				
+				playing = false;
+				
 				if (null != videoHost) {
 					videoHost.Visible = false;
 				}
@@ -273,7 +275,7 @@ namespace CellBroadcast
 				} else {
 					// A thread that was never started, such as the one made by Initialize, is not
 					// alive, so it is skipped and replaced.
-					if (idleThread.IsAlive) {
+					if (null != idleThread && idleThread.IsAlive) {
 						idleThread.Abort();
 					}
 					
@@ -281,7 +283,7 @@ namespace CellBroadcast
 					
 					// Waits up to 10 × 500 ms, about 5 seconds, for the aborted thread to end
 					// before starting a new one.
-					while (idleThread.IsAlive && (10 > attempts)) {
+					while (null != idleThread && idleThread.IsAlive && (10 > attempts)) {
 						++attempts;
 						System.Threading.Thread.Sleep(500);
 					}
