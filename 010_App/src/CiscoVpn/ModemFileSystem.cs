@@ -1094,7 +1094,7 @@ namespace CiscoVpn
 							return null;
 						System.Array.Copy(recvbuff,0,tmpbuff,current_datalen,recvbuff.Length);
 						
-						if(recvbuff.Length >= headerSize)
+						if(current_datalen + recvbuff.Length >= headerSize)
 						{
 							if(readheader)
 							{
