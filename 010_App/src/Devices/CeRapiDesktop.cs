@@ -249,9 +249,9 @@ namespace Devices {
 			}
 			// Fields are mapped by position in the native block, so the order of the fields here
 			// must match the native layout.
-			versionInfo.MajorVersion = nativeStruct.FourthWord;
-			versionInfo.MinorVersion = nativeStruct.SecondWord;
-			versionInfo.BuildNumber = nativeStruct.ThirdWord;
+			versionInfo.MajorVersion = nativeStruct.SecondWord;
+			versionInfo.MinorVersion = nativeStruct.ThirdWord;
+			versionInfo.BuildNumber = nativeStruct.FourthWord;
 			versionInfo.PlatformId = (PlatformId)nativeStruct.CharCount;
 			return true;
 		}
