@@ -279,10 +279,10 @@ namespace Devices
 				// Time Zone
 				DateTime utc = timestamp.ToUniversalTime();
 				// The zone is the offset from UTC in quarter hours, written with the same digit
-				// swap. A negative offset makes Convert.ToByte throw.
+				// swap. A negative offset is written as its magnitude with the sign bit 0x08 set.
 				TimeSpan ts = (timestamp - utc);
 				int tz = Convert.ToInt32(ts.TotalMinutes) / 15;
-				bw.Write(ToBcd(tz));
+				bw.Write((byte)(ToBcd(Math.Abs(tz)) | (tz < 0 ? 0x08 : 0x00)));
 			}
 
 			//TP-UD
