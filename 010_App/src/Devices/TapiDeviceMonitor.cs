@@ -129,8 +129,10 @@ namespace Devices
                 StopDetection();
                 if(tapiQuitter != null)
                     tapiQuitter.Close();
+                tapiQuitter = null;
                 if(tapiTimer != null)
                     tapiTimer.Close();
+                tapiTimer = null;
                 if (tapiWindow != null)
                 {
                     this.tapiWindow.Dispose();
@@ -245,14 +247,13 @@ namespace Devices
                     if(lpBuf != null)
                     {
                         // For example "com3" becomes "COM3" and then "3", which parses to 3. Text
-                        // left over after removing "COM" makes Convert.ToUInt32 throw, and the
-                        // detection loop logs and swallows that exception.
+                        // left over after removing "COM" does not parse and yields port 0.
                         tmp = lpBuf.ToUpper(CultureInfo.InvariantCulture);
                         tmp = tmp.Replace("COM", "");
                     }
-                    // Convert.ToUInt32 returns 0 for a null string, so a missing port name yields
-                    // port 0.
-                    comPortNumber = System.Convert.ToUInt32(tmp, (System.IFormatProvider)CultureInfo.InvariantCulture.NumberFormat);
+                    // A null string does not parse, so a missing port name yields port 0.
+                    if (!UInt32.TryParse(tmp, NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out comPortNumber))
+                        comPortNumber = 0;
                 }
                 if(TapiManager2.Logger != null) TapiManager2.Logger.Info ( "TAPI Port Number for: " + line.LineName + " (COM" + comPortNumber +")");
             }
