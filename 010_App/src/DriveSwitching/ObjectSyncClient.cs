@@ -232,6 +232,7 @@ namespace DriveSwitching
                                 ret = true;
                         }
                         results = null;
+                        _LastListTime = DateTime.Now;
                     }
                     else if (i_Ret == -1)
                     {
@@ -261,9 +262,8 @@ namespace DriveSwitching
                 i_ProgressHnd = null;
             }
 
-            // These timestamps are also set after a failed run. ListIds compares against
-            // _LastListTime, and WaitForNextSync against _LastSyncTime.
-            _LastListTime = DateTime.Now;
+            // The sync time is also set after a failed run. ListIds compares against
+            // _LastListTime, which only a successful run sets, and WaitForNextSync against _LastSyncTime.
             MarkSyncTime();
             return ret;
         }
@@ -324,13 +324,13 @@ namespace DriveSwitching
                         Elm = oDs.First;
                         while (Elm != null)
                         {
-                            // Every returned element is cached, including those of other types
-                            // that get pushed back. A duplicate Guid in the listing would make Add
+                            // Only elements of our type are cached; those of other types get
+                            // pushed back. A duplicate Guid in the listing would make Add
                             // throw.
-                            _ElementsCache.Add(Elm.Guid, Elm.Data);
                             // Only items of our type are reported as IDs.
                             if (_Driver.HasElementOfType(OurType, Elm))
                             {
+                                _ElementsCache.Add(Elm.Guid, Elm.Data);
                                 oIds.Add(Elm.Guid);
                             }
                             else
@@ -461,8 +461,7 @@ namespace DriveSwitching
                         {
                             // A numeric Luid is used directly as an index into iOperations. If
                             // parsing or indexing fails, the Luid is searched for by string match.
-                            // If neither finds a match, Op stays null and the Guid assignment
-                            // below throws.
+                            // If neither finds a match, the element is skipped.
                             opId = Int32.Parse(Elm.Luid);
                             Op = iOperations[opId];
                         }
@@ -477,6 +476,12 @@ namespace DriveSwitching
                                     break;
                                 }
                             }
+                        }
+
+                        if (Op == null)
+                        {
+                            Elm = oDs.Next;
+                            continue;
                         }
 
                         Op.Guid = Elm.Guid;
@@ -511,12 +516,12 @@ namespace DriveSwitching
                     _Driver.Log.Debug("[OBJ] Perform operations FAILED");
                     _Driver.SetAlea(_Location, null);
 
-                    // After a failed run, each operation that already carries an error, other than
-                    // the added or success codes, has that error replaced with a not-executed
+                    // After a failed run, each operation that carries no error yet, other than
+                    // those with the added or success codes, is given a not-executed
                     // error (-1) or an abort error (-2).
                     foreach (SyncOperation Op in iOperations)
                     {
-                        if (Op.OperationError != null &&
+                        if (Op.OperationError == null &&
                             Op.Error != SyncErrorType.SYNC_QUEUE_ADDED &&
                             Op.Error != SyncErrorType.SYNC_QUEUE_SUCCESS)
                         {
