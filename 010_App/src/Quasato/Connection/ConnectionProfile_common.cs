@@ -55,8 +55,8 @@ namespace Quasato.Connection
             if (p1.Merit < p2.Merit) return 1;
             if (p1.Merit > p2.Merit) return -1;
             // On equal merit a ConnectionProfileGsm goes after the other profile; when both are
-            // GSM this returns 1 and the second check is never reached.
-            if (p1 is ConnectionProfileGsm) return 1;
+            // GSM they compare as equal.
+            if (p1 is ConnectionProfileGsm) return (p2 is ConnectionProfileGsm) ? 0 : 1;
             if (p2 is ConnectionProfileGsm) return -1;
             return toReturn;
         }
