@@ -149,14 +149,14 @@ namespace Quasato.Connection
             {
                 foreach (ConnectionProfileIdx indexProvidedProfile in this.indexProvidedProfiles)
                 {
-                    // With an empty country filter the country check is skipped, and the same
-                    // holds for the operator filter below. With both filters empty, every index
-                    // entry is added once per listed operator.
+                    // With an empty country filter the country check is skipped. The operator
+                    // check below is skipped only when both filters are empty. With both filters
+                    // empty, every index entry is added once per listed operator.
                     if (choicedProfile.CountryNetworkCode.CompareTo(indexProvidedProfile.CountryNetworkCode) == 0
                         || this.CountryNetworkFilter.Length == 0)
                     {
                         if (choicedProfile.OperatorNetworkCode.CompareTo(indexProvidedProfile.OperatorNetworkCode) == 0
-                            || this.OperatorNetworkFilter.Length == 0)
+                            || (this.OperatorNetworkFilter.Length == 0 && this.CountryNetworkFilter.Length == 0))
                         {
                             choiceProfiles.Add(indexProvidedProfile);
                         }
