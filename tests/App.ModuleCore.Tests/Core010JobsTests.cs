@@ -126,6 +126,30 @@ namespace App.ModuleCore.Tests
 				Assert.Equal(ConnectionTypes.WirelessLan, closed[closed.Length - 1].Type);
 			}
 		}
+
+		[Fact]
+		public void StatisticsOfAProfileNamedWithASemicolonAreReadBackAtTheNextStart()
+		{
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				IList<AccessPointInformation> accessPoints = manager.GetAccessPoints("wlan0");
+				ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoints[1]);
+				profile.Name = "City;Hotspot";
+				DeviceInfo adapter = DeviceInfo.GetOrAdd("wlan0", "Wireless LAN adapter", accessPoints[1].NetworkInterface.SerialNumber);
+				Assert.True(manager.AssignDevice(profile, adapter));
+				Assert.True(manager.CanUseDevice(profile, adapter));
+				WaitFor(() => manager.GetStatistics(profile) != null, "no statistics while connected");
+				Assert.True(manager.CanConnect(profile));
+				WaitFor(() => manager.StatisticsManager.GetStatistics().Length > 0, "no statistics were closed");
+			}
+
+			// The next start loads the book with its statistics log.
+			using (ConnectionManager manager = NewConnectionManager(true))
+			{
+				ConnectionStatistics[] closed = manager.StatisticsManager.GetStatistics();
+				Assert.Equal("City;Hotspot", closed[closed.Length - 1].Name);
+			}
+		}
 			[Fact]
 		public void OperatorsOfACountryLeadToTheirShippedProfiles()
 		{

@@ -378,7 +378,15 @@ namespace Quasato.Connection
                 if (stat != null)
 				{
 					_ConnectionsStatistics.Remove(profile.Name);
-					AppendStatistics(stat);
+					try
+					{
+						AppendStatistics(stat);
+					}
+					catch (IOException ex)
+					{
+						// The record is still kept in memory; the caller's disconnection goes on.
+						Log.LogError("{0} {1}", new object[] { ex.Message, ex.StackTrace });
+					}
 					_StatisticsRecords.Add(stat);
 				}
 			}
@@ -410,6 +418,15 @@ namespace Quasato.Connection
 						ConnectionStatistics statistics = new ConnectionStatistics() ;
 
 						values = str.Split(';') ;
+						// The ten numeric fields are the last ones; the fields before them are the
+						// name, which may itself contain ';'.
+						if (values.Length > 11)
+						{
+							string[] joined = new string[11];
+							joined[0] = string.Join(";", values, 0, values.Length - 10);
+							Array.Copy(values, values.Length - 10, joined, 1, 10);
+							values = joined;
+						}
 						if (values.Length >= 1) { statistics.Name = values[0] ; }
 						// The date is parsed with the invariant culture, matching the
 						// invariant-culture string written by AppendStatistics; a parse failure
@@ -453,8 +470,8 @@ namespace Quasato.Connection
 				if (File.Exists(completeFilePath))
 				{
 					// The log is rebuilt by deleting it and appending every remaining record. If
-					// an append fails, records are lost, because AppendStatistics swallows
-					// IOException.
+					// an append fails, the IOException from AppendStatistics is passed on to the
+					// caller.
 					File.Delete(completeFilePath);
 				}
 
@@ -495,8 +512,8 @@ namespace Quasato.Connection
 				StreamWriter sw = new StreamWriter(completeFilePath,true) ;
                 try
 				{
-                    // The fields are joined with ';'. A name containing ';' shifts the fields that
-                    // LoadStatistics reads back.
+                    // The fields are joined with ';'. A name containing ';' spans several fields,
+                    // which LoadStatistics joins back.
                     string line = string.Format(CultureInfo.CurrentCulture,
                         "{0};{1};{2};{3};{4};{5};{6};{7};{8};{9};{10}",
                         statisticsToSave.Name,
@@ -522,6 +539,7 @@ namespace Quasato.Connection
 			}
 			catch(IOException)
 			{
+				throw;
 			}
 		}
 
