@@ -57,8 +57,7 @@ namespace Quasato.Connection
 		/// <returns>An instance of <see cref="ConnectionProfileWirelessLan" /> that is a copy of this instance.</returns>
 		protected override ConnectionProfile CopyTo(ConnectionProfile newProfile)
 		{
-			// Type and WpaPskPassPhraseFormat are not copied, so a clone keeps their default
-			// values.
+			// Type and WpaPskPassPhraseFormat are copied along with the other members.
 			base.CopyTo (newProfile);
 			((ConnectionProfileWirelessLan)newProfile).Device = Device;
 			((ConnectionProfileWirelessLan)newProfile).Ssid = Ssid;
@@ -66,6 +65,8 @@ namespace Quasato.Connection
 			((ConnectionProfileWirelessLan)newProfile).Infra = Infra;
 			((ConnectionProfileWirelessLan)newProfile).Hidden = Hidden;
 			((ConnectionProfileWirelessLan)newProfile).Dhcp = Dhcp;
+			((ConnectionProfileWirelessLan)newProfile).Type = Type;
+			((ConnectionProfileWirelessLan)newProfile).WpaPskPassPhraseFormat = WpaPskPassPhraseFormat;
 			((ConnectionProfileWirelessLan)newProfile).SecurityType = SecurityType;
 			((ConnectionProfileWirelessLan)newProfile).HiddenPassword = HiddenPassword;
 			((ConnectionProfileWirelessLan)newProfile).WepKeyLength = WepKeyLength;
