@@ -504,10 +504,9 @@ namespace Quasato.SmartConnect
                                 throw new Exception(error);
                             }
 
-                            // The buffer is sized to the strategy count. A strategy can match more
-                            // than one pool row, by BSSID or by name, and then more entries than
-                            // that are written.
-                            SmartConnectDataSet.StrategyRow2[] strategyRows1 = new SmartConnectDataSet.StrategyRow2[strategyRows.Length];
+                            // The buffer is sized to every strategy and pool row pair, since a
+                            // strategy can match more than one pool row, by BSSID or by name.
+                            SmartConnectDataSet.StrategyRow2[] strategyRows1 = new SmartConnectDataSet.StrategyRow2[strategyRows.Length * profilesPoolsRows.Length];
 
                             int index = 0;
 
