@@ -282,7 +282,7 @@ namespace Quasato.SmartConnect
 			} else {
 				try {
 					// Get the internal reference on the row to modify.
-					((SmartConnectDataSet.WirelessProfilesPriorityRow2) this.dataSet.WirelessProfilesPriority.Rows [profileToModify.ProfileId]).Priority = profileToModify.Priority;
+					((SmartConnectDataSet.WirelessProfilesPriorityRow2) this.dataSet.WirelessProfilesPriority.Select (string.Format ("WirelessProfileTypeId = '{0}'", profileToModify.ProfileId)) [0]).Priority = profileToModify.Priority;
 
 					dataSet.AcceptChanges ();
 
@@ -782,6 +782,7 @@ namespace Quasato.SmartConnect
 						if (sourceRows == null || sourceRows.Length == 0) {
 							if (logger != null)
 								logger.Debug("AddProfileToPools (n): No record avalable.");
+							dataSet.ProfilesPools.RejectChanges();
 							return 0;
 						}
 
@@ -908,6 +909,7 @@ namespace Quasato.SmartConnect
 						if (sourceRows == null || sourceRows.Length == 0) {
 							if (logger != null)
 								logger.Debug("AddProfileToPools (p): No record avalable.");
+							dataSet.ProfilesPools.RejectChanges();
 							return 0;
 						}
 
