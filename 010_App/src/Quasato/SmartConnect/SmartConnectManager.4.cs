@@ -411,12 +411,11 @@ namespace Quasato.SmartConnect {
             // Add entry in pool for empty pools
             if (pools != null) {
                 foreach (ControlFile PI in pools) {
-                    // Pool 0 is the Internet pool. A profile excluded from Internet use skips this
-                    // branch and falls to the ordered insert in the else part, which is the same
-                    // path as any other pool.
-                    if (PI.PoolId == 0 && !IsExcludedFromInternet(Row)) {
+                    // Pool 0 is the Internet pool. A profile excluded from Internet use is not
+                    // added to it.
+                    if (PI.PoolId == 0) {
                         /// Add new entries
-                        if (profileType == ProfileType.Wireless && (
+                        if (IsExcludedFromInternet(Row) || profileType == ProfileType.Wireless && (
                             IsExcludedWirelessProfileTypesPriority(Row.WirelessProfileTypeId) ||
                             wiFiProfileTypeId == HotspotType.HotspotInTheAir)) {
                             /// Exclude (everyone should be able to use a Wi-Fi hotspot).
