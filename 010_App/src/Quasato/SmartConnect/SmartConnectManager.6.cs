@@ -36,7 +36,7 @@ namespace Quasato.SmartConnect
 				{
 					if (logger != null)
 						logger.Debug("ProcessWirelessConnection: device not found.");
-					OnConnectionManagerEvent(this, new Quasato.Connection.ConnectionManagerEventArgs(Quasato.Connection.ConnectionState.Failed, "", "ER_WIRELESS_DEVICE_NOT_FOUND", currentProfile.GetType()));
+					OnConnectionManagerEvent(this, new Quasato.Connection.ConnectionManagerEventArgs(Quasato.Connection.ConnectionState.Failed, "", "ER_WIRELESS_DEVICE_NOT_FOUND", currentProfile != null ? currentProfile.GetType() : typeof(ConnectionProfileWirelessLan)));
 					return;
 				}
 				
