@@ -298,6 +298,10 @@ namespace App.ModuleCore.Tests
 					player.Resume();
 					player.Stop();
 					Assert.Equal(SmilControl.PlayState.Stopped, player.Status);
+
+					// A presentation that begins with an XML declaration loads too.
+					File.WriteAllText(Path.Combine(folder, "declared.smil"), "<?xml version=\"1.0\"?>" + File.ReadAllText(Path.Combine(folder, "show.smil")));
+					Assert.True(player.Load(new FileSource(Path.Combine(folder, "declared.smil"))));
 				}
 			}
 		}

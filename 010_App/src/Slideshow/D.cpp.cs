@@ -642,7 +642,7 @@ namespace Slideshow
 				XmlDocument doc = new XmlDocument();
 				doc.Load(xtr);
 				xtr.Close();
-				result = ParseSmil(doc.FirstChild);
+				result = ParseSmil(doc.DocumentElement);
 			}
 			catch (SystemException )
 			{
