@@ -69,14 +69,22 @@ namespace SmartConnect
                 // EnsureSessionAlive, which throws while the flag is off.
                 mSessionOn = true;
 
-                if (!InitSession())
-                    throw new InvalidOperationException("Unable to init the sesion!");
+                try
+                {
+                    if (!InitSession())
+                        throw new InvalidOperationException("Unable to init the sesion!");
 
-                string model;
-                // The model string is discarded here; the read only proves that the device answers
-                // framed commands.
-                if (!ReadDeviceModel(out model))
-                    throw new InvalidOperationException("Unable to read Device Informations!");
+                    string model;
+                    // The model string is discarded here; the read only proves that the device answers
+                    // framed commands.
+                    if (!ReadDeviceModel(out model))
+                        throw new InvalidOperationException("Unable to read Device Informations!");
+                }
+                catch
+                {
+                    mSessionOn = false;
+                    throw;
+                }
             }
         }
 
@@ -311,7 +319,7 @@ namespace SmartConnect
             return lRetVal.IsStatusOK;
         }
         /// <summary>
-        /// Reads in parts until the collected bytes equal the size the phone announced in its first
+        /// Reads in parts until the collected bytes reach the size the phone announced in its first
         /// reply.
         /// </summary>
         public static bool ReadFile(string dirName, string fileName, out byte[] bytes)
@@ -342,9 +350,9 @@ namespace SmartConnect
             lFullDataSize = (int)lCmdPartResp.FullDataSize;
             lDataCurPos = lDataRead.Count;
 
-            // Exact equality: the loop stops only when the byte count matches the announced size
-            // exactly.
-            while (lDataRead.Count != lCmdPartResp.FullDataSize)
+            // The loop stops once the byte count reaches the announced size, or when a reply
+            // brings no content.
+            while (lDataRead.Count < lCmdPartResp.FullDataSize)
             {
                 NotifyFileProgress(lFileID, FileOperation.Read,
                     lFullDataSize, lDataCurPos);
@@ -361,6 +369,7 @@ namespace SmartConnect
                     "The received reply don't match the expected one!");
 
                 lDataRead.AddRange(lCmdPartResp.DataFileContent);
+                if (lDataRead.Count == lDataCurPos) break;
                 lDataCurPos = lDataRead.Count;
             }
 
@@ -648,7 +657,7 @@ namespace SmartConnect
                 lDataCurPos = lDataRead.Count;
 
                 // Uses "less than", so a reply that overshoots the announced size still ends the
-                // loop.
+                // loop, as does a reply that brings no content.
                 while (lDataRead.Count < lCmdPartResp.FullDataSize)
                 {
                     NotifyFileProgress(lFileID, FileOperation.Read,
@@ -666,6 +675,7 @@ namespace SmartConnect
                         "The received reply don't match the expected one!");
 
                     lDataRead.AddRange(lCmdPartResp.DataFileContent);
+                    if (lDataRead.Count == lDataCurPos) break;
                     lDataCurPos = lDataRead.Count;
                 }
 
