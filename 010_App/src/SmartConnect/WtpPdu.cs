@@ -142,6 +142,10 @@ namespace SmartConnect
 					
 					byte[]	tData=new byte[(continueFlag)?(tpi.Length+3):3];
 					WriteHeader(tData);
+					if(tveTokFlag)
+					{
+						tData[0]|=4;
+					}
 					if(continueFlag)
 					{
 						System.Array.Copy(tpi,0,tData,3,tpi.Length);
