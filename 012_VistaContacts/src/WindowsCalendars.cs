@@ -1076,10 +1076,10 @@ namespace VistaContacts
                                  // The reminder due time is computed as start plus the trigger
                                  // minutes. Because a "before" trigger is usually a negative
                                  // duration, a trigger of -15 minutes on a 10:00 start gives
-                                 // 09:45. Note that this value is stored with ToFileTimeUtc while
-                                 // StartDate uses local ToFileTime.
+                                 // 09:45. Like StartDate, this value is stored with local
+                                 // ToFileTime.
                                  DateTime dueDate = evt.DTStart.Value.AddMinutes(calendarItem.ReminderMinutesBeforeStart);
-                                 calendarItem.FlagDueBy = dueDate.ToFileTimeUtc();
+                                 calendarItem.FlagDueBy = dueDate.ToFileTime();
                              }
                          }
                      }
