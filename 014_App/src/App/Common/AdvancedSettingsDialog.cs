@@ -145,8 +145,8 @@ using App.Localization;
             
 
             /// <summary>
-            /// The button enabling follows the same inverted Up and Down rule as the SmartConnect
-            /// list.
+            /// Up is enabled unless the first row is selected, and Down unless the last row is
+            /// selected.
             /// </summary>
             private void DBaseWizardAdvancedPanel_SelectedIndexChanged(object sender, EventArgs e)
             {
@@ -155,21 +155,21 @@ using App.Localization;
                     int index = _listProfiles.SelectedIndices[0];
                     if (index > 0)
                     {
-                        _btnDown.Enabled = true;
+                        _btnUp.Enabled = true;
                         if (index < _listProfiles.Items.Count - 1)
                         {
-                            _btnUp.Enabled = true;
+                            _btnDown.Enabled = true;
                             
                         }
                         else
                         {
-                            _btnUp.Enabled = false;
+                            _btnDown.Enabled = false;
                         }
                     }
                     else
                     {
-                        _btnDown.Enabled = false;
-                        _btnUp.Enabled = true;
+                        _btnUp.Enabled = false;
+                        _btnDown.Enabled = index < _listProfiles.Items.Count - 1;
                     }
                 }
             }
