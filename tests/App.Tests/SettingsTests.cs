@@ -218,6 +218,35 @@ namespace App.Tests
 			Assert.Null(Manager.GetProfile("Office Wi-Fi"));
 		}
 
+		/// <summary>
+		/// A key typed in the network name of a new Wi-Fi connection: the wizard's page has no
+		/// parent page to retitle.
+		/// </summary>
+		[Fact]
+		public void ConnectionWizard_AKeyTypedInTheNetworkName_RaisesNoError()
+		{
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.SettingsNetworkConnectionManager);
+			ConnectionNetworkPage page = FindType<ConnectionNetworkPage>(form);
+			Exception typed = null;
+			Timer answer = TestProgram.Answer<ConnectionsEditorForm>(delegate(ConnectionsEditorForm wizard)
+			{
+				TestProgram.Find<RadioButton>(wizard, "radioButtonManual").Checked = true;
+				try
+				{
+					typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(TestProgram.Find<TextBox>(wizard, "textBoxSsid"), new object[] { new KeyPressEventArgs('O') });
+				}
+				catch (TargetInvocationException e)
+				{
+					typed = e.InnerException;
+				}
+				TestProgram.Find<Button>(wizard, "buttonCancel").PerformClick();
+			});
+			TestProgram.Find<Button>(page, "buttonNewConnection").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			Assert.Null(typed);
+		}
+
 		[Fact]
 		public void QualityOfService_OfAFastConnection_IsKeptInTheProfileAndShownAgain()
 		{

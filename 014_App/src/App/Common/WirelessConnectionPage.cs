@@ -683,9 +683,11 @@ namespace App.Common
 			if (modeWizard)
 			{
 				SetCreateMode(true);
-				// parentAccessor is used without a null check, so in wizard mode this page needs
-				// to be built with a parent.
-				parentAccessor.SetText(Localizer2.GetString("LB_CREATE"));
+				// The title is only set when the page was built with a parent.
+				if (parentAccessor != null)
+				{
+					parentAccessor.SetText(Localizer2.GetString("LB_CREATE"));
+				}
 			}
 		}
 
