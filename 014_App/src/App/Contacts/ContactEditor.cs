@@ -1272,8 +1272,9 @@ namespace App.Contacts
 					labelWidth = pickerLeft;
 				label.Width = labelWidth;
 				picker.Location = new Point(labelWidth, 0);
-				picker.Width = pickerWidth;
-				Width = labelWidth + pickerWidth;
+				int width = pickerWidth > 0 ? pickerWidth : owner.EditWidth;
+				picker.Width = width;
+				Width = labelWidth + width;
 				Height = picker.Height;
 				label.Height = Height;
 			}
@@ -1681,14 +1682,14 @@ namespace App.Contacts
 				{
 					bool changed = false;
 					string text = EditCtrl.Text;
-					// The same rule as in TextField applies here: after a Remove the next
-					// character shifts into index i and is skipped. A run of two rejected
-					// characters leaves the second one in place.
+					// After a Remove the next character shifts into index i, so i is stepped
+					// back and that character is tested as well.
 					for (int i = 0; i < text.Length; i++)
 					{
 						if (filter.IndexOf(text[i]) == -1)
 						{
 							text = text.Remove(i, 1);
+							i--;
 							changed = true;
 						}
 					}
