@@ -203,13 +203,13 @@ namespace App.Contacts
 		}
 
 		/// <summary>
-		/// Saving happens only when the mode is not 1 and canSave is set; every other path closes
+		/// Saving happens only when the mode is at most 1 (new or edit) and canSave is set; every other path closes
 		/// with Cancel. canSave is cleared afterwards, so a second click cannot save twice.
 		/// </summary>
 		private void OnOkClick(object sender, EventArgs e)
 		{
 			this.cancelled = false;
-			if (this.editMode != 1 && this.canSave)
+			if (this.editMode <= 1 && this.canSave)
 			{
 				if (!this.IsValid())
 				{
