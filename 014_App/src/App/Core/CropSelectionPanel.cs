@@ -189,7 +189,8 @@ namespace App.Core
 
                 // Draws straight to the window so the drag is seen at once, without waiting for a
                 // paint message.
-                RenderImage(Graphics.FromHwnd(this.Handle), false);
+                using (Graphics dragGraphics = Graphics.FromHwnd(this.Handle))
+                    RenderImage(dragGraphics, false);
             }
             else
             {
