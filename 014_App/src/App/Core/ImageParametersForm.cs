@@ -29,6 +29,7 @@ namespace App.Core {
             ControlLocalizer.Localize(Localizer2.Localizer, this);            
             // Localized texts may end with a colon; the group caption drops it.
             groupBox1.Text = groupBox1.Text.Replace(":", "");
+            buttonOk.Enabled = textBoxFileName.Text.Length > 0;
         }
 
         private void OnFormShown(object sender, EventArgs e) {
@@ -36,7 +37,7 @@ namespace App.Core {
         }
 
         private void OnFileNameChanged(object sender, EventArgs e) {
-            // OK starts enabled and is updated only on text changes, including changes made
+            // OK is set when the form loads and updated on text changes, including changes made
             // through the FileName setter.
             buttonOk.Enabled = textBoxFileName.Text.Length > 0;
         }
