@@ -94,7 +94,7 @@ namespace App.Core
 
             BackgroundImage = null;
 
-            if (this.imgHand != null)
+            if (this.imgHand != null && ClientSize.Width > 0 && ClientSize.Height > 0)
             {
                 BackgroundImage = new Bitmap(ClientSize.Width, ClientSize.Height);
 
