@@ -102,6 +102,7 @@ namespace App.Core
                 
                 FitImageToMaximum();
                 SyncSelectionToPicture();
+                bZoomed = false;
                 FitZoom();
                 retcode = true;
             }
