@@ -96,7 +96,7 @@ namespace App.Dialogs
 			public static readonly IntPtr NullHandle = IntPtr.Zero;
 
 			/// <summary>
-			/// The field order and the fixed string sizes, 256 and 14, must match the native record
+			/// The field order and the fixed string sizes, 260 and 14, must match the native record
 			/// exactly, or the file names come back corrupted.
 			/// </summary>
 			[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, CharSet = System.Runtime.InteropServices.CharSet.Unicode)]
@@ -124,7 +124,7 @@ namespace App.Dialogs
 
 				public int Reserved1;
 
-				[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 256)]
+				[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 260)]
 				public string FileName;
 
 				[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.ByValTStr, SizeConst = 14)]
