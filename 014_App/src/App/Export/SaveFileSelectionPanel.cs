@@ -79,7 +79,9 @@ namespace App.Export
             _rdSelected.Enabled = SelectedEnabled;
             // Checking one radio button unchecks the other, and each change runs the
             // CheckedChanged handler, which rewrites m_Selection from _rdAll.
-            _rdSelected.Checked = (SelectedEnabled && Selection == ExportSelection.Selected);
+            ExportSelection selection = Selection;
+            _rdSelected.Checked = (SelectedEnabled && selection == ExportSelection.Selected);
+            m_Selection = selection;
             if (!SelectedEnabled)
             {
                 // Without this reset, Selection would still report Selected while that option is
