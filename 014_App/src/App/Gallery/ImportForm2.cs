@@ -270,6 +270,13 @@ namespace App.Gallery
 			Cursor = Cursors.Default;
 
 			// Blocks the calling thread until _delegateRefresh has run on the form's thread.
+			if (_delegateRefresh == null)
+				return;
+			if (!InvokeRequired)
+			{
+				_delegateRefresh.DynamicInvoke();
+				return;
+			}
 			IAsyncResult asyncres = BeginInvoke(_delegateRefresh);
 			asyncres.AsyncWaitHandle.WaitOne(); // wait for thread
 			EndInvoke(asyncres); // end thread
