@@ -890,7 +890,7 @@ namespace App.Logging
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread, yet it updates controls directly, as OnProgress also does.
+        /// Runs on a thread-pool thread; control updates here and in OnProgress are passed to the UI thread.
         /// </summary>
         private void RunBackup(System.Object iUnused)
         {
@@ -911,20 +911,23 @@ namespace App.Logging
             {
                 error = new AppError(exception);
             }
-            if (error == null)
+            this.Invoke((System.Windows.Forms.MethodInvoker)delegate
             {
-                this.helpLabel.Text = "Sucess";
-            }
-            else
-            {
-                this.helpLabel.Text = "Failed: " + error.ToString();
-            }
-            this.SetState(PhotoBackupForm.ProgressState.EXIT);
-            this.helpLabel.Visible = true;
-            this.fileProgressLabel.Visible = false;
-            this.fileProgressBar.Visible = false;
-            this.overallProgressLabel.Visible = false;
-            this.overallProgressBar.Visible = false;
+                if (error == null)
+                {
+                    this.helpLabel.Text = "Sucess";
+                }
+                else
+                {
+                    this.helpLabel.Text = "Failed: " + error.ToString();
+                }
+                this.SetState(PhotoBackupForm.ProgressState.EXIT);
+                this.helpLabel.Visible = true;
+                this.fileProgressLabel.Visible = false;
+                this.fileProgressBar.Visible = false;
+                this.overallProgressLabel.Visible = false;
+                this.overallProgressBar.Visible = false;
+            });
         }
 
         private void OnButtonClick(System.Object sender, System.EventArgs e)
@@ -958,6 +961,11 @@ namespace App.Logging
         /// </summary>
         protected void OnProgress(System.String iFileName, System.Int32 iFilePos, System.Int32 iFileMax, System.Int32 iPos, System.Int32 iMax, System.Int32 target, System.Int32 unit)
         {
+            if (this.InvokeRequired == true)
+            {
+                this.Invoke(new PhotoBackupEngine.ProgressHandler(this.OnProgress), new System.Object[] { iFileName, iFilePos, iFileMax, iPos, iMax, target, unit });
+                return;
+            }
             if (System.String.IsNullOrEmpty(iFileName) == true)
             {
                 this.fileProgressLabel.Text = "Loading picture list...";
