@@ -129,6 +129,29 @@ namespace App.Tests
 		}
 
 		/// <summary>
+		/// Files of the file manager dropped on iList, as its drop target reports them.
+		/// </summary>
+		private static void DropFiles(ListView iList, string[] iFiles)
+		{
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+			Assert.Equal(DragDropEffects.Copy, iList.GetType().GetMethod("FileDropTarget_DragEnter", flags).Invoke(iList, new object[] { iList, iFiles }));
+			iList.GetType().GetMethod("FileDropTarget_FilenameDropped", flags).Invoke(iList, new object[] { iList, iFiles, DragDropEffects.Copy });
+		}
+
+		[Fact]
+		public void AContactFile_DroppedOnTheContacts_IsAddedToTheSim()
+		{
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			TestProgram.Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			string file = Path.Combine(TestProgram.NewFolder("drop"), "marsupilami.vcf");
+			File.WriteAllText(file, "BEGIN:VCARD\r\nVERSION:2.1\r\nN:Marsupilami\r\nTEL:+33600000066\r\nEND:VCARD\r\n");
+			DropFiles(list, new string[] { file });
+			TestProgram.PumpUntil(() => Row(list, "Marsupilami") != null, 30, "the dropped contact is not added");
+		}
+
+		/// <summary>
 		/// A message written in the composer by iCompose, sent with its send button from the
 		/// explorer's new-message command.
 		/// </summary>

@@ -738,30 +738,28 @@ namespace App.Gallery
         private void OnPasteTimerTick(object sender, EventArgs e)
         {
             this.pasteCountdown--;
-            // The timer is disabled as soon as the count reaches zero, so the paste thread is
-            // started only once per countdown.
+            // The timer is disabled as soon as the count reaches zero, so the pastes run only
+            // once per countdown.
             if (this.pasteCountdown == 0)
             {
                 this.pasteTimer.Enabled = false;
-                // The pastes run on a background thread so the window keeps responding. That
-                // thread clears the queue and disposes the timer when it is done.
-                Thread pasteThread = new Thread(new ThreadStart(this.ProcessPendingPastes));
-                pasteThread.IsBackground = true;
-                pasteThread.Name = "OnThreadPaste";
-                pasteThread.Start();
+                // The pastes run on the UI thread, which owns the cursor, the queue and the timer.
+                // ProcessPendingPastes clears the queue and disposes the timer before it pastes.
+                this.ProcessPendingPastes();
             }
         }
 
         /// <summary>
-        /// Runs the queued selections in the order they were added, then drops the timer and the
-        /// list.
+        /// Drops the timer and the list, then runs the queued selections in the order they were
+        /// added: with no list kept, the paste handler pastes at once instead of queueing again.
         /// </summary>
         private void ProcessPendingPastes()
         {
-            foreach (FileSelection selection in this.pendingPastes)
+            FileSelection[] pastes = (FileSelection[])this.pendingPastes.ToArray(typeof(FileSelection));
+            this.ClearPendingPastes();
+            foreach (FileSelection selection in pastes)
                 this.a(selection.Files, selection.Folder, selection.TreeView);
             this.Cursor = Cursors.Default;
-            this.ClearPendingPastes();
         }
 
         /// <summary>
