@@ -178,11 +178,8 @@ namespace App.Gallery
         /// </summary>
         public void ApplyInfoVisibility(bool showInfos, bool showProperties)
         {
-            if (showInfos == false)
-            {
-                this.newGroupBoxPicture.Visible = showInfos;
-                this.pictureBox.Visible = showInfos;
-            }
+            this.newGroupBoxPicture.Visible = showInfos;
+            this.pictureBox.Visible = showInfos;
 
             this.labelDimensions.Visible = showInfos;
             this.txtFileDimensions.Visible = showInfos;
@@ -212,6 +209,10 @@ namespace App.Gallery
                     // Cuts the panel off at the bottom of the title label, so the camera rows fall
                     // outside it. The panel's Top is added to the height.
                     this.newGroupBox.Height = this.newGroupBox.Top + this.labelImageTitle.Bottom;
+                }
+                else
+                {
+                    this.newGroupBox.Height = this.originalHeight;
                 }
             }
             else
