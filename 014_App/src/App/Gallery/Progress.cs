@@ -252,10 +252,10 @@ namespace App.Gallery
             cur_label.Text = iName;
 
             // -1 means the total is unknown: each call with a value below 990 advances 10 units,
-            // so three calls give 10, 20, 30.
+            // up to the step's 1000, so three calls give 10, 20, 30.
             if (iMax == -1)
             {
-                if (iVal < 990) iVal = stepProgress += 10;
+                if (iVal < 990) iVal = stepProgress = Math.Min(stepProgress + 10, 1000);
             }
             else
             {
