@@ -38,6 +38,7 @@ namespace App.Gallery
         int closeCountdown;
         bool workDone;
         int[] savedSelection;
+        SynchronizationContext uiContext;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button btnCancel;
@@ -98,12 +99,14 @@ namespace App.Gallery
 
 			// Runs the merge on a pool thread. HandleMergeCallback blocks that thread, not the UI,
 			// while the user reviews contacts.
+			uiContext = SynchronizationContext.Current;
 			ThreadPool.QueueUserWorkItem(new WaitCallback(this.ThreadRunner), null);
         }
 
         /// <summary>
         /// Runs on the pool thread after the merge finishes. The cursor, label and buttons are
-        /// changed here from that thread, not marshalled to the UI thread.
+        /// changed on the UI thread, by ShowMergeResult posted to the context captured in the
+        /// constructor.
         /// </summary>
         void ThreadRunner(object iUnused)
         {
@@ -112,6 +115,25 @@ namespace App.Gallery
             workDone = true;
             closeCountdown = -1;
 
+            try
+            {
+                uiContext.Post(new SendOrPostCallback(this.ShowMergeResult), null);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Runs on the UI thread once the merge has finished; a form already closed shows
+        /// nothing.
+        /// </summary>
+        void ShowMergeResult(object iUnused)
+        {
+            if (this.IsDisposed)
+            {
+                return;
+            }
             Cursor = Cursors.Default;
 
             if (merger.Canceled == false)
