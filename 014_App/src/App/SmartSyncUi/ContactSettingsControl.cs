@@ -192,6 +192,11 @@ namespace App.SmartSyncUi
 					catalog.Remove(filterSet);
 					catalog.Save();
 				}
+				if (listViewItem.Checked)
+				{
+					this.item.SelectedFilterId = "";
+					this.SettingsChanged(this.item);
+				}
 				this.lvSmartFilters.Items.Remove(listViewItem);
 			}
 			this.btnMinus.Enabled = (this.lvSmartFilters.SelectedItems.Count > 0);
