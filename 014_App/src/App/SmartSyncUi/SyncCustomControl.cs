@@ -79,16 +79,21 @@ namespace App.SmartSyncUi
         public virtual void Collapse()
         {
             TraceLog.Debug("SyncCustomControl::Collapse");
-            // Loops until the host has shrunk the height to zero; with no handler attached or a
-            // host that ignores the request, this never ends.
+            // Loops until the host has shrunk the height to zero; stops early when a step does
+            // not shrink it (no handler attached or a host that ignores the request).
             while (base.Size.Height > 0)
             {
+                int previousHeight = base.Size.Height;
                 if (this.controlResized != null)
                 {
                     this.controlResized(-10);
                 }
                 // Yields the thread between steps; the loop runs on the caller's thread.
                 Thread.Sleep(0);
+                if (base.Size.Height >= previousHeight)
+                {
+                    break;
+                }
             }
             this.state = SyncCustomControl.ExpandState.Collapsed;
             this.OnVisibilityChanged(false);
@@ -104,11 +109,16 @@ namespace App.SmartSyncUi
             this.SetSticky(true);
             while (base.Size.Height < this.expandedSize.Height)
             {
+                int previousHeight = base.Size.Height;
                 if (this.controlResized != null)
                 {
                     this.controlResized(10);
                 }
                 Thread.Sleep(0);
+                if (base.Size.Height <= previousHeight)
+                {
+                    break;
+                }
             }
             this.state = SyncCustomControl.ExpandState.Expanded;
             this.OnVisibilityChanged(true);
