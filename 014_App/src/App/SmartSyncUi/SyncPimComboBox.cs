@@ -168,18 +168,23 @@ namespace App.SmartSyncUi
                     int imageIndex = 0;
                     string text = "";
                     // In the edit area the text combines source and folder as "source - folder".
-                    // For a top-level source, the entry directly after it is taken as the folder,
-                    // which assumes a child always follows its parent.
+                    // For a top-level source, the entry directly after it is taken as the folder
+                    // when it is a child of that source; otherwise only the source is shown.
                     if ((e.State & DrawItemState.ComboBoxEdit) != 0)
                     {
                         indent = 0;
                         
                         if (pimComboItem.ParentIndex == -1)
                         {
-                            PimComboItem item = Items[e.Index + 1] as PimComboItem;
-                            if (item != null)
+                            PimComboItem item = e.Index + 1 < Items.Count ? Items[e.Index + 1] as PimComboItem : null;
+                            if (item != null && item.ParentIndex == pimComboItem.Index)
                             {
                                 text = pimComboItem.ToString() + " - " + item.ToString();
+                                imageIndex = (int)pimComboItem.Style;
+                            }
+                            else
+                            {
+                                text = pimComboItem.ToString();
                                 imageIndex = (int)pimComboItem.Style;
                             }
                         }
@@ -209,12 +214,16 @@ namespace App.SmartSyncUi
                         }
                     }
                     
-                    g.FillRectangle(new SolidBrush(e.BackColor), new Rectangle(0, 0, bmp.Width, bmp.Height));
-                    g.DrawString(text, e.Font, new SolidBrush(e.ForeColor), new Point(28 + indent, ( bmp.Height - e.Font.Height ) / 2));
+                    using (SolidBrush backBrush = new SolidBrush(e.BackColor))
+                        g.FillRectangle(backBrush, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                    using (SolidBrush foreBrush = new SolidBrush(e.ForeColor))
+                        g.DrawString(text, e.Font, foreBrush, new Point(28 + indent, ( bmp.Height - e.Font.Height ) / 2));
 
                     g.DrawImage(_imageList.Images[imageIndex], new Rectangle(new Point(6 + indent, 0), new Size(16, 16)));
 
                     e.Graphics.DrawImage(bmp, e.Bounds.X, e.Bounds.Y);
+                    g.Dispose();
+                    bmp.Dispose();
                 }
             }
         }
@@ -264,7 +273,8 @@ namespace App.SmartSyncUi
                 }
             }
 
-            PIMChanged(phonebook, directory, directoryId);
+            if (PIMChanged != null)
+                PIMChanged(phonebook, directory, directoryId);
 
             TraceLog.WriteEnd("SyncPIMComboBox::OnSelectedIndexChanged");
         }
