@@ -927,6 +927,7 @@ namespace ConnectionParameters
                 // Start Timeout counter
                 if (tmrTimeout != null)
                 {
+                    tmrTimeout.Interval = TimeoutInterval;
                     tmrTimeout.Start();
                 }
             }
