@@ -47,8 +47,8 @@ namespace ConnectionParameters
                 this.radioButtonCreateNewConnection.Checked = true;
                 return;
             }
-            this.radioButtonUsePredefinedConnection.Enabled = true;
-            this.radioButtonCopyAndModify.Enabled = true;
+            this.radioButtonUsePredefinedConnection.Enabled = m_bConnectionsAvailable;
+            this.radioButtonCopyAndModify.Enabled = m_bConnectionsAvailable;
         }
 
         private void radioButtonConnection_CheckedChanged(object sender, EventArgs e)
@@ -140,8 +140,8 @@ namespace ConnectionParameters
             
             set 
             { 
-                m_parent.ConnectionMaker = value;
                 this.radioButtonFastConnection.Checked = true;
+                m_parent.ConnectionMaker = value;
                 this.radioButtonFastConnection.Enabled = false;
                 this.radioButtonStandardConnection.Enabled = false;
                 if (value == ConnectionChoice.UsePredefined)
@@ -194,6 +194,7 @@ namespace ConnectionParameters
             this.pictureBoxConnection = new System.Windows.Forms.PictureBox();
             this.easyLine1 = new EasyLine();
             this.timerCheckDevice = new System.Windows.Forms.Timer(this.components);
+            this.timerCheckDevice.Tick += new System.EventHandler(this.timerCheckDevice_Tick);
             this.panel1.SuspendLayout();
             this.panel2.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxConnection)).BeginInit();
