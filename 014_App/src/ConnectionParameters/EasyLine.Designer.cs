@@ -100,7 +100,11 @@ namespace ConnectionParameters
         public string Caption
         {
             get { return m_szText; }
-            set { m_szText = value; }
+            set
+            {
+                m_szText = value;
+                this.Invalidate();
+            }
         }
 
         public override string Text
