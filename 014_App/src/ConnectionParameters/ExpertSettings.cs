@@ -96,6 +96,7 @@ namespace ConnectionParameters
             lbWirelessRefresh.Enabled = !cbDisableWirelessComponent.Checked;
             lbWirelessSecond.Enabled = !cbDisableWirelessComponent.Checked;
             nudWirelessScan.Enabled = !cbDisableWirelessComponent.Checked;
+            mDisableWirelessComponentChanged = true;
 
             if (!cbDisableWirelessComponent.Checked)
             {
