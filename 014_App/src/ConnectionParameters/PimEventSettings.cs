@@ -85,7 +85,7 @@ namespace ConnectionParameters
         /// </summary>
         private void radioButtonMode_3_MouseUp(object sender, MouseEventArgs e)
         {
-            // These handlers hang off MouseUp, not CheckedChanged, so only a mouse click saves.
+            // These handlers hang off MouseUp, not CheckedChanged; keyboard choices are saved by the Click handler.
             // Setting UpdateMode in code changes the buttons without saving.
             UpdateMode = ConfirmationMode.Automatic;
             SaveUpdateMode();
@@ -107,6 +107,14 @@ namespace ConnectionParameters
         {
             UpdateMode = ConfirmationMode.Manual;
             SaveUpdateMode(); 
+        }
+
+        /// <summary>
+        /// Event handler for the Click event, also raised when a button is chosen with the keyboard
+        /// </summary>
+        private void radioButtonMode_Click(object sender, EventArgs e)
+        {
+            SaveUpdateMode();
         }
 
         #endregion
@@ -155,6 +163,7 @@ namespace ConnectionParameters
             this.radioButtonAskUser.Text = "_LB_ASK";
             this.radioButtonAskUser.UseVisualStyleBackColor = true;
             this.radioButtonAskUser.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonMode_1_MouseUp);
+            this.radioButtonAskUser.Click += new System.EventHandler(this.radioButtonMode_Click);
             // 
             // radioButtonManual
             // 
@@ -167,6 +176,7 @@ namespace ConnectionParameters
             this.radioButtonManual.Text = "_LB_MANUAL";
             this.radioButtonManual.UseVisualStyleBackColor = true;
             this.radioButtonManual.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonMode_2_MouseUp);
+            this.radioButtonManual.Click += new System.EventHandler(this.radioButtonMode_Click);
             // 
             // labelUpdateMode
             // 
@@ -188,6 +198,7 @@ namespace ConnectionParameters
             this.radioButtonAutomatic.Text = "_LB_AUTO";
             this.radioButtonAutomatic.UseVisualStyleBackColor = true;
             this.radioButtonAutomatic.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonMode_3_MouseUp);
+            this.radioButtonAutomatic.Click += new System.EventHandler(this.radioButtonMode_Click);
             // 
             // pictureBoxSync
             // 
