@@ -387,6 +387,30 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void Shortcut_ToAProgramGivenWithItsPathAndArguments_KeepsThePath()
+		{
+			string program = Path.Combine(Path.GetTempPath(), "standin-tool.exe");
+			File.WriteAllText(program, "");
+			string name = "Tool " + Guid.NewGuid().ToString("N").Substring(0, 6);
+			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.Shorcuts);
+			Timer answer = TestProgram.Answer<ShortcutForm>(delegate(ShortcutForm dialog)
+			{
+				TestProgram.Find<TextBox>(dialog, "tbShortcutName").Text = name;
+				TestProgram.Find<TextBox>(dialog, "tbApplicationName").Text = program + " --help";
+				TestProgram.Find<Button>(dialog, "buttonOk").PerformClick();
+			});
+			TestProgram.Find<Button>(FindType<ShortcutsPanel>(form), "btnAdd").PerformClick();
+			answer.Stop();
+			CloseSettings(form);
+			App.Dialogs.Shortcut added = ShortcutStore.GetInstance().A(name);
+			ShortcutStore.GetInstance().Remove(name);
+			ShortcutStore.GetInstance().B();
+			File.Delete(program);
+			Assert.NotNull(added);
+			Assert.Equal(program, added.ApplicationName);
+		}
+
+		[Fact]
 		public void WisprLogin_IsSavedInThePreferencesAndShownAgain()
 		{
 			SettingsForm form = OpenSettings(null, SettingsForm.SettingsPage.Wispr);

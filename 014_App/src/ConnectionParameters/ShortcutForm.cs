@@ -177,7 +177,7 @@ namespace ConnectionParameters
 			radioButtonAssociatedConnectionNone.Checked = (!shortcutToModify.UseAssociatedConnection);
 			radioButtonAssociatedConnection.Checked = shortcutToModify.UseAssociatedConnection;
 			
-			if (this.shortcutToModify.UseSmartConnect) 
+			if (shortcutToModify.UseSmartConnect) 
 			{
 			    rbUseSmartConnect.Checked = true;
 			}
@@ -341,15 +341,17 @@ namespace ConnectionParameters
 					}
 					else
 					{
-						// A relative program that exists in the working folder is shortened to its
-						// bare file name, and any arguments are dropped.
-						tbApplicationName.Text = Path.GetFileName(applicationWithParams);
-						applicationName = tbApplicationName.Text;
+						// A program that exists as given is kept with its path, and its arguments
+						// are kept as well.
+						applicationName = applicationWithParams;
+						arguments = m.Groups["args"].Value;
+						tbApplicationName.Text = String.Format("{0} {1}", applicationName, arguments);
 					}
 				}
 				else
 				{
-					applicationName = tbApplicationName.Text;
+					applicationName = tbApplicationName.Text.Trim();
+					arguments = String.Empty;
 				}
 			}
 			catch(ArgumentOutOfRangeException ex)
