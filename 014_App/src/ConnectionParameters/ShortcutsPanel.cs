@@ -284,6 +284,13 @@ namespace ConnectionParameters
             parentWindow.Logger.Write(ShortcutsPanel.LogSection, SeverityLevel.DebugError, "ImportShorcut error " + err.Message);
           }
         }
+        catch (UnauthorizedAccessException err)
+        {
+          if (parentWindow != null)
+          {
+            parentWindow.Logger.Write(ShortcutsPanel.LogSection, SeverityLevel.DebugError, "ImportShorcut error " + err.Message);
+          }
+        }
       }
       return valueReturn;
     }
@@ -356,6 +363,13 @@ namespace ConnectionParameters
               parentWindow.Logger.Write(ShortcutsPanel.LogSection, SeverityLevel.DebugError, "ExportShorcut error " + err.Message);
             }
           }
+          catch (UnauthorizedAccessException err)
+          {
+            if (parentWindow != null)
+            {
+              parentWindow.Logger.Write(ShortcutsPanel.LogSection, SeverityLevel.DebugError, "ExportShorcut error " + err.Message);
+            }
+          }
         }
       }
       return valueReturn;
@@ -386,15 +400,21 @@ namespace ConnectionParameters
         }
         if (changed)
         {
-          // A single pass in list order: index increases only when the candidate equals the item
-          // being visited, so a taken suffix that appears earlier in the list than the candidate
-          // can still be returned.
-          foreach (ListViewItem item in listViewExistingShortcuts.Items)
+          // The list is scanned again after each increase of index, until the candidate matches
+          // no item.
+          bool taken = true;
+          while (taken)
           {
+            taken = false;
             uniqueName = string.Format("{0} ({1})", name, index);
-            if (uniqueName == item.Text)
+            foreach (ListViewItem item in listViewExistingShortcuts.Items)
             {
-              index++;
+              if (uniqueName == item.Text)
+              {
+                index++;
+                taken = true;
+                break;
+              }
             }
           }
         }
