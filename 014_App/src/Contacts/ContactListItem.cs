@@ -54,9 +54,8 @@ namespace Contacts
                         {
 
                             string fieldText = null;
-                            // The counter is incremented before the text is known, so if the first
-                            // shown field has null text, Text is not set by this pass and later
-                            // fields still go to subitems.
+                            // The counter is incremented before the text is known; null text is
+                            // shown as an empty cell so the later fields keep their columns.
                             count++;
                             switch (field.FieldType)
                             {
@@ -90,6 +89,9 @@ namespace Contacts
                                     break;
                             }
 
+
+                            if (fieldText == null)
+                                fieldText = "";
 
                             if (fieldText != null)
                             {
