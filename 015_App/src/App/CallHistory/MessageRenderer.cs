@@ -165,6 +165,7 @@ namespace App.CallHistory
 				else
 					date = message.Msg.GetDate().ToLocalTime();
 				this.folderName = folderName;
+				this.title = title ?? "";
 				this.resolvedName = resolvedName;
 				// With no sender, the recipients text is used. ResolvedName returns it when no
 				// name was resolved.
@@ -184,6 +185,7 @@ namespace App.CallHistory
 				else
 					date = message.Date.ToLocalTime();
 				this.folderName = folderName;
+				this.title = title ?? "";
 				this.resolvedName = resolvedName;
 				sender = !string.IsNullOrEmpty(message.Sender) ? message.Sender : message.Recipients;
 				isSet = false;
