@@ -386,9 +386,9 @@ namespace DORRITIX.Software.SystemTools.Log
 				//Including persistant log items
 				if(IncludePersistantLogItems)
 				{
-					// The persistent lines are enumerated under the writer's lock. Each is
+					// The persistent lines are enumerated under the list's SyncRoot. Each is
 					// followed by the separator and comes before the message.
-					lock(this)
+					lock(this.PersistantLogItems.SyncRoot)
 					{
 						foreach(string item in this.PersistantLogItems)
 						{
