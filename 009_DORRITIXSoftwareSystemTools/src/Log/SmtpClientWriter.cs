@@ -678,11 +678,11 @@ namespace DORRITIX.Software.SystemTools.Log
                     stringBuilder.Append(this.Separator);
                 }
 
-                // The persistent list is read under the same lock as the writer's properties,
-                // since Write adds to it from other threads.
+                // The persistent list is read under its SyncRoot, the lock its Add takes, since
+                // Write adds to it from other threads.
                 if (IncludePersistantLogItems)
                 {
-                    lock (this)
+                    lock (PersistantLogItems.SyncRoot)
                     {
                         foreach (object persistentEntry in PersistantLogItems)
                         {
