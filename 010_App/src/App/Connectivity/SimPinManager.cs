@@ -100,7 +100,7 @@ namespace App.Connectivity
                         {
                             result = SimState.SimPin;
                         }
-                        else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPUK_Q_REP", "SIM PUK$")).Success)
+                        else if (Regex.Match(txtRep, _Config.GetStringOrDefault("CPIN_SIMPUK_Q_REP", "\\bSIM PUK$")).Success)
                         {
                             result = SimState.SimPuk;
                         }
