@@ -613,7 +613,7 @@ public override bool MatchesPort (int iPortId, string iNetworkInterfaceName)
   System.IntPtr lHDevInfo= global :: ActiveSync.NativeMethods.SetupDiGetClassDevs (ref lClass, System.IntPtr.Zero, System.IntPtr.Zero, 0x2);
   var error= System.Runtime.InteropServices.Marshal.GetLastWin32Error ();
 
-  if (lHDevInfo!=System.IntPtr.Zero && lHDevInfo.ToInt32 ()!=-1) {
+  if (lHDevInfo!=System.IntPtr.Zero && lHDevInfo.ToInt64 ()!=-1) {
     uint MemberIndex= 0;
 
     global :: ActiveSync.NativeMethods.SpDevinfoData lDeviceInterfaceData= new global :: ActiveSync.NativeMethods.SpDevinfoData ();
