@@ -33,6 +33,7 @@ namespace App.Controls
 			int levelCount = Math.Max(images.Height, images.Width) / baseRes;
 			Orientation imagesOrientation = (images.Height > images.Width) ? Orientation.Vertical : Orientation.Horizontal;
 			imageList.ColorDepth = ColorDepth.Depth32Bit;
+			imageList.ImageSize = new Size(baseRes, baseRes);
 			for (int i = 0; i < levelCount; i++)
 			{
 				Rectangle imageRect;
