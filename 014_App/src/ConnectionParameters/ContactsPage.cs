@@ -45,8 +45,8 @@ namespace ConnectionParameters
         }
 
         /// <summary>
-        /// Handlers listen for MouseUp rather than CheckedChanged, so setting UpdateMode in code
-        /// never pushes the mode back to the parent.
+        /// Handlers listen for MouseUp and Click rather than CheckedChanged, so setting UpdateMode
+        /// in code never pushes the mode back to the parent.
         /// </summary>
         private void OnAutomaticMouseUp(object sender, MouseEventArgs e)
         {
@@ -63,6 +63,14 @@ namespace ConnectionParameters
         private void OnManualMouseUp(object sender, MouseEventArgs e)
         {
             this.UpdateMode = ConfirmationMode.Manual;
+            ApplyUpdateMode();
+        }
+
+        /// <summary>
+        /// Click is also raised when a button is chosen with the keyboard.
+        /// </summary>
+        private void OnModeClick(object sender, EventArgs e)
+        {
             ApplyUpdateMode();
         }
         #endregion // Private Event Handler Methods
@@ -192,6 +200,7 @@ namespace ConnectionParameters
             this.radioButtonAskUser.Text = "_LB_ASK";
             this.radioButtonAskUser.UseVisualStyleBackColor = true;
             this.radioButtonAskUser.MouseUp += new MouseEventHandler(this.OnAskUserMouseUp);
+            this.radioButtonAskUser.Click += new EventHandler(this.OnModeClick);
             this.radioButtonManual.AutoSize = true;
             this.radioButtonManual.Location = new Point(77, 167);
             this.radioButtonManual.Name = "radioButtonManual";
@@ -201,6 +210,7 @@ namespace ConnectionParameters
             this.radioButtonManual.Text = "_LB_MANUAL";
             this.radioButtonManual.UseVisualStyleBackColor = true;
             this.radioButtonManual.MouseUp += new MouseEventHandler(this.OnManualMouseUp);
+            this.radioButtonManual.Click += new EventHandler(this.OnModeClick);
             this.labelUpdateMode.AutoSize = true;
             this.labelUpdateMode.Location = new Point(74, 98);
             this.labelUpdateMode.Name = "labelUpdateMode";
@@ -216,6 +226,7 @@ namespace ConnectionParameters
             this.radioButtonAutomatic.Text = "_LB_AUTO";
             this.radioButtonAutomatic.UseVisualStyleBackColor = true;
             this.radioButtonAutomatic.MouseUp += new MouseEventHandler(this.OnAutomaticMouseUp);
+            this.radioButtonAutomatic.Click += new EventHandler(this.OnModeClick);
             this.pictureBoxSync.Location = new Point(19, 98);
             this.pictureBoxSync.Name = "pictureBoxSync";
             this.pictureBoxSync.Size = new Size(39, 40);
