@@ -168,6 +168,7 @@ namespace ConnectionParameters
             this.radioButtonAskUser.Text = "_LB_ASK";
             this.radioButtonAskUser.UseVisualStyleBackColor = true;
             this.radioButtonAskUser.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnModeAskUserMouseUp);
+            this.radioButtonAskUser.Click += new System.EventHandler(this.OnModeClick);
             // 
             // radioButtonManual
             // 
@@ -180,6 +181,7 @@ namespace ConnectionParameters
             this.radioButtonManual.Text = "_LB_MANUAL";
             this.radioButtonManual.UseVisualStyleBackColor = true;
             this.radioButtonManual.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnModeManuaMouseUp);
+            this.radioButtonManual.Click += new System.EventHandler(this.OnModeClick);
             // 
             // labelUpdateMode
             // 
@@ -201,6 +203,7 @@ namespace ConnectionParameters
             this.radioButtonAutomatic.Text = "_LB_AUTO";
             this.radioButtonAutomatic.UseVisualStyleBackColor = true;
             this.radioButtonAutomatic.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnModeAutomaticMouseUp);
+            this.radioButtonAutomatic.Click += new System.EventHandler(this.OnModeClick);
             // 
             // pictureBoxSync
             // 

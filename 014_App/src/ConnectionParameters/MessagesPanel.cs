@@ -64,8 +64,8 @@ namespace ConnectionParameters
 		#region Event handlers
 
 		/// <summary>
-		/// These handlers run on MouseUp, so only a click applies a mode; setting UpdateMode in
-		/// code does not.
+		/// These handlers run on MouseUp, and OnModeClick on Click (a choice made with the keyboard
+		/// too); setting UpdateMode in code does not apply a mode.
 		/// </summary>
 		private void OnModeAutomaticMouseUp(object sender, MouseEventArgs e)
 		{
@@ -82,6 +82,11 @@ namespace ConnectionParameters
 		private void OnModeManuaMouseUp(object sender, MouseEventArgs e)
 		{
 			UpdateMode = ConfirmationMode.Manual;
+			ApplyAndNotify();
+		}
+
+		private void OnModeClick(object sender, EventArgs e)
+		{
 			ApplyAndNotify();
 		}
 		#endregion
