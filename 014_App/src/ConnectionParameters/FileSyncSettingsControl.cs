@@ -70,6 +70,14 @@ namespace ConnectionParameters
 			fireSettingsChanged();
 		}
 
+		/// <summary>
+		/// Click is also raised when a button is chosen with the keyboard.
+		/// </summary>
+		private void radioButtonMode_Click( object sender, System.EventArgs e )
+		{
+			fireSettingsChanged();
+		}
+
 		public ConfirmationMode UpdateMode
 		{
 			get
@@ -164,6 +172,7 @@ namespace ConnectionParameters
 			this.radioButtonAskUser.Text = "_LB_ASK";
 			this.radioButtonAskUser.UseVisualStyleBackColor = true;
 			this.radioButtonAskUser.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonAskUser_MouseUp);
+			this.radioButtonAskUser.Click += new System.EventHandler(this.radioButtonMode_Click);
 			// 
 			// radioButtonManual
 			// 
@@ -176,6 +185,7 @@ namespace ConnectionParameters
 			this.radioButtonManual.Text = "_LB_MANUAL";
 			this.radioButtonManual.UseVisualStyleBackColor = true;
 			this.radioButtonManual.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonManual_MouseUp);
+			this.radioButtonManual.Click += new System.EventHandler(this.radioButtonMode_Click);
 			// 
 			// labelUpdateMode
 			// 
@@ -197,6 +207,7 @@ namespace ConnectionParameters
 			this.radioButtonAutomatic.Text = "_LB_AUTO";
 			this.radioButtonAutomatic.UseVisualStyleBackColor = true;
 			this.radioButtonAutomatic.MouseUp += new System.Windows.Forms.MouseEventHandler(this.radioButtonAutomatic_MouseUp);
+			this.radioButtonAutomatic.Click += new System.EventHandler(this.radioButtonMode_Click);
 			// 
 			// pictureBoxSync
 			// 
