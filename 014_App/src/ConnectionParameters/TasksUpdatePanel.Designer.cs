@@ -53,6 +53,7 @@ namespace ConnectionParameters
       this.radioButtonAskUser.Text = "_LB_ASK";
       this.radioButtonAskUser.UseVisualStyleBackColor = true;
       this.radioButtonAskUser.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnAskUserClick);
+      this.radioButtonAskUser.Click += new System.EventHandler(this.OnModeClick);
       // 
       // radioButtonManual
       // 
@@ -65,6 +66,7 @@ namespace ConnectionParameters
       this.radioButtonManual.Text = "_LB_MANUAL";
       this.radioButtonManual.UseVisualStyleBackColor = true;
       this.radioButtonManual.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnManualClick);
+      this.radioButtonManual.Click += new System.EventHandler(this.OnModeClick);
       // 
       // labelUpdateMode
       // 
@@ -86,6 +88,7 @@ namespace ConnectionParameters
       this.radioButtonAutomatic.Text = "_LB_AUTO";
       this.radioButtonAutomatic.UseVisualStyleBackColor = true;
       this.radioButtonAutomatic.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnUpdateModeClick);
+      this.radioButtonAutomatic.Click += new System.EventHandler(this.OnModeClick);
       // 
       // pictureBoxSync
       // 

@@ -63,8 +63,8 @@ namespace ConnectionParameters
     /// <param name="e">Empty arguments.</param>
     private void OnUpdateModeClick(object sender, MouseEventArgs e)
     {
-      // Handlers are wired to MouseUp, so keyboard changes of the radio buttons do not reach
-      // settings.
+      // Handlers are wired to MouseUp; keyboard changes of the radio buttons reach settings
+      // through OnModeClick.
       UpdateMode = ConfirmationMode.Automatic;
       this.UpdateOptionPimChanged();
     }
@@ -88,6 +88,16 @@ namespace ConnectionParameters
     private void OnManualClick(object sender, MouseEventArgs e)
     {
       UpdateMode = ConfirmationMode.Manual;
+      this.UpdateOptionPimChanged();
+    }
+
+    /// <summary>
+    /// Mode select event handler, also raised when a button is chosen with the keyboard.
+    /// </summary>
+    /// <param name="sender">The event sender.</param>
+    /// <param name="e">Empty arguments.</param>
+    private void OnModeClick(object sender, EventArgs e)
+    {
       this.UpdateOptionPimChanged();
     }
 
