@@ -294,7 +294,7 @@ namespace App.SyncAt
 
 			IntPtr hDevInfo = NativeMethods.SetupDiGetClassDevs(ref guid, IntPtr.Zero, IntPtr.Zero, cDIGCF_PRESENT | cDIGCF_DEVICEINTERFACE);
 			// INVALID_HANDLE_VALUE is -1.
-			if (hDevInfo.ToInt32() == -1)
+			if (hDevInfo.ToInt64() == -1)
 			{
 				if (mLogger.IsDebug)
 					mLogger.Info("-> SetupDiGetClassDevs returns in error");
@@ -334,7 +334,7 @@ namespace App.SyncAt
 					continue;
 				}
 
-				string strPath = Marshal.PtrToStringAuto(new IntPtr(pInterfaceDetailData.ToInt32() + 4));
+				string strPath = Marshal.PtrToStringAuto(new IntPtr(pInterfaceDetailData.ToInt64() + 4));
 				Marshal.FreeHGlobal(pInterfaceDetailData);
 
 				uint? deviceNumber = GetDeviceNumber(strPath);
