@@ -167,6 +167,24 @@ namespace App.PhoneEngine.Tests
 		}
 
 		[Fact]
+		public void Calls_AnEmptyDtmfFailsAndTheHangUpQueuedAfterItRuns()
+		{
+			DialCenter center = OpenDialCenter();
+			try
+			{
+				Assert.True(center.DialNumber("0611223344"));
+				WaitUntil(() => center.CurrentActiveCalls == 1, "The call did not become active.");
+				Assert.True(center.SendDtmf(CallTo(center, "0611223344"), ""));
+				center.HangUpAllCalls();
+				WaitUntil(() => center.CurrentCalls == 0, "The call was not hung up.");
+			}
+			finally
+			{
+				DialCenter.Release(ref center);
+			}
+		}
+
+		[Fact]
 		public void Calls_ForwardingIsSetOnThePhoneAndReadBack()
 		{
 			DialCenter center = OpenDialCenter();

@@ -318,7 +318,7 @@ namespace App.CallHistory
 		#region Action Requests Methods
 		/// <summary>
 		/// numberOfRetry is the number of attempts made. ProcessQueuedActions makes no attempt when
-		/// it is zero or negative and marks the action Failed.
+		/// it is zero and marks the action Failed; a negative count gives the default of 3.
 		/// </summary>
 		public void EnqueueAction(PhoneCommand action, object parameter, int numberOfRetry)
 		{
@@ -405,9 +405,9 @@ namespace App.CallHistory
 					continue;
 				}
 				
-				// j counts failed attempts, starting at 1. It passes MaxNumberOfRetry only when
-				// every attempt has thrown. For example, with 2 tries and 2 failures, j is 3 and
-				// the action fails.
+				// j counts failed attempts, starting at 1. It passes MaxNumberOfRetry when every
+				// attempt has thrown or another exception ends the attempts. For example, with 2
+				// tries and 2 failures, j is 3 and the action fails.
 				int j = 1;
 				for (int i = 1; i <= action.MaxNumberOfRetry; i++)
 				{
@@ -437,10 +437,19 @@ namespace App.CallHistory
 						ManageCommException( exp );
 						
 					}
+					catch (Exception exp)
+					{
+						j = action.MaxNumberOfRetry + 1;
+						if( logger != null )
+						{
+							logger.Warn(  "Process action Exception: " + action.Action.ToString() + " (" + exp.Message + ")");
+						}
+						break;
+					}
 				}
 	
-				// An action is marked Failed only after every attempt failed. Exceptions other
-				// than PhoneDeviceException leave the method without a status change.
+				// An action is marked Failed after every attempt failed, or at once when an
+				// exception other than PhoneDeviceException is thrown.
 				if (j > action.MaxNumberOfRetry)
 				{
 					if( logger != null )
@@ -518,6 +527,11 @@ namespace App.CallHistory
 								// Call id -1 marks the placeholder for a dial that is in progress.
 								// Only one can exist, so a second Dial made while one is pending
 								// is ignored.
+								CallEntry pending = activeCalls[-1] as CallEntry;
+								if (pending != null && pending.CallState == CallState.Released)
+								{
+									activeCalls.Remove(-1);
+								}
 								if (!activeCalls.ContainsKey(-1))
 								{
 									// Dummy Call inserted till grey modems drivers are updated to return CallIndex.
@@ -954,8 +968,7 @@ namespace App.CallHistory
 									if( drvCall.GetState() == CallState.Active )
 									{
 										// When the call becomes Active, sound settings are queued.
-										// An attempt count of -1 means they never run and are
-										// marked Failed.
+										// An attempt count of -1 gives the default of 3 attempts.
 										this.EnqueueCallAction( PhoneCommand.InitSounds, tempActiveCall, null, -1);
 									}
 
@@ -1534,8 +1547,8 @@ namespace App.CallHistory
 		}
 
 		/// <summary>
-		/// Handles driver unsolicited messages. A connect message queues set-up commands with -1
-		/// attempts. RING refreshes the calls. A null message means a link problem.
+		/// Handles driver unsolicited messages. A connect message queues set-up commands with the
+		/// default attempts (-1). RING refreshes the calls. A null message means a link problem.
 		/// </summary>
 		protected void OnUnsolicitedReceived( object sender, string unsolicited )
 		{
