@@ -112,6 +112,7 @@ namespace App.CallHistory
 		{
 			foreach (Repository i in SubRepositories)
 			{
+				i.Flush();
 				i.FlushSubRepositories();
 			}
 		}
@@ -287,7 +288,10 @@ namespace App.CallHistory
 
 				// Keeps copying the remaining folders after one fails, but remembers that a
 				// failure happened.
-				allCopied = !nextRepository.CopyTo(matchingRepository, bOverride) ? false : allCopied;
+				if (matchingRepository != null)
+				{
+					allCopied = !nextRepository.CopyTo(matchingRepository, bOverride) ? false : allCopied;
+				}
 			}
 
 			destination.EndBatch();
