@@ -325,6 +325,20 @@ namespace App.PhoneEngine.Tests
 			Assert.True(HasContact(ContactsStore.LoadSimContacts(phone, phone.ActiveSim), "Denis", "+33655555555"));
 		}
 
+		[Fact]
+		public void Contacts_ACopyWithOneNumberTwiceIsWrittenToTheSim()
+		{
+			ContactsStore sim = Engine.Phone.SimContacts;
+			sim.Synchronize();
+			Contact pc = new Contact();
+			pc.Name = "Emile";
+			pc.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33644444444"), new Contact.ab(0, "+33644444444") };
+			sim.Save(sim.CloneContact(pc));
+
+			sim.Synchronize();
+			Assert.True(HasContact(sim, "Emile", "+33644444444"));
+		}
+
 		private static Connections.FileFolder Folder(Connections.FileFolder iParent, string iName)
 		{
 			foreach (Connections.FileFolder folder in iParent.Folders)

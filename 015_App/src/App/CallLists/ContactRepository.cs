@@ -616,7 +616,7 @@ namespace App.CallLists
 				{
 					ft = new global::Configuration.Contact.ab[2];
 					// Slot 1 takes the first number that differs from the preferred one; if every
-					// number matches, slot 1 stays null.
+					// number matches, only slot 0 is kept.
 					foreach (global::Configuration.Contact.ab pn in iCopyOf.PhoneNumbers)
 					{
 						if (pn.Value != number)
@@ -624,6 +624,10 @@ namespace App.CallLists
 							ft[1] = new global::Configuration.Contact.ab(0,pn.Value);
 							break;
 						}
+					}
+					if (ft[1] == null)
+					{
+						ft = new global::Configuration.Contact.ab[1];
 					}
 				}
 				else
