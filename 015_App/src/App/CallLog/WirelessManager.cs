@@ -190,7 +190,7 @@ namespace App.CallLog
                     if (string.IsNullOrEmpty(whoReg))
                         return 0;
 
-                    string[] whoStr = whoReg.Split("\"\"".ToCharArray());
+                    string[] whoStr = whoReg.Split(new string[] { "\"\"" }, StringSplitOptions.None);
 
                     return whoStr == null ? 0 : whoStr.Length;
                 }
