@@ -241,7 +241,7 @@ namespace App.Printing
                         }
                         // The new fingerprint is stored only after every change has been applied.
                         cacheMD5 = oApi.GetFingerprint(this.channel);
-                        this.store.Write(CACHE_MD5, System.Text.Encoding.UTF8.GetBytes(cacheMD5));
+                        this.store.Write(CACHE_MD5, (cacheMD5!=null)?System.Text.Encoding.UTF8.GetBytes(cacheMD5):new byte[]{});
                         success = true;
                     }
                 }
@@ -294,7 +294,7 @@ namespace App.Printing
                 // The sibling's fingerprint is replaced with a marker before its reload, and its
                 // reload is told not to reload this store back, which avoids a loop.
                 SiblingResitory.store.Write(CACHE_MD5, System.Text.Encoding.UTF8.GetBytes("GET_CACHED_ELEMENTS"));
-                SiblingResitory.Reload(false);
+                SiblingResitory.refreshResitory(false, false);
               }
             }
           } catch (Exception exception) {
@@ -418,12 +418,12 @@ namespace App.Printing
                    if (this.dirty) {
                     this.store.Take(CACHE_MD5);
                     string cacheMD5 = this.api.GetFingerprint(this.channel);
-                    this.store.Write(CACHE_MD5, System.Text.Encoding.UTF8.GetBytes(cacheMD5));
+                    this.store.Write(CACHE_MD5, (cacheMD5!=null)?System.Text.Encoding.UTF8.GetBytes(cacheMD5):new byte[]{});
                     this.store.Flush();
                     this.dirty = false;
                     if (SiblingResitory != null) 
                     {
-                    SiblingResitory.store.Write(CACHE_MD5, System.Text.Encoding.UTF8.GetBytes(cacheMD5));
+                    SiblingResitory.store.Write(CACHE_MD5, (cacheMD5!=null)?System.Text.Encoding.UTF8.GetBytes(cacheMD5):new byte[]{});
                     SiblingResitory.store.Flush();
                     }
                 } 
@@ -489,7 +489,7 @@ namespace App.Printing
                             // add that was never cached is dropped.
                             if (((DeviceEvent)oper.Event).TeId != 0) {
                                 // Remet à jour l'événement à partir du cache
-                                ((DeviceEvent)oper.Event).Restore(store.Take(((DeviceEvent)oper.Event).TeId));
+                                ((DeviceEvent)oper.Event).Restore(store.Read(((DeviceEvent)oper.Event).TeId));
                             } else {
                                 // En erreur et jamais mis en cache : on l'enleve de events
                                 events.Remove(oper.Event);
