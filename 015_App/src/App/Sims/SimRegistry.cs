@@ -31,16 +31,19 @@ namespace App.Sims
             }
             // Rebuilds the map from the cache folders, discarding cards already held, including
             // their phone links.
-            instance.simsByNumber.Clear();
-            string[] directories = Directory.GetDirectories(SimCard2.GlobalSimCacheFolder);
-            foreach (string path in directories)
+            lock (instance.simsByNumber)
             {
-                string fileName = Path.GetFileName(path);
-                // Only all-digit folder names are SIMs; the TMP folder and others are skipped.
-                if (Regex.Match(fileName, @"^\d+$").Success)
+                instance.simsByNumber.Clear();
+                string[] directories = Directory.GetDirectories(SimCard2.GlobalSimCacheFolder);
+                foreach (string path in directories)
                 {
-                    ISimCard phone = new SimCard2(fileName);
-                    instance.simsByNumber.Add(phone.SimNumber, phone);
+                    string fileName = Path.GetFileName(path);
+                    // Only all-digit folder names are SIMs; the TMP folder and others are skipped.
+                    if (Regex.Match(fileName, @"^\d+$").Success)
+                    {
+                        ISimCard phone = new SimCard2(fileName);
+                        instance.simsByNumber.Add(phone.SimNumber, phone);
+                    }
                 }
             }
         }
