@@ -2378,19 +2378,22 @@ namespace App.Sims
             ////serialize it
             try
             {
-                using (StreamWriter writer = new StreamWriter(@PreferencesPath))
+                using (MemoryStream stream = new MemoryStream())
                 {
-                    XmlTextWriter xmlwriter = new XmlTextWriter(writer);
+                    XmlTextWriter xmlwriter = new XmlTextWriter(stream, new UTF8Encoding(false));
                     XmlSerializer serxml = new XmlSerializer(typeof(PreferenceData));
                     xmlwriter.Formatting = Formatting.Indented;
                     settingsStore.PackProfiles();
                     settingsStore.EncryptSecrets();
                     serxml.Serialize(xmlwriter, settingsStore);
+                    xmlwriter.Flush();
+                    File.WriteAllBytes(@PreferencesPath, stream.ToArray());
                     return true;
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Logger.B("UserPrefs save error : {0}", new object[] { e.Message });
             }
 
             return false;
@@ -2695,7 +2698,7 @@ namespace App.Sims
             /// </summary>
             public void PackProfiles()
             {
-                if (this.defaultMobileProfilesValue != null && this.defaultMobileProfilesValue.Count > 0)
+                if (this.defaultMobileProfilesValue != null)
                 {
                     this.defaultMobileProfileValue = new string[DefaultMobileProfiles.Count];
 
@@ -2710,7 +2713,7 @@ namespace App.Sims
                     }
                 }
 
-                if (this.defaultWirelessProfilesValue != null && this.defaultWirelessProfilesValue.Count > 0)
+                if (this.defaultWirelessProfilesValue != null)
                 {
                     this.defaultWirelessProfileValue = new string[DefaultWirelessProfiles.Count];
 
@@ -2753,6 +2756,8 @@ namespace App.Sims
                         Logger.a("{0} {1}", new object[] { e.Message, e.StackTrace });
                     }
                 }
+                else
+                    this.encryptedWpaSim = null;
 
                 if (!String.IsNullOrEmpty(this.wisprPasswordValue))
                 {
@@ -3659,6 +3664,19 @@ namespace App.Sims
             {
                 get { return wpaSimValue; }
                 set { wpaSimValue = value; }
+            }
+
+            public bool ShouldSerializeWpaSim()
+            {
+                return false;
+            }
+
+            [XmlArrayItem("byte")]
+            [XmlArray("EncryptedWpaSim")]
+            public byte[] EncryptedWpaSim
+            {
+                get { return encryptedWpaSim; }
+                set { encryptedWpaSim = value; }
             }
 
             [XmlElement("WisprLogin")]
