@@ -59,6 +59,10 @@ namespace App.Telephony
 
         public void WriteCacheFile(System.IO.Stream iOutput)
         {
+            if (source == null)
+            {
+                throw new System.InvalidOperationException("No source file is attached.");
+            }
             Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)abn.FileSystem;
             // Set before Open so that progress reports during this transfer carry this label.
             fileSystem.ProgressName = abl;
