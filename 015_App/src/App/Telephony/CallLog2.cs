@@ -65,26 +65,22 @@ namespace App.Telephony
         /// </summary>
         ~CallLog2()
         {
-            // Each list is cleared only if it was ever loaded, since any of them may still be null
-            // here.
+            // Each reference is dropped only if it was ever loaded, since any of them may still be
+            // null here; the lists are not emptied because callers may still hold them.
             if (rgCompDialedCalls != null)
             {
-                rgCompDialedCalls.Clear();
                 rgCompDialedCalls = null;
             }
             if (rgCompMissedCalls != null)
             {
-                rgCompMissedCalls.Clear();
                 rgCompMissedCalls = null;
             }
             if (rgCompReceivedCalls != null)
             {
-                rgCompReceivedCalls.Clear();
                 rgCompReceivedCalls = null;
             }
             if (rgCompFullCalls != null)
             {
-                rgCompFullCalls.Clear();
                 rgCompFullCalls = null;
             }
             phoneDevice = null;
@@ -406,9 +402,9 @@ namespace App.Telephony
             // caps it. A limit of zero or less gives an empty array.
             int numElements = Math.Min(compResult.Count, numberOfCalls);
             CallRecord[] tabResult = new CallRecord[numElements];
-            // The result is read from the end of compResult, so the order of the array is the
-            // reverse of the merged list's order.
-            int p = compResult.Count - 1;
+            // The result is read backwards from the last kept entry of compResult, so the order of
+            // the array is the reverse of the merged list's order.
+            int p = numElements - 1;
             for (int i = 0; i < numElements; i++)
             {
                 tabResult[i] = compResult[p];
