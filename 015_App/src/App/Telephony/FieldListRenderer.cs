@@ -323,8 +323,10 @@ namespace App.Telephony {
 						foreach(ValueEntry labelVal in values) {
 							if(labelVal.Value.Length > 0) {
 								string label = (labelVal.Label.Length > 0 ? labelVal.Label : fields.DefaultLabel) + ": ", value = labelVal.Value;
+								int entryTop = labelZone.Top;
 								if(hasSeparateZones || !LayoutLabelValue(ref label, ref value, graphics, ref labelZone, ref valueZone, labelVertOffset, textFont, onlyMeasure)) {
                   hasSeparateZones = true;
+									if(labelZone.Top != entryTop) anyFieldDone = true;
 									ValueEntry labelValue = labelVal;
 									// Only the undrawn tail of a partly drawn entry is stored,
 									// keeping its label and raw data.
@@ -453,10 +455,12 @@ namespace App.Telephony {
 			int totalWidth = labelZone.Width + valueZone.Width - labelHorzOffset;
 			int charCount, lineCount, charCount2, lineCount2;
 			SizeF labelSize = graphics.MeasureString(label, bold, new Size(totalWidth, labelZone.Height), StringFormat.GenericTypographic, out charCount, out lineCount);
-			SizeF valueSize = graphics.MeasureString(value, textFont, new Size(valueZone.Width, valueZone.Height), StringFormat.GenericTypographic, out charCount2, out lineCount2);
 			// A label wider than its column is drawn across the full width, and the value is
 			// placed on the next lines.
 			bool onSeparateLines = (Convert.ToInt32(labelSize.Width) + 1) > labelZone.Width;
+			// On separate lines, the value gets only the height left below the label.
+			float valueHeight = onSeparateLines ? Math.Max(1f, valueZone.Height - labelSize.Height - 1f) : valueZone.Height;
+			SizeF valueSize = graphics.MeasureString(value, textFont, new SizeF(valueZone.Width, valueHeight), StringFormat.GenericTypographic, out charCount2, out lineCount2);
 			if(charCount != label.Length || labelSize.Height > labelZone.Height) {
 				if(charCount != label.Length) {
 					label = label.Substring(0, charCount);
