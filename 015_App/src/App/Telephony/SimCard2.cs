@@ -61,7 +61,7 @@ namespace App.Telephony
             {
                 // Locks on the number string itself, so every access with the same string instance
                 // shares this lock.
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     return this.phone;
@@ -70,7 +70,7 @@ namespace App.Telephony
             set
             {
                 // Keeps already loaded contact stores pointing at the same phone as the card.
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     this.phone = value;
@@ -92,7 +92,7 @@ namespace App.Telephony
         /// </summary>
         public void Connect()
         {
-            object monitorLocker = this.simNumber;
+            object monitorLocker = this.simNumber ?? (object)this;
             lock (monitorLocker)
             {
                 if ((this.phone != null) && (this.phone.Driver != null))
@@ -111,7 +111,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     return this.hasSimContacts;
@@ -123,7 +123,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     return this.hasMMSimContacts;
@@ -135,7 +135,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     return this.hasSimVCards;
@@ -147,7 +147,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     if (this.simCacheFolder == null)
@@ -201,7 +201,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     // Loaded lazily on first access; a null result still counts as loaded and is
@@ -219,7 +219,7 @@ namespace App.Telephony
         {
             get
             {
-                object monitorLocker = this.simNumber;
+                object monitorLocker = this.simNumber ?? (object)this;
                 lock (monitorLocker)
                 {
                     if (!this.simContactsLoaded)
@@ -236,15 +236,15 @@ namespace App.Telephony
         /// </summary>
         public void Reset()
         {
-            object monitorLocker = this.simNumber;
+            object monitorLocker = this.simNumber ?? (object)this;
             lock (monitorLocker)
             {
                 if (this.mmSimContacts != null)
                 {
                     this.mmSimContacts.Clear();
                     this.mmSimContacts = null;
-                    this.mmContactsLoaded = false;
                 }
+                this.mmContactsLoaded = false;
                 if (this.simContacts != null)
                 {
                     this.simContacts.Clear();
@@ -259,7 +259,7 @@ namespace App.Telephony
         /// </summary>
         public void Disconnect()
         {
-            object monitorLocker = this.simNumber;
+            object monitorLocker = this.simNumber ?? (object)this;
             lock (monitorLocker)
             {
                 if (this.mmSimContacts != null)
@@ -280,7 +280,7 @@ namespace App.Telephony
         public bool IsReady()
         {
             bool flag;
-            object monitorLocker = this.simNumber;
+            object monitorLocker = this.simNumber ?? (object)this;
             lock (monitorLocker)
             {
                 this.simPrefs.SetValue("HasSimContacts", this.hasSimContacts);
