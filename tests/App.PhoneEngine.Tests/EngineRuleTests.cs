@@ -233,6 +233,35 @@ namespace App.PhoneEngine.Tests
 		}
 
 		[Fact]
+		public void Duplicates_AContactEditedWhileMergingIsStoredEdited()
+		{
+			string file = Path.Combine(Engine.NewFolder("merge"), "local.cache");
+			LocalRepository repository = new LocalRepository(file);
+			repository.BeginBatch();
+			Contact a = repository.CreateContact();
+			a.Name = "Lee";
+			a.PhoneNumbers = Values("+33612345678");
+			repository.SaveContact(a);
+			Contact b = repository.CreateContact();
+			b.Name = "Lee";
+			b.EMails = Values("ann@example.org");
+			repository.SaveContact(b);
+			repository.EndBatch();
+
+			ContactMerger merger = new ContactMerger(repository);
+			merger.FullMerge += delegate(ContactMerger iMerger, Contact[] iContacts, bool iContainsMerged, bool iHasConflict, out Contact[] oDeleted)
+			{
+				iContacts[iContacts.Length - 1].Note = "Met in Lyon";
+				oDeleted = null;
+			};
+			merger.MergeDuplicates();
+			Assert.Equal(1, merger.ToBeModified);
+			merger.CommitChanges();
+
+			Assert.NotNull(Array.Find(new LocalRepository(file).Contacts, x => x.Note == "Met in Lyon"));
+		}
+
+		[Fact]
 		public void Changes_CommonToBothSidesCancelOut()
 		{
 			Contact before = new Contact();

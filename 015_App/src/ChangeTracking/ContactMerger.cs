@@ -293,8 +293,8 @@ namespace ChangeTracking
                 byte[] lD3 = lG[i].SerializedValue;
                 if (!Connections.ByteArrayComparer.AreEqual(lD1[i - ld], lD3))
                 {
-                  // Restores the in-memory contact and keeps the changed bytes. Those bytes are
-                  // what CommitChanges later applies, through toModify's keys.
+                  // Restores the in-memory contact and keeps the changed bytes, which
+                  // CommitChanges later applies.
                   lG[i].Deserialize(new MemoryStream(lD1[i - ld]));
                   toModify.Add(lG[i], lD3);
                 }
@@ -328,6 +328,7 @@ namespace ChangeTracking
       {
         toDelete.Clear();
         toModify.Clear();
+        toAdd.Clear();
       }
     }
 
@@ -389,6 +390,7 @@ namespace ChangeTracking
         operations = new List<Repository.RepositoryOperation>();
         foreach (Contact iCard in toModify.Keys)
         {
+          iCard.Deserialize(new MemoryStream(toModify[iCard]));
           iCard.ApplyCapabilities(repository.Caps);
           operations.Add(new Repository.UpdateOperation(iCard));
         }
