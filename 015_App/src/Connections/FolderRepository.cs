@@ -63,10 +63,9 @@ namespace Connections
 		// Context
 		protected static O.Logger logChannel = null;
 		/// <summary>
-		/// Static value that the most recently constructed instance overwrites. Creating a task
-		/// repository after a calendar one switches the filter for all instances.
+		/// Folder filter of this instance's class: 4 for calendars, 16 for tasks.
 		/// </summary>
-		protected static int folderFilter = 0;
+		protected int folderFilter = 0;
 
 		// Inhibit event when WC has to write many events...
 		protected static bool eventsDisabled = false;
@@ -278,7 +277,7 @@ namespace Connections
 					{
 						// A changed tree hash means folders were added, removed or renamed, so the
 						// tree is rebuilt. Otherwise only the one folder is marked for refresh.
-						if (ComputeFolderHash(sourceItsMapi, folderFilter) != modRepository.GetContentHash())
+						if (ComputeFolderHash(sourceItsMapi, modRepository.folderFilter) != modRepository.GetContentHash())
 						{
 							// Hierarchy has changed
 							modRepository.RefreshSubFolders();
@@ -327,9 +326,9 @@ namespace Connections
 
 								case 5:
 									BaseKey itemKey = iEvent.ItemKey as BaseKey;
-									// The branch depends on the shared static filter, not on the
-									// kind of the folder that was found.
-									if (folderFilter == 4)
+									// The branch depends on the kind of the folder that was
+									// found.
+									if (repository.IsEvent)
 									{
 										MapiAppointment appointment = (MapiAppointment)repository.FindCachedItem(itemKey.EntryIdString);
 										if (appointment != null)
@@ -339,7 +338,7 @@ namespace Connections
 											refreshTimer.Start();
 										}
 									}
-									else if (folderFilter == 16)
+									else if (repository.IsTask)
 									{
 										MapiTaskAdapter task = (MapiTaskAdapter)repository.FindCachedItem(itemKey.EntryIdString);
 										if (task != null)
