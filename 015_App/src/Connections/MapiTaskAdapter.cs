@@ -61,8 +61,8 @@ namespace Connections
 			{mapiTask.ReminderSet	=true;
 				mapiTask.ReminderTime = this.AlarmDate.ToFileTimeUtc();
 				// Example: due 10:00 and alarm 09:30 give a 30-minute difference, stored as -30;
-				// an alarm 15 minutes after due time is stored as 15.
-				TimeSpan wDiff		  = DueDate.Subtract(AlarmDate);
+				// an alarm 15 minutes after due time is stored as 15; with no due date, 0 is stored.
+				TimeSpan wDiff		  = (DueDate==DateTime.MinValue)?TimeSpan.Zero:DueDate.Subtract(AlarmDate);
 				if (wDiff.TotalMinutes>0)
 					mapiTask.ReminderMinutesBeforeStart = -(int)wDiff.TotalMinutes;
 				else
