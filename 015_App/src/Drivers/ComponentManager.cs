@@ -311,7 +311,7 @@ namespace Drivers {
 
                 try {
                     using (Microsoft.Win32.RegistryKey user = Microsoft.Win32.Registry.CurrentUser) {
-                        using (Microsoft.Win32.RegistryKey key = user.OpenSubKey("SOFTWARE\\Quasato")) {
+                        using (Microsoft.Win32.RegistryKey key = user.OpenSubKey("SOFTWARE\\Quasato", true)) {
                             if ((key is object)) {
                                 key.SetValue("Flags", "0");
                                 key.SetValue("LNPD", "");
