@@ -908,6 +908,7 @@ namespace Quasato.WifiModule.Information
                         // Entries whose BSSID is missing from the current scan are removed from
                         // the reference list.
                         ssidReferenceList.Remove(tempBi);
+                        j--;
                     }
                 }
             }
