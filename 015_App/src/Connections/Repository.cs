@@ -343,13 +343,14 @@ namespace Connections
 				if (destrep == null)
 				{
 					// A subfolder missing from the destination is requested by name. If the
-					// subclass returns null, the recursive CopyTo below dereferences null.
+					// subclass returns null, the subfolder is not copied.
 					destrep = destination.GetSubRepository(subsource.Name);
 				}
 
 				// Results are combined with AND, so one subfolder that hits its limit makes the
 				// whole copy return false. The remaining subfolders are still processed.
-				result &= subsource.CopyTo(destrep, bOverride);
+				if (destrep != null)
+					result &= subsource.CopyTo(destrep, bOverride);
 			}
 
 			// Forces destination to flush
