@@ -55,7 +55,7 @@ namespace MapiModule
         /// <summary>
         /// This is the thread that runs the calls.
         /// </summary>
-        private static Thread _t = null;
+        private static Thread _callThread = null;
         /// <summary>
         /// This causes the call thread to wake up and do a call.
         /// </summary>
@@ -100,14 +100,14 @@ namespace MapiModule
                 // Every public call locks on the shared thread object. This lets only one caller
                 // at a time use the shared _oCall slots, so two callers cannot overwrite each
                 // other's arguments or result.
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kInitialize);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -129,7 +129,7 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     // Slots 3 and 4 carry arguments and must be filled before Call wakes the
@@ -139,7 +139,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -160,14 +160,14 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kUninitialize);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
             }
@@ -188,7 +188,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folder;
@@ -196,7 +196,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -218,14 +218,14 @@ namespace MapiModule
                 {
                     string profileName;
 
-                    Section.Enter(_t);
+                    Section.Enter(_callThread);
                     try
                     {
                         profileName = (string)Call(TSCallMethodsId.kDefaultProfile);
                     }
                     finally
                     {
-                        Section.Exit(_t);
+                        Section.Exit(_callThread);
                     }
                     return profileName;
                 }
@@ -247,14 +247,14 @@ namespace MapiModule
                 {
                     Profiles pro;
 
-                    Section.Enter(_t);
+                    Section.Enter(_callThread);
                     try
                     {
                         pro = (Profiles)Call(TSCallMethodsId.kProfiles);
                     }
                     finally
                     {
-                        Section.Exit(_t);
+                        Section.Exit(_callThread);
                     }
                     return pro;
                 }
@@ -275,7 +275,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folderRestrict;
@@ -283,7 +283,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -305,7 +305,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = icomponent;
@@ -313,7 +313,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
             }
@@ -334,7 +334,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = eventType;
@@ -343,7 +343,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -365,7 +365,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -373,7 +373,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -397,7 +397,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -405,7 +405,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -430,7 +430,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -439,7 +439,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -464,7 +464,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -473,7 +473,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -496,7 +496,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = fileName;
@@ -505,7 +505,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -528,7 +528,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -536,7 +536,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -557,7 +557,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -565,7 +565,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -587,7 +587,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -596,7 +596,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -618,7 +618,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -627,7 +627,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -650,7 +650,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -658,7 +658,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -680,7 +680,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -688,7 +688,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -710,7 +710,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -719,7 +719,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -741,7 +741,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -750,7 +750,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
                 return error;
 
@@ -802,13 +802,13 @@ namespace MapiModule
                 _refCount++;
                 if (_refCount == 1)
                 {
-                    _t = new Thread(new ThreadStart(DoCall));
-                    _t.IsBackground = true;
-                    _t.Name = "IMapi";
+                    _callThread = new Thread(new ThreadStart(DoCall));
+                    _callThread.IsBackground = true;
+                    _callThread.Name = "IMapi";
                     // The thread runs in a single-threaded apartment, so every call into the
                     // component happens on that one STA thread.
-                    _t.SetApartmentState(ApartmentState.STA);
-                    _t.Start();
+                    _callThread.SetApartmentState(ApartmentState.STA);
+                    _callThread.Start();
                 }
             }
             finally
@@ -824,9 +824,9 @@ namespace MapiModule
         /// </summary>
         private void Deref()
         {
-            // The thread is captured before locking, because _t is set to null inside the lock and
+            // The thread is captured before locking, because _callThread is set to null inside the lock and
             // Exit must use the same object that Enter used.
-            Thread thread = _t;
+            Thread thread = _callThread;
             Section.Enter(thread);
             try
             {
@@ -835,8 +835,8 @@ namespace MapiModule
                 _refCount--;
                 if (_refCount == 0)
                 {
-                    _t.Abort();
-                    _t = null;
+                    _callThread.Abort();
+                    _callThread = null;
                 }
             }
             finally

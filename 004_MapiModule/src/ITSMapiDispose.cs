@@ -21,10 +21,10 @@ namespace MapiModule
         /// <param name="componentName">Componant Name</param>
         public ITSMapi(string componentName)
         {
-            // Ref must run first, because _t is null until the first reference starts the thread
+            // Ref must run first, because _callThread is null until the first reference starts the thread
             // and Enter would throw on it.
             Ref();
-            Section.Enter(_t);
+            Section.Enter(_callThread);
             try
             {
                 _oCall[3] = componentName;
@@ -34,7 +34,7 @@ namespace MapiModule
             }
             finally
             {
-                Section.Exit(_t);
+                Section.Exit(_callThread);
             }
         }
 
@@ -49,7 +49,7 @@ namespace MapiModule
             {
                 // Destroying runs on the call thread, like creation, before the thread reference
                 // is released.
-                Section.Enter(_t);
+                Section.Enter(_callThread);
                 try
                 {
                     Call(TSCallMethodsId.kDestroyComponent);
@@ -57,7 +57,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Section.Exit(_callThread);
                 }
             }
 
