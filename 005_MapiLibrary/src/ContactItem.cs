@@ -377,7 +377,7 @@ namespace MapiLibrary
 		/// <param name="day">Day</param>
 		/// <param name="month">Month</param>
 		/// <param name="year">Year</param>
-		public void Anniversary(int day, int month, int year)
+		public void SetAnniversary(int day, int month, int year)
 		{
 			try
 			{
