@@ -213,7 +213,7 @@ namespace Quasato.WifiModule.Exception
         /// </summary>
         /// <param name="errorCode">Error Code</param>
         /// <returns>Error message.</returns>
-        public static string GetWifiErrorLevel(long errorCode)
+        public static string GetErrorMessage(long errorCode)
         {
             // Codes index error_messages_list directly, so the message table must stay in the same
             // order as the constants. Unknown (-1) and any code at or past the end of the table,
@@ -285,7 +285,7 @@ namespace Quasato.WifiModule.Exception
             // last table entry.
             this.ssid = "";
             this.errCode = WifiErrorLevel.Unknown;
-            this.errorMsg = WifiErrorLevel.GetWifiErrorLevel(this.errCode);
+            this.errorMsg = WifiErrorLevel.GetErrorMessage(this.errCode);
             this.status = EventStatusEnumeration.Unknown;
         }
 
@@ -298,7 +298,7 @@ namespace Quasato.WifiModule.Exception
         {
             this.ssid = ssid;
             this.errCode = errCode;
-            this.errorMsg = WifiErrorLevel.GetWifiErrorLevel(errCode);
+            this.errorMsg = WifiErrorLevel.GetErrorMessage(errCode);
             // A successful code yields status Unknown rather than a success status, and every
             // other code yields Error. Callers that need another status use the three-argument
             // overload.
@@ -317,7 +317,7 @@ namespace Quasato.WifiModule.Exception
             this.errCode = errCode;
             // The message is always looked up from the code here, so it cannot disagree with
             // errCode.
-            this.errorMsg = WifiErrorLevel.GetWifiErrorLevel(errCode);
+            this.errorMsg = WifiErrorLevel.GetErrorMessage(errCode);
             this.status = status;
         }
 
@@ -1697,7 +1697,7 @@ namespace Quasato.WifiModule
         /// <param name="adapterInfo">Adapter to be associated.</param>
         /// <exception cref="System.IO.FileLoadException">Adapter information is not valid.</exception>
         /// <exception cref="System.OutOfMemoryException">Memory allocation failure.</exception>
-        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetWifiErrorLevel(long) to obtain error message.</exception>
+        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetErrorMessage(long) to obtain error message.</exception>
         void Associate(Quasato.WifiModule.Information.AdapterInfo adapterInfo);
 
         /// <summary>
@@ -1739,7 +1739,7 @@ namespace Quasato.WifiModule
         /// </summary>
         /// <param name="adapterInfo">AdapterInfo to respect.</param>
         /// <exception cref="System.IO.FileLoadException">Adapter information is not valid.</exception>
-        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetWifiErrorLevel(long) to obtain error message.</exception>
+        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetErrorMessage(long) to obtain error message.</exception>
         /// <returns>Wep status.</returns>
         EncryptionStatusEnumeration GetEncryptionStatus(Quasato.WifiModule.Information.AdapterInfo adapterInfo);
 
@@ -1749,7 +1749,7 @@ namespace Quasato.WifiModule
         /// <param name="adapterInfo">AdapterInfo to respect.</param>
         /// <param name="wepStatus">Status.</param>
         /// <exception cref="System.IO.FileLoadException">Adapter information is not valid.</exception>
-        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetWifiErrorLevel(long) to obtain error message.</exception>
+        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetErrorMessage(long) to obtain error message.</exception>
         /// <returns>Adapter modfied.</returns>
         Quasato.WifiModule.Information.AdapterInfo SetEncryptionStatus(Quasato.WifiModule.Information.AdapterInfo adapterInfo, EncryptionStatusEnumeration wepStatus);
 
@@ -1758,7 +1758,7 @@ namespace Quasato.WifiModule
         /// </summary>
         /// <param name="adapterInfo">AdapterInfo to respect.</param>
         /// <exception cref="System.IO.FileLoadException">Adapter information is not valid.</exception>
-        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetWifiErrorLevel(long) to obtain error message.</exception>
+        /// <exception cref="Quasato.WifiModule.Exception.WifiException">Use Quasato.WifiModule.Exception.WifiErrorLevel.GetErrorMessage(long) to obtain error message.</exception>
         /// <returns>Adapter modfied.</returns>
         Quasato.WifiModule.Information.AdapterInfo SetWepKeys(Quasato.WifiModule.Information.AdapterInfo adapterInfo);
 

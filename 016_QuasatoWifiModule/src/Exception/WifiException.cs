@@ -19,7 +19,7 @@ namespace Quasato.WifiModule.Exception
         /// <summary>
         /// -1 is the code used whenever no driver code is given.
         /// </summary>
-        public WifiException() : base (WifiErrorLevel.GetWifiErrorLevel((long)-1))
+        public WifiException() : base (WifiErrorLevel.GetErrorMessage((long)-1))
         {
             // Printing happens at construction, not at throw, so the trace shows where the
             // instance was created.
@@ -33,7 +33,7 @@ namespace Quasato.WifiModule.Exception
         	this.errCode = (long)-1;
         }
         
-        public WifiException(long errorCode) : base (WifiErrorLevel.GetWifiErrorLevel(errorCode))
+        public WifiException(long errorCode) : base (WifiErrorLevel.GetErrorMessage(errorCode))
         {
         	Console.WriteLine("Raise WifiException: " + errorCode + " -" + new System.Diagnostics.StackTrace(true).ToString());        	
             this.errCode = errorCode;
