@@ -1474,7 +1474,7 @@ namespace VistaContacts
 		/// Raises the event.
 		/// </summary>
 		/// <param name="evt">The evt.</param>
-		private void Event(MapiEvent evt)
+		private void RaiseEvent(MapiEvent evt)
 		{
 			if (Dlgtcallback != null)
 			{
