@@ -12,6 +12,6 @@ namespace Quasato.MobileIPModule
     public interface IMobileIPLayer
     {
         IMobileIP GetInstance();
-        IMobileIP GetInstance(MobileIPTechnoEnumeration wifiTechno);
+        IMobileIP GetInstance(MobileIPTechnoEnumeration mobileIPTechno);
     }
 }

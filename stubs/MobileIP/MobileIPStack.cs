@@ -18,7 +18,7 @@ namespace Stubs.MobileIP
             return new MobileIPStack();
         }
 
-        public IMobileIP GetInstance(MobileIPTechnoEnumeration wifiTechno)
+        public IMobileIP GetInstance(MobileIPTechnoEnumeration mobileIPTechno)
         {
             return new MobileIPStack();
         }
