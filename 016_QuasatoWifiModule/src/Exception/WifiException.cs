@@ -19,18 +19,18 @@ namespace Quasato.WifiModule.Exception
         /// <summary>
         /// -1 is the code used whenever no driver code is given.
         /// </summary>
-        public WifiException() : base (WifiErrorLevel.GetErrorMessage((long)-1))
+        public WifiException() : base (WifiErrorLevel.GetErrorMessage(WifiErrorLevel.Unknown))
         {
             // Printing happens at construction, not at throw, so the trace shows where the
             // instance was created.
             Console.WriteLine("Raise WifiException: " + new System.Diagnostics.StackTrace(true).ToString());
-        	this.errCode = (long)-1;
+        	this.errCode = WifiErrorLevel.Unknown;
         }
         
         public WifiException(string message) : base(message)
         {
         	Console.WriteLine("Raise WifiException: " + message + " - " + new System.Diagnostics.StackTrace(true).ToString());
-        	this.errCode = (long)-1;
+        	this.errCode = WifiErrorLevel.Unknown;
         }
         
         public WifiException(long errorCode) : base (WifiErrorLevel.GetErrorMessage(errorCode))
@@ -43,14 +43,14 @@ namespace Quasato.WifiModule.Exception
         {
         	// innerException must be non-null here, since its ToString is called.
         	Console.WriteLine("Raise WifiException (from " + innerException.ToString() + " - " + message + " - " + new System.Diagnostics.StackTrace(true).ToString());
-            this.errCode = (long)-1;
+            this.errCode = WifiErrorLevel.Unknown;
         }
         
         protected WifiException(SerializationInfo info, StreamingContext context) : base(info, context)
         {
             // GetObjectData writes no error code, so a deserialized instance always reports -1
             // instead of the code it was built with.
-            this.errCode = (long)-1;
+            this.errCode = WifiErrorLevel.Unknown;
         }        
         
 	    [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.Demand, SerializationFormatter = true)]
