@@ -47,7 +47,7 @@ namespace MapiModule
             get
             {
                 // When no component is loaded, this returns the zero value of Pim.
-                return m_iMapi == null ? (Pim)0 : m_iMapi.ClientVersion;
+                return m_iMapi == null ? Pim.Unknown : m_iMapi.ClientVersion;
             }
         }
 
