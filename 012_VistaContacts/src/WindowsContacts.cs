@@ -1605,7 +1605,7 @@ namespace VistaContacts
 				evt.PimEvent = MapiEvent.PimEventType.MAPI_ONTVIEW;
 				evt.ObjType = (int)MapiEvent.ObjTypeItem.MAPI_MESSAGE;
 				evt.EventType = (int)MapiEvent.EventTypeItem.UNKNOW;
-				evt.CallEvent = (int)eventType;
+				evt.CallEvent = eventType;
 				evt.FileName = fileName;
 
 				if (Dlgtcallback != null)
