@@ -1396,8 +1396,6 @@ namespace VistaContacts
          {
              bool bNotify = false;
 
-             MapiEvent.PimEventType pimEvent = MapiEvent.PimEventType.Calendar;
-
              switch (eventType)
              { 
                  case (int)MapiEvent.EventTypeItem.MAPI_CREATE:
@@ -1415,7 +1413,7 @@ namespace VistaContacts
              {
                  MapiEvent evt = new MapiEvent();
                  evt.ClientType = Folders.Pim.Windows;
-                 evt.PimEvent = pimEvent;
+                 evt.PimEvent = MapiEvent.PimEventType.Calendar;
                  evt.ObjType = (int)MapiLibrary.MapiEvent.ObjectType.CALENDAR;
                  // EventType receives the MESSAGE flag, while the actual insert, modify or delete
                  // kind travels in CallEvent.
