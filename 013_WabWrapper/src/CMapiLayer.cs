@@ -23,15 +23,13 @@ namespace WabWrapper
 
         public override long Initialize(string profileName)
         {
-            long lInitialize = Init(profileName);
-            return lInitialize;
+            return Init(profileName);
         }
         public override long Initialize()
         {
             // Passing null lets Init choose the profile itself, which this overload relies on for
             // a caller with no profile name.
-            long lInitialize = Init(null);
-            return lInitialize;
+            return Init(null);
         }
         public override bool IsInitialized
         {
@@ -48,55 +46,43 @@ namespace WabWrapper
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool IsSupported(MapiLibrary.Folders.FolderItem folder)
         {
-            bool result = false;
             // While m_WabWrapper is null every forwarding member gives its neutral result (false,
             // null or an empty answer) instead of throwing, so callers must check the return value
             // rather than catch.
-            result = (m_WabWrapper != null) ? m_WabWrapper.IsSupported(folder) : false;
-            return result;
+            return (m_WabWrapper != null) ? m_WabWrapper.IsSupported(folder) : false;
         }
         public override string DefaultProfile
         {
             get
             {
-                string result = null;
-                result = (m_WabWrapper != null) ? m_WabWrapper.GetDefaultProfile() : null;
-                return result;
+                return (m_WabWrapper != null) ? m_WabWrapper.GetDefaultProfile() : null;
             }
         }
         public override MapiLibrary.Profiles Profiles
         {
             get
             {
-                MapiLibrary.Profiles profiles = null;
-                profiles = (m_WabWrapper != null) ? m_WabWrapper.GetProfiles() : null;
-                return profiles;
+                return (m_WabWrapper != null) ? m_WabWrapper.GetProfiles() : null;
             }
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool EnumerateFolders(int folderRestrict)
         {
-            bool bResult = false;
-            bResult = (m_WabWrapper != null) ? m_WabWrapper.EnumerateFolders(folderRestrict) : false;
-            return bResult;
+            return (m_WabWrapper != null) ? m_WabWrapper.EnumerateFolders(folderRestrict) : false;
         }
         public override ArrayList GetFolderCollection
         {
             get
             {
-                ArrayList arrFolders = null;
-                arrFolders = (m_WabWrapper != null) ? m_WabWrapper.GetFolderCollection() : null;
-                return arrFolders;
+                return (m_WabWrapper != null) ? m_WabWrapper.GetFolderCollection() : null;
             }
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool GetContents(MapiLibrary.Component icomponent)
         {
-            bool bResult = false;
             // Listing contents means listing contacts here; the component is passed through
             // unchanged for ListContact to fill.
-            bResult = (m_WabWrapper != null) ? m_WabWrapper.ListContact(icomponent) : false;
-            return bResult;
+            return (m_WabWrapper != null) ? m_WabWrapper.ListContact(icomponent) : false;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -104,104 +90,76 @@ namespace WabWrapper
         {
             // Event-driven updates are not handled by this layer, so this always reports failure
             // whatever the event type or file.
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool ReadContact(MapiLibrary.ContactItem contact)
         {
-            bool result = false;
-            result = (m_WabWrapper != null) ? m_WabWrapper.ReadContact(contact) : false;
-            return result;
+            return (m_WabWrapper != null) ? m_WabWrapper.ReadContact(contact) : false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool WriteContact(MapiLibrary.ContactItem contact)
         {
-            bool result = false;
-            result = (m_WabWrapper != null) ? m_WabWrapper.WriteContact(contact) : false;
-            return result;
+            return (m_WabWrapper != null) ? m_WabWrapper.WriteContact(contact) : false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool DeleteContact(MapiLibrary.ContactItem contact, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-            result = (m_WabWrapper != null) ? m_WabWrapper.DeleteContact(contact, icomponent) : false;
-            return result;
+            return (m_WabWrapper != null) ? m_WabWrapper.DeleteContact(contact, icomponent) : false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool CreateContact(MapiLibrary.ContactItem contact, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-            result = (m_WabWrapper != null) ? m_WabWrapper.CreateContact(contact, icomponent) : false;
-            return result;
+            return (m_WabWrapper != null) ? m_WabWrapper.CreateContact(contact, icomponent) : false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool ReadContactFromMessage(string filename, MapiLibrary.ContactItem contact)
         {
             // Contacts can only be read from the address book, not from a message file, so this
             // always fails and leaves the contact untouched.
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool ReadTask(MapiLibrary.TaskItem task)
         {
             // Every task and calendar operation below always returns false without touching its
             // arguments.
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool WriteTask(MapiLibrary.TaskItem task)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool DeleteTask(MapiLibrary.TaskItem task, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool CreateTask(MapiLibrary.TaskItem task, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool ReadCalendar(MapiLibrary.CalendarItem calendar)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool WriteCalendar(MapiLibrary.CalendarItem calendar)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool DeleteCalendar(MapiLibrary.CalendarItem calendar, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         public override bool CreateCalendar(MapiLibrary.CalendarItem calendar, MapiLibrary.Component icomponent)
         {
-            bool result = false;
-
-            return result;
+            return false;
         }
         [return: MarshalAs(UnmanagedType.U1)]
         private bool IsWinVistaOrAbove()
