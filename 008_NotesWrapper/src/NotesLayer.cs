@@ -28,13 +28,11 @@ namespace NotesWrapper
 		/// </summary>
 		public override long Initialize(string profileName)
 		{
-			long hRes = Init();
-			return hRes;
+			return Init();
 		}
 		public override long Initialize()
 		{
-			long hRes = Init();
-			return hRes;
+			return Init();
 		}
 
 		public override  bool IsInitialized
@@ -124,8 +122,7 @@ namespace NotesWrapper
 		/// </summary>
 		public override bool UpdateContents(int eventType, string fileName)
 		{
-			bool result = false;
-			return result;
+			return false;
 		}
 
 		public override bool ReadContact(ContactItem contact)
@@ -165,8 +162,7 @@ namespace NotesWrapper
 		/// </summary>
 		public override bool ReadContactFromMessage(string filename, ContactItem contact)
 		{
-			bool bResult = false;
-			return bResult;
+			return false;
 		}
 		
 		public override bool ReadTask(TaskItem task)
