@@ -32,7 +32,7 @@ namespace MapiLibrary
 		public override Component Get(int item) 
 		{
 			// Throws ArgumentOutOfRangeException when item is outside 0 to GetCount - 1, and the
-			// cast fails if a non-Component was put in through GetChild.
+			// cast fails if a non-Component was put in through Children.
 			return ((Component)(children[item]));
 		}
 
@@ -72,7 +72,7 @@ namespace MapiLibrary
 		/// <summary>
 		/// Return child collection.
 		/// </summary>
-		public System.Collections.ArrayList GetChild
+		public System.Collections.ArrayList Children
 		{
 			// This is the live list, not a copy, so callers that add, remove or clear through it
 			// change the tree directly.

@@ -147,7 +147,7 @@ namespace MapiLibrary
 		public void Clear()
 		{
 			// Only the top-level list is cleared; subfolders are dropped along with their parents.
-			Root.GetChild.Clear();
+			Root.Children.Clear();
 		}
 
 		/// <summary>
@@ -252,7 +252,7 @@ namespace MapiLibrary
 		{
 			get
 			{
-				return Root.GetChild;
+				return Root.Children;
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace MapiLibrary
 					}
 					else //Check all child folders
 					{
-						foreach (object lfldr in parent.GetChild)
+						foreach (object lfldr in parent.Children)
 						{
 							if (lfldr.GetType() == typeof(Composite))
 							{

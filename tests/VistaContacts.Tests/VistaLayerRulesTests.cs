@@ -95,12 +95,12 @@ namespace VistaContacts.Tests
                 Composite root = (Composite)FirstFolder(mapi, Folders.Restrict.Contacts);
                 Assert.Single(mapi.GetFolderCollection);
                 Dictionary<string, Component> children = new Dictionary<string, Component>();
-                foreach (Component child in root.GetChild)
+                foreach (Component child in root.Children)
                 {
                     children.Add(child.Name, child);
                 }
                 Composite friends = Assert.IsType<Composite>(children["Friends"]);
-                Component close = Assert.IsType<Item>(Assert.Single(friends.GetChild));
+                Component close = Assert.IsType<Item>(Assert.Single(friends.Children));
                 Assert.Equal("Close", close.Name);
                 Assert.Equal(Path.Combine(ContactsDirectory, "Friends"), ((VistaKey)close.ItemKey).ParentEntryId);
                 Assert.IsType<Item>(children["Work"]);
