@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using Section = global::System.Threading.Monitor;
 using MapiLibrary;
 using static MapiLibrary.Folders;
 using MapiModule;
@@ -100,14 +99,14 @@ namespace MapiModule
                 // Every public call locks on the shared thread object. This lets only one caller
                 // at a time use the shared _oCall slots, so two callers cannot overwrite each
                 // other's arguments or result.
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kInitialize);
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -129,7 +128,7 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     // Slots 3 and 4 carry arguments and must be filled before Call wakes the
@@ -139,7 +138,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -160,14 +159,14 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kUninitialize);
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
             }
@@ -188,7 +187,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folder;
@@ -196,7 +195,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -218,14 +217,14 @@ namespace MapiModule
                 {
                     string profileName;
 
-                    Section.Enter(_callThread);
+                    Monitor.Enter(_callThread);
                     try
                     {
                         profileName = (string)Call(TSCallMethodsId.kDefaultProfile);
                     }
                     finally
                     {
-                        Section.Exit(_callThread);
+                        Monitor.Exit(_callThread);
                     }
                     return profileName;
                 }
@@ -247,14 +246,14 @@ namespace MapiModule
                 {
                     Profiles pro;
 
-                    Section.Enter(_callThread);
+                    Monitor.Enter(_callThread);
                     try
                     {
                         pro = (Profiles)Call(TSCallMethodsId.kProfiles);
                     }
                     finally
                     {
-                        Section.Exit(_callThread);
+                        Monitor.Exit(_callThread);
                     }
                     return pro;
                 }
@@ -275,7 +274,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folderRestrict;
@@ -283,7 +282,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -305,7 +304,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = icomponent;
@@ -313,7 +312,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
             }
@@ -334,7 +333,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = eventType;
@@ -343,7 +342,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -365,7 +364,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -373,7 +372,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -397,7 +396,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -405,7 +404,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -430,7 +429,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -439,7 +438,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -464,7 +463,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -473,7 +472,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -496,7 +495,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = fileName;
@@ -505,7 +504,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -528,7 +527,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -536,7 +535,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -557,7 +556,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -565,7 +564,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -587,7 +586,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -596,7 +595,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -618,7 +617,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -627,7 +626,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -650,7 +649,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -658,7 +657,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -680,7 +679,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -688,7 +687,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -710,7 +709,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -719,7 +718,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -741,7 +740,7 @@ namespace MapiModule
             {
                 bool error;
 
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
@@ -750,7 +749,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -796,7 +795,7 @@ namespace MapiModule
         {
             // The first reference creates the single static call thread, and later instances reuse
             // it.
-            Section.Enter(typeof(ITSMapi));
+            Monitor.Enter(typeof(ITSMapi));
             try
             {
                 _refCount++;
@@ -813,7 +812,7 @@ namespace MapiModule
             }
             finally
             {
-                Section.Exit(typeof(ITSMapi));
+                Monitor.Exit(typeof(ITSMapi));
             }
             return;
         }
@@ -827,7 +826,7 @@ namespace MapiModule
             // The thread is captured before locking, because _callThread is set to null inside the lock and
             // Exit must use the same object that Enter used.
             Thread thread = _callThread;
-            Section.Enter(thread);
+            Monitor.Enter(thread);
             try
             {
                 // The last Deref aborts the shared call thread. Any instance still alive would
@@ -841,7 +840,7 @@ namespace MapiModule
             }
             finally
             {
-                Section.Exit(thread);
+                Monitor.Exit(thread);
             }
             return;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using Section = global::System.Threading.Monitor;
 using MapiLibrary;
 using static MapiLibrary.Folders;
 using static MapiLibrary.Log;
@@ -24,7 +23,7 @@ namespace MapiModule
             // Ref must run first, because _callThread is null until the first reference starts the thread
             // and Enter would throw on it.
             Ref();
-            Section.Enter(_callThread);
+            Monitor.Enter(_callThread);
             try
             {
                 _oCall[3] = componentName;
@@ -34,7 +33,7 @@ namespace MapiModule
             }
             finally
             {
-                Section.Exit(_callThread);
+                Monitor.Exit(_callThread);
             }
         }
 
@@ -49,7 +48,7 @@ namespace MapiModule
             {
                 // Destroying runs on the call thread, like creation, before the thread reference
                 // is released.
-                Section.Enter(_callThread);
+                Monitor.Enter(_callThread);
                 try
                 {
                     Call(TSCallMethodsId.kDestroyComponent);
@@ -57,7 +56,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_callThread);
+                    Monitor.Exit(_callThread);
                 }
             }
 
