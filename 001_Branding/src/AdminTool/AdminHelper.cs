@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using d = System.Diagnostics;
+using System.Diagnostics;
 using System.IO;
 using System.Security.Permissions;
 using System.Security.Principal;
@@ -307,7 +307,7 @@ namespace AdminTool
                     if (AppInfo.CallerProcess != null)
                     {
                         IdentityReference callerIdentity = ProcessInspector.GetProcessOwner(AppInfo.CallerProcess);
-                        IdentityReference currentIdentity = ProcessInspector.GetProcessOwner(d.Process.GetCurrentProcess());
+                        IdentityReference currentIdentity = ProcessInspector.GetProcessOwner(Process.GetCurrentProcess());
                         if (callerIdentity != null)
                             k.Logger.GetInstance().C("IdentityReference Caller = " + callerIdentity);
                         if (currentIdentity != null)
@@ -632,7 +632,7 @@ namespace AdminTool
 
         private void StartCallerProcess()
         {
-            d.Process lProcess = new d.Process();
+            Process lProcess = new Process();
 
             lProcess.StartInfo.FileName = AppInfo.MainAppPath;
             lProcess.StartInfo.UseShellExecute = true;
