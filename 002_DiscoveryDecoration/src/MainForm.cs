@@ -66,7 +66,7 @@ namespace DiscoveryDecoration
       bFileSaved = true;
 		}
 
-    private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
+    private void f_tvPatterns_AfterSelect(object sender, TreeViewEventArgs e)
     {
       UpdateMenu();
       
@@ -602,7 +602,7 @@ namespace DiscoveryDecoration
       f_tvPatterns.Name = "f_tvPatterns";
       f_tvPatterns.Size = new Size(269, 310);
       f_tvPatterns.TabIndex = 0;
-      f_tvPatterns.AfterSelect += new TreeViewEventHandler(treeView1_AfterSelect);
+      f_tvPatterns.AfterSelect += new TreeViewEventHandler(f_tvPatterns_AfterSelect);
       f_tvPatterns.KeyPress += new KeyPressEventHandler(f_tvPatterns_KeyPress);
       f_tvPatterns.KeyDown += new KeyEventHandler(f_tvPatterns_KeyDown);
       // 
