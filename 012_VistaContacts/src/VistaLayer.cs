@@ -88,7 +88,7 @@ namespace VistaContacts
         /// <returns>0L or the handle of the MAPI session</returns>
         public override long Initialize(string profileName)
         {
-            long sc = 2L;
+            long sc = MapiErrorLevel.NotInitialized;
             
             Info("Vista Initializing...");
             
@@ -111,26 +111,26 @@ namespace VistaContacts
                         // returns 2.
                         if (this.IsInitialized)
                         {
-                            sc = 0L;
+                            sc = MapiErrorLevel.Successful;
                         }
                         else
                         {
-                            sc = 2L;
+                            sc = MapiErrorLevel.NotInitialized;
                         }
                     }
                     else
                     {
-                        sc = 1L;
+                        sc = MapiErrorLevel.AlreadyInitialized;
                     }
                 }
                 catch (Exception ex)
                 {
                     Error(string.Format("VistaContacts failed: {0}", ex.Message));
-                    sc = 2L;
+                    sc = MapiErrorLevel.NotInitialized;
                 }
             }
 
-            if (sc == 0L)
+            if (sc == MapiErrorLevel.Successful)
             {
                 Info("Vista Initialize() = completed");
             }
@@ -149,7 +149,7 @@ namespace VistaContacts
         public override long Uninitialize()
         {
             Dispose(true);
-            return 0L;
+            return MapiErrorLevel.Successful;
         }
 
         /// <summary>
