@@ -910,7 +910,7 @@ namespace VistaContacts
                          {
                              // A file that fails to parse is logged and skipped, so one corrupt
                              // .ics file does not hide the others.
-                             iCalendar iCal = iCalendar.LoadFromFile(fi.FullName) as iCalendar;
+                             iCalendar iCal = iCalendar.LoadFromFile(fi.FullName);
                              if (iCal != null)
                              {
                                  // FullName is overwritten with the real file path because it is
