@@ -185,19 +185,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folder;
-                    error = (bool)Call(TSCallMethodsId.kIsSupported);
+                    success = (bool)Call(TSCallMethodsId.kIsSupported);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -272,19 +272,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folderRestrict;
-                    error = (bool)Call(TSCallMethodsId.kEnumerateFolders);
+                    success = (bool)Call(TSCallMethodsId.kEnumerateFolders);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -302,19 +302,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kGetContents);
+                    success = (bool)Call(TSCallMethodsId.kGetContents);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
             }
         }
 
@@ -331,20 +331,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = eventType;
                     _oCall[4] = fileName;
-                    error = (bool)Call(TSCallMethodsId.kUpdateContents);
+                    success = (bool)Call(TSCallMethodsId.kUpdateContents);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -362,19 +362,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadContact);
+                    success = (bool)Call(TSCallMethodsId.kReadContact);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -394,19 +394,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteContact);
+                    success = (bool)Call(TSCallMethodsId.kWriteContact);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -427,20 +427,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteContact);
+                    success = (bool)Call(TSCallMethodsId.kDeleteContact);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -461,20 +461,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateContact);
+                    success = (bool)Call(TSCallMethodsId.kCreateContact);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -493,20 +493,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = fileName;
                     _oCall[4] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadMessage);
+                    success = (bool)Call(TSCallMethodsId.kReadMessage);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -525,19 +525,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadTask);
+                    success = (bool)Call(TSCallMethodsId.kReadTask);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -554,19 +554,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteTask);
+                    success = (bool)Call(TSCallMethodsId.kWriteTask);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -584,20 +584,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteTask);
+                    success = (bool)Call(TSCallMethodsId.kDeleteTask);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -615,20 +615,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateTask);
+                    success = (bool)Call(TSCallMethodsId.kCreateTask);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -647,19 +647,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadCalendar);
+                    success = (bool)Call(TSCallMethodsId.kReadCalendar);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
 
@@ -677,19 +677,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteCalendar);
+                    success = (bool)Call(TSCallMethodsId.kWriteCalendar);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -707,20 +707,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteCalendar);
+                    success = (bool)Call(TSCallMethodsId.kDeleteCalendar);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -738,20 +738,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
                 Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateCalendar);
+                    success = (bool)Call(TSCallMethodsId.kCreateCalendar);
                 }
                 finally
                 {
                     Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
