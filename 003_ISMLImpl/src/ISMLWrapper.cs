@@ -20,7 +20,7 @@ namespace ISMLImpl
         private SyncEventHandler syncEventHandler;
         private LogEventHandler logEventHandler;
 
-        public event CustomTransportEventHandler m_cteHandler
+        public event CustomTransportEventHandler CustomTransport
         {
             // Synchronized on an instance member locks the whole object, so adding and removing
             // handlers never interleave.
@@ -36,7 +36,7 @@ namespace ISMLImpl
             }
         }
 
-        public event SyncEventHandler m_seHandler
+        public event SyncEventHandler SyncEventRaised
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
@@ -50,7 +50,7 @@ namespace ISMLImpl
             }
         }
 
-        public event LogEventHandler m_lHandler
+        public event LogEventHandler LogRaised
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add

@@ -79,8 +79,8 @@ namespace smlW
     }
 
     /// <summary>
-    /// One datastore of a sync: where it is on the device, what it holds, the anchors (dLast is
-    /// the anchor of the previous sync, dNext the one the device returns) and its elements,
+    /// One datastore of a sync: where it is on the device, what it holds, the anchors (LastAnchor is
+    /// the anchor of the previous sync, NextAnchor the one the device returns) and its elements,
     /// walked with First and Next.
     /// </summary>
     public class Datastore
@@ -88,8 +88,8 @@ namespace smlW
         public string Location;
         public string ContentType;
         public SyncAlertType AlertType;
-        public string dLast;
-        public string dNext;
+        public string LastAnchor;
+        public string NextAnchor;
 
         private System.Collections.Generic.List<Element> items = new System.Collections.Generic.List<Element>();
         private int current = -1;
@@ -135,7 +135,7 @@ namespace smlW
         OXP_ALERT_SYNC_ONE_WAY_FROM_SERVER = 204,
         OXP_ALERT_SYNC_REFRESH_FROM_SERVER = 205,
         /// <summary>
-        /// A two-way sync of the changes since dLast only.
+        /// A two-way sync of the changes since LastAnchor only.
         /// </summary>
         OXP_ALERT_SYNC_INCREMENTAL = 206
     }

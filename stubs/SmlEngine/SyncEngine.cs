@@ -174,7 +174,7 @@ namespace SmlEngine
                 lock (store)
                 {
                     int lastAnchor;
-                    bool knownAnchor = int.TryParse(request.dLast, out lastAnchor) && lastAnchor <= store.Anchor;
+                    bool knownAnchor = int.TryParse(request.LastAnchor, out lastAnchor) && lastAnchor <= store.Anchor;
                     reply.AlertType = request.AlertType;
                     if (!knownAnchor && request.AlertType != SyncAlertType.OXP_ALERT_SYNC_REFRESH_FROM_SERVER)
                     {
@@ -202,7 +202,7 @@ namespace SmlEngine
                             }
                         }
                     }
-                    reply.dNext = store.Anchor.ToString();
+                    reply.NextAnchor = store.Anchor.ToString();
                 }
                 answer.Add(reply);
             }

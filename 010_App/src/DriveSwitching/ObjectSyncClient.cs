@@ -151,15 +151,15 @@ namespace DriveSwitching
                     oDs.Location = _Location;
                     oDs.ContentType = _ContentType;
                     oDs.AlertType = SyncAlertType.OXP_ALERT_SYNC_INCREMENTAL;
-                    oDs.dLast = iAlea;
-                    oDs.dNext = "";
+                    oDs.LastAnchor = iAlea;
+                    oDs.NextAnchor = "";
                     results.Datastores.Add(oDs);
 
                     _Channel = iChannel;
                     // The handler is hooked only for the duration of Sync and unhooked in the
                     // finally block. Removing a new delegate instance works because delegate
                     // equality compares target and method.
-                    _Driver.SmlWrapper.m_seHandler += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                    _Driver.SmlWrapper.SyncEventRaised += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                     int i_Ret = _Driver.SmlWrapper.Sync(currSession, results);
 
                     if (i_Ret == 0)
@@ -173,7 +173,7 @@ namespace DriveSwitching
                         {
                             // The next anchor returned by the device is stored before its items
                             // are processed, so later incremental runs start from it.
-                            _Driver.SetAlea(_Location, oDs.dNext);
+                            _Driver.SetAlea(_Location, oDs.NextAnchor);
                             // A refresh or slow sync sends the full item set rather than the
                             // changes. The cache is rebuilt from it, but nothing is reported as
                             // updated or removed, and ret stays false.
@@ -237,7 +237,7 @@ namespace DriveSwitching
                     else if (i_Ret == -1)
                     {
                         // On failure or abort the stored anchor is cleared. The next run then has
-                        // no dLast to resume from.
+                        // no LastAnchor to resume from.
                         _Driver.Log.Debug("[OBJ] List changes FAILED");
                         _Driver.SetAlea(_Location, null);
                         throw new LowLevelException(FileErrorCode.ECONNECT, i_Ret, "");
@@ -256,7 +256,7 @@ namespace DriveSwitching
             }
             finally
             {
-                _Driver.SmlWrapper.m_seHandler -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                _Driver.SmlWrapper.SyncEventRaised -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                 _Channel = null;
                 _Driver.Disconnect(iChannel);
                 i_ProgressHnd = null;
@@ -304,12 +304,12 @@ namespace DriveSwitching
                 oDs.Location = _Location;
                 oDs.ContentType = _ContentType;
                 oDs.AlertType = SyncAlertType.OXP_ALERT_SYNC_REFRESH_FROM_SERVER;
-                oDs.dLast = _Driver.GetAlea(_Location);
-                oDs.dNext = "";
+                oDs.LastAnchor = _Driver.GetAlea(_Location);
+                oDs.NextAnchor = "";
                 results.Datastores.Add(oDs);
 
                 _Channel = iChannel;
-                _Driver.SmlWrapper.m_seHandler += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                _Driver.SmlWrapper.SyncEventRaised += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                 int ret = _Driver.SmlWrapper.Sync(currSession, results);
 
                 if (ret == 0)
@@ -319,7 +319,7 @@ namespace DriveSwitching
                     oDs = results.Datastores.First;
                     while (oDs != null && oDs.Location == _Location)
                     {
-                        _Driver.SetAlea(_Location, oDs.dNext);
+                        _Driver.SetAlea(_Location, oDs.NextAnchor);
                         Element Elm = null;
                         Elm = oDs.First;
                         while (Elm != null)
@@ -358,7 +358,7 @@ namespace DriveSwitching
             }
             finally
             {
-                _Driver.SmlWrapper.m_seHandler -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                _Driver.SmlWrapper.SyncEventRaised -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                 _Channel = null;
                 _Driver.Disconnect(iChannel);
                 i_ProgressHnd = null;
@@ -437,12 +437,12 @@ namespace DriveSwitching
                 oDs.Location = _Location;
                 oDs.ContentType = _ContentType;
                 oDs.AlertType = SyncAlertType.OXP_ALERT_SYNC_TWO_WAY;
-                oDs.dLast = _Driver.GetAlea(_Location);
-                oDs.dNext = "";
+                oDs.LastAnchor = _Driver.GetAlea(_Location);
+                oDs.NextAnchor = "";
                 results.Datastores.Add(oDs);
 
                 _Channel = iChannel;
-                _Driver.SmlWrapper.m_seHandler += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                _Driver.SmlWrapper.SyncEventRaised += new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                 int i_Ret = _Driver.SmlWrapper.Sync(currSession, results);
 
                 // The results are read even when Sync failed, so that the per-item outcomes
@@ -450,7 +450,7 @@ namespace DriveSwitching
                 oDs = results.Datastores.First;
                 while (oDs != null && oDs.Location == _Location)
                 {
-                    _Driver.SetAlea(_Location, oDs.dNext);
+                    _Driver.SetAlea(_Location, oDs.NextAnchor);
                     Element Elm = null;
                     Elm = oDs.First;
                     while (Elm != null)
@@ -539,7 +539,7 @@ namespace DriveSwitching
             }
             finally
             {
-                _Driver.SmlWrapper.m_seHandler -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
+                _Driver.SmlWrapper.SyncEventRaised -= new ISMLImpl.ISMLWrapper.SyncEventHandler(smlWSyncEventHandler);
                 _Channel = null;
                 _Driver.Disconnect(iChannel);
                 // The operation list is cleared so that events arriving outside this run cannot be

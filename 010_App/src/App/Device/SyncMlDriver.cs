@@ -215,8 +215,8 @@ namespace App.Device
                     if ( wrapperInstance != null )
                     {
                         wrapperInstance.Create();
-                        wrapperInstance.m_cteHandler  += new ISMLImpl.ISMLWrapper.CustomTransportEventHandler( SyncMlDriver.OnSyncMLTransport );
-                        wrapperInstance.m_lHandler    += new ISMLImpl.ISMLWrapper.LogEventHandler( SyncMlDriver.OnSyncMLLog );
+                        wrapperInstance.CustomTransport  += new ISMLImpl.ISMLWrapper.CustomTransportEventHandler( SyncMlDriver.OnSyncMLTransport );
+                        wrapperInstance.LogRaised    += new ISMLImpl.ISMLWrapper.LogEventHandler( SyncMlDriver.OnSyncMLLog );
                     }
                     else
                     {
