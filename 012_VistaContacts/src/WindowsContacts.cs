@@ -1130,7 +1130,7 @@ namespace VistaContacts
 
 		//For supporting all data coming from client, tab and vertical tab were replaced with space
 		// Noise for backend!
-		private string CheckBody(string text)
+		private string BlankBodyControlChars(string text)
 		{
 			string str = text;
 			char[] bad = {  (char)0x7, (char)0x8, (char)0xC, '\t', (char)0xB };
@@ -1146,7 +1146,7 @@ namespace VistaContacts
 		/// Replaces the control characters 0x01 to 0x1F, including tab, CR and LF, with spaces, so
 		/// that single-line fields stay on one line.
 		/// </summary>
-		private string CheckFieldText(string text)
+		private string BlankFieldControlChars(string text)
 		{
 			string str = text;
 			char[] bad = { (char)0x1, (char)0x2, (char)0x3, (char)0x4, (char)0x5, (char)0x6, (char)0x7, (char)0x8, '\t', '\n', (char)0xB, (char)0xC, '\r'
@@ -1184,13 +1184,13 @@ namespace VistaContacts
 						contactItem.DisplayName = "Unknown";
 					}
 					// Check chars for tab ...
-					contactItem.DisplayName = CheckFieldText(contactItem.DisplayName);
-					contactItem.Prefix = CheckFieldText(contactItem.Prefix);
-					contactItem.Firstname = CheckFieldText(contactItem.Firstname);
-					contactItem.Firstname2 = CheckFieldText(contactItem.Firstname2);
-					contactItem.Lastname = CheckFieldText(contactItem.Lastname);
-					contactItem.Suffix = CheckFieldText(contactItem.Suffix);
-					contactItem.Nickname = CheckFieldText(contactItem.Nickname);
+					contactItem.DisplayName = BlankFieldControlChars(contactItem.DisplayName);
+					contactItem.Prefix = BlankFieldControlChars(contactItem.Prefix);
+					contactItem.Firstname = BlankFieldControlChars(contactItem.Firstname);
+					contactItem.Firstname2 = BlankFieldControlChars(contactItem.Firstname2);
+					contactItem.Lastname = BlankFieldControlChars(contactItem.Lastname);
+					contactItem.Suffix = BlankFieldControlChars(contactItem.Suffix);
+					contactItem.Nickname = BlankFieldControlChars(contactItem.Nickname);
 
 					Name name = new Name(contactItem.DisplayName, "", contactItem.Prefix, "", contactItem.Firstname,
 										contactItem.Firstname2, contactItem.Lastname, contactItem.Suffix, "", contactItem.Nickname);
@@ -1205,24 +1205,24 @@ namespace VistaContacts
 					catch (Exception)
 					{
 					}
-					contactItem.SpouseName = CheckFieldText(contactItem.SpouseName);
+					contactItem.SpouseName = BlankFieldControlChars(contactItem.SpouseName);
 					Person person = new Person(contactItem.SpouseName, PeopleLabels.Spouse);
 					contact.People.Add(person);
 
-					contactItem.BusinessAssistantName = CheckFieldText(contactItem.BusinessAssistantName);
+					contactItem.BusinessAssistantName = BlankFieldControlChars(contactItem.BusinessAssistantName);
 					Person assistant = new Person(contactItem.BusinessAssistantName);
 					contact.People.Add(assistant, PropertyLabels.Business, PeopleLabels.Assistant);
 
 					// Set Department
-					contactItem.Company = CheckFieldText(contactItem.Company);
-					contactItem.BusinessDepartmentName = CheckFieldText(contactItem.BusinessDepartmentName);
-					contactItem.OfficeLocation = CheckFieldText(contactItem.OfficeLocation);
-					contactItem.Title = CheckFieldText(contactItem.Title);
-					contactItem.Profession = CheckFieldText(contactItem.Profession);
+					contactItem.Company = BlankFieldControlChars(contactItem.Company);
+					contactItem.BusinessDepartmentName = BlankFieldControlChars(contactItem.BusinessDepartmentName);
+					contactItem.OfficeLocation = BlankFieldControlChars(contactItem.OfficeLocation);
+					contactItem.Title = BlankFieldControlChars(contactItem.Title);
+					contactItem.Profession = BlankFieldControlChars(contactItem.Profession);
 					Position position = new Position("", "", contactItem.Company , contactItem.BusinessDepartmentName, contactItem.OfficeLocation,contactItem.Profession, "");
 					contact.Positions.Add(position, PropertyLabels.Business);
 
-					contactItem.BusinessManagerName = CheckFieldText(contactItem.BusinessManagerName);
+					contactItem.BusinessManagerName = BlankFieldControlChars(contactItem.BusinessManagerName);
 					Person manager = new Person(contactItem.BusinessManagerName);
 					contact.People.Add(manager, PropertyLabels.Business, PeopleLabels.Manager);
 					
@@ -1267,20 +1267,20 @@ namespace VistaContacts
 					catch (Exception)
 					{
 					}
-					contactItem.HomeAddressStreet = CheckFieldText(contactItem.HomeAddressStreet);
-					contactItem.HomeAddressCity = CheckFieldText(contactItem.HomeAddressCity);
-					contactItem.HomeAddressState = CheckFieldText(contactItem.HomeAddressState);
-					contactItem.HomeAddressZipCode = CheckFieldText(contactItem.HomeAddressZipCode);
-					contactItem.HomeAddressCountry = CheckFieldText(contactItem.HomeAddressCountry);
+					contactItem.HomeAddressStreet = BlankFieldControlChars(contactItem.HomeAddressStreet);
+					contactItem.HomeAddressCity = BlankFieldControlChars(contactItem.HomeAddressCity);
+					contactItem.HomeAddressState = BlankFieldControlChars(contactItem.HomeAddressState);
+					contactItem.HomeAddressZipCode = BlankFieldControlChars(contactItem.HomeAddressZipCode);
+					contactItem.HomeAddressCountry = BlankFieldControlChars(contactItem.HomeAddressCountry);
 					PhysicalAddress h = new PhysicalAddress("", contactItem.HomeAddressStreet, contactItem.HomeAddressCity, contactItem.HomeAddressState, contactItem.HomeAddressZipCode,
 																contactItem.HomeAddressCountry, "", "");
 					contact.Addresses.Add(h, PropertyLabels.Personal);
 
-					contactItem.BusinessAddressStreet = CheckFieldText(contactItem.BusinessAddressStreet);
-					contactItem.BusinessAddressCity = CheckFieldText(contactItem.BusinessAddressCity);
-					contactItem.BusinessAddressState = CheckFieldText(contactItem.BusinessAddressState);
-					contactItem.BusinessAddressZipCode = CheckFieldText(contactItem.BusinessAddressZipCode);
-					contactItem.BusinessAddressCountry = CheckFieldText(contactItem.BusinessAddressCountry);
+					contactItem.BusinessAddressStreet = BlankFieldControlChars(contactItem.BusinessAddressStreet);
+					contactItem.BusinessAddressCity = BlankFieldControlChars(contactItem.BusinessAddressCity);
+					contactItem.BusinessAddressState = BlankFieldControlChars(contactItem.BusinessAddressState);
+					contactItem.BusinessAddressZipCode = BlankFieldControlChars(contactItem.BusinessAddressZipCode);
+					contactItem.BusinessAddressCountry = BlankFieldControlChars(contactItem.BusinessAddressCountry);
 					PhysicalAddress w = new PhysicalAddress("", contactItem.BusinessAddressStreet, contactItem.BusinessAddressCity, contactItem.BusinessAddressState, contactItem.BusinessAddressZipCode,
 																contactItem.BusinessAddressCountry, "", "");
 					contact.Addresses.Add(w, PropertyLabels.Business);
@@ -1378,7 +1378,7 @@ namespace VistaContacts
 						contact.EmailAddresses.Add(em);
 					}
 
-					String body = CheckBody(contactItem.Body);
+					String body = BlankBodyControlChars(contactItem.Body);
 					contact.Notes = body;
 					
 
