@@ -434,7 +434,7 @@ namespace Quasato.WifiModule.Information
         /// <summary>Vendor description.</summary>
         private string vDescription;
         /// <summary>Driver version.</summary>
-        private long vDriverId;
+        private long vDriverVersion;
         /// <summary>Adapter hardware status.</summary>
         private HardwareStatusEnumeration hwStatus;
         /// <summary>Link speed.</summary>
@@ -489,8 +489,8 @@ namespace Quasato.WifiModule.Information
         /// </summary>
         public long VendorDriverVersion
         {
-            get { return vDriverId; }
-            set { vDriverId = value; }
+            get { return vDriverVersion; }
+            set { vDriverVersion = value; }
         }
 
         /// <summary>
