@@ -20,7 +20,7 @@ namespace MapiMessage
         public MapiMessageWrapper() 
         {
             m_bInitialized = false;
-            m_pMessage = new IntPtr(0);
+            m_pMessage = IntPtr.Zero;
         }
 
         //-------------------------------------------------------------------------
@@ -30,13 +30,13 @@ namespace MapiMessage
         [return: MarshalAsAttribute(UnmanagedType.U1)]
         public bool Uninitialize()
         {
-            if (m_pMessage != new IntPtr(0))
+            if (m_pMessage != IntPtr.Zero)
             {
                 // The message is uninitialized before it is deleted, and the pointer is reset so a
                 // second call skips both native calls.
                 NativeMethods.UninitializeMessage(m_pMessage);
                 NativeMethods.DeleteMessage(m_pMessage, 1u);
-                m_pMessage = new IntPtr(0);
+                m_pMessage = IntPtr.Zero;
             }
 
             m_bInitialized = false;
@@ -52,7 +52,7 @@ namespace MapiMessage
         {
             // With no native message held, the native reader is never called and the result is
             // false.
-            if (m_pMessage != new IntPtr(0))
+            if (m_pMessage != IntPtr.Zero)
             {
                return NativeMethods.ReadContactFromMessage(m_pMessage, fileName, contact);
             }
