@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 
-using Section = global::System.Threading.Monitor;
 using MapiLibrary;
 using static MapiLibrary.Folders;
 using MapiModule;
@@ -55,7 +54,7 @@ namespace MapiModule
         /// <summary>
         /// This is the thread that runs the calls.
         /// </summary>
-        private static Thread _t = null;
+        private static Thread _callThread = null;
         /// <summary>
         /// This causes the call thread to wake up and do a call.
         /// </summary>
@@ -100,14 +99,14 @@ namespace MapiModule
                 // Every public call locks on the shared thread object. This lets only one caller
                 // at a time use the shared _oCall slots, so two callers cannot overwrite each
                 // other's arguments or result.
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kInitialize);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -129,7 +128,7 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     // Slots 3 and 4 carry arguments and must be filled before Call wakes the
@@ -139,7 +138,7 @@ namespace MapiModule
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
 
@@ -160,14 +159,14 @@ namespace MapiModule
             {
                 Int64 error;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     error = (Int64)Call(TSCallMethodsId.kUninitialize);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
                 return error;
             }
@@ -186,19 +185,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folder;
-                    error = (bool)Call(TSCallMethodsId.kIsSupported);
+                    success = (bool)Call(TSCallMethodsId.kIsSupported);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -218,14 +217,14 @@ namespace MapiModule
                 {
                     string profileName;
 
-                    Section.Enter(_t);
+                    Monitor.Enter(_callThread);
                     try
                     {
                         profileName = (string)Call(TSCallMethodsId.kDefaultProfile);
                     }
                     finally
                     {
-                        Section.Exit(_t);
+                        Monitor.Exit(_callThread);
                     }
                     return profileName;
                 }
@@ -247,14 +246,14 @@ namespace MapiModule
                 {
                     Profiles pro;
 
-                    Section.Enter(_t);
+                    Monitor.Enter(_callThread);
                     try
                     {
                         pro = (Profiles)Call(TSCallMethodsId.kProfiles);
                     }
                     finally
                     {
-                        Section.Exit(_t);
+                        Monitor.Exit(_callThread);
                     }
                     return pro;
                 }
@@ -273,19 +272,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = folderRestrict;
-                    error = (bool)Call(TSCallMethodsId.kEnumerateFolders);
+                    success = (bool)Call(TSCallMethodsId.kEnumerateFolders);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -303,19 +302,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kGetContents);
+                    success = (bool)Call(TSCallMethodsId.kGetContents);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
             }
         }
 
@@ -332,20 +331,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = eventType;
                     _oCall[4] = fileName;
-                    error = (bool)Call(TSCallMethodsId.kUpdateContents);
+                    success = (bool)Call(TSCallMethodsId.kUpdateContents);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -363,19 +362,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadContact);
+                    success = (bool)Call(TSCallMethodsId.kReadContact);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -395,19 +394,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteContact);
+                    success = (bool)Call(TSCallMethodsId.kWriteContact);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -428,20 +427,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteContact);
+                    success = (bool)Call(TSCallMethodsId.kDeleteContact);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -462,20 +461,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateContact);
+                    success = (bool)Call(TSCallMethodsId.kCreateContact);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -494,20 +493,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = fileName;
                     _oCall[4] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadMessage);
+                    success = (bool)Call(TSCallMethodsId.kReadMessage);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -526,19 +525,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadTask);
+                    success = (bool)Call(TSCallMethodsId.kReadTask);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -555,19 +554,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteTask);
+                    success = (bool)Call(TSCallMethodsId.kWriteTask);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -585,20 +584,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteTask);
+                    success = (bool)Call(TSCallMethodsId.kDeleteTask);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -616,20 +615,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateTask);
+                    success = (bool)Call(TSCallMethodsId.kCreateTask);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -648,19 +647,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kReadCalendar);
+                    success = (bool)Call(TSCallMethodsId.kReadCalendar);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
 
@@ -678,19 +677,19 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
-                    error = (bool)Call(TSCallMethodsId.kWriteCalendar);
+                    success = (bool)Call(TSCallMethodsId.kWriteCalendar);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -708,20 +707,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kDeleteCalendar);
+                    success = (bool)Call(TSCallMethodsId.kDeleteCalendar);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -739,20 +738,20 @@ namespace MapiModule
             }
             else
             {
-                bool error;
+                bool success;
 
-                Section.Enter(_t);
+                Monitor.Enter(_callThread);
                 try
                 {
                     _oCall[3] = ci;
                     _oCall[4] = icomponent;
-                    error = (bool)Call(TSCallMethodsId.kCreateCalendar);
+                    success = (bool)Call(TSCallMethodsId.kCreateCalendar);
                 }
                 finally
                 {
-                    Section.Exit(_t);
+                    Monitor.Exit(_callThread);
                 }
-                return error;
+                return success;
 
             }
         }
@@ -796,24 +795,24 @@ namespace MapiModule
         {
             // The first reference creates the single static call thread, and later instances reuse
             // it.
-            Section.Enter(typeof(ITSMapi));
+            Monitor.Enter(typeof(ITSMapi));
             try
             {
                 _refCount++;
                 if (_refCount == 1)
                 {
-                    _t = new Thread(new ThreadStart(DoCall));
-                    _t.IsBackground = true;
-                    _t.Name = "IMapi";
+                    _callThread = new Thread(new ThreadStart(DoCall));
+                    _callThread.IsBackground = true;
+                    _callThread.Name = "IMapi";
                     // The thread runs in a single-threaded apartment, so every call into the
                     // component happens on that one STA thread.
-                    _t.SetApartmentState(ApartmentState.STA);
-                    _t.Start();
+                    _callThread.SetApartmentState(ApartmentState.STA);
+                    _callThread.Start();
                 }
             }
             finally
             {
-                Section.Exit(typeof(ITSMapi));
+                Monitor.Exit(typeof(ITSMapi));
             }
             return;
         }
@@ -824,10 +823,10 @@ namespace MapiModule
         /// </summary>
         private void Deref()
         {
-            // The thread is captured before locking, because _t is set to null inside the lock and
+            // The thread is captured before locking, because _callThread is set to null inside the lock and
             // Exit must use the same object that Enter used.
-            Thread thread = _t;
-            Section.Enter(thread);
+            Thread thread = _callThread;
+            Monitor.Enter(thread);
             try
             {
                 // The last Deref aborts the shared call thread. Any instance still alive would
@@ -835,13 +834,13 @@ namespace MapiModule
                 _refCount--;
                 if (_refCount == 0)
                 {
-                    _t.Abort();
-                    _t = null;
+                    _callThread.Abort();
+                    _callThread = null;
                 }
             }
             finally
             {
-                Section.Exit(thread);
+                Monitor.Exit(thread);
             }
             return;
         }
