@@ -51,7 +51,7 @@ namespace App.Contacts2
 
 		protected DeviceCatalog.Port portInfo;
 
-		protected m usageRecord;
+		protected ChannelUsage usageRecord;
 		protected string portName = "";
 
 		protected bool isAborting;
@@ -89,7 +89,7 @@ namespace App.Contacts2
 			this.OpenPort();
 			this.isAborting = false;
 			this.openCount = 1;
-			this.usageRecord = new m(this.usageRecord, iUsage, iOwner);
+			this.usageRecord = new ChannelUsage(this.usageRecord, iUsage, iOwner);
 		}
 
 		protected abstract void ReopenPort();
@@ -100,7 +100,7 @@ namespace App.Contacts2
 			this.ReopenPort();
 			this.isAborting = false;
 			this.openCount = 1;
-			this.usageRecord = new m(this.usageRecord, iUsage, iOwner);
+			this.usageRecord = new ChannelUsage(this.usageRecord, iUsage, iOwner);
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace App.Contacts2
 		{
 			this.openCount++;
 			this.isAborting = false;
-			this.usageRecord = new m(this.usageRecord, iUsage, iOwner);
+			this.usageRecord = new ChannelUsage(this.usageRecord, iUsage, iOwner);
 		}
 
 		public int OpenCount

@@ -4,15 +4,15 @@ namespace App.Contacts2
     /// Who uses an open channel and for what: one record per open, stacked on the record of the
     /// previous open.
     /// </summary>
-    public class m
+    public class ChannelUsage
     {
-        protected m parent;
+        protected ChannelUsage parent;
 
         protected App.Contacts.DeviceCatalog.PortFeatures usage;
 
         protected string owner;
 
-        public m(m iParent, App.Contacts.DeviceCatalog.PortFeatures iUsage, string iOwner)
+        public ChannelUsage(ChannelUsage iParent, App.Contacts.DeviceCatalog.PortFeatures iUsage, string iOwner)
         {
             parent = iParent;
             usage = iUsage;
@@ -22,7 +22,7 @@ namespace App.Contacts2
         /// <summary>
         /// The record of the previous open, or null.
         /// </summary>
-        public m Parent
+        public ChannelUsage Parent
         {
             get { return parent; }
         }
