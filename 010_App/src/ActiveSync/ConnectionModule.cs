@@ -1063,7 +1063,7 @@ namespace ActiveSync
                             try
                             {
                                 // The auth value is a sum: PAP adds 1 and CHAP adds 2. Both give
-                                // 3, and neither gives 0. The result is cast to E.PppAuthFlags.
+                                // 3, and neither gives 0. The result is cast to DialUpSettings.PapChapMode.
                                 int authProtocol = 0;
                                 if (gprs.RequirePap)
                                 {
@@ -1073,8 +1073,8 @@ namespace ActiveSync
                                 {
                                     authProtocol += 2;
                                 }
-                                device.ApplyAuthMode((E.PapChapMode) authProtocol);
-                                str7 = device.GetAuthSettings((E.PapChapMode) authProtocol);
+                                device.ApplyAuthMode((DialUpSettings.PapChapMode) authProtocol);
+                                str7 = device.GetAuthSettings((DialUpSettings.PapChapMode) authProtocol);
                             }
                             catch (GsmErrorException exception5)
                             {
@@ -1176,8 +1176,8 @@ namespace ActiveSync
                                 {
                                     num3 += 2;
                                 }
-                                device.ApplyAuthMode((E.PapChapMode) num3);
-                                str10 = device.GetAuthSettings((E.PapChapMode) num3);
+                                device.ApplyAuthMode((DialUpSettings.PapChapMode) num3);
+                                str10 = device.GetAuthSettings((DialUpSettings.PapChapMode) num3);
                             }
                             catch (GsmErrorException exception8)
                             {

@@ -720,12 +720,12 @@ namespace ConnectionModel
             driver.RasApi.A(rasCommand, speed, name, connectionElement);
         }
 
-        public string GetAuthSettings(global::App.Storage.E.PapChapMode papChapMode)
+        public string GetAuthSettings(global::App.Storage.DialUpSettings.PapChapMode papChapMode)
         {
             return driver.RasApi.A(papChapMode);
         }
 
-        public void ApplyAuthMode(global::App.Storage.E.PapChapMode papChapMode)
+        public void ApplyAuthMode(global::App.Storage.DialUpSettings.PapChapMode papChapMode)
         {
             driver.RasApi.A(rasCommand, papChapMode);
         }

@@ -243,12 +243,12 @@ namespace App.Modem
 		/// <summary>
 		/// The authentication command of the data context; empty when the phone has none.
 		/// </summary>
-		public string A(E.PapChapMode iMode)
+		public string A(DialUpSettings.PapChapMode iMode)
 		{
 			return config.GetStringOrDefault("AUTH_CMD", "").Replace("{auth}", ((int)iMode).ToString());
 		}
 
-		public void A(AtChannel iChannel, E.PapChapMode iMode)
+		public void A(AtChannel iChannel, DialUpSettings.PapChapMode iMode)
 		{
 			string command = A(iMode);
 			if (command.Length > 0)

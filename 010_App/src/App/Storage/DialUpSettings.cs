@@ -3,7 +3,7 @@ namespace App.Storage
 	/// <summary>
 	/// Settings of a dial-up (PPP) link to a phone.
 	/// </summary>
-	public class E
+	public class DialUpSettings
 	{
 		/// <summary>
 		/// Authentication a data context accepts; the values add up, PAP 1 and CHAP 2.
