@@ -56,7 +56,7 @@ namespace App.Modem
 				}
 
 				if ( null == line )
-					throw new F();
+					throw new InvalidStringTableException();
 
 				line = file.ReadLine();
 
@@ -77,7 +77,7 @@ namespace App.Modem
 						}
 						else
 							if ( false == regexComment.Match( line ).Success )
-								throw new F();
+								throw new InvalidStringTableException();
 					}
 					line = file.ReadLine();
 				}

@@ -6,9 +6,9 @@ namespace App.Modem
     /// A string table (.rc) is not in the form FileResourceResolver reads.
     /// </summary>
     [Serializable]
-    public class F : FormatException
+    public class InvalidStringTableException : FormatException
     {
-        public F()
+        public InvalidStringTableException()
             : base("Invalid string table.")
         {
         }
