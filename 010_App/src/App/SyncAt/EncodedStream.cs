@@ -39,7 +39,7 @@ namespace App.SyncAt
             byte[] a1 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(txt_mark + System.DateTime.Now.Ticks.ToString()));
             string txt_md5 = XmlHeader + "<!-- md5 " + DriveSwitching.EncodingBase.BinHex.GetString(a1) + " -->\r\n";
 
-            string txt_id = "<!-- id " + App.Configuration.D.A(System.Text.Encoding.UTF8.GetBytes(txt_md5 + txt_mark + iText)) + " -->\r\n";
+            string txt_id = "<!-- id " + App.Configuration.ProfileChecksum.Compute(System.Text.Encoding.UTF8.GetBytes(txt_md5 + txt_mark + iText)) + " -->\r\n";
 
             byte[] a2 = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(txt_md5 + txt_id + txt_mark + iText + "(c) Quasato " + "2005-2010"));
             string txt_key = "<!-- guid " + InsertDashes(DriveSwitching.EncodingBase.BinHex.GetString(a2)) + " -->\r\n";
@@ -70,7 +70,7 @@ namespace App.SyncAt
 
             iText = iText.Replace("<!-- id " + m.Groups["id"].Value + " -->\r\n", "");
             uint temp = uint.Parse(m.Groups["id"].Value);
-            if (temp != App.Configuration.D.A(System.Text.Encoding.UTF8.GetBytes(iText)))
+            if (temp != App.Configuration.ProfileChecksum.Compute(System.Text.Encoding.UTF8.GetBytes(iText)))
                 return false;
 
             return true;
