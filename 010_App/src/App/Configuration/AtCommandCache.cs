@@ -2,7 +2,7 @@ using System.Diagnostics;
 
 namespace App.Configuration
 {
-    public class AtCommandCache : a
+    public class AtCommandCache : NamedValueStore
     {
 
         #region Cache...

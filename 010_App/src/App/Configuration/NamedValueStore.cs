@@ -5,7 +5,7 @@ namespace App.Configuration
     /// <summary>
     /// Named values kept in memory, as text or bytes: the store under AtCommandCache.
     /// </summary>
-    public class a
+    public class NamedValueStore
     {
         /// <summary>
         /// The stored entries by name.
