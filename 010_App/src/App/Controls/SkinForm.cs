@@ -14,7 +14,7 @@ namespace App.Controls
 	/// <summary>
 	/// Summary description for SkinForm.
 	/// </summary>
-	public class SkinForm : m
+	public class SkinForm : SkinFormBase
 	{
 		private System.ComponentModel.Container components = null;
 		private SkinArchive fileize;

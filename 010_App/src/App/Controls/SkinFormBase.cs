@@ -7,9 +7,9 @@ namespace App.Controls
     /// to run before the window's handle is made (SkinForm passes DetectLayeredSupport's) and
     /// keeps nothing of it.
     /// </summary>
-    public class m : Form
+    public class SkinFormBase : Form
     {
-        protected m(object iPrepared)
+        protected SkinFormBase(object iPrepared)
         {
         }
     }
