@@ -31,8 +31,8 @@ namespace App.Contacts.Simulator
 				return false;
 			}
 
-			ActiveSync.K.qd sdd = new ActiveSync.K.qd();
-			sdd.A = Marshal.SizeOf(typeof(ActiveSync.K.qd));
+			ActiveSync.K.SpDevInfoData sdd = new ActiveSync.K.SpDevInfoData();
+			sdd.A = Marshal.SizeOf(typeof(ActiveSync.K.SpDevInfoData));
 			uint index = 0;
 			bool ret = false;
 			while (ActiveSync.K.A(deviceInfoSet, index++, ref sdd))

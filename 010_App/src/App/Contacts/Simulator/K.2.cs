@@ -15,7 +15,7 @@ namespace ActiveSync
         /// SP_DEVINFO_DATA: A is the size of the structure, a the device instance.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
-        public struct qd
+        public struct SpDevInfoData
         {
             public int A;
             public Guid ClassGuid;
@@ -38,7 +38,7 @@ namespace ActiveSync
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiEnumDeviceInfo", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData);
+        private static extern bool SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData);
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiDestroyDeviceInfoList", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
@@ -49,7 +49,7 @@ namespace ActiveSync
             return HasSetupApi ? SetupDiGetClassDevs(ref ClassGuid, Enumerator, hwndParent, Flags) : EmptyDeviceInfoSet;
         }
 
-        public static bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData)
+        public static bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData)
         {
             return HasSetupApi && SetupDiEnumDeviceInfo(DeviceInfoSet, MemberIndex, ref DeviceInfoData);
         }
