@@ -616,7 +616,7 @@ namespace ConnectionModel
 
         public string GetRasApiString()
         {
-            return driver.RasApi.A();
+            return driver.RasApi.GetExtraInitCommands();
         }
 
         public bool RequiresExtraInitCommands()
@@ -626,68 +626,68 @@ namespace ConnectionModel
 
         public bool ApplyCommand()
         {
-            return driver.RasApi.a(rasCommand);
+            return driver.RasApi.SendExtraInitCommands(rasCommand);
         }
 
         public bool HasRasCommand()
         {
-            return driver.RasApi.B(rasCommand);
+            return driver.RasApi.HasUmtsQos(rasCommand);
         }
 
         public bool IsRasReady()
         {
-            return driver.RasApi.grk();
+            return driver.RasApi.UsesExtendedInitCommands();
         }
 
         public bool IsRasAvailable()
         {
-            return driver.RasApi.a();
+            return driver.RasApi.DialsDefaultContext();
         }
 
         public string GetRasErrorString()
         {
-            return driver.RasApi.grl();
+            return driver.RasApi.GetInitCommandSeparator();
         }
 
         public string BuildContextParameters(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
         {
-            return driver.RasApi.A(bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
+            return driver.RasApi.BuildContextCommand(bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
         public void ApplyPppOptions(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
         {
-            driver.RasApi.A(rasCommand, bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
+            driver.RasApi.ApplyContext(rasCommand, bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
         public string BuildQosParameters(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
-            return driver.RasApi.A(cid, precedence, delay, reliability, peak, mean);
+            return driver.RasApi.BuildMinQosCommand(cid, precedence, delay, reliability, peak, mean);
         }
 
         public void ApplyQosOptions(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
-            driver.RasApi.A(rasCommand, cid, precedence, delay, reliability, peak, mean);
+            driver.RasApi.ApplyMinQos(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
         public string BuildNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
-            return driver.RasApi.a(cid, precedence, delay, reliability, peak, mean);
+            return driver.RasApi.BuildRequestedQosCommand(cid, precedence, delay, reliability, peak, mean);
         }
 
         public void ApplyNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
-            driver.RasApi.a(rasCommand, cid, precedence, delay, reliability, peak, mean);
+            driver.RasApi.ApplyRequestedQos(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
         // normal pdp.
         public string BuildUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
-            return driver.RasApi.A(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryOfErroneousSdus, transferDelay, trafficHandlingPriority);
+            return driver.RasApi.BuildMinUmtsQosCommand(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryOfErroneousSdus, transferDelay, trafficHandlingPriority);
         }
 
         public void ApplyUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
-            driver.RasApi.A(rasCommand, cid, trafficClass,
+            driver.RasApi.ApplyMinUmtsQos(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
                 maxSDUSize, sduErrorRatio, residualBer, deliveryOfErroneousSdus, transferDelay, trafficHandlingPriority);
         }
@@ -695,39 +695,39 @@ namespace ConnectionModel
         // minimum pdp.
         public string BuildNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
-            return driver.RasApi.a(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
+            return driver.RasApi.BuildRequestedUmtsQosCommand(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
         public void ApplyNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
-            driver.RasApi.a(rasCommand, cid, trafficClass,
+            driver.RasApi.ApplyRequestedUmtsQos(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
                 maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
         public string GetContextInfo(int contextNumber)
         {
-            return driver.RasApi.A(contextNumber);
+            return driver.RasApi.GetDialNumber(contextNumber);
         }
 
         public string GetConnectionSpec(int speed, int name, int connectionElement)
         {
-            return driver.RasApi.A(speed, name, connectionElement);
+            return driver.RasApi.BuildBearerCommand(speed, name, connectionElement);
         }
 
         public void ApplyConnectionSpec(int speed, int name, int connectionElement)
         {
-            driver.RasApi.A(rasCommand, speed, name, connectionElement);
+            driver.RasApi.ApplyBearer(rasCommand, speed, name, connectionElement);
         }
 
         public string GetAuthSettings(global::App.Storage.DialUpSettings.PapChapMode papChapMode)
         {
-            return driver.RasApi.A(papChapMode);
+            return driver.RasApi.BuildAuthCommand(papChapMode);
         }
 
         public void ApplyAuthMode(global::App.Storage.DialUpSettings.PapChapMode papChapMode)
         {
-            driver.RasApi.A(rasCommand, papChapMode);
+            driver.RasApi.ApplyAuth(rasCommand, papChapMode);
         }
 
         /// <summary>

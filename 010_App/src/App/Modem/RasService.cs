@@ -12,8 +12,7 @@ namespace App.Modem
 	/// Dial-up (RAS) commands of a phone driver: the AT commands that set a data context (APN,
 	/// QoS, authentication, bearer) before a modem dials. Each command is built as text from the
 	/// templates of the driver's RAS section (defaults from 3GPP TS 27.007), sent on a channel by
-	/// the Apply forms, or joined into the modem's extra initialisation string. The short names
-	/// are the ones ModemDevice calls.
+	/// the Apply forms, or joined into the modem's extra initialisation string.
 	/// </summary>
 	public class RasService
 	{
@@ -24,7 +23,7 @@ namespace App.Modem
 		public RasService(AtDriver iDriver)
 		{
 			driver = iDriver;
-			config = iDriver.IniFile.hom("RAS");
+			config = iDriver.IniFile.GetSectionOrEmpty("RAS");
 		}
 
 		/// <summary>
@@ -45,7 +44,7 @@ namespace App.Modem
 		/// <summary>
 		/// Commands the modem's initialisation string always starts with (may be empty).
 		/// </summary>
-		public string A()
+		public string GetExtraInitCommands()
 		{
 			return config.GetStringOrDefault("EXTRA_INIT_CMD", "");
 		}
@@ -53,7 +52,7 @@ namespace App.Modem
 		/// <summary>
 		/// Whether the QoS, authentication and custom commands are joined to the context command.
 		/// </summary>
-		public bool grk()
+		public bool UsesExtendedInitCommands()
 		{
 			return config.GetBoolOrDefault("EXTENDED_INIT_CMDS", true);
 		}
@@ -61,7 +60,7 @@ namespace App.Modem
 		/// <summary>
 		/// The text put between two joined commands.
 		/// </summary>
-		public string grl()
+		public string GetInitCommandSeparator()
 		{
 			return config.GetStringOrDefault("INIT_CMD_SEPARATOR", ";");
 		}
@@ -69,7 +68,7 @@ namespace App.Modem
 		/// <summary>
 		/// Whether the phone dials with the generic number (no context id in it).
 		/// </summary>
-		public bool a()
+		public bool DialsDefaultContext()
 		{
 			return config.GetBoolOrDefault("DIAL_DEFAULT_CONTEXT", false);
 		}
@@ -77,7 +76,7 @@ namespace App.Modem
 		/// <summary>
 		/// Whether the phone takes the UMTS (R99) QoS commands.
 		/// </summary>
-		public bool B(AtChannel iChannel)
+		public bool HasUmtsQos(AtChannel iChannel)
 		{
 			return config.GetBoolOrDefault("HAS_UMTS_QOS", true);
 		}
@@ -85,14 +84,14 @@ namespace App.Modem
 		/// <summary>
 		/// Sends the initialisation commands on the channel; false when the phone refuses one.
 		/// </summary>
-		public bool a(AtChannel iChannel)
+		public bool SendExtraInitCommands(AtChannel iChannel)
 		{
-			string commands = A();
+			string commands = GetExtraInitCommands();
 			if (string.IsNullOrEmpty(commands))
 			{
 				return true;
 			}
-			foreach (string command in commands.Split(new string[] { grl() }, StringSplitOptions.RemoveEmptyEntries))
+			foreach (string command in commands.Split(new string[] { GetInitCommandSeparator() }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				string text = command.StartsWith("AT", StringComparison.OrdinalIgnoreCase) ? command : "AT" + command;
 				if (!Regex.Match(iChannel.SendCommand(text, driver.ReplyTimeout), "OK").Success)
@@ -106,7 +105,7 @@ namespace App.Modem
 		/// <summary>
 		/// The number a data call dials: "*99***cid#", or "*99#" for cid -1.
 		/// </summary>
-		public string A(int iContextNumber)
+		public string GetDialNumber(int iContextNumber)
 		{
 			if (iContextNumber < 0)
 			{
@@ -120,7 +119,7 @@ namespace App.Modem
 		/// <summary>
 		/// The PDP context command (AT+CGDCONT); the short form leaves the optional fields out.
 		/// </summary>
-		public string A(bool iShort, int iContextNumber, string iAccessPointName, string iIpAddress, bool iSoftwareCompression, bool iIpHeaderCompression)
+		public string BuildContextCommand(bool iShort, int iContextNumber, string iAccessPointName, string iIpAddress, bool iSoftwareCompression, bool iIpHeaderCompression)
 		{
 			string command = iShort
 				? config.GetStringOrDefault("CGDCONT_SHORT_CMD", "AT+CGDCONT={cid},\"IP\",\"{apn}\"")
@@ -132,9 +131,9 @@ namespace App.Modem
 				.Replace("{hcomp}", iIpHeaderCompression ? "1" : "0");
 		}
 
-		public void A(AtChannel iChannel, bool iShort, int iContextNumber, string iAccessPointName, string iIpAddress, bool iSoftwareCompression, bool iIpHeaderCompression)
+		public void ApplyContext(AtChannel iChannel, bool iShort, int iContextNumber, string iAccessPointName, string iIpAddress, bool iSoftwareCompression, bool iIpHeaderCompression)
 		{
-			Send(iChannel, A(iShort, iContextNumber, iAccessPointName, iIpAddress, iSoftwareCompression, iIpHeaderCompression));
+			Send(iChannel, BuildContextCommand(iShort, iContextNumber, iAccessPointName, iIpAddress, iSoftwareCompression, iIpHeaderCompression));
 		}
 		#endregion
 
@@ -142,27 +141,27 @@ namespace App.Modem
 		/// <summary>
 		/// The minimum acceptable QoS command (AT+CGQMIN).
 		/// </summary>
-		public string A(int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
+		public string BuildMinQosCommand(int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
 		{
 			return FormatQos(config.GetStringOrDefault("CGQMIN_CMD", "AT+CGQMIN={cid},{precedence},{delay},{reliability},{peak},{mean}"), iCid, iPrecedence, iDelay, iReliability, iPeak, iMean);
 		}
 
-		public void A(AtChannel iChannel, int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
+		public void ApplyMinQos(AtChannel iChannel, int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
 		{
-			Send(iChannel, A(iCid, iPrecedence, iDelay, iReliability, iPeak, iMean));
+			Send(iChannel, BuildMinQosCommand(iCid, iPrecedence, iDelay, iReliability, iPeak, iMean));
 		}
 
 		/// <summary>
 		/// The requested QoS command (AT+CGQREQ).
 		/// </summary>
-		public string a(int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
+		public string BuildRequestedQosCommand(int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
 		{
 			return FormatQos(config.GetStringOrDefault("CGQREQ_CMD", "AT+CGQREQ={cid},{precedence},{delay},{reliability},{peak},{mean}"), iCid, iPrecedence, iDelay, iReliability, iPeak, iMean);
 		}
 
-		public void a(AtChannel iChannel, int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
+		public void ApplyRequestedQos(AtChannel iChannel, int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
 		{
-			Send(iChannel, a(iCid, iPrecedence, iDelay, iReliability, iPeak, iMean));
+			Send(iChannel, BuildRequestedQosCommand(iCid, iPrecedence, iDelay, iReliability, iPeak, iMean));
 		}
 
 		protected static string FormatQos(string iTemplate, int iCid, int iPrecedence, int iDelay, int iReliability, int iPeak, int iMean)
@@ -180,29 +179,29 @@ namespace App.Modem
 		/// <summary>
 		/// The minimum acceptable UMTS QoS command (AT+CGEQMIN).
 		/// </summary>
-		public string A(int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
+		public string BuildMinUmtsQosCommand(int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
 		{
 			return FormatUmts(config.GetStringOrDefault("CGEQMIN_CMD", "AT+CGEQMIN={cid},{class},{maxup},{maxdown},{gtdup},{gtddown},{order},{sdu},\"{sduerr}\",\"{ber}\",{erroneous},{delay},{priority}"),
 				iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority);
 		}
 
-		public void A(AtChannel iChannel, int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
+		public void ApplyMinUmtsQos(AtChannel iChannel, int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
 		{
-			Send(iChannel, A(iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority));
+			Send(iChannel, BuildMinUmtsQosCommand(iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority));
 		}
 
 		/// <summary>
 		/// The requested UMTS QoS command (AT+CGEQREQ).
 		/// </summary>
-		public string a(int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
+		public string BuildRequestedUmtsQosCommand(int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
 		{
 			return FormatUmts(config.GetStringOrDefault("CGEQREQ_CMD", "AT+CGEQREQ={cid},{class},{maxup},{maxdown},{gtdup},{gtddown},{order},{sdu},\"{sduerr}\",\"{ber}\",{erroneous},{delay},{priority}"),
 				iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority);
 		}
 
-		public void a(AtChannel iChannel, int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
+		public void ApplyRequestedUmtsQos(AtChannel iChannel, int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
 		{
-			Send(iChannel, a(iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority));
+			Send(iChannel, BuildRequestedUmtsQosCommand(iCid, iTrafficClass, iMaxBitrateUp, iMaxBitrateDown, iGuaranteedUp, iGuaranteedDown, iDeliveryOrder, iMaxSduSize, iSduErrorRatio, iResidualBer, iDeliveryOfErroneousSdus, iTransferDelay, iTrafficHandlingPriority));
 		}
 
 		protected static string FormatUmts(string iTemplate, int iCid, int iTrafficClass, int iMaxBitrateUp, int iMaxBitrateDown, int iGuaranteedUp, int iGuaranteedDown, int iDeliveryOrder, int iMaxSduSize, string iSduErrorRatio, string iResidualBer, int iDeliveryOfErroneousSdus, int iTransferDelay, int iTrafficHandlingPriority)
@@ -227,7 +226,7 @@ namespace App.Modem
 		/// <summary>
 		/// The bearer service command (AT+CBST) of a circuit-switched data call.
 		/// </summary>
-		public string A(int iSpeed, int iName, int iConnectionElement)
+		public string BuildBearerCommand(int iSpeed, int iName, int iConnectionElement)
 		{
 			return config.GetStringOrDefault("CBST_CMD", "AT+CBST={speed},{name},{ce}")
 				.Replace("{speed}", iSpeed.ToString())
@@ -235,22 +234,22 @@ namespace App.Modem
 				.Replace("{ce}", iConnectionElement.ToString());
 		}
 
-		public void A(AtChannel iChannel, int iSpeed, int iName, int iConnectionElement)
+		public void ApplyBearer(AtChannel iChannel, int iSpeed, int iName, int iConnectionElement)
 		{
-			Send(iChannel, A(iSpeed, iName, iConnectionElement));
+			Send(iChannel, BuildBearerCommand(iSpeed, iName, iConnectionElement));
 		}
 
 		/// <summary>
 		/// The authentication command of the data context; empty when the phone has none.
 		/// </summary>
-		public string A(DialUpSettings.PapChapMode iMode)
+		public string BuildAuthCommand(DialUpSettings.PapChapMode iMode)
 		{
 			return config.GetStringOrDefault("AUTH_CMD", "").Replace("{auth}", ((int)iMode).ToString());
 		}
 
-		public void A(AtChannel iChannel, DialUpSettings.PapChapMode iMode)
+		public void ApplyAuth(AtChannel iChannel, DialUpSettings.PapChapMode iMode)
 		{
-			string command = A(iMode);
+			string command = BuildAuthCommand(iMode);
 			if (command.Length > 0)
 			{
 				Send(iChannel, command);
