@@ -99,7 +99,7 @@ namespace Installer
 
 			if (installIniFile != null)
 			{
-				App.Configuration.IConfigStore IniSectionGeneral = installIniFile.hom("General");
+				App.Configuration.IConfigStore IniSectionGeneral = installIniFile.GetSectionOrEmpty("General");
 
 				// Third-party packages run only on a normal install; a LiveUpdate value other than
 				// 0 skips them.
@@ -150,7 +150,7 @@ namespace Installer
 
 			#region Closing live update if needed
 
-			App.Configuration.IConfigStore mIMainSection = installIniFile.hom("General");
+			App.Configuration.IConfigStore mIMainSection = installIniFile.GetSectionOrEmpty("General");
 
 			// Check Live Update installation has been finalized
 			Logger.log("Finalizing Live Update installation if needed");

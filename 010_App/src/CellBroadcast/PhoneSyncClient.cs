@@ -243,7 +243,7 @@ namespace CellBroadcast
 		public PhoneSyncClient(SyncClientDriver iDriver)
 		{
 			driver = iDriver;
-			config = ((SmartConnect.PhoneDriver)driver).IniFile.hom("SYNCAT");
+			config = ((SmartConnect.PhoneDriver)driver).IniFile.GetSectionOrEmpty("SYNCAT");
 
 			miniatureExtensions = config.GetSplitStrings("MINIATURES", ',');
 		}

@@ -946,7 +946,7 @@ namespace ConnectionModel
             driver = iDriver;
             // The device has no section attribute in config; its ini section is always the
             // "CONNECTION" section of the driver's file.
-            iniSection = driver.IniFile.hom("CONNECTION");
+            iniSection = driver.IniFile.GetSectionOrEmpty("CONNECTION");
 
             DeviceCatalog.Device2 enumeratePorts = DeviceCatalog.FindDevice(driver.SerialNumber);
             // isConnected is true only if the catalog already knows the serial number when the

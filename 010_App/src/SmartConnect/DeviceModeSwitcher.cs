@@ -124,7 +124,7 @@ namespace SmartConnect
 			switcher = null;
 			switching = false;
 
-			IConfigStore sec = this.driver.IniFile.hom("MODE_SWITCHING");
+			IConfigStore sec = this.driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING");
 			if (sec == null)
 			{
 				return false;

@@ -277,11 +277,11 @@ namespace SmartConnect
 					r = new IniFile();
 					if (string.IsNullOrEmpty(iHeader.Path))
 					{
-						r.A(String.Format("{0}\\{1}.drv", driversFolder, iHeader.Name));
+						r.LoadFile(String.Format("{0}\\{1}.drv", driversFolder, iHeader.Name));
 					}
 					else
 					{
-						r.A(String.Format("{0}\\{1}\\{2}.drv", driversFolder, iHeader.Path, iHeader.Name));
+						r.LoadFile(String.Format("{0}\\{1}\\{2}.drv", driversFolder, iHeader.Path, iHeader.Name));
 					}
 					loadedDriverFiles.Add(iHeader.Name, r);
 					if (iHeader.Parent != null)
@@ -739,11 +739,11 @@ namespace SmartConnect
 				{
 					try
 					{
-						idx.A(strPath);
+						idx.LoadFile(strPath);
 					}
 					catch
 					{
-						idx.hoh();
+						idx.Clear();
 					}
 				}
 
@@ -818,7 +818,7 @@ namespace SmartConnect
 			private static void LoadIndex(IniFile iFile)
 			{
 				Hashtable Headers = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
-				foreach (IConfigStore Sect in iFile.hoi())
+				foreach (IConfigStore Sect in iFile.GetSections())
 				{
 					if ((! Object.ReferenceEquals(Sect, iFile.MainSection)))
 					{
@@ -944,7 +944,7 @@ namespace SmartConnect
 				}
 				
 				IniFile DriverFile = new IniFile();
-				DriverFile.A(iPath);
+				DriverFile.LoadFile(iPath);
 				manufacturerPattern = DriverFile.MainSection.GetStringOrDefault("MANUFACTURER", "^<unknown>$");
 				modelPattern = DriverFile.MainSection.GetStringOrDefault("MODEL", "^<unknown>$");
 				parentName = DriverFile.MainSection.GetStringOrDefault("INHERIT", "");

@@ -52,7 +52,7 @@ namespace App.Configuration
         /// <summary>
         /// Loads a file; the sections read are added to those already held.
         /// </summary>
-        public void A(string iPath)
+        public void LoadFile(string iPath)
         {
             path = iPath;
             using (StreamReader reader = new StreamReader(iPath, Encoding.Default))
@@ -63,11 +63,11 @@ namespace App.Configuration
 
         public void Load(string iPath)
         {
-            A(iPath);
+            LoadFile(iPath);
         }
 
         /// <summary>
-        /// Reads settings text, as A reads a file.
+        /// Reads settings text, as LoadFile reads a file.
         /// </summary>
         public void Read(TextReader iReader)
         {
@@ -127,7 +127,7 @@ namespace App.Configuration
         /// <summary>
         /// Forgets every section.
         /// </summary>
-        public void hoh()
+        public void Clear()
         {
             sections.Clear();
         }
@@ -135,7 +135,7 @@ namespace App.Configuration
         /// <summary>
         /// All the sections of this file, the main section first.
         /// </summary>
-        public IEnumerable<IConfigStore> hoi()
+        public IEnumerable<IConfigStore> GetSections()
         {
             foreach (Section section in sections.ToArray())
             {
@@ -161,7 +161,7 @@ namespace App.Configuration
         /// <summary>
         /// The named section, empty when no file of the chain has it (never null).
         /// </summary>
-        public IConfigStore hom(string iName)
+        public IConfigStore GetSectionOrEmpty(string iName)
         {
             return GetOrAddSection(iName);
         }

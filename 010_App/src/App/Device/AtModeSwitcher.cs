@@ -28,7 +28,7 @@ namespace App.Device
 
 						// test if switching is supported...
 						// look for AT_SWITCHER_DISABLE_FOR_TRANSPORT entry
-						string[] disabledForTransports = iAT.Driver.IniFile.hom("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_DISABLE_FOR_TRANSPORT", "").Split(';');
+						string[] disabledForTransports = iAT.Driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_DISABLE_FOR_TRANSPORT", "").Split(';');
 						// The list is separated by semicolons; entries that are not integers are
 						// ignored.
 						foreach (string s in disabledForTransports)
@@ -43,8 +43,8 @@ namespace App.Device
 
 						AtChannel at = (AtChannel)iAT;
 
-						string cmd = at.Driver.IniFile.hom("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_TEST_CMD", "");
-						string rep = at.Driver.IniFile.hom("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_TEST_REP", "");
+						string cmd = at.Driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_TEST_CMD", "");
+						string rep = at.Driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_TEST_REP", "");
 
 						bool testedSupported = false;
 						try
@@ -98,8 +98,8 @@ namespace App.Device
 						DeviceModeSwitcher.LogInfo("using ATDeviceModeSwitcher");
 						AtChannel at = (AtChannel)iAT;
 
-						string cmd = at.Driver.IniFile.hom("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_CMD", "");
-						string rep = at.Driver.IniFile.hom("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_REP", "");
+						string cmd = at.Driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_CMD", "");
+						string rep = at.Driver.IniFile.GetSectionOrEmpty("MODE_SWITCHING").GetStringOrDefault("AT_SWITCHER_REP", "");
 
 						try
 						{

@@ -45,7 +45,7 @@ namespace App.Device
       // same handler.
       if (SyncHandler.Prepare((App.Contacts.AtChannel)iChannel))
       {
-        FileSystemBackend=new CiscoVpn.ModemFileSystem(this,SyncHandler,iniFile.hom("SYNCAT"));
+        FileSystemBackend=new CiscoVpn.ModemFileSystem(this,SyncHandler,iniFile.GetSectionOrEmpty("SYNCAT"));
         if (!FileSystemBackend.Mount(iChannel))
         {
           FileSystemBackend=null;

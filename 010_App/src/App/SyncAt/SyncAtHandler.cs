@@ -15,7 +15,7 @@ namespace App.SyncAt
     public SyncAtHandler(App.Device.SyncAtDriver iDriver)
     {
       Driver=iDriver;
-      IniConfig=((SmartConnect.PhoneDriver)Driver).IniFile.hom("SYNCAT");
+      IniConfig=((SmartConnect.PhoneDriver)Driver).IniFile.GetSectionOrEmpty("SYNCAT");
       PacketSizeValue=1024;
       WaitAckFlag=true;
     }
