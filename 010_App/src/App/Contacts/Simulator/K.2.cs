@@ -44,28 +44,28 @@ namespace ActiveSync
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool SetupDiDestroyDeviceInfoList(IntPtr DeviceInfoSet);
 
-        public static IntPtr A(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags)
+        public static IntPtr GetClassDevs(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags)
         {
             return HasSetupApi ? SetupDiGetClassDevs(ref ClassGuid, Enumerator, hwndParent, Flags) : EmptyDeviceInfoSet;
         }
 
-        public static bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData)
+        public static bool EnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData)
         {
             return HasSetupApi && SetupDiEnumDeviceInfo(DeviceInfoSet, MemberIndex, ref DeviceInfoData);
         }
 
-        public static bool A(IntPtr DeviceInfoSet)
+        public static bool DestroyDeviceInfoList(IntPtr DeviceInfoSet)
         {
             return !HasSetupApi || SetupDiDestroyDeviceInfoList(DeviceInfoSet);
         }
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID_Size")]
-        public static extern int A(out uint pulLen, uint dnDevInst, int ulFlags);
+        public static extern int GetDeviceIdSize(out uint pulLen, uint dnDevInst, int ulFlags);
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID", CharSet = CharSet.Auto)]
-        public static extern int A(uint dnDevInst, StringBuilder Buffer, uint BufferLen, int ulFlags);
+        public static extern int GetDeviceId(uint dnDevInst, StringBuilder Buffer, uint BufferLen, int ulFlags);
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Request_Device_Eject", CharSet = CharSet.Auto)]
-        public static extern int A(uint dnDevInst, ref App.SetupApi.PnpVetoType pVetoType, StringBuilder pszVetoName, uint ulNameLength, int ulFlags);
+        public static extern int RequestDeviceEject(uint dnDevInst, ref App.SetupApi.PnpVetoType pVetoType, StringBuilder pszVetoName, uint ulNameLength, int ulFlags);
     }
 }
