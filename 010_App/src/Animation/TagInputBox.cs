@@ -628,9 +628,9 @@ namespace Animation
 				string temp = value;
 				// The stored value is temp after the LogEncoder calls, not necessarily the value
 				// as passed in.
-				if(!LogEncoder.A(ref temp))
+				if(!LogEncoder.TrimAndCheckPrintable(ref temp))
 				{
-					temp = LogEncoder.C(temp);
+					temp = LogEncoder.StripAccents(temp);
 				}
 				this.entries.Add(new TagEntry(name, temp));
                      

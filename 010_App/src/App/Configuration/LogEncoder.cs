@@ -40,7 +40,7 @@ namespace App.Configuration
         /// Trims the text in place; true when what is left is plain printable ASCII, which every
         /// phone stores as it stands.
         /// </summary>
-        public static bool A(ref string ioText)
+        public static bool TrimAndCheckPrintable(ref string ioText)
         {
             ioText = (ioText == null) ? "" : ioText.Trim();
             foreach (char ch in ioText)
@@ -56,7 +56,7 @@ namespace App.Configuration
         /// <summary>
         /// The text made storable by a phone: accents dropped, as Transliterate does.
         /// </summary>
-        public static string C(string iText)
+        public static string StripAccents(string iText)
         {
             return Transliterate(iText);
         }
