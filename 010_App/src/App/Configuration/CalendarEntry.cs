@@ -37,7 +37,7 @@ namespace App.Configuration
         /// <summary>
         /// Writes the opening lines of the vCalendar 1.0 that wraps written items.
         /// </summary>
-        public static void b(Stream iStream)
+        public static void WriteCalendarHeader(Stream iStream)
         {
             byte[] text = Encoding.ASCII.GetBytes("BEGIN:VCALENDAR\r\nVERSION:1.0\r\n");
             iStream.Write(text, 0, text.Length);
@@ -46,7 +46,7 @@ namespace App.Configuration
         /// <summary>
         /// Writes the closing line of that vCalendar.
         /// </summary>
-        public static void C(Stream iStream)
+        public static void WriteCalendarFooter(Stream iStream)
         {
             byte[] text = Encoding.ASCII.GetBytes("END:VCALENDAR\r\n");
             iStream.Write(text, 0, text.Length);

@@ -161,9 +161,9 @@ namespace App.Obex
         {
             MemoryStream stream = new MemoryStream();
             // Calls to CalendarEntry.b and CalendarEntry.C put the encoded event between them in the same stream.
-            CalendarEntry.b(stream);
+            CalendarEntry.WriteCalendarHeader(stream);
             iEvent.WriteCard(stream, new EncoderSettings());
-            CalendarEntry.C(stream);
+            CalendarEntry.WriteCalendarFooter(stream);
             return this.SyncAgent.UploadObjectData((AtChannel)iChannel, "VCAL", null, stream.ToArray(), iId);
         }
 

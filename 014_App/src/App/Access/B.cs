@@ -175,14 +175,14 @@ namespace App.Access
         private static void WriteEvents(ZipOutputStream iZip, string iName, RepositoryEvent[] iEvents, string iKind)
         {
             MemoryStream calendar = new MemoryStream();
-            App.Configuration.CalendarEntry.b(calendar);
+            App.Configuration.CalendarEntry.WriteCalendarHeader(calendar);
             foreach (RepositoryEvent item in iEvents)
             {
                 Connections.VCalendarEntry entry = new Connections.VCalendarEntry(iKind);
                 item.StoreToVEvent(entry);
                 entry.Write(calendar);
             }
-            App.Configuration.CalendarEntry.C(calendar);
+            App.Configuration.CalendarEntry.WriteCalendarFooter(calendar);
             iZip.PutNextEntry(new ZipEntry(iName));
             calendar.WriteTo(iZip);
             iZip.CloseEntry();

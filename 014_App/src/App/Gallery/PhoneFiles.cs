@@ -88,11 +88,11 @@ namespace App.Gallery
         {
             using (FileStream output = new FileStream(iPath, FileMode.Create, FileAccess.Write))
             {
-                App.Configuration.CalendarEntry.b(output);
+                App.Configuration.CalendarEntry.WriteCalendarHeader(output);
                 Connections.VCalendarEntry entry = new Connections.VCalendarEntry("VEVENT");
                 iEvent.StoreToVEvent(entry);
                 entry.Write(output);
-                App.Configuration.CalendarEntry.C(output);
+                App.Configuration.CalendarEntry.WriteCalendarFooter(output);
             }
         }
     }
