@@ -144,15 +144,15 @@ namespace App.ModuleCore.Tests
 		public void SkinFileFindsItsPartsByNameAndShapesOutTransparentPixels()
 		{
 			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
-			Assert.NotNull(skin.hjx("main"));
-			Assert.Null(skin.hjx("other"));
-			Assert.Null(skin.hjy("MAIN"));
+			Assert.NotNull(skin.FindLayout("main"));
+			Assert.Null(skin.FindLayout("other"));
+			Assert.Null(skin.FindMenu("MAIN"));
 			Assert.Same(skin.GetBitmap("parts"), skin.GetBitmap("PARTS"));
 			Assert.Null(skin.GetBitmap("missing"));
-			Assert.Null(skin.hjw("missing"));
+			Assert.Null(skin.GetImageRegion("missing"));
 
 			// The rounded corners of the background are transparent, so they are not in its shape.
-			using (Region shape = skin.hjw("BACKGROUND"))
+			using (Region shape = skin.GetImageRegion("BACKGROUND"))
 			{
 				Assert.False(shape.IsVisible(0, 0));
 				Assert.True(shape.IsVisible(120, 70));

@@ -48,28 +48,28 @@ namespace App.Controls
                 {
                     case DisplayMode.Normal:
                         ForeColor = iData.StateNormal.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StateNormal.Image.A), iData.StateNormal.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateNormal.Image.A), iData.StateNormal.Image.ekl);
                         break;
                     case DisplayMode.Disabled:
                         ForeColor = iData.StateDisabled.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StateDisabled.Image.A), iData.StateDisabled.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDisabled.Image.A), iData.StateDisabled.Image.ekl);
                         break;
                     case DisplayMode.Focused:
                         ForeColor = iData.StateFocused.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StateFocused.Image.A), iData.StateFocused.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateFocused.Image.A), iData.StateFocused.Image.ekl);
                         break;
                     case DisplayMode.Pressed:
                         ForeColor = iData.StatePressed.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StatePressed.Image.A), iData.StatePressed.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StatePressed.Image.A), iData.StatePressed.Image.ekl);
                         break;
                     case DisplayMode.Highlighted:
                         ForeColor = iData.StateHighlighted.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StateHighlighted.Image.A), iData.StateHighlighted.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateHighlighted.Image.A), iData.StateHighlighted.Image.ekl);
                         break;
                     case DisplayMode.Default:
                     default:
                         ForeColor = iData.StateDefault.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.A(iData.StateDefault.Image.A), iData.StateDefault.Image.ekl);
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDefault.Image.A), iData.StateDefault.Image.ekl);
                         break;
                 }
                 BackColor = Color.Transparent;

@@ -93,7 +93,7 @@ namespace App.Controls
         /// <summary>
         /// The same as GetBitmap.
         /// </summary>
-        public Bitmap A(string iName)
+        public Bitmap GetImage(string iName)
         {
             return this.GetBitmap(iName);
         }
@@ -135,7 +135,7 @@ namespace App.Controls
         /// The shape of a whole image (see GetRegion), which gives a window without per-pixel
         /// alpha the outline of its background.
         /// </summary>
-        public Region hjw(string iName)
+        public Region GetImageRegion(string iName)
         {
             Bitmap bitmap = this.GetBitmap(iName);
             if (bitmap == null)
@@ -146,7 +146,7 @@ namespace App.Controls
         /// <summary>
         /// The layout of the window of that name (case ignored), or null.
         /// </summary>
-        public LayoutNode hjx(string iName)
+        public LayoutNode FindLayout(string iName)
         {
             return this.FindNode(ControlNode.NodeType2, iName) as LayoutNode;
         }
@@ -154,7 +154,7 @@ namespace App.Controls
         /// <summary>
         /// The menu of that name (case ignored), or null.
         /// </summary>
-        public MenuNode hjy(string iName)
+        public MenuNode FindMenu(string iName)
         {
             return this.FindNode(ControlNode.NodeType17, iName) as MenuNode;
         }

@@ -69,7 +69,7 @@ namespace App.Controls
 			this.skinFile = iFile;
 			this.layoutName = iName;
 
-			this.menuData = skinFile.hjy(iName);
+			this.menuData = skinFile.FindMenu(iName);
 			if (this.menuData != null)
 			{
 				this.separatorImage = new SkinRegionImage(skinFile, this.menuData.SeparatorImage);

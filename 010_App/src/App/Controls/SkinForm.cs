@@ -49,10 +49,10 @@ namespace App.Controls
 
 			if (App.Obex2.PlatformInfo.IsWin9x == false)
 			{
-				LayoutNode lFormInfo = iFile.hjx(iName);
+				LayoutNode lFormInfo = iFile.FindLayout(iName);
 				if (lFormInfo != null)
 				{
-					Bitmap lSkinImage = iFile.A(lFormInfo.Background.A);
+					Bitmap lSkinImage = iFile.GetImage(lFormInfo.Background.A);
 					if (lSkinImage != null)
 					{
 						s_bIsLayered =
@@ -76,7 +76,7 @@ namespace App.Controls
 		public SkinForm(SkinArchive iFile, string iName) : base(DetectLayeredSupport(iFile, iName))
 		{
 			this.fileize = iFile;
-			LayoutNode lFormInfo = this.fileize.hjx(iName);
+			LayoutNode lFormInfo = this.fileize.FindLayout(iName);
 
 			this.InitializeComponent();
 
@@ -247,7 +247,7 @@ namespace App.Controls
 		/// </summary>
 		public void InitializeControls()
 		{
-			this.fname =  this.fileize.A(this.iFileContents.Background.A);
+			this.fname =  this.fileize.GetImage(this.iFileContents.Background.A);
 
 			foreach(ControlNode iChild in this.iFileContents.Children)
 			{
@@ -269,7 +269,7 @@ namespace App.Controls
 			this.iFileContents = iData;
 			
 			// Set background
-			this.fname = this.fileize.A(this.iFileContents.Background.A);
+			this.fname = this.fileize.GetImage(this.iFileContents.Background.A);
 			
 			if (this.fname != null)
 			{
@@ -294,7 +294,7 @@ namespace App.Controls
 
 					// A non-layered window cannot use per-pixel alpha, so the shape comes from a
 					// region built from the background image instead.
-					this.Region = fileize.hjw(this.iFileContents.Background.A);
+					this.Region = fileize.GetImageRegion(this.iFileContents.Background.A);
 
 					// The region must be translated
 					bool isWin9x = App.Obex2.PlatformInfo.IsWin9x;

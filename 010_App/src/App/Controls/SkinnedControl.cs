@@ -49,7 +49,7 @@ namespace App.Controls
                 // leaves Source null and IsValid false.
                 if (!Area.IsEmpty)
                 {
-                    Source = iFile.A(iState.Image.A);
+                    Source = iFile.GetImage(iState.Image.A);
                 }
             }
 
