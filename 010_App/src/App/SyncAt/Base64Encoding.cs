@@ -9,7 +9,7 @@ namespace App.SyncAt {
 		/// Builds the shared decode table once; characters outside the alphabet, including '=',
 		/// decode to 0.
 		/// </summary>
-		private static void A() {
+		private static void BuildDecodeTable() {
 				  if (decodeTable == null) {
 					  decodeTable = new byte[0x100];
 					  for (int i = 0; i < 0x100; i++) {
@@ -21,7 +21,7 @@ namespace App.SyncAt {
 				  }
 			  }
 		public Base64Encoding() {
-			A();
+			BuildDecodeTable();
 		}
 		public override string BodyName {
 			get {
