@@ -21,36 +21,36 @@ namespace App.Configuration
         [DllImport("DragnDropCopyHook", EntryPoint = "HookCopy_GetFolderAlt", CharSet = CharSet.Unicode)]
         private static extern int HookCopyGetFolderAlt(string iFolderName, [Out] StringBuilder lpszName, int nBufferSize);
 
-        private static string di = "";
+        private static string tempFolder = "";
 
         public static string CreateTempFolder()
         {
-            if (di != "" && System.IO.Directory.Exists(di))
-                System.IO.Directory.Delete(di, true);
+            if (tempFolder != "" && System.IO.Directory.Exists(tempFolder))
+                System.IO.Directory.Delete(tempFolder, true);
             
-            di = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Dnd_" + DateTime.Now.Ticks);
-            System.IO.Directory.CreateDirectory(di);
-            HookCopyInit(System.IO.Path.GetFileName(di));
-            return di;
+            tempFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Dnd_" + DateTime.Now.Ticks);
+            System.IO.Directory.CreateDirectory(tempFolder);
+            HookCopyInit(System.IO.Path.GetFileName(tempFolder));
+            return tempFolder;
         }
 
         public static string ReleaseTempFolder()
         {
-            if (di != "" && System.IO.Directory.Exists(di))
-                System.IO.Directory.Delete(di, true);
+            if (tempFolder != "" && System.IO.Directory.Exists(tempFolder))
+                System.IO.Directory.Delete(tempFolder, true);
             
             string folderName = "";
             try
             {
                 StringBuilder sb = new StringBuilder(255);
-                if (HookCopyGetFolderAlt(System.IO.Path.GetFileName(di), sb, 255) > 0)
+                if (HookCopyGetFolderAlt(System.IO.Path.GetFileName(tempFolder), sb, 255) > 0)
                     folderName = sb.ToString();
             }
             catch
             {
-                folderName = HookCopyGetFolder(System.IO.Path.GetFileName(di));
+                folderName = HookCopyGetFolder(System.IO.Path.GetFileName(tempFolder));
             }
-            di = "";
+            tempFolder = "";
             return folderName;
         }
     }
