@@ -29,7 +29,7 @@ namespace App.Configuration
             if (ManageCommandsCache)
             {
                 if (CachedManufacturer.CompareTo(Manufacturer) == 0 && CachedModel.CompareTo(Model) == 0 && CachedSerialNumber.CompareTo(SerialNumber) == 0 && CachedRevision.CompareTo(Revision) == 0)
-                    res = bis.Contains(entryKey);
+                    res = entries.Contains(entryKey);
             }
             if (res)
             {
@@ -57,7 +57,7 @@ namespace App.Configuration
                     CachedModel = Model;
                     CachedRevision = Revision;
                 }
-                gsu(iEntryName, iValue);
+                SetText(iEntryName, iValue);
             }
         }
 
@@ -74,7 +74,7 @@ namespace App.Configuration
                     CachedModel = Model;
                     CachedRevision = Revision;
                 }
-                gsw(iEntryName, iValue);
+                SetBytes(iEntryName, iValue);
             }
         }
 
@@ -91,7 +91,7 @@ namespace App.Configuration
             bool r = false;
             if (ManageCommandsCache)
             {
-                System.Collections.ICollection c = gry();
+                System.Collections.ICollection c = GetNames();
                 if (c != null)
                 {
                     if (c.Count == 0 && string.IsNullOrEmpty(CachedManufacturer) && string.IsNullOrEmpty(CachedModel) && string.IsNullOrEmpty(CachedSerialNumber) && string.IsNullOrEmpty(CachedRevision) && string.IsNullOrEmpty(Manufacturer) && string.IsNullOrEmpty(Model) && string.IsNullOrEmpty(SerialNumber) && string.IsNullOrEmpty(Revision))
@@ -104,7 +104,7 @@ namespace App.Configuration
                     }
                     else if (c.Count > 0 && CachedManufacturer.CompareTo(deviceManufacturer) == 0 && CachedModel.CompareTo(deviceModel) == 0 && CachedSerialNumber.CompareTo(deviceSerialNumber) == 0 && CachedRevision.CompareTo(deviceRevision) != 0)
                     {
-                        base.A();
+                        base.Clear();
                         Trace.WriteLine("AT Commands cache cleared.");
                         App.Contacts2.Log.LogInfo("AT Commands cache cleared.");
                         CachedRevision = deviceRevision;
@@ -129,17 +129,17 @@ namespace App.Configuration
         {
             if (ManageCommandsCache)
             {
-                CachedRevision = gsg("CacheRevision");
-                CachedManufacturer = gsg("CacheManufacturer");
-                CachedModel = gsg("CacheModel");
-                CachedSerialNumber = gsg("CacheSerialNumber");
+                CachedRevision = GetText("CacheRevision");
+                CachedManufacturer = GetText("CacheManufacturer");
+                CachedModel = GetText("CacheModel");
+                CachedSerialNumber = GetText("CacheSerialNumber");
             }
         }
 
 
         public string GetCachedValue(string iEntryName)
         {
-            string r = gsg(iEntryName);
+            string r = GetText(iEntryName);
             if (Diagnostic)
             {
                 App.Contacts2.Log.LogInfo(string.Format("Cache reply is: <{0}>.", r));
@@ -148,7 +148,7 @@ namespace App.Configuration
         }
         public byte[] GetCachedBytes(string iEntryName)
         {
-            byte[] r = gsh(iEntryName);
+            byte[] r = GetBytes(iEntryName);
             if (Diagnostic)
             {
                 string s;

@@ -10,54 +10,54 @@ namespace App.Configuration
         /// <summary>
         /// The stored entries by name.
         /// </summary>
-        protected Hashtable bis = new Hashtable();
+        protected Hashtable entries = new Hashtable();
 
         /// <summary>
         /// Forgets every entry.
         /// </summary>
-        public void A()
+        public void Clear()
         {
-            bis.Clear();
+            entries.Clear();
         }
 
         /// <summary>
         /// Stores a text under a name.
         /// </summary>
-        protected void gsu(string iName, string iValue)
+        protected void SetText(string iName, string iValue)
         {
-            bis[iName] = iValue;
+            entries[iName] = iValue;
         }
 
         /// <summary>
         /// Stores bytes under a name.
         /// </summary>
-        protected void gsw(string iName, byte[] iValue)
+        protected void SetBytes(string iName, byte[] iValue)
         {
-            bis[iName] = iValue;
+            entries[iName] = iValue;
         }
 
         /// <summary>
         /// The text stored under a name, or null.
         /// </summary>
-        protected string gsg(string iName)
+        protected string GetText(string iName)
         {
-            return bis[iName] as string;
+            return entries[iName] as string;
         }
 
         /// <summary>
         /// The bytes stored under a name, or null.
         /// </summary>
-        protected byte[] gsh(string iName)
+        protected byte[] GetBytes(string iName)
         {
-            return bis[iName] as byte[];
+            return entries[iName] as byte[];
         }
 
         /// <summary>
         /// The names of the stored entries.
         /// </summary>
-        protected ICollection gry()
+        protected ICollection GetNames()
         {
-            return bis.Keys;
+            return entries.Keys;
         }
     }
 }
