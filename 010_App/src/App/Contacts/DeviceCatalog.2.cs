@@ -19,7 +19,7 @@ namespace App.Contacts
 			/// <summary>
 			/// Ports of the device by id, filled by LoadPorts.
 			/// </summary>
-			protected Dictionary<int, Port> age;
+			protected Dictionary<int, Port> portsById;
 
 			/// <summary>
 			/// Creates a device implementation using or not an existing array of devices.
@@ -50,7 +50,7 @@ namespace App.Contacts
 			{
 				// Must be created before ApplyDeviceInfo, because LoadPorts locks and fills this
 				// dictionary.
-				age = new Dictionary<int, Port>();
+				portsById = new Dictionary<int, Port>();
 				global::App.Contacts2.Log.LogInfo("DeviceImpl: Imei:{0}.", deviceData.Imei2);
 				ImeiValue = deviceData.Imei2;
 				SerialNumberText = ImeiValue.ToString();
@@ -109,10 +109,10 @@ namespace App.Contacts
 					// Copies the values under the lock, so callers can enumerate the result
 					// without holding the lock or seeing later changes.
 					Port[] list;
-					lock (age)
+					lock (portsById)
 					{
-						list = new Port[age.Count];
-						age.Values.CopyTo(list, 0);
+						list = new Port[portsById.Count];
+						portsById.Values.CopyTo(list, 0);
 					}
 					return list;
 				}
@@ -129,9 +129,9 @@ namespace App.Contacts
 				// values.
 				if (DeviceCatalog.DiscoveryListDevicePorts2w(ImeiValue, iBuffer, iBuffer.Length) == 0)
 				{
-					lock (age)
+					lock (portsById)
 					{
-						age.Clear();
+						portsById.Clear();
 					}
 				}
 				else
@@ -142,7 +142,7 @@ namespace App.Contacts
 					// big-endian id followed by that port's serialized data.
 					byte iCount = (byte) input.ReadByte();
 					Port[] lst = new Port[iCount];
-					lock (age)
+					lock (portsById)
 					{
 						for (int i = 0; i < iCount; i++)
 						{
@@ -157,7 +157,7 @@ namespace App.Contacts
 							// Only SerializedPort instances are deserialized; for any other type
 							// the record bytes are left unread and the reads that follow would be
 							// misaligned.
-							if (age.TryGetValue(iId, out port))
+							if (portsById.TryGetValue(iId, out port))
 							{
 								SerializedPort handler = port as SerializedPort;
 								if (handler != null)
@@ -168,19 +168,19 @@ namespace App.Contacts
 							else
 							{
 								port = new SerializedPort(iId, input);
-								age.Add(iId, port);
+								portsById.Add(iId, port);
 							}
 							lst[i] = port;
 						}
 						// More entries than listed ids means some ports disappeared, so the map is
 						// rebuilt from this list. The foreach casts every entry to SerializedPort.
-						if (age.Count > lst.Length)
+						if (portsById.Count > lst.Length)
 						{
-							age.Clear();
+							portsById.Clear();
 							foreach (SerializedPort port in lst)
-								age.Add(port.Id, port);
+								portsById.Add(port.Id, port);
 						}
-						PortCountValue = age.Count;
+						PortCountValue = portsById.Count;
 					}
 				}
 			}

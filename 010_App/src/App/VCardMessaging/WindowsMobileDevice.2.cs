@@ -5,6 +5,6 @@ namespace App.VCardMessaging
 		/// <summary>
 		/// The one port of the handheld: its RAPI link.
 		/// </summary>
-		protected RapiPortInfo atn;
+		protected RapiPortInfo rapiPort;
 	}
 }

@@ -18,7 +18,7 @@ namespace App.VCardMessaging
 			SimNumberText = iSimNumber;
 			ManufacturerText = iManufacturer;
 			ModelText = iModel;
-			atn = new RapiPortInfo();
+			rapiPort = new RapiPortInfo();
 		}
 
 		public override DeviceCatalog.Port[] Ports
@@ -28,7 +28,7 @@ namespace App.VCardMessaging
 				// A new array is built on each call, so callers may change it without affecting
 				// the device.
 				var portList = new DeviceCatalog.Port[1];
-				portList[0] = atn;
+				portList[0] = rapiPort;
 				return portList;
 			}
 		}
@@ -40,8 +40,8 @@ namespace App.VCardMessaging
 		/// <returns>Port interface.</returns>
 		public override DeviceCatalog.Port FindPortByName(string iName)
 		{
-			if (atn.Name == iName)
-				return atn;
+			if (rapiPort.Name == iName)
+				return rapiPort;
 			return null;
 		}
 

@@ -7,6 +7,6 @@ namespace App.Contacts.Sim
 		/// <summary>
 		/// The ports of the device: its one mass-storage port.
 		/// </summary>
-		protected DeviceCatalog.Port[] agf;
+		protected DeviceCatalog.Port[] ports;
 	}
 }

@@ -25,19 +25,19 @@ namespace App.Contacts.Sim
 			UsedPortCountValue = 0;
 			MinPortCountValue = 1;
 			MinPortTimeoutValue = DateTime.MaxValue;
-			agf = new MassStoragePort[1];
-			agf[0] = new MassStoragePort();
+			ports = new MassStoragePort[1];
+			ports[0] = new MassStoragePort();
 		}
 
 		public override DeviceCatalog.Port[] Ports
 		{
-			get { return agf; }
+			get { return ports; }
 		}
 
 		public override DeviceCatalog.Port FindPortByName(string iName)
 		{
 			// Ignores iName and always returns the only port.
-			return agf[0];
+			return ports[0];
 		}
 	}
 }
