@@ -992,8 +992,8 @@ namespace ActiveSync
                             {
                                 try
                                 {
-                                    device.ApplyPppOptions(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
-                                    str2 = device.BuildContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    device.ApplyPppOptions(device.IniSection.ReadBool("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    str2 = device.BuildContextParameters(device.IniSection.ReadBool("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
                                     flag4 = false;
                                 }
                                 catch (GsmErrorException)

@@ -25,7 +25,7 @@ namespace DriveSwitching
         {
             // Minimum gap in milliseconds between the end of one sync run and the start of the
             // next, read from the driver's ini section with 5000 as the default.
-            int waitMin = _Driver.IniSection.G("WAIT_MIN_VALUE", 5000);
+            int waitMin = _Driver.IniSection.ReadInt("WAIT_MIN_VALUE", 5000);
             DateTime nextSync = _LastSyncTime.AddMilliseconds(waitMin);
             DateTime now = DateTime.Now;
             // If no sync has run yet, _LastSyncTime is DateTime.MinValue, so nextSync lies in the

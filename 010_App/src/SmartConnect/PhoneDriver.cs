@@ -85,9 +85,9 @@ namespace SmartConnect
 			ChannelResolver PropertyNamesGetter = null;
 			
 			iniFile = iDrvFile;
-			screenWidth = iniFile.MainSection.G("SCREEN_WIDTH", 120);
-			screenHeight = iniFile.MainSection.G("SCREEN_HEIGHT", 160);
-			nonMultiplexInterfaces = (DeviceCatalog.PortFeatures)(iniFile.MainSection.G("NON_MULTIPLEX_INTERFACES", 255));
+			screenWidth = iniFile.MainSection.ReadInt("SCREEN_WIDTH", 120);
+			screenHeight = iniFile.MainSection.ReadInt("SCREEN_HEIGHT", 160);
+			nonMultiplexInterfaces = (DeviceCatalog.PortFeatures)(iniFile.MainSection.ReadInt("NON_MULTIPLEX_INTERFACES", 255));
 			propertyGetters = new Dictionary<string, ChannelResolver>();
 			propertySetters = new Dictionary<string, SettingChangedHandler>();
 			String ImsiPropertyName = "IMSI";
@@ -1328,7 +1328,7 @@ namespace SmartConnect
 				
 				// get workaround for missing MUX channels...
 				IConfigStore MainSection = IniFile.MainSection;
-				int NonMultiplex = MainSection.G("", 0);
+				int NonMultiplex = MainSection.ReadInt("", 0);
 				if (NonMultiplex != 0 
 					&& (PortInfo.Features & DeviceCatalog.PortFeatures.ATCmds) != 0
 					&& (NonMultiplex & (int)(PortInfo.Features)) != 0)

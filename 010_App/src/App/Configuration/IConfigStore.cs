@@ -5,8 +5,8 @@ namespace App.Configuration
     /// <summary>
     /// One section of a settings file (a phone driver's .drv, the drivers index, a .pcf...):
     /// typed reads of its KEY=VALUE entries. A key missing here is looked up in the same section
-    /// of the file's Parent. The short names (c, G, F, e, C) are the same reads under the names
-    /// some callers use.
+    /// of the file's Parent. ReadString, ReadInt, ReadBool, ReadFlag and ReadRaw are the same
+    /// reads under the names some callers use.
     /// </summary>
     public interface IConfigStore
     {
@@ -65,15 +65,15 @@ namespace App.Configuration
         /// </summary>
         IEnumerable<string> GetEntries();
 
-        string c(string iKey, string iDefault);
+        string ReadString(string iKey, string iDefault);
 
-        int G(string iKey, int iDefault);
+        int ReadInt(string iKey, int iDefault);
 
-        bool F(string iKey, bool iDefault);
+        bool ReadBool(string iKey, bool iDefault);
 
-        bool e(string iKey);
+        bool ReadFlag(string iKey);
 
-        string C(string iKey);
+        string ReadRaw(string iKey);
 
         /// <summary>
         /// Sets a key of this section in memory; IniFile.Save writes it.

@@ -382,27 +382,27 @@ namespace App.Configuration
                 return keys;
             }
 
-            public string c(string iKey, string iDefault)
+            public string ReadString(string iKey, string iDefault)
             {
                 return GetStringOrDefault(iKey, iDefault);
             }
 
-            public int G(string iKey, int iDefault)
+            public int ReadInt(string iKey, int iDefault)
             {
                 return GetIntOrDefault(iKey, iDefault);
             }
 
-            public bool F(string iKey, bool iDefault)
+            public bool ReadBool(string iKey, bool iDefault)
             {
                 return GetBoolOrDefault(iKey, iDefault);
             }
 
-            public bool e(string iKey)
+            public bool ReadFlag(string iKey)
             {
                 return IsTrue(iKey);
             }
 
-            public string C(string iKey)
+            public string ReadRaw(string iKey)
             {
                 return GetRawString(iKey);
             }

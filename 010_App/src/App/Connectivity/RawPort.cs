@@ -103,7 +103,7 @@ namespace App.Connectivity
             // Makes RAW_OPEN_RETRY rounds with 10 tries each and a one-second pause between tries.
             // With the default of 2 that is up to 20 tries, about 20 seconds. A value of 0 or less
             // still runs one round.
-            int attempt = driver.IniFile.MainSection.G("RAW_OPEN_RETRY", 2);
+            int attempt = driver.IniFile.MainSection.ReadInt("RAW_OPEN_RETRY", 2);
             do
             {
                 int retry = 10;

@@ -69,17 +69,17 @@ namespace App.Contacts
             // OPEN_RETRY is the total number of attempts: the loop tests --retries > 0, so a value
             // of 1 tries once and a value of 3 tries three times. A value of 0 or below still
             // tries once.
-            int retries = this.iniFile.MainSection.G("OPEN_RETRY", 1);
+            int retries = this.iniFile.MainSection.ReadInt("OPEN_RETRY", 1);
             do
             {
                 base.OpenWithRetry(iPortName, iSpeed, iMode);
                 try
                 {
-                    Thread.Sleep(this.iniFile.MainSection.G("OPEN_WAIT", 100));
-                    this.port.WriteLine(this.iniFile.MainSection.c("INT_CMDS_ON_OPEN", "ATE0Q0V1"), 0x3e8);
+                    Thread.Sleep(this.iniFile.MainSection.ReadInt("OPEN_WAIT", 100));
+                    this.port.WriteLine(this.iniFile.MainSection.ReadString("INT_CMDS_ON_OPEN", "ATE0Q0V1"), 0x3e8);
                     // Any line at all in reply to the echo/quiet/verbose setup counts as a live
                     // device; a null read means a timeout, and the port is closed and tried again.
-                    if (this.port.ReadLine(this.iniFile.MainSection.G("OPEN_TIMEOUT", 0x3e8)) != null)
+                    if (this.port.ReadLine(this.iniFile.MainSection.ReadInt("OPEN_TIMEOUT", 0x3e8)) != null)
                     {
                         this.creationTicks = DateTime.Now.Ticks;
                         Log.LogInfo("Port {0} sucessfuly open", new object[] { iPortName });
@@ -504,12 +504,12 @@ namespace App.Contacts
                 // Each property can be overridden from settings: <prop>_TO for the timeout,
                 // <prop>_CMD for the command, and <prop>_REP for a pattern with a "result" group.
                 // An empty command skips the query, and the method returns "".
-                int iTimeout = this.iniFile.MainSection.G(iProp + "_TO", this.driver.ReplyTimeout);
-                string iCommand = this.iniFile.MainSection.c(iProp + "_CMD", "AT+" + iProp);
+                int iTimeout = this.iniFile.MainSection.ReadInt(iProp + "_TO", this.driver.ReplyTimeout);
+                string iCommand = this.iniFile.MainSection.ReadString(iProp + "_CMD", "AT+" + iProp);
                 if (!string.IsNullOrEmpty(iCommand))
                 {
                     string input = this.SendCommand(iCommand, iTimeout);
-                    Regex regex = new Regex(this.iniFile.MainSection.c(iProp + "_REP", @"^(?<result>.*)$"));
+                    Regex regex = new Regex(this.iniFile.MainSection.ReadString(iProp + "_REP", @"^(?<result>.*)$"));
                     Match match = regex.Match(input);
                     if (match.Success)
                     {
@@ -618,7 +618,7 @@ namespace App.Contacts
             if (this.portName2 != null)
             {
                 this.ShutdownUnsolicited();
-                Thread.Sleep(this.iniFile.MainSection.G("RESET_CONNECTION_DELAY", 100));
+                Thread.Sleep(this.iniFile.MainSection.ReadInt("RESET_CONNECTION_DELAY", 100));
                 this.isAborting = false;
                 this.OpenWithRetry(this.portName2, this.speed, SerialPortWrapper.IoMode.Timeout);
                 if (iSendInitCommands)
@@ -627,7 +627,7 @@ namespace App.Contacts
                 }
                 else
                 {
-                    this.Query(this.iniFile.MainSection.C("RESET_WO_INIT_CMD"));
+                    this.Query(this.iniFile.MainSection.ReadRaw("RESET_WO_INIT_CMD"));
                     this.port.DrainInput(100);
                 }
                 if (base.listeners.Count > 0)
@@ -674,7 +674,7 @@ namespace App.Contacts
                 // Soft flow control is set on the port before any command is sent. The
                 // FLOWCTRL_<mode>_CMD for the device is sent later, after the serial number has
                 // been checked.
-                string flowControl = this.iniFile.MainSection.c("FLOWCTRL", "HARD");
+                string flowControl = this.iniFile.MainSection.ReadString("FLOWCTRL", "HARD");
                 if (flowControl == "SOFT")
                 {
                     this.port.SetFlowControl(SerialPortWrapper.FlowControl.Soft, false, true);
@@ -685,7 +685,7 @@ namespace App.Contacts
                 this.port.DrainInput(200);
                 this.SetPhoneFunctionality();
                 this.UnlockSim();
-                this.SendInitCommands(this.iniFile.MainSection.c("INIT_CMDS", "AT&F,ATE0Q0V1,AT+CMEE=1"));
+                this.SendInitCommands(this.iniFile.MainSection.ReadString("INIT_CMDS", "AT&F,ATE0Q0V1,AT+CMEE=1"));
                 this.port.DrainInput(500);
                 this.WaitPhoneReady();
                 if (!string.IsNullOrEmpty(iSerialNumberToVerify))
@@ -703,20 +703,20 @@ namespace App.Contacts
                         throw new GsmErrorException(FileErrorCode.EREAD, 10, "");
                     }
                 }
-                command = this.iniFile.MainSection.c("FLOWCTRL_" + flowControl + "_CMD", "");
+                command = this.iniFile.MainSection.ReadString("FLOWCTRL_" + flowControl + "_CMD", "");
                 if (command != "")
                 {
                     reply = this.Query(command);
                     // When the configured flow-control command is rejected, the generic hardware
                     // flow-control commands are tried before giving up.
-                    if (!Regex.Match(reply, this.iniFile.MainSection.c("FLOWCTRL_" + flowControl + "_REP", "OK")).Success && !this.EnableHardwareFlowControl())
+                    if (!Regex.Match(reply, this.iniFile.MainSection.ReadString("FLOWCTRL_" + flowControl + "_REP", "OK")).Success && !this.EnableHardwareFlowControl())
                     {
                         throw this.CreateErrorFromReply(reply);
                     }
                 }
                 string encodingName = null;
                 encodingName = this.driver.EncodingName;
-                command = this.iniFile.MainSection.c("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
+                command = this.iniFile.MainSection.ReadString("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
                 if (command != "")
                 {
                     command = command.Replace("{encoding}", encodingName);
@@ -730,22 +730,22 @@ namespace App.Contacts
 
         public virtual void SetPhoneFunctionality()
         {
-            if (this.iniFile.MainSection.e("HAS_PHONE_FUNCTIONALITY"))
+            if (this.iniFile.MainSection.ReadFlag("HAS_PHONE_FUNCTIONALITY"))
             {
                 int mode = 1;
                 // Flight mode is used only when requested and when FUNCTIONALITY_FLIGHT_MODE is
                 // set; -1 means it is not configured, and mode 1 is then used.
-                if (((PhoneDriver)this.driver).InitInFlightMode && (this.iniFile.MainSection.G("FUNCTIONALITY_FLIGHT_MODE", -1) != -1))
+                if (((PhoneDriver)this.driver).InitInFlightMode && (this.iniFile.MainSection.ReadInt("FUNCTIONALITY_FLIGHT_MODE", -1) != -1))
                 {
-                    mode = this.iniFile.MainSection.G("FUNCTIONALITY_FLIGHT_MODE", -1);
+                    mode = this.iniFile.MainSection.ReadInt("FUNCTIONALITY_FLIGHT_MODE", -1);
                 }
-                string iString = this.iniFile.MainSection.c("CFUN_CMD", "");
+                string iString = this.iniFile.MainSection.ReadString("CFUN_CMD", "");
                 if (!string.IsNullOrEmpty(iString))
                 {
                     iString = iString.Replace("{mode}", mode.ToString());
                     // A first reply other than OK is taken as a status line, and the OK that
                     // follows it is read and discarded.
-                    if (this.SendCommand(iString, this.iniFile.MainSection.G("CFUN_TO", 0x1388)) != "OK")
+                    if (this.SendCommand(iString, this.iniFile.MainSection.ReadInt("CFUN_TO", 0x1388)) != "OK")
                     {
                         this.CheckOk();
                     }
@@ -756,12 +756,12 @@ namespace App.Contacts
         public virtual void UnlockSim()
         {
             bool ready = false;
-            bool unlockUsingCpin = this.iniFile.MainSection.F("OPERATOR_UNLOCK_USING_CPIN", false);
+            bool unlockUsingCpin = this.iniFile.MainSection.ReadBool("OPERATOR_UNLOCK_USING_CPIN", false);
             // Loops until the SIM reports READY. Each pass that does not end in an exception has
             // entered a code, and the state is queried again in case one more lock follows.
             while (!ready)
             {
-                string pinTriesCmd = this.iniFile.MainSection.c("CPINTRY_Q_CMD", "");
+                string pinTriesCmd = this.iniFile.MainSection.ReadString("CPINTRY_Q_CMD", "");
                 if (!string.IsNullOrEmpty(pinTriesCmd))
                 {
                     this.driver.PinTries = this.ReadPinTries(pinTriesCmd);
@@ -769,7 +769,7 @@ namespace App.Contacts
                 SimState state = SimState.SimUnknow;
                 string reply = "";
                 int errorCode;
-                string command = this.iniFile.MainSection.c("CPIN_Q_CMD", "AT+CPIN?");
+                string command = this.iniFile.MainSection.ReadString("CPIN_Q_CMD", "AT+CPIN?");
                 if (command != "")
                 {
                     for (int i = 0; i < 3; i++)
@@ -792,67 +792,67 @@ namespace App.Contacts
                     // Order matters: the generic "SIM PIN$" check comes last, because that pattern
                     // also matches the end of "PH-SIM PIN". The check for "SIM PUK$" comes before
                     // "SIM PUK2$" so that PUK2 is matched there.
-                    if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_READY_Q_REP", "READY")).Success)
+                    if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_READY_Q_REP", "READY")).Success)
                     {
                         state = SimState.SimReady;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_SIMPIN_Q_REP", "PH-SIM PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_SIMPIN_Q_REP", "PH-SIM PIN$")).Success)
                     {
                         state = SimState.PhSimPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPIN2_Q_REP", "SIM PIN2$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_SIMPIN2_Q_REP", "SIM PIN2$")).Success)
                     {
                         state = SimState.SimPin2;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPUK_Q_REP", "\\bSIM PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_SIMPUK_Q_REP", "\\bSIM PUK$")).Success)
                     {
                         state = SimState.SimPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPUK2_Q_REP", "SIM PUK2$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_SIMPUK2_Q_REP", "SIM PUK2$")).Success)
                     {
                         state = SimState.SimPuk2;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_NET_Q_REP", "PH-NET PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_NET_Q_REP", "PH-NET PIN$")).Success)
                     {
                         state = SimState.PhNetPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_NETPUK_Q_REP", "PH-NET PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_NETPUK_Q_REP", "PH-NET PUK$")).Success)
                     {
                         state = SimState.PhNetPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_NETSUB_Q_REP", "PH-NETSUB PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_NETSUB_Q_REP", "PH-NETSUB PIN$")).Success)
                     {
                         state = SimState.PhNetSubPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_NETSUBPUK_Q_REP", "PH-NETSUB PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_NETSUBPUK_Q_REP", "PH-NETSUB PUK$")).Success)
                     {
                         state = SimState.PhNetSubPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_SP_Q_REP", "PH-SP PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_SP_Q_REP", "PH-SP PIN$")).Success)
                     {
                         state = SimState.PhSpPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_SPPUK_Q_REP", "PH-SP PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_SPPUK_Q_REP", "PH-SP PUK$")).Success)
                     {
                         state = SimState.PhSpPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_CORP_Q_REP", "PH-CORP PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_CORP_Q_REP", "PH-CORP PIN$")).Success)
                     {
                         state = SimState.PhCorpPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_CORPPUK_Q_REP", "PH-CORP PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_CORPPUK_Q_REP", "PH-CORP PUK$")).Success)
                     {
                         state = SimState.PhCorpPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_FSIM_Q_REP", "PH-FSIM PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_FSIM_Q_REP", "PH-FSIM PIN$")).Success)
                     {
                         state = SimState.PhFSimPin;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_PH_FSIMPUK_Q_REP", "PH-FSIM PUK$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_PH_FSIMPUK_Q_REP", "PH-FSIM PUK$")).Success)
                     {
                         state = SimState.PhFSimPuk;
                     }
-                    else if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_SIMPIN_Q_REP", "SIM PIN$")).Success)
+                    else if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_SIMPIN_Q_REP", "SIM PIN$")).Success)
                     {
                         state = SimState.SimPin;
                     }
@@ -861,7 +861,7 @@ namespace App.Contacts
                         // An empty CPIN_NOT_PRESENT_Q_REP pattern matches any text, so with the
                         // default every unknown reply is raised as DeviceException, and the two
                         // throws below are reached only when that pattern is configured.
-                        if (Regex.Match(reply, this.iniFile.MainSection.c("CPIN_NOT_PRESENT_Q_REP", "")).Success)
+                        if (Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_NOT_PRESENT_Q_REP", "")).Success)
                         {
                             Log.LogError(string.Format("Raise 'ATSimNotPresentException' on reply {0}.", reply));
                             throw new Devices.DeviceException(reply);
@@ -947,21 +947,21 @@ namespace App.Contacts
                 {
                     // The PUK command sends the code with a fixed new PIN, as the default template
                     // shows.
-                    command = this.iniFile.MainSection.c("CPUK_CMD", "AT+CPIN=\"{pin}\",\"0000\"").Replace("{pin}", code);
+                    command = this.iniFile.MainSection.ReadString("CPUK_CMD", "AT+CPIN=\"{pin}\",\"0000\"").Replace("{pin}", code);
                 }
                 else
                 {
-                    command = this.iniFile.MainSection.c("CPIN_CMD", "AT+CPIN=\"{pin}\"").Replace("{pin}", code);
+                    command = this.iniFile.MainSection.ReadString("CPIN_CMD", "AT+CPIN=\"{pin}\"").Replace("{pin}", code);
                 }
-                reply = this.SendCommand(command, this.iniFile.MainSection.G("CPIN_TO_CMD", 0x7d0));
+                reply = this.SendCommand(command, this.iniFile.MainSection.ReadInt("CPIN_TO_CMD", 0x7d0));
                 if (reply.Contains(command))
                 {
                     reply = this.ReadDefaultReply();
                 }
-                result = Regex.Match(reply, this.iniFile.MainSection.c("CPIN_REP", "OK")).Success;
+                result = Regex.Match(reply, this.iniFile.MainSection.ReadString("CPIN_REP", "OK")).Success;
                 if (!result)
                 {
-                    string pinTriesCmd = this.iniFile.MainSection.c("CPINTRY_Q_CMD", "");
+                    string pinTriesCmd = this.iniFile.MainSection.ReadString("CPINTRY_Q_CMD", "");
                     if (!string.IsNullOrEmpty(pinTriesCmd))
                     {
                         this.driver.PinTries = this.ReadPinTries(pinTriesCmd);
@@ -1036,27 +1036,27 @@ namespace App.Contacts
             switch (pinState)
             {
                 case SimState.PhCorpPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_CORP_PARAM", "PC");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_CORP_PARAM", "PC");
                     break;
 
                 case SimState.PhFSimPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_FSIM_PARAM", "PF");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_FSIM_PARAM", "PF");
                     break;
 
                 case SimState.PhNetPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_NET_PARAM", "PN");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_NET_PARAM", "PN");
                     break;
 
                 case SimState.PhNetSubPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_NET_SUB", "PU");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_NET_SUB", "PU");
                     break;
 
                 case SimState.PhSpPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_SP_PARAM", "PP");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_SP_PARAM", "PP");
                     break;
 
                 case SimState.PhSimPin:
-                    facility = this.iniFile.MainSection.c("CLCK_PH_SIM_PARAM", "PS");
+                    facility = this.iniFile.MainSection.ReadString("CLCK_PH_SIM_PARAM", "PS");
                     break;
 
                 default:
@@ -1068,7 +1068,7 @@ namespace App.Contacts
                 string command = "";
                 string reply = "";
                 this.port.DrainInput(200);
-                command = this.iniFile.MainSection.c("CFACILITYLOCK", "AT+CLCK=\"{fac}\",{mode},\"{password}\"");
+                command = this.iniFile.MainSection.ReadString("CFACILITYLOCK", "AT+CLCK=\"{fac}\",{mode},\"{password}\"");
                 command = command.Replace("{fac}", facility);
                 // Mode 0 unlocks the facility, using the supplied code as its password.
                 command = command.Replace("{mode}", "0");
@@ -1078,10 +1078,10 @@ namespace App.Contacts
                 {
                     reply = this.ReadDefaultReply();
                 }
-                result = Regex.Match(reply, this.iniFile.MainSection.c("CFACILITYLOCK_REP", "OK")).Success;
+                result = Regex.Match(reply, this.iniFile.MainSection.ReadString("CFACILITYLOCK_REP", "OK")).Success;
                 if (!result)
                 {
-                    string pinTriesCmd = this.iniFile.MainSection.c("CPINTRY_Q_CMD", "");
+                    string pinTriesCmd = this.iniFile.MainSection.ReadString("CPINTRY_Q_CMD", "");
                     if (!string.IsNullOrEmpty(pinTriesCmd))
                     {
                         this.driver.PinTries = this.ReadPinTries(pinTriesCmd);
@@ -1105,7 +1105,7 @@ namespace App.Contacts
                 string reply = "";
                 if (!string.IsNullOrEmpty(pinTriesCmd))
                 {
-                    int timeout = this.iniFile.MainSection.G("CPINTRY_Q_CMD_TO", this.driver.ReplyTimeout);
+                    int timeout = this.iniFile.MainSection.ReadInt("CPINTRY_Q_CMD_TO", this.driver.ReplyTimeout);
                     reply = this.SendCommand(pinTriesCmd, timeout);
                     // An echo found anywhere in the reply means the actual reply is the next line.
                     if (reply.LastIndexOf(pinTriesCmd) != -1)
@@ -1116,7 +1116,7 @@ namespace App.Contacts
                             Log.LogDebug("CheckPinTries: Skip echo, CPINTRY_Q_CMD response: {0}", new object[] { reply });
                         }
                     }
-                    Match match = Regex.Match(reply, this.iniFile.MainSection.c("CPINTRY_Q_REP", ""), RegexOptions.IgnoreCase);
+                    Match match = Regex.Match(reply, this.iniFile.MainSection.ReadString("CPINTRY_Q_REP", ""), RegexOptions.IgnoreCase);
                     if (match.Success)
                     {
                         try
@@ -1194,20 +1194,20 @@ namespace App.Contacts
 
         public virtual void WaitPhoneReadyWithPrefix(string cat)
         {
-            string command = this.iniFile.MainSection.c(cat + "PHONE_READY_CMD", "");
+            string command = this.iniFile.MainSection.ReadString(cat + "PHONE_READY_CMD", "");
             if (command != "")
             {
-                int delay = this.iniFile.MainSection.G(cat + "PHONE_READY_CMD_DELAY", 0x3e8);
+                int delay = this.iniFile.MainSection.ReadInt(cat + "PHONE_READY_CMD_DELAY", 0x3e8);
                 // Busy retries are limited to BUSY_TIMEOUT / delay; with the defaults that is
                 // 60000 / 1000 = 60 queries, one second apart. A delay of 0 throws a division
                 // error.
-                int attempts = this.iniFile.MainSection.G(cat + "BUSY_TIMEOUT", 0xea60) / delay;
+                int attempts = this.iniFile.MainSection.ReadInt(cat + "BUSY_TIMEOUT", 0xea60) / delay;
                 string reply = "";
                 int attempt = 0;
                 while (attempt < attempts)
                 {
                     reply = this.Query(command);
-                    if (Regex.Match(reply, this.iniFile.MainSection.c(cat + "PHONE_BUSY_REP", "ERROR")).Success)
+                    if (Regex.Match(reply, this.iniFile.MainSection.ReadString(cat + "PHONE_BUSY_REP", "ERROR")).Success)
                     {
                         attempt++;
                         Thread.Sleep(delay);
@@ -1215,13 +1215,13 @@ namespace App.Contacts
                     }
                     // After a non-busy reply, lines are read until the ready pattern or a 200 ms
                     // timeout.
-                    while ((reply != null) && !Regex.Match(reply, this.iniFile.MainSection.c(cat + "PHONE_READY_REP", "OK")).Success)
+                    while ((reply != null) && !Regex.Match(reply, this.iniFile.MainSection.ReadString(cat + "PHONE_READY_REP", "OK")).Success)
                     {
                         reply = this.ReadReply(200);
                     }
                     break;
                 }
-                Thread.Sleep(this.iniFile.MainSection.G(cat + "PHONE_READY_CMD_END_DELAY", 0x3e8));
+                Thread.Sleep(this.iniFile.MainSection.ReadInt(cat + "PHONE_READY_CMD_END_DELAY", 0x3e8));
                 try
                 {
                     do
@@ -1241,11 +1241,11 @@ namespace App.Contacts
         public virtual string GetDeviceName()
         {
             string name = null;
-            string command = this.iniFile.MainSection.c("NAME_Q_CMD", "");
+            string command = this.iniFile.MainSection.ReadString("NAME_Q_CMD", "");
             if (command != "")
             {
                 string reply = this.Query(command);
-                Match match = Regex.Match(reply, this.iniFile.MainSection.c("NAME_Q_REP", ""));
+                Match match = Regex.Match(reply, this.iniFile.MainSection.ReadString("NAME_Q_REP", ""));
                 if (match.Success)
                 {
                     name = match.Groups["result"].Value;
@@ -1264,7 +1264,7 @@ namespace App.Contacts
         {
             lock (this.SyncRoot)
             {
-                string command = this.iniFile.MainSection.c("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
+                string command = this.iniFile.MainSection.ReadString("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
                 if (string.IsNullOrEmpty(command))
                 {
                     return;
@@ -1273,7 +1273,7 @@ namespace App.Contacts
                 string reply = this.Query(command);
                 // A reply that matches neither CSCS_REP nor an error code throws. A known device
                 // error leaves the current encoding as it was.
-                if (!Regex.Match(reply, this.iniFile.MainSection.c("CSCS_REP", "OK")).Success)
+                if (!Regex.Match(reply, this.iniFile.MainSection.ReadString("CSCS_REP", "OK")).Success)
                 {
                     int errorCode;
                     if (!this.TryParseError(reply, out errorCode))
@@ -1305,10 +1305,10 @@ namespace App.Contacts
             // The preferred charset is used only if the device lists it. Otherwise the fallback
             // order is UTF8, UTF-8, UCS2, then GSM; of the listed names, only these four are ever
             // kept.
-            string encodingName = this.iniFile.MainSection.c("CSCS_PREF", "UTF-8");
+            string encodingName = this.iniFile.MainSection.ReadString("CSCS_PREF", "UTF-8");
             lock (this.SyncRoot)
             {
-                string command = this.iniFile.MainSection.c("CSCS_Q_CMD", "");
+                string command = this.iniFile.MainSection.ReadString("CSCS_Q_CMD", "");
                 if (command.Length != 0)
                 {
                     ArrayList supported = new ArrayList();
@@ -1323,7 +1323,7 @@ namespace App.Contacts
                         this.CheckOk();
                         base.Driver.ATCommandsCache.StoreValue(command, reply);
                     }
-                    Regex regex = new Regex(this.iniFile.MainSection.c("CSCS_Q_REP", @"(?<result>\w[\d\w]*)"));
+                    Regex regex = new Regex(this.iniFile.MainSection.ReadString("CSCS_Q_REP", @"(?<result>\w[\d\w]*)"));
                     Match match = regex.Match(reply);
                     while (match.Success)
                     {
@@ -1353,10 +1353,10 @@ namespace App.Contacts
                             encodingName = "GSM";
                         }
                     }
-                    command = this.iniFile.MainSection.c("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
+                    command = this.iniFile.MainSection.ReadString("CSCS_CMD", "AT+CSCS=\"{encoding}\"");
                     command = command.Replace("{encoding}", encodingName);
                     reply = this.Query(command);
-                    if (!Regex.Match(reply, this.iniFile.MainSection.c("CSCS_REP", "OK")).Success)
+                    if (!Regex.Match(reply, this.iniFile.MainSection.ReadString("CSCS_REP", "OK")).Success)
                     {
                         int errorCode;
                         if (!this.TryParseError(reply, out errorCode))

@@ -59,7 +59,7 @@ namespace App.Contacts
 				if (sectionDescriptor != null)
 				{
 					// Default is 1 when the driver file has no MIN_PORTS key.
-					MinPortCountValue = sectionDescriptor.MainSection.G("MIN_PORTS", 1);
+					MinPortCountValue = sectionDescriptor.MainSection.ReadInt("MIN_PORTS", 1);
 
 					global::App.Contacts2.Log.LogInfo("DeviceImpl: MinPortCount:{0}.", MinPortCountValue);
 					// The minimum is the largest of MIN_PORTS and every MIN_PORTS_FOR_TRANSPORT_n
@@ -67,7 +67,7 @@ namespace App.Contacts
 					// with MIN_PORTS_FOR_TRANSPORT_2 = 3 give 3.
 					foreach (Port port in Ports)
 					{
-						int minPortCount = sectionDescriptor.MainSection.G(
+						int minPortCount = sectionDescriptor.MainSection.ReadInt(
 							"MIN_PORTS_FOR_TRANSPORT_" + ((int) port.Transport).ToString("d"), 1);
 						if (minPortCount > MinPortCountValue)
 						{
@@ -76,7 +76,7 @@ namespace App.Contacts
 					}
 					// The timeout is in milliseconds with a default of 10000. Zero or a negative
 					// value means no deadline (DateTime.MaxValue).
-					int iDelay = sectionDescriptor.MainSection.G("MIN_PORTS_TO", 10000);
+					int iDelay = sectionDescriptor.MainSection.ReadInt("MIN_PORTS_TO", 10000);
 					if (iDelay <= 0)
 						MinPortTimeoutValue = DateTime.MaxValue;
 					else

@@ -127,7 +127,7 @@ namespace App.Ndis
             if (iChannel is AtChannel)
                 base.InitChannel(iChannel);
 
-            if (IniFile.MainSection.e("HAS_NDIS_API"))
+            if (IniFile.MainSection.ReadFlag("HAS_NDIS_API"))
             {
                 if (Log.IsDebug)
                     Log.LogDebug("INITDRIVER: NdisApi init");

@@ -93,7 +93,7 @@ namespace App.Obex2
 		protected void ConnectSocket(byte[] bdAddr)
 		{
 			// This setting is read but the retry count below does not use it.
-			this.driver.IniFile.MainSection.G("BTSOCKET_OPEN_RETRY", 2);
+			this.driver.IniFile.MainSection.ReadInt("BTSOCKET_OPEN_RETRY", 2);
 
 			// Up to 10 extra attempts one second apart, only for I/O, open, read and write errors;
 			// any other error is thrown at once.

@@ -276,18 +276,18 @@ namespace App.Phonebook
     {
       // Delimiters are added only when either setting is non-zero. When they are, both bytes are
       // written even if one of them is 0. For example, a 3-byte name becomes 5 bytes.
-      if(config.G("CONTACT_FIRST_CHAR",0)==0 && config.G("CONTACT_LAST_CHAR",0)==0 )
+      if(config.ReadInt("CONTACT_FIRST_CHAR",0)==0 && config.ReadInt("CONTACT_LAST_CHAR",0)==0 )
       {
       return buff;
       }
       byte[] BF=new byte[buff.Length + 2];
-      BF[0]=(byte)config.G("CONTACT_FIRST_CHAR",0);
+      BF[0]=(byte)config.ReadInt("CONTACT_FIRST_CHAR",0);
       int o=0;
       for( ; o<buff.Length ; o++)
       {
         BF[o + 1]=buff[o];
       }
-      BF[o + 1]=(byte)config.G("CONTACT_LAST_CHAR",0);
+      BF[o + 1]=(byte)config.ReadInt("CONTACT_LAST_CHAR",0);
       return BF;
     }
     /* Save a contact on the device or create a new one, and return its id. */
@@ -424,7 +424,7 @@ namespace App.Phonebook
 
       lock(iChannel.SyncRoot)
 	{
-        timeout=config.G("SPBW_REP_TO",6000);
+        timeout=config.ReadInt("SPBW_REP_TO",6000);
         api=(PhonebookApi)Driver.ContactApi;
         api.SelectMemory(iChannel,"ME");
         channel=(AtChannel)iChannel;
@@ -488,7 +488,7 @@ namespace App.Phonebook
 
       lock(iChannel.SyncRoot)
 	{
-      timeout=config.G("SPBW_REMOVEREP_TO",6000);
+      timeout=config.ReadInt("SPBW_REMOVEREP_TO",6000);
       api=(PhonebookApi)Driver.ContactApi;
       api.SelectMemory(iChannel,"ME");
       channel=(AtChannel)iChannel;

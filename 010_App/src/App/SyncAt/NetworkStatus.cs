@@ -136,7 +136,7 @@ namespace App.SyncAt
 						{
 							// NETWORK_LINE_SKIP drops extra reply lines before the line that holds
 							// the network name, for modems that answer over several lines.
-							int w = this.config.G("NETWORK_LINE_SKIP", 0);
+							int w = this.config.ReadInt("NETWORK_LINE_SKIP", 0);
 							for (int x = 0; x < w; x++)
 							{
 								t = r.ReadDefaultReply();
