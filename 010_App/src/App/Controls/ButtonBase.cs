@@ -47,29 +47,29 @@ namespace App.Controls
                 switch (displayMode)
                 {
                     case DisplayMode.Normal:
-                        ForeColor = iData.StateNormal.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateNormal.Image.A), iData.StateNormal.Image.ekl);
+                        ForeColor = iData.StateNormal.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateNormal.Image.FilePath), iData.StateNormal.Image.SourceArea);
                         break;
                     case DisplayMode.Disabled:
-                        ForeColor = iData.StateDisabled.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDisabled.Image.A), iData.StateDisabled.Image.ekl);
+                        ForeColor = iData.StateDisabled.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDisabled.Image.FilePath), iData.StateDisabled.Image.SourceArea);
                         break;
                     case DisplayMode.Focused:
-                        ForeColor = iData.StateFocused.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateFocused.Image.A), iData.StateFocused.Image.ekl);
+                        ForeColor = iData.StateFocused.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateFocused.Image.FilePath), iData.StateFocused.Image.SourceArea);
                         break;
                     case DisplayMode.Pressed:
-                        ForeColor = iData.StatePressed.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StatePressed.Image.A), iData.StatePressed.Image.ekl);
+                        ForeColor = iData.StatePressed.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StatePressed.Image.FilePath), iData.StatePressed.Image.SourceArea);
                         break;
                     case DisplayMode.Highlighted:
-                        ForeColor = iData.StateHighlighted.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateHighlighted.Image.A), iData.StateHighlighted.Image.ekl);
+                        ForeColor = iData.StateHighlighted.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateHighlighted.Image.FilePath), iData.StateHighlighted.Image.SourceArea);
                         break;
                     case DisplayMode.Default:
                     default:
-                        ForeColor = iData.StateDefault.Style.ekn;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDefault.Image.A), iData.StateDefault.Image.ekl);
+                        ForeColor = iData.StateDefault.Style.TextColor;
+                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDefault.Image.FilePath), iData.StateDefault.Image.SourceArea);
                         break;
                 }
                 BackColor = Color.Transparent;

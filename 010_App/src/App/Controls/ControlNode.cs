@@ -387,8 +387,8 @@ namespace App.Controls
             public int Flags;
 
             // The names the controls read them under
-            public string A { get { return ImagePath; } }
-            public Rectangle ekl { get { return SourceRect; } }
+            public string FilePath { get { return ImagePath; } }
+            public Rectangle SourceArea { get { return SourceRect; } }
         };
 
         public struct VisualState
@@ -398,7 +398,7 @@ namespace App.Controls
             public Insets Margins;                  // The image offsets
 
             // The name the controls read it under
-            public FrameStyle ekp { get { return Style; } }
+            public FrameStyle StateStyle { get { return Style; } }
         };
 
         public struct FrameLayout
@@ -425,8 +425,8 @@ namespace App.Controls
             public ImageLayout Layout;
 
             // The names the form reads them under
-            public string A { get { return FileName; } }
-            public Rectangle eki { get { return Region; } }
+            public string FilePath { get { return FileName; } }
+            public Rectangle Area { get { return Region; } }
         };
 
         public struct FontSpec
@@ -443,7 +443,7 @@ namespace App.Controls
             public int Spacing;
 
             // The name the controls read it under
-            public Color ekn { get { return ForeColor; } }
+            public Color TextColor { get { return ForeColor; } }
         };
 
         public struct FrameImages

@@ -50,9 +50,9 @@ namespace App.Controls
 			// Capacity is parsed below.
 			this.Font = new Font("Arial", 11.0f, FontStyle.Bold);
 			// This replaces the FontColor entry added just above.
-			stateColors[DrawItemState.Default] = iData.StateDefault.ekp.ekn;
-			stateColors.Add(DrawItemState.Selected, iData.StatePressed.ekp.ekn);
-			stateColors.Add(DrawItemState.Disabled, iData.StateDisabled.ekp.ekn);
+			stateColors[DrawItemState.Default] = iData.StateDefault.StateStyle.TextColor;
+			stateColors.Add(DrawItemState.Selected, iData.StatePressed.StateStyle.TextColor);
+			stateColors.Add(DrawItemState.Disabled, iData.StateDisabled.StateStyle.TextColor);
 			Match m = Regex.Match(iData.Parameter, "Capacity:(?<val>\\d+)");
 			if (m.Success)
 				capacity = int.Parse(m.Groups["val"].Value);

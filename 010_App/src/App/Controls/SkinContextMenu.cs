@@ -164,9 +164,9 @@ namespace App.Controls
 
 			this.regularFont = FontLoader.LoadFont(this.menuData.CaptionFont);
 			this.boldFont = new Font(this.regularFont, FontStyle.Bold);
-			this.normalBrush = new SolidBrush(this.menuData.NormalStyle.ekn);
-			this.grayedBrush = new SolidBrush(this.menuData.GrayedStyle.ekn);
-			this.activeBrush = new SolidBrush(this.menuData.ActiveStyle.ekn);
+			this.normalBrush = new SolidBrush(this.menuData.NormalStyle.TextColor);
+			this.grayedBrush = new SolidBrush(this.menuData.GrayedStyle.TextColor);
+			this.activeBrush = new SolidBrush(this.menuData.ActiveStyle.TextColor);
 
 			int max = 0;
 			int count = 0;

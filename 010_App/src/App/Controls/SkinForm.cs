@@ -52,7 +52,7 @@ namespace App.Controls
 				LayoutNode lFormInfo = iFile.FindLayout(iName);
 				if (lFormInfo != null)
 				{
-					Bitmap lSkinImage = iFile.GetImage(lFormInfo.Background.A);
+					Bitmap lSkinImage = iFile.GetImage(lFormInfo.Background.FilePath);
 					if (lSkinImage != null)
 					{
 						s_bIsLayered =
@@ -247,7 +247,7 @@ namespace App.Controls
 		/// </summary>
 		public void InitializeControls()
 		{
-			this.fname =  this.fileize.GetImage(this.iFileContents.Background.A);
+			this.fname =  this.fileize.GetImage(this.iFileContents.Background.FilePath);
 
 			foreach(ControlNode iChild in this.iFileContents.Children)
 			{
@@ -269,12 +269,12 @@ namespace App.Controls
 			this.iFileContents = iData;
 			
 			// Set background
-			this.fname = this.fileize.GetImage(this.iFileContents.Background.A);
+			this.fname = this.fileize.GetImage(this.iFileContents.Background.FilePath);
 			
 			if (this.fname != null)
 			{
 				// Set position and size
-				this.backgroundArea = this.iFileContents.Background.eki;
+				this.backgroundArea = this.iFileContents.Background.Area;
 				this.ClientSize = this.backgroundArea.Size;
 
 				// Insert controls
@@ -294,7 +294,7 @@ namespace App.Controls
 
 					// A non-layered window cannot use per-pixel alpha, so the shape comes from a
 					// region built from the background image instead.
-					this.Region = fileize.GetImageRegion(this.iFileContents.Background.A);
+					this.Region = fileize.GetImageRegion(this.iFileContents.Background.FilePath);
 
 					// The region must be translated
 					bool isWin9x = App.Obex2.PlatformInfo.IsWin9x;

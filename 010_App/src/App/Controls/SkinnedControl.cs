@@ -44,12 +44,12 @@ namespace App.Controls
 
             public ImageState(SkinArchive iFile, ControlNode.VisualState iState)
             {
-                Area = iState.Image.ekl;
+                Area = iState.Image.SourceArea;
                 // The bitmap is loaded only when the skin gives a non-empty area, so an empty area
                 // leaves Source null and IsValid false.
                 if (!Area.IsEmpty)
                 {
-                    Source = iFile.GetImage(iState.Image.A);
+                    Source = iFile.GetImage(iState.Image.FilePath);
                 }
             }
 
@@ -137,7 +137,7 @@ namespace App.Controls
             Bounds = Data.Rect;
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
             Font = Data.Font;
-            ForeColor = Data.StateDefault.Style.ekn;
+            ForeColor = Data.StateDefault.Style.TextColor;
             BackColor = Color.Transparent;
             Enabled = true;
             Visible = true;
@@ -317,27 +317,27 @@ namespace App.Controls
                     // disabled colour unless one of the earlier states matched.
                     if (CurrentImage == HighlightedImage)
                     {
-                        cor = Data.StateHighlighted.Style.ekn;
+                        cor = Data.StateHighlighted.Style.TextColor;
                     }
                     else if (CurrentImage == NormalImage && Enabled)
                     {
-                        cor = Data.StateNormal.Style.ekn;
+                        cor = Data.StateNormal.Style.TextColor;
                     }
                     else if (CurrentImage == PressedImage)
                     {
-                        cor = Data.StatePressed.Style.ekn;
+                        cor = Data.StatePressed.Style.TextColor;
                     }
                     else if (CurrentImage == FocusedImage)
                     {
-                        cor = Data.StateFocused.Style.ekn;
+                        cor = Data.StateFocused.Style.TextColor;
                     }
                     else if (CurrentImage == DisabledImage || !Enabled)
                     {
-                        cor = Data.StateDisabled.Style.ekn;
+                        cor = Data.StateDisabled.Style.TextColor;
                     }
                     else
                     {
-                        cor = Data.StateDefault.Style.ekn;
+                        cor = Data.StateDefault.Style.TextColor;
                     }
                     fontColorBrush = new SolidBrush(cor);
                 }
