@@ -16,7 +16,7 @@ namespace App
             /// <summary>
             /// USB devices.
             /// </summary>
-            public static Guid A = new Guid("A5DCBF10-6530-11D2-901F-00C04FB951ED");
+            public static Guid UsbDevice = new Guid("A5DCBF10-6530-11D2-901F-00C04FB951ED");
 
             /// <summary>
             /// Disks, as Windows Vista and later list the disks of mass-storage phones.

@@ -23,7 +23,7 @@ namespace App.Contacts.Simulator
 		{
 			DeviceModeSwitcher.LogInfo("using EjectDeviceModeSwitcher");
 
-			IntPtr deviceInfoSet = ActiveSync.K.GetClassDevs(ref SetupApi.DeviceSetupClass.A, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
+			IntPtr deviceInfoSet = ActiveSync.K.GetClassDevs(ref SetupApi.DeviceSetupClass.UsbDevice, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
 			if (deviceInfoSet == IntPtr.Zero ||
 				 	deviceInfoSet.ToInt64() == -1)
 			{
