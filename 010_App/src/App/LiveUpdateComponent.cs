@@ -970,18 +970,18 @@ namespace App
             ~LiveUpdateComponent()
             {
                 // Calls the method to clean up.
-                Dispose7(false);
+                Dispose(false);
             }
 
             public void Dispose()
             {
                 // Calls the method to clean up.
-                Dispose7(true);
+                Dispose(true);
                 // Tells the Garbage Collector not to call the Finalize method.
                 GC.SuppressFinalize(this);
             }
 
-            protected virtual void Dispose7(bool disposing)
+            protected virtual void Dispose(bool disposing)
             {
 
                 if (disposing)

@@ -127,7 +127,7 @@ namespace App.Ndis
         ~VpnManager()
         {
             //  Called by Finalizer
-            Dispose6(false);
+            Dispose(false);
 
             // Have the system remove the object from the finalization queue.
             GC.SuppressFinalize(this);
@@ -138,13 +138,13 @@ namespace App.Ndis
         #region - Public methods -
 
         /// <summary>
-        /// Shutdown runs at most once per instance, because Dispose6 sets isDisposed after the
+        /// Shutdown runs at most once per instance, because Dispose sets isDisposed after the
         /// first call.
         /// </summary>
         public void Dispose()
         {
             //  Called by user
-            Dispose6(true);
+            Dispose(true);
 
             // Have the system remove the object from the finalization queue.
             GC.SuppressFinalize(this);
@@ -158,7 +158,7 @@ namespace App.Ndis
         /// Guarded by isDisposed, so the shutdown runs at most once whether it is reached from
         /// Dispose or from the finalizer. Both paths do the same work regardless of calledByUser.
         /// </summary>
-        protected virtual void Dispose6(bool calledByUser)
+        protected virtual void Dispose(bool calledByUser)
         {
             // Check to see if Dispose has already been called.
             if (!isDisposed)

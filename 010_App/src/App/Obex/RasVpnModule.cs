@@ -32,18 +32,18 @@ namespace App.Obex
 
         ~RasVpnModule()
         {
-            Dispose4(false);
+            Dispose(false);
             GC.SuppressFinalize(this);
         }
 
         public void Dispose()
         {
-            Dispose4(true);
+            Dispose(true);
             GC.SuppressFinalize(this);
         }
 
         /// <param name="calledByUser"></param>
-        protected virtual void Dispose4(bool calledByUser)
+        protected virtual void Dispose(bool calledByUser)
         {
             if (isDisposed == false)
             {
