@@ -9,7 +9,7 @@ namespace App.Device
     /*
      * factory
      */
-    public static SmartConnect.PhoneDriver Create3()
+    public static SmartConnect.PhoneDriver CreateSyncAtDriver()
     {
       // A null driver file is passed. Channel setup happens immediately after construction.
       SyncAtDriver driver=new SyncAtDriver(null);

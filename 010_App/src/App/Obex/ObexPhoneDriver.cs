@@ -11,7 +11,7 @@ namespace App.Obex
     /*
      * factory
      */
-    public static SmartConnect.PhoneDriver Create4()
+    public static SmartConnect.PhoneDriver CreateObexPhoneDriver()
     {
       ObexPhoneDriver driver=new ObexPhoneDriver(null);
       ((SmartConnect.PhoneDriver)driver).InitializeChannels();

@@ -29,7 +29,7 @@ namespace App.Obex2 {
 		/// <summary>
 		/// Builds a driver with no driver file and sets up its channels before handing it back.
 		/// </summary>
-		public static PhoneDriver Create2() {
+		public static PhoneDriver CreateObexDriver() {
 			ObexDriver output = new ObexDriver(null);
 			output.InitializeChannels();
 			return output;
