@@ -34,7 +34,7 @@ namespace App.Obex2
             handlers.Remove(iHandler);
         }
 
-        public static void Suspend2()
+        public static void Suspend()
         {
             if (!suspended)
             {
@@ -54,7 +54,7 @@ namespace App.Obex2
             }
         }
 
-        public static void Resume2()
+        public static void Resume()
         {
             if (suspended)
             {
