@@ -62,8 +62,8 @@ namespace Channels
 			{
 				try
 				{
-					if( ObexSession.Disconnect3() )
-						((AtChannel)Channel).Reset2();	// On y va directement avec le reset, autant envoyer un OBEX Abort avant.
+					if( ObexSession.Disconnect() )
+						((AtChannel)Channel).ResetAndInitialize();	// On y va directement avec le reset, autant envoyer un OBEX Abort avant.
 											// Par contre si la liaison n'est pas en Obex, l'abort ca ne va pas passer !
 				}
 				catch(Exception)

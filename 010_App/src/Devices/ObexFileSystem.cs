@@ -437,7 +437,7 @@ namespace Devices
 						api.SyncObex.DefaultTimeout=api.WriteTimeout;
 						try
 						{
-							OC.ObexClient.Response createReply=api.SyncObex.Obex.Put2(filename,new ProgressStream(iInput,iChannel,(int)iInput.Length),null); 
+							OC.ObexClient.Response createReply=api.SyncObex.Obex.Put(filename,new ProgressStream(iInput,iChannel,(int)iInput.Length),null); 
 	
 							CheckObexReply(createReply);
 							

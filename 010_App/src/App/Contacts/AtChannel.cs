@@ -50,7 +50,7 @@ namespace App.Contacts
             this.port.Close();
         }
 
-        protected void ReopenPort2()
+        protected void ReopenPortWithRetry()
         {
             this.OpenWithRetry(this.portName2, this.speed, this.mode);
             if (base.listeners.Count > 0)
@@ -608,7 +608,7 @@ namespace App.Contacts
             return false;
         }
 
-        public virtual void Reset2()
+        public virtual void ResetAndInitialize()
         {
             this.ResetConnection(true);
         }

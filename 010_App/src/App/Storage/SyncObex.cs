@@ -181,7 +181,7 @@ namespace App.Storage
 				ObexClient bObex = new ObexClient(bObexStream,maxMTU);
 				bObexStream.Timeout = (iTimeout>0) ? iTimeout : TimeoutDefault;
 				Thread.Sleep(20);
-				if( bObex.Connect2( iService, IniSection.GetIntOrDefault("OBEX_VERSION",0x10) ) )
+				if( bObex.Connect( iService, IniSection.GetIntOrDefault("OBEX_VERSION",0x10) ) )
 				{
 					try
 					{
@@ -198,14 +198,14 @@ namespace App.Storage
 					catch(Exception e)
 					{
 						Log.LogWarning("SyncObex.Connect: Error " + e.ToString());
-						bObex.Disconnect3();
+						bObex.Disconnect();
 						if( Channel is AtChannel )
 						{
 							if( ibAutoCommut )
 							{
 								if( IniSection.GetBoolOrDefault("OBEX_NEED_RESET_AFTER_CONNECTION",false) )
 								{
-									((AtChannel)Channel).Reset2();
+									((AtChannel)Channel).ResetAndInitialize();
 								}
 							}
 						}
@@ -232,7 +232,7 @@ namespace App.Storage
 				try
 				{
 					Transport.Timeout = TimeoutDefault;
-					if( ObexSession.Disconnect3() && Channel is AtChannel )
+					if( ObexSession.Disconnect() && Channel is AtChannel )
 					{
 						string sEnd = IniSection.GetStringOrDefault("OBEX_END","OK");
 						if( sEnd!=null && sEnd!="" )
@@ -261,7 +261,7 @@ namespace App.Storage
 					{
 						if( bResetAfterConnection )
 						{
-							((AtChannel)Channel).Reset2();
+							((AtChannel)Channel).ResetAndInitialize();
 						}
 					}
 				}
@@ -291,7 +291,7 @@ namespace App.Storage
 			Transport.Timeout = (iTimeout>0) ? iTimeout : TimeoutDefault;
 			lock( Channel.SyncRoot )
 			{
-				if( !ObexSession.Get2(iPath,oStream) )
+				if( !ObexSession.Get(iPath,oStream) )
 				{
 					if( Channel.Aborting )
 						throw new GsmOtherException();
@@ -345,7 +345,7 @@ namespace App.Storage
 				}
 
 				Transport.Timeout = (iTimeout>0) ? iTimeout : TimeoutDefault;
-				ObexClient.Response ciq = ObexSession.Put2(iPath, iStream, cteOptionnelData);
+				ObexClient.Response ciq = ObexSession.Put(iPath, iStream, cteOptionnelData);
 				if( ciq==null )
 				{
 					throw new GsmOtherException();
@@ -467,7 +467,7 @@ namespace App.Storage
 		bool SetPathSegment( string iPath, int iTimeout )
 		{
 			Transport.Timeout = (iTimeout>0) ? iTimeout : TimeoutDefault;
-			return ObexSession.SetPath2(iPath);
+			return ObexSession.SetPath(iPath);
 		}
 
 		bool ChangeToAbsolutePath( string iPath, int iTimeout )

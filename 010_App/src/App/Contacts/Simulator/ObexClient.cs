@@ -274,7 +274,7 @@ namespace App.Contacts.Simulator
 			}
 			/// <summary>
 			/// The opcode is patched in here because Code can change after the headers are written,
-			/// as when Put2 sets the final-packet bit.
+			/// as when Put sets the final-packet bit.
 			/// </summary>
 			public byte[] Bytes
 			{
@@ -633,7 +633,7 @@ namespace App.Contacts.Simulator
 		/// side accepts. A target written as hex goes out as raw bytes, as for FtpTargetUuid. Any
 		/// other target goes out as ASCII.
 		/// </summary>
-		public bool Connect2(string iTarget, int iVersion)
+		public bool Connect(string iTarget, int iVersion)
 		{
 			Request iBuilder = new Request(OpCode.Connect);
 			iBuilder.WriteByte((byte)iVersion);
@@ -654,7 +654,7 @@ namespace App.Contacts.Simulator
 				obexVersion=iReply[3];
 				obexFlags=iReply[4];
 				maxPacketSize=(iReply[5]<<8)+iReply[6];
-				// Packet size is the smaller of the server's limit and our own, so Put2 never
+				// Packet size is the smaller of the server's limit and our own, so Put never
 				// builds a packet either side would refuse.
 				if(maxPacketSize>defaultMaxSize) maxPacketSize=defaultMaxSize;
 				// search for ConnectionID
@@ -697,7 +697,7 @@ namespace App.Contacts.Simulator
 			connectionId=0x7EADBEEF;
 		}
 
-		public bool Disconnect3()
+		public bool Disconnect()
 		{
 			Request iBuilder = new Request(OpCode.Disconnect);
 			if (connectionId!=0x7EADBEEF)
@@ -710,7 +710,7 @@ namespace App.Contacts.Simulator
 			return ProcessReply(iReply);
 		}
 
-		public bool SetPath2(string iName)
+		public bool SetPath(string iName)
 		{
 			Request iBuilder = new Request(OpCode.SetPath);
 			// Flags 0x03 mean go up a level and don't create. 0x02 means don't create. The byte
@@ -846,7 +846,7 @@ namespace App.Contacts.Simulator
 			return ProcessReply(InBuffer);
 		}
 
-		public bool Get2(string iName, Stream oStream)
+		public bool Get(string iName, Stream oStream)
 		{
 			return GetTyped(null, iName, oStream);
 		}
@@ -911,7 +911,7 @@ namespace App.Contacts.Simulator
 		/// header. iAppParans must already be encoded headers, because they are appended as they
 		/// are.
 		/// </summary>
-		public Response Put2(string iName, Stream iStream, byte[] iAppParans)
+		public Response Put(string iName, Stream iStream, byte[] iAppParans)
 		{		
 			if (Aborting)
 			{
