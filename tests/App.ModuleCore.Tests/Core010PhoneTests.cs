@@ -96,7 +96,7 @@ namespace App.ModuleCore.Tests
 			ArrayList ids = new ArrayList();
 			contacts.ListCardIds(channel, ids);
 			Assert.Contains(add.Id, ids.Cast<object>().Select(o => o.ToString()));
-			Assert.Contains("+33611112222", contacts.ReadCard2(channel, add.Id).ToString());
+			Assert.Contains("+33611112222", contacts.ReadCardCore(channel, add.Id).ToString());
 
 			// A removal shows in the changes since the last anchor.
 			string anchor = contacts.GetFingerprint(channel);

@@ -43,7 +43,7 @@ namespace ConnectionModel
 			return true;
 		}
 
-		public override VCard ReadCard2(Channel iChannel, string iId)
+		public override VCard ReadCardCore(Channel iChannel, string iId)
 		{
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));
 			VCard card = new VCard();

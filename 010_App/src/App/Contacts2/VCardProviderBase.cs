@@ -92,7 +92,7 @@ namespace App.Contacts2
 
 		public VCard ReadCard(Channel iChannel, string iId)
 		{
-			VCard vcard = this.ReadCard2(iChannel, iId);
+			VCard vcard = this.ReadCardCore(iChannel, iId);
 			// The device's own group property is renamed to X-QUASATO-GROUP on read, and WriteCard
 			// reverses this.
 			if (vcard != null && groupPropName != null && groupPropName != "")
@@ -502,7 +502,7 @@ namespace App.Contacts2
 
 		#region Abstract functions
 		public abstract void ListCardIds(Channel iChannel, ArrayList oIds);
-		public abstract VCard ReadCard2(Channel iChannel, string iId);
+		public abstract VCard ReadCardCore(Channel iChannel, string iId);
 		public abstract string ReadCardField(Channel iChannel, VCard iCard, string iId);
 		#endregion
 	}

@@ -135,7 +135,7 @@ namespace App.Device
 		/// <returns>
 		/// The <see cref="VCard" /> representing the query entry.
 		/// </returns>
-		public override VCard ReadCard2(Channel iChannel, string iId)
+		public override VCard ReadCardCore(Channel iChannel, string iId)
 		{
 			// Only the cached contacts are read. An id that is not cached logs a warning and
 			// returns null instead of throwing.

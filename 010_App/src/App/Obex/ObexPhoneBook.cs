@@ -113,7 +113,7 @@ namespace App.Obex
 
 		/// <summary>
 		/// Read all pseudo IDs from the handset. They will store on the class
-		/// level to answer successive calls to ReadCard2.
+		/// level to answer successive calls to ReadCardCore.
 		/// You should only call this function once for each fresh connection.
 		/// </summary>
 		public override void ListCardIds(T.Channel iChannel,ArrayList oIds)
@@ -158,7 +158,7 @@ namespace App.Obex
 			}
 		}
 		
-		public override B.VCard ReadCard2(T.Channel iChannel,String iId)
+		public override B.VCard ReadCardCore(T.Channel iChannel,String iId)
 		{
 			B.VCard retVal=null;
 
@@ -515,7 +515,7 @@ namespace CountedFields
 
 		/// <summary>
 		/// Read all pseudo IDs from the handset. They will store on the class
-		/// level to answer successive calls to ReadCard2.
+		/// level to answer successive calls to ReadCardCore.
 		/// You should only call this function once for each fresh connection.
 		/// </summary>
 		public override void ListCardIds(T.Channel iChannel,ArrayList oIds)
@@ -562,7 +562,7 @@ namespace CountedFields
 			}
 		}
 		
-		public override B.VCard ReadCard2(T.Channel iChannel,String iId)
+		public override B.VCard ReadCardCore(T.Channel iChannel,String iId)
 		{
 			B.VCard retVal=null;
 

@@ -226,7 +226,7 @@ namespace App.Phonebook
     }
 
     /* load a contact and return it. */
-    public override VCard ReadCard2(Channel iChannel,string iId)
+    public override VCard ReadCardCore(Channel iChannel,string iId)
     {
       // Only cards cached by the last ListCardIds call can be read. Any other id returns null.
       if(null!=Contacts && true==Contacts.Contains(iId))

@@ -249,7 +249,7 @@ namespace App.SyncAt {
         /// Reads one card. A photo held separately on the phone is fetched and embedded as JPEG
         /// PHOTO data, and phone-only fields are removed before the card is returned.
         /// </summary>
-        public override VCard ReadCard2(Channel iChannel, string iId)
+        public override VCard ReadCardCore(Channel iChannel, string iId)
         {
             MemoryStream stream = null;
             if (this.SyncAgent.Version >= 0xc8)

@@ -188,7 +188,7 @@ namespace App.VCardMessaging {
 			return sCardId;
 		}
 		/// <summary>Return the requested vCard.</summary>
-		public override VCard ReadCard2(Channel iChannel, string sCardId) {
+		public override VCard ReadCardCore(Channel iChannel, string sCardId) {
 			VCard r=new VCard();
 			try {
 				byte[] vCard;
