@@ -66,7 +66,7 @@ namespace CellBroadcast
 			progressChannel = null;
 		}
 
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			// Reads only from the client cache, so the id must have come from an earlier listing.
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));

@@ -20,7 +20,7 @@ namespace App.Modem
 		protected SyncCapabilities Capabilities;
 		protected string ClassName2;
 		public abstract void DeleteEvents(Channel iChannel, ArrayList oIds);
-		public abstract CalendarEntry GetEvent2(Channel iChannel, string iId);
+		public abstract CalendarEntry GetEventCore(Channel iChannel, string iId);
 		public abstract string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 		public abstract float VEventVersion { get; }
 
@@ -79,12 +79,12 @@ namespace App.Modem
 		}
 
 		/// <summary>
-		/// Wraps GetEvent2 so the configured DESCRIPTION removal applies to every subclass; a null
-		/// result from GetEvent2 would throw here when the option is on.
+		/// Wraps GetEventCore so the configured DESCRIPTION removal applies to every subclass; a null
+		/// result from GetEventCore would throw here when the option is on.
 		/// </summary>
 		public CalendarEntry GetEvent(Channel iChannel, string iId)
 		{
-			CalendarEntry result = this.GetEvent2(iChannel, iId);
+			CalendarEntry result = this.GetEventCore(iChannel, iId);
 			if (Config.GetBoolOrDefault("VEVENT_HACK_REMOVE_DESCRIPTION", false))
 			{
 				result.RemoveFieldsNamed("DESCRIPTION");

@@ -274,7 +274,7 @@ namespace App.Obex
 			}
 		}
 
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			if ((Records != null) && Records.Contains(iId))
 			{

@@ -144,7 +144,7 @@ namespace App.Obex
             }
         }
 
-        public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+        public override CalendarEntry GetEventCore(Channel iChannel, string iId)
         {
             MemoryStream stream = new MemoryStream(this.SyncAgent.ReadObjectData((AtChannel)iChannel, iId));
             CalendarEntry n = new CalendarEntry(this.ClassName2);

@@ -348,7 +348,7 @@ namespace App.Phonebook
 		/// Builds a calendar entry from the cached record only. Before DeleteEvents has filled
 		/// Events, every id returns null.
 		/// </summary>
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			EventRecord oEvent;
 			if (Events != null && Events.TryGetValue(Int32.Parse(iId), out oEvent))
