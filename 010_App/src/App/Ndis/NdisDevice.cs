@@ -283,7 +283,7 @@ namespace App.Ndis
         protected void OnNetworkChanged(object sender, EventArgs e)
         {
             LogMessage("Network has changed. Updating Adapter");
-            RefreshAdapter2();
+            RefreshAdapter();
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace App.Ndis
         /// first match wins. If no adapter matches and one was present before, the state machine
         /// sees a lost link.
         /// </summary>
-        protected NetworkInterface RefreshAdapter2()
+        protected NetworkInterface RefreshAdapter()
         {
             lock (syncRoot)
             {
@@ -670,7 +670,7 @@ namespace App.Ndis
                     System.Net.NetworkInformation.NetworkChange.NetworkAvailabilityChanged -= new NetworkAvailabilityChangedEventHandler(OnNetworkChanged);
                 }
 
-                RefreshAdapter2();
+                RefreshAdapter();
             }
         }
 
