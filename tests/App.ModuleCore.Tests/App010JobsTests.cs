@@ -143,8 +143,8 @@ namespace App.ModuleCore.Tests
 			{
 				if (pdu.Id == id)
 				{
-					// WritePdu deletes the message (AT+CMGD).
-					sms.SimMemory.WritePdu(channel, pdu);
+					// DeletePdu deletes the message (AT+CMGD).
+					sms.SimMemory.DeletePdu(channel, pdu);
 				}
 			}
 			sms.SimMemory.SetStatus(channel, MessageStatus.All);
@@ -173,7 +173,7 @@ namespace App.ModuleCore.Tests
 				}
 			}
 			Assert.Equal("Draft without a recipient", new PduDecoder(stored.Content, false, false).Text);
-			sms.SimMemory.WritePdu(channel, stored);
+			sms.SimMemory.DeletePdu(channel, stored);
 		}
 
 		[Fact]

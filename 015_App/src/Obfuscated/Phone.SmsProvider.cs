@@ -55,7 +55,7 @@ namespace Phone
         /// </summary>
         public void B(ChannelHandle iChannel, g.Pdu iPdu)
         {
-            storage.WritePdu(iChannel.Channel, iPdu.Source);
+            storage.DeletePdu(iChannel.Channel, iPdu.Source);
         }
     }
 }

@@ -37,7 +37,7 @@ namespace App.Storage
 
         void ClearAll(Channel iChannel);
 
-        void WritePdu(Channel iChannel, ISmsPdu iPdu);
+        void DeletePdu(Channel iChannel, ISmsPdu iPdu);
 
         /// <summary>
         /// Stores a PDU in the memory and returns it with its index (id).

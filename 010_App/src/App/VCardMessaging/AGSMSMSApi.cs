@@ -243,10 +243,10 @@ namespace App.VCardMessaging
             }
 
             /// <summary>
-            /// Despite the name, this deletes the message from the SIM. PDUs not loaded in the list
+            /// Deletes the message from the SIM. PDUs not loaded in the list
             /// are ignored.
             /// </summary>
-            public void WritePdu(Channel iChannel, ISmsPdu iPdu)
+            public void DeletePdu(Channel iChannel, ISmsPdu iPdu)
             {
                 SmsPdu pdu = (SmsPdu)iPdu;
                 // Contains compares references, so only the same instance returned by Pdus or

@@ -453,7 +453,7 @@ namespace App.Contacts.Sim
 			/// correspondant au pdu soit correct.
 			/// Si la m??moire n'est pas active ?? l'appel, l elle se rend active avant l'appel, puis remet l'ancienne ref??rence de m??moire active.	
 			/// </summary>
-			public void WritePdu(Channel iChannel, ISmsPdu iPdu)
+			public void DeletePdu(Channel iChannel, ISmsPdu iPdu)
 			{
 				AtChannel mChnl = (AtChannel)iChannel;
 				driver = (AtDriver)mChnl.Driver;
