@@ -98,7 +98,7 @@ namespace App.Modem
 		/// <summary>
 		/// Despite the name this writes the event and returns the id the device assigned.
 		/// </summary>
-		public string ReadEventField(Channel iChannel, CalendarEntry iEvent, string iId)
+		public string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId)
 		{
 			string result = "";
 			result = this.SaveEvent(iChannel, iEvent, iId);
@@ -138,7 +138,7 @@ namespace App.Modem
 						{
 							// The returned id replaces the old one, because new entries only get
 							// their id from the device.
-							operation.Id = this.ReadEventField(iChannel, operation.VEvent, operation.Id);
+							operation.Id = this.StoreEvent(iChannel, operation.VEvent, operation.Id);
 						}
 					}
 					catch (GsmOtherException fatal)

@@ -25,7 +25,7 @@ namespace App.Phonebook
         /// </summary>
         string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 
-        string ReadEventField(Channel iChannel, CalendarEntry iEvent, string iId);
+        string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 
         void DeleteEvent(Channel iChannel, string iId);
 
