@@ -17,11 +17,11 @@ namespace App.Controls
 	public class SkinForm : SkinFormBase
 	{
 		private System.ComponentModel.Container components = null;
-		private SkinArchive fileize;
-		private Bitmap fname; // Background Image
+		private SkinArchive skin;
+		private Bitmap backgroundImage; // Background Image
 		private Rectangle backgroundArea; // Background area
-		private bool flag;
-		private LayoutNode iFileContents; // Form info
+		private bool isLayered;
+		private LayoutNode layout; // Form info
 		private SkinnedControl hoverBtn;
 		private SkinnedControl curBtn;
 
@@ -75,8 +75,8 @@ namespace App.Controls
 		/// </summary>
 		public SkinForm(SkinArchive iFile, string iName) : base(DetectLayeredSupport(iFile, iName))
 		{
-			this.fileize = iFile;
-			LayoutNode lFormInfo = this.fileize.FindLayout(iName);
+			this.skin = iFile;
+			LayoutNode lFormInfo = this.skin.FindLayout(iName);
 
 			this.InitializeComponent();
 
@@ -116,7 +116,7 @@ namespace App.Controls
 		{
 			get
 			{
-				return this.fname;
+				return this.backgroundImage;
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace App.Controls
 		{
 			get
 			{
-				return this.flag;
+				return this.isLayered;
 			}
 		}
 
@@ -188,31 +188,31 @@ namespace App.Controls
 				switch (iData.Name.Substring(0, 3))
 				{
 					case "BTN" :
-						obj = new PopupButton(this.fileize, iData, this);
+						obj = new PopupButton(this.skin, iData, this);
 						break;
 					case "IND" :
-						obj = new LevelGauge(this.fileize, iData, this);
+						obj = new LevelGauge(this.skin, iData, this);
 						break;
 					case "NOT" :
-						obj = new CyclingButton(this.fileize, iData, this);
+						obj = new CyclingButton(this.skin, iData, this);
 						break;
 					case "IMG" :
-						obj = new BackgroundGauge(this.fileize, iData, this);
+						obj = new BackgroundGauge(this.skin, iData, this);
 						break;
 					case "TBC" :
-						obj = new SkinnedEditBox(this.fileize, iData, this);
+						obj = new SkinnedEditBox(this.skin, iData, this);
 						break;
 					case "LBC" :
-						obj = new ItemListBox(this.fileize, iData, this);
+						obj = new ItemListBox(this.skin, iData, this);
 						break;
 					case "LVC" :
-						obj = new SkinnedListBox(this.fileize, iData, this);
+						obj = new SkinnedListBox(this.skin, iData, this);
 						break;
 					case "WEB" :
-						obj = new WebMessageControl(this.fileize, iData, this);
+						obj = new WebMessageControl(this.skin, iData, this);
 						break;
 					case "SBC" :
-						obj = new Slider(this.fileize, iData, this);
+						obj = new Slider(this.skin, iData, this);
 						break;
 
 					default:
@@ -242,14 +242,14 @@ namespace App.Controls
 		}
 
 		/// <summary>
-		/// Runs after ApplyLayout, because it reads iFileContents and expects every type-4 child to
+		/// Runs after ApplyLayout, because it reads layout and expects every type-4 child to
 		/// be found by FindControl. A name that was skipped or never created gives null here.
 		/// </summary>
 		public void InitializeControls()
 		{
-			this.fname =  this.fileize.GetImage(this.iFileContents.Background.FilePath);
+			this.backgroundImage =  this.skin.GetImage(this.layout.Background.FilePath);
 
-			foreach(ControlNode iChild in this.iFileContents.Children)
+			foreach(ControlNode iChild in this.layout.Children)
 			{
 				int iType = iChild.Type;
 				if (iType == 4)
@@ -266,15 +266,15 @@ namespace App.Controls
 		// Recursivity to add controls
 		protected void ApplyLayout(LayoutNode iData)
 		{
-			this.iFileContents = iData;
+			this.layout = iData;
 			
 			// Set background
-			this.fname = this.fileize.GetImage(this.iFileContents.Background.FilePath);
+			this.backgroundImage = this.skin.GetImage(this.layout.Background.FilePath);
 			
-			if (this.fname != null)
+			if (this.backgroundImage != null)
 			{
 				// Set position and size
-				this.backgroundArea = this.iFileContents.Background.Area;
+				this.backgroundArea = this.layout.Background.Area;
 				this.ClientSize = this.backgroundArea.Size;
 
 				// Insert controls
@@ -287,14 +287,14 @@ namespace App.Controls
 					}
 				}
 
-				// At this point flag has been set by CreateParams, which ran while the handle was
+				// At this point isLayered has been set by CreateParams, which ran while the handle was
 				// created earlier in the constructor.
-				if (flag == false)
+				if (isLayered == false)
 				{
 
 					// A non-layered window cannot use per-pixel alpha, so the shape comes from a
 					// region built from the background image instead.
-					this.Region = fileize.GetImageRegion(this.iFileContents.Background.FilePath);
+					this.Region = skin.GetImageRegion(this.layout.Background.FilePath);
 
 					// The region must be translated
 					bool isWin9x = App.Obex2.PlatformInfo.IsWin9x;
@@ -367,10 +367,10 @@ namespace App.Controls
 			{
 				// Copies the static flag into the instance at handle creation, so the value the
 				// window was created with stays with this form.
-				this.flag = s_bIsLayered;
+				this.isLayered = s_bIsLayered;
 				CreateParams cp = base.CreateParams;
 
-				if (this.flag)
+				if (this.isLayered)
 				{
 					cp.ExStyle |= 0x00080000; // WS_EX_LAYERED.
 				}
@@ -514,7 +514,7 @@ namespace App.Controls
 
 		private void HandlePaint(object sender, PaintEventArgs e)
 		{
-			if (this.fname == null)
+			if (this.backgroundImage == null)
 				return;
 
 			Bitmap childrenbmp;
@@ -522,10 +522,10 @@ namespace App.Controls
 			// Layered path: everything is composited into a copy of the background and pushed as a
 			// single bitmap, because child windows of a layered window are not drawn by
 			// themselves.
-			if (this.flag)
+			if (this.isLayered)
 			{
 				// Copy original bitmap
-				childrenbmp = new Bitmap(this.fname);
+				childrenbmp = new Bitmap(this.backgroundImage);
 
 				// Create graphics object for the new bitmap
 				Graphics childGraphics = Graphics.FromImage(childrenbmp);
@@ -589,7 +589,7 @@ namespace App.Controls
 					Graphics g = e.Graphics;
 					// The background is stretched to the whole window size, not drawn at its own
 					// size.
-					g.DrawImage(this.fname, 0, 0, this.Width, this.Height);
+					g.DrawImage(this.backgroundImage, 0, 0, this.Width, this.Height);
 
 					foreach (SkinnedControl iCtrl in this.controlTable.Values)
 					{
