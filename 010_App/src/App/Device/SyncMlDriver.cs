@@ -158,8 +158,8 @@ namespace App.Device
                 // Each DATASTORES entry is "types:uri:location:mime", with types separated by "|",
                 // e.g. "VCARD|VEVENT:./contacts:loc:text/x-vcard".
                 strSplit   = theDatastore.Split(':');
-                // skip datastore not supporting the category.
-                bool skip  = false;
+                // true when the datastore supports the category.
+                bool matches  = false;
 				
                 // Entries without exactly four fields are skipped; BOTH never selects an entry.
                 if (strSplit.Length == 4)
@@ -169,29 +169,27 @@ namespace App.Device
                         case SyncFlags.BOTH:
                             break;
                         case SyncFlags.VCARD:
-                            // Despite its name, skip set true means the entry matches and its
-                            // fields are returned.
                             if (strSplit[0].Contains("VCARD"))
-                                skip = true;
+                                matches = true;
                             break;
                         case SyncFlags.VEVENT:
                             if (strSplit[0].Contains("VEVENT"))
-                                skip = true;
+                                matches = true;
                             break;
                         case SyncFlags.VTODO:
                             if (strSplit[0].Contains("VTODO"))
-                                skip = true;
+                                matches = true;
                             break;
                         case SyncFlags.VNOTE:
                             if (strSplit[0].Contains("VMSG"))
-                                skip = true;
+                                matches = true;
                             break;
                         default:
                             break;
                     }
                 }
                 // extract info from datastore.
-                if (skip)
+                if (matches)
                 {
                     SourceUri    = strSplit[1];
                     Location     = strSplit[2];
