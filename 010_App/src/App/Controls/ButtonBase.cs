@@ -48,28 +48,28 @@ namespace App.Controls
                 {
                     case DisplayMode.Normal:
                         ForeColor = iData.StateNormal.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateNormal.Image.FilePath), iData.StateNormal.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StateNormal.Image.FilePath), iData.StateNormal.Image.SourceArea);
                         break;
                     case DisplayMode.Disabled:
                         ForeColor = iData.StateDisabled.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDisabled.Image.FilePath), iData.StateDisabled.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StateDisabled.Image.FilePath), iData.StateDisabled.Image.SourceArea);
                         break;
                     case DisplayMode.Focused:
                         ForeColor = iData.StateFocused.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateFocused.Image.FilePath), iData.StateFocused.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StateFocused.Image.FilePath), iData.StateFocused.Image.SourceArea);
                         break;
                     case DisplayMode.Pressed:
                         ForeColor = iData.StatePressed.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StatePressed.Image.FilePath), iData.StatePressed.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StatePressed.Image.FilePath), iData.StatePressed.Image.SourceArea);
                         break;
                     case DisplayMode.Highlighted:
                         ForeColor = iData.StateHighlighted.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateHighlighted.Image.FilePath), iData.StateHighlighted.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StateHighlighted.Image.FilePath), iData.StateHighlighted.Image.SourceArea);
                         break;
                     case DisplayMode.Default:
                     default:
                         ForeColor = iData.StateDefault.Style.TextColor;
-                        Background = (Image)CropBitmap(iFile.GetImage(iData.StateDefault.Image.FilePath), iData.StateDefault.Image.SourceArea);
+                        Background = CropBitmap(iFile.GetImage(iData.StateDefault.Image.FilePath), iData.StateDefault.Image.SourceArea);
                         break;
                 }
                 BackColor = Color.Transparent;
