@@ -13,7 +13,7 @@ namespace App.Device
     {
       // A null driver file is passed. Channel setup happens immediately after construction.
       SyncAtDriver driver=new SyncAtDriver(null);
-      ((SmartConnect.PhoneDriver)driver).InitializeChannels();
+      driver.InitializeChannels();
       return driver;
     }
     protected SyncAtDriver(App.Configuration.IniFile iDrvFile) : base(iDrvFile)
@@ -25,7 +25,7 @@ namespace App.Device
       base.InitChannel(iChannel);
       // The APIs are built only for supported phones. A failed Initialize, Open or Mount leaves
       // that API null, and the other APIs are still tried.
-      if (((SmartConnect.PhoneDriver)this).OutphoneSupported)
+      if (OutphoneSupported)
       {
       // Construct specialized API.
 

@@ -14,7 +14,7 @@ namespace App.Obex
     public static SmartConnect.PhoneDriver CreateObexPhoneDriver()
     {
       ObexPhoneDriver driver=new ObexPhoneDriver(null);
-      ((SmartConnect.PhoneDriver)driver).InitializeChannels();
+      driver.InitializeChannels();
       return driver;
     }
     protected ObexPhoneDriver(App.Configuration.IniFile iDrvFile) : base(iDrvFile)
@@ -26,7 +26,7 @@ namespace App.Obex
       base.InitChannel(iChannel);
       // OBEX is tried only when the ini allows it and the phone is supported. In every other case
       // ObexSession is null.
-      bool SupportsObex=iniFile.MainSection.GetBoolOrDefault("HAS_OBEX_SUPPORT",false) && ((SmartConnect.PhoneDriver)this).OutphoneSupported;
+      bool SupportsObex=iniFile.MainSection.GetBoolOrDefault("HAS_OBEX_SUPPORT",false) && OutphoneSupported;
       if (SupportsObex==true)
       {
 
