@@ -75,7 +75,7 @@ namespace App.Ndis
             for (int i = 0; i < s.Length; i++)
                 bd[i] = Convert.ToByte(int.Parse(s[i], System.Globalization.NumberStyles.HexNumber));
 
-            return BTSocketPort_Open2(bd, (int)mStackType, (byte)mObexFtpService, (int)bd.Length, out oError);
+            return BTSocketPort_Open2(bd, (int)mStackType, (byte)mObexFtpService, bd.Length, out oError);
         }
 
         protected override void CancelPending()
