@@ -16,9 +16,9 @@ namespace App.Controls
         // Node types
         public const int NodeType0 = 0;
         public const int NodeType1 = 1;
-        public const int NodeType2 = 2;
+        public const int NodeTypeLayout = 2;
         public const int NodeType3 = 3;
-        public const int NodeType4 = 4;
+        public const int NodeTypeButton = 4;
         public const int NodeType5 = 5;
         public const int NodeType6 = 6;
         public const int NodeType7 = 7;
@@ -31,7 +31,7 @@ namespace App.Controls
         public const int NodeType14 = 14;
         public const int NodeType15 = 15;
         public const int NodeType16 = 16;
-        public const int NodeType17 = 17;
+        public const int NodeTypeMenu = 17;
         public const int NodeType18 = 18;
         public const int NodeType19 = 19;
         public const int NodeType20 = 20;
@@ -39,7 +39,7 @@ namespace App.Controls
         public const int NodeType22 = 22;
         public const int NodeType23 = 23;
         public const int NodeType24 = 24;
-        public const int NodeType25 = 25;
+        public const int NodeTypeSkinInfo = 25;
         public const int NodeType26 = 26;
         public const int NodeType27 = 27;
         public const int NodeType28 = 28;
@@ -261,16 +261,16 @@ namespace App.Controls
             int type = iBr.ReadInt32();
             switch (type)
             {
-                case 2: // Skin properties
+                case NodeTypeLayout: // Skin properties
                     compo = new LayoutNode(iBr, iFileFormatVers);
                     break;
-                case 17: // Menu bar
+                case NodeTypeMenu: // Menu bar
                     compo = new MenuNode(iBr, iFileFormatVers);
                     break;
-                case 25: // Skin information
+                case NodeTypeSkinInfo: // Skin information
                     compo = new SkinInfo(iBr, iFileFormatVers);
                     break;
-                case 4: // Button
+                case NodeTypeButton: // Button
                     compo = new ButtonNode(iBr, iFileFormatVers);
                     break;
                 default:

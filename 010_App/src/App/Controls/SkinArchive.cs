@@ -148,7 +148,7 @@ namespace App.Controls
         /// </summary>
         public LayoutNode FindLayout(string iName)
         {
-            return this.FindNode(ControlNode.NodeType2, iName) as LayoutNode;
+            return this.FindNode(ControlNode.NodeTypeLayout, iName) as LayoutNode;
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace App.Controls
         /// </summary>
         public MenuNode FindMenu(string iName)
         {
-            return this.FindNode(ControlNode.NodeType17, iName) as MenuNode;
+            return this.FindNode(ControlNode.NodeTypeMenu, iName) as MenuNode;
         }
 
         private ControlNode FindNode(int iType, string iName)

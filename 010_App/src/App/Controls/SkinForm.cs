@@ -252,7 +252,7 @@ namespace App.Controls
 			foreach(ControlNode iChild in this.layout.Children)
 			{
 				int iType = iChild.Type;
-				if (iType == 4)
+				if (iType == ControlNode.NodeTypeButton)
 				{
 					// Type 4 marks a button node, the same test ApplyLayout uses when it creates
 					// controls.
@@ -281,7 +281,7 @@ namespace App.Controls
 				foreach(ControlNode iChild in iData.Children)
 				{
 					int iType = iChild.Type;
-					if (iType == 4)
+					if (iType == ControlNode.NodeTypeButton)
 					{
 						this.CreateControl((ButtonNode)iChild);
 					}
