@@ -28,7 +28,7 @@ namespace App.Ndis
         /// Probes by constructing without a configuration file and initializing the channels. This
         /// throws StackException when neither the AT init nor the NDIS init succeeds.
         /// </summary>
-        public static PhoneDriver IsAvailable() 
+        public static PhoneDriver CreateNdisDriver() 
         {
             NdisDriver drv = new NdisDriver(null);
             drv.InitializeChannels();
