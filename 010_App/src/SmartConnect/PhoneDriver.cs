@@ -1138,7 +1138,7 @@ namespace SmartConnect
 					sharedChannel = this.OpenChannelForOwner(DeviceCatalog.PortFeatures.ATCmds, "Unsolicited");
 					foreach(Channel.CommandHandler Dlgt in unsolicitedHandlers)
 					{
-						sharedChannel.Connect(Dlgt);
+						sharedChannel.AddListener(Dlgt);
 					}
 				}
 				catch
@@ -1172,7 +1172,7 @@ namespace SmartConnect
 			{
 				unsolicitedHandlers.Add(iDlgt);
 				if (sharedChannel != null)
-					sharedChannel.Connect(iDlgt);
+					sharedChannel.AddListener(iDlgt);
 				UpdateSharedChannel();
 			}
 		}

@@ -1474,9 +1474,9 @@ namespace App.Contacts
             }
         }
 
-        public override void Connect(Channel.CommandHandler iDlgt)
+        public override void AddListener(Channel.CommandHandler iDlgt)
         {
-            base.Connect(iDlgt);
+            base.AddListener(iDlgt);
             // The thread is started only for the first listener and only on an open port; later
             // listeners share the running thread.
             if ((base.listeners.Count == 1) && ((SerialPortStream)this.port).IsOpen)

@@ -72,7 +72,7 @@ namespace App.Contacts2
 
 		protected abstract void ClosePort();
 
-		public virtual void Connect(CommandHandler iDlgt)
+		public virtual void AddListener(CommandHandler iDlgt)
 		{
 			this.listeners.Add(iDlgt);
 			iDlgt(this, "<<<<CONNECT>>>>");
