@@ -27,9 +27,9 @@ namespace App.Controls
         }
 
         /// <summary>
-        /// Hides the base LoadStateImages and marks the button pressed instead of reloading images.
+        /// Marks the button pressed; ClearPressed undoes it.
         /// </summary>
-        public new void LoadStateImages()
+        public void SetPressed()
         {
             Pressed = true;
             RefreshParent();
@@ -43,7 +43,7 @@ namespace App.Controls
 
         private void HandlePress(object sender, MouseEventArgs e)
         {
-            LoadStateImages();
+            SetPressed();
         }
 
         /// <summary>
