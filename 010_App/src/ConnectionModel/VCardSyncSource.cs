@@ -56,7 +56,7 @@ namespace ConnectionModel
 			syncClient.RemoveObject(iChannel, iId);
 		}
 
-		public override string ReadCardField(Channel iChannel, VCard iCard, string iId)
+		public override string WriteCardCore(Channel iChannel, VCard iCard, string iId)
 		{
 			System.IO.MemoryStream stream = new System.IO.MemoryStream();
 			bool support8Bits = encoderParams.Support8Bits;

@@ -122,7 +122,7 @@ namespace App.Contacts2
 			string newId = "";
 			try
 			{
-				newId = this.ReadCardField(iChannel, iCard, iId);
+				newId = this.WriteCardCore(iChannel, iCard, iId);
 			}
 			catch(GsmErrorException ph)
 			{
@@ -503,7 +503,7 @@ namespace App.Contacts2
 		#region Abstract functions
 		public abstract void ListCardIds(Channel iChannel, ArrayList oIds);
 		public abstract VCard ReadCardCore(Channel iChannel, string iId);
-		public abstract string ReadCardField(Channel iChannel, VCard iCard, string iId);
+		public abstract string WriteCardCore(Channel iChannel, VCard iCard, string iId);
 		#endregion
 	}
 }

@@ -205,7 +205,7 @@ namespace App.Device
 		/// <returns>
 		/// The identifier of the entry that was added, updated.
 		/// </returns>
-		public override string ReadCardField(Channel iChannel, VCard iCard, string iId)
+		public override string WriteCardCore(Channel iChannel, VCard iCard, string iId)
 		{
 			bool result;
 			// For writes, the storage kind comes from the store's Source rather than from any id

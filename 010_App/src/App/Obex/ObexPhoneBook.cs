@@ -253,7 +253,7 @@ namespace App.Obex
 		/// 
 		/// SyncCards must have been called first.
 		/// </summary>
-		public override String ReadCardField(T.Channel iChannel,B.VCard iCard,String iId)
+		public override String WriteCardCore(T.Channel iChannel,B.VCard iCard,String iId)
 		{
 			cardsById=null;
 			String id="";
@@ -659,7 +659,7 @@ namespace CountedFields
 		/// 
 		/// SyncCards must have been called first.
 		/// </summary>
-		public override String ReadCardField(T.Channel iChannel,B.VCard iCard,String iId)
+		public override String WriteCardCore(T.Channel iChannel,B.VCard iCard,String iId)
 		{
 			cardsById=null;
 			String id="";

@@ -291,7 +291,7 @@ namespace App.Phonebook
       return BF;
     }
     /* Save a contact on the device or create a new one, and return its id. */
-    public override string ReadCardField(Channel iChannel,VCard iCard,string iId)
+    public override string WriteCardCore(Channel iChannel,VCard iCard,string iId)
     {
     string line;
     string[] nameParts;

@@ -329,7 +329,7 @@ namespace App.SyncAt {
         /// Writes the card to the phone and returns the id the phone gives back. Empty PHOTO and
         /// BDAY fields are added when the settings allow, so the written card carries both fields.
         /// </summary>
-        public override string ReadCardField(Channel iChannel, VCard iCard, string iId)
+        public override string WriteCardCore(Channel iChannel, VCard iCard, string iId)
         {
             MemoryStream stream = new MemoryStream();
             bool flag = iCard.GetField("PHOTO") == null;

@@ -174,7 +174,7 @@ namespace App.VCardMessaging {
 		/// <summary>Write some vCard elements to repository and return its id. 
 		/// # If sCardId==null, then we create the vCard in the peer repository 
 		/// # else we update a stored vCard.</summary>
-		public override string ReadCardField(Channel iChannel, VCard vCard, string sCardId) {
+		public override string WriteCardCore(Channel iChannel, VCard vCard, string sCardId) {
 			string szVcard="";
 			if(sCardId==null) {
 				// The device assigns the new id and returns the card's integrity tag, which is
