@@ -103,7 +103,7 @@ namespace App.ModuleCore.Tests
 		{
 			IEventStore todos = driver.VToDoApi;
 			ArrayList ids = new ArrayList();
-			todos.DeleteEvents(channel, ids);
+			todos.ListEventIds(channel, ids);
 			Assert.Contains(ids.Cast<string>(), id => todos.GetEvent(channel, id).GetTextOr("SUMMARY", null) == "Buy flowers");
 
 			CalendarEntry todo = new CalendarEntry("VTODO");
@@ -118,7 +118,7 @@ namespace App.ModuleCore.Tests
 			Assert.Equal(added, todos.SaveEvent(channel, todo, added));
 			Assert.Equal("Plumber called", todos.GetEvent(channel, added).GetTextOr("SUMMARY", null));
 			ids.Clear();
-			todos.DeleteEvents(channel, ids);
+			todos.ListEventIds(channel, ids);
 			Assert.Contains(added, ids.Cast<string>());
 		}
 	}

@@ -59,7 +59,7 @@ namespace CellBroadcast
 		/// <summary>
 		/// Lists all ids through the client rather than deleting anything.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			progressChannel = iChannel;
 			syncClient.ListIds(iChannel, oIds, new ObjectSyncClient.SyncProgressHandler(this.OnListProgress));

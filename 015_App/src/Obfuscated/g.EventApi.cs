@@ -74,7 +74,7 @@ namespace g
 
         /// <summary>
         /// Asks the store for its whole list: the changes since no anchor where the store keeps
-        /// anchors, otherwise its full listing (IEventStore.DeleteEvents, which lists the ids and
+        /// anchors, otherwise its full listing (IEventStore.ListEventIds, which lists the ids and
         /// deletes nothing).
         /// </summary>
         public void GetAllIds(ChannelHandle iChannel, ArrayList oIds)
@@ -86,7 +86,7 @@ namespace g
                 return;
             }
             oIds.Clear();
-            store.DeleteEvents(iChannel.Channel, oIds);
+            store.ListEventIds(iChannel.Channel, oIds);
         }
 
         public Connections.VCalendarEntry ReadEvent(ChannelHandle iChannel, string iId)

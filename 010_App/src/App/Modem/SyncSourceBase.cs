@@ -19,7 +19,7 @@ namespace App.Modem
 		protected IConfigStore Config;
 		protected SyncCapabilities Capabilities;
 		protected string ClassName2;
-		public abstract void DeleteEvents(Channel iChannel, ArrayList oIds);
+		public abstract void ListEventIds(Channel iChannel, ArrayList oIds);
 		public abstract CalendarEntry GetEventCore(Channel iChannel, string iId);
 		public abstract string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 		public abstract float VEventVersion { get; }

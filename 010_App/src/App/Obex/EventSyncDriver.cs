@@ -199,10 +199,10 @@ namespace App.Obex
 		}
 
 		/// <summary>
-		/// Despite the name this lists every entry id into oIds and refills Records from the
+		/// Lists every entry id into oIds and refills Records from the
 		/// device; nothing is deleted.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			if (Records == null)
 			{

@@ -134,7 +134,7 @@ namespace App.Obex
         /// <summary>
         /// Adds the id of every stored event to oIds; no event is deleted here.
         /// </summary>
-        public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+        public override void ListEventIds(Channel iChannel, ArrayList oIds)
         {
             ArrayList al = new ArrayList();
             this.SyncAgent.ListCategoryObjects((AtChannel)iChannel, this.ClassName2, al);

@@ -29,7 +29,7 @@ namespace App.Phonebook
 
         void DeleteEvent(Channel iChannel, string iId);
 
-        void DeleteEvents(Channel iChannel, ArrayList oIds);
+        void ListEventIds(Channel iChannel, ArrayList oIds);
 
         void ApplyOperations(Channel iChannel, IChannel[] iOperations, ProgressCallback iProgress);
 

@@ -23,7 +23,7 @@ namespace App.Phonebook
 		protected Dictionary<Int32, EventRecord> Events;
 
 		/// <summary>
-		/// UsedCount and MaxIndex come from the AT+MDBR=? reply. UsedCount bounds DeleteEvents'
+		/// UsedCount and MaxIndex come from the AT+MDBR=? reply. UsedCount bounds ListEventIds'
 		/// read loop, and ReadEntries treats -1 as an unknown total for progress.
 		/// </summary>
 		protected int UsedCount;
@@ -293,7 +293,7 @@ namespace App.Phonebook
 		/// Rereads the whole calendar into Events and appends every occupied slot id, as a string,
 		/// to oIds. It deletes nothing on the phone.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			if (Events == null)
 			{
@@ -345,7 +345,7 @@ namespace App.Phonebook
 		}
 
 		/// <summary>
-		/// Builds a calendar entry from the cached record only. Before DeleteEvents has filled
+		/// Builds a calendar entry from the cached record only. Before ListEventIds has filled
 		/// Events, every id returns null.
 		/// </summary>
 		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
