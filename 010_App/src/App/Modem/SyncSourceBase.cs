@@ -96,7 +96,7 @@ namespace App.Modem
 		{}
 
 		/// <summary>
-		/// Despite the name this writes the event and returns the id the device assigned.
+		/// Writes the event and returns the id the device assigned.
 		/// </summary>
 		public string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId)
 		{
