@@ -904,7 +904,7 @@ namespace ActiveSync
             IDeviceConnection deviceFromProfile = this.FindDevice(rasProfileToDisconnect.Name);
             if (deviceFromProfile is NdisDevice)
             {
-                ((NdisDevice) deviceFromProfile).Disconnect2();
+                ((NdisDevice) deviceFromProfile).DisconnectActiveProfile();
             }
         }
 

@@ -569,7 +569,7 @@ namespace App.Ndis
             }
         }
 
-        public bool Disconnect2()
+        public bool DisconnectActiveProfile()
         {
             lock (syncRoot)
             {
