@@ -146,7 +146,7 @@ namespace Devices
  {
  // Send reports no received bytes, so BytesGet is reset before sending.
  bytesReturned = 0;
- return ScpClient.Instance.SendData2(strDevicePath, commandBuffer, dataBuffer, (uint)dataBuffer.Length);
+ return ScpClient.Instance.SendData(strDevicePath, commandBuffer, dataBuffer, (uint)dataBuffer.Length);
  }
 
  public bool Receive(string strDevicePath)
@@ -154,7 +154,7 @@ namespace Devices
  // On entry bytesReturned carries the buffer capacity, and on return the number of bytes actually
  // received.
  bytesReturned = (uint)dataBuffer.Length;
- return ScpClient.Instance.GetData2(strDevicePath, commandBuffer, dataBuffer, ref bytesReturned);
+ return ScpClient.Instance.GetData(strDevicePath, commandBuffer, dataBuffer, ref bytesReturned);
  }
 
  }

@@ -22,13 +22,13 @@ namespace App.Modem
         public long QueryDeviceIdentifier()
         {
             ScpClient client = ScpClient.Instance;
-            if (client == null || !client.Ping2())
+            if (client == null || !client.Ping())
             {
                 return 0;
             }
             byte[] reply = new byte[64];
             uint length = (uint)reply.Length;
-            if (!client.GetData2(devicePath, Encoding.ASCII.GetBytes("IMEI\0"), reply, ref length))
+            if (!client.GetData(devicePath, Encoding.ASCII.GetBytes("IMEI\0"), reply, ref length))
             {
                 return 0;
             }

@@ -156,7 +156,7 @@ namespace App.Modem
         #endregion
 
         #region Proxy Functions
-        public bool Ping2()
+        public bool Ping()
         {
             if (pingFunction != null)
             {
@@ -174,7 +174,7 @@ namespace App.Modem
             return false;
         }
 
-        public bool SendData2(string strDevicePath, byte[] pCommand, byte[] pBuffer, UInt32 ulBufferLength)
+        public bool SendData(string strDevicePath, byte[] pCommand, byte[] pBuffer, UInt32 ulBufferLength)
         {
             if (sendDataFunction != null)
             {
@@ -194,7 +194,7 @@ namespace App.Modem
         /// ulBufferLength goes in as the capacity of pBuffer and comes back as whatever length the
         /// native side writes.
         /// </summary>
-        public bool GetData2(string strDevicePath, byte[] pCommand, byte[] pBuffer, ref UInt32 ulBufferLength)
+        public bool GetData(string strDevicePath, byte[] pCommand, byte[] pBuffer, ref UInt32 ulBufferLength)
         {
             if (getDataFunction != null)
             {
