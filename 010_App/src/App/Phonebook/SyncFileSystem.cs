@@ -349,7 +349,7 @@ namespace App.Phonebook
         /// </summary>
         protected class CategoryFolder : FolderBase, IFileSystemItem
         {
-            protected SyncCategory Category2;
+            protected SyncCategory category;
 
             protected System.Collections.ArrayList FileList = new System.Collections.ArrayList();
 
@@ -361,18 +361,18 @@ namespace App.Phonebook
             {
                 RenamingSupported = false;
 
-                Category2 = iCat;
+                category = iCat;
 
                 System.Collections.ArrayList r = new System.Collections.ArrayList();
 
                 // With no capability data, the single empty type "" stands for an unknown type.
-                if (Category2.Caps == null)
+                if (category.Caps == null)
                 {
                     r.Add("");
                 }
                 else
                 {
-                    System.IO.StreamReader s = new System.IO.StreamReader(new System.IO.MemoryStream(Category2.Caps));
+                    System.IO.StreamReader s = new System.IO.StreamReader(new System.IO.MemoryStream(category.Caps));
 
                     string t = s.ReadLine();
 
@@ -384,7 +384,7 @@ namespace App.Phonebook
 
                         if (u.Success)
                         {
-                            string v = Category2.Driver.SyncAT.GetExtensionForType(u.Value);
+                            string v = category.Driver.SyncAT.GetExtensionForType(u.Value);
 
                             // Falls back to "gif" when the sync client gives no extension for GIF.
                             if (v == null && u.Value == "GIF")
@@ -439,14 +439,14 @@ namespace App.Phonebook
 
                 Types = (string[])r.ToArray(typeof(string));
 
-                RenamingSupported = ((SmartConnect.PhoneDriver)Category2.Driver).IniFile.MainSection.GetBoolOrDefault("RENAMING_SUPPORTED", false);
+                RenamingSupported = ((SmartConnect.PhoneDriver)category.Driver).IniFile.MainSection.GetBoolOrDefault("RENAMING_SUPPORTED", false);
             }
 
             public string Name
             {
                 get
                 {
-                    return "#" + Category2.Name;
+                    return "#" + category.Name;
                 }
             }
 
@@ -526,7 +526,7 @@ namespace App.Phonebook
             {
                 System.Drawing.Bitmap r = new System.Drawing.Bitmap(new System.IO.MemoryStream(iMainObj));
 
-                System.Drawing.Size s = new System.Drawing.Size(((SmartConnect.PhoneDriver)Category2.Driver).ScreenWidth, ((SmartConnect.PhoneDriver)Category2.Driver).ScreenHeight);
+                System.Drawing.Size s = new System.Drawing.Size(((SmartConnect.PhoneDriver)category.Driver).ScreenWidth, ((SmartConnect.PhoneDriver)category.Driver).ScreenHeight);
 
                 //resize it
                 System.Drawing.Bitmap t = new System.Drawing.Bitmap(s.Width, s.Height);
@@ -566,7 +566,7 @@ namespace App.Phonebook
 
                 // Extensions that need a miniature also upload a screen-sized JPEG as the
                 // secondary data.
-                if (Category2.SyncAT.IsMiniatureExtension(iExtension))
+                if (category.SyncAT.IsMiniatureExtension(iExtension))
                 {
                     r.SecondaryData = this.ResizeImage(r.PrimaryData);
                 }
@@ -581,7 +581,7 @@ namespace App.Phonebook
 
                 // The entry id comes from the upload, so the new file can be deleted before any
                 // reload.
-                s.EntryId = Category2.AddItem(iChannel, r);
+                s.EntryId = category.AddItem(iChannel, r);
 
                 SyncFile t = new SyncFile(this, s);
 
@@ -599,7 +599,7 @@ namespace App.Phonebook
 
                 System.Collections.ArrayList r = new System.Collections.ArrayList();
 
-                Category2.GetObjects(iChannel, r);
+                category.GetObjects(iChannel, r);
 
                 foreach (PhoneSyncClient.SyncEntry s in r)
                 {
@@ -609,7 +609,7 @@ namespace App.Phonebook
 
             public void DeleteFile(Channel iChannel, SyncFile iFile)
             {
-                Category2.DeleteObject(iChannel, iFile.Id);
+                category.DeleteObject(iChannel, iFile.Id);
 
                 FileList.Remove(iFile);
             }
@@ -634,7 +634,7 @@ namespace App.Phonebook
             {
                 get
                 {
-                    return Category2;
+                    return category;
                 }
             }
         }
