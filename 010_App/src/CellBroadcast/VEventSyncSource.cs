@@ -70,7 +70,7 @@ namespace CellBroadcast
 		{
 			// Reads only from the client cache, so the id must have come from an earlier listing.
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));
-			CalendarEntry entry = new CalendarEntry(ClassName2);
+			CalendarEntry entry = new CalendarEntry(ItemClassName);
 			entry.Read(stream);
 			return entry;
 		}

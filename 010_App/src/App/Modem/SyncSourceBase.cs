@@ -18,7 +18,7 @@ namespace App.Modem
 	{
 		protected IConfigStore Config;
 		protected SyncCapabilities Capabilities;
-		protected string ClassName2;
+		protected string ItemClassName;
 		public abstract void ListEventIds(Channel iChannel, ArrayList oIds);
 		public abstract CalendarEntry GetEventCore(Channel iChannel, string iId);
 		public abstract string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
@@ -28,14 +28,14 @@ namespace App.Modem
 		{
 			Config = iCfg;
 			Capabilities = new SyncCapabilities();
-			ClassName2 = iClassName;
+			ItemClassName = iClassName;
 		}
 
 		public virtual bool Open(Channel iChannel)
 		{
 			// Keys are built as class name plus "CAPS_", so "VEVENT" reads
 			// "VEVENTCAPS_HAS_DUE_DATE" and so on.
-			this.LoadCapabilityFlags(ClassName2 + "CAPS_");
+			this.LoadCapabilityFlags(ItemClassName + "CAPS_");
 			return true;
 		}
 

@@ -279,7 +279,7 @@ namespace App.Obex
 			if ((Records != null) && Records.Contains(iId))
 			{
 				EventRecord record = (EventRecord)Records[iId];
-				CalendarEntry entry = new CalendarEntry(ClassName2);
+				CalendarEntry entry = new CalendarEntry(ItemClassName);
 				entry.AddField(new VCardField("CATEGORIES", "NONE"));
 				entry.AddField(new VCardField("PRIORITY", "1"));
 				entry.AddField(new VCardField("SUMMARY", record.Title));

@@ -15,7 +15,7 @@ namespace App.Obex
     using System.Text.RegularExpressions;
 
     /// <summary>
-    /// Calendar source for the category named by ClassName2. It uses only the category commands,
+    /// Calendar source for the category named by ItemClassName. It uses only the category commands,
     /// whatever the agent version.
     /// </summary>
     public class VCalendarSyncHandler : SyncSourceBase
@@ -53,15 +53,15 @@ namespace App.Obex
             {
                 return false;
             }
-            if (!this.SyncAgent.IsCategorySupported(this.ClassName2))
+            if (!this.SyncAgent.IsCategorySupported(this.ItemClassName))
             {
                 return false;
             }
             try
             {
-                this.SyncAgent.GetCategoryCounts((AtChannel)iChannel, this.ClassName2, out this.StoredEventCount, out this.StoredMaxSlots);
-                byte[] data = this.SyncAgent.GetCapabilityBlob((AtChannel)iChannel, this.ClassName2);
-                CalendarDocument item = new CalendarDocument(this.ClassName2);
+                this.SyncAgent.GetCategoryCounts((AtChannel)iChannel, this.ItemClassName, out this.StoredEventCount, out this.StoredMaxSlots);
+                byte[] data = this.SyncAgent.GetCapabilityBlob((AtChannel)iChannel, this.ItemClassName);
+                CalendarDocument item = new CalendarDocument(this.ItemClassName);
                 item.Read(new MemoryStream(data), true);
                 string s = item.GetTextOr("VERSION", "1.0");
                 // The version is parsed with en-US rules so "1.0" reads the same on any system
@@ -109,7 +109,7 @@ namespace App.Obex
                 this.Capabilities.HasAlarmContent = false;
                 this.Capabilities.HasPriority = item.GetField("PRIORITY") != null;
                 // Overrides are loaded after the phone's values so configuration wins.
-                this.LoadCapabilityFlags("OVERRIDE_" + this.ClassName2 + "CAPS_");
+                this.LoadCapabilityFlags("OVERRIDE_" + this.ItemClassName + "CAPS_");
                 return true;
             }
             catch
@@ -121,10 +121,10 @@ namespace App.Obex
         public override bool Synchronize(Channel iChannel, string iAlea, ArrayList oUpdated, ArrayList oRemoved, out int oTotalCount)
         {
             // As with contacts, new and changed events are collected into the same list.
-            if (this.SyncAgent.GetCategoryChanges((AtChannel)iChannel, this.ClassName2, iAlea, oUpdated, oRemoved, oUpdated))
+            if (this.SyncAgent.GetCategoryChanges((AtChannel)iChannel, this.ItemClassName, iAlea, oUpdated, oRemoved, oUpdated))
             {
                 int num;
-                this.SyncAgent.GetCategoryCounts((AtChannel)iChannel, this.ClassName2, out oTotalCount, out num);
+                this.SyncAgent.GetCategoryCounts((AtChannel)iChannel, this.ItemClassName, out oTotalCount, out num);
                 return true;
             }
             oTotalCount = -1;
@@ -137,7 +137,7 @@ namespace App.Obex
         public override void ListEventIds(Channel iChannel, ArrayList oIds)
         {
             ArrayList al = new ArrayList();
-            this.SyncAgent.ListCategoryObjects((AtChannel)iChannel, this.ClassName2, al);
+            this.SyncAgent.ListCategoryObjects((AtChannel)iChannel, this.ItemClassName, al);
             foreach (PhoneSyncClient.SyncEntry entry in al)
             {
                 oIds.Add(entry.EntryId);
@@ -147,7 +147,7 @@ namespace App.Obex
         public override CalendarEntry GetEventCore(Channel iChannel, string iId)
         {
             MemoryStream stream = new MemoryStream(this.SyncAgent.ReadObjectData((AtChannel)iChannel, iId));
-            CalendarEntry n = new CalendarEntry(this.ClassName2);
+            CalendarEntry n = new CalendarEntry(this.ItemClassName);
             n.Read(stream);
             return n;
         }
@@ -169,7 +169,7 @@ namespace App.Obex
 
         public override string ExportEvents(Channel iChannel)
         {
-            return this.SyncAgent.StartChangeSession((AtChannel)iChannel, this.ClassName2);
+            return this.SyncAgent.StartChangeSession((AtChannel)iChannel, this.ItemClassName);
         }
 
         /// <summary>

@@ -355,7 +355,7 @@ namespace App.Phonebook
 			{
 				string sRRule = "";
 				
-				CalendarEntry oObj = new CalendarEntry(this.ClassName2);
+				CalendarEntry oObj = new CalendarEntry(this.ItemClassName);
 			
 				oObj.AddField(new VCardField("SUMMARY", oEvent.Title));
 				oObj.AddField(new VCardField("DTSTART", VCard.FormatDateTime(oEvent.Start)));
