@@ -52,7 +52,7 @@ namespace App.Contacts
 
         protected void ReopenPortWithRetry()
         {
-            this.OpenWithRetry(this.portName2, this.speed, this.mode);
+            this.OpenWithRetry(this.openPortName, this.speed, this.mode);
             if (base.listeners.Count > 0)
             {
                 // A Thread cannot be restarted once it has ended, so every reopen builds a new
@@ -115,9 +115,9 @@ namespace App.Contacts
                 }
                 catch
                 {
-                    // Clearing portName2 makes the finally block close the port, and it also makes
+                    // Clearing openPortName makes the finally block close the port, and it also makes
                     // ResetConnection do nothing later.
-                    this.portName2 = null;
+                    this.openPortName = null;
                     throw;
                 }
                 if (base.listeners.Count > 0)
@@ -129,7 +129,7 @@ namespace App.Contacts
             {
                 // The port stays open only while a second port name is set; otherwise it is closed
                 // once setup ends.
-                if (this.portName2 == null)
+                if (this.openPortName == null)
                 {
                     this.port.Close();
                 }
@@ -151,7 +151,7 @@ namespace App.Contacts
             }
             finally
             {
-                if (this.portName2 == null)
+                if (this.openPortName == null)
                 {
                     this.port.Close();
                 }
@@ -615,12 +615,12 @@ namespace App.Contacts
 
         public virtual void ResetConnection(bool iSendInitCommands)
         {
-            if (this.portName2 != null)
+            if (this.openPortName != null)
             {
                 this.ShutdownUnsolicited();
                 Thread.Sleep(this.iniFile.MainSection.ReadInt("RESET_CONNECTION_DELAY", 100));
                 this.isAborting = false;
-                this.OpenWithRetry(this.portName2, this.speed, SerialPortWrapper.IoMode.Timeout);
+                this.OpenWithRetry(this.openPortName, this.speed, SerialPortWrapper.IoMode.Timeout);
                 if (iSendInitCommands)
                 {
                     this.Initialize(((PhoneDriver)this.driver).SerialNumber);

@@ -23,7 +23,7 @@ namespace App.Core
  protected AtDriver driver;
  protected SerialPortWrapper port;
  protected IniFile iniFile;
- protected string portName2;
+ protected string openPortName;
  protected int speed;
  protected SerialPortWrapper.IoMode mode;
  protected long lastCloseTime;
@@ -97,7 +97,7 @@ namespace App.Core
  isAborting = false;
  }
  OpenWithRetry(this.portInfo.Name, this.portInfo.Speed, SerialPortWrapper.IoMode.Timeout);
- this.portName2 = this.portInfo.Name;
+ this.openPortName = this.portInfo.Name;
  this.speed = this.portInfo.Speed;
  this.mode = SerialPortWrapper.IoMode.Timeout;
  }
@@ -120,14 +120,14 @@ namespace App.Core
 
  protected override void ClosePort()
  {
- // portName2 non-null marks the port as open. Clearing it makes a second ClosePort do nothing and
+ // openPortName non-null marks the port as open. Clearing it makes a second ClosePort do nothing and
  // makes IsOpen false.
- if (portName2 != null)
+ if (openPortName != null)
  {
- Log.LogInfo("Channel " + this.portName + " (" + this.portName2 + ") Closed");
+ Log.LogInfo("Channel " + this.portName + " (" + this.openPortName + ") Closed");
  port.Close();
- DeviceCatalog.ReleasePort(this.portName2);
- this.portName2 = null;
+ DeviceCatalog.ReleasePort(this.openPortName);
+ this.openPortName = null;
  this.lastCloseTime = DateTime.Now.Ticks / 100000L;
  this.driver.RemoveChannel(this);
  }
@@ -135,12 +135,12 @@ namespace App.Core
 
  public bool IsOpen
  {
- get { return !(portName2 == null); }
+ get { return !(openPortName == null); }
  }
 
  public string PortName
  {
- get { return this.portName2; }
+ get { return this.openPortName; }
  }
 
  public override byte[] ReadBytes(int iLen, int iTimeout)
@@ -178,7 +178,7 @@ namespace App.Core
  public virtual void DropDtr()
  {
  // DTR is dropped only while the port is open.
- if (this.portName2 != null)
+ if (this.openPortName != null)
  {
  System.Diagnostics.Trace.WriteLine("DropDTR start");
  this.port.DropDtr(1000);
