@@ -10,7 +10,7 @@ namespace App.Controls
 	// Base class for gadgets
 	public class LabelNode : ControlNode
 	{
-		protected FontSpec FontSpec2;           // font
+		protected FontSpec LabelFont;           // font
         protected Font CachedFont;
         protected SkinImage Image;              // Image info
 		protected int ElementId;                // Component ID
@@ -21,7 +21,7 @@ namespace App.Controls
 			: base(iBr, iFileFormatVers)
 		//--------------------
 		{
-			FontSpec2 = ReadFontSpec(iBr, iFileFormatVers);
+			LabelFont = ReadFontSpec(iBr, iFileFormatVers);
 			Image = ReadSkinImage(iBr, iFileFormatVers);
 			ElementId = iBr.ReadInt32();
 			AlignCode = iBr.ReadInt32();
@@ -47,7 +47,7 @@ namespace App.Controls
                 {
                     try
                     {
-                        CachedFont = FontLoader.LoadFont(FontSpec2);
+                        CachedFont = FontLoader.LoadFont(LabelFont);
                     }
                     catch (Exception)
                     {
@@ -60,7 +60,7 @@ namespace App.Controls
         public Color FontColor
 		//----------
 		{
-            get { return FontSpec2.TextColor; }
+            get { return LabelFont.TextColor; }
 		}
 
 		public int Alignment
