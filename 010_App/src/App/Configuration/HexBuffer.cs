@@ -2,16 +2,16 @@ namespace App.Configuration
 {
     internal class HexBuffer
     {
-        private byte[] ba2;
+        private byte[] bytes;
 
         public HexBuffer(byte[] ba)
         {
-            ba2 = ba;
+            bytes = ba;
         }
 
         public HexBuffer(string str)
         {
-            ba2 = EncodeString(str, new System.Text.UnicodeEncoding());
+            bytes = EncodeString(str, new System.Text.UnicodeEncoding());
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace App.Configuration
 
         public static byte[] ToByteArray(HexBuffer ba)
         {
-            return ba.ba2;
+            return ba.bytes;
         }
 
         public static HexBuffer FromString(string str)
@@ -36,9 +36,9 @@ namespace App.Configuration
         public override string ToString()
         {
             string str = "";
-            if (ba2 != null)
+            if (bytes != null)
             {
-                foreach (byte bb in ba2)
+                foreach (byte bb in bytes)
                 {
                     str += string.Format("{0:X2} ", bb);
                 }
