@@ -219,7 +219,7 @@ namespace App.VCardMessaging {
       protected global::CountedFields.IDeviceClock dateApi;
       protected global::App.Core.IFileSystem fileSystemApi;
       protected global::AutoClickHazardousDevice.ContactApiBase contactApi;
-      protected global::CountedFields.IPhonebookStore phoneVCardApi3;
+      protected global::CountedFields.IPhonebookStore phonebookStore;
       protected global::CountedFields.IPhonebookStore simVCardApi;
       protected global::CountedFields.IPhonebookStore mmsVCardApi;
       protected global::App.Connectivity.IPinManager pinApi;
@@ -299,9 +299,9 @@ namespace App.VCardMessaging {
         if (!fileSystemApi.Mount(iChannel))
           fileSystemApi = null;
 
-        phoneVCardApi3 = new PrimaryHandler(this, this.iniFile.MainSection);
-        if (!phoneVCardApi3.Initialize(iChannel))
-          phoneVCardApi3 = null;
+        phonebookStore = new PrimaryHandler(this, this.iniFile.MainSection);
+        if (!phonebookStore.Initialize(iChannel))
+          phonebookStore = null;
 
         simVCardApi = new SecondaryHandler(this, this.iniFile.MainSection);
         if (!simVCardApi.Initialize(iChannel))
@@ -341,7 +341,7 @@ namespace App.VCardMessaging {
       }
 
       public override global::CountedFields.IPhonebookStore PhoneVCardApi {
-        get { return phoneVCardApi3; }
+        get { return phonebookStore; }
       }
 
       public override global::CountedFields.IPhonebookStore SimVCardApi {
