@@ -113,7 +113,7 @@ namespace App.Configuration
 
 			if( FilterFilename &&  newFilename != null && newFilename.Length>0)
 			{
-				newFilename = LogEncoder.useSNFilenameFilter( newFilename ) ;
+				newFilename = LogEncoder.ToPhoneFileName( newFilename ) ;
 				Trace.WriteLine("UserDirectory.CheckIfValidFileName= "+ newFilename );
 			}
 			return newFilename;

@@ -65,7 +65,7 @@ namespace App.Configuration
         /// A file name a phone takes: accents dropped, and characters outside printable ASCII or
         /// not allowed in a file name replaced by '_'.
         /// </summary>
-        public static string useSNFilenameFilter(string iName)
+        public static string ToPhoneFileName(string iName)
         {
             StringBuilder name = new StringBuilder();
             char[] invalid = System.IO.Path.GetInvalidFileNameChars();
