@@ -1030,8 +1030,7 @@ namespace App.Calendar
         {
             // Insets by one pixel so that cell fills leave the grid lines drawn at the cell edges
             // visible.
-            Rectangle r = new Rectangle(iRect.Left + 1, iRect.Top + 1, iRect.Width - 1, iRect.Height - 1);
-            return r;
+            return new Rectangle(iRect.Left + 1, iRect.Top + 1, iRect.Width - 1, iRect.Height - 1);
         }
         #endregion
 
