@@ -854,8 +854,7 @@ namespace App.Configuration
 
     public string ToText(VCardVersion2 VCardVersion)
     {
-      string text = EncodingBase.Byte.GetString(ToBytes(VCardVersion));
-      return text;
+      return EncodingBase.Byte.GetString(ToBytes(VCardVersion));
     }
 
     public byte[] ToBytes()
