@@ -1261,8 +1261,7 @@ namespace App.Connectivity
         {
             get
             {
-                bool has = Config.GetBoolOrDefault("SUPPORT_INCOMING_CALL", true);
-                return has;
+                return Config.GetBoolOrDefault("SUPPORT_INCOMING_CALL", true);
             }
         }
         #endregion Support Incoming calls
