@@ -866,8 +866,7 @@ namespace App.Contacts.Simulator
 			{
 				iBuilder.Add(HeaderId.Name, iName);
 			}
-			bool result=GetFromServer(iBuilder, oStream);
-			return result;
+			return GetFromServer(iBuilder, oStream);
 		}
 
 		public bool GetFolderListing(Stream oStream)
