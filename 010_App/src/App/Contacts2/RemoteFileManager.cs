@@ -50,8 +50,7 @@ namespace App.Contacts2
             }
 
             //Build and return length of file big enough to hold highest possible value
-            ulong lFileLength = (ulong)lowPart + (((ulong)highPart) << 32);
-            return lFileLength;
+            return (ulong)lowPart + (((ulong)highPart) << 32);
         }
 
 		/// <summary>
