@@ -461,8 +461,7 @@ namespace App.Core
 		/// <returns></returns>
 		public override string ToString()
 		{
-			string s = string.Format("ChildCapacity:{0}, [{1}]", this.contactsCapacity, this.capabilities == null ? "" : this.capabilities.ToString());
-			return s;
+			return string.Format("ChildCapacity:{0}, [{1}]", this.contactsCapacity, this.capabilities == null ? "" : this.capabilities.ToString());
 		}
 
         private class CapabilityResolver : XmlUrlResolver
@@ -479,8 +478,7 @@ namespace App.Core
             public override object GetEntity(System.Uri absoluteUri, string role, System.Type ofObjectToReturn)
             {
 				string dtd = CapabilityResources.WmeCapabilities_dtd;
-                System.IO.MemoryStream s = new System.IO.MemoryStream(HexBuffer.EncodeString(dtd, new System.Text.UTF8Encoding()));
-                return s;
+                return new System.IO.MemoryStream(HexBuffer.EncodeString(dtd, new System.Text.UTF8Encoding()));
             }
 
             public override Uri ResolveUri(Uri baseUri, string relativeUri)
