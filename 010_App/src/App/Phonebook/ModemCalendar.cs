@@ -618,8 +618,7 @@ namespace App.Phonebook
 			Match m = Regex.Match(iDate, @"^(?<m>\d\d)-(?<d>\d\d)-(?<y>\d\d\d\d)[^\d]*(?<H>\d\d):(?<M>\d\d)");
 			if (m.Success)
 			{
-				DateTime d = new DateTime(int.Parse(m.Groups["y"].Value), int.Parse(m.Groups["m"].Value), int.Parse(m.Groups["d"].Value), int.Parse(m.Groups["H"].Value), int.Parse(m.Groups["M"].Value), 0);
-				return d;
+				return new DateTime(int.Parse(m.Groups["y"].Value), int.Parse(m.Groups["m"].Value), int.Parse(m.Groups["d"].Value), int.Parse(m.Groups["H"].Value), int.Parse(m.Groups["M"].Value), 0);
 			}
 			return DateTime.MinValue;
 		}
