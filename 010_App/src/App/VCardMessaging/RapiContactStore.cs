@@ -750,8 +750,7 @@ namespace App.VCardMessaging
 
         public static object ReadSimStatusFromChannel(Channel iChannel)
         {
-            object Res = ((iChannel as RapiChannel).ceRapi as RapiContactStore).ReadSimStatus();
-            return Res;
+            return ((iChannel as RapiChannel).ceRapi as RapiContactStore).ReadSimStatus();
         }
         #endregion
 
