@@ -26,8 +26,7 @@ namespace App.VCardMessaging {
       public static bool TryInitialize() {
         rapi = null;
         device = null;
-        bool rIsAvailable = global::Devices.CeRapiDesktop.IsAvailable;
-        return rIsAvailable;
+        return global::Devices.CeRapiDesktop.IsAvailable;
       }
 
       public static void Release() {
