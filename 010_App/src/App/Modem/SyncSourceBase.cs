@@ -100,9 +100,7 @@ namespace App.Modem
 		/// </summary>
 		public string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId)
 		{
-			string result = "";
-			result = this.SaveEvent(iChannel, iEvent, iId);
-			return result;
+			return this.SaveEvent(iChannel, iEvent, iId);
 		}
 
 		/// <summary>
