@@ -677,7 +677,7 @@ namespace App.Contacts
 					// The library accepts at most four candidate ports, and zero marks an unused
 					// slot. Int64.Parse throws if the serial number is not numeric.
 					iId = DiscoveryLockPort3w (Int64.Parse (iImei),
-						iMultiplexAllowed ? (int)1 : (int)0, iLockInfo,
+						iMultiplexAllowed ? 1 : 0, iLockInfo,
 						oSortedPorts.Count > 0 ?  ((Port) oSortedPorts [0]).Id : 0,
 						oSortedPorts.Count > 1 ?  ((Port) oSortedPorts [1]).Id : 0,
 						oSortedPorts.Count > 2 ?  ((Port) oSortedPorts [2]).Id : 0,
