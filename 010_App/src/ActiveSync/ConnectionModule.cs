@@ -904,7 +904,7 @@ namespace ActiveSync
             IDeviceConnection deviceFromProfile = this.FindDevice(rasProfileToDisconnect.Name);
             if (deviceFromProfile is NdisDevice)
             {
-                ((NdisDevice) deviceFromProfile).Disconnect2();
+                ((NdisDevice) deviceFromProfile).DisconnectActiveProfile();
             }
         }
 
@@ -992,8 +992,8 @@ namespace ActiveSync
                             {
                                 try
                                 {
-                                    device.ApplyPppOptions(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
-                                    str2 = device.BuildContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    device.ApplyPppOptions(device.IniSection.ReadBool("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    str2 = device.BuildContextParameters(device.IniSection.ReadBool("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
                                     flag4 = false;
                                 }
                                 catch (GsmErrorException)
@@ -1063,7 +1063,7 @@ namespace ActiveSync
                             try
                             {
                                 // The auth value is a sum: PAP adds 1 and CHAP adds 2. Both give
-                                // 3, and neither gives 0. The result is cast to E.PppAuthFlags.
+                                // 3, and neither gives 0. The result is cast to DialUpSettings.PapChapMode.
                                 int authProtocol = 0;
                                 if (gprs.RequirePap)
                                 {
@@ -1073,8 +1073,8 @@ namespace ActiveSync
                                 {
                                     authProtocol += 2;
                                 }
-                                device.ApplyAuthMode((E.PapChapMode) authProtocol);
-                                str7 = device.GetAuthSettings((E.PapChapMode) authProtocol);
+                                device.ApplyAuthMode((DialUpSettings.PapChapMode) authProtocol);
+                                str7 = device.GetAuthSettings((DialUpSettings.PapChapMode) authProtocol);
                             }
                             catch (GsmErrorException exception5)
                             {
@@ -1176,8 +1176,8 @@ namespace ActiveSync
                                 {
                                     num3 += 2;
                                 }
-                                device.ApplyAuthMode((E.PapChapMode) num3);
-                                str10 = device.GetAuthSettings((E.PapChapMode) num3);
+                                device.ApplyAuthMode((DialUpSettings.PapChapMode) num3);
+                                str10 = device.GetAuthSettings((DialUpSettings.PapChapMode) num3);
                             }
                             catch (GsmErrorException exception8)
                             {

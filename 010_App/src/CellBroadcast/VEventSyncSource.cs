@@ -59,18 +59,18 @@ namespace CellBroadcast
 		/// <summary>
 		/// Lists all ids through the client rather than deleting anything.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			progressChannel = iChannel;
 			syncClient.ListIds(iChannel, oIds, new ObjectSyncClient.SyncProgressHandler(this.OnListProgress));
 			progressChannel = null;
 		}
 
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			// Reads only from the client cache, so the id must have come from an earlier listing.
 			System.IO.MemoryStream stream = new System.IO.MemoryStream(EncodingBase.Byte.GetBytes(syncClient.GetCachedData(iId)));
-			CalendarEntry entry = new CalendarEntry(ClassName2);
+			CalendarEntry entry = new CalendarEntry(ItemClassName);
 			entry.Read(stream);
 			return entry;
 		}

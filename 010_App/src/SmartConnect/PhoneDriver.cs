@@ -85,9 +85,9 @@ namespace SmartConnect
 			ChannelResolver PropertyNamesGetter = null;
 			
 			iniFile = iDrvFile;
-			screenWidth = iniFile.MainSection.G("SCREEN_WIDTH", 120);
-			screenHeight = iniFile.MainSection.G("SCREEN_HEIGHT", 160);
-			nonMultiplexInterfaces = (DeviceCatalog.PortFeatures)(iniFile.MainSection.G("NON_MULTIPLEX_INTERFACES", 255));
+			screenWidth = iniFile.MainSection.ReadInt("SCREEN_WIDTH", 120);
+			screenHeight = iniFile.MainSection.ReadInt("SCREEN_HEIGHT", 160);
+			nonMultiplexInterfaces = (DeviceCatalog.PortFeatures)(iniFile.MainSection.ReadInt("NON_MULTIPLEX_INTERFACES", 255));
 			propertyGetters = new Dictionary<string, ChannelResolver>();
 			propertySetters = new Dictionary<string, SettingChangedHandler>();
 			String ImsiPropertyName = "IMSI";
@@ -277,11 +277,11 @@ namespace SmartConnect
 					r = new IniFile();
 					if (string.IsNullOrEmpty(iHeader.Path))
 					{
-						r.A(String.Format("{0}\\{1}.drv", driversFolder, iHeader.Name));
+						r.LoadFile(String.Format("{0}\\{1}.drv", driversFolder, iHeader.Name));
 					}
 					else
 					{
-						r.A(String.Format("{0}\\{1}\\{2}.drv", driversFolder, iHeader.Path, iHeader.Name));
+						r.LoadFile(String.Format("{0}\\{1}\\{2}.drv", driversFolder, iHeader.Path, iHeader.Name));
 					}
 					loadedDriverFiles.Add(iHeader.Name, r);
 					if (iHeader.Parent != null)
@@ -739,11 +739,11 @@ namespace SmartConnect
 				{
 					try
 					{
-						idx.A(strPath);
+						idx.LoadFile(strPath);
 					}
 					catch
 					{
-						idx.hoh();
+						idx.Clear();
 					}
 				}
 
@@ -818,7 +818,7 @@ namespace SmartConnect
 			private static void LoadIndex(IniFile iFile)
 			{
 				Hashtable Headers = new Hashtable(StringComparer.InvariantCultureIgnoreCase);
-				foreach (IConfigStore Sect in iFile.hoi())
+				foreach (IConfigStore Sect in iFile.GetSections())
 				{
 					if ((! Object.ReferenceEquals(Sect, iFile.MainSection)))
 					{
@@ -944,7 +944,7 @@ namespace SmartConnect
 				}
 				
 				IniFile DriverFile = new IniFile();
-				DriverFile.A(iPath);
+				DriverFile.LoadFile(iPath);
 				manufacturerPattern = DriverFile.MainSection.GetStringOrDefault("MANUFACTURER", "^<unknown>$");
 				modelPattern = DriverFile.MainSection.GetStringOrDefault("MODEL", "^<unknown>$");
 				parentName = DriverFile.MainSection.GetStringOrDefault("INHERIT", "");
@@ -1138,7 +1138,7 @@ namespace SmartConnect
 					sharedChannel = this.OpenChannelForOwner(DeviceCatalog.PortFeatures.ATCmds, "Unsolicited");
 					foreach(Channel.CommandHandler Dlgt in unsolicitedHandlers)
 					{
-						sharedChannel.Connect(Dlgt);
+						sharedChannel.AddListener(Dlgt);
 					}
 				}
 				catch
@@ -1172,7 +1172,7 @@ namespace SmartConnect
 			{
 				unsolicitedHandlers.Add(iDlgt);
 				if (sharedChannel != null)
-					sharedChannel.Connect(iDlgt);
+					sharedChannel.AddListener(iDlgt);
 				UpdateSharedChannel();
 			}
 		}
@@ -1328,7 +1328,7 @@ namespace SmartConnect
 				
 				// get workaround for missing MUX channels...
 				IConfigStore MainSection = IniFile.MainSection;
-				int NonMultiplex = MainSection.G("", 0);
+				int NonMultiplex = MainSection.ReadInt("", 0);
 				if (NonMultiplex != 0 
 					&& (PortInfo.Features & DeviceCatalog.PortFeatures.ATCmds) != 0
 					&& (NonMultiplex & (int)(PortInfo.Features)) != 0)

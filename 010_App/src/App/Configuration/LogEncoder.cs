@@ -40,7 +40,7 @@ namespace App.Configuration
         /// Trims the text in place; true when what is left is plain printable ASCII, which every
         /// phone stores as it stands.
         /// </summary>
-        public static bool A(ref string ioText)
+        public static bool TrimAndCheckPrintable(ref string ioText)
         {
             ioText = (ioText == null) ? "" : ioText.Trim();
             foreach (char ch in ioText)
@@ -56,7 +56,7 @@ namespace App.Configuration
         /// <summary>
         /// The text made storable by a phone: accents dropped, as Transliterate does.
         /// </summary>
-        public static string C(string iText)
+        public static string StripAccents(string iText)
         {
             return Transliterate(iText);
         }
@@ -65,7 +65,7 @@ namespace App.Configuration
         /// A file name a phone takes: accents dropped, and characters outside printable ASCII or
         /// not allowed in a file name replaced by '_'.
         /// </summary>
-        public static string useSNFilenameFilter(string iName)
+        public static string ToPhoneFileName(string iName)
         {
             StringBuilder name = new StringBuilder();
             char[] invalid = System.IO.Path.GetInvalidFileNameChars();

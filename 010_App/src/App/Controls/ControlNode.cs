@@ -16,9 +16,9 @@ namespace App.Controls
         // Node types
         public const int NodeType0 = 0;
         public const int NodeType1 = 1;
-        public const int NodeType2 = 2;
+        public const int NodeTypeLayout = 2;
         public const int NodeType3 = 3;
-        public const int NodeType4 = 4;
+        public const int NodeTypeButton = 4;
         public const int NodeType5 = 5;
         public const int NodeType6 = 6;
         public const int NodeType7 = 7;
@@ -31,7 +31,7 @@ namespace App.Controls
         public const int NodeType14 = 14;
         public const int NodeType15 = 15;
         public const int NodeType16 = 16;
-        public const int NodeType17 = 17;
+        public const int NodeTypeMenu = 17;
         public const int NodeType18 = 18;
         public const int NodeType19 = 19;
         public const int NodeType20 = 20;
@@ -39,7 +39,7 @@ namespace App.Controls
         public const int NodeType22 = 22;
         public const int NodeType23 = 23;
         public const int NodeType24 = 24;
-        public const int NodeType25 = 25;
+        public const int NodeTypeSkinInfo = 25;
         public const int NodeType26 = 26;
         public const int NodeType27 = 27;
         public const int NodeType28 = 28;
@@ -261,16 +261,16 @@ namespace App.Controls
             int type = iBr.ReadInt32();
             switch (type)
             {
-                case 2: // Skin properties
+                case NodeTypeLayout: // Skin properties
                     compo = new LayoutNode(iBr, iFileFormatVers);
                     break;
-                case 17: // Menu bar
+                case NodeTypeMenu: // Menu bar
                     compo = new MenuNode(iBr, iFileFormatVers);
                     break;
-                case 25: // Skin information
+                case NodeTypeSkinInfo: // Skin information
                     compo = new SkinInfo(iBr, iFileFormatVers);
                     break;
-                case 4: // Button
+                case NodeTypeButton: // Button
                     compo = new ButtonNode(iBr, iFileFormatVers);
                     break;
                 default:
@@ -387,8 +387,8 @@ namespace App.Controls
             public int Flags;
 
             // The names the controls read them under
-            public string A { get { return ImagePath; } }
-            public Rectangle ekl { get { return SourceRect; } }
+            public string FilePath { get { return ImagePath; } }
+            public Rectangle SourceArea { get { return SourceRect; } }
         };
 
         public struct VisualState
@@ -398,7 +398,7 @@ namespace App.Controls
             public Insets Margins;                  // The image offsets
 
             // The name the controls read it under
-            public FrameStyle ekp { get { return Style; } }
+            public FrameStyle StateStyle { get { return Style; } }
         };
 
         public struct FrameLayout
@@ -425,8 +425,8 @@ namespace App.Controls
             public ImageLayout Layout;
 
             // The names the form reads them under
-            public string A { get { return FileName; } }
-            public Rectangle eki { get { return Region; } }
+            public string FilePath { get { return FileName; } }
+            public Rectangle Area { get { return Region; } }
         };
 
         public struct FontSpec
@@ -443,7 +443,7 @@ namespace App.Controls
             public int Spacing;
 
             // The name the controls read it under
-            public Color ekn { get { return ForeColor; } }
+            public Color TextColor { get { return ForeColor; } }
         };
 
         public struct FrameImages

@@ -18,9 +18,9 @@ namespace App.Modem
 	{
 		protected IConfigStore Config;
 		protected SyncCapabilities Capabilities;
-		protected string ClassName2;
-		public abstract void DeleteEvents(Channel iChannel, ArrayList oIds);
-		public abstract CalendarEntry GetEvent2(Channel iChannel, string iId);
+		protected string ItemClassName;
+		public abstract void ListEventIds(Channel iChannel, ArrayList oIds);
+		public abstract CalendarEntry GetEventCore(Channel iChannel, string iId);
 		public abstract string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 		public abstract float VEventVersion { get; }
 
@@ -28,14 +28,14 @@ namespace App.Modem
 		{
 			Config = iCfg;
 			Capabilities = new SyncCapabilities();
-			ClassName2 = iClassName;
+			ItemClassName = iClassName;
 		}
 
 		public virtual bool Open(Channel iChannel)
 		{
 			// Keys are built as class name plus "CAPS_", so "VEVENT" reads
 			// "VEVENTCAPS_HAS_DUE_DATE" and so on.
-			this.LoadCapabilityFlags(ClassName2 + "CAPS_");
+			this.LoadCapabilityFlags(ItemClassName + "CAPS_");
 			return true;
 		}
 
@@ -79,12 +79,12 @@ namespace App.Modem
 		}
 
 		/// <summary>
-		/// Wraps GetEvent2 so the configured DESCRIPTION removal applies to every subclass; a null
-		/// result from GetEvent2 would throw here when the option is on.
+		/// Wraps GetEventCore so the configured DESCRIPTION removal applies to every subclass; a null
+		/// result from GetEventCore would throw here when the option is on.
 		/// </summary>
 		public CalendarEntry GetEvent(Channel iChannel, string iId)
 		{
-			CalendarEntry result = this.GetEvent2(iChannel, iId);
+			CalendarEntry result = this.GetEventCore(iChannel, iId);
 			if (Config.GetBoolOrDefault("VEVENT_HACK_REMOVE_DESCRIPTION", false))
 			{
 				result.RemoveFieldsNamed("DESCRIPTION");
@@ -96,13 +96,11 @@ namespace App.Modem
 		{}
 
 		/// <summary>
-		/// Despite the name this writes the event and returns the id the device assigned.
+		/// Writes the event and returns the id the device assigned.
 		/// </summary>
-		public string ReadEventField(Channel iChannel, CalendarEntry iEvent, string iId)
+		public string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId)
 		{
-			string result = "";
-			result = this.SaveEvent(iChannel, iEvent, iId);
-			return result;
+			return this.SaveEvent(iChannel, iEvent, iId);
 		}
 
 		/// <summary>
@@ -138,7 +136,7 @@ namespace App.Modem
 						{
 							// The returned id replaces the old one, because new entries only get
 							// their id from the device.
-							operation.Id = this.ReadEventField(iChannel, operation.VEvent, operation.Id);
+							operation.Id = this.StoreEvent(iChannel, operation.VEvent, operation.Id);
 						}
 					}
 					catch (GsmOtherException fatal)

@@ -28,7 +28,7 @@ namespace App.Ndis
         /// Probes by constructing without a configuration file and initializing the channels. This
         /// throws StackException when neither the AT init nor the NDIS init succeeds.
         /// </summary>
-        public static PhoneDriver IsAvailable() 
+        public static PhoneDriver CreateNdisDriver() 
         {
             NdisDriver drv = new NdisDriver(null);
             drv.InitializeChannels();
@@ -127,7 +127,7 @@ namespace App.Ndis
             if (iChannel is AtChannel)
                 base.InitChannel(iChannel);
 
-            if (IniFile.MainSection.e("HAS_NDIS_API"))
+            if (IniFile.MainSection.ReadFlag("HAS_NDIS_API"))
             {
                 if (Log.IsDebug)
                     Log.LogDebug("INITDRIVER: NdisApi init");

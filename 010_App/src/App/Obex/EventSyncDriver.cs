@@ -199,10 +199,10 @@ namespace App.Obex
 		}
 
 		/// <summary>
-		/// Despite the name this lists every entry id into oIds and refills Records from the
+		/// Lists every entry id into oIds and refills Records from the
 		/// device; nothing is deleted.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			if (Records == null)
 			{
@@ -274,12 +274,12 @@ namespace App.Obex
 			}
 		}
 
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			if ((Records != null) && Records.Contains(iId))
 			{
 				EventRecord record = (EventRecord)Records[iId];
-				CalendarEntry entry = new CalendarEntry(ClassName2);
+				CalendarEntry entry = new CalendarEntry(ItemClassName);
 				entry.AddField(new VCardField("CATEGORIES", "NONE"));
 				entry.AddField(new VCardField("PRIORITY", "1"));
 				entry.AddField(new VCardField("SUMMARY", record.Title));

@@ -25,11 +25,11 @@ namespace App.Phonebook
         /// </summary>
         string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 
-        string ReadEventField(Channel iChannel, CalendarEntry iEvent, string iId);
+        string StoreEvent(Channel iChannel, CalendarEntry iEvent, string iId);
 
         void DeleteEvent(Channel iChannel, string iId);
 
-        void DeleteEvents(Channel iChannel, ArrayList oIds);
+        void ListEventIds(Channel iChannel, ArrayList oIds);
 
         void ApplyOperations(Channel iChannel, IChannel[] iOperations, ProgressCallback iProgress);
 

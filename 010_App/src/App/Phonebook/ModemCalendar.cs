@@ -23,7 +23,7 @@ namespace App.Phonebook
 		protected Dictionary<Int32, EventRecord> Events;
 
 		/// <summary>
-		/// UsedCount and MaxIndex come from the AT+MDBR=? reply. UsedCount bounds DeleteEvents'
+		/// UsedCount and MaxIndex come from the AT+MDBR=? reply. UsedCount bounds ListEventIds'
 		/// read loop, and ReadEntries treats -1 as an unknown total for progress.
 		/// </summary>
 		protected int UsedCount;
@@ -293,7 +293,7 @@ namespace App.Phonebook
 		/// Rereads the whole calendar into Events and appends every occupied slot id, as a string,
 		/// to oIds. It deletes nothing on the phone.
 		/// </summary>
-		public override void DeleteEvents(Channel iChannel, ArrayList oIds)
+		public override void ListEventIds(Channel iChannel, ArrayList oIds)
 		{
 			if (Events == null)
 			{
@@ -345,17 +345,17 @@ namespace App.Phonebook
 		}
 
 		/// <summary>
-		/// Builds a calendar entry from the cached record only. Before DeleteEvents has filled
+		/// Builds a calendar entry from the cached record only. Before ListEventIds has filled
 		/// Events, every id returns null.
 		/// </summary>
-		public override CalendarEntry GetEvent2(Channel iChannel, string iId)
+		public override CalendarEntry GetEventCore(Channel iChannel, string iId)
 		{
 			EventRecord oEvent;
 			if (Events != null && Events.TryGetValue(Int32.Parse(iId), out oEvent))
 			{
 				string sRRule = "";
 				
-				CalendarEntry oObj = new CalendarEntry(this.ClassName2);
+				CalendarEntry oObj = new CalendarEntry(this.ItemClassName);
 			
 				oObj.AddField(new VCardField("SUMMARY", oEvent.Title));
 				oObj.AddField(new VCardField("DTSTART", VCard.FormatDateTime(oEvent.Start)));
@@ -618,8 +618,7 @@ namespace App.Phonebook
 			Match m = Regex.Match(iDate, @"^(?<m>\d\d)-(?<d>\d\d)-(?<y>\d\d\d\d)[^\d]*(?<H>\d\d):(?<M>\d\d)");
 			if (m.Success)
 			{
-				DateTime d = new DateTime(int.Parse(m.Groups["y"].Value), int.Parse(m.Groups["m"].Value), int.Parse(m.Groups["d"].Value), int.Parse(m.Groups["H"].Value), int.Parse(m.Groups["M"].Value), 0);
-				return d;
+				return new DateTime(int.Parse(m.Groups["y"].Value), int.Parse(m.Groups["m"].Value), int.Parse(m.Groups["d"].Value), int.Parse(m.Groups["H"].Value), int.Parse(m.Groups["M"].Value), 0);
 			}
 			return DateTime.MinValue;
 		}

@@ -249,7 +249,7 @@ namespace App.SyncAt {
         /// Reads one card. A photo held separately on the phone is fetched and embedded as JPEG
         /// PHOTO data, and phone-only fields are removed before the card is returned.
         /// </summary>
-        public override VCard ReadCard2(Channel iChannel, string iId)
+        public override VCard ReadCardCore(Channel iChannel, string iId)
         {
             MemoryStream stream = null;
             if (this.SyncAgent.Version >= 0xc8)
@@ -329,7 +329,7 @@ namespace App.SyncAt {
         /// Writes the card to the phone and returns the id the phone gives back. Empty PHOTO and
         /// BDAY fields are added when the settings allow, so the written card carries both fields.
         /// </summary>
-        public override string ReadCardField(Channel iChannel, VCard iCard, string iId)
+        public override string WriteCardCore(Channel iChannel, VCard iCard, string iId)
         {
             MemoryStream stream = new MemoryStream();
             bool flag = iCard.GetField("PHOTO") == null;

@@ -26,8 +26,7 @@ namespace App.VCardMessaging {
       public static bool TryInitialize() {
         rapi = null;
         device = null;
-        bool rIsAvailable = global::Devices.CeRapiDesktop.IsAvailable;
-        return rIsAvailable;
+        return global::Devices.CeRapiDesktop.IsAvailable;
       }
 
       public static void Release() {
@@ -219,7 +218,7 @@ namespace App.VCardMessaging {
       protected global::CountedFields.IDeviceClock dateApi;
       protected global::App.Core.IFileSystem fileSystemApi;
       protected global::AutoClickHazardousDevice.ContactApiBase contactApi;
-      protected global::CountedFields.IPhonebookStore phoneVCardApi3;
+      protected global::CountedFields.IPhonebookStore phonebookStore;
       protected global::CountedFields.IPhonebookStore simVCardApi;
       protected global::CountedFields.IPhonebookStore mmsVCardApi;
       protected global::App.Connectivity.IPinManager pinApi;
@@ -299,9 +298,9 @@ namespace App.VCardMessaging {
         if (!fileSystemApi.Mount(iChannel))
           fileSystemApi = null;
 
-        phoneVCardApi3 = new PrimaryHandler(this, this.iniFile.MainSection);
-        if (!phoneVCardApi3.Initialize(iChannel))
-          phoneVCardApi3 = null;
+        phonebookStore = new PrimaryHandler(this, this.iniFile.MainSection);
+        if (!phonebookStore.Initialize(iChannel))
+          phonebookStore = null;
 
         simVCardApi = new SecondaryHandler(this, this.iniFile.MainSection);
         if (!simVCardApi.Initialize(iChannel))
@@ -341,7 +340,7 @@ namespace App.VCardMessaging {
       }
 
       public override global::CountedFields.IPhonebookStore PhoneVCardApi {
-        get { return phoneVCardApi3; }
+        get { return phonebookStore; }
       }
 
       public override global::CountedFields.IPhonebookStore SimVCardApi {

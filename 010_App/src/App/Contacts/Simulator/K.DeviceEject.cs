@@ -15,7 +15,7 @@ namespace ActiveSync
         /// SP_DEVINFO_DATA: A is the size of the structure, a the device instance.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
-        public struct qd
+        public struct SpDevInfoData
         {
             public int A;
             public Guid ClassGuid;
@@ -38,34 +38,34 @@ namespace ActiveSync
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiEnumDeviceInfo", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        private static extern bool SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData);
+        private static extern bool SetupDiEnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData);
 
         [DllImport("setupapi.dll", EntryPoint = "SetupDiDestroyDeviceInfoList", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
         private static extern bool SetupDiDestroyDeviceInfoList(IntPtr DeviceInfoSet);
 
-        public static IntPtr A(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags)
+        public static IntPtr GetClassDevs(ref Guid ClassGuid, IntPtr Enumerator, IntPtr hwndParent, int Flags)
         {
             return HasSetupApi ? SetupDiGetClassDevs(ref ClassGuid, Enumerator, hwndParent, Flags) : EmptyDeviceInfoSet;
         }
 
-        public static bool A(IntPtr DeviceInfoSet, uint MemberIndex, ref qd DeviceInfoData)
+        public static bool EnumDeviceInfo(IntPtr DeviceInfoSet, uint MemberIndex, ref SpDevInfoData DeviceInfoData)
         {
             return HasSetupApi && SetupDiEnumDeviceInfo(DeviceInfoSet, MemberIndex, ref DeviceInfoData);
         }
 
-        public static bool A(IntPtr DeviceInfoSet)
+        public static bool DestroyDeviceInfoList(IntPtr DeviceInfoSet)
         {
             return !HasSetupApi || SetupDiDestroyDeviceInfoList(DeviceInfoSet);
         }
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID_Size")]
-        public static extern int A(out uint pulLen, uint dnDevInst, int ulFlags);
+        public static extern int GetDeviceIdSize(out uint pulLen, uint dnDevInst, int ulFlags);
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Get_Device_ID", CharSet = CharSet.Auto)]
-        public static extern int A(uint dnDevInst, StringBuilder Buffer, uint BufferLen, int ulFlags);
+        public static extern int GetDeviceId(uint dnDevInst, StringBuilder Buffer, uint BufferLen, int ulFlags);
 
         [DllImport("cfgmgr32.dll", EntryPoint = "CM_Request_Device_Eject", CharSet = CharSet.Auto)]
-        public static extern int A(uint dnDevInst, ref App.SetupApi.PnpVetoType pVetoType, StringBuilder pszVetoName, uint ulNameLength, int ulFlags);
+        public static extern int RequestDeviceEject(uint dnDevInst, ref App.SetupApi.PnpVetoType pVetoType, StringBuilder pszVetoName, uint ulNameLength, int ulFlags);
     }
 }
