@@ -167,7 +167,7 @@ namespace App.Gallery
     public class GroupBar
     {
         private readonly TreeView tree;
-        private d current;
+        private PhoneGroupNode current;
 
         /// <summary>
         /// Raised when another group is shown.
@@ -182,7 +182,7 @@ namespace App.Gallery
         /// <summary>
         /// Adds a group to the tree.
         /// </summary>
-        public void Add(d iGroup)
+        public void Add(PhoneGroupNode iGroup)
         {
             tree.Nodes.Add(iGroup);
         }
@@ -196,7 +196,7 @@ namespace App.Gallery
         /// <summary>
         /// The group shown; null before the first one is chosen.
         /// </summary>
-        public d a()
+        public PhoneGroupNode a()
         {
             return current;
         }
@@ -206,7 +206,7 @@ namespace App.Gallery
         /// </summary>
         public void a(PhoneForm.PhoneGroup iGroup)
         {
-            foreach (d node in tree.Nodes)
+            foreach (PhoneGroupNode node in tree.Nodes)
             {
                 if (node.Group == iGroup)
                 {
@@ -230,7 +230,7 @@ namespace App.Gallery
         /// </summary>
         public bool a(string iName)
         {
-            foreach (d node in tree.Nodes)
+            foreach (PhoneGroupNode node in tree.Nodes)
             {
                 if (string.Compare(node.a(), iName, true) == 0)
                 {

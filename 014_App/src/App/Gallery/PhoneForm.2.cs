@@ -103,7 +103,7 @@ namespace App.Gallery
 
             this.eventsRefreshHandler = new RefreshHandler(this.I);
             this.contactsRefreshHandler = new RefreshHandler(this.RefreshContactsTree);
-            this.contactsDropHandler = new cg(this.a);
+            this.contactsDropHandler = new ContactsDropHandler(this.a);
             this.alg = new EventsDropHandler(this.AddEventFiles);
             this.dragWorkHandler = new WorkHandler(this.StartContactsDrag);
             this.apl = iPhone.FileSystem;
@@ -145,33 +145,33 @@ namespace App.Gallery
         private void BuildGroups()
         {
             this.aps.Clear();
-            this.aps.Add(new d("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
+            this.aps.Add(new PhoneGroupNode("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
             if (this.phone.HasSmsSupport || this.phone.HasMmsStorage)
             {
-                this.aps.Add(new d("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
+                this.aps.Add(new PhoneGroupNode("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
             }
             if (this.phone.HasSimContacts || this.phone.HasPhoneContacts)
             {
-                this.aps.Add(new d("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
+                this.aps.Add(new PhoneGroupNode("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
             }
             if (this.phone.HasEvents)
             {
-                this.aps.Add(new d("events", PhoneGroup.Events, Localize("LB_EVENTS")));
+                this.aps.Add(new PhoneGroupNode("events", PhoneGroup.Events, Localize("LB_EVENTS")));
             }
             if (this.phone.HasToDos)
             {
-                this.aps.Add(new d("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
+                this.aps.Add(new PhoneGroupNode("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
             }
             if (this.phone.HasFileSystem)
             {
-                this.aps.Add(new d("files", PhoneGroup.Files, Localize("LB_FILES")));
+                this.aps.Add(new PhoneGroupNode("files", PhoneGroup.Files, Localize("LB_FILES")));
             }
             if (this.phone.CanManageCalls || this.phone.HasCallsHistory)
             {
-                this.aps.Add(new d("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
+                this.aps.Add(new PhoneGroupNode("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
             }
             this.welcomePanel.ClearItems();
-            foreach (d node in this.treeViewGroups.Nodes)
+            foreach (PhoneGroupNode node in this.treeViewGroups.Nodes)
             {
                 if (node.Group != PhoneGroup.Welcome)
                 {
@@ -564,7 +564,7 @@ namespace App.Gallery
                 return;
             }
             object item = list.SelectedItems[0];
-            S file = item as S;
+            PhoneFileItem file = item as PhoneFileItem;
             if (file != null)
             {
                 view = this.IsPicture(file.File) ? ViewType.Picture : ViewType.Default;
@@ -1669,7 +1669,7 @@ namespace App.Gallery
         {
             get
             {
-                return this.aqe.SelectedItems.Count == 1 && this.IsPicture(((S)this.aqe.SelectedItems[0]).File);
+                return this.aqe.SelectedItems.Count == 1 && this.IsPicture(((PhoneFileItem)this.aqe.SelectedItems[0]).File);
             }
         }
 
@@ -1696,7 +1696,7 @@ namespace App.Gallery
             List<string> selected = new List<string>();
             if (iKeepSelection)
             {
-                foreach (S item in this.aqe.SelectedItems)
+                foreach (PhoneFileItem item in this.aqe.SelectedItems)
                 {
                     selected.Add(item.File.FileName);
                 }
@@ -1714,7 +1714,7 @@ namespace App.Gallery
             {
                 foreach (global::App.Sims.FileEntry file in this.currentFolder.Files)
                 {
-                    S item = new S(file, this.IsPicture(file) ? 1 : 0);
+                    PhoneFileItem item = new PhoneFileItem(file, this.IsPicture(file) ? 1 : 0);
                     this.aqe.Items.Add(item);
                     item.Selected = selected.Contains(file.FileName);
                 }
@@ -1755,7 +1755,7 @@ namespace App.Gallery
         /// <summary>
         /// Opens the file chosen: its contents are read from the phone first.
         /// </summary>
-        private void A(S iItem)
+        private void A(PhoneFileItem iItem)
         {
             if (!iItem.File.Synchronized)
             {
@@ -2043,7 +2043,7 @@ namespace App.Gallery
             this.textBoxNewFileName.Hide();
             if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.aqe.Items.Count)
             {
-                S item = (S)this.aqe.Items[this.renameIndex];
+                PhoneFileItem item = (PhoneFileItem)this.aqe.Items[this.renameIndex];
                 string name = this.textBoxNewFileName.Text.Trim();
                 if (name.Length > 0 && name != item.File.FileName)
                 {
@@ -2086,7 +2086,7 @@ namespace App.Gallery
             {
                 return;
             }
-            S item = (S)this.aqe.SelectedItems[0];
+            PhoneFileItem item = (PhoneFileItem)this.aqe.SelectedItems[0];
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
                 dialog.FileName = item.File.FileName;
@@ -2119,7 +2119,7 @@ namespace App.Gallery
             {
                 return;
             }
-            S item = (S)this.aqe.SelectedItems[0];
+            PhoneFileItem item = (PhoneFileItem)this.aqe.SelectedItems[0];
             this.A(item);
             if (!item.File.Synchronized)
             {

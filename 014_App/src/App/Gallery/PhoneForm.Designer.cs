@@ -82,10 +82,10 @@ namespace App.Gallery
             this.splitContainerTrees = new SplitContainer();
             this.splitContainerPictures = new SplitContainer();
             this.treeViewGroups = new TreeView();
-            this.treeViewMessages = new cb();
-            this.treeViewContacts = new cb();
-            this.treeViewEvents = new cb();
-            this.treeViewFiles = new cb();
+            this.treeViewMessages = new FolderTreeView();
+            this.treeViewContacts = new FolderTreeView();
+            this.treeViewEvents = new FolderTreeView();
+            this.treeViewFiles = new FolderTreeView();
             this.treeViewCalls = new TreeView();
             this.apz = new global::Animation.SortableListView();
             this.apt = new global::Animation.SortableListView();

@@ -55,7 +55,7 @@ namespace App.Gallery
         private string syncedFolderId;
         private FolderTreeNode syncFolderNode;
         private int contactCount;
-        private cg contactsDropHandler;
+        private ContactsDropHandler contactsDropHandler;
         private DragDropEffects contactDropEffect;
         private bool isContactDragValid;
         private ArrayList draggedContactList;
@@ -147,10 +147,10 @@ namespace App.Gallery
         private ColumnHeader columnCategory;
         private ColumnHeader columnEvtName;
         private MenuStrip menuStrip1;
-        private cb treeViewFiles;
-        private cb treeViewMessages;
-        private cb treeViewContacts;
-        private cb treeViewEvents;
+        private FolderTreeView treeViewFiles;
+        private FolderTreeView treeViewMessages;
+        private FolderTreeView treeViewContacts;
+        private FolderTreeView treeViewEvents;
         private TreeView treeViewGroups;
         private TreeView treeViewCalls;
         private ImageList imageListUtils;
@@ -262,7 +262,7 @@ namespace App.Gallery
         {
             if (this.treeViewGroups.SelectedNode != null)
             {
-                d node = this.treeViewGroups.SelectedNode as d;
+                PhoneGroupNode node = this.treeViewGroups.SelectedNode as PhoneGroupNode;
                 if (node != null)
                     this.aps.a(node.Group);
             }
@@ -2521,7 +2521,7 @@ namespace App.Gallery
                     this.pictureViewer.ClearPicture();
                     if (item != null)
                     {
-                        S pictureItem = (S)item;
+                        PhoneFileItem pictureItem = (PhoneFileItem)item;
                         if (pictureItem.File != null)
                         {
                             this.pictureViewer.FileName = pictureItem.File.FileName;
@@ -2537,7 +2537,7 @@ namespace App.Gallery
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
                     {
-                        S mediaItem = (S)item;
+                        PhoneFileItem mediaItem = (PhoneFileItem)item;
                         if (mediaItem.File != null)
                         {
                             if (mediaItem.File.Synchronized && synchronized)
@@ -3286,7 +3286,7 @@ namespace App.Gallery
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
                 return;
-            S fileItemAt = (S)this.aqe.GetItemAt(e.X, e.Y);
+            PhoneFileItem fileItemAt = (PhoneFileItem)this.aqe.GetItemAt(e.X, e.Y);
             if (fileItemAt != null)
             {
                 string str = string.Format(CultureInfo.CurrentCulture, "{0}{1:f2} {2}", new object[3]
@@ -3317,7 +3317,7 @@ namespace App.Gallery
         protected void OnDownloadSelected(object sender, EventArgs e)
         {
             ArrayList arrayList = new ArrayList();
-            foreach (S fileItem in this.aqe.SelectedItems)
+            foreach (PhoneFileItem fileItem in this.aqe.SelectedItems)
             {
                 if (!fileItem.File.Synchronized)
                     arrayList.Add((object)fileItem.File);
@@ -3330,7 +3330,7 @@ namespace App.Gallery
 
         protected void OnFileOpen(object sender, EventArgs e)
         {
-            S fileItem = (S)this.aqe.SelectedItems[0];
+            PhoneFileItem fileItem = (PhoneFileItem)this.aqe.SelectedItems[0];
             if (fileItem != null)
                 this.A(fileItem);
         }
@@ -3348,7 +3348,7 @@ namespace App.Gallery
         {
             if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && !this.apl.IsReadOnly)
             {
-                S fileItem = (S)this.aqe.Items[this.aqe.SelectedItems[0].Index];
+                PhoneFileItem fileItem = (PhoneFileItem)this.aqe.Items[this.aqe.SelectedItems[0].Index];
                 if (this.currentFolder != null && !this.currentFolder.FileSystem.IsReadOnly && fileItem != null && fileItem.File.Synchronized)
                     this.BeginRename((object)null, (EventArgs)null);
             }
@@ -3359,7 +3359,7 @@ namespace App.Gallery
             if (this.aqe != null && this.aqe.SelectedItems.Count > 0)
             {
                 ArrayList files = new ArrayList();
-                foreach (S fileItem in this.aqe.SelectedItems)
+                foreach (PhoneFileItem fileItem in this.aqe.SelectedItems)
                 {
                     if (!this.apl.IsReadOnly || fileItem.File.Synchronized)
                         files.Add(fileItem.File);
@@ -3406,7 +3406,7 @@ namespace App.Gallery
         {
             if (this.renameIndex >= 0)
             {
-                S fileItem = (S)this.aqe.Items[this.renameIndex];
+                PhoneFileItem fileItem = (PhoneFileItem)this.aqe.Items[this.renameIndex];
                 this.textBoxNewFileName.Location = new Point(r.Left, r.Top);
                 int width = r.Width - this.textBoxNewFileName.Left;
                 if (width < 100)
@@ -3438,7 +3438,7 @@ namespace App.Gallery
                     {
                         if (!this.apl.IsReadOnly)
                         {
-                            foreach (S fileItem in lv.SelectedItems)
+                            foreach (PhoneFileItem fileItem in lv.SelectedItems)
                             {
                                 if (!fileItem.File.Synchronized)
                                     unsynchronizedCount = unsynchronizedCount + 1;
@@ -3448,7 +3448,7 @@ namespace App.Gallery
                         }
                         else
                         {
-                            foreach (S fileItem in lv.SelectedItems)
+                            foreach (PhoneFileItem fileItem in lv.SelectedItems)
                             {
                                 if (fileItem.File.Synchronized)
                                     synchronizedCount = synchronizedCount + 1;
@@ -3458,7 +3458,7 @@ namespace App.Gallery
                 }
                 else
                 {
-                    foreach (S fileItem in lv.Items)
+                    foreach (PhoneFileItem fileItem in lv.Items)
                     {
                         if (!fileItem.File.Synchronized)
                             unsynchronizedCount = unsynchronizedCount + 1;

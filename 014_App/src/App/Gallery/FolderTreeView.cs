@@ -5,7 +5,7 @@ using System.Windows.Forms;
 /// reports files dragged over it as the lists do (SmartDragEnter, SmartDragOver, SmartDragDrop,
 /// SmartDragLeave, with the dragged file names).
 /// </summary>
-public class cb : TreeView
+public class FolderTreeView : TreeView
 {
     private string[] draggedFiles;
 
@@ -17,7 +17,7 @@ public class cb : TreeView
 
     public event global::Animation.SmartDragLeaveHandler SmartDragLeave;
 
-    public cb()
+    public FolderTreeView()
     {
         this.AllowDrop = true;
     }
@@ -86,18 +86,18 @@ public class cb : TreeView
 /// Adds the files iFiles (null for the contacts dragged from another phone window) to the
 /// contact folder iFolder; iTree tells that they were dropped on the folder tree.
 /// </summary>
-public delegate void cg(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree);
+public delegate void ContactsDropHandler(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree);
 
 /// <summary>
 /// A group of the phone explorer in its group tree (messages, contacts...): its command name and
 /// its group.
 /// </summary>
-public class d : TreeNode
+public class PhoneGroupNode : TreeNode
 {
     private readonly string name;
     private readonly global::App.Gallery.PhoneForm.PhoneGroup group;
 
-    public d(string iName, global::App.Gallery.PhoneForm.PhoneGroup iGroup, string iText)
+    public PhoneGroupNode(string iName, global::App.Gallery.PhoneForm.PhoneGroup iGroup, string iText)
         : base(iText)
     {
         this.name = iName;
@@ -130,11 +130,11 @@ public class d : TreeNode
 /// <summary>
 /// A file of the phone in the file list: its entry, its size and the extra lines of its tooltip.
 /// </summary>
-public class S : ListViewItem
+public class PhoneFileItem : ListViewItem
 {
     private readonly global::App.Sims.FileEntry file;
 
-    public S(global::App.Sims.FileEntry iFile, int iImageIndex)
+    public PhoneFileItem(global::App.Sims.FileEntry iFile, int iImageIndex)
         : base(iFile.FileName, iImageIndex)
     {
         this.file = iFile;
