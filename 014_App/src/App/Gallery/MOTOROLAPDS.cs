@@ -1038,7 +1038,7 @@ namespace App.Logging
             return result;
         }
 
-        public static void ShowMessage(global::App.Contacts.f msg)
+        public static void ShowMessage(global::App.Contacts.NumberParserMessage msg)
         {
         }
     }

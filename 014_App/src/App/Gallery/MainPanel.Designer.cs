@@ -19,7 +19,7 @@ namespace App.Gallery
         private App.Export.A calendar;
         private App.Export.G dayNavigator;
         private EventViewer eventViewer;
-        private App.Contacts.I contacts;
+        private App.Contacts.ICalendarContacts contacts;
         private ArrayList droppedFiles;
 
         #region Component Designer generated code

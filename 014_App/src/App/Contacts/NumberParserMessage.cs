@@ -3,7 +3,7 @@ namespace App.Contacts
     /// <summary>
     /// A message of the number parser (PhoneNumberParser.ShowMessage), which shows none.
     /// </summary>
-    public class f
+    public class NumberParserMessage
     {
     }
 }

@@ -4,7 +4,7 @@ namespace App.Contacts
     /// The contacts the calendar view may show beside its events (its field "contacts"); the
     /// view asks nothing of them yet.
     /// </summary>
-    public interface I
+    public interface ICalendarContacts
     {
     }
 }
