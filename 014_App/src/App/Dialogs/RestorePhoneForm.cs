@@ -167,7 +167,7 @@ namespace App.Dialogs
         // A null code with UNKNOWN access is the automatic-selection request. Manual selection
         // fills both from the selected item.
         op.OperatorCode2 = null;
-        op.AccessType = App.Access.c.UNKNOWN;
+        op.AccessType = App.Access.AccessTechnology.UNKNOWN;
         // This is set before the worker starts, so HasChanged is true even if the change later
         // fails.
         operatorChanged = true;
@@ -239,7 +239,7 @@ namespace App.Dialogs
     }
 
     [ReadOnly(true)]
-    public App.Access.c PLMNType
+    public App.Access.AccessTechnology PLMNType
     {
       get
       {
@@ -247,7 +247,7 @@ namespace App.Dialogs
         {
           return ((OperatorListItem)this.operatorList.SelectedItems[0]).Act;
         }
-        return App.Access.c.UNKNOWN;
+        return App.Access.AccessTechnology.UNKNOWN;
       }
     }
     protected override void Dispose(bool disposing)
@@ -261,7 +261,7 @@ namespace App.Dialogs
     private sealed partial class ChangeOperatorWorker
     {
       public string OperatorCode2;
-      public App.Access.c AccessType;
+      public App.Access.AccessTechnology AccessType;
       public OperatorSelectionForm Owner;
 
       private sealed class CompletionHelper
@@ -297,7 +297,7 @@ namespace App.Dialogs
     private string operatorName;       // Operator name (from eons)
     private string shortName;       // Operator short name (from command creg?)
     private string code;       // Operator code numuric
-    private App.Access.c accessTechnology;          // Phone current operator technology
+    private App.Access.AccessTechnology accessTechnology;          // Phone current operator technology
 
     private string info;        // Additional information on item
 
@@ -346,10 +346,10 @@ namespace App.Dialogs
         switch (act)
         {
           case "0":
-            this.accessTechnology = App.Access.c.GSM;
+            this.accessTechnology = App.Access.AccessTechnology.GSM;
             break;
           case "1":
-            this.accessTechnology = App.Access.c.GSM_COMPACT;
+            this.accessTechnology = App.Access.AccessTechnology.GSM_COMPACT;
             break;
           case "2":
             // Add universal 3G tag
@@ -363,13 +363,13 @@ namespace App.Dialogs
               this.shortName += " 3G";
             }
 
-            this.accessTechnology = App.Access.c.UMTS;
+            this.accessTechnology = App.Access.AccessTechnology.UMTS;
             break;
         }
       }
       else
       {
-        this.accessTechnology = App.Access.c.UNKNOWN;
+        this.accessTechnology = App.Access.AccessTechnology.UNKNOWN;
       }
 
       this.ImageIndex = 0;
@@ -445,7 +445,7 @@ namespace App.Dialogs
     /// <summary>
     /// Gets or sets the operator technology
     /// </summary>
-    public App.Access.c Act
+    public App.Access.AccessTechnology Act
     {
       get
       {

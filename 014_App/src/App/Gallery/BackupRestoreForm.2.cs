@@ -3,14 +3,14 @@ using System.Drawing;
 using System.Windows.Forms;
 using App.Localization;
 using App.Logging;
-using static App.Access.B;
+using static App.Access.PhoneBackup;
 
 namespace App.Gallery
 {
     public partial class BackupRestoreForm
     {
         private ListView acc;
-        private an abk = an.None;
+        private BackupCategories abk = BackupCategories.None;
 
         /// <summary>
         /// Lists the categories of the mode: what the phone holds for a backup or a restore, the
@@ -25,12 +25,12 @@ namespace App.Gallery
             Text = titleLabel.Text;
             if (backup)
             {
-                an available = phone != null ? Available(phone) : an.None;
-                AddCategory(Localizer2.Localizer.Translate("LB_SIM_CONTACTS"), SystemIcons.Application, "SIM", (int)an.SimContacts, (available & an.SimContacts) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_PHONE_CONTACTS"), SystemIcons.Application, "PHONE", (int)an.PhoneContacts, (available & an.PhoneContacts) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_EVENTS"), SystemIcons.Application, "EVENTS", (int)an.Events, (available & an.Events) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_TODOS"), SystemIcons.Application, "TODOS", (int)an.ToDos, (available & an.ToDos) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_FILES"), SystemIcons.Application, "FILES", (int)an.Files, (available & an.Files) != 0);
+                BackupCategories available = phone != null ? Available(phone) : BackupCategories.None;
+                AddCategory(Localizer2.Localizer.Translate("LB_SIM_CONTACTS"), SystemIcons.Application, "SIM", (int)BackupCategories.SimContacts, (available & BackupCategories.SimContacts) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_PHONE_CONTACTS"), SystemIcons.Application, "PHONE", (int)BackupCategories.PhoneContacts, (available & BackupCategories.PhoneContacts) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_EVENTS"), SystemIcons.Application, "EVENTS", (int)BackupCategories.Events, (available & BackupCategories.Events) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_TODOS"), SystemIcons.Application, "TODOS", (int)BackupCategories.ToDos, (available & BackupCategories.ToDos) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_FILES"), SystemIcons.Application, "FILES", (int)BackupCategories.Files, (available & BackupCategories.Files) != 0);
             }
             else
             {

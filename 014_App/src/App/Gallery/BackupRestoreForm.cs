@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using static App.Access.B;
+using static App.Access.PhoneBackup;
 
 namespace App.Gallery
 {
@@ -185,11 +185,11 @@ namespace App.Gallery
                 // Checked tags are summed, so each category must be a distinct bit for the sum to
                 // equal a flag combination; an unavailable item is always unchecked, which keeps
                 // the 0xF000 mark out of the sum.
-                abk = an.None;
+                abk = BackupCategories.None;
                 foreach (ListViewItem item in acc.Items)
                 {
                     if (item.Checked)
-                        abk = (an)(abk + ((int)item.Tag));
+                        abk = (BackupCategories)(abk + ((int)item.Tag));
                 }
             }
             else if (backupMode == BackupMode.ExportMessage || backupMode == BackupMode.ImportMessage)
@@ -304,7 +304,7 @@ namespace App.Gallery
                     return fileName + ".backup";
             }
         }
-        public an Categories
+        public BackupCategories Categories
         {
             get
             {

@@ -200,7 +200,7 @@ namespace App.Gallery
         /// Chooses ManageMemory or ManageMessages from j().u(). No device channel is opened,
         /// because iConnect is false.
         /// </summary>
-        private AppError Backup(string iPath, global::App.Access.B.an categories)
+        private AppError Backup(string iPath, global::App.Access.PhoneBackup.BackupCategories categories)
         {
             global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
             return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.A), false, this, iPath, categories);
@@ -216,7 +216,7 @@ namespace App.Gallery
             try
             {
                 global::Dialer.DialerPanel.HangUp(((PhoneForm)iParams[0]).phone);
-                global::App.Access.B.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+                global::App.Access.PhoneBackup.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
             }
             finally
             {
@@ -227,7 +227,7 @@ namespace App.Gallery
         /// <summary>
         /// Uses progress dialog mode 4, unlike the backup's 0.
         /// </summary>
-        private AppError Restore(string iPath, global::App.Access.B.an categories, global::K.FileSystemAccess driverPhone)
+        private AppError Restore(string iPath, global::App.Access.PhoneBackup.BackupCategories categories, global::K.FileSystemAccess driverPhone)
         {
             global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
             return this.StartOperation(usage, Localize("LB_RESTORING_0"), 4, new OperationDelegate(this.RestoreWorker), false, this, iPath, categories, driverPhone);

@@ -135,7 +135,7 @@ namespace App.Gallery
 
         public struct ProgressItem
         {
-            public App.Access.a Item;
+            public App.Access.TransferFileItem Item;
             public int ItemIndex;
             public bool Updating;
             public bool Completed;
@@ -858,7 +858,7 @@ namespace App.Gallery
 
 				SyncProgressForm.ProgressItem d = new SyncProgressForm.ProgressItem();
 
-				d.Item = new App.Access.a( pf, this.transferUnit);
+				d.Item = new App.Access.TransferFileItem( pf, this.transferUnit);
                 d.Item.ImageIndex = imageIndex;
                 // An index of -1 marks a new row to add rather than an update to an existing row.
                 d.ItemIndex = -1; // item to update
@@ -899,7 +899,7 @@ namespace App.Gallery
                 global::k.b pf = new global::k.b();
 
 				SyncProgressForm.ProgressItem dProg = new SyncProgressForm.ProgressItem();
-                dProg.Item = new App.Access.a( pf, this.transferUnit );
+                dProg.Item = new App.Access.TransferFileItem( pf, this.transferUnit );
 
 				dProg.Operation = operation;
 

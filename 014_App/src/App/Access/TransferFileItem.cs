@@ -7,11 +7,11 @@ namespace App.Access
     /// A row of the file list of the progress window: the file name and its size, as a count or
     /// in kilobytes depending on the transfer unit.
     /// </summary>
-    public class a : ListViewItem
+    public class TransferFileItem : ListViewItem
     {
         private readonly global::k.b file;
 
-        public a(global::k.b iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
+        public TransferFileItem(global::k.b iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
         {
             file = iFile;
             Text = iFile.FileName;

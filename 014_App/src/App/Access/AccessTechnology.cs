@@ -4,7 +4,7 @@ namespace App.Access
 	/// Radio access technology of an operator in the +COPS list ("AcT"): the value the phone
 	/// reports and takes when the operator is selected by hand.
 	/// </summary>
-	public enum c
+	public enum AccessTechnology
 	{
 		UNKNOWN = -1,
 		GSM = 0,

@@ -13,13 +13,13 @@ namespace App.Access
     /// to-dos, files) in one .backup file, a zip archive with a vCard file per contact memory, a
     /// vCalendar file for the events and one for the to-dos, and the files under "files/".
     /// </summary>
-    public static class B
+    public static class PhoneBackup
     {
         /// <summary>
         /// The categories of a backup, one bit each.
         /// </summary>
         [Flags]
-        public enum an
+        public enum BackupCategories
         {
             None = 0,
             SimContacts = 0x1,
@@ -32,12 +32,12 @@ namespace App.Access
         /// <summary>
         /// Progress of one item (its name) of a backup or restore.
         /// </summary>
-        public delegate void ap(string iItemName, int iVal, int iMax, int target, int unit);
+        public delegate void ItemProgressHandler(string iItemName, int iVal, int iMax, int target, int unit);
 
         /// <summary>
         /// Progress of a backup or restore step.
         /// </summary>
-        public delegate void b(int iVal, int iMax, int target, int unit);
+        public delegate void StepProgressHandler(int iVal, int iMax, int target, int unit);
 
         private const string SimContactsEntry = "contacts_SIM.vcf";
         private const string PhoneContactsEntry = "contacts_PHONE.vcf";
@@ -48,46 +48,46 @@ namespace App.Access
         /// <summary>
         /// The categories iPhone holds, which a backup can take.
         /// </summary>
-        public static an Available(PhoneBase iPhone)
+        public static BackupCategories Available(PhoneBase iPhone)
         {
-            an categories = an.None;
-            if (iPhone.HasSimContacts) categories |= an.SimContacts;
-            if (iPhone.HasPhoneContacts) categories |= an.PhoneContacts;
-            if (iPhone.HasEvents) categories |= an.Events;
-            if (iPhone.HasToDos) categories |= an.ToDos;
-            if (iPhone.HasFileSystem) categories |= an.Files;
+            BackupCategories categories = BackupCategories.None;
+            if (iPhone.HasSimContacts) categories |= BackupCategories.SimContacts;
+            if (iPhone.HasPhoneContacts) categories |= BackupCategories.PhoneContacts;
+            if (iPhone.HasEvents) categories |= BackupCategories.Events;
+            if (iPhone.HasToDos) categories |= BackupCategories.ToDos;
+            if (iPhone.HasFileSystem) categories |= BackupCategories.Files;
             return categories;
         }
 
         /// <summary>
         /// Writes the categories iCategories of iPhone into the backup file iPath.
         /// </summary>
-        public static void a(App.Gallery.PhoneForm iForm, string iPath, an iCategories, PhoneBase iPhone, ap iItemProgress, b iProgress)
+        public static void a(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
         {
             using (ZipOutputStream zip = new ZipOutputStream(new FileStream(iPath, FileMode.Create, FileAccess.Write)))
             {
                 int step = 0;
-                if ((iCategories & an.SimContacts) != 0 && iPhone.SimContacts != null)
+                if ((iCategories & BackupCategories.SimContacts) != 0 && iPhone.SimContacts != null)
                 {
                     Report(iProgress, step++, SimContactsEntry);
                     WriteContacts(zip, SimContactsEntry, iPhone.SimContacts.Contacts);
                 }
-                if ((iCategories & an.PhoneContacts) != 0 && iPhone.PhoneContacts != null)
+                if ((iCategories & BackupCategories.PhoneContacts) != 0 && iPhone.PhoneContacts != null)
                 {
                     Report(iProgress, step++, PhoneContactsEntry);
                     WriteContacts(zip, PhoneContactsEntry, iPhone.PhoneContacts.Contacts);
                 }
-                if ((iCategories & an.Events) != 0 && iPhone.Events != null)
+                if ((iCategories & BackupCategories.Events) != 0 && iPhone.Events != null)
                 {
                     Report(iProgress, step++, EventsEntry);
                     WriteEvents(zip, EventsEntry, iPhone.Events.Events, "VEVENT");
                 }
-                if ((iCategories & an.ToDos) != 0 && iPhone.ToDos != null)
+                if ((iCategories & BackupCategories.ToDos) != 0 && iPhone.ToDos != null)
                 {
                     Report(iProgress, step++, ToDosEntry);
                     WriteEvents(zip, ToDosEntry, iPhone.ToDos.Events, "VTODO");
                 }
-                if ((iCategories & an.Files) != 0 && iPhone.FileSystem != null)
+                if ((iCategories & BackupCategories.Files) != 0 && iPhone.FileSystem != null)
                 {
                     iPhone.FileSystem.Open();
                     try
@@ -107,7 +107,7 @@ namespace App.Access
         /// Puts the categories iCategories of the backup file iPath back into iPhone: contacts
         /// and events are added, files are copied into the folders of iFileSystem that hold them.
         /// </summary>
-        public static void A(App.Gallery.PhoneForm iForm, string iPath, an iCategories, K.FileSystemAccess iFileSystem, PhoneBase iPhone, ap iItemProgress, b iProgress)
+        public static void A(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, K.FileSystemAccess iFileSystem, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
         {
             using (ZipFile zip = new ZipFile(iPath))
             {
@@ -121,23 +121,23 @@ namespace App.Access
                     Report(iProgress, step++, entry.Name);
                     using (Stream input = zip.GetInputStream(entry))
                     {
-                        if (entry.Name == SimContactsEntry && (iCategories & an.SimContacts) != 0 && iPhone.SimContacts != null)
+                        if (entry.Name == SimContactsEntry && (iCategories & BackupCategories.SimContacts) != 0 && iPhone.SimContacts != null)
                         {
                             RestoreContacts(input, iPhone.SimContacts);
                         }
-                        else if (entry.Name == PhoneContactsEntry && (iCategories & an.PhoneContacts) != 0 && iPhone.PhoneContacts != null)
+                        else if (entry.Name == PhoneContactsEntry && (iCategories & BackupCategories.PhoneContacts) != 0 && iPhone.PhoneContacts != null)
                         {
                             RestoreContacts(input, iPhone.PhoneContacts);
                         }
-                        else if (entry.Name == EventsEntry && (iCategories & an.Events) != 0 && iPhone.Events != null)
+                        else if (entry.Name == EventsEntry && (iCategories & BackupCategories.Events) != 0 && iPhone.Events != null)
                         {
                             RestoreEvents(input, iPhone.Events, "VEVENT");
                         }
-                        else if (entry.Name == ToDosEntry && (iCategories & an.ToDos) != 0 && iPhone.ToDos != null)
+                        else if (entry.Name == ToDosEntry && (iCategories & BackupCategories.ToDos) != 0 && iPhone.ToDos != null)
                         {
                             RestoreEvents(input, iPhone.ToDos, "VTODO");
                         }
-                        else if (entry.Name.StartsWith(FilesFolder) && (iCategories & an.Files) != 0 && iFileSystem != null)
+                        else if (entry.Name.StartsWith(FilesFolder) && (iCategories & BackupCategories.Files) != 0 && iFileSystem != null)
                         {
                             RestoreFile(input, entry.Name.Substring(FilesFolder.Length), iFileSystem, iItemProgress);
                         }
@@ -146,7 +146,7 @@ namespace App.Access
             }
         }
 
-        private static void Report(b iProgress, int iStep, string iName)
+        private static void Report(StepProgressHandler iProgress, int iStep, string iName)
         {
             if (iProgress != null)
             {
@@ -188,7 +188,7 @@ namespace App.Access
             iZip.CloseEntry();
         }
 
-        private static void WriteFolder(ZipOutputStream iZip, string iPrefix, Connections.FileFolder iFolder, ap iItemProgress)
+        private static void WriteFolder(ZipOutputStream iZip, string iPrefix, Connections.FileFolder iFolder, ItemProgressHandler iItemProgress)
         {
             iFolder.h(false);
             App.Sims.FileEntry[] files = iFolder.Files;
@@ -262,7 +262,7 @@ namespace App.Access
         /// Copies a file of the backup into the folder of the phone at the same path; a file
         /// whose folder the phone no longer has is left out.
         /// </summary>
-        private static void RestoreFile(Stream iInput, string iPath, K.FileSystemAccess iFileSystem, ap iItemProgress)
+        private static void RestoreFile(Stream iInput, string iPath, K.FileSystemAccess iFileSystem, ItemProgressHandler iItemProgress)
         {
             string[] parts = iPath.Split('/');
             Connections.FileFolder folder = iFileSystem.Root;
