@@ -98,7 +98,7 @@ namespace App.Dialogs
 		private SidebarManager sidebarManager;
 		private bool pendingAction;
 		private int tickCount;
-		private F detailPopup;
+		private DetailPopupForm detailPopup;
 		private Hashtable pluginHandlers;
 		private System.Windows.Forms.Timer statusTimer;
 		protected IPhoneSession dashboardContext;
