@@ -10,13 +10,13 @@ namespace App.Export
     /// The month calendar of the phone explorer's calendar view, in the skin's colours: the days
     /// chosen (C() to c()), the day shown (b(DateTime)) and the picture that marks an alarm.
     /// </summary>
-    public class A : MonthCalendar
+    public class CalendarMonth : MonthCalendar
     {
         private Image alarmImage;
         private GradientColors monthBackground;
         private GradientColors weekDayPattern;
 
-        public A()
+        public CalendarMonth()
         {
             MaxSelectionCount = 31;
         }

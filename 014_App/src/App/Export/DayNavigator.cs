@@ -10,7 +10,7 @@ namespace App.Export
     /// The day bar above the calendar's events: the day shown between the previous-day and
     /// next-day buttons, and a button back to today. A change of day raises DateSelected.
     /// </summary>
-    public class G : ToolStrip
+    public class DayNavigator : ToolStrip
     {
         /// <summary>
         /// A button of the bar painted with the colours of Pattern.
@@ -44,9 +44,9 @@ namespace App.Export
         private readonly ToolStripLabel dayLabel;
         private readonly PatternButton todayButton;
 
-        public event EventHandler<g> DateSelected;
+        public event EventHandler<DaySelectedEventArgs> DateSelected;
 
-        public G()
+        public DayNavigator()
         {
             GripStyle = ToolStripGripStyle.Hidden;
             previousButton = new ToolStripButton("<");
@@ -106,10 +106,10 @@ namespace App.Export
         {
             day = iDay.Date;
             dayLabel.Text = day.ToLongDateString();
-            EventHandler<g> handler = DateSelected;
+            EventHandler<DaySelectedEventArgs> handler = DateSelected;
             if (handler != null)
             {
-                handler(this, new g(day));
+                handler(this, new DaySelectedEventArgs(day));
             }
         }
     }
@@ -117,11 +117,11 @@ namespace App.Export
     /// <summary>
     /// The day chosen on the day bar.
     /// </summary>
-    public class g : EventArgs
+    public class DaySelectedEventArgs : EventArgs
     {
         private readonly DateTime date;
 
-        public g(DateTime iDate)
+        public DaySelectedEventArgs(DateTime iDate)
         {
             date = iDate;
         }

@@ -38,8 +38,8 @@ namespace App.Gallery
         /// </summary>
         private void d()
         {
-            this.calendar = new App.Export.A();
-            this.dayNavigator = new App.Export.G();
+            this.calendar = new App.Export.CalendarMonth();
+            this.dayNavigator = new App.Export.DayNavigator();
             this.eventViewer = new EventViewer();
             this.editMenu = new ContextMenuStrip();
             this.SuspendLayout();
@@ -49,7 +49,7 @@ namespace App.Gallery
             this.dayNavigator.Dock = DockStyle.None;
             this.dayNavigator.Location = new System.Drawing.Point(0, 170);
             this.dayNavigator.Name = "dayNavigator";
-            this.dayNavigator.DateSelected += new EventHandler<App.Export.g>(this.OnDateSelected);
+            this.dayNavigator.DateSelected += new EventHandler<App.Export.DaySelectedEventArgs>(this.OnDateSelected);
             this.eventViewer.Location = new System.Drawing.Point(0, 200);
             this.eventViewer.Name = "eventViewer";
             this.eventViewer.Visible = false;

@@ -16,8 +16,8 @@ namespace App.Gallery
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private App.Export.A calendar;
-        private App.Export.G dayNavigator;
+        private App.Export.CalendarMonth calendar;
+        private App.Export.DayNavigator dayNavigator;
         private EventViewer eventViewer;
         private App.Contacts.ICalendarContacts contacts;
         private ArrayList droppedFiles;
@@ -242,7 +242,7 @@ namespace App.Gallery
         }
 
 
-        private void OnDateSelected(object sender, App.Export.g e)
+        private void OnDateSelected(object sender, App.Export.DaySelectedEventArgs e)
         {
             Trace.WriteLine(String.Format("Current date: {0}", e.A().ToLongDateString()));
             this.calendar.b(e.A());
