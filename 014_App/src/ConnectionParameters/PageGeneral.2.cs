@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using App.Localization;
 using App.Logging;
 using App.Sims;
-using RadioAction = App.Logging.g.RadioAction;
+using RadioAction = App.Logging.GeneralSettings.RadioAction;
 
 namespace ConnectionParameters
 {

@@ -9,7 +9,7 @@ using B;
 using Calls;
 using App.CallLists;
 using Drivers;
-using RadioAction = App.Logging.g.RadioAction;
+using RadioAction = App.Logging.GeneralSettings.RadioAction;
 
 namespace ConnectionParameters
 {

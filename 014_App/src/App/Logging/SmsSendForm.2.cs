@@ -10,11 +10,11 @@ namespace App.Logging
     /// <summary>
     /// Saves the message of the form.
     /// </summary>
-    public delegate void bv(SmsSendForm iForm);
+    public delegate void SaveSmsHandler(SmsSendForm iForm);
 
     public partial class SmsSendForm
     {
-        private bv adk;
+        private SaveSmsHandler adk;
         private CommandTable acy;
         private RecipientBox aea;
         private TextBox aec;

@@ -246,7 +246,7 @@ namespace App.Logging
             }
         }
 
-        public bv SaveSMSFunction
+        public SaveSmsHandler SaveSMSFunction
         {
             set { adk = value; }
             get { return adk; }

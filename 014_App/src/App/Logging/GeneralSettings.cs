@@ -3,7 +3,7 @@ namespace App.Logging
 	/// <summary>
 	/// Settings of the program's general page.
 	/// </summary>
-	public class g
+	public class GeneralSettings
 	{
 		/// <summary>
 		/// What the program opens when a phone connects (the preferences' action when a phone is
