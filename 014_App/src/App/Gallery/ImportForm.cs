@@ -23,7 +23,7 @@ namespace App.Gallery
             this.InitializeComponent();
             foreach (string file in iFiles)
             {
-                global::L.a item = new global::L.a(new ProgressDialog.ImportedFile(file, this.driver.Kind(file)));
+                global::L.ImportFileItem item = new global::L.ImportFileItem(new ProgressDialog.ImportedFile(file, this.driver.Kind(file)));
                 this.eme.Items.Add(item);
             }
         }
@@ -39,7 +39,7 @@ namespace App.Gallery
                 foreach (TabPage page in this.emm.TabPages)
                 {
                     global::App.Core.ImageEditor editor = (global::App.Core.ImageEditor)page.Controls[0];
-                    global::L.a item = (global::L.a)this.eme.Items[editor.ListViewIndex];
+                    global::L.ImportFileItem item = (global::L.ImportFileItem)this.eme.Items[editor.ListViewIndex];
                     if (editor.DoNotAdd)
                     {
                         item.Checked = false;

@@ -53,7 +53,7 @@ namespace App.Gallery
                 return;
             }
             updatingChecks = true;
-            global::L.a item = (global::L.a)(this.eme.Items[e.Index]);
+            global::L.ImportFileItem item = (global::L.ImportFileItem)(this.eme.Items[e.Index]);
             bool isChecked = false;
             if (e.NewValue == System.Windows.Forms.CheckState.Checked)
             {
@@ -79,7 +79,7 @@ namespace App.Gallery
             System.Int32 checkedCount = 0;
             // Counts only checked items whose File.d() is non-zero, the same test IsSupported
             // uses, so Import stays disabled when nothing importable is ticked.
-            foreach (global::L.a entry in this.eme.Items)
+            foreach (global::L.ImportFileItem entry in this.eme.Items)
             {
                 if ((entry.Checked == true) && (entry.File.d() != 0))
                 {
@@ -183,7 +183,7 @@ namespace App.Gallery
         /// Any item whose File.d() is zero is treated as unsupported; OnItemCheck and the checked
         /// count rely on this same test.
         /// </summary>
-        private System.Boolean IsSupported(global::L.a mediaItem)
+        private System.Boolean IsSupported(global::L.ImportFileItem mediaItem)
         {
             return !(mediaItem.File.d() == 0);
         }
@@ -231,7 +231,7 @@ namespace App.Gallery
             this.emm.ResetTabRegions();
             System.Int32 tabCount = 0;
 
-            foreach (global::L.a item in this.eme.Items)
+            foreach (global::L.ImportFileItem item in this.eme.Items)
             {
                 // A tab is made only for checked items that pass both File tests, so the tab count
                 // can be lower than the number of checked items.
@@ -323,7 +323,7 @@ namespace App.Gallery
             System.Collections.ArrayList files = new System.Collections.ArrayList();
             if (files != null)
             {
-                foreach (global::L.a item in this.eme.Items)
+                foreach (global::L.ImportFileItem item in this.eme.Items)
                 {
                     if (item.Checked == true)
                     {

@@ -2237,7 +2237,7 @@ namespace App.Gallery
                 {
                     if (node.Tag != null || PhoneForm.IsOfCallList(node.Name, call.CallState))
                     {
-                        this.aqj.Items.Add(new global::k.A(call));
+                        this.aqj.Items.Add(new global::k.CallLogItem(call));
                     }
                 }
             }
@@ -2271,7 +2271,7 @@ namespace App.Gallery
             if (dialer != null)
             {
                 dialer.a((IWin32Window)null);
-                dialer.Dial(((global::k.A)this.aqj.SelectedItems[0]).Call.Number);
+                dialer.Dial(((global::k.CallLogItem)this.aqj.SelectedItems[0]).Call.Number);
             }
         }
 

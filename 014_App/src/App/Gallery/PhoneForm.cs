@@ -320,7 +320,7 @@ namespace App.Gallery
         protected void OnCallItemsClick(object sender, EventArgs e)
         {
             global::App.CallLists.CallRecordList settings;
-            foreach (global::k.A item in this.aqj.SelectedItems)
+            foreach (global::k.CallLogItem item in this.aqj.SelectedItems)
             {
                 if (item != null && item.Call != null)
                 {

@@ -1028,7 +1028,7 @@ namespace App.Gallery
 
             errorEntry.Comment = msg;
 
-            ListViewItem itemError = new global::k.a(errorEntry);
+            ListViewItem itemError = new global::k.ErrorRow(errorEntry);
             // Every error row uses image 6 of the status image list.
             itemError.ImageIndex = 6;
             listView_Errors.Items.Add(itemError);

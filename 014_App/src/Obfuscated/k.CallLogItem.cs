@@ -6,11 +6,11 @@ namespace k
     /// <summary>
     /// A call of the call log in the call list: number, date and duration.
     /// </summary>
-    public class A : ListViewItem
+    public class CallLogItem : ListViewItem
     {
         private readonly App.CallLog.CallRecord call;
 
-        public A(App.CallLog.CallRecord iCall)
+        public CallLogItem(App.CallLog.CallRecord iCall)
         {
             call = iCall;
             Text = iCall.Number;

@@ -5,11 +5,11 @@ namespace k
     /// <summary>
     /// A row of the error page of the progress window: the file, then the error text.
     /// </summary>
-    public class a : ListViewItem
+    public class ErrorRow : ListViewItem
     {
         private readonly ColumnTypes.b entry;
 
-        public a(ColumnTypes.b iEntry)
+        public ErrorRow(ColumnTypes.b iEntry)
         {
             entry = iEntry;
             Text = iEntry.FileName;

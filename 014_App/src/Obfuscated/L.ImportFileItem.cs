@@ -6,11 +6,11 @@ namespace L
     /// A row of the picture import list: one file (its name, its kind and its folder), ticked to
     /// be imported.
     /// </summary>
-    internal class a : ListViewItem
+    internal class ImportFileItem : ListViewItem
     {
         private readonly global::App.Gallery.ProgressDialog.ImportedFile file;
 
-        public a(global::App.Gallery.ProgressDialog.ImportedFile iFile)
+        public ImportFileItem(global::App.Gallery.ProgressDialog.ImportedFile iFile)
             : base(iFile.c())
         {
             file = iFile;
