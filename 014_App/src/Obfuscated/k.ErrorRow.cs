@@ -7,16 +7,16 @@ namespace k
     /// </summary>
     public class ErrorRow : ListViewItem
     {
-        private readonly ColumnTypes.b entry;
+        private readonly ColumnTypes.FailedFile entry;
 
-        public ErrorRow(ColumnTypes.b iEntry)
+        public ErrorRow(ColumnTypes.FailedFile iEntry)
         {
             entry = iEntry;
             Text = iEntry.FileName;
             SubItems.Add(iEntry.Comment);
         }
 
-        public ColumnTypes.b Entry
+        public ColumnTypes.FailedFile Entry
         {
             get { return entry; }
         }

@@ -9,9 +9,9 @@ namespace App.Access
     /// </summary>
     public class TransferFileItem : ListViewItem
     {
-        private readonly global::k.b file;
+        private readonly global::k.TransferFile file;
 
-        public TransferFileItem(global::k.b iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
+        public TransferFileItem(global::k.TransferFile iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
         {
             file = iFile;
             Text = iFile.FileName;
@@ -25,7 +25,7 @@ namespace App.Access
             }
         }
 
-        public global::k.b File
+        public global::k.TransferFile File
         {
             get { return file; }
         }

@@ -821,7 +821,7 @@ namespace App.Gallery
 
             if ( add ) 
             {
-                global::k.b pf = new global::k.b();
+                global::k.TransferFile pf = new global::k.TransferFile();
 				int lLength = fileName.Length;
 
 				string strProgressFileName = null;
@@ -896,7 +896,7 @@ namespace App.Gallery
                 // Hide operation in progress image
                 this.PostStateChange( false, false /*No error Msg*/ );
 
-                global::k.b pf = new global::k.b();
+                global::k.TransferFile pf = new global::k.TransferFile();
 
 				SyncProgressForm.ProgressItem dProg = new SyncProgressForm.ProgressItem();
                 dProg.Item = new App.Access.TransferFileItem( pf, this.transferUnit );
@@ -964,7 +964,7 @@ namespace App.Gallery
         private void AddErrorEntry( string fileName, int Error, string strError ) 
         {
             string msg = "";
-            ColumnTypes.b errorEntry = new ColumnTypes.b();
+            ColumnTypes.FailedFile errorEntry = new ColumnTypes.FailedFile();
 
             errorEntry.FileName = fileName;
         

@@ -3,7 +3,7 @@ namespace k
     /// <summary>
     /// A file of a transfer as the progress window lists it: its name and its size.
     /// </summary>
-    public class b
+    public class TransferFile
     {
         private string fileName = "";
         private int fileSize;

@@ -3,7 +3,7 @@ namespace ColumnTypes
     /// <summary>
     /// A failed file of a transfer: its name and the text of its error.
     /// </summary>
-    public class b
+    public class FailedFile
     {
         private string fileName = "";
         private string comment = "";
