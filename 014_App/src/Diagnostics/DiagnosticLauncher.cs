@@ -90,7 +90,7 @@ namespace Diagnostics
         private O.Logger _logger;
 
         // Mapi instance
-        private q.a _MapiInstance;
+        private q.SimpleMapi _MapiInstance;
 
         // Current launcher state.
         private DiagnosticState state;
@@ -141,7 +141,7 @@ namespace Diagnostics
         /// <summary>
         /// Gets or sets Mapi object instance.
         /// </summary>
-        public q.a MapiInstance
+        public q.SimpleMapi MapiInstance
         {
             get { return this._MapiInstance; }
             set { this._MapiInstance = value; }
@@ -175,7 +175,7 @@ namespace Diagnostics
                 {
                     // This goes through the singleton, so it only reaches this object's field when
                     // this is the provider's instance.
-                    DiagnosticManagerProvider.GetInstance().MapiInstance = new q.a();
+                    DiagnosticManagerProvider.GetInstance().MapiInstance = new q.SimpleMapi();
                     bool bInit = DiagnosticManagerProvider.GetInstance().MapiInstance.A(this._hWnd);
                     if (!bInit)
                     {

@@ -31,7 +31,7 @@ namespace App.Export
     // PrintDocument
     private StyledPrintDocument printDocument = new StyledPrintDocument();
     // PrintDialog
-    private Q.j printDialog = new Q.j();
+    private Q.ExportPrintDialog printDialog = new Q.ExportPrintDialog();
     /// <summary>
     /// Print style panel.
     /// </summary>
@@ -154,7 +154,7 @@ namespace App.Export
       // Filter indices are 1-based, so the first entry added to the table maps to filter 1 and
       // each later entry follows in the order of formats.
       int index = 1;
-      o.d sfd = new o.d();
+      o.ExportSaveDialog sfd = new o.ExportSaveDialog();
 
       // Initialize
       sfd.B(appTitle);

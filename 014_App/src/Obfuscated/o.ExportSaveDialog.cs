@@ -6,7 +6,7 @@ namespace o
     /// The save dialog of the exports: title (B), filter list (a), a panel of options shown with it
     /// (A), then the file (B()) and filter (FilterIndex) chosen.
     /// </summary>
-    public class d
+    public class ExportSaveDialog
     {
         private readonly SaveFileDialog dialog = new SaveFileDialog();
         private Control panel;

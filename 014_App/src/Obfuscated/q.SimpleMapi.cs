@@ -9,7 +9,7 @@ namespace q
     /// attachment that the user completes and sends from the mail program. Where the mail program
     /// or mapi32.dll is missing, A(IntPtr) returns false and A() tells why.
     /// </summary>
-    public class a
+    public class SimpleMapi
     {
         private const int SuccessSuccess = 0;
         private const int MapiLogonUi = 0x00000001;

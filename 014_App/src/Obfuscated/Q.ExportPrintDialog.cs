@@ -6,7 +6,7 @@ namespace Q
     /// <summary>
     /// The print dialog of the exports, with the panel of the print styles shown before it.
     /// </summary>
-    public class j
+    public class ExportPrintDialog
     {
         private readonly PrintDialog dialog = new PrintDialog();
         private Control panel;
