@@ -6,7 +6,7 @@ namespace App.Dialogs
 {
 	public sealed class DeviceConnectionTarget : IConnectionSetup
 	{
-		private M.E connectionInfo;
+		private M.ConnectionInfo connectionInfo;
 		private PhoneBase phone;
 
 		/// <summary>
@@ -54,7 +54,7 @@ namespace App.Dialogs
 				{
 					this.phone = (PhoneBase)value;
 					// The connection info is rebuilt from the phone each time the phone is set.
-					this.connectionInfo = new M.E(this.phone.Driver.GetRasDeviceName(), 16);
+					this.connectionInfo = new M.ConnectionInfo(this.phone.Driver.GetRasDeviceName(), 16);
 					this.CancelImport();
 					return;
 				}

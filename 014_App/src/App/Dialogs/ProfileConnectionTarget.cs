@@ -9,7 +9,7 @@ namespace App.Dialogs
 		private string operatorName;
 		private Quasato.Connection.ConnectionProfile profile;
 		private string book;
-		private M.E connectionInfo;
+		private M.ConnectionInfo connectionInfo;
 		private PhoneBase phone;
 
 		public string Operator

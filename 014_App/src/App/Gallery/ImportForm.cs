@@ -218,7 +218,7 @@ namespace App.Logging
                 File.WriteAllBytes(Path.Combine(this.imageDirectory, fileName), data);
                 return fileName;
             }
-            catch (global::l.e)
+            catch (global::l.UserCancelledException)
             {
                 throw;
             }

@@ -669,7 +669,7 @@ namespace App.Logging
                     // the callback.
                     if (this.cancelRequested == true)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     // filesDone is raised before each file, so progress is 1-based while that file
                     // is loading.

@@ -25,7 +25,7 @@ namespace App.Gallery
 
         private CommandTable anj;
         private GroupBar aps;
-        private global::c.B aob;
+        private global::c.MediaViewer aob;
         private global::App.CallHistory.Repository alt;
         private global::App.CallHistory.Repository ame;
         private Connections.Repository ala;
@@ -87,7 +87,7 @@ namespace App.Gallery
             this.contactViewer = new ContactViewer(this);
             this.messageViewer = new FileListViewer(this);
             this.eventViewer = new EventViewer(this);
-            this.aob = new global::c.B();
+            this.aob = new global::c.MediaViewer();
             this.AddViewer(this.defaultViewer);
             this.AddViewer(this.pictureViewer);
             this.AddViewer(this.contactViewer);
@@ -759,7 +759,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 this.progressMessage = Localize("MG_DELETING_MESSAGE");
                 this.SetProgressWithTarget(index++, messages.Count, 0);
@@ -989,7 +989,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 global::App.Sims.ContactsStore store = folder as global::App.Sims.ContactsStore;
                 if (store != null)
@@ -1106,7 +1106,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     this.progressMessage = string.Format(Localize("MG_DELETING_0"), contact.FullName);
                     this.SetProgressWithTarget(index++, contacts.Count, 0);
@@ -1164,7 +1164,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     if (folder.Contacts.Length >= folder.MaxContacts)
                     {
@@ -1893,7 +1893,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 file.Materialize();
             }
@@ -1935,7 +1935,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     this.progressMessage = string.Format(Localize("MG_DOWNLOADING_0"), file.FileName);
                     this.progressDialog.AddFileFiltered(file.FileName, file.Size, 2, false);
@@ -1969,7 +1969,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 string target = Directory.Exists(destination) ? Path.Combine(destination, file.FileName) : destination;
                 using (FileStream output = new FileStream(target, FileMode.Create, FileAccess.Write))
@@ -2005,7 +2005,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 using (MemoryStream data = new MemoryStream())
                 {

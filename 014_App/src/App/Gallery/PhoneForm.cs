@@ -2219,7 +2219,7 @@ namespace App.Gallery
             {
                 context.Callback(context.Arguments);
             }
-            catch (global::l.e)
+            catch (global::l.UserCancelledException)
             {
             }
             catch (Exception ex)
@@ -2260,7 +2260,7 @@ namespace App.Gallery
                     // A cancel pressed while the channel was being opened is honoured here, before
                     // any work starts.
                     if (this.Aborting)
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     context.Callback(context.Arguments);
                 }
                 finally
@@ -2270,7 +2270,7 @@ namespace App.Gallery
                     this.currentChannel = null;
                 }
             }
-            catch (global::l.e)
+            catch (global::l.UserCancelledException)
             {
             }
             catch (Exception ex)
@@ -2732,7 +2732,7 @@ namespace App.Gallery
             }
         }
 
-        public global::c.B MediaPlayer
+        public global::c.MediaViewer MediaPlayer
         {
             get
             {
@@ -3029,7 +3029,7 @@ namespace App.Gallery
                 foreach (global::App.Sims.FileEntry file in files)
                 {
                     if (this.aborting)
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.FileName);
                     try
                     {
@@ -3111,7 +3111,7 @@ namespace App.Gallery
                             stream.Close();
                         }
                     }
-                    catch (global::l.e)
+                    catch (global::l.UserCancelledException)
                     {
                         break;
                     }

@@ -184,12 +184,12 @@ namespace App.Logging
 
         private sealed class StorageItem
         {
-            private n.a memory;
-            public n.a Memory
+            private n.MessageStorage memory;
+            public n.MessageStorage Memory
             {
                 get { return memory; }
             }
-            public StorageItem(n.a memory)
+            public StorageItem(n.MessageStorage memory)
             { this.memory = memory; }
         }
 

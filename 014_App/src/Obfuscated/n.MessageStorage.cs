@@ -3,11 +3,11 @@ namespace n
     /// <summary>
     /// A message storage of the phone, named as the phone's message stores name it ("SM", "ME").
     /// </summary>
-    public class a
+    public class MessageStorage
     {
         private readonly string name;
 
-        public a(string iName)
+        public MessageStorage(string iName)
         {
             name = iName;
         }

@@ -4,13 +4,13 @@ namespace M
     /// The connection information of a connection target: the name of the device the connection
     /// goes through (the phone's dial-up modem) and the kind its caller gives.
     /// </summary>
-    public class E
+    public class ConnectionInfo
     {
         private readonly string deviceName;
 
         private readonly int kind;
 
-        public E(string iDeviceName, int iKind)
+        public ConnectionInfo(string iDeviceName, int iKind)
         {
             deviceName = iDeviceName;
             kind = iKind;

@@ -6,9 +6,9 @@ namespace l
     /// Ends an operation of the phone explorer that the user cancelled; the operation's worker
     /// catches it and reports no error.
     /// </summary>
-    public class e : Exception
+    public class UserCancelledException : Exception
     {
-        public e()
+        public UserCancelledException()
             : base("The operation was cancelled")
         {
         }

@@ -9,7 +9,7 @@ namespace c
     /// The sound and video viewer of the phone explorer: the file's name, size and type, and a
     /// player (010's media player) that plays the file read from the phone.
     /// </summary>
-    public class B : UserControl
+    public class MediaViewer : UserControl
     {
         private readonly Label nameLabel = new Label();
         private readonly Label sizeLabel = new Label();
@@ -21,7 +21,7 @@ namespace c
         private bool loaded;
         private bool autoPlay = true;
 
-        public B()
+        public MediaViewer()
         {
             nameLabel.Location = new Point(8, 8);
             nameLabel.Size = new Size(300, 16);
