@@ -42,7 +42,7 @@ namespace ConnectionParameters
             qosParameters = new QosParameters();
             r99QosParameters = new R99QosParameters();
             poolSelectionControl = new PoolSelectionControl();
-            extendedParameters = new E();
+            extendedParameters = new ExtendedParametersPanel();
             EnablePools = true;
             ControlLocalizer.Localize(Localizer2.Localizer, this);
         }

@@ -16,7 +16,7 @@ namespace ConnectionParameters
         private StandardConnectionParameters standardConnectionParameters;
         private FastConnectionParameters fastConnectionParameters;
         private PoolSelectionControl poolSelectionControl;
-        private E extendedParameters;
+        private ExtendedParametersPanel extendedParameters;
         private WirelessConnectionPage wirelessConnectionPage;
         private WirelessSecurityPanel wirelessSecurityPanel;
         private NetworkConfigurationPage networkConfigurationPage;

@@ -7,14 +7,14 @@ namespace ConnectionParameters
 	/// Extended parameters of a dial-up profile, the last tab of the connection parameters page:
 	/// the compressions that the dial-up link negotiates.
 	/// </summary>
-	public class E : System.Windows.Forms.UserControl
+	public class ExtendedParametersPanel : System.Windows.Forms.UserControl
 	{
 		private EasyLine easyLine1;
 		private PictureBox pictureBoxCompression;
 		private CheckBox checkBoxIPHeaderCompression;
 		private CheckBox checkBoxSoftwareCompression;
 
-		public E()
+		public ExtendedParametersPanel()
 		{
 			InitializeComponent();
 		}
