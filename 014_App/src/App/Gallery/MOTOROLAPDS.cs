@@ -665,7 +665,7 @@ namespace App.Logging
             {
                 foreach (global::CellBroadcast.IMediaItem picture in pending)
                 {
-                    // Cancelling throws l.e, which stops the loop; the finally below still clears
+                    // Cancelling throws l.UserCancelledException, which stops the loop; the finally below still clears
                     // the callback.
                     if (this.cancelRequested == true)
                     {
