@@ -176,12 +176,12 @@ namespace Diagnostics
                     // This goes through the singleton, so it only reaches this object's field when
                     // this is the provider's instance.
                     DiagnosticManagerProvider.GetInstance().MapiInstance = new q.SimpleMapi();
-                    bool bInit = DiagnosticManagerProvider.GetInstance().MapiInstance.A(this._hWnd);
+                    bool bInit = DiagnosticManagerProvider.GetInstance().MapiInstance.Logon(this._hWnd);
                     if (!bInit)
                     {
                         this._logger.E(string.Format(
                             "Diagnostic mode: Failed to set mapi: {0}.",
-                            DiagnosticManagerProvider.GetInstance().MapiInstance.A()));
+                            DiagnosticManagerProvider.GetInstance().MapiInstance.GetLastError()));
                         // A null MAPI object later marks the dialog as MAPI not initialized, which
                         // disables email.
                         DiagnosticManagerProvider.GetInstance().MapiInstance = null;

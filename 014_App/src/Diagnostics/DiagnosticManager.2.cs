@@ -133,10 +133,10 @@ namespace Diagnostics
             {
                 return false;
             }
-            bool sent = this._MapiInstance.B(this._emailSubject, this._confirmationBoxTitle, this._resultFile);
+            bool sent = this._MapiInstance.SendMail(this._emailSubject, this._confirmationBoxTitle, this._resultFile);
             if (!sent)
             {
-                this._logger.E("DiagnosticMgr.PrepEmail: " + this._MapiInstance.A());
+                this._logger.E("DiagnosticMgr.PrepEmail: " + this._MapiInstance.GetLastError());
             }
             return sent;
         }

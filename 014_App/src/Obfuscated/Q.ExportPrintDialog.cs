@@ -13,30 +13,30 @@ namespace Q
         private bool selection;
 
         /// <summary>True when the selection may be printed.</summary>
-        public bool B()
+        public bool GetAllowSelection()
         {
             return dialog.AllowSelection;
         }
 
-        public void B(bool iAllow)
+        public void SetAllowSelection(bool iAllow)
         {
             dialog.AllowSelection = iAllow;
         }
 
         /// <summary>Starts with the selection chosen.</summary>
-        public void E(bool iSelection)
+        public void SetSelectionChosen(bool iSelection)
         {
             selection = iSelection;
         }
 
         /// <summary>The panel of the print styles.</summary>
-        public void A(Control iPanel)
+        public void SetStylePanel(Control iPanel)
         {
             panel = iPanel;
         }
 
         /// <summary>The document printed.</summary>
-        public void A(PrintDocument iDocument)
+        public void SetDocument(PrintDocument iDocument)
         {
             dialog.Document = iDocument;
         }
@@ -44,7 +44,7 @@ namespace Q
         /// <summary>
         /// Shows the style panel, then the print dialog.
         /// </summary>
-        public DialogResult A()
+        public DialogResult ShowDialog()
         {
             if (panel != null)
             {

@@ -50,10 +50,10 @@ namespace c
         /// <summary>
         /// Opens the file iPath (of type iExtension) in the player; false when it cannot be played.
         /// </summary>
-        public bool A(string iExtension, string iPath)
+        public bool Open(string iExtension, string iPath)
         {
-            D();
-            a(iExtension);
+            CloseMedia();
+            SetFileType(iExtension);
             if (player == null)
             {
                 player = new global::App.Contacts.Sim.GenericMediaPlayer();
@@ -70,12 +70,12 @@ namespace c
         /// <summary>
         /// The length of the file opened, in seconds.
         /// </summary>
-        public double A()
+        public double GetDuration()
         {
             return (loaded && player != null && player.HasDuration) ? player.Duration / 1000d : 0d;
         }
 
-        public void A(string iName)
+        public void SetFileName(string iName)
         {
             nameLabel.Text = iName;
         }
@@ -83,14 +83,14 @@ namespace c
         /// <summary>
         /// The file's information only, without the player (a file not read from the phone yet).
         /// </summary>
-        public void A(bool iPlayable, bool iVideo, bool iStarted)
+        public void SetPlayerControls(bool iPlayable, bool iVideo, bool iStarted)
         {
             playButton.Enabled = iPlayable;
             stopButton.Enabled = iStarted;
             videoPanel.Visible = iVideo;
         }
 
-        public void a(string iExtension)
+        public void SetFileType(string iExtension)
         {
             typeLabel.Text = (iExtension ?? "").ToUpperInvariant();
         }
@@ -98,12 +98,12 @@ namespace c
         /// <summary>
         /// True when a file opened plays at once.
         /// </summary>
-        public bool a()
+        public bool GetAutoPlay()
         {
             return autoPlay;
         }
 
-        public void C(int iSize)
+        public void SetFileSize(int iSize)
         {
             sizeLabel.Text = string.Format(CultureInfo.CurrentCulture, "{0:f2} KB", iSize / 1024d);
         }
@@ -111,9 +111,9 @@ namespace c
         /// <summary>
         /// Pauses the file playing.
         /// </summary>
-        public void c()
+        public void Pause()
         {
-            if (e() && player != null)
+            if (IsPlaying() && player != null)
             {
                 player.Pause();
             }
@@ -122,7 +122,7 @@ namespace c
         /// <summary>
         /// Stops the file playing and closes it.
         /// </summary>
-        public void D()
+        public void CloseMedia()
         {
             if (player != null && loaded)
             {
@@ -132,7 +132,7 @@ namespace c
             loaded = false;
         }
 
-        public void d(bool iAutoPlay)
+        public void SetAutoPlay(bool iAutoPlay)
         {
             autoPlay = iAutoPlay;
         }
@@ -140,7 +140,7 @@ namespace c
         /// <summary>
         /// True while a file plays.
         /// </summary>
-        public bool e()
+        public bool IsPlaying()
         {
             return loaded && player != null && player.IsPlaying;
         }
@@ -148,7 +148,7 @@ namespace c
         /// <summary>
         /// True when the viewer may be left while it plays (the sound goes on).
         /// </summary>
-        public bool f()
+        public bool CanLeaveWhilePlaying()
         {
             return player == null || !player.MediaHasVideo;
         }
@@ -173,7 +173,7 @@ namespace c
         {
             if (disposing && player != null)
             {
-                D();
+                CloseMedia();
                 player.Dispose();
                 player = null;
             }

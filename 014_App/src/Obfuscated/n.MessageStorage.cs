@@ -15,7 +15,7 @@ namespace n
         /// <summary>
         /// The storage's name.
         /// </summary>
-        public string g()
+        public string GetName()
         {
             return name;
         }

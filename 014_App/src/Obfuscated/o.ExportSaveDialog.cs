@@ -12,30 +12,30 @@ namespace o
         private Control panel;
         private string filter = "";
 
-        public void B(string iTitle)
+        public void SetTitle(string iTitle)
         {
             dialog.Title = iTitle;
         }
 
         /// <summary>The chosen file.</summary>
-        public string B()
+        public string GetFileName()
         {
             return dialog.FileName;
         }
 
         /// <summary>The filter list, "Text (*.txt)|*.txt|...".</summary>
-        public string a()
+        public string GetFilter()
         {
             return filter;
         }
 
-        public void a(string iFilter)
+        public void SetFilter(string iFilter)
         {
             filter = iFilter ?? "";
         }
 
         /// <summary>A panel of options shown below the dialog.</summary>
-        public void A(Control iPanel)
+        public void SetOptionsPanel(Control iPanel)
         {
             panel = iPanel;
         }
@@ -49,7 +49,7 @@ namespace o
         /// <summary>
         /// Shows the options panel, then the dialog; a filter list ending in separators is trimmed.
         /// </summary>
-        public DialogResult A()
+        public DialogResult ShowDialog()
         {
             dialog.Filter = filter.TrimEnd('|');
             if (panel != null)

@@ -23,7 +23,7 @@ namespace q
         /// <summary>
         /// Opens the MAPI session of the window iHandle; false when there is none.
         /// </summary>
-        public bool A(IntPtr iHandle)
+        public bool Logon(IntPtr iHandle)
         {
             window = iHandle;
             try
@@ -52,7 +52,7 @@ namespace q
         /// <summary>
         /// Why the last call failed.
         /// </summary>
-        public string A()
+        public string GetLastError()
         {
             return lastError;
         }
@@ -61,7 +61,7 @@ namespace q
         /// Opens a new message of the mail program with iSubject, iBody and the file iAttachment;
         /// false when it could not.
         /// </summary>
-        public bool B(string iSubject, string iBody, string iAttachment)
+        public bool SendMail(string iSubject, string iBody, string iAttachment)
         {
             MapiFileDesc file = new MapiFileDesc();
             file.position = -1;

@@ -64,12 +64,12 @@ namespace App.Export
         /// <summary>
         /// The picture that marks an event with an alarm.
         /// </summary>
-        public Image b()
+        public Image GetAlarmImage()
         {
             return alarmImage;
         }
 
-        public void b(Image iImage)
+        public void SetAlarmImage(Image iImage)
         {
             alarmImage = iImage;
         }
@@ -77,7 +77,7 @@ namespace App.Export
         /// <summary>
         /// Shows and chooses the day iDate.
         /// </summary>
-        public void b(DateTime iDate)
+        public void ShowDay(DateTime iDate)
         {
             SetDate(iDate);
         }
@@ -85,7 +85,7 @@ namespace App.Export
         /// <summary>
         /// First day chosen.
         /// </summary>
-        public DateTime C()
+        public DateTime GetFirstSelectedDay()
         {
             return SelectionStart;
         }
@@ -93,7 +93,7 @@ namespace App.Export
         /// <summary>
         /// Last day chosen.
         /// </summary>
-        public DateTime c()
+        public DateTime GetLastSelectedDay()
         {
             return SelectionEnd;
         }

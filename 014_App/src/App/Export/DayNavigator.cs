@@ -51,14 +51,14 @@ namespace App.Export
             GripStyle = ToolStripGripStyle.Hidden;
             previousButton = new ToolStripButton("<");
             previousButton.Name = "previousday";
-            previousButton.Click += delegate { A(day.AddDays(-1)); };
+            previousButton.Click += delegate { SelectDay(day.AddDays(-1)); };
             dayLabel = new ToolStripLabel();
             nextButton = new ToolStripButton(">");
             nextButton.Name = "nextday";
-            nextButton.Click += delegate { A(day.AddDays(1)); };
+            nextButton.Click += delegate { SelectDay(day.AddDays(1)); };
             todayButton = new PatternButton(App.Logging.Localizer2.Localizer.Translate("LB_TODAY"));
             todayButton.Name = "today";
-            todayButton.Click += delegate { A(DateTime.Today); };
+            todayButton.Click += delegate { SelectDay(DateTime.Today); };
             Items.AddRange(new ToolStripItem[] { previousButton, dayLabel, nextButton, todayButton });
             dayLabel.Text = day.ToLongDateString();
         }
@@ -93,7 +93,7 @@ namespace App.Export
         /// <summary>
         /// Back to today, without raising DateSelected.
         /// </summary>
-        public void a()
+        public void ResetToToday()
         {
             day = DateTime.Today;
             dayLabel.Text = day.ToLongDateString();
@@ -102,7 +102,7 @@ namespace App.Export
         /// <summary>
         /// Shows the day iDay and raises DateSelected.
         /// </summary>
-        public void A(DateTime iDay)
+        public void SelectDay(DateTime iDay)
         {
             day = iDay.Date;
             dayLabel.Text = day.ToLongDateString();
@@ -126,7 +126,7 @@ namespace App.Export
             date = iDate;
         }
 
-        public DateTime A()
+        public DateTime GetDate()
         {
             return date;
         }

@@ -129,11 +129,11 @@ namespace App.Export
     {
       get
       {
-        return printDialog.B();
+        return printDialog.GetAllowSelection();
       }
       set
       {
-        printDialog.B(value);
+        printDialog.SetAllowSelection(value);
       }
     }
 
@@ -157,7 +157,7 @@ namespace App.Export
       o.ExportSaveDialog sfd = new o.ExportSaveDialog();
 
       // Initialize
-      sfd.B(appTitle);
+      sfd.SetTitle(appTitle);
 
       // Only formats present in the formats array get a filter entry. Text comes before
       // DelimitedText by default, so Text is filter 1 and CSV is filter 2.
@@ -165,39 +165,39 @@ namespace App.Export
       {
         if (style == ExportFormat.DelimitedText)
         {
-          sfd.a(sfd.a() + Localizer2.epd("LB_EXPORT_DELIMITED_TEXT") + " (*.csv)|*.csv|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_DELIMITED_TEXT") + " (*.csv)|*.csv|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.Text)
         {
-          sfd.a(sfd.a() + Localizer2.epd("LB_EXPORT_TEXT") + " (*.txt)|*.txt|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_TEXT") + " (*.txt)|*.txt|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.VCard)
         {
-          sfd.a(sfd.a() + Localizer2.epd("LB_EXPORT_VCARD") + " (*.vcf)|*.vcf|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_VCARD") + " (*.vcf)|*.vcf|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.VEvent)
         {
-          sfd.a(sfd.a() + Localizer2.epd("LB_EXPORT_VEVENT") + " (*.vcs)|*.vcs|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_VEVENT") + " (*.vcs)|*.vcs|");
           ht.Add(index++, style);
         }
       }
       // Each entry ends with a separator, and this appends one more before the dialog shows the
       // string.
-      sfd.a(sfd.a()+"|");
+      sfd.SetFilter(sfd.GetFilter()+"|");
 
       // Add a User panel.
       SaveFileSelectionPanel exPan = new SaveFileSelectionPanel();
       // The panel starts from the current Range. Only All maps to All; Selection maps to Selected.
       exPan.Selection = (Range==ExportRange.All ? SaveFileSelectionPanel.ExportSelection.All : SaveFileSelectionPanel.ExportSelection.Selected);
       exPan.SelectedEnabled = AllowSelection;
-      sfd.A(exPan);
+      sfd.SetOptionsPanel(exPan);
 
       // Range is rewritten from the panel even when the dialog is cancelled, so a cancelled dialog
       // still changes Range.
-      DialogResult dr = sfd.A();
+      DialogResult dr = sfd.ShowDialog();
       if (exPan.Selection == SaveFileSelectionPanel.ExportSelection.Selected)
       {
         Range = ExportRange.Selection;
@@ -208,7 +208,7 @@ namespace App.Export
       }
       if (dr == DialogResult.OK)
       {
-        destFile = sfd.B();
+        destFile = sfd.GetFileName();
 
         // If the chosen filter index is not in the table, StyleExporting keeps its previous value.
         if (ht.ContainsKey(sfd.FilterIndex))
@@ -281,12 +281,12 @@ namespace App.Export
       }
 
       // Initialize Print Dialog
-      printDialog.E(range == ExportRange.Selection);
-      printDialog.A(stylePanel);
-      printDialog.A(printDocument);
+      printDialog.SetSelectionChosen(range == ExportRange.Selection);
+      printDialog.SetStylePanel(stylePanel);
+      printDialog.SetDocument(printDocument);
       // The print style is copied back from the panel only on OK, so a cancelled dialog leaves
       // printStyle unchanged.
-      DialogResult dlgRes = printDialog.A();
+      DialogResult dlgRes = printDialog.ShowDialog();
       if (dlgRes == DialogResult.OK)
       {
         // Select style.

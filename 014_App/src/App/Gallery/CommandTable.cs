@@ -232,7 +232,7 @@ namespace App.Gallery
         {
             foreach (PhoneGroupNode node in tree.Nodes)
             {
-                if (string.Compare(node.a(), iName, true) == 0)
+                if (string.Compare(node.GetCommandName(), iName, true) == 0)
                 {
                     a(node.Group);
                     return true;

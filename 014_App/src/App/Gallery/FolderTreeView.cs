@@ -25,7 +25,7 @@ public class FolderTreeView : TreeView
     /// <summary>
     /// The node of iNodes, or of their children, whose full path is iPath; null if there is none.
     /// </summary>
-    public TreeNode D(TreeNodeCollection iNodes, string iPath)
+    public TreeNode FindNode(TreeNodeCollection iNodes, string iPath)
     {
         foreach (TreeNode node in iNodes)
         {
@@ -33,7 +33,7 @@ public class FolderTreeView : TreeView
             {
                 return node;
             }
-            TreeNode found = this.D(node.Nodes, iPath);
+            TreeNode found = this.FindNode(node.Nodes, iPath);
             if (found != null)
             {
                 return found;
@@ -113,7 +113,7 @@ public class PhoneGroupNode : TreeNode
     /// <summary>
     /// The command name of the group ("messages", "contacts"...).
     /// </summary>
-    public string a()
+    public string GetCommandName()
     {
         return this.name;
     }
@@ -121,7 +121,7 @@ public class PhoneGroupNode : TreeNode
     /// <summary>
     /// The group as its number.
     /// </summary>
-    public uint A()
+    public uint GetGroupNumber()
     {
         return (uint)this.group;
     }

@@ -93,7 +93,7 @@ namespace App.Gallery
 
         private void OnMonthDaysSelected(object sender, DateRangeEventArgs e)
         {
-            this.dayNavigator.A(e.Start);
+            this.dayNavigator.SelectDay(e.Start);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace App.Gallery
         /// </summary>
         private void esp()
         {
-            this.calendar.b(DateTime.Today);
+            this.calendar.ShowDay(DateTime.Today);
             this.esq();
         }
 

@@ -96,18 +96,18 @@ namespace App.Gallery
         /// </summary>
         public int NumberOfDays
 		{
-			get { return CountDays(calendar.C(), calendar.c()); }
+			get { return CountDays(calendar.GetFirstSelectedDay(), calendar.GetLastSelectedDay()); }
 		}
 
 		public System.Drawing.Image AlarmeImage
 		{
 			get 
 			{
-                return calendar.b();
+                return calendar.GetAlarmImage();
 			} 
 			set 
 			{ 
-                calendar.b(value);
+                calendar.SetAlarmImage(value);
 				eventViewer.AlarmeImage = value;
 			}
 		}
@@ -117,7 +117,7 @@ namespace App.Gallery
 		/// </summary>
 		public System.DateTime SelectionStart
 		{
-            get { return calendar.C(); }
+            get { return calendar.GetFirstSelectedDay(); }
 		}
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace App.Gallery
         /// </summary>
         public System.DateTime SelectionEnd
 		{            
-            get { return calendar.c(); }
+            get { return calendar.GetLastSelectedDay(); }
 		}
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace App.Gallery
             {
                 this.esq();
             }
-			dayNavigator.a();
+			dayNavigator.ResetToToday();
         }
 
         private int CountDays(DateTime startDate, DateTime endDate)
@@ -244,8 +244,8 @@ namespace App.Gallery
 
         private void OnDateSelected(object sender, App.Export.DaySelectedEventArgs e)
         {
-            Trace.WriteLine(String.Format("Current date: {0}", e.A().ToLongDateString()));
-            this.calendar.b(e.A());
+            Trace.WriteLine(String.Format("Current date: {0}", e.GetDate().ToLongDateString()));
+            this.calendar.ShowDay(e.GetDate());
             this.eventViewer.Visible = false;
             this.b();
         }

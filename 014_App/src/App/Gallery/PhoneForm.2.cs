@@ -211,11 +211,11 @@ namespace App.Gallery
             this.UpdateWelcomePanel();
             foreach (ToolStripMenuItem menu in this.menuStrip1.Items)
             {
-                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.a().a(), true) == 0
+                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.a().GetCommandName(), true) == 0
                     || (menu.Name == "events" && group == PhoneGroup.Todos);
             }
             this.toolStripPanels.Items.Clear();
-            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.a().a()] as ToolStripMenuItem;
+            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.a().GetCommandName()] as ToolStripMenuItem;
             if (groupMenu != null)
             {
                 ToolStripItem[] items = new ToolStripItem[groupMenu.DropDownItems.Count];
@@ -528,7 +528,7 @@ namespace App.Gallery
             this.StopRefreshTimer();
             if (this.aob != null)
             {
-                this.aob.D();
+                this.aob.CloseMedia();
             }
         }
 

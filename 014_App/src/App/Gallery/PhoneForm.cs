@@ -833,7 +833,7 @@ namespace App.Gallery
                 this.B(true);
             if (path != null)
             {
-                TreeNode node = this.treeViewContacts.D(this.treeViewContacts.Nodes, path);
+                TreeNode node = this.treeViewContacts.FindNode(this.treeViewContacts.Nodes, path);
                 if (node != null)
                     this.treeViewContacts.SelectedNode = node;
                 else
@@ -1629,7 +1629,7 @@ namespace App.Gallery
             PhoneForm form = OpenForm(iPhone, false);
             if (form != null && form.aps != null && form.aps.a() != null)
             {
-                if (string.Compare("messages", form.aps.a().a(), true) != 0)
+                if (string.Compare("messages", form.aps.a().GetCommandName(), true) != 0)
                     form.RunAction("messages");
                 form.C("sendreceive");
             }
@@ -1672,7 +1672,7 @@ namespace App.Gallery
             foreach (PhoneForm form in openForms.Values)
             {
                 if (form.aob != null)
-                    form.aob.D();
+                    form.aob.CloseMedia();
             }
         }
 
@@ -1886,7 +1886,7 @@ namespace App.Gallery
                 if (this.aps == null || this.aps.a() == null)
                     return PhoneGroup.Undefined;
                 else
-                    return (PhoneGroup)this.aps.a().A();
+                    return (PhoneGroup)this.aps.a().GetGroupNumber();
             }
         }
 
@@ -2483,7 +2483,7 @@ namespace App.Gallery
         private void OnVisibleChangedStopMedia(object sender, EventArgs e)
         {
             if (!this.Visible && this.aob != null)
-                this.aob.D();
+                this.aob.CloseMedia();
         }
 
         private void OnStatusChanged(object sender, EventArgs e)
@@ -2509,7 +2509,7 @@ namespace App.Gallery
             bool collapsePanel = false;
             if (this.currentView != viewType)
             {
-                if (this.aob != null && this.aob.e() && !this.aob.f())
+                if (this.aob != null && this.aob.IsPlaying() && !this.aob.CanLeaveWhilePlaying())
                     return;
                 if (item == null && viewType != ViewType.Caller && viewType != ViewType.Welcome && viewType != ViewType.Calendar)
                     viewType = ViewType.Default;
@@ -2542,20 +2542,20 @@ namespace App.Gallery
                         {
                             if (mediaItem.File.Synchronized && synchronized)
                             {
-                                if (this.aob.A(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
+                                if (this.aob.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
                                     this.currentFolder.a();
                                     // The duration text uses the current culture and holds aob.A()
                                     // multiplied by 1000.
-                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));
+                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.GetDuration() * 1000d));
                                 }
                             }
                             else
                             {
-                                this.aob.A(mediaItem.File.FileName);
-                                this.aob.C(mediaItem.FileSize);
-                                this.aob.a(mediaItem.File.Extension);
-                                this.aob.A(false, false, false);
+                                this.aob.SetFileName(mediaItem.File.FileName);
+                                this.aob.SetFileSize(mediaItem.FileSize);
+                                this.aob.SetFileType(mediaItem.File.Extension);
+                                this.aob.SetPlayerControls(false, false, false);
                             }
                         }
                     }
@@ -2898,7 +2898,7 @@ namespace App.Gallery
         protected override void WndProc(ref Message m)
         {
             if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.aob != null)
-                this.aob.c();
+                this.aob.Pause();
             base.WndProc(ref m);
         }
 
@@ -3498,10 +3498,10 @@ namespace App.Gallery
                 this.asf(false);
             if (this.aob != null)
             {
-                this.aob.d(false);
+                this.aob.SetAutoPlay(false);
                 // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
                 // the three-tick delay.
-                if (this.aob.a())
+                if (this.aob.GetAutoPlay())
                     this.K1();
                 else
                     this.SetRefreshDelay(true, 3);

@@ -229,7 +229,7 @@ namespace App.Logging
                     if (value.Length == 1)
                     {
                         foreach (SmsSendForm.StorageItem item in storageComboBox.Items)
-                            if (item.Memory.g() == value[0])
+                            if (item.Memory.GetName() == value[0])
                             {
                                 storageComboBox.SelectedItem = item;
                                 break;
