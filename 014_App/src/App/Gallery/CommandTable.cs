@@ -33,7 +33,7 @@ namespace App.Gallery
             /// <summary>
             /// True when the command can run.
             /// </summary>
-            public bool A()
+            public bool CanRun()
             {
                 return enabled && available;
             }
@@ -41,7 +41,7 @@ namespace App.Gallery
             /// <summary>
             /// Enables or disables the command.
             /// </summary>
-            public void A(bool iEnabled)
+            public void SetEnabled(bool iEnabled)
             {
                 enabled = iEnabled;
                 foreach (ToolStripItem item in items)
@@ -53,7 +53,7 @@ namespace App.Gallery
             /// <summary>
             /// True when the command is offered.
             /// </summary>
-            public bool a()
+            public bool IsAvailable()
             {
                 return available;
             }
@@ -61,7 +61,7 @@ namespace App.Gallery
             /// <summary>
             /// Offers the command or hides it.
             /// </summary>
-            public void a(bool iAvailable)
+            public void SetAvailable(bool iAvailable)
             {
                 available = iAvailable;
                 foreach (ToolStripItem item in items)
@@ -100,7 +100,7 @@ namespace App.Gallery
             {
                 if (!(item is ToolStripSeparator))
                 {
-                    A(item.Name).Add(item);
+                    Get(item.Name).Add(item);
                 }
                 ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
                 if (dropDown != null)
@@ -113,7 +113,7 @@ namespace App.Gallery
         /// <summary>
         /// The command named iName, made on first use.
         /// </summary>
-        public Command A(string iName)
+        public Command Get(string iName)
         {
             Command command;
             if (!commands.TryGetValue(iName ?? "", out command))
@@ -127,7 +127,7 @@ namespace App.Gallery
         /// <summary>
         /// Brings every command up to date.
         /// </summary>
-        public void A()
+        public void UpdateAll()
         {
             EventHandler handler = Updating;
             if (handler != null)
@@ -141,7 +141,7 @@ namespace App.Gallery
         /// </summary>
         public bool Refuses(string iName)
         {
-            return !A(iName).A();
+            return !Get(iName).CanRun();
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace App.Gallery
         /// <summary>
         /// The group shown; null before the first one is chosen.
         /// </summary>
-        public PhoneGroupNode a()
+        public PhoneGroupNode GetCurrent()
         {
             return current;
         }
@@ -204,7 +204,7 @@ namespace App.Gallery
         /// <summary>
         /// Shows the group iGroup, when the tree holds it.
         /// </summary>
-        public void a(PhoneForm.PhoneGroup iGroup)
+        public void Show(PhoneForm.PhoneGroup iGroup)
         {
             foreach (PhoneGroupNode node in tree.Nodes)
             {
@@ -228,13 +228,13 @@ namespace App.Gallery
         /// <summary>
         /// Shows the group whose command name is iName ("messages"...); false when there is none.
         /// </summary>
-        public bool a(string iName)
+        public bool ShowByName(string iName)
         {
             foreach (PhoneGroupNode node in tree.Nodes)
             {
                 if (string.Compare(node.GetCommandName(), iName, true) == 0)
                 {
-                    a(node.Group);
+                    Show(node.Group);
                     return true;
                 }
             }

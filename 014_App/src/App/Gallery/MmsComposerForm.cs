@@ -440,7 +440,7 @@ namespace App.Gallery
       UpdateSizeStatus();
       if (hasText || hasFiles)
       {
-        eas.A("previewmms").A(true);
+        eas.Get("previewmms").SetEnabled(true);
         if (canSend && totalSize <= maxMessageSize)
         {
           bool enabled = true;
@@ -451,19 +451,19 @@ namespace App.Gallery
               enabled = false;
             }
           }
-          eas.A("").A(enabled);
+          eas.Get("").SetEnabled(enabled);
         }
         else
         {
-          eas.A("").A(false);
+          eas.Get("").SetEnabled(false);
         }
       }
       else
       {
-        eas.A("previewmms").A(false);
-        eas.A("").A(false);
+        eas.Get("previewmms").SetEnabled(false);
+        eas.Get("").SetEnabled(false);
       }
-      eas.A("save").A(modified);
+      eas.Get("save").SetEnabled(modified);
     }
     private void UpdateButtonStates()
     {
@@ -493,7 +493,7 @@ namespace App.Gallery
     [DebuggerStepThrough]
     private void OnCommandRequested(object sender, EventArgs e)
     {
-      eas.A();
+      eas.UpdateAll();
     }
     [DebuggerStepThrough]
     private bool ChooseFiles(int type)

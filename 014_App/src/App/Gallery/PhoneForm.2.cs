@@ -180,12 +180,12 @@ namespace App.Gallery
                     this.welcomePanel.AddItem(item);
                 }
             }
-            this.aps.a(PhoneGroup.Welcome);
+            this.aps.Show(PhoneGroup.Welcome);
         }
 
         private void OnWelcomeItemClicked(object sender, GalleryItem.ItemClickedEventArgs e)
         {
-            this.aps.a((PhoneGroup)e.Object);
+            this.aps.Show((PhoneGroup)e.Object);
         }
 
         #endregion
@@ -211,11 +211,11 @@ namespace App.Gallery
             this.UpdateWelcomePanel();
             foreach (ToolStripMenuItem menu in this.menuStrip1.Items)
             {
-                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.a().GetCommandName(), true) == 0
+                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.GetCurrent().GetCommandName(), true) == 0
                     || (menu.Name == "events" && group == PhoneGroup.Todos);
             }
             this.toolStripPanels.Items.Clear();
-            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.a().GetCommandName()] as ToolStripMenuItem;
+            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.GetCurrent().GetCommandName()] as ToolStripMenuItem;
             if (groupMenu != null)
             {
                 ToolStripItem[] items = new ToolStripItem[groupMenu.DropDownItems.Count];
@@ -252,7 +252,7 @@ namespace App.Gallery
                     break;
             }
             this.UpdateGroupStatus();
-            this.anj.A();
+            this.anj.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
@@ -266,7 +266,7 @@ namespace App.Gallery
         /// </summary>
         private void b(string iName)
         {
-            this.aps.a(iName);
+            this.aps.ShowByName(iName);
         }
 
         private void b(object sender, KeyEventArgs e)
@@ -347,43 +347,43 @@ namespace App.Gallery
             bool contacts = this.alt != null;
             bool writable = contacts && this.alt.CanWriteContact;
             int contactCount = this.apz.SelectedItems.Count;
-            this.anj.A("sendreceive").A(ready && this.phone.MsgMgr != null);
-            this.anj.A("newmessage").A(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
-            this.anj.A("reply").A(this.apt.SelectedItems.Count == 1);
-            this.anj.A("forward").A(this.apt.SelectedItems.Count == 1);
-            this.anj.A("deletemessage").A(this.IsMsgCanBeDeleted);
-            this.anj.A("synccontacts").A(ready);
-            this.anj.A("newcontact").A(writable);
-            this.anj.A("editcontact").A(contactCount == 1);
-            this.anj.A("deletecontact").A(writable && contactCount > 0);
-            this.anj.A("cutcontact").A(writable && contactCount > 0);
-            this.anj.A("copycontact").A(contactCount > 0);
-            this.anj.A("pastecontact").A(writable);
-            this.anj.A("importcontacts").A(writable);
-            this.anj.A("exportcontacts").A(contacts && this.alt.Contacts.Length > 0);
-            this.anj.A("printcontacts").A(contacts && this.alt.Contacts.Length > 0);
-            this.anj.A("removeduplicates").A(writable && this.alt.Contacts.Length > 1);
-            this.anj.A("internationalize").A(writable && contactCount > 0);
-            this.anj.A("sendcontactmessage").A(contactCount == 1 && this.phone.CanManageCalls);
-            this.anj.A("showdialer").A(this.phone.CanManageCalls);
+            this.anj.Get("sendreceive").SetEnabled(ready && this.phone.MsgMgr != null);
+            this.anj.Get("newmessage").SetEnabled(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
+            this.anj.Get("reply").SetEnabled(this.apt.SelectedItems.Count == 1);
+            this.anj.Get("forward").SetEnabled(this.apt.SelectedItems.Count == 1);
+            this.anj.Get("deletemessage").SetEnabled(this.IsMsgCanBeDeleted);
+            this.anj.Get("synccontacts").SetEnabled(ready);
+            this.anj.Get("newcontact").SetEnabled(writable);
+            this.anj.Get("editcontact").SetEnabled(contactCount == 1);
+            this.anj.Get("deletecontact").SetEnabled(writable && contactCount > 0);
+            this.anj.Get("cutcontact").SetEnabled(writable && contactCount > 0);
+            this.anj.Get("copycontact").SetEnabled(contactCount > 0);
+            this.anj.Get("pastecontact").SetEnabled(writable);
+            this.anj.Get("importcontacts").SetEnabled(writable);
+            this.anj.Get("exportcontacts").SetEnabled(contacts && this.alt.Contacts.Length > 0);
+            this.anj.Get("printcontacts").SetEnabled(contacts && this.alt.Contacts.Length > 0);
+            this.anj.Get("removeduplicates").SetEnabled(writable && this.alt.Contacts.Length > 1);
+            this.anj.Get("internationalize").SetEnabled(writable && contactCount > 0);
+            this.anj.Get("sendcontactmessage").SetEnabled(contactCount == 1 && this.phone.CanManageCalls);
+            this.anj.Get("showdialer").SetEnabled(this.phone.CanManageCalls);
             bool events = this.ala != null;
-            this.anj.A("syncevents").A(ready);
-            this.anj.A("newevent").A(events && this.ala.CanWriteEvent);
-            this.anj.A("editevent").A(this.aqa.SelectedItems.Count == 1);
-            this.anj.A("deleteevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.A("cutevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.A("copyevent").A(this.aqa.SelectedItems.Count > 0);
-            this.anj.A("pasteevent").A(events && this.ala.CanWriteEvent);
-            this.anj.A("syncfiles").A(ready && this.apl != null);
-            this.anj.A("uploadfile").A(ready && this.apl != null && !this.apl.IsReadOnly && this.currentFolder != null);
-            this.anj.A("openfile").A(this.aqe.SelectedItems.Count == 1);
-            this.anj.A("copyfile").A(this.aqe.SelectedItems.Count > 0);
-            this.anj.A("pastefile").A(ready && this.apl != null && !this.apl.IsReadOnly);
-            this.anj.A("synccalls").A(this.phone.CanManageCalls);
-            this.anj.A("deletecall").A(this.aqj.SelectedItems.Count > 0);
-            this.anj.A("dialcall").A(this.aqj.SelectedItems.Count == 1 && this.phone.CanManageCalls);
-            this.anj.A("backup").A(ready);
-            this.anj.A("restore").A(ready);
+            this.anj.Get("syncevents").SetEnabled(ready);
+            this.anj.Get("newevent").SetEnabled(events && this.ala.CanWriteEvent);
+            this.anj.Get("editevent").SetEnabled(this.aqa.SelectedItems.Count == 1);
+            this.anj.Get("deleteevent").SetEnabled(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
+            this.anj.Get("cutevent").SetEnabled(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
+            this.anj.Get("copyevent").SetEnabled(this.aqa.SelectedItems.Count > 0);
+            this.anj.Get("pasteevent").SetEnabled(events && this.ala.CanWriteEvent);
+            this.anj.Get("syncfiles").SetEnabled(ready && this.apl != null);
+            this.anj.Get("uploadfile").SetEnabled(ready && this.apl != null && !this.apl.IsReadOnly && this.currentFolder != null);
+            this.anj.Get("openfile").SetEnabled(this.aqe.SelectedItems.Count == 1);
+            this.anj.Get("copyfile").SetEnabled(this.aqe.SelectedItems.Count > 0);
+            this.anj.Get("pastefile").SetEnabled(ready && this.apl != null && !this.apl.IsReadOnly);
+            this.anj.Get("synccalls").SetEnabled(this.phone.CanManageCalls);
+            this.anj.Get("deletecall").SetEnabled(this.aqj.SelectedItems.Count > 0);
+            this.anj.Get("dialcall").SetEnabled(this.aqj.SelectedItems.Count == 1 && this.phone.CanManageCalls);
+            this.anj.Get("backup").SetEnabled(ready);
+            this.anj.Get("restore").SetEnabled(ready);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace App.Gallery
         /// </summary>
         private void c1()
         {
-            this.anj.A();
+            this.anj.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
@@ -496,7 +496,7 @@ namespace App.Gallery
 
         private void O()
         {
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ namespace App.Gallery
             if (list == null || list.SelectedItems.Count != 1)
             {
                 this.ShowView(ViewType.Default, false, null);
-                this.anj.A();
+                this.anj.UpdateAll();
                 return;
             }
             object item = list.SelectedItems[0];
@@ -570,7 +570,7 @@ namespace App.Gallery
                 view = this.IsPicture(file.File) ? ViewType.Picture : ViewType.Default;
             }
             this.ShowView(view, true, item);
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         #endregion
@@ -903,7 +903,7 @@ namespace App.Gallery
                 this.UpdateContactStatus();
                 this.UpdateItemCount(this.apz);
             }
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         private void BuildContactColumns()
@@ -1388,7 +1388,7 @@ namespace App.Gallery
             this.aqa.EndUpdate();
             this.UpdateStatusLabel();
             this.UpdateItemCount(this.aqa);
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         private void h()
@@ -1721,7 +1721,7 @@ namespace App.Gallery
             }
             this.aqe.EndUpdate();
             this.UpdateItemCount(this.aqe);
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         private void A(PhoneBookTreeNode iNode)

@@ -255,7 +255,7 @@ namespace App.Gallery
 
         private void DisableViewMenu()
         {
-            this.anj.A("view").a(false);
+            this.anj.Get("view").SetAvailable(false);
         }
 
         private void OnGroupSelected(object sender, TreeViewEventArgs e)
@@ -264,7 +264,7 @@ namespace App.Gallery
             {
                 PhoneGroupNode node = this.treeViewGroups.SelectedNode as PhoneGroupNode;
                 if (node != null)
-                    this.aps.a(node.Group);
+                    this.aps.Show(node.Group);
             }
         }
 
@@ -392,7 +392,7 @@ namespace App.Gallery
         /// </summary>
         private void OnEventsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deleteevent").A())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.Get("deleteevent").CanRun())
             {
                 e.Handled = true;
                 this.g((object)null, (EventArgs)null);
@@ -1197,7 +1197,7 @@ namespace App.Gallery
 
         private void OnContactsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deletecontact").A())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.Get("deletecontact").CanRun())
             {
                 e.Handled = true;
                 this.OnDeleteContacts((object)null, (EventArgs)null);
@@ -1627,9 +1627,9 @@ namespace App.Gallery
         public static PhoneForm OpenPhoneMessages(global::App.CallLists.PhoneBase iPhone)
         {
             PhoneForm form = OpenForm(iPhone, false);
-            if (form != null && form.aps != null && form.aps.a() != null)
+            if (form != null && form.aps != null && form.aps.GetCurrent() != null)
             {
-                if (string.Compare("messages", form.aps.a().GetCommandName(), true) != 0)
+                if (string.Compare("messages", form.aps.GetCurrent().GetCommandName(), true) != 0)
                     form.RunAction("messages");
                 form.C("sendreceive");
             }
@@ -1883,10 +1883,10 @@ namespace App.Gallery
         {
             get
             {
-                if (this.aps == null || this.aps.a() == null)
+                if (this.aps == null || this.aps.GetCurrent() == null)
                     return PhoneGroup.Undefined;
                 else
-                    return (PhoneGroup)this.aps.a().GetGroupNumber();
+                    return (PhoneGroup)this.aps.GetCurrent().GetGroupNumber();
             }
         }
 
@@ -1960,7 +1960,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.A(item.Name).a())
+                else if (this.anj.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -1991,7 +1991,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.A(item.Name).a())
+                else if (this.anj.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -2029,7 +2029,7 @@ namespace App.Gallery
 
         private void OnUpdateCommands(object sender, EventArgs e)
         {
-            this.anj.A();
+            this.anj.UpdateAll();
         }
 
         /// <summary>
@@ -3518,21 +3518,21 @@ namespace App.Gallery
                 // The selection counts drive download and rename. The second call below reuses the
                 // same variables for all items to drive downloadall.
                 this.CountSynchronized(this.aqe, true, ref synchronized, ref unsynchronized);
-                this.anj.A("download").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
-                this.anj.A("renamefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
-                this.anj.A("deletefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
-                this.anj.A("exportfile").A(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
-                this.anj.A("editpicture").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
+                this.anj.Get("download").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.anj.Get("renamefile").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
+                this.anj.Get("deletefile").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
+                this.anj.Get("exportfile").SetEnabled(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
+                this.anj.Get("editpicture").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
                 this.CountSynchronized(this.aqe, false, ref synchronized, ref unsynchronized);
-                this.anj.A("downloadall").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.anj.Get("downloadall").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
             }
             else
             {
-                this.anj.A("download").A(false);
-                this.anj.A("renamefile").A(false);
-                this.anj.A("deletefile").A(false);
-                this.anj.A("exportfile").A(false);
-                this.anj.A("editpicture").A(false);
+                this.anj.Get("download").SetEnabled(false);
+                this.anj.Get("renamefile").SetEnabled(false);
+                this.anj.Get("deletefile").SetEnabled(false);
+                this.anj.Get("exportfile").SetEnabled(false);
+                this.anj.Get("editpicture").SetEnabled(false);
             }
             this.UpdateItemCount(this.aqe);
         }

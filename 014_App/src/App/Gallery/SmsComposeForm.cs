@@ -78,7 +78,7 @@ namespace App.Gallery
 
         private void OnCommandClick(object sender, EventArgs e)
         {
-            edi.A();
+            edi.UpdateAll();
         }
 
         private void OnSelectRecipientsClick(object sender, EventArgs e)
@@ -173,8 +173,8 @@ namespace App.Gallery
             else {
                 flag = false;
             }
-            this.edi.A("").A((this.mode == 1) ? false : flag);
-            this.edi.A("save").A(this.mode != 1);
+            this.edi.Get("").SetEnabled((this.mode == 1) ? false : flag);
+            this.edi.Get("save").SetEnabled(this.mode != 1);
             string[] recipients = this.A(this.eeb.Text, out iDisplayLeftRecipients);
             if ((recipients != null) && (recipients.Length >= 1)) {
                 this.splitCheckBox.Enabled = true;

@@ -399,8 +399,8 @@ namespace App.Logging
         {
             if (acy != null)
             {
-                acy.A("").A(Mode != SmsSendForm.FormMode.View && aea.A() > 0);
-                acy.A("save").A(Mode != SmsSendForm.FormMode.View && aea.A() > 0 && isModified);
+                acy.Get("").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.A() > 0);
+                acy.Get("save").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.A() > 0 && isModified);
             }
 
             if (menuStrip.Items.Count > 0)
@@ -434,7 +434,7 @@ namespace App.Logging
 
         private void OnCommandButtonClick(object sender, EventArgs e)
         {
-            acy.A();
+            acy.UpdateAll();
         }
 
         private void OnRecipientsButtonClick(object sender, EventArgs e)
