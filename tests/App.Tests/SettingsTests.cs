@@ -402,9 +402,9 @@ namespace App.Tests
 			TestProgram.Find<Button>(FindType<ShortcutsPanel>(form), "btnAdd").PerformClick();
 			answer.Stop();
 			CloseSettings(form);
-			App.Dialogs.Shortcut added = ShortcutStore.GetInstance().A(name);
+			App.Dialogs.Shortcut added = ShortcutStore.GetInstance().Find(name);
 			ShortcutStore.GetInstance().Remove(name);
-			ShortcutStore.GetInstance().B();
+			ShortcutStore.GetInstance().Save();
 			File.Delete(program);
 			Assert.NotNull(added);
 			Assert.Equal(program, added.ApplicationName);

@@ -137,7 +137,7 @@ namespace ConnectionParameters
 		public DialogResult ShowEditorWithOwner(IWin32Window parent)
 		{
 			App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
-			App.Logging.Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.A());
+			App.Logging.Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.UsesVisualStyles());
 			return ShowDialog(parent);
 		}
 

@@ -238,7 +238,7 @@ namespace ConnectionParameters
 
 			// Keeping the original name while editing does not count as a duplicate of the
 			// shortcut itself.
-			if(originalName != tbShortcutName.Text && shortcutStore.A(tbShortcutName.Text) != null)
+			if(originalName != tbShortcutName.Text && shortcutStore.Find(tbShortcutName.Text) != null)
 			{
 				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_SHORTCUT_NAME_ALREADY_EXIST"));
 				e.Cancel = true;

@@ -76,7 +76,7 @@ namespace ConnectionParameters
       {
         ShortcutStore.GetInstance().Remove(item.Text);
       }
-      ShortcutStore.GetInstance().B();
+      ShortcutStore.GetInstance().Save();
       this.UpdateListOfExistingShortcuts(-1);
       btnAdd.Enabled = true;
       btnImport.Enabled = true;

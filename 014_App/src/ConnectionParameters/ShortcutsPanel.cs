@@ -267,7 +267,7 @@ namespace ConnectionParameters
                 // Assigning Shortcut then calling B() is the store's save sequence, also used by
                 // add and modify.
                 ShortcutStore.GetInstance().Shortcut = shortcut;
-                ShortcutStore.GetInstance().B();
+                ShortcutStore.GetInstance().Save();
                 valueReturn = true;
               }
               // A file with the wrong header still returns false, and the caller reports a read
@@ -318,7 +318,7 @@ namespace ConnectionParameters
       bool valueReturn = false;
       if (fileName != null)
       {
-        if ((shortcut = ShortcutStore.GetInstance().A(shortcutName)) != null)
+        if ((shortcut = ShortcutStore.GetInstance().Find(shortcutName)) != null)
         {
           try
           {
@@ -502,7 +502,7 @@ namespace ConnectionParameters
         }
         shortcut.UseSmartConnect = dialog.UseSmartConnect;
         ShortcutStore.GetInstance().Shortcut = shortcut;
-        ShortcutStore.GetInstance().B();
+        ShortcutStore.GetInstance().Save();
         this.UpdateListOfExistingShortcuts(-1);
         shortcutsChanged = true;
       }
@@ -529,7 +529,7 @@ namespace ConnectionParameters
         int selectionIndex = listViewExistingShortcuts.SelectedItems[0].Index;
         if (selectedShortcutName != null)
         {
-          if ((shortcut = ShortcutStore.GetInstance().A(selectedShortcutName)) != null)
+          if ((shortcut = ShortcutStore.GetInstance().Find(selectedShortcutName)) != null)
           {
             ShortcutForm dialog = new ShortcutForm();
             dialog.SetDashboardShortcutBook = ShortcutStore.GetInstance();
@@ -573,7 +573,7 @@ namespace ConnectionParameters
                   return;
               }
               ShortcutStore.GetInstance().Shortcut = shortcut;
-              ShortcutStore.GetInstance().B();
+              ShortcutStore.GetInstance().Save();
               // The previous row index is passed so the edited item stays selected.
               this.UpdateListOfExistingShortcuts(selectionIndex);
               shortcutsChanged = true;

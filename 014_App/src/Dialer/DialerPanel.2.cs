@@ -154,13 +154,13 @@ namespace Dialer
       int calls = _communicationManager.CurrentCalls;
       bool mute = calls > 0 && _communicationManager.IsDeviceMute;
       bool handFree = calls > 0 && _communicationManager.IsDeviceHandFree;
-      base.a(f_BtnMicMuteOn, !mute);
-      base.a(f_BtnMicMuteOff, mute);
-      base.a(f_BtnFreehandOn, !handFree);
-      base.a(f_BtnFreehandOff, handFree);
-      base.B(f_BtnHangUp, calls > 0 || UserInputAreaVisible);
-      base.B(f_BtnTransfert, calls > 0);
-      base.B(f_BtnBis, !string.IsNullOrEmpty(_lastDialedNumber));
+      base.SetVisible(f_BtnMicMuteOn, !mute);
+      base.SetVisible(f_BtnMicMuteOff, mute);
+      base.SetVisible(f_BtnFreehandOn, !handFree);
+      base.SetVisible(f_BtnFreehandOff, handFree);
+      base.SetEnabled(f_BtnHangUp, calls > 0 || UserInputAreaVisible);
+      base.SetEnabled(f_BtnTransfert, calls > 0);
+      base.SetEnabled(f_BtnBis, !string.IsNullOrEmpty(_lastDialedNumber));
     }
 
     /// <summary>
@@ -212,7 +212,7 @@ namespace Dialer
 
     private void SetStatusText(string iText)
     {
-      Control status = base.a(f_MessageBodyRichText);
+      Control status = base.FindControl(f_MessageBodyRichText);
       if (status != null)
       {
         status.Text = iText;

@@ -589,7 +589,7 @@ namespace Dialer
       for (int cpt = 0; cpt < 10; cpt++)
       {
         String btnName = f_BtnDialNum + cpt;
-        DialButton2 btn = (DialButton2)base.a(btnName);
+        DialButton2 btn = (DialButton2)base.FindControl(btnName);
         if (btn != null)
         {
           btn.Enabled = activate;
@@ -734,7 +734,7 @@ namespace Dialer
       Contact nContact = null;
       if (phbMgr != null)
       {
-        nContact = phbMgr.A(number);
+        nContact = phbMgr.FindContact(number);
       }
       return nContact;
     }
@@ -844,21 +844,21 @@ namespace Dialer
         else
         {
           // Other valid keys are looked up by name, e.g. '5' gives "BTN_DIALNUM_5".
-          btn = (DialButton2)base.a(f_BtnDialNum + keyChar.ToString());
+          btn = (DialButton2)base.FindControl(f_BtnDialNum + keyChar.ToString());
         }
       }
       else if (keyChar == '\r')
       {
         // Enter dials, Escape hangs up and Backspace erases. Any other character gives null.
-        btn = (DialButton2)base.a(DialerPanel.f_BtnDial);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnDial);
       }
       else if (keyChar == '\x1B')
       {
-        btn = (DialButton2)base.a(DialerPanel.f_BtnHangUp);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnHangUp);
       }
       else if (keyChar == '\b')
       {
-        btn = (DialButton2)base.a(DialerPanel.f_BtnErase);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnErase);
       }
       return btn;     
     }

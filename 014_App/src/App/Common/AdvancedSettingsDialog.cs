@@ -128,7 +128,7 @@ using App.Localization;
                 this.Dock = DockStyle.Fill;
                 if (_WiFi != null)
                 {
-                    _WiFi.A(_profileWe);
+                    _WiFi.AddPage(_profileWe);
                 }
                 else
                 {
@@ -212,7 +212,7 @@ using App.Localization;
             {
                 if (this.Visible && _WiFi != null)
                 {
-                    _WiFi.D(Localizer2.epd("LB_CONNECT"));                    
+                    _WiFi.SetNextText(Localizer2.epd("LB_CONNECT"));                    
                     _parentPriority = _WiFi.WiFiPriority;
                     //更新标题
                     Char[] splitChar = new Char[1];

@@ -12,7 +12,7 @@ public class BaseForm : Form
 	/// <summary>
 	/// The control named iName, searched through all child controls; null if there is none.
 	/// </summary>
-	public Control a(string iName)
+	public Control FindControl(string iName)
 	{
 		Control[] found = this.Controls.Find(iName, true);
 		if (found.Length == 0)
@@ -25,9 +25,9 @@ public class BaseForm : Form
 	/// <summary>
 	/// Shows or hides the control named iName.
 	/// </summary>
-	public void a(string iName, bool iVisible)
+	public void SetVisible(string iName, bool iVisible)
 	{
-		Control control = this.a(iName);
+		Control control = this.FindControl(iName);
 		if (control != null)
 		{
 			control.Visible = iVisible;
@@ -37,9 +37,9 @@ public class BaseForm : Form
 	/// <summary>
 	/// Enables or disables the control named iName.
 	/// </summary>
-	public void B(string iName, bool iEnabled)
+	public void SetEnabled(string iName, bool iEnabled)
 	{
-		Control control = this.a(iName);
+		Control control = this.FindControl(iName);
 		if (control != null)
 		{
 			control.Enabled = iEnabled;
@@ -49,7 +49,7 @@ public class BaseForm : Form
 	/// <summary>
 	/// Lays the window out again once a part of it was opened or closed.
 	/// </summary>
-	protected void a()
+	protected void RelayOut()
 	{
 		this.PerformLayout();
 		this.Invalidate(true);

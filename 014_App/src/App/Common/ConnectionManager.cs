@@ -46,7 +46,7 @@ namespace App.Common
 		/// <summary>
 		/// Adds iPage at the end of the wizard; the first page added is shown.
 		/// </summary>
-		public void A(BaseUserControl iPage)
+		public void AddPage(BaseUserControl iPage)
 		{
 			AddControl(iPage);
 		}
@@ -54,7 +54,7 @@ namespace App.Common
 		/// <summary>
 		/// Takes back the page iName that B skipped.
 		/// </summary>
-		public void A(string iName)
+		public void RestorePage(string iName)
 		{
 			BaseUserControl page;
 			if (skippedPages.TryGetValue(iName, out page))
@@ -67,7 +67,7 @@ namespace App.Common
 		/// <summary>
 		/// Skips the page iName (a page name or the full name of its type).
 		/// </summary>
-		public void B(string iName)
+		public void SkipPage(string iName)
 		{
 			foreach (BaseUserControl page in pages.ToArray())
 			{
@@ -82,7 +82,7 @@ namespace App.Common
 		/// <summary>
 		/// The text of the button that goes on (e.g. Connect on the last page).
 		/// </summary>
-		public void D(string iText)
+		public void SetNextText(string iText)
 		{
 			nextText = iText;
 			UpdateButtons();
@@ -91,7 +91,7 @@ namespace App.Common
 		#region IControlAccessor
 		public void SetText(string text)
 		{
-			D(text);
+			SetNextText(text);
 		}
 
 		public bool ContainsControl(string userControl)

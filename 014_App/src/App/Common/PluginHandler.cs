@@ -46,7 +46,7 @@ namespace App.Common
 		/// The contact that has the phone number iNumber; null if none has it. Numbers are
 		/// compared on their digits, so "+33 6 12" finds "+33612".
 		/// </summary>
-		public Contact A(string iNumber)
+		public Contact FindContact(string iNumber)
 		{
 			string wanted = PluginHandler.Digits(iNumber);
 			if (wanted.Length == 0)
@@ -76,7 +76,7 @@ namespace App.Common
 			string[] numbers = global::App.Logging.PhoneNumberParser.SplitNumbers(iRecipients ?? "");
 			foreach (string number in numbers ?? new string[0])
 			{
-				Contact contact = this.A(number);
+				Contact contact = this.FindContact(number);
 				text += contact != null ? number + "<" + contact.FullName + ">;" : number + ";";
 			}
 			return text;
@@ -85,7 +85,7 @@ namespace App.Common
 		/// <summary>
 		/// Lets the phone's contacts go.
 		/// </summary>
-		public void a()
+		public void ReleaseContacts()
 		{
 			ContactsStore store = this.phone.PhoneContacts;
 			if (store != null)

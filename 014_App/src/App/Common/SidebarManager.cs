@@ -16,7 +16,7 @@ internal class SidebarManager
 	/// <summary>
 	/// True while the side part is open.
 	/// </summary>
-	public bool A()
+	public bool IsOpen()
 	{
 		return this.sidebar != null && this.sidebar.Visible;
 	}
@@ -24,7 +24,7 @@ internal class SidebarManager
 	/// <summary>
 	/// Closes the side part.
 	/// </summary>
-	public void a()
+	public void Close()
 	{
 		if (this.sidebar != null)
 		{

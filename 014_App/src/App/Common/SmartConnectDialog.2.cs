@@ -30,8 +30,8 @@ namespace App.Common
             _ucAdvanced.Name = typeof(AdvancedSettingsDialog).ToString();
             if (_WiFi != null)
             {
-                _WiFi.A(this);
-                _WiFi.A(_ucAdvanced);
+                _WiFi.AddPage(this);
+                _WiFi.AddPage(_ucAdvanced);
             }
             ControlLocalizer.Localize(Localizer2.Localizer, this, null);
             Load += new EventHandler(OnPageLoad);

@@ -110,7 +110,7 @@ namespace App.Common
                 _processWireless = value;
                 if (!_processWireless)
                 {
-                    _WiFi.B(typeof(AdvancedSettingsDialog).ToString());
+                    _WiFi.SkipPage(typeof(AdvancedSettingsDialog).ToString());
                 }
             }
         }
@@ -353,11 +353,11 @@ namespace App.Common
             {
                 if (_open_WiFi_NextTimeChk.Checked)
                 {
-                    _WiFi.B(_ucAdvanced.Name);
+                    _WiFi.SkipPage(_ucAdvanced.Name);
                 }
                 else
                 {
-                    _WiFi.A(_ucAdvanced.Name);
+                    _WiFi.RestorePage(_ucAdvanced.Name);
                 }
             }
 

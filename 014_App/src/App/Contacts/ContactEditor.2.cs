@@ -202,7 +202,7 @@ namespace App.Contacts
 				message = Localize("MG_PICTURE_TOO_LARGE");
 			if (message == null)
 				return true;
-			new AppError(Localize("LB_ERROR"), message).A(this);
+			new AppError(Localize("LB_ERROR"), message).ShowDialog(this);
 			return false;
 		}
 

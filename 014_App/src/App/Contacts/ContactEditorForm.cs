@@ -177,7 +177,7 @@ namespace App.Contacts
 			if (this.caps != null && num < this.caps.GetMinCount(Capabilities.CapabilityFlag.PHONE))
 			{
 				string @string = ContactEditorForm.Localize("MG_PHONE_NUMBER_REQUIRED");
-				new AppError(ContactEditorForm.Localize("LB_ERROR"), @string).A(this);
+				new AppError(ContactEditorForm.Localize("LB_ERROR"), @string).ShowDialog(this);
 				return false;
 			}
 			return true;

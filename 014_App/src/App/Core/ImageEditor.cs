@@ -322,7 +322,7 @@ namespace App.Core
             }
             catch (Exception ex)
             {
-                new AppError(Localizer2.Localizer.Translate("LB_ERROR"), ex.Message).A(this);
+                new AppError(Localizer2.Localizer.Translate("LB_ERROR"), ex.Message).ShowDialog(this);
                 return false;
             }
         }

@@ -21,7 +21,7 @@ namespace App.Core {
             InitializeComponent();
             // The skin is applied after InitializeComponent, so the controls it styles already
             // exist.
-            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
         }
 
         private void OnFormLoad(object sender, EventArgs e)

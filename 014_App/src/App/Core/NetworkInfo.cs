@@ -11,7 +11,7 @@ namespace App.Core
 		/// <summary>
 		/// True when windows are drawn with the desktop's visual styles.
 		/// </summary>
-		public static bool A()
+		public static bool UsesVisualStyles()
 		{
 			return Application.RenderWithVisualStyles;
 		}

@@ -473,14 +473,14 @@ namespace App.Dialogs
 
 		public virtual void Dispose()
 		{
-			this.m(true);
+			this.Dispose(true);
 		}
 
 		/// <summary>
 		/// Stops following the connection manager; iDisposing is false from the finalizer, which
 		/// leaves the manager alone.
 		/// </summary>
-		protected void m(bool iDisposing)
+		protected void Dispose(bool iDisposing)
 		{
 			if (this.disposed)
 			{

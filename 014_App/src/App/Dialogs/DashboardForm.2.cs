@@ -93,10 +93,10 @@ namespace App.Dialogs
 		{
 			global::l.DashboardStatus status = this.dashboardContext.DashboardStatus;
 			bool idle = status == global::l.DashboardStatus.Idle;
-			base.a(DashboardForm.ConnectButton, idle);
-			base.a(DashboardForm.DisconnectButton, !idle);
-			base.a(DashboardForm.ConnectedIndicator, status == global::l.DashboardStatus.Connected);
-			Control label = base.a(DashboardForm.ConnectLabelIndicator);
+			base.SetVisible(DashboardForm.ConnectButton, idle);
+			base.SetVisible(DashboardForm.DisconnectButton, !idle);
+			base.SetVisible(DashboardForm.ConnectedIndicator, status == global::l.DashboardStatus.Connected);
+			Control label = base.FindControl(DashboardForm.ConnectLabelIndicator);
 			if (label != null)
 			{
 				label.Text = DashboardForm.Localize("LB_STATUS_" + status.ToString().ToUpperInvariant());
@@ -104,13 +104,13 @@ namespace App.Dialogs
 
 			this.UpdateCurrentPhone();
 			bool hasPhone = this.phone != null;
-			base.B(DashboardForm.PhoneExplorerButton, hasPhone && !this.pendingAction);
-			base.B(DashboardForm.DialerButton, hasPhone && this.phone.CanManageCalls);
-			base.B(DashboardForm.SmartSyncButton, hasPhone && this.dashboardContext.CanSynchronize());
+			base.SetEnabled(DashboardForm.PhoneExplorerButton, hasPhone && !this.pendingAction);
+			base.SetEnabled(DashboardForm.DialerButton, hasPhone && this.phone.CanManageCalls);
+			base.SetEnabled(DashboardForm.SmartSyncButton, hasPhone && this.dashboardContext.CanSynchronize());
 			if (!hasPhone)
 			{
 				this.HideNetworkTypeIndicators();
-				base.a(DashboardForm.RoamingIndicator, false);
+				base.SetVisible(DashboardForm.RoamingIndicator, false);
 				this.SetIndicatorText(DashboardForm.SignalIndicator, "");
 				this.SetIndicatorText(DashboardForm.BatteryIndicator, "");
 				this.SetIndicatorText(DashboardForm.OperatorIndicator, DashboardForm.Localize("LB_NO_PHONE"));
@@ -119,13 +119,13 @@ namespace App.Dialogs
 			this.SetIndicatorText(DashboardForm.SignalIndicator, this.phone.SignalQuality + "%");
 			this.SetIndicatorText(DashboardForm.BatteryIndicator, this.phone.BatteryCharge + "%");
 			this.UpdateOperator(this.phone.Operator, this.phone.Roaming);
-			base.a(DashboardForm.NetworkTypeIndicator, true);
+			base.SetVisible(DashboardForm.NetworkTypeIndicator, true);
 			this.SetIndicatorText(DashboardForm.NetworkTypeIndicator, this.phone.NetworkType.ToString());
 		}
 
 		private void SetIndicatorText(string iName, string iText)
 		{
-			Control control = base.a(iName);
+			Control control = base.FindControl(iName);
 			if (control != null)
 			{
 				control.Text = iText;
@@ -177,7 +177,7 @@ namespace App.Dialogs
 			PluginHandler handler = (PluginHandler)this.pluginHandlers[iPhone];
 			if (handler != null)
 			{
-				handler.a();
+				handler.ReleaseContacts();
 				this.pluginHandlers.Remove(iPhone);
 			}
 		}

@@ -173,10 +173,10 @@ namespace App.Dialogs
 		private void OnDashboardClosing(object sender, EventArgs e)
 		{
 			Localizer2.SystemColorTable.Reset();
-			if (this.sidebarManager.A())
+			if (this.sidebarManager.IsOpen())
 			{
-				this.sidebarManager.a();
-				base.a();
+				this.sidebarManager.Close();
+				base.RelayOut();
 			}
 		}
 
@@ -218,7 +218,7 @@ namespace App.Dialogs
 					{
 						if (handler != null)
 						{
-							handler.a();
+							handler.ReleaseContacts();
 						}
 					}
 					this.pluginHandlers.Clear();
@@ -320,26 +320,26 @@ namespace App.Dialogs
 		/// </summary>
 		private void HideNetworkTypeIndicators()
 		{
-			if (base.a(DashboardForm.NetworkTypeIndicator) != null)
+			if (base.FindControl(DashboardForm.NetworkTypeIndicator) != null)
 			{
-				base.a(DashboardForm.NetworkTypeIndicator, false);
-				base.B(DashboardForm.NetworkTypeIndicator, false);
+				base.SetVisible(DashboardForm.NetworkTypeIndicator, false);
+				base.SetEnabled(DashboardForm.NetworkTypeIndicator, false);
 				return;
 			}
-			base.a(HsdpaIndicator, false);
-			base.B(HsdpaIndicator, false);
-			base.a(HsupaIndicator, false);
-			base.B(HsupaIndicator, false);
-			base.a(DashboardForm.GsmIndicator, false);
-			base.B(DashboardForm.GsmIndicator, false);
-			base.a(DashboardForm.GprsIndicator, false);
-			base.B(DashboardForm.GprsIndicator, false);
-			base.a(DashboardForm.UmtsIndicator, false);
-			base.B(DashboardForm.UmtsIndicator, false);
-			base.a(EdgeIndicator, false);
-			base.B(EdgeIndicator, false);
-			base.a(DashboardForm.WcdmaIndicator, false);
-			base.B(DashboardForm.WcdmaIndicator, false);
+			base.SetVisible(HsdpaIndicator, false);
+			base.SetEnabled(HsdpaIndicator, false);
+			base.SetVisible(HsupaIndicator, false);
+			base.SetEnabled(HsupaIndicator, false);
+			base.SetVisible(DashboardForm.GsmIndicator, false);
+			base.SetEnabled(DashboardForm.GsmIndicator, false);
+			base.SetVisible(DashboardForm.GprsIndicator, false);
+			base.SetEnabled(DashboardForm.GprsIndicator, false);
+			base.SetVisible(DashboardForm.UmtsIndicator, false);
+			base.SetEnabled(DashboardForm.UmtsIndicator, false);
+			base.SetVisible(EdgeIndicator, false);
+			base.SetEnabled(EdgeIndicator, false);
+			base.SetVisible(DashboardForm.WcdmaIndicator, false);
+			base.SetEnabled(DashboardForm.WcdmaIndicator, false);
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace App.Dialogs
 			{
 				return;
 			}
-			base.a(DashboardForm.RoamingIndicator, roaming);
+			base.SetVisible(DashboardForm.RoamingIndicator, roaming);
 			string text = "";
 			if (@operator != null)
 			{
@@ -381,7 +381,7 @@ namespace App.Dialogs
 				}
 			}
 			// The operator indicator may not exist in the current skin; the text is then dropped.
-			System.Windows.Forms.Control control = base.a(DashboardForm.OperatorIndicator);
+			System.Windows.Forms.Control control = base.FindControl(DashboardForm.OperatorIndicator);
 			if (control != null)
 			{
 				control.Text = text;

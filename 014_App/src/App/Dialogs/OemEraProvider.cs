@@ -16,12 +16,12 @@ namespace App.Dialogs
 		/// </summary>
 		~OemEraProvider()
 		{
-			this.m(false);
+			this.Dispose(false);
 		}
 
 		public override void Dispose()
 		{
-			this.m(true);
+			this.Dispose(true);
 		}
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace App.Dialogs
 		/// </summary>
 		protected override void OnVpnDisconnect()
 		{
-			qu.B("BTN_VPNDISCONNECT", false);
+			qu.SetEnabled("BTN_VPNDISCONNECT", false);
 			base.OnVpnDisconnect();
 		}
 	}

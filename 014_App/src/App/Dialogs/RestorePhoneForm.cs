@@ -95,7 +95,7 @@ namespace App.Dialogs
       {
         // Uses a marquee when NetworkInfo.A() is true. Otherwise the timer steps a block bar in a
         // loop.
-        if (NetworkInfo.A())
+        if (NetworkInfo.UsesVisualStyles())
         {
           this.progressBar.Style = ProgressBarStyle.Marquee;
         }

@@ -35,7 +35,7 @@ namespace App.Dialogs
 		/// Despite its name, this looks up a top-level window whose class name equals fileName,
 		/// with any title. It returns IntPtr.Zero when none exists.
 		/// </summary>
-		public static IntPtr FindExecutable(string fileName)
+		public static IntPtr FindWindowByClassName(string fileName)
 		{
 			string text = null;
 			IntPtr ptr = NativeMethods.FindWindow(fileName, text);

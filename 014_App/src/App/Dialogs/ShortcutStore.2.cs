@@ -57,7 +57,7 @@ namespace App.Dialogs
 				int index = this.shortcuts.IndexOf(value);
 				if (index < 0)
 				{
-					Shortcut existing = this.A(value.Name);
+					Shortcut existing = this.Find(value.Name);
 					index = existing != null ? this.shortcuts.IndexOf(existing) : -1;
 				}
 				if (index >= 0)
@@ -74,7 +74,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// Saves the list in the program's data folder.
 		/// </summary>
-		public void B()
+		public void Save()
 		{
 			Directory.CreateDirectory(this.ShortcutsPath);
 			using (FileStream stream = new FileStream(this.FilePath, FileMode.Create, FileAccess.Write))
@@ -86,7 +86,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// The shortcut of that name, whatever its case; null when there is none.
 		/// </summary>
-		public Shortcut A(string name)
+		public Shortcut Find(string name)
 		{
 			foreach (Shortcut shortcut in this.shortcuts)
 			{
@@ -103,7 +103,7 @@ namespace App.Dialogs
 		/// </summary>
 		public void Remove(string name)
 		{
-			Shortcut shortcut = this.A(name);
+			Shortcut shortcut = this.Find(name);
 			if (shortcut != null)
 			{
 				this.shortcuts.Remove(shortcut);

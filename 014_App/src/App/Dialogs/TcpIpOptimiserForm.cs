@@ -39,7 +39,7 @@ namespace App.Dialogs
         {
             InitializeComponent();
 
-            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
             InitializeControls();
             // Starts true so a caller reading AlwaysAsk after Cancel still gets true, since only
             // the OK handler overwrites it.
@@ -57,7 +57,7 @@ namespace App.Dialogs
 
             // Applied again after localization, so the skin and title set here win over anything
             // the resource pass changed.
-            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+            Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace App.Dialogs
         /// </summary>
         private void OnFormLoad(object sender, EventArgs e)
         {
-            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.A());
+            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.UsesVisualStyles());
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
         }
 

@@ -1530,7 +1530,7 @@ namespace App.Gallery
             AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
             if (error != null)
             {
-                error.A((IWin32Window)this);
+                error.ShowDialog((IWin32Window)this);
             }
             this.I();
         }
@@ -2203,7 +2203,7 @@ namespace App.Gallery
             }
             catch (Exception ex)
             {
-                new AppError(ex).A((IWin32Window)this);
+                new AppError(ex).ShowDialog((IWin32Window)this);
             }
             this.eum();
         }

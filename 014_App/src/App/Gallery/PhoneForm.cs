@@ -2199,7 +2199,7 @@ namespace App.Gallery
             // context.Error is read only after ShowModal returns, when the worker has finished
             // writing it. It is shown to the user against this form before it is returned.
             if (context.Error != null)
-                context.Error.A((IWin32Window)this);
+                context.Error.ShowDialog((IWin32Window)this);
             // Cleared so that progress calls arriving late find no dialog and return.
             this.progressDialog = null;
             return context.Error;

@@ -150,7 +150,7 @@ namespace App.Gallery
             ToolStripProfessionalRenderer hh;
             hh = new ToolStripProfessionalRenderer(Localizer2.CurSkin.ColorTable);
 
-            Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.A());
+            Localizer2.CurSkin.ApplyTheme(this, App.Core.NetworkInfo.UsesVisualStyles());
             App.Localization.ControlLocalizer.Localize(Localizer2.Localizer, this);
         }
 

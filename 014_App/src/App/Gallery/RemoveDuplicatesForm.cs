@@ -81,7 +81,7 @@ namespace App.Gallery
             this.panelViewer.Controls.Add(this.contactViewer);
 
             // apply skin:
-            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.A());
+            global::App.Logging.Localizer2.CurSkin.ApplyTheme(this, global::App.Core.NetworkInfo.UsesVisualStyles());
 
             contactViewer.BackColor = this.BackColor;
             // Places the viewer under the state label with a 10-pixel gap, the same width as the

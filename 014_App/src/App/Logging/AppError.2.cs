@@ -20,7 +20,7 @@ namespace App.Logging
     /// <summary>
     /// Shows the error in an ErrorDialog, modal to owner when one is given.
     /// </summary>
-    public void A(IWin32Window owner)
+    public void ShowDialog(IWin32Window owner)
     {
       using (ErrorDialog dialog = new ErrorDialog(this))
       {

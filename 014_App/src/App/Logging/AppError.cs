@@ -48,12 +48,12 @@ namespace App.Logging
     /// </summary>
     public static void Show(IWin32Window owner, System.Exception e)
     {
-      (new AppError(e)).A(owner);
+      (new AppError(e)).ShowDialog(owner);
     }
 
     public void Show()
     {
-        A((IWin32Window)null);
+        ShowDialog((IWin32Window)null);
     }
 
     private void SetReason(int iReason)

@@ -34,7 +34,7 @@ namespace App.Logging
       }
       if (Localizer2.CurSkin != null)
       {
-        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
       }
       rTBShort.BackColor = BackColor;
       rTBShort.Clear();
@@ -71,7 +71,7 @@ namespace App.Logging
       }
       if (Localizer2.CurSkin != null)
       {
-        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+        Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
       }
     }
 

@@ -117,7 +117,7 @@ namespace App.SmartFilterUi
 		{
 			InitializeComponent();
 
-			Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.A());
+			Localizer2.CurSkin.ApplyTheme(this, NetworkInfo.UsesVisualStyles());
 
 			ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this, null);
 
