@@ -24,7 +24,7 @@ namespace Calls
     /// <summary>
     /// Adds a handler of the commands.
     /// </summary>
-    public void A(CommandHandler iHandler)
+    public void AddCommandHandler(CommandHandler iHandler)
     {
       commandHandler += iHandler;
     }
@@ -32,7 +32,7 @@ namespace Calls
     /// <summary>
     /// Removes a handler of the commands.
     /// </summary>
-    public void a(CommandHandler iHandler)
+    public void RemoveCommandHandler(CommandHandler iHandler)
     {
       commandHandler -= iHandler;
     }

@@ -17,7 +17,7 @@ namespace Dialer
     /// <summary>
     /// The position of the slider.
     /// </summary>
-    public int B()
+    public int GetPosition()
     {
       return this.Value;
     }

@@ -17,7 +17,7 @@ namespace Dialer
     /// <summary>
     /// Empties the text.
     /// </summary>
-    public void A()
+    public void ClearNumber()
     {
       this.Text = string.Empty;
     }
@@ -25,7 +25,7 @@ namespace Dialer
     /// <summary>
     /// Adds iText at the end and leaves the caret after it.
     /// </summary>
-    public void A(string iText)
+    public void AddToNumber(string iText)
     {
       this.Text = this.Text + iText;
       this.SelectionStart = this.Text.Length;

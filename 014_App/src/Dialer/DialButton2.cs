@@ -20,7 +20,7 @@ namespace Dialer
     /// <summary>
     /// Shows the button pressed.
     /// </summary>
-    public void a()
+    public void ShowPressed()
     {
       if (!this.pressed)
       {
@@ -33,7 +33,7 @@ namespace Dialer
     /// <summary>
     /// Shows the button released.
     /// </summary>
-    public void E()
+    public void ShowReleased()
     {
       if (this.pressed)
       {

@@ -40,7 +40,7 @@ namespace Dialer
       _currentMessageVolume = MAX_VOLUME_VALUE / 2;
 
       _communicationManager = new ForwardingService(iPhone);
-      _communicationManager.A(new ForwardingService.CommandHandler(OnCommandAction));
+      _communicationManager.AddCommandHandler(new ForwardingService.CommandHandler(OnCommandAction));
       _communicationManager.DialCenterEvent += new Drivers.DialCenter.DialCenterEventHandler(OnDialCenterEvent);
       _communicationManager.MonitoringMode = EventFilter.AllEvents;
       _maxOffering = Math.Max(1, _communicationManager.MaxSimultaneousCalls);

@@ -232,7 +232,7 @@ namespace Dialer
       }
       if (_communicationManager != null)
       {
-        _communicationManager.a(OnCommandAction);
+        _communicationManager.RemoveCommandHandler(OnCommandAction);
         _communicationManager.Dispose();
         _communicationManager = null;
       }
@@ -782,7 +782,7 @@ namespace Dialer
                 Cursor.Current = Cursors.Default;
                 if (dlg != null)
                 {
-                    dlg.a(phbMgr);
+                    dlg.LoadPhoneBooks(phbMgr);
 
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
@@ -934,11 +934,11 @@ namespace Dialer
       {
         if (bp == ButtonPress.Up)
         {
-          button.E();
+          button.ShowReleased();
         }
         else
         {
-          button.a();
+          button.ShowPressed();
           // A Down press also raises the button's Click, so keyboard input runs the same handler
           // as a mouse click. A null button is ignored.
           InvokeOnClick(button, new EventArgs());
@@ -966,7 +966,7 @@ namespace Dialer
       {
         // Any ActionButton sets the level from dor. DialButton2 senders other than volume up and
         // down are ignored.
-        SetVolumeLevel(dor.B());
+        SetVolumeLevel(dor.GetPosition());
       }
       else if (sender is DialButton2)
       {
@@ -1012,27 +1012,27 @@ namespace Dialer
                 // The prompt text is cleared before the first character is appended.
                 if (UserInputAreaText == Translate("LB_ENTER_NUMBER"))
                 {
-                    ((DateUnit)doz).A();
+                    ((DateUnit)doz).ClearNumber();
                 }
                 if (buttonId == f_BtnDialNumPound)
                 {
                     buttonId = DIESE_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)doz).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumStar)
                 {
                     buttonId = ETOILE_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)doz).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumPlus)
                 {
                     buttonId = PLUS_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)doz).AddToNumber(buttonId);
                 }
                 else if (buttonId.Contains(f_BtnDialNum))
                 {
                     buttonId = buttonId.Replace(f_BtnDialNum, "");
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)doz).AddToNumber(buttonId);
                 }
                 // Input that is too long is cut back to MaxLength with a beep. For example, with a
                 // MaxLength of 20, 21 characters keep the first 20.

@@ -11,11 +11,11 @@ namespace L
         private readonly global::App.Gallery.ProgressDialog.ImportedFile file;
 
         public ImportFileItem(global::App.Gallery.ProgressDialog.ImportedFile iFile)
-            : base(iFile.c())
+            : base(iFile.GetShownName())
         {
             file = iFile;
             SubItems.Add(iFile.KindName);
-            SubItems.Add(System.IO.Path.GetDirectoryName(iFile.C()));
+            SubItems.Add(System.IO.Path.GetDirectoryName(iFile.GetPath()));
         }
 
         public global::App.Gallery.ProgressDialog.ImportedFile File

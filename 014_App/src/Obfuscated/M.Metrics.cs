@@ -33,10 +33,10 @@ namespace M
         /// </summary>
         public struct ItemRect
         {
-            public int A;
-            public int a;
-            public int B;
-            public int b;
+            public int Left;
+            public int Top;
+            public int Right;
+            public int Bottom;
         }
 
         #endregion
@@ -50,7 +50,7 @@ namespace M
         /// <summary>
         /// True when the window of iHandle is minimised (IsIconic).
         /// </summary>
-        public static bool a(IntPtr iHandle)
+        public static bool IsMinimized(IntPtr iHandle)
         {
             Form form = Control.FromHandle(iHandle) as Form;
             return form != null && form.WindowState == FormWindowState.Minimized;
@@ -60,7 +60,7 @@ namespace M
         /// Shows the window of iHandle in the state iCommand (ShowWindow: 9 restore, 6 minimise,
         /// 3 maximise).
         /// </summary>
-        public static void B(IntPtr iHandle, int iCommand)
+        public static void ShowWindow(IntPtr iHandle, int iCommand)
         {
             Form form = Control.FromHandle(iHandle) as Form;
             if (form == null)
@@ -85,7 +85,7 @@ namespace M
         /// <summary>
         /// Stops (false) or restarts (true) the drawing of a list while it is filled.
         /// </summary>
-        public static void A(ListView iList, bool iRedraw)
+        public static void SetRedraw(ListView iList, bool iRedraw)
         {
             if (iRedraw)
             {
@@ -101,7 +101,7 @@ namespace M
         /// LVM_GETITEMRECT: the rectangle of item iIndex of the list iHandle, the part asked for in
         /// ioRect.A. Returns 1 when the item exists.
         /// </summary>
-        public static int A(IntPtr iHandle, int iMessage, int iIndex, ref ItemRect ioRect)
+        public static int GetItemRect(IntPtr iHandle, int iMessage, int iIndex, ref ItemRect ioRect)
         {
             ListView list = Control.FromHandle(iHandle) as ListView;
             if (iMessage != LvmGetItemRect || list == null || iIndex < 0 || iIndex >= list.Items.Count)
@@ -109,19 +109,19 @@ namespace M
                 return 0;
             }
             ItemBoundsPortion portion = ItemBoundsPortion.Entire;
-            if (ioRect.A == 1)
+            if (ioRect.Left == 1)
             {
                 portion = ItemBoundsPortion.Icon;
             }
-            else if (ioRect.A == 2)
+            else if (ioRect.Left == 2)
             {
                 portion = ItemBoundsPortion.Label;
             }
             Rectangle r = list.GetItemRect(iIndex, portion);
-            ioRect.A = r.Left;
-            ioRect.a = r.Top;
-            ioRect.B = r.Right;
-            ioRect.b = r.Bottom;
+            ioRect.Left = r.Left;
+            ioRect.Top = r.Top;
+            ioRect.Right = r.Right;
+            ioRect.Bottom = r.Bottom;
             return 1;
         }
 
@@ -129,7 +129,7 @@ namespace M
         /// LVM_GETSUBITEMRECT: the cell of sub-item iSubItem of item iItem in the list iHandle;
         /// empty when there is no such cell.
         /// </summary>
-        public static Rectangle A(IntPtr iHandle, int iItem, int iSubItem)
+        public static Rectangle GetSubItemRect(IntPtr iHandle, int iItem, int iSubItem)
         {
             ListView list = Control.FromHandle(iHandle) as ListView;
             if (list == null || iItem < 0 || iItem >= list.Items.Count)
@@ -148,7 +148,7 @@ namespace M
         /// A list message without a reply of its own (extended styles): nothing to change, the
         /// lists keep their own styles; 0 is returned.
         /// </summary>
-        public static int A(IntPtr iHandle, int iMessage, int iWParam, int iLParam)
+        public static int SendMessage(IntPtr iHandle, int iMessage, int iWParam, int iLParam)
         {
             return 0;
         }

@@ -16,11 +16,11 @@ namespace M
         /// </summary>
         public struct PictureSettings
         {
-            public string A;
-            public bool a;
-            public int b;
-            public int C;
-            public int c;
+            public string Extension;
+            public bool HasPreview;
+            public int MaxSize;
+            public int Width;
+            public int Height;
         }
 
         private readonly global::Connections.DriverFile section;
@@ -46,21 +46,21 @@ namespace M
         /// <summary>
         /// How a picture is made for the phone.
         /// </summary>
-        public PictureSettings A()
+        public PictureSettings GetPictureSettings()
         {
             PictureSettings settings = new PictureSettings();
-            settings.A = section != null ? section.GetAttribute("EXTENSION", ".jpg") : ".jpg";
-            settings.a = section != null && section.GetBoolAttribute("PREVIEW", false);
-            settings.b = GetInt("MAX_SIZE", 0);
-            settings.C = GetInt("WIDTH", 0);
-            settings.c = GetInt("HEIGHT", 0);
+            settings.Extension = section != null ? section.GetAttribute("EXTENSION", ".jpg") : ".jpg";
+            settings.HasPreview = section != null && section.GetBoolAttribute("PREVIEW", false);
+            settings.MaxSize = GetInt("MAX_SIZE", 0);
+            settings.Width = GetInt("WIDTH", 0);
+            settings.Height = GetInt("HEIGHT", 0);
             return settings;
         }
 
         /// <summary>
         /// Size of the miniature of the picture kind iKind (0 for a picture).
         /// </summary>
-        public Size A(int iKind)
+        public Size GetPreviewSize(int iKind)
         {
             return new Size(GetInt("PREVIEW_WIDTH", 128), GetInt("PREVIEW_HEIGHT", 160));
         }
@@ -68,7 +68,7 @@ namespace M
         /// <summary>
         /// Longest file name the phone takes; 0 for no limit.
         /// </summary>
-        public int b()
+        public int GetMaxFileNameLength()
         {
             if (phone != null && phone.HasFileSystem && phone.FileSystem != null)
             {
@@ -80,7 +80,7 @@ namespace M
         /// <summary>
         /// True when the phone takes only plain characters in file names.
         /// </summary>
-        public bool B()
+        public bool UsesPlainFileNames()
         {
             return section != null && section.GetBoolAttribute("SYSTEM_FILENAMES", false);
         }

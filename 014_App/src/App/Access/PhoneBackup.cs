@@ -62,7 +62,7 @@ namespace App.Access
         /// <summary>
         /// Writes the categories iCategories of iPhone into the backup file iPath.
         /// </summary>
-        public static void a(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
+        public static void Backup(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
         {
             using (ZipOutputStream zip = new ZipOutputStream(new FileStream(iPath, FileMode.Create, FileAccess.Write)))
             {
@@ -107,7 +107,7 @@ namespace App.Access
         /// Puts the categories iCategories of the backup file iPath back into iPhone: contacts
         /// and events are added, files are copied into the folders of iFileSystem that hold them.
         /// </summary>
-        public static void A(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, K.FileSystemAccess iFileSystem, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
+        public static void Restore(App.Gallery.PhoneForm iForm, string iPath, BackupCategories iCategories, K.FileSystemAccess iFileSystem, PhoneBase iPhone, ItemProgressHandler iItemProgress, StepProgressHandler iProgress)
         {
             using (ZipFile zip = new ZipFile(iPath))
             {

@@ -208,7 +208,7 @@ namespace App.Core
         /// <summary>
         /// Shows the editor's state (cursor, picture size, selection size, zoom) in iStatusStrip.
         /// </summary>
-        public void A(StatusStrip iStatusStrip)
+        public void SetStatusStrip(StatusStrip iStatusStrip)
         {
             this.statusStrip = iStatusStrip;
             this.UpdateStatus();
@@ -217,7 +217,7 @@ namespace App.Core
         /// <summary>
         /// Loads the picture file iFileName.
         /// </summary>
-        public bool b(string iFileName)
+        public bool LoadPicture(string iFileName)
         {
             this.sourceFileName = iFileName;
             bool loaded = false;
@@ -237,7 +237,7 @@ namespace App.Core
         /// <summary>
         /// The mouse wheel of the window zooms the picture.
         /// </summary>
-        public void A(object sender, MouseEventArgs e)
+        public void HandleMouseWheel(object sender, MouseEventArgs e)
         {
             this.cropPanel.HandleMouseWheel(sender, e);
         }
@@ -246,7 +246,7 @@ namespace App.Core
         /// Keys of the window: the arrows move the picture (ten times further with Ctrl), + and -
         /// zoom it, R turns it a quarter clockwise (counter-clockwise with Shift).
         /// </summary>
-        public void A(object sender, KeyEventArgs e)
+        public void HandleKeyDown(object sender, KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
@@ -290,7 +290,7 @@ namespace App.Core
         /// Writes the selection to ExportFileName in the format of ExportExt (and the miniature to
         /// ExportPreviewFileName). A failure is told; false then.
         /// </summary>
-        public bool A()
+        public bool ExportSelection()
         {
             if (!this.cropPanel.ImageLoaded || this.exportFileName == null)
             {

@@ -11,7 +11,7 @@ namespace App.Gallery
     /// category and description, and the alarm picture when it has an alarm. The fields iCaps
     /// does not keep are left out.
     /// </summary>
-    public void A(PhoneForm.ViewType iView, RepositoryEvent iEvent, App.Sims.ICapabilities iCaps)
+    public void ShowEvent(PhoneForm.ViewType iView, RepositoryEvent iEvent, App.Sims.ICapabilities iCaps)
     {
       this.summaryLabel.Text = iEvent.Summary;
       StringBuilder names = new StringBuilder();

@@ -18,9 +18,9 @@ namespace App.Gallery
     /// its attachments (written to temporary files, which a double click opens). False when the
     /// message cannot be read from the store.
     /// </summary>
-    public bool A(IMailboxNode iFolder, StoredMessage iMessage, bool iIsDraft, PhoneBase iPhone, TreeView iTree)
+    public bool ShowMessage(IMailboxNode iFolder, StoredMessage iMessage, bool iIsDraft, PhoneBase iPhone, TreeView iTree)
     {
-      this.a();
+      this.ClearViewer();
       this.connectedPhone = iPhone;
       global::App.CallHistory.IDeviceMessage message = iFolder.GetMessage(iMessage.MessageId);
       if (message == null || message.Msg == null)
@@ -59,7 +59,7 @@ namespace App.Gallery
     /// <summary>
     /// Empties the viewer.
     /// </summary>
-    private void a()
+    private void ClearViewer()
     {
       if (this.IsDisposed || this.fileListView == null)
       {
@@ -99,7 +99,7 @@ namespace App.Gallery
     /// <summary>
     /// The designer part of the viewer.
     /// </summary>
-    private void C()
+    private void InitializeComponent()
     {
       this.components = new System.ComponentModel.Container();
       this.infoLabel1 = new Label();

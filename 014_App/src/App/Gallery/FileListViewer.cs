@@ -31,7 +31,7 @@ namespace App.Gallery
     public FileListViewer(PhoneForm outphone){
       phone = outphone;
       itemCount = 0;
-      this.C();
+      this.InitializeComponent();
       tempFiles = new ArrayList();
       this.ApplyColors();
     }
@@ -40,7 +40,7 @@ namespace App.Gallery
     /// The finalizer deletes temporary files as a last resort; it runs on the finalizer thread.
     /// </summary>
     ~FileListViewer(){
-      this.a();
+      this.ClearViewer();
       this.DeleteTempFiles();
     }
 

@@ -56,15 +56,15 @@ namespace App.Gallery
     private void ItemPaint(object sender, PaintEventArgs e)
     {
       Rectangle rect = new Rectangle(0, 0, this.Width - 1, this.Height - 1);
-      ProfessionalColorTable colors = this.Renderer.A();
+      ProfessionalColorTable colors = this.Renderer.GetColorTable();
       Color begin = this.isHighlighted ? colors.ButtonSelectedGradientBegin : colors.ToolStripGradientBegin;
       Color end = this.isHighlighted ? colors.ButtonSelectedGradientEnd : colors.ToolStripGradientEnd;
       using (Brush back = new LinearGradientBrush(rect, begin, end, LinearGradientMode.Vertical))
       {
         e.Graphics.FillRectangle(back, rect);
       }
-      Rectangle header = new Rectangle(0, 0, this.Width - 1, this.Renderer.B());
-      using (Brush band = new LinearGradientBrush(new Rectangle(0, 0, this.Width, Math.Max(1, this.Renderer.B())), colors.OverflowButtonGradientBegin, colors.OverflowButtonGradientEnd, LinearGradientMode.Vertical))
+      Rectangle header = new Rectangle(0, 0, this.Width - 1, this.Renderer.GetCaptionHeight());
+      using (Brush band = new LinearGradientBrush(new Rectangle(0, 0, this.Width, Math.Max(1, this.Renderer.GetCaptionHeight())), colors.OverflowButtonGradientBegin, colors.OverflowButtonGradientEnd, LinearGradientMode.Vertical))
       {
         e.Graphics.FillRectangle(band, header);
       }
@@ -89,7 +89,7 @@ namespace App.Gallery
     /// <summary>
     /// The colours of the current skin, or of the system look without a skin.
     /// </summary>
-    public ProfessionalColorTable A()
+    public ProfessionalColorTable GetColorTable()
     {
       if (App.Logging.Localizer2.CurSkin != null && App.Logging.Localizer2.CurSkin.ColorTable != null)
       {
@@ -101,7 +101,7 @@ namespace App.Gallery
     /// <summary>
     /// The height of an item's caption band.
     /// </summary>
-    public int B()
+    public int GetCaptionHeight()
     {
       return this.font.Height + 6;
     }

@@ -83,13 +83,13 @@ namespace App.Gallery
       this.pictureBox.Left = this.padding;
       // The picture is centred vertically between the header height from Renderer.B() and the
       // bottom margin. The final -1 accounts for the border.
-      this.pictureBox.Top = this.Renderer.B() + (this.Height - (this.bottomMargin) - this.Renderer.B() - this.pictureBox.Height - 1) / 2;
+      this.pictureBox.Top = this.Renderer.GetCaptionHeight() + (this.Height - (this.bottomMargin) - this.Renderer.GetCaptionHeight() - this.pictureBox.Height - 1) / 2;
 
       this.textLabel.Left = this.pictureBox.Right + this.padding + 5;
-      this.textLabel.Top = this.Renderer.B() + this.padding;
+      this.textLabel.Top = this.Renderer.GetCaptionHeight() + this.padding;
       // The label width fills the space to the right of the picture, minus the margin and padding.
       this.textLabel.Width = this.Width - this.textLabel.Left - this.bottomMargin - this.padding;
-      this.textLabel.Height = this.Height - (this.bottomMargin) - this.Renderer.B() -2*this.padding - 1;
+      this.textLabel.Height = this.Height - (this.bottomMargin) - this.Renderer.GetCaptionHeight() -2*this.padding - 1;
 
       this.SetStyle(ControlStyles.DoubleBuffer, true);
       this.SetStyle(ControlStyles.UserPaint, true);

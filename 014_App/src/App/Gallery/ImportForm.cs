@@ -44,7 +44,7 @@ namespace App.Gallery
                     {
                         item.Checked = false;
                     }
-                    else if ((editor.HasChanged || editor.FileRenamed) && editor.A())
+                    else if ((editor.HasChanged || editor.FileRenamed) && editor.ExportSelection())
                     {
                         item.File.Replace(editor.ExportFileName);
                     }

@@ -47,26 +47,26 @@ namespace App.Gallery
 					int index = 0;
 					foreach (ProgressDialog.ImportedFile file in _tree)
 					{
-						currentName = file.D();
+						currentName = file.GetPhoneName();
 						int position = index;
 						Invoke(new MethodInvoker(delegate { Label = currentName; SetProgressValue(position); }));
 						if (folder != null)
 						{
-							using (FileStream stream = new FileStream(file.C(), FileMode.Open, FileAccess.Read))
+							using (FileStream stream = new FileStream(file.GetPath(), FileMode.Open, FileAccess.Read))
 							{
-								folder.AddFile(file.D(), stream);
+								folder.AddFile(file.GetPhoneName(), stream);
 							}
 						}
 						else
 						{
-							LastFileName = Path.Combine(keyPrincipal.CacheFolder, file.D());
-							if (!CopyVMimeFile(file.C(), LastFileName))
+							LastFileName = Path.Combine(keyPrincipal.CacheFolder, file.GetPhoneName());
+							if (!CopyVMimeFile(file.GetPath(), LastFileName))
 							{
-								throw new IOException(file.C());
+								throw new IOException(file.GetPath());
 							}
 						}
 						ImportName name;
-						name.Name = file.D();
+						name.Name = file.GetPhoneName();
 						_ImportedList.Add(name);
 						index++;
 					}

@@ -81,7 +81,7 @@ namespace App.Gallery
             // uses, so Import stays disabled when nothing importable is ticked.
             foreach (global::L.ImportFileItem entry in this.eme.Items)
             {
-                if ((entry.Checked == true) && (entry.File.d() != 0))
+                if ((entry.Checked == true) && (entry.File.GetKind() != 0))
                 {
                     checkedCount++;
                 }
@@ -152,7 +152,7 @@ namespace App.Gallery
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
-                editor.A(sender, e);
+                editor.HandleKeyDown(sender, e);
             }
         }
 
@@ -161,7 +161,7 @@ namespace App.Gallery
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
-                editor.A(sender, e);
+                editor.HandleMouseWheel(sender, e);
             }
         }
 
@@ -185,7 +185,7 @@ namespace App.Gallery
         /// </summary>
         private System.Boolean IsSupported(global::L.ImportFileItem mediaItem)
         {
-            return !(mediaItem.File.d() == 0);
+            return !(mediaItem.File.GetKind() == 0);
         }
 
         /// <summary>
@@ -235,9 +235,9 @@ namespace App.Gallery
             {
                 // A tab is made only for checked items that pass both File tests, so the tab count
                 // can be lower than the number of checked items.
-                if ((item.Checked == true) && (item.File.A() == 1))
+                if ((item.Checked == true) && (item.File.ReadableCount() == 1))
                 {
-                    if ((item.File.d() == 1) || (item.File.d() == 3))
+                    if ((item.File.GetKind() == 1) || (item.File.GetKind() == 3))
                     {
                         System.Windows.Forms.TabPage page = new System.Windows.Forms.TabPage();
                         this.emm.Controls.Add(page);
@@ -246,35 +246,35 @@ namespace App.Gallery
                         // skipped.
                         page.Name = "tabPage" + tabCount.ToString();
                         page.TabIndex = tabCount;
-                        page.Text = item.File.c();
+                        page.Text = item.File.GetShownName();
                         page.UseVisualStyleBackColor = true;
                         global::App.Core.ImageEditor editor = new global::App.Core.ImageEditor(page);
                         if (editor != null)
                         {
-                            global::M.PhoneDriver.PictureSettings settings = this.driver.A();
+                            global::M.PhoneDriver.PictureSettings settings = this.driver.GetPictureSettings();
                             // The size limits and export settings from the driver apply only when
                             // settings.b is positive; otherwise the editor keeps its own defaults.
-                            if (settings.b > 0)
+                            if (settings.MaxSize > 0)
                             {
-                                editor.SelectionMaximum = new System.Drawing.Size(settings.C, settings.c);
-                                editor.SelectionDefault = new System.Drawing.Size(settings.C, settings.c);
-                                editor.PreviewSize = this.driver.A(0);
+                                editor.SelectionMaximum = new System.Drawing.Size(settings.Width, settings.Height);
+                                editor.SelectionDefault = new System.Drawing.Size(settings.Width, settings.Height);
+                                editor.PreviewSize = this.driver.GetPreviewSize(0);
                             }
-                            editor.MaxFileName = this.driver.b();
-                            editor.FileNameAsSystem = this.driver.B();
+                            editor.MaxFileName = this.driver.GetMaxFileNameLength();
+                            editor.FileNameAsSystem = this.driver.UsesPlainFileNames();
                             editor.ListViewIndex = item.Index;
-                            editor.A(statusStrip);
-                            editor.b(item.File.C());
-                            if (settings.b > 0)
+                            editor.SetStatusStrip(statusStrip);
+                            editor.LoadPicture(item.File.GetPath());
+                            if (settings.MaxSize > 0)
                             {
-                                editor.CreatePreview = settings.a;
-                                editor.ExportFileSize = settings.b;
-                                System.String directory = System.IO.Path.GetDirectoryName(item.File.C());
+                                editor.CreatePreview = settings.HasPreview;
+                                editor.ExportFileSize = settings.MaxSize;
+                                System.String directory = System.IO.Path.GetDirectoryName(item.File.GetPath());
                                 // The export name keeps the source folder and swaps the extension
                                 // for settings.A, for example "C:\p\a.jpg" with ".gif" becomes
                                 // "C:\p\a.gif".
-                                editor.ExportFileName = System.IO.Path.Combine(directory, global::System.IO.Path.GetFileNameWithoutExtension(item.File.D()) + settings.A);
-                                editor.ExportExt = settings.A;
+                                editor.ExportFileName = System.IO.Path.Combine(directory, global::System.IO.Path.GetFileNameWithoutExtension(item.File.GetPhoneName()) + settings.Extension);
+                                editor.ExportExt = settings.Extension;
                             }
                             editor.Dock = System.Windows.Forms.DockStyle.Fill;
                             page.Controls.Add(editor);

@@ -132,7 +132,7 @@ namespace App.Gallery
             this.eventViewer.Visible = this.aci.Count > 0;
             if (this.aci.Count > 0)
             {
-                this.eventViewer.A(PhoneForm.ViewType.Event, (RepositoryEvent)this.aci[0], this.ack.Caps);
+                this.eventViewer.ShowEvent(PhoneForm.ViewType.Event, (RepositoryEvent)this.aci[0], this.ack.Caps);
             }
         }
 

@@ -379,7 +379,7 @@ namespace App.Gallery
     /// <summary>
     /// How many recipients are typed.
     /// </summary>
-    public int A()
+    public int GetRecipientCount()
     {
       string[] numbers = PhoneNumberParser.SplitNumbers(Text);
       return numbers != null ? numbers.Length : 0;
@@ -388,7 +388,7 @@ namespace App.Gallery
     /// <summary>
     /// Adds the recipient iNumber, named iName.
     /// </summary>
-    public void A(string iName, string iNumber)
+    public void AddRecipient(string iName, string iNumber)
     {
       string text = Text;
       if (text.Length > 0 && !text.EndsWith(";"))

@@ -391,8 +391,8 @@ namespace App.Gallery
       {
         foreach (global::Configuration.Contact.ab value in contact.PhoneNumbers)
         {
-          ecr.A(contact.FullName, value.Value);
-          ecs.A(contact.FullName, value.Value);
+          ecr.AddRecipient(contact.FullName, value.Value);
+          ecs.AddRecipient(contact.FullName, value.Value);
         }
       }
     }
@@ -501,8 +501,8 @@ namespace App.Gallery
       bool chosen = false;
       string pictureExtensions = "";
       string soundExtensions = "";
-      pictureExtensions = driver.B();
-      soundExtensions = driver.b();
+      pictureExtensions = driver.GetPictureTypes();
+      soundExtensions = driver.GetSoundTypes();
       openFileDialog = new OpenFileDialog();
       openFileDialog.Multiselect = true;
       string pictureFilter = "";
@@ -510,14 +510,14 @@ namespace App.Gallery
       string filter = "";
       int filterCount = 0;
       string allExtensions = "";
-      if (driver.B().Length > 0)
+      if (driver.GetPictureTypes().Length > 0)
       {
         pictureFilter = string.Format(CultureInfo.CurrentCulture, Translate("LB_PICTURES_FILTER"), pictureExtensions, pictureExtensions);
         if (allExtensions.Length > 0) allExtensions += ";";
         allExtensions += pictureExtensions;
         filterCount = checked(filterCount + 1);
       }
-      if (driver.b().Length > 0)
+      if (driver.GetSoundTypes().Length > 0)
       {
         soundFilter = string.Format(CultureInfo.CurrentCulture, Translate("LB_SOUNDS_FILTER"), soundExtensions, soundExtensions);
         if (allExtensions.Length > 0) allExtensions += ";";

@@ -37,7 +37,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the phone books of iPhoneBooks and shows the one picked last time.
         /// </summary>
-        public void a(PluginHandler iPhoneBooks)
+        public void LoadPhoneBooks(PluginHandler iPhoneBooks)
         {
             this.phoneBooks = iPhoneBooks;
             this.books.Clear();

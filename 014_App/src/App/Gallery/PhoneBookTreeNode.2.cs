@@ -15,7 +15,7 @@ namespace App.Gallery
             this.refreshTimer = new System.Timers.Timer(500);
             this.refreshTimer.AutoReset = false;
             this.refreshTimer.Elapsed += new ElapsedEventHandler(this.OnTimerElapsed);
-            this.a();
+            this.UpdateText();
             foreach (global::Connections.FileFolder sub in iFolder.Folders)
             {
                 this.Nodes.Add(new PhoneBookTreeNode(sub, iUpdated));
@@ -25,7 +25,7 @@ namespace App.Gallery
         /// <summary>
         /// Shows the folder name and, once its contents were read, its number of files.
         /// </summary>
-        public void a()
+        public void UpdateText()
         {
             string text = this.folder.Name;
             int count = this.folder.Files.Length;

@@ -18,7 +18,7 @@ namespace App.Gallery
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
             this.refreshTimer.Stop();
-            this.a();
+            this.UpdateText();
             if (this.folderNodeUpdated != null) {
                 this.folderNodeUpdated(this);
             }

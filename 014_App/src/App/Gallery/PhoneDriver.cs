@@ -37,7 +37,7 @@ public class PhoneDriver
     /// <summary>
     /// The picture types, "*.jpg;*.gif".
     /// </summary>
-    public string B()
+    public string GetPictureTypes()
     {
         return Get("PICTURE_TYPES", "*.jpg;*.jpeg;*.gif;*.png;*.bmp");
     }
@@ -45,7 +45,7 @@ public class PhoneDriver
     /// <summary>
     /// The sound types, "*.amr;*.mid".
     /// </summary>
-    public string b()
+    public string GetSoundTypes()
     {
         return Get("SOUND_TYPES", "*.amr;*.mid;*.wav;*.mp3");
     }
@@ -65,7 +65,7 @@ public class PhoneDriver
     {
         ValidationResult result = new ValidationResult();
         string ext = "*" + Path.GetExtension(iPath).ToLowerInvariant();
-        if ((B() + ";" + b()).ToLowerInvariant().IndexOf(ext) < 0)
+        if ((GetPictureTypes() + ";" + GetSoundTypes()).ToLowerInvariant().IndexOf(ext) < 0)
         {
             result.A = 1;
         }

@@ -2305,7 +2305,7 @@ namespace App.Gallery
         /// </summary>
         private void A(object[] iParams)
         {
-            global::App.Access.PhoneBackup.a((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
+            global::App.Access.PhoneBackup.Backup((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
         }
 
         #endregion

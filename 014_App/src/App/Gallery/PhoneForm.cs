@@ -216,7 +216,7 @@ namespace App.Gallery
             try
             {
                 global::Dialer.DialerPanel.HangUp(((PhoneForm)iParams[0]).phone);
-                global::App.Access.PhoneBackup.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
+                global::App.Access.PhoneBackup.Restore((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
             }
             finally
             {
@@ -341,7 +341,7 @@ namespace App.Gallery
             global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
             if (dialer != null)
             {
-                if (!dialer.Visible || global::M.Metrics.a(dialer.Handle))
+                if (!dialer.Visible || global::M.Metrics.IsMinimized(dialer.Handle))
                 {
                     dialer.HideWindow();
                     return;
@@ -857,10 +857,10 @@ namespace App.Gallery
             this.apz.Items.Clear();
             if (this.alt != null)
             {
-                global::M.Metrics.A(this.apz, false);
+                global::M.Metrics.SetRedraw(this.apz, false);
                 foreach (Contact contact in this.alt.Contacts)
                     this.apz.Items.Add(new global::Contacts.ContactListItem(contact, this.alt));
-                global::M.Metrics.A(this.apz, true);
+                global::M.Metrics.SetRedraw(this.apz, true);
             }
         }
 
@@ -1598,10 +1598,10 @@ namespace App.Gallery
             if (form != null)
             {
                 form.Show();
-                if (global::M.Metrics.a(form.Handle))
+                if (global::M.Metrics.IsMinimized(form.Handle))
                 {
                     // SwRestore is the Win32 SW_RESTORE show command.
-                    global::M.Metrics.B(form.Handle, SwRestore);
+                    global::M.Metrics.ShowWindow(form.Handle, SwRestore);
                 }
                 else
                 {
@@ -2564,7 +2564,7 @@ namespace App.Gallery
                 case ViewType.Task:
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
-                        this.eventViewer.A(viewType, ((EventListItem)item).Event, this.ala.Caps);
+                        this.eventViewer.ShowEvent(viewType, ((EventListItem)item).Event, this.ala.Caps);
                     break;
                 case ViewType.Contact:
                     this.splitContainerPictures.Panel2MinSize = 120;
@@ -2585,7 +2585,7 @@ namespace App.Gallery
                     if (item != null)
                     {
                         global::App.Access.MessageListItem messageItem = (global::App.Access.MessageListItem)item;
-                        if (this.messageViewer.A(this.asb, messageItem.MessageIdx, (object)this.asb == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
+                        if (this.messageViewer.ShowMessage(this.asb, messageItem.MessageIdx, (object)this.asb == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
                         {
                             this.defaultViewer.Visible = false;
                             this.messageViewer.Visible = true;
@@ -3392,9 +3392,9 @@ namespace App.Gallery
             {
                 this.renameIndex = this.aqe.SelectedItems[0].Index;
                 global::M.Metrics.ItemRect rect = default(global::M.Metrics.ItemRect);
-                rect.A = LvirLabel;
-                global::M.Metrics.A(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
-                Rectangle bounds = new Rectangle(rect.A, rect.a, rect.B - rect.A, rect.b - rect.a);
+                rect.Left = LvirLabel;
+                global::M.Metrics.GetItemRect(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
+                Rectangle bounds = new Rectangle(rect.Left, rect.Top, rect.Right - rect.Left, rect.Bottom - rect.Top);
                 this.ShowRenameBox(bounds);
             }
         }

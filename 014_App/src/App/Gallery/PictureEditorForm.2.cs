@@ -21,14 +21,14 @@ namespace App.Gallery
       this.resizeEditor = iFileSystem;
       this.imageEditor = new ImageEditor(this.editorPanel);
       this.imageEditor.Dock = DockStyle.Fill;
-      this.imageEditor.A(this.statusStrip);
+      this.imageEditor.SetStatusStrip(this.statusStrip);
       if (iFileSystem != null)
       {
         this.imageEditor.MaxFileName = iFileSystem.MaxFileNameLen;
       }
       this.imageEditor.ExportFileName = Path.Combine(Path.GetTempPath(), Path.GetFileName(iFileName));
       this.imageEditor.ExportExt = Path.GetExtension(iFileName);
-      this.imageEditor.b(iFileName);
+      this.imageEditor.LoadPicture(iFileName);
       this.editorPanel.Controls.Add(this.imageEditor);
       this.Text = Path.GetFileName(iFileName);
     }
@@ -49,7 +49,7 @@ namespace App.Gallery
     /// </summary>
     private bool CreatePicture()
     {
-      if (this.imageEditor == null || !this.imageEditor.A())
+      if (this.imageEditor == null || !this.imageEditor.ExportSelection())
       {
         return false;
       }

@@ -64,14 +64,14 @@ namespace App.Gallery
     {
       if (imageEditor != null)
       {
-        imageEditor.A(sender,e);
+        imageEditor.HandleMouseWheel(sender,e);
       }
     }
     private void EditorKeyUp(object sender, KeyEventArgs e)
     {
       if (imageEditor != null)
       {
-        imageEditor.A(sender, e);
+        imageEditor.HandleKeyDown(sender, e);
       }
     }
     protected override void OnLoad(EventArgs e)

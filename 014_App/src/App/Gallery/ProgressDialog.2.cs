@@ -26,27 +26,27 @@ namespace App.Gallery
                 kind = iKind;
             }
 
-            public int A()
+            public int ReadableCount()
             {
                 return File.Exists(path) ? 1 : 0;
             }
 
-            public string c()
+            public string GetShownName()
             {
                 return shownName;
             }
 
-            public string C()
+            public string GetPath()
             {
                 return path;
             }
 
-            public string D()
+            public string GetPhoneName()
             {
                 return Path.GetFileName(path);
             }
 
-            public int d()
+            public int GetKind()
             {
                 return kind;
             }

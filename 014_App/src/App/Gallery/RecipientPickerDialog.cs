@@ -23,7 +23,7 @@ namespace App.Gallery
         {
             InitializeRecipients();
             App.Localization.ControlLocalizer.Localize(App.Logging.Localizer2.Localizer, this);
-            this.a(iPhoneBooks);
+            this.LoadPhoneBooks(iPhoneBooks);
             AddTypedRecipients(iRecipients);
         }
 

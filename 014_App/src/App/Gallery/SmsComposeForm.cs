@@ -128,7 +128,7 @@ namespace App.Gallery
         {
             foreach (global::Configuration.Contact local in collection) {
                 foreach (global::Configuration.Contact.ab local2 in local.PhoneNumbers) {
-                    this.eeb.A(local.FullName, local2.Value);
+                    this.eeb.AddRecipient(local.FullName, local2.Value);
                 }
             }
         }
@@ -153,7 +153,7 @@ namespace App.Gallery
             int textLength = 0;
             bool flag = false;
             bool iDisplayLeftRecipients = false;
-            length = this.eeb.A();
+            length = this.eeb.GetRecipientCount();
             textLength = this.edt.TextLength;
             if (length > 0) {
                 this.hasRecipients = true;

@@ -517,7 +517,7 @@ namespace App.Gallery
 
         private void PlaceItemProgressBar( int currentItem)
         {
-            Rectangle bounds = Metrics.A(listViewFiles.Handle, currentItem, 2);
+            Rectangle bounds = Metrics.GetSubItemRect(listViewFiles.Handle, currentItem, 2);
 
             // The item bar is shown only when the item's cell is fully visible; otherwise it is
             // hidden rather than drawn over other rows.
@@ -1038,13 +1038,13 @@ namespace App.Gallery
         private void SetExtendedStyle(ListView listview, int newStyle ) 
         {
         	// Get the style from the given ListView (LVM_GETEXTENDEDLISTVIEWSTYLE)
-        	int style = Metrics.A( listview.Handle, 0x1037, 0, 0);
+        	int style = Metrics.SendMessage( listview.Handle, 0x1037, 0, 0);
         
         	// Mask in the new style using a logical OR
         	style = style | newStyle;
         
         	// Write the changes back to the object (LVM_SETEXTENDEDLISTVIEWSTYLE)
-        	Metrics.A( listview.Handle, 0x1036, 0 , style);
+        	Metrics.SendMessage( listview.Handle, 0x1036, 0 , style);
         }
 
         /// <summary>

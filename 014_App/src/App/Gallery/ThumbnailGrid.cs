@@ -155,8 +155,8 @@ namespace App.Gallery
     {
       using(Brush backbrush = new LinearGradientBrush(
         this.ClientRectangle,
-        this.Renderer.A().ToolStripGradientBegin,
-        this.Renderer.A().ToolStripGradientEnd,
+        this.Renderer.GetColorTable().ToolStripGradientBegin,
+        this.Renderer.GetColorTable().ToolStripGradientEnd,
         LinearGradientMode.Vertical))
       {
         e.Graphics.FillRectangle(backbrush, this.ClientRectangle);
@@ -190,7 +190,7 @@ namespace App.Gallery
     {
       Rectangle rect = new Rectangle(0, 0, this.Width, this.Renderer.HeaderHeight);
 
-      e.Graphics.FillRectangle(new LinearGradientBrush(rect, Renderer.A().OverflowButtonGradientBegin, Renderer.A().OverflowButtonGradientEnd, LinearGradientMode.Vertical), rect);
+      e.Graphics.FillRectangle(new LinearGradientBrush(rect, Renderer.GetColorTable().OverflowButtonGradientBegin, Renderer.GetColorTable().OverflowButtonGradientEnd, LinearGradientMode.Vertical), rect);
 
       rect.X = 6;
       rect.Y = rect.Y + (rect.Height - this.Renderer.Font.Height) / 2;

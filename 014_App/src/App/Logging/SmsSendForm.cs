@@ -399,14 +399,14 @@ namespace App.Logging
         {
             if (acy != null)
             {
-                acy.Get("").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.A() > 0);
-                acy.Get("save").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.A() > 0 && isModified);
+                acy.Get("").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.GetRecipientCount() > 0);
+                acy.Get("save").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.GetRecipientCount() > 0 && isModified);
             }
 
             if (menuStrip.Items.Count > 0)
             {
                 var tmenu = (ToolStripMenuItem)menuStrip.Items[1];
-                var flag = aea.A() > 0 || aec.TextLength > 0;
+                var flag = aea.GetRecipientCount() > 0 || aec.TextLength > 0;
                 foreach (ToolStripItem tmsg in tmenu.DropDownItems)
                     tmsg.Enabled = flag;
             }
