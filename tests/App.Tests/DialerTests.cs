@@ -42,7 +42,7 @@ namespace App.Tests
 			// The voicemail number, as the phone's settings keep it.
 			phone.VoiceMailNumber = "+33612000000";
 			DialerPanel dialer = DialerPanel.GetInstance(phone);
-			dialer.a((IWin32Window)null);
+			dialer.ShowDialer((IWin32Window)null);
 			TestProgram.Pump(300);
 			// The engine's own view of the phone's calls.
 			DialCenter calls = new DialCenter(phone);
@@ -103,7 +103,7 @@ namespace App.Tests
 			PhoneBase phone = TestProgram.Phone;
 			DashboardForm dashboard = TestProgram.OpenDashboard();
 			DialerPanel dialer = DialerPanel.GetInstance(phone);
-			dialer.a((IWin32Window)null);
+			dialer.ShowDialer((IWin32Window)null);
 			DialCenter calls = new DialCenter(phone);
 			// The tones the phone has taken: the engine's DTMF actions done on the phone.
 			string tones = "";

@@ -667,7 +667,7 @@ namespace App.Tests
 
 				DashboardForm dashboard = TestProgram.OpenDashboard();
 				DialerPanel dialer = DialerPanel.GetInstance(phone);
-				dialer.a((IWin32Window)null);
+				dialer.ShowDialer((IWin32Window)null);
 				DialCenter calls = new DialCenter(phone);
 				try
 				{

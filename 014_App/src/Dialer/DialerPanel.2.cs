@@ -57,7 +57,7 @@ namespace Dialer
     /// <summary>
     /// Shows the dialer and brings it to the front; a minimised dialer is restored.
     /// </summary>
-    public void a(IWin32Window iOwner)
+    public void ShowDialer(IWin32Window iOwner)
     {
       if (!Visible)
       {
@@ -85,7 +85,7 @@ namespace Dialer
     /// </summary>
     private bool ffs(string iNumber)
     {
-      if (fgh(iNumber) == false || iNumber == Translate("LB_ENTER_NUMBER"))
+      if (HasText(iNumber) == false || iNumber == Translate("LB_ENTER_NUMBER"))
       {
         return false;
       }
@@ -137,7 +137,7 @@ namespace Dialer
     /// <summary>
     /// True when iText holds something.
     /// </summary>
-    private bool fgh(string iText)
+    private bool HasText(string iText)
     {
       return !string.IsNullOrEmpty(iText);
     }
@@ -145,7 +145,7 @@ namespace Dialer
     /// <summary>
     /// Updates the buttons to the calls in progress; iRefreshLines also reads the calls again.
     /// </summary>
-    private void b(bool iRefreshLines)
+    private void UpdateCallButtons(bool iRefreshLines)
     {
       if (iRefreshLines)
       {
@@ -191,7 +191,7 @@ namespace Dialer
       _secondDuration = _secondLine.Duration;
       if (first != null && first.CallState == M.CallState.Incoming && !Visible)
       {
-        a((IWin32Window)null);
+        ShowDialer((IWin32Window)null);
       }
       string text = _firstLine.ToString();
       if (second != null)
@@ -237,7 +237,7 @@ namespace Dialer
     {
       if (!IsDisposed)
       {
-        b(true);
+        UpdateCallButtons(true);
       }
     }
 
@@ -266,7 +266,7 @@ namespace Dialer
       {
         _communicationManager.Command(this, REPLY_ACTION + "_ID_" + incoming.CallId);
       }
-      else if (UserInputAreaVisible && fgh(UserInputAreaText) && UserInputAreaText != Translate("LB_ENTER_NUMBER"))
+      else if (UserInputAreaVisible && HasText(UserInputAreaText) && UserInputAreaText != Translate("LB_ENTER_NUMBER"))
       {
         ffs(UserInputAreaText);
       }
@@ -274,7 +274,7 @@ namespace Dialer
       {
         UserInputAreaVisible = true;
       }
-      b(false);
+      UpdateCallButtons(false);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ namespace Dialer
       {
         ClearUserInput();
       }
-      b(true);
+      UpdateCallButtons(true);
     }
 
     private void OnEraseClick(object sender, EventArgs e)
@@ -342,7 +342,7 @@ namespace Dialer
     private void OnTransferClick(object sender, EventArgs e)
     {
       HoldActiveCall();
-      b(true);
+      UpdateCallButtons(true);
     }
 
     private void OnDialSettingsClick(object sender, EventArgs e)
@@ -356,13 +356,13 @@ namespace Dialer
     private void OnMicrophoneClick(object sender, EventArgs e)
     {
       ToggleMicrophone();
-      b(false);
+      UpdateCallButtons(false);
     }
 
     private void OnSpeakerClick(object sender, EventArgs e)
     {
       ToggleSpeaker();
-      b(false);
+      UpdateCallButtons(false);
     }
 
     private void OnMinimizeClick(object sender, EventArgs e)

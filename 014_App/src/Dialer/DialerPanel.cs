@@ -383,7 +383,7 @@ namespace Dialer
 
     public void HideWindow()
     {
-      a((IWin32Window)null);
+      ShowDialer((IWin32Window)null);
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ namespace Dialer
     /// </summary>
     protected void ClearUserInput()
     {
-      if (fgh(doz.Text))
+      if (HasText(doz.Text))
       {
         UserInputAreaVisible = false;
         UserInputAreaText = string.Empty;
@@ -597,7 +597,7 @@ namespace Dialer
       }
       if (activate == true)
       {
-        b(true);
+        UpdateCallButtons(true);
       }
     }
 
@@ -750,7 +750,7 @@ namespace Dialer
         if (_phoneBooksManager == null)
         {
           bool dummy = false;
-          _phoneBooksManager = AppHost.Dashboard.a(_communicationManager.Phone, out dummy);
+          _phoneBooksManager = AppHost.Dashboard.GetPhoneBooks(_communicationManager.Phone, out dummy);
         }
         return _phoneBooksManager;
       }

@@ -136,7 +136,7 @@ namespace App.Dialogs
 		/// An operator name as the dashboard shows it: without the quotes and blanks the phone may
 		/// give around it.
 		/// </summary>
-		public static string B(string iName)
+		public static string CleanOperatorName(string iName)
 		{
 			if (iName == null)
 			{
@@ -148,7 +148,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// The phone books of iPhone, created on first use (oCreated tells); null without a phone.
 		/// </summary>
-		public PluginHandler a(PhoneBase iPhone, out bool oCreated)
+		public PluginHandler GetPhoneBooks(PhoneBase iPhone, out bool oCreated)
 		{
 			oCreated = false;
 			if (iPhone == null)
@@ -168,7 +168,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// Drops the phone books of iPhone, so they are read again on next use.
 		/// </summary>
-		public void a(PhoneBase iPhone)
+		public void DropPhoneBooks(PhoneBase iPhone)
 		{
 			if (iPhone == null)
 			{

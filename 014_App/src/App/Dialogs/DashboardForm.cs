@@ -363,15 +363,15 @@ namespace App.Dialogs
 				}
 				else if (!string.IsNullOrEmpty(@operator.A()))
 				{
-					text = B(@operator.A());
+					text = CleanOperatorName(@operator.A());
 				}
 				else if (!string.IsNullOrEmpty(@operator.C()))
 				{
-					text = B(@operator.C());
+					text = CleanOperatorName(@operator.C());
 				}
 				else if (!string.IsNullOrEmpty(@operator.B()))
 				{
-					text = B(@operator.B());
+					text = CleanOperatorName(@operator.B());
 				}
 				// With no name to show and the phone reporting NoService, a localized no-service
 				// text is shown instead.

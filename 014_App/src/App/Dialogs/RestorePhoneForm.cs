@@ -321,15 +321,15 @@ namespace App.Dialogs
       // raw name is kept.
       if (!string.IsNullOrEmpty(name))
       {
-        opNam = DashboardForm.B(name);
+        opNam = DashboardForm.CleanOperatorName(name);
       }
       else if (!string.IsNullOrEmpty(code))
       {
-        opNam = DashboardForm.B(code);
+        opNam = DashboardForm.CleanOperatorName(code);
       }
       else if (!string.IsNullOrEmpty(shortname))
       {
-        opNam = DashboardForm.B(shortname);
+        opNam = DashboardForm.CleanOperatorName(shortname);
       }
       this.operatorName = opNam;
       this.shortName = shortname;

@@ -69,7 +69,7 @@ namespace App.Gallery
             }
         }
 
-        private void b()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             this.titleLabel = new Label();

@@ -39,7 +39,7 @@ namespace App.Gallery
 
         public BackupRestoreForm(PhoneForm outphone, global::App.CallLists.PhoneBase iPhone, BackupMode mode)
         {
-            b();
+            InitializeComponent();
             
             outputPhone = outphone;
             phone = iPhone;

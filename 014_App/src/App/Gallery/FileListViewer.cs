@@ -71,7 +71,7 @@ namespace App.Gallery
     private PluginHandler FindPluginHandler(PhoneBase iPhone)
     {
       bool found = false;
-      return AppHost.Dashboard.a(iPhone, out found);
+      return AppHost.Dashboard.GetPhoneBooks(iPhone, out found);
     }
 
     private void ApplyColors()

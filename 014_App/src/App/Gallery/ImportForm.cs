@@ -199,7 +199,7 @@ namespace App.Logging
         /// Downloads the picture iId (named iName, of extension iExtension) into the image folder
         /// under a name no other file there has; the name the file got, or null when it failed.
         /// </summary>
-        protected string A(global::k.ChannelHandle iChannel, string iId, string iName, string iExtension)
+        protected string DownloadPicture(global::k.ChannelHandle iChannel, string iId, string iName, string iExtension)
         {
             try
             {

@@ -675,7 +675,7 @@ namespace App.Logging
                     // is loading.
                     this.filesDone++;
                     this.currentFileName = picture.Name;
-                    System.String savedName = this.A(iChannel, picture.Id, picture.Name, picture.Extension);
+                    System.String savedName = this.DownloadPicture(iChannel, picture.Id, picture.Name, picture.Extension);
                     if (savedName != null)
                     {
                         this.bytesDone += picture.Size;

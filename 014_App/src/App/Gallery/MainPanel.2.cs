@@ -13,30 +13,30 @@ namespace App.Gallery
         /// <summary>
         /// The events of the days chosen, in the folder shown.
         /// </summary>
-        private ArrayList aci;
+        private ArrayList dayEvents;
 
         /// <summary>
         /// The folder whose events are shown; none until A(folder).
         /// </summary>
-        private Connections.Repository ack;
+        private Connections.Repository eventsFolder;
 
         private ContextMenuStrip editMenu;
 
         /// <summary>
         /// Shows the events of iFolder.
         /// </summary>
-        public void A(Connections.Repository iFolder)
+        public void ShowFolder(Connections.Repository iFolder)
         {
-            this.ack = iFolder;
-            this.aci = new ArrayList();
-            this.esq();
+            this.eventsFolder = iFolder;
+            this.dayEvents = new ArrayList();
+            this.ListDayEvents();
         }
 
         /// <summary>
         /// The calendar on top, the day bar below it and the event of the day under them; the
         /// menu cuts, copies and pastes events as vCalendar files.
         /// </summary>
-        private void d()
+        private void BuildControls()
         {
             this.calendar = new App.Export.CalendarMonth();
             this.dayNavigator = new App.Export.DayNavigator();
@@ -99,65 +99,65 @@ namespace App.Gallery
         /// <summary>
         /// First show: today's events.
         /// </summary>
-        private void esp()
+        private void ShowToday()
         {
             this.calendar.ShowDay(DateTime.Today);
-            this.esq();
+            this.ListDayEvents();
         }
 
         /// <summary>
         /// Lists the events of the folder that fall on the days chosen and shows the first.
         /// </summary>
-        private void esq()
+        private void ListDayEvents()
         {
-            if (this.aci == null)
+            if (this.dayEvents == null)
             {
                 return;
             }
-            this.aci.Clear();
-            if (this.ack != null)
+            this.dayEvents.Clear();
+            if (this.eventsFolder != null)
             {
                 DateTime first = this.SelectionStart.Date;
                 DateTime last = this.SelectionEnd.Date.AddDays(1);
-                foreach (RepositoryEvent item in this.ack.Events)
+                foreach (RepositoryEvent item in this.eventsFolder.Events)
                 {
                     DateTime start = item.StartDate.ToLocalTime();
                     DateTime end = item.EndDate > item.StartDate ? item.EndDate.ToLocalTime() : start;
                     if (start < last && end >= first)
                     {
-                        this.aci.Add(item);
+                        this.dayEvents.Add(item);
                     }
                 }
             }
-            this.eventViewer.Visible = this.aci.Count > 0;
-            if (this.aci.Count > 0)
+            this.eventViewer.Visible = this.dayEvents.Count > 0;
+            if (this.dayEvents.Count > 0)
             {
-                this.eventViewer.ShowEvent(PhoneForm.ViewType.Event, (RepositoryEvent)this.aci[0], this.ack.Caps);
+                this.eventViewer.ShowEvent(PhoneForm.ViewType.Event, (RepositoryEvent)this.dayEvents[0], this.eventsFolder.Caps);
             }
         }
 
         /// <summary>
         /// A day was chosen on the day bar.
         /// </summary>
-        private void b()
+        private void OnDayChosen()
         {
-            this.esq();
+            this.ListDayEvents();
         }
 
         /// <summary>
         /// Deletes the events listed from their folder.
         /// </summary>
-        private void D(object sender, EventArgs e)
+        private void OnDeleteEvents(object sender, EventArgs e)
         {
-            if (this.ack == null || this.aci == null)
+            if (this.eventsFolder == null || this.dayEvents == null)
             {
                 return;
             }
-            foreach (RepositoryEvent item in this.aci)
+            foreach (RepositoryEvent item in this.dayEvents)
             {
-                this.ack.DeleteEvent(item);
+                this.eventsFolder.DeleteEvent(item);
             }
-            this.esq();
+            this.ListDayEvents();
         }
 
         /// <summary>
@@ -168,10 +168,10 @@ namespace App.Gallery
             get
             {
                 List<string> files = new List<string>();
-                if (this.aci != null)
+                if (this.dayEvents != null)
                 {
                     int index = 0;
-                    foreach (RepositoryEvent item in this.aci)
+                    foreach (RepositoryEvent item in this.dayEvents)
                     {
                         string path = Path.Combine(Path.GetTempPath(), string.Format("event{0}.vcs", index++));
                         EventFiles.Write(path, item);

@@ -26,7 +26,7 @@ namespace App.Gallery
   
         public CalendarControl()
         {
-            this.d();
+            this.BuildControls();
         }
 
         /// <summary>
@@ -133,15 +133,15 @@ namespace App.Gallery
 		/// </summary>
 		public void ResetView() 
 		{
-            if (aci != null)
+            if (dayEvents != null)
             {
-                aci.Clear();
+                dayEvents.Clear();
             }
             eventViewer.Visible = false;
 
-            if (aci != null)
+            if (dayEvents != null)
             {
-                this.esq();
+                this.ListDayEvents();
             }
 			dayNavigator.ResetToToday();
         }
@@ -166,7 +166,7 @@ namespace App.Gallery
         {
             this.ApplySkin();
 
-            this.esp();
+            this.ShowToday();
         }
 
         private void OnControlResize(object sender, System.EventArgs e)
@@ -197,7 +197,7 @@ namespace App.Gallery
         {
             if (this.DDEvent != null)
             {
-                DDEvent(this, new DroppedFilesEventArgs((String[])this.droppedFiles.ToArray(typeof(String)), this.ack));
+                DDEvent(this, new DroppedFilesEventArgs((String[])this.droppedFiles.ToArray(typeof(String)), this.eventsFolder));
             }
         } 
 
@@ -208,18 +208,18 @@ namespace App.Gallery
 
         private void OnCutClick(object sender, EventArgs e)
         {
-            if (ack != null && ack.CanWriteEvent)
+            if (eventsFolder != null && eventsFolder.CanWriteEvent)
             {
                 if (XtEventEdited != null)
                     XtEventEdited(this, new FileOperationEventArgs(SelectedEvents, CalendarAction.Cut));
 
-                this.D(null, null);
+                this.OnDeleteEvents(null, null);
             }
         }
 
         private void OnCopyClick(object sender, EventArgs e)
         {
-            if (ack != null && XtEventEdited != null)
+            if (eventsFolder != null && XtEventEdited != null)
             {
                 XtEventEdited(this, new FileOperationEventArgs(this.SelectedEvents, CalendarAction.Copy));
             }
@@ -247,7 +247,7 @@ namespace App.Gallery
             Trace.WriteLine(String.Format("Current date: {0}", e.GetDate().ToLongDateString()));
             this.calendar.ShowDay(e.GetDate());
             this.eventViewer.Visible = false;
-            this.b();
+            this.OnDayChosen();
         }
 
 

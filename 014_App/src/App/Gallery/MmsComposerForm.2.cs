@@ -142,7 +142,7 @@ namespace App.Gallery
     /// <summary>
     /// Removes the selected files.
     /// </summary>
-    private void G(object sender, EventArgs e)
+    private void OnDeleteClick(object sender, EventArgs e)
     {
       DeleteSelectedFiles();
     }
@@ -151,7 +151,7 @@ namespace App.Gallery
     /// Adds iCount files of iFiles to the message (iType 1 pictures, 2 sounds); the files that do
     /// not fit are left out with a message.
     /// </summary>
-    private void A(int iCount, string[] iFiles, int iType)
+    private void AddFiles(int iCount, string[] iFiles, int iType)
     {
       for (int i = 0; i < iCount && i < iFiles.Length; i++)
       {
@@ -345,7 +345,7 @@ namespace App.Gallery
       this.deleteButton.Location = new Point(354, 284);
       this.deleteButton.Size = new Size(72, 23);
       this.deleteButton.Text = "_LB_DELETE";
-      this.deleteButton.Click += new EventHandler(this.G);
+      this.deleteButton.Click += new EventHandler(this.OnDeleteClick);
       this.previewPictureBox.Location = new Point(8, 310);
       this.previewPictureBox.Size = new Size(96, 72);
       this.previewPictureBox.SizeMode = PictureBoxSizeMode.Zoom;

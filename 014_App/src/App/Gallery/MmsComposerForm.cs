@@ -103,7 +103,7 @@ namespace App.Gallery
       switch (e.KeyCode)
       {
         case Keys.Delete:
-          G(this, new EventArgs());
+          OnDeleteClick(this, new EventArgs());
           return;
         case Keys.A:
           if (!e.Control) return;
@@ -382,7 +382,7 @@ namespace App.Gallery
       get
       {
         bool found = default;
-        return global::App.Logging.AppHost.Dashboard.a(phone, out found);
+        return global::App.Logging.AppHost.Dashboard.GetPhoneBooks(phone, out found);
       }
     }
     private void AddRecipients(ArrayList collection)
@@ -564,7 +564,7 @@ namespace App.Gallery
         if (fileCount > 0)
         {
           lastPath = Path.GetFullPath(fileNames[0]);
-          A(fileCount, fileNames, 1);
+          AddFiles(fileCount, fileNames, 1);
           chosen = true;
         }
       }
@@ -876,7 +876,7 @@ namespace App.Gallery
         fileCount = fileNames.Length;
         if (fileCount > 0)
         {
-          A(fileCount, fileNames, 1);
+          AddFiles(fileCount, fileNames, 1);
         }
       }
     }

@@ -2270,7 +2270,7 @@ namespace App.Gallery
             global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
             if (dialer != null)
             {
-                dialer.a((IWin32Window)null);
+                dialer.ShowDialer((IWin32Window)null);
                 dialer.Dial(((global::k.CallLogItem)this.aqj.SelectedItems[0]).Call.Number);
             }
         }

@@ -1360,7 +1360,7 @@ namespace App.Gallery
             {
                 global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
                 if (dialer != null && dialer.PickContact(item.Contact))
-                    dialer.a((IWin32Window)null);
+                    dialer.ShowDialer((IWin32Window)null);
             }
         }
 
@@ -2759,14 +2759,14 @@ namespace App.Gallery
             get
             {
                 bool created = false;
-                return AppHost.Dashboard.a(this.phone, out created);
+                return AppHost.Dashboard.GetPhoneBooks(this.phone, out created);
             }
         }
 
         private void UpdatePhoneBooksManager(string function)
         {
             Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", (object)function));
-            AppHost.Dashboard.a(this.phone);
+            AppHost.Dashboard.DropPhoneBooks(this.phone);
         }
 
         /// <summary>

@@ -8,9 +8,9 @@ namespace App.Gallery
 
     internal partial class SmsComposeForm
     {
-        private CommandTable edi;
-        private RecipientBox eeb;
-        private TextBox edt;
+        private CommandTable commands;
+        private RecipientBox recipientBox;
+        private TextBox messageTextBox;
         private Button recipientsButton;
         private Label recipientsLabel;
 
@@ -24,29 +24,29 @@ namespace App.Gallery
             this.phone = iPhone;
             this.mode = iMode;
             this.InitializeComponent();
-            this.eeb.Text = iRecipients ?? "";
-            this.edt.Text = iText ?? "";
+            this.recipientBox.Text = iRecipients ?? "";
+            this.messageTextBox.Text = iText ?? "";
         }
 
         /// <summary>
         /// Takes the commands of the tool bar and the menu, then brings the window up to date.
         /// </summary>
-        private void C()
+        private void InitializeCommands()
         {
-            this.edi = new CommandTable();
-            this.edi.Add(this.toolStrip, this.menuStrip);
-            this.edi.Updating += new EventHandler(this.B);
-            this.edi.Executing += new EventHandler<App.Dialogs.CommandEventArgs>(this.OnCommandExecuting);
-            this.eeb.ReadOnly = this.edt.ReadOnly = this.mode == ModeLocked;
+            this.commands = new CommandTable();
+            this.commands.Add(this.toolStrip, this.menuStrip);
+            this.commands.Updating += new EventHandler(this.OnCommandsUpdating);
+            this.commands.Executing += new EventHandler<App.Dialogs.CommandEventArgs>(this.OnCommandExecuting);
+            this.recipientBox.ReadOnly = this.messageTextBox.ReadOnly = this.mode == ModeLocked;
             this.UpdateControls();
         }
 
         /// <summary>
         /// The recipients changed.
         /// </summary>
-        private void B(object sender, EventArgs e)
+        private void OnCommandsUpdating(object sender, EventArgs e)
         {
-            if (this.edi != null)
+            if (this.commands != null)
             {
                 this.UpdateControls();
             }
@@ -56,7 +56,7 @@ namespace App.Gallery
         /// The numbers of iText ("number&lt;name&gt;;" each); oUnreadable is true when part of the
         /// text is no recipient.
         /// </summary>
-        private string[] A(string iText, out bool oUnreadable)
+        private string[] ParseRecipients(string iText, out bool oUnreadable)
         {
             string[] numbers = PhoneNumberParser.SplitNumbers(iText ?? "");
             oUnreadable = (iText ?? "").Trim().Length > 0 && (numbers == null || numbers.Length == 0);
@@ -74,9 +74,9 @@ namespace App.Gallery
             }
             bool unreadable;
             Connections.MessageEnvelope message = new Connections.MessageEnvelope();
-            message.RecipientsText = this.eeb.Text;
-            message.Msg.Recipients = this.A(this.eeb.Text, out unreadable);
-            message.Msg.Text = this.edt.Text;
+            message.RecipientsText = this.recipientBox.Text;
+            message.Msg.Recipients = this.ParseRecipients(this.recipientBox.Text, out unreadable);
+            message.Msg.Text = this.messageTextBox.Text;
             try
             {
                 this.phone.MsgMgr.SendSms(message);
@@ -97,9 +97,9 @@ namespace App.Gallery
             this.statusLabel = new ToolStripStatusLabel();
             this.countLabel = new ToolStripStatusLabel();
             this.recipientsLabel = new Label();
-            this.eeb = new RecipientBox();
+            this.recipientBox = new RecipientBox();
             this.recipientsButton = new Button();
-            this.edt = new TextBox();
+            this.messageTextBox = new TextBox();
             this.classLabel = new Label();
             this.classComboBox = new ComboBox();
             this.splitCheckBox = new CheckBox();
@@ -127,20 +127,20 @@ namespace App.Gallery
             this.recipientsLabel.Location = new Point(12, 60);
             this.recipientsLabel.Size = new Size(60, 20);
             this.recipientsLabel.Text = "_LB_TO";
-            this.eeb.Location = new Point(80, 58);
-            this.eeb.Name = "eeb";
-            this.eeb.Size = new Size(260, 20);
-            this.eeb.TextChanged += new EventHandler(this.OnInputChanged);
+            this.recipientBox.Location = new Point(80, 58);
+            this.recipientBox.Name = "eeb";
+            this.recipientBox.Size = new Size(260, 20);
+            this.recipientBox.TextChanged += new EventHandler(this.OnInputChanged);
             this.recipientsButton.Location = new Point(346, 56);
             this.recipientsButton.Size = new Size(30, 23);
             this.recipientsButton.Text = "...";
             this.recipientsButton.Click += new EventHandler(this.OnSelectRecipientsClick);
-            this.edt.Location = new Point(12, 86);
-            this.edt.Multiline = true;
-            this.edt.Name = "edt";
-            this.edt.ScrollBars = ScrollBars.Vertical;
-            this.edt.Size = new Size(364, 150);
-            this.edt.TextChanged += new EventHandler(this.OnContentChanged);
+            this.messageTextBox.Location = new Point(12, 86);
+            this.messageTextBox.Multiline = true;
+            this.messageTextBox.Name = "edt";
+            this.messageTextBox.ScrollBars = ScrollBars.Vertical;
+            this.messageTextBox.Size = new Size(364, 150);
+            this.messageTextBox.TextChanged += new EventHandler(this.OnContentChanged);
             this.classLabel.Location = new Point(12, 245);
             this.classLabel.Size = new Size(60, 20);
             this.classLabel.Text = "_LB_STORAGE";
@@ -161,9 +161,9 @@ namespace App.Gallery
             this.actionButton.Click += new EventHandler(this.OnCommandClick);
             this.ClientSize = new Size(388, 322);
             this.Controls.Add(this.recipientsLabel);
-            this.Controls.Add(this.eeb);
+            this.Controls.Add(this.recipientBox);
             this.Controls.Add(this.recipientsButton);
-            this.Controls.Add(this.edt);
+            this.Controls.Add(this.messageTextBox);
             this.Controls.Add(this.classLabel);
             this.Controls.Add(this.classComboBox);
             this.Controls.Add(this.splitCheckBox);

@@ -42,7 +42,7 @@ namespace App.Gallery
         {
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, (Form)this);
             this.Text = this.Text.Replace("...", "");
-            this.C();
+            this.InitializeCommands();
             if (this.phone != null) {
                 this.splitCheckBox.Visible = this.phone.HasMessageStoreAndSendOnMultiPdusSupport && (this.mode != 1);
             }
@@ -73,18 +73,18 @@ namespace App.Gallery
 
         private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            edi.Execute(e.ClickedItem.Name);
+            commands.Execute(e.ClickedItem.Name);
         }
 
         private void OnCommandClick(object sender, EventArgs e)
         {
-            edi.UpdateAll();
+            commands.UpdateAll();
         }
 
         private void OnSelectRecipientsClick(object sender, EventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
-            RecipientPickerDialog z = new RecipientPickerDialog(this.PhoneBooksManager, this.currentPhoneBook, false, false, this.eeb.Text);
+            RecipientPickerDialog z = new RecipientPickerDialog(this.PhoneBooksManager, this.currentPhoneBook, false, false, this.recipientBox.Text);
             this.Cursor = Cursors.Default;
             if (z.ShowDialog(this) == DialogResult.OK) {
                 ListView listViewRecipients = null;
@@ -107,8 +107,8 @@ namespace App.Gallery
                                 text = text + str3 + ";";
                             }
                         }
-                        this.eeb.Text = text;
-                        this.B(null, null);
+                        this.recipientBox.Text = text;
+                        this.OnCommandsUpdating(null, null);
                     }
                 }
             }
@@ -120,7 +120,7 @@ namespace App.Gallery
             get
             {
                 bool flag = false;
-                return global::App.Logging.AppHost.Dashboard.a(this.phone, out flag);
+                return global::App.Logging.AppHost.Dashboard.GetPhoneBooks(this.phone, out flag);
             }
         }
 
@@ -128,7 +128,7 @@ namespace App.Gallery
         {
             foreach (global::Configuration.Contact local in collection) {
                 foreach (global::Configuration.Contact.ab local2 in local.PhoneNumbers) {
-                    this.eeb.AddRecipient(local.FullName, local2.Value);
+                    this.recipientBox.AddRecipient(local.FullName, local2.Value);
                 }
             }
         }
@@ -153,8 +153,8 @@ namespace App.Gallery
             int textLength = 0;
             bool flag = false;
             bool iDisplayLeftRecipients = false;
-            length = this.eeb.GetRecipientCount();
-            textLength = this.edt.TextLength;
+            length = this.recipientBox.GetRecipientCount();
+            textLength = this.messageTextBox.TextLength;
             if (length > 0) {
                 this.hasRecipients = true;
             }
@@ -173,9 +173,9 @@ namespace App.Gallery
             else {
                 flag = false;
             }
-            this.edi.Get("").SetEnabled((this.mode == 1) ? false : flag);
-            this.edi.Get("save").SetEnabled(this.mode != 1);
-            string[] recipients = this.A(this.eeb.Text, out iDisplayLeftRecipients);
+            this.commands.Get("").SetEnabled((this.mode == 1) ? false : flag);
+            this.commands.Get("save").SetEnabled(this.mode != 1);
+            string[] recipients = this.ParseRecipients(this.recipientBox.Text, out iDisplayLeftRecipients);
             if ((recipients != null) && (recipients.Length >= 1)) {
                 this.splitCheckBox.Enabled = true;
             }

@@ -262,7 +262,7 @@ namespace App.Logging
             get
             {
                 bool isTEOpen;
-                var server = AppHost.Dashboard.a(CurrentPhone, out isTEOpen);
+                var server = AppHost.Dashboard.GetPhoneBooks(CurrentPhone, out isTEOpen);
                 return server;
             }
         }
