@@ -139,7 +139,7 @@ public abstract class SyncItem
 	/// Reads both sides and plans the changes; the item is then Ready, or tells why it has
 	/// nothing to do (NoChange, Empty, OutOfBound) or failed (Error).
 	/// </summary>
-	public void F(object o)
+	public void Prepare(object o)
 	{
 		if (this.status != SyncStatus.ToCompute)
 		{
@@ -180,7 +180,7 @@ public abstract class SyncItem
 	/// <summary>
 	/// Carries out the changes of a Ready item: the computer's side first, then the phone's.
 	/// </summary>
-	public void f(object o)
+	public void DoChanges(object o)
 	{
 		if (this.status != SyncStatus.Ready || this.canceled)
 		{
@@ -213,7 +213,7 @@ public abstract class SyncItem
 	/// Ends the item: a synchronization that went through is completed and dated; one that failed
 	/// is marked so. An item the user did not let run (still Ready) counts as canceled.
 	/// </summary>
-	public void G(object o)
+	public void Finish(object o)
 	{
 		if (this.status == SyncStatus.NotEnabled || this.status == SyncStatus.NotSupported)
 		{
@@ -249,7 +249,7 @@ public abstract class SyncItem
 	/// <summary>
 	/// Cancels the item: the changes under way stop at the next one.
 	/// </summary>
-	public void A()
+	public void Cancel()
 	{
 		this.canceled = true;
 		this.Abort();

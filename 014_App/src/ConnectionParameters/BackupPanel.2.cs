@@ -13,7 +13,7 @@ namespace ConnectionParameters
 		/// Texts in the user's language and the backup folder of the preferences; only the kinds
 		/// of backup that are on can be set.
 		/// </summary>
-		private void A()
+		private void LoadSettings()
 		{
 			ControlLocalizer.Localize(Localizer2.Localizer, this);
 			textBoxFilesTargetDirectory.Text = UserPreferences.FilesBackupDir;
@@ -42,7 +42,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// The files folder typed must exist.
 		/// </summary>
-		private void b(object sender, EventArgs e)
+		private void OnFilesFolderChanged(object sender, EventArgs e)
 		{
 			CheckFolder(textBoxFilesTargetDirectory);
 		}

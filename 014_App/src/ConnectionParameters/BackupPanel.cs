@@ -38,11 +38,11 @@ namespace ConnectionParameters
 			m_bPhotosBackup=photosBackup && m_iPhone!=null && m_iPhone.CanBackupPhotos;
 			// Files backup takes the caller's flag as is and does not depend on the device.
 			m_bFilesBackup=filesBackup;
-			A();
+			LoadSettings();
 			// The text handlers are attached only after the setup call, so text set during setup
 			// does not raise them.
 			textBoxPhotosTargetDirectory.TextChanged+=new EventHandler(bje);
-			textBoxFilesTargetDirectory.TextChanged+=new EventHandler(b);
+			textBoxFilesTargetDirectory.TextChanged+=new EventHandler(OnFilesFolderChanged);
 
 		}
 

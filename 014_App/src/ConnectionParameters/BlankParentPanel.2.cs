@@ -10,7 +10,7 @@ namespace ConnectionParameters
 		/// The page of a settings node that has only sub-pages: its title, then one link a
 		/// sub-page, which selects that page's node.
 		/// </summary>
-		private void A()
+		private void BuildPage()
 		{
 			this.SuspendLayout();
 			this.easyLineTitle = new EasyLine();

@@ -23,7 +23,7 @@ namespace ConnectionParameters
 			// This call is required by the Windows.Forms Designer.
 			m_parentNode=parentNode;
 			InitializeComponent();
-			A();
+			BuildPage();
 
 			// Add any constructor code after InitializeComponent call
 		}

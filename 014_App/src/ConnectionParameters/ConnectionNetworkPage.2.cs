@@ -37,7 +37,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Edits the profile of that name.
         /// </summary>
-        private void a(string iProfileName)
+        private void EditProfile(string iProfileName)
         {
             SettingsForm.SettingsLogger.Write(SettingsForm.LogSource, SeverityLevel.Debug, string.Format("ConnectionNetwork: Modify profile {0}.", iProfileName));
             ModifyProfile(iProfileName);
@@ -46,7 +46,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Makes the selected profile the default one.
         /// </summary>
-        private void a(object sender, EventArgs e)
+        private void OnSetDefaultProfile(object sender, EventArgs e)
         {
             if (SelectedProfileName != null)
             {
@@ -58,7 +58,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Removes the selected profile.
         /// </summary>
-        private void b(object sender, EventArgs e)
+        private void OnRemoveProfile(object sender, EventArgs e)
         {
             if (SelectedProfileName != null)
             {

@@ -149,7 +149,7 @@ namespace ConnectionParameters
                 if (item != null && ((ProfileManagerBase.PhonebookSettings)item.Tag).State == ProfileManagerBase.ProfileState.Editable)
                 {
                     // The second subitem holds the text that is passed on for editing.
-                    a(item.SubItems[1].Text);
+                    EditProfile(item.SubItems[1].Text);
                     RefreshConnectionList();
                     this.profilesDirty = true;
                     return;
@@ -204,7 +204,7 @@ namespace ConnectionParameters
             this.buttonSetDefault.TabIndex = 29;
             this.buttonSetDefault.Text = "_LB_SET_DEFAULT";
             this.buttonSetDefault.UseVisualStyleBackColor = true;
-            this.buttonSetDefault.Click += new EventHandler(this.a);
+            this.buttonSetDefault.Click += new EventHandler(this.OnSetDefaultProfile);
             this.buttonRemoveConnection.Anchor = (AnchorStyles.Bottom | AnchorStyles.Right);
             this.buttonRemoveConnection.Enabled = false;
             this.buttonRemoveConnection.Location = new Point(318, 263);
@@ -213,7 +213,7 @@ namespace ConnectionParameters
             this.buttonRemoveConnection.TabIndex = 32;
             this.buttonRemoveConnection.Text = "_LB_DELETE";
             this.buttonRemoveConnection.UseVisualStyleBackColor = true;
-            this.buttonRemoveConnection.Click += new EventHandler(this.b);
+            this.buttonRemoveConnection.Click += new EventHandler(this.OnRemoveProfile);
             this.buttonNewConnection.Anchor = (AnchorStyles.Bottom | AnchorStyles.Right);
             this.buttonNewConnection.Location = new Point(106, 263);
             this.buttonNewConnection.Name = "buttonNewConnection";

@@ -19,7 +19,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Apply keeps the update mode of the contacts in the preferences.
         /// </summary>
-        private void B()
+        private void ApplyContactSyncMode()
         {
             UserPreferences.ContactSyncMode = UpdateModePanel.ToSyncMode(this.UpdateMode);
         }

@@ -15,7 +15,7 @@ namespace ConnectionParameters
             InitializeComponent();
             parentForm = parent;
             // Subscribes to the parent's apply event; the finalizer removes the handler again.
-            parentForm.OnApplySettings += new SettingsForm.ApplySettingsHandler(B);
+            parentForm.OnApplySettings += new SettingsForm.ApplySettingsHandler(ApplyContactSyncMode);
             fak();
         }
 
@@ -27,7 +27,7 @@ namespace ConnectionParameters
         {
             if (parentForm != null)
             {
-                parentForm.OnApplySettings -= new SettingsForm.ApplySettingsHandler(B);
+                parentForm.OnApplySettings -= new SettingsForm.ApplySettingsHandler(ApplyContactSyncMode);
             }
         }
         #endregion  // Initialization

@@ -11,7 +11,7 @@ namespace ConnectionParameters
         /// <summary>
         /// The pools of SmartConnect that the profile may join.
         /// </summary>
-        private ConnectionPoolPanel bwu;
+        private ConnectionPoolPanel poolPanel;
 
         /// <summary>
         /// Texts in the user's language; the pool list reads the pools of SmartConnect.
@@ -19,11 +19,11 @@ namespace ConnectionParameters
         private void fan()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
-            bwu.SmartConnectInstance = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager();
-            bwu.SetLabel = Localizer2.GetString("LB_SELECT_POOLS");
+            poolPanel.SmartConnectInstance = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager();
+            poolPanel.SetLabel = Localizer2.GetString("LB_SELECT_POOLS");
         }
 
-        private void a()
+        private void InitializeComponent()
         {
             this.labelTitle = new Label();
             this.textBoxInitString = new TextBox();
@@ -31,7 +31,7 @@ namespace ConnectionParameters
             this.pictureBoxInitString = new PictureBox();
             this.easyLine1 = new EasyLine();
             this.panelPools = new Panel();
-            this.bwu = new ConnectionPoolPanel();
+            this.poolPanel = new ConnectionPoolPanel();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxInitString)).BeginInit();
             this.panelPools.SuspendLayout();
             this.SuspendLayout();
@@ -80,7 +80,7 @@ namespace ConnectionParameters
             // panelPools
             // 
             this.panelPools.Anchor = ((AnchorStyles)((((AnchorStyles.Top | AnchorStyles.Bottom) | AnchorStyles.Left) | AnchorStyles.Right)));
-            this.panelPools.Controls.Add(this.bwu);
+            this.panelPools.Controls.Add(this.poolPanel);
             this.panelPools.Location = new Point(0, 90);
             this.panelPools.Name = "panelPools";
             this.panelPools.Size = new Size(560, 250);
@@ -88,9 +88,9 @@ namespace ConnectionParameters
             // 
             // bwu
             // 
-            this.bwu.Dock = DockStyle.Fill;
-            this.bwu.Name = "bwu";
-            this.bwu.TabIndex = 0;
+            this.poolPanel.Dock = DockStyle.Fill;
+            this.poolPanel.Name = "bwu";
+            this.poolPanel.TabIndex = 0;
             // 
             // PoolSelectionControl
             // 

@@ -21,7 +21,7 @@ namespace ConnectionParameters
         private Panel panelPools;
         public PoolSelectionControl()
         {
-            a();
+            InitializeComponent();
             fan();
         }
         protected override void OnLoad(EventArgs e)
@@ -46,11 +46,11 @@ namespace ConnectionParameters
             {
                 // Both accessors hand the list straight through to bwu, so the property keeps no
                 // copy of its own.
-                return bwu.Pools;
+                return poolPanel.Pools;
             }
             set
             {
-                bwu.Pools = value;
+                poolPanel.Pools = value;
             }
         }
         public bool EnablePools

@@ -25,7 +25,7 @@ namespace ConnectionParameters
 		/// Fills the application kinds and the connections (none first, then the profiles of the
 		/// connection manager), then shows the shortcut being modified, if any.
 		/// </summary>
-		private void A(object sender, EventArgs e)
+		private void OnFormLoad(object sender, EventArgs e)
 		{
 			comboBoxTypeOfApplication.Items.Clear();
 			comboBoxTypeOfApplication.Items.Add(Localizer2.GetString("LB_STANDARD_APPLICATION"));

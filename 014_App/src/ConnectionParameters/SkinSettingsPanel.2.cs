@@ -57,7 +57,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// Selects the first skin, the program's own.
 		/// </summary>
-		private void B(object sender, EventArgs e)
+		private void OnSetDefaultSkin(object sender, EventArgs e)
 		{
 			if (listViewSkin.Items.Count != 0)
 			{

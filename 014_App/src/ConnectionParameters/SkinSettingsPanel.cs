@@ -192,7 +192,7 @@ namespace ConnectionParameters
 			this.buttonSetDefault.Text = "_LB_SKIN_DEFAULT";
 			this.buttonSetDefault.UseVisualStyleBackColor = true;
 			this.buttonSetDefault.Visible = false;
-			this.buttonSetDefault.Click += new System.EventHandler(this.B);
+			this.buttonSetDefault.Click += new System.EventHandler(this.OnSetDefaultSkin);
 			// 
 			// listViewSkin
 			// 

@@ -34,7 +34,7 @@ namespace ConnectionParameters
         /// Creates the parameter panels of the mobile profiles; the wireless ones are created the
         /// first time a network profile is shown.
         /// </summary>
-        private void A()
+        private void CreatePanels()
         {
             standardConnectionParameters = new StandardConnectionParameters();
             fastConnectionParameters = new FastConnectionParameters();

@@ -33,7 +33,7 @@ namespace ConnectionParameters
         {
             fam();
             this.parentForm = parent;
-            A();
+            CreatePanels();
         }
         private int MeasureLabelWidth(string label, int maxWidth)
         {

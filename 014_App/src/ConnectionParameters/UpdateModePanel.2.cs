@@ -20,7 +20,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// Apply keeps the update mode of the calls history in the preferences.
 		/// </summary>
-		private void a()
+		private void ApplyCallsSyncMode()
 		{
 			UserPreferences.CallsHistorySyncMode = ToSyncMode(this.UpdateMode);
 		}

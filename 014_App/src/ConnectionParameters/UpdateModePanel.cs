@@ -28,7 +28,7 @@ namespace ConnectionParameters
 		public UpdateModePanel(SettingsForm parentSettings)
 		{
 			m_parentSettings=parentSettings;
-			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.a);
+			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.ApplyCallsSyncMode);
 			InitializeComponent();
 			this.Dock=DockStyle.Fill;
 			eyx();
@@ -41,7 +41,7 @@ namespace ConnectionParameters
 		{
 			if (m_parentSettings!=null)
 			{
-				m_parentSettings.OnApplySettings -= new SettingsForm.ApplySettingsHandler(this.a);
+				m_parentSettings.OnApplySettings -= new SettingsForm.ApplySettingsHandler(this.ApplyCallsSyncMode);
 			}
 		}
 		/// <summary>

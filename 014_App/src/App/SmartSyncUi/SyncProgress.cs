@@ -375,7 +375,7 @@ namespace App.SmartSyncUi
             foreach( global::SyncItem PIMSync in _itemsStack )
             {
                 System.Threading.Thread.Sleep(0);
-                PIMSync.F( o );
+                PIMSync.Prepare( o );
             }
 
             SyncDialog confirm = new SyncDialog( _phone, _itemsStack, SyncDialog.SyncDialogStage.BeforeSynchronization );
@@ -384,7 +384,7 @@ namespace App.SmartSyncUi
                 foreach( global::SyncItem PIMSync in _itemsStack )
                 {
                     System.Threading.Thread.Sleep(0);
-                    PIMSync.f( o );
+                    PIMSync.DoChanges( o );
                 }
 
                 confirm = new SyncDialog( _phone, _itemsStack, SyncDialog.SyncDialogStage.Result );
@@ -394,7 +394,7 @@ namespace App.SmartSyncUi
             foreach( global::SyncItem PIMSync in _itemsStack )
             {
                 System.Threading.Thread.Sleep(0);
-                PIMSync.G( o );
+                PIMSync.Finish( o );
             }
 
             _progressFinishedEventHandler();        
@@ -410,7 +410,7 @@ namespace App.SmartSyncUi
                 global::SyncItem item = _itemsStack[i] as global::SyncItem;
                 if( item != null )
                 {
-                    item.A();
+                    item.Cancel();
                 }
             }
         }
