@@ -34,7 +34,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// The photos folder typed must exist.
 		/// </summary>
-		private void bje(object sender, EventArgs e)
+		private void OnPhotosFolderChanged(object sender, EventArgs e)
 		{
 			CheckFolder(textBoxPhotosTargetDirectory);
 		}

@@ -41,7 +41,7 @@ namespace ConnectionParameters
 			LoadSettings();
 			// The text handlers are attached only after the setup call, so text set during setup
 			// does not raise them.
-			textBoxPhotosTargetDirectory.TextChanged+=new EventHandler(bje);
+			textBoxPhotosTargetDirectory.TextChanged+=new EventHandler(OnPhotosFolderChanged);
 			textBoxFilesTargetDirectory.TextChanged+=new EventHandler(OnFilesFolderChanged);
 
 		}

@@ -10,7 +10,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Texts in the user's language and the update mode of the contacts in the preferences.
         /// </summary>
-        private void fak()
+        private void LoadSettings()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
             this.UpdateMode = UpdateModePanel.ToConfirmationMode(UserPreferences.ContactSyncMode);

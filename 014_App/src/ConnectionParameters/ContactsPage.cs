@@ -16,7 +16,7 @@ namespace ConnectionParameters
             parentForm = parent;
             // Subscribes to the parent's apply event; the finalizer removes the handler again.
             parentForm.OnApplySettings += new SettingsForm.ApplySettingsHandler(ApplyContactSyncMode);
-            fak();
+            LoadSettings();
         }
 
         /// <summary>

@@ -222,7 +222,7 @@ namespace ConnectionParameters
                 f = null;
                 lvitem = new ListViewItem();
                 lvitem.Tag = new ProfileDescriptor();
-                ((ProfileDescriptor) lvitem.Tag).Label = Localizer2.epd(p.Label);
+                ((ProfileDescriptor) lvitem.Tag).Label = Localizer2.Translate(p.Label);
                 lvitem.Name = ((ProfileDescriptor) lvitem.Tag).Label;
                 lvitem.SubItems.Add(((ProfileDescriptor) lvitem.Tag).Label);
                 ((ProfileDescriptor) lvitem.Tag).PoolId = p.PoolId;
@@ -243,7 +243,7 @@ namespace ConnectionParameters
                 // A match on the previous default's label wins only once per rebuild, through
                 // defaultFound. A non -1 poolid match may still mark a later item, and the last
                 // match sets firstSelectedIndex.
-                if((_DefaultSelectedPool != null && Localizer2.epd(p.Label) == _DefaultSelectedPool.SubItems[1].Text && !defaultFound) || ((poolid == p.PoolId) && (p.PoolId != -1)))
+                if((_DefaultSelectedPool != null && Localizer2.Translate(p.Label) == _DefaultSelectedPool.SubItems[1].Text && !defaultFound) || ((poolid == p.PoolId) && (p.PoolId != -1)))
                 {
                     ((ProfileDescriptor) lvitem.Tag).Default = true;
                     lvitem.Font = new System.Drawing.Font(listviewProfiles.Font, FontStyle.Bold);

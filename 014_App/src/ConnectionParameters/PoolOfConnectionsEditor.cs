@@ -306,7 +306,7 @@ namespace ConnectionParameters
                 // The loop stops at the first one, so items after it stay too.
                 if(_Pool != null && _Pool.Identifier == SmartConnect.Internet && ((ProfileDescriptor) lvipool.Tag).State == ProfileManagerBase.ProfileState.Editable)
                 {
-                    errorProvider.SetError(this.listViewPool, Localizer2.epd("ER_POOL_CANNOT_MOVE_ITEM"));
+                    errorProvider.SetError(this.listViewPool, Localizer2.Translate("ER_POOL_CANNOT_MOVE_ITEM"));
                     break; // cannot move several items at a time
                 }
                 errorProvider.SetError(this.listViewPool, "");
@@ -395,8 +395,8 @@ namespace ConnectionParameters
             }
             else
             {
-                Log.Write(SeverityLevel.Error, Localizer2.epd("ER_INVALID_POOL_NAME"));
-                errorProvider.SetError(this.textBoxPoolName, Localizer2.epd("ER_INVALID_POOL_NAME"));
+                Log.Write(SeverityLevel.Error, Localizer2.Translate("ER_INVALID_POOL_NAME"));
+                errorProvider.SetError(this.textBoxPoolName, Localizer2.Translate("ER_INVALID_POOL_NAME"));
             }
         }
 
@@ -467,7 +467,7 @@ namespace ConnectionParameters
                 }
                 else
                 {
-                    errorProvider.SetError(this.listViewPool, Localizer2.epd("ER_POOL_CANNOT_MOVE_ITEM"));
+                    errorProvider.SetError(this.listViewPool, Localizer2.Translate("ER_POOL_CANNOT_MOVE_ITEM"));
                 }
                 listViewPool.EndUpdate();
             }

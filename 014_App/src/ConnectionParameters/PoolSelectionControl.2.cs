@@ -16,7 +16,7 @@ namespace ConnectionParameters
         /// <summary>
         /// Texts in the user's language; the pool list reads the pools of SmartConnect.
         /// </summary>
-        private void fan()
+        private void LoadSettings()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
             poolPanel.SmartConnectInstance = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager();

@@ -22,7 +22,7 @@ namespace ConnectionParameters
         public PoolSelectionControl()
         {
             InitializeComponent();
-            fan();
+            LoadSettings();
         }
         protected override void OnLoad(EventArgs e)
         {

@@ -18,10 +18,10 @@ namespace ConnectionParameters
     /// <summary>
     /// Texts in the user's language; adding and importing stop once the store is full.
     /// </summary>
-    private void fcm()
+    private void LoadSettings()
     {
       ControlLocalizer.Localize(Localizer2.Localizer, this);
-      if (ShortcutStore.GetInstance().ffg())
+      if (ShortcutStore.GetInstance().IsFull())
       {
         btnAdd.Enabled = false;
         btnImport.Enabled = false;

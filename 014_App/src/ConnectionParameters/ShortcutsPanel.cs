@@ -84,7 +84,7 @@ namespace ConnectionParameters
     {
       InitializeComponent();
       this.parentWindow = parent;
-      fcm();
+      LoadSettings();
     }
 
     /// <summary>
@@ -508,7 +508,7 @@ namespace ConnectionParameters
       }
       // Runs even when the dialog was cancelled; once the store reports ffg(), adding and
       // importing are disabled.
-      if (ShortcutStore.GetInstance().ffg())
+      if (ShortcutStore.GetInstance().IsFull())
       {
         btnAdd.Enabled = false;
         btnImport.Enabled = false;

@@ -13,7 +13,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// Lists the skins shipped beside the program (its Skins folder), the one in use selected.
 		/// </summary>
-		private void eyy()
+		private void ListSkins()
 		{
 			ControlLocalizer.Localize(Localizer2.Localizer, this);
 			string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins");
@@ -48,7 +48,7 @@ namespace ConnectionParameters
 		/// <summary>
 		/// A skin other than the one in use makes the appearance changed.
 		/// </summary>
-		private void bim(object sender, EventArgs e)
+		private void OnSkinSelectionChanged(object sender, EventArgs e)
 		{
 			SkinInfo skin = SelectedSkin;
 			m_bSkinChanged = skin != null && (Localizer2.CurSkin == null || skin.Name != Localizer2.CurSkin.Name);

@@ -34,7 +34,7 @@ namespace ConnectionParameters
 
 			// Add any constructor code after InitializeComponent call
 			device=iPhone as global::App.CallLists.PhoneBase;
-			eyy();
+			ListSkins();
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace ConnectionParameters
 			this.listViewSkin.TabIndex = 3;
 			this.listViewSkin.UseCompatibleStateImageBehavior = false;
 			this.listViewSkin.View = System.Windows.Forms.View.List;
-			this.listViewSkin.SelectedIndexChanged += new System.EventHandler(this.bim);
+			this.listViewSkin.SelectedIndexChanged += new System.EventHandler(this.OnSkinSelectionChanged);
 			// 
 			// labelListSkin
 			// 

@@ -17,7 +17,7 @@ namespace ConnectionParameters
     /// </summary>
     public partial class SyncSettingsPage
     {
-        private ThemedTabControl bwm;
+        private ThemedTabControl tabControl;
 
         /// <summary>
         /// The profile whose values the tabs show.
@@ -53,7 +53,7 @@ namespace ConnectionParameters
         public void DisplayConnectionProfileValues()
         {
             ConnectionProfile profile = EditedProfile;
-            bwm.TabPages.Clear();
+            tabControl.TabPages.Clear();
             switch (parentForm.ConnectionType)
             {
                 case ConnectionSpeed.Standard:
@@ -94,7 +94,7 @@ namespace ConnectionParameters
             {
                 ShowValues(profile);
             }
-            bwm.SelectedIndex = 0;
+            tabControl.SelectedIndex = 0;
         }
 
         private void AddTab(TabPage tab, Control page, string iTitleId)
@@ -103,7 +103,7 @@ namespace ConnectionParameters
             page.Dock = DockStyle.Fill;
             tab.Controls.Add(page);
             tab.Text = Localizer2.GetString(iTitleId);
-            bwm.TabPages.Add(tab);
+            tabControl.TabPages.Add(tab);
         }
 
         private void ShowValues(ConnectionProfile profile)
@@ -221,7 +221,7 @@ namespace ConnectionParameters
         /// proxy; the first wrong field is marked and its tab shown. When all are right their
         /// values are written into the edited profile.
         /// </summary>
-        private bool fal()
+        private bool CheckAndStoreFields()
         {
             ConnectionProfile profile = EditedProfile;
             if (profile == null)
@@ -234,13 +234,13 @@ namespace ConnectionParameters
                     if (standardConnectionParameters.ProfileName.Trim().Length == 0)
                     {
                         standardConnectionParameters.ValidateField(StandardConnectionParameters.ConnectionField.ProfileName);
-                        bwm.SelectedIndex = 0;
+                        tabControl.SelectedIndex = 0;
                         return false;
                     }
                     if (standardConnectionParameters.PhoneNumber.Trim().Length == 0)
                     {
                         standardConnectionParameters.ValidateField(StandardConnectionParameters.ConnectionField.PhoneNumber);
-                        bwm.SelectedIndex = 0;
+                        tabControl.SelectedIndex = 0;
                         return false;
                     }
                     break;
@@ -248,20 +248,20 @@ namespace ConnectionParameters
                     if (fastConnectionParameters.ProfileName.Trim().Length == 0)
                     {
                         fastConnectionParameters.ShowFieldError(FastConnectionParameters.FastConnectionField.ProfileName);
-                        bwm.SelectedIndex = 0;
+                        tabControl.SelectedIndex = 0;
                         return false;
                     }
                     if (fastConnectionParameters.APNName.Trim().Length == 0)
                     {
                         fastConnectionParameters.ShowFieldError(FastConnectionParameters.FastConnectionField.APNName);
-                        bwm.SelectedIndex = 0;
+                        tabControl.SelectedIndex = 0;
                         return false;
                     }
                     break;
                 default:
                     if (wirelessConnectionPage.ProfileName.Trim().Length == 0 || wirelessConnectionPage.SsidName.Trim().Length == 0)
                     {
-                        bwm.SelectedIndex = 0;
+                        tabControl.SelectedIndex = 0;
                         return false;
                     }
                     SaveWirelessValues(profile as ConnectionProfileWirelessLan);
@@ -271,19 +271,19 @@ namespace ConnectionParameters
             if (dnsProxyParameters.UseDNSServer && dnsProxyParameters.PrimaryDNS.Length == 0)
             {
                 dnsProxyParameters.ShowFieldError(DnsProxyParameters.DnsField.PrimaryDns);
-                bwm.SelectedIndex = 1;
+                tabControl.SelectedIndex = 1;
                 return false;
             }
             if (dnsProxyParameters.UseHTTPProxy && dnsProxyParameters.ProxyAddress.Trim().Length == 0)
             {
                 dnsProxyParameters.ShowFieldError(DnsProxyParameters.DnsField.ProxyAddress);
-                bwm.SelectedIndex = 1;
+                tabControl.SelectedIndex = 1;
                 return false;
             }
             if (dnsProxyParameters.UseHTTPProxy && !int.TryParse(dnsProxyParameters.ProxyPort, out port))
             {
                 dnsProxyParameters.ShowFieldError(DnsProxyParameters.DnsField.ProxyPort);
-                bwm.SelectedIndex = 1;
+                tabControl.SelectedIndex = 1;
                 return false;
             }
             SaveMobileValues(profile as ConnectionProfileRas, port);
@@ -322,7 +322,7 @@ namespace ConnectionParameters
             ras.ProxyPortHttp = dnsProxyParameters.UseHTTPProxy ? proxyPort : 0;
             ras.IPHeaderCompression = extendedParameters.IPHeaderCompression;
             ras.SoftwareCompression = extendedParameters.SoftwareCompression;
-            if (EnablePools && bwm.TabPages.Contains(tabPage5))
+            if (EnablePools && tabControl.TabPages.Contains(tabPage5))
             {
                 parentForm.EditedConnectionProfile.Pools = poolSelectionControl.Pools;
             }
@@ -398,26 +398,26 @@ namespace ConnectionParameters
             wlan.ProxyPortHttp = wirelessConnectionPage.UseHTTPProxy && int.TryParse(wirelessConnectionPage.ProxyPort, out port) ? port : 0;
         }
 
-        private void fam()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.bwm = new ThemedTabControl();
+            this.tabControl = new ThemedTabControl();
             this.tabPage1 = new TabPage();
             this.tabPage2 = new TabPage();
             this.tabPage3 = new TabPage();
             this.tabPage4 = new TabPage();
             this.tabPage5 = new TabPage();
             this.tabPage6 = new TabPage();
-            this.bwm.SuspendLayout();
+            this.tabControl.SuspendLayout();
             this.SuspendLayout();
             // 
             // bwm
             // 
-            this.bwm.Controls.Add(this.tabPage1);
-            this.bwm.Dock = DockStyle.Fill;
-            this.bwm.Name = "bwm";
-            this.bwm.SelectedIndex = 0;
-            this.bwm.TabIndex = 0;
+            this.tabControl.Controls.Add(this.tabPage1);
+            this.tabControl.Dock = DockStyle.Fill;
+            this.tabControl.Name = "bwm";
+            this.tabControl.SelectedIndex = 0;
+            this.tabControl.TabIndex = 0;
             // 
             // tabPage1 .. tabPage6
             // 
@@ -438,10 +438,10 @@ namespace ConnectionParameters
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(this.bwm);
+            this.Controls.Add(this.tabControl);
             this.Name = "SyncSettingsPage";
             this.Size = new System.Drawing.Size(618, 384);
-            this.bwm.ResumeLayout(false);
+            this.tabControl.ResumeLayout(false);
             this.ResumeLayout(false);
         }
     }

@@ -31,7 +31,7 @@ namespace ConnectionParameters
         public bool EnablePools { private get; set; }
         public SyncSettingsPage(ConnectionsEditorForm parent)
         {
-            fam();
+            InitializeComponent();
             this.parentForm = parent;
             CreatePanels();
         }
@@ -69,14 +69,14 @@ namespace ConnectionParameters
                 // selected to show the first page that fails.
                 if (i != 0)
                 {
-                    this.bwm.SelectedIndex = i - 1;
+                    this.tabControl.SelectedIndex = i - 1;
                     return false;
                 }
                 object tag2 = networkConfigurationPage;
                 if (((BaseUserControl)tag2).GetDefaultValue() != 0)
                 {
                     // Network configuration errors are shown on tab 2 and profile errors on tab 3.
-                    this.bwm.SelectedIndex = 2;
+                    this.tabControl.SelectedIndex = 2;
                     return false;
                 }
                 if (this.profilePanel != null)
@@ -84,14 +84,14 @@ namespace ConnectionParameters
                     object tag3 = profilePanel;
                     if (((BaseUserControl)tag3).GetDefaultValue() != 0)
                     {
-                        this.bwm.SelectedIndex = 3;
+                        this.tabControl.SelectedIndex = 3;
                         return false;
                     }
                 }
             }
             // The final check runs only after every page above has passed, or right away when
             // there is no wireless page.
-            return fal();
+            return CheckAndStoreFields();
         }
         protected override void Dispose(bool disposing)
         {

@@ -9,7 +9,7 @@ namespace ConnectionParameters
     /// <summary>
     /// Texts in the user's language, and the PIM back-ends the to-dos can be kept in.
     /// </summary>
-    private void fco()
+    private void LoadSettings()
     {
       ControlLocalizer.Localize(Localizer2.Localizer, this);
       comboBoxLocalTaskPim.Items.Clear();

@@ -40,7 +40,7 @@ namespace ConnectionParameters
     {
       InitializeComponent();
       settings = parent;
-      fco();
+      LoadSettings();
     }
 
     /// <summary>

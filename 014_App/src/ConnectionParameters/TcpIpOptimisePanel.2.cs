@@ -47,7 +47,7 @@ namespace ConnectionParameters
       }
       if (!result)
       {
-        new AppError(Localizer2.epd(needAdmin ? "ER_ADMIN_RIGHTS_REQUIRED" : "ER_TCPIP_RESTORE_FAILED")).Show();
+        new AppError(Localizer2.Translate(needAdmin ? "ER_ADMIN_RIGHTS_REQUIRED" : "ER_TCPIP_RESTORE_FAILED")).Show();
       }
       this.UpdateInfo();
     }

@@ -60,11 +60,11 @@ namespace ConnectionParameters
       TcpIpOptimiser.RestoreTCPIP(backupName, out backupSettings, out timeStamp);
       if (backupSettings != null && timeStamp != DateTime.MinValue)
       {
-        linkRestoreBackup.Text = string.Format(Localizer2.epd("LB_LAST_BACKUP_SETTINGS"), timeStamp.ToString("g"));
+        linkRestoreBackup.Text = string.Format(Localizer2.Translate("LB_LAST_BACKUP_SETTINGS"), timeStamp.ToString("g"));
       }
       else
       {
-        linkRestoreBackup.Text = string.Format(Localizer2.epd("LB_LAST_BACKUP_SETTINGS"), "...");
+        linkRestoreBackup.Text = string.Format(Localizer2.Translate("LB_LAST_BACKUP_SETTINGS"), "...");
       }
       // Restoring a backup is offered only when both the backup and current settings exist and
       // they differ.

@@ -11,7 +11,7 @@ namespace ConnectionParameters
 		/// Texts in the user's language and the update mode of the calls history in the
 		/// preferences.
 		/// </summary>
-		private void eyx()
+		private void LoadSettings()
 		{
 			ControlLocalizer.Localize(Localizer2.Localizer, this);
 			this.UpdateMode = ToConfirmationMode(UserPreferences.CallsHistorySyncMode);

@@ -31,7 +31,7 @@ namespace ConnectionParameters
 			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.ApplyCallsSyncMode);
 			InitializeComponent();
 			this.Dock=DockStyle.Fill;
-			eyx();
+			LoadSettings();
 		}
 		/// <summary>
 		/// The finalizer unsubscribes, but while the parent holds that handler this panel stays

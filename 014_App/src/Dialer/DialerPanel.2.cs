@@ -83,7 +83,7 @@ namespace Dialer
     /// <summary>
     /// Dials iNumber; false when there is nothing to dial or the number is refused.
     /// </summary>
-    private bool ffs(string iNumber)
+    private bool TryDial(string iNumber)
     {
       if (HasText(iNumber) == false || iNumber == Translate("LB_ENTER_NUMBER"))
       {
@@ -111,13 +111,13 @@ namespace Dialer
     /// </summary>
     public bool Dial(string iNumber)
     {
-      return ffs(iNumber);
+      return TryDial(iNumber);
     }
 
     /// <summary>
     /// A user close only hides the dialer; it stays the phone's dialer.
     /// </summary>
-    private void ffx()
+    private void OnUserClose()
     {
       HideDialer();
     }
@@ -125,7 +125,7 @@ namespace Dialer
     /// <summary>
     /// At shutdown the calls are hung up and the dialer leaves the table of dialers.
     /// </summary>
-    private void fgf()
+    private void ShutDown()
     {
       if (_communicationManager != null)
       {
@@ -268,7 +268,7 @@ namespace Dialer
       }
       else if (UserInputAreaVisible && HasText(UserInputAreaText) && UserInputAreaText != Translate("LB_ENTER_NUMBER"))
       {
-        ffs(UserInputAreaText);
+        TryDial(UserInputAreaText);
       }
       else
       {
@@ -317,12 +317,12 @@ namespace Dialer
 
     private void OnVoicemailClick(object sender, EventArgs e)
     {
-      ffs(_phone.VoiceMailNumber);
+      TryDial(_phone.VoiceMailNumber);
     }
 
     private void OnRedialClick(object sender, EventArgs e)
     {
-      ffs(_lastDialedNumber);
+      TryDial(_lastDialedNumber);
     }
 
     private void OnDirectoryClick(object sender, EventArgs e)
@@ -372,7 +372,7 @@ namespace Dialer
 
     private void OnQuitClick(object sender, EventArgs e)
     {
-      ffx();
+      OnUserClose();
     }
 
     /// <summary>

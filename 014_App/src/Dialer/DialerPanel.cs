@@ -341,7 +341,7 @@ namespace Dialer
       if (DialogResult.OK == dlg.ShowDialog())
       {
         string number = dlg.SelectedPhoneNumber;
-        bRes = ffs(number);
+        bRes = TryDial(number);
       }
       return bRes;
     }
@@ -366,12 +366,12 @@ namespace Dialer
       {
         if (e.CloseReason == CloseReason.WindowsShutDown)
         {
-          fgf();
+          ShutDown();
           e.Cancel = false;
         }
         else if (e.CloseReason == CloseReason.UserClosing)
         {
-          ffx();
+          OnUserClose();
           e.Cancel = true;
         }
         else

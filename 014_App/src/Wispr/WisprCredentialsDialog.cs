@@ -67,7 +67,7 @@ using App.Logging;
             {
                 if (string.IsNullOrEmpty(tbWisprLogin.Text))
                 {
-                    errorProvider.SetError(tbWisprLogin, Localizer2.epd("ER_WPA_KEY_MUST_BE_ENTERED"));
+                    errorProvider.SetError(tbWisprLogin, Localizer2.Translate("ER_WPA_KEY_MUST_BE_ENTERED"));
                 }
                 else
                 {
@@ -79,7 +79,7 @@ using App.Logging;
             {
                 if (string.IsNullOrEmpty(tbWiprPassword.Text))
                 {
-                    errorProvider.SetError(tbWiprPassword, Localizer2.epd("ER_WPA_KEY_MUST_BE_ENTERED"));
+                    errorProvider.SetError(tbWiprPassword, Localizer2.Translate("ER_WPA_KEY_MUST_BE_ENTERED"));
                 }
                 else
                 {
@@ -93,7 +93,7 @@ using App.Logging;
                 // until both values are present.
                 if (string.IsNullOrEmpty(tbWiprPassword.Text) || string.IsNullOrEmpty(tbWisprLogin.Text))
                 {
-                    errorProvider.SetError(tbWiprPassword, Localizer2.epd("ER_WPA_KEY_MUST_BE_ENTERED"));
+                    errorProvider.SetError(tbWiprPassword, Localizer2.Translate("ER_WPA_KEY_MUST_BE_ENTERED"));
                     return;
                 }
                 DialogResult = DialogResult.OK;

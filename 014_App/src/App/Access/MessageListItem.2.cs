@@ -20,7 +20,7 @@ namespace App.Access
             SubItems.Add(iMessage.Recipients);
             SubItems.Add(iMessage.Date == System.DateTime.MinValue ? "" : iMessage.Date.ToString(CultureInfo.CurrentCulture));
             SubItems.Add(iMessage.Subject);
-            fja();
+            UpdateReadState();
         }
 
         public global::Configuration.StoredMessage MessageIdx
@@ -31,7 +31,7 @@ namespace App.Access
         /// <summary>
         /// Shows the read state of the message.
         /// </summary>
-        public void fja()
+        public void UpdateReadState()
         {
             Font = new Font(SystemFonts.DefaultFont, messageIdx.IsRead ? FontStyle.Regular : FontStyle.Bold);
         }

@@ -101,7 +101,7 @@ using App.Localization;
 			{
                 InitializeComponent();
                 Initialize(null);
-                _selectProfileGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_ADVANCED_TITLE");
+                _selectProfileGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_ADVANCED_TITLE");
 			}
 		
 			/// <summary>
@@ -113,7 +113,7 @@ using App.Localization;
 			{
                 InitializeComponent();
                 Initialize(parent);
-                _selectProfileGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_ADVANCED_TITLE");
+                _selectProfileGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_ADVANCED_TITLE");
 			}            
             #endregion Constructor
 
@@ -212,7 +212,7 @@ using App.Localization;
             {
                 if (this.Visible && _WiFi != null)
                 {
-                    _WiFi.SetNextText(Localizer2.epd("LB_CONNECT"));                    
+                    _WiFi.SetNextText(Localizer2.Translate("LB_CONNECT"));                    
                     _parentPriority = _WiFi.WiFiPriority;
                     //更新标题
                     Char[] splitChar = new Char[1];
@@ -238,7 +238,7 @@ using App.Localization;
             {
                 if (_listProfiles.CheckedItems.Count == 0)
                 {
-                    _errorProvider.SetError(_listProfiles, Localizer2.epd("ER_SMARTCONNECT_WIRELESS_NETWORKS"));
+                    _errorProvider.SetError(_listProfiles, Localizer2.Translate("ER_SMARTCONNECT_WIRELESS_NETWORKS"));
                     e.Cancel = true;
                 }
                 else

@@ -204,16 +204,16 @@ namespace App.Common
         {
             InitializeComponent();
             Initialize(null);
-            _wifiSelectGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_SELECTNETWORK");
-            _wifiTitleGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_TITLE");
+            _wifiSelectGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_SELECTNETWORK");
+            _wifiTitleGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_TITLE");
         }
 
         public SmartConnectDialog(ConnectionManager parent)
         {
             InitializeComponent();
             Initialize(parent);
-            _wifiSelectGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_SELECTNETWORK");
-            _wifiTitleGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_TITLE");            
+            _wifiSelectGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_SELECTNETWORK");
+            _wifiTitleGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_TITLE");            
         }
 
         #endregion Constructor

@@ -204,21 +204,21 @@ namespace App.Common
 			case SecurityWep:
 				if (GetWepKey() == null || GetWepKey().Length != (GetWepKeyLength() == 1 ? 13 : 5))
 				{
-					errorProvider.SetError(tbWepKey, Localizer2.epd("ER_WEP_KEY_INVALID"));
+					errorProvider.SetError(tbWepKey, Localizer2.Translate("ER_WEP_KEY_INVALID"));
 					return 1;
 				}
 				break;
 			case SecurityWpaPsk:
 				if (tbPskPassPhrase.Text.Length < 8 || tbPskPassPhrase.Text.Length > 63)
 				{
-					errorProvider.SetError(tbPskPassPhrase, Localizer2.epd("ER_WPA_KEY_MUST_BE_ENTERED"));
+					errorProvider.SetError(tbPskPassPhrase, Localizer2.Translate("ER_WPA_KEY_MUST_BE_ENTERED"));
 					return 1;
 				}
 				break;
 			case SecurityWpa:
 				if (tbIdentity.Text.Length == 0 && !chkEapSim.Checked)
 				{
-					errorProvider.SetError(tbIdentity, Localizer2.epd("ER_WPA_KEY_MUST_BE_ENTERED"));
+					errorProvider.SetError(tbIdentity, Localizer2.Translate("ER_WPA_KEY_MUST_BE_ENTERED"));
 					return 1;
 				}
 				break;

@@ -193,7 +193,7 @@ namespace App.Contacts
 		/// Checks the fields before they are saved: a mandatory name must be given and the
 		/// picture must fit the folder. What fails is told, and false keeps the editor open.
 		/// </summary>
-		public bool fef()
+		public bool ValidateFields()
 		{
 			string message = null;
 			if (capabilities.IsMandatory(Capabilities.CapabilityFlag.Name) && _lastName != null && _lastName.Text.Trim().Length == 0)

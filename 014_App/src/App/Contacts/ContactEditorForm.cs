@@ -191,7 +191,7 @@ namespace App.Contacts
 			bool flag = true;
 			if (!this.editor.ReadOnly)
 			{
-				flag = this.editor.fef();
+				flag = this.editor.ValidateFields();
 			}
 			return flag;
 		}

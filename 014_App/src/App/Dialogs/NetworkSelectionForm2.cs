@@ -76,7 +76,7 @@ namespace App.Dialogs
 		{
 			if (this.networkList.SelectedIndices.Count == 0)
 			{
-				this.errorProvider.SetError(this.networkList, Localizer2.epd("ER_SMARTCONNECT_WIRELESS_NETWORKS"));
+				this.errorProvider.SetError(this.networkList, Localizer2.Translate("ER_SMARTCONNECT_WIRELESS_NETWORKS"));
 				return;
 			}
 			this.errorProvider.SetError(this.networkList, "");

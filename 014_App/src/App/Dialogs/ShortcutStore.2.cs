@@ -113,7 +113,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// True when the dashboard has no room for another shortcut.
 		/// </summary>
-		public bool ffg()
+		public bool IsFull()
 		{
 			return this.shortcuts.Count >= MaxShortcuts;
 		}

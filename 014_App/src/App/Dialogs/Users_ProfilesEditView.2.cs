@@ -16,7 +16,7 @@ namespace App.Dialogs
         {
             if (string.IsNullOrEmpty(profileNameTextBox.Text))
             {
-                errorProvider.SetError(profileNameTextBox, App.Logging.Localizer2.epd("LB_INVALID_PROFILE_NAME"));
+                errorProvider.SetError(profileNameTextBox, App.Logging.Localizer2.Translate("LB_INVALID_PROFILE_NAME"));
                 e.Cancel = true;
                 return;
             }

@@ -56,7 +56,7 @@ namespace App.Dialogs
             // Only null or empty text is rejected; an SSID of only spaces passes.
             if (string.IsNullOrEmpty(ssidTextBox.Text))
             {
-                errorProvider.SetError(ssidTextBox, App.Logging.Localizer2.epd("LB_INVALID_SSID"));
+                errorProvider.SetError(ssidTextBox, App.Logging.Localizer2.Translate("LB_INVALID_SSID"));
                 // Cancelling keeps focus on the SSID box until it holds text.
                 e.Cancel = true;
                 return;

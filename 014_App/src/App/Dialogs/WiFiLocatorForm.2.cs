@@ -64,7 +64,7 @@ namespace App.Dialogs
             }
             else
             {
-                this.lbMessage.Text = Localizer2.epd("LB_NO_HOTSPOT_FOUND");
+                this.lbMessage.Text = Localizer2.Translate("LB_NO_HOTSPOT_FOUND");
             }
         }
 
@@ -126,7 +126,7 @@ namespace App.Dialogs
             detail.AutoSize = true;
             detail.Font = this.detailFont;
             detail.Location = new Point(4, 36);
-            detail.Text = string.Format("{0}: {1}   {2}", Localizer2.epd("LB_SSID"), iRow[(int)ResultColumn.SSID], iRow[(int)ResultColumn.Category]);
+            detail.Text = string.Format("{0}: {1}   {2}", Localizer2.Translate("LB_SSID"), iRow[(int)ResultColumn.SSID], iRow[(int)ResultColumn.Category]);
             panel.Controls.Add(detail);
 
             this.pnShowResult.Controls.Add(panel);

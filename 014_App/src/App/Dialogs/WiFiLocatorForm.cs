@@ -139,7 +139,7 @@ public partial class WiFiLocatorForm : Form
                 // under the "none found" message.
                 if (rows == null || rows.Length == 0)
                 {
-                    lbMessage.Text = Localizer2.epd("LB_NO_HOTSPOT_FOUND");
+                    lbMessage.Text = Localizer2.Translate("LB_NO_HOTSPOT_FOUND");
                     this.pnShowResult.SuspendLayout();
                     this.pnShowResult.Controls.Clear();
                     // Scrolling back to the top before adding panels makes the first new panel
@@ -155,7 +155,7 @@ public partial class WiFiLocatorForm : Form
                 this._position = 10;
                 // The localized text must hold a {0} slot for the count, e.g. 12 rows gives the
                 // text with 12 filled in.
-                lbMessage.Text = string.Format(Localizer2.epd("LB_HOTSPOT_FOUND"), rows.Length);
+                lbMessage.Text = string.Format(Localizer2.Translate("LB_HOTSPOT_FOUND"), rows.Length);
 
                 foreach (DataRow row in rows)
                 {

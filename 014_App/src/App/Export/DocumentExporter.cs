@@ -22,7 +22,7 @@ namespace App.Export
     protected ExportFormat exportStyle = ExportFormat.Text;         // Style current exporting File
 
     // Description
-    protected string appTitle = Localizer2.epd("LB_APP");
+    protected string appTitle = Localizer2.Translate("LB_APP");
 
     #endregion
     
@@ -165,22 +165,22 @@ namespace App.Export
       {
         if (style == ExportFormat.DelimitedText)
         {
-          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_DELIMITED_TEXT") + " (*.csv)|*.csv|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.Translate("LB_EXPORT_DELIMITED_TEXT") + " (*.csv)|*.csv|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.Text)
         {
-          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_TEXT") + " (*.txt)|*.txt|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.Translate("LB_EXPORT_TEXT") + " (*.txt)|*.txt|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.VCard)
         {
-          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_VCARD") + " (*.vcf)|*.vcf|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.Translate("LB_EXPORT_VCARD") + " (*.vcf)|*.vcf|");
           ht.Add(index++, style);
         }
         if (style == ExportFormat.VEvent)
         {
-          sfd.SetFilter(sfd.GetFilter() + Localizer2.epd("LB_EXPORT_VEVENT") + " (*.vcs)|*.vcs|");
+          sfd.SetFilter(sfd.GetFilter() + Localizer2.Translate("LB_EXPORT_VEVENT") + " (*.vcs)|*.vcs|");
           ht.Add(index++, style);
         }
       }

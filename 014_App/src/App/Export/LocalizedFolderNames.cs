@@ -12,7 +12,7 @@ namespace App.Export
 
         public LocalizedFolderNames()
         {
-            appTitle = Localizer2.epd("LB_MESSAGES");
+            appTitle = Localizer2.Translate("LB_MESSAGES");
         }
 
         #endregion Constructors 
@@ -36,15 +36,15 @@ namespace App.Export
                 switch (foldername)
                 {
                     case "@INBOX":
-                        return Localizer2.epd("LB_INBOX");
+                        return Localizer2.Translate("LB_INBOX");
                     case "@OUTBOX":
-                        return Localizer2.epd("LB_OUTBOX");
+                        return Localizer2.Translate("LB_OUTBOX");
                     case "@SENTBOX":
-                        return Localizer2.epd("LB_SENT_ITEMS");
+                        return Localizer2.Translate("LB_SENT_ITEMS");
                     case "@DRAFT":
-                        return Localizer2.epd("LB_DRAFTS");
+                        return Localizer2.Translate("LB_DRAFTS");
                     case "@TRASH":
-                        return Localizer2.epd("LB_DELETED_ITEMS");
+                        return Localizer2.Translate("LB_DELETED_ITEMS");
                 }
             }
 

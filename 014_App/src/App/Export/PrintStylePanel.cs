@@ -52,8 +52,8 @@ namespace App.Export
 
             // The keys "LIST" and "MEMO" must match the names tested in the selection handler and
             // the DefaultStyle setter.
-            _printStyleListView.Items.Add("LIST", Localizer2.epd("LB_PRINT_STYLE_LIST"), 0);
-            _printStyleListView.Items.Add("MEMO", Localizer2.epd("LB_PRINT_STYLE_MEMO"), 1);
+            _printStyleListView.Items.Add("LIST", Localizer2.Translate("LB_PRINT_STYLE_LIST"), 0);
+            _printStyleListView.Items.Add("MEMO", Localizer2.Translate("LB_PRINT_STYLE_MEMO"), 1);
 
             // printStyle still holds its default value here, List, because the field is set
             // nowhere before this line, so List starts selected.

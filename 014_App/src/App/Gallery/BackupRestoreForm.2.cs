@@ -9,14 +9,14 @@ namespace App.Gallery
 {
     public partial class BackupRestoreForm
     {
-        private ListView acc;
-        private BackupCategories abk = BackupCategories.None;
+        private ListView categoryList;
+        private BackupCategories chosenCategories = BackupCategories.None;
 
         /// <summary>
         /// Lists the categories of the mode: what the phone holds for a backup or a restore, the
         /// message folders for a message export or import.
         /// </summary>
-        private void eso()
+        private void ListCategories()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
             updateLocked = true;
@@ -78,7 +78,7 @@ namespace App.Gallery
             this.fileNameTextBox = new TextBox();
             this.browseButton = new Button();
             this.topLine = new global::ConnectionParameters.EasyLine();
-            this.acc = new ListView();
+            this.categoryList = new ListView();
             this.categoryColumn = new ColumnHeader();
             this.categoryImages = new ImageList(this.components);
             this.selectAllButton = new Button();
@@ -138,19 +138,19 @@ namespace App.Gallery
             // 
             // acc
             // 
-            this.acc.CheckBoxes = true;
-            this.acc.Columns.AddRange(new ColumnHeader[] { this.categoryColumn });
-            this.acc.HeaderStyle = ColumnHeaderStyle.None;
-            this.acc.HideSelection = false;
-            this.acc.Location = new Point(12, 136);
-            this.acc.MultiSelect = false;
-            this.acc.Name = "acc";
-            this.acc.Size = new Size(290, 130);
-            this.acc.SmallImageList = this.categoryImages;
-            this.acc.UseCompatibleStateImageBehavior = false;
-            this.acc.View = View.Details;
-            this.acc.ItemChecked += new ItemCheckedEventHandler(this.OnCategoryItemChecked);
-            this.acc.SelectedIndexChanged += new EventHandler(this.OnSelectionChanged);
+            this.categoryList.CheckBoxes = true;
+            this.categoryList.Columns.AddRange(new ColumnHeader[] { this.categoryColumn });
+            this.categoryList.HeaderStyle = ColumnHeaderStyle.None;
+            this.categoryList.HideSelection = false;
+            this.categoryList.Location = new Point(12, 136);
+            this.categoryList.MultiSelect = false;
+            this.categoryList.Name = "acc";
+            this.categoryList.Size = new Size(290, 130);
+            this.categoryList.SmallImageList = this.categoryImages;
+            this.categoryList.UseCompatibleStateImageBehavior = false;
+            this.categoryList.View = View.Details;
+            this.categoryList.ItemChecked += new ItemCheckedEventHandler(this.OnCategoryItemChecked);
+            this.categoryList.SelectedIndexChanged += new EventHandler(this.OnSelectionChanged);
             // 
             // categoryImages
             // 
@@ -223,7 +223,7 @@ namespace App.Gallery
             this.Controls.Add(this.browseButton);
             this.Controls.Add(this.topLine);
             this.Controls.Add(this.titleLabel);
-            this.Controls.Add(this.acc);
+            this.Controls.Add(this.categoryList);
             this.Controls.Add(this.selectAllButton);
             this.Controls.Add(this.toggleSelectionButton);
             this.Controls.Add(this.selectNoneButton);

@@ -45,7 +45,7 @@ namespace App.Gallery
             phone = iPhone;
             backupMode = mode;
 
-            eso();
+            ListCategories();
         }
 
         private void AdjustLayout()
@@ -59,8 +59,8 @@ namespace App.Gallery
             topLine.Top -= delta_between;
 
             titleLabel.Top += delta_after + titleLabel.Height;
-            titleLabel.Left = acc.Left;
-            acc.Top += delta_after;
+            titleLabel.Left = categoryList.Left;
+            categoryList.Top += delta_after;
             selectAllButton.Top += delta_after;
             toggleSelectionButton.Top += delta_after;
             selectNoneButton.Top += delta_after;
@@ -88,7 +88,7 @@ namespace App.Gallery
             else
                 item.Tag = category;
 
-            acc.Items.Add(item);
+            categoryList.Items.Add(item);
         }
 
         private void UpdateButtons()
@@ -106,7 +106,7 @@ namespace App.Gallery
             if (updateLocked == true)
                 return; // no update necessary     
 
-            foreach (ListViewItem item in acc.Items)
+            foreach (ListViewItem item in categoryList.Items)
             {
                 // Unavailable items never count as checked, so they alone cannot enable OK.
                 if ((((int)item.Tag) & 0xF000) != 0xF000) // not unavailable
@@ -120,9 +120,9 @@ namespace App.Gallery
                 }
             }
 
-            if (acc.Items.Count > 0 && acc.SelectedItems.Count > 0)
+            if (categoryList.Items.Count > 0 && categoryList.SelectedItems.Count > 0)
             {
-                ListViewItem selected_item = acc.SelectedItems[0];
+                ListViewItem selected_item = categoryList.SelectedItems[0];
 
                 if ((((int)selected_item.Tag) & 0xF000) != 0xF000) // not unavailable
                     isSelectedItemChecked = selected_item.Checked;
@@ -140,7 +140,7 @@ namespace App.Gallery
                 selectOnlyButton.Enabled = true;
 
                 // When every item is checked there is nothing left to add or toggle.
-                if (nb_available_checked == acc.Items.Count)
+                if (nb_available_checked == categoryList.Items.Count)
                 {
                     selectAllButton.Enabled = false;
                     toggleSelectionButton.Enabled = false;
@@ -149,7 +149,7 @@ namespace App.Gallery
                 {
                     selectAllButton.Enabled = !isSelectedItemNotAvailable;
                     // Toggling is only offered when some available item is still unchecked.
-                    toggleSelectionButton.Enabled = (nb_not_available + nb_available_checked) < acc.Items.Count;
+                    toggleSelectionButton.Enabled = (nb_not_available + nb_available_checked) < categoryList.Items.Count;
 
                     if (!isSelectedItemChecked)
                     {
@@ -169,8 +169,8 @@ namespace App.Gallery
                 okButton.Enabled = false;
 
                 // With an empty list every selection button stays disabled.
-                selectAllButton.Enabled = !isSelectedItemNotAvailable && acc.Items.Count > 0;
-                toggleSelectionButton.Enabled = (acc.Items.Count > 0);
+                selectAllButton.Enabled = !isSelectedItemNotAvailable && categoryList.Items.Count > 0;
+                toggleSelectionButton.Enabled = (categoryList.Items.Count > 0);
                 selectNoneButton.Enabled = false;
                 selectOnlyButton.Enabled = false;
             }
@@ -185,17 +185,17 @@ namespace App.Gallery
                 // Checked tags are summed, so each category must be a distinct bit for the sum to
                 // equal a flag combination; an unavailable item is always unchecked, which keeps
                 // the 0xF000 mark out of the sum.
-                abk = BackupCategories.None;
-                foreach (ListViewItem item in acc.Items)
+                chosenCategories = BackupCategories.None;
+                foreach (ListViewItem item in categoryList.Items)
                 {
                     if (item.Checked)
-                        abk = (BackupCategories)(abk + ((int)item.Tag));
+                        chosenCategories = (BackupCategories)(chosenCategories + ((int)item.Tag));
                 }
             }
             else if (backupMode == BackupMode.ExportMessage || backupMode == BackupMode.ImportMessage)
             {
                 messageCategories = MailboxFolders.None;
-                foreach (ListViewItem item in acc.Items)
+                foreach (ListViewItem item in categoryList.Items)
                 {
                     if (item.Checked)
                     {
@@ -217,35 +217,35 @@ namespace App.Gallery
         {
             // Acts only on a single selection; with none or several selected the click does
             // nothing.
-            if (acc.SelectedIndices.Count == 1)
+            if (categoryList.SelectedIndices.Count == 1)
             {
-                int index = acc.SelectedIndices[0];
+                int index = categoryList.SelectedIndices[0];
 
-                if (index >= 0 && index < acc.Items.Count)
-                    acc.Items[index].Checked = true;
+                if (index >= 0 && index < categoryList.Items.Count)
+                    categoryList.Items[index].Checked = true;
             }
         }
 
         private void OnCheckAllClick(object sender, System.EventArgs e)
         {
-            foreach (ListViewItem item in acc.Items)
+            foreach (ListViewItem item in categoryList.Items)
                 item.Checked = true;
         }
 
         private void OnUncheckSelectedClick(object sender, System.EventArgs e)
         {
-            if (acc.SelectedIndices.Count == 1)
+            if (categoryList.SelectedIndices.Count == 1)
             {
-                int index = acc.SelectedIndices[0];
+                int index = categoryList.SelectedIndices[0];
 
-                if (index >= 0 && index < acc.Items.Count)
-                    acc.Items[index].Checked = false;
+                if (index >= 0 && index < categoryList.Items.Count)
+                    categoryList.Items[index].Checked = false;
             }
         }
 
         private void OnUncheckAllClick(object sender, System.EventArgs e)
         {
-            foreach (ListViewItem item in acc.Items)
+            foreach (ListViewItem item in categoryList.Items)
                 item.Checked = false;
         }
 
@@ -254,7 +254,7 @@ namespace App.Gallery
             // Disabling the controls also locks UpdateButtons, so the buttons stay disabled until
             // the controls are enabled again.
             updateLocked = !enable;
-            acc.Enabled = enable;
+            categoryList.Enabled = enable;
             fileNameTextBox.Enabled = enable;
             browseButton.Enabled = enable;
 
@@ -308,7 +308,7 @@ namespace App.Gallery
         {
             get
             {
-                return abk;
+                return chosenCategories;
             }
         }
 

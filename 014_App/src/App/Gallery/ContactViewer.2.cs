@@ -14,7 +14,7 @@ namespace App.Gallery
     /// numbers, e-mails, addresses and web pages, and its note; the fields iCaps does not keep are
     /// left out.
     /// </summary>
-    private void fgr(k.Capabilities iCaps, Contact iContact)
+    private void LayOutContact(k.Capabilities iCaps, Contact iContact)
     {
       this.ClearControls();
       addressRows.Clear();

@@ -62,7 +62,7 @@ namespace App.Gallery
       {
         this.contact = contact;
         this.caps = caps;
-        fgr(this.caps, this.contact);
+        LayOutContact(this.caps, this.contact);
         this.Invalidate();
         returnValue = true;
       }
@@ -391,7 +391,7 @@ namespace App.Gallery
         // Scrolls back to the top before rebuilding, because positions are laid out from the top
         // of the content.
         this.VerticalScroll.Value = 0;
-        fgr(caps, contact);
+        LayOutContact(caps, contact);
         lastWidth = this.Width;
       }
     }

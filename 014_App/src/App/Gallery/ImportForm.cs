@@ -7,8 +7,8 @@ namespace App.Gallery
 {
     public partial class ImportForm
     {
-        private global::Animation.SortableListView eme;
-        private global::Animation.ThemedTabControl emm;
+        private global::Animation.SortableListView fileList;
+        private global::Animation.ThemedTabControl editorTabs;
 
         /// <summary>
         /// The import of iFiles to the pictures of iPhone: the files are ticked in a list, the
@@ -24,7 +24,7 @@ namespace App.Gallery
             foreach (string file in iFiles)
             {
                 global::L.ImportFileItem item = new global::L.ImportFileItem(new ProgressDialog.ImportedFile(file, this.driver.Kind(file)));
-                this.eme.Items.Add(item);
+                this.fileList.Items.Add(item);
             }
         }
 
@@ -36,10 +36,10 @@ namespace App.Gallery
         {
             if (this.editorsShown)
             {
-                foreach (TabPage page in this.emm.TabPages)
+                foreach (TabPage page in this.editorTabs.TabPages)
                 {
                     global::App.Core.ImageEditor editor = (global::App.Core.ImageEditor)page.Controls[0];
-                    global::L.ImportFileItem item = (global::L.ImportFileItem)this.eme.Items[editor.ListViewIndex];
+                    global::L.ImportFileItem item = (global::L.ImportFileItem)this.fileList.Items[editor.ListViewIndex];
                     if (editor.DoNotAdd)
                     {
                         item.Checked = false;
@@ -59,8 +59,8 @@ namespace App.Gallery
 
         private void InitializeComponent()
         {
-            this.eme = new global::Animation.SortableListView();
-            this.emm = new global::Animation.ThemedTabControl();
+            this.fileList = new global::Animation.SortableListView();
+            this.editorTabs = new global::Animation.ThemedTabControl();
             this.columnHeader1 = new ColumnHeader();
             this.columnHeader2 = new ColumnHeader();
             this.columnHeader3 = new ColumnHeader();
@@ -88,15 +88,15 @@ namespace App.Gallery
             // 
             // eme
             // 
-            this.eme.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.eme.CheckBoxes = true;
-            this.eme.Columns.AddRange(new ColumnHeader[] { this.columnHeader1, this.columnHeader2, this.columnHeader3 });
-            this.eme.FullRowSelect = true;
-            this.eme.Location = new Point(12, 32);
-            this.eme.Name = "f_FileList";
-            this.eme.Size = new Size(560, 300);
-            this.eme.View = View.Details;
-            this.eme.ItemCheck += new ItemCheckEventHandler(this.OnItemCheck);
+            this.fileList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.fileList.CheckBoxes = true;
+            this.fileList.Columns.AddRange(new ColumnHeader[] { this.columnHeader1, this.columnHeader2, this.columnHeader3 });
+            this.fileList.FullRowSelect = true;
+            this.fileList.Location = new Point(12, 32);
+            this.fileList.Name = "f_FileList";
+            this.fileList.Size = new Size(560, 300);
+            this.fileList.View = View.Details;
+            this.fileList.ItemCheck += new ItemCheckEventHandler(this.OnItemCheck);
             this.columnHeader1.Text = "_LB_NAME";
             this.columnHeader1.Width = 200;
             this.columnHeader2.Text = "_LB_TYPE";
@@ -106,14 +106,14 @@ namespace App.Gallery
             // 
             // emm
             // 
-            this.emm.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.emm.Controls.Add(this.tabPage1);
-            this.emm.Controls.Add(this.tabPage2);
-            this.emm.Location = new Point(12, 12);
-            this.emm.Name = "f_Editors";
-            this.emm.Size = new Size(560, 320);
-            this.emm.Visible = false;
-            this.emm.Selected += new TabControlEventHandler(this.OnTabSelected);
+            this.editorTabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.editorTabs.Controls.Add(this.tabPage1);
+            this.editorTabs.Controls.Add(this.tabPage2);
+            this.editorTabs.Location = new Point(12, 12);
+            this.editorTabs.Name = "f_Editors";
+            this.editorTabs.Size = new Size(560, 320);
+            this.editorTabs.Visible = false;
+            this.editorTabs.Selected += new TabControlEventHandler(this.OnTabSelected);
             this.tabPage1.Name = "tabPage1";
             this.tabPage2.Name = "tabPage2";
             // 
@@ -164,8 +164,8 @@ namespace App.Gallery
             this.CancelButton = this.cancelButton;
             this.ClientSize = new Size(584, 392);
             this.Controls.Add(this.hintLabel);
-            this.Controls.Add(this.eme);
-            this.Controls.Add(this.emm);
+            this.Controls.Add(this.fileList);
+            this.Controls.Add(this.editorTabs);
             this.Controls.Add(this.doNotAddCheckBox);
             this.Controls.Add(this.nextButton);
             this.Controls.Add(this.importButton);

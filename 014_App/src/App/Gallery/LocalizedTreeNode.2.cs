@@ -5,7 +5,7 @@ namespace App.Gallery
     /// <summary>
     /// The event or to-do folder the node shows.
     /// </summary>
-    protected global::Connections.Repository dur;
+    protected global::Connections.Repository repository;
 
     /// <summary>
     /// A node for iRepository with its sub-folders; the caption is the localised text of the
@@ -13,7 +13,7 @@ namespace App.Gallery
     /// </summary>
     public LocalizedTreeNode(global::Connections.Repository iRepository)
     {
-      this.dur = iRepository;
+      this.repository = iRepository;
       this.caption = iRepository.Name;
       this.Text = this.Localize(this.caption);
       this.Name = iRepository.Id;
@@ -27,7 +27,7 @@ namespace App.Gallery
     {
       get
       {
-        return this.dur;
+        return this.repository;
       }
     }
   }

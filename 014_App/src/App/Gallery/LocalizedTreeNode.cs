@@ -17,7 +17,7 @@ namespace App.Gallery
     /// null. Every child must be a LocalizedTreeNode, or the foreach cast throws.
     /// </summary>
     public LocalizedTreeNode FindNode(string iId) {
-      if (dur.Id == iId) {
+      if (repository.Id == iId) {
         return this;
       }
       foreach (LocalizedTreeNode current in this.Nodes) {

@@ -34,12 +34,12 @@ namespace App.Gallery
         {
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             updatingChecks = false;
-            this.eme.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-            this.eme.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-            this.eme.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-            this.eme.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
-            this.eme.SetHeaderImageList((System.Windows.Forms.ImageList)null);
-            this.eme.ApplyHeaderStyle();
+            this.fileList.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            this.fileList.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            this.fileList.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            this.fileList.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+            this.fileList.SetHeaderImageList((System.Windows.Forms.ImageList)null);
+            this.fileList.ApplyHeaderStyle();
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace App.Gallery
                 return;
             }
             updatingChecks = true;
-            global::L.ImportFileItem item = (global::L.ImportFileItem)(this.eme.Items[e.Index]);
+            global::L.ImportFileItem item = (global::L.ImportFileItem)(this.fileList.Items[e.Index]);
             bool isChecked = false;
             if (e.NewValue == System.Windows.Forms.CheckState.Checked)
             {
@@ -75,11 +75,11 @@ namespace App.Gallery
             }
             // The list reports the new state only after this handler returns, so Checked is set
             // explicitly to make the count below see the change.
-            this.eme.Items[e.Index].Checked = isChecked;
+            this.fileList.Items[e.Index].Checked = isChecked;
             System.Int32 checkedCount = 0;
             // Counts only checked items whose File.d() is non-zero, the same test IsSupported
             // uses, so Import stays disabled when nothing importable is ticked.
-            foreach (global::L.ImportFileItem entry in this.eme.Items)
+            foreach (global::L.ImportFileItem entry in this.fileList.Items)
             {
                 if ((entry.Checked == true) && (entry.File.GetKind() != 0))
                 {
@@ -103,11 +103,11 @@ namespace App.Gallery
         /// </summary>
         private void OnNextClick(System.Object sender, System.EventArgs e)
         {
-            this.emm.BackGroundColor = this.BackColor;
-            this.emm.DarkBackGroundColor = global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin;
+            this.editorTabs.BackGroundColor = this.BackColor;
+            this.editorTabs.DarkBackGroundColor = global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin;
             this.hintLabel.Visible = false;
-            this.eme.Visible = false;
-            this.emm.Visible = true;
+            this.fileList.Visible = false;
+            this.editorTabs.Visible = true;
             this.nextButton.Visible = false;
             this.importButton.Left = this.nextButton.Left;
             this.editorsShown = true;
@@ -122,7 +122,7 @@ namespace App.Gallery
             this.currentTab = 0;
             // The "do not add" option only makes sense when there is more than one picture to
             // choose between.
-            if (this.emm.TabCount > 1)
+            if (this.editorTabs.TabCount > 1)
             {
                 this.doNotAddCheckBox.Visible = true;
             }
@@ -135,7 +135,7 @@ namespace App.Gallery
 
         private void OnTabSelected(System.Object sender, System.Windows.Forms.TabControlEventArgs e)
         {
-            this.currentTab = this.emm.SelectedIndex;
+            this.currentTab = this.editorTabs.SelectedIndex;
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
@@ -226,12 +226,12 @@ namespace App.Gallery
         /// </summary>
         private void BuildEditorTabs()
         {
-            this.emm.Controls.Clear();
-            this.emm.TabPages.Clear();
-            this.emm.ResetTabRegions();
+            this.editorTabs.Controls.Clear();
+            this.editorTabs.TabPages.Clear();
+            this.editorTabs.ResetTabRegions();
             System.Int32 tabCount = 0;
 
-            foreach (global::L.ImportFileItem item in this.eme.Items)
+            foreach (global::L.ImportFileItem item in this.fileList.Items)
             {
                 // A tab is made only for checked items that pass both File tests, so the tab count
                 // can be lower than the number of checked items.
@@ -240,7 +240,7 @@ namespace App.Gallery
                     if ((item.File.GetKind() == 1) || (item.File.GetKind() == 3))
                     {
                         System.Windows.Forms.TabPage page = new System.Windows.Forms.TabPage();
-                        this.emm.Controls.Add(page);
+                        this.editorTabs.Controls.Add(page);
                         // tabCount counts only the tabs actually added, so page names and TabIndex
                         // stay consecutive, for example tabPage0, tabPage1, even when items are
                         // skipped.
@@ -283,7 +283,7 @@ namespace App.Gallery
                     }
                 }
             }
-            global::App.Logging.Localizer2.CurSkin.ApplyStyleToControl(this.emm);
+            global::App.Logging.Localizer2.CurSkin.ApplyStyleToControl(this.editorTabs);
         }
 
         /// <summary>
@@ -293,9 +293,9 @@ namespace App.Gallery
         private global::App.Core.ImageEditor GetEditor(System.Int32 tabIndex)
         {
             global::App.Core.ImageEditor editor = null;
-            if ((this.editorsShown == true) && (this.emm.TabPages.Count > 0) && (tabIndex >= 0) && (tabIndex < this.emm.TabPages.Count))
+            if ((this.editorsShown == true) && (this.editorTabs.TabPages.Count > 0) && (tabIndex >= 0) && (tabIndex < this.editorTabs.TabPages.Count))
             {
-                System.Windows.Forms.TabPage page = this.emm.TabPages[tabIndex];
+                System.Windows.Forms.TabPage page = this.editorTabs.TabPages[tabIndex];
                 if (page != null)
                 {
                     // Assumes the editor is the first control on each page, which BuildEditorTabs
@@ -323,7 +323,7 @@ namespace App.Gallery
             System.Collections.ArrayList files = new System.Collections.ArrayList();
             if (files != null)
             {
-                foreach (global::L.ImportFileItem item in this.eme.Items)
+                foreach (global::L.ImportFileItem item in this.fileList.Items)
                 {
                     if (item.Checked == true)
                     {
@@ -359,7 +359,7 @@ namespace App.Logging
         {
             if (alertDisabled == false)
             {
-                new AppError(System.String.Format(Localizer2.epd("MG_ALERT_SIM_LOCK"), iPhone.Name)).Show();
+                new AppError(System.String.Format(Localizer2.Translate("MG_ALERT_SIM_LOCK"), iPhone.Name)).Show();
             }
             return "0";
         }

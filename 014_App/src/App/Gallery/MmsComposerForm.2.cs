@@ -12,10 +12,10 @@ namespace App.Gallery
 {
   internal partial class MmsComposerForm
   {
-    private RecipientBox ecr;
-    private RecipientBox ecs;
-    private CommandTable eas;
-    private IMailboxNode eaz;
+    private RecipientBox primaryRecipientBox;
+    private RecipientBox secondaryRecipientBox;
+    private CommandTable commands;
+    private IMailboxNode folder;
     private global::App.Printing.MessageStore store;
     private ToolStripButton sendButton;
 
@@ -26,7 +26,7 @@ namespace App.Gallery
     public MmsComposerForm(PhoneForm iPhoneForm, IMailboxNode iFolder, int iMode, Contact[] iRecipients, PhoneBase iPhone, global::App.Printing.MessageStore iStore, global::g.DeviceDriver iDriver, int iState)
     {
       phoneForm = iPhoneForm;
-      eaz = iFolder;
+      folder = iFolder;
       mode = iMode;
       phone = iPhone;
       store = iStore;
@@ -41,10 +41,10 @@ namespace App.Gallery
       Directory.CreateDirectory(tempFolder);
       InitializeComponent();
       ControlLocalizer.Localize(Localizer2.Localizer, this);
-      eas = new CommandTable();
-      eas.Add(toolStrip);
-      eas.Updating += new EventHandler(OnCommandsUpdating);
-      eas.Executing += new EventHandler<App.Dialogs.CommandEventArgs>(OnCommandExecuting);
+      commands = new CommandTable();
+      commands.Add(toolStrip);
+      commands.Updating += new EventHandler(OnCommandsUpdating);
+      commands.Executing += new EventHandler<App.Dialogs.CommandEventArgs>(OnCommandExecuting);
       VisibleItemCount = Math.Max(1, GetVisibleIconCount());
       if (iRecipients != null)
       {
@@ -55,7 +55,7 @@ namespace App.Gallery
 
     public void SetRecipients(string iRecipients)
     {
-      ecr.Text = iRecipients ?? "";
+      primaryRecipientBox.Text = iRecipients ?? "";
     }
 
     public void SetSubject(string iSubject)
@@ -96,14 +96,14 @@ namespace App.Gallery
     /// </summary>
     private void Send()
     {
-      string[] numbers = PhoneNumberParser.SplitNumbers(ecr.Text + (ecs.Text.Length > 0 ? ";" + ecs.Text : ""));
+      string[] numbers = PhoneNumberParser.SplitNumbers(primaryRecipientBox.Text + (secondaryRecipientBox.Text.Length > 0 ? ";" + secondaryRecipientBox.Text : ""));
       if (numbers == null || numbers.Length == 0 || store == null)
       {
         statusLabel.Text = Translate("MG_NO_RECIPIENT");
         return;
       }
       Connections.MessageEnvelope message = new Connections.MessageEnvelope();
-      message.RecipientsText = ecr.Text;
+      message.RecipientsText = primaryRecipientBox.Text;
       message.Msg.Recipients = numbers;
       message.Msg.Subject = subjectTextBox.Text;
       message.Msg.Text = messageTextBox.Text;
@@ -192,7 +192,7 @@ namespace App.Gallery
     /// <summary>
     /// The thumbnails of the files shown, one per file.
     /// </summary>
-    private void fhx()
+    private void UpdateThumbnails()
     {
       foreach (Image image in imageList.Images)
       {
@@ -234,10 +234,10 @@ namespace App.Gallery
       this.toolStrip = new ToolStrip();
       this.sendButton = new ToolStripButton();
       this.recipientsLabel = new Label();
-      this.ecr = new RecipientBox();
+      this.primaryRecipientBox = new RecipientBox();
       this.pickRecipientsButton = new Button();
       this.secondaryRecipientsLabel = new Label();
-      this.ecs = new RecipientBox();
+      this.secondaryRecipientBox = new RecipientBox();
       this.pickSecondaryRecipientsButton = new Button();
       this.subjectLabel = new Label();
       this.subjectTextBox = new TextBox();
@@ -273,10 +273,10 @@ namespace App.Gallery
       this.recipientsLabel.Location = new Point(8, 34);
       this.recipientsLabel.Size = new Size(80, 18);
       this.recipientsLabel.Text = "_LB_TO";
-      this.ecr.Location = new Point(90, 32);
-      this.ecr.Name = "ecr";
-      this.ecr.Size = new Size(300, 20);
-      this.ecr.TextChanged += new EventHandler(this.OnContentChanged);
+      this.primaryRecipientBox.Location = new Point(90, 32);
+      this.primaryRecipientBox.Name = "ecr";
+      this.primaryRecipientBox.Size = new Size(300, 20);
+      this.primaryRecipientBox.TextChanged += new EventHandler(this.OnContentChanged);
       this.pickRecipientsButton.Location = new Point(396, 30);
       this.pickRecipientsButton.Size = new Size(30, 23);
       this.pickRecipientsButton.Text = "...";
@@ -284,10 +284,10 @@ namespace App.Gallery
       this.secondaryRecipientsLabel.Location = new Point(8, 60);
       this.secondaryRecipientsLabel.Size = new Size(80, 18);
       this.secondaryRecipientsLabel.Text = "_LB_CC";
-      this.ecs.Location = new Point(90, 58);
-      this.ecs.Name = "ecs";
-      this.ecs.Size = new Size(300, 20);
-      this.ecs.TextChanged += new EventHandler(this.OnContentChanged);
+      this.secondaryRecipientBox.Location = new Point(90, 58);
+      this.secondaryRecipientBox.Name = "ecs";
+      this.secondaryRecipientBox.Size = new Size(300, 20);
+      this.secondaryRecipientBox.TextChanged += new EventHandler(this.OnContentChanged);
       this.pickSecondaryRecipientsButton.Location = new Point(396, 56);
       this.pickSecondaryRecipientsButton.Size = new Size(30, 23);
       this.pickSecondaryRecipientsButton.Text = "...";
@@ -359,7 +359,7 @@ namespace App.Gallery
       // MmsComposerForm
       // 
       this.ClientSize = new Size(436, 414);
-      this.Controls.AddRange(new Control[] { this.recipientsLabel, this.ecr, this.pickRecipientsButton, this.secondaryRecipientsLabel, this.ecs, this.pickSecondaryRecipientsButton, this.subjectLabel, this.subjectTextBox, this.messageLabel, this.messageTextBox, this.listViewFiles, this.scrollBar, this.addFilesButton, this.moveUpButton, this.moveDownButton, this.deleteButton, this.previewPictureBox, this.statusStrip, this.toolStrip });
+      this.Controls.AddRange(new Control[] { this.recipientsLabel, this.primaryRecipientBox, this.pickRecipientsButton, this.secondaryRecipientsLabel, this.secondaryRecipientBox, this.pickSecondaryRecipientsButton, this.subjectLabel, this.subjectTextBox, this.messageLabel, this.messageTextBox, this.listViewFiles, this.scrollBar, this.addFilesButton, this.moveUpButton, this.moveDownButton, this.deleteButton, this.previewPictureBox, this.statusStrip, this.toolStrip });
       this.FormBorderStyle = FormBorderStyle.FixedDialog;
       this.MaximizeBox = false;
       this.Name = "MmsComposerForm";

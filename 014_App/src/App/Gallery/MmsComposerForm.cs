@@ -166,7 +166,7 @@ namespace App.Gallery
     private void OnPickPrimaryRecipientsClick(object sender, EventArgs e)
     {
       Cursor = Cursors.WaitCursor;
-      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, ecr.Text);
+      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, primaryRecipientBox.Text);
       Cursor = Cursors.Default;
       if (picker.ShowDialog(this) == DialogResult.OK)
       {
@@ -208,7 +208,7 @@ namespace App.Gallery
                 }
               }
             }
-            ecr.Text = text;
+            primaryRecipientBox.Text = text;
           }
         }
       }
@@ -218,7 +218,7 @@ namespace App.Gallery
     private void OnPickSecondaryRecipientsClick(object sender, EventArgs e)
     {
       Cursor = Cursors.WaitCursor;
-      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, ecs.Text);
+      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, secondaryRecipientBox.Text);
       Cursor = Cursors.Default;
       if (picker.ShowDialog(this) == DialogResult.OK)
       {
@@ -259,7 +259,7 @@ namespace App.Gallery
                   text = string.Concat(text, number, ";");
                 }
               }
-              ecs.Text = text;
+              secondaryRecipientBox.Text = text;
             }
           }
         }
@@ -391,8 +391,8 @@ namespace App.Gallery
       {
         foreach (global::Configuration.Contact.ab value in contact.PhoneNumbers)
         {
-          ecr.AddRecipient(contact.FullName, value.Value);
-          ecs.AddRecipient(contact.FullName, value.Value);
+          primaryRecipientBox.AddRecipient(contact.FullName, value.Value);
+          secondaryRecipientBox.AddRecipient(contact.FullName, value.Value);
         }
       }
     }
@@ -440,30 +440,30 @@ namespace App.Gallery
       UpdateSizeStatus();
       if (hasText || hasFiles)
       {
-        eas.Get("previewmms").SetEnabled(true);
+        commands.Get("previewmms").SetEnabled(true);
         if (canSend && totalSize <= maxMessageSize)
         {
           bool enabled = true;
-          if (eaz != null)
+          if (folder != null)
           {
-            if (eaz.Name == "@INBOX" || eaz.Name == "@SENTBOX")
+            if (folder.Name == "@INBOX" || folder.Name == "@SENTBOX")
             {
               enabled = false;
             }
           }
-          eas.Get("").SetEnabled(enabled);
+          commands.Get("").SetEnabled(enabled);
         }
         else
         {
-          eas.Get("").SetEnabled(false);
+          commands.Get("").SetEnabled(false);
         }
       }
       else
       {
-        eas.Get("previewmms").SetEnabled(false);
-        eas.Get("").SetEnabled(false);
+        commands.Get("previewmms").SetEnabled(false);
+        commands.Get("").SetEnabled(false);
       }
-      eas.Get("save").SetEnabled(modified);
+      commands.Get("save").SetEnabled(modified);
     }
     private void UpdateButtonStates()
     {
@@ -488,12 +488,12 @@ namespace App.Gallery
     [DebuggerStepThrough]
     private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-      eas.Execute(e.ClickedItem.Name);
+      commands.Execute(e.ClickedItem.Name);
     }
     [DebuggerStepThrough]
     private void OnCommandRequested(object sender, EventArgs e)
     {
-      eas.UpdateAll();
+      commands.UpdateAll();
     }
     [DebuggerStepThrough]
     private bool ChooseFiles(int type)
@@ -775,7 +775,7 @@ namespace App.Gallery
     {
       if (ItemsListViewArray.Count <= 0) return;
       ListViewFiles.Clear();
-      fhx();
+      UpdateThumbnails();
       checked
       {
         for (int i = topIndex; i < ItemsListViewArray.Count; i++)

@@ -2527,7 +2527,7 @@ namespace App.Gallery
                             this.pictureViewer.FileName = pictureItem.File.FileName;
                             this.pictureViewer.FileSize = pictureItem.FileSize;
                             this.pictureViewer.FileType = pictureItem.File.Extension;
-                            if (!pictureItem.File.Synchronized || !synchronized || !this.pictureViewer.fgz(pictureItem.File.CacheFilePath))
+                            if (!pictureItem.File.Synchronized || !synchronized || !this.pictureViewer.ShowPicture(pictureItem.File.CacheFilePath))
                                 this.pictureViewer.ApplyInfoVisibility(false, false);
                         }
                     }
@@ -2598,14 +2598,14 @@ namespace App.Gallery
                                 {
                                     if (!messageItem.MessageIdx.IsIncomplete && !messageItem.MessageIdx.IsRead)
                                         messageItem.MessageIdx.IsRead = true;
-                                    messageItem.fja();
+                                    messageItem.UpdateReadState();
                                     if (messageItem.MessageIdx.IsIncomplete)
                                     {
                                         messageItem.Font = new Font(this.apt.Font, FontStyle.Italic);
                                         messageItem.ForeColor = Color.Gray;
                                     }
                                     if (this.treeViewMessages.SelectedNode != null)
-                                        ((FolderTreeNode2)this.treeViewMessages.SelectedNode).fjc();
+                                        ((FolderTreeNode2)this.treeViewMessages.SelectedNode).RefreshCaption();
                                     this.phone.MsgMgr.SaveIndex();
                                 }
                                 finally
@@ -3631,7 +3631,7 @@ namespace App.Gallery
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
             AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
-                node.fjc();
+                node.RefreshCaption();
             this.N1();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
@@ -3645,7 +3645,7 @@ namespace App.Gallery
             global::App.Obex2.UserStatistics2.Instance.Increment(((Quasato.UserStatistics.CountersEnum)2).ToString());
             AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
-                node.fjc();
+                node.RefreshCaption();
             this.N1();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);

@@ -12,7 +12,7 @@ namespace App.Gallery
         /// Shows the picture of the file iPath with its size, colours and camera fields; false when
         /// the file holds no picture. The picture is read from a copy, so the file stays free.
         /// </summary>
-        public bool fgz(string iPath)
+        public bool ShowPicture(string iPath)
         {
             ResetImage();
             try

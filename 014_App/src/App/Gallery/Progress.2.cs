@@ -20,7 +20,7 @@ namespace App.Gallery
         {
             _Folder = iFolder;
             Name = iFolder.Name;
-            fjc();
+            RefreshCaption();
             foreach (global::App.CallLists.IMailboxNode child in iFolder.Children)
             {
                 Nodes.Add(new FolderTreeNode2(child));
@@ -36,7 +36,7 @@ namespace App.Gallery
         /// Refreshes the caption: "Inbox (2)" with two unread messages, shown in bold, "Inbox"
         /// without.
         /// </summary>
-        public void fjc()
+        public void RefreshCaption()
         {
             int unread = 0;
             foreach (global::Configuration.StoredMessage message in _Folder.Indexes)

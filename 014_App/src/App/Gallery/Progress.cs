@@ -15,7 +15,7 @@ namespace App.Gallery
 	{
         protected Font nodeFont;
 
-        private static string fit(string iId) { return Localizer2.Localizer.Translate(iId); }
+        private static string Translate(string iId) { return Localizer2.Localizer.Translate(iId); }
 
         /// <summary>
         /// Children are searched before this node, depth first, so a deeper match wins over this

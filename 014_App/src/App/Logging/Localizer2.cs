@@ -89,7 +89,7 @@ namespace App.Logging
 			return localizer.Translate(iId);
 		}
 
-		public static string epd(string iId)
+		public static string Translate(string iId)
 		{
 			return localizer.Translate(iId);
 		}

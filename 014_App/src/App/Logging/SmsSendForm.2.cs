@@ -14,16 +14,16 @@ namespace App.Logging
 
     public partial class SmsSendForm
     {
-        private SaveSmsHandler adk;
-        private CommandTable acy;
-        private RecipientBox aea;
-        private TextBox aec;
-        private Label aed;
+        private SaveSmsHandler saveSmsFunction;
+        private CommandTable commands;
+        private RecipientBox recipientBox;
+        private TextBox messageTextBox;
+        private Label dateLabel;
 
         /// <summary>
         /// Makes the window's controls and takes the commands of its menu and tool bar.
         /// </summary>
-        private void ghh()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             this.menuStrip = new MenuStrip();
@@ -32,11 +32,11 @@ namespace App.Logging
             this.statusLabel1 = new ToolStripStatusLabel();
             this.statusLabel2 = new ToolStripStatusLabel();
             this.recipientsButton = new Button();
-            this.aea = new RecipientBox();
+            this.recipientBox = new RecipientBox();
             this.dateCaptionLabel = new Label();
-            this.aed = new Label();
+            this.dateLabel = new Label();
             this.messageCaptionLabel = new Label();
-            this.aec = new TextBox();
+            this.messageTextBox = new TextBox();
             this.optionsPanel = new Panel();
             this.optionsLine = new global::ConnectionParameters.EasyLine();
             this.requireAckCheckBox = new CheckBox();
@@ -66,23 +66,23 @@ namespace App.Logging
             this.recipientsButton.Size = new Size(75, 23);
             this.recipientsButton.Text = "_LB_TO";
             this.recipientsButton.Click += new EventHandler(this.OnRecipientsButtonClick);
-            this.aea.Location = new Point(95, 61);
-            this.aea.Size = new Size(310, 20);
-            this.aea.TextChanged += new EventHandler(this.OnRecipientsChanged);
+            this.recipientBox.Location = new Point(95, 61);
+            this.recipientBox.Size = new Size(310, 20);
+            this.recipientBox.TextChanged += new EventHandler(this.OnRecipientsChanged);
             this.dateCaptionLabel.Location = new Point(12, 90);
             this.dateCaptionLabel.Size = new Size(75, 20);
             this.dateCaptionLabel.Text = "_LB_DATE";
-            this.aed.Location = new Point(95, 90);
-            this.aed.Size = new Size(310, 20);
+            this.dateLabel.Location = new Point(95, 90);
+            this.dateLabel.Size = new Size(310, 20);
             this.messageCaptionLabel.Location = new Point(12, 115);
             this.messageCaptionLabel.Size = new Size(75, 18);
             this.messageCaptionLabel.Text = "_LB_MESSAGE";
-            this.aec.Location = new Point(12, 133);
-            this.aec.Multiline = true;
-            this.aec.Name = "aec";
-            this.aec.ScrollBars = ScrollBars.Vertical;
-            this.aec.Size = new Size(393, 150);
-            this.aec.TextChanged += new EventHandler(this.OnMessageChanged);
+            this.messageTextBox.Location = new Point(12, 133);
+            this.messageTextBox.Multiline = true;
+            this.messageTextBox.Name = "aec";
+            this.messageTextBox.ScrollBars = ScrollBars.Vertical;
+            this.messageTextBox.Size = new Size(393, 150);
+            this.messageTextBox.TextChanged += new EventHandler(this.OnMessageChanged);
             this.optionsLine.Caption = "_LB_OPTIONS";
             this.optionsLine.Location = new Point(0, 0);
             this.optionsLine.Size = new Size(393, 15);
@@ -117,7 +117,7 @@ namespace App.Logging
             this.optionsPanel.Name = "optionsPanel";
             this.optionsPanel.Size = new Size(393, 100);
             this.ClientSize = new Size(417, 420);
-            this.Controls.AddRange(new Control[] { this.recipientsButton, this.aea, this.dateCaptionLabel, this.aed, this.messageCaptionLabel, this.aec, this.optionsPanel, this.toolStrip, this.menuStrip, this.statusStrip });
+            this.Controls.AddRange(new Control[] { this.recipientsButton, this.recipientBox, this.dateCaptionLabel, this.dateLabel, this.messageCaptionLabel, this.messageTextBox, this.optionsPanel, this.toolStrip, this.menuStrip, this.statusStrip });
             this.MainMenuStrip = this.menuStrip;
             this.Name = "SmsSendForm";
             this.StartPosition = FormStartPosition.CenterParent;
@@ -125,13 +125,13 @@ namespace App.Logging
             this.ResumeLayout(false);
             this.PerformLayout();
             ControlLocalizer.Localize(Localizer2.Localizer, this);
-            this.acy = new CommandTable();
-            this.acy.Add(this.toolStrip, this.menuStrip);
-            this.acy.Updating += delegate { this.UpdateCommandState(); };
+            this.commands = new CommandTable();
+            this.commands.Add(this.toolStrip, this.menuStrip);
+            this.commands.Updating += delegate { this.UpdateCommandState(); };
             // The layout the options go back to (RestoreOriginalLayout).
             this.originalSize = this.Size;
             this.originalBounds = new Dictionary<string, Rectangle>();
-            foreach (Control control in new Control[] { this.aec, this.optionsPanel, this.requireAckCheckBox, this.sendToStorageCheckBox, this.storageComboBox, this.messageClassLabel, this.messageClassComboBox })
+            foreach (Control control in new Control[] { this.messageTextBox, this.optionsPanel, this.requireAckCheckBox, this.sendToStorageCheckBox, this.storageComboBox, this.messageClassLabel, this.messageClassComboBox })
             {
                 this.originalBounds[control.Name] = control.Bounds;
             }

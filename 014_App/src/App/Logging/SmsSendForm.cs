@@ -92,8 +92,8 @@ namespace App.Logging
 
         public string Message
         {
-            get { return aec.Text; }
-            set { aec.Text = value; }
+            get { return messageTextBox.Text; }
+            set { messageTextBox.Text = value; }
         }
 
         public DateTime DateTime
@@ -101,7 +101,7 @@ namespace App.Logging
             set
             {
                 if (value != DateTime.MinValue)
-                    aed.Text = value.ToLocalTime().ToString();
+                    dateLabel.Text = value.ToLocalTime().ToString();
             }
         }
 
@@ -109,17 +109,17 @@ namespace App.Logging
         {
             set
             {
-                aea.Text = value;
+                recipientBox.Text = value;
                 ResolveRecipientNames();
             }
         }
 
         public string Recipients
         {
-            get { return aea.Text; }
+            get { return recipientBox.Text; }
             set
             {
-                aea.Text = value;
+                recipientBox.Text = value;
                 ResolveRecipientNames();
             }
         }
@@ -248,13 +248,13 @@ namespace App.Logging
 
         public SaveSmsHandler SaveSMSFunction
         {
-            set { adk = value; }
-            get { return adk; }
+            set { saveSmsFunction = value; }
+            get { return saveSmsFunction; }
         }
 
         public SmsSendForm()
         {
-            ghh();
+            InitializeComponent();
         }
 
         private PluginHandler PhoneBooksManager
@@ -270,10 +270,10 @@ namespace App.Logging
         private void ResolveRecipientNames()
         {
             var regex = new Regex(@"(?<num>\+?\d+)\<(?<name>[^\>]*)\>");
-            var matches = regex.Matches(aea.Text);
+            var matches = regex.Matches(recipientBox.Text);
             if (matches.Count == 0)
             {
-                aea.Text = PhoneBooksManager.ResolveNames(aea.Text);
+                recipientBox.Text = PhoneBooksManager.ResolveNames(recipientBox.Text);
                 return;
             }
 
@@ -281,7 +281,7 @@ namespace App.Logging
             {
                 if (!m.Success)
                 {
-                    aea.Text = PhoneBooksManager.ResolveNames(aea.Text);
+                    recipientBox.Text = PhoneBooksManager.ResolveNames(recipientBox.Text);
                     break;
                 }
             }
@@ -293,12 +293,12 @@ namespace App.Logging
         private void SetSimpleMode()
         {
             dateCaptionLabel.Visible = false;
-            aed.Visible = false;
+            dateLabel.Visible = false;
 
             var deltaTop = messageCaptionLabel.Top - dateCaptionLabel.Top;
             messageCaptionLabel.Top -= deltaTop;
-            aec.Top -= deltaTop;
-            aec.Size = new Size(aec.Size.Width, aec.Size.Height + deltaTop);
+            messageTextBox.Top -= deltaTop;
+            messageTextBox.Size = new Size(messageTextBox.Size.Width, messageTextBox.Size.Height + deltaTop);
         }
 
         private void HideUnsupportedOptions()
@@ -340,13 +340,13 @@ namespace App.Logging
             messageClassComboBox.Top -= ctrlTopOld;
             messageClassLabel.Top -= ctrlTopOld;
 
-            var avaliableMessageHeight = aec.Size.Height;
+            var avaliableMessageHeight = messageTextBox.Size.Height;
             var statusStripTop = statusStrip.Top;
-            if (aec.Top + aec.Size.Height + ctrlTop > statusStripTop)
+            if (messageTextBox.Top + messageTextBox.Size.Height + ctrlTop > statusStripTop)
             {
-                avaliableMessageHeight = statusStripTop - (aec.Top + ctrlTop + 5);
+                avaliableMessageHeight = statusStripTop - (messageTextBox.Top + ctrlTop + 5);
             }
-            aec.Size = new Size(aec.Size.Width, avaliableMessageHeight + ctrlTop);
+            messageTextBox.Size = new Size(messageTextBox.Size.Width, avaliableMessageHeight + ctrlTop);
             optionsPanel.Size = new Size(optionsPanel.Size.Width, optionsPanel.Size.Height - ctrlTop);
             optionsPanel.Top += ctrlTop;
             Size = new Size(Size.Width, Size.Height - ctrlTop);
@@ -362,7 +362,7 @@ namespace App.Logging
             if (optionsPanel.Visible)
             {
                 optionsPanel.Visible = false;
-                aec.Size = new Size(aec.Size.Width, aec.Size.Height + optionsPanel.Height);
+                messageTextBox.Size = new Size(messageTextBox.Size.Width, messageTextBox.Size.Height + optionsPanel.Height);
                 Size = new Size(Size.Width, Size.Height - optionsPanel.Height);
             }
         }
@@ -397,16 +397,16 @@ namespace App.Logging
 
         private void UpdateCommandState()
         {
-            if (acy != null)
+            if (commands != null)
             {
-                acy.Get("").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.GetRecipientCount() > 0);
-                acy.Get("save").SetEnabled(Mode != SmsSendForm.FormMode.View && aea.GetRecipientCount() > 0 && isModified);
+                commands.Get("").SetEnabled(Mode != SmsSendForm.FormMode.View && recipientBox.GetRecipientCount() > 0);
+                commands.Get("save").SetEnabled(Mode != SmsSendForm.FormMode.View && recipientBox.GetRecipientCount() > 0 && isModified);
             }
 
             if (menuStrip.Items.Count > 0)
             {
                 var tmenu = (ToolStripMenuItem)menuStrip.Items[1];
-                var flag = aea.GetRecipientCount() > 0 || aec.TextLength > 0;
+                var flag = recipientBox.GetRecipientCount() > 0 || messageTextBox.TextLength > 0;
                 foreach (ToolStripItem tmsg in tmenu.DropDownItems)
                     tmsg.Enabled = flag;
             }
@@ -429,12 +429,12 @@ namespace App.Logging
 
         private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
-            acy.Execute(e.ClickedItem.Name);
+            commands.Execute(e.ClickedItem.Name);
         }
 
         private void OnCommandButtonClick(object sender, EventArgs e)
         {
-            acy.UpdateAll();
+            commands.UpdateAll();
         }
 
         private void OnRecipientsButtonClick(object sender, EventArgs e)
@@ -442,7 +442,7 @@ namespace App.Logging
             var phoneBooksManager = PhoneBooksManager;
             Cursor = Cursors.WaitCursor;
             Capture = true;
-            var dialog = new RecipientPickerDialog(phoneBooksManager, currentPhoneBook, false, false, aea.Text);
+            var dialog = new RecipientPickerDialog(phoneBooksManager, currentPhoneBook, false, false, recipientBox.Text);
             Cursor = Cursors.Default;
             Capture = false;
             if (dialog.ShowDialog(this) == DialogResult.OK)
@@ -467,7 +467,7 @@ namespace App.Logging
                             else
                                 s = s + text2 + ";";
                         }
-                        aea.Text = s;
+                        recipientBox.Text = s;
                         if (storageFilter != SmsSendForm.StorageFilter.False && mode != SmsSendForm.FormMode.View)
                         {
                             if (num > 1)
