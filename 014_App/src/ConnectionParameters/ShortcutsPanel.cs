@@ -131,7 +131,7 @@ namespace ConnectionParameters
       // the lookup still proceeds.
       if (File.Exists(internetBrowserParam))
       {
-        this.defaultBrowserPath = ShellNative.A(internetBrowserParam);
+        this.defaultBrowserPath = ShellNative.FindExecutable(internetBrowserParam);
         File.Delete(internetBrowserParam);
       }
       // Default mail application.

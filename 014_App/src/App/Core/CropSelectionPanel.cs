@@ -380,9 +380,9 @@ namespace App.Core
             {
                 if (e.Button != MouseButtons.Left)
                     if (e.Delta > 0)                    
-                        RedoChange();
+                        ZoomIn();
                     else
-                        UndoChange();
+                        ZoomOut();
             }
         }
 
@@ -922,7 +922,7 @@ namespace App.Core
         /// Despite its name this zooms in. The change flag and layout update happen only when the
         /// zoom step succeeds.
         /// </summary>
-        public bool RedoChange()
+        public bool ZoomIn()
         {
             bool resultZoomIn = false;
 
@@ -943,7 +943,7 @@ namespace App.Core
         /// <summary>
         /// Zooms out; on a successful step it marks the image as changed and redoes the layout.
         /// </summary>
-        public bool UndoChange()
+        public bool ZoomOut()
         {
             bool resultZoomOut = false;
             

@@ -264,11 +264,11 @@ namespace App.Core
                     break;
                 case Keys.Add:
                 case Keys.Oemplus:
-                    this.cropPanel.RedoChange();
+                    this.cropPanel.ZoomIn();
                     break;
                 case Keys.Subtract:
                 case Keys.OemMinus:
-                    this.cropPanel.UndoChange();
+                    this.cropPanel.ZoomOut();
                     break;
                 case Keys.R:
                     if (e.Shift)

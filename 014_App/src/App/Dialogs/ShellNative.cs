@@ -46,7 +46,7 @@ namespace App.Dialogs
 		/// The program the shell opens fileName with; null when there is none, or no shell to
 		/// tell it.
 		/// </summary>
-		public static string A(string fileName)
+		public static string FindExecutable(string fileName)
 		{
 			StringBuilder program = new StringBuilder(260);
 			try
