@@ -8,8 +8,8 @@ using Drivers;
 /// <summary>
 /// One item (contacts, events or to-dos) of a SmartSync run, between a PIM folder (the first
 /// side) and the phone (the second side). The progress panel runs it in three steps on its
-/// worker thread: F reads both sides and plans the changes, f carries them out once the user
-/// agreed, G ends the item and records how its synchronization went; A cancels it. Each stage
+/// worker thread: Prepare reads both sides and plans the changes, DoChanges carries them out once the user
+/// agreed, Finish ends the item and records how its synchronization went; Cancel cancels it. Each stage
 /// is reported through ProgressInformation.
 /// </summary>
 public abstract class SyncItem
@@ -160,7 +160,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.F TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.Prepare TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			this.status = this.canceled ? SyncStatus.Canceled : SyncStatus.Error;
 		}
 		if (this.canceled)
@@ -196,7 +196,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.f TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.DoChanges TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			if (this.canceled)
 			{
 				this.status = SyncStatus.Canceled;
@@ -237,7 +237,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.G TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.Finish TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			this.status = SyncStatus.Error;
 			this.settings.State = SyncState.Failed;
 		}

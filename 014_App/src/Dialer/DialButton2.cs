@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Dialer
 {
   /// <summary>
-  /// A key of the dialer. A key of the keyboard presses it (a) and lets it go (E), so it shows
+  /// A key of the dialer. A key of the keyboard presses it (ShowPressed) and lets it go (ShowReleased), so it shows
   /// pressed while the key is held.
   /// </summary>
   public class DialButton2 : Button

@@ -28,8 +28,8 @@ namespace M
         }
 
         /// <summary>
-        /// A rectangle as the list messages give it: A left, a top, B right, b bottom. On input
-        /// A holds the part asked for (LVIR_BOUNDS 0, LVIR_ICON 1, LVIR_LABEL 2).
+        /// A rectangle as the list messages give it: Left, Top, Right, Bottom. On input
+        /// Left holds the part asked for (LVIR_BOUNDS 0, LVIR_ICON 1, LVIR_LABEL 2).
         /// </summary>
         public struct ItemRect
         {
@@ -99,7 +99,7 @@ namespace M
 
         /// <summary>
         /// LVM_GETITEMRECT: the rectangle of item iIndex of the list iHandle, the part asked for in
-        /// ioRect.A. Returns 1 when the item exists.
+        /// ioRect.Left. Returns 1 when the item exists.
         /// </summary>
         public static int GetItemRect(IntPtr iHandle, int iMessage, int iIndex, ref ItemRect ioRect)
         {

@@ -10,9 +10,9 @@ namespace M
     public class PhoneDriver
     {
         /// <summary>
-        /// How a picture is made for the phone: A the extension of its file (".jpg"), a whether
-        /// a miniature goes with it, b the largest file in bytes (0: the picture is not made
-        /// again), C x c its width and height.
+        /// How a picture is made for the phone: Extension of its file (".jpg"), HasPreview whether
+        /// a miniature goes with it, MaxSize the largest file in bytes (0: the picture is not made
+        /// again), Width x Height.
         /// </summary>
         public struct PictureSettings
         {

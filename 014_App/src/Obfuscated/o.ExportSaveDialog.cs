@@ -3,8 +3,8 @@ namespace o
     using System.Windows.Forms;
 
     /// <summary>
-    /// The save dialog of the exports: title (B), filter list (a), a panel of options shown with it
-    /// (A), then the file (B()) and filter (FilterIndex) chosen.
+    /// The save dialog of the exports: title (SetTitle), filter list (SetFilter), a panel of options shown with it
+    /// (SetOptionsPanel), then the file (GetFileName()) and filter (FilterIndex) chosen.
     /// </summary>
     public class ExportSaveDialog
     {

@@ -7,7 +7,7 @@ namespace q
     /// <summary>
     /// Simple MAPI (mapi32.dll): a session with the user's mail program, and a message with one
     /// attachment that the user completes and sends from the mail program. Where the mail program
-    /// or mapi32.dll is missing, A(IntPtr) returns false and A() tells why.
+    /// or mapi32.dll is missing, Logon returns false and GetLastError() tells why.
     /// </summary>
     public class SimpleMapi
     {

@@ -52,7 +52,7 @@ namespace App.Common
 		}
 
 		/// <summary>
-		/// Takes back the page iName that B skipped.
+		/// Takes back the page iName that SkipPage skipped.
 		/// </summary>
 		public void RestorePage(string iName)
 		{

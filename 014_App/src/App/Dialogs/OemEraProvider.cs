@@ -11,7 +11,7 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// The finalizer passes false and Dispose passes true, so m can tell explicit disposal from
+		/// The finalizer passes false and Dispose passes true, so Dispose(bool) can tell explicit disposal from
 		/// finalization.
 		/// </summary>
 		~OemEraProvider()

@@ -8,7 +8,7 @@ namespace App.Export
 {
     /// <summary>
     /// The month calendar of the phone explorer's calendar view, in the skin's colours: the days
-    /// chosen (C() to c()), the day shown (b(DateTime)) and the picture that marks an alarm.
+    /// chosen (GetFirstSelectedDay() to GetLastSelectedDay()), the day shown (ShowDay) and the picture that marks an alarm.
     /// </summary>
     public class CalendarMonth : MonthCalendar
     {

@@ -6,7 +6,7 @@ namespace App.Gallery
 {
     /// <summary>
     /// The commands of a window by name: the menu items and tool buttons that carry the same name
-    /// are one command, enabled and shown together. A() asks the window to bring every command up
+    /// are one command, enabled and shown together. UpdateAll() asks the window to bring every command up
     /// to date (Updating).
     /// </summary>
     internal class CommandTable
@@ -74,7 +74,7 @@ namespace App.Gallery
         private readonly Dictionary<string, Command> commands = new Dictionary<string, Command>();
 
         /// <summary>
-        /// Raised by A(): the window enables and shows its commands.
+        /// Raised by UpdateAll(): the window enables and shows its commands.
         /// </summary>
         public event EventHandler Updating;
 
@@ -162,7 +162,7 @@ namespace App.Gallery
     }
 
     /// <summary>
-    /// The group tree of the phone explorer: the group shown (a()) and the change of group (a(g)).
+    /// The group tree of the phone explorer: the group shown (GetCurrent()) and the change of group (Show).
     /// </summary>
     public class GroupBar
     {

@@ -16,7 +16,7 @@ namespace App.Gallery
         private ArrayList dayEvents;
 
         /// <summary>
-        /// The folder whose events are shown; none until A(folder).
+        /// The folder whose events are shown; none until ShowFolder.
         /// </summary>
         private Connections.Repository eventsFolder;
 

@@ -9,9 +9,9 @@ namespace App.Gallery
     internal partial class ProgressDialog
     {
         /// <summary>
-        /// A file to import: where it is (C()), the name it is shown under (c()) and will have on
-        /// the phone (D()), and its kind as the phone takes it (d(): 1 a picture, 3 an animated
-        /// picture, 0 a file the phone does not take). A() is 1 while the file can be read.
+        /// A file to import: where it is (GetPath()), the name it is shown under (GetShownName()) and will have on
+        /// the phone (GetPhoneName()), and its kind as the phone takes it (GetKind(): 1 a picture, 3 an animated
+        /// picture, 0 a file the phone does not take). ReadableCount() is 1 while the file can be read.
         /// </summary>
         public class ImportedFile
         {

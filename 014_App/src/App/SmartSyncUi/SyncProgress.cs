@@ -365,9 +365,9 @@ namespace App.SmartSyncUi
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread. Every item first runs F. The changes are applied with f
+        /// Runs on a thread-pool thread. Every item first runs Prepare. The changes are applied with DoChanges
         /// only if the user confirms and _phone.IsConnected returns true, and the result dialog is shown
-        /// only after that. G then runs for every item either way, before ProgressFinished is
+        /// only after that. Finish then runs for every item either way, before ProgressFinished is
         /// raised.
         /// </summary>
         private void syncCallback( object o )
