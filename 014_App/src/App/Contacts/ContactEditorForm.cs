@@ -237,7 +237,7 @@ namespace App.Contacts
 			{
 				if (!this.phoneForm.TopMost)
 				{
-					this.phoneForm.h1();
+					this.phoneForm.SuspendTopMost();
 				}
 				this.FocusField(ContactEditorForm.FocusStartTabIndex);
 			}

@@ -101,9 +101,9 @@ namespace App.Gallery
             this.aps = new GroupBar(this.treeViewGroups);
             this.aps.GroupChanged += new EventHandler(this.OnGroupChanged);
 
-            this.eventsRefreshHandler = new RefreshHandler(this.I);
+            this.eventsRefreshHandler = new RefreshHandler(this.ShowEvents);
             this.contactsRefreshHandler = new RefreshHandler(this.RefreshContactsTree);
-            this.contactsDropHandler = new ContactsDropHandler(this.a);
+            this.contactsDropHandler = new ContactsDropHandler(this.PasteContactFiles);
             this.alg = new EventsDropHandler(this.AddEventFiles);
             this.dragWorkHandler = new WorkHandler(this.StartContactsDrag);
             this.apl = iPhone.FileSystem;
@@ -225,17 +225,17 @@ namespace App.Gallery
             switch (group)
             {
                 case PhoneGroup.Messages:
-                    this.N1();
+                    this.RefreshMessages();
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Contacts:
-                    this.B(true);
+                    this.BuildContactTree(true);
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Events:
                 case PhoneGroup.Todos:
                     this.eventsGroup = group;
-                    this.a(true);
+                    this.BuildEventTree(true);
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Files:
@@ -244,7 +244,7 @@ namespace App.Gallery
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Calls:
-                    this.eum();
+                    this.ShowCallLog();
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 default:
@@ -264,24 +264,24 @@ namespace App.Gallery
         /// <summary>
         /// Runs the command named iName: a group name shows the group.
         /// </summary>
-        private void b(string iName)
+        private void ShowGroupCommand(string iName)
         {
             this.aps.ShowByName(iName);
         }
 
-        private void b(object sender, KeyEventArgs e)
+        private void OnRefreshKeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.F5 && !e.Handled)
             {
                 e.Handled = true;
-                this.C(true);
+                this.RefreshShownGroup(true);
             }
         }
 
         /// <summary>
         /// Runs the command named iName.
         /// </summary>
-        private void C(string iName)
+        private void RunCommand(string iName)
         {
             switch (iName)
             {
@@ -292,7 +292,7 @@ namespace App.Gallery
                 case "iconview": this.SetFilesView(View.LargeIcon, iName); break;
                 case "listview": this.SetFilesView(View.List, iName); break;
                 case "detailsview": this.SetFilesView(View.Details, iName); break;
-                case "sendreceive": this.SendAndReceiveMessages(); this.N1(); break;
+                case "sendreceive": this.SendAndReceiveMessages(); this.RefreshMessages(); break;
                 case "synccontacts": this.SynchronizeContacts(true, true); break;
                 case "newcontact": this.NewContact(); break;
                 case "importcontacts": this.ImportContacts(); break;
@@ -301,10 +301,10 @@ namespace App.Gallery
                 case "removeduplicates": this.RemoveDuplicates(); break;
                 case "syncevents": this.SynchronizeItems(true, true); break;
                 case "newevent": this.NewEvent(); break;
-                case "deleteevent": this.g(this, EventArgs.Empty); break;
+                case "deleteevent": this.OnDeleteEvents(this, EventArgs.Empty); break;
                 case "syncfiles": this.SynchronizeFiles(false); this.RefreshFolders(); break;
                 case "downloadall": this.DownloadAllFiles(); break;
-                case "deletefile": this.j1(this, EventArgs.Empty); break;
+                case "deletefile": this.OnDeleteFiles(this, EventArgs.Empty); break;
                 case "exportfile": this.ExportSelectedFile(); break;
                 case "uploadfile": this.AddFilesToFolder(); break;
                 case "editpicture": this.EditSelectedPicture(); break;
@@ -317,7 +317,7 @@ namespace App.Gallery
                 case "deletemessage": this.OnDeleteClick(this, EventArgs.Empty); break;
                 case "showall": this.OnShowAllMessages(this, EventArgs.Empty); break;
                 case "showunread": this.OnShowUnreadMessages(this, EventArgs.Empty); break;
-                case "editcontact": this.U(this, EventArgs.Empty); break;
+                case "editcontact": this.OnEditContact(this, EventArgs.Empty); break;
                 case "deletecontact": this.OnDeleteContacts(this, EventArgs.Empty); break;
                 case "cutcontact": this.OnCutContacts(this, EventArgs.Empty); break;
                 case "copycontact": this.OnCopyContacts(this, EventArgs.Empty); break;
@@ -334,7 +334,7 @@ namespace App.Gallery
                 case "renamefile": this.BeginRename(this, EventArgs.Empty); break;
                 case "copyfile": this.OnCopyFiles(this, EventArgs.Empty); break;
                 case "pastefile": this.OnPasteFiles(this, EventArgs.Empty); break;
-                default: this.b(iName); break;
+                default: this.ShowGroupCommand(iName); break;
             }
         }
 
@@ -389,7 +389,7 @@ namespace App.Gallery
         /// <summary>
         /// The state of the window follows the phone's: commands, title and status.
         /// </summary>
-        private void c1()
+        private void UpdateToolStrips()
         {
             this.anj.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
@@ -398,7 +398,7 @@ namespace App.Gallery
         /// <summary>
         /// Brings the status bar up to date; false while no phone answers.
         /// </summary>
-        private bool eue()
+        private bool UpdateConnectionStatus()
         {
             switch (this.status)
             {
@@ -419,7 +419,7 @@ namespace App.Gallery
         /// The status bar text: iSource (SIM, PHONE...) with how many items of how many it holds,
         /// then the same for a second memory.
         /// </summary>
-        private void a(string iSource, int iCount, int iCapacity, int iCount2, int iCapacity2)
+        private void SetStatusCounts(string iSource, int iCount, int iCapacity, int iCount2, int iCapacity2)
         {
             if (string.IsNullOrEmpty(iSource))
             {
@@ -436,30 +436,30 @@ namespace App.Gallery
 
         private void OnPhoneStateChanged()
         {
-            this.c1();
+            this.UpdateToolStrips();
         }
 
         /// <summary>
         /// The phone came back: the shown group is read again.
         /// </summary>
-        private void F1()
+        private void OnPhoneBack()
         {
             this.BuildGroups();
-            this.c1();
+            this.UpdateToolStrips();
         }
 
         /// <summary>
         /// Everything the phone holds is read again after the window opened for it.
         /// </summary>
-        private void H1()
+        private void RefreshAfterOpen()
         {
-            this.C(true);
+            this.RefreshShownGroup(true);
         }
 
         /// <summary>
         /// Reads the phone's state again on the pool thread, then allows the next check 30 s later.
         /// </summary>
-        private void C(object iUnused)
+        private void UpdateRasDeviceWorker(object iUnused)
         {
             try
             {
@@ -474,27 +474,27 @@ namespace App.Gallery
         /// <summary>
         /// Refreshes the shown group, keeping the selection (F5).
         /// </summary>
-        private void C(bool iKeepSelection)
+        private void RefreshShownGroup(bool iKeepSelection)
         {
             switch (this.CurrentGroup)
             {
-                case PhoneGroup.Messages: this.N1(); break;
-                case PhoneGroup.Contacts: this.eur(true, false); break;
+                case PhoneGroup.Messages: this.RefreshMessages(); break;
+                case PhoneGroup.Contacts: this.ShowContacts(true, false); break;
                 case PhoneGroup.Events:
-                case PhoneGroup.Todos: this.I(); break;
+                case PhoneGroup.Todos: this.ShowEvents(); break;
                 case PhoneGroup.Files:
                 case PhoneGroup.Files2: this.RefreshFileList(iKeepSelection); break;
-                case PhoneGroup.Calls: this.eum(); break;
+                case PhoneGroup.Calls: this.ShowCallLog(); break;
             }
         }
 
-        private void o()
+        private void UpdateTitleAndToolStrips()
         {
             this.UpdateTitle();
-            this.c1();
+            this.UpdateToolStrips();
         }
 
-        private void O()
+        private void UpdateCommands()
         {
             this.anj.UpdateAll();
         }
@@ -502,7 +502,7 @@ namespace App.Gallery
         /// <summary>
         /// Drops TopMost while a dialog of the window is shown; UpdateTopMost puts it back.
         /// </summary>
-        public void h1()
+        public void SuspendTopMost()
         {
             this.topMost = this.TopMost;
             this.TopMost = false;
@@ -511,7 +511,7 @@ namespace App.Gallery
         /// <summary>
         /// The lists are read again after the phone's caches were dropped.
         /// </summary>
-        private void S()
+        private void OnCachesDropped()
         {
             this.BuildGroups();
         }
@@ -544,7 +544,7 @@ namespace App.Gallery
         /// <summary>
         /// Refreshes the preview of the item selected in the shown list.
         /// </summary>
-        private void K1()
+        private void RefreshPreview()
         {
             ListView list = null;
             ViewType view = ViewType.Default;
@@ -609,7 +609,7 @@ namespace App.Gallery
         /// <summary>
         /// The folders of the message store and the messages of the folder chosen.
         /// </summary>
-        private void N1()
+        private void RefreshMessages()
         {
             if (this.phone.MsgMgr == null)
             {
@@ -664,12 +664,12 @@ namespace App.Gallery
             this.UpdateItemCount(this.apt);
         }
 
-        private void O1(object sender, EventArgs e)
+        private void OnSynchronizeMessages(object sender, EventArgs e)
         {
             this.SynchronizeMessages();
         }
 
-        private void d(bool iUnreadOnly)
+        private void SetUnreadOnly(bool iUnreadOnly)
         {
             this.showUnreadOnly = iUnreadOnly;
             this.FillMessages();
@@ -678,7 +678,7 @@ namespace App.Gallery
         /// <summary>
         /// Opens the message chosen: a draft in the composer, any other in the viewer.
         /// </summary>
-        private void n1()
+        private void OpenSelectedMessage()
         {
             if (this.apt.SelectedItems.Count != 1)
             {
@@ -686,7 +686,7 @@ namespace App.Gallery
             }
             if (this.asb == this.DraftMsgFolder)
             {
-                this.A(false, false, true);
+                this.HandleSelectedMessage(false, false, true);
                 return;
             }
             this.ShowView(ViewType.Message, true, this.apt.SelectedItems[0]);
@@ -695,7 +695,7 @@ namespace App.Gallery
         /// <summary>
         /// Replies to, deletes or forwards the selected messages.
         /// </summary>
-        private void A(bool iReply, bool iDelete, bool iForward)
+        private void HandleSelectedMessage(bool iReply, bool iDelete, bool iForward)
         {
             if (this.asb == null || this.apt.SelectedItems.Count == 0)
             {
@@ -703,12 +703,12 @@ namespace App.Gallery
             }
             if (iDelete)
             {
-                this.q1(this, EventArgs.Empty);
+                this.DeleteSelectedMessages(this, EventArgs.Empty);
                 return;
             }
             global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.apt.SelectedItems[0];
             global::App.CallHistory.IDeviceMessage message = this.asb.GetMessage(item.MessageIdx.MessageId);
-            this.h1();
+            this.SuspendTopMost();
             using (MmsComposerForm composer = new MmsComposerForm(this, this.asb, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
             {
                 if (message != null && message.Msg != null)
@@ -727,7 +727,7 @@ namespace App.Gallery
                 this.ShowModal(composer);
                 if (composer.Sent)
                 {
-                    this.N1();
+                    this.RefreshMessages();
                 }
             }
             this.UpdateTopMost();
@@ -736,7 +736,7 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected messages from the phone and the store.
         /// </summary>
-        private void q1(object sender, EventArgs e)
+        private void DeleteSelectedMessages(object sender, EventArgs e)
         {
             if (this.asb == null)
             {
@@ -748,7 +748,7 @@ namespace App.Gallery
                 messages.Add(item.MessageIdx);
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteMessagesWorker), false, messages);
-            this.N1();
+            this.RefreshMessages();
         }
 
         private void DeleteMessagesWorker(object[] iParams)
@@ -773,7 +773,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the messages of the phone.
         /// </summary>
-        private void c(object[] iParams)
+        private void ReceiveMessagesWorker(object[] iParams)
         {
             this.phone.MsgMgr.Receive();
             this.phone.MsgMgr.SaveIndex();
@@ -784,14 +784,14 @@ namespace App.Gallery
         /// </summary>
         private void l(object[] iParams)
         {
-            this.c(iParams);
+            this.ReceiveMessagesWorker(iParams);
         }
 
-        private void l(object sender, EventArgs e)
+        private void OnMessagesChanged(object sender, EventArgs e)
         {
             if (this.CurrentGroup == PhoneGroup.Messages)
             {
-                this.N1();
+                this.RefreshMessages();
             }
         }
 
@@ -830,7 +830,7 @@ namespace App.Gallery
         /// The contact folder of kind iKind ("SIM", "PHONE"; "DEVICE" the first of them); iSelect
         /// shows it, iRefresh reads its contacts again.
         /// </summary>
-        private global::App.CallHistory.Repository A(string iKind, bool iSelect, bool iRefresh)
+        private global::App.CallHistory.Repository FindContactFolder(string iKind, bool iSelect, bool iRefresh)
         {
             global::App.CallHistory.Repository found = null;
             foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
@@ -850,7 +850,7 @@ namespace App.Gallery
                 }
                 if (iRefresh)
                 {
-                    this.eur(true, false);
+                    this.ShowContacts(true, false);
                 }
             }
             return found;
@@ -859,7 +859,7 @@ namespace App.Gallery
         /// <summary>
         /// True when the contact folders differ from the tree's.
         /// </summary>
-        private bool etq()
+        private bool ContactFoldersChanged()
         {
             return this.contactsRootNode == null || this.contactsRootNode.Nodes.Count != this.ContactFolders().Count;
         }
@@ -867,7 +867,7 @@ namespace App.Gallery
         /// <summary>
         /// Builds the tree of the contact folders again (iSelect shows the first one).
         /// </summary>
-        private void B(bool iSelect)
+        private void BuildContactTree(bool iSelect)
         {
             this.treeViewContacts.BeginUpdate();
             this.treeViewContacts.Nodes.Clear();
@@ -881,13 +881,13 @@ namespace App.Gallery
             {
                 this.treeViewContacts.SelectedNode = this.treeViewContacts.Nodes[0];
             }
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
         /// Shows the contacts of the folder chosen; iRebuildColumns lays the columns out again.
         /// </summary>
-        private void eur(bool iUpdateCounter, bool iRebuildColumns)
+        private void ShowContacts(bool iUpdateCounter, bool iRebuildColumns)
         {
             FolderTreeNode node = this.treeViewContacts.SelectedNode as FolderTreeNode;
             global::App.CallHistory.Repository folder = node != null ? node.Repository : null;
@@ -909,7 +909,7 @@ namespace App.Gallery
         private void BuildContactColumns()
         {
             this.apz.Columns.Clear();
-            ArrayList fields = this.evf(this.alt);
+            ArrayList fields = this.GetContactColumns(this.alt);
             if (fields == null)
             {
                 return;
@@ -928,7 +928,7 @@ namespace App.Gallery
         /// The columns of a contact folder, made on first use: full name and number (each field
         /// has its fixed place in the row, and the SIM index shares the full name's).
         /// </summary>
-        private ArrayList evf(global::App.CallHistory.Repository iFolder)
+        private ArrayList GetContactColumns(global::App.CallHistory.Repository iFolder)
         {
             if (iFolder == null)
             {
@@ -947,9 +947,9 @@ namespace App.Gallery
         /// <summary>
         /// Remembers the sort column of the folder's list.
         /// </summary>
-        private void A(global::App.CallHistory.Repository iFolder, int iColumn)
+        private void SetSortColumn(global::App.CallHistory.Repository iFolder, int iColumn)
         {
-            ArrayList fields = this.evf(iFolder);
+            ArrayList fields = this.GetContactColumns(iFolder);
             if (fields == null)
             {
                 return;
@@ -964,9 +964,9 @@ namespace App.Gallery
         /// <summary>
         /// Remembers the sort order of the folder's list.
         /// </summary>
-        private void a(global::App.CallHistory.Repository iFolder, int iOrder)
+        private void SetSortOrder(global::App.CallHistory.Repository iFolder, int iOrder)
         {
-            ArrayList fields = this.evf(iFolder);
+            ArrayList fields = this.GetContactColumns(iFolder);
             if (fields == null)
             {
                 return;
@@ -983,7 +983,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the phone's contacts (the contact stores of the phone).
         /// </summary>
-        private void asf(object[] iParams)
+        private void SyncContactsWorker(object[] iParams)
         {
             foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
             {
@@ -1008,17 +1008,17 @@ namespace App.Gallery
             }
         }
 
-        private void asf(object sender, EventArgs e)
+        private void OnSynchronizeContacts(object sender, EventArgs e)
         {
             this.SynchronizeContacts(true);
         }
 
-        private void c(object sender, EventArgs e)
+        private void OnSynchronizeAllContacts(object sender, EventArgs e)
         {
             this.SynchronizeContacts(true, true);
         }
 
-        private void K()
+        private void ClearContacts()
         {
             this.alt = null;
             this.apz.Items.Clear();
@@ -1027,12 +1027,12 @@ namespace App.Gallery
         /// <summary>
         /// Edits the contact chosen.
         /// </summary>
-        private void U(object sender, EventArgs e)
+        private void OnEditContact(object sender, EventArgs e)
         {
-            this.Q();
+            this.EditSelectedContact();
         }
 
-        private void Q()
+        private void EditSelectedContact()
         {
             if (this.alt == null || this.apz.SelectedItems.Count != 1)
             {
@@ -1060,13 +1060,13 @@ namespace App.Gallery
         /// </summary>
         private void EditContact(global::App.CallHistory.Repository iFolder, Contact iContact)
         {
-            this.h1();
+            this.SuspendTopMost();
             using (global::App.Contacts.ContactEditorForm editor = new global::App.Contacts.ContactEditorForm(this, iContact, iFolder.Caps, iFolder.Contacts, new int[0], 0, iFolder.MaxContacts))
             {
                 if (this.ShowModal(editor) == DialogResult.OK && iFolder.CanWriteContact)
                 {
                     this.RunOperation(new OperationDelegate(this.SaveContactWorker), iFolder, iContact);
-                    this.eur(true, false);
+                    this.ShowContacts(true, false);
                     this.SelectContact(iContact);
                 }
             }
@@ -1084,14 +1084,14 @@ namespace App.Gallery
         /// <summary>
         /// Deletes iContacts from iFolder.
         /// </summary>
-        private void a(global::App.CallHistory.Repository iFolder, ArrayList iContacts)
+        private void DeleteContacts(global::App.CallHistory.Repository iFolder, ArrayList iContacts)
         {
             if (iFolder == null || iContacts.Count == 0)
             {
                 return;
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteContactsWorker), false, iFolder, iContacts);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void DeleteContactsWorker(object[] iParams)
@@ -1123,7 +1123,7 @@ namespace App.Gallery
         /// Adds the contacts of the vCard files iFiles to iFolder. With no files, the contacts
         /// dragged from another phone window are copied.
         /// </summary>
-        private void A(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree, bool iMove)
+        private void AddContactFiles(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree, bool iMove)
         {
             if (iFolder == null || !iFolder.CanWriteContact)
             {
@@ -1149,7 +1149,7 @@ namespace App.Gallery
                 return;
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_COPYING_CONTACTS_TO_0"), 0, new OperationDelegate(this.AddContactsWorker), false, iFolder, contacts);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void AddContactsWorker(object[] iParams)
@@ -1186,7 +1186,7 @@ namespace App.Gallery
         /// <summary>
         /// The paste of the queued files (see SchedulePaste).
         /// </summary>
-        private void a(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree)
+        private void PasteContactFiles(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree)
         {
             if (this.pendingPastes != null)
             {
@@ -1194,14 +1194,14 @@ namespace App.Gallery
             }
             else
             {
-                this.A(iFiles, iFolder, iTree, false);
+                this.AddContactFiles(iFiles, iFolder, iTree, false);
             }
         }
 
         /// <summary>
         /// Writes iContacts into a vCard file of the window's folder and returns its path.
         /// </summary>
-        private string A(Contact[] iContacts)
+        private string WriteContactsFile(Contact[] iContacts)
         {
             string path = Path.Combine(this.DataDirectory, "contacts.vcf");
             ContactFiles.Write(path, iContacts);
@@ -1211,7 +1211,7 @@ namespace App.Gallery
         /// <summary>
         /// One vCard file per dragged contact, named after it.
         /// </summary>
-        private string[] evc(Contact[] iContacts)
+        private string[] WriteContactFiles(Contact[] iContacts)
         {
             if (iContacts == null)
             {
@@ -1236,7 +1236,7 @@ namespace App.Gallery
                 dialog.Multiselect = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.A(dialog.FileNames, this.alt, false, false);
+                    this.AddContactFiles(dialog.FileNames, this.alt, false, false);
                 }
             }
         }
@@ -1247,7 +1247,7 @@ namespace App.Gallery
             {
                 return;
             }
-            this.h1();
+            this.SuspendTopMost();
             global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
             exporter.Export(null);
             this.UpdateTopMost();
@@ -1259,7 +1259,7 @@ namespace App.Gallery
             {
                 return;
             }
-            this.h1();
+            this.SuspendTopMost();
             global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
             exporter.ShowPrintDialog();
             this.UpdateTopMost();
@@ -1275,7 +1275,7 @@ namespace App.Gallery
                 return;
             }
             global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.alt);
-            this.h1();
+            this.SuspendTopMost();
             using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.alt.Caps))
             {
                 if (this.ShowModal(form) == DialogResult.OK && form.HasMergeChanges())
@@ -1284,16 +1284,16 @@ namespace App.Gallery
                 }
             }
             this.UpdateTopMost();
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
         /// Writes the internationalised numbers of the selected contacts back.
         /// </summary>
-        private void euz(string iPattern, string iPrefix)
+        private void InternationalizeContacts(string iPattern, string iPrefix)
         {
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_UPDATING_CONTACTS_OF_0"), 0, new OperationDelegate(this.InternationalizeWorker), false, iPattern, iPrefix);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
@@ -1354,7 +1354,7 @@ namespace App.Gallery
         /// <summary>
         /// Builds the tree of the event folders again and shows the events of the first one.
         /// </summary>
-        private void a(bool iSelect)
+        private void BuildEventTree(bool iSelect)
         {
             this.treeViewEvents.BeginUpdate();
             this.treeViewEvents.Nodes.Clear();
@@ -1368,13 +1368,13 @@ namespace App.Gallery
             {
                 this.treeViewEvents.SelectedNode = this.treeViewEvents.Nodes[0];
             }
-            this.I();
+            this.ShowEvents();
         }
 
         /// <summary>
         /// Shows the events of the folder chosen.
         /// </summary>
-        private void I()
+        private void ShowEvents()
         {
             this.aqa.BeginUpdate();
             this.aqa.Items.Clear();
@@ -1391,7 +1391,7 @@ namespace App.Gallery
             this.anj.UpdateAll();
         }
 
-        private void h()
+        private void ClearEvents()
         {
             this.ala = null;
             this.aqa.Items.Clear();
@@ -1400,29 +1400,29 @@ namespace App.Gallery
         /// <summary>
         /// Reads the events of the phone again.
         /// </summary>
-        private void i(object sender, EventArgs e)
+        private void OnSynchronizeEvents(object sender, EventArgs e)
         {
             this.SynchronizeItems(true, true);
         }
 
-        private void J(object sender, EventArgs e)
+        private void OnReloadEvents(object sender, EventArgs e)
         {
-            this.J();
+            this.ReloadEvents();
         }
 
-        private void J()
+        private void ReloadEvents()
         {
             if (this.ala != null)
             {
                 this.ala.Refresh();
             }
-            this.I();
+            this.ShowEvents();
         }
 
         /// <summary>
         /// Reads the events and to-dos of the phone.
         /// </summary>
-        private AppError A(bool iUpdateCounter, bool iForce, string iFolderId)
+        private AppError SyncEvents(bool iUpdateCounter, bool iForce, string iFolderId)
         {
             AppError error = null;
             if (this.status == SessionState.PhoneReady || iForce)
@@ -1432,7 +1432,7 @@ namespace App.Gallery
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncEvents), null, null);
                 }
                 error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.PIMEvent, Localize("MG_SYNCHRONIZING_EVENTS_OF_0"), 0, new OperationDelegate(this.SyncEventsWorker), false, new object[0]);
-                this.a(true);
+                this.BuildEventTree(true);
                 if (UserAction != null)
                 {
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncEvents), null, null);
@@ -1458,7 +1458,7 @@ namespace App.Gallery
             }
         }
 
-        private void A(bool iForce)
+        private void SynchronizeShownGroup(bool iForce)
         {
             switch (this.CurrentGroup)
             {
@@ -1478,13 +1478,13 @@ namespace App.Gallery
                 return;
             }
             RepositoryEvent item = this.ala.NewEvent();
-            this.h1();
+            this.SuspendTopMost();
             using (EventEditorForm editor = new EventEditorForm(item, this.ala.Caps, 2, this.ala.Name))
             {
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    this.A(this.ala, item);
-                    this.I();
+                    this.SaveEvent(this.ala, item);
+                    this.ShowEvents();
                 }
             }
             this.UpdateTopMost();
@@ -1493,7 +1493,7 @@ namespace App.Gallery
         /// <summary>
         /// Writes iEvent to iFolder; the error when it failed.
         /// </summary>
-        private AppError A(Connections.Repository iFolder, RepositoryEvent iEvent)
+        private AppError SaveEvent(Connections.Repository iFolder, RepositoryEvent iEvent)
         {
             return this.RunOperation(new OperationDelegate(this.SaveEventWorker), iFolder, iEvent);
         }
@@ -1521,7 +1521,7 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected events.
         /// </summary>
-        private void g(object sender, EventArgs e)
+        private void OnDeleteEvents(object sender, EventArgs e)
         {
             if (this.ala == null)
             {
@@ -1532,7 +1532,7 @@ namespace App.Gallery
             {
                 error.ShowDialog((IWin32Window)this);
             }
-            this.I();
+            this.ShowEvents();
         }
 
         private void DeleteEventsWorker(object[] iParams)
@@ -1556,7 +1556,7 @@ namespace App.Gallery
         /// <summary>
         /// Puts the events on the clipboard as vCalendar files.
         /// </summary>
-        private void eus(RepositoryEvent[] iEvents)
+        private void CopyEventsToClipboard(RepositoryEvent[] iEvents)
         {
             StringCollection files = new StringCollection();
             int index = 0;
@@ -1575,7 +1575,7 @@ namespace App.Gallery
         /// <summary>
         /// The event files dragged into the window, kept in draggedEventFiles.
         /// </summary>
-        private void A(DragEventArgs e)
+        private void TakeDraggedEventFiles(DragEventArgs e)
         {
             this.draggedEventFiles = null;
             string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
@@ -1600,7 +1600,7 @@ namespace App.Gallery
         /// <summary>
         /// Adds the events of the vCalendar files iFiles to iFolder.
         /// </summary>
-        private void A(string[] iFiles, Connections.Repository iFolder)
+        private void AddEventFiles(string[] iFiles, Connections.Repository iFolder)
         {
             this.AddEventFiles(iFiles, iFolder, false);
         }
@@ -1622,7 +1622,7 @@ namespace App.Gallery
             if (events.Count > 0)
             {
                 this.RunOperation(new OperationDelegate(this.AddEventsWorker), iFolder, events);
-                this.I();
+                this.ShowEvents();
             }
         }
 
@@ -1691,7 +1691,7 @@ namespace App.Gallery
         /// Shows the files of the folder chosen; iKeepSelection keeps the files chosen, iSelect
         /// chooses the files named.
         /// </summary>
-        private void A(bool iKeepSelection, string[] iSelect)
+        private void FillFileList(bool iKeepSelection, string[] iSelect)
         {
             List<string> selected = new List<string>();
             if (iKeepSelection)
@@ -1724,11 +1724,11 @@ namespace App.Gallery
             this.anj.UpdateAll();
         }
 
-        private void A(PhoneBookTreeNode iNode)
+        private void OnFolderNodeUpdated(PhoneBookTreeNode iNode)
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A), iNode);
+                this.BeginInvoke(new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated), iNode);
                 return;
             }
             if (iNode.Folder == this.currentFolder)
@@ -1740,7 +1740,7 @@ namespace App.Gallery
         /// <summary>
         /// Applies the column widths of the file list.
         /// </summary>
-        private void a(ListView iList)
+        private void ApplyFileColumnWidths(ListView iList)
         {
             for (int i = 0; i < iList.Columns.Count && i < this.fileColumns.ColumnNumber; i++)
             {
@@ -1755,7 +1755,7 @@ namespace App.Gallery
         /// <summary>
         /// Opens the file chosen: its contents are read from the phone first.
         /// </summary>
-        private void A(PhoneFileItem iItem)
+        private void OpenFile(PhoneFileItem iItem)
         {
             if (!iItem.File.Synchronized)
             {
@@ -1770,7 +1770,7 @@ namespace App.Gallery
         /// <summary>
         /// Puts the files on the clipboard, read from the phone first.
         /// </summary>
-        private void A(ArrayList iFiles)
+        private void CopyFilesToClipboard(ArrayList iFiles)
         {
             if (iFiles == null || iFiles.Count == 0)
             {
@@ -1789,19 +1789,19 @@ namespace App.Gallery
         /// <summary>
         /// Pastes the files of the clipboard into the folder shown.
         /// </summary>
-        private void euk()
+        private void PasteFiles()
         {
             StringCollection files = Clipboard.GetFileDropList();
             string[] paths = new string[files.Count];
             files.CopyTo(paths, 0);
-            this.evu(paths, this.currentFolder);
-            this.A(false, paths);
+            this.CopyFilesToPhone(paths, this.currentFolder);
+            this.FillFileList(false, paths);
         }
 
         /// <summary>
         /// Copies the files iFiles of the computer into iFolder on the phone.
         /// </summary>
-        private void evu(string[] iFiles, Connections.FileFolder iFolder)
+        private void CopyFilesToPhone(string[] iFiles, Connections.FileFolder iFolder)
         {
             if (iFiles == null || iFiles.Length == 0 || iFolder == null)
             {
@@ -1822,7 +1822,7 @@ namespace App.Gallery
         /// Evaluates files dragged over the file list or tree: files of the computer or of another
         /// phone window, into a folder that can take them.
         /// </summary>
-        private void a(object sender, DragEventArgs e, Connections.FileFolder iFolder)
+        private void EvaluateFileDrag(object sender, DragEventArgs e, Connections.FileFolder iFolder)
         {
             this.droppedFiles = null;
             e.Effect = DragDropEffects.None;
@@ -1850,7 +1850,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the folders of the phone's file system (iContent: their files' contents too).
         /// </summary>
-        private AppError B(bool iContent, bool iForce)
+        private AppError SyncFiles(bool iContent, bool iForce)
         {
             if (this.apl == null)
             {
@@ -1906,7 +1906,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the folder iParams[0] from the phone.
         /// </summary>
-        private void g(object[] iParams)
+        private void ReadFolderWorker(object[] iParams)
         {
             Connections.FileFolder folder = (Connections.FileFolder)iParams[0];
             this.apl.Open();
@@ -1924,7 +1924,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the contents of the files iParams[0] from the phone.
         /// </summary>
-        private void h(object[] iParams)
+        private void DownloadFilesWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
@@ -1961,7 +1961,7 @@ namespace App.Gallery
         /// <summary>
         /// Copies the files iParams[0] into the folder iParams[1] of the computer.
         /// </summary>
-        private void I(object[] iParams)
+        private void ExportFilesWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             string destination = (string)iParams[1];
@@ -1982,7 +1982,7 @@ namespace App.Gallery
         /// <summary>
         /// Renames the file iParams[0] to iParams[3].
         /// </summary>
-        private void J(object[] iParams)
+        private void RenameFileWorker(object[] iParams)
         {
             global::App.Sims.FileEntry file = (global::App.Sims.FileEntry)iParams[0];
             Connections.FileFolder folder = (Connections.FileFolder)iParams[1];
@@ -1997,7 +1997,7 @@ namespace App.Gallery
         /// <summary>
         /// Copies the files iParams[1] of the phone window iParams[0] into the folder iParams[2].
         /// </summary>
-        private void K(object[] iParams)
+        private void CopyFromPhoneWindowWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[1];
             Connections.FileFolder destination = (Connections.FileFolder)iParams[2];
@@ -2020,7 +2020,7 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected files.
         /// </summary>
-        private void j1(object sender, EventArgs e)
+        private void OnDeleteFiles(object sender, EventArgs e)
         {
             ArrayList files = this.GetSelectedFiles();
             if (files != null && files.Count > 0)
@@ -2033,7 +2033,7 @@ namespace App.Gallery
         /// <summary>
         /// Ends the rename of a file: iCommit renames it on the phone.
         /// </summary>
-        private void asf(bool iCommit)
+        private void EndRename(bool iCommit)
         {
             if (!this.isRenaming)
             {
@@ -2056,7 +2056,7 @@ namespace App.Gallery
 
         private void OnRenameLeave(object sender, EventArgs e)
         {
-            this.asf(false);
+            this.EndRename(false);
         }
 
         private void DownloadAllFiles()
@@ -2104,8 +2104,8 @@ namespace App.Gallery
                 dialog.Multiselect = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.evu(dialog.FileNames, this.currentFolder);
-                    this.A(false, dialog.FileNames);
+                    this.CopyFilesToPhone(dialog.FileNames, this.currentFolder);
+                    this.FillFileList(false, dialog.FileNames);
                 }
             }
         }
@@ -2120,12 +2120,12 @@ namespace App.Gallery
                 return;
             }
             PhoneFileItem item = (PhoneFileItem)this.aqe.SelectedItems[0];
-            this.A(item);
+            this.OpenFile(item);
             if (!item.File.Synchronized)
             {
                 return;
             }
-            this.h1();
+            this.SuspendTopMost();
             // The editor works on a copy named as the phone's file, the name the edited picture
             // goes back to the phone under.
             string picture = Path.Combine(global::App.Configuration.FileHelper.CreateTempDir(this.phone.SerialNumber, true), item.File.FileName);
@@ -2134,8 +2134,8 @@ namespace App.Gallery
             {
                 if (this.ShowModal(editor) == DialogResult.OK && editor.SavedFile != null)
                 {
-                    this.evu(new string[] { editor.SavedFile }, this.currentFolder);
-                    this.A(false, new string[] { editor.SavedFile });
+                    this.CopyFilesToPhone(new string[] { editor.SavedFile }, this.currentFolder);
+                    this.FillFileList(false, new string[] { editor.SavedFile });
                 }
             }
             this.UpdateTopMost();
@@ -2148,7 +2148,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the call log and shows the lists of calls.
         /// </summary>
-        private void eum()
+        private void ShowCallLog()
         {
             if (this.fileSource == null && this.phone.CanManageCalls)
             {
@@ -2184,7 +2184,7 @@ namespace App.Gallery
                     this.treeViewCalls.SelectedNode = this.treeViewCalls.Nodes[0];
                 }
             }
-            this.e();
+            this.ShowCalls();
         }
 
         /// <summary>
@@ -2192,7 +2192,7 @@ namespace App.Gallery
         /// </summary>
         private void ReadCallLog()
         {
-            this.eum();
+            this.ShowCallLog();
             if (this.akq == null)
             {
                 return;
@@ -2205,7 +2205,7 @@ namespace App.Gallery
             {
                 new AppError(ex).ShowDialog((IWin32Window)this);
             }
-            this.eum();
+            this.ShowCallLog();
         }
 
         private void AddCallList(string iName, CallRecordList iCalls)
@@ -2219,7 +2219,7 @@ namespace App.Gallery
         /// <summary>
         /// Shows the calls of the list chosen.
         /// </summary>
-        private void e()
+        private void ShowCalls()
         {
             this.aqj.BeginUpdate();
             this.aqj.Items.Clear();
@@ -2281,7 +2281,7 @@ namespace App.Gallery
 
         private void ShowBackupRestore(BackupRestoreForm.BackupMode iMode)
         {
-            this.h1();
+            this.SuspendTopMost();
             using (BackupRestoreForm form = new BackupRestoreForm(this, this.phone, iMode))
             {
                 if (this.ShowModal(form) == DialogResult.OK)
@@ -2303,7 +2303,7 @@ namespace App.Gallery
         /// <summary>
         /// Writes the categories iParams[2] of the phone into the file iParams[1].
         /// </summary>
-        private void A(object[] iParams)
+        private void BackupWorker(object[] iParams)
         {
             global::App.Access.PhoneBackup.Backup((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
         }

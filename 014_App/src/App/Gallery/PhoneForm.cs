@@ -203,7 +203,7 @@ namespace App.Gallery
         private AppError Backup(string iPath, global::App.Access.PhoneBackup.BackupCategories categories)
         {
             global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
-            return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.A), false, this, iPath, categories);
+            return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.BackupWorker), false, this, iPath, categories);
         }
 
         /// <summary>
@@ -237,8 +237,8 @@ namespace App.Gallery
         {
             global::ConnectionParameters.SettingsForm settings = ConnectionBase.SetProductPages(new global::ConnectionParameters.SettingsForm(this.phone));
             this.ShowModal(settings);
-            this.a(false);
-            this.B(false);
+            this.BuildEventTree(false);
+            this.BuildContactTree(false);
             this.UpdateGroupStatus();
         }
 
@@ -276,8 +276,8 @@ namespace App.Gallery
 
         protected void RefreshAfterSelection()
         {
-            this.eum();
-            this.e();
+            this.ShowCallLog();
+            this.ShowCalls();
             this.UpdateItemCount(this.aqj);
         }
 
@@ -296,7 +296,7 @@ namespace App.Gallery
 
         private void OnCallsRefresh(object sender, EventArgs e)
         {
-            this.eum();
+            this.ShowCallLog();
         }
 
         private void OnCallsKeyUp(object sender, KeyEventArgs e)
@@ -310,7 +310,7 @@ namespace App.Gallery
 
         protected void OnSyncRequested(object sender, EventArgs e)
         {
-            this.A(false);
+            this.SynchronizeShownGroup(false);
         }
 
         /// <summary>
@@ -352,7 +352,7 @@ namespace App.Gallery
 
         protected void OnUpdatePhoneBooks(object sender, EventArgs e)
         {
-            this.c(sender, e);
+            this.OnSynchronizeAllContacts(sender, e);
         }
 
         /// <summary>
@@ -367,18 +367,18 @@ namespace App.Gallery
         private void RefreshContactsIfConnected()
         {
             if (this.phone.Driver != null)
-                this.asf((object)null, (EventArgs)null);
+                this.OnSynchronizeContacts((object)null, (EventArgs)null);
         }
 
         protected void UpdateStatusLabel()
         {
             if (this.ala != null)
-                this.a(this.ala.Name.ToUpper(), this.ala.Events.Length, this.ala.MaxEvents, 0, 0);
+                this.SetStatusCounts(this.ala.Name.ToUpper(), this.ala.Events.Length, this.ala.MaxEvents, 0, 0);
         }
 
         private AppError SynchronizeItems(bool updateItemsCounter, bool forceSynchronization)
         {
-            return this.A(updateItemsCounter, forceSynchronization, (string)null);
+            return this.SyncEvents(updateItemsCounter, forceSynchronization, (string)null);
         }
 
         private void OnEventsDropped(object sender, DroppedFilesEventArgs e)
@@ -395,7 +395,7 @@ namespace App.Gallery
             if (e.KeyData == Keys.Delete && !e.Handled && this.anj.Get("deleteevent").CanRun())
             {
                 e.Handled = true;
-                this.g((object)null, (EventArgs)null);
+                this.OnDeleteEvents((object)null, (EventArgs)null);
             }
         }
 
@@ -410,9 +410,9 @@ namespace App.Gallery
                 this.contextNode = (LocalizedTreeNode)e.Node;
                 this.contextNode.ContextMenu = new ContextMenu();
                 if (this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.IsSyncSource)
-                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.i)));
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.OnSynchronizeEvents)));
                 else if (!this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.Name != "TRASH")
-                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.J)));
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.OnReloadEvents)));
                 // Set to null rather than left empty, so nothing pops up.
                 if (this.contextNode.ContextMenu.MenuItems.Count == 0)
                     this.contextNode.ContextMenu = null;
@@ -436,7 +436,7 @@ namespace App.Gallery
                         this.todosPath = node.FullPath;
                     this.ala = node.Repository;
                 }
-                this.I();
+                this.ShowEvents();
             }
         }
 
@@ -460,7 +460,7 @@ namespace App.Gallery
                 // The preview shows the default view while the event is saved, then shows the
                 // event again.
                 this.ShowView(ViewType.Default, false, null);
-                if (this.A(this.ala, item.Event) != null)
+                if (this.SaveEvent(this.ala, item.Event) != null)
                 {
                     backup.Position = 0L;
                     item.Event.Deserialize(backup);
@@ -506,7 +506,7 @@ namespace App.Gallery
             if (dragSource == sender || this.ala == null || !this.ala.CanWriteEvent)
                 this.draggedEventFiles = null;
             else
-                this.A(e);
+                this.TakeDraggedEventFiles(e);
             if (this.draggedEventFiles != null)
             {
                 e.Effect = DragDropEffects.Copy;
@@ -523,14 +523,14 @@ namespace App.Gallery
         protected void OnCutEvents(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.eus(this.SelectedEvents);
-            this.g((object)null, (EventArgs)null);
+            this.CopyEventsToClipboard(this.SelectedEvents);
+            this.OnDeleteEvents((object)null, (EventArgs)null);
         }
 
         protected void OnCopyEvents(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.eus(this.SelectedEvents);
+            this.CopyEventsToClipboard(this.SelectedEvents);
         }
 
         protected void OnPasteEvents(object sender, EventArgs e)
@@ -542,7 +542,7 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.A(files.ToArray(), this.ala);
+                this.AddEventFiles(files.ToArray(), this.ala);
         }
 
         /// <summary>
@@ -559,7 +559,7 @@ namespace App.Gallery
                 editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    if (this.A(this.ala, item.Event) != null)
+                    if (this.SaveEvent(this.ala, item.Event) != null)
                     {
                         backup.Position = 0L;
                         item.Event.Deserialize(backup);
@@ -589,7 +589,7 @@ namespace App.Gallery
         private void OnEventsTreeDragEnter(object sender, DragEventArgs e)
         {
             this.dropTargetNode = null;
-            this.A(e);
+            this.TakeDraggedEventFiles(e);
             this.dragStartNode = (LocalizedTreeNode)this.treeViewEvents.SelectedNode;
             this.OnEventsTreeDragOver(sender, e);
         }
@@ -665,22 +665,22 @@ namespace App.Gallery
             if (this.draggedEventFiles != null && this.dropTargetNode != null)
             {
                 if (e.Effect == DragDropEffects.Move)
-                    dragSourceForm.g((object)null, (EventArgs)null);
+                    dragSourceForm.OnDeleteEvents((object)null, (EventArgs)null);
                 else
-                    this.A((string[])this.draggedEventFiles.ToArray(typeof(string)), this.dropTargetNode.Repository);
+                    this.AddEventFiles((string[])this.draggedEventFiles.ToArray(typeof(string)), this.dropTargetNode.Repository);
                 this.draggedEventFiles = null;
                 if (this.dragStartNode != null)
                 {
                     this.treeViewEvents.SelectedNode = this.dragStartNode;
                     this.dragStartNode = null;
                 }
-                this.I();
+                this.ShowEvents();
             }
         }
 
         private void OnEventsRefreshClick(object sender, EventArgs e)
         {
-            this.J();
+            this.ReloadEvents();
         }
 
         private void OnEventsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
@@ -697,7 +697,7 @@ namespace App.Gallery
         private void RefreshPhoneIfConnected()
         {
             if (this.phone.Driver != null || this.phone.LinkedPhone != null)
-                this.l((object)null, (EventArgs)null);
+                this.OnMessagesChanged((object)null, (EventArgs)null);
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace App.Gallery
             FileSelection[] pastes = (FileSelection[])this.pendingPastes.ToArray(typeof(FileSelection));
             this.ClearPendingPastes();
             foreach (FileSelection selection in pastes)
-                this.a(selection.Files, selection.Folder, selection.TreeView);
+                this.PasteContactFiles(selection.Files, selection.Folder, selection.TreeView);
             this.Cursor = Cursors.Default;
         }
 
@@ -816,7 +816,7 @@ namespace App.Gallery
         private void CopyContactsToClipboard(Contact[] iContacts)
         {
             StringCollection files = new StringCollection();
-            files.Add(this.A(iContacts));
+            files.Add(this.WriteContactsFile(iContacts));
             Clipboard.SetFileDropList(files);
         }
 
@@ -829,8 +829,8 @@ namespace App.Gallery
             string path = null;
             if (this.treeViewContacts.SelectedNode != null)
                 path = this.treeViewContacts.SelectedNode.FullPath;
-            if (this.etq())
-                this.B(true);
+            if (this.ContactFoldersChanged())
+                this.BuildContactTree(true);
             if (path != null)
             {
                 TreeNode node = this.treeViewContacts.FindNode(this.treeViewContacts.Nodes, path);
@@ -891,7 +891,7 @@ namespace App.Gallery
                     capacity = 0;
                     count = this.apz.Items.Count;
                 }
-                this.a(source, count, capacity, 0, 0);
+                this.SetStatusCounts(source, count, capacity, 0, 0);
             }
         }
 
@@ -903,9 +903,9 @@ namespace App.Gallery
         {
             if (this.alt != null)
             {
-                this.A(this.alt, this.apz.HeaderColumnItem);
-                this.a(this.alt, (int)this.apz.OrderSort);
-                ArrayList fields = this.evf(this.alt);
+                this.SetSortColumn(this.alt, this.apz.HeaderColumnItem);
+                this.SetSortOrder(this.alt, (int)this.apz.OrderSort);
+                ArrayList fields = this.GetContactColumns(this.alt);
                 if (fields != null)
                 {
                     int index = 0;
@@ -923,7 +923,7 @@ namespace App.Gallery
         private void RefreshDeviceContacts()
         {
             if (this.phone != null && this.IsDisplayAllsContacts)
-                this.A("DEVICE", true, this.phone.HasSimContacts && this.A("SIM", false, false).CanWriteContact || this.phone.HasPhoneContacts && this.A("PHONE", false, false).CanWriteContact);
+                this.FindContactFolder("DEVICE", true, this.phone.HasSimContacts && this.FindContactFolder("SIM", false, false).CanWriteContact || this.phone.HasPhoneContacts && this.FindContactFolder("PHONE", false, false).CanWriteContact);
         }
 
         /// <summary>
@@ -950,12 +950,12 @@ namespace App.Gallery
 
         private void OnContactsTreeAfterSelect(object sender, TreeViewEventArgs e)
         {
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void OnContactsDoubleClick(object sender, EventArgs e)
         {
-            this.U(sender, e);
+            this.OnEditContact(sender, e);
         }
 
         private void OnContactsTreeMouseDown(object sender, MouseEventArgs e)
@@ -1131,7 +1131,7 @@ namespace App.Gallery
             this.Cursor = Cursors.WaitCursor;
             try
             {
-                draggedContactFiles = this.evc(this.selectedDragContacts);
+                draggedContactFiles = this.WriteContactFiles(this.selectedDragContacts);
                 IAsyncResult result = this.BeginInvoke(this.dragWorkHandler, (object[])null);
                 result.AsyncWaitHandle.WaitOne();
                 this.EndInvoke(result);
@@ -1160,7 +1160,7 @@ namespace App.Gallery
             // the data object.
             this.apz.Capture = true;
             this.apz.Cursor = Cursors.WaitCursor;
-            DataObject data = new DataObject(DataFormats.FileDrop, this.evc(this.selectedDragContacts));
+            DataObject data = new DataObject(DataFormats.FileDrop, this.WriteContactFiles(this.selectedDragContacts));
             draggedContacts = this.selectedDragContacts;
             dragSource = sender;
             dragSourceForm = this;
@@ -1186,7 +1186,7 @@ namespace App.Gallery
 
         private void OnContactsActivate(object sender, EventArgs e)
         {
-            this.Q();
+            this.EditSelectedContact();
         }
 
         private void OnContactsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
@@ -1314,7 +1314,7 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.A(files.ToArray(), this.alt, false, false);
+                this.AddContactFiles(files.ToArray(), this.alt, false, false);
         }
 
         protected void OnDeleteContacts(object sender, EventArgs e)
@@ -1322,7 +1322,7 @@ namespace App.Gallery
             ArrayList contacts = new ArrayList();
             foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
                 contacts.Add(item.Contact);
-            this.a(this.alt, contacts);
+            this.DeleteContacts(this.alt, contacts);
         }
 
         /// <summary>
@@ -1370,7 +1370,7 @@ namespace App.Gallery
         /// </summary>
         protected void ToggleColumn(global::Contacts.ContactListItem.ContactFieldType fieldType)
         {
-            ArrayList fields = this.evf(this.alt);
+            ArrayList fields = this.GetContactColumns(this.alt);
             if (fields == null)
                 return;
             global::Contacts.ContactField existing = global::Contacts.ContactListItem.FindField(fieldType, fields);
@@ -1383,7 +1383,7 @@ namespace App.Gallery
             {
                 fields.Add(new global::Contacts.ContactField(fieldType));
             }
-            this.eur(true, true);
+            this.ShowContacts(true, true);
         }
 
         protected void ToggleIndexColumn(object sender, EventArgs e)
@@ -1447,7 +1447,7 @@ namespace App.Gallery
         private void InternationalizeNumbers()
         {
             InternationalizeDialog dialog = new InternationalizeDialog();
-            this.h1();
+            this.SuspendTopMost();
             if (this.ShowModal(dialog) == DialogResult.OK)
             {
                 // The pattern skips leading characters that are neither 1-9 nor '(' and captures
@@ -1455,7 +1455,7 @@ namespace App.Gallery
                 // "612".
                 string pattern = "[^1-9(]*(?<number>.*)";
                 string prefix = dialog.Prefix;
-                this.euz(pattern, prefix);
+                this.InternationalizeContacts(pattern, prefix);
             }
             this.UpdateTopMost();
         }
@@ -1519,9 +1519,9 @@ namespace App.Gallery
                     usage |= this.phone.SimContacts.ChannelUsage;
                 if (this.phone.PhoneContacts != null)
                     usage |= this.phone.PhoneContacts.ChannelUsage;
-                error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.asf), false, new object[0]);
+                error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.SyncContactsWorker), false, new object[0]);
                 this.RefreshContactsTree();
-                this.eur(updateItemsCounter, false);
+                this.ShowContacts(updateItemsCounter, false);
                 if (error == null)
                     this.UpdatePhoneBooksManager("SynchronizeContacts");
                 if (UserAction != null)
@@ -1605,7 +1605,7 @@ namespace App.Gallery
                 }
                 else
                 {
-                    form.c1();
+                    form.UpdateToolStrips();
                     form.Visible = true;
                     form.BringToFront();
                 }
@@ -1616,7 +1616,7 @@ namespace App.Gallery
                 openForms.Add(iPhone.DeviceId, form);
             }
             if (sync)
-                form.H1();
+                form.RefreshAfterOpen();
             return form;
         }
 
@@ -1631,7 +1631,7 @@ namespace App.Gallery
             {
                 if (string.Compare("messages", form.aps.GetCurrent().GetCommandName(), true) != 0)
                     form.RunAction("messages");
-                form.C("sendreceive");
+                form.RunCommand("sendreceive");
             }
             return form;
         }
@@ -1691,16 +1691,16 @@ namespace App.Gallery
         private void ResetPhone()
         {
             this.phone.ClearMsgMgr();
-            this.K();
-            this.h();
+            this.ClearContacts();
+            this.ClearEvents();
             this.RefreshPhoneData();
             this.ReleaseFileSource();
             if (this.InvokeRequired)
             {
-                this.Invoke(new global::App.CallLists.PhoneBase.PhoneChangedHandler(this.S));
+                this.Invoke(new global::App.CallLists.PhoneBase.PhoneChangedHandler(this.OnCachesDropped));
                 return;
             }
-            this.S();
+            this.OnCachesDropped();
         }
 
         /// <summary>
@@ -1750,12 +1750,12 @@ namespace App.Gallery
         {
             if (this.phone == null)
                 return;
-            this.o();
+            this.UpdateTitleAndToolStrips();
         }
 
         private void UpdateOptions()
         {
-            this.O();
+            this.UpdateCommands();
         }
 
         public void SaveEventColumns()
@@ -1796,7 +1796,7 @@ namespace App.Gallery
 
         private void OnFormShown(object sender, EventArgs e)
         {
-            this.KeyUp += new KeyEventHandler(this.b);
+            this.KeyUp += new KeyEventHandler(this.OnRefreshKeyUp);
             this.RefreshPhoneIfConnected();
             this.RefreshContactsIfConnected();
         }
@@ -2038,7 +2038,7 @@ namespace App.Gallery
         public void RunAction(string action)
         {
             this.userActionEnabled = false;
-            this.b(action);
+            this.ShowGroupCommand(action);
             this.userActionEnabled = true;
         }
 
@@ -2046,7 +2046,7 @@ namespace App.Gallery
         {
             if (this.anj.Refuses(((ToolStripItem)sender).Name))
                 return;
-            this.C(((ToolStripItem)sender).Name);
+            this.RunCommand(((ToolStripItem)sender).Name);
         }
 
         private void UpdateGroupStatus()
@@ -2058,7 +2058,7 @@ namespace App.Gallery
                     return;
                 case PhoneGroup.Files:
                 case PhoneGroup.Files2:
-                    this.a("", 0, 0, 0, 0);
+                    this.SetStatusCounts("", 0, 0, 0, 0);
                     return;
                 case PhoneGroup.Messages:
                     this.RefreshMessageSearch();
@@ -2068,7 +2068,7 @@ namespace App.Gallery
                     this.UpdateStatusLabel();
                     return;
                 case PhoneGroup.Calls:
-                    this.a("", 0, 0, 0, 0);
+                    this.SetStatusCounts("", 0, 0, 0, 0);
                     return;
                 default:
                     return;
@@ -2082,7 +2082,7 @@ namespace App.Gallery
 
         private void UpdateStatus()
         {
-            this.eue();
+            this.UpdateConnectionStatus();
         }
 
         private DialogResult ShowModal(Form window)
@@ -2376,7 +2376,7 @@ namespace App.Gallery
         {
             if (this.Visible)
             {
-                this.c1();
+                this.UpdateToolStrips();
                 return;
             }
             if (this.closeOnDisconnect)
@@ -2416,7 +2416,7 @@ namespace App.Gallery
             {
                 this.isConnected = connected;
                 if (this.isConnected)
-                    this.F1();
+                    this.OnPhoneBack();
                 else
                     this.OnDisconnected();
                 this.UpdateTitle();
@@ -2429,7 +2429,7 @@ namespace App.Gallery
                     // MaxValue stops later ticks from queuing another background check until
                     // nextCheckTicks is lowered again.
                     this.nextCheckTicks = long.MaxValue;
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(this.C), null);
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(this.UpdateRasDeviceWorker), null);
                 }
                 // Ready when the phone can manage messages, or when the phone or its j() device
                 // reports both d() and X(). Otherwise the phone is busy.
@@ -2449,7 +2449,7 @@ namespace App.Gallery
                 this.status = state;
                 this.phoneMode = this.phone.LinkedPhone;
                 this.phoneSubMode = this.phone.LinkedPhone != null ? this.phone.LinkedPhone.Status : default(global::App.CallLists.PhoneBase.DeviceStatus);
-                this.c1();
+                this.UpdateToolStrips();
                 this.UpdateStatus();
             }
         }
@@ -2826,7 +2826,7 @@ namespace App.Gallery
         /// </summary>
         private void UpdateItemCount(ListView lv)
         {
-            if (lv != null && this.eue())
+            if (lv != null && this.UpdateConnectionStatus())
             {
                 int count = lv.Items.Count;
                 int selected = lv.SelectedItems.Count;
@@ -2887,7 +2887,7 @@ namespace App.Gallery
             if (this.refreshCountdown <= 0)
             {
                 this.StopRefreshTimer();
-                this.K1();
+                this.RefreshPreview();
             }
         }
 
@@ -2904,7 +2904,7 @@ namespace App.Gallery
 
         protected void RefreshWithSelection()
         {
-            this.C(true);
+            this.RefreshShownGroup(true);
         }
 
         /// <summary>
@@ -2928,7 +2928,7 @@ namespace App.Gallery
                     folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.FullName;
                 this.treeViewFiles.BeginUpdate();
                 this.treeViewFiles.Nodes.Clear();
-                this.filesRootNode = new PhoneBookTreeNode(this.apl.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A));
+                this.filesRootNode = new PhoneBookTreeNode(this.apl.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated));
                 foreach (TreeNode node in this.filesRootNode.Nodes)
                     this.treeViewFiles.Nodes.Add(node);
                 this.treeViewFiles.EndUpdate();
@@ -2947,14 +2947,14 @@ namespace App.Gallery
                     this.currentFolder = null;
                 }
                 this.RefreshFileList(false);
-                this.a(this.aqe);
-                this.a("", 0, 0, 0, 0);
+                this.ApplyFileColumnWidths(this.aqe);
+                this.SetStatusCounts("", 0, 0, 0, 0);
             }
         }
 
         protected void RefreshFileList(bool iKeepSelection)
         {
-            this.A(iKeepSelection, (string[])null);
+            this.FillFileList(iKeepSelection, (string[])null);
         }
 
         /// <summary>
@@ -2967,7 +2967,7 @@ namespace App.Gallery
             {
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.g), true, iFolder);
+                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.ReadFolderWorker), true, iFolder);
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             }
@@ -2976,14 +2976,14 @@ namespace App.Gallery
 
         private AppError SynchronizeFiles(bool iSyncFilesContent)
         {
-            return this.B(iSyncFilesContent, false);
+            return this.SyncFiles(iSyncFilesContent, false);
         }
 
         private AppError DownloadFiles(global::App.Sims.FileEntry[] iFiles)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.h), true, iFiles, null);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.DownloadFilesWorker), true, iFiles, null);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3005,10 +3005,10 @@ namespace App.Gallery
                 }
             }
             if (allSynchronized)
-                return this.RunOperation(new OperationDelegate(this.I), iFiles, iDestination);
+                return this.RunOperation(new OperationDelegate(this.ExportFilesWorker), iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.I), true, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.ExportFilesWorker), true, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3067,7 +3067,7 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.J), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.RenameFileWorker), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3146,7 +3146,7 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.K), true, iSourceForm, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.CopyFromPhoneWindowWorker), true, iSourceForm, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3191,8 +3191,8 @@ namespace App.Gallery
             this.timerDrop.Enabled = false;
             string[] files = this.pendingDropFiles;
             this.pendingDropFiles = null;
-            this.evu(files, this.currentFolder);
-            this.A(false, files);
+            this.CopyFilesToPhone(files, this.currentFolder);
+            this.FillFileList(false, files);
         }
 
         private void OnFilesListDragDrop(object sender, DragEventArgs e)
@@ -3229,7 +3229,7 @@ namespace App.Gallery
 
         private void OnFilesListDragEnter(object sender, DragEventArgs e)
         {
-            this.a(sender, e, this.currentFolder);
+            this.EvaluateFileDrag(sender, e, this.currentFolder);
         }
 
         private void OnFilesListDragLeave(object sender, EventArgs e)
@@ -3263,7 +3263,7 @@ namespace App.Gallery
             global::Connections.FileFolder folder = null;
             if (node != null)
                 folder = ((PhoneBookTreeNode)node).Folder;
-            this.a(sender, e, folder);
+            this.EvaluateFileDrag(sender, e, folder);
             Trace.WriteLine(string.Concat((object)" --> DragEnter : ", (object)e.Effect));
         }
 
@@ -3332,14 +3332,14 @@ namespace App.Gallery
         {
             PhoneFileItem fileItem = (PhoneFileItem)this.aqe.SelectedItems[0];
             if (fileItem != null)
-                this.A(fileItem);
+                this.OpenFile(fileItem);
         }
 
         private void OnFilesKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && !this.apl.IsReadOnly)
             {
-                this.j1((object)null, (EventArgs)null);
+                this.OnDeleteFiles((object)null, (EventArgs)null);
                 e.Handled = true;
             }
         }
@@ -3372,13 +3372,13 @@ namespace App.Gallery
         private void OnCopyFiles(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.A(this.GetSelectedFiles());
+            this.CopyFilesToClipboard(this.GetSelectedFiles());
         }
 
         private void OnPasteFiles(object sender, EventArgs e)
         {
             if (!this.apl.IsReadOnly && Clipboard.ContainsFileDropList())
-                this.euk();
+                this.PasteFiles();
         }
 
         /// <summary>
@@ -3477,9 +3477,9 @@ namespace App.Gallery
             if (this.isRenaming)
             {
                 if (e.KeyCode == Keys.Escape)
-                    this.asf(false);
+                    this.EndRename(false);
                 if (e.KeyCode == Keys.Return)
-                    this.asf(true);
+                    this.EndRename(true);
             }
         }
 
@@ -3495,14 +3495,14 @@ namespace App.Gallery
         {
             // An open rename is cancelled as soon as the selection changes.
             if (this.isRenaming)
-                this.asf(false);
+                this.EndRename(false);
             if (this.aob != null)
             {
                 this.aob.SetAutoPlay(false);
                 // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
                 // the three-tick delay.
                 if (this.aob.GetAutoPlay())
-                    this.K1();
+                    this.RefreshPreview();
                 else
                     this.SetRefreshDelay(true, 3);
             }
@@ -3540,7 +3540,7 @@ namespace App.Gallery
         private void OnFilesScroll(object sender, ScrollEventArgs e)
         {
             if (this.isRenaming)
-                this.asf(false);
+                this.EndRename(false);
         }
 
         private bool IsPictureEditionDisabled()
@@ -3602,11 +3602,11 @@ namespace App.Gallery
                 {
                     if (this.asb != null)
                     {
-                        this.a(this.asb.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
+                        this.SetStatusCounts(this.asb.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
                         return;
                     }
                 }
-                this.a("", 0, 0, 0, 0);
+                this.SetStatusCounts("", 0, 0, 0, 0);
             }
         }
 
@@ -3629,10 +3629,10 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.ReceiveMessagesWorker), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.RefreshCaption();
-            this.N1();
+            this.RefreshMessages();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
             return error;
@@ -3646,7 +3646,7 @@ namespace App.Gallery
             AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.RefreshCaption();
-            this.N1();
+            this.RefreshMessages();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
             return error;
@@ -3664,7 +3664,7 @@ namespace App.Gallery
 
         private void OnMessagesRefresh(object sender, EventArgs e)
         {
-            this.O1(sender, e);
+            this.OnSynchronizeMessages(sender, e);
         }
 
         private void OnMessagesMouseClick(object sender, MouseEventArgs e)
@@ -3673,7 +3673,7 @@ namespace App.Gallery
 
         private void OnMessagesDoubleClick(object sender, EventArgs e)
         {
-            this.n1();
+            this.OpenSelectedMessage();
         }
 
         private void OnMessagesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
@@ -3684,24 +3684,24 @@ namespace App.Gallery
 
         protected void OnShowAllMessages(object sender, EventArgs e)
         {
-            this.d(false);
+            this.SetUnreadOnly(false);
         }
 
         protected void OnShowUnreadMessages(object sender, EventArgs e)
         {
-            this.d(true);
+            this.SetUnreadOnly(true);
         }
 
         protected void OnNewMessage(object sender, EventArgs e)
         {
-            this.h1();
+            this.SuspendTopMost();
             MmsComposerForm composer = new MmsComposerForm(this, null, 0, this.SelectedContacts, this.phone, this.phone.MsgMgr, this.phone.Driver, 0);
             if (composer != null)
             {
                 this.ShowModal(composer);
                 if (composer.Sent && this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms))
                     this.etz();
-                this.N1();
+                this.RefreshMessages();
                 composer.Dispose();
             }
             this.UpdateTopMost();
@@ -3715,7 +3715,7 @@ namespace App.Gallery
             {
                 e.Handled = true;
                 if (this.IsMsgCanBeDeleted)
-                    this.q1((object)null, (EventArgs)null);
+                    this.DeleteSelectedMessages((object)null, (EventArgs)null);
             }
         }
 
@@ -3736,17 +3736,17 @@ namespace App.Gallery
 
         public void ReplyToMessage()
         {
-            this.A(true, false, false);
+            this.HandleSelectedMessage(true, false, false);
         }
 
         public void DeleteMessage()
         {
-            this.A(false, true, false);
+            this.HandleSelectedMessage(false, true, false);
         }
 
         public void ForwardMessage()
         {
-            this.A(false, false, true);
+            this.HandleSelectedMessage(false, false, true);
         }
 
         /// <summary>

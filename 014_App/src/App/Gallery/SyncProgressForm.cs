@@ -410,7 +410,7 @@ namespace App.Gallery
         {
             if ( this.Visible && ( phoneForm != null ) && !phoneForm.TopMost )
             {
-                phoneForm.h1();
+                phoneForm.SuspendTopMost();
             }
         }
 
