@@ -23,18 +23,18 @@ namespace App.Gallery
 
         #region Members of the shown items
 
-        private CommandTable anj;
-        private GroupBar aps;
-        private global::c.MediaViewer aob;
-        private global::App.CallHistory.Repository alt;
-        private global::App.CallHistory.Repository ame;
-        private Connections.Repository ala;
-        private global::K.FileSystemAccess apl;
-        private IMailboxNode asb;
+        private CommandTable commands;
+        private GroupBar groupBar;
+        private global::c.MediaViewer mediaViewer;
+        private global::App.CallHistory.Repository contactsFolder;
+        private global::App.CallHistory.Repository dragStartContactsFolder;
+        private Connections.Repository eventsFolder;
+        private global::K.FileSystemAccess fileSystem;
+        private IMailboxNode messagesFolder;
         private IMailboxNode ape;
-        private EventsDropHandler alg;
+        private EventsDropHandler eventsDropHandler;
         private RepositoryEvent[] alc;
-        private global::App.Telephony.CallLog2 akq;
+        private global::App.Telephony.CallLog2 callLog;
         private bool showUnreadOnly;
 
         #endregion
@@ -87,26 +87,26 @@ namespace App.Gallery
             this.contactViewer = new ContactViewer(this);
             this.messageViewer = new FileListViewer(this);
             this.eventViewer = new EventViewer(this);
-            this.aob = new global::c.MediaViewer();
+            this.mediaViewer = new global::c.MediaViewer();
             this.AddViewer(this.defaultViewer);
             this.AddViewer(this.pictureViewer);
             this.AddViewer(this.contactViewer);
             this.AddViewer(this.messageViewer);
             this.AddViewer(this.eventViewer);
-            this.AddViewer(this.aob);
+            this.AddViewer(this.mediaViewer);
 
-            this.anj = new CommandTable();
-            this.anj.Add(this.menuStrip1);
-            this.anj.Updating += new EventHandler(this.OnCommandsUpdating);
-            this.aps = new GroupBar(this.treeViewGroups);
-            this.aps.GroupChanged += new EventHandler(this.OnGroupChanged);
+            this.commands = new CommandTable();
+            this.commands.Add(this.menuStrip1);
+            this.commands.Updating += new EventHandler(this.OnCommandsUpdating);
+            this.groupBar = new GroupBar(this.treeViewGroups);
+            this.groupBar.GroupChanged += new EventHandler(this.OnGroupChanged);
 
             this.eventsRefreshHandler = new RefreshHandler(this.ShowEvents);
             this.contactsRefreshHandler = new RefreshHandler(this.RefreshContactsTree);
             this.contactsDropHandler = new ContactsDropHandler(this.PasteContactFiles);
-            this.alg = new EventsDropHandler(this.AddEventFiles);
+            this.eventsDropHandler = new EventsDropHandler(this.AddEventFiles);
             this.dragWorkHandler = new WorkHandler(this.StartContactsDrag);
-            this.apl = iPhone.FileSystem;
+            this.fileSystem = iPhone.FileSystem;
             this.phoneDriver = iPhone.FileSystem;
 
             ControlLocalizer.Localize(Localizer2.Localizer, this);
@@ -144,31 +144,31 @@ namespace App.Gallery
         /// </summary>
         private void BuildGroups()
         {
-            this.aps.Clear();
-            this.aps.Add(new PhoneGroupNode("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
+            this.groupBar.Clear();
+            this.groupBar.Add(new PhoneGroupNode("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
             if (this.phone.HasSmsSupport || this.phone.HasMmsStorage)
             {
-                this.aps.Add(new PhoneGroupNode("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
+                this.groupBar.Add(new PhoneGroupNode("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
             }
             if (this.phone.HasSimContacts || this.phone.HasPhoneContacts)
             {
-                this.aps.Add(new PhoneGroupNode("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
+                this.groupBar.Add(new PhoneGroupNode("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
             }
             if (this.phone.HasEvents)
             {
-                this.aps.Add(new PhoneGroupNode("events", PhoneGroup.Events, Localize("LB_EVENTS")));
+                this.groupBar.Add(new PhoneGroupNode("events", PhoneGroup.Events, Localize("LB_EVENTS")));
             }
             if (this.phone.HasToDos)
             {
-                this.aps.Add(new PhoneGroupNode("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
+                this.groupBar.Add(new PhoneGroupNode("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
             }
             if (this.phone.HasFileSystem)
             {
-                this.aps.Add(new PhoneGroupNode("files", PhoneGroup.Files, Localize("LB_FILES")));
+                this.groupBar.Add(new PhoneGroupNode("files", PhoneGroup.Files, Localize("LB_FILES")));
             }
             if (this.phone.CanManageCalls || this.phone.HasCallsHistory)
             {
-                this.aps.Add(new PhoneGroupNode("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
+                this.groupBar.Add(new PhoneGroupNode("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
             }
             this.welcomePanel.ClearItems();
             foreach (PhoneGroupNode node in this.treeViewGroups.Nodes)
@@ -180,12 +180,12 @@ namespace App.Gallery
                     this.welcomePanel.AddItem(item);
                 }
             }
-            this.aps.Show(PhoneGroup.Welcome);
+            this.groupBar.Show(PhoneGroup.Welcome);
         }
 
         private void OnWelcomeItemClicked(object sender, GalleryItem.ItemClickedEventArgs e)
         {
-            this.aps.Show((PhoneGroup)e.Object);
+            this.groupBar.Show((PhoneGroup)e.Object);
         }
 
         #endregion
@@ -203,19 +203,19 @@ namespace App.Gallery
             this.treeViewEvents.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
             this.treeViewFiles.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
             this.treeViewCalls.Visible = group == PhoneGroup.Calls;
-            this.apt.Visible = group == PhoneGroup.Messages;
-            this.apz.Visible = group == PhoneGroup.Contacts;
-            this.aqa.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
-            this.aqe.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
-            this.aqj.Visible = group == PhoneGroup.Calls;
+            this.listViewMessages.Visible = group == PhoneGroup.Messages;
+            this.listViewContacts.Visible = group == PhoneGroup.Contacts;
+            this.listViewEvents.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
+            this.listViewFiles.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
+            this.listViewCalls.Visible = group == PhoneGroup.Calls;
             this.UpdateWelcomePanel();
             foreach (ToolStripMenuItem menu in this.menuStrip1.Items)
             {
-                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.GetCurrent().GetCommandName(), true) == 0
+                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.groupBar.GetCurrent().GetCommandName(), true) == 0
                     || (menu.Name == "events" && group == PhoneGroup.Todos);
             }
             this.toolStripPanels.Items.Clear();
-            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.GetCurrent().GetCommandName()] as ToolStripMenuItem;
+            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.groupBar.GetCurrent().GetCommandName()] as ToolStripMenuItem;
             if (groupMenu != null)
             {
                 ToolStripItem[] items = new ToolStripItem[groupMenu.DropDownItems.Count];
@@ -252,7 +252,7 @@ namespace App.Gallery
                     break;
             }
             this.UpdateGroupStatus();
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
@@ -266,7 +266,7 @@ namespace App.Gallery
         /// </summary>
         private void ShowGroupCommand(string iName)
         {
-            this.aps.ShowByName(iName);
+            this.groupBar.ShowByName(iName);
         }
 
         private void OnRefreshKeyUp(object sender, KeyEventArgs e)
@@ -344,46 +344,46 @@ namespace App.Gallery
         private void OnCommandsUpdating(object sender, EventArgs e)
         {
             bool ready = this.status == SessionState.PhoneReady;
-            bool contacts = this.alt != null;
-            bool writable = contacts && this.alt.CanWriteContact;
-            int contactCount = this.apz.SelectedItems.Count;
-            this.anj.Get("sendreceive").SetEnabled(ready && this.phone.MsgMgr != null);
-            this.anj.Get("newmessage").SetEnabled(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
-            this.anj.Get("reply").SetEnabled(this.apt.SelectedItems.Count == 1);
-            this.anj.Get("forward").SetEnabled(this.apt.SelectedItems.Count == 1);
-            this.anj.Get("deletemessage").SetEnabled(this.IsMsgCanBeDeleted);
-            this.anj.Get("synccontacts").SetEnabled(ready);
-            this.anj.Get("newcontact").SetEnabled(writable);
-            this.anj.Get("editcontact").SetEnabled(contactCount == 1);
-            this.anj.Get("deletecontact").SetEnabled(writable && contactCount > 0);
-            this.anj.Get("cutcontact").SetEnabled(writable && contactCount > 0);
-            this.anj.Get("copycontact").SetEnabled(contactCount > 0);
-            this.anj.Get("pastecontact").SetEnabled(writable);
-            this.anj.Get("importcontacts").SetEnabled(writable);
-            this.anj.Get("exportcontacts").SetEnabled(contacts && this.alt.Contacts.Length > 0);
-            this.anj.Get("printcontacts").SetEnabled(contacts && this.alt.Contacts.Length > 0);
-            this.anj.Get("removeduplicates").SetEnabled(writable && this.alt.Contacts.Length > 1);
-            this.anj.Get("internationalize").SetEnabled(writable && contactCount > 0);
-            this.anj.Get("sendcontactmessage").SetEnabled(contactCount == 1 && this.phone.CanManageCalls);
-            this.anj.Get("showdialer").SetEnabled(this.phone.CanManageCalls);
-            bool events = this.ala != null;
-            this.anj.Get("syncevents").SetEnabled(ready);
-            this.anj.Get("newevent").SetEnabled(events && this.ala.CanWriteEvent);
-            this.anj.Get("editevent").SetEnabled(this.aqa.SelectedItems.Count == 1);
-            this.anj.Get("deleteevent").SetEnabled(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.Get("cutevent").SetEnabled(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.Get("copyevent").SetEnabled(this.aqa.SelectedItems.Count > 0);
-            this.anj.Get("pasteevent").SetEnabled(events && this.ala.CanWriteEvent);
-            this.anj.Get("syncfiles").SetEnabled(ready && this.apl != null);
-            this.anj.Get("uploadfile").SetEnabled(ready && this.apl != null && !this.apl.IsReadOnly && this.currentFolder != null);
-            this.anj.Get("openfile").SetEnabled(this.aqe.SelectedItems.Count == 1);
-            this.anj.Get("copyfile").SetEnabled(this.aqe.SelectedItems.Count > 0);
-            this.anj.Get("pastefile").SetEnabled(ready && this.apl != null && !this.apl.IsReadOnly);
-            this.anj.Get("synccalls").SetEnabled(this.phone.CanManageCalls);
-            this.anj.Get("deletecall").SetEnabled(this.aqj.SelectedItems.Count > 0);
-            this.anj.Get("dialcall").SetEnabled(this.aqj.SelectedItems.Count == 1 && this.phone.CanManageCalls);
-            this.anj.Get("backup").SetEnabled(ready);
-            this.anj.Get("restore").SetEnabled(ready);
+            bool contacts = this.contactsFolder != null;
+            bool writable = contacts && this.contactsFolder.CanWriteContact;
+            int contactCount = this.listViewContacts.SelectedItems.Count;
+            this.commands.Get("sendreceive").SetEnabled(ready && this.phone.MsgMgr != null);
+            this.commands.Get("newmessage").SetEnabled(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
+            this.commands.Get("reply").SetEnabled(this.listViewMessages.SelectedItems.Count == 1);
+            this.commands.Get("forward").SetEnabled(this.listViewMessages.SelectedItems.Count == 1);
+            this.commands.Get("deletemessage").SetEnabled(this.IsMsgCanBeDeleted);
+            this.commands.Get("synccontacts").SetEnabled(ready);
+            this.commands.Get("newcontact").SetEnabled(writable);
+            this.commands.Get("editcontact").SetEnabled(contactCount == 1);
+            this.commands.Get("deletecontact").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("cutcontact").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("copycontact").SetEnabled(contactCount > 0);
+            this.commands.Get("pastecontact").SetEnabled(writable);
+            this.commands.Get("importcontacts").SetEnabled(writable);
+            this.commands.Get("exportcontacts").SetEnabled(contacts && this.contactsFolder.Contacts.Length > 0);
+            this.commands.Get("printcontacts").SetEnabled(contacts && this.contactsFolder.Contacts.Length > 0);
+            this.commands.Get("removeduplicates").SetEnabled(writable && this.contactsFolder.Contacts.Length > 1);
+            this.commands.Get("internationalize").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("sendcontactmessage").SetEnabled(contactCount == 1 && this.phone.CanManageCalls);
+            this.commands.Get("showdialer").SetEnabled(this.phone.CanManageCalls);
+            bool events = this.eventsFolder != null;
+            this.commands.Get("syncevents").SetEnabled(ready);
+            this.commands.Get("newevent").SetEnabled(events && this.eventsFolder.CanWriteEvent);
+            this.commands.Get("editevent").SetEnabled(this.listViewEvents.SelectedItems.Count == 1);
+            this.commands.Get("deleteevent").SetEnabled(events && this.eventsFolder.CanWriteEvent && this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("cutevent").SetEnabled(events && this.eventsFolder.CanWriteEvent && this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("copyevent").SetEnabled(this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("pasteevent").SetEnabled(events && this.eventsFolder.CanWriteEvent);
+            this.commands.Get("syncfiles").SetEnabled(ready && this.fileSystem != null);
+            this.commands.Get("uploadfile").SetEnabled(ready && this.fileSystem != null && !this.fileSystem.IsReadOnly && this.currentFolder != null);
+            this.commands.Get("openfile").SetEnabled(this.listViewFiles.SelectedItems.Count == 1);
+            this.commands.Get("copyfile").SetEnabled(this.listViewFiles.SelectedItems.Count > 0);
+            this.commands.Get("pastefile").SetEnabled(ready && this.fileSystem != null && !this.fileSystem.IsReadOnly);
+            this.commands.Get("synccalls").SetEnabled(this.phone.CanManageCalls);
+            this.commands.Get("deletecall").SetEnabled(this.listViewCalls.SelectedItems.Count > 0);
+            this.commands.Get("dialcall").SetEnabled(this.listViewCalls.SelectedItems.Count == 1 && this.phone.CanManageCalls);
+            this.commands.Get("backup").SetEnabled(ready);
+            this.commands.Get("restore").SetEnabled(ready);
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace App.Gallery
         /// </summary>
         private void UpdateToolStrips()
         {
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
@@ -496,7 +496,7 @@ namespace App.Gallery
 
         private void UpdateCommands()
         {
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
         }
 
         /// <summary>
@@ -518,7 +518,7 @@ namespace App.Gallery
 
         private void SetFilesView(View iView, string iCommand)
         {
-            this.aqe.View = iView;
+            this.listViewFiles.View = iView;
             this.CheckViewMenuItem(iCommand);
         }
 
@@ -526,9 +526,9 @@ namespace App.Gallery
         {
             this.timerPhonePresence.Enabled = false;
             this.StopRefreshTimer();
-            if (this.aob != null)
+            if (this.mediaViewer != null)
             {
-                this.aob.CloseMedia();
+                this.mediaViewer.CloseMedia();
             }
         }
 
@@ -550,17 +550,17 @@ namespace App.Gallery
             ViewType view = ViewType.Default;
             switch (this.CurrentGroup)
             {
-                case PhoneGroup.Messages: list = this.apt; view = ViewType.Message; break;
-                case PhoneGroup.Contacts: list = this.apz; view = ViewType.Contact; break;
-                case PhoneGroup.Events: list = this.aqa; view = ViewType.Event; break;
-                case PhoneGroup.Todos: list = this.aqa; view = ViewType.Task; break;
+                case PhoneGroup.Messages: list = this.listViewMessages; view = ViewType.Message; break;
+                case PhoneGroup.Contacts: list = this.listViewContacts; view = ViewType.Contact; break;
+                case PhoneGroup.Events: list = this.listViewEvents; view = ViewType.Event; break;
+                case PhoneGroup.Todos: list = this.listViewEvents; view = ViewType.Task; break;
                 case PhoneGroup.Files:
-                case PhoneGroup.Files2: list = this.aqe; view = ViewType.Picture; break;
+                case PhoneGroup.Files2: list = this.listViewFiles; view = ViewType.Picture; break;
             }
             if (list == null || list.SelectedItems.Count != 1)
             {
                 this.ShowView(ViewType.Default, false, null);
-                this.anj.UpdateAll();
+                this.commands.UpdateAll();
                 return;
             }
             object item = list.SelectedItems[0];
@@ -570,7 +570,7 @@ namespace App.Gallery
                 view = this.IsPicture(file.File) ? ViewType.Picture : ViewType.Default;
             }
             this.ShowView(view, true, item);
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
         }
 
         #endregion
@@ -615,7 +615,7 @@ namespace App.Gallery
             {
                 return;
             }
-            string selected = this.asb != null ? this.asb.Name : null;
+            string selected = this.messagesFolder != null ? this.messagesFolder.Name : null;
             this.treeViewMessages.BeginUpdate();
             this.treeViewMessages.Nodes.Clear();
             this.messagesRootNode = new FolderTreeNode2(this.phone.MsgMgr.Root);
@@ -640,28 +640,28 @@ namespace App.Gallery
         {
             this.SaveMessageColumns();
             FolderTreeNode2 node = this.treeViewMessages.SelectedNode as FolderTreeNode2;
-            this.asb = node != null ? node.Folder : null;
-            this.ape = this.asb;
+            this.messagesFolder = node != null ? node.Folder : null;
+            this.ape = this.messagesFolder;
             this.FillMessages();
         }
 
         private void FillMessages()
         {
-            this.apt.BeginUpdate();
-            this.apt.Items.Clear();
-            if (this.asb != null)
+            this.listViewMessages.BeginUpdate();
+            this.listViewMessages.Items.Clear();
+            if (this.messagesFolder != null)
             {
-                foreach (StoredMessage message in this.asb.Indexes)
+                foreach (StoredMessage message in this.messagesFolder.Indexes)
                 {
                     if (!this.showUnreadOnly || !message.IsRead)
                     {
-                        this.apt.Items.Add(new global::App.Access.MessageListItem(message));
+                        this.listViewMessages.Items.Add(new global::App.Access.MessageListItem(message));
                     }
                 }
             }
-            this.apt.EndUpdate();
+            this.listViewMessages.EndUpdate();
             this.RefreshMessageSearch();
-            this.UpdateItemCount(this.apt);
+            this.UpdateItemCount(this.listViewMessages);
         }
 
         private void OnSynchronizeMessages(object sender, EventArgs e)
@@ -680,16 +680,16 @@ namespace App.Gallery
         /// </summary>
         private void OpenSelectedMessage()
         {
-            if (this.apt.SelectedItems.Count != 1)
+            if (this.listViewMessages.SelectedItems.Count != 1)
             {
                 return;
             }
-            if (this.asb == this.DraftMsgFolder)
+            if (this.messagesFolder == this.DraftMsgFolder)
             {
                 this.HandleSelectedMessage(false, false, true);
                 return;
             }
-            this.ShowView(ViewType.Message, true, this.apt.SelectedItems[0]);
+            this.ShowView(ViewType.Message, true, this.listViewMessages.SelectedItems[0]);
         }
 
         /// <summary>
@@ -697,7 +697,7 @@ namespace App.Gallery
         /// </summary>
         private void HandleSelectedMessage(bool iReply, bool iDelete, bool iForward)
         {
-            if (this.asb == null || this.apt.SelectedItems.Count == 0)
+            if (this.messagesFolder == null || this.listViewMessages.SelectedItems.Count == 0)
             {
                 return;
             }
@@ -706,10 +706,10 @@ namespace App.Gallery
                 this.DeleteSelectedMessages(this, EventArgs.Empty);
                 return;
             }
-            global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.apt.SelectedItems[0];
-            global::App.CallHistory.IDeviceMessage message = this.asb.GetMessage(item.MessageIdx.MessageId);
+            global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.listViewMessages.SelectedItems[0];
+            global::App.CallHistory.IDeviceMessage message = this.messagesFolder.GetMessage(item.MessageIdx.MessageId);
             this.SuspendTopMost();
-            using (MmsComposerForm composer = new MmsComposerForm(this, this.asb, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
+            using (MmsComposerForm composer = new MmsComposerForm(this, this.messagesFolder, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
             {
                 if (message != null && message.Msg != null)
                 {
@@ -738,12 +738,12 @@ namespace App.Gallery
         /// </summary>
         private void DeleteSelectedMessages(object sender, EventArgs e)
         {
-            if (this.asb == null)
+            if (this.messagesFolder == null)
             {
                 return;
             }
             ArrayList messages = new ArrayList();
-            foreach (global::App.Access.MessageListItem item in this.apt.SelectedItems)
+            foreach (global::App.Access.MessageListItem item in this.listViewMessages.SelectedItems)
             {
                 messages.Add(item.MessageIdx);
             }
@@ -764,8 +764,8 @@ namespace App.Gallery
                 this.progressMessage = Localize("MG_DELETING_MESSAGE");
                 this.SetProgressWithTarget(index++, messages.Count, 0);
                 // Deleted on the phone, then from the folder shown.
-                this.asb.Delete(message.MessageId);
-                this.asb.RemoveMessage(message.MessageId);
+                this.messagesFolder.Delete(message.MessageId);
+                this.messagesFolder.RemoveMessage(message.MessageId);
             }
             this.phone.MsgMgr.SaveIndex();
         }
@@ -891,9 +891,9 @@ namespace App.Gallery
         {
             FolderTreeNode node = this.treeViewContacts.SelectedNode as FolderTreeNode;
             global::App.CallHistory.Repository folder = node != null ? node.Repository : null;
-            if (folder != this.alt || iRebuildColumns || this.apz.Columns.Count == 0)
+            if (folder != this.contactsFolder || iRebuildColumns || this.listViewContacts.Columns.Count == 0)
             {
-                this.alt = folder;
+                this.contactsFolder = folder;
                 this.BuildContactColumns();
             }
             this.contactSource = folder != null ? folder.Kind : "";
@@ -901,26 +901,26 @@ namespace App.Gallery
             if (iUpdateCounter)
             {
                 this.UpdateContactStatus();
-                this.UpdateItemCount(this.apz);
+                this.UpdateItemCount(this.listViewContacts);
             }
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
         }
 
         private void BuildContactColumns()
         {
-            this.apz.Columns.Clear();
-            ArrayList fields = this.GetContactColumns(this.alt);
+            this.listViewContacts.Columns.Clear();
+            ArrayList fields = this.GetContactColumns(this.contactsFolder);
             if (fields == null)
             {
                 return;
             }
             foreach (global::Contacts.ContactField field in fields)
             {
-                if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                if (this.contactsFolder.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
                 {
                     continue;
                 }
-                this.apz.Columns.Add(Localize("LB_CONTACT_" + field.FieldType.ToString().ToUpperInvariant()), field.Width);
+                this.listViewContacts.Columns.Add(Localize("LB_CONTACT_" + field.FieldType.ToString().ToUpperInvariant()), field.Width);
             }
         }
 
@@ -1020,8 +1020,8 @@ namespace App.Gallery
 
         private void ClearContacts()
         {
-            this.alt = null;
-            this.apz.Items.Clear();
+            this.contactsFolder = null;
+            this.listViewContacts.Items.Clear();
         }
 
         /// <summary>
@@ -1034,24 +1034,24 @@ namespace App.Gallery
 
         private void EditSelectedContact()
         {
-            if (this.alt == null || this.apz.SelectedItems.Count != 1)
+            if (this.contactsFolder == null || this.listViewContacts.SelectedItems.Count != 1)
             {
                 return;
             }
-            global::Contacts.ContactListItem item = (global::Contacts.ContactListItem)this.apz.SelectedItems[0];
-            this.EditContact(item.ContactRepository ?? this.alt, item.Contact);
+            global::Contacts.ContactListItem item = (global::Contacts.ContactListItem)this.listViewContacts.SelectedItems[0];
+            this.EditContact(item.ContactRepository ?? this.contactsFolder, item.Contact);
         }
 
         private void NewContact()
         {
-            if (this.alt == null || !this.alt.CanWriteContact)
+            if (this.contactsFolder == null || !this.contactsFolder.CanWriteContact)
             {
                 return;
             }
-            Contact contact = this.alt.CreateContact();
+            Contact contact = this.contactsFolder.CreateContact();
             if (contact != null)
             {
-                this.EditContact(this.alt, contact);
+                this.EditContact(this.contactsFolder, contact);
             }
         }
 
@@ -1236,31 +1236,31 @@ namespace App.Gallery
                 dialog.Multiselect = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.AddContactFiles(dialog.FileNames, this.alt, false, false);
+                    this.AddContactFiles(dialog.FileNames, this.contactsFolder, false, false);
                 }
             }
         }
 
         private void ExportContacts()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
             this.SuspendTopMost();
-            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.contactsFolder.Contacts, this.SelectedContacts);
             exporter.Export(null);
             this.UpdateTopMost();
         }
 
         private void PrintContacts()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
             this.SuspendTopMost();
-            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.contactsFolder.Contacts, this.SelectedContacts);
             exporter.ShowPrintDialog();
             this.UpdateTopMost();
         }
@@ -1270,13 +1270,13 @@ namespace App.Gallery
         /// </summary>
         private void RemoveDuplicates()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
-            global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.alt);
+            global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.contactsFolder);
             this.SuspendTopMost();
-            using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.alt.Caps))
+            using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.contactsFolder.Caps))
             {
                 if (this.ShowModal(form) == DialogResult.OK && form.HasMergeChanges())
                 {
@@ -1376,25 +1376,25 @@ namespace App.Gallery
         /// </summary>
         private void ShowEvents()
         {
-            this.aqa.BeginUpdate();
-            this.aqa.Items.Clear();
-            if (this.ala != null)
+            this.listViewEvents.BeginUpdate();
+            this.listViewEvents.Items.Clear();
+            if (this.eventsFolder != null)
             {
-                foreach (RepositoryEvent item in this.ala.Events)
+                foreach (RepositoryEvent item in this.eventsFolder.Events)
                 {
-                    this.aqa.Items.Add(new EventListItem(item, this.eventsGroup));
+                    this.listViewEvents.Items.Add(new EventListItem(item, this.eventsGroup));
                 }
             }
-            this.aqa.EndUpdate();
+            this.listViewEvents.EndUpdate();
             this.UpdateStatusLabel();
-            this.UpdateItemCount(this.aqa);
-            this.anj.UpdateAll();
+            this.UpdateItemCount(this.listViewEvents);
+            this.commands.UpdateAll();
         }
 
         private void ClearEvents()
         {
-            this.ala = null;
-            this.aqa.Items.Clear();
+            this.eventsFolder = null;
+            this.listViewEvents.Items.Clear();
         }
 
         /// <summary>
@@ -1412,9 +1412,9 @@ namespace App.Gallery
 
         private void ReloadEvents()
         {
-            if (this.ala != null)
+            if (this.eventsFolder != null)
             {
-                this.ala.Refresh();
+                this.eventsFolder.Refresh();
             }
             this.ShowEvents();
         }
@@ -1473,17 +1473,17 @@ namespace App.Gallery
 
         private void NewEvent()
         {
-            if (this.ala == null || !this.ala.CanWriteEvent)
+            if (this.eventsFolder == null || !this.eventsFolder.CanWriteEvent)
             {
                 return;
             }
-            RepositoryEvent item = this.ala.NewEvent();
+            RepositoryEvent item = this.eventsFolder.NewEvent();
             this.SuspendTopMost();
-            using (EventEditorForm editor = new EventEditorForm(item, this.ala.Caps, 2, this.ala.Name))
+            using (EventEditorForm editor = new EventEditorForm(item, this.eventsFolder.Caps, 2, this.eventsFolder.Name))
             {
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    this.SaveEvent(this.ala, item);
+                    this.SaveEvent(this.eventsFolder, item);
                     this.ShowEvents();
                 }
             }
@@ -1510,7 +1510,7 @@ namespace App.Gallery
             get
             {
                 List<RepositoryEvent> events = new List<RepositoryEvent>();
-                foreach (EventListItem item in this.aqa.SelectedItems)
+                foreach (EventListItem item in this.listViewEvents.SelectedItems)
                 {
                     events.Add(item.Event);
                 }
@@ -1523,11 +1523,11 @@ namespace App.Gallery
         /// </summary>
         private void OnDeleteEvents(object sender, EventArgs e)
         {
-            if (this.ala == null)
+            if (this.eventsFolder == null)
             {
                 return;
             }
-            AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
+            AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.eventsFolder, this.SelectedEvents);
             if (error != null)
             {
                 error.ShowDialog((IWin32Window)this);
@@ -1669,7 +1669,7 @@ namespace App.Gallery
         {
             get
             {
-                return this.aqe.SelectedItems.Count == 1 && this.IsPicture(((PhoneFileItem)this.aqe.SelectedItems[0]).File);
+                return this.listViewFiles.SelectedItems.Count == 1 && this.IsPicture(((PhoneFileItem)this.listViewFiles.SelectedItems[0]).File);
             }
         }
 
@@ -1696,7 +1696,7 @@ namespace App.Gallery
             List<string> selected = new List<string>();
             if (iKeepSelection)
             {
-                foreach (PhoneFileItem item in this.aqe.SelectedItems)
+                foreach (PhoneFileItem item in this.listViewFiles.SelectedItems)
                 {
                     selected.Add(item.File.FileName);
                 }
@@ -1708,20 +1708,20 @@ namespace App.Gallery
                     selected.Add(Path.GetFileName(file));
                 }
             }
-            this.aqe.BeginUpdate();
-            this.aqe.Items.Clear();
+            this.listViewFiles.BeginUpdate();
+            this.listViewFiles.Items.Clear();
             if (this.currentFolder != null)
             {
                 foreach (global::App.Sims.FileEntry file in this.currentFolder.Files)
                 {
                     PhoneFileItem item = new PhoneFileItem(file, this.IsPicture(file) ? 1 : 0);
-                    this.aqe.Items.Add(item);
+                    this.listViewFiles.Items.Add(item);
                     item.Selected = selected.Contains(file.FileName);
                 }
             }
-            this.aqe.EndUpdate();
-            this.UpdateItemCount(this.aqe);
-            this.anj.UpdateAll();
+            this.listViewFiles.EndUpdate();
+            this.UpdateItemCount(this.listViewFiles);
+            this.commands.UpdateAll();
         }
 
         private void OnFolderNodeUpdated(PhoneBookTreeNode iNode)
@@ -1826,7 +1826,7 @@ namespace App.Gallery
         {
             this.droppedFiles = null;
             e.Effect = DragDropEffects.None;
-            if (iFolder == null || this.apl == null || this.apl.IsReadOnly)
+            if (iFolder == null || this.fileSystem == null || this.fileSystem.IsReadOnly)
             {
                 return;
             }
@@ -1852,7 +1852,7 @@ namespace App.Gallery
         /// </summary>
         private AppError SyncFiles(bool iContent, bool iForce)
         {
-            if (this.apl == null)
+            if (this.fileSystem == null)
             {
                 return null;
             }
@@ -1870,20 +1870,20 @@ namespace App.Gallery
 
         private void SyncFilesWorker(object[] iParams)
         {
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 // The tree read from the phone; the files become writable once it is.
-                this.apl.BeginSync();
+                this.fileSystem.BeginSync();
                 if ((bool)iParams[0])
                 {
-                    this.MaterializeAll(this.apl.Root);
+                    this.MaterializeAll(this.fileSystem.Root);
                 }
-                this.apl.Root.a();
+                this.fileSystem.Root.a();
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -1909,15 +1909,15 @@ namespace App.Gallery
         private void ReadFolderWorker(object[] iParams)
         {
             Connections.FileFolder folder = (Connections.FileFolder)iParams[0];
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 folder.h(false);
-                this.apl.Root.a();
+                this.fileSystem.Root.a();
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -1928,7 +1928,7 @@ namespace App.Gallery
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 foreach (global::App.Sims.FileEntry file in files)
@@ -1954,7 +1954,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -2041,9 +2041,9 @@ namespace App.Gallery
             }
             this.isRenaming = false;
             this.textBoxNewFileName.Hide();
-            if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.aqe.Items.Count)
+            if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.listViewFiles.Items.Count)
             {
-                PhoneFileItem item = (PhoneFileItem)this.aqe.Items[this.renameIndex];
+                PhoneFileItem item = (PhoneFileItem)this.listViewFiles.Items[this.renameIndex];
                 string name = this.textBoxNewFileName.Text.Trim();
                 if (name.Length > 0 && name != item.File.FileName)
                 {
@@ -2082,11 +2082,11 @@ namespace App.Gallery
 
         private void ExportSelectedFile()
         {
-            if (this.aqe.SelectedItems.Count != 1)
+            if (this.listViewFiles.SelectedItems.Count != 1)
             {
                 return;
             }
-            PhoneFileItem item = (PhoneFileItem)this.aqe.SelectedItems[0];
+            PhoneFileItem item = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
                 dialog.FileName = item.File.FileName;
@@ -2119,7 +2119,7 @@ namespace App.Gallery
             {
                 return;
             }
-            PhoneFileItem item = (PhoneFileItem)this.aqe.SelectedItems[0];
+            PhoneFileItem item = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
             this.OpenFile(item);
             if (!item.File.Synchronized)
             {
@@ -2130,7 +2130,7 @@ namespace App.Gallery
             // goes back to the phone under.
             string picture = Path.Combine(global::App.Configuration.FileHelper.CreateTempDir(this.phone.SerialNumber, true), item.File.FileName);
             File.Copy(item.File.CacheFilePath, picture, true);
-            using (PictureEditorForm editor = new PictureEditorForm(picture, this.apl))
+            using (PictureEditorForm editor = new PictureEditorForm(picture, this.fileSystem))
             {
                 if (this.ShowModal(editor) == DialogResult.OK && editor.SavedFile != null)
                 {
@@ -2161,22 +2161,22 @@ namespace App.Gallery
                     this.fileSource = null;
                 }
             }
-            if (this.fileSource != null && this.akq == null)
+            if (this.fileSource != null && this.callLog == null)
             {
-                this.akq = this.fileSource.CallsHistory;
+                this.callLog = this.fileSource.CallsHistory;
             }
             // The lists are put in the tree once for the call log read; choosing one of them
             // comes back here (RefreshAfterSelection) and only shows its calls.
-            bool built = this.akq != null && this.treeViewCalls.Nodes.Count > 0 && this.treeViewCalls.Nodes[0].Tag == this.akq.DialedCalls;
+            bool built = this.callLog != null && this.treeViewCalls.Nodes.Count > 0 && this.treeViewCalls.Nodes[0].Tag == this.callLog.DialedCalls;
             if (!built)
             {
                 this.treeViewCalls.BeginUpdate();
                 this.treeViewCalls.Nodes.Clear();
-                if (this.akq != null)
+                if (this.callLog != null)
                 {
-                    this.AddCallList("DIALED", this.akq.DialedCalls);
-                    this.AddCallList("RECEIVED", this.akq.ReceivedCalls);
-                    this.AddCallList("MISSED", this.akq.MissedCalls);
+                    this.AddCallList("DIALED", this.callLog.DialedCalls);
+                    this.AddCallList("RECEIVED", this.callLog.ReceivedCalls);
+                    this.AddCallList("MISSED", this.callLog.MissedCalls);
                 }
                 this.treeViewCalls.EndUpdate();
                 if (this.treeViewCalls.Nodes.Count > 0)
@@ -2193,13 +2193,13 @@ namespace App.Gallery
         private void ReadCallLog()
         {
             this.ShowCallLog();
-            if (this.akq == null)
+            if (this.callLog == null)
             {
                 return;
             }
             try
             {
-                this.akq.ReloadAll();
+                this.callLog.ReloadAll();
             }
             catch (Exception ex)
             {
@@ -2221,15 +2221,15 @@ namespace App.Gallery
         /// </summary>
         private void ShowCalls()
         {
-            this.aqj.BeginUpdate();
-            this.aqj.Items.Clear();
+            this.listViewCalls.BeginUpdate();
+            this.listViewCalls.Items.Clear();
             TreeNode node = this.treeViewCalls.SelectedNode;
             CallRecordList calls = node != null ? node.Tag as CallRecordList : null;
             // A list the phone does not keep comes from the engine's own log of the calls, as in
             // CallLog2.GetLastCalls.
-            if (node != null && calls == null && this.akq != null)
+            if (node != null && calls == null && this.callLog != null)
             {
-                calls = this.akq.FullCalls;
+                calls = this.callLog.FullCalls;
             }
             if (calls != null)
             {
@@ -2237,11 +2237,11 @@ namespace App.Gallery
                 {
                     if (node.Tag != null || PhoneForm.IsOfCallList(node.Name, call.CallState))
                     {
-                        this.aqj.Items.Add(new global::k.CallLogItem(call));
+                        this.listViewCalls.Items.Add(new global::k.CallLogItem(call));
                     }
                 }
             }
-            this.aqj.EndUpdate();
+            this.listViewCalls.EndUpdate();
         }
 
         private static bool IsOfCallList(string iName, global::App.CallLog.CallRecord.CallStatus iState)
@@ -2263,7 +2263,7 @@ namespace App.Gallery
 
         private void DialSelectedCall()
         {
-            if (this.aqj.SelectedItems.Count != 1)
+            if (this.listViewCalls.SelectedItems.Count != 1)
             {
                 return;
             }
@@ -2271,7 +2271,7 @@ namespace App.Gallery
             if (dialer != null)
             {
                 dialer.ShowDialer((IWin32Window)null);
-                dialer.Dial(((global::k.CallLogItem)this.aqj.SelectedItems[0]).Call.Number);
+                dialer.Dial(((global::k.CallLogItem)this.listViewCalls.SelectedItems[0]).Call.Number);
             }
         }
 
@@ -2292,7 +2292,7 @@ namespace App.Gallery
                     }
                     else
                     {
-                        this.Restore(form.FileName, form.Categories, this.apl);
+                        this.Restore(form.FileName, form.Categories, this.fileSystem);
                         this.BuildGroups();
                     }
                 }

@@ -4,13 +4,13 @@ namespace App.Gallery
 {
     public partial class PhoneForm
     {
-        private global::Animation.SortableListView apz;
-        private global::Animation.SortableListView apt;
-        private global::Animation.SortableListView aqa;
-        private global::Animation.SortableListView aqe;
-        private global::Animation.SortableListView aqj;
-        private ToolStrip anr;
-        private ToolStrip anq;
+        private global::Animation.SortableListView listViewContacts;
+        private global::Animation.SortableListView listViewMessages;
+        private global::Animation.SortableListView listViewEvents;
+        private global::Animation.SortableListView listViewFiles;
+        private global::Animation.SortableListView listViewCalls;
+        private ToolStrip foldersToolStrip;
+        private ToolStrip itemsToolStrip;
         private SplitContainer splitContainerTrees;
         private ToolStripMenuItem menu_file;
         private ToolStripMenuItem menu_view;
@@ -76,8 +76,8 @@ namespace App.Gallery
             this.components = new System.ComponentModel.Container();
             this.menuStrip1 = new MenuStrip();
             this.toolStripPanels = new ToolStrip();
-            this.anr = new ToolStrip();
-            this.anq = new ToolStrip();
+            this.foldersToolStrip = new ToolStrip();
+            this.itemsToolStrip = new ToolStrip();
             this.splitContainer1 = new SplitContainer();
             this.splitContainerTrees = new SplitContainer();
             this.splitContainerPictures = new SplitContainer();
@@ -87,11 +87,11 @@ namespace App.Gallery
             this.treeViewEvents = new FolderTreeView();
             this.treeViewFiles = new FolderTreeView();
             this.treeViewCalls = new TreeView();
-            this.apz = new global::Animation.SortableListView();
-            this.apt = new global::Animation.SortableListView();
-            this.aqa = new global::Animation.SortableListView();
-            this.aqe = new global::Animation.SortableListView();
-            this.aqj = new global::Animation.SortableListView();
+            this.listViewContacts = new global::Animation.SortableListView();
+            this.listViewMessages = new global::Animation.SortableListView();
+            this.listViewEvents = new global::Animation.SortableListView();
+            this.listViewFiles = new global::Animation.SortableListView();
+            this.listViewCalls = new global::Animation.SortableListView();
             this.columnCSName = new ColumnHeader();
             this.columnCSSize = new ColumnHeader();
             this.columnCSLastAccess = new ColumnHeader();
@@ -606,17 +606,17 @@ namespace App.Gallery
             // 
             // anr
             // 
-            this.anr.Dock = DockStyle.Top;
-            this.anr.GripStyle = ToolStripGripStyle.Hidden;
-            this.anr.Name = "anr";
-            this.anr.Text = "_LB_FOLDERS";
+            this.foldersToolStrip.Dock = DockStyle.Top;
+            this.foldersToolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            this.foldersToolStrip.Name = "anr";
+            this.foldersToolStrip.Text = "_LB_FOLDERS";
             // 
             // anq
             // 
-            this.anq.Dock = DockStyle.Top;
-            this.anq.GripStyle = ToolStripGripStyle.Hidden;
-            this.anq.Name = "anq";
-            this.anq.Text = "_LB_ITEMS";
+            this.itemsToolStrip.Dock = DockStyle.Top;
+            this.itemsToolStrip.GripStyle = ToolStripGripStyle.Hidden;
+            this.itemsToolStrip.Name = "anq";
+            this.itemsToolStrip.Text = "_LB_ITEMS";
             // 
             // treeViewGroups
             // 
@@ -719,120 +719,120 @@ namespace App.Gallery
             // 
             // apz
             // 
-            this.apz.Dock = DockStyle.Fill;
-            this.apz.FullRowSelect = true;
-            this.apz.HideSelection = false;
-            this.apz.Name = "listViewContacts";
-            this.apz.SmallImageList = this.imageListMessages;
-            this.apz.LargeImageList = this.image32x32;
-            this.apz.UseCompatibleStateImageBehavior = false;
-            this.apz.View = View.Details;
-            this.apz.Visible = false;
-            this.apz.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnContactsSelectionChanged);
+            this.listViewContacts.Dock = DockStyle.Fill;
+            this.listViewContacts.FullRowSelect = true;
+            this.listViewContacts.HideSelection = false;
+            this.listViewContacts.Name = "listViewContacts";
+            this.listViewContacts.SmallImageList = this.imageListMessages;
+            this.listViewContacts.LargeImageList = this.image32x32;
+            this.listViewContacts.UseCompatibleStateImageBehavior = false;
+            this.listViewContacts.View = View.Details;
+            this.listViewContacts.Visible = false;
+            this.listViewContacts.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnContactsSelectionChanged);
             // 
             // apt
             // 
-            this.apt.Columns.AddRange(new ColumnHeader[] {
+            this.listViewMessages.Columns.AddRange(new ColumnHeader[] {
             this.columnMsgName,
             this.columnMsgRecipients,
             this.columnMsgDate,
             this.columnMsgSize});
-            this.apt.Dock = DockStyle.Fill;
-            this.apt.FullRowSelect = true;
-            this.apt.HideSelection = false;
-            this.apt.Name = "listViewMessages";
-            this.apt.SmallImageList = this.imageListMessages;
-            this.apt.LargeImageList = this.image32x32;
-            this.apt.UseCompatibleStateImageBehavior = false;
-            this.apt.View = View.Details;
-            this.apt.Visible = false;
-            this.apt.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnMessagesSelectionChanged);
+            this.listViewMessages.Dock = DockStyle.Fill;
+            this.listViewMessages.FullRowSelect = true;
+            this.listViewMessages.HideSelection = false;
+            this.listViewMessages.Name = "listViewMessages";
+            this.listViewMessages.SmallImageList = this.imageListMessages;
+            this.listViewMessages.LargeImageList = this.image32x32;
+            this.listViewMessages.UseCompatibleStateImageBehavior = false;
+            this.listViewMessages.View = View.Details;
+            this.listViewMessages.Visible = false;
+            this.listViewMessages.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnMessagesSelectionChanged);
             // 
             // aqa
             // 
-            this.aqa.Columns.AddRange(new ColumnHeader[] {
+            this.listViewEvents.Columns.AddRange(new ColumnHeader[] {
             this.columnEvtName,
             this.columnDate,
             this.columnEndDate,
             this.columnCategory});
-            this.aqa.Dock = DockStyle.Fill;
-            this.aqa.FullRowSelect = true;
-            this.aqa.HideSelection = false;
-            this.aqa.Name = "listViewEvents";
-            this.aqa.SmallImageList = this.imageListMessages;
-            this.aqa.LargeImageList = this.image32x32;
-            this.aqa.UseCompatibleStateImageBehavior = false;
-            this.aqa.View = View.Details;
-            this.aqa.Visible = false;
-            this.aqa.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnEventsSelectionChanged);
+            this.listViewEvents.Dock = DockStyle.Fill;
+            this.listViewEvents.FullRowSelect = true;
+            this.listViewEvents.HideSelection = false;
+            this.listViewEvents.Name = "listViewEvents";
+            this.listViewEvents.SmallImageList = this.imageListMessages;
+            this.listViewEvents.LargeImageList = this.image32x32;
+            this.listViewEvents.UseCompatibleStateImageBehavior = false;
+            this.listViewEvents.View = View.Details;
+            this.listViewEvents.Visible = false;
+            this.listViewEvents.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnEventsSelectionChanged);
             // 
             // aqe
             // 
-            this.aqe.Columns.AddRange(new ColumnHeader[] {
+            this.listViewFiles.Columns.AddRange(new ColumnHeader[] {
             this.columnCSName,
             this.columnCSSize,
             this.columnCSLastAccess});
-            this.aqe.Dock = DockStyle.Fill;
-            this.aqe.FullRowSelect = true;
-            this.aqe.HideSelection = false;
-            this.aqe.Name = "listViewFiles";
-            this.aqe.SmallImageList = this.imageListMessages;
-            this.aqe.LargeImageList = this.image32x32;
-            this.aqe.UseCompatibleStateImageBehavior = false;
-            this.aqe.View = View.Details;
-            this.aqe.Visible = false;
-            this.aqe.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnFilesSelectionChanged);
+            this.listViewFiles.Dock = DockStyle.Fill;
+            this.listViewFiles.FullRowSelect = true;
+            this.listViewFiles.HideSelection = false;
+            this.listViewFiles.Name = "listViewFiles";
+            this.listViewFiles.SmallImageList = this.imageListMessages;
+            this.listViewFiles.LargeImageList = this.image32x32;
+            this.listViewFiles.UseCompatibleStateImageBehavior = false;
+            this.listViewFiles.View = View.Details;
+            this.listViewFiles.Visible = false;
+            this.listViewFiles.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnFilesSelectionChanged);
             // 
             // aqj
             // 
-            this.aqj.Columns.AddRange(new ColumnHeader[] {
+            this.listViewCalls.Columns.AddRange(new ColumnHeader[] {
             this.columnHeader1,
             this.columnHeader2,
             this.columnHeader3});
-            this.aqj.Dock = DockStyle.Fill;
-            this.aqj.FullRowSelect = true;
-            this.aqj.HideSelection = false;
-            this.aqj.Name = "listViewCalls";
-            this.aqj.SmallImageList = this.imageListMessages;
-            this.aqj.LargeImageList = this.image32x32;
-            this.aqj.UseCompatibleStateImageBehavior = false;
-            this.aqj.View = View.Details;
-            this.aqj.Visible = false;
-            this.aqj.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnCallsSelectionChanged);
-            this.apz.DoubleClick += new System.EventHandler(this.OnContactsDoubleClick);
-            this.apz.KeyDown += new KeyEventHandler(this.OnContactsKeyDown);
-            this.apz.MouseDown += new MouseEventHandler(this.OnContactsMouseDown);
-            this.apz.MouseMove += new MouseEventHandler(this.OnContactsMouseMove);
-            this.apz.ItemDrag += new ItemDragEventHandler(this.OnContactsItemDrag);
-            this.apz.ItemActivate += new System.EventHandler(this.OnContactsActivate);
-            this.apz.AllowSmartDrop = true;
-            this.apz.SmartDragEnter += new global::Animation.SmartDragEnterHandler(this.OnContactsListDragEnter);
-            this.apz.SmartDragOver += new global::Animation.SmartDragOverHandler(this.OnContactsListDragOver);
-            this.apz.SmartDragDrop += new global::Animation.SmartDragDropHandler(this.OnContactsListDragDrop);
-            this.apz.SmartDragLeave += new global::Animation.SmartDragLeaveHandler(this.OnContactsListDragLeave);
-            this.apt.DoubleClick += new System.EventHandler(this.OnMessagesDoubleClick);
-            this.apt.KeyDown += new KeyEventHandler(this.OnMessagesKeyDown);
-            this.apt.MouseClick += new MouseEventHandler(this.OnMessagesMouseClick);
-            this.aqa.DoubleClick += new System.EventHandler(this.OnEditEvent);
-            this.aqa.KeyDown += new KeyEventHandler(this.OnEventsKeyDown);
-            this.aqa.MouseDown += new MouseEventHandler(this.OnEventsMouseDown);
-            this.aqa.AllowDrop = true;
-            this.aqa.DragEnter += new DragEventHandler(this.OnEventsListDragEnter);
-            this.aqa.DragDrop += new DragEventHandler(this.OnEventsListDragDrop);
-            this.aqa.DragLeave += new System.EventHandler(this.OnEventsListDragLeave);
-            this.aqe.DoubleClick += new System.EventHandler(this.OnFileOpen);
-            this.aqe.KeyDown += new KeyEventHandler(this.OnFilesKeyDown);
-            this.aqe.KeyUp += new KeyEventHandler(this.OnFilesKeyUp);
-            this.aqe.MouseDown += new MouseEventHandler(this.OnFilesMouseDown);
-            this.aqe.MouseMove += new MouseEventHandler(this.OnFilesMouseMove);
-            this.aqe.ItemDrag += new ItemDragEventHandler(this.OnFilesItemDrag);
-            this.aqe.AllowDrop = true;
-            this.aqe.DragEnter += new DragEventHandler(this.OnFilesListDragEnter);
-            this.aqe.DragDrop += new DragEventHandler(this.OnFilesListDragDrop);
-            this.aqe.DragLeave += new System.EventHandler(this.OnFilesListDragLeave);
-            this.aqe.HScrollChanged += new ScrollEventHandler(this.OnFilesScroll);
-            this.aqe.VScrollChanged += new ScrollEventHandler(this.OnFilesScroll);
-            this.aqj.KeyUp += new KeyEventHandler(this.OnCallsKeyUp);
+            this.listViewCalls.Dock = DockStyle.Fill;
+            this.listViewCalls.FullRowSelect = true;
+            this.listViewCalls.HideSelection = false;
+            this.listViewCalls.Name = "listViewCalls";
+            this.listViewCalls.SmallImageList = this.imageListMessages;
+            this.listViewCalls.LargeImageList = this.image32x32;
+            this.listViewCalls.UseCompatibleStateImageBehavior = false;
+            this.listViewCalls.View = View.Details;
+            this.listViewCalls.Visible = false;
+            this.listViewCalls.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnCallsSelectionChanged);
+            this.listViewContacts.DoubleClick += new System.EventHandler(this.OnContactsDoubleClick);
+            this.listViewContacts.KeyDown += new KeyEventHandler(this.OnContactsKeyDown);
+            this.listViewContacts.MouseDown += new MouseEventHandler(this.OnContactsMouseDown);
+            this.listViewContacts.MouseMove += new MouseEventHandler(this.OnContactsMouseMove);
+            this.listViewContacts.ItemDrag += new ItemDragEventHandler(this.OnContactsItemDrag);
+            this.listViewContacts.ItemActivate += new System.EventHandler(this.OnContactsActivate);
+            this.listViewContacts.AllowSmartDrop = true;
+            this.listViewContacts.SmartDragEnter += new global::Animation.SmartDragEnterHandler(this.OnContactsListDragEnter);
+            this.listViewContacts.SmartDragOver += new global::Animation.SmartDragOverHandler(this.OnContactsListDragOver);
+            this.listViewContacts.SmartDragDrop += new global::Animation.SmartDragDropHandler(this.OnContactsListDragDrop);
+            this.listViewContacts.SmartDragLeave += new global::Animation.SmartDragLeaveHandler(this.OnContactsListDragLeave);
+            this.listViewMessages.DoubleClick += new System.EventHandler(this.OnMessagesDoubleClick);
+            this.listViewMessages.KeyDown += new KeyEventHandler(this.OnMessagesKeyDown);
+            this.listViewMessages.MouseClick += new MouseEventHandler(this.OnMessagesMouseClick);
+            this.listViewEvents.DoubleClick += new System.EventHandler(this.OnEditEvent);
+            this.listViewEvents.KeyDown += new KeyEventHandler(this.OnEventsKeyDown);
+            this.listViewEvents.MouseDown += new MouseEventHandler(this.OnEventsMouseDown);
+            this.listViewEvents.AllowDrop = true;
+            this.listViewEvents.DragEnter += new DragEventHandler(this.OnEventsListDragEnter);
+            this.listViewEvents.DragDrop += new DragEventHandler(this.OnEventsListDragDrop);
+            this.listViewEvents.DragLeave += new System.EventHandler(this.OnEventsListDragLeave);
+            this.listViewFiles.DoubleClick += new System.EventHandler(this.OnFileOpen);
+            this.listViewFiles.KeyDown += new KeyEventHandler(this.OnFilesKeyDown);
+            this.listViewFiles.KeyUp += new KeyEventHandler(this.OnFilesKeyUp);
+            this.listViewFiles.MouseDown += new MouseEventHandler(this.OnFilesMouseDown);
+            this.listViewFiles.MouseMove += new MouseEventHandler(this.OnFilesMouseMove);
+            this.listViewFiles.ItemDrag += new ItemDragEventHandler(this.OnFilesItemDrag);
+            this.listViewFiles.AllowDrop = true;
+            this.listViewFiles.DragEnter += new DragEventHandler(this.OnFilesListDragEnter);
+            this.listViewFiles.DragDrop += new DragEventHandler(this.OnFilesListDragDrop);
+            this.listViewFiles.DragLeave += new System.EventHandler(this.OnFilesListDragLeave);
+            this.listViewFiles.HScrollChanged += new ScrollEventHandler(this.OnFilesScroll);
+            this.listViewFiles.VScrollChanged += new ScrollEventHandler(this.OnFilesScroll);
+            this.listViewCalls.KeyUp += new KeyEventHandler(this.OnCallsKeyUp);
             // 
             // textBoxNewFileName
             // 
@@ -859,7 +859,7 @@ namespace App.Gallery
             this.splitContainerTrees.Panel2.Controls.Add(this.treeViewEvents);
             this.splitContainerTrees.Panel2.Controls.Add(this.treeViewFiles);
             this.splitContainerTrees.Panel2.Controls.Add(this.treeViewCalls);
-            this.splitContainerTrees.Panel2.Controls.Add(this.anr);
+            this.splitContainerTrees.Panel2.Controls.Add(this.foldersToolStrip);
             this.splitContainerTrees.SplitterDistance = 150;
             // 
             // splitContainerPictures
@@ -867,14 +867,14 @@ namespace App.Gallery
             this.splitContainerPictures.Dock = DockStyle.Fill;
             this.splitContainerPictures.Orientation = Orientation.Horizontal;
             this.splitContainerPictures.Name = "splitContainerPictures";
-            this.splitContainerPictures.Panel1.Controls.Add(this.apz);
-            this.splitContainerPictures.Panel1.Controls.Add(this.apt);
-            this.splitContainerPictures.Panel1.Controls.Add(this.aqa);
-            this.splitContainerPictures.Panel1.Controls.Add(this.aqe);
-            this.splitContainerPictures.Panel1.Controls.Add(this.aqj);
+            this.splitContainerPictures.Panel1.Controls.Add(this.listViewContacts);
+            this.splitContainerPictures.Panel1.Controls.Add(this.listViewMessages);
+            this.splitContainerPictures.Panel1.Controls.Add(this.listViewEvents);
+            this.splitContainerPictures.Panel1.Controls.Add(this.listViewFiles);
+            this.splitContainerPictures.Panel1.Controls.Add(this.listViewCalls);
             this.splitContainerPictures.Panel1.Controls.Add(this.calendar);
             this.splitContainerPictures.Panel1.Controls.Add(this.textBoxNewFileName);
-            this.splitContainerPictures.Panel1.Controls.Add(this.anq);
+            this.splitContainerPictures.Panel1.Controls.Add(this.itemsToolStrip);
             this.splitContainerPictures.SplitterDistance = 260;
             // 
             // splitContainer1

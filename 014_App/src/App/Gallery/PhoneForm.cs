@@ -255,7 +255,7 @@ namespace App.Gallery
 
         private void DisableViewMenu()
         {
-            this.anj.Get("view").SetAvailable(false);
+            this.commands.Get("view").SetAvailable(false);
         }
 
         private void OnGroupSelected(object sender, TreeViewEventArgs e)
@@ -264,7 +264,7 @@ namespace App.Gallery
             {
                 PhoneGroupNode node = this.treeViewGroups.SelectedNode as PhoneGroupNode;
                 if (node != null)
-                    this.aps.Show(node.Group);
+                    this.groupBar.Show(node.Group);
             }
         }
 
@@ -278,13 +278,13 @@ namespace App.Gallery
         {
             this.ShowCallLog();
             this.ShowCalls();
-            this.UpdateItemCount(this.aqj);
+            this.UpdateItemCount(this.listViewCalls);
         }
 
         protected void ReleaseFileSource()
         {
-            if (this.akq != null)
-                this.akq = null;
+            if (this.callLog != null)
+                this.callLog = null;
             if (this.fileSource != null)
                 global::Drivers.DialCenter.Release(ref this.fileSource);
         }
@@ -305,7 +305,7 @@ namespace App.Gallery
 
         private void OnCallsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.UpdateItemCount(this.aqj);
+            this.UpdateItemCount(this.listViewCalls);
         }
 
         protected void OnSyncRequested(object sender, EventArgs e)
@@ -320,7 +320,7 @@ namespace App.Gallery
         protected void OnCallItemsClick(object sender, EventArgs e)
         {
             global::App.CallLists.CallRecordList settings;
-            foreach (global::k.CallLogItem item in this.aqj.SelectedItems)
+            foreach (global::k.CallLogItem item in this.listViewCalls.SelectedItems)
             {
                 if (item != null && item.Call != null)
                 {
@@ -372,8 +372,8 @@ namespace App.Gallery
 
         protected void UpdateStatusLabel()
         {
-            if (this.ala != null)
-                this.SetStatusCounts(this.ala.Name.ToUpper(), this.ala.Events.Length, this.ala.MaxEvents, 0, 0);
+            if (this.eventsFolder != null)
+                this.SetStatusCounts(this.eventsFolder.Name.ToUpper(), this.eventsFolder.Events.Length, this.eventsFolder.MaxEvents, 0, 0);
         }
 
         private AppError SynchronizeItems(bool updateItemsCounter, bool forceSynchronization)
@@ -383,8 +383,8 @@ namespace App.Gallery
 
         private void OnEventsDropped(object sender, DroppedFilesEventArgs e)
         {
-            if (this.alg != null)
-                this.BeginInvoke(this.alg, e.Events, e.Repository, false);
+            if (this.eventsDropHandler != null)
+                this.BeginInvoke(this.eventsDropHandler, e.Events, e.Repository, false);
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace App.Gallery
         /// </summary>
         private void OnEventsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.Get("deleteevent").CanRun())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.commands.Get("deleteevent").CanRun())
             {
                 e.Handled = true;
                 this.OnDeleteEvents((object)null, (EventArgs)null);
@@ -434,7 +434,7 @@ namespace App.Gallery
                         this.eventsPath = node.FullPath;
                     else
                         this.todosPath = node.FullPath;
-                    this.ala = node.Repository;
+                    this.eventsFolder = node.Repository;
                 }
                 this.ShowEvents();
             }
@@ -449,18 +449,18 @@ namespace App.Gallery
         {
             MemoryStream backup;
             EventEditorForm editor;
-            foreach (EventListItem item in this.aqa.SelectedItems)
+            foreach (EventListItem item in this.listViewEvents.SelectedItems)
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
                 // The third argument is 2 when ala.n() is true, otherwise 1.
-                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
+                editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) != DialogResult.OK)
                     break;
                 // The preview shows the default view while the event is saved, then shows the
                 // event again.
                 this.ShowView(ViewType.Default, false, null);
-                if (this.SaveEvent(this.ala, item.Event) != null)
+                if (this.SaveEvent(this.eventsFolder, item.Event) != null)
                 {
                     backup.Position = 0L;
                     item.Event.Deserialize(backup);
@@ -469,7 +469,7 @@ namespace App.Gallery
                 {
                     item.RefreshSubItems();
                 }
-                this.ShowView(ViewType.Event, this.ala.CanWriteEvent, item);
+                this.ShowView(ViewType.Event, this.eventsFolder.CanWriteEvent, item);
                 break;
             }
         }
@@ -492,8 +492,8 @@ namespace App.Gallery
 
         private void OnEventsListDragDrop(object sender, DragEventArgs e)
         {
-            if (this.alg != null)
-                this.BeginInvoke(this.alg, (string[])this.draggedEventFiles.ToArray(typeof(string)), this.ala, false);
+            if (this.eventsDropHandler != null)
+                this.BeginInvoke(this.eventsDropHandler, (string[])this.draggedEventFiles.ToArray(typeof(string)), this.eventsFolder, false);
         }
 
         /// <summary>
@@ -503,7 +503,7 @@ namespace App.Gallery
         /// </summary>
         private void OnEventsListDragEnter(object sender, DragEventArgs e)
         {
-            if (dragSource == sender || this.ala == null || !this.ala.CanWriteEvent)
+            if (dragSource == sender || this.eventsFolder == null || !this.eventsFolder.CanWriteEvent)
                 this.draggedEventFiles = null;
             else
                 this.TakeDraggedEventFiles(e);
@@ -542,7 +542,7 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.AddEventFiles(files.ToArray(), this.ala);
+                this.AddEventFiles(files.ToArray(), this.eventsFolder);
         }
 
         /// <summary>
@@ -552,14 +552,14 @@ namespace App.Gallery
         {
             MemoryStream backup;
             EventEditorForm editor;
-            foreach (EventListItem item in this.aqa.SelectedItems)
+            foreach (EventListItem item in this.listViewEvents.SelectedItems)
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
-                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
+                editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    if (this.SaveEvent(this.ala, item.Event) != null)
+                    if (this.SaveEvent(this.eventsFolder, item.Event) != null)
                     {
                         backup.Position = 0L;
                         item.Event.Deserialize(backup);
@@ -602,7 +602,7 @@ namespace App.Gallery
         {
             if (this.dropTargetNode != null)
             {
-                if ((object)this.dropTargetNode.Repository == (object)this.ala)
+                if ((object)this.dropTargetNode.Repository == (object)this.eventsFolder)
                     this.treeViewEvents.SelectedNode = this.dropTargetNode;
                 this.dropTargetNode = null;
             }
@@ -635,7 +635,7 @@ namespace App.Gallery
                     {
                         node = null;
                     }
-                    else if (dragSource == (object)this.aqa && (object)node.Repository == (object)this.ala)
+                    else if (dragSource == (object)this.listViewEvents && (object)node.Repository == (object)this.eventsFolder)
                     {
                         node = null;
                     }
@@ -686,7 +686,7 @@ namespace App.Gallery
         private void OnEventsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
             this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.aqa);
+            this.UpdateItemCount(this.listViewEvents);
         }
 
         protected void RefreshPhoneData()
@@ -854,13 +854,13 @@ namespace App.Gallery
 
         protected void FillContactList(Contact iContact)
         {
-            this.apz.Items.Clear();
-            if (this.alt != null)
+            this.listViewContacts.Items.Clear();
+            if (this.contactsFolder != null)
             {
-                global::M.Metrics.SetRedraw(this.apz, false);
-                foreach (Contact contact in this.alt.Contacts)
-                    this.apz.Items.Add(new global::Contacts.ContactListItem(contact, this.alt));
-                global::M.Metrics.SetRedraw(this.apz, true);
+                global::M.Metrics.SetRedraw(this.listViewContacts, false);
+                foreach (Contact contact in this.contactsFolder.Contacts)
+                    this.listViewContacts.Items.Add(new global::Contacts.ContactListItem(contact, this.contactsFolder));
+                global::M.Metrics.SetRedraw(this.listViewContacts, true);
             }
         }
 
@@ -870,12 +870,12 @@ namespace App.Gallery
         /// </summary>
         protected void UpdateContactStatus()
         {
-            if (this.alt != null)
+            if (this.contactsFolder != null)
             {
-                int count = this.alt.Contacts.Length;
-                int capacity = this.alt.MaxContacts;
+                int count = this.contactsFolder.Contacts.Length;
+                int capacity = this.contactsFolder.MaxContacts;
                 string source = this.contactSource.ToUpper();
-                if (this.alt.GetType() == typeof(global::ChangeTracking.MapiContactRepository))
+                if (this.contactsFolder.GetType() == typeof(global::ChangeTracking.MapiContactRepository))
                 {
                     source = "MAPI";
                     capacity = 0;
@@ -889,7 +889,7 @@ namespace App.Gallery
                 else if (source == "DEVICE")
                 {
                     capacity = 0;
-                    count = this.apz.Items.Count;
+                    count = this.listViewContacts.Items.Count;
                 }
                 this.SetStatusCounts(source, count, capacity, 0, 0);
             }
@@ -901,20 +901,20 @@ namespace App.Gallery
         /// </summary>
         public void ApplyColumnWidths()
         {
-            if (this.alt != null)
+            if (this.contactsFolder != null)
             {
-                this.SetSortColumn(this.alt, this.apz.HeaderColumnItem);
-                this.SetSortOrder(this.alt, (int)this.apz.OrderSort);
-                ArrayList fields = this.GetContactColumns(this.alt);
+                this.SetSortColumn(this.contactsFolder, this.listViewContacts.HeaderColumnItem);
+                this.SetSortOrder(this.contactsFolder, (int)this.listViewContacts.OrderSort);
+                ArrayList fields = this.GetContactColumns(this.contactsFolder);
                 if (fields != null)
                 {
                     int index = 0;
                     foreach (global::Contacts.ContactField field in fields)
                     {
-                        if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                        if (this.contactsFolder.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
                             field.Width = 100;
                         else
-                            field.Width = this.apz.Columns[index++].Width;
+                            field.Width = this.listViewContacts.Columns[index++].Width;
                     }
                 }
             }
@@ -935,10 +935,10 @@ namespace App.Gallery
             get
             {
                 Contact[] contacts = null;
-                if (this.CurrentGroup == PhoneGroup.Contacts && this.apz.SelectedItems.Count > 0)
+                if (this.CurrentGroup == PhoneGroup.Contacts && this.listViewContacts.SelectedItems.Count > 0)
                 {
-                    global::Contacts.ContactListItem[] items = new global::Contacts.ContactListItem[this.apz.SelectedItems.Count];
-                    this.apz.SelectedItems.CopyTo(items, 0);
+                    global::Contacts.ContactListItem[] items = new global::Contacts.ContactListItem[this.listViewContacts.SelectedItems.Count];
+                    this.listViewContacts.SelectedItems.CopyTo(items, 0);
                     contacts = Array.ConvertAll<global::Contacts.ContactListItem, Contact>(items, delegate(global::Contacts.ContactListItem item)
                     {
                         return item.Contact;
@@ -973,7 +973,7 @@ namespace App.Gallery
             this.isContactDragValid = true;
             // ame records the repository shown when the drag entered, so DragOver can reject drops
             // back onto it.
-            this.ame = this.alt;
+            this.dragStartContactsFolder = this.contactsFolder;
             this.contactDropNode = null;
             this.contactDragStartNode = (FolderTreeNode)this.treeViewContacts.SelectedNode;
             foreach (string file in filenames)
@@ -1027,7 +1027,7 @@ namespace App.Gallery
                         this.contactDropNode = null;
                         Trace.Write(" CanWriteContact=false");
                     }
-                    else if (dragSource == (object)this.apz && (object)node.Repository == (object)this.ame)
+                    else if (dragSource == (object)this.listViewContacts && (object)node.Repository == (object)this.dragStartContactsFolder)
                     {
                         this.contactDropNode = null;
                         Trace.Write(" s_DragSource == f_ContactList");
@@ -1073,7 +1073,7 @@ namespace App.Gallery
             this.isContactDragValid = false;
             if (this.contactDropNode != null)
             {
-                if ((object)this.contactDropNode.Repository == (object)this.alt)
+                if ((object)this.contactDropNode.Repository == (object)this.contactsFolder)
                     this.treeViewContacts.SelectedNode = this.contactDropNode;
                 this.contactDropNode = null;
             }
@@ -1105,9 +1105,9 @@ namespace App.Gallery
                 try
                 {
                     DragDropEffects effects = DragDropEffects.Copy;
-                    if (this.alt != null && this.alt.CanWriteContact)
+                    if (this.contactsFolder != null && this.contactsFolder.CanWriteContact)
                         effects |= DragDropEffects.Move;
-                    this.apz.DoDragDrop(data, effects);
+                    this.listViewContacts.DoDragDrop(data, effects);
                 }
                 finally
                 {
@@ -1152,26 +1152,26 @@ namespace App.Gallery
         {
             this.selectedDragContacts = this.SelectedContacts;
             this.draggedContactList = new ArrayList();
-            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 this.draggedContactList.Add(item.Contact);
             draggedContactFiles = null;
             dragSource = sender;
             // Mouse capture and the wait cursor cover the time evc needs to build the files for
             // the data object.
-            this.apz.Capture = true;
-            this.apz.Cursor = Cursors.WaitCursor;
+            this.listViewContacts.Capture = true;
+            this.listViewContacts.Cursor = Cursors.WaitCursor;
             DataObject data = new DataObject(DataFormats.FileDrop, this.WriteContactFiles(this.selectedDragContacts));
             draggedContacts = this.selectedDragContacts;
             dragSource = sender;
             dragSourceForm = this;
-            this.apz.Capture = false;
-            this.apz.Cursor = Cursors.Default;
+            this.listViewContacts.Capture = false;
+            this.listViewContacts.Cursor = Cursors.Default;
             try
             {
                 DragDropEffects effects = DragDropEffects.Copy;
-                if (this.alt != null && this.alt.CanWriteContact)
+                if (this.contactsFolder != null && this.contactsFolder.CanWriteContact)
                     effects |= DragDropEffects.Move;
-                this.apz.DoDragDrop(data, effects);
+                this.listViewContacts.DoDragDrop(data, effects);
             }
             finally
             {
@@ -1192,12 +1192,12 @@ namespace App.Gallery
         private void OnContactsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
             this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.apz);
+            this.UpdateItemCount(this.listViewContacts);
         }
 
         private void OnContactsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.Get("deletecontact").CanRun())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.commands.Get("deletecontact").CanRun())
             {
                 e.Handled = true;
                 this.OnDeleteContacts((object)null, (EventArgs)null);
@@ -1215,10 +1215,10 @@ namespace App.Gallery
             this.contactDropEffect = DragDropEffects.None;
             this.ClearPendingPastes();
             bool hasRoom = false;
-            if (this.alt != null && this.alt.Contacts != null && this.alt.CanWriteContact)
+            if (this.contactsFolder != null && this.contactsFolder.Contacts != null && this.contactsFolder.CanWriteContact)
             {
-                int count = this.alt.Contacts.Length;
-                int capacity = this.alt.MaxContacts;
+                int count = this.contactsFolder.Contacts.Length;
+                int capacity = this.contactsFolder.MaxContacts;
                 if (count < capacity)
                     hasRoom = true;
             }
@@ -1252,7 +1252,7 @@ namespace App.Gallery
                 // SchedulePaste runs before the handler is queued, so the queue and timer exist
                 // when the dropped files are added.
                 this.SchedulePaste();
-                this.BeginInvoke(this.contactsDropHandler, filenames, this.alt, false);
+                this.BeginInvoke(this.contactsDropHandler, filenames, this.contactsFolder, false);
             }
         }
 
@@ -1314,15 +1314,15 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.AddContactFiles(files.ToArray(), this.alt, false, false);
+                this.AddContactFiles(files.ToArray(), this.contactsFolder, false, false);
         }
 
         protected void OnDeleteContacts(object sender, EventArgs e)
         {
             ArrayList contacts = new ArrayList();
-            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 contacts.Add(item.Contact);
-            this.DeleteContacts(this.alt, contacts);
+            this.DeleteContacts(this.contactsFolder, contacts);
         }
 
         /// <summary>
@@ -1333,7 +1333,7 @@ namespace App.Gallery
         {
             if (contact == null)
                 return;
-            foreach (global::Contacts.ContactListItem item in this.apz.Items)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.Items)
             {
                 if (((object)item.Contact).Equals(contact))
                 {
@@ -1355,7 +1355,7 @@ namespace App.Gallery
         /// </summary>
         protected void OnSendContactMessage(object sender, EventArgs e)
         {
-            global::Contacts.ContactListItem item = this.apz.SelectedItems[0] as global::Contacts.ContactListItem;
+            global::Contacts.ContactListItem item = this.listViewContacts.SelectedItems[0] as global::Contacts.ContactListItem;
             if (item != null && item.Contact != null && item.Contact.PhoneNumbers.Length > 0)
             {
                 global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
@@ -1370,7 +1370,7 @@ namespace App.Gallery
         /// </summary>
         protected void ToggleColumn(global::Contacts.ContactListItem.ContactFieldType fieldType)
         {
-            ArrayList fields = this.GetContactColumns(this.alt);
+            ArrayList fields = this.GetContactColumns(this.contactsFolder);
             if (fields == null)
                 return;
             global::Contacts.ContactField existing = global::Contacts.ContactListItem.FindField(fieldType, fields);
@@ -1423,7 +1423,7 @@ namespace App.Gallery
         {
             global::ChangeTracking.ContactMerger merger = (global::ChangeTracking.ContactMerger)iParams[0];
             this.progressDialog.SetAbortVisible(false);
-            this.alt.BeginBatch();
+            this.contactsFolder.BeginBatch();
             this.progressDialog.SetCancelCallback(new SyncProgressForm.CancelCallback(merger.Cancel));
             try
             {
@@ -1432,7 +1432,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.alt.EndBatch();
+                this.contactsFolder.EndBatch();
             }
         }
 
@@ -1469,13 +1469,13 @@ namespace App.Gallery
         {
             string pattern = (string)iParams[0];
             string prefix = (string)iParams[1];
-            this.alt.BeginBatch();
+            this.contactsFolder.BeginBatch();
             try
             {
-                int count = this.apz.SelectedItems.Count;
+                int count = this.listViewContacts.SelectedItems.Count;
                 int index = 1;
                 global::k.Capabilities caps;
-                foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+                foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 {
                     this.progressDialog.ProgressStep = index;
                     this.progressDialog.MaxProgressStep = count;
@@ -1493,7 +1493,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.alt.EndBatch();
+                this.contactsFolder.EndBatch();
             }
         }
 
@@ -1627,9 +1627,9 @@ namespace App.Gallery
         public static PhoneForm OpenPhoneMessages(global::App.CallLists.PhoneBase iPhone)
         {
             PhoneForm form = OpenForm(iPhone, false);
-            if (form != null && form.aps != null && form.aps.GetCurrent() != null)
+            if (form != null && form.groupBar != null && form.groupBar.GetCurrent() != null)
             {
-                if (string.Compare("messages", form.aps.GetCurrent().GetCommandName(), true) != 0)
+                if (string.Compare("messages", form.groupBar.GetCurrent().GetCommandName(), true) != 0)
                     form.RunAction("messages");
                 form.RunCommand("sendreceive");
             }
@@ -1671,8 +1671,8 @@ namespace App.Gallery
         {
             foreach (PhoneForm form in openForms.Values)
             {
-                if (form.aob != null)
-                    form.aob.CloseMedia();
+                if (form.mediaViewer != null)
+                    form.mediaViewer.CloseMedia();
             }
         }
 
@@ -1709,12 +1709,12 @@ namespace App.Gallery
         /// </summary>
         public void SaveContactColumns()
         {
-            this.fileColumns.Column = this.aqe.HeaderColumnItem;
-            this.fileColumns.Order = (int)this.aqe.OrderSort;
+            this.fileColumns.Column = this.listViewFiles.HeaderColumnItem;
+            this.fileColumns.Order = (int)this.listViewFiles.OrderSort;
             for (int i = 0; i < this.fileColumns.ColumnNumber; i++)
             {
-                if (i < this.aqe.Columns.Count)
-                    this.fileColumns.SetColumnWidth(i, this.aqe.Columns[i].Width);
+                if (i < this.listViewFiles.Columns.Count)
+                    this.fileColumns.SetColumnWidth(i, this.listViewFiles.Columns[i].Width);
             }
         }
 
@@ -1737,12 +1737,12 @@ namespace App.Gallery
 
         private void SaveColumns(ColumnSettings settings)
         {
-            settings.Column = this.apt.HeaderColumnItem;
-            settings.Order = (int)this.apt.OrderSort;
+            settings.Column = this.listViewMessages.HeaderColumnItem;
+            settings.Order = (int)this.listViewMessages.OrderSort;
             for (int i = 0; i < settings.ColumnNumber; i++)
             {
-                if (i < this.apt.Columns.Count)
-                    settings.SetColumnWidth(i, this.apt.Columns[i].Width);
+                if (i < this.listViewMessages.Columns.Count)
+                    settings.SetColumnWidth(i, this.listViewMessages.Columns[i].Width);
             }
         }
 
@@ -1762,35 +1762,35 @@ namespace App.Gallery
         {
             if (this.eventsGroup == PhoneGroup.Events)
             {
-                this.eventsColumns.Column = this.aqa.HeaderColumnItem;
-                this.eventsColumns.Order = (int)this.aqa.OrderSort;
+                this.eventsColumns.Column = this.listViewEvents.HeaderColumnItem;
+                this.eventsColumns.Order = (int)this.listViewEvents.OrderSort;
                 for (int i = 0; i < this.eventsColumns.ColumnNumber; i++)
                 {
-                    if (i < this.aqa.Columns.Count)
-                        this.eventsColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                    if (i < this.listViewEvents.Columns.Count)
+                        this.eventsColumns.SetColumnWidth(i, this.listViewEvents.Columns[i].Width);
                 }
                 return;
             }
             if (this.eventsGroup == PhoneGroup.Todos)
             {
-                this.todosColumns.Column = this.aqa.HeaderColumnItem;
-                this.todosColumns.Order = (int)this.aqa.OrderSort;
+                this.todosColumns.Column = this.listViewEvents.HeaderColumnItem;
+                this.todosColumns.Order = (int)this.listViewEvents.OrderSort;
                 for (int i = 0; i < this.todosColumns.ColumnNumber; i++)
                 {
-                    if (i < this.aqa.Columns.Count)
-                        this.todosColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                    if (i < this.listViewEvents.Columns.Count)
+                        this.todosColumns.SetColumnWidth(i, this.listViewEvents.Columns[i].Width);
                 }
             }
         }
 
         public void SaveCallColumns()
         {
-            this.callsColumns.Column = this.aqj.HeaderColumnItem;
-            this.callsColumns.Order = (int)this.aqj.OrderSort;
+            this.callsColumns.Column = this.listViewCalls.HeaderColumnItem;
+            this.callsColumns.Order = (int)this.listViewCalls.OrderSort;
             for (int i = 0; i < this.callsColumns.ColumnNumber; i++)
             {
-                if (i < this.aqj.Columns.Count)
-                    this.callsColumns.SetColumnWidth(i, this.aqj.Columns[i].Width);
+                if (i < this.listViewCalls.Columns.Count)
+                    this.callsColumns.SetColumnWidth(i, this.listViewCalls.Columns[i].Width);
             }
         }
 
@@ -1809,10 +1809,10 @@ namespace App.Gallery
             if (!this.formUpdating)
                 return;
             this.formUpdating = false;
-            if (this.anr != null)
-                this.anr.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-            if (this.anq != null)
-                this.anq.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            if (this.foldersToolStrip != null)
+                this.foldersToolStrip.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            if (this.itemsToolStrip != null)
+                this.itemsToolStrip.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
         }
 
         /// <summary>
@@ -1821,40 +1821,40 @@ namespace App.Gallery
         private void OnSkinStyleChanged(object sender, EventArgs e)
         {
             this.formUpdating = true;
-            if (this.apt != null)
+            if (this.listViewMessages != null)
             {
-                this.apt.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.apt.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.apt.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.apt.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewMessages.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewMessages.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewMessages.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewMessages.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.apz != null)
+            if (this.listViewContacts != null)
             {
-                this.apz.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.apz.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.apz.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.apz.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewContacts.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewContacts.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewContacts.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewContacts.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqe != null)
+            if (this.listViewFiles != null)
             {
-                this.aqe.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqe.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqe.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqe.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewFiles.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewFiles.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewFiles.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewFiles.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqa != null)
+            if (this.listViewEvents != null)
             {
-                this.aqa.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqa.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqa.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqa.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewEvents.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewEvents.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewEvents.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewEvents.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqj != null)
+            if (this.listViewCalls != null)
             {
-                this.aqj.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqj.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqj.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqj.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewCalls.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewCalls.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewCalls.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewCalls.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
         }
 
@@ -1883,10 +1883,10 @@ namespace App.Gallery
         {
             get
             {
-                if (this.aps == null || this.aps.GetCurrent() == null)
+                if (this.groupBar == null || this.groupBar.GetCurrent() == null)
                     return PhoneGroup.Undefined;
                 else
-                    return (PhoneGroup)this.aps.GetCurrent().GetGroupNumber();
+                    return (PhoneGroup)this.groupBar.GetCurrent().GetGroupNumber();
             }
         }
 
@@ -1960,7 +1960,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.Get(item.Name).IsAvailable())
+                else if (this.commands.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -1991,7 +1991,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.Get(item.Name).IsAvailable())
+                else if (this.commands.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -2029,7 +2029,7 @@ namespace App.Gallery
 
         private void OnUpdateCommands(object sender, EventArgs e)
         {
-            this.anj.UpdateAll();
+            this.commands.UpdateAll();
         }
 
         /// <summary>
@@ -2044,7 +2044,7 @@ namespace App.Gallery
 
         private void OnCommandClick(object sender, EventArgs e)
         {
-            if (this.anj.Refuses(((ToolStripItem)sender).Name))
+            if (this.commands.Refuses(((ToolStripItem)sender).Name))
                 return;
             this.RunCommand(((ToolStripItem)sender).Name);
         }
@@ -2482,8 +2482,8 @@ namespace App.Gallery
 
         private void OnVisibleChangedStopMedia(object sender, EventArgs e)
         {
-            if (!this.Visible && this.aob != null)
-                this.aob.CloseMedia();
+            if (!this.Visible && this.mediaViewer != null)
+                this.mediaViewer.CloseMedia();
         }
 
         private void OnStatusChanged(object sender, EventArgs e)
@@ -2509,7 +2509,7 @@ namespace App.Gallery
             bool collapsePanel = false;
             if (this.currentView != viewType)
             {
-                if (this.aob != null && this.aob.IsPlaying() && !this.aob.CanLeaveWhilePlaying())
+                if (this.mediaViewer != null && this.mediaViewer.IsPlaying() && !this.mediaViewer.CanLeaveWhilePlaying())
                     return;
                 if (item == null && viewType != ViewType.Caller && viewType != ViewType.Welcome && viewType != ViewType.Calendar)
                     viewType = ViewType.Default;
@@ -2542,20 +2542,20 @@ namespace App.Gallery
                         {
                             if (mediaItem.File.Synchronized && synchronized)
                             {
-                                if (this.aob.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
+                                if (this.mediaViewer.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
                                     this.currentFolder.a();
                                     // The duration text uses the current culture and holds aob.A()
                                     // multiplied by 1000.
-                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.GetDuration() * 1000d));
+                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.mediaViewer.GetDuration() * 1000d));
                                 }
                             }
                             else
                             {
-                                this.aob.SetFileName(mediaItem.File.FileName);
-                                this.aob.SetFileSize(mediaItem.FileSize);
-                                this.aob.SetFileType(mediaItem.File.Extension);
-                                this.aob.SetPlayerControls(false, false, false);
+                                this.mediaViewer.SetFileName(mediaItem.File.FileName);
+                                this.mediaViewer.SetFileSize(mediaItem.FileSize);
+                                this.mediaViewer.SetFileType(mediaItem.File.Extension);
+                                this.mediaViewer.SetPlayerControls(false, false, false);
                             }
                         }
                     }
@@ -2564,7 +2564,7 @@ namespace App.Gallery
                 case ViewType.Task:
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
-                        this.eventViewer.ShowEvent(viewType, ((EventListItem)item).Event, this.ala.Caps);
+                        this.eventViewer.ShowEvent(viewType, ((EventListItem)item).Event, this.eventsFolder.Caps);
                     break;
                 case ViewType.Contact:
                     this.splitContainerPictures.Panel2MinSize = 120;
@@ -2573,7 +2573,7 @@ namespace App.Gallery
                         global::Contacts.ContactListItem contactItem = (global::Contacts.ContactListItem)item;
                         if (contactItem != null && contactItem.Contact != null)
                         {
-                            global::k.Capabilities caps = this.alt.Caps;
+                            global::k.Capabilities caps = this.contactsFolder.Caps;
                             if (contactItem.ContactRepository != null)
                                 caps = contactItem.ContactRepository.Caps;
                             this.contactViewer.TrySetContact(caps, contactItem.Contact);
@@ -2585,7 +2585,7 @@ namespace App.Gallery
                     if (item != null)
                     {
                         global::App.Access.MessageListItem messageItem = (global::App.Access.MessageListItem)item;
-                        if (this.messageViewer.ShowMessage(this.asb, messageItem.MessageIdx, (object)this.asb == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
+                        if (this.messageViewer.ShowMessage(this.messagesFolder, messageItem.MessageIdx, (object)this.messagesFolder == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
                         {
                             this.defaultViewer.Visible = false;
                             this.messageViewer.Visible = true;
@@ -2593,7 +2593,7 @@ namespace App.Gallery
                             // failure. J() runs only when the update completes.
                             if (!messageItem.MessageIdx.IsRead)
                             {
-                                this.asb.Open();
+                                this.messagesFolder.Open();
                                 try
                                 {
                                     if (!messageItem.MessageIdx.IsIncomplete && !messageItem.MessageIdx.IsRead)
@@ -2601,7 +2601,7 @@ namespace App.Gallery
                                     messageItem.UpdateReadState();
                                     if (messageItem.MessageIdx.IsIncomplete)
                                     {
-                                        messageItem.Font = new Font(this.apt.Font, FontStyle.Italic);
+                                        messageItem.Font = new Font(this.listViewMessages.Font, FontStyle.Italic);
                                         messageItem.ForeColor = Color.Gray;
                                     }
                                     if (this.treeViewMessages.SelectedNode != null)
@@ -2610,7 +2610,7 @@ namespace App.Gallery
                                 }
                                 finally
                                 {
-                                    this.asb.Close();
+                                    this.messagesFolder.Close();
                                 }
                             }
                         }
@@ -2637,14 +2637,14 @@ namespace App.Gallery
                 {
                     case ViewType.Default:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
                         this.defaultViewer.Visible = true;
                         break;
                     case ViewType.Picture:
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2658,11 +2658,11 @@ namespace App.Gallery
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
-                        ((Control)this.aob).Visible = true;
+                        ((Control)this.mediaViewer).Visible = true;
                         break;
                     case ViewType.Contact:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.defaultViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2671,7 +2671,7 @@ namespace App.Gallery
                     case ViewType.Event:
                     case ViewType.Task:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2679,7 +2679,7 @@ namespace App.Gallery
                         break;
                     case ViewType.Message:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2689,7 +2689,7 @@ namespace App.Gallery
                     case ViewType.Welcome:
                     case ViewType.Calendar:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        ((Control)this.mediaViewer).Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2736,7 +2736,7 @@ namespace App.Gallery
         {
             get
             {
-                return this.aob;
+                return this.mediaViewer;
             }
         }
 
@@ -2897,8 +2897,8 @@ namespace App.Gallery
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.aob != null)
-                this.aob.Pause();
+            if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.mediaViewer != null)
+                this.mediaViewer.Pause();
             base.WndProc(ref m);
         }
 
@@ -2914,21 +2914,21 @@ namespace App.Gallery
         /// </summary>
         protected void RefreshFolders()
         {
-            if (this.aqe.View == View.LargeIcon)
+            if (this.listViewFiles.View == View.LargeIcon)
                 this.CheckViewMenuItem("iconview");
-            else if (this.aqe.View == View.List)
+            else if (this.listViewFiles.View == View.List)
                 this.CheckViewMenuItem("listview");
             else
                 this.CheckViewMenuItem("detailsview");
-            if (this.apl != null)
+            if (this.fileSystem != null)
             {
-                this.UpdateItemCount(this.aqe);
+                this.UpdateItemCount(this.listViewFiles);
                 string folderId = null;
                 if (this.treeViewFiles.SelectedNode != null)
                     folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.FullName;
                 this.treeViewFiles.BeginUpdate();
                 this.treeViewFiles.Nodes.Clear();
-                this.filesRootNode = new PhoneBookTreeNode(this.apl.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated));
+                this.filesRootNode = new PhoneBookTreeNode(this.fileSystem.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated));
                 foreach (TreeNode node in this.filesRootNode.Nodes)
                     this.treeViewFiles.Nodes.Add(node);
                 this.treeViewFiles.EndUpdate();
@@ -2947,7 +2947,7 @@ namespace App.Gallery
                     this.currentFolder = null;
                 }
                 this.RefreshFileList(false);
-                this.ApplyFileColumnWidths(this.aqe);
+                this.ApplyFileColumnWidths(this.listViewFiles);
                 this.SetStatusCounts("", 0, 0, 0, 0);
             }
         }
@@ -3023,7 +3023,7 @@ namespace App.Gallery
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 foreach (global::App.Sims.FileEntry file in files)
@@ -3049,7 +3049,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -3086,7 +3086,7 @@ namespace App.Gallery
             global::Connections.FileFolder folder = (global::Connections.FileFolder)iParams[1];
             AppError[] errors = (AppError[])iParams[2];
             int index = 0;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 AppError error;
@@ -3138,7 +3138,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -3286,7 +3286,7 @@ namespace App.Gallery
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
                 return;
-            PhoneFileItem fileItemAt = (PhoneFileItem)this.aqe.GetItemAt(e.X, e.Y);
+            PhoneFileItem fileItemAt = (PhoneFileItem)this.listViewFiles.GetItemAt(e.X, e.Y);
             if (fileItemAt != null)
             {
                 string str = string.Format(CultureInfo.CurrentCulture, "{0}{1:f2} {2}", new object[3]
@@ -3317,7 +3317,7 @@ namespace App.Gallery
         protected void OnDownloadSelected(object sender, EventArgs e)
         {
             ArrayList arrayList = new ArrayList();
-            foreach (PhoneFileItem fileItem in this.aqe.SelectedItems)
+            foreach (PhoneFileItem fileItem in this.listViewFiles.SelectedItems)
             {
                 if (!fileItem.File.Synchronized)
                     arrayList.Add((object)fileItem.File);
@@ -3330,14 +3330,14 @@ namespace App.Gallery
 
         protected void OnFileOpen(object sender, EventArgs e)
         {
-            PhoneFileItem fileItem = (PhoneFileItem)this.aqe.SelectedItems[0];
+            PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
             if (fileItem != null)
                 this.OpenFile(fileItem);
         }
 
         private void OnFilesKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && !this.apl.IsReadOnly)
+            if (e.KeyData == Keys.Delete && !e.Handled && this.listViewFiles.SelectedItems.Count > 0 && !this.fileSystem.IsReadOnly)
             {
                 this.OnDeleteFiles((object)null, (EventArgs)null);
                 e.Handled = true;
@@ -3346,9 +3346,9 @@ namespace App.Gallery
 
         private void OnFilesKeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && !this.apl.IsReadOnly)
+            if (e.KeyData == Keys.F2 && this.listViewFiles.SelectedItems.Count == 1 && !this.fileSystem.IsReadOnly)
             {
-                PhoneFileItem fileItem = (PhoneFileItem)this.aqe.Items[this.aqe.SelectedItems[0].Index];
+                PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.Items[this.listViewFiles.SelectedItems[0].Index];
                 if (this.currentFolder != null && !this.currentFolder.FileSystem.IsReadOnly && fileItem != null && fileItem.File.Synchronized)
                     this.BeginRename((object)null, (EventArgs)null);
             }
@@ -3356,12 +3356,12 @@ namespace App.Gallery
 
         private ArrayList GetSelectedFiles()
         {
-            if (this.aqe != null && this.aqe.SelectedItems.Count > 0)
+            if (this.listViewFiles != null && this.listViewFiles.SelectedItems.Count > 0)
             {
                 ArrayList files = new ArrayList();
-                foreach (PhoneFileItem fileItem in this.aqe.SelectedItems)
+                foreach (PhoneFileItem fileItem in this.listViewFiles.SelectedItems)
                 {
-                    if (!this.apl.IsReadOnly || fileItem.File.Synchronized)
+                    if (!this.fileSystem.IsReadOnly || fileItem.File.Synchronized)
                         files.Add(fileItem.File);
                 }
                 return files;
@@ -3377,7 +3377,7 @@ namespace App.Gallery
 
         private void OnPasteFiles(object sender, EventArgs e)
         {
-            if (!this.apl.IsReadOnly && Clipboard.ContainsFileDropList())
+            if (!this.fileSystem.IsReadOnly && Clipboard.ContainsFileDropList())
                 this.PasteFiles();
         }
 
@@ -3388,12 +3388,12 @@ namespace App.Gallery
         /// </summary>
         protected void BeginRename(object sender, EventArgs e)
         {
-            if (this.aqe.SelectedItems.Count == 1)
+            if (this.listViewFiles.SelectedItems.Count == 1)
             {
-                this.renameIndex = this.aqe.SelectedItems[0].Index;
+                this.renameIndex = this.listViewFiles.SelectedItems[0].Index;
                 global::M.Metrics.ItemRect rect = default(global::M.Metrics.ItemRect);
                 rect.Left = LvirLabel;
-                global::M.Metrics.GetItemRect(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
+                global::M.Metrics.GetItemRect(this.listViewFiles.Handle, LvmGetItemRect, this.renameIndex, ref rect);
                 Rectangle bounds = new Rectangle(rect.Left, rect.Top, rect.Right - rect.Left, rect.Bottom - rect.Top);
                 this.ShowRenameBox(bounds);
             }
@@ -3406,7 +3406,7 @@ namespace App.Gallery
         {
             if (this.renameIndex >= 0)
             {
-                PhoneFileItem fileItem = (PhoneFileItem)this.aqe.Items[this.renameIndex];
+                PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.Items[this.renameIndex];
                 this.textBoxNewFileName.Location = new Point(r.Left, r.Top);
                 int width = r.Width - this.textBoxNewFileName.Left;
                 if (width < 100)
@@ -3436,7 +3436,7 @@ namespace App.Gallery
                 {
                     if (lv.Items.Count > 0 && lv.SelectedItems.Count > 0)
                     {
-                        if (!this.apl.IsReadOnly)
+                        if (!this.fileSystem.IsReadOnly)
                         {
                             foreach (PhoneFileItem fileItem in lv.SelectedItems)
                             {
@@ -3496,12 +3496,12 @@ namespace App.Gallery
             // An open rename is cancelled as soon as the selection changes.
             if (this.isRenaming)
                 this.EndRename(false);
-            if (this.aob != null)
+            if (this.mediaViewer != null)
             {
-                this.aob.SetAutoPlay(false);
+                this.mediaViewer.SetAutoPlay(false);
                 // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
                 // the three-tick delay.
-                if (this.aob.GetAutoPlay())
+                if (this.mediaViewer.GetAutoPlay())
                     this.RefreshPreview();
                 else
                     this.SetRefreshDelay(true, 3);
@@ -3510,31 +3510,31 @@ namespace App.Gallery
             {
                 this.SetRefreshDelay(true, 3);
             }
-            if (this.aqe.SelectedItems.Count > 0)
+            if (this.listViewFiles.SelectedItems.Count > 0)
             {
                 int unsynchronized = 0;
                 int synchronized = 0;
                 bool folderReady = this.currentFolder != null && this.currentFolder.Source != null;
                 // The selection counts drive download and rename. The second call below reuses the
                 // same variables for all items to drive downloadall.
-                this.CountSynchronized(this.aqe, true, ref synchronized, ref unsynchronized);
-                this.anj.Get("download").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
-                this.anj.Get("renamefile").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
-                this.anj.Get("deletefile").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
-                this.anj.Get("exportfile").SetEnabled(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
-                this.anj.Get("editpicture").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
-                this.CountSynchronized(this.aqe, false, ref synchronized, ref unsynchronized);
-                this.anj.Get("downloadall").SetEnabled(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.CountSynchronized(this.listViewFiles, true, ref synchronized, ref unsynchronized);
+                this.commands.Get("download").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.commands.Get("renamefile").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
+                this.commands.Get("deletefile").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
+                this.commands.Get("exportfile").SetEnabled(this.listViewFiles.SelectedItems != null && folderReady && this.listViewFiles.SelectedItems.Count == 1);
+                this.commands.Get("editpicture").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
+                this.CountSynchronized(this.listViewFiles, false, ref synchronized, ref unsynchronized);
+                this.commands.Get("downloadall").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
             }
             else
             {
-                this.anj.Get("download").SetEnabled(false);
-                this.anj.Get("renamefile").SetEnabled(false);
-                this.anj.Get("deletefile").SetEnabled(false);
-                this.anj.Get("exportfile").SetEnabled(false);
-                this.anj.Get("editpicture").SetEnabled(false);
+                this.commands.Get("download").SetEnabled(false);
+                this.commands.Get("renamefile").SetEnabled(false);
+                this.commands.Get("deletefile").SetEnabled(false);
+                this.commands.Get("exportfile").SetEnabled(false);
+                this.commands.Get("editpicture").SetEnabled(false);
             }
-            this.UpdateItemCount(this.aqe);
+            this.UpdateItemCount(this.listViewFiles);
         }
 
         private void OnFilesScroll(object sender, ScrollEventArgs e)
@@ -3557,7 +3557,7 @@ namespace App.Gallery
             {
                 bool canDelete = false;
                 bool hasDevice = this.phone != null && this.phone.MsgMgr != null && this.phone.IsConnected;
-                if (this.apt.SelectedItems.Count > 0)
+                if (this.listViewMessages.SelectedItems.Count > 0)
                 {
                     if (hasDevice)
                         canDelete = true;
@@ -3600,9 +3600,9 @@ namespace App.Gallery
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)
                 {
-                    if (this.asb != null)
+                    if (this.messagesFolder != null)
                     {
-                        this.SetStatusCounts(this.asb.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
+                        this.SetStatusCounts(this.messagesFolder.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
                         return;
                     }
                 }
@@ -3679,7 +3679,7 @@ namespace App.Gallery
         private void OnMessagesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
             this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.apt);
+            this.UpdateItemCount(this.listViewMessages);
         }
 
         protected void OnShowAllMessages(object sender, EventArgs e)
