@@ -6,19 +6,19 @@ namespace Dialer
   {
     private System.ComponentModel.IContainer components = null;
     private Label lbcEditNum;
-    private Label dpa;
-    private TextBox doz;
-    private DialButton2 dom;
-    private DialButton2 dop;
-    private DialButton2 doi;
-    private DialButton2 doj;
-    private DialButton2 doq;
-    private DialButton2 doh;
-    private DialButton2 dok;
-    private DialButton2 dol;
-    private DialButton2 dov;
-    private DialButton2 dow;
-    private DialButton2 dox;
+    private Label imgLightDialer;
+    private TextBox tbcEditNum;
+    private DialButton2 btnErase;
+    private DialButton2 dialNumPlus;
+    private DialButton2 dialNumPound;
+    private DialButton2 dialNumStar;
+    private DialButton2 btnDial;
+    private DialButton2 btnHangup;
+    private DialButton2 btnBis;
+    private DialButton2 btnDir;
+    private DialButton2 btnVoicemail;
+    private DialButton2 btnTransfert;
+    private DialButton2 btnDialSettings;
     private DialButton2 dialNum1;
     private DialButton2 dialNum2;
     private DialButton2 dialNum3;
@@ -35,7 +35,7 @@ namespace Dialer
     private DialButton2 btnFreehandOff;
     private DialButton2 btnVolDown;
     private DialButton2 btnVolUp;
-    private ActionButton dor;
+    private ActionButton sbcVolume;
     private Label indEditVol;
     private DialButton2 btnMinimize;
     private DialButton2 btnQuit;
@@ -45,19 +45,19 @@ namespace Dialer
     private void InitializeComponent()
     {
       this.lbcEditNum = new Label();
-      this.dpa = new Label();
-      this.doz = new DateUnit();
-      this.dom = new DialButton2();
-      this.dop = new DialButton2();
-      this.doi = new DialButton2();
-      this.doj = new DialButton2();
-      this.doq = new DialButton2();
-      this.doh = new DialButton2();
-      this.dok = new DialButton2();
-      this.dol = new DialButton2();
-      this.dov = new DialButton2();
-      this.dow = new DialButton2();
-      this.dox = new DialButton2();
+      this.imgLightDialer = new Label();
+      this.tbcEditNum = new DateUnit();
+      this.btnErase = new DialButton2();
+      this.dialNumPlus = new DialButton2();
+      this.dialNumPound = new DialButton2();
+      this.dialNumStar = new DialButton2();
+      this.btnDial = new DialButton2();
+      this.btnHangup = new DialButton2();
+      this.btnBis = new DialButton2();
+      this.btnDir = new DialButton2();
+      this.btnVoicemail = new DialButton2();
+      this.btnTransfert = new DialButton2();
+      this.btnDialSettings = new DialButton2();
       this.dialNum1 = new DialButton2();
       this.dialNum2 = new DialButton2();
       this.dialNum3 = new DialButton2();
@@ -74,11 +74,11 @@ namespace Dialer
       this.btnFreehandOff = new DialButton2();
       this.btnVolDown = new DialButton2();
       this.btnVolUp = new DialButton2();
-      this.dor = new ActionButton();
+      this.sbcVolume = new ActionButton();
       this.indEditVol = new Label();
       this.btnMinimize = new DialButton2();
       this.btnQuit = new DialButton2();
-      ((System.ComponentModel.ISupportInitialize)(this.dor)).BeginInit();
+      ((System.ComponentModel.ISupportInitialize)(this.sbcVolume)).BeginInit();
       this.SuspendLayout();
       // 
       // lbcEditNum
@@ -92,28 +92,28 @@ namespace Dialer
       // 
       // dpa
       // 
-      this.dpa.Location = new System.Drawing.Point(8, 55);
-      this.dpa.Name = "IMG_LIGHT_DIALER";
-      this.dpa.Size = new System.Drawing.Size(16, 20);
-      this.dpa.TabIndex = 1;
-      this.dpa.Text = ">";
+      this.imgLightDialer.Location = new System.Drawing.Point(8, 55);
+      this.imgLightDialer.Name = "IMG_LIGHT_DIALER";
+      this.imgLightDialer.Size = new System.Drawing.Size(16, 20);
+      this.imgLightDialer.TabIndex = 1;
+      this.imgLightDialer.Text = ">";
       // 
       // doz
       // 
-      this.doz.Location = new System.Drawing.Point(26, 55);
-      this.doz.Name = "TBC_EDIT_NUM";
-      this.doz.Size = new System.Drawing.Size(154, 20);
-      this.doz.TabIndex = 2;
-      this.doz.TextChanged += new System.EventHandler(this.OnNumberTextChanged);
+      this.tbcEditNum.Location = new System.Drawing.Point(26, 55);
+      this.tbcEditNum.Name = "TBC_EDIT_NUM";
+      this.tbcEditNum.Size = new System.Drawing.Size(154, 20);
+      this.tbcEditNum.TabIndex = 2;
+      this.tbcEditNum.TextChanged += new System.EventHandler(this.OnNumberTextChanged);
       // 
       // dom
       // 
-      this.dom.Location = new System.Drawing.Point(184, 54);
-      this.dom.Name = "BTN_ERASE";
-      this.dom.Size = new System.Drawing.Size(36, 22);
-      this.dom.TabIndex = 4;
-      this.dom.Text = "<";
-      this.dom.Click += new System.EventHandler(this.OnEraseClick);
+      this.btnErase.Location = new System.Drawing.Point(184, 54);
+      this.btnErase.Name = "BTN_ERASE";
+      this.btnErase.Size = new System.Drawing.Size(36, 22);
+      this.btnErase.TabIndex = 4;
+      this.btnErase.Text = "<";
+      this.btnErase.Click += new System.EventHandler(this.OnEraseClick);
       // 
       // dialNum1
       // 
@@ -198,12 +198,12 @@ namespace Dialer
       // 
       // doj
       // 
-      this.doj.Location = new System.Drawing.Point(8, 186);
-      this.doj.Name = "BTN_DIALNUM_STAR";
-      this.doj.Size = new System.Drawing.Size(68, 30);
-      this.doj.TabIndex = 14;
-      this.doj.Text = "*";
-      this.doj.Click += new System.EventHandler(this.OnDialNumberClick);
+      this.dialNumStar.Location = new System.Drawing.Point(8, 186);
+      this.dialNumStar.Name = "BTN_DIALNUM_STAR";
+      this.dialNumStar.Size = new System.Drawing.Size(68, 30);
+      this.dialNumStar.TabIndex = 14;
+      this.dialNumStar.Text = "*";
+      this.dialNumStar.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
       // dialNum0
       // 
@@ -216,84 +216,84 @@ namespace Dialer
       // 
       // doi
       // 
-      this.doi.Location = new System.Drawing.Point(152, 186);
-      this.doi.Name = "BTN_DIALNUM_POUND";
-      this.doi.Size = new System.Drawing.Size(68, 30);
-      this.doi.TabIndex = 16;
-      this.doi.Text = "#";
-      this.doi.Click += new System.EventHandler(this.OnDialNumberClick);
+      this.dialNumPound.Location = new System.Drawing.Point(152, 186);
+      this.dialNumPound.Name = "BTN_DIALNUM_POUND";
+      this.dialNumPound.Size = new System.Drawing.Size(68, 30);
+      this.dialNumPound.TabIndex = 16;
+      this.dialNumPound.Text = "#";
+      this.dialNumPound.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
       // dop
       // 
-      this.dop.Location = new System.Drawing.Point(8, 220);
-      this.dop.Name = "BTN_DIALNUM_PLUS";
-      this.dop.Size = new System.Drawing.Size(68, 26);
-      this.dop.TabIndex = 17;
-      this.dop.Text = "+";
-      this.dop.Click += new System.EventHandler(this.OnDialNumberClick);
+      this.dialNumPlus.Location = new System.Drawing.Point(8, 220);
+      this.dialNumPlus.Name = "BTN_DIALNUM_PLUS";
+      this.dialNumPlus.Size = new System.Drawing.Size(68, 26);
+      this.dialNumPlus.TabIndex = 17;
+      this.dialNumPlus.Text = "+";
+      this.dialNumPlus.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
       // dov
       // 
-      this.dov.Location = new System.Drawing.Point(80, 220);
-      this.dov.Name = "BTN_VOICEMAIL";
-      this.dov.Size = new System.Drawing.Size(68, 26);
-      this.dov.TabIndex = 18;
-      this.dov.Text = "_LB_VOICEMAIL";
-      this.dov.Click += new System.EventHandler(this.OnVoicemailClick);
+      this.btnVoicemail.Location = new System.Drawing.Point(80, 220);
+      this.btnVoicemail.Name = "BTN_VOICEMAIL";
+      this.btnVoicemail.Size = new System.Drawing.Size(68, 26);
+      this.btnVoicemail.TabIndex = 18;
+      this.btnVoicemail.Text = "_LB_VOICEMAIL";
+      this.btnVoicemail.Click += new System.EventHandler(this.OnVoicemailClick);
       // 
       // dok
       // 
-      this.dok.Location = new System.Drawing.Point(152, 220);
-      this.dok.Name = "BTN_BIS";
-      this.dok.Size = new System.Drawing.Size(68, 26);
-      this.dok.TabIndex = 19;
-      this.dok.Text = "_LB_REDIAL";
-      this.dok.Click += new System.EventHandler(this.OnRedialClick);
+      this.btnBis.Location = new System.Drawing.Point(152, 220);
+      this.btnBis.Name = "BTN_BIS";
+      this.btnBis.Size = new System.Drawing.Size(68, 26);
+      this.btnBis.TabIndex = 19;
+      this.btnBis.Text = "_LB_REDIAL";
+      this.btnBis.Click += new System.EventHandler(this.OnRedialClick);
       // 
       // doq
       // 
-      this.doq.Location = new System.Drawing.Point(8, 250);
-      this.doq.Name = "BTN_DIAL";
-      this.doq.Size = new System.Drawing.Size(104, 28);
-      this.doq.TabIndex = 20;
-      this.doq.Text = "_LB_DIAL";
-      this.doq.Click += new System.EventHandler(this.OnDialClick);
+      this.btnDial.Location = new System.Drawing.Point(8, 250);
+      this.btnDial.Name = "BTN_DIAL";
+      this.btnDial.Size = new System.Drawing.Size(104, 28);
+      this.btnDial.TabIndex = 20;
+      this.btnDial.Text = "_LB_DIAL";
+      this.btnDial.Click += new System.EventHandler(this.OnDialClick);
       // 
       // doh
       // 
-      this.doh.Location = new System.Drawing.Point(116, 250);
-      this.doh.Name = "BTN_HANGUP";
-      this.doh.Size = new System.Drawing.Size(104, 28);
-      this.doh.TabIndex = 21;
-      this.doh.Text = "_LB_HANGUP";
-      this.doh.Click += new System.EventHandler(this.OnHangUpClick);
+      this.btnHangup.Location = new System.Drawing.Point(116, 250);
+      this.btnHangup.Name = "BTN_HANGUP";
+      this.btnHangup.Size = new System.Drawing.Size(104, 28);
+      this.btnHangup.TabIndex = 21;
+      this.btnHangup.Text = "_LB_HANGUP";
+      this.btnHangup.Click += new System.EventHandler(this.OnHangUpClick);
       // 
       // dol
       // 
-      this.dol.Location = new System.Drawing.Point(8, 282);
-      this.dol.Name = "BTN_DIR";
-      this.dol.Size = new System.Drawing.Size(68, 26);
-      this.dol.TabIndex = 22;
-      this.dol.Text = "_LB_DIRECTORY";
-      this.dol.Click += new System.EventHandler(this.OnDirectoryClick);
+      this.btnDir.Location = new System.Drawing.Point(8, 282);
+      this.btnDir.Name = "BTN_DIR";
+      this.btnDir.Size = new System.Drawing.Size(68, 26);
+      this.btnDir.TabIndex = 22;
+      this.btnDir.Text = "_LB_DIRECTORY";
+      this.btnDir.Click += new System.EventHandler(this.OnDirectoryClick);
       // 
       // dow
       // 
-      this.dow.Location = new System.Drawing.Point(80, 282);
-      this.dow.Name = "BTN_TRANSFERT";
-      this.dow.Size = new System.Drawing.Size(68, 26);
-      this.dow.TabIndex = 23;
-      this.dow.Text = "_LB_HOLD";
-      this.dow.Click += new System.EventHandler(this.OnTransferClick);
+      this.btnTransfert.Location = new System.Drawing.Point(80, 282);
+      this.btnTransfert.Name = "BTN_TRANSFERT";
+      this.btnTransfert.Size = new System.Drawing.Size(68, 26);
+      this.btnTransfert.TabIndex = 23;
+      this.btnTransfert.Text = "_LB_HOLD";
+      this.btnTransfert.Click += new System.EventHandler(this.OnTransferClick);
       // 
       // dox
       // 
-      this.dox.Location = new System.Drawing.Point(152, 282);
-      this.dox.Name = "BTN_DIALSETTINGS";
-      this.dox.Size = new System.Drawing.Size(68, 26);
-      this.dox.TabIndex = 24;
-      this.dox.Text = "_LB_SETTINGS";
-      this.dox.Click += new System.EventHandler(this.OnDialSettingsClick);
+      this.btnDialSettings.Location = new System.Drawing.Point(152, 282);
+      this.btnDialSettings.Name = "BTN_DIALSETTINGS";
+      this.btnDialSettings.Size = new System.Drawing.Size(68, 26);
+      this.btnDialSettings.TabIndex = 24;
+      this.btnDialSettings.Text = "_LB_SETTINGS";
+      this.btnDialSettings.Click += new System.EventHandler(this.OnDialSettingsClick);
       // 
       // btnVolDown
       // 
@@ -371,13 +371,13 @@ namespace Dialer
       // 
       // dor
       // 
-      this.dor.Location = new System.Drawing.Point(50, 312);
-      this.dor.Maximum = 9;
-      this.dor.Name = "SBC_VOLUME";
-      this.dor.Size = new System.Drawing.Size(128, 24);
-      this.dor.TabIndex = 40;
-      this.dor.Value = 4;
-      this.dor.ValueChanged += new System.EventHandler(this.OnExternalControlActionClicked);
+      this.sbcVolume.Location = new System.Drawing.Point(50, 312);
+      this.sbcVolume.Maximum = 9;
+      this.sbcVolume.Name = "SBC_VOLUME";
+      this.sbcVolume.Size = new System.Drawing.Size(128, 24);
+      this.sbcVolume.TabIndex = 40;
+      this.sbcVolume.Value = 4;
+      this.sbcVolume.ValueChanged += new System.EventHandler(this.OnExternalControlActionClicked);
       // 
       // indEditVol
       // 
@@ -393,9 +393,9 @@ namespace Dialer
       this.AutoScaleMode = AutoScaleMode.Font;
       this.ClientSize = new System.Drawing.Size(228, 394);
       this.Controls.Add(this.lbcEditNum);
-      this.Controls.Add(this.dpa);
-      this.Controls.Add(this.doz);
-      this.Controls.Add(this.dom);
+      this.Controls.Add(this.imgLightDialer);
+      this.Controls.Add(this.tbcEditNum);
+      this.Controls.Add(this.btnErase);
       this.Controls.Add(this.dialNum1);
       this.Controls.Add(this.dialNum2);
       this.Controls.Add(this.dialNum3);
@@ -405,17 +405,17 @@ namespace Dialer
       this.Controls.Add(this.dialNum7);
       this.Controls.Add(this.dialNum8);
       this.Controls.Add(this.dialNum9);
-      this.Controls.Add(this.doj);
+      this.Controls.Add(this.dialNumStar);
       this.Controls.Add(this.dialNum0);
-      this.Controls.Add(this.doi);
-      this.Controls.Add(this.dop);
-      this.Controls.Add(this.dov);
-      this.Controls.Add(this.dok);
-      this.Controls.Add(this.doq);
-      this.Controls.Add(this.doh);
-      this.Controls.Add(this.dol);
-      this.Controls.Add(this.dow);
-      this.Controls.Add(this.dox);
+      this.Controls.Add(this.dialNumPound);
+      this.Controls.Add(this.dialNumPlus);
+      this.Controls.Add(this.btnVoicemail);
+      this.Controls.Add(this.btnBis);
+      this.Controls.Add(this.btnDial);
+      this.Controls.Add(this.btnHangup);
+      this.Controls.Add(this.btnDir);
+      this.Controls.Add(this.btnTransfert);
+      this.Controls.Add(this.btnDialSettings);
       this.Controls.Add(this.btnVolDown);
       this.Controls.Add(this.btnVolUp);
       this.Controls.Add(this.btnMicMuteOn);
@@ -424,7 +424,7 @@ namespace Dialer
       this.Controls.Add(this.btnFreehandOff);
       this.Controls.Add(this.btnMinimize);
       this.Controls.Add(this.btnQuit);
-      this.Controls.Add(this.dor);
+      this.Controls.Add(this.sbcVolume);
       this.Controls.Add(this.indEditVol);
       this.FormBorderStyle = FormBorderStyle.FixedSingle;
       this.KeyPreview = true;
@@ -437,7 +437,7 @@ namespace Dialer
       this.KeyDown += new KeyEventHandler(this.OnFormKeyDown);
       this.KeyPress += new KeyPressEventHandler(this.OnFormKeyPress);
       this.KeyUp += new KeyEventHandler(this.OnFormKeyUp);
-      ((System.ComponentModel.ISupportInitialize)(this.dor)).EndInit();
+      ((System.ComponentModel.ISupportInitialize)(this.sbcVolume)).EndInit();
       this.ResumeLayout(false);
       this.PerformLayout();
     }

@@ -391,7 +391,7 @@ namespace Dialer
     /// </summary>
     protected void ClearUserInput()
     {
-      if (HasText(doz.Text))
+      if (HasText(tbcEditNum.Text))
       {
         UserInputAreaVisible = false;
         UserInputAreaText = string.Empty;
@@ -531,57 +531,57 @@ namespace Dialer
     /// <param name="activate"></param>
     public void SetControlsEnabled(bool activate)
     {
-      if (doq != null)
+      if (btnDial != null)
       {
-        doq.Enabled = activate;
+        btnDial.Enabled = activate;
       }
-      if (doh != null)
+      if (btnHangup != null)
       {
-        doh.Enabled = activate;
+        btnHangup.Enabled = activate;
       }
-      if (doi != null)
+      if (dialNumPound != null)
       {
-        doi.Enabled = activate;
+        dialNumPound.Enabled = activate;
       }
-      if (doj != null)
+      if (dialNumStar != null)
       {
-        doj.Enabled = activate;
+        dialNumStar.Enabled = activate;
       }
-      if (dok != null)
+      if (btnBis != null)
       {
-        dok.Enabled = activate;
+        btnBis.Enabled = activate;
       }
-      if (dol != null)
+      if (btnDir != null)
       {
-        dol.Enabled = activate;
+        btnDir.Enabled = activate;
       }
 
-      if (doz != null)
+      if (tbcEditNum != null)
       {
         // Visibility follows whether the area holds text, whatever the value of activate.
-        UserInputAreaVisible = !string.IsNullOrEmpty(doz.Text);
+        UserInputAreaVisible = !string.IsNullOrEmpty(tbcEditNum.Text);
       }
-      if (dop != null)
+      if (dialNumPlus != null)
       {
-        dop.Enabled = activate && doz.Text.Length == 0;
+        dialNumPlus.Enabled = activate && tbcEditNum.Text.Length == 0;
       }
-      if (dom != null)
+      if (btnErase != null)
       {
-        dom.Enabled = activate && (doz.Visible || !string.IsNullOrEmpty(doz.Text));
+        btnErase.Enabled = activate && (tbcEditNum.Visible || !string.IsNullOrEmpty(tbcEditNum.Text));
       }
-      if (dov != null)
+      if (btnVoicemail != null)
       {
-        dov.Enabled = activate && !string.IsNullOrEmpty(_communicationManager.Phone.VoiceMailNumber);
-      }
-
-      if (dow != null)
-      {
-        dow.Enabled = activate;
+        btnVoicemail.Enabled = activate && !string.IsNullOrEmpty(_communicationManager.Phone.VoiceMailNumber);
       }
 
-      if (dox != null)
+      if (btnTransfert != null)
       {
-        dox.Enabled = activate;
+        btnTransfert.Enabled = activate;
+      }
+
+      if (btnDialSettings != null)
+      {
+        btnDialSettings.Enabled = activate;
       }
 
       // Only digits 0 to 9 are looked up by name here. Pound, star and plus are handled through
@@ -608,15 +608,15 @@ namespace Dialer
     {
       //if editNum ends with '+' char, remove it
 
-      if (doz.Text.Length > 1 && doz.Text.EndsWith(PLUS_CHAR.ToString()))
+      if (tbcEditNum.Text.Length > 1 && tbcEditNum.Text.EndsWith(PLUS_CHAR.ToString()))
       {
         // A trailing '+' is stripped only when it is not the whole text, so a lone '+' stays. For
         // example "33+" becomes "33" and "33++" also becomes "33".
-        doz.Text = doz.Text.TrimEnd(PLUS_CHAR);
+        tbcEditNum.Text = tbcEditNum.Text.TrimEnd(PLUS_CHAR);
       }
       // dop stays enabled only while the area is hidden, empty or still showing the
       // LB_ENTER_NUMBER prompt. So '+' can be entered only before anything else is typed.
-      dop.Enabled = !doz.Visible || doz.Text.Length < 1 || doz.Text == Translate("LB_ENTER_NUMBER");
+      dialNumPlus.Enabled = !tbcEditNum.Visible || tbcEditNum.Text.Length < 1 || tbcEditNum.Text == Translate("LB_ENTER_NUMBER");
     }
 
     /// <summary>
@@ -626,16 +626,16 @@ namespace Dialer
     {
       set
       {
-        if (dpa != null)
+        if (imgLightDialer != null)
         {
-          dpa.Visible = value;
+          imgLightDialer.Visible = value;
         }
-        if (doz != null)
+        if (tbcEditNum != null)
         {
-          doz.Visible = value;
+          tbcEditNum.Visible = value;
           if (value == true)
           {
-            doz.Focus();
+            tbcEditNum.Focus();
           }
           else
           {
@@ -643,14 +643,14 @@ namespace Dialer
           }
         }
 
-        if (dom != null)
+        if (btnErase != null)
         {
-          dom.Enabled = value;
+          btnErase.Enabled = value;
         }
       }
       get
       {
-        return doz.Visible;
+        return tbcEditNum.Visible;
       }
     }
 
@@ -661,11 +661,11 @@ namespace Dialer
     {
       get
       {
-        return doz.Text;
+        return tbcEditNum.Text;
       }
       set
       {
-        doz.Text = value;
+        tbcEditNum.Text = value;
       }
     }
 
@@ -831,15 +831,15 @@ namespace Dialer
       {
         if (keyChar == DIESE_CHAR)
         {
-            btn = doi;
+            btn = dialNumPound;
         }
         else if (keyChar == ETOILE_CHAR)
         {
-            btn = doj;
+            btn = dialNumStar;
         }
         else if (keyChar == PLUS_CHAR)
         {
-            btn = dop;
+            btn = dialNumPlus;
         }
         else
         {
@@ -966,7 +966,7 @@ namespace Dialer
       {
         // Any ActionButton sets the level from dor. DialButton2 senders other than volume up and
         // down are ignored.
-        SetVolumeLevel(dor.GetPosition());
+        SetVolumeLevel(sbcVolume.GetPosition());
       }
       else if (sender is DialButton2)
       {
@@ -1012,33 +1012,33 @@ namespace Dialer
                 // The prompt text is cleared before the first character is appended.
                 if (UserInputAreaText == Translate("LB_ENTER_NUMBER"))
                 {
-                    ((DateUnit)doz).ClearNumber();
+                    ((DateUnit)tbcEditNum).ClearNumber();
                 }
                 if (buttonId == f_BtnDialNumPound)
                 {
                     buttonId = DIESE_CHAR.ToString();
-                    ((DateUnit)doz).AddToNumber(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumStar)
                 {
                     buttonId = ETOILE_CHAR.ToString();
-                    ((DateUnit)doz).AddToNumber(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumPlus)
                 {
                     buttonId = PLUS_CHAR.ToString();
-                    ((DateUnit)doz).AddToNumber(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId.Contains(f_BtnDialNum))
                 {
                     buttonId = buttonId.Replace(f_BtnDialNum, "");
-                    ((DateUnit)doz).AddToNumber(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 // Input that is too long is cut back to MaxLength with a beep. For example, with a
                 // MaxLength of 20, 21 characters keep the first 20.
-                if (doz.Text.Length > ((DateUnit)doz).MaxLength)
+                if (tbcEditNum.Text.Length > ((DateUnit)tbcEditNum).MaxLength)
                 {
-                    doz.Text = doz.Text.Substring(0, ((DateUnit)doz).MaxLength);
+                    tbcEditNum.Text = tbcEditNum.Text.Substring(0, ((DateUnit)tbcEditNum).MaxLength);
                     SystemSounds.Beep.Play();
                 }
             }

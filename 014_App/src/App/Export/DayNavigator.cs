@@ -85,7 +85,7 @@ namespace App.Export
         /// <summary>
         /// The button back to today.
         /// </summary>
-        public PatternButton ImageB
+        public PatternButton TodayButton
         {
             get { return todayButton; }
         }

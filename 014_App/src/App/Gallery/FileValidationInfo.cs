@@ -28,12 +28,12 @@ namespace App.Gallery
     [ReadOnly(true)]
     public int FileState
     {
-      [DebuggerNonUserCode] get { return validationResult.a; }
+      [DebuggerNonUserCode] get { return validationResult.Fits; }
     }
     [ReadOnly(true)]
     public int Reason
     {
-      [DebuggerNonUserCode] get { return validationResult.A; }
+      [DebuggerNonUserCode] get { return validationResult.Reason; }
     }
     [ReadOnly(true)]
     public string FullFileName

@@ -70,7 +70,7 @@ namespace App.Gallery
             dayNavigator.PanelPatternEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
             dayNavigator.MenuStripPanelPatternEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
             dayNavigator.MenuStripPanelPatternStart = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
-            dayNavigator.ImageB.Pattern = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic;
+            dayNavigator.TodayButton.Pattern = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic;
             dayNavigator.InverseImageSelectedColorBegin = App.Logging.Localizer2.CurSkin.ExpandButton;
             dayNavigator.InverseImageSelectedColorEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
 

@@ -157,7 +157,7 @@ namespace App.Gallery
       {
         string file = iFiles[i];
         global::PhoneDriver.ValidationResult result = driver.Validate(file);
-        if (result.a == 0 || items.Count >= maxItemCount)
+        if (result.Fits == 0 || items.Count >= maxItemCount)
         {
           statusLabel.Text = string.Format(Translate("MG_FILE_NOT_SUPPORTED_0"), Path.GetFileName(file));
           continue;

@@ -12,8 +12,8 @@ public class PhoneDriver
     /// </summary>
     public struct ValidationResult
     {
-        public int a;
-        public int A;
+        public int Fits;
+        public int Reason;
     }
 
     private readonly global::Connections.DriverFile section;
@@ -67,15 +67,15 @@ public class PhoneDriver
         string ext = "*" + Path.GetExtension(iPath).ToLowerInvariant();
         if ((GetPictureTypes() + ";" + GetSoundTypes()).ToLowerInvariant().IndexOf(ext) < 0)
         {
-            result.A = 1;
+            result.Reason = 1;
         }
         else if (new FileInfo(iPath).Length > MaxMessageSize)
         {
-            result.A = 2;
+            result.Reason = 2;
         }
         else
         {
-            result.a = 1;
+            result.Fits = 1;
         }
         return result;
     }

@@ -15,7 +15,7 @@ namespace App.SmartSyncUi
 		/// </summary>
 		public SmartSyncForm(PhoneBase iPhone)
 		{
-			sd = iPhone;
+			phone = iPhone;
 			syncItemsChanged = new ArrayList();
 			curStep = SyncStep.Init;
 			InitializeComponent();
@@ -31,8 +31,8 @@ namespace App.SmartSyncUi
 			syncItems.ControlResized = new SyncCustomControl.ControlResizedHandler(Resize);
 			syncProgress.ControlResized = new SyncCustomControl.ControlResizedHandler(Resize);
 			syncProgress.ProgressFinished = new SyncProgress.ProgressFinishedHandler(OnProgressFinished);
-			syncItems.InitItems(sd);
-			syncProgress.InitProgress(sd);
+			syncItems.InitItems(phone);
+			syncProgress.InitProgress(phone);
 			Load += new EventHandler(OnSmartSyncLoad);
 		}
 

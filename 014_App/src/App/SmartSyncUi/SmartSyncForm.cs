@@ -23,7 +23,7 @@ namespace App.SmartSyncUi
 		};
 
 		#region Private members
-		private PhoneBase sd;
+		private PhoneBase phone;
 
 		private Timer syncStateTimer;
 
@@ -70,7 +70,7 @@ namespace App.SmartSyncUi
 
 			foreach (IEraseAleaSettings _Item in syncItemsChanged)
 			{
-				if (_Item.IsChanged() && sd.IsConnected)
+				if (_Item.IsChanged() && phone.IsConnected)
 				{
 					btnSync.Enabled = true;
 					return;
@@ -104,7 +104,7 @@ namespace App.SmartSyncUi
 			// reverted while the dialog is open.
 			foreach (IEraseAleaSettings _Item in syncItemsChanged)
 			{
-				if (_Item.IsChanged() && sd.IsConnected)
+				if (_Item.IsChanged() && phone.IsConnected)
 				{
 					btnSync.Enabled = true;
 					return;
