@@ -604,14 +604,14 @@ namespace App.Gallery
             this.toolStripPanels.TabIndex = 1;
             this.toolStripPanels.ItemClicked += new ToolStripItemClickedEventHandler(this.OnToolStripItemClicked);
             // 
-            // anr
+            // foldersToolStrip
             // 
             this.foldersToolStrip.Dock = DockStyle.Top;
             this.foldersToolStrip.GripStyle = ToolStripGripStyle.Hidden;
             this.foldersToolStrip.Name = "anr";
             this.foldersToolStrip.Text = "_LB_FOLDERS";
             // 
-            // anq
+            // itemsToolStrip
             // 
             this.itemsToolStrip.Dock = DockStyle.Top;
             this.itemsToolStrip.GripStyle = ToolStripGripStyle.Hidden;
@@ -717,7 +717,7 @@ namespace App.Gallery
             this.columnHeader3.Text = "_LB_DURATION";
             this.columnHeader3.Width = 80;
             // 
-            // apz
+            // listViewContacts
             // 
             this.listViewContacts.Dock = DockStyle.Fill;
             this.listViewContacts.FullRowSelect = true;
@@ -730,7 +730,7 @@ namespace App.Gallery
             this.listViewContacts.Visible = false;
             this.listViewContacts.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnContactsSelectionChanged);
             // 
-            // apt
+            // listViewMessages
             // 
             this.listViewMessages.Columns.AddRange(new ColumnHeader[] {
             this.columnMsgName,
@@ -748,7 +748,7 @@ namespace App.Gallery
             this.listViewMessages.Visible = false;
             this.listViewMessages.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnMessagesSelectionChanged);
             // 
-            // aqa
+            // listViewEvents
             // 
             this.listViewEvents.Columns.AddRange(new ColumnHeader[] {
             this.columnEvtName,
@@ -766,7 +766,7 @@ namespace App.Gallery
             this.listViewEvents.Visible = false;
             this.listViewEvents.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnEventsSelectionChanged);
             // 
-            // aqe
+            // listViewFiles
             // 
             this.listViewFiles.Columns.AddRange(new ColumnHeader[] {
             this.columnCSName,
@@ -783,7 +783,7 @@ namespace App.Gallery
             this.listViewFiles.Visible = false;
             this.listViewFiles.ItemSelectionChanged += new ListViewItemSelectionChangedEventHandler(this.OnFilesSelectionChanged);
             // 
-            // aqj
+            // listViewCalls
             // 
             this.listViewCalls.Columns.AddRange(new ColumnHeader[] {
             this.columnHeader1,

@@ -453,7 +453,7 @@ namespace App.Gallery
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
-                // The third argument is 2 when ala.n() is true, otherwise 1.
+                // The third argument is 2 when eventsFolder.n() is true, otherwise 1.
                 editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) != DialogResult.OK)
                     break;
@@ -497,8 +497,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Drops on the list are refused when they come from the list itself, when ala is null, or
-        /// when ala.n() is false. Otherwise A(e) decides, and a non-null draggedEventFiles means
+        /// Drops on the list are refused when they come from the list itself, when eventsFolder is null, or
+        /// when eventsFolder.n() is false. Otherwise TakeDraggedEventFiles(e) decides, and a non-null draggedEventFiles means
         /// Copy.
         /// </summary>
         private void OnEventsListDragEnter(object sender, DragEventArgs e)
@@ -971,7 +971,7 @@ namespace App.Gallery
         private DragDropEffects OnContactsTreeDragEnter(object sender, string[] filenames)
         {
             this.isContactDragValid = true;
-            // ame records the repository shown when the drag entered, so DragOver can reject drops
+            // dragStartContactsFolder records the repository shown when the drag entered, so DragOver can reject drops
             // back onto it.
             this.dragStartContactsFolder = this.contactsFolder;
             this.contactDropNode = null;
@@ -989,7 +989,7 @@ namespace App.Gallery
         /// <summary>
         /// Decides the effect for the node under the cursor. A node whose repository has I()
         /// accepts only drags started in this form, and takes them as Move. A node without h()
-        /// refuses. A drag from this list onto the repository it came from (ame) refuses. Every
+        /// refuses. A drag from this list onto the repository it came from (dragStartContactsFolder) refuses. Every
         /// other node is Copy.
         /// </summary>
         private DragDropEffects OnContactsTreeDragOver(object sender, DragDropEffects effects)
@@ -1156,7 +1156,7 @@ namespace App.Gallery
                 this.draggedContactList.Add(item.Contact);
             draggedContactFiles = null;
             dragSource = sender;
-            // Mouse capture and the wait cursor cover the time evc needs to build the files for
+            // Mouse capture and the wait cursor cover the time WriteContactFiles needs to build the files for
             // the data object.
             this.listViewContacts.Capture = true;
             this.listViewContacts.Cursor = Cursors.WaitCursor;
@@ -1463,7 +1463,7 @@ namespace App.Gallery
         /// <summary>
         /// iParams holds [0] the pattern and [1] the prefix. Progress steps count from 1 over the
         /// selection. A contact is written back only when D() reports a change. The abort flag is
-        /// checked after each progress update, and alt.F() and alt.f() bracket the run.
+        /// checked after each progress update, and contactsFolder.F() and contactsFolder.f() bracket the run.
         /// </summary>
         private void InternationalizeWorker(object[] iParams)
         {
@@ -1577,7 +1577,7 @@ namespace App.Gallery
         /// Keeps one form per phone in openForms, keyed by B(). A phone with j() reuses the form of
         /// j() when that form is open, and the form is switched to iPhone when its phone differs in
         /// k(). A found form is restored if the handle test is true, otherwise shown and raised. If
-        /// none is found, a new form is created and registered. sync calls H1() afterwards.
+        /// none is found, a new form is created and registered. sync calls RefreshAfterOpen() afterwards.
         /// </summary>
         private static PhoneForm OpenForm(global::App.CallLists.PhoneBase iPhone, bool sync)
         {
@@ -1704,7 +1704,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Stores aqe's sort column and order and its widths into fileColumns. Settings beyond the
+        /// Stores listViewFiles's sort column and order and its widths into fileColumns. Settings beyond the
         /// list's columns keep their old widths.
         /// </summary>
         public void SaveContactColumns()
@@ -1876,7 +1876,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Undefined when aps or its current entry is null. Otherwise aps.a().A() is cast straight
+        /// Undefined when groupBar or its current entry is null. Otherwise groupBar.GetCurrent().GetGroupNumber() is cast straight
         /// to PhoneGroup.
         /// </summary>
         public PhoneGroup CurrentGroup
@@ -1937,7 +1937,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Tidies separators before the menu opens. A separator is hidden when it is the first
-        /// item, or when no item passing the anj check has appeared since the last shown separator.
+        /// item, or when no item passing the commands check has appeared since the last shown separator.
         /// A trailing shown separator is hidden at the end. Example: Sep, Open, Sep, Sep, Close
         /// (both commands passing) leaves only the separator between Open and Close.
         /// </summary>
@@ -2369,7 +2369,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// A visible form only calls c1(). A hidden form closes, and only when closeOnDisconnect is
+        /// A visible form only calls UpdateToolStrips(). A hidden form closes, and only when closeOnDisconnect is
         /// set.
         /// </summary>
         private void OnDisconnected()
@@ -2499,7 +2499,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Leaving the current view is refused while aob.e() is true and aob.f() is false. With no
+        /// Leaving the current view is refused while mediaViewer.IsPlaying() is true and mediaViewer.CanLeaveWhilePlaying() is false. With no
         /// item, every view except Caller, Welcome and Calendar falls back to Default. The content
         /// step runs on every call, but the viewer visibility changes only when the view type
         /// changes.
@@ -2545,7 +2545,7 @@ namespace App.Gallery
                                 if (this.mediaViewer.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
                                     this.currentFolder.a();
-                                    // The duration text uses the current culture and holds aob.A()
+                                    // The duration text uses the current culture and holds mediaViewer.GetDuration()
                                     // multiplied by 1000.
                                     mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.mediaViewer.GetDuration() * 1000d));
                                 }
@@ -2589,7 +2589,7 @@ namespace App.Gallery
                         {
                             this.defaultViewer.Visible = false;
                             this.messageViewer.Visible = true;
-                            // asb.I() and asb.i() bracket the update, with i() running even on
+                            // messagesFolder.I() and messagesFolder.i() bracket the update, with i() running even on
                             // failure. J() runs only when the update completes.
                             if (!messageItem.MessageIdx.IsRead)
                             {
@@ -2821,7 +2821,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Runs only when eue() is true. With zero or one item selected the label shows the total.
+        /// Runs only when UpdateConnectionStatus() is true. With zero or one item selected the label shows the total.
         /// With several selected it shows the selection count.
         /// </summary>
         private void UpdateItemCount(ListView lv)
@@ -2862,7 +2862,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Delays the preview refresh. Each call rebuilds the 100 ms timer and resets the counter,
-        /// so with counter 3, K1() runs once, about 300 ms after the last selection change.
+        /// so with counter 3, RefreshPreview() runs once, about 300 ms after the last selection change.
         /// </summary>
         private void SetRefreshDelay(bool enable, int counter)
         {
@@ -2877,7 +2877,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The counter never goes below zero. The timer is torn down before K1() so it cannot fire
+        /// The counter never goes below zero. The timer is torn down before RefreshPreview() so it cannot fire
         /// again during the refresh.
         /// </summary>
         private void OnRefreshTimerTick(object sender, EventArgs e)
@@ -2892,7 +2892,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// When the window is minimised while the video view is shown, aob.c() is called before the
+        /// When the window is minimised while the video view is shown, mediaViewer.Pause() is called before the
         /// normal handling.
         /// </summary>
         protected override void WndProc(ref Message m)
@@ -2908,7 +2908,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Rebuilds the files tree from apl.D() and keeps the selected folder by its A() id. If
+        /// Rebuilds the files tree from fileSystem.D() and keeps the selected folder by its A() id. If
         /// that folder is gone the first top-level node is chosen. With no nodes, currentFolder
         /// becomes null.
         /// </summary>
@@ -3077,7 +3077,7 @@ namespace App.Gallery
         /// iParams holds [0] the local file paths, [1] the destination folder and [2] an optional
         /// AppError array. With the array, each file's result goes to the same index (null on
         /// success) and the loop goes on. Without it, the first failure is rethrown. The abort
-        /// exception ends the loop and leaves later slots null. apl.a() and apl.B() bracket the
+        /// exception ends the loop and leaves later slots null. fileSystem.a() and fileSystem.B() bracket the
         /// whole copy, with B() in finally.
         /// </summary>
         private void CopyFilesToFolderWorker(object[] iParams)
@@ -3423,7 +3423,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Both counts are reset first. When selectedOnly is true and apl.d() is false, only files
+        /// Both counts are reset first. When selectedOnly is true and fileSystem.d() is false, only files
         /// with E() true are counted, and unsynchronizedCount stays 0.
         /// </summary>
         private void CountSynchronized(ListView lv, bool selectedOnly, ref int synchronizedCount, ref int unsynchronizedCount)
@@ -3470,7 +3470,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Escape cancels the rename with asf(false). Return commits it with asf(true).
+        /// Escape cancels the rename with EndRename(false). Return commits it with EndRename(true).
         /// </summary>
         private void OnRenameKeyDown(object sender, KeyEventArgs e)
         {
@@ -3499,7 +3499,7 @@ namespace App.Gallery
             if (this.mediaViewer != null)
             {
                 this.mediaViewer.SetAutoPlay(false);
-                // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
+                // When mediaViewer.GetAutoPlay() is true the preview refreshes at once. Otherwise it refreshes after
                 // the three-tick delay.
                 if (this.mediaViewer.GetAutoPlay())
                     this.RefreshPreview();
@@ -3568,7 +3568,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Counts come from j().j() when it has e(), otherwise from j().K(). The status is shown
-        /// only when some capacity is above zero and asb is set. Otherwise it is cleared.
+        /// only when some capacity is above zero and messagesFolder is set. Otherwise it is cleared.
         /// </summary>
         protected void RefreshMessageSearch()
         {
@@ -3816,7 +3816,7 @@ namespace App.Gallery
         public delegate void WorkHandler();
 
         /// <summary>
-        /// CurrentGroup casts aps.a().A() directly to this enum.
+        /// CurrentGroup casts groupBar.GetCurrent().GetGroupNumber() directly to this enum.
         /// </summary>
         public enum PhoneGroup : uint
         {
