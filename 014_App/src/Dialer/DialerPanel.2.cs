@@ -191,7 +191,7 @@ namespace Dialer
       _secondDuration = _secondLine.Duration;
       if (first != null && first.CallState == M.CallState.Incoming && !Visible)
       {
-        ShowDialer((IWin32Window)null);
+        ShowDialer(null);
       }
       string text = _firstLine.ToString();
       if (second != null)

@@ -383,7 +383,7 @@ namespace Dialer
 
     public void HideWindow()
     {
-      ShowDialer((IWin32Window)null);
+      ShowDialer(null);
     }
 
     /// <summary>

@@ -131,7 +131,7 @@ namespace App.Gallery
       }
       catch (Exception ex)
       {
-        new App.Logging.AppError(ex).ShowDialog((IWin32Window)this);
+        new App.Logging.AppError(ex).ShowDialog(this);
       }
       finally
       {

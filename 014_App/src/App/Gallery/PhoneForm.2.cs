@@ -1530,7 +1530,7 @@ namespace App.Gallery
             AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.eventsFolder, this.SelectedEvents);
             if (error != null)
             {
-                error.ShowDialog((IWin32Window)this);
+                error.ShowDialog(this);
             }
             this.ShowEvents();
         }
@@ -2203,7 +2203,7 @@ namespace App.Gallery
             }
             catch (Exception ex)
             {
-                new AppError(ex).ShowDialog((IWin32Window)this);
+                new AppError(ex).ShowDialog(this);
             }
             this.ShowCallLog();
         }
@@ -2270,7 +2270,7 @@ namespace App.Gallery
             global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
             if (dialer != null)
             {
-                dialer.ShowDialer((IWin32Window)null);
+                dialer.ShowDialer(null);
                 dialer.Dial(((global::k.CallLogItem)this.listViewCalls.SelectedItems[0]).Call.Number);
             }
         }

@@ -1360,7 +1360,7 @@ namespace App.Gallery
             {
                 global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
                 if (dialer != null && dialer.PickContact(item.Contact))
-                    dialer.ShowDialer((IWin32Window)null);
+                    dialer.ShowDialer(null);
             }
         }
 
@@ -2199,7 +2199,7 @@ namespace App.Gallery
             // context.Error is read only after ShowModal returns, when the worker has finished
             // writing it. It is shown to the user against this form before it is returned.
             if (context.Error != null)
-                context.Error.ShowDialog((IWin32Window)this);
+                context.Error.ShowDialog(this);
             // Cleared so that progress calls arriving late find no dialog and return.
             this.progressDialog = null;
             return context.Error;

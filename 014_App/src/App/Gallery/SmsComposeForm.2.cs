@@ -85,7 +85,7 @@ namespace App.Gallery
             }
             catch (Exception ex)
             {
-                new AppError(ex).ShowDialog((IWin32Window)this);
+                new AppError(ex).ShowDialog(this);
             }
         }
 

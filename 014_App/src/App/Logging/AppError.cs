@@ -53,7 +53,7 @@ namespace App.Logging
 
     public void Show()
     {
-        ShowDialog((IWin32Window)null);
+        ShowDialog(null);
     }
 
     private void SetReason(int iReason)
