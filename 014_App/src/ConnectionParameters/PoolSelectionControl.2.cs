@@ -86,7 +86,7 @@ namespace ConnectionParameters
             this.panelPools.Size = new Size(560, 250);
             this.panelPools.TabIndex = 5;
             // 
-            // bwu
+            // poolPanel
             // 
             this.poolPanel.Dock = DockStyle.Fill;
             this.poolPanel.Name = "bwu";

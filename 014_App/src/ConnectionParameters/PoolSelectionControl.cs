@@ -44,7 +44,7 @@ namespace ConnectionParameters
         {
             get
             {
-                // Both accessors hand the list straight through to bwu, so the property keeps no
+                // Both accessors hand the list straight through to poolPanel, so the property keeps no
                 // copy of its own.
                 return poolPanel.Pools;
             }

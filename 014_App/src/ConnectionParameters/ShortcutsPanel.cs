@@ -506,7 +506,7 @@ namespace ConnectionParameters
         this.UpdateListOfExistingShortcuts(-1);
         shortcutsChanged = true;
       }
-      // Runs even when the dialog was cancelled; once the store reports ffg(), adding and
+      // Runs even when the dialog was cancelled; once the store reports IsFull(), adding and
       // importing are disabled.
       if (ShortcutStore.GetInstance().IsFull())
       {

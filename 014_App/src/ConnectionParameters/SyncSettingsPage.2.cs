@@ -411,7 +411,7 @@ namespace ConnectionParameters
             this.tabControl.SuspendLayout();
             this.SuspendLayout();
             // 
-            // bwm
+            // tabControl
             // 
             this.tabControl.Controls.Add(this.tabPage1);
             this.tabControl.Dock = DockStyle.Fill;

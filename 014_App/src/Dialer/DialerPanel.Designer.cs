@@ -90,7 +90,7 @@ namespace Dialer
       this.lbcEditNum.TabIndex = 0;
       this.lbcEditNum.Text = "";
       // 
-      // dpa
+      // imgLightDialer
       // 
       this.imgLightDialer.Location = new System.Drawing.Point(8, 55);
       this.imgLightDialer.Name = "IMG_LIGHT_DIALER";
@@ -98,7 +98,7 @@ namespace Dialer
       this.imgLightDialer.TabIndex = 1;
       this.imgLightDialer.Text = ">";
       // 
-      // doz
+      // tbcEditNum
       // 
       this.tbcEditNum.Location = new System.Drawing.Point(26, 55);
       this.tbcEditNum.Name = "TBC_EDIT_NUM";
@@ -106,7 +106,7 @@ namespace Dialer
       this.tbcEditNum.TabIndex = 2;
       this.tbcEditNum.TextChanged += new System.EventHandler(this.OnNumberTextChanged);
       // 
-      // dom
+      // btnErase
       // 
       this.btnErase.Location = new System.Drawing.Point(184, 54);
       this.btnErase.Name = "BTN_ERASE";
@@ -196,7 +196,7 @@ namespace Dialer
       this.dialNum9.Text = "9";
       this.dialNum9.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
-      // doj
+      // dialNumStar
       // 
       this.dialNumStar.Location = new System.Drawing.Point(8, 186);
       this.dialNumStar.Name = "BTN_DIALNUM_STAR";
@@ -214,7 +214,7 @@ namespace Dialer
       this.dialNum0.Text = "0";
       this.dialNum0.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
-      // doi
+      // dialNumPound
       // 
       this.dialNumPound.Location = new System.Drawing.Point(152, 186);
       this.dialNumPound.Name = "BTN_DIALNUM_POUND";
@@ -223,7 +223,7 @@ namespace Dialer
       this.dialNumPound.Text = "#";
       this.dialNumPound.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
-      // dop
+      // dialNumPlus
       // 
       this.dialNumPlus.Location = new System.Drawing.Point(8, 220);
       this.dialNumPlus.Name = "BTN_DIALNUM_PLUS";
@@ -232,7 +232,7 @@ namespace Dialer
       this.dialNumPlus.Text = "+";
       this.dialNumPlus.Click += new System.EventHandler(this.OnDialNumberClick);
       // 
-      // dov
+      // btnVoicemail
       // 
       this.btnVoicemail.Location = new System.Drawing.Point(80, 220);
       this.btnVoicemail.Name = "BTN_VOICEMAIL";
@@ -241,7 +241,7 @@ namespace Dialer
       this.btnVoicemail.Text = "_LB_VOICEMAIL";
       this.btnVoicemail.Click += new System.EventHandler(this.OnVoicemailClick);
       // 
-      // dok
+      // btnBis
       // 
       this.btnBis.Location = new System.Drawing.Point(152, 220);
       this.btnBis.Name = "BTN_BIS";
@@ -250,7 +250,7 @@ namespace Dialer
       this.btnBis.Text = "_LB_REDIAL";
       this.btnBis.Click += new System.EventHandler(this.OnRedialClick);
       // 
-      // doq
+      // btnDial
       // 
       this.btnDial.Location = new System.Drawing.Point(8, 250);
       this.btnDial.Name = "BTN_DIAL";
@@ -259,7 +259,7 @@ namespace Dialer
       this.btnDial.Text = "_LB_DIAL";
       this.btnDial.Click += new System.EventHandler(this.OnDialClick);
       // 
-      // doh
+      // btnHangup
       // 
       this.btnHangup.Location = new System.Drawing.Point(116, 250);
       this.btnHangup.Name = "BTN_HANGUP";
@@ -268,7 +268,7 @@ namespace Dialer
       this.btnHangup.Text = "_LB_HANGUP";
       this.btnHangup.Click += new System.EventHandler(this.OnHangUpClick);
       // 
-      // dol
+      // btnDir
       // 
       this.btnDir.Location = new System.Drawing.Point(8, 282);
       this.btnDir.Name = "BTN_DIR";
@@ -277,7 +277,7 @@ namespace Dialer
       this.btnDir.Text = "_LB_DIRECTORY";
       this.btnDir.Click += new System.EventHandler(this.OnDirectoryClick);
       // 
-      // dow
+      // btnTransfert
       // 
       this.btnTransfert.Location = new System.Drawing.Point(80, 282);
       this.btnTransfert.Name = "BTN_TRANSFERT";
@@ -286,7 +286,7 @@ namespace Dialer
       this.btnTransfert.Text = "_LB_HOLD";
       this.btnTransfert.Click += new System.EventHandler(this.OnTransferClick);
       // 
-      // dox
+      // btnDialSettings
       // 
       this.btnDialSettings.Location = new System.Drawing.Point(152, 282);
       this.btnDialSettings.Name = "BTN_DIALSETTINGS";
@@ -369,7 +369,7 @@ namespace Dialer
       this.btnQuit.Text = "X";
       this.btnQuit.Click += new System.EventHandler(this.OnQuitClick);
       // 
-      // dor
+      // sbcVolume
       // 
       this.sbcVolume.Location = new System.Drawing.Point(50, 312);
       this.sbcVolume.Maximum = 9;

@@ -359,7 +359,7 @@ namespace Dialer
 
     private void OnFormClosing(object sender, FormClosingEventArgs e)
     {
-      // A user close is cancelled after ffx, so the panel stays in _zones. Shutdown runs fgf and
+      // A user close is cancelled after OnUserClose, so the panel stays in _zones. Shutdown runs ShutDown and
       // lets the form close. Any other reason closes without either call. Nothing runs at all if
       // another handler has already cancelled.
       if (e.Cancel == false)
@@ -614,7 +614,7 @@ namespace Dialer
         // example "33+" becomes "33" and "33++" also becomes "33".
         tbcEditNum.Text = tbcEditNum.Text.TrimEnd(PLUS_CHAR);
       }
-      // dop stays enabled only while the area is hidden, empty or still showing the
+      // dialNumPlus stays enabled only while the area is hidden, empty or still showing the
       // LB_ENTER_NUMBER prompt. So '+' can be entered only before anything else is typed.
       dialNumPlus.Enabled = !tbcEditNum.Visible || tbcEditNum.Text.Length < 1 || tbcEditNum.Text == Translate("LB_ENTER_NUMBER");
     }
@@ -964,7 +964,7 @@ namespace Dialer
     {
       if (sender is ActionButton)
       {
-        // Any ActionButton sets the level from dor. DialButton2 senders other than volume up and
+        // Any ActionButton sets the level from sbcVolume. DialButton2 senders other than volume up and
         // down are ignored.
         SetVolumeLevel(sbcVolume.GetPosition());
       }

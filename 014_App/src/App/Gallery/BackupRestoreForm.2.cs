@@ -136,7 +136,7 @@ namespace App.Gallery
             // 
             this.categoryColumn.Width = 270;
             // 
-            // acc
+            // categoryList
             // 
             this.categoryList.CheckBoxes = true;
             this.categoryList.Columns.AddRange(new ColumnHeader[] { this.categoryColumn });

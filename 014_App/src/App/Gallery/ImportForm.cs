@@ -86,7 +86,7 @@ namespace App.Gallery
             this.hintLabel.Size = new Size(560, 20);
             this.hintLabel.Text = "_LB_IMPORT_CHOOSE_FILES";
             // 
-            // eme
+            // fileList
             // 
             this.fileList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.fileList.CheckBoxes = true;
@@ -104,7 +104,7 @@ namespace App.Gallery
             this.columnHeader3.Text = "_LB_FOLDER";
             this.columnHeader3.Width = 240;
             // 
-            // emm
+            // editorTabs
             // 
             this.editorTabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.editorTabs.Controls.Add(this.tabPage1);
