@@ -685,7 +685,7 @@ namespace App.Gallery
 
         private void OnEventsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
+            this.SetRefreshDelay(true, DefaultCounter);
             this.UpdateItemCount(this.listViewEvents);
         }
 
@@ -1191,7 +1191,7 @@ namespace App.Gallery
 
         private void OnContactsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
+            this.SetRefreshDelay(true, DefaultCounter);
             this.UpdateItemCount(this.listViewContacts);
         }
 
@@ -3504,11 +3504,11 @@ namespace App.Gallery
                 if (this.mediaViewer.GetAutoPlay())
                     this.RefreshPreview();
                 else
-                    this.SetRefreshDelay(true, 3);
+                    this.SetRefreshDelay(true, DefaultCounter);
             }
             else
             {
-                this.SetRefreshDelay(true, 3);
+                this.SetRefreshDelay(true, DefaultCounter);
             }
             if (this.listViewFiles.SelectedItems.Count > 0)
             {
@@ -3678,7 +3678,7 @@ namespace App.Gallery
 
         private void OnMessagesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
+            this.SetRefreshDelay(true, DefaultCounter);
             this.UpdateItemCount(this.listViewMessages);
         }
 
