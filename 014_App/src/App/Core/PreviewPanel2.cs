@@ -19,18 +19,18 @@ namespace App.Core
         private float marginW;
         private float marginL;
         private float marginT;
-        private float R; // ZoomScreen; zoom when visualize image on GUI
+        private float zoomScreen; // ZoomScreen; zoom when visualize image on GUI
 
         private bool bZoomed;  // True if user enlarges/reduces zoom
         private PreviewFrame marginSelector;
         private Picture imageEntity;
 
-        private float pw;  // Preview horizontal scale
-        private float pv;  // Preview vertical scale
-        private float pl;  // Preview left 
-        private float pt;  // Preview top
-        private float pdw;  // Preview actual width
-        private float ph; // Image preview height
+        private float previewScaleX;  // Preview horizontal scale
+        private float previewScaleY;  // Preview vertical scale
+        private float previewLeft;  // Preview left 
+        private float previewTop;  // Preview top
+        private float previewWidth;  // Preview actual width
+        private float previewHeight; // Image preview height
         private Size previewSize;
         private Size maximumImageSize;
         private Bitmap currentPreview;
@@ -385,12 +385,12 @@ namespace App.Core
         //-------------------------------------------------------------------
         public void SetPreviewRect(RectangleF re)
         {
-            pl = re.X;
-            pt = re.Y;
-            pdw = re.Width;
-            ph = re.Height;
-            pw = pdw / PreviewSize.Width;
-            pv = ph / PreviewSize.Height;
+            previewLeft = re.X;
+            previewTop = re.Y;
+            previewWidth = re.Width;
+            previewHeight = re.Height;
+            previewScaleX = previewWidth / PreviewSize.Width;
+            previewScaleY = previewHeight / PreviewSize.Height;
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace App.Core
 
             if (marginSelector.GetRenderBitmap() != null)
             {
-                Bitmap bmp = new Bitmap((int)pdw, (int)ph, PixelFormat.Format32bppArgb);
+                Bitmap bmp = new Bitmap((int)previewWidth, (int)previewHeight, PixelFormat.Format32bppArgb);
 
                 if (bmp != null)
                 {
@@ -423,8 +423,8 @@ namespace App.Core
                         // The int cast comes before the integer division by 1000, so this
                         // truncates the result. Example: 200 * 1.2265 = 245.3, which becomes
                         // 245300 and then 245.
-                        int ImageWidthToDraw = (int)System.Math.Ceiling(((marginSelector.GetContentWidth() * this.pw) * 1000)) / 1000;
-                        int ImageHeightToDraw = (int)System.Math.Ceiling(((marginSelector.GetContentHeight() * pv) * 1000)) / 1000;
+                        int ImageWidthToDraw = (int)System.Math.Ceiling(((marginSelector.GetContentWidth() * this.previewScaleX) * 1000)) / 1000;
+                        int ImageHeightToDraw = (int)System.Math.Ceiling(((marginSelector.GetContentHeight() * previewScaleY) * 1000)) / 1000;
 
 
                         int gooddw = ImageWidthToDraw % 2;
@@ -443,8 +443,8 @@ namespace App.Core
 
                         // If the scaled image is larger than the area, the offset is negative and
                         // the image is cropped on both sides.
-                        int offsetW = (int)(pdw - ImageWidthToDraw) / 2;
-                        int offsetH = (int)(ph - ImageHeightToDraw) / 2;
+                        int offsetW = (int)(previewWidth - ImageWidthToDraw) / 2;
+                        int offsetH = (int)(previewHeight - ImageHeightToDraw) / 2;
                         Rectangle r;
                         r = new Rectangle(offsetW, offsetH, ImageWidthToDraw, ImageHeightToDraw);
                         tmpGraphics.DrawImage(marginSelector.GetRenderBitmap(), r, 0, 0, marginSelector.GetRenderBitmap().Width, marginSelector.GetRenderBitmap().Height, GraphicsUnit.Pixel, ia);
@@ -608,7 +608,7 @@ namespace App.Core
         {
             get
             {
-                return R;
+                return zoomScreen;
             }
             set
             {
@@ -617,7 +617,7 @@ namespace App.Core
                     if (value != 1.0)
                         bZoomed = true;
 
-                    R = value;
+                    zoomScreen = value;
                 }
             }
         }

@@ -34,7 +34,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// The dashboard this session drives.
 		/// </summary>
-		internal DashboardForm qu
+		internal DashboardForm Dashboard
 		{
 			get
 			{
@@ -378,7 +378,7 @@ namespace App.Dialogs
 			using (SettingsForm form = SetProductPages(new SettingsForm(phone)))
 			{
 				form.SetPendingPage(intialNode);
-				form.ShowDialog(this.qu);
+				form.ShowDialog(this.Dashboard);
 			}
 		}
 

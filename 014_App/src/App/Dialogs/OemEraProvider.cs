@@ -29,7 +29,7 @@ namespace App.Dialogs
 		/// </summary>
 		protected override void OnVpnDisconnect()
 		{
-			qu.SetEnabled("BTN_VPNDISCONNECT", false);
+			Dashboard.SetEnabled("BTN_VPNDISCONNECT", false);
 			base.OnVpnDisconnect();
 		}
 	}

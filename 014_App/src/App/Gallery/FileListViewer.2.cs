@@ -9,9 +9,9 @@ namespace App.Gallery
 {
   public partial class FileListViewer
   {
-    private Label duh;
-    private Label dui;
-    private Label duj;
+    private Label senderLabel;
+    private Label recipientsLabel;
+    private Label dateLabel;
 
     /// <summary>
     /// Shows the message iMessage of iFolder: sender, recipients, date and subject, its text and
@@ -30,9 +30,9 @@ namespace App.Gallery
       global::App.Sims.MessageContent content = message.Msg;
       this.firstText = iMessage.Sender;
       this.secondText = iMessage.Recipients;
-      this.duh.Text = iIsDraft ? "" : this.firstText;
-      this.dui.Text = this.secondText;
-      this.duj.Text = string.Format("{0}  {1}", iMessage.Date == DateTime.MinValue ? "" : iMessage.Date.ToString(), content.Subject);
+      this.senderLabel.Text = iIsDraft ? "" : this.firstText;
+      this.recipientsLabel.Text = this.secondText;
+      this.dateLabel.Text = string.Format("{0}  {1}", iMessage.Date == DateTime.MinValue ? "" : iMessage.Date.ToString(), content.Subject);
       this.infoLabel6.Text = content.GetBody();
       this.fileListView.Visible = false;
       foreach (string name in content.GetAttachmentNames())
@@ -66,9 +66,9 @@ namespace App.Gallery
         return;
       }
       this.ClearFileList();
-      this.duh.Text = "";
-      this.dui.Text = "";
-      this.duj.Text = "";
+      this.senderLabel.Text = "";
+      this.recipientsLabel.Text = "";
+      this.dateLabel.Text = "";
       this.infoLabel6.Text = "";
       this.itemCount = 0;
     }
@@ -104,9 +104,9 @@ namespace App.Gallery
       this.components = new System.ComponentModel.Container();
       this.infoLabel1 = new Label();
       this.infoLabel2 = new Label();
-      this.duh = new Label();
-      this.dui = new Label();
-      this.duj = new Label();
+      this.senderLabel = new Label();
+      this.recipientsLabel = new Label();
+      this.dateLabel = new Label();
       this.infoLabel6 = new Label();
       this.fileListView = new ListView();
       this.fileImageList = new ImageList(this.components);
@@ -130,25 +130,25 @@ namespace App.Gallery
       // 
       // f_Sender
       // 
-      this.duh.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-      this.duh.Location = new Point(90, 8);
-      this.duh.Name = "f_Sender";
-      this.duh.Size = new Size(300, 18);
+      this.senderLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      this.senderLabel.Location = new Point(90, 8);
+      this.senderLabel.Name = "f_Sender";
+      this.senderLabel.Size = new Size(300, 18);
       // 
       // f_Recipients
       // 
-      this.dui.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-      this.dui.Location = new Point(90, 28);
-      this.dui.Name = "f_Recipients";
-      this.dui.Size = new Size(300, 18);
+      this.recipientsLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      this.recipientsLabel.Location = new Point(90, 28);
+      this.recipientsLabel.Name = "f_Recipients";
+      this.recipientsLabel.Size = new Size(300, 18);
       // 
       // f_Subject
       // 
-      this.duj.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-      this.duj.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Italic);
-      this.duj.Location = new Point(8, 48);
-      this.duj.Name = "f_Subject";
-      this.duj.Size = new Size(382, 18);
+      this.dateLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+      this.dateLabel.Font = new Font("Microsoft Sans Serif", 9F, FontStyle.Italic);
+      this.dateLabel.Location = new Point(8, 48);
+      this.dateLabel.Name = "f_Subject";
+      this.dateLabel.Size = new Size(382, 18);
       // 
       // f_Text
       // 
@@ -178,9 +178,9 @@ namespace App.Gallery
       // 
       this.Controls.Add(this.infoLabel1);
       this.Controls.Add(this.infoLabel2);
-      this.Controls.Add(this.duh);
-      this.Controls.Add(this.dui);
-      this.Controls.Add(this.duj);
+      this.Controls.Add(this.senderLabel);
+      this.Controls.Add(this.recipientsLabel);
+      this.Controls.Add(this.dateLabel);
       this.Controls.Add(this.infoLabel6);
       this.Controls.Add(this.fileListView);
       this.Name = "FileListViewer";

@@ -79,9 +79,9 @@ namespace App.Gallery
       this.BackColor = phone.BackGroundPanels;
       this.infoLabel1.BackColor = this.BackColor;
       this.infoLabel2.BackColor = this.BackColor;
-      this.duh.BackColor = this.BackColor;
-      this.dui.BackColor = this.BackColor;
-      this.duj.BackColor = this.BackColor;
+      this.senderLabel.BackColor = this.BackColor;
+      this.recipientsLabel.BackColor = this.BackColor;
+      this.dateLabel.BackColor = this.BackColor;
       this.infoLabel6.BackColor = this.BackColor;
     }
 

@@ -31,7 +31,7 @@ namespace App.Gallery
         private Connections.Repository eventsFolder;
         private global::K.FileSystemAccess fileSystem;
         private IMailboxNode messagesFolder;
-        private IMailboxNode ape;
+        private IMailboxNode shownColumnsFolder;
         private EventsDropHandler eventsDropHandler;
         private RepositoryEvent[] alc;
         private global::App.Telephony.CallLog2 callLog;
@@ -641,7 +641,7 @@ namespace App.Gallery
             this.SaveMessageColumns();
             FolderTreeNode2 node = this.treeViewMessages.SelectedNode as FolderTreeNode2;
             this.messagesFolder = node != null ? node.Folder : null;
-            this.ape = this.messagesFolder;
+            this.shownColumnsFolder = this.messagesFolder;
             this.FillMessages();
         }
 
@@ -795,7 +795,7 @@ namespace App.Gallery
             }
         }
 
-        private void etz()
+        private void SendAndReceive()
         {
             this.SendAndReceiveMessages();
         }
@@ -1646,18 +1646,18 @@ namespace App.Gallery
 
         private partial class EventListItem
         {
-            private RepositoryEvent asg;
+            private RepositoryEvent repositoryEvent;
 
             public EventListItem(RepositoryEvent iEvent, PhoneGroup iGroup)
             {
-                this.asg = iEvent;
+                this.repositoryEvent = iEvent;
                 this.itemGroup = iGroup;
                 this.RefreshSubItems();
             }
 
             public RepositoryEvent Event
             {
-                get { return this.asg; }
+                get { return this.repositoryEvent; }
             }
         }
 

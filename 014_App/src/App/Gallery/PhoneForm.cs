@@ -1720,17 +1720,17 @@ namespace App.Gallery
 
         public void SaveMessageColumns()
         {
-            if (this.ape != null)
+            if (this.shownColumnsFolder != null)
             {
-                if ((object)this.ape == (object)this.InBoxMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.InBoxMsgFolder)
                     this.SaveColumns(this.inboxColumns);
-                if ((object)this.ape == (object)this.OutBoxMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.OutBoxMsgFolder)
                     this.SaveColumns(this.outboxColumns);
-                if ((object)this.ape == (object)this.SentMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.SentMsgFolder)
                     this.SaveColumns(this.sentColumns);
-                if ((object)this.ape == (object)this.DraftMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.DraftMsgFolder)
                     this.SaveColumns(this.draftColumns);
-                if ((object)this.ape == (object)this.TrashMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.TrashMsgFolder)
                     this.SaveColumns(this.trashColumns);
             }
         }
@@ -3700,7 +3700,7 @@ namespace App.Gallery
             {
                 this.ShowModal(composer);
                 if (composer.Sent && this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms))
-                    this.etz();
+                    this.SendAndReceive();
                 this.RefreshMessages();
                 composer.Dispose();
             }
@@ -3780,12 +3780,12 @@ namespace App.Gallery
             public void RefreshSubItems()
             {
                 this.SubItems.Clear();
-                this.Text = this.asg.Summary;
+                this.Text = this.repositoryEvent.Summary;
                 if (this.itemGroup == PhoneGroup.Events)
                 {
-                    this.SubItems.Add(this.asg.StartDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.StartDate.ToLocalTime().ToLongDateString());
-                    this.SubItems.Add(this.asg.EndDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.EndDate.ToLocalTime().ToLongDateString());
-                    string str = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
+                    this.SubItems.Add(this.repositoryEvent.StartDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.StartDate.ToLocalTime().ToLongDateString());
+                    this.SubItems.Add(this.repositoryEvent.EndDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.EndDate.ToLocalTime().ToLongDateString());
+                    string str = Localize("VEVENT_CATEGORY_" + this.repositoryEvent.Category.ToUpper().Replace(' ', '_'));
                     // When the lookup yields the X-NONE key text itself, the NONE entry is shown
                     // instead.
                     if (str == "VEVENT_CATEGORY_X-NONE")
@@ -3793,8 +3793,8 @@ namespace App.Gallery
                     this.SubItems.Add(str);
                     return;
                 }
-                this.SubItems.Add(this.asg.DueDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.DueDate.ToLocalTime().ToLongDateString());
-                string category = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
+                this.SubItems.Add(this.repositoryEvent.DueDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.DueDate.ToLocalTime().ToLongDateString());
+                string category = Localize("VEVENT_CATEGORY_" + this.repositoryEvent.Category.ToUpper().Replace(' ', '_'));
                 if (category == "VEVENT_CATEGORY_X-NONE")
                     category = Localize("VEVENT_CATEGORY_NONE");
                 this.SubItems.Add(category);
