@@ -381,7 +381,7 @@ namespace Dialer
       }
     }
 
-    public void HideWindow()
+    public void ShowWindow()
     {
       ShowDialer(null);
     }
@@ -700,7 +700,7 @@ namespace Dialer
         case REPLY_ACTION:
             if (Visible == false)
             {
-              HideWindow();
+              ShowWindow();
             }
           AnswerActiveCall();
           break;

@@ -343,7 +343,7 @@ namespace App.Gallery
             {
                 if (!dialer.Visible || global::M.Metrics.IsMinimized(dialer.Handle))
                 {
-                    dialer.HideWindow();
+                    dialer.ShowWindow();
                     return;
                 }
                 dialer.Focus();
