@@ -371,7 +371,7 @@ namespace App.Core
 
         /// <summary>
         /// Public handler; the owner must attach it. The wheel up zooms in and the wheel down zooms
-        /// out, through RedoChange and UndoChange. It is ignored while the left button is held or
+        /// out, through ZoomIn and ZoomOut. It is ignored while the left button is held or
         /// before an image has loaded.
         /// </summary>
         public void HandleMouseWheel(object sender, MouseEventArgs e)
@@ -919,7 +919,7 @@ namespace App.Core
         #region zoom functions
 
         /// <summary>
-        /// Despite its name this zooms in. The change flag and layout update happen only when the
+        /// Zooms in. The change flag and layout update happen only when the
         /// zoom step succeeds.
         /// </summary>
         public bool ZoomIn()

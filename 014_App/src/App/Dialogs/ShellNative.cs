@@ -32,7 +32,7 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// Despite its name, this looks up a top-level window whose class name equals fileName,
+		/// Looks up a top-level window whose class name equals fileName,
 		/// with any title. It returns IntPtr.Zero when none exists.
 		/// </summary>
 		public static IntPtr FindWindowByClassName(string fileName)
