@@ -37,9 +37,7 @@ namespace App.Dialogs
 		/// </summary>
 		public static IntPtr FindWindowByClassName(string fileName)
 		{
-			string text = null;
-			IntPtr ptr = NativeMethods.FindWindow(fileName, text);
-			return ptr;
+			return NativeMethods.FindWindow(fileName, null);
 		}
 
 		/// <summary>
