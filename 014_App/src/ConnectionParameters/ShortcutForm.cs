@@ -105,8 +105,7 @@ namespace ConnectionParameters
 				// whenever this radio button is checked.
 				if (radioButtonAssociatedConnection.Checked)
 				{
-					string associatedConnection = comboBoxAssociatedConnection.SelectedItem.ToString();
-					return associatedConnection;
+					return comboBoxAssociatedConnection.SelectedItem.ToString();
 				}
 				return null;
 			}

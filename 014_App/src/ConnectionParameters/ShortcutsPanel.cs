@@ -213,8 +213,7 @@ namespace ConnectionParameters
     {
       byte[] array = reader.ReadBytes(length);
       System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
-      string header1 = encoding.GetString(array);
-      return header1;
+      return encoding.GetString(array);
     }
 
     /// <summary>

@@ -929,8 +929,7 @@ namespace App.Gallery
         checked
         {
           global::M.Metrics.GetSystemMetric(global::M.Metrics.MetricKind.IconWidth);
-          int t = 75;
-          return t;
+          return 75;
         }
       }
     }

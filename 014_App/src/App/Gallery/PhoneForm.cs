@@ -1564,8 +1564,7 @@ namespace App.Gallery
 
         public static PhoneForm FindBySerialNumber(string serialNumber)
         {
-            PhoneForm form = (PhoneForm)openForms[serialNumber];
-            return form;
+            return (PhoneForm)openForms[serialNumber];
         }
 
         public static PhoneForm OpenForPhone(global::App.CallLists.PhoneBase iPhone)

@@ -16,8 +16,7 @@ namespace App.Logging
                     // Example: "20240131235959" gives 2024-01-31 23:59:59. Non-digits or
                     // out-of-range parts such as month 13 throw, and the catch turns that into
                     // MinValue.
-                    DateTime date = new DateTime(int.Parse(iValue.Substring(0, 4)), int.Parse(iValue.Substring(4, 2)), int.Parse(iValue.Substring(6, 2)), int.Parse(iValue.Substring(8, 2)), int.Parse(iValue.Substring(10, 2)), int.Parse(iValue.Substring(12, 2)));
-                    return date;
+                    return new DateTime(int.Parse(iValue.Substring(0, 4)), int.Parse(iValue.Substring(4, 2)), int.Parse(iValue.Substring(6, 2)), int.Parse(iValue.Substring(8, 2)), int.Parse(iValue.Substring(10, 2)), int.Parse(iValue.Substring(12, 2)));
                 }
                 catch
                 {

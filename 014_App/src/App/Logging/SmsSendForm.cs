@@ -262,8 +262,7 @@ namespace App.Logging
             get
             {
                 bool isTEOpen;
-                var server = AppHost.Dashboard.GetPhoneBooks(CurrentPhone, out isTEOpen);
-                return server;
+                return AppHost.Dashboard.GetPhoneBooks(CurrentPhone, out isTEOpen);
             }
         }
 

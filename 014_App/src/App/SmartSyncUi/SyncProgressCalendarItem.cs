@@ -84,8 +84,7 @@ namespace App.SmartSyncUi
 				TraceLog.Debug("SyncProgressCalendarItem.PrepareSynchronization [nothing to synchronize]");
 				this.status = SyncStatus.Empty;
 				this.ProgressInformation(new NoChangeMessage(this));
-				bool functionReturnValue = false;
-				return functionReturnValue;
+				return false;
 			}
 			// Built only when at least one side has items; later steps read its counts and
 			// operation lists, so they assume this line has run.
@@ -97,16 +96,14 @@ namespace App.SmartSyncUi
 				TraceLog.Debug("SyncProgressCalendarItem.PrepareSynchronization [repository 1 overflow]");
 				this.status = SyncStatus.OutOfBound;
 				this.ProgressInformation(new OutOfBoundMessage(this.synchronizer.FirstToCreate - this.synchronizer.FirstToDelete, this.calendarRepository.GetItems().Length, this.calendarRepository.GetMaxCount(), this, this.FirstRepositoryName));
-				bool functionReturnValue = false;
-				return functionReturnValue;
+				return false;
 			}
 			if (this.secondRepository.GetMaxCount() < this.secondRepository.GetItems().Length + this.synchronizer.SecondToCreate - this.synchronizer.SecondToDelete)
 			{
 				TraceLog.Debug("SyncProgressCalendarItem.PrepareSynchronization [repository 2 overflow]");
 				this.status = SyncStatus.OutOfBound;
 				this.ProgressInformation(new OutOfBoundMessage(this.synchronizer.SecondToCreate - this.synchronizer.SecondToDelete, this.secondRepository.GetItems().Length, this.secondRepository.GetMaxCount(), this, this.SecondRepositoryName));
-				bool functionReturnValue = false;
-				return functionReturnValue;
+				return false;
 			}
 			// Reached only after both capacity checks pass; zero operations on both sides ends
 			// here without building the change list.
@@ -115,8 +112,7 @@ namespace App.SmartSyncUi
 				TraceLog.Debug("SyncProgressCalendarItem.PrepareSynchronization [no change]");
 				this.status = SyncStatus.NoChange;
 				this.ProgressInformation(new NoChangeMessage(this));
-				bool functionReturnValue = false;
-				return functionReturnValue;
+				return false;
 			}
 			TraceLog.Debug("SyncProgressCalendarItem.PrepareSynchronization [create list of changes]");
 			this.synchronizer.BuildChangeList();
