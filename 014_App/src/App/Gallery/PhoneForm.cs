@@ -2160,7 +2160,7 @@ namespace App.Gallery
         {
             this.aborting = false;
             this.progressDialog = new SyncProgressForm(this, new SyncProgressForm.CancelCallback(this.OnProgressCancel), syncFiles);
-            this.progressDialog.Text = string.Format(iText, (object)this.phone.Name);
+            this.progressDialog.Text = string.Format(iText, this.phone.Name);
             this.progressDialog.ReportProgress(Localize("MG_CONNECTING___"), "", 0, 0);
             // The user-action prompt and the abort visibility apply only to ManageMemory
             // operations on a phone whose j() is present.
@@ -2335,7 +2335,7 @@ namespace App.Gallery
                 return;
             string str = this.progressMessage;
             if (target == 100)
-                str = string.Format("{0} {1}/{2}", (object)this.progressMessage, (object)iVal, (object)iMax);
+                str = string.Format("{0} {1}/{2}", this.progressMessage, iVal, iMax);
             this.progressDialog.ReportProgress(str, "", iVal, iMax);
         }
 
@@ -2364,7 +2364,7 @@ namespace App.Gallery
         {
             if (this.progressDialog == null || this.progressDialog.IsDisposed)
                 return;
-            this.progressDialog.ReportProgress(string.Format(this.progressMessage, (object)iItemName), iItemName, iVal, iMax);
+            this.progressDialog.ReportProgress(string.Format(this.progressMessage, iItemName), iItemName, iVal, iMax);
         }
 
         /// <summary>
@@ -2395,7 +2395,7 @@ namespace App.Gallery
         /// </summary>
         protected void UpdateTitle()
         {
-            this.Text = string.Format("{0} ({1})", (object)this.phone.Name, (object)Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
+            this.Text = string.Format("{0} ({1})", this.phone.Name, Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
             this.UpdateStatus();
         }
 
@@ -2636,14 +2636,14 @@ namespace App.Gallery
                 {
                     case ViewType.Default:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
                         this.defaultViewer.Visible = true;
                         break;
                     case ViewType.Picture:
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2657,11 +2657,11 @@ namespace App.Gallery
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = true;
+                        this.mediaViewer.Visible = true;
                         break;
                     case ViewType.Contact:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2670,7 +2670,7 @@ namespace App.Gallery
                     case ViewType.Event:
                     case ViewType.Task:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2678,7 +2678,7 @@ namespace App.Gallery
                         break;
                     case ViewType.Message:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2688,7 +2688,7 @@ namespace App.Gallery
                     case ViewType.Welcome:
                     case ViewType.Calendar:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.mediaViewer).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2764,7 +2764,7 @@ namespace App.Gallery
 
         private void UpdatePhoneBooksManager(string function)
         {
-            Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", (object)function));
+            Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", function));
             AppHost.Dashboard.DropPhoneBooks(this.phone);
         }
 
@@ -3029,7 +3029,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                         throw new global::l.UserCancelledException();
-                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.FileName);
+                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), file.FileName);
                     try
                     {
                         file.LastException = null;
@@ -3094,7 +3094,7 @@ namespace App.Gallery
                 foreach (string file in files)
                 {
                     error = null;
-                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), (object)Path.GetFileName(file));
+                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), Path.GetFileName(file));
                     try
                     {
                         stream = new FileStream(file, FileMode.Open, FileAccess.Read);

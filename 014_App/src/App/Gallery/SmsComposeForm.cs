@@ -40,7 +40,7 @@ namespace App.Gallery
 
         private void OnFormLoad(object sender, EventArgs e)
         {
-            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, (Form)this);
+            global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             this.Text = this.Text.Replace("...", "");
             this.InitializeCommands();
             if (this.phone != null) {
