@@ -8,8 +8,8 @@ using Drivers;
 /// <summary>
 /// One item (contacts, events or to-dos) of a SmartSync run, between a PIM folder (the first
 /// side) and the phone (the second side). The progress panel runs it in three steps on its
-/// worker thread: F reads both sides and plans the changes, f carries them out once the user
-/// agreed, G ends the item and records how its synchronization went; A cancels it. Each stage
+/// worker thread: Prepare reads both sides and plans the changes, DoChanges carries them out once the user
+/// agreed, Finish ends the item and records how its synchronization went; Cancel cancels it. Each stage
 /// is reported through ProgressInformation.
 /// </summary>
 public abstract class SyncItem
@@ -139,7 +139,7 @@ public abstract class SyncItem
 	/// Reads both sides and plans the changes; the item is then Ready, or tells why it has
 	/// nothing to do (NoChange, Empty, OutOfBound) or failed (Error).
 	/// </summary>
-	public void F(object o)
+	public void Prepare(object o)
 	{
 		if (this.status != SyncStatus.ToCompute)
 		{
@@ -160,7 +160,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.F TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.Prepare TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			this.status = this.canceled ? SyncStatus.Canceled : SyncStatus.Error;
 		}
 		if (this.canceled)
@@ -180,7 +180,7 @@ public abstract class SyncItem
 	/// <summary>
 	/// Carries out the changes of a Ready item: the computer's side first, then the phone's.
 	/// </summary>
-	public void f(object o)
+	public void DoChanges(object o)
 	{
 		if (this.status != SyncStatus.Ready || this.canceled)
 		{
@@ -196,7 +196,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.f TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.DoChanges TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			if (this.canceled)
 			{
 				this.status = SyncStatus.Canceled;
@@ -213,7 +213,7 @@ public abstract class SyncItem
 	/// Ends the item: a synchronization that went through is completed and dated; one that failed
 	/// is marked so. An item the user did not let run (still Ready) counts as canceled.
 	/// </summary>
-	public void G(object o)
+	public void Finish(object o)
 	{
 		if (this.status == SyncStatus.NotEnabled || this.status == SyncStatus.NotSupported)
 		{
@@ -237,7 +237,7 @@ public abstract class SyncItem
 		}
 		catch (Exception ex)
 		{
-			TraceLog.Info("SyncItem.G TYPE[" + this.itemKind + "] FAILED " + ex.Message);
+			TraceLog.Info("SyncItem.Finish TYPE[" + this.itemKind + "] FAILED " + ex.Message);
 			this.status = SyncStatus.Error;
 			this.settings.State = SyncState.Failed;
 		}
@@ -249,7 +249,7 @@ public abstract class SyncItem
 	/// <summary>
 	/// Cancels the item: the changes under way stop at the next one.
 	/// </summary>
-	public void A()
+	public void Cancel()
 	{
 		this.canceled = true;
 		this.Abort();

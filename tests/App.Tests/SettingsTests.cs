@@ -402,9 +402,9 @@ namespace App.Tests
 			TestProgram.Find<Button>(FindType<ShortcutsPanel>(form), "btnAdd").PerformClick();
 			answer.Stop();
 			CloseSettings(form);
-			App.Dialogs.Shortcut added = ShortcutStore.GetInstance().A(name);
+			App.Dialogs.Shortcut added = ShortcutStore.GetInstance().Find(name);
 			ShortcutStore.GetInstance().Remove(name);
-			ShortcutStore.GetInstance().B();
+			ShortcutStore.GetInstance().Save();
 			File.Delete(program);
 			Assert.NotNull(added);
 			Assert.Equal(program, added.ApplicationName);
@@ -667,7 +667,7 @@ namespace App.Tests
 
 				DashboardForm dashboard = TestProgram.OpenDashboard();
 				DialerPanel dialer = DialerPanel.GetInstance(phone);
-				dialer.a((IWin32Window)null);
+				dialer.ShowDialer((IWin32Window)null);
 				DialCenter calls = new DialCenter(phone);
 				try
 				{

@@ -21,8 +21,8 @@ namespace ConnectionParameters
         private Panel panelPools;
         public PoolSelectionControl()
         {
-            a();
-            fan();
+            InitializeComponent();
+            LoadSettings();
         }
         protected override void OnLoad(EventArgs e)
         {
@@ -44,13 +44,13 @@ namespace ConnectionParameters
         {
             get
             {
-                // Both accessors hand the list straight through to bwu, so the property keeps no
+                // Both accessors hand the list straight through to poolPanel, so the property keeps no
                 // copy of its own.
-                return bwu.Pools;
+                return poolPanel.Pools;
             }
             set
             {
-                bwu.Pools = value;
+                poolPanel.Pools = value;
             }
         }
         public bool EnablePools

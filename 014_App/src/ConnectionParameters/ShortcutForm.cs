@@ -105,8 +105,7 @@ namespace ConnectionParameters
 				// whenever this radio button is checked.
 				if (radioButtonAssociatedConnection.Checked)
 				{
-					string associatedConnection = comboBoxAssociatedConnection.SelectedItem.ToString();
-					return associatedConnection;
+					return comboBoxAssociatedConnection.SelectedItem.ToString();
 				}
 				return null;
 			}
@@ -238,7 +237,7 @@ namespace ConnectionParameters
 
 			// Keeping the original name while editing does not count as a duplicate of the
 			// shortcut itself.
-			if(originalName != tbShortcutName.Text && shortcutStore.A(tbShortcutName.Text) != null)
+			if(originalName != tbShortcutName.Text && shortcutStore.Find(tbShortcutName.Text) != null)
 			{
 				errorProvider.SetError(tbShortcutName, Localizer2.Localizer.Translate("ER_SHORTCUT_NAME_ALREADY_EXIST"));
 				e.Cancel = true;
@@ -790,7 +789,7 @@ namespace ConnectionParameters
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "_LB_SHORTCUT_FORM";
-            this.Load += new System.EventHandler(this.A);
+            this.Load += new System.EventHandler(this.OnFormLoad);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBoxShortcut)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.errorProvider)).EndInit();
             this.ResumeLayout(false);

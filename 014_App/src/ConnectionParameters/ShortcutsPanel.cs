@@ -84,7 +84,7 @@ namespace ConnectionParameters
     {
       InitializeComponent();
       this.parentWindow = parent;
-      fcm();
+      LoadSettings();
     }
 
     /// <summary>
@@ -131,7 +131,7 @@ namespace ConnectionParameters
       // the lookup still proceeds.
       if (File.Exists(internetBrowserParam))
       {
-        this.defaultBrowserPath = ShellNative.A(internetBrowserParam);
+        this.defaultBrowserPath = ShellNative.FindExecutable(internetBrowserParam);
         File.Delete(internetBrowserParam);
       }
       // Default mail application.
@@ -213,8 +213,7 @@ namespace ConnectionParameters
     {
       byte[] array = reader.ReadBytes(length);
       System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
-      string header1 = encoding.GetString(array);
-      return header1;
+      return encoding.GetString(array);
     }
 
     /// <summary>
@@ -267,7 +266,7 @@ namespace ConnectionParameters
                 // Assigning Shortcut then calling B() is the store's save sequence, also used by
                 // add and modify.
                 ShortcutStore.GetInstance().Shortcut = shortcut;
-                ShortcutStore.GetInstance().B();
+                ShortcutStore.GetInstance().Save();
                 valueReturn = true;
               }
               // A file with the wrong header still returns false, and the caller reports a read
@@ -318,7 +317,7 @@ namespace ConnectionParameters
       bool valueReturn = false;
       if (fileName != null)
       {
-        if ((shortcut = ShortcutStore.GetInstance().A(shortcutName)) != null)
+        if ((shortcut = ShortcutStore.GetInstance().Find(shortcutName)) != null)
         {
           try
           {
@@ -502,13 +501,13 @@ namespace ConnectionParameters
         }
         shortcut.UseSmartConnect = dialog.UseSmartConnect;
         ShortcutStore.GetInstance().Shortcut = shortcut;
-        ShortcutStore.GetInstance().B();
+        ShortcutStore.GetInstance().Save();
         this.UpdateListOfExistingShortcuts(-1);
         shortcutsChanged = true;
       }
-      // Runs even when the dialog was cancelled; once the store reports ffg(), adding and
+      // Runs even when the dialog was cancelled; once the store reports IsFull(), adding and
       // importing are disabled.
-      if (ShortcutStore.GetInstance().ffg())
+      if (ShortcutStore.GetInstance().IsFull())
       {
         btnAdd.Enabled = false;
         btnImport.Enabled = false;
@@ -529,7 +528,7 @@ namespace ConnectionParameters
         int selectionIndex = listViewExistingShortcuts.SelectedItems[0].Index;
         if (selectedShortcutName != null)
         {
-          if ((shortcut = ShortcutStore.GetInstance().A(selectedShortcutName)) != null)
+          if ((shortcut = ShortcutStore.GetInstance().Find(selectedShortcutName)) != null)
           {
             ShortcutForm dialog = new ShortcutForm();
             dialog.SetDashboardShortcutBook = ShortcutStore.GetInstance();
@@ -573,7 +572,7 @@ namespace ConnectionParameters
                   return;
               }
               ShortcutStore.GetInstance().Shortcut = shortcut;
-              ShortcutStore.GetInstance().B();
+              ShortcutStore.GetInstance().Save();
               // The previous row index is passed so the edited item stays selected.
               this.UpdateListOfExistingShortcuts(selectionIndex);
               shortcutsChanged = true;

@@ -28,10 +28,10 @@ namespace ConnectionParameters
 		public UpdateModePanel(SettingsForm parentSettings)
 		{
 			m_parentSettings=parentSettings;
-			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.a);
+			m_parentSettings.OnApplySettings += new SettingsForm.ApplySettingsHandler(this.ApplyCallsSyncMode);
 			InitializeComponent();
 			this.Dock=DockStyle.Fill;
-			eyx();
+			LoadSettings();
 		}
 		/// <summary>
 		/// The finalizer unsubscribes, but while the parent holds that handler this panel stays
@@ -41,7 +41,7 @@ namespace ConnectionParameters
 		{
 			if (m_parentSettings!=null)
 			{
-				m_parentSettings.OnApplySettings -= new SettingsForm.ApplySettingsHandler(this.a);
+				m_parentSettings.OnApplySettings -= new SettingsForm.ApplySettingsHandler(this.ApplyCallsSyncMode);
 			}
 		}
 		/// <summary>

@@ -90,7 +90,7 @@ namespace Diagnostics
         private O.Logger _logger;
 
         // Mapi instance
-        private q.a _MapiInstance;
+        private q.SimpleMapi _MapiInstance;
 
         // Current launcher state.
         private DiagnosticState state;
@@ -141,7 +141,7 @@ namespace Diagnostics
         /// <summary>
         /// Gets or sets Mapi object instance.
         /// </summary>
-        public q.a MapiInstance
+        public q.SimpleMapi MapiInstance
         {
             get { return this._MapiInstance; }
             set { this._MapiInstance = value; }
@@ -175,13 +175,13 @@ namespace Diagnostics
                 {
                     // This goes through the singleton, so it only reaches this object's field when
                     // this is the provider's instance.
-                    DiagnosticManagerProvider.GetInstance().MapiInstance = new q.a();
-                    bool bInit = DiagnosticManagerProvider.GetInstance().MapiInstance.A(this._hWnd);
+                    DiagnosticManagerProvider.GetInstance().MapiInstance = new q.SimpleMapi();
+                    bool bInit = DiagnosticManagerProvider.GetInstance().MapiInstance.Logon(this._hWnd);
                     if (!bInit)
                     {
                         this._logger.E(string.Format(
                             "Diagnostic mode: Failed to set mapi: {0}.",
-                            DiagnosticManagerProvider.GetInstance().MapiInstance.A()));
+                            DiagnosticManagerProvider.GetInstance().MapiInstance.GetLastError()));
                         // A null MAPI object later marks the dialog as MAPI not initialized, which
                         // disables email.
                         DiagnosticManagerProvider.GetInstance().MapiInstance = null;

@@ -40,7 +40,7 @@ namespace Dialer
       _currentMessageVolume = MAX_VOLUME_VALUE / 2;
 
       _communicationManager = new ForwardingService(iPhone);
-      _communicationManager.A(new ForwardingService.CommandHandler(OnCommandAction));
+      _communicationManager.AddCommandHandler(new ForwardingService.CommandHandler(OnCommandAction));
       _communicationManager.DialCenterEvent += new Drivers.DialCenter.DialCenterEventHandler(OnDialCenterEvent);
       _communicationManager.MonitoringMode = EventFilter.AllEvents;
       _maxOffering = Math.Max(1, _communicationManager.MaxSimultaneousCalls);
@@ -57,7 +57,7 @@ namespace Dialer
     /// <summary>
     /// Shows the dialer and brings it to the front; a minimised dialer is restored.
     /// </summary>
-    public void a(IWin32Window iOwner)
+    public void ShowDialer(IWin32Window iOwner)
     {
       if (!Visible)
       {
@@ -83,9 +83,9 @@ namespace Dialer
     /// <summary>
     /// Dials iNumber; false when there is nothing to dial or the number is refused.
     /// </summary>
-    private bool ffs(string iNumber)
+    private bool TryDial(string iNumber)
     {
-      if (fgh(iNumber) == false || iNumber == Translate("LB_ENTER_NUMBER"))
+      if (HasText(iNumber) == false || iNumber == Translate("LB_ENTER_NUMBER"))
       {
         return false;
       }
@@ -111,13 +111,13 @@ namespace Dialer
     /// </summary>
     public bool Dial(string iNumber)
     {
-      return ffs(iNumber);
+      return TryDial(iNumber);
     }
 
     /// <summary>
     /// A user close only hides the dialer; it stays the phone's dialer.
     /// </summary>
-    private void ffx()
+    private void OnUserClose()
     {
       HideDialer();
     }
@@ -125,7 +125,7 @@ namespace Dialer
     /// <summary>
     /// At shutdown the calls are hung up and the dialer leaves the table of dialers.
     /// </summary>
-    private void fgf()
+    private void ShutDown()
     {
       if (_communicationManager != null)
       {
@@ -137,7 +137,7 @@ namespace Dialer
     /// <summary>
     /// True when iText holds something.
     /// </summary>
-    private bool fgh(string iText)
+    private bool HasText(string iText)
     {
       return !string.IsNullOrEmpty(iText);
     }
@@ -145,7 +145,7 @@ namespace Dialer
     /// <summary>
     /// Updates the buttons to the calls in progress; iRefreshLines also reads the calls again.
     /// </summary>
-    private void b(bool iRefreshLines)
+    private void UpdateCallButtons(bool iRefreshLines)
     {
       if (iRefreshLines)
       {
@@ -154,13 +154,13 @@ namespace Dialer
       int calls = _communicationManager.CurrentCalls;
       bool mute = calls > 0 && _communicationManager.IsDeviceMute;
       bool handFree = calls > 0 && _communicationManager.IsDeviceHandFree;
-      base.a(f_BtnMicMuteOn, !mute);
-      base.a(f_BtnMicMuteOff, mute);
-      base.a(f_BtnFreehandOn, !handFree);
-      base.a(f_BtnFreehandOff, handFree);
-      base.B(f_BtnHangUp, calls > 0 || UserInputAreaVisible);
-      base.B(f_BtnTransfert, calls > 0);
-      base.B(f_BtnBis, !string.IsNullOrEmpty(_lastDialedNumber));
+      base.SetVisible(f_BtnMicMuteOn, !mute);
+      base.SetVisible(f_BtnMicMuteOff, mute);
+      base.SetVisible(f_BtnFreehandOn, !handFree);
+      base.SetVisible(f_BtnFreehandOff, handFree);
+      base.SetEnabled(f_BtnHangUp, calls > 0 || UserInputAreaVisible);
+      base.SetEnabled(f_BtnTransfert, calls > 0);
+      base.SetEnabled(f_BtnBis, !string.IsNullOrEmpty(_lastDialedNumber));
     }
 
     /// <summary>
@@ -191,7 +191,7 @@ namespace Dialer
       _secondDuration = _secondLine.Duration;
       if (first != null && first.CallState == M.CallState.Incoming && !Visible)
       {
-        a((IWin32Window)null);
+        ShowDialer(null);
       }
       string text = _firstLine.ToString();
       if (second != null)
@@ -212,7 +212,7 @@ namespace Dialer
 
     private void SetStatusText(string iText)
     {
-      Control status = base.a(f_MessageBodyRichText);
+      Control status = base.FindControl(f_MessageBodyRichText);
       if (status != null)
       {
         status.Text = iText;
@@ -237,7 +237,7 @@ namespace Dialer
     {
       if (!IsDisposed)
       {
-        b(true);
+        UpdateCallButtons(true);
       }
     }
 
@@ -266,15 +266,15 @@ namespace Dialer
       {
         _communicationManager.Command(this, REPLY_ACTION + "_ID_" + incoming.CallId);
       }
-      else if (UserInputAreaVisible && fgh(UserInputAreaText) && UserInputAreaText != Translate("LB_ENTER_NUMBER"))
+      else if (UserInputAreaVisible && HasText(UserInputAreaText) && UserInputAreaText != Translate("LB_ENTER_NUMBER"))
       {
-        ffs(UserInputAreaText);
+        TryDial(UserInputAreaText);
       }
       else
       {
         UserInputAreaVisible = true;
       }
-      b(false);
+      UpdateCallButtons(false);
     }
 
     /// <summary>
@@ -295,7 +295,7 @@ namespace Dialer
       {
         ClearUserInput();
       }
-      b(true);
+      UpdateCallButtons(true);
     }
 
     private void OnEraseClick(object sender, EventArgs e)
@@ -317,12 +317,12 @@ namespace Dialer
 
     private void OnVoicemailClick(object sender, EventArgs e)
     {
-      ffs(_phone.VoiceMailNumber);
+      TryDial(_phone.VoiceMailNumber);
     }
 
     private void OnRedialClick(object sender, EventArgs e)
     {
-      ffs(_lastDialedNumber);
+      TryDial(_lastDialedNumber);
     }
 
     private void OnDirectoryClick(object sender, EventArgs e)
@@ -342,7 +342,7 @@ namespace Dialer
     private void OnTransferClick(object sender, EventArgs e)
     {
       HoldActiveCall();
-      b(true);
+      UpdateCallButtons(true);
     }
 
     private void OnDialSettingsClick(object sender, EventArgs e)
@@ -356,13 +356,13 @@ namespace Dialer
     private void OnMicrophoneClick(object sender, EventArgs e)
     {
       ToggleMicrophone();
-      b(false);
+      UpdateCallButtons(false);
     }
 
     private void OnSpeakerClick(object sender, EventArgs e)
     {
       ToggleSpeaker();
-      b(false);
+      UpdateCallButtons(false);
     }
 
     private void OnMinimizeClick(object sender, EventArgs e)
@@ -372,7 +372,7 @@ namespace Dialer
 
     private void OnQuitClick(object sender, EventArgs e)
     {
-      ffx();
+      OnUserClose();
     }
 
     /// <summary>

@@ -232,7 +232,7 @@ namespace Dialer
       }
       if (_communicationManager != null)
       {
-        _communicationManager.a(OnCommandAction);
+        _communicationManager.RemoveCommandHandler(OnCommandAction);
         _communicationManager.Dispose();
         _communicationManager = null;
       }
@@ -341,7 +341,7 @@ namespace Dialer
       if (DialogResult.OK == dlg.ShowDialog())
       {
         string number = dlg.SelectedPhoneNumber;
-        bRes = ffs(number);
+        bRes = TryDial(number);
       }
       return bRes;
     }
@@ -359,19 +359,19 @@ namespace Dialer
 
     private void OnFormClosing(object sender, FormClosingEventArgs e)
     {
-      // A user close is cancelled after ffx, so the panel stays in _zones. Shutdown runs fgf and
+      // A user close is cancelled after OnUserClose, so the panel stays in _zones. Shutdown runs ShutDown and
       // lets the form close. Any other reason closes without either call. Nothing runs at all if
       // another handler has already cancelled.
       if (e.Cancel == false)
       {
         if (e.CloseReason == CloseReason.WindowsShutDown)
         {
-          fgf();
+          ShutDown();
           e.Cancel = false;
         }
         else if (e.CloseReason == CloseReason.UserClosing)
         {
-          ffx();
+          OnUserClose();
           e.Cancel = true;
         }
         else
@@ -381,9 +381,9 @@ namespace Dialer
       }
     }
 
-    public void HideWindow()
+    public void ShowWindow()
     {
-      a((IWin32Window)null);
+      ShowDialer(null);
     }
 
     /// <summary>
@@ -391,7 +391,7 @@ namespace Dialer
     /// </summary>
     protected void ClearUserInput()
     {
-      if (fgh(doz.Text))
+      if (HasText(tbcEditNum.Text))
       {
         UserInputAreaVisible = false;
         UserInputAreaText = string.Empty;
@@ -531,57 +531,57 @@ namespace Dialer
     /// <param name="activate"></param>
     public void SetControlsEnabled(bool activate)
     {
-      if (doq != null)
+      if (btnDial != null)
       {
-        doq.Enabled = activate;
+        btnDial.Enabled = activate;
       }
-      if (doh != null)
+      if (btnHangup != null)
       {
-        doh.Enabled = activate;
+        btnHangup.Enabled = activate;
       }
-      if (doi != null)
+      if (dialNumPound != null)
       {
-        doi.Enabled = activate;
+        dialNumPound.Enabled = activate;
       }
-      if (doj != null)
+      if (dialNumStar != null)
       {
-        doj.Enabled = activate;
+        dialNumStar.Enabled = activate;
       }
-      if (dok != null)
+      if (btnBis != null)
       {
-        dok.Enabled = activate;
+        btnBis.Enabled = activate;
       }
-      if (dol != null)
+      if (btnDir != null)
       {
-        dol.Enabled = activate;
+        btnDir.Enabled = activate;
       }
 
-      if (doz != null)
+      if (tbcEditNum != null)
       {
         // Visibility follows whether the area holds text, whatever the value of activate.
-        UserInputAreaVisible = !string.IsNullOrEmpty(doz.Text);
+        UserInputAreaVisible = !string.IsNullOrEmpty(tbcEditNum.Text);
       }
-      if (dop != null)
+      if (dialNumPlus != null)
       {
-        dop.Enabled = activate && doz.Text.Length == 0;
+        dialNumPlus.Enabled = activate && tbcEditNum.Text.Length == 0;
       }
-      if (dom != null)
+      if (btnErase != null)
       {
-        dom.Enabled = activate && (doz.Visible || !string.IsNullOrEmpty(doz.Text));
+        btnErase.Enabled = activate && (tbcEditNum.Visible || !string.IsNullOrEmpty(tbcEditNum.Text));
       }
-      if (dov != null)
+      if (btnVoicemail != null)
       {
-        dov.Enabled = activate && !string.IsNullOrEmpty(_communicationManager.Phone.VoiceMailNumber);
-      }
-
-      if (dow != null)
-      {
-        dow.Enabled = activate;
+        btnVoicemail.Enabled = activate && !string.IsNullOrEmpty(_communicationManager.Phone.VoiceMailNumber);
       }
 
-      if (dox != null)
+      if (btnTransfert != null)
       {
-        dox.Enabled = activate;
+        btnTransfert.Enabled = activate;
+      }
+
+      if (btnDialSettings != null)
+      {
+        btnDialSettings.Enabled = activate;
       }
 
       // Only digits 0 to 9 are looked up by name here. Pound, star and plus are handled through
@@ -589,7 +589,7 @@ namespace Dialer
       for (int cpt = 0; cpt < 10; cpt++)
       {
         String btnName = f_BtnDialNum + cpt;
-        DialButton2 btn = (DialButton2)base.a(btnName);
+        DialButton2 btn = (DialButton2)base.FindControl(btnName);
         if (btn != null)
         {
           btn.Enabled = activate;
@@ -597,7 +597,7 @@ namespace Dialer
       }
       if (activate == true)
       {
-        b(true);
+        UpdateCallButtons(true);
       }
     }
 
@@ -608,15 +608,15 @@ namespace Dialer
     {
       //if editNum ends with '+' char, remove it
 
-      if (doz.Text.Length > 1 && doz.Text.EndsWith(PLUS_CHAR.ToString()))
+      if (tbcEditNum.Text.Length > 1 && tbcEditNum.Text.EndsWith(PLUS_CHAR.ToString()))
       {
         // A trailing '+' is stripped only when it is not the whole text, so a lone '+' stays. For
         // example "33+" becomes "33" and "33++" also becomes "33".
-        doz.Text = doz.Text.TrimEnd(PLUS_CHAR);
+        tbcEditNum.Text = tbcEditNum.Text.TrimEnd(PLUS_CHAR);
       }
-      // dop stays enabled only while the area is hidden, empty or still showing the
+      // dialNumPlus stays enabled only while the area is hidden, empty or still showing the
       // LB_ENTER_NUMBER prompt. So '+' can be entered only before anything else is typed.
-      dop.Enabled = !doz.Visible || doz.Text.Length < 1 || doz.Text == Translate("LB_ENTER_NUMBER");
+      dialNumPlus.Enabled = !tbcEditNum.Visible || tbcEditNum.Text.Length < 1 || tbcEditNum.Text == Translate("LB_ENTER_NUMBER");
     }
 
     /// <summary>
@@ -626,16 +626,16 @@ namespace Dialer
     {
       set
       {
-        if (dpa != null)
+        if (imgLightDialer != null)
         {
-          dpa.Visible = value;
+          imgLightDialer.Visible = value;
         }
-        if (doz != null)
+        if (tbcEditNum != null)
         {
-          doz.Visible = value;
+          tbcEditNum.Visible = value;
           if (value == true)
           {
-            doz.Focus();
+            tbcEditNum.Focus();
           }
           else
           {
@@ -643,14 +643,14 @@ namespace Dialer
           }
         }
 
-        if (dom != null)
+        if (btnErase != null)
         {
-          dom.Enabled = value;
+          btnErase.Enabled = value;
         }
       }
       get
       {
-        return doz.Visible;
+        return tbcEditNum.Visible;
       }
     }
 
@@ -661,11 +661,11 @@ namespace Dialer
     {
       get
       {
-        return doz.Text;
+        return tbcEditNum.Text;
       }
       set
       {
-        doz.Text = value;
+        tbcEditNum.Text = value;
       }
     }
 
@@ -700,7 +700,7 @@ namespace Dialer
         case REPLY_ACTION:
             if (Visible == false)
             {
-              HideWindow();
+              ShowWindow();
             }
           AnswerActiveCall();
           break;
@@ -734,7 +734,7 @@ namespace Dialer
       Contact nContact = null;
       if (phbMgr != null)
       {
-        nContact = phbMgr.A(number);
+        nContact = phbMgr.FindContact(number);
       }
       return nContact;
     }
@@ -750,7 +750,7 @@ namespace Dialer
         if (_phoneBooksManager == null)
         {
           bool dummy = false;
-          _phoneBooksManager = AppHost.Dashboard.a(_communicationManager.Phone, out dummy);
+          _phoneBooksManager = AppHost.Dashboard.GetPhoneBooks(_communicationManager.Phone, out dummy);
         }
         return _phoneBooksManager;
       }
@@ -782,7 +782,7 @@ namespace Dialer
                 Cursor.Current = Cursors.Default;
                 if (dlg != null)
                 {
-                    dlg.a(phbMgr);
+                    dlg.LoadPhoneBooks(phbMgr);
 
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
@@ -831,34 +831,34 @@ namespace Dialer
       {
         if (keyChar == DIESE_CHAR)
         {
-            btn = doi;
+            btn = dialNumPound;
         }
         else if (keyChar == ETOILE_CHAR)
         {
-            btn = doj;
+            btn = dialNumStar;
         }
         else if (keyChar == PLUS_CHAR)
         {
-            btn = dop;
+            btn = dialNumPlus;
         }
         else
         {
           // Other valid keys are looked up by name, e.g. '5' gives "BTN_DIALNUM_5".
-          btn = (DialButton2)base.a(f_BtnDialNum + keyChar.ToString());
+          btn = (DialButton2)base.FindControl(f_BtnDialNum + keyChar.ToString());
         }
       }
       else if (keyChar == '\r')
       {
         // Enter dials, Escape hangs up and Backspace erases. Any other character gives null.
-        btn = (DialButton2)base.a(DialerPanel.f_BtnDial);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnDial);
       }
       else if (keyChar == '\x1B')
       {
-        btn = (DialButton2)base.a(DialerPanel.f_BtnHangUp);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnHangUp);
       }
       else if (keyChar == '\b')
       {
-        btn = (DialButton2)base.a(DialerPanel.f_BtnErase);
+        btn = (DialButton2)base.FindControl(DialerPanel.f_BtnErase);
       }
       return btn;     
     }
@@ -934,11 +934,11 @@ namespace Dialer
       {
         if (bp == ButtonPress.Up)
         {
-          button.E();
+          button.ShowReleased();
         }
         else
         {
-          button.a();
+          button.ShowPressed();
           // A Down press also raises the button's Click, so keyboard input runs the same handler
           // as a mouse click. A null button is ignored.
           InvokeOnClick(button, new EventArgs());
@@ -964,9 +964,9 @@ namespace Dialer
     {
       if (sender is ActionButton)
       {
-        // Any ActionButton sets the level from dor. DialButton2 senders other than volume up and
+        // Any ActionButton sets the level from sbcVolume. DialButton2 senders other than volume up and
         // down are ignored.
-        SetVolumeLevel(dor.B());
+        SetVolumeLevel(sbcVolume.GetPosition());
       }
       else if (sender is DialButton2)
       {
@@ -1012,33 +1012,33 @@ namespace Dialer
                 // The prompt text is cleared before the first character is appended.
                 if (UserInputAreaText == Translate("LB_ENTER_NUMBER"))
                 {
-                    ((DateUnit)doz).A();
+                    ((DateUnit)tbcEditNum).ClearNumber();
                 }
                 if (buttonId == f_BtnDialNumPound)
                 {
                     buttonId = DIESE_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumStar)
                 {
                     buttonId = ETOILE_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId == f_BtnDialNumPlus)
                 {
                     buttonId = PLUS_CHAR.ToString();
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 else if (buttonId.Contains(f_BtnDialNum))
                 {
                     buttonId = buttonId.Replace(f_BtnDialNum, "");
-                    ((DateUnit)doz).A(buttonId);
+                    ((DateUnit)tbcEditNum).AddToNumber(buttonId);
                 }
                 // Input that is too long is cut back to MaxLength with a beep. For example, with a
                 // MaxLength of 20, 21 characters keep the first 20.
-                if (doz.Text.Length > ((DateUnit)doz).MaxLength)
+                if (tbcEditNum.Text.Length > ((DateUnit)tbcEditNum).MaxLength)
                 {
-                    doz.Text = doz.Text.Substring(0, ((DateUnit)doz).MaxLength);
+                    tbcEditNum.Text = tbcEditNum.Text.Substring(0, ((DateUnit)tbcEditNum).MaxLength);
                     SystemSounds.Beep.Play();
                 }
             }

@@ -110,7 +110,7 @@ namespace App.Common
                 _processWireless = value;
                 if (!_processWireless)
                 {
-                    _WiFi.B(typeof(AdvancedSettingsDialog).ToString());
+                    _WiFi.SkipPage(typeof(AdvancedSettingsDialog).ToString());
                 }
             }
         }
@@ -204,16 +204,16 @@ namespace App.Common
         {
             InitializeComponent();
             Initialize(null);
-            _wifiSelectGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_SELECTNETWORK");
-            _wifiTitleGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_TITLE");
+            _wifiSelectGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_SELECTNETWORK");
+            _wifiTitleGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_TITLE");
         }
 
         public SmartConnectDialog(ConnectionManager parent)
         {
             InitializeComponent();
             Initialize(parent);
-            _wifiSelectGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_SELECTNETWORK");
-            _wifiTitleGroup.Caption = Localizer2.epd("LB_SMARTCONNECT_TITLE");            
+            _wifiSelectGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_SELECTNETWORK");
+            _wifiTitleGroup.Caption = Localizer2.Translate("LB_SMARTCONNECT_TITLE");            
         }
 
         #endregion Constructor
@@ -353,11 +353,11 @@ namespace App.Common
             {
                 if (_open_WiFi_NextTimeChk.Checked)
                 {
-                    _WiFi.B(_ucAdvanced.Name);
+                    _WiFi.SkipPage(_ucAdvanced.Name);
                 }
                 else
                 {
-                    _WiFi.A(_ucAdvanced.Name);
+                    _WiFi.RestorePage(_ucAdvanced.Name);
                 }
             }
 

@@ -177,7 +177,7 @@ namespace App.Contacts
 			if (this.caps != null && num < this.caps.GetMinCount(Capabilities.CapabilityFlag.PHONE))
 			{
 				string @string = ContactEditorForm.Localize("MG_PHONE_NUMBER_REQUIRED");
-				new AppError(ContactEditorForm.Localize("LB_ERROR"), @string).A(this);
+				new AppError(ContactEditorForm.Localize("LB_ERROR"), @string).ShowDialog(this);
 				return false;
 			}
 			return true;
@@ -191,7 +191,7 @@ namespace App.Contacts
 			bool flag = true;
 			if (!this.editor.ReadOnly)
 			{
-				flag = this.editor.fef();
+				flag = this.editor.ValidateFields();
 			}
 			return flag;
 		}
@@ -237,7 +237,7 @@ namespace App.Contacts
 			{
 				if (!this.phoneForm.TopMost)
 				{
-					this.phoneForm.h1();
+					this.phoneForm.SuspendTopMost();
 				}
 				this.FocusField(ContactEditorForm.FocusStartTabIndex);
 			}

@@ -371,7 +371,7 @@ namespace App.Core
 
         /// <summary>
         /// Public handler; the owner must attach it. The wheel up zooms in and the wheel down zooms
-        /// out, through RedoChange and UndoChange. It is ignored while the left button is held or
+        /// out, through ZoomIn and ZoomOut. It is ignored while the left button is held or
         /// before an image has loaded.
         /// </summary>
         public void HandleMouseWheel(object sender, MouseEventArgs e)
@@ -380,9 +380,9 @@ namespace App.Core
             {
                 if (e.Button != MouseButtons.Left)
                     if (e.Delta > 0)                    
-                        RedoChange();
+                        ZoomIn();
                     else
-                        UndoChange();
+                        ZoomOut();
             }
         }
 
@@ -919,10 +919,10 @@ namespace App.Core
         #region zoom functions
 
         /// <summary>
-        /// Despite its name this zooms in. The change flag and layout update happen only when the
+        /// Zooms in. The change flag and layout update happen only when the
         /// zoom step succeeds.
         /// </summary>
-        public bool RedoChange()
+        public bool ZoomIn()
         {
             bool resultZoomIn = false;
 
@@ -943,7 +943,7 @@ namespace App.Core
         /// <summary>
         /// Zooms out; on a successful step it marks the image as changed and redoes the layout.
         /// </summary>
-        public bool UndoChange()
+        public bool ZoomOut()
         {
             bool resultZoomOut = false;
             

@@ -34,7 +34,7 @@ namespace App.Dialogs
 		/// <summary>
 		/// The dashboard this session drives.
 		/// </summary>
-		internal DashboardForm qu
+		internal DashboardForm Dashboard
 		{
 			get
 			{
@@ -378,7 +378,7 @@ namespace App.Dialogs
 			using (SettingsForm form = SetProductPages(new SettingsForm(phone)))
 			{
 				form.SetPendingPage(intialNode);
-				form.ShowDialog(this.qu);
+				form.ShowDialog(this.Dashboard);
 			}
 		}
 
@@ -473,14 +473,14 @@ namespace App.Dialogs
 
 		public virtual void Dispose()
 		{
-			this.m(true);
+			this.Dispose(true);
 		}
 
 		/// <summary>
 		/// Stops following the connection manager; iDisposing is false from the finalizer, which
 		/// leaves the manager alone.
 		/// </summary>
-		protected void m(bool iDisposing)
+		protected void Dispose(bool iDisposing)
 		{
 			if (this.disposed)
 			{

@@ -11,17 +11,17 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// The finalizer passes false and Dispose passes true, so m can tell explicit disposal from
+		/// The finalizer passes false and Dispose passes true, so Dispose(bool) can tell explicit disposal from
 		/// finalization.
 		/// </summary>
 		~OemEraProvider()
 		{
-			this.m(false);
+			this.Dispose(false);
 		}
 
 		public override void Dispose()
 		{
-			this.m(true);
+			this.Dispose(true);
 		}
 
 		/// <summary>
@@ -29,7 +29,7 @@ namespace App.Dialogs
 		/// </summary>
 		protected override void OnVpnDisconnect()
 		{
-			qu.B("BTN_VPNDISCONNECT", false);
+			Dashboard.SetEnabled("BTN_VPNDISCONNECT", false);
 			base.OnVpnDisconnect();
 		}
 	}

@@ -32,21 +32,19 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// Despite its name, this looks up a top-level window whose class name equals fileName,
+		/// Looks up a top-level window whose class name equals fileName,
 		/// with any title. It returns IntPtr.Zero when none exists.
 		/// </summary>
-		public static IntPtr FindExecutable(string fileName)
+		public static IntPtr FindWindowByClassName(string fileName)
 		{
-			string text = null;
-			IntPtr ptr = NativeMethods.FindWindow(fileName, text);
-			return ptr;
+			return NativeMethods.FindWindow(fileName, null);
 		}
 
 		/// <summary>
 		/// The program the shell opens fileName with; null when there is none, or no shell to
 		/// tell it.
 		/// </summary>
-		public static string A(string fileName)
+		public static string FindExecutable(string fileName)
 		{
 			StringBuilder program = new StringBuilder(260);
 			try

@@ -10,7 +10,7 @@ namespace App.Export
     /// The day bar above the calendar's events: the day shown between the previous-day and
     /// next-day buttons, and a button back to today. A change of day raises DateSelected.
     /// </summary>
-    public class G : ToolStrip
+    public class DayNavigator : ToolStrip
     {
         /// <summary>
         /// A button of the bar painted with the colours of Pattern.
@@ -44,21 +44,21 @@ namespace App.Export
         private readonly ToolStripLabel dayLabel;
         private readonly PatternButton todayButton;
 
-        public event EventHandler<g> DateSelected;
+        public event EventHandler<DaySelectedEventArgs> DateSelected;
 
-        public G()
+        public DayNavigator()
         {
             GripStyle = ToolStripGripStyle.Hidden;
             previousButton = new ToolStripButton("<");
             previousButton.Name = "previousday";
-            previousButton.Click += delegate { A(day.AddDays(-1)); };
+            previousButton.Click += delegate { SelectDay(day.AddDays(-1)); };
             dayLabel = new ToolStripLabel();
             nextButton = new ToolStripButton(">");
             nextButton.Name = "nextday";
-            nextButton.Click += delegate { A(day.AddDays(1)); };
+            nextButton.Click += delegate { SelectDay(day.AddDays(1)); };
             todayButton = new PatternButton(App.Logging.Localizer2.Localizer.Translate("LB_TODAY"));
             todayButton.Name = "today";
-            todayButton.Click += delegate { A(DateTime.Today); };
+            todayButton.Click += delegate { SelectDay(DateTime.Today); };
             Items.AddRange(new ToolStripItem[] { previousButton, dayLabel, nextButton, todayButton });
             dayLabel.Text = day.ToLongDateString();
         }
@@ -85,7 +85,7 @@ namespace App.Export
         /// <summary>
         /// The button back to today.
         /// </summary>
-        public PatternButton ImageB
+        public PatternButton TodayButton
         {
             get { return todayButton; }
         }
@@ -93,7 +93,7 @@ namespace App.Export
         /// <summary>
         /// Back to today, without raising DateSelected.
         /// </summary>
-        public void a()
+        public void ResetToToday()
         {
             day = DateTime.Today;
             dayLabel.Text = day.ToLongDateString();
@@ -102,14 +102,14 @@ namespace App.Export
         /// <summary>
         /// Shows the day iDay and raises DateSelected.
         /// </summary>
-        public void A(DateTime iDay)
+        public void SelectDay(DateTime iDay)
         {
             day = iDay.Date;
             dayLabel.Text = day.ToLongDateString();
-            EventHandler<g> handler = DateSelected;
+            EventHandler<DaySelectedEventArgs> handler = DateSelected;
             if (handler != null)
             {
-                handler(this, new g(day));
+                handler(this, new DaySelectedEventArgs(day));
             }
         }
     }
@@ -117,16 +117,16 @@ namespace App.Export
     /// <summary>
     /// The day chosen on the day bar.
     /// </summary>
-    public class g : EventArgs
+    public class DaySelectedEventArgs : EventArgs
     {
         private readonly DateTime date;
 
-        public g(DateTime iDate)
+        public DaySelectedEventArgs(DateTime iDate)
         {
             date = iDate;
         }
 
-        public DateTime A()
+        public DateTime GetDate()
         {
             return date;
         }

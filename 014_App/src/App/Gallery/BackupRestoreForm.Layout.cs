@@ -3,20 +3,20 @@ using System.Drawing;
 using System.Windows.Forms;
 using App.Localization;
 using App.Logging;
-using static App.Access.B;
+using static App.Access.PhoneBackup;
 
 namespace App.Gallery
 {
     public partial class BackupRestoreForm
     {
-        private ListView acc;
-        private an abk = an.None;
+        private ListView categoryList;
+        private BackupCategories chosenCategories = BackupCategories.None;
 
         /// <summary>
         /// Lists the categories of the mode: what the phone holds for a backup or a restore, the
         /// message folders for a message export or import.
         /// </summary>
-        private void eso()
+        private void ListCategories()
         {
             ControlLocalizer.Localize(Localizer2.Localizer, this);
             updateLocked = true;
@@ -25,12 +25,12 @@ namespace App.Gallery
             Text = titleLabel.Text;
             if (backup)
             {
-                an available = phone != null ? Available(phone) : an.None;
-                AddCategory(Localizer2.Localizer.Translate("LB_SIM_CONTACTS"), SystemIcons.Application, "SIM", (int)an.SimContacts, (available & an.SimContacts) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_PHONE_CONTACTS"), SystemIcons.Application, "PHONE", (int)an.PhoneContacts, (available & an.PhoneContacts) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_EVENTS"), SystemIcons.Application, "EVENTS", (int)an.Events, (available & an.Events) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_TODOS"), SystemIcons.Application, "TODOS", (int)an.ToDos, (available & an.ToDos) != 0);
-                AddCategory(Localizer2.Localizer.Translate("LB_FILES"), SystemIcons.Application, "FILES", (int)an.Files, (available & an.Files) != 0);
+                BackupCategories available = phone != null ? Available(phone) : BackupCategories.None;
+                AddCategory(Localizer2.Localizer.Translate("LB_SIM_CONTACTS"), SystemIcons.Application, "SIM", (int)BackupCategories.SimContacts, (available & BackupCategories.SimContacts) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_PHONE_CONTACTS"), SystemIcons.Application, "PHONE", (int)BackupCategories.PhoneContacts, (available & BackupCategories.PhoneContacts) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_EVENTS"), SystemIcons.Application, "EVENTS", (int)BackupCategories.Events, (available & BackupCategories.Events) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_TODOS"), SystemIcons.Application, "TODOS", (int)BackupCategories.ToDos, (available & BackupCategories.ToDos) != 0);
+                AddCategory(Localizer2.Localizer.Translate("LB_FILES"), SystemIcons.Application, "FILES", (int)BackupCategories.Files, (available & BackupCategories.Files) != 0);
             }
             else
             {
@@ -69,7 +69,7 @@ namespace App.Gallery
             }
         }
 
-        private void b()
+        private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
             this.titleLabel = new Label();
@@ -78,7 +78,7 @@ namespace App.Gallery
             this.fileNameTextBox = new TextBox();
             this.browseButton = new Button();
             this.topLine = new global::ConnectionParameters.EasyLine();
-            this.acc = new ListView();
+            this.categoryList = new ListView();
             this.categoryColumn = new ColumnHeader();
             this.categoryImages = new ImageList(this.components);
             this.selectAllButton = new Button();
@@ -136,21 +136,21 @@ namespace App.Gallery
             // 
             this.categoryColumn.Width = 270;
             // 
-            // acc
+            // categoryList
             // 
-            this.acc.CheckBoxes = true;
-            this.acc.Columns.AddRange(new ColumnHeader[] { this.categoryColumn });
-            this.acc.HeaderStyle = ColumnHeaderStyle.None;
-            this.acc.HideSelection = false;
-            this.acc.Location = new Point(12, 136);
-            this.acc.MultiSelect = false;
-            this.acc.Name = "acc";
-            this.acc.Size = new Size(290, 130);
-            this.acc.SmallImageList = this.categoryImages;
-            this.acc.UseCompatibleStateImageBehavior = false;
-            this.acc.View = View.Details;
-            this.acc.ItemChecked += new ItemCheckedEventHandler(this.OnCategoryItemChecked);
-            this.acc.SelectedIndexChanged += new EventHandler(this.OnSelectionChanged);
+            this.categoryList.CheckBoxes = true;
+            this.categoryList.Columns.AddRange(new ColumnHeader[] { this.categoryColumn });
+            this.categoryList.HeaderStyle = ColumnHeaderStyle.None;
+            this.categoryList.HideSelection = false;
+            this.categoryList.Location = new Point(12, 136);
+            this.categoryList.MultiSelect = false;
+            this.categoryList.Name = "acc";
+            this.categoryList.Size = new Size(290, 130);
+            this.categoryList.SmallImageList = this.categoryImages;
+            this.categoryList.UseCompatibleStateImageBehavior = false;
+            this.categoryList.View = View.Details;
+            this.categoryList.ItemChecked += new ItemCheckedEventHandler(this.OnCategoryItemChecked);
+            this.categoryList.SelectedIndexChanged += new EventHandler(this.OnSelectionChanged);
             // 
             // categoryImages
             // 
@@ -223,7 +223,7 @@ namespace App.Gallery
             this.Controls.Add(this.browseButton);
             this.Controls.Add(this.topLine);
             this.Controls.Add(this.titleLabel);
-            this.Controls.Add(this.acc);
+            this.Controls.Add(this.categoryList);
             this.Controls.Add(this.selectAllButton);
             this.Controls.Add(this.toggleSelectionButton);
             this.Controls.Add(this.selectNoneButton);

@@ -31,7 +31,7 @@ namespace App.Gallery
     public FileListViewer(PhoneForm outphone){
       phone = outphone;
       itemCount = 0;
-      this.C();
+      this.InitializeComponent();
       tempFiles = new ArrayList();
       this.ApplyColors();
     }
@@ -40,7 +40,7 @@ namespace App.Gallery
     /// The finalizer deletes temporary files as a last resort; it runs on the finalizer thread.
     /// </summary>
     ~FileListViewer(){
-      this.a();
+      this.ClearViewer();
       this.DeleteTempFiles();
     }
 
@@ -71,7 +71,7 @@ namespace App.Gallery
     private PluginHandler FindPluginHandler(PhoneBase iPhone)
     {
       bool found = false;
-      return AppHost.Dashboard.a(iPhone, out found);
+      return AppHost.Dashboard.GetPhoneBooks(iPhone, out found);
     }
 
     private void ApplyColors()
@@ -79,9 +79,9 @@ namespace App.Gallery
       this.BackColor = phone.BackGroundPanels;
       this.infoLabel1.BackColor = this.BackColor;
       this.infoLabel2.BackColor = this.BackColor;
-      this.duh.BackColor = this.BackColor;
-      this.dui.BackColor = this.BackColor;
-      this.duj.BackColor = this.BackColor;
+      this.senderLabel.BackColor = this.BackColor;
+      this.recipientsLabel.BackColor = this.BackColor;
+      this.dateLabel.BackColor = this.BackColor;
       this.infoLabel6.BackColor = this.BackColor;
     }
 

@@ -34,12 +34,12 @@ namespace App.Gallery
         {
             global::App.Localization.ControlLocalizer.Localize(global::App.Logging.Localizer2.Localizer, this);
             updatingChecks = false;
-            this.eme.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-            this.eme.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-            this.eme.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-            this.eme.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
-            this.eme.SetHeaderImageList((System.Windows.Forms.ImageList)null);
-            this.eme.ApplyHeaderStyle();
+            this.fileList.HeaderBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+            this.fileList.HeaderBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            this.fileList.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+            this.fileList.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+            this.fileList.SetHeaderImageList((System.Windows.Forms.ImageList)null);
+            this.fileList.ApplyHeaderStyle();
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace App.Gallery
                 return;
             }
             updatingChecks = true;
-            global::L.a item = (global::L.a)(this.eme.Items[e.Index]);
+            global::L.ImportFileItem item = (global::L.ImportFileItem)(this.fileList.Items[e.Index]);
             bool isChecked = false;
             if (e.NewValue == System.Windows.Forms.CheckState.Checked)
             {
@@ -75,13 +75,13 @@ namespace App.Gallery
             }
             // The list reports the new state only after this handler returns, so Checked is set
             // explicitly to make the count below see the change.
-            this.eme.Items[e.Index].Checked = isChecked;
+            this.fileList.Items[e.Index].Checked = isChecked;
             System.Int32 checkedCount = 0;
             // Counts only checked items whose File.d() is non-zero, the same test IsSupported
             // uses, so Import stays disabled when nothing importable is ticked.
-            foreach (global::L.a entry in this.eme.Items)
+            foreach (global::L.ImportFileItem entry in this.fileList.Items)
             {
-                if ((entry.Checked == true) && (entry.File.d() != 0))
+                if ((entry.Checked == true) && (entry.File.GetKind() != 0))
                 {
                     checkedCount++;
                 }
@@ -103,11 +103,11 @@ namespace App.Gallery
         /// </summary>
         private void OnNextClick(System.Object sender, System.EventArgs e)
         {
-            this.emm.BackGroundColor = this.BackColor;
-            this.emm.DarkBackGroundColor = global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin;
+            this.editorTabs.BackGroundColor = this.BackColor;
+            this.editorTabs.DarkBackGroundColor = global::App.Logging.Localizer2.CurSkin.ColorTable.MenuStripGradientBegin;
             this.hintLabel.Visible = false;
-            this.eme.Visible = false;
-            this.emm.Visible = true;
+            this.fileList.Visible = false;
+            this.editorTabs.Visible = true;
             this.nextButton.Visible = false;
             this.importButton.Left = this.nextButton.Left;
             this.editorsShown = true;
@@ -122,7 +122,7 @@ namespace App.Gallery
             this.currentTab = 0;
             // The "do not add" option only makes sense when there is more than one picture to
             // choose between.
-            if (this.emm.TabCount > 1)
+            if (this.editorTabs.TabCount > 1)
             {
                 this.doNotAddCheckBox.Visible = true;
             }
@@ -135,7 +135,7 @@ namespace App.Gallery
 
         private void OnTabSelected(System.Object sender, System.Windows.Forms.TabControlEventArgs e)
         {
-            this.currentTab = this.emm.SelectedIndex;
+            this.currentTab = this.editorTabs.SelectedIndex;
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
@@ -152,7 +152,7 @@ namespace App.Gallery
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
-                editor.A(sender, e);
+                editor.HandleKeyDown(sender, e);
             }
         }
 
@@ -161,7 +161,7 @@ namespace App.Gallery
             global::App.Core.ImageEditor editor = this.GetEditor(this.currentTab);
             if (editor != null)
             {
-                editor.A(sender, e);
+                editor.HandleMouseWheel(sender, e);
             }
         }
 
@@ -183,9 +183,9 @@ namespace App.Gallery
         /// Any item whose File.d() is zero is treated as unsupported; OnItemCheck and the checked
         /// count rely on this same test.
         /// </summary>
-        private System.Boolean IsSupported(global::L.a mediaItem)
+        private System.Boolean IsSupported(global::L.ImportFileItem mediaItem)
         {
-            return !(mediaItem.File.d() == 0);
+            return !(mediaItem.File.GetKind() == 0);
         }
 
         /// <summary>
@@ -226,55 +226,55 @@ namespace App.Gallery
         /// </summary>
         private void BuildEditorTabs()
         {
-            this.emm.Controls.Clear();
-            this.emm.TabPages.Clear();
-            this.emm.ResetTabRegions();
+            this.editorTabs.Controls.Clear();
+            this.editorTabs.TabPages.Clear();
+            this.editorTabs.ResetTabRegions();
             System.Int32 tabCount = 0;
 
-            foreach (global::L.a item in this.eme.Items)
+            foreach (global::L.ImportFileItem item in this.fileList.Items)
             {
                 // A tab is made only for checked items that pass both File tests, so the tab count
                 // can be lower than the number of checked items.
-                if ((item.Checked == true) && (item.File.A() == 1))
+                if ((item.Checked == true) && (item.File.ReadableCount() == 1))
                 {
-                    if ((item.File.d() == 1) || (item.File.d() == 3))
+                    if ((item.File.GetKind() == 1) || (item.File.GetKind() == 3))
                     {
                         System.Windows.Forms.TabPage page = new System.Windows.Forms.TabPage();
-                        this.emm.Controls.Add(page);
+                        this.editorTabs.Controls.Add(page);
                         // tabCount counts only the tabs actually added, so page names and TabIndex
                         // stay consecutive, for example tabPage0, tabPage1, even when items are
                         // skipped.
                         page.Name = "tabPage" + tabCount.ToString();
                         page.TabIndex = tabCount;
-                        page.Text = item.File.c();
+                        page.Text = item.File.GetShownName();
                         page.UseVisualStyleBackColor = true;
                         global::App.Core.ImageEditor editor = new global::App.Core.ImageEditor(page);
                         if (editor != null)
                         {
-                            global::M.PhoneDriver.PictureSettings settings = this.driver.A();
+                            global::M.PhoneDriver.PictureSettings settings = this.driver.GetPictureSettings();
                             // The size limits and export settings from the driver apply only when
                             // settings.b is positive; otherwise the editor keeps its own defaults.
-                            if (settings.b > 0)
+                            if (settings.MaxSize > 0)
                             {
-                                editor.SelectionMaximum = new System.Drawing.Size(settings.C, settings.c);
-                                editor.SelectionDefault = new System.Drawing.Size(settings.C, settings.c);
-                                editor.PreviewSize = this.driver.A(0);
+                                editor.SelectionMaximum = new System.Drawing.Size(settings.Width, settings.Height);
+                                editor.SelectionDefault = new System.Drawing.Size(settings.Width, settings.Height);
+                                editor.PreviewSize = this.driver.GetPreviewSize(0);
                             }
-                            editor.MaxFileName = this.driver.b();
-                            editor.FileNameAsSystem = this.driver.B();
+                            editor.MaxFileName = this.driver.GetMaxFileNameLength();
+                            editor.FileNameAsSystem = this.driver.UsesPlainFileNames();
                             editor.ListViewIndex = item.Index;
-                            editor.A(statusStrip);
-                            editor.b(item.File.C());
-                            if (settings.b > 0)
+                            editor.SetStatusStrip(statusStrip);
+                            editor.LoadPicture(item.File.GetPath());
+                            if (settings.MaxSize > 0)
                             {
-                                editor.CreatePreview = settings.a;
-                                editor.ExportFileSize = settings.b;
-                                System.String directory = System.IO.Path.GetDirectoryName(item.File.C());
+                                editor.CreatePreview = settings.HasPreview;
+                                editor.ExportFileSize = settings.MaxSize;
+                                System.String directory = System.IO.Path.GetDirectoryName(item.File.GetPath());
                                 // The export name keeps the source folder and swaps the extension
                                 // for settings.A, for example "C:\p\a.jpg" with ".gif" becomes
                                 // "C:\p\a.gif".
-                                editor.ExportFileName = System.IO.Path.Combine(directory, global::System.IO.Path.GetFileNameWithoutExtension(item.File.D()) + settings.A);
-                                editor.ExportExt = settings.A;
+                                editor.ExportFileName = System.IO.Path.Combine(directory, global::System.IO.Path.GetFileNameWithoutExtension(item.File.GetPhoneName()) + settings.Extension);
+                                editor.ExportExt = settings.Extension;
                             }
                             editor.Dock = System.Windows.Forms.DockStyle.Fill;
                             page.Controls.Add(editor);
@@ -283,7 +283,7 @@ namespace App.Gallery
                     }
                 }
             }
-            global::App.Logging.Localizer2.CurSkin.ApplyStyleToControl(this.emm);
+            global::App.Logging.Localizer2.CurSkin.ApplyStyleToControl(this.editorTabs);
         }
 
         /// <summary>
@@ -293,9 +293,9 @@ namespace App.Gallery
         private global::App.Core.ImageEditor GetEditor(System.Int32 tabIndex)
         {
             global::App.Core.ImageEditor editor = null;
-            if ((this.editorsShown == true) && (this.emm.TabPages.Count > 0) && (tabIndex >= 0) && (tabIndex < this.emm.TabPages.Count))
+            if ((this.editorsShown == true) && (this.editorTabs.TabPages.Count > 0) && (tabIndex >= 0) && (tabIndex < this.editorTabs.TabPages.Count))
             {
-                System.Windows.Forms.TabPage page = this.emm.TabPages[tabIndex];
+                System.Windows.Forms.TabPage page = this.editorTabs.TabPages[tabIndex];
                 if (page != null)
                 {
                     // Assumes the editor is the first control on each page, which BuildEditorTabs
@@ -323,7 +323,7 @@ namespace App.Gallery
             System.Collections.ArrayList files = new System.Collections.ArrayList();
             if (files != null)
             {
-                foreach (global::L.a item in this.eme.Items)
+                foreach (global::L.ImportFileItem item in this.fileList.Items)
                 {
                     if (item.Checked == true)
                     {
@@ -359,7 +359,7 @@ namespace App.Logging
         {
             if (alertDisabled == false)
             {
-                new AppError(System.String.Format(Localizer2.epd("MG_ALERT_SIM_LOCK"), iPhone.Name)).Show();
+                new AppError(System.String.Format(Localizer2.Translate("MG_ALERT_SIM_LOCK"), iPhone.Name)).Show();
             }
             return "0";
         }
@@ -665,17 +665,17 @@ namespace App.Logging
             {
                 foreach (global::CellBroadcast.IMediaItem picture in pending)
                 {
-                    // Cancelling throws l.e, which stops the loop; the finally below still clears
+                    // Cancelling throws l.UserCancelledException, which stops the loop; the finally below still clears
                     // the callback.
                     if (this.cancelRequested == true)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     // filesDone is raised before each file, so progress is 1-based while that file
                     // is loading.
                     this.filesDone++;
                     this.currentFileName = picture.Name;
-                    System.String savedName = this.A(iChannel, picture.Id, picture.Name, picture.Extension);
+                    System.String savedName = this.DownloadPicture(iChannel, picture.Id, picture.Name, picture.Extension);
                     if (savedName != null)
                     {
                         this.bytesDone += picture.Size;
@@ -1038,7 +1038,7 @@ namespace App.Logging
             return result;
         }
 
-        public static void ShowMessage(global::App.Contacts.f msg)
+        public static void ShowMessage(global::App.Contacts.NumberParserMessage msg)
         {
         }
     }

@@ -16,17 +16,17 @@ namespace App.Gallery
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private App.Export.A calendar;
-        private App.Export.G dayNavigator;
+        private App.Export.CalendarMonth calendar;
+        private App.Export.DayNavigator dayNavigator;
         private EventViewer eventViewer;
-        private App.Contacts.I contacts;
+        private App.Contacts.ICalendarContacts contacts;
         private ArrayList droppedFiles;
 
         #region Component Designer generated code
   
         public CalendarControl()
         {
-            this.d();
+            this.BuildControls();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace App.Gallery
             dayNavigator.PanelPatternEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
             dayNavigator.MenuStripPanelPatternEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
             dayNavigator.MenuStripPanelPatternStart = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
-            dayNavigator.ImageB.Pattern = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic;
+            dayNavigator.TodayButton.Pattern = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic;
             dayNavigator.InverseImageSelectedColorBegin = App.Logging.Localizer2.CurSkin.ExpandButton;
             dayNavigator.InverseImageSelectedColorEnd = App.Logging.Localizer2.CurSkin.LeftNavBar.Generic.GradientEnd;
 
@@ -96,18 +96,18 @@ namespace App.Gallery
         /// </summary>
         public int NumberOfDays
 		{
-			get { return CountDays(calendar.C(), calendar.c()); }
+			get { return CountDays(calendar.GetFirstSelectedDay(), calendar.GetLastSelectedDay()); }
 		}
 
 		public System.Drawing.Image AlarmeImage
 		{
 			get 
 			{
-                return calendar.b();
+                return calendar.GetAlarmImage();
 			} 
 			set 
 			{ 
-                calendar.b(value);
+                calendar.SetAlarmImage(value);
 				eventViewer.AlarmeImage = value;
 			}
 		}
@@ -117,7 +117,7 @@ namespace App.Gallery
 		/// </summary>
 		public System.DateTime SelectionStart
 		{
-            get { return calendar.C(); }
+            get { return calendar.GetFirstSelectedDay(); }
 		}
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace App.Gallery
         /// </summary>
         public System.DateTime SelectionEnd
 		{            
-            get { return calendar.c(); }
+            get { return calendar.GetLastSelectedDay(); }
 		}
 
 		/// <summary>
@@ -133,17 +133,17 @@ namespace App.Gallery
 		/// </summary>
 		public void ResetView() 
 		{
-            if (aci != null)
+            if (dayEvents != null)
             {
-                aci.Clear();
+                dayEvents.Clear();
             }
             eventViewer.Visible = false;
 
-            if (aci != null)
+            if (dayEvents != null)
             {
-                this.esq();
+                this.ListDayEvents();
             }
-			dayNavigator.a();
+			dayNavigator.ResetToToday();
         }
 
         private int CountDays(DateTime startDate, DateTime endDate)
@@ -166,7 +166,7 @@ namespace App.Gallery
         {
             this.ApplySkin();
 
-            this.esp();
+            this.ShowToday();
         }
 
         private void OnControlResize(object sender, System.EventArgs e)
@@ -197,7 +197,7 @@ namespace App.Gallery
         {
             if (this.DDEvent != null)
             {
-                DDEvent(this, new DroppedFilesEventArgs((String[])this.droppedFiles.ToArray(typeof(String)), this.ack));
+                DDEvent(this, new DroppedFilesEventArgs((String[])this.droppedFiles.ToArray(typeof(String)), this.eventsFolder));
             }
         } 
 
@@ -208,18 +208,18 @@ namespace App.Gallery
 
         private void OnCutClick(object sender, EventArgs e)
         {
-            if (ack != null && ack.CanWriteEvent)
+            if (eventsFolder != null && eventsFolder.CanWriteEvent)
             {
                 if (XtEventEdited != null)
                     XtEventEdited(this, new FileOperationEventArgs(SelectedEvents, CalendarAction.Cut));
 
-                this.D(null, null);
+                this.OnDeleteEvents(null, null);
             }
         }
 
         private void OnCopyClick(object sender, EventArgs e)
         {
-            if (ack != null && XtEventEdited != null)
+            if (eventsFolder != null && XtEventEdited != null)
             {
                 XtEventEdited(this, new FileOperationEventArgs(this.SelectedEvents, CalendarAction.Copy));
             }
@@ -242,12 +242,12 @@ namespace App.Gallery
         }
 
 
-        private void OnDateSelected(object sender, App.Export.g e)
+        private void OnDateSelected(object sender, App.Export.DaySelectedEventArgs e)
         {
-            Trace.WriteLine(String.Format("Current date: {0}", e.A().ToLongDateString()));
-            this.calendar.b(e.A());
+            Trace.WriteLine(String.Format("Current date: {0}", e.GetDate().ToLongDateString()));
+            this.calendar.ShowDay(e.GetDate());
             this.eventViewer.Visible = false;
-            this.b();
+            this.OnDayChosen();
         }
 
 

@@ -103,7 +103,7 @@ namespace App.Gallery
       switch (e.KeyCode)
       {
         case Keys.Delete:
-          G(this, new EventArgs());
+          OnDeleteClick(this, new EventArgs());
           return;
         case Keys.A:
           if (!e.Control) return;
@@ -166,7 +166,7 @@ namespace App.Gallery
     private void OnPickPrimaryRecipientsClick(object sender, EventArgs e)
     {
       Cursor = Cursors.WaitCursor;
-      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, ecr.Text);
+      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, primaryRecipientBox.Text);
       Cursor = Cursors.Default;
       if (picker.ShowDialog(this) == DialogResult.OK)
       {
@@ -208,7 +208,7 @@ namespace App.Gallery
                 }
               }
             }
-            ecr.Text = text;
+            primaryRecipientBox.Text = text;
           }
         }
       }
@@ -218,7 +218,7 @@ namespace App.Gallery
     private void OnPickSecondaryRecipientsClick(object sender, EventArgs e)
     {
       Cursor = Cursors.WaitCursor;
-      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, ecs.Text);
+      RecipientPickerDialog picker = new RecipientPickerDialog(PhoneBooksManager, currentPhoneBook, true, false, secondaryRecipientBox.Text);
       Cursor = Cursors.Default;
       if (picker.ShowDialog(this) == DialogResult.OK)
       {
@@ -259,7 +259,7 @@ namespace App.Gallery
                   text = string.Concat(text, number, ";");
                 }
               }
-              ecs.Text = text;
+              secondaryRecipientBox.Text = text;
             }
           }
         }
@@ -382,7 +382,7 @@ namespace App.Gallery
       get
       {
         bool found = default;
-        return global::App.Logging.AppHost.Dashboard.a(phone, out found);
+        return global::App.Logging.AppHost.Dashboard.GetPhoneBooks(phone, out found);
       }
     }
     private void AddRecipients(ArrayList collection)
@@ -391,8 +391,8 @@ namespace App.Gallery
       {
         foreach (global::Configuration.Contact.ab value in contact.PhoneNumbers)
         {
-          ecr.A(contact.FullName, value.Value);
-          ecs.A(contact.FullName, value.Value);
+          primaryRecipientBox.AddRecipient(contact.FullName, value.Value);
+          secondaryRecipientBox.AddRecipient(contact.FullName, value.Value);
         }
       }
     }
@@ -440,30 +440,30 @@ namespace App.Gallery
       UpdateSizeStatus();
       if (hasText || hasFiles)
       {
-        eas.A("previewmms").A(true);
+        commands.Get("previewmms").SetEnabled(true);
         if (canSend && totalSize <= maxMessageSize)
         {
           bool enabled = true;
-          if (eaz != null)
+          if (folder != null)
           {
-            if (eaz.Name == "@INBOX" || eaz.Name == "@SENTBOX")
+            if (folder.Name == "@INBOX" || folder.Name == "@SENTBOX")
             {
               enabled = false;
             }
           }
-          eas.A("").A(enabled);
+          commands.Get("").SetEnabled(enabled);
         }
         else
         {
-          eas.A("").A(false);
+          commands.Get("").SetEnabled(false);
         }
       }
       else
       {
-        eas.A("previewmms").A(false);
-        eas.A("").A(false);
+        commands.Get("previewmms").SetEnabled(false);
+        commands.Get("").SetEnabled(false);
       }
-      eas.A("save").A(modified);
+      commands.Get("save").SetEnabled(modified);
     }
     private void UpdateButtonStates()
     {
@@ -488,12 +488,12 @@ namespace App.Gallery
     [DebuggerStepThrough]
     private void OnToolStripItemClicked(object sender, ToolStripItemClickedEventArgs e)
     {
-      eas.Execute(e.ClickedItem.Name);
+      commands.Execute(e.ClickedItem.Name);
     }
     [DebuggerStepThrough]
     private void OnCommandRequested(object sender, EventArgs e)
     {
-      eas.A();
+      commands.UpdateAll();
     }
     [DebuggerStepThrough]
     private bool ChooseFiles(int type)
@@ -501,8 +501,8 @@ namespace App.Gallery
       bool chosen = false;
       string pictureExtensions = "";
       string soundExtensions = "";
-      pictureExtensions = driver.B();
-      soundExtensions = driver.b();
+      pictureExtensions = driver.GetPictureTypes();
+      soundExtensions = driver.GetSoundTypes();
       openFileDialog = new OpenFileDialog();
       openFileDialog.Multiselect = true;
       string pictureFilter = "";
@@ -510,14 +510,14 @@ namespace App.Gallery
       string filter = "";
       int filterCount = 0;
       string allExtensions = "";
-      if (driver.B().Length > 0)
+      if (driver.GetPictureTypes().Length > 0)
       {
         pictureFilter = string.Format(CultureInfo.CurrentCulture, Translate("LB_PICTURES_FILTER"), pictureExtensions, pictureExtensions);
         if (allExtensions.Length > 0) allExtensions += ";";
         allExtensions += pictureExtensions;
         filterCount = checked(filterCount + 1);
       }
-      if (driver.b().Length > 0)
+      if (driver.GetSoundTypes().Length > 0)
       {
         soundFilter = string.Format(CultureInfo.CurrentCulture, Translate("LB_SOUNDS_FILTER"), soundExtensions, soundExtensions);
         if (allExtensions.Length > 0) allExtensions += ";";
@@ -564,7 +564,7 @@ namespace App.Gallery
         if (fileCount > 0)
         {
           lastPath = Path.GetFullPath(fileNames[0]);
-          A(fileCount, fileNames, 1);
+          AddFiles(fileCount, fileNames, 1);
           chosen = true;
         }
       }
@@ -775,7 +775,7 @@ namespace App.Gallery
     {
       if (ItemsListViewArray.Count <= 0) return;
       ListViewFiles.Clear();
-      fhx();
+      UpdateThumbnails();
       checked
       {
         for (int i = topIndex; i < ItemsListViewArray.Count; i++)
@@ -876,7 +876,7 @@ namespace App.Gallery
         fileCount = fileNames.Length;
         if (fileCount > 0)
         {
-          A(fileCount, fileNames, 1);
+          AddFiles(fileCount, fileNames, 1);
         }
       }
     }
@@ -929,8 +929,7 @@ namespace App.Gallery
         checked
         {
           global::M.Metrics.GetSystemMetric(global::M.Metrics.MetricKind.IconWidth);
-          int t = 75;
-          return t;
+          return 75;
         }
       }
     }

@@ -23,18 +23,18 @@ namespace App.Gallery
 
         #region Members of the shown items
 
-        private CommandTable anj;
-        private GroupBar aps;
-        private global::c.B aob;
-        private global::App.CallHistory.Repository alt;
-        private global::App.CallHistory.Repository ame;
-        private Connections.Repository ala;
-        private global::K.FileSystemAccess apl;
-        private IMailboxNode asb;
-        private IMailboxNode ape;
-        private EventsDropHandler alg;
+        private CommandTable commands;
+        private GroupBar groupBar;
+        private global::c.MediaViewer mediaViewer;
+        private global::App.CallHistory.Repository contactsFolder;
+        private global::App.CallHistory.Repository dragStartContactsFolder;
+        private Connections.Repository eventsFolder;
+        private global::K.FileSystemAccess fileSystem;
+        private IMailboxNode messagesFolder;
+        private IMailboxNode shownColumnsFolder;
+        private EventsDropHandler eventsDropHandler;
         private RepositoryEvent[] alc;
-        private global::App.Telephony.CallLog2 akq;
+        private global::App.Telephony.CallLog2 callLog;
         private bool showUnreadOnly;
 
         #endregion
@@ -87,26 +87,26 @@ namespace App.Gallery
             this.contactViewer = new ContactViewer(this);
             this.messageViewer = new FileListViewer(this);
             this.eventViewer = new EventViewer(this);
-            this.aob = new global::c.B();
+            this.mediaViewer = new global::c.MediaViewer();
             this.AddViewer(this.defaultViewer);
             this.AddViewer(this.pictureViewer);
             this.AddViewer(this.contactViewer);
             this.AddViewer(this.messageViewer);
             this.AddViewer(this.eventViewer);
-            this.AddViewer(this.aob);
+            this.AddViewer(this.mediaViewer);
 
-            this.anj = new CommandTable();
-            this.anj.Add(this.menuStrip1);
-            this.anj.Updating += new EventHandler(this.OnCommandsUpdating);
-            this.aps = new GroupBar(this.treeViewGroups);
-            this.aps.GroupChanged += new EventHandler(this.OnGroupChanged);
+            this.commands = new CommandTable();
+            this.commands.Add(this.menuStrip1);
+            this.commands.Updating += new EventHandler(this.OnCommandsUpdating);
+            this.groupBar = new GroupBar(this.treeViewGroups);
+            this.groupBar.GroupChanged += new EventHandler(this.OnGroupChanged);
 
-            this.eventsRefreshHandler = new RefreshHandler(this.I);
+            this.eventsRefreshHandler = new RefreshHandler(this.ShowEvents);
             this.contactsRefreshHandler = new RefreshHandler(this.RefreshContactsTree);
-            this.contactsDropHandler = new cg(this.a);
-            this.alg = new EventsDropHandler(this.AddEventFiles);
+            this.contactsDropHandler = new ContactsDropHandler(this.PasteContactFiles);
+            this.eventsDropHandler = new EventsDropHandler(this.AddEventFiles);
             this.dragWorkHandler = new WorkHandler(this.StartContactsDrag);
-            this.apl = iPhone.FileSystem;
+            this.fileSystem = iPhone.FileSystem;
             this.phoneDriver = iPhone.FileSystem;
 
             ControlLocalizer.Localize(Localizer2.Localizer, this);
@@ -144,34 +144,34 @@ namespace App.Gallery
         /// </summary>
         private void BuildGroups()
         {
-            this.aps.Clear();
-            this.aps.Add(new d("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
+            this.groupBar.Clear();
+            this.groupBar.Add(new PhoneGroupNode("welcome", PhoneGroup.Welcome, Localize("LB_WELCOME")));
             if (this.phone.HasSmsSupport || this.phone.HasMmsStorage)
             {
-                this.aps.Add(new d("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
+                this.groupBar.Add(new PhoneGroupNode("messages", PhoneGroup.Messages, Localize("LB_MESSAGES")));
             }
             if (this.phone.HasSimContacts || this.phone.HasPhoneContacts)
             {
-                this.aps.Add(new d("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
+                this.groupBar.Add(new PhoneGroupNode("contacts", PhoneGroup.Contacts, Localize("LB_CONTACTS")));
             }
             if (this.phone.HasEvents)
             {
-                this.aps.Add(new d("events", PhoneGroup.Events, Localize("LB_EVENTS")));
+                this.groupBar.Add(new PhoneGroupNode("events", PhoneGroup.Events, Localize("LB_EVENTS")));
             }
             if (this.phone.HasToDos)
             {
-                this.aps.Add(new d("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
+                this.groupBar.Add(new PhoneGroupNode("todos", PhoneGroup.Todos, Localize("LB_TODOS")));
             }
             if (this.phone.HasFileSystem)
             {
-                this.aps.Add(new d("files", PhoneGroup.Files, Localize("LB_FILES")));
+                this.groupBar.Add(new PhoneGroupNode("files", PhoneGroup.Files, Localize("LB_FILES")));
             }
             if (this.phone.CanManageCalls || this.phone.HasCallsHistory)
             {
-                this.aps.Add(new d("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
+                this.groupBar.Add(new PhoneGroupNode("calls", PhoneGroup.Calls, Localize("LB_CALLS")));
             }
             this.welcomePanel.ClearItems();
-            foreach (d node in this.treeViewGroups.Nodes)
+            foreach (PhoneGroupNode node in this.treeViewGroups.Nodes)
             {
                 if (node.Group != PhoneGroup.Welcome)
                 {
@@ -180,12 +180,12 @@ namespace App.Gallery
                     this.welcomePanel.AddItem(item);
                 }
             }
-            this.aps.a(PhoneGroup.Welcome);
+            this.groupBar.Show(PhoneGroup.Welcome);
         }
 
         private void OnWelcomeItemClicked(object sender, GalleryItem.ItemClickedEventArgs e)
         {
-            this.aps.a((PhoneGroup)e.Object);
+            this.groupBar.Show((PhoneGroup)e.Object);
         }
 
         #endregion
@@ -203,19 +203,19 @@ namespace App.Gallery
             this.treeViewEvents.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
             this.treeViewFiles.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
             this.treeViewCalls.Visible = group == PhoneGroup.Calls;
-            this.apt.Visible = group == PhoneGroup.Messages;
-            this.apz.Visible = group == PhoneGroup.Contacts;
-            this.aqa.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
-            this.aqe.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
-            this.aqj.Visible = group == PhoneGroup.Calls;
+            this.listViewMessages.Visible = group == PhoneGroup.Messages;
+            this.listViewContacts.Visible = group == PhoneGroup.Contacts;
+            this.listViewEvents.Visible = group == PhoneGroup.Events || group == PhoneGroup.Todos;
+            this.listViewFiles.Visible = group == PhoneGroup.Files || group == PhoneGroup.Files2;
+            this.listViewCalls.Visible = group == PhoneGroup.Calls;
             this.UpdateWelcomePanel();
             foreach (ToolStripMenuItem menu in this.menuStrip1.Items)
             {
-                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.aps.a().a(), true) == 0
+                menu.Available = menu.Name == "file" || menu.Name == "view" || string.Compare(menu.Name, this.groupBar.GetCurrent().GetCommandName(), true) == 0
                     || (menu.Name == "events" && group == PhoneGroup.Todos);
             }
             this.toolStripPanels.Items.Clear();
-            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.aps.a().a()] as ToolStripMenuItem;
+            ToolStripMenuItem groupMenu = this.menuStrip1.Items[group == PhoneGroup.Todos ? "events" : this.groupBar.GetCurrent().GetCommandName()] as ToolStripMenuItem;
             if (groupMenu != null)
             {
                 ToolStripItem[] items = new ToolStripItem[groupMenu.DropDownItems.Count];
@@ -225,17 +225,17 @@ namespace App.Gallery
             switch (group)
             {
                 case PhoneGroup.Messages:
-                    this.N1();
+                    this.RefreshMessages();
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Contacts:
-                    this.B(true);
+                    this.BuildContactTree(true);
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Events:
                 case PhoneGroup.Todos:
                     this.eventsGroup = group;
-                    this.a(true);
+                    this.BuildEventTree(true);
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Files:
@@ -244,7 +244,7 @@ namespace App.Gallery
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 case PhoneGroup.Calls:
-                    this.eum();
+                    this.ShowCallLog();
                     this.ShowView(ViewType.Default, false, null);
                     break;
                 default:
@@ -252,7 +252,7 @@ namespace App.Gallery
                     break;
             }
             this.UpdateGroupStatus();
-            this.anj.A();
+            this.commands.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
@@ -264,24 +264,24 @@ namespace App.Gallery
         /// <summary>
         /// Runs the command named iName: a group name shows the group.
         /// </summary>
-        private void b(string iName)
+        private void ShowGroupCommand(string iName)
         {
-            this.aps.a(iName);
+            this.groupBar.ShowByName(iName);
         }
 
-        private void b(object sender, KeyEventArgs e)
+        private void OnRefreshKeyUp(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.F5 && !e.Handled)
             {
                 e.Handled = true;
-                this.C(true);
+                this.RefreshShownGroup(true);
             }
         }
 
         /// <summary>
         /// Runs the command named iName.
         /// </summary>
-        private void C(string iName)
+        private void RunCommand(string iName)
         {
             switch (iName)
             {
@@ -292,7 +292,7 @@ namespace App.Gallery
                 case "iconview": this.SetFilesView(View.LargeIcon, iName); break;
                 case "listview": this.SetFilesView(View.List, iName); break;
                 case "detailsview": this.SetFilesView(View.Details, iName); break;
-                case "sendreceive": this.SendAndReceiveMessages(); this.N1(); break;
+                case "sendreceive": this.SendAndReceiveMessages(); this.RefreshMessages(); break;
                 case "synccontacts": this.SynchronizeContacts(true, true); break;
                 case "newcontact": this.NewContact(); break;
                 case "importcontacts": this.ImportContacts(); break;
@@ -301,10 +301,10 @@ namespace App.Gallery
                 case "removeduplicates": this.RemoveDuplicates(); break;
                 case "syncevents": this.SynchronizeItems(true, true); break;
                 case "newevent": this.NewEvent(); break;
-                case "deleteevent": this.g(this, EventArgs.Empty); break;
+                case "deleteevent": this.OnDeleteEvents(this, EventArgs.Empty); break;
                 case "syncfiles": this.SynchronizeFiles(false); this.RefreshFolders(); break;
                 case "downloadall": this.DownloadAllFiles(); break;
-                case "deletefile": this.j1(this, EventArgs.Empty); break;
+                case "deletefile": this.OnDeleteFiles(this, EventArgs.Empty); break;
                 case "exportfile": this.ExportSelectedFile(); break;
                 case "uploadfile": this.AddFilesToFolder(); break;
                 case "editpicture": this.EditSelectedPicture(); break;
@@ -317,7 +317,7 @@ namespace App.Gallery
                 case "deletemessage": this.OnDeleteClick(this, EventArgs.Empty); break;
                 case "showall": this.OnShowAllMessages(this, EventArgs.Empty); break;
                 case "showunread": this.OnShowUnreadMessages(this, EventArgs.Empty); break;
-                case "editcontact": this.U(this, EventArgs.Empty); break;
+                case "editcontact": this.OnEditContact(this, EventArgs.Empty); break;
                 case "deletecontact": this.OnDeleteContacts(this, EventArgs.Empty); break;
                 case "cutcontact": this.OnCutContacts(this, EventArgs.Empty); break;
                 case "copycontact": this.OnCopyContacts(this, EventArgs.Empty); break;
@@ -334,7 +334,7 @@ namespace App.Gallery
                 case "renamefile": this.BeginRename(this, EventArgs.Empty); break;
                 case "copyfile": this.OnCopyFiles(this, EventArgs.Empty); break;
                 case "pastefile": this.OnPasteFiles(this, EventArgs.Empty); break;
-                default: this.b(iName); break;
+                default: this.ShowGroupCommand(iName); break;
             }
         }
 
@@ -344,61 +344,61 @@ namespace App.Gallery
         private void OnCommandsUpdating(object sender, EventArgs e)
         {
             bool ready = this.status == SessionState.PhoneReady;
-            bool contacts = this.alt != null;
-            bool writable = contacts && this.alt.CanWriteContact;
-            int contactCount = this.apz.SelectedItems.Count;
-            this.anj.A("sendreceive").A(ready && this.phone.MsgMgr != null);
-            this.anj.A("newmessage").A(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
-            this.anj.A("reply").A(this.apt.SelectedItems.Count == 1);
-            this.anj.A("forward").A(this.apt.SelectedItems.Count == 1);
-            this.anj.A("deletemessage").A(this.IsMsgCanBeDeleted);
-            this.anj.A("synccontacts").A(ready);
-            this.anj.A("newcontact").A(writable);
-            this.anj.A("editcontact").A(contactCount == 1);
-            this.anj.A("deletecontact").A(writable && contactCount > 0);
-            this.anj.A("cutcontact").A(writable && contactCount > 0);
-            this.anj.A("copycontact").A(contactCount > 0);
-            this.anj.A("pastecontact").A(writable);
-            this.anj.A("importcontacts").A(writable);
-            this.anj.A("exportcontacts").A(contacts && this.alt.Contacts.Length > 0);
-            this.anj.A("printcontacts").A(contacts && this.alt.Contacts.Length > 0);
-            this.anj.A("removeduplicates").A(writable && this.alt.Contacts.Length > 1);
-            this.anj.A("internationalize").A(writable && contactCount > 0);
-            this.anj.A("sendcontactmessage").A(contactCount == 1 && this.phone.CanManageCalls);
-            this.anj.A("showdialer").A(this.phone.CanManageCalls);
-            bool events = this.ala != null;
-            this.anj.A("syncevents").A(ready);
-            this.anj.A("newevent").A(events && this.ala.CanWriteEvent);
-            this.anj.A("editevent").A(this.aqa.SelectedItems.Count == 1);
-            this.anj.A("deleteevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.A("cutevent").A(events && this.ala.CanWriteEvent && this.aqa.SelectedItems.Count > 0);
-            this.anj.A("copyevent").A(this.aqa.SelectedItems.Count > 0);
-            this.anj.A("pasteevent").A(events && this.ala.CanWriteEvent);
-            this.anj.A("syncfiles").A(ready && this.apl != null);
-            this.anj.A("uploadfile").A(ready && this.apl != null && !this.apl.IsReadOnly && this.currentFolder != null);
-            this.anj.A("openfile").A(this.aqe.SelectedItems.Count == 1);
-            this.anj.A("copyfile").A(this.aqe.SelectedItems.Count > 0);
-            this.anj.A("pastefile").A(ready && this.apl != null && !this.apl.IsReadOnly);
-            this.anj.A("synccalls").A(this.phone.CanManageCalls);
-            this.anj.A("deletecall").A(this.aqj.SelectedItems.Count > 0);
-            this.anj.A("dialcall").A(this.aqj.SelectedItems.Count == 1 && this.phone.CanManageCalls);
-            this.anj.A("backup").A(ready);
-            this.anj.A("restore").A(ready);
+            bool contacts = this.contactsFolder != null;
+            bool writable = contacts && this.contactsFolder.CanWriteContact;
+            int contactCount = this.listViewContacts.SelectedItems.Count;
+            this.commands.Get("sendreceive").SetEnabled(ready && this.phone.MsgMgr != null);
+            this.commands.Get("newmessage").SetEnabled(this.phone.MsgMgr != null && this.phone.MsgMgr.CanSend);
+            this.commands.Get("reply").SetEnabled(this.listViewMessages.SelectedItems.Count == 1);
+            this.commands.Get("forward").SetEnabled(this.listViewMessages.SelectedItems.Count == 1);
+            this.commands.Get("deletemessage").SetEnabled(this.IsMsgCanBeDeleted);
+            this.commands.Get("synccontacts").SetEnabled(ready);
+            this.commands.Get("newcontact").SetEnabled(writable);
+            this.commands.Get("editcontact").SetEnabled(contactCount == 1);
+            this.commands.Get("deletecontact").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("cutcontact").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("copycontact").SetEnabled(contactCount > 0);
+            this.commands.Get("pastecontact").SetEnabled(writable);
+            this.commands.Get("importcontacts").SetEnabled(writable);
+            this.commands.Get("exportcontacts").SetEnabled(contacts && this.contactsFolder.Contacts.Length > 0);
+            this.commands.Get("printcontacts").SetEnabled(contacts && this.contactsFolder.Contacts.Length > 0);
+            this.commands.Get("removeduplicates").SetEnabled(writable && this.contactsFolder.Contacts.Length > 1);
+            this.commands.Get("internationalize").SetEnabled(writable && contactCount > 0);
+            this.commands.Get("sendcontactmessage").SetEnabled(contactCount == 1 && this.phone.CanManageCalls);
+            this.commands.Get("showdialer").SetEnabled(this.phone.CanManageCalls);
+            bool events = this.eventsFolder != null;
+            this.commands.Get("syncevents").SetEnabled(ready);
+            this.commands.Get("newevent").SetEnabled(events && this.eventsFolder.CanWriteEvent);
+            this.commands.Get("editevent").SetEnabled(this.listViewEvents.SelectedItems.Count == 1);
+            this.commands.Get("deleteevent").SetEnabled(events && this.eventsFolder.CanWriteEvent && this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("cutevent").SetEnabled(events && this.eventsFolder.CanWriteEvent && this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("copyevent").SetEnabled(this.listViewEvents.SelectedItems.Count > 0);
+            this.commands.Get("pasteevent").SetEnabled(events && this.eventsFolder.CanWriteEvent);
+            this.commands.Get("syncfiles").SetEnabled(ready && this.fileSystem != null);
+            this.commands.Get("uploadfile").SetEnabled(ready && this.fileSystem != null && !this.fileSystem.IsReadOnly && this.currentFolder != null);
+            this.commands.Get("openfile").SetEnabled(this.listViewFiles.SelectedItems.Count == 1);
+            this.commands.Get("copyfile").SetEnabled(this.listViewFiles.SelectedItems.Count > 0);
+            this.commands.Get("pastefile").SetEnabled(ready && this.fileSystem != null && !this.fileSystem.IsReadOnly);
+            this.commands.Get("synccalls").SetEnabled(this.phone.CanManageCalls);
+            this.commands.Get("deletecall").SetEnabled(this.listViewCalls.SelectedItems.Count > 0);
+            this.commands.Get("dialcall").SetEnabled(this.listViewCalls.SelectedItems.Count == 1 && this.phone.CanManageCalls);
+            this.commands.Get("backup").SetEnabled(ready);
+            this.commands.Get("restore").SetEnabled(ready);
         }
 
         /// <summary>
         /// The state of the window follows the phone's: commands, title and status.
         /// </summary>
-        private void c1()
+        private void UpdateToolStrips()
         {
-            this.anj.A();
+            this.commands.UpdateAll();
             this.UpdateToolStripSeparators(this.toolStripPanels);
         }
 
         /// <summary>
         /// Brings the status bar up to date; false while no phone answers.
         /// </summary>
-        private bool eue()
+        private bool UpdateConnectionStatus()
         {
             switch (this.status)
             {
@@ -419,7 +419,7 @@ namespace App.Gallery
         /// The status bar text: iSource (SIM, PHONE...) with how many items of how many it holds,
         /// then the same for a second memory.
         /// </summary>
-        private void a(string iSource, int iCount, int iCapacity, int iCount2, int iCapacity2)
+        private void SetStatusCounts(string iSource, int iCount, int iCapacity, int iCount2, int iCapacity2)
         {
             if (string.IsNullOrEmpty(iSource))
             {
@@ -436,30 +436,30 @@ namespace App.Gallery
 
         private void OnPhoneStateChanged()
         {
-            this.c1();
+            this.UpdateToolStrips();
         }
 
         /// <summary>
         /// The phone came back: the shown group is read again.
         /// </summary>
-        private void F1()
+        private void OnPhoneBack()
         {
             this.BuildGroups();
-            this.c1();
+            this.UpdateToolStrips();
         }
 
         /// <summary>
         /// Everything the phone holds is read again after the window opened for it.
         /// </summary>
-        private void H1()
+        private void RefreshAfterOpen()
         {
-            this.C(true);
+            this.RefreshShownGroup(true);
         }
 
         /// <summary>
         /// Reads the phone's state again on the pool thread, then allows the next check 30 s later.
         /// </summary>
-        private void C(object iUnused)
+        private void UpdateRasDeviceWorker(object iUnused)
         {
             try
             {
@@ -474,35 +474,35 @@ namespace App.Gallery
         /// <summary>
         /// Refreshes the shown group, keeping the selection (F5).
         /// </summary>
-        private void C(bool iKeepSelection)
+        private void RefreshShownGroup(bool iKeepSelection)
         {
             switch (this.CurrentGroup)
             {
-                case PhoneGroup.Messages: this.N1(); break;
-                case PhoneGroup.Contacts: this.eur(true, false); break;
+                case PhoneGroup.Messages: this.RefreshMessages(); break;
+                case PhoneGroup.Contacts: this.ShowContacts(true, false); break;
                 case PhoneGroup.Events:
-                case PhoneGroup.Todos: this.I(); break;
+                case PhoneGroup.Todos: this.ShowEvents(); break;
                 case PhoneGroup.Files:
                 case PhoneGroup.Files2: this.RefreshFileList(iKeepSelection); break;
-                case PhoneGroup.Calls: this.eum(); break;
+                case PhoneGroup.Calls: this.ShowCallLog(); break;
             }
         }
 
-        private void o()
+        private void UpdateTitleAndToolStrips()
         {
             this.UpdateTitle();
-            this.c1();
+            this.UpdateToolStrips();
         }
 
-        private void O()
+        private void UpdateCommands()
         {
-            this.anj.A();
+            this.commands.UpdateAll();
         }
 
         /// <summary>
         /// Drops TopMost while a dialog of the window is shown; UpdateTopMost puts it back.
         /// </summary>
-        public void h1()
+        public void SuspendTopMost()
         {
             this.topMost = this.TopMost;
             this.TopMost = false;
@@ -511,14 +511,14 @@ namespace App.Gallery
         /// <summary>
         /// The lists are read again after the phone's caches were dropped.
         /// </summary>
-        private void S()
+        private void OnCachesDropped()
         {
             this.BuildGroups();
         }
 
         private void SetFilesView(View iView, string iCommand)
         {
-            this.aqe.View = iView;
+            this.listViewFiles.View = iView;
             this.CheckViewMenuItem(iCommand);
         }
 
@@ -526,9 +526,9 @@ namespace App.Gallery
         {
             this.timerPhonePresence.Enabled = false;
             this.StopRefreshTimer();
-            if (this.aob != null)
+            if (this.mediaViewer != null)
             {
-                this.aob.D();
+                this.mediaViewer.CloseMedia();
             }
         }
 
@@ -544,33 +544,33 @@ namespace App.Gallery
         /// <summary>
         /// Refreshes the preview of the item selected in the shown list.
         /// </summary>
-        private void K1()
+        private void RefreshPreview()
         {
             ListView list = null;
             ViewType view = ViewType.Default;
             switch (this.CurrentGroup)
             {
-                case PhoneGroup.Messages: list = this.apt; view = ViewType.Message; break;
-                case PhoneGroup.Contacts: list = this.apz; view = ViewType.Contact; break;
-                case PhoneGroup.Events: list = this.aqa; view = ViewType.Event; break;
-                case PhoneGroup.Todos: list = this.aqa; view = ViewType.Task; break;
+                case PhoneGroup.Messages: list = this.listViewMessages; view = ViewType.Message; break;
+                case PhoneGroup.Contacts: list = this.listViewContacts; view = ViewType.Contact; break;
+                case PhoneGroup.Events: list = this.listViewEvents; view = ViewType.Event; break;
+                case PhoneGroup.Todos: list = this.listViewEvents; view = ViewType.Task; break;
                 case PhoneGroup.Files:
-                case PhoneGroup.Files2: list = this.aqe; view = ViewType.Picture; break;
+                case PhoneGroup.Files2: list = this.listViewFiles; view = ViewType.Picture; break;
             }
             if (list == null || list.SelectedItems.Count != 1)
             {
                 this.ShowView(ViewType.Default, false, null);
-                this.anj.A();
+                this.commands.UpdateAll();
                 return;
             }
             object item = list.SelectedItems[0];
-            S file = item as S;
+            PhoneFileItem file = item as PhoneFileItem;
             if (file != null)
             {
                 view = this.IsPicture(file.File) ? ViewType.Picture : ViewType.Default;
             }
             this.ShowView(view, true, item);
-            this.anj.A();
+            this.commands.UpdateAll();
         }
 
         #endregion
@@ -609,13 +609,13 @@ namespace App.Gallery
         /// <summary>
         /// The folders of the message store and the messages of the folder chosen.
         /// </summary>
-        private void N1()
+        private void RefreshMessages()
         {
             if (this.phone.MsgMgr == null)
             {
                 return;
             }
-            string selected = this.asb != null ? this.asb.Name : null;
+            string selected = this.messagesFolder != null ? this.messagesFolder.Name : null;
             this.treeViewMessages.BeginUpdate();
             this.treeViewMessages.Nodes.Clear();
             this.messagesRootNode = new FolderTreeNode2(this.phone.MsgMgr.Root);
@@ -640,36 +640,36 @@ namespace App.Gallery
         {
             this.SaveMessageColumns();
             FolderTreeNode2 node = this.treeViewMessages.SelectedNode as FolderTreeNode2;
-            this.asb = node != null ? node.Folder : null;
-            this.ape = this.asb;
+            this.messagesFolder = node != null ? node.Folder : null;
+            this.shownColumnsFolder = this.messagesFolder;
             this.FillMessages();
         }
 
         private void FillMessages()
         {
-            this.apt.BeginUpdate();
-            this.apt.Items.Clear();
-            if (this.asb != null)
+            this.listViewMessages.BeginUpdate();
+            this.listViewMessages.Items.Clear();
+            if (this.messagesFolder != null)
             {
-                foreach (StoredMessage message in this.asb.Indexes)
+                foreach (StoredMessage message in this.messagesFolder.Indexes)
                 {
                     if (!this.showUnreadOnly || !message.IsRead)
                     {
-                        this.apt.Items.Add(new global::App.Access.MessageListItem(message));
+                        this.listViewMessages.Items.Add(new global::App.Access.MessageListItem(message));
                     }
                 }
             }
-            this.apt.EndUpdate();
+            this.listViewMessages.EndUpdate();
             this.RefreshMessageSearch();
-            this.UpdateItemCount(this.apt);
+            this.UpdateItemCount(this.listViewMessages);
         }
 
-        private void O1(object sender, EventArgs e)
+        private void OnSynchronizeMessages(object sender, EventArgs e)
         {
             this.SynchronizeMessages();
         }
 
-        private void d(bool iUnreadOnly)
+        private void SetUnreadOnly(bool iUnreadOnly)
         {
             this.showUnreadOnly = iUnreadOnly;
             this.FillMessages();
@@ -678,38 +678,38 @@ namespace App.Gallery
         /// <summary>
         /// Opens the message chosen: a draft in the composer, any other in the viewer.
         /// </summary>
-        private void n1()
+        private void OpenSelectedMessage()
         {
-            if (this.apt.SelectedItems.Count != 1)
+            if (this.listViewMessages.SelectedItems.Count != 1)
             {
                 return;
             }
-            if (this.asb == this.DraftMsgFolder)
+            if (this.messagesFolder == this.DraftMsgFolder)
             {
-                this.A(false, false, true);
+                this.HandleSelectedMessage(false, false, true);
                 return;
             }
-            this.ShowView(ViewType.Message, true, this.apt.SelectedItems[0]);
+            this.ShowView(ViewType.Message, true, this.listViewMessages.SelectedItems[0]);
         }
 
         /// <summary>
         /// Replies to, deletes or forwards the selected messages.
         /// </summary>
-        private void A(bool iReply, bool iDelete, bool iForward)
+        private void HandleSelectedMessage(bool iReply, bool iDelete, bool iForward)
         {
-            if (this.asb == null || this.apt.SelectedItems.Count == 0)
+            if (this.messagesFolder == null || this.listViewMessages.SelectedItems.Count == 0)
             {
                 return;
             }
             if (iDelete)
             {
-                this.q1(this, EventArgs.Empty);
+                this.DeleteSelectedMessages(this, EventArgs.Empty);
                 return;
             }
-            global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.apt.SelectedItems[0];
-            global::App.CallHistory.IDeviceMessage message = this.asb.GetMessage(item.MessageIdx.MessageId);
-            this.h1();
-            using (MmsComposerForm composer = new MmsComposerForm(this, this.asb, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
+            global::App.Access.MessageListItem item = (global::App.Access.MessageListItem)this.listViewMessages.SelectedItems[0];
+            global::App.CallHistory.IDeviceMessage message = this.messagesFolder.GetMessage(item.MessageIdx.MessageId);
+            this.SuspendTopMost();
+            using (MmsComposerForm composer = new MmsComposerForm(this, this.messagesFolder, iReply ? 1 : 2, null, this.phone, this.phone.MsgMgr, this.phone.Driver, 0))
             {
                 if (message != null && message.Msg != null)
                 {
@@ -727,7 +727,7 @@ namespace App.Gallery
                 this.ShowModal(composer);
                 if (composer.Sent)
                 {
-                    this.N1();
+                    this.RefreshMessages();
                 }
             }
             this.UpdateTopMost();
@@ -736,19 +736,19 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected messages from the phone and the store.
         /// </summary>
-        private void q1(object sender, EventArgs e)
+        private void DeleteSelectedMessages(object sender, EventArgs e)
         {
-            if (this.asb == null)
+            if (this.messagesFolder == null)
             {
                 return;
             }
             ArrayList messages = new ArrayList();
-            foreach (global::App.Access.MessageListItem item in this.apt.SelectedItems)
+            foreach (global::App.Access.MessageListItem item in this.listViewMessages.SelectedItems)
             {
                 messages.Add(item.MessageIdx);
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteMessagesWorker), false, messages);
-            this.N1();
+            this.RefreshMessages();
         }
 
         private void DeleteMessagesWorker(object[] iParams)
@@ -759,13 +759,13 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 this.progressMessage = Localize("MG_DELETING_MESSAGE");
                 this.SetProgressWithTarget(index++, messages.Count, 0);
                 // Deleted on the phone, then from the folder shown.
-                this.asb.Delete(message.MessageId);
-                this.asb.RemoveMessage(message.MessageId);
+                this.messagesFolder.Delete(message.MessageId);
+                this.messagesFolder.RemoveMessage(message.MessageId);
             }
             this.phone.MsgMgr.SaveIndex();
         }
@@ -773,7 +773,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the messages of the phone.
         /// </summary>
-        private void c(object[] iParams)
+        private void ReceiveMessagesWorker(object[] iParams)
         {
             this.phone.MsgMgr.Receive();
             this.phone.MsgMgr.SaveIndex();
@@ -784,18 +784,18 @@ namespace App.Gallery
         /// </summary>
         private void l(object[] iParams)
         {
-            this.c(iParams);
+            this.ReceiveMessagesWorker(iParams);
         }
 
-        private void l(object sender, EventArgs e)
+        private void OnMessagesChanged(object sender, EventArgs e)
         {
             if (this.CurrentGroup == PhoneGroup.Messages)
             {
-                this.N1();
+                this.RefreshMessages();
             }
         }
 
-        private void etz()
+        private void SendAndReceive()
         {
             this.SendAndReceiveMessages();
         }
@@ -830,7 +830,7 @@ namespace App.Gallery
         /// The contact folder of kind iKind ("SIM", "PHONE"; "DEVICE" the first of them); iSelect
         /// shows it, iRefresh reads its contacts again.
         /// </summary>
-        private global::App.CallHistory.Repository A(string iKind, bool iSelect, bool iRefresh)
+        private global::App.CallHistory.Repository FindContactFolder(string iKind, bool iSelect, bool iRefresh)
         {
             global::App.CallHistory.Repository found = null;
             foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
@@ -850,7 +850,7 @@ namespace App.Gallery
                 }
                 if (iRefresh)
                 {
-                    this.eur(true, false);
+                    this.ShowContacts(true, false);
                 }
             }
             return found;
@@ -859,7 +859,7 @@ namespace App.Gallery
         /// <summary>
         /// True when the contact folders differ from the tree's.
         /// </summary>
-        private bool etq()
+        private bool ContactFoldersChanged()
         {
             return this.contactsRootNode == null || this.contactsRootNode.Nodes.Count != this.ContactFolders().Count;
         }
@@ -867,7 +867,7 @@ namespace App.Gallery
         /// <summary>
         /// Builds the tree of the contact folders again (iSelect shows the first one).
         /// </summary>
-        private void B(bool iSelect)
+        private void BuildContactTree(bool iSelect)
         {
             this.treeViewContacts.BeginUpdate();
             this.treeViewContacts.Nodes.Clear();
@@ -881,19 +881,19 @@ namespace App.Gallery
             {
                 this.treeViewContacts.SelectedNode = this.treeViewContacts.Nodes[0];
             }
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
         /// Shows the contacts of the folder chosen; iRebuildColumns lays the columns out again.
         /// </summary>
-        private void eur(bool iUpdateCounter, bool iRebuildColumns)
+        private void ShowContacts(bool iUpdateCounter, bool iRebuildColumns)
         {
             FolderTreeNode node = this.treeViewContacts.SelectedNode as FolderTreeNode;
             global::App.CallHistory.Repository folder = node != null ? node.Repository : null;
-            if (folder != this.alt || iRebuildColumns || this.apz.Columns.Count == 0)
+            if (folder != this.contactsFolder || iRebuildColumns || this.listViewContacts.Columns.Count == 0)
             {
-                this.alt = folder;
+                this.contactsFolder = folder;
                 this.BuildContactColumns();
             }
             this.contactSource = folder != null ? folder.Kind : "";
@@ -901,26 +901,26 @@ namespace App.Gallery
             if (iUpdateCounter)
             {
                 this.UpdateContactStatus();
-                this.UpdateItemCount(this.apz);
+                this.UpdateItemCount(this.listViewContacts);
             }
-            this.anj.A();
+            this.commands.UpdateAll();
         }
 
         private void BuildContactColumns()
         {
-            this.apz.Columns.Clear();
-            ArrayList fields = this.evf(this.alt);
+            this.listViewContacts.Columns.Clear();
+            ArrayList fields = this.GetContactColumns(this.contactsFolder);
             if (fields == null)
             {
                 return;
             }
             foreach (global::Contacts.ContactField field in fields)
             {
-                if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                if (this.contactsFolder.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
                 {
                     continue;
                 }
-                this.apz.Columns.Add(Localize("LB_CONTACT_" + field.FieldType.ToString().ToUpperInvariant()), field.Width);
+                this.listViewContacts.Columns.Add(Localize("LB_CONTACT_" + field.FieldType.ToString().ToUpperInvariant()), field.Width);
             }
         }
 
@@ -928,7 +928,7 @@ namespace App.Gallery
         /// The columns of a contact folder, made on first use: full name and number (each field
         /// has its fixed place in the row, and the SIM index shares the full name's).
         /// </summary>
-        private ArrayList evf(global::App.CallHistory.Repository iFolder)
+        private ArrayList GetContactColumns(global::App.CallHistory.Repository iFolder)
         {
             if (iFolder == null)
             {
@@ -947,9 +947,9 @@ namespace App.Gallery
         /// <summary>
         /// Remembers the sort column of the folder's list.
         /// </summary>
-        private void A(global::App.CallHistory.Repository iFolder, int iColumn)
+        private void SetSortColumn(global::App.CallHistory.Repository iFolder, int iColumn)
         {
-            ArrayList fields = this.evf(iFolder);
+            ArrayList fields = this.GetContactColumns(iFolder);
             if (fields == null)
             {
                 return;
@@ -964,9 +964,9 @@ namespace App.Gallery
         /// <summary>
         /// Remembers the sort order of the folder's list.
         /// </summary>
-        private void a(global::App.CallHistory.Repository iFolder, int iOrder)
+        private void SetSortOrder(global::App.CallHistory.Repository iFolder, int iOrder)
         {
-            ArrayList fields = this.evf(iFolder);
+            ArrayList fields = this.GetContactColumns(iFolder);
             if (fields == null)
             {
                 return;
@@ -983,13 +983,13 @@ namespace App.Gallery
         /// <summary>
         /// Reads the phone's contacts (the contact stores of the phone).
         /// </summary>
-        private void asf(object[] iParams)
+        private void SyncContactsWorker(object[] iParams)
         {
             foreach (global::App.CallHistory.Repository folder in this.ContactFolders())
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 global::App.Sims.ContactsStore store = folder as global::App.Sims.ContactsStore;
                 if (store != null)
@@ -1008,50 +1008,50 @@ namespace App.Gallery
             }
         }
 
-        private void asf(object sender, EventArgs e)
+        private void OnSynchronizeContacts(object sender, EventArgs e)
         {
             this.SynchronizeContacts(true);
         }
 
-        private void c(object sender, EventArgs e)
+        private void OnSynchronizeAllContacts(object sender, EventArgs e)
         {
             this.SynchronizeContacts(true, true);
         }
 
-        private void K()
+        private void ClearContacts()
         {
-            this.alt = null;
-            this.apz.Items.Clear();
+            this.contactsFolder = null;
+            this.listViewContacts.Items.Clear();
         }
 
         /// <summary>
         /// Edits the contact chosen.
         /// </summary>
-        private void U(object sender, EventArgs e)
+        private void OnEditContact(object sender, EventArgs e)
         {
-            this.Q();
+            this.EditSelectedContact();
         }
 
-        private void Q()
+        private void EditSelectedContact()
         {
-            if (this.alt == null || this.apz.SelectedItems.Count != 1)
+            if (this.contactsFolder == null || this.listViewContacts.SelectedItems.Count != 1)
             {
                 return;
             }
-            global::Contacts.ContactListItem item = (global::Contacts.ContactListItem)this.apz.SelectedItems[0];
-            this.EditContact(item.ContactRepository ?? this.alt, item.Contact);
+            global::Contacts.ContactListItem item = (global::Contacts.ContactListItem)this.listViewContacts.SelectedItems[0];
+            this.EditContact(item.ContactRepository ?? this.contactsFolder, item.Contact);
         }
 
         private void NewContact()
         {
-            if (this.alt == null || !this.alt.CanWriteContact)
+            if (this.contactsFolder == null || !this.contactsFolder.CanWriteContact)
             {
                 return;
             }
-            Contact contact = this.alt.CreateContact();
+            Contact contact = this.contactsFolder.CreateContact();
             if (contact != null)
             {
-                this.EditContact(this.alt, contact);
+                this.EditContact(this.contactsFolder, contact);
             }
         }
 
@@ -1060,13 +1060,13 @@ namespace App.Gallery
         /// </summary>
         private void EditContact(global::App.CallHistory.Repository iFolder, Contact iContact)
         {
-            this.h1();
+            this.SuspendTopMost();
             using (global::App.Contacts.ContactEditorForm editor = new global::App.Contacts.ContactEditorForm(this, iContact, iFolder.Caps, iFolder.Contacts, new int[0], 0, iFolder.MaxContacts))
             {
                 if (this.ShowModal(editor) == DialogResult.OK && iFolder.CanWriteContact)
                 {
                     this.RunOperation(new OperationDelegate(this.SaveContactWorker), iFolder, iContact);
-                    this.eur(true, false);
+                    this.ShowContacts(true, false);
                     this.SelectContact(iContact);
                 }
             }
@@ -1084,14 +1084,14 @@ namespace App.Gallery
         /// <summary>
         /// Deletes iContacts from iFolder.
         /// </summary>
-        private void a(global::App.CallHistory.Repository iFolder, ArrayList iContacts)
+        private void DeleteContacts(global::App.CallHistory.Repository iFolder, ArrayList iContacts)
         {
             if (iFolder == null || iContacts.Count == 0)
             {
                 return;
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_DELETING_FROM_0"), 0, new OperationDelegate(this.DeleteContactsWorker), false, iFolder, iContacts);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void DeleteContactsWorker(object[] iParams)
@@ -1106,7 +1106,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     this.progressMessage = string.Format(Localize("MG_DELETING_0"), contact.FullName);
                     this.SetProgressWithTarget(index++, contacts.Count, 0);
@@ -1123,7 +1123,7 @@ namespace App.Gallery
         /// Adds the contacts of the vCard files iFiles to iFolder. With no files, the contacts
         /// dragged from another phone window are copied.
         /// </summary>
-        private void A(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree, bool iMove)
+        private void AddContactFiles(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree, bool iMove)
         {
             if (iFolder == null || !iFolder.CanWriteContact)
             {
@@ -1149,7 +1149,7 @@ namespace App.Gallery
                 return;
             }
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_COPYING_CONTACTS_TO_0"), 0, new OperationDelegate(this.AddContactsWorker), false, iFolder, contacts);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void AddContactsWorker(object[] iParams)
@@ -1164,7 +1164,7 @@ namespace App.Gallery
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     if (folder.Contacts.Length >= folder.MaxContacts)
                     {
@@ -1186,7 +1186,7 @@ namespace App.Gallery
         /// <summary>
         /// The paste of the queued files (see SchedulePaste).
         /// </summary>
-        private void a(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree)
+        private void PasteContactFiles(string[] iFiles, global::App.CallHistory.Repository iFolder, bool iTree)
         {
             if (this.pendingPastes != null)
             {
@@ -1194,14 +1194,14 @@ namespace App.Gallery
             }
             else
             {
-                this.A(iFiles, iFolder, iTree, false);
+                this.AddContactFiles(iFiles, iFolder, iTree, false);
             }
         }
 
         /// <summary>
         /// Writes iContacts into a vCard file of the window's folder and returns its path.
         /// </summary>
-        private string A(Contact[] iContacts)
+        private string WriteContactsFile(Contact[] iContacts)
         {
             string path = Path.Combine(this.DataDirectory, "contacts.vcf");
             ContactFiles.Write(path, iContacts);
@@ -1211,7 +1211,7 @@ namespace App.Gallery
         /// <summary>
         /// One vCard file per dragged contact, named after it.
         /// </summary>
-        private string[] evc(Contact[] iContacts)
+        private string[] WriteContactFiles(Contact[] iContacts)
         {
             if (iContacts == null)
             {
@@ -1236,31 +1236,31 @@ namespace App.Gallery
                 dialog.Multiselect = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.A(dialog.FileNames, this.alt, false, false);
+                    this.AddContactFiles(dialog.FileNames, this.contactsFolder, false, false);
                 }
             }
         }
 
         private void ExportContacts()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
-            this.h1();
-            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            this.SuspendTopMost();
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.contactsFolder.Contacts, this.SelectedContacts);
             exporter.Export(null);
             this.UpdateTopMost();
         }
 
         private void PrintContacts()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
-            this.h1();
-            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.alt.Contacts, this.SelectedContacts);
+            this.SuspendTopMost();
+            global::App.Export.ContactExporter exporter = new global::App.Export.ContactExporter(this.contactsFolder.Contacts, this.SelectedContacts);
             exporter.ShowPrintDialog();
             this.UpdateTopMost();
         }
@@ -1270,13 +1270,13 @@ namespace App.Gallery
         /// </summary>
         private void RemoveDuplicates()
         {
-            if (this.alt == null)
+            if (this.contactsFolder == null)
             {
                 return;
             }
-            global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.alt);
-            this.h1();
-            using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.alt.Caps))
+            global::ChangeTracking.ContactMerger merger = new global::ChangeTracking.ContactMerger(this.contactsFolder);
+            this.SuspendTopMost();
+            using (RemoveDuplicatesForm form = new RemoveDuplicatesForm(merger, this.contactsFolder.Caps))
             {
                 if (this.ShowModal(form) == DialogResult.OK && form.HasMergeChanges())
                 {
@@ -1284,16 +1284,16 @@ namespace App.Gallery
                 }
             }
             this.UpdateTopMost();
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
         /// Writes the internationalised numbers of the selected contacts back.
         /// </summary>
-        private void euz(string iPattern, string iPrefix)
+        private void InternationalizeContacts(string iPattern, string iPrefix)
         {
             this.StartOperation(global::M.SessionHandler.ChannelUsageType.Contacts, Localize("MG_UPDATING_CONTACTS_OF_0"), 0, new OperationDelegate(this.InternationalizeWorker), false, iPattern, iPrefix);
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         /// <summary>
@@ -1354,7 +1354,7 @@ namespace App.Gallery
         /// <summary>
         /// Builds the tree of the event folders again and shows the events of the first one.
         /// </summary>
-        private void a(bool iSelect)
+        private void BuildEventTree(bool iSelect)
         {
             this.treeViewEvents.BeginUpdate();
             this.treeViewEvents.Nodes.Clear();
@@ -1368,61 +1368,61 @@ namespace App.Gallery
             {
                 this.treeViewEvents.SelectedNode = this.treeViewEvents.Nodes[0];
             }
-            this.I();
+            this.ShowEvents();
         }
 
         /// <summary>
         /// Shows the events of the folder chosen.
         /// </summary>
-        private void I()
+        private void ShowEvents()
         {
-            this.aqa.BeginUpdate();
-            this.aqa.Items.Clear();
-            if (this.ala != null)
+            this.listViewEvents.BeginUpdate();
+            this.listViewEvents.Items.Clear();
+            if (this.eventsFolder != null)
             {
-                foreach (RepositoryEvent item in this.ala.Events)
+                foreach (RepositoryEvent item in this.eventsFolder.Events)
                 {
-                    this.aqa.Items.Add(new EventListItem(item, this.eventsGroup));
+                    this.listViewEvents.Items.Add(new EventListItem(item, this.eventsGroup));
                 }
             }
-            this.aqa.EndUpdate();
+            this.listViewEvents.EndUpdate();
             this.UpdateStatusLabel();
-            this.UpdateItemCount(this.aqa);
-            this.anj.A();
+            this.UpdateItemCount(this.listViewEvents);
+            this.commands.UpdateAll();
         }
 
-        private void h()
+        private void ClearEvents()
         {
-            this.ala = null;
-            this.aqa.Items.Clear();
+            this.eventsFolder = null;
+            this.listViewEvents.Items.Clear();
         }
 
         /// <summary>
         /// Reads the events of the phone again.
         /// </summary>
-        private void i(object sender, EventArgs e)
+        private void OnSynchronizeEvents(object sender, EventArgs e)
         {
             this.SynchronizeItems(true, true);
         }
 
-        private void J(object sender, EventArgs e)
+        private void OnReloadEvents(object sender, EventArgs e)
         {
-            this.J();
+            this.ReloadEvents();
         }
 
-        private void J()
+        private void ReloadEvents()
         {
-            if (this.ala != null)
+            if (this.eventsFolder != null)
             {
-                this.ala.Refresh();
+                this.eventsFolder.Refresh();
             }
-            this.I();
+            this.ShowEvents();
         }
 
         /// <summary>
         /// Reads the events and to-dos of the phone.
         /// </summary>
-        private AppError A(bool iUpdateCounter, bool iForce, string iFolderId)
+        private AppError SyncEvents(bool iUpdateCounter, bool iForce, string iFolderId)
         {
             AppError error = null;
             if (this.status == SessionState.PhoneReady || iForce)
@@ -1432,7 +1432,7 @@ namespace App.Gallery
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncEvents), null, null);
                 }
                 error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.PIMEvent, Localize("MG_SYNCHRONIZING_EVENTS_OF_0"), 0, new OperationDelegate(this.SyncEventsWorker), false, new object[0]);
-                this.a(true);
+                this.BuildEventTree(true);
                 if (UserAction != null)
                 {
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncEvents), null, null);
@@ -1458,7 +1458,7 @@ namespace App.Gallery
             }
         }
 
-        private void A(bool iForce)
+        private void SynchronizeShownGroup(bool iForce)
         {
             switch (this.CurrentGroup)
             {
@@ -1473,18 +1473,18 @@ namespace App.Gallery
 
         private void NewEvent()
         {
-            if (this.ala == null || !this.ala.CanWriteEvent)
+            if (this.eventsFolder == null || !this.eventsFolder.CanWriteEvent)
             {
                 return;
             }
-            RepositoryEvent item = this.ala.NewEvent();
-            this.h1();
-            using (EventEditorForm editor = new EventEditorForm(item, this.ala.Caps, 2, this.ala.Name))
+            RepositoryEvent item = this.eventsFolder.NewEvent();
+            this.SuspendTopMost();
+            using (EventEditorForm editor = new EventEditorForm(item, this.eventsFolder.Caps, 2, this.eventsFolder.Name))
             {
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    this.A(this.ala, item);
-                    this.I();
+                    this.SaveEvent(this.eventsFolder, item);
+                    this.ShowEvents();
                 }
             }
             this.UpdateTopMost();
@@ -1493,7 +1493,7 @@ namespace App.Gallery
         /// <summary>
         /// Writes iEvent to iFolder; the error when it failed.
         /// </summary>
-        private AppError A(Connections.Repository iFolder, RepositoryEvent iEvent)
+        private AppError SaveEvent(Connections.Repository iFolder, RepositoryEvent iEvent)
         {
             return this.RunOperation(new OperationDelegate(this.SaveEventWorker), iFolder, iEvent);
         }
@@ -1510,7 +1510,7 @@ namespace App.Gallery
             get
             {
                 List<RepositoryEvent> events = new List<RepositoryEvent>();
-                foreach (EventListItem item in this.aqa.SelectedItems)
+                foreach (EventListItem item in this.listViewEvents.SelectedItems)
                 {
                     events.Add(item.Event);
                 }
@@ -1521,18 +1521,18 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected events.
         /// </summary>
-        private void g(object sender, EventArgs e)
+        private void OnDeleteEvents(object sender, EventArgs e)
         {
-            if (this.ala == null)
+            if (this.eventsFolder == null)
             {
                 return;
             }
-            AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.ala, this.SelectedEvents);
+            AppError error = this.RunOperation(new OperationDelegate(this.DeleteEventsWorker), this.eventsFolder, this.SelectedEvents);
             if (error != null)
             {
-                error.A((IWin32Window)this);
+                error.ShowDialog(this);
             }
-            this.I();
+            this.ShowEvents();
         }
 
         private void DeleteEventsWorker(object[] iParams)
@@ -1556,7 +1556,7 @@ namespace App.Gallery
         /// <summary>
         /// Puts the events on the clipboard as vCalendar files.
         /// </summary>
-        private void eus(RepositoryEvent[] iEvents)
+        private void CopyEventsToClipboard(RepositoryEvent[] iEvents)
         {
             StringCollection files = new StringCollection();
             int index = 0;
@@ -1575,7 +1575,7 @@ namespace App.Gallery
         /// <summary>
         /// The event files dragged into the window, kept in draggedEventFiles.
         /// </summary>
-        private void A(DragEventArgs e)
+        private void TakeDraggedEventFiles(DragEventArgs e)
         {
             this.draggedEventFiles = null;
             string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
@@ -1600,7 +1600,7 @@ namespace App.Gallery
         /// <summary>
         /// Adds the events of the vCalendar files iFiles to iFolder.
         /// </summary>
-        private void A(string[] iFiles, Connections.Repository iFolder)
+        private void AddEventFiles(string[] iFiles, Connections.Repository iFolder)
         {
             this.AddEventFiles(iFiles, iFolder, false);
         }
@@ -1622,7 +1622,7 @@ namespace App.Gallery
             if (events.Count > 0)
             {
                 this.RunOperation(new OperationDelegate(this.AddEventsWorker), iFolder, events);
-                this.I();
+                this.ShowEvents();
             }
         }
 
@@ -1646,18 +1646,18 @@ namespace App.Gallery
 
         private partial class EventListItem
         {
-            private RepositoryEvent asg;
+            private RepositoryEvent repositoryEvent;
 
             public EventListItem(RepositoryEvent iEvent, PhoneGroup iGroup)
             {
-                this.asg = iEvent;
+                this.repositoryEvent = iEvent;
                 this.itemGroup = iGroup;
                 this.RefreshSubItems();
             }
 
             public RepositoryEvent Event
             {
-                get { return this.asg; }
+                get { return this.repositoryEvent; }
             }
         }
 
@@ -1669,7 +1669,7 @@ namespace App.Gallery
         {
             get
             {
-                return this.aqe.SelectedItems.Count == 1 && this.IsPicture(((S)this.aqe.SelectedItems[0]).File);
+                return this.listViewFiles.SelectedItems.Count == 1 && this.IsPicture(((PhoneFileItem)this.listViewFiles.SelectedItems[0]).File);
             }
         }
 
@@ -1691,12 +1691,12 @@ namespace App.Gallery
         /// Shows the files of the folder chosen; iKeepSelection keeps the files chosen, iSelect
         /// chooses the files named.
         /// </summary>
-        private void A(bool iKeepSelection, string[] iSelect)
+        private void FillFileList(bool iKeepSelection, string[] iSelect)
         {
             List<string> selected = new List<string>();
             if (iKeepSelection)
             {
-                foreach (S item in this.aqe.SelectedItems)
+                foreach (PhoneFileItem item in this.listViewFiles.SelectedItems)
                 {
                     selected.Add(item.File.FileName);
                 }
@@ -1708,27 +1708,27 @@ namespace App.Gallery
                     selected.Add(Path.GetFileName(file));
                 }
             }
-            this.aqe.BeginUpdate();
-            this.aqe.Items.Clear();
+            this.listViewFiles.BeginUpdate();
+            this.listViewFiles.Items.Clear();
             if (this.currentFolder != null)
             {
                 foreach (global::App.Sims.FileEntry file in this.currentFolder.Files)
                 {
-                    S item = new S(file, this.IsPicture(file) ? 1 : 0);
-                    this.aqe.Items.Add(item);
+                    PhoneFileItem item = new PhoneFileItem(file, this.IsPicture(file) ? 1 : 0);
+                    this.listViewFiles.Items.Add(item);
                     item.Selected = selected.Contains(file.FileName);
                 }
             }
-            this.aqe.EndUpdate();
-            this.UpdateItemCount(this.aqe);
-            this.anj.A();
+            this.listViewFiles.EndUpdate();
+            this.UpdateItemCount(this.listViewFiles);
+            this.commands.UpdateAll();
         }
 
-        private void A(PhoneBookTreeNode iNode)
+        private void OnFolderNodeUpdated(PhoneBookTreeNode iNode)
         {
             if (this.InvokeRequired)
             {
-                this.BeginInvoke(new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A), iNode);
+                this.BeginInvoke(new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated), iNode);
                 return;
             }
             if (iNode.Folder == this.currentFolder)
@@ -1740,7 +1740,7 @@ namespace App.Gallery
         /// <summary>
         /// Applies the column widths of the file list.
         /// </summary>
-        private void a(ListView iList)
+        private void ApplyFileColumnWidths(ListView iList)
         {
             for (int i = 0; i < iList.Columns.Count && i < this.fileColumns.ColumnNumber; i++)
             {
@@ -1755,7 +1755,7 @@ namespace App.Gallery
         /// <summary>
         /// Opens the file chosen: its contents are read from the phone first.
         /// </summary>
-        private void A(S iItem)
+        private void OpenFile(PhoneFileItem iItem)
         {
             if (!iItem.File.Synchronized)
             {
@@ -1770,7 +1770,7 @@ namespace App.Gallery
         /// <summary>
         /// Puts the files on the clipboard, read from the phone first.
         /// </summary>
-        private void A(ArrayList iFiles)
+        private void CopyFilesToClipboard(ArrayList iFiles)
         {
             if (iFiles == null || iFiles.Count == 0)
             {
@@ -1789,19 +1789,19 @@ namespace App.Gallery
         /// <summary>
         /// Pastes the files of the clipboard into the folder shown.
         /// </summary>
-        private void euk()
+        private void PasteFiles()
         {
             StringCollection files = Clipboard.GetFileDropList();
             string[] paths = new string[files.Count];
             files.CopyTo(paths, 0);
-            this.evu(paths, this.currentFolder);
-            this.A(false, paths);
+            this.CopyFilesToPhone(paths, this.currentFolder);
+            this.FillFileList(false, paths);
         }
 
         /// <summary>
         /// Copies the files iFiles of the computer into iFolder on the phone.
         /// </summary>
-        private void evu(string[] iFiles, Connections.FileFolder iFolder)
+        private void CopyFilesToPhone(string[] iFiles, Connections.FileFolder iFolder)
         {
             if (iFiles == null || iFiles.Length == 0 || iFolder == null)
             {
@@ -1822,11 +1822,11 @@ namespace App.Gallery
         /// Evaluates files dragged over the file list or tree: files of the computer or of another
         /// phone window, into a folder that can take them.
         /// </summary>
-        private void a(object sender, DragEventArgs e, Connections.FileFolder iFolder)
+        private void EvaluateFileDrag(object sender, DragEventArgs e, Connections.FileFolder iFolder)
         {
             this.droppedFiles = null;
             e.Effect = DragDropEffects.None;
-            if (iFolder == null || this.apl == null || this.apl.IsReadOnly)
+            if (iFolder == null || this.fileSystem == null || this.fileSystem.IsReadOnly)
             {
                 return;
             }
@@ -1850,9 +1850,9 @@ namespace App.Gallery
         /// <summary>
         /// Reads the folders of the phone's file system (iContent: their files' contents too).
         /// </summary>
-        private AppError B(bool iContent, bool iForce)
+        private AppError SyncFiles(bool iContent, bool iForce)
         {
-            if (this.apl == null)
+            if (this.fileSystem == null)
             {
                 return null;
             }
@@ -1870,20 +1870,20 @@ namespace App.Gallery
 
         private void SyncFilesWorker(object[] iParams)
         {
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 // The tree read from the phone; the files become writable once it is.
-                this.apl.BeginSync();
+                this.fileSystem.BeginSync();
                 if ((bool)iParams[0])
                 {
-                    this.MaterializeAll(this.apl.Root);
+                    this.MaterializeAll(this.fileSystem.Root);
                 }
-                this.apl.Root.a();
+                this.fileSystem.Root.a();
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -1893,7 +1893,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 file.Materialize();
             }
@@ -1906,36 +1906,36 @@ namespace App.Gallery
         /// <summary>
         /// Reads the folder iParams[0] from the phone.
         /// </summary>
-        private void g(object[] iParams)
+        private void ReadFolderWorker(object[] iParams)
         {
             Connections.FileFolder folder = (Connections.FileFolder)iParams[0];
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 folder.h(false);
-                this.apl.Root.a();
+                this.fileSystem.Root.a();
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
         /// <summary>
         /// Reads the contents of the files iParams[0] from the phone.
         /// </summary>
-        private void h(object[] iParams)
+        private void DownloadFilesWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 foreach (global::App.Sims.FileEntry file in files)
                 {
                     if (this.aborting)
                     {
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     }
                     this.progressMessage = string.Format(Localize("MG_DOWNLOADING_0"), file.FileName);
                     this.progressDialog.AddFileFiltered(file.FileName, file.Size, 2, false);
@@ -1954,14 +1954,14 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
         /// <summary>
         /// Copies the files iParams[0] into the folder iParams[1] of the computer.
         /// </summary>
-        private void I(object[] iParams)
+        private void ExportFilesWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             string destination = (string)iParams[1];
@@ -1969,7 +1969,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 string target = Directory.Exists(destination) ? Path.Combine(destination, file.FileName) : destination;
                 using (FileStream output = new FileStream(target, FileMode.Create, FileAccess.Write))
@@ -1982,7 +1982,7 @@ namespace App.Gallery
         /// <summary>
         /// Renames the file iParams[0] to iParams[3].
         /// </summary>
-        private void J(object[] iParams)
+        private void RenameFileWorker(object[] iParams)
         {
             global::App.Sims.FileEntry file = (global::App.Sims.FileEntry)iParams[0];
             Connections.FileFolder folder = (Connections.FileFolder)iParams[1];
@@ -1997,7 +1997,7 @@ namespace App.Gallery
         /// <summary>
         /// Copies the files iParams[1] of the phone window iParams[0] into the folder iParams[2].
         /// </summary>
-        private void K(object[] iParams)
+        private void CopyFromPhoneWindowWorker(object[] iParams)
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[1];
             Connections.FileFolder destination = (Connections.FileFolder)iParams[2];
@@ -2005,7 +2005,7 @@ namespace App.Gallery
             {
                 if (this.aborting)
                 {
-                    throw new global::l.e();
+                    throw new global::l.UserCancelledException();
                 }
                 using (MemoryStream data = new MemoryStream())
                 {
@@ -2020,7 +2020,7 @@ namespace App.Gallery
         /// <summary>
         /// Deletes the selected files.
         /// </summary>
-        private void j1(object sender, EventArgs e)
+        private void OnDeleteFiles(object sender, EventArgs e)
         {
             ArrayList files = this.GetSelectedFiles();
             if (files != null && files.Count > 0)
@@ -2033,7 +2033,7 @@ namespace App.Gallery
         /// <summary>
         /// Ends the rename of a file: iCommit renames it on the phone.
         /// </summary>
-        private void asf(bool iCommit)
+        private void EndRename(bool iCommit)
         {
             if (!this.isRenaming)
             {
@@ -2041,9 +2041,9 @@ namespace App.Gallery
             }
             this.isRenaming = false;
             this.textBoxNewFileName.Hide();
-            if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.aqe.Items.Count)
+            if (iCommit && this.renameIndex >= 0 && this.renameIndex < this.listViewFiles.Items.Count)
             {
-                S item = (S)this.aqe.Items[this.renameIndex];
+                PhoneFileItem item = (PhoneFileItem)this.listViewFiles.Items[this.renameIndex];
                 string name = this.textBoxNewFileName.Text.Trim();
                 if (name.Length > 0 && name != item.File.FileName)
                 {
@@ -2056,7 +2056,7 @@ namespace App.Gallery
 
         private void OnRenameLeave(object sender, EventArgs e)
         {
-            this.asf(false);
+            this.EndRename(false);
         }
 
         private void DownloadAllFiles()
@@ -2082,11 +2082,11 @@ namespace App.Gallery
 
         private void ExportSelectedFile()
         {
-            if (this.aqe.SelectedItems.Count != 1)
+            if (this.listViewFiles.SelectedItems.Count != 1)
             {
                 return;
             }
-            S item = (S)this.aqe.SelectedItems[0];
+            PhoneFileItem item = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
             using (SaveFileDialog dialog = new SaveFileDialog())
             {
                 dialog.FileName = item.File.FileName;
@@ -2104,8 +2104,8 @@ namespace App.Gallery
                 dialog.Multiselect = true;
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    this.evu(dialog.FileNames, this.currentFolder);
-                    this.A(false, dialog.FileNames);
+                    this.CopyFilesToPhone(dialog.FileNames, this.currentFolder);
+                    this.FillFileList(false, dialog.FileNames);
                 }
             }
         }
@@ -2119,23 +2119,23 @@ namespace App.Gallery
             {
                 return;
             }
-            S item = (S)this.aqe.SelectedItems[0];
-            this.A(item);
+            PhoneFileItem item = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
+            this.OpenFile(item);
             if (!item.File.Synchronized)
             {
                 return;
             }
-            this.h1();
+            this.SuspendTopMost();
             // The editor works on a copy named as the phone's file, the name the edited picture
             // goes back to the phone under.
             string picture = Path.Combine(global::App.Configuration.FileHelper.CreateTempDir(this.phone.SerialNumber, true), item.File.FileName);
             File.Copy(item.File.CacheFilePath, picture, true);
-            using (PictureEditorForm editor = new PictureEditorForm(picture, this.apl))
+            using (PictureEditorForm editor = new PictureEditorForm(picture, this.fileSystem))
             {
                 if (this.ShowModal(editor) == DialogResult.OK && editor.SavedFile != null)
                 {
-                    this.evu(new string[] { editor.SavedFile }, this.currentFolder);
-                    this.A(false, new string[] { editor.SavedFile });
+                    this.CopyFilesToPhone(new string[] { editor.SavedFile }, this.currentFolder);
+                    this.FillFileList(false, new string[] { editor.SavedFile });
                 }
             }
             this.UpdateTopMost();
@@ -2148,7 +2148,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the call log and shows the lists of calls.
         /// </summary>
-        private void eum()
+        private void ShowCallLog()
         {
             if (this.fileSource == null && this.phone.CanManageCalls)
             {
@@ -2161,22 +2161,22 @@ namespace App.Gallery
                     this.fileSource = null;
                 }
             }
-            if (this.fileSource != null && this.akq == null)
+            if (this.fileSource != null && this.callLog == null)
             {
-                this.akq = this.fileSource.CallsHistory;
+                this.callLog = this.fileSource.CallsHistory;
             }
             // The lists are put in the tree once for the call log read; choosing one of them
             // comes back here (RefreshAfterSelection) and only shows its calls.
-            bool built = this.akq != null && this.treeViewCalls.Nodes.Count > 0 && this.treeViewCalls.Nodes[0].Tag == this.akq.DialedCalls;
+            bool built = this.callLog != null && this.treeViewCalls.Nodes.Count > 0 && this.treeViewCalls.Nodes[0].Tag == this.callLog.DialedCalls;
             if (!built)
             {
                 this.treeViewCalls.BeginUpdate();
                 this.treeViewCalls.Nodes.Clear();
-                if (this.akq != null)
+                if (this.callLog != null)
                 {
-                    this.AddCallList("DIALED", this.akq.DialedCalls);
-                    this.AddCallList("RECEIVED", this.akq.ReceivedCalls);
-                    this.AddCallList("MISSED", this.akq.MissedCalls);
+                    this.AddCallList("DIALED", this.callLog.DialedCalls);
+                    this.AddCallList("RECEIVED", this.callLog.ReceivedCalls);
+                    this.AddCallList("MISSED", this.callLog.MissedCalls);
                 }
                 this.treeViewCalls.EndUpdate();
                 if (this.treeViewCalls.Nodes.Count > 0)
@@ -2184,7 +2184,7 @@ namespace App.Gallery
                     this.treeViewCalls.SelectedNode = this.treeViewCalls.Nodes[0];
                 }
             }
-            this.e();
+            this.ShowCalls();
         }
 
         /// <summary>
@@ -2192,20 +2192,20 @@ namespace App.Gallery
         /// </summary>
         private void ReadCallLog()
         {
-            this.eum();
-            if (this.akq == null)
+            this.ShowCallLog();
+            if (this.callLog == null)
             {
                 return;
             }
             try
             {
-                this.akq.ReloadAll();
+                this.callLog.ReloadAll();
             }
             catch (Exception ex)
             {
-                new AppError(ex).A((IWin32Window)this);
+                new AppError(ex).ShowDialog(this);
             }
-            this.eum();
+            this.ShowCallLog();
         }
 
         private void AddCallList(string iName, CallRecordList iCalls)
@@ -2219,17 +2219,17 @@ namespace App.Gallery
         /// <summary>
         /// Shows the calls of the list chosen.
         /// </summary>
-        private void e()
+        private void ShowCalls()
         {
-            this.aqj.BeginUpdate();
-            this.aqj.Items.Clear();
+            this.listViewCalls.BeginUpdate();
+            this.listViewCalls.Items.Clear();
             TreeNode node = this.treeViewCalls.SelectedNode;
             CallRecordList calls = node != null ? node.Tag as CallRecordList : null;
             // A list the phone does not keep comes from the engine's own log of the calls, as in
             // CallLog2.GetLastCalls.
-            if (node != null && calls == null && this.akq != null)
+            if (node != null && calls == null && this.callLog != null)
             {
-                calls = this.akq.FullCalls;
+                calls = this.callLog.FullCalls;
             }
             if (calls != null)
             {
@@ -2237,11 +2237,11 @@ namespace App.Gallery
                 {
                     if (node.Tag != null || PhoneForm.IsOfCallList(node.Name, call.CallState))
                     {
-                        this.aqj.Items.Add(new global::k.A(call));
+                        this.listViewCalls.Items.Add(new global::k.CallLogItem(call));
                     }
                 }
             }
-            this.aqj.EndUpdate();
+            this.listViewCalls.EndUpdate();
         }
 
         private static bool IsOfCallList(string iName, global::App.CallLog.CallRecord.CallStatus iState)
@@ -2263,15 +2263,15 @@ namespace App.Gallery
 
         private void DialSelectedCall()
         {
-            if (this.aqj.SelectedItems.Count != 1)
+            if (this.listViewCalls.SelectedItems.Count != 1)
             {
                 return;
             }
             global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
             if (dialer != null)
             {
-                dialer.a((IWin32Window)null);
-                dialer.Dial(((global::k.A)this.aqj.SelectedItems[0]).Call.Number);
+                dialer.ShowDialer(null);
+                dialer.Dial(((global::k.CallLogItem)this.listViewCalls.SelectedItems[0]).Call.Number);
             }
         }
 
@@ -2281,7 +2281,7 @@ namespace App.Gallery
 
         private void ShowBackupRestore(BackupRestoreForm.BackupMode iMode)
         {
-            this.h1();
+            this.SuspendTopMost();
             using (BackupRestoreForm form = new BackupRestoreForm(this, this.phone, iMode))
             {
                 if (this.ShowModal(form) == DialogResult.OK)
@@ -2292,7 +2292,7 @@ namespace App.Gallery
                     }
                     else
                     {
-                        this.Restore(form.FileName, form.Categories, this.apl);
+                        this.Restore(form.FileName, form.Categories, this.fileSystem);
                         this.BuildGroups();
                     }
                 }
@@ -2303,9 +2303,9 @@ namespace App.Gallery
         /// <summary>
         /// Writes the categories iParams[2] of the phone into the file iParams[1].
         /// </summary>
-        private void A(object[] iParams)
+        private void BackupWorker(object[] iParams)
         {
-            global::App.Access.B.a((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+            global::App.Access.PhoneBackup.Backup((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
         }
 
         #endregion

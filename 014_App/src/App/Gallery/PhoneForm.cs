@@ -55,7 +55,7 @@ namespace App.Gallery
         private string syncedFolderId;
         private FolderTreeNode syncFolderNode;
         private int contactCount;
-        private cg contactsDropHandler;
+        private ContactsDropHandler contactsDropHandler;
         private DragDropEffects contactDropEffect;
         private bool isContactDragValid;
         private ArrayList draggedContactList;
@@ -147,10 +147,10 @@ namespace App.Gallery
         private ColumnHeader columnCategory;
         private ColumnHeader columnEvtName;
         private MenuStrip menuStrip1;
-        private cb treeViewFiles;
-        private cb treeViewMessages;
-        private cb treeViewContacts;
-        private cb treeViewEvents;
+        private FolderTreeView treeViewFiles;
+        private FolderTreeView treeViewMessages;
+        private FolderTreeView treeViewContacts;
+        private FolderTreeView treeViewEvents;
         private TreeView treeViewGroups;
         private TreeView treeViewCalls;
         private ImageList imageListUtils;
@@ -200,10 +200,10 @@ namespace App.Gallery
         /// Chooses ManageMemory or ManageMessages from j().u(). No device channel is opened,
         /// because iConnect is false.
         /// </summary>
-        private AppError Backup(string iPath, global::App.Access.B.an categories)
+        private AppError Backup(string iPath, global::App.Access.PhoneBackup.BackupCategories categories)
         {
             global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
-            return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.A), false, this, iPath, categories);
+            return this.StartOperation(usage, Localize("LB_BACKUPING_0"), 0, new OperationDelegate(this.BackupWorker), false, this, iPath, categories);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace App.Gallery
             try
             {
                 global::Dialer.DialerPanel.HangUp(((PhoneForm)iParams[0]).phone);
-                global::App.Access.B.A((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.B.an)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.B.ap(this.SetItemProgress), new global::App.Access.B.b(this.SetProgressUnit));
+                global::App.Access.PhoneBackup.Restore((PhoneForm)iParams[0], (string)iParams[1], (global::App.Access.PhoneBackup.BackupCategories)iParams[2], (global::K.FileSystemAccess)iParams[3], this.phone, new global::App.Access.PhoneBackup.ItemProgressHandler(this.SetItemProgress), new global::App.Access.PhoneBackup.StepProgressHandler(this.SetProgressUnit));
             }
             finally
             {
@@ -227,7 +227,7 @@ namespace App.Gallery
         /// <summary>
         /// Uses progress dialog mode 4, unlike the backup's 0.
         /// </summary>
-        private AppError Restore(string iPath, global::App.Access.B.an categories, global::K.FileSystemAccess driverPhone)
+        private AppError Restore(string iPath, global::App.Access.PhoneBackup.BackupCategories categories, global::K.FileSystemAccess driverPhone)
         {
             global::M.SessionHandler.ChannelUsageType usage = this.phone.HasFileSystem ? global::M.SessionHandler.ChannelUsageType.ContainerFileSystem : global::M.SessionHandler.ChannelUsageType.Sms;
             return this.StartOperation(usage, Localize("LB_RESTORING_0"), 4, new OperationDelegate(this.RestoreWorker), false, this, iPath, categories, driverPhone);
@@ -237,8 +237,8 @@ namespace App.Gallery
         {
             global::ConnectionParameters.SettingsForm settings = ConnectionBase.SetProductPages(new global::ConnectionParameters.SettingsForm(this.phone));
             this.ShowModal(settings);
-            this.a(false);
-            this.B(false);
+            this.BuildEventTree(false);
+            this.BuildContactTree(false);
             this.UpdateGroupStatus();
         }
 
@@ -255,16 +255,16 @@ namespace App.Gallery
 
         private void DisableViewMenu()
         {
-            this.anj.A("view").a(false);
+            this.commands.Get("view").SetAvailable(false);
         }
 
         private void OnGroupSelected(object sender, TreeViewEventArgs e)
         {
             if (this.treeViewGroups.SelectedNode != null)
             {
-                d node = this.treeViewGroups.SelectedNode as d;
+                PhoneGroupNode node = this.treeViewGroups.SelectedNode as PhoneGroupNode;
                 if (node != null)
-                    this.aps.a(node.Group);
+                    this.groupBar.Show(node.Group);
             }
         }
 
@@ -276,15 +276,15 @@ namespace App.Gallery
 
         protected void RefreshAfterSelection()
         {
-            this.eum();
-            this.e();
-            this.UpdateItemCount(this.aqj);
+            this.ShowCallLog();
+            this.ShowCalls();
+            this.UpdateItemCount(this.listViewCalls);
         }
 
         protected void ReleaseFileSource()
         {
-            if (this.akq != null)
-                this.akq = null;
+            if (this.callLog != null)
+                this.callLog = null;
             if (this.fileSource != null)
                 global::Drivers.DialCenter.Release(ref this.fileSource);
         }
@@ -296,7 +296,7 @@ namespace App.Gallery
 
         private void OnCallsRefresh(object sender, EventArgs e)
         {
-            this.eum();
+            this.ShowCallLog();
         }
 
         private void OnCallsKeyUp(object sender, KeyEventArgs e)
@@ -305,12 +305,12 @@ namespace App.Gallery
 
         private void OnCallsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.UpdateItemCount(this.aqj);
+            this.UpdateItemCount(this.listViewCalls);
         }
 
         protected void OnSyncRequested(object sender, EventArgs e)
         {
-            this.A(false);
+            this.SynchronizeShownGroup(false);
         }
 
         /// <summary>
@@ -320,7 +320,7 @@ namespace App.Gallery
         protected void OnCallItemsClick(object sender, EventArgs e)
         {
             global::App.CallLists.CallRecordList settings;
-            foreach (global::k.A item in this.aqj.SelectedItems)
+            foreach (global::k.CallLogItem item in this.listViewCalls.SelectedItems)
             {
                 if (item != null && item.Call != null)
                 {
@@ -341,9 +341,9 @@ namespace App.Gallery
             global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
             if (dialer != null)
             {
-                if (!dialer.Visible || global::M.Metrics.a(dialer.Handle))
+                if (!dialer.Visible || global::M.Metrics.IsMinimized(dialer.Handle))
                 {
-                    dialer.HideWindow();
+                    dialer.ShowWindow();
                     return;
                 }
                 dialer.Focus();
@@ -352,7 +352,7 @@ namespace App.Gallery
 
         protected void OnUpdatePhoneBooks(object sender, EventArgs e)
         {
-            this.c(sender, e);
+            this.OnSynchronizeAllContacts(sender, e);
         }
 
         /// <summary>
@@ -367,24 +367,24 @@ namespace App.Gallery
         private void RefreshContactsIfConnected()
         {
             if (this.phone.Driver != null)
-                this.asf((object)null, (EventArgs)null);
+                this.OnSynchronizeContacts((object)null, (EventArgs)null);
         }
 
         protected void UpdateStatusLabel()
         {
-            if (this.ala != null)
-                this.a(this.ala.Name.ToUpper(), this.ala.Events.Length, this.ala.MaxEvents, 0, 0);
+            if (this.eventsFolder != null)
+                this.SetStatusCounts(this.eventsFolder.Name.ToUpper(), this.eventsFolder.Events.Length, this.eventsFolder.MaxEvents, 0, 0);
         }
 
         private AppError SynchronizeItems(bool updateItemsCounter, bool forceSynchronization)
         {
-            return this.A(updateItemsCounter, forceSynchronization, (string)null);
+            return this.SyncEvents(updateItemsCounter, forceSynchronization, (string)null);
         }
 
         private void OnEventsDropped(object sender, DroppedFilesEventArgs e)
         {
-            if (this.alg != null)
-                this.BeginInvoke(this.alg, e.Events, e.Repository, false);
+            if (this.eventsDropHandler != null)
+                this.BeginInvoke(this.eventsDropHandler, e.Events, e.Repository, false);
         }
 
         /// <summary>
@@ -392,10 +392,10 @@ namespace App.Gallery
         /// </summary>
         private void OnEventsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deleteevent").A())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.commands.Get("deleteevent").CanRun())
             {
                 e.Handled = true;
-                this.g((object)null, (EventArgs)null);
+                this.OnDeleteEvents((object)null, (EventArgs)null);
             }
         }
 
@@ -410,9 +410,9 @@ namespace App.Gallery
                 this.contextNode = (LocalizedTreeNode)e.Node;
                 this.contextNode.ContextMenu = new ContextMenu();
                 if (this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.IsSyncSource)
-                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.i)));
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.OnSynchronizeEvents)));
                 else if (!this.contextNode.Repository.CanBeSynchronized && this.contextNode.Repository.Name != "TRASH")
-                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.J)));
+                    this.contextNode.ContextMenu.MenuItems.Add(new MenuItem(Localize("LB_REFRESH"), new EventHandler(this.OnReloadEvents)));
                 // Set to null rather than left empty, so nothing pops up.
                 if (this.contextNode.ContextMenu.MenuItems.Count == 0)
                     this.contextNode.ContextMenu = null;
@@ -434,9 +434,9 @@ namespace App.Gallery
                         this.eventsPath = node.FullPath;
                     else
                         this.todosPath = node.FullPath;
-                    this.ala = node.Repository;
+                    this.eventsFolder = node.Repository;
                 }
-                this.I();
+                this.ShowEvents();
             }
         }
 
@@ -449,18 +449,18 @@ namespace App.Gallery
         {
             MemoryStream backup;
             EventEditorForm editor;
-            foreach (EventListItem item in this.aqa.SelectedItems)
+            foreach (EventListItem item in this.listViewEvents.SelectedItems)
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
-                // The third argument is 2 when ala.n() is true, otherwise 1.
-                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
+                // The third argument is 2 when eventsFolder.n() is true, otherwise 1.
+                editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) != DialogResult.OK)
                     break;
                 // The preview shows the default view while the event is saved, then shows the
                 // event again.
                 this.ShowView(ViewType.Default, false, null);
-                if (this.A(this.ala, item.Event) != null)
+                if (this.SaveEvent(this.eventsFolder, item.Event) != null)
                 {
                     backup.Position = 0L;
                     item.Event.Deserialize(backup);
@@ -469,7 +469,7 @@ namespace App.Gallery
                 {
                     item.RefreshSubItems();
                 }
-                this.ShowView(ViewType.Event, this.ala.CanWriteEvent, item);
+                this.ShowView(ViewType.Event, this.eventsFolder.CanWriteEvent, item);
                 break;
             }
         }
@@ -492,21 +492,21 @@ namespace App.Gallery
 
         private void OnEventsListDragDrop(object sender, DragEventArgs e)
         {
-            if (this.alg != null)
-                this.BeginInvoke(this.alg, (string[])this.draggedEventFiles.ToArray(typeof(string)), this.ala, false);
+            if (this.eventsDropHandler != null)
+                this.BeginInvoke(this.eventsDropHandler, (string[])this.draggedEventFiles.ToArray(typeof(string)), this.eventsFolder, false);
         }
 
         /// <summary>
-        /// Drops on the list are refused when they come from the list itself, when ala is null, or
-        /// when ala.n() is false. Otherwise A(e) decides, and a non-null draggedEventFiles means
+        /// Drops on the list are refused when they come from the list itself, when eventsFolder is null, or
+        /// when eventsFolder.n() is false. Otherwise TakeDraggedEventFiles(e) decides, and a non-null draggedEventFiles means
         /// Copy.
         /// </summary>
         private void OnEventsListDragEnter(object sender, DragEventArgs e)
         {
-            if (dragSource == sender || this.ala == null || !this.ala.CanWriteEvent)
+            if (dragSource == sender || this.eventsFolder == null || !this.eventsFolder.CanWriteEvent)
                 this.draggedEventFiles = null;
             else
-                this.A(e);
+                this.TakeDraggedEventFiles(e);
             if (this.draggedEventFiles != null)
             {
                 e.Effect = DragDropEffects.Copy;
@@ -523,14 +523,14 @@ namespace App.Gallery
         protected void OnCutEvents(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.eus(this.SelectedEvents);
-            this.g((object)null, (EventArgs)null);
+            this.CopyEventsToClipboard(this.SelectedEvents);
+            this.OnDeleteEvents((object)null, (EventArgs)null);
         }
 
         protected void OnCopyEvents(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.eus(this.SelectedEvents);
+            this.CopyEventsToClipboard(this.SelectedEvents);
         }
 
         protected void OnPasteEvents(object sender, EventArgs e)
@@ -542,7 +542,7 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.A(files.ToArray(), this.ala);
+                this.AddEventFiles(files.ToArray(), this.eventsFolder);
         }
 
         /// <summary>
@@ -552,14 +552,14 @@ namespace App.Gallery
         {
             MemoryStream backup;
             EventEditorForm editor;
-            foreach (EventListItem item in this.aqa.SelectedItems)
+            foreach (EventListItem item in this.listViewEvents.SelectedItems)
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
-                editor = new EventEditorForm(item.Event, this.ala.Caps, this.ala.CanWriteEvent ? 2 : 1, this.ala.Name);
+                editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) == DialogResult.OK)
                 {
-                    if (this.A(this.ala, item.Event) != null)
+                    if (this.SaveEvent(this.eventsFolder, item.Event) != null)
                     {
                         backup.Position = 0L;
                         item.Event.Deserialize(backup);
@@ -589,7 +589,7 @@ namespace App.Gallery
         private void OnEventsTreeDragEnter(object sender, DragEventArgs e)
         {
             this.dropTargetNode = null;
-            this.A(e);
+            this.TakeDraggedEventFiles(e);
             this.dragStartNode = (LocalizedTreeNode)this.treeViewEvents.SelectedNode;
             this.OnEventsTreeDragOver(sender, e);
         }
@@ -602,7 +602,7 @@ namespace App.Gallery
         {
             if (this.dropTargetNode != null)
             {
-                if ((object)this.dropTargetNode.Repository == (object)this.ala)
+                if ((object)this.dropTargetNode.Repository == (object)this.eventsFolder)
                     this.treeViewEvents.SelectedNode = this.dropTargetNode;
                 this.dropTargetNode = null;
             }
@@ -635,7 +635,7 @@ namespace App.Gallery
                     {
                         node = null;
                     }
-                    else if (dragSource == (object)this.aqa && (object)node.Repository == (object)this.ala)
+                    else if (dragSource == (object)this.listViewEvents && (object)node.Repository == (object)this.eventsFolder)
                     {
                         node = null;
                     }
@@ -665,28 +665,28 @@ namespace App.Gallery
             if (this.draggedEventFiles != null && this.dropTargetNode != null)
             {
                 if (e.Effect == DragDropEffects.Move)
-                    dragSourceForm.g((object)null, (EventArgs)null);
+                    dragSourceForm.OnDeleteEvents((object)null, (EventArgs)null);
                 else
-                    this.A((string[])this.draggedEventFiles.ToArray(typeof(string)), this.dropTargetNode.Repository);
+                    this.AddEventFiles((string[])this.draggedEventFiles.ToArray(typeof(string)), this.dropTargetNode.Repository);
                 this.draggedEventFiles = null;
                 if (this.dragStartNode != null)
                 {
                     this.treeViewEvents.SelectedNode = this.dragStartNode;
                     this.dragStartNode = null;
                 }
-                this.I();
+                this.ShowEvents();
             }
         }
 
         private void OnEventsRefreshClick(object sender, EventArgs e)
         {
-            this.J();
+            this.ReloadEvents();
         }
 
         private void OnEventsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.aqa);
+            this.SetRefreshDelay(true, DefaultCounter);
+            this.UpdateItemCount(this.listViewEvents);
         }
 
         protected void RefreshPhoneData()
@@ -697,7 +697,7 @@ namespace App.Gallery
         private void RefreshPhoneIfConnected()
         {
             if (this.phone.Driver != null || this.phone.LinkedPhone != null)
-                this.l((object)null, (EventArgs)null);
+                this.OnMessagesChanged((object)null, (EventArgs)null);
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace App.Gallery
             FileSelection[] pastes = (FileSelection[])this.pendingPastes.ToArray(typeof(FileSelection));
             this.ClearPendingPastes();
             foreach (FileSelection selection in pastes)
-                this.a(selection.Files, selection.Folder, selection.TreeView);
+                this.PasteContactFiles(selection.Files, selection.Folder, selection.TreeView);
             this.Cursor = Cursors.Default;
         }
 
@@ -816,7 +816,7 @@ namespace App.Gallery
         private void CopyContactsToClipboard(Contact[] iContacts)
         {
             StringCollection files = new StringCollection();
-            files.Add(this.A(iContacts));
+            files.Add(this.WriteContactsFile(iContacts));
             Clipboard.SetFileDropList(files);
         }
 
@@ -829,11 +829,11 @@ namespace App.Gallery
             string path = null;
             if (this.treeViewContacts.SelectedNode != null)
                 path = this.treeViewContacts.SelectedNode.FullPath;
-            if (this.etq())
-                this.B(true);
+            if (this.ContactFoldersChanged())
+                this.BuildContactTree(true);
             if (path != null)
             {
-                TreeNode node = this.treeViewContacts.D(this.treeViewContacts.Nodes, path);
+                TreeNode node = this.treeViewContacts.FindNode(this.treeViewContacts.Nodes, path);
                 if (node != null)
                     this.treeViewContacts.SelectedNode = node;
                 else
@@ -854,13 +854,13 @@ namespace App.Gallery
 
         protected void FillContactList(Contact iContact)
         {
-            this.apz.Items.Clear();
-            if (this.alt != null)
+            this.listViewContacts.Items.Clear();
+            if (this.contactsFolder != null)
             {
-                global::M.Metrics.A(this.apz, false);
-                foreach (Contact contact in this.alt.Contacts)
-                    this.apz.Items.Add(new global::Contacts.ContactListItem(contact, this.alt));
-                global::M.Metrics.A(this.apz, true);
+                global::M.Metrics.SetRedraw(this.listViewContacts, false);
+                foreach (Contact contact in this.contactsFolder.Contacts)
+                    this.listViewContacts.Items.Add(new global::Contacts.ContactListItem(contact, this.contactsFolder));
+                global::M.Metrics.SetRedraw(this.listViewContacts, true);
             }
         }
 
@@ -870,12 +870,12 @@ namespace App.Gallery
         /// </summary>
         protected void UpdateContactStatus()
         {
-            if (this.alt != null)
+            if (this.contactsFolder != null)
             {
-                int count = this.alt.Contacts.Length;
-                int capacity = this.alt.MaxContacts;
+                int count = this.contactsFolder.Contacts.Length;
+                int capacity = this.contactsFolder.MaxContacts;
                 string source = this.contactSource.ToUpper();
-                if (this.alt.GetType() == typeof(global::ChangeTracking.MapiContactRepository))
+                if (this.contactsFolder.GetType() == typeof(global::ChangeTracking.MapiContactRepository))
                 {
                     source = "MAPI";
                     capacity = 0;
@@ -889,9 +889,9 @@ namespace App.Gallery
                 else if (source == "DEVICE")
                 {
                     capacity = 0;
-                    count = this.apz.Items.Count;
+                    count = this.listViewContacts.Items.Count;
                 }
-                this.a(source, count, capacity, 0, 0);
+                this.SetStatusCounts(source, count, capacity, 0, 0);
             }
         }
 
@@ -901,20 +901,20 @@ namespace App.Gallery
         /// </summary>
         public void ApplyColumnWidths()
         {
-            if (this.alt != null)
+            if (this.contactsFolder != null)
             {
-                this.A(this.alt, this.apz.HeaderColumnItem);
-                this.a(this.alt, (int)this.apz.OrderSort);
-                ArrayList fields = this.evf(this.alt);
+                this.SetSortColumn(this.contactsFolder, this.listViewContacts.HeaderColumnItem);
+                this.SetSortOrder(this.contactsFolder, (int)this.listViewContacts.OrderSort);
+                ArrayList fields = this.GetContactColumns(this.contactsFolder);
                 if (fields != null)
                 {
                     int index = 0;
                     foreach (global::Contacts.ContactField field in fields)
                     {
-                        if (this.alt.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
+                        if (this.contactsFolder.Kind == "PHONE" && field.FieldType == global::Contacts.ContactListItem.ContactFieldType.Index)
                             field.Width = 100;
                         else
-                            field.Width = this.apz.Columns[index++].Width;
+                            field.Width = this.listViewContacts.Columns[index++].Width;
                     }
                 }
             }
@@ -923,7 +923,7 @@ namespace App.Gallery
         private void RefreshDeviceContacts()
         {
             if (this.phone != null && this.IsDisplayAllsContacts)
-                this.A("DEVICE", true, this.phone.HasSimContacts && this.A("SIM", false, false).CanWriteContact || this.phone.HasPhoneContacts && this.A("PHONE", false, false).CanWriteContact);
+                this.FindContactFolder("DEVICE", true, this.phone.HasSimContacts && this.FindContactFolder("SIM", false, false).CanWriteContact || this.phone.HasPhoneContacts && this.FindContactFolder("PHONE", false, false).CanWriteContact);
         }
 
         /// <summary>
@@ -935,10 +935,10 @@ namespace App.Gallery
             get
             {
                 Contact[] contacts = null;
-                if (this.CurrentGroup == PhoneGroup.Contacts && this.apz.SelectedItems.Count > 0)
+                if (this.CurrentGroup == PhoneGroup.Contacts && this.listViewContacts.SelectedItems.Count > 0)
                 {
-                    global::Contacts.ContactListItem[] items = new global::Contacts.ContactListItem[this.apz.SelectedItems.Count];
-                    this.apz.SelectedItems.CopyTo(items, 0);
+                    global::Contacts.ContactListItem[] items = new global::Contacts.ContactListItem[this.listViewContacts.SelectedItems.Count];
+                    this.listViewContacts.SelectedItems.CopyTo(items, 0);
                     contacts = Array.ConvertAll<global::Contacts.ContactListItem, Contact>(items, delegate(global::Contacts.ContactListItem item)
                     {
                         return item.Contact;
@@ -950,12 +950,12 @@ namespace App.Gallery
 
         private void OnContactsTreeAfterSelect(object sender, TreeViewEventArgs e)
         {
-            this.eur(true, false);
+            this.ShowContacts(true, false);
         }
 
         private void OnContactsDoubleClick(object sender, EventArgs e)
         {
-            this.U(sender, e);
+            this.OnEditContact(sender, e);
         }
 
         private void OnContactsTreeMouseDown(object sender, MouseEventArgs e)
@@ -971,9 +971,9 @@ namespace App.Gallery
         private DragDropEffects OnContactsTreeDragEnter(object sender, string[] filenames)
         {
             this.isContactDragValid = true;
-            // ame records the repository shown when the drag entered, so DragOver can reject drops
+            // dragStartContactsFolder records the repository shown when the drag entered, so DragOver can reject drops
             // back onto it.
-            this.ame = this.alt;
+            this.dragStartContactsFolder = this.contactsFolder;
             this.contactDropNode = null;
             this.contactDragStartNode = (FolderTreeNode)this.treeViewContacts.SelectedNode;
             foreach (string file in filenames)
@@ -989,7 +989,7 @@ namespace App.Gallery
         /// <summary>
         /// Decides the effect for the node under the cursor. A node whose repository has I()
         /// accepts only drags started in this form, and takes them as Move. A node without h()
-        /// refuses. A drag from this list onto the repository it came from (ame) refuses. Every
+        /// refuses. A drag from this list onto the repository it came from (dragStartContactsFolder) refuses. Every
         /// other node is Copy.
         /// </summary>
         private DragDropEffects OnContactsTreeDragOver(object sender, DragDropEffects effects)
@@ -1027,7 +1027,7 @@ namespace App.Gallery
                         this.contactDropNode = null;
                         Trace.Write(" CanWriteContact=false");
                     }
-                    else if (dragSource == (object)this.apz && (object)node.Repository == (object)this.ame)
+                    else if (dragSource == (object)this.listViewContacts && (object)node.Repository == (object)this.dragStartContactsFolder)
                     {
                         this.contactDropNode = null;
                         Trace.Write(" s_DragSource == f_ContactList");
@@ -1073,7 +1073,7 @@ namespace App.Gallery
             this.isContactDragValid = false;
             if (this.contactDropNode != null)
             {
-                if ((object)this.contactDropNode.Repository == (object)this.alt)
+                if ((object)this.contactDropNode.Repository == (object)this.contactsFolder)
                     this.treeViewContacts.SelectedNode = this.contactDropNode;
                 this.contactDropNode = null;
             }
@@ -1105,9 +1105,9 @@ namespace App.Gallery
                 try
                 {
                     DragDropEffects effects = DragDropEffects.Copy;
-                    if (this.alt != null && this.alt.CanWriteContact)
+                    if (this.contactsFolder != null && this.contactsFolder.CanWriteContact)
                         effects |= DragDropEffects.Move;
-                    this.apz.DoDragDrop(data, effects);
+                    this.listViewContacts.DoDragDrop(data, effects);
                 }
                 finally
                 {
@@ -1131,7 +1131,7 @@ namespace App.Gallery
             this.Cursor = Cursors.WaitCursor;
             try
             {
-                draggedContactFiles = this.evc(this.selectedDragContacts);
+                draggedContactFiles = this.WriteContactFiles(this.selectedDragContacts);
                 IAsyncResult result = this.BeginInvoke(this.dragWorkHandler, (object[])null);
                 result.AsyncWaitHandle.WaitOne();
                 this.EndInvoke(result);
@@ -1152,26 +1152,26 @@ namespace App.Gallery
         {
             this.selectedDragContacts = this.SelectedContacts;
             this.draggedContactList = new ArrayList();
-            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 this.draggedContactList.Add(item.Contact);
             draggedContactFiles = null;
             dragSource = sender;
-            // Mouse capture and the wait cursor cover the time evc needs to build the files for
+            // Mouse capture and the wait cursor cover the time WriteContactFiles needs to build the files for
             // the data object.
-            this.apz.Capture = true;
-            this.apz.Cursor = Cursors.WaitCursor;
-            DataObject data = new DataObject(DataFormats.FileDrop, this.evc(this.selectedDragContacts));
+            this.listViewContacts.Capture = true;
+            this.listViewContacts.Cursor = Cursors.WaitCursor;
+            DataObject data = new DataObject(DataFormats.FileDrop, this.WriteContactFiles(this.selectedDragContacts));
             draggedContacts = this.selectedDragContacts;
             dragSource = sender;
             dragSourceForm = this;
-            this.apz.Capture = false;
-            this.apz.Cursor = Cursors.Default;
+            this.listViewContacts.Capture = false;
+            this.listViewContacts.Cursor = Cursors.Default;
             try
             {
                 DragDropEffects effects = DragDropEffects.Copy;
-                if (this.alt != null && this.alt.CanWriteContact)
+                if (this.contactsFolder != null && this.contactsFolder.CanWriteContact)
                     effects |= DragDropEffects.Move;
-                this.apz.DoDragDrop(data, effects);
+                this.listViewContacts.DoDragDrop(data, effects);
             }
             finally
             {
@@ -1186,18 +1186,18 @@ namespace App.Gallery
 
         private void OnContactsActivate(object sender, EventArgs e)
         {
-            this.Q();
+            this.EditSelectedContact();
         }
 
         private void OnContactsSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.apz);
+            this.SetRefreshDelay(true, DefaultCounter);
+            this.UpdateItemCount(this.listViewContacts);
         }
 
         private void OnContactsKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.anj.A("deletecontact").A())
+            if (e.KeyData == Keys.Delete && !e.Handled && this.commands.Get("deletecontact").CanRun())
             {
                 e.Handled = true;
                 this.OnDeleteContacts((object)null, (EventArgs)null);
@@ -1215,10 +1215,10 @@ namespace App.Gallery
             this.contactDropEffect = DragDropEffects.None;
             this.ClearPendingPastes();
             bool hasRoom = false;
-            if (this.alt != null && this.alt.Contacts != null && this.alt.CanWriteContact)
+            if (this.contactsFolder != null && this.contactsFolder.Contacts != null && this.contactsFolder.CanWriteContact)
             {
-                int count = this.alt.Contacts.Length;
-                int capacity = this.alt.MaxContacts;
+                int count = this.contactsFolder.Contacts.Length;
+                int capacity = this.contactsFolder.MaxContacts;
                 if (count < capacity)
                     hasRoom = true;
             }
@@ -1252,7 +1252,7 @@ namespace App.Gallery
                 // SchedulePaste runs before the handler is queued, so the queue and timer exist
                 // when the dropped files are added.
                 this.SchedulePaste();
-                this.BeginInvoke(this.contactsDropHandler, filenames, this.alt, false);
+                this.BeginInvoke(this.contactsDropHandler, filenames, this.contactsFolder, false);
             }
         }
 
@@ -1314,15 +1314,15 @@ namespace App.Gallery
                     files.Add(file);
             }
             if (files.Count > 0)
-                this.A(files.ToArray(), this.alt, false, false);
+                this.AddContactFiles(files.ToArray(), this.contactsFolder, false, false);
         }
 
         protected void OnDeleteContacts(object sender, EventArgs e)
         {
             ArrayList contacts = new ArrayList();
-            foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 contacts.Add(item.Contact);
-            this.a(this.alt, contacts);
+            this.DeleteContacts(this.contactsFolder, contacts);
         }
 
         /// <summary>
@@ -1333,7 +1333,7 @@ namespace App.Gallery
         {
             if (contact == null)
                 return;
-            foreach (global::Contacts.ContactListItem item in this.apz.Items)
+            foreach (global::Contacts.ContactListItem item in this.listViewContacts.Items)
             {
                 if (((object)item.Contact).Equals(contact))
                 {
@@ -1355,12 +1355,12 @@ namespace App.Gallery
         /// </summary>
         protected void OnSendContactMessage(object sender, EventArgs e)
         {
-            global::Contacts.ContactListItem item = this.apz.SelectedItems[0] as global::Contacts.ContactListItem;
+            global::Contacts.ContactListItem item = this.listViewContacts.SelectedItems[0] as global::Contacts.ContactListItem;
             if (item != null && item.Contact != null && item.Contact.PhoneNumbers.Length > 0)
             {
                 global::Dialer.DialerPanel dialer = global::Dialer.DialerPanel.GetInstance(this.phone);
                 if (dialer != null && dialer.PickContact(item.Contact))
-                    dialer.a((IWin32Window)null);
+                    dialer.ShowDialer(null);
             }
         }
 
@@ -1370,7 +1370,7 @@ namespace App.Gallery
         /// </summary>
         protected void ToggleColumn(global::Contacts.ContactListItem.ContactFieldType fieldType)
         {
-            ArrayList fields = this.evf(this.alt);
+            ArrayList fields = this.GetContactColumns(this.contactsFolder);
             if (fields == null)
                 return;
             global::Contacts.ContactField existing = global::Contacts.ContactListItem.FindField(fieldType, fields);
@@ -1383,7 +1383,7 @@ namespace App.Gallery
             {
                 fields.Add(new global::Contacts.ContactField(fieldType));
             }
-            this.eur(true, true);
+            this.ShowContacts(true, true);
         }
 
         protected void ToggleIndexColumn(object sender, EventArgs e)
@@ -1423,7 +1423,7 @@ namespace App.Gallery
         {
             global::ChangeTracking.ContactMerger merger = (global::ChangeTracking.ContactMerger)iParams[0];
             this.progressDialog.SetAbortVisible(false);
-            this.alt.BeginBatch();
+            this.contactsFolder.BeginBatch();
             this.progressDialog.SetCancelCallback(new SyncProgressForm.CancelCallback(merger.Cancel));
             try
             {
@@ -1432,7 +1432,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.alt.EndBatch();
+                this.contactsFolder.EndBatch();
             }
         }
 
@@ -1447,7 +1447,7 @@ namespace App.Gallery
         private void InternationalizeNumbers()
         {
             InternationalizeDialog dialog = new InternationalizeDialog();
-            this.h1();
+            this.SuspendTopMost();
             if (this.ShowModal(dialog) == DialogResult.OK)
             {
                 // The pattern skips leading characters that are neither 1-9 nor '(' and captures
@@ -1455,7 +1455,7 @@ namespace App.Gallery
                 // "612".
                 string pattern = "[^1-9(]*(?<number>.*)";
                 string prefix = dialog.Prefix;
-                this.euz(pattern, prefix);
+                this.InternationalizeContacts(pattern, prefix);
             }
             this.UpdateTopMost();
         }
@@ -1463,19 +1463,19 @@ namespace App.Gallery
         /// <summary>
         /// iParams holds [0] the pattern and [1] the prefix. Progress steps count from 1 over the
         /// selection. A contact is written back only when D() reports a change. The abort flag is
-        /// checked after each progress update, and alt.F() and alt.f() bracket the run.
+        /// checked after each progress update, and contactsFolder.F() and contactsFolder.f() bracket the run.
         /// </summary>
         private void InternationalizeWorker(object[] iParams)
         {
             string pattern = (string)iParams[0];
             string prefix = (string)iParams[1];
-            this.alt.BeginBatch();
+            this.contactsFolder.BeginBatch();
             try
             {
-                int count = this.apz.SelectedItems.Count;
+                int count = this.listViewContacts.SelectedItems.Count;
                 int index = 1;
                 global::k.Capabilities caps;
-                foreach (global::Contacts.ContactListItem item in this.apz.SelectedItems)
+                foreach (global::Contacts.ContactListItem item in this.listViewContacts.SelectedItems)
                 {
                     this.progressDialog.ProgressStep = index;
                     this.progressDialog.MaxProgressStep = count;
@@ -1493,7 +1493,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.alt.EndBatch();
+                this.contactsFolder.EndBatch();
             }
         }
 
@@ -1519,9 +1519,9 @@ namespace App.Gallery
                     usage |= this.phone.SimContacts.ChannelUsage;
                 if (this.phone.PhoneContacts != null)
                     usage |= this.phone.PhoneContacts.ChannelUsage;
-                error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.asf), false, new object[0]);
+                error = this.StartOperation(usage, Localize("MG_SYNCHRONIZING_CTCS_OF_0"), 0, new OperationDelegate(this.SyncContactsWorker), false, new object[0]);
                 this.RefreshContactsTree();
-                this.eur(updateItemsCounter, false);
+                this.ShowContacts(updateItemsCounter, false);
                 if (error == null)
                     this.UpdatePhoneBooksManager("SynchronizeContacts");
                 if (UserAction != null)
@@ -1564,8 +1564,7 @@ namespace App.Gallery
 
         public static PhoneForm FindBySerialNumber(string serialNumber)
         {
-            PhoneForm form = (PhoneForm)openForms[serialNumber];
-            return form;
+            return (PhoneForm)openForms[serialNumber];
         }
 
         public static PhoneForm OpenForPhone(global::App.CallLists.PhoneBase iPhone)
@@ -1577,7 +1576,7 @@ namespace App.Gallery
         /// Keeps one form per phone in openForms, keyed by B(). A phone with j() reuses the form of
         /// j() when that form is open, and the form is switched to iPhone when its phone differs in
         /// k(). A found form is restored if the handle test is true, otherwise shown and raised. If
-        /// none is found, a new form is created and registered. sync calls H1() afterwards.
+        /// none is found, a new form is created and registered. sync calls RefreshAfterOpen() afterwards.
         /// </summary>
         private static PhoneForm OpenForm(global::App.CallLists.PhoneBase iPhone, bool sync)
         {
@@ -1598,14 +1597,14 @@ namespace App.Gallery
             if (form != null)
             {
                 form.Show();
-                if (global::M.Metrics.a(form.Handle))
+                if (global::M.Metrics.IsMinimized(form.Handle))
                 {
                     // SwRestore is the Win32 SW_RESTORE show command.
-                    global::M.Metrics.B(form.Handle, SwRestore);
+                    global::M.Metrics.ShowWindow(form.Handle, SwRestore);
                 }
                 else
                 {
-                    form.c1();
+                    form.UpdateToolStrips();
                     form.Visible = true;
                     form.BringToFront();
                 }
@@ -1616,7 +1615,7 @@ namespace App.Gallery
                 openForms.Add(iPhone.DeviceId, form);
             }
             if (sync)
-                form.H1();
+                form.RefreshAfterOpen();
             return form;
         }
 
@@ -1627,11 +1626,11 @@ namespace App.Gallery
         public static PhoneForm OpenPhoneMessages(global::App.CallLists.PhoneBase iPhone)
         {
             PhoneForm form = OpenForm(iPhone, false);
-            if (form != null && form.aps != null && form.aps.a() != null)
+            if (form != null && form.groupBar != null && form.groupBar.GetCurrent() != null)
             {
-                if (string.Compare("messages", form.aps.a().a(), true) != 0)
+                if (string.Compare("messages", form.groupBar.GetCurrent().GetCommandName(), true) != 0)
                     form.RunAction("messages");
-                form.C("sendreceive");
+                form.RunCommand("sendreceive");
             }
             return form;
         }
@@ -1671,8 +1670,8 @@ namespace App.Gallery
         {
             foreach (PhoneForm form in openForms.Values)
             {
-                if (form.aob != null)
-                    form.aob.D();
+                if (form.mediaViewer != null)
+                    form.mediaViewer.CloseMedia();
             }
         }
 
@@ -1691,58 +1690,58 @@ namespace App.Gallery
         private void ResetPhone()
         {
             this.phone.ClearMsgMgr();
-            this.K();
-            this.h();
+            this.ClearContacts();
+            this.ClearEvents();
             this.RefreshPhoneData();
             this.ReleaseFileSource();
             if (this.InvokeRequired)
             {
-                this.Invoke(new global::App.CallLists.PhoneBase.PhoneChangedHandler(this.S));
+                this.Invoke(new global::App.CallLists.PhoneBase.PhoneChangedHandler(this.OnCachesDropped));
                 return;
             }
-            this.S();
+            this.OnCachesDropped();
         }
 
         /// <summary>
-        /// Stores aqe's sort column and order and its widths into fileColumns. Settings beyond the
+        /// Stores listViewFiles's sort column and order and its widths into fileColumns. Settings beyond the
         /// list's columns keep their old widths.
         /// </summary>
         public void SaveContactColumns()
         {
-            this.fileColumns.Column = this.aqe.HeaderColumnItem;
-            this.fileColumns.Order = (int)this.aqe.OrderSort;
+            this.fileColumns.Column = this.listViewFiles.HeaderColumnItem;
+            this.fileColumns.Order = (int)this.listViewFiles.OrderSort;
             for (int i = 0; i < this.fileColumns.ColumnNumber; i++)
             {
-                if (i < this.aqe.Columns.Count)
-                    this.fileColumns.SetColumnWidth(i, this.aqe.Columns[i].Width);
+                if (i < this.listViewFiles.Columns.Count)
+                    this.fileColumns.SetColumnWidth(i, this.listViewFiles.Columns[i].Width);
             }
         }
 
         public void SaveMessageColumns()
         {
-            if (this.ape != null)
+            if (this.shownColumnsFolder != null)
             {
-                if ((object)this.ape == (object)this.InBoxMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.InBoxMsgFolder)
                     this.SaveColumns(this.inboxColumns);
-                if ((object)this.ape == (object)this.OutBoxMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.OutBoxMsgFolder)
                     this.SaveColumns(this.outboxColumns);
-                if ((object)this.ape == (object)this.SentMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.SentMsgFolder)
                     this.SaveColumns(this.sentColumns);
-                if ((object)this.ape == (object)this.DraftMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.DraftMsgFolder)
                     this.SaveColumns(this.draftColumns);
-                if ((object)this.ape == (object)this.TrashMsgFolder)
+                if ((object)this.shownColumnsFolder == (object)this.TrashMsgFolder)
                     this.SaveColumns(this.trashColumns);
             }
         }
 
         private void SaveColumns(ColumnSettings settings)
         {
-            settings.Column = this.apt.HeaderColumnItem;
-            settings.Order = (int)this.apt.OrderSort;
+            settings.Column = this.listViewMessages.HeaderColumnItem;
+            settings.Order = (int)this.listViewMessages.OrderSort;
             for (int i = 0; i < settings.ColumnNumber; i++)
             {
-                if (i < this.apt.Columns.Count)
-                    settings.SetColumnWidth(i, this.apt.Columns[i].Width);
+                if (i < this.listViewMessages.Columns.Count)
+                    settings.SetColumnWidth(i, this.listViewMessages.Columns[i].Width);
             }
         }
 
@@ -1750,53 +1749,53 @@ namespace App.Gallery
         {
             if (this.phone == null)
                 return;
-            this.o();
+            this.UpdateTitleAndToolStrips();
         }
 
         private void UpdateOptions()
         {
-            this.O();
+            this.UpdateCommands();
         }
 
         public void SaveEventColumns()
         {
             if (this.eventsGroup == PhoneGroup.Events)
             {
-                this.eventsColumns.Column = this.aqa.HeaderColumnItem;
-                this.eventsColumns.Order = (int)this.aqa.OrderSort;
+                this.eventsColumns.Column = this.listViewEvents.HeaderColumnItem;
+                this.eventsColumns.Order = (int)this.listViewEvents.OrderSort;
                 for (int i = 0; i < this.eventsColumns.ColumnNumber; i++)
                 {
-                    if (i < this.aqa.Columns.Count)
-                        this.eventsColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                    if (i < this.listViewEvents.Columns.Count)
+                        this.eventsColumns.SetColumnWidth(i, this.listViewEvents.Columns[i].Width);
                 }
                 return;
             }
             if (this.eventsGroup == PhoneGroup.Todos)
             {
-                this.todosColumns.Column = this.aqa.HeaderColumnItem;
-                this.todosColumns.Order = (int)this.aqa.OrderSort;
+                this.todosColumns.Column = this.listViewEvents.HeaderColumnItem;
+                this.todosColumns.Order = (int)this.listViewEvents.OrderSort;
                 for (int i = 0; i < this.todosColumns.ColumnNumber; i++)
                 {
-                    if (i < this.aqa.Columns.Count)
-                        this.todosColumns.SetColumnWidth(i, this.aqa.Columns[i].Width);
+                    if (i < this.listViewEvents.Columns.Count)
+                        this.todosColumns.SetColumnWidth(i, this.listViewEvents.Columns[i].Width);
                 }
             }
         }
 
         public void SaveCallColumns()
         {
-            this.callsColumns.Column = this.aqj.HeaderColumnItem;
-            this.callsColumns.Order = (int)this.aqj.OrderSort;
+            this.callsColumns.Column = this.listViewCalls.HeaderColumnItem;
+            this.callsColumns.Order = (int)this.listViewCalls.OrderSort;
             for (int i = 0; i < this.callsColumns.ColumnNumber; i++)
             {
-                if (i < this.aqj.Columns.Count)
-                    this.callsColumns.SetColumnWidth(i, this.aqj.Columns[i].Width);
+                if (i < this.listViewCalls.Columns.Count)
+                    this.callsColumns.SetColumnWidth(i, this.listViewCalls.Columns[i].Width);
             }
         }
 
         private void OnFormShown(object sender, EventArgs e)
         {
-            this.KeyUp += new KeyEventHandler(this.b);
+            this.KeyUp += new KeyEventHandler(this.OnRefreshKeyUp);
             this.RefreshPhoneIfConnected();
             this.RefreshContactsIfConnected();
         }
@@ -1809,10 +1808,10 @@ namespace App.Gallery
             if (!this.formUpdating)
                 return;
             this.formUpdating = false;
-            if (this.anr != null)
-                this.anr.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-            if (this.anq != null)
-                this.anq.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            if (this.foldersToolStrip != null)
+                this.foldersToolStrip.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+            if (this.itemsToolStrip != null)
+                this.itemsToolStrip.BackColor = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
         }
 
         /// <summary>
@@ -1821,40 +1820,40 @@ namespace App.Gallery
         private void OnSkinStyleChanged(object sender, EventArgs e)
         {
             this.formUpdating = true;
-            if (this.apt != null)
+            if (this.listViewMessages != null)
             {
-                this.apt.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.apt.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.apt.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.apt.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewMessages.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewMessages.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewMessages.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewMessages.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.apz != null)
+            if (this.listViewContacts != null)
             {
-                this.apz.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.apz.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.apz.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.apz.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewContacts.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewContacts.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewContacts.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewContacts.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqe != null)
+            if (this.listViewFiles != null)
             {
-                this.aqe.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqe.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqe.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqe.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewFiles.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewFiles.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewFiles.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewFiles.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqa != null)
+            if (this.listViewEvents != null)
             {
-                this.aqa.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqa.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqa.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqa.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewEvents.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewEvents.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewEvents.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewEvents.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
-            if (this.aqj != null)
+            if (this.listViewCalls != null)
             {
-                this.aqj.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
-                this.aqj.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
-                this.aqj.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
-                this.aqj.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
+                this.listViewCalls.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
+                this.listViewCalls.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
+                this.listViewCalls.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
+                this.listViewCalls.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             }
         }
 
@@ -1876,17 +1875,17 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Undefined when aps or its current entry is null. Otherwise aps.a().A() is cast straight
+        /// Undefined when groupBar or its current entry is null. Otherwise groupBar.GetCurrent().GetGroupNumber() is cast straight
         /// to PhoneGroup.
         /// </summary>
         public PhoneGroup CurrentGroup
         {
             get
             {
-                if (this.aps == null || this.aps.a() == null)
+                if (this.groupBar == null || this.groupBar.GetCurrent() == null)
                     return PhoneGroup.Undefined;
                 else
-                    return (PhoneGroup)this.aps.a().A();
+                    return (PhoneGroup)this.groupBar.GetCurrent().GetGroupNumber();
             }
         }
 
@@ -1937,7 +1936,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Tidies separators before the menu opens. A separator is hidden when it is the first
-        /// item, or when no item passing the anj check has appeared since the last shown separator.
+        /// item, or when no item passing the commands check has appeared since the last shown separator.
         /// A trailing shown separator is hidden at the end. Example: Sep, Open, Sep, Sep, Close
         /// (both commands passing) leaves only the separator between Open and Close.
         /// </summary>
@@ -1960,7 +1959,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.A(item.Name).a())
+                else if (this.commands.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -1991,7 +1990,7 @@ namespace App.Gallery
                         lastSeparator = item;
                     }
                 }
-                else if (this.anj.A(item.Name).a())
+                else if (this.commands.Get(item.Name).IsAvailable())
                 {
                     lastSeparator = null;
                 }
@@ -2029,7 +2028,7 @@ namespace App.Gallery
 
         private void OnUpdateCommands(object sender, EventArgs e)
         {
-            this.anj.A();
+            this.commands.UpdateAll();
         }
 
         /// <summary>
@@ -2038,15 +2037,15 @@ namespace App.Gallery
         public void RunAction(string action)
         {
             this.userActionEnabled = false;
-            this.b(action);
+            this.ShowGroupCommand(action);
             this.userActionEnabled = true;
         }
 
         private void OnCommandClick(object sender, EventArgs e)
         {
-            if (this.anj.Refuses(((ToolStripItem)sender).Name))
+            if (this.commands.Refuses(((ToolStripItem)sender).Name))
                 return;
-            this.C(((ToolStripItem)sender).Name);
+            this.RunCommand(((ToolStripItem)sender).Name);
         }
 
         private void UpdateGroupStatus()
@@ -2058,7 +2057,7 @@ namespace App.Gallery
                     return;
                 case PhoneGroup.Files:
                 case PhoneGroup.Files2:
-                    this.a("", 0, 0, 0, 0);
+                    this.SetStatusCounts("", 0, 0, 0, 0);
                     return;
                 case PhoneGroup.Messages:
                     this.RefreshMessageSearch();
@@ -2068,7 +2067,7 @@ namespace App.Gallery
                     this.UpdateStatusLabel();
                     return;
                 case PhoneGroup.Calls:
-                    this.a("", 0, 0, 0, 0);
+                    this.SetStatusCounts("", 0, 0, 0, 0);
                     return;
                 default:
                     return;
@@ -2082,7 +2081,7 @@ namespace App.Gallery
 
         private void UpdateStatus()
         {
-            this.eue();
+            this.UpdateConnectionStatus();
         }
 
         private DialogResult ShowModal(Form window)
@@ -2161,7 +2160,7 @@ namespace App.Gallery
         {
             this.aborting = false;
             this.progressDialog = new SyncProgressForm(this, new SyncProgressForm.CancelCallback(this.OnProgressCancel), syncFiles);
-            this.progressDialog.Text = string.Format(iText, (object)this.phone.Name);
+            this.progressDialog.Text = string.Format(iText, this.phone.Name);
             this.progressDialog.ReportProgress(Localize("MG_CONNECTING___"), "", 0, 0);
             // The user-action prompt and the abort visibility apply only to ManageMemory
             // operations on a phone whose j() is present.
@@ -2199,7 +2198,7 @@ namespace App.Gallery
             // context.Error is read only after ShowModal returns, when the worker has finished
             // writing it. It is shown to the user against this form before it is returned.
             if (context.Error != null)
-                context.Error.A((IWin32Window)this);
+                context.Error.ShowDialog(this);
             // Cleared so that progress calls arriving late find no dialog and return.
             this.progressDialog = null;
             return context.Error;
@@ -2219,7 +2218,7 @@ namespace App.Gallery
             {
                 context.Callback(context.Arguments);
             }
-            catch (global::l.e)
+            catch (global::l.UserCancelledException)
             {
             }
             catch (Exception ex)
@@ -2260,7 +2259,7 @@ namespace App.Gallery
                     // A cancel pressed while the channel was being opened is honoured here, before
                     // any work starts.
                     if (this.Aborting)
-                        throw new global::l.e();
+                        throw new global::l.UserCancelledException();
                     context.Callback(context.Arguments);
                 }
                 finally
@@ -2270,7 +2269,7 @@ namespace App.Gallery
                     this.currentChannel = null;
                 }
             }
-            catch (global::l.e)
+            catch (global::l.UserCancelledException)
             {
             }
             catch (Exception ex)
@@ -2336,7 +2335,7 @@ namespace App.Gallery
                 return;
             string str = this.progressMessage;
             if (target == 100)
-                str = string.Format("{0} {1}/{2}", (object)this.progressMessage, (object)iVal, (object)iMax);
+                str = string.Format("{0} {1}/{2}", this.progressMessage, iVal, iMax);
             this.progressDialog.ReportProgress(str, "", iVal, iMax);
         }
 
@@ -2365,18 +2364,18 @@ namespace App.Gallery
         {
             if (this.progressDialog == null || this.progressDialog.IsDisposed)
                 return;
-            this.progressDialog.ReportProgress(string.Format(this.progressMessage, (object)iItemName), iItemName, iVal, iMax);
+            this.progressDialog.ReportProgress(string.Format(this.progressMessage, iItemName), iItemName, iVal, iMax);
         }
 
         /// <summary>
-        /// A visible form only calls c1(). A hidden form closes, and only when closeOnDisconnect is
+        /// A visible form only calls UpdateToolStrips(). A hidden form closes, and only when closeOnDisconnect is
         /// set.
         /// </summary>
         private void OnDisconnected()
         {
             if (this.Visible)
             {
-                this.c1();
+                this.UpdateToolStrips();
                 return;
             }
             if (this.closeOnDisconnect)
@@ -2396,7 +2395,7 @@ namespace App.Gallery
         /// </summary>
         protected void UpdateTitle()
         {
-            this.Text = string.Format("{0} ({1})", (object)this.phone.Name, (object)Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
+            this.Text = string.Format("{0} ({1})", this.phone.Name, Localize(this.isConnected ? "MG_CONNECTED" : "MG_DISCONNECTED"));
             this.UpdateStatus();
         }
 
@@ -2416,7 +2415,7 @@ namespace App.Gallery
             {
                 this.isConnected = connected;
                 if (this.isConnected)
-                    this.F1();
+                    this.OnPhoneBack();
                 else
                     this.OnDisconnected();
                 this.UpdateTitle();
@@ -2429,7 +2428,7 @@ namespace App.Gallery
                     // MaxValue stops later ticks from queuing another background check until
                     // nextCheckTicks is lowered again.
                     this.nextCheckTicks = long.MaxValue;
-                    ThreadPool.QueueUserWorkItem(new WaitCallback(this.C), null);
+                    ThreadPool.QueueUserWorkItem(new WaitCallback(this.UpdateRasDeviceWorker), null);
                 }
                 // Ready when the phone can manage messages, or when the phone or its j() device
                 // reports both d() and X(). Otherwise the phone is busy.
@@ -2449,7 +2448,7 @@ namespace App.Gallery
                 this.status = state;
                 this.phoneMode = this.phone.LinkedPhone;
                 this.phoneSubMode = this.phone.LinkedPhone != null ? this.phone.LinkedPhone.Status : default(global::App.CallLists.PhoneBase.DeviceStatus);
-                this.c1();
+                this.UpdateToolStrips();
                 this.UpdateStatus();
             }
         }
@@ -2482,8 +2481,8 @@ namespace App.Gallery
 
         private void OnVisibleChangedStopMedia(object sender, EventArgs e)
         {
-            if (!this.Visible && this.aob != null)
-                this.aob.D();
+            if (!this.Visible && this.mediaViewer != null)
+                this.mediaViewer.CloseMedia();
         }
 
         private void OnStatusChanged(object sender, EventArgs e)
@@ -2499,7 +2498,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Leaving the current view is refused while aob.e() is true and aob.f() is false. With no
+        /// Leaving the current view is refused while mediaViewer.IsPlaying() is true and mediaViewer.CanLeaveWhilePlaying() is false. With no
         /// item, every view except Caller, Welcome and Calendar falls back to Default. The content
         /// step runs on every call, but the viewer visibility changes only when the view type
         /// changes.
@@ -2509,7 +2508,7 @@ namespace App.Gallery
             bool collapsePanel = false;
             if (this.currentView != viewType)
             {
-                if (this.aob != null && this.aob.e() && !this.aob.f())
+                if (this.mediaViewer != null && this.mediaViewer.IsPlaying() && !this.mediaViewer.CanLeaveWhilePlaying())
                     return;
                 if (item == null && viewType != ViewType.Caller && viewType != ViewType.Welcome && viewType != ViewType.Calendar)
                     viewType = ViewType.Default;
@@ -2521,13 +2520,13 @@ namespace App.Gallery
                     this.pictureViewer.ClearPicture();
                     if (item != null)
                     {
-                        S pictureItem = (S)item;
+                        PhoneFileItem pictureItem = (PhoneFileItem)item;
                         if (pictureItem.File != null)
                         {
                             this.pictureViewer.FileName = pictureItem.File.FileName;
                             this.pictureViewer.FileSize = pictureItem.FileSize;
                             this.pictureViewer.FileType = pictureItem.File.Extension;
-                            if (!pictureItem.File.Synchronized || !synchronized || !this.pictureViewer.fgz(pictureItem.File.CacheFilePath))
+                            if (!pictureItem.File.Synchronized || !synchronized || !this.pictureViewer.ShowPicture(pictureItem.File.CacheFilePath))
                                 this.pictureViewer.ApplyInfoVisibility(false, false);
                         }
                     }
@@ -2537,25 +2536,25 @@ namespace App.Gallery
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
                     {
-                        S mediaItem = (S)item;
+                        PhoneFileItem mediaItem = (PhoneFileItem)item;
                         if (mediaItem.File != null)
                         {
                             if (mediaItem.File.Synchronized && synchronized)
                             {
-                                if (this.aob.A(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
+                                if (this.mediaViewer.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
                                     this.currentFolder.a();
-                                    // The duration text uses the current culture and holds aob.A()
+                                    // The duration text uses the current culture and holds mediaViewer.GetDuration()
                                     // multiplied by 1000.
-                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));
+                                    mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.mediaViewer.GetDuration() * 1000d));
                                 }
                             }
                             else
                             {
-                                this.aob.A(mediaItem.File.FileName);
-                                this.aob.C(mediaItem.FileSize);
-                                this.aob.a(mediaItem.File.Extension);
-                                this.aob.A(false, false, false);
+                                this.mediaViewer.SetFileName(mediaItem.File.FileName);
+                                this.mediaViewer.SetFileSize(mediaItem.FileSize);
+                                this.mediaViewer.SetFileType(mediaItem.File.Extension);
+                                this.mediaViewer.SetPlayerControls(false, false, false);
                             }
                         }
                     }
@@ -2564,7 +2563,7 @@ namespace App.Gallery
                 case ViewType.Task:
                     this.splitContainerPictures.Panel2MinSize = 120;
                     if (item != null)
-                        this.eventViewer.A(viewType, ((EventListItem)item).Event, this.ala.Caps);
+                        this.eventViewer.ShowEvent(viewType, ((EventListItem)item).Event, this.eventsFolder.Caps);
                     break;
                 case ViewType.Contact:
                     this.splitContainerPictures.Panel2MinSize = 120;
@@ -2573,7 +2572,7 @@ namespace App.Gallery
                         global::Contacts.ContactListItem contactItem = (global::Contacts.ContactListItem)item;
                         if (contactItem != null && contactItem.Contact != null)
                         {
-                            global::k.Capabilities caps = this.alt.Caps;
+                            global::k.Capabilities caps = this.contactsFolder.Caps;
                             if (contactItem.ContactRepository != null)
                                 caps = contactItem.ContactRepository.Caps;
                             this.contactViewer.TrySetContact(caps, contactItem.Contact);
@@ -2585,32 +2584,32 @@ namespace App.Gallery
                     if (item != null)
                     {
                         global::App.Access.MessageListItem messageItem = (global::App.Access.MessageListItem)item;
-                        if (this.messageViewer.A(this.asb, messageItem.MessageIdx, (object)this.asb == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
+                        if (this.messageViewer.ShowMessage(this.messagesFolder, messageItem.MessageIdx, (object)this.messagesFolder == (object)this.DraftMsgFolder, this.phone, this.treeViewMessages))
                         {
                             this.defaultViewer.Visible = false;
                             this.messageViewer.Visible = true;
-                            // asb.I() and asb.i() bracket the update, with i() running even on
+                            // messagesFolder.I() and messagesFolder.i() bracket the update, with i() running even on
                             // failure. J() runs only when the update completes.
                             if (!messageItem.MessageIdx.IsRead)
                             {
-                                this.asb.Open();
+                                this.messagesFolder.Open();
                                 try
                                 {
                                     if (!messageItem.MessageIdx.IsIncomplete && !messageItem.MessageIdx.IsRead)
                                         messageItem.MessageIdx.IsRead = true;
-                                    messageItem.fja();
+                                    messageItem.UpdateReadState();
                                     if (messageItem.MessageIdx.IsIncomplete)
                                     {
-                                        messageItem.Font = new Font(this.apt.Font, FontStyle.Italic);
+                                        messageItem.Font = new Font(this.listViewMessages.Font, FontStyle.Italic);
                                         messageItem.ForeColor = Color.Gray;
                                     }
                                     if (this.treeViewMessages.SelectedNode != null)
-                                        ((FolderTreeNode2)this.treeViewMessages.SelectedNode).fjc();
+                                        ((FolderTreeNode2)this.treeViewMessages.SelectedNode).RefreshCaption();
                                     this.phone.MsgMgr.SaveIndex();
                                 }
                                 finally
                                 {
-                                    this.asb.Close();
+                                    this.messagesFolder.Close();
                                 }
                             }
                         }
@@ -2637,14 +2636,14 @@ namespace App.Gallery
                 {
                     case ViewType.Default:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
                         this.defaultViewer.Visible = true;
                         break;
                     case ViewType.Picture:
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2658,11 +2657,11 @@ namespace App.Gallery
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
-                        ((Control)this.aob).Visible = true;
+                        this.mediaViewer.Visible = true;
                         break;
                     case ViewType.Contact:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2671,7 +2670,7 @@ namespace App.Gallery
                     case ViewType.Event:
                     case ViewType.Task:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
@@ -2679,7 +2678,7 @@ namespace App.Gallery
                         break;
                     case ViewType.Message:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.defaultViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2689,7 +2688,7 @@ namespace App.Gallery
                     case ViewType.Welcome:
                     case ViewType.Calendar:
                         this.pictureViewer.Visible = false;
-                        ((Control)this.aob).Visible = false;
+                        this.mediaViewer.Visible = false;
                         this.contactViewer.Visible = false;
                         this.messageViewer.Visible = false;
                         this.eventViewer.Visible = false;
@@ -2732,11 +2731,11 @@ namespace App.Gallery
             }
         }
 
-        public global::c.B MediaPlayer
+        public global::c.MediaViewer MediaPlayer
         {
             get
             {
-                return this.aob;
+                return this.mediaViewer;
             }
         }
 
@@ -2759,14 +2758,14 @@ namespace App.Gallery
             get
             {
                 bool created = false;
-                return AppHost.Dashboard.a(this.phone, out created);
+                return AppHost.Dashboard.GetPhoneBooks(this.phone, out created);
             }
         }
 
         private void UpdatePhoneBooksManager(string function)
         {
-            Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", (object)function));
-            AppHost.Dashboard.a(this.phone);
+            Trace.WriteLine(string.Format("{0} -=> UpdatePhoneBooksManager()", function));
+            AppHost.Dashboard.DropPhoneBooks(this.phone);
         }
 
         /// <summary>
@@ -2821,12 +2820,12 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Runs only when eue() is true. With zero or one item selected the label shows the total.
+        /// Runs only when UpdateConnectionStatus() is true. With zero or one item selected the label shows the total.
         /// With several selected it shows the selection count.
         /// </summary>
         private void UpdateItemCount(ListView lv)
         {
-            if (lv != null && this.eue())
+            if (lv != null && this.UpdateConnectionStatus())
             {
                 int count = lv.Items.Count;
                 int selected = lv.SelectedItems.Count;
@@ -2862,7 +2861,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Delays the preview refresh. Each call rebuilds the 100 ms timer and resets the counter,
-        /// so with counter 3, K1() runs once, about 300 ms after the last selection change.
+        /// so with counter 3, RefreshPreview() runs once, about 300 ms after the last selection change.
         /// </summary>
         private void SetRefreshDelay(bool enable, int counter)
         {
@@ -2877,7 +2876,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The counter never goes below zero. The timer is torn down before K1() so it cannot fire
+        /// The counter never goes below zero. The timer is torn down before RefreshPreview() so it cannot fire
         /// again during the refresh.
         /// </summary>
         private void OnRefreshTimerTick(object sender, EventArgs e)
@@ -2887,48 +2886,48 @@ namespace App.Gallery
             if (this.refreshCountdown <= 0)
             {
                 this.StopRefreshTimer();
-                this.K1();
+                this.RefreshPreview();
             }
         }
 
         /// <summary>
-        /// When the window is minimised while the video view is shown, aob.c() is called before the
+        /// When the window is minimised while the video view is shown, mediaViewer.Pause() is called before the
         /// normal handling.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.aob != null)
-                this.aob.c();
+            if (m.Msg == WmSize && (int)m.WParam == SizeMinimized && this.currentView == ViewType.Video && this.mediaViewer != null)
+                this.mediaViewer.Pause();
             base.WndProc(ref m);
         }
 
         protected void RefreshWithSelection()
         {
-            this.C(true);
+            this.RefreshShownGroup(true);
         }
 
         /// <summary>
-        /// Rebuilds the files tree from apl.D() and keeps the selected folder by its A() id. If
+        /// Rebuilds the files tree from fileSystem.D() and keeps the selected folder by its A() id. If
         /// that folder is gone the first top-level node is chosen. With no nodes, currentFolder
         /// becomes null.
         /// </summary>
         protected void RefreshFolders()
         {
-            if (this.aqe.View == View.LargeIcon)
+            if (this.listViewFiles.View == View.LargeIcon)
                 this.CheckViewMenuItem("iconview");
-            else if (this.aqe.View == View.List)
+            else if (this.listViewFiles.View == View.List)
                 this.CheckViewMenuItem("listview");
             else
                 this.CheckViewMenuItem("detailsview");
-            if (this.apl != null)
+            if (this.fileSystem != null)
             {
-                this.UpdateItemCount(this.aqe);
+                this.UpdateItemCount(this.listViewFiles);
                 string folderId = null;
                 if (this.treeViewFiles.SelectedNode != null)
                     folderId = ((PhoneBookTreeNode)this.treeViewFiles.SelectedNode).Folder.FullName;
                 this.treeViewFiles.BeginUpdate();
                 this.treeViewFiles.Nodes.Clear();
-                this.filesRootNode = new PhoneBookTreeNode(this.apl.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.A));
+                this.filesRootNode = new PhoneBookTreeNode(this.fileSystem.Root, new PhoneBookTreeNode.FolderNodeUpdatedHandler(this.OnFolderNodeUpdated));
                 foreach (TreeNode node in this.filesRootNode.Nodes)
                     this.treeViewFiles.Nodes.Add(node);
                 this.treeViewFiles.EndUpdate();
@@ -2947,14 +2946,14 @@ namespace App.Gallery
                     this.currentFolder = null;
                 }
                 this.RefreshFileList(false);
-                this.a(this.aqe);
-                this.a("", 0, 0, 0, 0);
+                this.ApplyFileColumnWidths(this.listViewFiles);
+                this.SetStatusCounts("", 0, 0, 0, 0);
             }
         }
 
         protected void RefreshFileList(bool iKeepSelection)
         {
-            this.A(iKeepSelection, (string[])null);
+            this.FillFileList(iKeepSelection, (string[])null);
         }
 
         /// <summary>
@@ -2967,7 +2966,7 @@ namespace App.Gallery
             {
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.g), true, iFolder);
+                error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 0, new OperationDelegate(this.ReadFolderWorker), true, iFolder);
                 if (UserAction != null)
                     UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             }
@@ -2976,14 +2975,14 @@ namespace App.Gallery
 
         private AppError SynchronizeFiles(bool iSyncFilesContent)
         {
-            return this.B(iSyncFilesContent, false);
+            return this.SyncFiles(iSyncFilesContent, false);
         }
 
         private AppError DownloadFiles(global::App.Sims.FileEntry[] iFiles)
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.h), true, iFiles, null);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 2, new OperationDelegate(this.DownloadFilesWorker), true, iFiles, null);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3005,10 +3004,10 @@ namespace App.Gallery
                 }
             }
             if (allSynchronized)
-                return this.RunOperation(new OperationDelegate(this.I), iFiles, iDestination);
+                return this.RunOperation(new OperationDelegate(this.ExportFilesWorker), iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.I), true, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_DOWNLOADING_FILES_OF_0"), 0, new OperationDelegate(this.ExportFilesWorker), true, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3023,14 +3022,14 @@ namespace App.Gallery
         {
             global::App.Sims.FileEntry[] files = (global::App.Sims.FileEntry[])iParams[0];
             this.progressDialog.MaxProgressStep = files.Length;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 foreach (global::App.Sims.FileEntry file in files)
                 {
                     if (this.aborting)
-                        throw new global::l.e();
-                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), (object)file.FileName);
+                        throw new global::l.UserCancelledException();
+                    this.progressMessage = string.Format(Localize("MG_DELETING_0"), file.FileName);
                     try
                     {
                         file.LastException = null;
@@ -3049,7 +3048,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -3067,7 +3066,7 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.J), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_SYNCHRONIZING_FILES_OF_0"), 1, new OperationDelegate(this.RenameFileWorker), true, iFile, this.currentFolder, new AppError[1], newFileName, bUpdateContent);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3077,7 +3076,7 @@ namespace App.Gallery
         /// iParams holds [0] the local file paths, [1] the destination folder and [2] an optional
         /// AppError array. With the array, each file's result goes to the same index (null on
         /// success) and the loop goes on. Without it, the first failure is rethrown. The abort
-        /// exception ends the loop and leaves later slots null. apl.a() and apl.B() bracket the
+        /// exception ends the loop and leaves later slots null. fileSystem.a() and fileSystem.B() bracket the
         /// whole copy, with B() in finally.
         /// </summary>
         private void CopyFilesToFolderWorker(object[] iParams)
@@ -3086,7 +3085,7 @@ namespace App.Gallery
             global::Connections.FileFolder folder = (global::Connections.FileFolder)iParams[1];
             AppError[] errors = (AppError[])iParams[2];
             int index = 0;
-            this.apl.Open();
+            this.fileSystem.Open();
             try
             {
                 AppError error;
@@ -3095,7 +3094,7 @@ namespace App.Gallery
                 foreach (string file in files)
                 {
                     error = null;
-                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), (object)Path.GetFileName(file));
+                    this.progressMessage = string.Format(Localize("MG_COPYING_0"), Path.GetFileName(file));
                     try
                     {
                         stream = new FileStream(file, FileMode.Open, FileAccess.Read);
@@ -3111,7 +3110,7 @@ namespace App.Gallery
                             stream.Close();
                         }
                     }
-                    catch (global::l.e)
+                    catch (global::l.UserCancelledException)
                     {
                         break;
                     }
@@ -3138,7 +3137,7 @@ namespace App.Gallery
             }
             finally
             {
-                this.apl.Close();
+                this.fileSystem.Close();
             }
         }
 
@@ -3146,7 +3145,7 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncFiles), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.K), true, iSourceForm, iFiles, iDestination);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.ContainerFileSystem, Localize("MG_COPYING_FILES_TO_0"), 0, new OperationDelegate(this.CopyFromPhoneWindowWorker), true, iSourceForm, iFiles, iDestination);
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncFiles), null, null);
             return error;
@@ -3191,8 +3190,8 @@ namespace App.Gallery
             this.timerDrop.Enabled = false;
             string[] files = this.pendingDropFiles;
             this.pendingDropFiles = null;
-            this.evu(files, this.currentFolder);
-            this.A(false, files);
+            this.CopyFilesToPhone(files, this.currentFolder);
+            this.FillFileList(false, files);
         }
 
         private void OnFilesListDragDrop(object sender, DragEventArgs e)
@@ -3229,7 +3228,7 @@ namespace App.Gallery
 
         private void OnFilesListDragEnter(object sender, DragEventArgs e)
         {
-            this.a(sender, e, this.currentFolder);
+            this.EvaluateFileDrag(sender, e, this.currentFolder);
         }
 
         private void OnFilesListDragLeave(object sender, EventArgs e)
@@ -3263,7 +3262,7 @@ namespace App.Gallery
             global::Connections.FileFolder folder = null;
             if (node != null)
                 folder = ((PhoneBookTreeNode)node).Folder;
-            this.a(sender, e, folder);
+            this.EvaluateFileDrag(sender, e, folder);
             Trace.WriteLine(string.Concat((object)" --> DragEnter : ", (object)e.Effect));
         }
 
@@ -3286,7 +3285,7 @@ namespace App.Gallery
         {
             if ((e.Button & MouseButtons.Left) == MouseButtons.Left)
                 return;
-            S fileItemAt = (S)this.aqe.GetItemAt(e.X, e.Y);
+            PhoneFileItem fileItemAt = (PhoneFileItem)this.listViewFiles.GetItemAt(e.X, e.Y);
             if (fileItemAt != null)
             {
                 string str = string.Format(CultureInfo.CurrentCulture, "{0}{1:f2} {2}", new object[3]
@@ -3317,7 +3316,7 @@ namespace App.Gallery
         protected void OnDownloadSelected(object sender, EventArgs e)
         {
             ArrayList arrayList = new ArrayList();
-            foreach (S fileItem in this.aqe.SelectedItems)
+            foreach (PhoneFileItem fileItem in this.listViewFiles.SelectedItems)
             {
                 if (!fileItem.File.Synchronized)
                     arrayList.Add((object)fileItem.File);
@@ -3330,25 +3329,25 @@ namespace App.Gallery
 
         protected void OnFileOpen(object sender, EventArgs e)
         {
-            S fileItem = (S)this.aqe.SelectedItems[0];
+            PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.SelectedItems[0];
             if (fileItem != null)
-                this.A(fileItem);
+                this.OpenFile(fileItem);
         }
 
         private void OnFilesKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.Delete && !e.Handled && this.aqe.SelectedItems.Count > 0 && !this.apl.IsReadOnly)
+            if (e.KeyData == Keys.Delete && !e.Handled && this.listViewFiles.SelectedItems.Count > 0 && !this.fileSystem.IsReadOnly)
             {
-                this.j1((object)null, (EventArgs)null);
+                this.OnDeleteFiles((object)null, (EventArgs)null);
                 e.Handled = true;
             }
         }
 
         private void OnFilesKeyUp(object sender, KeyEventArgs e)
         {
-            if (e.KeyData == Keys.F2 && this.aqe.SelectedItems.Count == 1 && !this.apl.IsReadOnly)
+            if (e.KeyData == Keys.F2 && this.listViewFiles.SelectedItems.Count == 1 && !this.fileSystem.IsReadOnly)
             {
-                S fileItem = (S)this.aqe.Items[this.aqe.SelectedItems[0].Index];
+                PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.Items[this.listViewFiles.SelectedItems[0].Index];
                 if (this.currentFolder != null && !this.currentFolder.FileSystem.IsReadOnly && fileItem != null && fileItem.File.Synchronized)
                     this.BeginRename((object)null, (EventArgs)null);
             }
@@ -3356,12 +3355,12 @@ namespace App.Gallery
 
         private ArrayList GetSelectedFiles()
         {
-            if (this.aqe != null && this.aqe.SelectedItems.Count > 0)
+            if (this.listViewFiles != null && this.listViewFiles.SelectedItems.Count > 0)
             {
                 ArrayList files = new ArrayList();
-                foreach (S fileItem in this.aqe.SelectedItems)
+                foreach (PhoneFileItem fileItem in this.listViewFiles.SelectedItems)
                 {
-                    if (!this.apl.IsReadOnly || fileItem.File.Synchronized)
+                    if (!this.fileSystem.IsReadOnly || fileItem.File.Synchronized)
                         files.Add(fileItem.File);
                 }
                 return files;
@@ -3372,13 +3371,13 @@ namespace App.Gallery
         private void OnCopyFiles(object sender, EventArgs e)
         {
             Clipboard.Clear();
-            this.A(this.GetSelectedFiles());
+            this.CopyFilesToClipboard(this.GetSelectedFiles());
         }
 
         private void OnPasteFiles(object sender, EventArgs e)
         {
-            if (!this.apl.IsReadOnly && Clipboard.ContainsFileDropList())
-                this.euk();
+            if (!this.fileSystem.IsReadOnly && Clipboard.ContainsFileDropList())
+                this.PasteFiles();
         }
 
         /// <summary>
@@ -3388,13 +3387,13 @@ namespace App.Gallery
         /// </summary>
         protected void BeginRename(object sender, EventArgs e)
         {
-            if (this.aqe.SelectedItems.Count == 1)
+            if (this.listViewFiles.SelectedItems.Count == 1)
             {
-                this.renameIndex = this.aqe.SelectedItems[0].Index;
+                this.renameIndex = this.listViewFiles.SelectedItems[0].Index;
                 global::M.Metrics.ItemRect rect = default(global::M.Metrics.ItemRect);
-                rect.A = LvirLabel;
-                global::M.Metrics.A(this.aqe.Handle, LvmGetItemRect, this.renameIndex, ref rect);
-                Rectangle bounds = new Rectangle(rect.A, rect.a, rect.B - rect.A, rect.b - rect.a);
+                rect.Left = LvirLabel;
+                global::M.Metrics.GetItemRect(this.listViewFiles.Handle, LvmGetItemRect, this.renameIndex, ref rect);
+                Rectangle bounds = new Rectangle(rect.Left, rect.Top, rect.Right - rect.Left, rect.Bottom - rect.Top);
                 this.ShowRenameBox(bounds);
             }
         }
@@ -3406,7 +3405,7 @@ namespace App.Gallery
         {
             if (this.renameIndex >= 0)
             {
-                S fileItem = (S)this.aqe.Items[this.renameIndex];
+                PhoneFileItem fileItem = (PhoneFileItem)this.listViewFiles.Items[this.renameIndex];
                 this.textBoxNewFileName.Location = new Point(r.Left, r.Top);
                 int width = r.Width - this.textBoxNewFileName.Left;
                 if (width < 100)
@@ -3423,7 +3422,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Both counts are reset first. When selectedOnly is true and apl.d() is false, only files
+        /// Both counts are reset first. When selectedOnly is true and fileSystem.d() is false, only files
         /// with E() true are counted, and unsynchronizedCount stays 0.
         /// </summary>
         private void CountSynchronized(ListView lv, bool selectedOnly, ref int synchronizedCount, ref int unsynchronizedCount)
@@ -3436,9 +3435,9 @@ namespace App.Gallery
                 {
                     if (lv.Items.Count > 0 && lv.SelectedItems.Count > 0)
                     {
-                        if (!this.apl.IsReadOnly)
+                        if (!this.fileSystem.IsReadOnly)
                         {
-                            foreach (S fileItem in lv.SelectedItems)
+                            foreach (PhoneFileItem fileItem in lv.SelectedItems)
                             {
                                 if (!fileItem.File.Synchronized)
                                     unsynchronizedCount = unsynchronizedCount + 1;
@@ -3448,7 +3447,7 @@ namespace App.Gallery
                         }
                         else
                         {
-                            foreach (S fileItem in lv.SelectedItems)
+                            foreach (PhoneFileItem fileItem in lv.SelectedItems)
                             {
                                 if (fileItem.File.Synchronized)
                                     synchronizedCount = synchronizedCount + 1;
@@ -3458,7 +3457,7 @@ namespace App.Gallery
                 }
                 else
                 {
-                    foreach (S fileItem in lv.Items)
+                    foreach (PhoneFileItem fileItem in lv.Items)
                     {
                         if (!fileItem.File.Synchronized)
                             unsynchronizedCount = unsynchronizedCount + 1;
@@ -3470,16 +3469,16 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Escape cancels the rename with asf(false). Return commits it with asf(true).
+        /// Escape cancels the rename with EndRename(false). Return commits it with EndRename(true).
         /// </summary>
         private void OnRenameKeyDown(object sender, KeyEventArgs e)
         {
             if (this.isRenaming)
             {
                 if (e.KeyCode == Keys.Escape)
-                    this.asf(false);
+                    this.EndRename(false);
                 if (e.KeyCode == Keys.Return)
-                    this.asf(true);
+                    this.EndRename(true);
             }
         }
 
@@ -3495,52 +3494,52 @@ namespace App.Gallery
         {
             // An open rename is cancelled as soon as the selection changes.
             if (this.isRenaming)
-                this.asf(false);
-            if (this.aob != null)
+                this.EndRename(false);
+            if (this.mediaViewer != null)
             {
-                this.aob.d(false);
-                // When aob.a() is true the preview refreshes at once. Otherwise it refreshes after
+                this.mediaViewer.SetAutoPlay(false);
+                // When mediaViewer.GetAutoPlay() is true the preview refreshes at once. Otherwise it refreshes after
                 // the three-tick delay.
-                if (this.aob.a())
-                    this.K1();
+                if (this.mediaViewer.GetAutoPlay())
+                    this.RefreshPreview();
                 else
-                    this.SetRefreshDelay(true, 3);
+                    this.SetRefreshDelay(true, DefaultCounter);
             }
             else
             {
-                this.SetRefreshDelay(true, 3);
+                this.SetRefreshDelay(true, DefaultCounter);
             }
-            if (this.aqe.SelectedItems.Count > 0)
+            if (this.listViewFiles.SelectedItems.Count > 0)
             {
                 int unsynchronized = 0;
                 int synchronized = 0;
                 bool folderReady = this.currentFolder != null && this.currentFolder.Source != null;
                 // The selection counts drive download and rename. The second call below reuses the
                 // same variables for all items to drive downloadall.
-                this.CountSynchronized(this.aqe, true, ref synchronized, ref unsynchronized);
-                this.anj.A("download").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
-                this.anj.A("renamefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
-                this.anj.A("deletefile").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
-                this.anj.A("exportfile").A(this.aqe.SelectedItems != null && folderReady && this.aqe.SelectedItems.Count == 1);
-                this.anj.A("editpicture").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
-                this.CountSynchronized(this.aqe, false, ref synchronized, ref unsynchronized);
-                this.anj.A("downloadall").A(!this.apl.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.CountSynchronized(this.listViewFiles, true, ref synchronized, ref unsynchronized);
+                this.commands.Get("download").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
+                this.commands.Get("renamefile").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && synchronized == 1);
+                this.commands.Get("deletefile").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady);
+                this.commands.Get("exportfile").SetEnabled(this.listViewFiles.SelectedItems != null && folderReady && this.listViewFiles.SelectedItems.Count == 1);
+                this.commands.Get("editpicture").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && this.SelectedItemIsImage);
+                this.CountSynchronized(this.listViewFiles, false, ref synchronized, ref unsynchronized);
+                this.commands.Get("downloadall").SetEnabled(!this.fileSystem.IsReadOnly && folderReady && this.status == SessionState.PhoneReady && unsynchronized > 0);
             }
             else
             {
-                this.anj.A("download").A(false);
-                this.anj.A("renamefile").A(false);
-                this.anj.A("deletefile").A(false);
-                this.anj.A("exportfile").A(false);
-                this.anj.A("editpicture").A(false);
+                this.commands.Get("download").SetEnabled(false);
+                this.commands.Get("renamefile").SetEnabled(false);
+                this.commands.Get("deletefile").SetEnabled(false);
+                this.commands.Get("exportfile").SetEnabled(false);
+                this.commands.Get("editpicture").SetEnabled(false);
             }
-            this.UpdateItemCount(this.aqe);
+            this.UpdateItemCount(this.listViewFiles);
         }
 
         private void OnFilesScroll(object sender, ScrollEventArgs e)
         {
             if (this.isRenaming)
-                this.asf(false);
+                this.EndRename(false);
         }
 
         private bool IsPictureEditionDisabled()
@@ -3557,7 +3556,7 @@ namespace App.Gallery
             {
                 bool canDelete = false;
                 bool hasDevice = this.phone != null && this.phone.MsgMgr != null && this.phone.IsConnected;
-                if (this.apt.SelectedItems.Count > 0)
+                if (this.listViewMessages.SelectedItems.Count > 0)
                 {
                     if (hasDevice)
                         canDelete = true;
@@ -3568,7 +3567,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Counts come from j().j() when it has e(), otherwise from j().K(). The status is shown
-        /// only when some capacity is above zero and asb is set. Otherwise it is cleared.
+        /// only when some capacity is above zero and messagesFolder is set. Otherwise it is cleared.
         /// </summary>
         protected void RefreshMessageSearch()
         {
@@ -3600,13 +3599,13 @@ namespace App.Gallery
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)
                 {
-                    if (this.asb != null)
+                    if (this.messagesFolder != null)
                     {
-                        this.a(this.asb.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
+                        this.SetStatusCounts(this.messagesFolder.Name.ToUpper(), inboxCount, inboxCapacity, outboxCount, outboxCapacity);
                         return;
                     }
                 }
-                this.a("", 0, 0, 0, 0);
+                this.SetStatusCounts("", 0, 0, 0, 0);
             }
         }
 
@@ -3629,10 +3628,10 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.c), false, new object[0]);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.ReceiveMessagesWorker), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
-                node.fjc();
-            this.N1();
+                node.RefreshCaption();
+            this.RefreshMessages();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
             return error;
@@ -3642,11 +3641,11 @@ namespace App.Gallery
         {
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
-            global::App.Obex2.UserStatistics2.Instance.Increment(((Quasato.UserStatistics.CountersEnum)2).ToString());
+            global::App.Obex2.UserStatistics2.Instance.Increment(Quasato.UserStatistics.CountersEnum.SendSms.ToString());
             AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
-                node.fjc();
-            this.N1();
+                node.RefreshCaption();
+            this.RefreshMessages();
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StopSyncMessages), null, null);
             return error;
@@ -3664,7 +3663,7 @@ namespace App.Gallery
 
         private void OnMessagesRefresh(object sender, EventArgs e)
         {
-            this.O1(sender, e);
+            this.OnSynchronizeMessages(sender, e);
         }
 
         private void OnMessagesMouseClick(object sender, MouseEventArgs e)
@@ -3673,35 +3672,35 @@ namespace App.Gallery
 
         private void OnMessagesDoubleClick(object sender, EventArgs e)
         {
-            this.n1();
+            this.OpenSelectedMessage();
         }
 
         private void OnMessagesSelectionChanged(object sender, ListViewItemSelectionChangedEventArgs e)
         {
-            this.SetRefreshDelay(true, 3);
-            this.UpdateItemCount(this.apt);
+            this.SetRefreshDelay(true, DefaultCounter);
+            this.UpdateItemCount(this.listViewMessages);
         }
 
         protected void OnShowAllMessages(object sender, EventArgs e)
         {
-            this.d(false);
+            this.SetUnreadOnly(false);
         }
 
         protected void OnShowUnreadMessages(object sender, EventArgs e)
         {
-            this.d(true);
+            this.SetUnreadOnly(true);
         }
 
         protected void OnNewMessage(object sender, EventArgs e)
         {
-            this.h1();
+            this.SuspendTopMost();
             MmsComposerForm composer = new MmsComposerForm(this, null, 0, this.SelectedContacts, this.phone, this.phone.MsgMgr, this.phone.Driver, 0);
             if (composer != null)
             {
                 this.ShowModal(composer);
                 if (composer.Sent && this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms))
-                    this.etz();
-                this.N1();
+                    this.SendAndReceive();
+                this.RefreshMessages();
                 composer.Dispose();
             }
             this.UpdateTopMost();
@@ -3715,7 +3714,7 @@ namespace App.Gallery
             {
                 e.Handled = true;
                 if (this.IsMsgCanBeDeleted)
-                    this.q1((object)null, (EventArgs)null);
+                    this.DeleteSelectedMessages((object)null, (EventArgs)null);
             }
         }
 
@@ -3736,17 +3735,17 @@ namespace App.Gallery
 
         public void ReplyToMessage()
         {
-            this.A(true, false, false);
+            this.HandleSelectedMessage(true, false, false);
         }
 
         public void DeleteMessage()
         {
-            this.A(false, true, false);
+            this.HandleSelectedMessage(false, true, false);
         }
 
         public void ForwardMessage()
         {
-            this.A(false, false, true);
+            this.HandleSelectedMessage(false, false, true);
         }
 
         /// <summary>
@@ -3780,12 +3779,12 @@ namespace App.Gallery
             public void RefreshSubItems()
             {
                 this.SubItems.Clear();
-                this.Text = this.asg.Summary;
+                this.Text = this.repositoryEvent.Summary;
                 if (this.itemGroup == PhoneGroup.Events)
                 {
-                    this.SubItems.Add(this.asg.StartDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.StartDate.ToLocalTime().ToLongDateString());
-                    this.SubItems.Add(this.asg.EndDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.EndDate.ToLocalTime().ToLongDateString());
-                    string str = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
+                    this.SubItems.Add(this.repositoryEvent.StartDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.StartDate.ToLocalTime().ToLongDateString());
+                    this.SubItems.Add(this.repositoryEvent.EndDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.EndDate.ToLocalTime().ToLongDateString());
+                    string str = Localize("VEVENT_CATEGORY_" + this.repositoryEvent.Category.ToUpper().Replace(' ', '_'));
                     // When the lookup yields the X-NONE key text itself, the NONE entry is shown
                     // instead.
                     if (str == "VEVENT_CATEGORY_X-NONE")
@@ -3793,8 +3792,8 @@ namespace App.Gallery
                     this.SubItems.Add(str);
                     return;
                 }
-                this.SubItems.Add(this.asg.DueDate == DateTime.MinValue ? Localize("LB_NONE") : this.asg.DueDate.ToLocalTime().ToLongDateString());
-                string category = Localize("VEVENT_CATEGORY_" + this.asg.Category.ToUpper().Replace(' ', '_'));
+                this.SubItems.Add(this.repositoryEvent.DueDate == DateTime.MinValue ? Localize("LB_NONE") : this.repositoryEvent.DueDate.ToLocalTime().ToLongDateString());
+                string category = Localize("VEVENT_CATEGORY_" + this.repositoryEvent.Category.ToUpper().Replace(' ', '_'));
                 if (category == "VEVENT_CATEGORY_X-NONE")
                     category = Localize("VEVENT_CATEGORY_NONE");
                 this.SubItems.Add(category);
@@ -3816,7 +3815,7 @@ namespace App.Gallery
         public delegate void WorkHandler();
 
         /// <summary>
-        /// CurrentGroup casts aps.a().A() directly to this enum.
+        /// CurrentGroup casts groupBar.GetCurrent().GetGroupNumber() directly to this enum.
         /// </summary>
         public enum PhoneGroup : uint
         {

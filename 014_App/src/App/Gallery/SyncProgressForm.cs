@@ -135,7 +135,7 @@ namespace App.Gallery
 
         public struct ProgressItem
         {
-            public App.Access.a Item;
+            public App.Access.TransferFileItem Item;
             public int ItemIndex;
             public bool Updating;
             public bool Completed;
@@ -410,7 +410,7 @@ namespace App.Gallery
         {
             if ( this.Visible && ( phoneForm != null ) && !phoneForm.TopMost )
             {
-                phoneForm.h1();
+                phoneForm.SuspendTopMost();
             }
         }
 
@@ -517,7 +517,7 @@ namespace App.Gallery
 
         private void PlaceItemProgressBar( int currentItem)
         {
-            Rectangle bounds = Metrics.A(listViewFiles.Handle, currentItem, 2);
+            Rectangle bounds = Metrics.GetSubItemRect(listViewFiles.Handle, currentItem, 2);
 
             // The item bar is shown only when the item's cell is fully visible; otherwise it is
             // hidden rather than drawn over other rows.
@@ -821,7 +821,7 @@ namespace App.Gallery
 
             if ( add ) 
             {
-                global::k.b pf = new global::k.b();
+                global::k.TransferFile pf = new global::k.TransferFile();
 				int lLength = fileName.Length;
 
 				string strProgressFileName = null;
@@ -858,7 +858,7 @@ namespace App.Gallery
 
 				SyncProgressForm.ProgressItem d = new SyncProgressForm.ProgressItem();
 
-				d.Item = new App.Access.a( pf, this.transferUnit);
+				d.Item = new App.Access.TransferFileItem( pf, this.transferUnit);
                 d.Item.ImageIndex = imageIndex;
                 // An index of -1 marks a new row to add rather than an update to an existing row.
                 d.ItemIndex = -1; // item to update
@@ -896,10 +896,10 @@ namespace App.Gallery
                 // Hide operation in progress image
                 this.PostStateChange( false, false /*No error Msg*/ );
 
-                global::k.b pf = new global::k.b();
+                global::k.TransferFile pf = new global::k.TransferFile();
 
 				SyncProgressForm.ProgressItem dProg = new SyncProgressForm.ProgressItem();
-                dProg.Item = new App.Access.a( pf, this.transferUnit );
+                dProg.Item = new App.Access.TransferFileItem( pf, this.transferUnit );
 
 				dProg.Operation = operation;
 
@@ -964,7 +964,7 @@ namespace App.Gallery
         private void AddErrorEntry( string fileName, int Error, string strError ) 
         {
             string msg = "";
-            ColumnTypes.b errorEntry = new ColumnTypes.b();
+            ColumnTypes.FailedFile errorEntry = new ColumnTypes.FailedFile();
 
             errorEntry.FileName = fileName;
         
@@ -1028,7 +1028,7 @@ namespace App.Gallery
 
             errorEntry.Comment = msg;
 
-            ListViewItem itemError = new global::k.a(errorEntry);
+            ListViewItem itemError = new global::k.ErrorRow(errorEntry);
             // Every error row uses image 6 of the status image list.
             itemError.ImageIndex = 6;
             listView_Errors.Items.Add(itemError);
@@ -1038,13 +1038,13 @@ namespace App.Gallery
         private void SetExtendedStyle(ListView listview, int newStyle ) 
         {
         	// Get the style from the given ListView (LVM_GETEXTENDEDLISTVIEWSTYLE)
-        	int style = Metrics.A( listview.Handle, 0x1037, 0, 0);
+        	int style = Metrics.SendMessage( listview.Handle, 0x1037, 0, 0);
         
         	// Mask in the new style using a logical OR
         	style = style | newStyle;
         
         	// Write the changes back to the object (LVM_SETEXTENDEDLISTVIEWSTYLE)
-        	Metrics.A( listview.Handle, 0x1036, 0 , style);
+        	Metrics.SendMessage( listview.Handle, 0x1036, 0 , style);
         }
 
         /// <summary>

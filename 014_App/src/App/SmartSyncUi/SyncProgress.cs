@@ -365,9 +365,9 @@ namespace App.SmartSyncUi
         }
 
         /// <summary>
-        /// Runs on a thread-pool thread. Every item first runs F. The changes are applied with f
+        /// Runs on a thread-pool thread. Every item first runs Prepare. The changes are applied with DoChanges
         /// only if the user confirms and _phone.IsConnected returns true, and the result dialog is shown
-        /// only after that. G then runs for every item either way, before ProgressFinished is
+        /// only after that. Finish then runs for every item either way, before ProgressFinished is
         /// raised.
         /// </summary>
         private void syncCallback( object o )
@@ -375,7 +375,7 @@ namespace App.SmartSyncUi
             foreach( global::SyncItem PIMSync in _itemsStack )
             {
                 System.Threading.Thread.Sleep(0);
-                PIMSync.F( o );
+                PIMSync.Prepare( o );
             }
 
             SyncDialog confirm = new SyncDialog( _phone, _itemsStack, SyncDialog.SyncDialogStage.BeforeSynchronization );
@@ -384,7 +384,7 @@ namespace App.SmartSyncUi
                 foreach( global::SyncItem PIMSync in _itemsStack )
                 {
                     System.Threading.Thread.Sleep(0);
-                    PIMSync.f( o );
+                    PIMSync.DoChanges( o );
                 }
 
                 confirm = new SyncDialog( _phone, _itemsStack, SyncDialog.SyncDialogStage.Result );
@@ -394,7 +394,7 @@ namespace App.SmartSyncUi
             foreach( global::SyncItem PIMSync in _itemsStack )
             {
                 System.Threading.Thread.Sleep(0);
-                PIMSync.G( o );
+                PIMSync.Finish( o );
             }
 
             _progressFinishedEventHandler();        
@@ -410,7 +410,7 @@ namespace App.SmartSyncUi
                 global::SyncItem item = _itemsStack[i] as global::SyncItem;
                 if( item != null )
                 {
-                    item.A();
+                    item.Cancel();
                 }
             }
         }

@@ -5,18 +5,18 @@ namespace k
     /// <summary>
     /// A row of the error page of the progress window: the file, then the error text.
     /// </summary>
-    public class a : ListViewItem
+    public class ErrorRow : ListViewItem
     {
-        private readonly ColumnTypes.b entry;
+        private readonly ColumnTypes.FailedFile entry;
 
-        public a(ColumnTypes.b iEntry)
+        public ErrorRow(ColumnTypes.FailedFile iEntry)
         {
             entry = iEntry;
             Text = iEntry.FileName;
             SubItems.Add(iEntry.Comment);
         }
 
-        public ColumnTypes.b Entry
+        public ColumnTypes.FailedFile Entry
         {
             get { return entry; }
         }

@@ -7,9 +7,9 @@ namespace q
     /// <summary>
     /// Simple MAPI (mapi32.dll): a session with the user's mail program, and a message with one
     /// attachment that the user completes and sends from the mail program. Where the mail program
-    /// or mapi32.dll is missing, A(IntPtr) returns false and A() tells why.
+    /// or mapi32.dll is missing, Logon returns false and GetLastError() tells why.
     /// </summary>
-    public class a
+    public class SimpleMapi
     {
         private const int SuccessSuccess = 0;
         private const int MapiLogonUi = 0x00000001;
@@ -23,7 +23,7 @@ namespace q
         /// <summary>
         /// Opens the MAPI session of the window iHandle; false when there is none.
         /// </summary>
-        public bool A(IntPtr iHandle)
+        public bool Logon(IntPtr iHandle)
         {
             window = iHandle;
             try
@@ -52,7 +52,7 @@ namespace q
         /// <summary>
         /// Why the last call failed.
         /// </summary>
-        public string A()
+        public string GetLastError()
         {
             return lastError;
         }
@@ -61,7 +61,7 @@ namespace q
         /// Opens a new message of the mail program with iSubject, iBody and the file iAttachment;
         /// false when it could not.
         /// </summary>
-        public bool B(string iSubject, string iBody, string iAttachment)
+        public bool SendMail(string iSubject, string iBody, string iAttachment)
         {
             MapiFileDesc file = new MapiFileDesc();
             file.position = -1;

@@ -6,16 +6,16 @@ namespace L
     /// A row of the picture import list: one file (its name, its kind and its folder), ticked to
     /// be imported.
     /// </summary>
-    internal class a : ListViewItem
+    internal class ImportFileItem : ListViewItem
     {
         private readonly global::App.Gallery.ProgressDialog.ImportedFile file;
 
-        public a(global::App.Gallery.ProgressDialog.ImportedFile iFile)
-            : base(iFile.c())
+        public ImportFileItem(global::App.Gallery.ProgressDialog.ImportedFile iFile)
+            : base(iFile.GetShownName())
         {
             file = iFile;
             SubItems.Add(iFile.KindName);
-            SubItems.Add(System.IO.Path.GetDirectoryName(iFile.C()));
+            SubItems.Add(System.IO.Path.GetDirectoryName(iFile.GetPath()));
         }
 
         public global::App.Gallery.ProgressDialog.ImportedFile File

@@ -7,11 +7,11 @@ namespace App.Access
     /// A row of the file list of the progress window: the file name and its size, as a count or
     /// in kilobytes depending on the transfer unit.
     /// </summary>
-    public class a : ListViewItem
+    public class TransferFileItem : ListViewItem
     {
-        private readonly global::k.b file;
+        private readonly global::k.TransferFile file;
 
-        public a(global::k.b iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
+        public TransferFileItem(global::k.TransferFile iFile, App.Gallery.SyncProgressForm.TransferUnit iUnit)
         {
             file = iFile;
             Text = iFile.FileName;
@@ -25,7 +25,7 @@ namespace App.Access
             }
         }
 
-        public global::k.b File
+        public global::k.TransferFile File
         {
             get { return file; }
         }
