@@ -70,7 +70,7 @@ namespace Connections
                 abw = new ChangeTracking.ch(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
                 return;
             }
-            abw = new cg(this, null, "");
+            abw = new PhoneRootFolder(this, null, "");
         }
 
         public override void BeginSync()
@@ -231,7 +231,7 @@ namespace Connections
                 }
                 if (abw != null)
                 {
-                    ((cg)abw).a();
+                    ((PhoneRootFolder)abw).a();
                 }
             }
         }

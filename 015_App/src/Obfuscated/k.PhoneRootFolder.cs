@@ -5,9 +5,9 @@ namespace k
     /// synchronization) is read back from the cache folder, so the tree shows while the phone is
     /// away.
     /// </summary>
-    public class cg : Connections.FileFolder
+    public class PhoneRootFolder : Connections.FileFolder
     {
-        public cg(StorageBase iFileSystem, Connections.FileFolder iParent, string iName)
+        public PhoneRootFolder(StorageBase iFileSystem, Connections.FileFolder iParent, string iName)
             : base(iFileSystem, iParent, iName)
         {
             LoadIndex();
