@@ -67,7 +67,7 @@ namespace Connections
             {
                 // With NamedRoot, the tracker root is named "#" followed by the memory class.
                 // Otherwise its name is empty.
-                abw = new ChangeTracking.ch(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
+                abw = new ChangeTracking.NamedPhoneRootFolder(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
                 return;
             }
             abw = new PhoneRootFolder(this, null, "");
