@@ -314,7 +314,7 @@ namespace App.PhoneEngine.Tests
 			sim.Synchronize();
 			Contact contact = sim.CreateContact();
 			contact.Name = "Denis";
-			contact.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33655555555") };
+			contact.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(0, "+33655555555") };
 			contact.ApplyCapabilities(sim.Caps);
 			sim.SaveContact(contact);
 
@@ -332,7 +332,7 @@ namespace App.PhoneEngine.Tests
 			sim.Synchronize();
 			Contact pc = new Contact();
 			pc.Name = "Emile";
-			pc.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33644444444"), new Contact.ab(0, "+33644444444") };
+			pc.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(0, "+33644444444"), new Contact.TypedValue(0, "+33644444444") };
 			sim.Save(sim.CloneContact(pc));
 
 			sim.Synchronize();

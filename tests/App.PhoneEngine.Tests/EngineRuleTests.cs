@@ -33,12 +33,12 @@ namespace App.PhoneEngine.Tests
 			i.AppPaths.A(true);
 		}
 
-		private static Contact.ab[] Values(params string[] iValues)
+		private static Contact.TypedValue[] Values(params string[] iValues)
 		{
-			Contact.ab[] r = new Contact.ab[iValues.Length];
+			Contact.TypedValue[] r = new Contact.TypedValue[iValues.Length];
 			for (int n = 0; n < iValues.Length; n++)
 			{
-				r[n] = new Contact.ab(0, iValues[n]);
+				r[n] = new Contact.TypedValue(0, iValues[n]);
 			}
 			return r;
 		}
@@ -266,15 +266,15 @@ namespace App.PhoneEngine.Tests
 		{
 			Contact before = new Contact();
 			before.Name = "Lee";
-			before.PhoneNumbers = new Contact.ab[] { new Contact.ab(2, "+33612345678") };
+			before.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(2, "+33612345678") };
 			// On the phone: the number's preferred bit set (not a change) and a number added.
 			Contact phone = new Contact();
 			phone.Name = "Lee";
-			phone.PhoneNumbers = new Contact.ab[] { new Contact.ab(3, "+33612345678"), new Contact.ab(16, "+33699999999") };
+			phone.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(3, "+33612345678"), new Contact.TypedValue(16, "+33699999999") };
 			// On the computer: the same number added, and the name changed.
 			Contact computer = new Contact();
 			computer.Name = "Lee-Smith";
-			computer.PhoneNumbers = new Contact.ab[] { new Contact.ab(2, "+33612345678"), new Contact.ab(16, "+33699999999") };
+			computer.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(2, "+33612345678"), new Contact.TypedValue(16, "+33699999999") };
 
 			ContactChanges onPhone = new ContactChanges(before, phone);
 			ContactChanges onComputer = new ContactChanges(before, computer);

@@ -25,7 +25,7 @@ namespace App.Tests
 			Contact contact = new Contact();
 			contact.FirstName = iFirstName;
 			contact.Name = iName;
-			contact.PhoneNumbers = new Contact.ab[] { new Contact.ab(16, iNumber) };
+			contact.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(16, iNumber) };
 			return contact;
 		}
 

@@ -168,9 +168,9 @@ namespace ChangeTracking
 		/// Bit 0 of the type is ignored. For example, types 2 and 3 match each other, but 2 and 4
 		/// do not.
 		/// </summary>
-		private static bool Contains(Contact.ab[] iArray, string iValue, int iType)
+		private static bool Contains(Contact.TypedValue[] iArray, string iValue, int iType)
 		{
-			foreach (Contact.ab addr in iArray)
+			foreach (Contact.TypedValue addr in iArray)
 			{
 				if (addr.Value == iValue && (addr.AddrType & ~1) == (iType & ~1))
 				{
@@ -183,16 +183,16 @@ namespace ChangeTracking
 		/// Entries are compared as a set, and order is ignored. An entry whose value or type
 		/// changed shows up as one Deleted and one Created, never as Modified.
 		/// </summary>
-		private void AddChange(ChangeField iId, Contact.ab[] iPrevValue, Contact.ab[] iNewValue)
+		private void AddChange(ChangeField iId, Contact.TypedValue[] iPrevValue, Contact.TypedValue[] iNewValue)
 		{
-			foreach (Contact.ab addr in iPrevValue)
+			foreach (Contact.TypedValue addr in iPrevValue)
 			{
 				if (!Contains(iNewValue, addr.Value, addr.AddrType))
 				{
 					records.Add(new ChangeRecord(ChangeAction.Deleted, iId, addr.Value));
 				}
 			}
-			foreach (Contact.ab addr in iNewValue)
+			foreach (Contact.TypedValue addr in iNewValue)
 			{
 				if (!Contains(iPrevValue, addr.Value, addr.AddrType))
 				{
@@ -205,29 +205,29 @@ namespace ChangeTracking
 		/// Unlike the other Contains overload, this one needs an exact type match, with no bits
 		/// masked.
 		/// </summary>
-		private static bool Contains(Contact.ac[] iArray, string iValue, int iType)
+		private static bool Contains(Contact.PostalAddress[] iArray, string iValue, int iType)
 		{
-			foreach (Contact.ac i in iArray)
+			foreach (Contact.PostalAddress i in iArray)
 			{
-				if (i.Value == iValue && ((Contact.ab)i).AddrType == iType)
+				if (i.Value == iValue && ((Contact.TypedValue)i).AddrType == iType)
 				{
 					return true;
 				}
 			}
 			return false;
 		}
-		private void AddChange(ChangeField iId, Contact.ac[] iPrevValue, Contact.ac[] iNewValue)
+		private void AddChange(ChangeField iId, Contact.PostalAddress[] iPrevValue, Contact.PostalAddress[] iNewValue)
 		{
-			foreach (Contact.ac i in iPrevValue)
+			foreach (Contact.PostalAddress i in iPrevValue)
 			{
-				if (!Contains(iNewValue, i.Value, ((Contact.ab)i).AddrType))
+				if (!Contains(iNewValue, i.Value, ((Contact.TypedValue)i).AddrType))
 				{
 					records.Add(new ChangeRecord(ChangeAction.Deleted, iId, i.Value));
 				}
 			}
-			foreach (Contact.ac i in iNewValue)
+			foreach (Contact.PostalAddress i in iNewValue)
 			{
-				if (!Contains(iPrevValue, i.Value, ((Contact.ab)i).AddrType))
+				if (!Contains(iPrevValue, i.Value, ((Contact.TypedValue)i).AddrType))
 				{
 					records.Add(new ChangeRecord(ChangeAction.Created, iId, i.Value));
 				}

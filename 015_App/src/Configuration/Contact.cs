@@ -21,13 +21,13 @@ namespace Configuration
         /// A typed value of a list field. AddrType is a set of bits: 1 preferred, 2 home, 4 work,
         /// 8 fax, 16 mobile, 32 pager, 64 company.
         /// </summary>
-        public class ab
+        public class TypedValue
         {
             protected int addrType;
 
             protected string value;
 
-            public ab(int iType, string iValue)
+            public TypedValue(int iType, string iValue)
             {
                 addrType = iType;
                 value = iValue ?? "";
@@ -50,16 +50,16 @@ namespace Configuration
                 get { return (addrType & PreferredBit) != 0; }
             }
 
-            public virtual ab Clone()
+            public virtual TypedValue Clone()
             {
-                return new ab(addrType, value);
+                return new TypedValue(addrType, value);
             }
         }
 
         /// <summary>
         /// Postal address. Its Value is the seven parts joined by ';' in vCard ADR order.
         /// </summary>
-        public class ac : ab
+        public class PostalAddress : TypedValue
         {
             protected string poBox;
             protected string extended;
@@ -69,7 +69,7 @@ namespace Configuration
             protected string postalCode;
             protected string country;
 
-            public ac(int iType, string iPoBox, string iExtended, string iStreet, string iLocality, string iRegion, string iPostalCode, string iCountry)
+            public PostalAddress(int iType, string iPoBox, string iExtended, string iStreet, string iLocality, string iRegion, string iPostalCode, string iCountry)
                 : base(iType, "")
             {
                 poBox = iPoBox ?? "";
@@ -85,7 +85,7 @@ namespace Configuration
             /// An address of the type iType from its ';'-joined Value (the contact editor's new
             /// address starts empty).
             /// </summary>
-            public ac(int iType, string iValue)
+            public PostalAddress(int iType, string iValue)
                 : this(iType, "", "", "", "", "", "", "")
             {
                 Value = iValue;
@@ -125,9 +125,9 @@ namespace Configuration
                 }
             }
 
-            public override ab Clone()
+            public override TypedValue Clone()
             {
-                return new ac(addrType, poBox, extended, street, locality, region, postalCode, country);
+                return new PostalAddress(addrType, poBox, extended, street, locality, region, postalCode, country);
             }
         }
 
@@ -144,14 +144,14 @@ namespace Configuration
             /// <summary>
             /// Reads a list of typed values.
             /// </summary>
-            public new ab[] A()
+            public new TypedValue[] A()
             {
                 int n = ReadInt32();
-                ab[] r = new ab[n];
+                TypedValue[] r = new TypedValue[n];
                 for (int i = 0; i < n; i++)
                 {
                     int type = ReadInt32();
-                    r[i] = new ab(type, ReadString());
+                    r[i] = new TypedValue(type, ReadString());
                 }
                 return r;
             }
@@ -159,10 +159,10 @@ namespace Configuration
             /// <summary>
             /// Reads a list of postal addresses.
             /// </summary>
-            public ac[] avx()
+            public PostalAddress[] avx()
             {
                 int n = ReadInt32();
-                ac[] r = new ac[n];
+                PostalAddress[] r = new PostalAddress[n];
                 for (int i = 0; i < n; i++)
                 {
                     int type = ReadInt32();
@@ -171,7 +171,7 @@ namespace Configuration
                     {
                         p[j] = ReadString();
                     }
-                    r[i] = new ac(type, p[0], p[1], p[2], p[3], p[4], p[5], p[6]);
+                    r[i] = new PostalAddress(type, p[0], p[1], p[2], p[3], p[4], p[5], p[6]);
                 }
                 return r;
             }
@@ -187,22 +187,22 @@ namespace Configuration
             {
             }
 
-            public void A(ab[] iValues)
+            public void A(TypedValue[] iValues)
             {
-                iValues = iValues ?? new ab[0];
+                iValues = iValues ?? new TypedValue[0];
                 Write(iValues.Length);
-                foreach (ab v in iValues)
+                foreach (TypedValue v in iValues)
                 {
                     Write(v.AddrType);
                     Write(v.Value);
                 }
             }
 
-            public void A(ac[] iValues)
+            public void A(PostalAddress[] iValues)
             {
-                iValues = iValues ?? new ac[0];
+                iValues = iValues ?? new PostalAddress[0];
                 Write(iValues.Length);
-                foreach (ac v in iValues)
+                foreach (PostalAddress v in iValues)
                 {
                     Write(v.AddrType);
                     foreach (string part in v.Parts)
@@ -252,15 +252,15 @@ namespace Configuration
         /// <summary>Logo bytes.</summary>
         protected byte[] fr;
         /// <summary>E-mail addresses.</summary>
-        protected ab[] fs = new ab[0];
+        protected TypedValue[] fs = new TypedValue[0];
         /// <summary>Phone numbers.</summary>
-        protected ab[] ft = new ab[0];
+        protected TypedValue[] ft = new TypedValue[0];
         /// <summary>Web pages.</summary>
-        protected ab[] fu = new ab[0];
+        protected TypedValue[] fu = new TypedValue[0];
         /// <summary>Instant messaging addresses.</summary>
-        protected ab[] fv = new ab[0];
+        protected TypedValue[] fv = new TypedValue[0];
         /// <summary>Postal addresses.</summary>
-        protected ac[] fw = new ac[0];
+        protected PostalAddress[] fw = new PostalAddress[0];
 
         private string meId = "";
 
@@ -465,34 +465,34 @@ namespace Configuration
 
         #region List properties
 
-        public ab[] EMails
+        public TypedValue[] EMails
         {
             get { return fs; }
-            set { fs = value ?? new ab[0]; }
+            set { fs = value ?? new TypedValue[0]; }
         }
 
-        public ab[] PhoneNumbers
+        public TypedValue[] PhoneNumbers
         {
             get { return ft; }
-            set { ft = value ?? new ab[0]; }
+            set { ft = value ?? new TypedValue[0]; }
         }
 
-        public ab[] Urls
+        public TypedValue[] Urls
         {
             get { return fu; }
-            set { fu = value ?? new ab[0]; }
+            set { fu = value ?? new TypedValue[0]; }
         }
 
-        public ab[] IMs
+        public TypedValue[] IMs
         {
             get { return fv; }
-            set { fv = value ?? new ab[0]; }
+            set { fv = value ?? new TypedValue[0]; }
         }
 
-        public ac[] MailAddresses
+        public PostalAddress[] MailAddresses
         {
             get { return fw; }
-            set { fw = value ?? new ac[0]; }
+            set { fw = value ?? new PostalAddress[0]; }
         }
 
         /// <summary>
@@ -625,12 +625,12 @@ namespace Configuration
             ft = MergeList(ft, iOther.ft, true);
             fu = MergeList(fu, iOther.fu, false);
             fv = MergeList(fv, iOther.fv, false);
-            List<ac> addresses = new List<ac>(fw);
-            foreach (ac a in iOther.fw)
+            List<PostalAddress> addresses = new List<PostalAddress>(fw);
+            foreach (PostalAddress a in iOther.fw)
             {
                 if (!ContainsValue(fw, a.Value, false))
                 {
-                    addresses.Add((ac)a.Clone());
+                    addresses.Add((PostalAddress)a.Clone());
                 }
             }
             fw = addresses.ToArray();
@@ -660,10 +660,10 @@ namespace Configuration
             ft = CloneList(iCopyOf.ft);
             fu = CloneList(iCopyOf.fu);
             fv = CloneList(iCopyOf.fv);
-            List<ac> addresses = new List<ac>();
-            foreach (ac a in iCopyOf.fw)
+            List<PostalAddress> addresses = new List<PostalAddress>();
+            foreach (PostalAddress a in iCopyOf.fw)
             {
-                addresses.Add((ac)a.Clone());
+                addresses.Add((PostalAddress)a.Clone());
             }
             fw = addresses.ToArray();
             avt();
@@ -729,7 +729,7 @@ namespace Configuration
         {
             bool changed = false;
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(iPattern);
-            foreach (ab number in ft)
+            foreach (TypedValue number in ft)
             {
                 string value = number.Value ?? "";
                 if (value.Length == 0 || value.StartsWith("+"))
@@ -899,7 +899,7 @@ namespace Configuration
             AddList(oCard, "EMAIL", fs);
             AddList(oCard, "URL", fu);
             AddList(oCard, "X-IM", fv);
-            foreach (ac a in fw)
+            foreach (PostalAddress a in fw)
             {
                 App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join("\x1", a.Parts.ToArray()));
                 AddTypes(f, a.AddrType);
@@ -932,12 +932,12 @@ namespace Configuration
             fs = ReadList(iCard, "EMAIL");
             fu = ReadList(iCard, "URL");
             fv = ReadList(iCard, "X-IM");
-            List<ac> addresses = new List<ac>();
+            List<PostalAddress> addresses = new List<PostalAddress>();
             foreach (App.Configuration.VCardField f in iCard.GetFields("ADR"))
             {
                 string[] p = SplitEscaped(f.Text);
                 Array.Resize(ref p, 7);
-                addresses.Add(new ac(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
+                addresses.Add(new PostalAddress(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
             }
             fw = addresses.ToArray();
             avt();
@@ -953,9 +953,9 @@ namespace Configuration
             }
         }
 
-        private static void AddList(Connections.A oCard, string iName, ab[] iValues)
+        private static void AddList(Connections.A oCard, string iName, TypedValue[] iValues)
         {
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 App.Configuration.VCardField f = new App.Configuration.VCardField(iName, v.Value);
                 AddTypes(f, v.AddrType);
@@ -991,12 +991,12 @@ namespace Configuration
             return type;
         }
 
-        private static ab[] ReadList(Connections.A iCard, string iName)
+        private static TypedValue[] ReadList(Connections.A iCard, string iName)
         {
-            List<ab> r = new List<ab>();
+            List<TypedValue> r = new List<TypedValue>();
             foreach (App.Configuration.VCardField f in iCard.GetFields(iName))
             {
-                r.Add(new ab(ReadTypes(f), f.Text));
+                r.Add(new TypedValue(ReadTypes(f), f.Text));
             }
             return r.ToArray();
         }
@@ -1065,23 +1065,23 @@ namespace Configuration
             return !String.IsNullOrEmpty(a) && !String.IsNullOrEmpty(b) && String.Compare(Trimmed(a), Trimmed(b), StringComparison.OrdinalIgnoreCase) != 0;
         }
 
-        private static int Count(ab[] iValues)
+        private static int Count(TypedValue[] iValues)
         {
             int n = 0;
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && !String.IsNullOrEmpty(v.Value)) n++;
             }
             return n;
         }
 
-        private static string Preferred(ab[] iValues)
+        private static string Preferred(TypedValue[] iValues)
         {
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && v.IsPreferred) return v.Value;
             }
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null) return v.Value;
             }
@@ -1093,42 +1093,42 @@ namespace Configuration
             return iPhone ? Normalize(iValue) : Trimmed(iValue).ToLowerInvariant();
         }
 
-        private static bool ContainsValue(ab[] iValues, string iValue, bool iPhone)
+        private static bool ContainsValue(TypedValue[] iValues, string iValue, bool iPhone)
         {
             string key = Key(iValue, iPhone);
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && Key(v.Value, iPhone) == key) return true;
             }
             return false;
         }
 
-        private static bool SharesValue(ab[] a, ab[] b, bool iPhone)
+        private static bool SharesValue(TypedValue[] a, TypedValue[] b, bool iPhone)
         {
-            foreach (ab v in a)
+            foreach (TypedValue v in a)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && ContainsValue(b, v.Value, iPhone)) return true;
             }
             return false;
         }
 
-        private static bool ContainsAll(ab[] iMine, ab[] iTheirs, bool iPhone)
+        private static bool ContainsAll(TypedValue[] iMine, TypedValue[] iTheirs, bool iPhone)
         {
-            foreach (ab v in iTheirs)
+            foreach (TypedValue v in iTheirs)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(iMine, v.Value, iPhone)) return false;
             }
             return true;
         }
 
-        private static ab[] MergeList(ab[] iMine, ab[] iTheirs, bool iPhone)
+        private static TypedValue[] MergeList(TypedValue[] iMine, TypedValue[] iTheirs, bool iPhone)
         {
-            List<ab> r = new List<ab>(iMine);
-            foreach (ab v in iTheirs)
+            List<TypedValue> r = new List<TypedValue>(iMine);
+            foreach (TypedValue v in iTheirs)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(r.ToArray(), v.Value, iPhone))
                 {
-                    ab copy = v.Clone();
+                    TypedValue copy = v.Clone();
                     copy.AddrType &= ~PreferredBit;
                     r.Add(copy);
                 }
@@ -1136,10 +1136,10 @@ namespace Configuration
             return r.ToArray();
         }
 
-        private static ab[] CloneList(ab[] iValues)
+        private static TypedValue[] CloneList(TypedValue[] iValues)
         {
-            List<ab> r = new List<ab>();
-            foreach (ab v in iValues)
+            List<TypedValue> r = new List<TypedValue>();
+            foreach (TypedValue v in iValues)
             {
                 if (v != null) r.Add(v.Clone());
             }

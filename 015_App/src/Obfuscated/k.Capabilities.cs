@@ -295,7 +295,7 @@ namespace k
         /// The list cut to the field's entry count, each value cut to its length; empty when the
         /// field is not supported.
         /// </summary>
-        public T[] Limit<T>(CapabilityFlag iFlag, T[] iValues) where T : Configuration.Contact.ab
+        public T[] Limit<T>(CapabilityFlag iFlag, T[] iValues) where T : Configuration.Contact.TypedValue
         {
             if (iValues == null)
             {
@@ -314,7 +314,7 @@ namespace k
                 {
                     break;
                 }
-                if (len > 0 && !(v is Configuration.Contact.ac) && v.Value.Length > len)
+                if (len > 0 && !(v is Configuration.Contact.PostalAddress) && v.Value.Length > len)
                 {
                     v.Value = v.Value.Substring(0, len);
                 }

@@ -55,7 +55,7 @@ namespace App.Common
 			}
 			foreach (Contact contact in this.Contacts)
 			{
-				foreach (Contact.ab number in contact.PhoneNumbers)
+				foreach (Contact.TypedValue number in contact.PhoneNumbers)
 				{
 					if (PluginHandler.Digits(number.Value) == wanted)
 					{

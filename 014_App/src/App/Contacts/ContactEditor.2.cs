@@ -182,10 +182,10 @@ namespace App.Contacts
 			return allowed;
 		}
 
-		private FieldGroup AddGroup(FieldGroup iGroup, Contact.ab[] iValues, string[] iTemplates)
+		private FieldGroup AddGroup(FieldGroup iGroup, Contact.TypedValue[] iValues, string[] iTemplates)
 		{
 			Controls.Add(iGroup);
-			iGroup.Load(iValues ?? new Contact.ab[0], iTemplates);
+			iGroup.Load(iValues ?? new Contact.TypedValue[0], iTemplates);
 			return iGroup;
 		}
 
@@ -363,7 +363,7 @@ namespace App.Contacts
 			/// Builds the entry of iAddress: its label (the kind, or iName), the kind button and
 			/// menu when kinds may be chosen, the edit box, and the add and remove buttons.
 			/// </summary>
-			public void Create(string iName, Contact.ab iAddress, int iMaxLength, string iFilter, int iAllowedKinds, string[] iTemplates)
+			public void Create(string iName, Contact.TypedValue iAddress, int iMaxLength, string iFilter, int iAllowedKinds, string[] iTemplates)
 			{
 				address = iAddress;
 				defaultName = iName;
@@ -413,12 +413,12 @@ namespace App.Contacts
 			/// Builds the address box of iAddress (a postal address) with its title, kind menu,
 			/// and the add and remove buttons.
 			/// </summary>
-			public void Create(Contact.ab iAddress, string iName, int iAllowedKinds)
+			public void Create(Contact.TypedValue iAddress, string iName, int iAllowedKinds)
 			{
 				address = iAddress;
 				defaultName = iName;
 				allowedKinds = iAllowedKinds;
-				box = new AddressBox(owner, (Contact.ac)iAddress);
+				box = new AddressBox(owner, (Contact.PostalAddress)iAddress);
 				Controls.Add(box);
 				box.CreateControls();
 				if (!owner.ReadOnly && IsFieldTypeCanBeChanged)

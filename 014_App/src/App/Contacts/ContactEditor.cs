@@ -157,7 +157,7 @@ namespace App.Contacts
 			return _telephones.CountFilled();
 		}
 
-		public Contact.ab[] Emails
+		public Contact.TypedValue[] Emails
 		{
 			get
 			{
@@ -268,7 +268,7 @@ namespace App.Contacts
 				contactRecord.EMails = _eMails.Addresses;
 
 			if (_addresses != null)
-				contactRecord.MailAddresses = (Contact.ac[])_addresses.Addresses;
+				contactRecord.MailAddresses = (Contact.PostalAddress[])_addresses.Addresses;
 
 			if (_urls != null)
 				contactRecord.Urls = _urls.Addresses;
@@ -981,7 +981,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.PhoneNumbers)
+					foreach (Contact.TypedValue tmpl in template.PhoneNumbers)
 						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
 							namesList.Add(tmpl.Value);
 
@@ -1002,7 +1002,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.Urls)
+					foreach (Contact.TypedValue tmpl in template.Urls)
 						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
 							namesList.Add(tmpl.Value);
 
@@ -1023,7 +1023,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.IMs)
+					foreach (Contact.TypedValue tmpl in template.IMs)
 						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
 							namesList.Add(tmpl.Value);
 
@@ -1044,7 +1044,7 @@ namespace App.Contacts
 				List<String> namesList = new List<string>();
 
 				foreach (Contact template in templateContacts)
-					foreach (Contact.ab tmpl in template.EMails)
+					foreach (Contact.TypedValue tmpl in template.EMails)
 						if (!String.IsNullOrEmpty(tmpl.Value) && namesList.Contains(tmpl.Value) == false)
 							namesList.Add(tmpl.Value);
 
@@ -1108,12 +1108,12 @@ namespace App.Contacts
 		{
 			protected const int BoxPadding = 10;
 			private ContactEditor owner;
-			private Contact.ac address;
+			private Contact.PostalAddress address;
 			private TextField[] fields;
 			private int labelWidth;
 			private Label titleLabel;
 
-			public AddressBox(ContactEditor iParent, Contact.ac iAddress)
+			public AddressBox(ContactEditor iParent, Contact.PostalAddress iAddress)
 			{
 				owner = iParent;
 				address = iAddress;
@@ -1444,7 +1444,7 @@ namespace App.Contacts
 		protected partial class FieldControl : Control
 		{
 			protected ContactEditor owner;
-			protected Contact.ab address;
+			protected Contact.TypedValue address;
 			protected PictureBox addIcon;
 			protected PictureBox removeIcon;
 			protected Label addLabel;
@@ -1601,7 +1601,7 @@ namespace App.Contacts
 				return false;
 			}
 
-			public Contact.ab Address
+			public Contact.TypedValue Address
 			{
 				get { return address; }
 			}
@@ -1949,10 +1949,10 @@ namespace App.Contacts
 				itemCounter = 0;
 			}
 
-			public virtual Control AddItem(Contact.ab iAddress, string[] iTemplates)
+			public virtual Control AddItem(Contact.TypedValue iAddress, string[] iTemplates)
 			{
 				if (iAddress == null)
-					iAddress = new Contact.ab(0, "");
+					iAddress = new Contact.TypedValue(0, "");
 				PhoneField first = null;
 				if (items.Count > 0)
 					first = (PhoneField)items[0];
@@ -1971,7 +1971,7 @@ namespace App.Contacts
 				return field;
 			}
 
-			public void Load(Contact.ab[] iAddresses, string[] iTemplates)
+			public void Load(Contact.TypedValue[] iAddresses, string[] iTemplates)
 			{
 				if (maxItems == 0)
 					return;
@@ -1988,7 +1988,7 @@ namespace App.Contacts
 					Controls.Add(dividerBox);
 				}
 				templates = iTemplates;
-				foreach (Contact.ab address in iAddresses)
+				foreach (Contact.TypedValue address in iAddresses)
 					AddItem(address, templates);
 				// An empty group still shows one blank entry.
 				if (items.Count == 0)
@@ -2044,13 +2044,13 @@ namespace App.Contacts
 				return count;
 			}
 
-			public virtual Contact.ab[] Addresses
+			public virtual Contact.TypedValue[] Addresses
 			{
 				get
 				{
 					ArrayList list = new ArrayList();
 					CollectAddresses(list);
-					return (Contact.ab[])list.ToArray(typeof(Contact.ab));
+					return (Contact.TypedValue[])list.ToArray(typeof(Contact.TypedValue));
 				}
 			}
 
@@ -2065,9 +2065,9 @@ namespace App.Contacts
 				// on the chosen one, which is then moved to index 0, so only the first item
 				// carries the flag. When iControl is already first, clearing then setting leaves
 				// the bit set.
-				Contact.ab first = ((FieldControl)items[0]).Address;
+				Contact.TypedValue first = ((FieldControl)items[0]).Address;
 				first.AddrType = first.AddrType & ~1;
-				Contact.ab selected = iControl.Address;
+				Contact.TypedValue selected = iControl.Address;
 				selected.AddrType = selected.AddrType | 1;
 				items.Remove(iControl);
 				items.Insert(0, iControl);
@@ -2173,10 +2173,10 @@ namespace App.Contacts
 			{
 			}
 
-			public override Control AddItem(Contact.ab iAddress, string[] iTemplates)
+			public override Control AddItem(Contact.TypedValue iAddress, string[] iTemplates)
 			{
 				if (iAddress == null)
-					iAddress = new Contact.ac(0, "");
+					iAddress = new Contact.PostalAddress(0, "");
 				AddressField field = new AddressField(owner);
 				Controls.Add(field);
 				items.Add(field);
@@ -2203,13 +2203,13 @@ namespace App.Contacts
 				return field;
 			}
 
-			public override Contact.ab[] Addresses
+			public override Contact.TypedValue[] Addresses
 			{
 				get
 				{
 					ArrayList list = new ArrayList();
 					CollectAddresses(list);
-					return (Contact.ac[])list.ToArray(typeof(Contact.ac));
+					return (Contact.PostalAddress[])list.ToArray(typeof(Contact.PostalAddress));
 				}
 			}
 		}

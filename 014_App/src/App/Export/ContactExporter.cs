@@ -39,15 +39,15 @@ namespace App.Export
       {
         lines.Add(contact.Company);
       }
-      foreach (Contact.ab number in contact.PhoneNumbers)
+      foreach (Contact.TypedValue number in contact.PhoneNumbers)
       {
         lines.Add(number.Value);
       }
-      foreach (Contact.ab mail in contact.EMails)
+      foreach (Contact.TypedValue mail in contact.EMails)
       {
         lines.Add(mail.Value);
       }
-      foreach (Contact.ac address in contact.MailAddresses)
+      foreach (Contact.PostalAddress address in contact.MailAddresses)
       {
         lines.Add(address.Value);
       }

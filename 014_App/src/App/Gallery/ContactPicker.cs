@@ -23,7 +23,7 @@ namespace App.Gallery
             InitializeComponent();
             ControlLocalizer.Localize(Localizer2.Localizer, this);
             this.labelName.Text = iContact.FullName;
-            foreach (Contact.ab number in iContact.PhoneNumbers)
+            foreach (Contact.TypedValue number in iContact.PhoneNumbers)
             {
                 this.listNumbers.Items.Add(number.Value);
             }

@@ -69,7 +69,7 @@ namespace App.Gallery
         separator2 = AddBlock("LB_EMAILS", "f_Sep2", iContact.EMails, out extraLabel3, out extraLabel4, width);
       }
       int index = 0;
-      foreach (Contact.ac address in iContact.MailAddresses)
+      foreach (Contact.PostalAddress address in iContact.MailAddresses)
       {
         EasyLine line = CreateSeparator(GetAddressTypeLabel(address.AddrType) + " " + Localize("LB_ADDRESS"), "f_Adr" + index, 10, currentTop, width - 20, 100);
         this.Controls.Add(line);
@@ -119,7 +119,7 @@ namespace App.Gallery
     /// <summary>
     /// A titled block of typed values: the kinds on the left, the values on the right.
     /// </summary>
-    private EasyLine AddBlock(string iTitle, string iName, Contact.ab[] iValues, out Label oNames, out Label oValues, int iWidth)
+    private EasyLine AddBlock(string iTitle, string iName, Contact.TypedValue[] iValues, out Label oNames, out Label oValues, int iWidth)
     {
       EasyLine line = CreateSeparator(Localize(iTitle), iName, 10, currentTop, iWidth - 20, 100);
       this.Controls.Add(line);
@@ -128,7 +128,7 @@ namespace App.Gallery
       oValues = CreateLabel(iName + "Values", 99, currentTop, false);
       StringBuilder names = new StringBuilder();
       StringBuilder values = new StringBuilder();
-      foreach (Contact.ab value in iValues)
+      foreach (Contact.TypedValue value in iValues)
       {
         if (values.Length > 0)
         {

@@ -389,7 +389,7 @@ namespace App.Gallery
     {
       foreach (global::Configuration.Contact contact in collection)
       {
-        foreach (global::Configuration.Contact.ab value in contact.PhoneNumbers)
+        foreach (global::Configuration.Contact.TypedValue value in contact.PhoneNumbers)
         {
           ecr.A(contact.FullName, value.Value);
           ecs.A(contact.FullName, value.Value);

@@ -73,7 +73,7 @@ namespace App.Gallery
             {
                 foreach (Contact contact in this.books[this.currentPhoneBook].Contacts)
                 {
-                    foreach (Contact.ab number in contact.PhoneNumbers)
+                    foreach (Contact.TypedValue number in contact.PhoneNumbers)
                     {
                         ListViewItem item = new ListViewItem(contact.FullName);
                         item.SubItems.Add(number.Value);

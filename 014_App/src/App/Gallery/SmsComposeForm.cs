@@ -127,7 +127,7 @@ namespace App.Gallery
         private void AddRecipients(ArrayList collection)
         {
             foreach (global::Configuration.Contact local in collection) {
-                foreach (global::Configuration.Contact.ab local2 in local.PhoneNumbers) {
+                foreach (global::Configuration.Contact.TypedValue local2 in local.PhoneNumbers) {
                     this.eeb.A(local.FullName, local2.Value);
                 }
             }

@@ -347,7 +347,7 @@ namespace App.SmartFilterUi
 
 			for (int i = 0; i < iContact.MailAddresses.Length; i++)
 			{
-				Contact.ac address = iContact.MailAddresses[i];
+				Contact.PostalAddress address = iContact.MailAddresses[i];
 
 				if (address == null)
 					continue;
@@ -401,7 +401,7 @@ namespace App.SmartFilterUi
 
 			for (int i = 0; i < iContact.EMails.Length; i++)
 			{
-				Contact.ab value = iContact.EMails[i];
+				Contact.TypedValue value = iContact.EMails[i];
 
 				if (value == null)
 					continue;
@@ -423,7 +423,7 @@ namespace App.SmartFilterUi
 
 			for (int i = 0; i < iContact.PhoneNumbers.Length; i++)
 			{
-				Contact.ab value = iContact.PhoneNumbers[i];
+				Contact.TypedValue value = iContact.PhoneNumbers[i];
 
 				if (value == null)
 					continue;
@@ -445,7 +445,7 @@ namespace App.SmartFilterUi
 
 			for (int i = 0; i < iContact.Urls.Length; i++)
 			{
-				Contact.ab value = iContact.Urls[i];
+				Contact.TypedValue value = iContact.Urls[i];
 
 				if (value == null)
 					continue;
@@ -467,7 +467,7 @@ namespace App.SmartFilterUi
 
 			for (int i = 0; i < iContact.IMs.Length; i++)
 			{
-				Contact.ab value = iContact.IMs[i];
+				Contact.TypedValue value = iContact.IMs[i];
 
 				if (value == null)
 					continue;

@@ -575,18 +575,18 @@ namespace App.CallLists
 				// number always goes in slot 0, so the array has one or two items.
 				if (InnerContact.C() != "")
 				{
-					ft = new global::Configuration.Contact.ab[2];
-					ft[1] = new global::Configuration.Contact.ab(0,InnerContact.C());
+					ft = new global::Configuration.Contact.TypedValue[2];
+					ft[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.C());
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.ab[1];					
+					ft = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.ab(0,InnerContact.B());
+				ft[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.B());
 				if (InnerContact.F() != "")
 				{
-					fs = new global::Configuration.Contact.ab[1];
-					fs[0] = new global::Configuration.Contact.ab(0,InnerContact.F());
+					fs = new global::Configuration.Contact.TypedValue[1];
+					fs[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.F());
 				}
 				fo = InnerContact.E();
 				fj = InnerContact.D();
@@ -614,48 +614,48 @@ namespace App.CallLists
 					number = "0000000000";
 				if (iCopyOf.PhoneNumbers.Length > 1)
 				{
-					ft = new global::Configuration.Contact.ab[2];
+					ft = new global::Configuration.Contact.TypedValue[2];
 					// Slot 1 takes the first number that differs from the preferred one; if every
 					// number matches, only slot 0 is kept.
-					foreach (global::Configuration.Contact.ab pn in iCopyOf.PhoneNumbers)
+					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.PhoneNumbers)
 					{
 						if (pn.Value != number)
 						{
-							ft[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							ft[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
 					if (ft[1] == null)
 					{
-						ft = new global::Configuration.Contact.ab[1];
+						ft = new global::Configuration.Contact.TypedValue[1];
 					}
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.ab[1];					
+					ft = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.ab(0,number);
+				ft[0] = new global::Configuration.Contact.TypedValue(0,number);
 
 				string email  = iCopyOf.PrefEMail;
 				if (email == null)
 					email = "";
 				if (iCopyOf.EMails.Length > 1)
 				{
-					fs = new global::Configuration.Contact.ab[2];
-					foreach (global::Configuration.Contact.ab pn in iCopyOf.EMails)
+					fs = new global::Configuration.Contact.TypedValue[2];
+					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.EMails)
 					{
 						if (pn.Value != email)
 						{
-							fs[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							fs[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
 				}
 				else
 				{
-					fs = new global::Configuration.Contact.ab[1];					
+					fs = new global::Configuration.Contact.TypedValue[1];					
 				}
-				fs[0] = new global::Configuration.Contact.ab(0,email);
+				fs[0] = new global::Configuration.Contact.TypedValue(0,email);
 
 				fj				= iCopyOf.Note;
 				fo				= iCopyOf.Group;

@@ -153,7 +153,7 @@ namespace App.CallLists
 			// Type bit 100 goes to the business slot and bit 2 to the personal slot. Anything else
 			// fills the first free slot in the order other, personal, business. Values that do not
 			// fit are dropped.
-			foreach (Contact.ab addr in fu)
+			foreach (Contact.TypedValue addr in fu)
 			{
 				if ((addr.AddrType & 100) != 0
 
@@ -223,7 +223,7 @@ namespace App.CallLists
 			// The fax test comes first. A fax with bit 100 set fills the business fax slot; any
 			// other fax fills the home fax slot. Each new fax overwrites the previous one,
 			// including a reserved slot.
-			foreach (Contact.ab phone in ft)
+			foreach (Contact.TypedValue phone in ft)
 			{
 				if ((phone.AddrType & 8) != 0)
 				{
@@ -304,19 +304,19 @@ namespace App.CallLists
 			outlookContact.HomeTelephone2Number = homeTelephone2Marker == "--used--" ? "" : homeTelephone2Marker;
 			outlookContact.MobilePhoneNumber = mobileMarker == "--used--" ? "" : mobileMarker;
 
-			ac homeAddress = null;
-			ac businessAddress = null;
+			PostalAddress homeAddress = null;
+			PostalAddress businessAddress = null;
 			// Bit 4 marks business and bit 2 marks home. An untyped address fills home first.
 			// Later ones overwrite the business address, so only the last extra address is kept.
-			foreach (ac locAddr in fw)
+			foreach (PostalAddress locAddr in fw)
 			{
 				if (businessAddress == null
-					&& (((Contact.ab)locAddr).AddrType & 4) != 0)
+					&& (((Contact.TypedValue)locAddr).AddrType & 4) != 0)
 				{
 					businessAddress = locAddr;
 				}
 				else if (homeAddress == null
-					&& (((Contact.ab)locAddr).AddrType & 2) != 0)
+					&& (((Contact.TypedValue)locAddr).AddrType & 2) != 0)
 				{
 					homeAddress = locAddr;
 				}
@@ -372,29 +372,29 @@ namespace App.CallLists
 
 			#region Email address
 			// One list is reused for every field, so it must be cleared after each ToArray.
-			System.Collections.Generic.List<Contact.ab> emailList = new System.Collections.Generic.List<Contact.ab>();
+			System.Collections.Generic.List<Contact.TypedValue> emailList = new System.Collections.Generic.List<Contact.TypedValue>();
 			if (!String.IsNullOrEmpty(outlookContact.EmailAddress1))
-				emailList.Add(new Contact.ab(0, outlookContact.EmailAddress1));
+				emailList.Add(new Contact.TypedValue(0, outlookContact.EmailAddress1));
 			if (!String.IsNullOrEmpty(outlookContact.EmailAddress2))
-				emailList.Add(new Contact.ab(0, outlookContact.EmailAddress2));
+				emailList.Add(new Contact.TypedValue(0, outlookContact.EmailAddress2));
 			if (!String.IsNullOrEmpty(outlookContact.EmailAddress3))
-				emailList.Add(new Contact.ab(0, outlookContact.EmailAddress3));
+				emailList.Add(new Contact.TypedValue(0, outlookContact.EmailAddress3));
 			fs = emailList.ToArray();
 			emailList.Clear();
 			#endregion
 
 			if (!String.IsNullOrEmpty(outlookContact.ImaAdress))
-				emailList.Add(new Contact.ab(0, outlookContact.ImaAdress));
+				emailList.Add(new Contact.TypedValue(0, outlookContact.ImaAdress));
 			fv = emailList.ToArray();
 			emailList.Clear();
 
 			#region Urls
 			if (!String.IsNullOrEmpty(outlookContact.WebPage))
-				emailList.Add(new Contact.ab(0, outlookContact.WebPage));
+				emailList.Add(new Contact.TypedValue(0, outlookContact.WebPage));
 			if (!String.IsNullOrEmpty(outlookContact.BusinessWebPage))
-				emailList.Add(new Contact.ab(4, outlookContact.BusinessWebPage));
+				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessWebPage));
 			if (!String.IsNullOrEmpty(outlookContact.HomeWebPage))
-				emailList.Add(new Contact.ab(2, outlookContact.HomeWebPage));
+				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeWebPage));
 			fu = emailList.ToArray();
 			emailList.Clear();
 			#endregion
@@ -403,32 +403,32 @@ namespace App.CallLists
 			// Type codes are read back in the form PushToOutlook routes on. For example, 12 = 8 |
 			// 4 is a business fax and 10 = 8 | 2 is a home fax.
 			if (!String.IsNullOrEmpty(outlookContact.BusinessFaxNumber))
-				emailList.Add(new Contact.ab(12, outlookContact.BusinessFaxNumber));
+				emailList.Add(new Contact.TypedValue(12, outlookContact.BusinessFaxNumber));
 			if (!String.IsNullOrEmpty(outlookContact.BusinessTelephoneNumber))
-				emailList.Add(new Contact.ab(4, outlookContact.BusinessTelephoneNumber));
+				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessTelephoneNumber));
 			if (!String.IsNullOrEmpty(outlookContact.BusinessTelephone2Number))
-				emailList.Add(new Contact.ab(4, outlookContact.BusinessTelephone2Number));
+				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessTelephone2Number));
 			if (!String.IsNullOrEmpty(outlookContact.CarTelephone))
-				emailList.Add(new Contact.ab(16, outlookContact.CarTelephone));
+				emailList.Add(new Contact.TypedValue(16, outlookContact.CarTelephone));
 			if (!String.IsNullOrEmpty(outlookContact.CompanyNumber))
-				emailList.Add(new Contact.ab(64, outlookContact.CompanyNumber));
+				emailList.Add(new Contact.TypedValue(64, outlookContact.CompanyNumber));
 			if (!String.IsNullOrEmpty(outlookContact.HomeFaxNumber))
-				emailList.Add(new Contact.ab(10, outlookContact.HomeFaxNumber));
+				emailList.Add(new Contact.TypedValue(10, outlookContact.HomeFaxNumber));
 			if (!String.IsNullOrEmpty(outlookContact.HomeTelephoneNumber))
-				emailList.Add(new Contact.ab(2, outlookContact.HomeTelephoneNumber));
+				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeTelephoneNumber));
 			if (!String.IsNullOrEmpty(outlookContact.HomeTelephone2Number))
-				emailList.Add(new Contact.ab(2, outlookContact.HomeTelephone2Number));
+				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeTelephone2Number));
 			if (!String.IsNullOrEmpty(outlookContact.MobilePhoneNumber))
-				emailList.Add(new Contact.ab(16, outlookContact.MobilePhoneNumber));
+				emailList.Add(new Contact.TypedValue(16, outlookContact.MobilePhoneNumber));
 			ft = emailList.ToArray();
 			#endregion
 
 			#region Addresses
-			System.Collections.Generic.List<ac> addrList = new System.Collections.Generic.List<ac>();
+			System.Collections.Generic.List<PostalAddress> addrList = new System.Collections.Generic.List<PostalAddress>();
 			// Empty addresses are skipped, so a contact with no addresses gets an empty array.
-			ac temp = new ac(2, "", "", outlookContact.HomeAddressStreet, outlookContact.HomeAddressCity, outlookContact.HomeAddressState, outlookContact.HomeAddressZipCode, outlookContact.HomeAddressCountry);
+			PostalAddress temp = new PostalAddress(2, "", "", outlookContact.HomeAddressStreet, outlookContact.HomeAddressCity, outlookContact.HomeAddressState, outlookContact.HomeAddressZipCode, outlookContact.HomeAddressCountry);
 			if (!temp.IsEmpty) addrList.Add(temp);
-			temp = new ac(4, "", "", outlookContact.BusinessAddressStreet, outlookContact.BusinessAddressCity, outlookContact.BusinessAddressState, outlookContact.BusinessAddressZipCode, outlookContact.BusinessAddressCountry);
+			temp = new PostalAddress(4, "", "", outlookContact.BusinessAddressStreet, outlookContact.BusinessAddressCity, outlookContact.BusinessAddressState, outlookContact.BusinessAddressZipCode, outlookContact.BusinessAddressCountry);
 			if (!temp.IsEmpty) addrList.Add(temp);
 			fw = addrList.ToArray();
 			#endregion
