@@ -132,11 +132,11 @@ namespace Configuration
         }
 
         /// <summary>
-        /// Reads the binary form written by ae.
+        /// Reads the binary form written by ContactWriter.
         /// </summary>
-        public class ad : j.BinaryCallReader
+        public class ContactReader : j.BinaryCallReader
         {
-            public ad(Stream iStream)
+            public ContactReader(Stream iStream)
                 : base(iStream)
             {
             }
@@ -180,9 +180,9 @@ namespace Configuration
         /// <summary>
         /// Writes the lists of a contact; the scalar helpers come from BinaryCallWriter.
         /// </summary>
-        public class ae : i.BinaryCallWriter
+        public class ContactWriter : i.BinaryCallWriter
         {
-            public ae(Stream iStream)
+            public ContactWriter(Stream iStream)
                 : base(iStream)
             {
             }
@@ -764,7 +764,7 @@ namespace Configuration
         /// </summary>
         public virtual void WriteTo(Stream oStream)
         {
-            ae w = new ae(oStream);
+            ContactWriter w = new ContactWriter(oStream);
             w.Write(FormatVersion);
             WriteFields(w);
             w.Flush();
@@ -775,7 +775,7 @@ namespace Configuration
         /// </summary>
         public virtual bool ReadFrom(Stream iStream)
         {
-            ad r = new ad(iStream);
+            ContactReader r = new ContactReader(iStream);
             try
             {
                 int version = r.ReadByte();
@@ -797,7 +797,7 @@ namespace Configuration
             }
         }
 
-        protected void WriteFields(ae w)
+        protected void WriteFields(ContactWriter w)
         {
             w.Write(fi);
             w.Write(fk);
@@ -816,7 +816,7 @@ namespace Configuration
             w.Write(fj);
         }
 
-        protected void ReadFields(ad r)
+        protected void ReadFields(ContactReader r)
         {
             fi = r.ReadString();
             fk = r.ReadString();

@@ -689,7 +689,7 @@ namespace App.CallLists
 			/// </summary>
 			public override void WriteTo(Stream oStream)
 			{
-				global::Configuration.Contact.ae wStrm = new global::Configuration.Contact.ae(oStream);
+				global::Configuration.Contact.ContactWriter wStrm = new global::Configuration.Contact.ContactWriter(oStream);
                 // Format version 1 adds the identifier override at the end; ReadFrom still accepts
                 // version 0, which has no identifier.
                 wStrm.Write((byte)1);
@@ -716,7 +716,7 @@ namespace App.CallLists
             {
                 bool oRes = false;
                 MeIdOverride = "";
-                global::Configuration.Contact.ad rStrm = new global::Configuration.Contact.ad(iStream);
+                global::Configuration.Contact.ContactReader rStrm = new global::Configuration.Contact.ContactReader(iStream);
                 try
                 {
                     int version = rStrm.ReadByte();
