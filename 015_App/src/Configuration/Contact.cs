@@ -870,7 +870,7 @@ namespace Configuration
         /// <summary>
         /// Writes the contact into a vCard, replacing the fields it had.
         /// </summary>
-        public void d(Connections.A oCard)
+        public void d(Connections.ContactVCard oCard)
         {
             if (oCard == null)
             {
@@ -910,7 +910,7 @@ namespace Configuration
         /// <summary>
         /// Replaces the contact's fields by those of a vCard.
         /// </summary>
-        public void D(Connections.A iCard)
+        public void D(Connections.ContactVCard iCard)
         {
             if (iCard == null)
             {
@@ -945,7 +945,7 @@ namespace Configuration
 
         private static readonly string[] TypeNames = { "PREF", "HOME", "WORK", "FAX", "CELL", "PAGER", "X-COMPANY" };
 
-        private static void AddText(Connections.A oCard, string iName, string iText)
+        private static void AddText(Connections.ContactVCard oCard, string iName, string iText)
         {
             if (!String.IsNullOrEmpty(iText))
             {
@@ -953,7 +953,7 @@ namespace Configuration
             }
         }
 
-        private static void AddList(Connections.A oCard, string iName, TypedValue[] iValues)
+        private static void AddList(Connections.ContactVCard oCard, string iName, TypedValue[] iValues)
         {
             foreach (TypedValue v in iValues)
             {
@@ -991,7 +991,7 @@ namespace Configuration
             return type;
         }
 
-        private static TypedValue[] ReadList(Connections.A iCard, string iName)
+        private static TypedValue[] ReadList(Connections.ContactVCard iCard, string iName)
         {
             List<TypedValue> r = new List<TypedValue>();
             foreach (App.Configuration.VCardField f in iCard.GetFields(iName))

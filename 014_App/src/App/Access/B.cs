@@ -163,7 +163,7 @@ namespace App.Access
             MemoryStream cards = new MemoryStream();
             foreach (Contact contact in iContacts)
             {
-                Connections.A card = new Connections.A();
+                Connections.ContactVCard card = new Connections.ContactVCard();
                 contact.d(card);
                 card.Write(cards);
             }
@@ -217,7 +217,7 @@ namespace App.Access
             iFolder.BeginBatch();
             try
             {
-                for (Connections.A card = new Connections.A(); card.Read(data); card = new Connections.A())
+                for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(data); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
                     contact.D(card);

@@ -60,7 +60,7 @@ namespace App.Export
       {
         foreach (Contact contact in ExportedItems)
         {
-          Connections.A card = new Connections.A();
+          Connections.ContactVCard card = new Connections.ContactVCard();
           contact.d(card);
           card.Write(output);
         }

@@ -22,7 +22,7 @@ namespace App.Gallery
             }
             using (FileStream input = new FileStream(iPath, FileMode.Open, FileAccess.Read))
             {
-                for (Connections.A card = new Connections.A(); card.Read(input); card = new Connections.A())
+                for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(input); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
                     contact.D(card);
@@ -41,7 +41,7 @@ namespace App.Gallery
             {
                 foreach (Contact contact in iContacts)
                 {
-                    Connections.A card = new Connections.A();
+                    Connections.ContactVCard card = new Connections.ContactVCard();
                     contact.d(card);
                     card.Write(output);
                 }

@@ -6,7 +6,7 @@ namespace App.CallLog
 		/// Electronic business card of this contact; its content is only current after LoadCard has
 		/// run.
 		/// </summary>
-		protected Connections.A Card;
+		protected Connections.ContactVCard Card;
 
 		protected void SaveCard()
 		{
@@ -18,7 +18,7 @@ namespace App.CallLog
 			this.D(Card);
 		}
 
-		public new Connections.A VCard
+		public new Connections.ContactVCard VCard
 		{
 			get
 			{

@@ -4,9 +4,9 @@ namespace Connections
     /// Electronic business card of a contact: the vCard of 010 (App.Configuration.VCard) under the
     /// engine's name.
     /// </summary>
-    public class A : App.Configuration.VCard
+    public class ContactVCard : App.Configuration.VCard
     {
-        public A()
+        public ContactVCard()
         {
         }
     }
