@@ -413,8 +413,8 @@ namespace App.Telephony {
 					if(row * rows + cell < pictures.Length) {
 						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * rows + cell]));
 						// The row is as tall as its tallest picture. A picture wider than the cell
-						// is sized by K.A, otherwise its own height is used.
-						int pictWidth = pict.Size.Width > maxWidth ? global::App.CallLog.K.A(pict.Size, maxWidth) : pict.Size.Height;
+						// is sized by PictureScaler.ScaledHeight, otherwise its own height is used.
+						int pictWidth = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
 						if(pictWidth > thisRowHeight) thisRowHeight = pictWidth;
 						pict.Dispose();
 					}
@@ -425,7 +425,7 @@ namespace App.Telephony {
 				for(int cell = 0;cell < rows;cell ++) {
 					if(row * rows + cell < pictures.Length) {
 						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * rows + cell]));
-						int pictHeight = pict.Size.Width > maxWidth ? global::App.CallLog.K.A(pict.Size, maxWidth) : pict.Size.Height;
+						int pictHeight = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
 						int pictMaxWidth = pict.Size.Width > maxWidth ? maxWidth : pict.Size.Width;
 						if(!onlyMeasure) graphics.DrawImage(pict, new Rectangle(drawZone.Left, drawZone.Top, pictMaxWidth, pictHeight));
 						picturesDrawn ++;

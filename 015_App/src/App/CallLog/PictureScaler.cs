@@ -5,13 +5,13 @@ namespace App.CallLog
     /// <summary>
     /// Picture sizing of the printed and rendered cards.
     /// </summary>
-    public class K
+    public class PictureScaler
     {
         /// <summary>
         /// Height of a picture of size iSize once scaled to iWidth wide, keeping its proportions;
         /// e.g. 200x100 scaled to 50 wide is 25 high.
         /// </summary>
-        public static int A(Size iSize, int iWidth)
+        public static int ScaledHeight(Size iSize, int iWidth)
         {
             if (iSize.Width <= 0)
             {
