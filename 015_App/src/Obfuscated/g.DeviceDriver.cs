@@ -590,9 +590,9 @@ namespace g
         /// <summary>
         /// The file system of the phone.
         /// </summary>
-        public global::K.A n()
+        public global::K.FileSystemService n()
         {
-            return driver.FileSystemApi == null ? null : new global::K.A(driver.FileSystemApi);
+            return driver.FileSystemApi == null ? null : new global::K.FileSystemService(driver.FileSystemApi);
         }
 
         #endregion

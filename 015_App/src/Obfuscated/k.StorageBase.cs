@@ -66,7 +66,7 @@ namespace k
         /// <summary>
         /// The phone's file system service, through which the tree is read.
         /// </summary>
-        public K.A Source
+        public K.FileSystemService Source
         {
             get
             {

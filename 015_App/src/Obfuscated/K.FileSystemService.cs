@@ -6,7 +6,7 @@ namespace K
     /// The file system service of a phone over the file system of its 010 driver
     /// (App.Core.IFileSystem).
     /// </summary>
-    public class A
+    public class FileSystemService
     {
         /// <summary>
         /// Longest file name the engine proposes when the phone does not tell.
@@ -15,7 +15,7 @@ namespace K
 
         private readonly App.Core.IFileSystem fileSystem;
 
-        public A(App.Core.IFileSystem iFileSystem)
+        public FileSystemService(App.Core.IFileSystem iFileSystem)
         {
             fileSystem = iFileSystem;
         }
