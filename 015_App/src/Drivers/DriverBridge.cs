@@ -1,6 +1,6 @@
 namespace Drivers
 {
-    public class DriverBridge : O.d
+    public class DriverBridge : O.ChannelProviderBase
     {
         public DriverBridge(App.CallLists.PhoneBase iPhone)
             : base(iPhone.Driver)

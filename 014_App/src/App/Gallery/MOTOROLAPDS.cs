@@ -413,7 +413,7 @@ namespace App.Logging
         {
             if ((this.channelProvider != null) && (this.phone.IsConnected == true) && (this.phone.Driver.p() != null))
             {
-                global::k.ChannelHandle channel = ((global::O.d)this.channelProvider).B(global::M.SessionHandler.ChannelUsageType.PropertyManager, "info");
+                global::k.ChannelHandle channel = ((global::O.ChannelProviderBase)this.channelProvider).B(global::M.SessionHandler.ChannelUsageType.PropertyManager, "info");
                 if (channel != null)
                 {
                     try
@@ -423,7 +423,7 @@ namespace App.Logging
                     }
                     finally
                     {
-                        ((global::O.d)this.channelProvider).B(channel);
+                        ((global::O.ChannelProviderBase)this.channelProvider).B(channel);
                     }
                 }
             }

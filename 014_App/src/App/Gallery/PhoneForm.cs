@@ -2121,14 +2121,14 @@ namespace App.Gallery
                 global::Drivers.DriverBridge device = this.phone.ChannelProvider;
                 if (device == null)
                     throw new global::M.NotConnectedException();
-                this.currentChannel = ((global::O.d)device).B(iUsage, "outphone");
+                this.currentChannel = ((global::O.ChannelProviderBase)device).B(iUsage, "outphone");
                 try
                 {
                     iDlgt(iParams);
                 }
                 finally
                 {
-                    ((global::O.d)device).B(this.currentChannel);
+                    ((global::O.ChannelProviderBase)device).B(this.currentChannel);
                     this.currentChannel = null;
                 }
             }
@@ -2254,7 +2254,7 @@ namespace App.Gallery
                 // A missing j() device ends up as an AppError through the general catch below.
                 if (device == null)
                     throw new global::M.NotConnectedException();
-                this.currentChannel = ((global::O.d)device).B(context.Usage, "outphone");
+                this.currentChannel = ((global::O.ChannelProviderBase)device).B(context.Usage, "outphone");
                 try
                 {
                     // A cancel pressed while the channel was being opened is honoured here, before
@@ -2265,7 +2265,7 @@ namespace App.Gallery
                 }
                 finally
                 {
-                    ((global::O.d)device).B(this.currentChannel);
+                    ((global::O.ChannelProviderBase)device).B(this.currentChannel);
                     // Cleared after release so a late cancel finds no channel to call.
                     this.currentChannel = null;
                 }

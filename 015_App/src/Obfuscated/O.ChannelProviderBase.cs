@@ -7,11 +7,11 @@ namespace O
     /// Hands out the channels of a phone's driver and gives them back; Connect and Disconnect
     /// tell the driver that a handed-out channel is in use or given back.
     /// </summary>
-    public abstract class d
+    public abstract class ChannelProviderBase
     {
         private readonly g.DeviceDriver driver;
 
-        protected d(g.DeviceDriver iDriver)
+        protected ChannelProviderBase(g.DeviceDriver iDriver)
         {
             driver = iDriver;
         }
