@@ -25,7 +25,7 @@ namespace Connections
 
         protected bool NamedRoot;
 
-        protected k.G FileSystemCaps;
+        protected k.CapabilitySection FileSystemCaps;
 
         protected int ProgressBaseline;
 
@@ -188,7 +188,7 @@ namespace Connections
             }
         }
 
-        public k.G Caps
+        public k.CapabilitySection Caps
         {
             get
             {

@@ -46,9 +46,9 @@ namespace H
         /// <summary>
         /// Named section; reads as empty when missing.
         /// </summary>
-        public k.G b(string iName)
+        public k.CapabilitySection b(string iName)
         {
-            return new k.G(Section(iName));
+            return new k.CapabilitySection(Section(iName));
         }
 
         public DriverFile GetNode(string iName)

@@ -473,7 +473,7 @@ namespace k
         /// Reads declarations from a driver file section: each key iPrefix+FIELD is a length, and
         /// iPrefix+FIELD_COUNT an entry count, e.g. VCFCAPS_NAME=14 or VCFCAPS_TELEPHONE_COUNT=2.
         /// </summary>
-        public void B(G iSection, string iPrefix)
+        public void B(CapabilitySection iSection, string iPrefix)
         {
             if (iSection == null)
             {

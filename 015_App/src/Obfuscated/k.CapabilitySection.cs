@@ -4,9 +4,9 @@ namespace k
     /// Driver file section holding capabilities (SIM_CAPABILITIES, FILESYSTEM...), read through
     /// Connections.DriverFile.
     /// </summary>
-    public class G : Connections.DriverFile
+    public class CapabilitySection : Connections.DriverFile
     {
-        public G(App.Configuration.IConfigStore iStore)
+        public CapabilitySection(App.Configuration.IConfigStore iStore)
             : base(iStore)
         {
         }
