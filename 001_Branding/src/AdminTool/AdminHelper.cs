@@ -804,7 +804,7 @@ namespace AdminTool
             }
 
             SmartConnect.FormLocalizer.RegisterDefaultHandlers();
-            SmartConnect.FormLocalizer.RegisterHandler(typeof(Failures.p), new SmartConnect.FormLocalizer.LocalizeHandler(SmartConnect.FormLocalizer.LocalizeListView));
+            SmartConnect.FormLocalizer.RegisterHandler(typeof(Failures.AdminListView), new SmartConnect.FormLocalizer.LocalizeHandler(SmartConnect.FormLocalizer.LocalizeListView));
 
             stringsSource = new App.Modem.FileResourceResolver(textFolder + @"\Strings_");
             defaultLocale = "en";

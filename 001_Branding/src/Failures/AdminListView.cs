@@ -4,7 +4,7 @@ namespace Failures
     /// A list view of the admin helper. The form localizer keys its handlers by exact type, so
     /// this type is registered with the ListView handler to get its column headers translated.
     /// </summary>
-    public class p : System.Windows.Forms.ListView
+    public class AdminListView : System.Windows.Forms.ListView
     {
     }
 }
