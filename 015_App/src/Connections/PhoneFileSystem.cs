@@ -102,7 +102,7 @@ namespace Connections
                 ActiveChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgress));
                 try
                 {
-                    PhoneDevice.Driver.n().a(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().a(ActiveChannel);
                 }
                 catch
                 {
@@ -119,7 +119,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver.n().C();
+                return PhoneDevice.Driver.GetFileSystemService().C();
             }
         }
 
@@ -135,7 +135,7 @@ namespace Connections
                 abw.a();
                 try
                 {
-                    PhoneDevice.Driver.n().B(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().B(ActiveChannel);
                 }
                 finally
                 {
@@ -260,7 +260,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver != null && PhoneDevice.Driver.n() != null && PhoneDevice.Driver.n().c();
+                return PhoneDevice.Driver != null && PhoneDevice.Driver.GetFileSystemService() != null && PhoneDevice.Driver.GetFileSystemService().c();
             }
         }
 

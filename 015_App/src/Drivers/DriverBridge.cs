@@ -12,12 +12,12 @@ namespace Drivers
         /// </summary>
         public override void Connect(k.ChannelHandle iChannel)
         {
-            base.A.c(iChannel);
+            base.A.NotifyChannelOpened(iChannel);
         }
 
         public override void Disconnect(k.ChannelHandle iChannel)
         {
-            base.A.D(iChannel);
+            base.A.NotifyChannelClosed(iChannel);
         }
     }
 }

@@ -71,7 +71,7 @@ namespace g
         /// <summary>
         /// Name of the index file built in the drivers folder.
         /// </summary>
-        public static string Z()
+        public static string GetDriversIndexFileName()
         {
             return PhoneDriver.DriversIndexFileName;
         }
@@ -79,7 +79,7 @@ namespace g
         /// <summary>
         /// Sets the folder of the driver files and indexes them.
         /// </summary>
-        public static void Z(string iDriversFolder)
+        public static void SetDriversFolder(string iDriversFolder)
         {
             PhoneDriver.SetDriversFolder(iDriversFolder);
         }
@@ -279,7 +279,7 @@ namespace g
         /// <summary>
         /// Tells the driver that a channel handed out by the channel provider is in use.
         /// </summary>
-        public void c(ChannelHandle iChannel)
+        public void NotifyChannelOpened(ChannelHandle iChannel)
         {
             driver.OnChannelOpened(iChannel.Channel);
         }
@@ -287,7 +287,7 @@ namespace g
         /// <summary>
         /// Tells the driver that a channel handed out by the channel provider is given back.
         /// </summary>
-        public void D(ChannelHandle iChannel)
+        public void NotifyChannelClosed(ChannelHandle iChannel)
         {
             driver.OnChannelClosed(iChannel.Channel);
         }
@@ -544,7 +544,7 @@ namespace g
         /// <summary>
         /// SMS in PDU form.
         /// </summary>
-        public global::Phone.PduSmsApi j()
+        public global::Phone.PduSmsApi GetPduSmsApi()
         {
             return driver.SmsApi == null ? null : new global::Phone.PduSmsApi(driver.SmsApi);
         }
@@ -552,7 +552,7 @@ namespace g
         /// <summary>
         /// SMS in text form, for phones without PDU mode.
         /// </summary>
-        public global::Phone.SmsApi K()
+        public global::Phone.SmsApi GetTextSmsApi()
         {
             return driver.TextoApi == null ? null : new global::Phone.SmsApi(driver.TextoApi);
         }
@@ -560,7 +560,7 @@ namespace g
         /// <summary>
         /// MMS kept in the phone.
         /// </summary>
-        public global::Phone.MmsStore P()
+        public global::Phone.MmsStore GetMmsStore()
         {
             return driver.MmsStorageApi == null ? null : new global::Phone.MmsStore(driver.MmsStorageApi);
         }
@@ -569,7 +569,7 @@ namespace g
         /// MMS sending; one for the driver, which keeps the transaction started by its first
         /// message until the message store ends the session.
         /// </summary>
-        public global::Phone.MmsDriver o()
+        public global::Phone.MmsDriver GetMmsDriver()
         {
             if (mmsDriver == null && driver.MmsSendApi != null)
             {
@@ -590,7 +590,7 @@ namespace g
         /// <summary>
         /// The file system of the phone.
         /// </summary>
-        public global::K.FileSystemService n()
+        public global::K.FileSystemService GetFileSystemService()
         {
             return driver.FileSystemApi == null ? null : new global::K.FileSystemService(driver.FileSystemApi);
         }

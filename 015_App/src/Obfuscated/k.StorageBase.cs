@@ -71,7 +71,7 @@ namespace k
             get
             {
                 App.CallLists.PhoneBase phone = Phone;
-                return phone == null || phone.Driver == null ? null : phone.Driver.n();
+                return phone == null || phone.Driver == null ? null : phone.Driver.GetFileSystemService();
             }
         }
     }

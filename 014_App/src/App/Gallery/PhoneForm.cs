@@ -3578,24 +3578,24 @@ namespace App.Gallery
                 int inboxCapacity = 0;
                 int outboxCount = 0;
                 int outboxCapacity = 0;
-                if (this.phone.Driver.j() != null && this.phone.Driver.j().e() != null)
+                if (this.phone.Driver.GetPduSmsApi() != null && this.phone.Driver.GetPduSmsApi().e() != null)
                 {
-                    inboxCount = this.phone.Driver.j().e().d();
-                    inboxCapacity = this.phone.Driver.j().e().E();
-                    if (this.phone.Driver.j().F() != null)
+                    inboxCount = this.phone.Driver.GetPduSmsApi().e().d();
+                    inboxCapacity = this.phone.Driver.GetPduSmsApi().e().E();
+                    if (this.phone.Driver.GetPduSmsApi().F() != null)
                     {
-                        outboxCount = this.phone.Driver.j().F().d();
-                        outboxCapacity = this.phone.Driver.j().F().E();
+                        outboxCount = this.phone.Driver.GetPduSmsApi().F().d();
+                        outboxCapacity = this.phone.Driver.GetPduSmsApi().F().E();
                     }
                 }
-                else if (this.phone.Driver.K() != null && this.phone.Driver.K().c() != null)
+                else if (this.phone.Driver.GetTextSmsApi() != null && this.phone.Driver.GetTextSmsApi().c() != null)
                 {
-                    inboxCount = this.phone.Driver.K().c().d();
-                    inboxCapacity = this.phone.Driver.K().c().E();
-                    if (this.phone.Driver.K().D() != null)
+                    inboxCount = this.phone.Driver.GetTextSmsApi().c().d();
+                    inboxCapacity = this.phone.Driver.GetTextSmsApi().c().E();
+                    if (this.phone.Driver.GetTextSmsApi().D() != null)
                     {
-                        outboxCount = this.phone.Driver.K().D().d();
-                        outboxCapacity = this.phone.Driver.K().D().E();
+                        outboxCount = this.phone.Driver.GetTextSmsApi().D().d();
+                        outboxCapacity = this.phone.Driver.GetTextSmsApi().D().E();
                     }
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)

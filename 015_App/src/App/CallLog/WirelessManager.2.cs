@@ -56,7 +56,7 @@ namespace App.CallLog
                 LogError("JaldeVel.LoadDrivers: no driver folder " + folder);
                 return false;
             }
-            g.DeviceDriver.Z(folder);
+            g.DeviceDriver.SetDriversFolder(folder);
             return true;
         }
 

@@ -650,7 +650,7 @@ namespace App.CallLog
             LogMessage("WPLib.UnInstall");
 
             //Deleting file driver.idx
-            string file = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Drivers\" + DeviceDriver.Z();
+            string file = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Drivers\" + DeviceDriver.GetDriversIndexFileName();
             // Only an IOException or UnauthorizedAccessException of that exact type can lead to a
             // delete at reboot. GetType() is compared exactly, so derived exception types fall
             // through to the warning branch.
@@ -802,7 +802,7 @@ namespace App.CallLog
             if (Directory.Exists(file))
             {
                 LogMessage("Creating driver.idx file");
-                DeviceDriver.Z(file);
+                DeviceDriver.SetDriversFolder(file);
             }
             else
                 LogWarning("Failed to create driver.idx file from " + file);

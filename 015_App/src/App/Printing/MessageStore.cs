@@ -288,8 +288,8 @@ namespace App.Printing {
         messageChannel = devicePhone.ChannelProvider.B(ChannelUsage, "message");
         messageChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgressDetailed));
         progressPos = 0; progressMax = 1;
-        if (devicePhone.Driver.j() != null)
-          devicePhone.Driver.j().B(messageChannel);
+        if (devicePhone.Driver.GetPduSmsApi() != null)
+          devicePhone.Driver.GetPduSmsApi().B(messageChannel);
       }
       channelDepth++;
     }
@@ -359,16 +359,16 @@ namespace App.Printing {
       try {
         // The PDU interface is preferred; the text interface is used only when the driver has no
         // PDU interface.
-        if (d.j() != null) {
-          if (d.j().e() != null)
-            modified |= d.j().e().e();
-          if (d.j().F() != null)
-            modified |= d.j().F().e();
-        } else if (d.K() != null) {
-          if (d.K().c() != null)
-            modified |= d.K().c().e();
-          if (d.K().D() != null)
-            modified |= d.K().D().e();
+        if (d.GetPduSmsApi() != null) {
+          if (d.GetPduSmsApi().e() != null)
+            modified |= d.GetPduSmsApi().e().e();
+          if (d.GetPduSmsApi().F() != null)
+            modified |= d.GetPduSmsApi().F().e();
+        } else if (d.GetTextSmsApi() != null) {
+          if (d.GetTextSmsApi().c() != null)
+            modified |= d.GetTextSmsApi().c().e();
+          if (d.GetTextSmsApi().D() != null)
+            modified |= d.GetTextSmsApi().D().e();
         }
       } finally {
         EndOperation();
@@ -384,22 +384,22 @@ namespace App.Printing {
         // MMS keys are deleted through the MMS store by MeId. The key is kept if the driver has no
         // MMS store.
         if (iIndex.MeId != null && mmsKeys.ContainsKey(iIndex.MeId)) {
-          if (drv.P() != null) {
-            drv.P().C(messageChannel, iIndex.MeId);
+          if (drv.GetMmsStore() != null) {
+            drv.GetMmsStore().C(messageChannel, iIndex.MeId);
             mmsKeys.Remove(iIndex.MeId);
           }
         } else {
           Hashtable table = null;
           SmsProvider iFolder;
           SmsMessageSource iFolder1;
-          if (drv.j() != null) {
+          if (drv.GetPduSmsApi() != null) {
             iFolder = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder = drv.j().e();
+              iFolder = drv.GetPduSmsApi().e();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder = drv.j().F();
+              iFolder = drv.GetPduSmsApi().F();
             }
             if (iFolder != null) {
               // Keys read from the key files carry null values, so for them only the key is
@@ -414,14 +414,14 @@ namespace App.Printing {
               }
               table.Remove(iIndex.Key);
             }
-          } else if (drv.K() != null) {
+          } else if (drv.GetTextSmsApi() != null) {
             iFolder1 = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder1 = drv.K().c();
+              iFolder1 = drv.GetTextSmsApi().c();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder1 = drv.K().D();
+              iFolder1 = drv.GetTextSmsApi().D();
             }
             if (iFolder1 != null) {
               if (table[iIndex.Key] != null) {
@@ -454,7 +454,7 @@ namespace App.Printing {
 
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return new ArrayList();
-      SmsApi drv = d.K();
+      SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return new ArrayList();
       // true reads phone memory and false reads the SIM, matching the iFromPhone flag.
       SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
@@ -486,7 +486,7 @@ namespace App.Printing {
       acks = new List<AckMessage>();
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      SmsApi drv = d.K();
+      SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return;
       SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
       if (mg == null) {
@@ -559,7 +559,7 @@ namespace App.Printing {
       int ix;
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      PduSmsApi sms = d.j();
+      PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return;
       SmsProvider mg = iFromPhone ? sms.F() : sms.e();
       if (mg == null) {
@@ -629,7 +629,7 @@ namespace App.Printing {
       int ix;
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return new ArrayList();
-      PduSmsApi sms = d.j();
+      PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return new ArrayList();
       SmsProvider mg = iFromPhone ? sms.F() : sms.e();
       if (mg == null) return new ArrayList();
@@ -706,7 +706,7 @@ namespace App.Printing {
     protected void LoadMms(Hashtable iPrevKeys, System.Collections.ArrayList iAckRefs) {
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      MmsStore r = d.P();
+      MmsStore r = d.GetMmsStore();
       if (r == null) return;
 
       ArrayList keysToLoad = new ArrayList();
@@ -801,7 +801,7 @@ namespace App.Printing {
           if (ProductSettings.MessagesReadDraftsSent && devicePhone.Driver != null) {
             List<MessageContent> received, sent, drafts;
             List<AckMessage> acks;
-            if (devicePhone.Driver.j() != null) {
+            if (devicePhone.Driver.GetPduSmsApi() != null) {
               LoadSmsFoldersEnhanced(out received, out sent, out drafts, out acks, true, iAckRefs);
             } else {
               LoadSmsFolders(out received, out sent, out drafts, out acks, true, iAckRefs);
@@ -832,7 +832,7 @@ namespace App.Printing {
           if (ProductSettings.MessagesReadDraftsSent && devicePhone.Driver != null) {
             List<MessageContent> received, sent, drafts;
             List<AckMessage> acks;
-            if (devicePhone.Driver.j() != null) {
+            if (devicePhone.Driver.GetPduSmsApi() != null) {
               this.LoadSmsFoldersEnhanced(out received, out sent, out drafts, out acks, false, iAckRefs);
             } else {
               LoadSmsFolders(out received, out sent, out drafts, out acks, false, iAckRefs);
@@ -923,7 +923,7 @@ namespace App.Printing {
       // Only the outermost call connects. The message channel is opened only when the MMS driver
       // reports that it uses one.
       if (mmsSessionDepth == 0) {
-        MmsDriver m = devicePhone.Driver.o();
+        MmsDriver m = devicePhone.Driver.GetMmsDriver();
         if (m == null) throw new InvalidProfileException();
         if (progressCallback != null)
           progressCallback(ProgressAction.Connecting, -1, -1, 0, 0, progressInfo, lastException);
@@ -944,10 +944,10 @@ namespace App.Printing {
       // only when the depth returns to 0.
       mmsSessionDepth--;
       if (mmsSessionDepth == 0) {
-        devicePhone.Driver.o().b();
-        if (devicePhone.Driver.o().D())
+        devicePhone.Driver.GetMmsDriver().b();
+        if (devicePhone.Driver.GetMmsDriver().D())
           EndOperation();
-        devicePhone.Driver.o().d(null);
+        devicePhone.Driver.GetMmsDriver().d(null);
       }
     }
 
@@ -958,7 +958,7 @@ namespace App.Printing {
     public void SendMms(IDeviceMessage iMms) {
       this.BeginSending();
       try {
-        MmsDriver d = devicePhone.Driver.o();
+        MmsDriver d = devicePhone.Driver.GetMmsDriver();
         if (d == null) throw new InvalidProfileException();
         d.d(messageChannel, iMms.Msg, out string tid);
       } finally {
@@ -1001,7 +1001,7 @@ namespace App.Printing {
     public void SendSms(IDeviceMessage iSms) {
       this.BeginSmsSession();
       try {
-        PduSmsApi drv = devicePhone.Driver.j();
+        PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
         if (drv == null) throw new InvalidProfileException();
         // The message is split into PDUs for the driver, and each PDU is reported as one step.
         ArrayList alExPDUs = iSms.Msg.B(drv.g());
@@ -1061,8 +1061,8 @@ namespace App.Printing {
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
             if (drv != null && drv.f() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
@@ -1074,7 +1074,7 @@ namespace App.Printing {
               oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
@@ -1211,8 +1211,8 @@ namespace App.Printing {
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
             if (drv != null && drv.f() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
@@ -1222,7 +1222,7 @@ namespace App.Printing {
               oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
@@ -1354,8 +1354,8 @@ namespace App.Printing {
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
             if (drv != null && drv.f() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
@@ -1364,7 +1364,7 @@ namespace App.Printing {
               oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.B(drv.g());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
@@ -1472,9 +1472,9 @@ namespace App.Printing {
       }
       progressInfo = "";
       lastException = null;
-      PduSmsApi drv = devicePhone.Driver.j();
-      SmsApi drvK = devicePhone.Driver.K();
-      MmsDriver mDrv = devicePhone.Driver.o();
+      PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+      SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
+      MmsDriver mDrv = devicePhone.Driver.GetMmsDriver();
 
 
       currentAction = ProgressAction.Connecting;
@@ -1859,7 +1859,7 @@ namespace App.Printing {
         chann.e();
       DeviceDriver d = devicePhone.Driver;
       if (d != null) {
-        MmsDriver m = d.o();
+        MmsDriver m = d.GetMmsDriver();
         if (m != null)
           m.a();
       }
