@@ -12,12 +12,12 @@ namespace Drivers
         /// </summary>
         public override void Connect(k.ChannelHandle iChannel)
         {
-            base.A.NotifyChannelOpened(iChannel);
+            base.Driver.NotifyChannelOpened(iChannel);
         }
 
         public override void Disconnect(k.ChannelHandle iChannel)
         {
-            base.A.NotifyChannelClosed(iChannel);
+            base.Driver.NotifyChannelClosed(iChannel);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace O
         /// <summary>
         /// The driver the channels come from.
         /// </summary>
-        protected g.DeviceDriver A
+        protected g.DeviceDriver Driver
         {
             get { return driver; }
         }
