@@ -102,7 +102,7 @@ namespace Connections
                 ActiveChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgress));
                 try
                 {
-                    PhoneDevice.Driver.GetFileSystemService().a(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().Mount(ActiveChannel);
                 }
                 catch
                 {
@@ -119,7 +119,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver.GetFileSystemService().C();
+                return PhoneDevice.Driver.GetFileSystemService().GetMaxFileNameLen();
             }
         }
 
@@ -135,7 +135,7 @@ namespace Connections
                 abw.a();
                 try
                 {
-                    PhoneDevice.Driver.GetFileSystemService().B(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().Unmount(ActiveChannel);
                 }
                 finally
                 {
@@ -260,7 +260,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver != null && PhoneDevice.Driver.GetFileSystemService() != null && PhoneDevice.Driver.GetFileSystemService().c();
+                return PhoneDevice.Driver != null && PhoneDevice.Driver.GetFileSystemService() != null && PhoneDevice.Driver.GetFileSystemService().IsAutoSync();
             }
         }
 

@@ -31,7 +31,7 @@ namespace K
         /// <summary>
         /// Makes the file system usable on the channel.
         /// </summary>
-        public void a(ChannelHandle iChannel)
+        public void Mount(ChannelHandle iChannel)
         {
             if (!fileSystem.Mount(iChannel.Channel))
             {
@@ -44,11 +44,11 @@ namespace K
         /// begins and ends its own transaction with the phone (its Unmount and Synchronize), so
         /// nothing is left open here.
         /// </summary>
-        public void B(ChannelHandle iChannel)
+        public void Unmount(ChannelHandle iChannel)
         {
         }
 
-        public int C()
+        public int GetMaxFileNameLen()
         {
             return DefaultMaxFileNameLen;
         }
@@ -57,7 +57,7 @@ namespace K
         /// True when the phone's files follow the phone without an explicit synchronization;
         /// the driver file systems are read on demand.
         /// </summary>
-        public bool c()
+        public bool IsAutoSync()
         {
             return false;
         }
