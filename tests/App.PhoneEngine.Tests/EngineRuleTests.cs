@@ -148,7 +148,7 @@ namespace App.PhoneEngine.Tests
 			message.Msg.Recipients = iRecipients;
 			message.Msg.Text = iText;
 			// 1: the phone takes user data headers, so long texts are concatenated parts.
-			return message.Msg.B(1).Count;
+			return message.Msg.GetSubmitPdus(1).Count;
 		}
 
 		[Fact]

@@ -463,7 +463,7 @@ namespace App.Printing {
       mg.B(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
 
       ArrayList acks, sent, drafts, received;
-      ICollection miCol = MessageContent.B(mg.D(), out acks, out sent, out drafts, out received);
+      ICollection miCol = MessageContent.SplitTexts(mg.D(), out acks, out sent, out drafts, out received);
 
       foreach (AckMessage eiAck in acks) {
         // Delivery report references take the form "SMS_" + last eight digits + "_" + the full
@@ -513,7 +513,7 @@ namespace App.Printing {
           messagesDrafts.Add(msg);
       }
 
-      ICollection miColRecv = MessageContent.B(messagesRead.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      ICollection miColRecv = MessageContent.SplitTexts(messagesRead.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       ICollection miColSent;
       ICollection miColDrafts;
 
@@ -532,21 +532,21 @@ namespace App.Printing {
             received.Add(oneMessage);
       }
 
-      miColSent = MessageContent.B(messagesSent.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      miColSent = MessageContent.SplitTexts(messagesSent.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       foreach (MessageContent oneMessage in miColSent) {
         // Sent messages are kept only when the first entry of b() is non-empty.
-        if (oneMessage.b().Length > 0 && !string.IsNullOrEmpty(oneMessage.b()[0]))
+        if (oneMessage.GetRecipients().Length > 0 && !string.IsNullOrEmpty(oneMessage.GetRecipients()[0]))
           sent.Add(oneMessage);
       }
 
-      miColDrafts = MessageContent.B(messagesDrafts.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      miColDrafts = MessageContent.SplitTexts(messagesDrafts.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       foreach (MessageContent oneMessage in miColDrafts) {
         // Drafts are tagged with the memory they came from, so their keys later land in the phone
         // or the SIM table.
         if (iFromPhone)
-          oneMessage.D(new string[] { "ME" });
+          oneMessage.SetStorage(new string[] { "ME" });
         else
-          oneMessage.D(new string[] { "SM" });
+          oneMessage.SetStorage(new string[] { "SM" });
         drafts.Add(oneMessage);
       }
     }
@@ -586,7 +586,7 @@ namespace App.Printing {
       }
 
       // The extra flag passes whether the provider's d() and E() values are equal.
-      ICollection miColRecv = MessageContent.B(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.d() == mg.E(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      ICollection miColRecv = MessageContent.SplitPdus(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.d() == mg.E(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       ICollection miColSent;
       ICollection miColDrafts;
 
@@ -603,18 +603,18 @@ namespace App.Printing {
           received.Add(oneMessage);
       }
 
-      miColSent = MessageContent.B(messagesSent.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      miColSent = MessageContent.SplitPdus(messagesSent.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       foreach (MessageContent oneMessage in miColSent) {
-        if (oneMessage.b().Length > 0 && !string.IsNullOrEmpty(oneMessage.b()[0]))
+        if (oneMessage.GetRecipients().Length > 0 && !string.IsNullOrEmpty(oneMessage.GetRecipients()[0]))
           sent.Add(oneMessage);
       }
 
-      miColDrafts = MessageContent.B(messagesDrafts.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      miColDrafts = MessageContent.SplitPdus(messagesDrafts.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       foreach (MessageContent oneMessage in miColDrafts) {
         if (iFromPhone)
-          oneMessage.D(new string[] { "ME" });
+          oneMessage.SetStorage(new string[] { "ME" });
         else
-          oneMessage.D(new string[] { "SM" });
+          oneMessage.SetStorage(new string[] { "SM" });
         drafts.Add(oneMessage);
       }
     }
@@ -640,7 +640,7 @@ namespace App.Printing {
       ArrayList sent;
       ArrayList drafts;
       ArrayList received;
-      ICollection miCol = MessageContent.B(mg.D(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
+      ICollection miCol = MessageContent.SplitPdus(mg.D(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
       foreach (AckMessage eiAck in acks) {
         iAckRefs.Add("SMS_" + LastEightDigits(eiAck.A()) + "_" + eiAck.A());
       }
@@ -672,7 +672,7 @@ namespace App.Printing {
           if (eaMms is MessageContent) {
             // Blank text is replaced, so the message still shows in the folder.
             if (((MessageContent)eaMms).Text.Trim() == "")
-              ((MessageContent)eaMms).D("<empty message>");
+              ((MessageContent)eaMms).SetText("<empty message>");
             smsFolder = new MessageEnvelope((MessageContent)eaMms);
             key = new StoredMessage(smsFolder, 0);
           } else if (eaMms is AckMessage) {
@@ -732,7 +732,7 @@ namespace App.Printing {
           try {
             mms = r.b(messageChannel, key);
             // create eaMms of mms
-            eaMms = new MessageEnvelope(MessageContent.B(mms.a()));
+            eaMms = new MessageEnvelope(MessageContent.FromMmsPdu(mms.a()));
             eaMms.MeId = key;
             StoredMessage ikey = new StoredMessage(eaMms, 0);
             // add eaMms to folder
@@ -1004,7 +1004,7 @@ namespace App.Printing {
         PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
         if (drv == null) throw new InvalidProfileException();
         // The message is split into PDUs for the driver, and each PDU is reported as one step.
-        ArrayList alExPDUs = iSms.Msg.B(drv.g());
+        ArrayList alExPDUs = iSms.Msg.GetSubmitPdus(drv.g());
         int i = 0;
         foreach (byte[] t in alExPDUs) {
           ReportProgress(++i, alExPDUs.Count);
@@ -1055,9 +1055,9 @@ namespace App.Printing {
           ArrayList iSentResult = new ArrayList();
 
           // Resets the per-recipient results to empty strings of the same length before sending.
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
@@ -1069,12 +1069,12 @@ namespace App.Printing {
               // A driver file setting decides whether the SMSC from the PDU interface is written
               // into the message before encoding.
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
+                oMsg.SetSmsc(drv.G());
 
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
@@ -1082,18 +1082,18 @@ namespace App.Printing {
               // also ends up in the ack reference as "True" or "False".
               bool bStored = (imiList = drv.f().C(messageChannel)) != null;
               if (imiList != null && imiList.Count > 0) {
-                iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
                 // The read-back PDUs replace any entry under the same key, in the SIM or the phone
                 // table depending on the first storage name.
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1101,7 +1101,7 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
@@ -1109,29 +1109,29 @@ namespace App.Printing {
               iSentResult.Add("0");
             } else if (drvK != null) {
               // The text interface builds and stores one message per recipient.
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
                 SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.d().a(mwdm9, oMsg.GetStorage());
 
                   IList<SmsMessage> imiList = drvK.d().C(messageChannel);
                   if (imiList != null && imiList.Count > 0) {
-                    iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                    iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1205,9 +1205,9 @@ namespace App.Printing {
           MessageContent oMsg = iMessages[ii].Msg;
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
@@ -1217,12 +1217,12 @@ namespace App.Printing {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
+                oMsg.SetSmsc(drv.G());
 
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
@@ -1233,11 +1233,11 @@ namespace App.Printing {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1245,38 +1245,38 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
 
               iSentResult.Add("0");
             } else if (drvK != null) {
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
                 SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.d().a(mwdm9, oMsg.GetStorage());
 
                   IList<SmsMessage> imiList = drvK.d().B(messageChannel);
 
                   // The send time is set whether or not any stored message was read back.
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   if (imiList != null && imiList.Count > 0) {
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1348,9 +1348,9 @@ namespace App.Printing {
           MessageContent oMsg = iMessages[ii].Msg;
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
@@ -1360,26 +1360,26 @@ namespace App.Printing {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+                oMsg.SetSmsc(drv.G());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // Reads back the stored messages of the requested status.
               bool bStored = (imiList = drv.f().b(messageChannel, status)) != null;
-              iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+              iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
               if (imiList != null && imiList.Count > 0) {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1387,35 +1387,35 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
               iSentResult.Add("0");
             } else if (drvK != null) {
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
                 SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.d().a(mwdm9, oMsg.GetStorage());
 
                   IList<SmsMessage> imiList = drvK.d().b(messageChannel, status);
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   if (imiList != null && imiList.Count > 0) {
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1510,12 +1510,12 @@ namespace App.Printing {
           MessageContent oMsg = iMessages[ii].Msg;
           // The result array is sized to the recipient count before it is filled with empty
           // strings.
-          oMsg.d(new string[oMsg.b().Length]);
+          oMsg.SetResults(new string[oMsg.GetRecipients().Length]);
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
@@ -1525,22 +1525,22 @@ namespace App.Printing {
               bool bAck = false;
               if (oMsg.StatusReport) bAck = true;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
-                iMessages[ii].Msg.B(drv.G());
+                iMessages[ii].Msg.SetSmsc(drv.G());
 
-              iMessages[ii].Msg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = iMessages[ii].Msg.B(drv.g());
+              iMessages[ii].Msg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = iMessages[ii].Msg.GetSubmitPdus(drv.g());
               currentAction = ProgressAction.StartSending;
               progressInfo = iMessages[ii].RecipientsText;
               lastException = null;
               ReportProgress(0, inSentSms.Count);
               currentAction = ProgressAction.Sending;
               string toSend = "0";
-              int imod = oMsg.b().Length;
+              int imod = oMsg.GetRecipients().Length;
               // Number of PDUs that make up one recipient's result: with 6 PDUs for 3 recipients,
               // imod is 2, so one result is recorded after every second PDU. With a single PDU it
               // stays at the recipient count.
               if (inSentSms.Count > 1)
-                imod = inSentSms.Count / oMsg.b().Length;
+                imod = inSentSms.Count / oMsg.GetRecipients().Length;
 
               int iCounter = 0;
               foreach (byte[] iSentByte in inSentSms) {
@@ -1564,11 +1564,11 @@ namespace App.Printing {
                       // Only the first PDU sent sets the ack reference; it combines the last eight
                       // digits of the first recipient with the index returned by the driver.
                       iMessages[ii].AckRef = "SMS_" +
-                          LastEightDigits(oMsg.b()[0]) + "_" +
+                          LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                           iSIMInd;
                       bAck = false;
                     }
-                    iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                    iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   } catch (Exception eEx) {
                     iExpEx[ii] = eEx;
                     Logger.B(String.Format("Error in SendMessages:<{0}>, {1}",
@@ -1603,23 +1603,23 @@ namespace App.Printing {
               ReportProgress(ij, inSentSms.Count);
             } else if (drvK != null) {
               int ij = 0;
-              foreach (string iSmsc in iMessages[ii].Msg.b()) {
+              foreach (string iSmsc in iMessages[ii].Msg.GetRecipients()) {
                 currentAction = ProgressAction.StartSending;
-                progressInfo = iMessages[ii].Msg.b()[0];
+                progressInfo = iMessages[ii].Msg.GetRecipients()[0];
                 lastException = null;
-                ReportProgress(0, iMessages[ii].Msg.b().Length);
+                ReportProgress(0, iMessages[ii].Msg.GetRecipients().Length);
                 currentAction = ProgressAction.Sending;
-                ReportProgress(ij++, iMessages[ii].Msg.b().Length);
+                ReportProgress(ij++, iMessages[ii].Msg.GetRecipients().Length);
                 SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
                 try {
                   drvK.b(messageChannel, mwdm9);
                   iSentResult.Add("0");
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   lastException = eEx;
@@ -1635,7 +1635,7 @@ namespace App.Printing {
                 }
 
                 currentAction = ProgressAction.SendCompleted;
-                ReportProgress(ij, iMessages[ii].Msg.b().Length);
+                ReportProgress(ij, iMessages[ii].Msg.GetRecipients().Length);
               }
             } else iExpEx[ii] = new InvalidProfileException();
 
@@ -1656,12 +1656,12 @@ namespace App.Printing {
           // Pads the per-recipient results to the recipient count by repeating the last result,
           // e.g. three recipients and results ["0"] become ["0", "0", "0"]. At least one result
           // must already be present, because the first step reads the last entry.
-          while (iSentResult.Count < oMsg.d().Length) {
+          while (iSentResult.Count < oMsg.GetResults().Length) {
             String iLast = (String)iSentResult[iSentResult.Count - 1];
-            while (iSentResult.Count < oMsg.d().Length)
+            while (iSentResult.Count < oMsg.GetResults().Length)
               iSentResult.Add(iLast);
           }
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
         }
 
         // If the MMS driver does not work over the message channel, the channel opened for SMS is
@@ -1693,12 +1693,12 @@ namespace App.Printing {
                 ReportProgress(ii, iSendMMS.Count);
                 currentAction = ProgressAction.Sending;
                 MessageContent oMsg = iMessages[iIndex].Msg;
-                oMsg.d(new String[oMsg.b().Length]);
+                oMsg.SetResults(new String[oMsg.GetRecipients().Length]);
 
                 ArrayList iSentResult = new ArrayList();
-                for (int ix = 0; ix < oMsg.d().Length; ix++)
+                for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
                   iSentResult.Add("");
-                oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+                oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
                 iSentResult.Clear();
 
                 ReportProgress(ii, iSendMMS.Count); ii++;
@@ -1729,7 +1729,7 @@ namespace App.Printing {
                 } finally {
                   progressPos++;
                 }
-                oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+                oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
               }
 
               currentAction = ProgressAction.SendCompleted;

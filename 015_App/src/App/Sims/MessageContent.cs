@@ -9,12 +9,8 @@ namespace App.Sims
     /// <summary>
     /// The content of one SMS or MMS as the message store handles it: a wrapper over the message
     /// of 010 (App.Core.SmsMessage), which does the PDU and MMS encoding and decoding. The short
-    /// members are the obfuscated names the message store calls:
-    /// B() / B(DateTime) the receive date, b() the recipients, C() the text, c() the sender,
-    /// D() / D(string[]) the storage names, D(string) sets the text, d() / d(string[]) the
-    /// per-recipient send results, B(string) the SMSC, B(bool) the "+" encoding of the SMSC,
-    /// B(int) the submit PDUs. The static B overloads split read PDUs or texts into messages and
-    /// delivery receipts.
+    /// members are the obfuscated names the message store calls: B() the receive date, C() the
+    /// text, c() the sender.
     /// </summary>
     public class MessageContent
     {
@@ -138,31 +134,31 @@ namespace App.Sims
             return message.RecvDate;
         }
 
-        public void B(DateTime iDate)
+        public void SetReceiveDate(DateTime iDate)
         {
             message.RecvDate = iDate;
         }
 
         /// <summary>Sets the SMSC written into the PDUs.</summary>
-        public void B(string iSmsc)
+        public void SetSmsc(string iSmsc)
         {
             message.Smsc = iSmsc;
         }
 
         /// <summary>Whether a leading "+" of the SMSC is encoded.</summary>
-        public void B(bool iEncodePlus)
+        public void SetSmscEncodePlus(bool iEncodePlus)
         {
             message.SmscEncodePlusChar = iEncodePlus;
         }
 
         /// <summary>The submit PDUs (byte[] each) of the message; iHeaderSupport != 0 when the
         /// phone takes user data headers (concatenated SMS).</summary>
-        public ArrayList B(int iHeaderSupport)
+        public ArrayList GetSubmitPdus(int iHeaderSupport)
         {
             return message.GetSubmitPdus(iHeaderSupport != 0);
         }
 
-        public string[] b()
+        public string[] GetRecipients()
         {
             return message.Recipients ?? new string[0];
         }
@@ -177,27 +173,27 @@ namespace App.Sims
             return message.Sender;
         }
 
-        public string[] D()
+        public string[] GetStorage()
         {
             return message.Storage ?? new string[0];
         }
 
-        public void D(string iText)
+        public void SetText(string iText)
         {
             message.Text = iText;
         }
 
-        public void D(string[] iStorage)
+        public void SetStorage(string[] iStorage)
         {
             message.Storage = iStorage;
         }
 
-        public string[] d()
+        public string[] GetResults()
         {
             return message.Result ?? new string[0];
         }
 
-        public void d(string[] iResult)
+        public void SetResults(string[] iResult)
         {
             message.Result = iResult;
         }
@@ -241,7 +237,7 @@ namespace App.Sims
         /// and oUnsupported hold the Phone.SmsMessage read that were used, left alone, or not
         /// understood.
         /// </summary>
-        public static ICollection B(Phone.SmsMessage[] iTexts, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported)
+        public static ICollection SplitTexts(Phone.SmsMessage[] iTexts, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported)
         {
             Dictionary<App.Contacts.ISmsMessage, Phone.SmsMessage> byTexto = new Dictionary<App.Contacts.ISmsMessage, Phone.SmsMessage>();
             List<App.Contacts.ISmsMessage> textos = new List<App.Contacts.ISmsMessage>();
@@ -277,9 +273,9 @@ namespace App.Sims
         }
 
         /// <summary>Splits the PDUs read from a phone; see the overload with the memory flag.</summary>
-        public static ICollection B(Pdu[] iPdus, bool iIgnoreTimeZone, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported, out int oCount)
+        public static ICollection SplitPdus(Pdu[] iPdus, bool iIgnoreTimeZone, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported, out int oCount)
         {
-            return B(iPdus, iIgnoreTimeZone, false, out oAcks, out oUseds, out oOrphans, out oUnsupported, out oCount);
+            return SplitPdus(iPdus, iIgnoreTimeZone, false, out oAcks, out oUseds, out oOrphans, out oUnsupported, out oCount);
         }
 
         /// <summary>
@@ -288,7 +284,7 @@ namespace App.Sims
         /// decoder the memory is full, so that multi-part messages missing parts are kept as
         /// partial messages. oCount counts the messages found.
         /// </summary>
-        public static ICollection B(Pdu[] iPdus, bool iIgnoreTimeZone, bool iMemoryFull, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported, out int oCount)
+        public static ICollection SplitPdus(Pdu[] iPdus, bool iIgnoreTimeZone, bool iMemoryFull, out ArrayList oAcks, out ArrayList oUseds, out ArrayList oOrphans, out ArrayList oUnsupported, out int oCount)
         {
             Dictionary<SmartConnect.ISmsPdu, Pdu> byPdu = new Dictionary<SmartConnect.ISmsPdu, Pdu>();
             List<SmartConnect.ISmsPdu> pdus = new List<SmartConnect.ISmsPdu>();
@@ -326,7 +322,7 @@ namespace App.Sims
         }
 
         /// <summary>Reads an MMS from its PDU (as kept in the phone's MMS store).</summary>
-        public static MessageContent B(byte[] iMmsPdu)
+        public static MessageContent FromMmsPdu(byte[] iMmsPdu)
         {
             return new MessageContent(App.Core.SmsMessage.FromMmsPdu(iMmsPdu));
         }
