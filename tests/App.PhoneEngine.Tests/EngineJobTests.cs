@@ -358,7 +358,7 @@ namespace App.PhoneEngine.Tests
 			files.Open();
 			try
 			{
-				files.Root.h(true);
+				files.Root.ReadFromPhone(true);
 				Connections.FileFolder documents = Folder(files.Root, "Documents");
 				FileEntry readme = Array.Find(documents.Files, x => x.FileName == "readme.txt");
 				readme.Materialize();
@@ -368,7 +368,7 @@ namespace App.PhoneEngine.Tests
 					Assert.Equal("Files kept by the stand-in phone.", System.Text.Encoding.ASCII.GetString(content.ToArray()));
 				}
 				documents.AddFile("notes.txt", new MemoryStream(System.Text.Encoding.ASCII.GetBytes("Written by the engine.")));
-				documents.a();
+				documents.SaveIndex();
 			}
 			finally
 			{
@@ -381,7 +381,7 @@ namespace App.PhoneEngine.Tests
 			files.Open();
 			try
 			{
-				files.Root.h(true);
+				files.Root.ReadFromPhone(true);
 				FileEntry notes = Array.Find(Folder(files.Root, "Documents").Files, x => x.FileName == "notes.txt");
 				Assert.NotNull(notes);
 				Assert.Equal(22, notes.Size);

@@ -101,7 +101,7 @@ namespace Connections
         /// Reads the folder's contents from the phone, and the sub-folders' with iRecursive. The
         /// file system must be open.
         /// </summary>
-        public void h(bool iRecursive)
+        public void ReadFromPhone(bool iRecursive)
         {
             k.ChannelHandle channel = fileSystem.Channel;
             if (source == null && parent == null && fileSystem.Source != null)
@@ -144,7 +144,7 @@ namespace Connections
                     {
                         break;
                     }
-                    sub.h(true);
+                    sub.ReadFromPhone(true);
                 }
             }
         }
@@ -153,7 +153,7 @@ namespace Connections
         /// Renames a file on the phone where its file class can; the entry is replaced by the
         /// renamed one.
         /// </summary>
-        public void M(FileEntry iEntry, string iNewName)
+        public void RenameFile(FileEntry iEntry, string iNewName)
         {
             CachedFile cached = iEntry as CachedFile;
             if (cached == null || cached.File == null || !cached.File.f())
@@ -264,7 +264,7 @@ namespace Connections
         /// <summary>
         /// Writes the index of the tree under this folder into the cache folder.
         /// </summary>
-        public void a()
+        public void SaveIndex()
         {
             string path = Path.Combine(fileSystem.CacheFolder, IndexFileName);
             using (BinaryWriter w = new BinaryWriter(new FileStream(path, FileMode.Create, FileAccess.Write)))
@@ -276,7 +276,7 @@ namespace Connections
         }
 
         /// <summary>
-        /// Reads the index written by a; a missing or damaged index leaves the folder empty.
+        /// Reads the index written by SaveIndex; a missing or damaged index leaves the folder empty.
         /// </summary>
         protected void LoadIndex()
         {

@@ -81,7 +81,7 @@ namespace Connections
             Open();
             try
             {
-                Root.h(true);
+                Root.ReadFromPhone(true);
                 Synchronized = true;
             }
             finally
@@ -132,7 +132,7 @@ namespace Connections
             }
             if (OpenCount == 0)
             {
-                abw.a();
+                abw.SaveIndex();
                 try
                 {
                     PhoneDevice.Driver.GetFileSystemService().Unmount(ActiveChannel);
@@ -231,7 +231,7 @@ namespace Connections
                 }
                 if (abw != null)
                 {
-                    ((PhoneRootFolder)abw).a();
+                    ((PhoneRootFolder)abw).SaveIndex();
                 }
             }
         }

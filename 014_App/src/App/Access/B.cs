@@ -190,7 +190,7 @@ namespace App.Access
 
         private static void WriteFolder(ZipOutputStream iZip, string iPrefix, Connections.FileFolder iFolder, ap iItemProgress)
         {
-            iFolder.h(false);
+            iFolder.ReadFromPhone(false);
             App.Sims.FileEntry[] files = iFolder.Files;
             int index = 0;
             foreach (App.Sims.FileEntry file in files)

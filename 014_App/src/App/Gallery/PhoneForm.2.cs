@@ -1879,7 +1879,7 @@ namespace App.Gallery
                 {
                     this.MaterializeAll(this.apl.Root);
                 }
-                this.apl.Root.a();
+                this.apl.Root.SaveIndex();
             }
             finally
             {
@@ -1912,8 +1912,8 @@ namespace App.Gallery
             this.apl.Open();
             try
             {
-                folder.h(false);
-                this.apl.Root.a();
+                folder.ReadFromPhone(false);
+                this.apl.Root.SaveIndex();
             }
             finally
             {
@@ -1989,8 +1989,8 @@ namespace App.Gallery
             string newName = (string)iParams[3];
             if (!string.IsNullOrEmpty(newName) && newName != file.FileName)
             {
-                folder.M(file, newName);
-                folder.a();
+                folder.RenameFile(file, newName);
+                folder.SaveIndex();
             }
         }
 
@@ -2014,7 +2014,7 @@ namespace App.Gallery
                     destination.AddFile(file.FileName, data);
                 }
             }
-            destination.a();
+            destination.SaveIndex();
         }
 
         /// <summary>

@@ -2544,7 +2544,7 @@ namespace App.Gallery
                             {
                                 if (this.aob.A(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
-                                    this.currentFolder.a();
+                                    this.currentFolder.SaveIndex();
                                     // The duration text uses the current culture and holds aob.A()
                                     // multiplied by 1000.
                                     mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.aob.A() * 1000d));

@@ -136,7 +136,7 @@ namespace App.Telephony
 
         public override void Rename(string newName)
         {
-            abn.M(this, newName);
+            abn.RenameFile(this, newName);
         }
 
         /// <summary>
