@@ -67,10 +67,10 @@ namespace Connections
             {
                 // With NamedRoot, the tracker root is named "#" followed by the memory class.
                 // Otherwise its name is empty.
-                abw = new ChangeTracking.NamedPhoneRootFolder(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
+                rootFolder = new ChangeTracking.NamedPhoneRootFolder(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
                 return;
             }
-            abw = new PhoneRootFolder(this, null, "");
+            rootFolder = new PhoneRootFolder(this, null, "");
         }
 
         public override void BeginSync()
@@ -132,7 +132,7 @@ namespace Connections
             }
             if (OpenCount == 0)
             {
-                abw.SaveIndex();
+                rootFolder.SaveIndex();
                 try
                 {
                     PhoneDevice.Driver.GetFileSystemService().Unmount(ActiveChannel);
@@ -159,7 +159,7 @@ namespace Connections
         {
             long num = iPos;
             // With no listener attached, nothing is computed.
-            if (qb != null)
+            if (progressHandler != null)
             {
                 // An unknown total is reported as -1. While iPos is below 990, a synthetic counter
                 // advances by 10 per callback instead.
@@ -184,7 +184,7 @@ namespace Connections
                     // Any report with a known total restarts the synthetic counter.
                     ProgressCounter = 0;
                 }
-                qb(ProgressLabel, CurrentStep * 1000 + (int)num, 1000 * MaxStep, target, unit);
+                progressHandler(ProgressLabel, CurrentStep * 1000 + (int)num, 1000 * MaxStep, target, unit);
             }
         }
 
@@ -229,9 +229,9 @@ namespace Connections
                     lastSyncTime = DateTime.Now;
                     return;
                 }
-                if (abw != null)
+                if (rootFolder != null)
                 {
-                    ((PhoneRootFolder)abw).SaveIndex();
+                    ((PhoneRootFolder)rootFolder).SaveIndex();
                 }
             }
         }

@@ -14,12 +14,12 @@ namespace k
         /// <summary>
         /// Root folder of the tree.
         /// </summary>
-        protected Connections.FileFolder abw;
+        protected Connections.FileFolder rootFolder;
 
         /// <summary>
         /// Receives the progress of the transfers.
         /// </summary>
-        protected ProgressHandler qb;
+        protected ProgressHandler progressHandler;
 
         private readonly string cacheFolder;
 
@@ -42,12 +42,12 @@ namespace k
 
         public event ProgressHandler Progress
         {
-            add { qb += value; }
-            remove { qb -= value; }
+            add { progressHandler += value; }
+            remove { progressHandler -= value; }
         }
 
         /// <summary>
-        /// Creates the root folder of the tree in abw.
+        /// Creates the root folder of the tree in rootFolder.
         /// </summary>
         protected abstract void CreateTracker();
 
@@ -55,11 +55,11 @@ namespace k
         {
             get
             {
-                if (abw == null)
+                if (rootFolder == null)
                 {
                     CreateTracker();
                 }
-                return abw;
+                return rootFolder;
             }
         }
 
