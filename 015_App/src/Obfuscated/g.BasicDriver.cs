@@ -84,9 +84,9 @@ namespace g
             {
                 return r;
             }
-            memory.A(iChannel);
+            memory.Load(iChannel);
             global::M.CallDirectionKind direction = iList == "DC" ? global::M.CallDirectionKind.Outgoing : global::M.CallDirectionKind.Incoming;
-            foreach (global::L.PhoneContactRecord e in memory.C())
+            foreach (global::L.PhoneContactRecord e in memory.GetEntries())
             {
                 string number = e.B();
                 int type = number.StartsWith("+") ? (int)App.Contacts2.PhoneNumberType.International : (int)App.Contacts2.PhoneNumberType.National;

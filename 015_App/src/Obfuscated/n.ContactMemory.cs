@@ -30,15 +30,15 @@ namespace n
         /// <summary>
         /// Reads the entries of the memory from the phone.
         /// </summary>
-        public void A(ChannelHandle iChannel)
+        public void Load(ChannelHandle iChannel)
         {
             memory.LoadContacts(iChannel.Channel);
         }
 
         /// <summary>
-        /// The entries read by A.
+        /// The entries read by Load.
         /// </summary>
-        public IEnumerable<PhoneContactRecord> C()
+        public IEnumerable<PhoneContactRecord> GetEntries()
         {
             List<PhoneContactRecord> r = new List<PhoneContactRecord>();
             foreach (CellBroadcast.Contact c in memory.Contacts)
@@ -51,7 +51,7 @@ namespace n
         /// <summary>
         /// Creates an entry in the phone memory; iId, when numeric, is the index to use.
         /// </summary>
-        public PhoneContactRecord b(ChannelHandle iChannel, string iName, string iNumber, string iId, string iGroup, string iNumber2, string iEmail, string iNote)
+        public PhoneContactRecord CreateEntry(ChannelHandle iChannel, string iName, string iNumber, string iId, string iGroup, string iNumber2, string iEmail, string iNote)
         {
             CellBroadcast.Contact c = memory.CreateContact(iChannel.Channel, iName, iNumber, iId, iGroup, iNumber2, iEmail, iNote);
             return c == null ? null : new PhoneContactRecord(c);
@@ -60,7 +60,7 @@ namespace n
         /// <summary>
         /// Writes a changed entry back to the phone.
         /// </summary>
-        public void B(ChannelHandle iChannel, PhoneContactRecord iRecord)
+        public void SaveEntry(ChannelHandle iChannel, PhoneContactRecord iRecord)
         {
             memory.SaveContact(iChannel.Channel, iRecord.Entry);
         }
@@ -68,28 +68,28 @@ namespace n
         /// <summary>
         /// Deletes an entry from the phone.
         /// </summary>
-        public void a(ChannelHandle iChannel, PhoneContactRecord iRecord)
+        public void DeleteEntry(ChannelHandle iChannel, PhoneContactRecord iRecord)
         {
             memory.RemoveContact(iChannel.Channel, iRecord.Entry);
         }
 
         /// <summary>Number of entries the memory holds.</summary>
-        public int c() { return memory.MaxContacts; }
+        public int GetMaxContacts() { return memory.MaxContacts; }
         /// <summary>True when the memory can be used.</summary>
-        public bool H() { return memory.IsValid; }
+        public bool IsValid() { return memory.IsValid; }
         /// <summary>Longest name.</summary>
-        public int D() { return memory.MaxNameLen; }
+        public int GetMaxNameLen() { return memory.MaxNameLen; }
         /// <summary>Longest name in UCS2.</summary>
-        public int d() { return memory.MaxUnicodeNameLen; }
+        public int GetMaxUnicodeNameLen() { return memory.MaxUnicodeNameLen; }
         /// <summary>Longest number.</summary>
-        public int E() { return memory.MaxNumLen; }
+        public int GetMaxNumberLen() { return memory.MaxNumLen; }
         /// <summary>Longest group.</summary>
-        public int F() { return memory.MaxGroupLen; }
+        public int GetMaxGroupLen() { return memory.MaxGroupLen; }
         /// <summary>Longest note.</summary>
-        public int e() { return memory.MaxTextLen; }
+        public int GetMaxNoteLen() { return memory.MaxTextLen; }
         /// <summary>Longest e-mail; 0 when the memory has none.</summary>
-        public int f() { return memory.MaxEmailLen; }
+        public int GetMaxEmailLen() { return memory.MaxEmailLen; }
         /// <summary>Longest second number; 0 when the memory has none.</summary>
-        public int G() { return memory.MaxAdditionalNumLen; }
+        public int GetMaxAdditionalNumberLen() { return memory.MaxAdditionalNumLen; }
     }
 }

@@ -262,7 +262,7 @@ namespace App.CallLists
                 this.RecordStore.Clear();                
                 //------------ Memory
                 this.SimNumber = driver.b1();
-                this.ContactStore.A(this.gm);                
+                this.ContactStore.Load(this.gm);                
 
                 //------------- Stockage
                 if (this.ContactStore != null)
@@ -271,7 +271,7 @@ namespace App.CallLists
                 }
                 // Each device entry gets a fresh record id from the record store and is serialised
                 // immediately, so the cache is written up as reading goes along.
-                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.GetEntries())
                 {
                     PhoneBackedContact contact = new PhoneBackedContact(item);
                     contact.D(this.CapabilityMap);
@@ -342,7 +342,7 @@ namespace App.CallLists
                 }
                 if (newPhoneContact == null)
 				{
-					((PhoneBackedContact)iContact).PhoneContact = ContactStore.b(gm, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
+					((PhoneBackedContact)iContact).PhoneContact = ContactStore.CreateEntry(gm, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
 				}
 				else
 				{
@@ -356,7 +356,7 @@ namespace App.CallLists
 					newPhoneContact.c(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
 					newPhoneContact.f( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
 					newPhoneContact.d (iContact.Note ) ;	
-					ContactStore.B(gm, newPhoneContact);
+					ContactStore.SaveEntry(gm, newPhoneContact);
 				}
 				// A record id of zero means the contact has never been cached, so a new record is
 				// allocated before writing.
@@ -389,7 +389,7 @@ namespace App.CallLists
                 {
                     this.CapabilityMap.ApplyMemory(this.ContactStore);
                 }
-                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.GetEntries())
                 {
                     PhoneBackedContact contact = new PhoneBackedContact(item);
                     if (contact.Group == null)
@@ -428,7 +428,7 @@ namespace App.CallLists
 				OpenChannel();
 				try
 				{
-					ContactStore.a(gm, pContact);
+					ContactStore.DeleteEntry(gm, pContact);
                     this.Entries.Remove(iContact);
 					if (((PhoneBackedContact)iContact).TeId != 0)
 					{
@@ -495,7 +495,7 @@ namespace App.CallLists
 				{
 					return 0;
 				}
-				return this.ContactStore.c();
+				return this.ContactStore.GetMaxContacts();
 			}
 		}
 		
@@ -507,7 +507,7 @@ namespace App.CallLists
 			get
 			{
 				// A store whose contact memory is not resolved yet counts as valid.
-				return this.ContactStore == null || this.ContactStore.H();
+				return this.ContactStore == null || this.ContactStore.IsValid();
 			}
 		}
 
@@ -833,14 +833,14 @@ namespace App.CallLists
 			/// </summary>
 			public void ApplyMemory(global::n.ContactMemory iMemory)
 			{
-				B(CapabilityFlag.Name ,iMemory.D());
-				b(iMemory.d());
-				B(CapabilityFlag.Telephone ,iMemory.E());
-				B(CapabilityFlag.Group ,iMemory.F());
-				B(CapabilityFlag.Note ,iMemory.e());
+				B(CapabilityFlag.Name ,iMemory.GetMaxNameLen());
+				b(iMemory.GetMaxUnicodeNameLen());
+				B(CapabilityFlag.Telephone ,iMemory.GetMaxNumberLen());
+				B(CapabilityFlag.Group ,iMemory.GetMaxGroupLen());
+				B(CapabilityFlag.Note ,iMemory.GetMaxNoteLen());
 				// A memory that reports secondary numbers allows two telephone fields, otherwise
 				// only one; e-mail is allowed only when the memory gives it a length.
-				if (iMemory.G() > 0)
+				if (iMemory.GetMaxAdditionalNumberLen() > 0)
 				{
 					C(CapabilityFlag.Telephone,2);
 				}
@@ -848,10 +848,10 @@ namespace App.CallLists
 				{
 					C(CapabilityFlag.Telephone, 1);
 				}
-				if (iMemory.f() > 0)
+				if (iMemory.GetMaxEmailLen() > 0)
 				{
 					C(CapabilityFlag.Email, 1);
-					B(CapabilityFlag.Email,iMemory.f());			
+					B(CapabilityFlag.Email,iMemory.GetMaxEmailLen());			
 				}
 				else
 				{
