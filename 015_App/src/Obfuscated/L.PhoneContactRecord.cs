@@ -22,31 +22,31 @@ namespace L
         }
 
         /// <summary>Name.</summary>
-        public string A() { return entry.Name ?? ""; }
+        public string GetName() { return entry.Name ?? ""; }
         /// <summary>Number.</summary>
-        public string B() { return entry.Number ?? ""; }
+        public string GetNumber() { return entry.Number ?? ""; }
         /// <summary>Second number.</summary>
-        public string C() { return entry.AdditionalNumber ?? ""; }
+        public string GetAdditionalNumber() { return entry.AdditionalNumber ?? ""; }
         /// <summary>Note.</summary>
-        public string D() { return entry.Text ?? ""; }
+        public string GetNote() { return entry.Text ?? ""; }
         /// <summary>Group.</summary>
-        public string E() { return entry.Group ?? ""; }
+        public string GetGroup() { return entry.Group ?? ""; }
         /// <summary>E-mail.</summary>
-        public string F() { return entry.Email ?? ""; }
+        public string GetEmail() { return entry.Email ?? ""; }
         /// <summary>Index in the phone memory.</summary>
-        public int H() { return entry.Id; }
+        public int GetIndex() { return entry.Id; }
 
-        public void a(string iName) { entry.Name = iName; }
-        public void b(string iNumber) { entry.Number = iNumber; }
-        public void c(string iNumber) { entry.AdditionalNumber = iNumber; }
-        public void d(string iNote) { entry.Text = iNote; }
-        public void e(string iGroup) { entry.Group = iGroup; }
-        public void f(string iEmail) { entry.Email = iEmail; }
-        public void h(int iIndex) { entry.Id = iIndex; }
+        public void SetName(string iName) { entry.Name = iName; }
+        public void SetNumber(string iNumber) { entry.Number = iNumber; }
+        public void SetAdditionalNumber(string iNumber) { entry.AdditionalNumber = iNumber; }
+        public void SetNote(string iNote) { entry.Text = iNote; }
+        public void SetGroup(string iGroup) { entry.Group = iGroup; }
+        public void SetEmail(string iEmail) { entry.Email = iEmail; }
+        public void SetIndex(int iIndex) { entry.Id = iIndex; }
 
         public override string ToString()
         {
-            return A() + " " + B();
+            return GetName() + " " + GetNumber();
         }
     }
 }

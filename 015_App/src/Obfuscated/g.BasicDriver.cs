@@ -88,9 +88,9 @@ namespace g
             global::M.CallDirectionKind direction = iList == "DC" ? global::M.CallDirectionKind.Outgoing : global::M.CallDirectionKind.Incoming;
             foreach (global::L.PhoneContactRecord e in memory.GetEntries())
             {
-                string number = e.B();
+                string number = e.GetNumber();
                 int type = number.StartsWith("+") ? (int)App.Contacts2.PhoneNumberType.International : (int)App.Contacts2.PhoneNumberType.National;
-                r.Add(new global::p.DeviceCall(e.H(), global::M.CallState.Released, direction, number, type, false));
+                r.Add(new global::p.DeviceCall(e.GetIndex(), global::M.CallState.Released, direction, number, type, false));
             }
             return r;
         }

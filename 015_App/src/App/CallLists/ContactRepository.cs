@@ -323,7 +323,7 @@ namespace App.CallLists
             // of being edited in place.
             if (!String.IsNullOrEmpty(iContact.MeId) && pContact != null)
             {
-                if (iContact.MeId != pContact.H().ToString())
+                if (iContact.MeId != pContact.GetIndex().ToString())
                 {
                     oForceChange = true;
                     Delete(iContact);
@@ -347,15 +347,15 @@ namespace App.CallLists
 				else
 				{
 					//------------------- Modification
-					newPhoneContact.a(iContact.Name);
-					newPhoneContact.b(((PhoneBackedContact)iContact).Number);
+					newPhoneContact.SetName(iContact.Name);
+					newPhoneContact.SetNumber(((PhoneBackedContact)iContact).Number);
 					// Int32.Parse throws if MeId is empty or not numeric, so an entry edited in
 					// place needs a numeric identifier.
-					newPhoneContact.h(Int32.Parse(iContact.MeId));
-					newPhoneContact.e(iContact.Group);
-					newPhoneContact.c(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
-					newPhoneContact.f( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
-					newPhoneContact.d (iContact.Note ) ;	
+					newPhoneContact.SetIndex(Int32.Parse(iContact.MeId));
+					newPhoneContact.SetGroup(iContact.Group);
+					newPhoneContact.SetAdditionalNumber(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
+					newPhoneContact.SetEmail( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
+					newPhoneContact.SetNote (iContact.Note ) ;	
 					ContactStore.SaveEntry(gm, newPhoneContact);
 				}
 				// A record id of zero means the contact has never been cached, so a new record is
@@ -570,26 +570,26 @@ namespace App.CallLists
 			public PhoneBackedContact(global::L.PhoneContactRecord iPhoneContact)
 			{
 				InnerContact = iPhoneContact;
-				fi = InnerContact.A();
+				fi = InnerContact.GetName();
 				// The secondary number goes in slot 1 only when the device has one; the main
 				// number always goes in slot 0, so the array has one or two items.
-				if (InnerContact.C() != "")
+				if (InnerContact.GetAdditionalNumber() != "")
 				{
 					ft = new global::Configuration.Contact.TypedValue[2];
-					ft[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.C());
+					ft[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetAdditionalNumber());
 				}
 				else
 				{
 					ft = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.B());
-				if (InnerContact.F() != "")
+				ft[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetNumber());
+				if (InnerContact.GetEmail() != "")
 				{
 					fs = new global::Configuration.Contact.TypedValue[1];
-					fs[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.F());
+					fs[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetEmail());
 				}
-				fo = InnerContact.E();
-				fj = InnerContact.D();
+				fo = InnerContact.GetGroup();
+				fj = InnerContact.GetNote();
 			}
 	
 			/// <summary>
@@ -795,7 +795,7 @@ namespace App.CallLists
 					// difference to move an entry to a new device slot.
 					if (!String.IsNullOrEmpty(MeIdOverride))
 						return MeIdOverride;
-					return InnerContact.H().ToString();
+					return InnerContact.GetIndex().ToString();
 				}
 				set																			
 				{	
