@@ -156,7 +156,7 @@ namespace Connections
         public void RenameFile(FileEntry iEntry, string iNewName)
         {
             CachedFile cached = iEntry as CachedFile;
-            if (cached == null || cached.File == null || !cached.File.f())
+            if (cached == null || cached.File == null || !cached.File.CanRename())
             {
                 throw new InvalidOperationException("The file cannot be renamed");
             }
@@ -192,7 +192,7 @@ namespace Connections
         public void DeleteFile(FileEntry iEntry)
         {
             CachedFile cached = iEntry as CachedFile;
-            if (cached == null || cached.File == null || !cached.File.c())
+            if (cached == null || cached.File == null || !cached.File.CanDelete())
             {
                 throw new InvalidOperationException("The file cannot be deleted");
             }

@@ -21,23 +21,23 @@ namespace L
         }
 
         /// <summary>Name without extension.</summary>
-        public string A() { return item.Name; }
+        public string GetName() { return item.Name; }
         /// <summary>Extension.</summary>
-        public string a() { return item.Extension; }
+        public string GetExtension() { return item.Extension; }
         /// <summary>Size in bytes.</summary>
-        public int b() { return item.Size; }
+        public int GetSize() { return item.Size; }
         /// <summary>Checksum.</summary>
-        public int C() { return item.CheckSum; }
+        public int GetCheckSum() { return item.CheckSum; }
         /// <summary>Id of the file on the phone.</summary>
-        public string B() { return item.Id; }
-        public bool c() { return item.CanDelete; }
-        public bool f() { return item.CanRename; }
-        public FileAttributes g() { return item.Attributes; }
+        public string GetId() { return item.Id; }
+        public bool CanDelete() { return item.CanDelete; }
+        public bool CanRename() { return item.CanRename; }
+        public FileAttributes GetAttributes() { return item.Attributes; }
 
         /// <summary>
         /// Checks that the file is still on the phone before it is read.
         /// </summary>
-        public void D(ChannelHandle iChannel)
+        public void CheckExists(ChannelHandle iChannel)
         {
             if (!item.IsValid || !item.CanRead)
             {
@@ -48,7 +48,7 @@ namespace L
         /// <summary>
         /// Copies the file's contents from the phone into the stream.
         /// </summary>
-        public void E(ChannelHandle iChannel, Stream oOutput)
+        public void Download(ChannelHandle iChannel, Stream oOutput)
         {
             item.Download(iChannel.Channel, oOutput);
         }

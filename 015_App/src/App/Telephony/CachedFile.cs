@@ -17,7 +17,7 @@ namespace App.Telephony
         }
 
         public CachedFile(Connections.FileFolder iParent, L.SourceFile iFile) :
-            base(iParent, iFile.A(), iFile.a(), iFile.b(), iFile.C(), iFile.B(), "", "")
+            base(iParent, iFile.GetName(), iFile.GetExtension(), iFile.GetSize(), iFile.GetCheckSum(), iFile.GetId(), "", "")
         {
             source = iFile;
         }
@@ -26,7 +26,7 @@ namespace App.Telephony
         {
             get
             {
-                return source != null && source.c();
+                return source != null && source.CanDelete();
             }
         }
 
@@ -36,7 +36,7 @@ namespace App.Telephony
             fileSystem.Open();
             try
             {
-                source.D(fileSystem.Channel);
+                source.CheckExists(fileSystem.Channel);
                 this.L();
             }
             finally
@@ -72,7 +72,7 @@ namespace App.Telephony
                 MirrorFileStream stream = new MirrorFileStream(CacheFilePath, iOutput);
                 try
                 {
-                    source.E(fileSystem.Channel, stream);
+                    source.Download(fileSystem.Channel, stream);
                     stream.Close();
                     // The file system is flagged as changed only after a complete copy.
                     abn.Changed = true;
@@ -112,7 +112,7 @@ namespace App.Telephony
             {
                 if (source != null)
                 {
-                    return source.g();
+                    return source.GetAttributes();
                 }
                 return System.IO.FileAttributes.Normal;
             }
@@ -130,7 +130,7 @@ namespace App.Telephony
         {
             get
             {
-                return source != null && source.f();
+                return source != null && source.CanRename();
             }
         }
 
