@@ -144,7 +144,7 @@ namespace Configuration
             /// <summary>
             /// Reads a list of typed values.
             /// </summary>
-            public new TypedValue[] A()
+            public TypedValue[] ReadTypedValues()
             {
                 int n = ReadInt32();
                 TypedValue[] r = new TypedValue[n];
@@ -159,7 +159,7 @@ namespace Configuration
             /// <summary>
             /// Reads a list of postal addresses.
             /// </summary>
-            public PostalAddress[] avx()
+            public PostalAddress[] ReadPostalAddresses()
             {
                 int n = ReadInt32();
                 PostalAddress[] r = new PostalAddress[n];
@@ -187,7 +187,7 @@ namespace Configuration
             {
             }
 
-            public void A(TypedValue[] iValues)
+            public void WriteTypedValues(TypedValue[] iValues)
             {
                 iValues = iValues ?? new TypedValue[0];
                 Write(iValues.Length);
@@ -198,7 +198,7 @@ namespace Configuration
                 }
             }
 
-            public void A(PostalAddress[] iValues)
+            public void WritePostalAddresses(PostalAddress[] iValues)
             {
                 iValues = iValues ?? new PostalAddress[0];
                 Write(iValues.Length);
@@ -808,11 +808,11 @@ namespace Configuration
             ((i.BinaryCallWriter)w).A(fp);
             ((i.BinaryCallWriter)w).A(fq);
             ((i.BinaryCallWriter)w).A(fr);
-            w.A(fs);
-            w.A(ft);
-            w.A(fu);
-            w.A(fv);
-            w.A(fw);
+            w.WriteTypedValues(fs);
+            w.WriteTypedValues(ft);
+            w.WriteTypedValues(fu);
+            w.WriteTypedValues(fv);
+            w.WritePostalAddresses(fw);
             w.Write(fj);
         }
 
@@ -827,11 +827,11 @@ namespace Configuration
             fp = ((j.BinaryCallReader)r).a();
             fq = ((j.BinaryCallReader)r).A();
             fr = ((j.BinaryCallReader)r).A();
-            fs = r.A();
-            ft = r.A();
-            fu = r.A();
-            fv = r.A();
-            fw = r.avx();
+            fs = r.ReadTypedValues();
+            ft = r.ReadTypedValues();
+            fu = r.ReadTypedValues();
+            fv = r.ReadTypedValues();
+            fw = r.ReadPostalAddresses();
             fj = r.ReadString();
         }
 

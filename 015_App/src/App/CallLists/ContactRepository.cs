@@ -702,11 +702,11 @@ namespace App.CallLists
                 ((global::i.BinaryCallWriter)wStrm).A(this.fp);
                 ((global::i.BinaryCallWriter)wStrm).A(this.fq);
                 ((global::i.BinaryCallWriter)wStrm).A(this.fr);
-                wStrm.A(this.fs);
-                wStrm.A(this.ft);
-                wStrm.A(this.fu);
-                wStrm.A(this.fv);
-                wStrm.A(this.fw);
+                wStrm.WriteTypedValues(this.fs);
+                wStrm.WriteTypedValues(this.ft);
+                wStrm.WriteTypedValues(this.fu);
+                wStrm.WriteTypedValues(this.fv);
+                wStrm.WritePostalAddresses(this.fw);
                 wStrm.Write(this.fj);
                 wStrm.Write(this.MeId);
                 wStrm.Flush();
@@ -733,11 +733,11 @@ namespace App.CallLists
                         this.fp = ((global::j.BinaryCallReader)rStrm).a();
                         this.fq = ((global::j.BinaryCallReader)rStrm).A();
                         this.fr = ((global::j.BinaryCallReader)rStrm).A();
-                        this.fs = rStrm.A();
-                        this.ft = rStrm.A();
-                        this.fu = rStrm.A();
-                        this.fv = rStrm.A();
-                        this.fw = rStrm.avx();
+                        this.fs = rStrm.ReadTypedValues();
+                        this.ft = rStrm.ReadTypedValues();
+                        this.fu = rStrm.ReadTypedValues();
+                        this.fv = rStrm.ReadTypedValues();
+                        this.fw = rStrm.ReadPostalAddresses();
                         this.fj = rStrm.ReadString();
                         if (version >= 1)
                         {
