@@ -93,7 +93,7 @@ namespace App.Tests
 			App.CallHistory.Repository root = ComponentManager.Components["Vista"].RootContact;
 			App.CallHistory.Repository folder = root.SubRepositories[0];
 			Contact pc = folder.CreateContact();
-			pc.D(NewContact("Ada", "Lovelace", "+33123456789"));
+			pc.CopyFrom(NewContact("Ada", "Lovelace", "+33123456789"));
 			folder.SaveContact(pc);
 			Assert.True(phone.PhoneContacts.SynchronizeWithOptions(false));
 			Contact onPhone = phone.PhoneContacts.CloneContact(NewContact("Alan", "Turing", "+44207946000"));
@@ -161,7 +161,7 @@ namespace App.Tests
 			PhoneBase phone = TestProgram.Phone;
 			App.CallHistory.Repository folder = ComponentManager.Components["Vista"].RootContact.SubRepositories[0];
 			Contact pc = folder.CreateContact();
-			pc.D(NewContact("Hypatia", "", "+302101234567"));
+			pc.CopyFrom(NewContact("Hypatia", "", "+302101234567"));
 			folder.SaveContact(pc);
 			IEraseAleaSettings contacts = SyncContactsOnly(phone, folder);
 			Timer answer = AnswerSyncDialogs(delegate { });
@@ -201,7 +201,7 @@ namespace App.Tests
 			public override Contact[] Contacts { get { return Items.ToArray(); } }
 			public override void SaveContact(Contact iContact) { if (!Items.Contains(iContact)) Items.Add(iContact); }
 			public override void DeleteContact(Contact iContact) { Items.Remove(iContact); }
-			public override Contact CopyContact(Contact iCopyOf) { Contact copy = new Contact(); copy.D(iCopyOf); return copy; }
+			public override Contact CopyContact(Contact iCopyOf) { Contact copy = new Contact(); copy.CopyFrom(iCopyOf); return copy; }
 			public override bool HasPendingChanges() { return false; }
 			public override void Refresh() { }
 			public override bool Purge(bool iEraseAlea) { return true; }

@@ -52,7 +52,7 @@ namespace B
 		protected override bool Gains(Contact iTarget, Contact iSource)
 		{
 			Contact merged = new Contact();
-			merged.D(iTarget);
+			merged.CopyFrom(iTarget);
 			merged.MergeFrom(iSource);
 			return merged.Weight > iTarget.Weight;
 		}
@@ -81,7 +81,7 @@ namespace B
 					operation = new App.CallHistory.Repository.UpdateOperation(change.Target);
 					break;
 				case ChangeAction.Overwrite:
-					change.Target.d(change.Source);
+					change.Target.OverwriteWith(change.Source);
 					operation = new App.CallHistory.Repository.UpdateOperation(change.Target);
 					break;
 				default:

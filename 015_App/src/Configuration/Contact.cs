@@ -286,7 +286,7 @@ namespace Configuration
         /// Sets the file of the contact cache shared by the engine for this run. Its folder is
         /// created and a file left by an earlier run is removed.
         /// </summary>
-        public static void avd(string iPath)
+        public static void SetSharedCacheFile(string iPath)
         {
             sharedCacheFile = iPath;
             if (String.IsNullOrEmpty(iPath))
@@ -307,7 +307,7 @@ namespace Configuration
         /// <summary>
         /// Removes the shared cache file at shutdown.
         /// </summary>
-        public static void avi()
+        public static void DeleteSharedCacheFile()
         {
             string path = sharedCacheFile;
             sharedCacheFile = null;
@@ -325,7 +325,7 @@ namespace Configuration
         /// <summary>
         /// Releases what the contact holds beyond its fields (the decoded picture).
         /// </summary>
-        public void avt()
+        public void ReleasePicture()
         {
             if (picture != null)
             {
@@ -416,7 +416,7 @@ namespace Configuration
             set
             {
                 fq = value;
-                avt();
+                ReleasePicture();
             }
         }
 
@@ -427,7 +427,7 @@ namespace Configuration
         }
 
         /// <summary>
-        /// The picture decoded from PictureCS, kept until avt releases it; null without a valid
+        /// The picture decoded from PictureCS, kept until ReleasePicture releases it; null without a valid
         /// picture.
         /// </summary>
         public Image Picture
@@ -639,7 +639,7 @@ namespace Configuration
         /// <summary>
         /// Replaces every field by the values of iCopyOf.
         /// </summary>
-        public void D(Contact iCopyOf)
+        public void CopyFrom(Contact iCopyOf)
         {
             if (iCopyOf == null || ReferenceEquals(iCopyOf, this))
             {
@@ -666,15 +666,15 @@ namespace Configuration
                 addresses.Add((PostalAddress)a.Clone());
             }
             fw = addresses.ToArray();
-            avt();
+            ReleasePicture();
         }
 
         /// <summary>
         /// Overwrites this contact with iSource (used when a copy replaces an existing entry).
         /// </summary>
-        public virtual void d(Contact iSource)
+        public virtual void OverwriteWith(Contact iSource)
         {
-            D(iSource);
+            CopyFrom(iSource);
         }
 
         /// <summary>
@@ -706,7 +706,7 @@ namespace Configuration
             if (!iCaps.AcceptsImage(fq))
             {
                 fq = null;
-                avt();
+                ReleasePicture();
             }
             if (!iCaps.AcceptsImage(fr))
             {
@@ -725,7 +725,7 @@ namespace Configuration
         /// "+33612 34"). Numbers starting with '+' stay as they are; the new numbers are cut to the
         /// length iCaps allows. True when a number changed.
         /// </summary>
-        public bool D(string iPattern, string iPrefix, k.Capabilities iCaps)
+        public bool AddInternationalPrefix(string iPattern, string iPrefix, k.Capabilities iCaps)
         {
             bool changed = false;
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(iPattern);
@@ -788,7 +788,7 @@ namespace Configuration
                 {
                     meId = r.ReadString();
                 }
-                avt();
+                ReleasePicture();
                 return true;
             }
             catch (SystemException)
@@ -870,7 +870,7 @@ namespace Configuration
         /// <summary>
         /// Writes the contact into a vCard, replacing the fields it had.
         /// </summary>
-        public void d(Connections.ContactVCard oCard)
+        public void WriteToVCard(Connections.ContactVCard oCard)
         {
             if (oCard == null)
             {
@@ -910,7 +910,7 @@ namespace Configuration
         /// <summary>
         /// Replaces the contact's fields by those of a vCard.
         /// </summary>
-        public void D(Connections.ContactVCard iCard)
+        public void ReadFromVCard(Connections.ContactVCard iCard)
         {
             if (iCard == null)
             {
@@ -940,7 +940,7 @@ namespace Configuration
                 addresses.Add(new PostalAddress(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
             }
             fw = addresses.ToArray();
-            avt();
+            ReleasePicture();
         }
 
         private static readonly string[] TypeNames = { "PREF", "HOME", "WORK", "FAX", "CELL", "PAGER", "X-COMPANY" };

@@ -164,7 +164,7 @@ namespace App.Access
             foreach (Contact contact in iContacts)
             {
                 Connections.ContactVCard card = new Connections.ContactVCard();
-                contact.d(card);
+                contact.WriteToVCard(card);
                 card.Write(cards);
             }
             iZip.PutNextEntry(new ZipEntry(iName));
@@ -220,7 +220,7 @@ namespace App.Access
                 for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(data); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
-                    contact.D(card);
+                    contact.ReadFromVCard(card);
                     Contact copy = iFolder.CopyContact(contact);
                     copy.ApplyCapabilities(iFolder.Caps);
                     iFolder.SaveContact(copy);

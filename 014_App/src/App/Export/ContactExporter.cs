@@ -61,7 +61,7 @@ namespace App.Export
         foreach (Contact contact in ExportedItems)
         {
           Connections.ContactVCard card = new Connections.ContactVCard();
-          contact.d(card);
+          contact.WriteToVCard(card);
           card.Write(output);
         }
       }

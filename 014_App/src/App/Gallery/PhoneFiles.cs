@@ -25,7 +25,7 @@ namespace App.Gallery
                 for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(input); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
-                    contact.D(card);
+                    contact.ReadFromVCard(card);
                     contacts.Add(contact);
                 }
             }
@@ -42,7 +42,7 @@ namespace App.Gallery
                 foreach (Contact contact in iContacts)
                 {
                     Connections.ContactVCard card = new Connections.ContactVCard();
-                    contact.d(card);
+                    contact.WriteToVCard(card);
                     card.Write(output);
                 }
             }

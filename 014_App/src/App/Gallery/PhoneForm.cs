@@ -1483,7 +1483,7 @@ namespace App.Gallery
                     if (this.aborting)
                         break;
                     caps = item.ContactRepository.Caps;
-                    if (item.Contact.D(pattern, prefix, caps))
+                    if (item.Contact.AddInternationalPrefix(pattern, prefix, caps))
                     {
                         this.progressMessage = string.Format(Localize("MG_UPDATING_0"), item.Contact.FullName);
                         item.ContactRepository.SaveContact(item.Contact);

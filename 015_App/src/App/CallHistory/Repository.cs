@@ -169,7 +169,7 @@ namespace App.CallHistory
 			{
 				foreach (Contact contact in contacts)
 				{
-					contact.avt();
+					contact.ReleasePicture();
 				}
 			}
 		}
@@ -247,7 +247,7 @@ namespace App.CallHistory
 				{
 					if (bOverride)
 					{
-						foundContact.d(nextContact);
+						foundContact.OverwriteWith(nextContact);
 						destination.SaveContact(foundContact);
 					}
 				}

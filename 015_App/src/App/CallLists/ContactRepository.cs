@@ -280,7 +280,7 @@ namespace App.CallLists
                     System.IO.MemoryStream ms = new MemoryStream();
                     contact.WriteTo(ms);
                     this.RecordStore.b(contact.TeId, ms.ToArray());
-                    contact.avt();
+                    contact.ReleasePicture();
                     // The channel is checked after every entry so a cancellation raised through
                     // CancelChannel stops the read with a SyncException; the finally block still
                     // closes the channel.
@@ -369,7 +369,7 @@ namespace App.CallLists
 				MemoryStream nContact = new MemoryStream();
 				iContact.WriteTo(nContact);
                 this.RecordStore.b(((PhoneBackedContact)iContact).TeId, nContact.ToArray());
-				iContact.avt();
+				iContact.ReleasePicture();
 			}
 			finally
 			{
@@ -402,7 +402,7 @@ namespace App.CallLists
                     System.IO.MemoryStream ms = new MemoryStream();
                     contact.WriteTo(ms);
                     this.RecordStore.b(contact.TeId, ms.ToArray());
-                    contact.avt();
+                    contact.ReleasePicture();
                 }
                 MemoryStream oStream = new MemoryStream();
                 CapabilityMap.A(oStream);
@@ -664,9 +664,9 @@ namespace App.CallLists
 			/// <summary>
 			/// Overwritten as a copy is made: one name field, the name then the first name.
 			/// </summary>
-			public override void d(global::Configuration.Contact iSource)
+			public override void OverwriteWith(global::Configuration.Contact iSource)
 			{
-				D(new PhoneBackedContact(iSource));
+				CopyFrom(new PhoneBackedContact(iSource));
 			}
 			
 			/// <summary>

@@ -32,7 +32,7 @@ namespace App.CallLists
 		/// </summary>
 		public OutlookContact(Contact iCopyOf, Component iMapiRep)
 		{
-			D(iCopyOf);
+			CopyFrom(iCopyOf);
 			outlookContact = new ContactItem();
 			mapiComponent = iMapiRep;
 			PushToOutlook();

@@ -10,12 +10,12 @@ namespace App.CallLog
 
 		protected void SaveCard()
 		{
-			this.d(Card);
+			this.WriteToVCard(Card);
 		}
 
 		protected void LoadCard()
 		{
-			this.D(Card);
+			this.ReadFromVCard(Card);
 		}
 
 		public new Connections.ContactVCard VCard

@@ -514,7 +514,7 @@ namespace App.CallLog
 
             FolderRepository.RegisterStatus();
 
-            Contact.avd(PhoneBase.GlobalCacheFolder + @"\contacts.cache");
+            Contact.SetSharedCacheFile(PhoneBase.GlobalCacheFolder + @"\contacts.cache");
 
             // declare for resume/suspend event
             PowerEventSource.A(new PowerEventSource.PowerEventHandler(OnPowerEvent));
@@ -617,7 +617,7 @@ namespace App.CallLog
                 MapiContactRepository.Uninitialize();
                 FolderRepository.UnregisterStatus();
                 ComponentManager.Dispose2();
-                Contact.avi();
+                Contact.DeleteSharedCacheFile();
             }
             catch (System.Exception)
             {
