@@ -805,9 +805,9 @@ namespace Configuration
             w.Write(fm);
             w.Write(fn);
             w.Write(fo);
-            ((i.BinaryCallWriter)w).A(fp);
-            ((i.BinaryCallWriter)w).A(fq);
-            ((i.BinaryCallWriter)w).A(fr);
+            ((i.BinaryCallWriter)w).WriteDate(fp);
+            ((i.BinaryCallWriter)w).WriteByteArray(fq);
+            ((i.BinaryCallWriter)w).WriteByteArray(fr);
             w.WriteTypedValues(fs);
             w.WriteTypedValues(ft);
             w.WriteTypedValues(fu);
@@ -824,9 +824,9 @@ namespace Configuration
             fm = r.ReadString();
             fn = r.ReadString();
             fo = r.ReadString();
-            fp = ((j.BinaryCallReader)r).a();
-            fq = ((j.BinaryCallReader)r).A();
-            fr = ((j.BinaryCallReader)r).A();
+            fp = ((j.BinaryCallReader)r).ReadDate();
+            fq = ((j.BinaryCallReader)r).ReadByteArray();
+            fr = ((j.BinaryCallReader)r).ReadByteArray();
             fs = r.ReadTypedValues();
             ft = r.ReadTypedValues();
             fu = r.ReadTypedValues();

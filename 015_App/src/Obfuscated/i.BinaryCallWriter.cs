@@ -23,7 +23,7 @@ namespace i
         /// <summary>
         /// Writes a date as its binary long.
         /// </summary>
-        public void A(DateTime iDate)
+        public void WriteDate(DateTime iDate)
         {
             Write(iDate.ToBinary());
         }
@@ -31,7 +31,7 @@ namespace i
         /// <summary>
         /// Writes a byte array preceded by its length, -1 for null.
         /// </summary>
-        public void A(byte[] iData)
+        public void WriteByteArray(byte[] iData)
         {
             if (iData == null)
             {

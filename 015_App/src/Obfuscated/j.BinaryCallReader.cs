@@ -14,9 +14,9 @@ namespace j
         }
 
         /// <summary>
-        /// Reads a byte array written by BinaryCallWriter.A(byte[]); null when -1 was written.
+        /// Reads a byte array written by BinaryCallWriter.WriteByteArray; null when -1 was written.
         /// </summary>
-        public byte[] A()
+        public byte[] ReadByteArray()
         {
             int n = ReadInt32();
             if (n < 0)
@@ -32,9 +32,9 @@ namespace j
         }
 
         /// <summary>
-        /// Reads a date written by BinaryCallWriter.A(DateTime).
+        /// Reads a date written by BinaryCallWriter.WriteDate.
         /// </summary>
-        public DateTime a()
+        public DateTime ReadDate()
         {
             return DateTime.FromBinary(ReadInt64());
         }

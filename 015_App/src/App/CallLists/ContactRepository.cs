@@ -699,9 +699,9 @@ namespace App.CallLists
                 wStrm.Write(this.fm);
                 wStrm.Write(this.fn);
                 wStrm.Write(this.fo);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fp);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fq);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fr);
+                ((global::i.BinaryCallWriter)wStrm).WriteDate(this.fp);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.fq);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.fr);
                 wStrm.WriteTypedValues(this.fs);
                 wStrm.WriteTypedValues(this.ft);
                 wStrm.WriteTypedValues(this.fu);
@@ -730,9 +730,9 @@ namespace App.CallLists
                         this.fm = rStrm.ReadString();
                         this.fn = rStrm.ReadString();
                         this.fo = rStrm.ReadString();
-                        this.fp = ((global::j.BinaryCallReader)rStrm).a();
-                        this.fq = ((global::j.BinaryCallReader)rStrm).A();
-                        this.fr = ((global::j.BinaryCallReader)rStrm).A();
+                        this.fp = ((global::j.BinaryCallReader)rStrm).ReadDate();
+                        this.fq = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
+                        this.fr = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
                         this.fs = rStrm.ReadTypedValues();
                         this.ft = rStrm.ReadTypedValues();
                         this.fu = rStrm.ReadTypedValues();
