@@ -419,31 +419,31 @@ namespace k
         }
 
         /// <summary>Declares the field supported or not.</summary>
-        public void B(CapabilityFlag iFlag, bool iSupported)
+        public void SetSupported(CapabilityFlag iFlag, bool iSupported)
         {
             Get(iFlag).Supported = iSupported;
         }
 
         /// <summary>Declares the maximum length of the field.</summary>
-        public void B(CapabilityFlag iFlag, int iLength)
+        public void SetMaxLength(CapabilityFlag iFlag, int iLength)
         {
             Get(iFlag).Length = iLength;
         }
 
         /// <summary>Declares how many entries the field may hold.</summary>
-        public void C(CapabilityFlag iFlag, int iCount)
+        public void SetMaxCount(CapabilityFlag iFlag, int iCount)
         {
             Get(iFlag).MaxCount = iCount;
         }
 
         /// <summary>Declares how many entries the field needs at least.</summary>
-        public void b(CapabilityFlag iFlag, int iCount)
+        public void SetMinCount(CapabilityFlag iFlag, int iCount)
         {
             Get(iFlag).MinCount = iCount;
         }
 
         /// <summary>Declares the maximum length of a name stored in UCS2.</summary>
-        public void b(int iLength)
+        public void SetUnicodeNameLength(int iLength)
         {
             unicodeNameLength = iLength;
         }
@@ -452,7 +452,7 @@ namespace k
         /// Declares the mandatory fields from a list such as "Name|Telephone": the names are split
         /// at either separator and matched to the field names, case-insensitively.
         /// </summary>
-        public void B(string iFields, char iSeparator1, char iSeparator2)
+        public void SetMandatoryFields(string iFields, char iSeparator1, char iSeparator2)
         {
             mandatory.Clear();
             if (String.IsNullOrEmpty(iFields))
@@ -473,7 +473,7 @@ namespace k
         /// Reads declarations from a driver file section: each key iPrefix+FIELD is a length, and
         /// iPrefix+FIELD_COUNT an entry count, e.g. VCFCAPS_NAME=14 or VCFCAPS_TELEPHONE_COUNT=2.
         /// </summary>
-        public void B(CapabilitySection iSection, string iPrefix)
+        public void LoadFromSection(CapabilitySection iSection, string iPrefix)
         {
             if (iSection == null)
             {
@@ -499,7 +499,7 @@ namespace k
                 int value = iSection.GetIntAttribute(key, -1);
                 if (count)
                 {
-                    C(flag, value);
+                    SetMaxCount(flag, value);
                 }
                 else
                 {
@@ -536,7 +536,7 @@ namespace k
         /// <summary>
         /// Writes the declarations; Load reads them back.
         /// </summary>
-        public void A(Stream oStream)
+        public void Save(Stream oStream)
         {
             BinaryWriter w = new BinaryWriter(oStream);
             w.Write(unicodeNameLength);

@@ -35,10 +35,10 @@ namespace App.CallLists
             this.CapabilityMap = new SimCapabilities();
 			if (iPhone != null && iPhone.DriverFile != null)
 			{
-                this.CapabilityMap.B(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
+                this.CapabilityMap.LoadFromSection(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
 				global::Connections.DriverFile g = iPhone.DriverFile.b();
 				string h = g.c("SIM_MANDATORY_FIELDS", "Name|Telephone");
-                this.CapabilityMap.B(h, ',', '|');				
+                this.CapabilityMap.SetMandatoryFields(h, ',', '|');				
 			}
 
             // The SIM cache lives in the SIM cache folder; a cache file left in the phone cache
@@ -292,7 +292,7 @@ namespace App.CallLists
                 // Record 1 holds the serialised capabilities and record 0 holds the SIM number, so
                 // contact records come from RecordStore.C().
                 MemoryStream oStream = new MemoryStream();
-                CapabilityMap.A(oStream);
+                CapabilityMap.Save(oStream);
                 RecordStore.b(1, oStream.ToArray());
                 RecordStore.c();
                 Synchronized = true;
@@ -405,7 +405,7 @@ namespace App.CallLists
                     contact.ReleasePicture();
                 }
                 MemoryStream oStream = new MemoryStream();
-                CapabilityMap.A(oStream);
+                CapabilityMap.Save(oStream);
                 RecordStore.b(1, oStream.ToArray());
                 RecordStore.c();
             }
@@ -816,16 +816,16 @@ namespace App.CallLists
 			/// </summary>
 			public SimCapabilities() : base("Contact SIMRep")
 			{
-				B(CapabilityFlag.Name, true);
-				C(CapabilityFlag.Name, 1);
-				b(CapabilityFlag.Name, 1);
-				B(CapabilityFlag.Telephone, true);
-				C(CapabilityFlag.Telephone, 1);
+				SetSupported(CapabilityFlag.Name, true);
+				SetMaxCount(CapabilityFlag.Name, 1);
+				SetMinCount(CapabilityFlag.Name, 1);
+				SetSupported(CapabilityFlag.Telephone, true);
+				SetMaxCount(CapabilityFlag.Telephone, 1);
 				// Name and telephone start with a length of 256 and are mandatory, until
 				// ApplyMemory replaces these values with the device limits.
-				B(CapabilityFlag.Name, 256);
-				B(CapabilityFlag.Telephone, 256);
-                this.B("Name|Telephone", ',', '|');
+				SetMaxLength(CapabilityFlag.Name, 256);
+				SetMaxLength(CapabilityFlag.Telephone, 256);
+                this.SetMandatoryFields("Name|Telephone", ',', '|');
 			}		
 	
 			/// <summary>
@@ -833,29 +833,29 @@ namespace App.CallLists
 			/// </summary>
 			public void ApplyMemory(global::n.ContactMemory iMemory)
 			{
-				B(CapabilityFlag.Name ,iMemory.GetMaxNameLen());
-				b(iMemory.GetMaxUnicodeNameLen());
-				B(CapabilityFlag.Telephone ,iMemory.GetMaxNumberLen());
-				B(CapabilityFlag.Group ,iMemory.GetMaxGroupLen());
-				B(CapabilityFlag.Note ,iMemory.GetMaxNoteLen());
+				SetMaxLength(CapabilityFlag.Name ,iMemory.GetMaxNameLen());
+				SetUnicodeNameLength(iMemory.GetMaxUnicodeNameLen());
+				SetMaxLength(CapabilityFlag.Telephone ,iMemory.GetMaxNumberLen());
+				SetMaxLength(CapabilityFlag.Group ,iMemory.GetMaxGroupLen());
+				SetMaxLength(CapabilityFlag.Note ,iMemory.GetMaxNoteLen());
 				// A memory that reports secondary numbers allows two telephone fields, otherwise
 				// only one; e-mail is allowed only when the memory gives it a length.
 				if (iMemory.GetMaxAdditionalNumberLen() > 0)
 				{
-					C(CapabilityFlag.Telephone,2);
+					SetMaxCount(CapabilityFlag.Telephone,2);
 				}
 				else
 				{
-					C(CapabilityFlag.Telephone, 1);
+					SetMaxCount(CapabilityFlag.Telephone, 1);
 				}
 				if (iMemory.GetMaxEmailLen() > 0)
 				{
-					C(CapabilityFlag.Email, 1);
-					B(CapabilityFlag.Email,iMemory.GetMaxEmailLen());			
+					SetMaxCount(CapabilityFlag.Email, 1);
+					SetMaxLength(CapabilityFlag.Email,iMemory.GetMaxEmailLen());			
 				}
 				else
 				{
-					C(CapabilityFlag.Email, 0);					
+					SetMaxCount(CapabilityFlag.Email, 0);					
 				}
 			}
 		}	
