@@ -261,7 +261,7 @@ namespace AdminTool
                 // returns before ever reaching it. Every later mode requires the check to pass.
                 if (!PlatformInfo.HasAdministrationPrivileges)
                 {
-                    k.Logger.A(AppInfo.MainLogger);
+                    k.Logger.SetInstance(AppInfo.MainLogger);
                     k.Logger.B("Need administration privileges for running AdminHelper");
                     // In silent mode the message box is skipped, but AccessDeniedException is
                     // still thrown, so the caller always learns the outcome from the exception.
@@ -282,7 +282,7 @@ namespace AdminTool
                 }
                 if (startupMode == StartupMode.Installation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     bool lShutdownRequired;
                     SetupActions.Install(iArgs, out lShutdownRequired);
                     if (lShutdownRequired)
@@ -292,17 +292,17 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.Uninstallation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     SetupActions.Uninstall(iArgs);
                 }
                 else if (startupMode == StartupMode.LiveUpdateCancelPendingOperations)
                 {
-                    k.Logger.A(AppInfo.LiveUpdateLogger);
+                    k.Logger.SetInstance(AppInfo.LiveUpdateLogger);
                     LiveUpdater.CancelPendingUpdates();
                 }
                 else if (startupMode == StartupMode.LiveUpdate)
                 {
-                    k.Logger.A(AppInfo.LiveUpdateLogger);
+                    k.Logger.SetInstance(AppInfo.LiveUpdateLogger);
                     /// check logon account change
                     if (AppInfo.CallerProcess != null)
                     {
@@ -384,7 +384,7 @@ namespace AdminTool
                     }
                     if (lModemPort > 0 && lModemSpeed > 0)
                     {
-                        k.Logger.A(AppInfo.TapiInstallModemLogger);
+                        k.Logger.SetInstance(AppInfo.TapiInstallModemLogger);
                         bool lbRebootRequired;
                         try
                         {
@@ -421,7 +421,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.TcpIpOptimize)
                 {
-                    k.Logger.A(AppInfo.TcpIpOptimiseLogger);
+                    k.Logger.SetInstance(AppInfo.TcpIpOptimiseLogger);
                     bool lResult = true;
                     bool lbRebootRequired = false;
                     // These keywords have no leading dash, unlike the other switches. With neither
@@ -470,7 +470,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.ChangeDateTime)
                 {
-                    k.Logger.A(AppInfo.UtilsLogger);
+                    k.Logger.SetInstance(AppInfo.UtilsLogger);
                     try
                     {
                         // The value following -changedatetime is an offset in seconds from the
@@ -498,7 +498,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.DirectSyncInstallation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     bool lbRebootRequired = false;
                     SetupActions.InstallDirectSync2(lSilentMode, out lbRebootRequired);
                     if (lbRebootRequired)
@@ -508,7 +508,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.DirectSyncUpdate)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     string newPackagePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"DirectSync");
                     string newPackageSetupini = Path.Combine(newPackagePath, "setup.ini");
                     bool lReinstallWPXT = false;
@@ -548,13 +548,13 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.InstallWirelessU3Mode)
                 {
-                    k.Logger.A(AppInfo.WirelessLogger);
+                    k.Logger.SetInstance(AppInfo.WirelessLogger);
                     k.Logger.GetInstance().C("Install Wireless component in U3 Mode.");
                     App.CallLog.WirelessManager.InstallWirelessU3Mode();
                 }
                 else if (startupMode == StartupMode.RestartWPXT)
                 {
-                    k.Logger.A(AppInfo.WirelessLogger);
+                    k.Logger.SetInstance(AppInfo.WirelessLogger);
                     // The caller must have exited before the service restarts, and it is started
                     // again afterwards, so these three steps must stay in this order.
                     WaitForCallerProcess();

@@ -58,7 +58,7 @@ namespace k
 
         /// <summary>
         /// Logger the static writers go through: the default category's, or the one given to
-        /// A(O.Logger).
+        /// SetInstance.
         /// </summary>
         public static O.Logger GetInstance()
         {
@@ -69,7 +69,7 @@ namespace k
         /// Makes iLogger the logger of the static writers (a tool switching to the log of the
         /// step it runs).
         /// </summary>
-        public static void A(O.Logger iLogger)
+        public static void SetInstance(O.Logger iLogger)
         {
             current = iLogger;
         }
