@@ -4,7 +4,7 @@ namespace Phone
 
     /// <summary>
     /// MMS sending of a phone (App.Ndis.MmsTransaction of 010): the transaction is started on
-    /// the message channel at the first message and stopped by b.
+    /// the message channel at the first message and stopped by Stop.
     /// </summary>
     public class MmsDriver
     {
@@ -26,7 +26,7 @@ namespace Phone
         }
 
         /// <summary>Sets the progress handler; null removes it.</summary>
-        public void d(MmsStateHandler iHandler)
+        public void SetProgressHandler(MmsStateHandler iHandler)
         {
             transaction.SetProgressHandler(iHandler == null ? null : new App.Ndis.MmsTransaction.ProgressHandler(
                 delegate(App.Ndis.MmsTransaction.SendingState s, int pos, int max, int target, int unit) { iHandler((MmsProgressState)(int)s, pos, max, target, unit); }));
@@ -45,7 +45,7 @@ namespace Phone
         }
 
         /// <summary>Ends the transaction.</summary>
-        public void b()
+        public void Stop()
         {
             if (started)
             {
@@ -54,13 +54,13 @@ namespace Phone
             }
         }
 
-        public void d(ChannelHandle iChannel, App.Sims.MessageContent iMessage, out string oTransactionId)
+        public void Send(ChannelHandle iChannel, App.Sims.MessageContent iMessage, out string oTransactionId)
         {
             Start(iChannel);
             transaction.Send(iChannel.Channel, iMessage.Message.ToMessageData(), out oTransactionId);
         }
 
-        public void C(ChannelHandle iChannel, App.Sims.MessageContent iMessage, out string oTransactionId, out string oMessageId)
+        public void SendMessage(ChannelHandle iChannel, App.Sims.MessageContent iMessage, out string oTransactionId, out string oMessageId)
         {
             Start(iChannel);
             transaction.SendMessage(iChannel.Channel, iMessage.Message.ToMessageData(), out oTransactionId, out oMessageId);
@@ -79,7 +79,7 @@ namespace Phone
         }
     
         /// <summary>Cancels the transaction under way (the user stopped the sending).</summary>
-        public void a()
+        public void Cancel()
         {
             transaction.Cancel();
         }

@@ -15,18 +15,18 @@ namespace Phone
         }
 
         /// <summary>Ids of the MMS.</summary>
-        public string[] B(ChannelHandle iChannel)
+        public string[] ListIds(ChannelHandle iChannel)
         {
             return storage.ListAleaIds(iChannel.Channel) ?? new string[0];
         }
 
-        public StoredMms b(ChannelHandle iChannel, string iId)
+        public StoredMms GetEntry(ChannelHandle iChannel, string iId)
         {
             return new StoredMms(storage.GetAleaEntry(iChannel.Channel, iId));
         }
 
         /// <summary>Deletes an MMS.</summary>
-        public void C(ChannelHandle iChannel, string iId)
+        public void Remove(ChannelHandle iChannel, string iId)
         {
             storage.RemoveAlea(iChannel.Channel, iId);
         }

@@ -13,13 +13,13 @@ namespace Phone
         }
 
         /// <summary>The MMS in its encoded form.</summary>
-        public byte[] a()
+        public byte[] GetPdu()
         {
             return entry.Pdu;
         }
 
         /// <summary>The folder it is in.</summary>
-        public SmsFolderType A()
+        public SmsFolderType GetFolder()
         {
             return (SmsFolderType)(int)entry.Location;
         }

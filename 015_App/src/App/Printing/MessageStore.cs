@@ -385,7 +385,7 @@ namespace App.Printing {
         // MMS store.
         if (iIndex.MeId != null && mmsKeys.ContainsKey(iIndex.MeId)) {
           if (drv.GetMmsStore() != null) {
-            drv.GetMmsStore().C(messageChannel, iIndex.MeId);
+            drv.GetMmsStore().Remove(messageChannel, iIndex.MeId);
             mmsKeys.Remove(iIndex.MeId);
           }
         } else {
@@ -713,7 +713,7 @@ namespace App.Printing {
       // Every key on the device is recorded in mmsKeys before any message is loaded, so a message
       // that fails to load still counts as present. A key repeated by the device would throw on
       // Add.
-      string[] keysAll = r.B(messageChannel);
+      string[] keysAll = r.ListIds(messageChannel);
       // save all keys in mmsKeys, and get the indexes to load
       foreach (string key in keysAll) {
         mmsKeys.Add(key, null);
@@ -730,15 +730,15 @@ namespace App.Printing {
           // advances once per key.
           ReportProgress(0, 100);
           try {
-            mms = r.b(messageChannel, key);
+            mms = r.GetEntry(messageChannel, key);
             // create eaMms of mms
-            eaMms = new MessageEnvelope(MessageContent.FromMmsPdu(mms.a()));
+            eaMms = new MessageEnvelope(MessageContent.FromMmsPdu(mms.GetPdu()));
             eaMms.MeId = key;
             StoredMessage ikey = new StoredMessage(eaMms, 0);
             // add eaMms to folder
             folder = null;
             // MMS in folder types other than the five listed are not placed in any folder.
-            switch (mms.A()) {
+            switch (mms.GetFolder()) {
               case SmsFolderType.Draft:
                 folder = rootFolder.AddChild("@DRAFT");
                 break;
@@ -927,7 +927,7 @@ namespace App.Printing {
         if (m == null) throw new InvalidProfileException();
         if (progressCallback != null)
           progressCallback(ProgressAction.Connecting, -1, -1, 0, 0, progressInfo, lastException);
-        m.d(new MmsDriver.MmsStateHandler(OnDriverProgress));
+        m.SetProgressHandler(new MmsDriver.MmsStateHandler(OnDriverProgress));
         if (m.D())
           BeginOperation();
         m.B();
@@ -944,10 +944,10 @@ namespace App.Printing {
       // only when the depth returns to 0.
       mmsSessionDepth--;
       if (mmsSessionDepth == 0) {
-        devicePhone.Driver.GetMmsDriver().b();
+        devicePhone.Driver.GetMmsDriver().Stop();
         if (devicePhone.Driver.GetMmsDriver().D())
           EndOperation();
-        devicePhone.Driver.GetMmsDriver().d(null);
+        devicePhone.Driver.GetMmsDriver().SetProgressHandler(null);
       }
     }
 
@@ -960,7 +960,7 @@ namespace App.Printing {
       try {
         MmsDriver d = devicePhone.Driver.GetMmsDriver();
         if (d == null) throw new InvalidProfileException();
-        d.d(messageChannel, iMms.Msg, out string tid);
+        d.Send(messageChannel, iMms.Msg, out string tid);
       } finally {
         EndSending();
       }
@@ -1706,7 +1706,7 @@ namespace App.Printing {
                   if (mDrv != null) {
                     // The transaction reference from the driver becomes the MMS ack reference,
                     // e.g. "MMS_" + trid.
-                    mDrv.C(messageChannel, iMessages[iIndex].Msg, out string tid, out string trid);
+                    mDrv.SendMessage(messageChannel, iMessages[iIndex].Msg, out string tid, out string trid);
                     if (oMsg.StatusReport)
                       // set AckRef for SyncSession
                       iMessages[iIndex].AckRef = "MMS_" + trid;
@@ -1861,7 +1861,7 @@ namespace App.Printing {
       if (d != null) {
         MmsDriver m = d.GetMmsDriver();
         if (m != null)
-          m.a();
+          m.Cancel();
       }
     }
 
