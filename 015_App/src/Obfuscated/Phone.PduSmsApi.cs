@@ -15,43 +15,43 @@ namespace Phone
         }
 
         /// <summary>Readies the service on the channel.</summary>
-        public bool B(ChannelHandle iChannel)
+        public bool Initialize(ChannelHandle iChannel)
         {
             return api.Initialize(iChannel.Channel);
         }
 
         /// <summary>The SIM memory.</summary>
-        public SmsProvider e()
+        public SmsProvider GetSimMemory()
         {
             return api.SimMemory == null ? null : new SmsProvider(api.SimMemory, "SM");
         }
 
         /// <summary>The phone memory.</summary>
-        public SmsProvider F()
+        public SmsProvider GetPhoneMemory()
         {
             return api.PhoneMemory == null ? null : new SmsProvider(api.PhoneMemory, "ME");
         }
 
         /// <summary>Where sent messages are stored.</summary>
-        public PduStore f()
+        public PduStore GetStore()
         {
             return api.StorageApi == null ? null : new PduStore(api.StorageApi);
         }
 
         /// <summary>Number of the service centre.</summary>
-        public string G()
+        public string GetSmscNumber()
         {
             return api.SMSCNumber;
         }
 
         /// <summary>1 when long messages can be split with a user data header, else 0.</summary>
-        public int g()
+        public int GetHeaderSupport()
         {
             return api.HasHeaderSupport ? 1 : 0;
         }
     
         /// <summary>Sends one submit PDU; returns the message reference the network gave.</summary>
-        public int b(ChannelHandle iChannel, byte[] iPdu)
+        public int SendPdu(ChannelHandle iChannel, byte[] iPdu)
         {
             return api.SendPdu(iChannel.Channel, iPdu);
         }

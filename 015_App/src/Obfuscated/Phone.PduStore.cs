@@ -18,13 +18,13 @@ namespace Phone
         }
 
         /// <summary>Stores the PDUs in the first of the memories that takes them.</summary>
-        public bool a(ArrayList iPdus, string[] iMemories)
+        public bool SaveMessages(ArrayList iPdus, string[] iMemories)
         {
             return store.SaveMessages(iPdus, iMemories);
         }
 
         /// <summary>The messages the last write stored.</summary>
-        public IList<g.Pdu> C(ChannelHandle iChannel)
+        public IList<g.Pdu> ReadStoredMessages(ChannelHandle iChannel)
         {
             IList<SmartConnect.ISmsPdu> read = store.ReadStoredMessages(iChannel.Channel);
             if (read == null)
@@ -40,13 +40,13 @@ namespace Phone
         }
     
         /// <summary>Every message of the memories.</summary>
-        public IList<g.Pdu> B(ChannelHandle iChannel)
+        public IList<g.Pdu> ReadAllMessages(ChannelHandle iChannel)
         {
             return Wrap(store.ReadAllMessages(iChannel.Channel));
         }
 
         /// <summary>The messages of one status.</summary>
-        public IList<g.Pdu> b(ChannelHandle iChannel, SmsStatus iStatus)
+        public IList<g.Pdu> ReadMessagesByStatus(ChannelHandle iChannel, SmsStatus iStatus)
         {
             return Wrap(store.ReadMessagesByStatus(iChannel.Channel, (App.SyncAt.MessageStatus)(int)iStatus));
         }

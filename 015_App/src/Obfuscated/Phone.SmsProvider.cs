@@ -21,13 +21,13 @@ namespace Phone
         }
 
         /// <summary>Reads every message of the memory.</summary>
-        public void a(ChannelHandle iChannel)
+        public void ReadAll(ChannelHandle iChannel)
         {
             storage.SetStatus(iChannel.Channel, App.SyncAt.MessageStatus.All);
         }
 
         /// <summary>The messages read.</summary>
-        public g.Pdu[] D()
+        public g.Pdu[] GetPdus()
         {
             List<g.Pdu> r = new List<g.Pdu>();
             if (storage.Pdus != null)
@@ -41,19 +41,19 @@ namespace Phone
         }
 
         /// <summary>Messages in the memory.</summary>
-        public int d() { return storage.MemoryUsed; }
+        public int GetMemoryUsed() { return storage.MemoryUsed; }
 
         /// <summary>Room of the memory.</summary>
-        public int E() { return storage.MemoryTotal; }
+        public int GetMemoryTotal() { return storage.MemoryTotal; }
 
         /// <summary>True when the memory holds messages not read yet.</summary>
-        public bool e() { return storage.NeedToLoadMessage; }
+        public bool NeedsLoading() { return storage.NeedToLoadMessage; }
 
         /// <summary>
         /// Deletes a message read from the memory (+CMGD of 3GPP TS 27.005, through the 010
         /// storage, which makes its memory the active one first).
         /// </summary>
-        public void B(ChannelHandle iChannel, g.Pdu iPdu)
+        public void DeletePdu(ChannelHandle iChannel, g.Pdu iPdu)
         {
             storage.WritePdu(iChannel.Channel, iPdu.Source);
         }

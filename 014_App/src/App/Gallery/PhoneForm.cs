@@ -3578,14 +3578,14 @@ namespace App.Gallery
                 int inboxCapacity = 0;
                 int outboxCount = 0;
                 int outboxCapacity = 0;
-                if (this.phone.Driver.GetPduSmsApi() != null && this.phone.Driver.GetPduSmsApi().e() != null)
+                if (this.phone.Driver.GetPduSmsApi() != null && this.phone.Driver.GetPduSmsApi().GetSimMemory() != null)
                 {
-                    inboxCount = this.phone.Driver.GetPduSmsApi().e().d();
-                    inboxCapacity = this.phone.Driver.GetPduSmsApi().e().E();
-                    if (this.phone.Driver.GetPduSmsApi().F() != null)
+                    inboxCount = this.phone.Driver.GetPduSmsApi().GetSimMemory().GetMemoryUsed();
+                    inboxCapacity = this.phone.Driver.GetPduSmsApi().GetSimMemory().GetMemoryTotal();
+                    if (this.phone.Driver.GetPduSmsApi().GetPhoneMemory() != null)
                     {
-                        outboxCount = this.phone.Driver.GetPduSmsApi().F().d();
-                        outboxCapacity = this.phone.Driver.GetPduSmsApi().F().E();
+                        outboxCount = this.phone.Driver.GetPduSmsApi().GetPhoneMemory().GetMemoryUsed();
+                        outboxCapacity = this.phone.Driver.GetPduSmsApi().GetPhoneMemory().GetMemoryTotal();
                     }
                 }
                 else if (this.phone.Driver.GetTextSmsApi() != null && this.phone.Driver.GetTextSmsApi().c() != null)

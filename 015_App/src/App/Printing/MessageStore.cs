@@ -289,7 +289,7 @@ namespace App.Printing {
         messageChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgressDetailed));
         progressPos = 0; progressMax = 1;
         if (devicePhone.Driver.GetPduSmsApi() != null)
-          devicePhone.Driver.GetPduSmsApi().B(messageChannel);
+          devicePhone.Driver.GetPduSmsApi().Initialize(messageChannel);
       }
       channelDepth++;
     }
@@ -360,10 +360,10 @@ namespace App.Printing {
         // The PDU interface is preferred; the text interface is used only when the driver has no
         // PDU interface.
         if (d.GetPduSmsApi() != null) {
-          if (d.GetPduSmsApi().e() != null)
-            modified |= d.GetPduSmsApi().e().e();
-          if (d.GetPduSmsApi().F() != null)
-            modified |= d.GetPduSmsApi().F().e();
+          if (d.GetPduSmsApi().GetSimMemory() != null)
+            modified |= d.GetPduSmsApi().GetSimMemory().NeedsLoading();
+          if (d.GetPduSmsApi().GetPhoneMemory() != null)
+            modified |= d.GetPduSmsApi().GetPhoneMemory().NeedsLoading();
         } else if (d.GetTextSmsApi() != null) {
           if (d.GetTextSmsApi().c() != null)
             modified |= d.GetTextSmsApi().c().e();
@@ -396,10 +396,10 @@ namespace App.Printing {
             iFolder = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder = drv.GetPduSmsApi().e();
+              iFolder = drv.GetPduSmsApi().GetSimMemory();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder = drv.GetPduSmsApi().F();
+              iFolder = drv.GetPduSmsApi().GetPhoneMemory();
             }
             if (iFolder != null) {
               // Keys read from the key files carry null values, so for them only the key is
@@ -409,7 +409,7 @@ namespace App.Printing {
                   // A cancel stops deleting the remaining PDUs; the SyncException is thrown after
                   // the location is reset.
                   if (messageChannel.G()) break;
-                  iFolder.B(messageChannel, ea1);
+                  iFolder.DeletePdu(messageChannel, ea1);
                 }
               }
               table.Remove(iIndex.Key);
@@ -561,20 +561,20 @@ namespace App.Printing {
       if (d == null) return;
       PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return;
-      SmsProvider mg = iFromPhone ? sms.F() : sms.e();
+      SmsProvider mg = iFromPhone ? sms.GetPhoneMemory() : sms.GetSimMemory();
       if (mg == null) {
         Logger.B("LoadSmsesEnhanced: SMS API not initilized properly.");
         return;
       }
 
-      mg.a(messageChannel);
+      mg.ReadAll(messageChannel);
 
       ArrayList acksTemp, sentTemp, draftsTemp, receivedTemp;
       List<Pdu> messagesRead = new List<Pdu>();
       List<Pdu> messagesSent = new List<Pdu>();
       List<Pdu> messagesDrafts = new List<Pdu>();
 
-      foreach (Pdu msg in mg.D()) {
+      foreach (Pdu msg in mg.GetPdus()) {
         if (msg.B() == SmsStatus.Read ||
             msg.B() == SmsStatus.Unread ||
             msg.B() == SmsStatus.All)
@@ -586,7 +586,7 @@ namespace App.Printing {
       }
 
       // The extra flag passes whether the provider's d() and E() values are equal.
-      ICollection miColRecv = MessageContent.SplitPdus(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.d() == mg.E(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      ICollection miColRecv = MessageContent.SplitPdus(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.GetMemoryUsed() == mg.GetMemoryTotal(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       ICollection miColSent;
       ICollection miColDrafts;
 
@@ -631,16 +631,16 @@ namespace App.Printing {
       if (d == null) return new ArrayList();
       PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return new ArrayList();
-      SmsProvider mg = iFromPhone ? sms.F() : sms.e();
+      SmsProvider mg = iFromPhone ? sms.GetPhoneMemory() : sms.GetSimMemory();
       if (mg == null) return new ArrayList();
 
-      mg.a(messageChannel);
+      mg.ReadAll(messageChannel);
 
       ArrayList acks;
       ArrayList sent;
       ArrayList drafts;
       ArrayList received;
-      ICollection miCol = MessageContent.SplitPdus(mg.D(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
+      ICollection miCol = MessageContent.SplitPdus(mg.GetPdus(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
       foreach (AckMessage eiAck in acks) {
         iAckRefs.Add("SMS_" + LastEightDigits(eiAck.A()) + "_" + eiAck.A());
       }
@@ -1004,11 +1004,11 @@ namespace App.Printing {
         PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
         if (drv == null) throw new InvalidProfileException();
         // The message is split into PDUs for the driver, and each PDU is reported as one step.
-        ArrayList alExPDUs = iSms.Msg.GetSubmitPdus(drv.g());
+        ArrayList alExPDUs = iSms.Msg.GetSubmitPdus(drv.GetHeaderSupport());
         int i = 0;
         foreach (byte[] t in alExPDUs) {
           ReportProgress(++i, alExPDUs.Count);
-          drv.b(messageChannel, t);
+          drv.SendPdu(messageChannel, t);
         }
       } finally {
         EndSmsSession();
@@ -1063,24 +1063,24 @@ namespace App.Printing {
           try {
             PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
             SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
-            if (drv != null && drv.f() != null) {
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               // A driver file setting decides whether the SMSC from the PDU interface is written
               // into the message before encoding.
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.SetSmsc(drv.G());
+                oMsg.SetSmsc(drv.GetSmscNumber());
 
               oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // bStored is true when the driver returned any read-back list, even an empty one. It
               // also ends up in the ack reference as "True" or "False".
-              bool bStored = (imiList = drv.f().C(messageChannel)) != null;
+              bool bStored = (imiList = drv.GetStore().ReadStoredMessages(messageChannel)) != null;
               if (imiList != null && imiList.Count > 0) {
                 iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
@@ -1213,22 +1213,22 @@ namespace App.Printing {
           try {
             PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
             SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
-            if (drv != null && drv.f() != null) {
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.SetSmsc(drv.G());
+                oMsg.SetSmsc(drv.GetSmscNumber());
 
               oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // Unlike SendMessages, the stored messages are read back through B, and the send
               // time is not set on this path.
-              bool bStored = (imiList = drv.f().B(messageChannel)) != null;
+              bool bStored = (imiList = drv.GetStore().ReadAllMessages(messageChannel)) != null;
               if (imiList != null && imiList.Count > 0) {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
@@ -1356,20 +1356,20 @@ namespace App.Printing {
           try {
             PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
             SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
-            if (drv != null && drv.f() != null) {
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.SetSmsc(drv.G());
+                oMsg.SetSmsc(drv.GetSmscNumber());
               oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.g());
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.GetPduSmsApi().f().a(inSentSms, oMsg.GetStorage());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // Reads back the stored messages of the requested status.
-              bool bStored = (imiList = drv.f().b(messageChannel, status)) != null;
+              bool bStored = (imiList = drv.GetStore().ReadMessagesByStatus(messageChannel, status)) != null;
               iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
               if (imiList != null && imiList.Count > 0) {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
@@ -1525,10 +1525,10 @@ namespace App.Printing {
               bool bAck = false;
               if (oMsg.StatusReport) bAck = true;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
-                iMessages[ii].Msg.SetSmsc(drv.G());
+                iMessages[ii].Msg.SetSmsc(drv.GetSmscNumber());
 
               iMessages[ii].Msg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = iMessages[ii].Msg.GetSubmitPdus(drv.g());
+              ArrayList inSentSms = iMessages[ii].Msg.GetSubmitPdus(drv.GetHeaderSupport());
               currentAction = ProgressAction.StartSending;
               progressInfo = iMessages[ii].RecipientsText;
               lastException = null;
@@ -1559,7 +1559,7 @@ namespace App.Printing {
                 } else {
                   ReportProgress(ij++, inSentSms.Count);
                   try {
-                    int iSIMInd = drv.b(messageChannel, iSentByte);
+                    int iSIMInd = drv.SendPdu(messageChannel, iSentByte);
                     if (bAck) {
                       // Only the first PDU sent sets the ack reference; it combines the last eight
                       // digits of the first recipient with the index returned by the driver.
