@@ -15,19 +15,19 @@ namespace Phone
         }
 
         /// <summary>The SIM memory.</summary>
-        public SmsMessageSource c()
+        public SmsMessageSource GetSimMemory()
         {
             return service.SimMemory == null ? null : new SmsMessageSource(service.SimMemory);
         }
 
         /// <summary>The phone memory.</summary>
-        public SmsMessageSource D()
+        public SmsMessageSource GetPhoneMemory()
         {
             return service.PhoneMemory == null ? null : new SmsMessageSource(service.PhoneMemory);
         }
 
         /// <summary>Where messages are stored.</summary>
-        public TextStore d()
+        public TextStore GetStore()
         {
             return service.StorageApi == null ? null : new TextStore(service.StorageApi);
         }
@@ -36,13 +36,13 @@ namespace Phone
         /// Builds the message for one recipient; the copy lists are taken by the phone as
         /// further recipients of their own messages.
         /// </summary>
-        public SmsMessage B(string iRecipient, string[] iRecipients, string iText, DateTime iDate, string[] iCopies, string[] iBlindCopies)
+        public SmsMessage CreateMessage(string iRecipient, string[] iRecipients, string iText, DateTime iDate, string[] iCopies, string[] iBlindCopies)
         {
             return new SmsMessage(service.CreateMessage(iRecipient, 0, iText ?? "", false));
         }
     
         /// <summary>Sends a message built by B (AT+CMGS on an AT phone).</summary>
-        public int b(k.ChannelHandle iChannel, SmsMessage iMessage)
+        public int StoreSms(k.ChannelHandle iChannel, SmsMessage iMessage)
         {
             return service.StoreSms(iChannel.Channel, iMessage.Texto);
         }

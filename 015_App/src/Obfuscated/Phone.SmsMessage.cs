@@ -18,7 +18,7 @@ namespace Phone
         }
 
         /// <summary>Status as the phone gives it: "REC READ", "REC UNREAD", "STO SENT", "STO UNSENT".</summary>
-        public string E()
+        public string GetStatus()
         {
             return texto.Status;
         }

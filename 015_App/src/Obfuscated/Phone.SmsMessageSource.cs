@@ -16,14 +16,14 @@ namespace Phone
         }
 
         /// <summary>Reads every message of the memory.</summary>
-        public void B(ChannelHandle iChannel, bool iIgnoreTimeZone)
+        public void ReadAllMessages(ChannelHandle iChannel, bool iIgnoreTimeZone)
         {
             memory.SelectMemory(iChannel.Channel);
             memory.ReadAllMessages(iChannel.Channel, iIgnoreTimeZone);
         }
 
         /// <summary>The messages read.</summary>
-        public SmsMessage[] D()
+        public SmsMessage[] GetMessages()
         {
             List<SmsMessage> r = new List<SmsMessage>();
             if (memory.Textos != null)
@@ -37,19 +37,19 @@ namespace Phone
         }
 
         /// <summary>True when messages were read from the memory.</summary>
-        public bool e()
+        public bool HasMessages()
         {
             return memory.Textos != null && memory.Textos.Count > 0;
         }
 
         /// <summary>Messages held by the memory.</summary>
-        public int d() { return memory.MemoryUsed; }
+        public int GetMemoryUsed() { return memory.MemoryUsed; }
 
         /// <summary>Messages the memory can hold.</summary>
-        public int E() { return memory.MemoryTotal; }
+        public int GetMemoryTotal() { return memory.MemoryTotal; }
 
         /// <summary>Deletes a message.</summary>
-        public void b(ChannelHandle iChannel, SmsMessage iMessage)
+        public void DeleteMessage(ChannelHandle iChannel, SmsMessage iMessage)
         {
             memory.DeleteMessage(iChannel.Channel, iMessage.Texto);
         }

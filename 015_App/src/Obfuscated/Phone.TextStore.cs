@@ -16,12 +16,12 @@ namespace Phone
             store = iStore;
         }
 
-        public bool a(SmsMessage iMessage, string[] iMemories)
+        public bool SaveMessage(SmsMessage iMessage, string[] iMemories)
         {
             return store.SaveMessage(iMessage.Texto, iMemories);
         }
 
-        public IList<SmsMessage> C(ChannelHandle iChannel)
+        public IList<SmsMessage> ReadStoredMessages(ChannelHandle iChannel)
         {
             IList<App.Contacts.ISmsMessage> read = store.ReadStoredMessages(iChannel.Channel);
             if (read == null)
@@ -37,13 +37,13 @@ namespace Phone
         }
     
         /// <summary>Every message of the memories.</summary>
-        public IList<SmsMessage> B(ChannelHandle iChannel)
+        public IList<SmsMessage> ReadMessages(ChannelHandle iChannel)
         {
             return Wrap(store.ReadMessages(iChannel.Channel));
         }
 
         /// <summary>The messages of one status.</summary>
-        public IList<SmsMessage> b(ChannelHandle iChannel, SmsStatus iStatus)
+        public IList<SmsMessage> ReadMessagesByStatus(ChannelHandle iChannel, SmsStatus iStatus)
         {
             return Wrap(store.ReadMessagesByStatus(iChannel.Channel, (App.SyncAt.MessageStatus)(int)iStatus));
         }

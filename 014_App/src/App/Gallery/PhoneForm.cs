@@ -3588,14 +3588,14 @@ namespace App.Gallery
                         outboxCapacity = this.phone.Driver.GetPduSmsApi().GetPhoneMemory().GetMemoryTotal();
                     }
                 }
-                else if (this.phone.Driver.GetTextSmsApi() != null && this.phone.Driver.GetTextSmsApi().c() != null)
+                else if (this.phone.Driver.GetTextSmsApi() != null && this.phone.Driver.GetTextSmsApi().GetSimMemory() != null)
                 {
-                    inboxCount = this.phone.Driver.GetTextSmsApi().c().d();
-                    inboxCapacity = this.phone.Driver.GetTextSmsApi().c().E();
-                    if (this.phone.Driver.GetTextSmsApi().D() != null)
+                    inboxCount = this.phone.Driver.GetTextSmsApi().GetSimMemory().GetMemoryUsed();
+                    inboxCapacity = this.phone.Driver.GetTextSmsApi().GetSimMemory().GetMemoryTotal();
+                    if (this.phone.Driver.GetTextSmsApi().GetPhoneMemory() != null)
                     {
-                        outboxCount = this.phone.Driver.GetTextSmsApi().D().d();
-                        outboxCapacity = this.phone.Driver.GetTextSmsApi().D().E();
+                        outboxCount = this.phone.Driver.GetTextSmsApi().GetPhoneMemory().GetMemoryUsed();
+                        outboxCapacity = this.phone.Driver.GetTextSmsApi().GetPhoneMemory().GetMemoryTotal();
                     }
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)

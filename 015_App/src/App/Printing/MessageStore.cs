@@ -365,10 +365,10 @@ namespace App.Printing {
           if (d.GetPduSmsApi().GetPhoneMemory() != null)
             modified |= d.GetPduSmsApi().GetPhoneMemory().NeedsLoading();
         } else if (d.GetTextSmsApi() != null) {
-          if (d.GetTextSmsApi().c() != null)
-            modified |= d.GetTextSmsApi().c().e();
-          if (d.GetTextSmsApi().D() != null)
-            modified |= d.GetTextSmsApi().D().e();
+          if (d.GetTextSmsApi().GetSimMemory() != null)
+            modified |= d.GetTextSmsApi().GetSimMemory().HasMessages();
+          if (d.GetTextSmsApi().GetPhoneMemory() != null)
+            modified |= d.GetTextSmsApi().GetPhoneMemory().HasMessages();
         }
       } finally {
         EndOperation();
@@ -418,15 +418,15 @@ namespace App.Printing {
             iFolder1 = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder1 = drv.GetTextSmsApi().c();
+              iFolder1 = drv.GetTextSmsApi().GetSimMemory();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder1 = drv.GetTextSmsApi().D();
+              iFolder1 = drv.GetTextSmsApi().GetPhoneMemory();
             }
             if (iFolder1 != null) {
               if (table[iIndex.Key] != null) {
                 SmsMessage iMessage = (SmsMessage)table[iIndex.Key];
-                iFolder1.b(messageChannel, iMessage);
+                iFolder1.DeleteMessage(messageChannel, iMessage);
               }
               table.Remove(iIndex.Key);
             }
@@ -457,13 +457,13 @@ namespace App.Printing {
       SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return new ArrayList();
       // true reads phone memory and false reads the SIM, matching the iFromPhone flag.
-      SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
+      SmsMessageSource mg = iFromPhone ? drv.GetPhoneMemory() : drv.GetSimMemory();
       if (mg == null) return new ArrayList();
 
-      mg.B(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
+      mg.ReadAllMessages(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
 
       ArrayList acks, sent, drafts, received;
-      ICollection miCol = MessageContent.SplitTexts(mg.D(), out acks, out sent, out drafts, out received);
+      ICollection miCol = MessageContent.SplitTexts(mg.GetMessages(), out acks, out sent, out drafts, out received);
 
       foreach (AckMessage eiAck in acks) {
         // Delivery report references take the form "SMS_" + last eight digits + "_" + the full
@@ -488,28 +488,28 @@ namespace App.Printing {
       if (d == null) return;
       SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return;
-      SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
+      SmsMessageSource mg = iFromPhone ? drv.GetPhoneMemory() : drv.GetSimMemory();
       if (mg == null) {
         Logger.B("LoadTextosEnhanced: SMS API not initilized properly.");
         return;
       }
 
-      mg.B(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
+      mg.ReadAllMessages(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
 
       ArrayList acksTemp, sentTemp, draftsTemp, receivedTemp;
       List<SmsMessage> messagesRead = new List<SmsMessage>();
       List<SmsMessage> messagesSent = new List<SmsMessage>();
       List<SmsMessage> messagesDrafts = new List<SmsMessage>();
 
-      foreach(SmsMessage msg in mg.D()) {
+      foreach(SmsMessage msg in mg.GetMessages()) {
         // Sorts by the storage status text; messages with any other status are dropped.
-        if (msg.E() == "REC READ" ||
-            msg.E() == "REC UNREAD" ||
-            msg.E() == "ALL")
+        if (msg.GetStatus() == "REC READ" ||
+            msg.GetStatus() == "REC UNREAD" ||
+            msg.GetStatus() == "ALL")
           messagesRead.Add(msg);
-        else if(msg.E() == "STO SENT")
+        else if(msg.GetStatus() == "STO SENT")
           messagesSent.Add(msg);
-        else if(msg.E() == "STO UNSENT")
+        else if(msg.GetStatus() == "STO UNSENT")
           messagesDrafts.Add(msg);
       }
 
@@ -893,7 +893,7 @@ namespace App.Printing {
     private void RemoveUnsentKeys(Hashtable table) {
       IList<string> iplKeysToRemove = new List<string>();
       foreach (string key in table.Keys) {
-        if (table[key] is SmsMessage && ((SmsMessage)table[key]).E() == "STO UNSENT")
+        if (table[key] is SmsMessage && ((SmsMessage)table[key]).GetStatus() == "STO UNSENT")
           iplKeysToRemove.Add(key);
       }
       if (iplKeysToRemove.Count != 0) {
@@ -1110,7 +1110,7 @@ namespace App.Printing {
             } else if (drvK != null) {
               // The text interface builds and stores one message per recipient.
               foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
-                SmsMessage mwdm9 = drvK.B(iSmsc,
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
                     iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
@@ -1118,9 +1118,9 @@ namespace App.Printing {
                     iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.GetStorage());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().C(messageChannel);
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadStoredMessages(messageChannel);
                   if (imiList != null && imiList.Count > 0) {
                     iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
@@ -1254,7 +1254,7 @@ namespace App.Printing {
             } else if (drvK != null) {
               foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
-                SmsMessage mwdm9 = drvK.B(iSmsc,
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
                     iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
@@ -1262,9 +1262,9 @@ namespace App.Printing {
                     iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.GetStorage());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().B(messageChannel);
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadMessages(messageChannel);
 
                   // The send time is set whether or not any stored message was read back.
                   iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
@@ -1395,7 +1395,7 @@ namespace App.Printing {
             } else if (drvK != null) {
               foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
-                SmsMessage mwdm9 = drvK.B(iSmsc,
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
                     iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
@@ -1403,9 +1403,9 @@ namespace App.Printing {
                     iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.GetStorage());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().b(messageChannel, status);
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadMessagesByStatus(messageChannel, status);
                   iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   if (imiList != null && imiList.Count > 0) {
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
@@ -1610,14 +1610,14 @@ namespace App.Printing {
                 ReportProgress(0, iMessages[ii].Msg.GetRecipients().Length);
                 currentAction = ProgressAction.Sending;
                 ReportProgress(ij++, iMessages[ii].Msg.GetRecipients().Length);
-                SmsMessage mwdm9 = drvK.B(iSmsc,
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
                     iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
                     iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.GetRecipients());
                 try {
-                  drvK.b(messageChannel, mwdm9);
+                  drvK.StoreSms(messageChannel, mwdm9);
                   iSentResult.Add("0");
                   iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                 } catch (Exception eEx) {
