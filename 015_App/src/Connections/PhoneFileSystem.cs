@@ -243,7 +243,7 @@ namespace Connections
             ChannelHandle channel = ActiveChannel;
             if (channel != null)
             {
-                channel.e();
+                channel.Abort();
             }
         }
 
@@ -252,7 +252,7 @@ namespace Connections
             get
             {
                 ChannelHandle channel = ActiveChannel;
-                return channel != null && channel.G();
+                return channel != null && channel.IsAborting();
             }
         }
 

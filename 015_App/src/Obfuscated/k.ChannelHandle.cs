@@ -62,7 +62,7 @@ namespace k
         /// <summary>
         /// True once the operation on the channel was cancelled.
         /// </summary>
-        public bool G()
+        public bool IsAborting()
         {
             return channel.Aborting;
         }
@@ -88,7 +88,7 @@ namespace k
         /// <summary>
         /// Cancels the operation running on the channel.
         /// </summary>
-        public void e()
+        public void Abort()
         {
             channel.Abort();
         }

@@ -2315,7 +2315,7 @@ namespace App.Gallery
             // test and the call.
             global::k.ChannelHandle channel = this.currentChannel;
             if (channel != null)
-                channel.e();
+                channel.Abort();
             if (this.CancelEvt != null)
                 this.CancelEvt();
         }

@@ -107,7 +107,7 @@ namespace App.CallLists
 			global::k.ChannelHandle channel = base.gm;
 			if (channel != null)
 			{
-				channel.e();
+				channel.Abort();
 			}
 		}	
 
@@ -284,7 +284,7 @@ namespace App.CallLists
                     // The channel is checked after every entry so a cancellation raised through
                     // CancelChannel stops the read with a SyncException; the finally block still
                     // closes the channel.
-                    if (gm.G())
+                    if (gm.IsAborting())
                     {
                         throw (new global::l.SyncException());
                     }

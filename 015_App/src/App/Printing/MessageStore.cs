@@ -408,7 +408,7 @@ namespace App.Printing {
                 foreach (Pdu ea1 in (Pdu[])table[iIndex.Key]) {
                   // A cancel stops deleting the remaining PDUs; the SyncException is thrown after
                   // the location is reset.
-                  if (messageChannel.G()) break;
+                  if (messageChannel.IsAborting()) break;
                   iFolder.DeletePdu(messageChannel, ea1);
                 }
               }
@@ -434,7 +434,7 @@ namespace App.Printing {
         }
         // The message is marked as cache-only even when no device copy was found.
         iIndex.Location = StorageLocation.Cache;
-        if (messageChannel.G())
+        if (messageChannel.IsAborting())
           throw new SyncException();
       } finally {
         EndOperation();
@@ -1045,7 +1045,7 @@ namespace App.Printing {
 
           // After a cancel or a SyncException, the remaining messages are skipped, and their
           // entries stay null.
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
@@ -1198,7 +1198,7 @@ namespace App.Printing {
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendIndex) {
 
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
@@ -1341,7 +1341,7 @@ namespace App.Printing {
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendIndex) {
 
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
@@ -1495,7 +1495,7 @@ namespace App.Printing {
         NotConnectedException smtbe = null;
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendSMS) {
-          if (messageChannel != null && messageChannel.G())
+          if (messageChannel != null && messageChannel.IsAborting())
             mte = new SyncException();
           // A lost connection also skips the remaining messages. The disconnect takes precedence
           // over a cancel in the recorded exception.
@@ -1545,7 +1545,7 @@ namespace App.Printing {
               int iCounter = 0;
               foreach (byte[] iSentByte in inSentSms) {
 
-                if (messageChannel != null && messageChannel.G())
+                if (messageChannel != null && messageChannel.IsAborting())
                   mte = new SyncException();
                 if (devicePhone == null || !devicePhone.IsConnected)
                   smtbe = new NotConnectedException();
@@ -1678,7 +1678,7 @@ namespace App.Printing {
             BeginSending();
             lockACSISMS = true;
             foreach (int iIndex in iSendMMS) {
-              if (messageChannel != null && messageChannel.G())
+              if (messageChannel != null && messageChannel.IsAborting())
                 mte = new SyncException();
               if (devicePhone == null || !devicePhone.IsConnected)
                 smtbe = new NotConnectedException();
@@ -1856,7 +1856,7 @@ namespace App.Printing {
       // check and the call.
       ChannelHandle chann = messageChannel;
       if (chann != null)
-        chann.e();
+        chann.Abort();
       DeviceDriver d = devicePhone.Driver;
       if (d != null) {
         MmsDriver m = d.GetMmsDriver();
