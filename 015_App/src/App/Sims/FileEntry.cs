@@ -220,7 +220,7 @@ namespace App.Sims
         /// <summary>
         /// Drops the cached copy.
         /// </summary>
-        protected void bao()
+        protected void DropCache()
         {
             if (thumb != null)
             {

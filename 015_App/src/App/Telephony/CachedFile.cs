@@ -103,7 +103,7 @@ namespace App.Telephony
         public void DetachSource()
         {
             source = null;
-            bao();
+            DropCache();
         }
 
         public override System.IO.FileAttributes Attributes
