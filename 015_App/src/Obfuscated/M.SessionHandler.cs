@@ -263,17 +263,17 @@ namespace M
 
         /// <summary>
         /// Suspends the discovery and, with iDisableCom, the use of the ports, waiting at most
-        /// iMaxWait ms for the ports to be released. Each call is balanced by E.
+        /// iMaxWait ms for the ports to be released. Each call is balanced by Resume.
         /// </summary>
-        public static void a(bool iDisableCom, int iMaxWait)
+        public static void Suspend(bool iDisableCom, int iMaxWait)
         {
             DeviceCatalog.Suspend(iDisableCom, iMaxWait);
         }
 
         /// <summary>
-        /// Ends a suspension started by a.
+        /// Ends a suspension started by Suspend.
         /// </summary>
-        public static void E()
+        public static void Resume()
         {
             if (DeviceCatalog.GetSuspendCount() > 0)
             {
@@ -284,7 +284,7 @@ namespace M
         /// <summary>
         /// The system goes to sleep.
         /// </summary>
-        public static void e()
+        public static void OnPowerSuspend()
         {
             DeviceCatalog.PowerSuspend();
         }
@@ -292,7 +292,7 @@ namespace M
         /// <summary>
         /// The system woke up.
         /// </summary>
-        public static void F()
+        public static void OnPowerResume()
         {
             DeviceCatalog.PowerResume();
         }
@@ -313,7 +313,7 @@ namespace M
 
         public static void ResetTelephonyAccessMode()
         {
-            E();
+            Resume();
         }
 
         #endregion

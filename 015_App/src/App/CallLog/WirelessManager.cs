@@ -544,7 +544,7 @@ namespace App.CallLog
                         if (sessionConnected != null)
                             sessionConnected.Invoke();
 
-                        SessionHandler.E();
+                        SessionHandler.Resume();
                     }
                     break;
 
@@ -554,13 +554,13 @@ namespace App.CallLog
                         if (sessionConnected != null)
                             sessionConnected.Invoke();
 
-                        SessionHandler.E();
+                        SessionHandler.Resume();
                     }
                     break;
 
                 case Microsoft.Win32.SessionSwitchReason.RemoteDisconnect:
                     LogMessage("Session switch: RemoteDisconnect");
-                    SessionHandler.a(true, 100);
+                    SessionHandler.Suspend(true, 100);
                     if (sessionDisconnected != null)
                         sessionDisconnected.Invoke();
 
@@ -568,7 +568,7 @@ namespace App.CallLog
 
                 case Microsoft.Win32.SessionSwitchReason.ConsoleDisconnect:
                     LogMessage("Session switch: ConsoleDisconnect");
-                    SessionHandler.a(true, 100);
+                    SessionHandler.Suspend(true, 100);
                     if (sessionDisconnected != null)
                         sessionDisconnected.Invoke();
                     break;
@@ -587,13 +587,13 @@ namespace App.CallLog
                     if (systemSuspend != null)
                         systemSuspend.Invoke();
 
-                    SessionHandler.e();
+                    SessionHandler.OnPowerSuspend();
 
                     break;
                 case PowerEventSource.PowerEventType.UNLOCK:
                     LogMessage("Received Resume event");
 
-                    SessionHandler.F();
+                    SessionHandler.OnPowerResume();
 
                     if (systemResume != null)
                         systemResume.Invoke();
