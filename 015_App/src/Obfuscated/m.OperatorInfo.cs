@@ -37,19 +37,19 @@ namespace m
         }
 
         /// <summary>Long name ("" when unknown).</summary>
-        public string A()
+        public string GetLongName()
         {
             return LongName ?? "";
         }
 
         /// <summary>Numeric code ("" when unknown).</summary>
-        public string B()
+        public string GetCode()
         {
             return Code ?? "";
         }
 
         /// <summary>Short name ("" when unknown).</summary>
-        public string C()
+        public string GetShortName()
         {
             return ShortName ?? "";
         }

@@ -357,21 +357,21 @@ namespace App.Dialogs
 			{
 				// A "65535" inside either operator field empties the label instead of showing that
 				// field.
-				if (@operator.A().IndexOf("65535") != -1 || @operator.B().IndexOf("65535") != -1)
+				if (@operator.GetLongName().IndexOf("65535") != -1 || @operator.GetCode().IndexOf("65535") != -1)
 				{
 					text = "";
 				}
-				else if (!string.IsNullOrEmpty(@operator.A()))
+				else if (!string.IsNullOrEmpty(@operator.GetLongName()))
 				{
-					text = B(@operator.A());
+					text = B(@operator.GetLongName());
 				}
-				else if (!string.IsNullOrEmpty(@operator.C()))
+				else if (!string.IsNullOrEmpty(@operator.GetShortName()))
 				{
-					text = B(@operator.C());
+					text = B(@operator.GetShortName());
 				}
-				else if (!string.IsNullOrEmpty(@operator.B()))
+				else if (!string.IsNullOrEmpty(@operator.GetCode()))
 				{
-					text = B(@operator.B());
+					text = B(@operator.GetCode());
 				}
 				// With no name to show and the phone reporting NoService, a localized no-service
 				// text is shown instead.
