@@ -965,7 +965,7 @@ namespace Installer
                 progressForm.TopMost = true;
                 if (owner == null)
                 {
-                    progressForm.A();
+                    progressForm.ShowModal();
                 }
                 else
                 {
@@ -987,7 +987,7 @@ namespace Installer
         {
             if (progressForm != null)
             {
-                this.progressForm.A(string.Format(App.Storage.Localizer.CurrentLocalizer.Translate("LB_UPDATING_0"), deviceName));
+                this.progressForm.SetText(string.Format(App.Storage.Localizer.CurrentLocalizer.Translate("LB_UPDATING_0"), deviceName));
             }
         }
 
@@ -1064,7 +1064,7 @@ namespace Installer
                 lPercentageDone = lPercentageDone > 100 ? 0 : lPercentageDone;
                 if (this.progressForm != null)
                 {
-                    this.progressForm.a(lPercentageDone);
+                    this.progressForm.SetProgress(lPercentageDone);
                 }
             }
             return null;

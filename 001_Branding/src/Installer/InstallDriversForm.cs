@@ -102,7 +102,7 @@ namespace Installer
         /// <summary>
         /// Shows the window without an owner until the work ends.
         /// </summary>
-        public void A()
+        public void ShowModal()
         {
             ShowDialog();
         }
@@ -110,11 +110,11 @@ namespace Installer
         /// <summary>
         /// Changes the text; callable from any thread.
         /// </summary>
-        public void A(string iText)
+        public void SetText(string iText)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<string>(A), iText);
+                BeginInvoke(new Action<string>(SetText), iText);
                 return;
             }
             textLabel.Text = iText;
@@ -123,11 +123,11 @@ namespace Installer
         /// <summary>
         /// Sets the progress in percent (0-100); callable from any thread.
         /// </summary>
-        public void a(int iPercent)
+        public void SetProgress(int iPercent)
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<int>(a), iPercent);
+                BeginInvoke(new Action<int>(SetProgress), iPercent);
                 return;
             }
             progressBar.Value = Math.Max(progressBar.Minimum, Math.Min(progressBar.Maximum, iPercent));
