@@ -200,7 +200,7 @@ namespace Branding
 			this._updateStatus.Left = this._statusLabel.Right;
 			_updateTime.Left = _timeLabel.Right;
 			
-			Failures.ControlLayout.a(new System.Windows.Forms.Control[] { _startButton, _closeButton });
+			Failures.ControlLayout.FitAndAlignRight(new System.Windows.Forms.Control[] { _startButton, _closeButton });
 		}
 		
 		private void ShowRestartPrompt()

@@ -12,7 +12,7 @@ namespace Failures
         /// Widens each control to its text, then lines them up from the right edge of the last
         /// one leftwards, keeping their spacing.
         /// </summary>
-        public static void a(Control[] iControls)
+        public static void FitAndAlignRight(Control[] iControls)
         {
             if (iControls == null || iControls.Length == 0)
             {
