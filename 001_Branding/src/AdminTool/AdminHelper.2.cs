@@ -61,7 +61,7 @@ namespace AdminTool
 
         private static int Exit(int iCode, string iMessage)
         {
-            AppInfo.A("AdminHelper ends: " + iMessage);
+            AppInfo.LogInfo("AdminHelper ends: " + iMessage);
             Console.Error.WriteLine("AdminHelper: " + iMessage);
             return iCode;
         }
@@ -76,7 +76,7 @@ namespace AdminTool
             skins = new ArrayList(SkinInfo.LoadFromFolder(lSkinsPath, activeLocale, defaultLocale));
             if (skins.Count == 0)
             {
-                AppInfo.B("No skin found in " + lSkinsPath);
+                AppInfo.LogError("No skin found in " + lSkinsPath);
                 return false;
             }
             return SelectSkin(((SkinInfo)skins[0]).Name);

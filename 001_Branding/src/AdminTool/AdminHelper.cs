@@ -243,7 +243,7 @@ namespace AdminTool
                     ///that's why we do it here and not in the init
                     string lDriversToInstallPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"InstallDrivers\drivers");
                     string lPlatform = i.DriverPaths.b();
-                    AppInfo.A("Starting autoclic fo finalize drivers installation");
+                    AppInfo.LogInfo("Starting autoclic fo finalize drivers installation");
                     // This branch reads CallerProcess without a null check, unlike the other
                     // branches, so it assumes a caller process is always set in this mode. A zero
                     // main window handle means the progress UI gets no owner.
@@ -254,7 +254,7 @@ namespace AdminTool
                     {
                         lInstallDriver.C();
                     }
-                    AppInfo.A("Driver installation finalized");
+                    AppInfo.LogInfo("Driver installation finalized");
                     return;
                 }
                 // The privilege check runs after the driver finalization branch, so finalization
@@ -593,7 +593,7 @@ namespace AdminTool
                     }
                     else
                     {
-                        AppInfo.B("AdminHelper.Run: SetExtraInitCmds has wrong parameters.");
+                        AppInfo.LogError("AdminHelper.Run: SetExtraInitCmds has wrong parameters.");
                     }
                     return;
                 }
@@ -601,7 +601,7 @@ namespace AdminTool
             else
             {
                 if (AppInfo.ISDEBUG)
-                    AppInfo.bf("AdminHelper.Run Disposing (bad init)");
+                    AppInfo.LogDebug("AdminHelper.Run Disposing (bad init)");
             }
         }
 
@@ -660,21 +660,21 @@ namespace AdminTool
         protected virtual bool Init()
         {
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AdminHelper.Init");
+                AppInfo.LogDebug("AdminHelper.Init");
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AdminHelper.Init: InitLocale");
+                AppInfo.LogDebug("AdminHelper.Init: InitLocale");
             if (!LoadStrings())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load the artwork");
+                AppInfo.LogDebug("AppBase.Init: Load the artwork");
             if (!LoadArtwork())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load the skins");
+                AppInfo.LogDebug("AppBase.Init: Load the skins");
             if (!LoadSkins())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load TAPI drivers");
+                AppInfo.LogDebug("AppBase.Init: Load TAPI drivers");
             if (!LoadTapiDrivers())
                 return false;
             return true;
@@ -755,7 +755,7 @@ namespace AdminTool
                     lArtPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\..\..\Art";
                     if (!Directory.Exists(lArtPath))
                     {
-                        AppInfo.B("Art Folder not found");
+                        AppInfo.LogError("Art Folder not found");
                         return false;
                     }
                 }
@@ -784,7 +784,7 @@ namespace AdminTool
                     textFolder = Path.GetDirectoryName(Application.ExecutablePath) + @"\..\..\Text";
                     if (!Directory.Exists(textFolder))
                     {
-                        AppInfo.B("Text Folder not found");
+                        AppInfo.LogError("Text Folder not found");
                         return false;
                     }
                 }

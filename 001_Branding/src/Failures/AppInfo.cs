@@ -96,19 +96,19 @@ namespace Failures
         }
 
         /// <summary>Information message.</summary>
-        public static void A(string iStr)
+        public static void LogInfo(string iStr)
         {
             MainLogger.C(iStr);
         }
 
         /// <summary>Error message.</summary>
-        public static void B(string iStr)
+        public static void LogError(string iStr)
         {
             MainLogger.D(iStr);
         }
 
         /// <summary>Debug message.</summary>
-        public static void bf(string iStr)
+        public static void LogDebug(string iStr)
         {
             MainLogger.B(iStr);
         }
