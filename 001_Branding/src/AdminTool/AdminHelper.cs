@@ -141,7 +141,7 @@ namespace AdminTool
                     ///<summary>Messages to MSI installer can only be forwarded to an invisible, hidden window that was created on the primary thread of the
                     ///custom action process. Any windows created on any other thread, including the thread created for a modeless dialog, will not
                     ///receive MSI handled Windows messages.</summary>
-                    NativeWindows.WindowHandle lWnd = NativeWindows.A(Localizer.Translate("LB_APP"));
+                    NativeWindows.WindowHandle lWnd = NativeWindows.FindWindowByTitle(Localizer.Translate("LB_APP"));
                     if (lWnd != null)
                     {
                         AppInfo.MainLogger.C("Handle of MSI Window found");

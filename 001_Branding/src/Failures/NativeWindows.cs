@@ -34,7 +34,7 @@ namespace Failures
         /// <summary>
         /// The window titled iTitle, or null.
         /// </summary>
-        public static WindowHandle A(string iTitle)
+        public static WindowHandle FindWindowByTitle(string iTitle)
         {
             IntPtr lHandle;
             try
