@@ -109,7 +109,7 @@ namespace Branding
 
 			this.Icon = AppIcons.d();
 			this.Text = AdminTool.AdminHelper.Localizer.Translate("LB_APP");
-			Failures.ProgressDialog.A(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
+			Failures.ProgressDialog.ShowDelayed(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
 
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
@@ -143,7 +143,7 @@ namespace Branding
 			// any other mix that includes InternetBroken is treated as a check failure.
 			if (r.Result == CheckState.CheckOutcome.Found || res.Result == CheckState.CheckOutcome.Found)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				int files = _liveUpdate.FilesTotal;
 				long size = _liveUpdate.BytesTotal;
@@ -175,7 +175,7 @@ namespace Branding
 			}
 			else if (r.Result == CheckState.CheckOutcome.NotFound && res.Result == CheckState.CheckOutcome.NotFound)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_NOTFOUND");
@@ -184,7 +184,7 @@ namespace Branding
 			}
 			else if (r.Result == CheckState.CheckOutcome.InternetBroken || res.Result == CheckState.CheckOutcome.InternetBroken)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_CHECK_FAILED");

@@ -6,7 +6,7 @@ namespace Failures
 {
     /// <summary>
     /// A small "please wait" window over a form, shown only when the wait lasts longer than a
-    /// delay. One at a time: A(owner, ...) opens it, A() closes it.
+    /// delay. One at a time: ShowDelayed(owner, ...) opens it, CloseCurrent closes it.
     /// </summary>
     public class ProgressDialog : Form
     {
@@ -50,19 +50,19 @@ namespace Failures
         }
 
         /// <summary>
-        /// Opens the wait window over iOwner once iDelay ms have passed, unless A() closes it
+        /// Opens the wait window over iOwner once iDelay ms have passed, unless CloseCurrent closes it
         /// first. The caller's thread must pump messages meanwhile.
         /// </summary>
-        public static void A(Form iOwner, string iTitle, string iMessage, int iDelay)
+        public static void ShowDelayed(Form iOwner, string iTitle, string iMessage, int iDelay)
         {
-            A();
+            CloseCurrent();
             current = new ProgressDialog(iOwner, iTitle, iMessage, iDelay);
         }
 
         /// <summary>
         /// Closes the wait window, shown or not.
         /// </summary>
-        public static void A()
+        public static void CloseCurrent()
         {
             if (current != null)
             {
