@@ -760,7 +760,7 @@ namespace AdminTool
                     }
                 }
             }
-            ArtworkLoader.A(lArtPath);
+            ArtworkLoader.LoadIcons(lArtPath);
             return true;
         }
 

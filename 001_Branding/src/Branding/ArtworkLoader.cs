@@ -15,7 +15,7 @@ namespace Branding
         /// <summary>
         /// Loads the icons of iArtPath; those loaded before are forgotten.
         /// </summary>
-        public static void A(string iArtPath)
+        public static void LoadIcons(string iArtPath)
         {
             icons.Clear();
             foreach (string lFile in Directory.GetFiles(iArtPath, "*.ico"))
