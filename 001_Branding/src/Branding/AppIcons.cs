@@ -9,19 +9,19 @@ namespace Branding
     public class AppIcons
     {
         /// <summary>The program's icon.</summary>
-        public static Icon d()
+        public static Icon GetApplicationIcon()
         {
             return ArtworkLoader.GetIcon("Application");
         }
 
         /// <summary>The icon of an information message.</summary>
-        public static Icon e()
+        public static Icon GetInformationIcon()
         {
             return ArtworkLoader.GetIcon("Information");
         }
 
         /// <summary>The icon of an error message.</summary>
-        public static Icon F()
+        public static Icon GetErrorIcon()
         {
             return ArtworkLoader.GetIcon("Error");
         }

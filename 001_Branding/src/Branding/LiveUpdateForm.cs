@@ -105,9 +105,9 @@ namespace Branding
 		{
 			AdminTool.AdminHelper.CurSkin.ApplyTheme(this, PlatformInfo.IsThemeActive);
 
-			pictureIcon.BackgroundImage = AppIcons.d().ToBitmap();
+			pictureIcon.BackgroundImage = AppIcons.GetApplicationIcon().ToBitmap();
 
-			this.Icon = AppIcons.d();
+			this.Icon = AppIcons.GetApplicationIcon();
 			this.Text = AdminTool.AdminHelper.Localizer.Translate("LB_APP");
 			Failures.ProgressDialog.ShowDelayed(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
 
@@ -179,7 +179,7 @@ namespace Branding
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_NOTFOUND");
-				Animation.CustomMessageBox.ShowMessage(this, AppIcons.e(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.GetInformationIcon(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 			else if (r.Result == CheckState.CheckOutcome.InternetBroken || res.Result == CheckState.CheckOutcome.InternetBroken)
@@ -188,7 +188,7 @@ namespace Branding
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_CHECK_FAILED");
-				Animation.CustomMessageBox.ShowMessage(this, AppIcons.F(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.GetErrorIcon(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 				

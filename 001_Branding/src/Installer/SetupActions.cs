@@ -301,7 +301,7 @@ namespace Installer
 				// DirectSync Uninstallation
 				if (iArgs.Contains("-forceremove") && ProductSettings.SyncMLDirectSync && Client.getInstance() != null && Client.getInstance().getUninstallString() != null && Client.getInstance().getUninstallString().Length > 0)
 				{
-                    System.Drawing.Icon mIcon = AppIcons.d();
+                    System.Drawing.Icon mIcon = AppIcons.GetApplicationIcon();
                     string mTitle = AdminHelper.Localizer.Translate("LB_APP");
                     string strText = AdminHelper.Localizer.Translate("MB_DIRECTSYNC_UNINSTALL");
                     Animation.CustomMessageBox.ShowMessage(null, mIcon, mTitle, strText, new string[] { AdminHelper.Localizer.Translate("LB_OK") });
