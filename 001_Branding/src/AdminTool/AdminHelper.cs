@@ -733,8 +733,8 @@ namespace AdminTool
                         skinRenderer = new SkinRenderer(currentSkin.ColorTable);
                         if (currentSkin.UseColorTableForImages)
                         {
-                            skinRenderer.A(true);
-                            skinRenderer.A(currentSkin.ColorTable);
+                            skinRenderer.SetUseColorTableForImages(true);
+                            skinRenderer.SetImageColorTable(currentSkin.ColorTable);
                         }
                     }
                     return true;

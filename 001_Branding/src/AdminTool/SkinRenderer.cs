@@ -20,7 +20,7 @@ namespace AdminTool
         /// <summary>
         /// Whether images are drawn with a colour table.
         /// </summary>
-        public void A(bool iUseColorTableForImages)
+        public void SetUseColorTableForImages(bool iUseColorTableForImages)
         {
             useColorTableForImages = iUseColorTableForImages;
         }
@@ -28,7 +28,7 @@ namespace AdminTool
         /// <summary>
         /// The colour table of the images.
         /// </summary>
-        public void A(ProfessionalColorTable iColorTable)
+        public void SetImageColorTable(ProfessionalColorTable iColorTable)
         {
             imageColorTable = iColorTable;
         }
