@@ -12,7 +12,7 @@ namespace AdminTool
         /// A byte count with the unit that fits: bytes below 1 KB, then KB, then MB, one decimal
         /// above bytes (1536 gives "1.5 KB" with the units "bytes", "KB", "MB").
         /// </summary>
-        public static string A(long iBytes, string iBytesUnit, string iKilobytesUnit, string iMegabytesUnit)
+        public static string FormatSize(long iBytes, string iBytesUnit, string iKilobytesUnit, string iMegabytesUnit)
         {
             if (iBytes < 1024)
             {
@@ -28,7 +28,7 @@ namespace AdminTool
         /// <summary>
         /// A duration in seconds as h:mm:ss (3725 gives "1:02:05"); a negative one counts as 0.
         /// </summary>
-        public static string A(int iSeconds)
+        public static string FormatDuration(int iSeconds)
         {
             TimeSpan lSpan = TimeSpan.FromSeconds(Math.Max(0, iSeconds));
             return string.Format(CultureInfo.InvariantCulture, "{0}:{1:00}:{2:00}", (int)lSpan.TotalHours, lSpan.Minutes, lSpan.Seconds);

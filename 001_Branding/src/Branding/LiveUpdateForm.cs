@@ -224,7 +224,7 @@ namespace Branding
 		{
 			if (size > 0)
 			{
-				_updateSize.Text = AdminTool.SizeFormatter.A(size, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+				_updateSize.Text = AdminTool.SizeFormatter.FormatSize(size, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			}
 		}
 
@@ -291,7 +291,7 @@ namespace Branding
 						float bps = _liveUpdate.BytesTransferred / (float)elapsed.TotalMilliseconds;
 						int deltaSeconds = (int)((_liveUpdate.BytesTotal - _liveUpdate.BytesTransferred) / bps);
 
-						time = AdminTool.SizeFormatter.A(deltaSeconds);
+						time = AdminTool.SizeFormatter.FormatDuration(deltaSeconds);
 					}
 					else
 					{
@@ -370,8 +370,8 @@ namespace Branding
 			}
 			_updateTime.Text = time;
 			
-			string bytesTotal = AdminTool.SizeFormatter.A(_liveUpdate.BytesTotal, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
-			string bytesTransferred = AdminTool.SizeFormatter.A(_liveUpdate.BytesTransferred, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+			string bytesTotal = AdminTool.SizeFormatter.FormatSize(_liveUpdate.BytesTotal, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+			string bytesTransferred = AdminTool.SizeFormatter.FormatSize(_liveUpdate.BytesTransferred, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			
 			// Message holds a localizer key until this point. Placeholders are substituted only
 			// after the key has been translated.
