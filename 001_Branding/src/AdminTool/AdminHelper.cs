@@ -78,7 +78,7 @@ namespace AdminTool
         {
             get
             {
-                string lLocale = e.LocaleProvider.L();
+                string lLocale = e.LocaleProvider.GetLocale();
                 if (string.IsNullOrEmpty(lLocale))
                 {
                     try

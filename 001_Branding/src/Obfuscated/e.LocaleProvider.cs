@@ -6,7 +6,7 @@ namespace e
     /// </summary>
     public class LocaleProvider
     {
-        public static string L()
+        public static string GetLocale()
         {
             App.Storage.Localizer lLocalizer = App.Storage.Localizer.CurrentLocalizer;
             return lLocalizer == null ? null : lLocalizer.BestMatch;
