@@ -249,10 +249,10 @@ namespace AdminTool
                     // main window handle means the progress UI gets no owner.
                     IntPtr lMainWindowHandle = AppInfo.CallerProcess.MainWindowHandle;
                     m.DriverInstaller lInstallDriver = new m.DriverInstaller(lDriversToInstallPath, lPlatform, ProductSettings.DRVTimeBetweenInstallationAndDiscovery, ProductSettings.DRVTimeBeforeStopWindowsAnalysis, false);
-                    lInstallDriver.a(new DriverInstallProgress(lMainWindowHandle == System.IntPtr.Zero ? null : new OwnerWindow(lMainWindowHandle)));
-                    if (lInstallDriver.B())
+                    lInstallDriver.SetCallback(new DriverInstallProgress(lMainWindowHandle == System.IntPtr.Zero ? null : new OwnerWindow(lMainWindowHandle)));
+                    if (lInstallDriver.HasDevicesToInstall())
                     {
-                        lInstallDriver.C();
+                        lInstallDriver.InstallWaitingDrivers();
                     }
                     AppInfo.LogInfo("Driver installation finalized");
                     return;

@@ -206,7 +206,7 @@ namespace m
         /// <summary>
         /// Sets what the installer tells the user.
         /// </summary>
-        public void a(IDriverInstallerCallback iCallback)
+        public void SetCallback(IDriverInstallerCallback iCallback)
         {
             callback = iCallback;
         }
@@ -214,7 +214,7 @@ namespace m
         /// <summary>
         /// True when devices wait for a driver of the folder.
         /// </summary>
-        public bool B()
+        public bool HasDevicesToInstall()
         {
             StringCollection lDevices = new StringCollection();
             return getDevicesToBeInstalled(true, false, ref lDevices);
@@ -223,7 +223,7 @@ namespace m
         /// <summary>
         /// Installs the driver of every waiting device, telling the callback.
         /// </summary>
-        public void C()
+        public void InstallWaitingDrivers()
         {
             StringCollection lDevices = new StringCollection();
             if (!getDevicesToBeInstalled(true, false, ref lDevices))
