@@ -242,7 +242,7 @@ namespace AdminTool
                     ///only used for finalize driver installation
                     ///that's why we do it here and not in the init
                     string lDriversToInstallPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"InstallDrivers\drivers");
-                    string lPlatform = i.DriverPaths.b();
+                    string lPlatform = i.DriverPaths.GetPlatform();
                     AppInfo.LogInfo("Starting autoclic fo finalize drivers installation");
                     // This branch reads CallerProcess without a null check, unlike the other
                     // branches, so it assumes a caller process is always set in this mode. A zero

@@ -12,7 +12,7 @@ namespace i
         /// <summary>
         /// Platform of the running system, as the driver packages name their folders.
         /// </summary>
-        public static string b()
+        public static string GetPlatform()
         {
             return Environment.Is64BitOperatingSystem ? "amd64" : "x86";
         }
