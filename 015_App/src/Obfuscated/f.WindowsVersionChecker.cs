@@ -25,27 +25,27 @@ namespace f
         }
 
         /// <summary>Windows XP (5.1 or 5.2).</summary>
-        public static bool e()
+        public static bool IsXP()
         {
             return IsWindows && Version.Major == 5 && Version.Minor >= 1;
         }
 
         /// <summary>Windows Vista or later (6.0 and up).</summary>
-        public static bool D()
+        public static bool IsVistaOrLater()
         {
             return IsWindows && Version.Major >= 6;
         }
 
         /// <summary>Windows XP or later, the systems the compatibility files are for.</summary>
-        public static bool F()
+        public static bool IsXPOrLater()
         {
-            return e() || D();
+            return IsXP() || IsVistaOrLater();
         }
 
         /// <summary>Windows Vista or later, the systems the network tools are for.</summary>
-        public static bool c()
+        public static bool SupportsNetworkTools()
         {
-            return D();
+            return IsVistaOrLater();
         }
     }
 }

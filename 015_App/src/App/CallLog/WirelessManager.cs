@@ -521,7 +521,7 @@ namespace App.CallLog
 
             // Session-switch events are hooked only on the versions these checks accept. A failure
             // to subscribe is logged, not rethrown.
-            if (WindowsVersionChecker.e() || WindowsVersionChecker.D())
+            if (WindowsVersionChecker.IsXP() || WindowsVersionChecker.IsVistaOrLater())
             {
                 try
                 {
@@ -708,7 +708,7 @@ namespace App.CallLog
             // The copy beside the assembly is removed only when the source under Special exists,
             // the version check passes, and the copy is present. This mirrors the conditions
             // CopySpecialFiles used to place it.
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && File.Exists(assemblyDirectory + @"\AppHelp.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && File.Exists(assemblyDirectory + @"\AppHelp.dll"))
             {
                 LogFormatted("Deleting file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -738,7 +738,7 @@ namespace App.CallLog
             }
 
             fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\NppTools.dll";
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && File.Exists(assemblyDirectory + @"\NppTools.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && File.Exists(assemblyDirectory + @"\NppTools.dll"))
             {
                 LogFormatted("Deleting file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -867,7 +867,7 @@ namespace App.CallLog
             string fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\AppHelp.dll";
             // An existing copy is never overwritten. The first failed copy returns false, and the
             // second file is then not attempted.
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && !File.Exists(assemblyDirectory + @"\AppHelp.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && !File.Exists(assemblyDirectory + @"\AppHelp.dll"))
             {
                 LogFormatted("Copying file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -882,7 +882,7 @@ namespace App.CallLog
             }
 
             fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\NppTools.dll";
-            if (File.Exists(fileName) && WindowsVersionChecker.c() && !File.Exists(assemblyDirectory + @"\NppTools.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.SupportsNetworkTools() && !File.Exists(assemblyDirectory + @"\NppTools.dll"))
             {
                 LogFormatted("Copying file {0} in {1}", fileName, assemblyDirectory);
                 try
