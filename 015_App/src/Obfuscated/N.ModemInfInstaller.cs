@@ -13,7 +13,7 @@ namespace N
         /// <summary>
         /// Sets the modem description file of the product.
         /// </summary>
-        public static void d(string iInfPath)
+        public static void SetInfPath(string iInfPath)
         {
             ModemInfPath = iInfPath;
             k.Logger.Log("ModemInfInstaller: modem description {0}", iInfPath);
@@ -22,7 +22,7 @@ namespace N
         /// <summary>
         /// Sets the Windows 9x install path of the modems; empty for none.
         /// </summary>
-        public static void E(string iPath)
+        public static void SetWin9xInstallPath(string iPath)
         {
             Modem9xInstPath = iPath;
         }
@@ -31,7 +31,7 @@ namespace N
         /// Starts following the TAPI lines of the modems (TapiManager2's Shutdown starts the
         /// detection), for the modems of the phones.
         /// </summary>
-        public void C()
+        public void StartDetection()
         {
             ModemDevice.TapiManager = this;
             Shutdown();

@@ -407,21 +407,21 @@ namespace App.CallLog
             string iInfPath = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Tapi\QUASATO.inf";
             if (File.Exists(iInfPath))
             {
-                ModemInfInstaller.d(iInfPath);
+                ModemInfInstaller.SetInfPath(iInfPath);
             }
             else
             {
                 iInfPath = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\..\..\..\Quasato\TapiManager\ModemInf\QUASATO.inf";
                 if (File.Exists(iInfPath))
                 {
-                    ModemInfInstaller.d(iInfPath);
+                    ModemInfInstaller.SetInfPath(iInfPath);
                 }
             }
 
-            ModemInfInstaller.E("");
+            ModemInfInstaller.SetWin9xInstallPath("");
 
             RasDeviceInfo.B(new ModemInfInstaller());
-            RasDeviceInfo.B().C();
+            RasDeviceInfo.B().StartDetection();
 
             ManagerRegistry.A(ConnectionManagerHolder.GetDefaultConnectionManager());
             ManagerRegistry.A(OperatorManagerHolder.GetOperatorManager());
