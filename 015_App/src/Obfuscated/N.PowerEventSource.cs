@@ -22,7 +22,7 @@ namespace N
         /// <summary>
         /// Adds a handler; the system events are listened to from the first one on.
         /// </summary>
-        public static void A(PowerEventHandler iHandler)
+        public static void AddHandler(PowerEventHandler iHandler)
         {
             lock (typeof(PowerEventSource))
             {
@@ -38,7 +38,7 @@ namespace N
         /// <summary>
         /// Removes a handler; the system events are no longer listened to once none is left.
         /// </summary>
-        public static void a(PowerEventHandler iHandler)
+        public static void RemoveHandler(PowerEventHandler iHandler)
         {
             lock (typeof(PowerEventSource))
             {

@@ -517,7 +517,7 @@ namespace App.CallLog
             Contact.SetSharedCacheFile(PhoneBase.GlobalCacheFolder + @"\contacts.cache");
 
             // declare for resume/suspend event
-            PowerEventSource.A(new PowerEventSource.PowerEventHandler(OnPowerEvent));
+            PowerEventSource.AddHandler(new PowerEventSource.PowerEventHandler(OnPowerEvent));
 
             // Session-switch events are hooked only on the versions these checks accept. A failure
             // to subscribe is logged, not rethrown.
@@ -608,7 +608,7 @@ namespace App.CallLog
         {
             // The handler is removed first so that no power event reaches objects while they are
             // being disposed.
-            PowerEventSource.a(new PowerEventSource.PowerEventHandler(OnPowerEvent));
+            PowerEventSource.RemoveHandler(new PowerEventSource.PowerEventHandler(OnPowerEvent));
 
             // Failures in these four steps are swallowed, so the dispose and cache cleanup below
             // always run.
