@@ -11,12 +11,12 @@ namespace N
 
         private static IOperatorManager operatorManager;
 
-        public static void A(IConnectionManager iManager)
+        public static void SetConnectionManager(IConnectionManager iManager)
         {
             connectionManager = iManager;
         }
 
-        public static void A(IOperatorManager iManager)
+        public static void SetOperatorManager(IOperatorManager iManager)
         {
             operatorManager = iManager;
         }

@@ -423,8 +423,8 @@ namespace App.CallLog
             RasDeviceInfo.B(new ModemInfInstaller());
             RasDeviceInfo.B().StartDetection();
 
-            ManagerRegistry.A(ConnectionManagerHolder.GetDefaultConnectionManager());
-            ManagerRegistry.A(OperatorManagerHolder.GetOperatorManager());
+            ManagerRegistry.SetConnectionManager(ConnectionManagerHolder.GetDefaultConnectionManager());
+            ManagerRegistry.SetOperatorManager(OperatorManagerHolder.GetOperatorManager());
         }
 
         public static void LoadSharedLibraries()
