@@ -12,7 +12,7 @@ namespace N
         /// FileHelper.GetUniqueTempDir, where the media players copy what they open). The start
         /// creates it before any product is loaded, so it does not depend on the product.
         /// </summary>
-        public static string A()
+        public static string GetProcessTempFolder()
         {
             return App.Configuration.FileHelper.GetUniqueTempDir;
         }
@@ -20,7 +20,7 @@ namespace N
         /// <summary>
         /// Deletes the folder, with what it holds when iRecursive.
         /// </summary>
-        public static void A(string iPath, bool iRecursive)
+        public static void DeleteFolder(string iPath, bool iRecursive)
         {
             try
             {

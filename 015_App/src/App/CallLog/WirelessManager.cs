@@ -480,7 +480,7 @@ namespace App.CallLog
 
             // The cache folder must exist before the contact cache file under the global cache
             // folder is opened.
-            string iPath = CacheFolderManager.A();
+            string iPath = CacheFolderManager.GetProcessTempFolder();
             if (!Directory.Exists(iPath))
             {
                 Directory.CreateDirectory(iPath);
@@ -631,8 +631,8 @@ namespace App.CallLog
 
             // The temporary cache folder is cleaned last, after everything that might still write
             // to it has been disposed.
-            string tempFolder = CacheFolderManager.A();
-            CacheFolderManager.A(tempFolder, true);
+            string tempFolder = CacheFolderManager.GetProcessTempFolder();
+            CacheFolderManager.DeleteFolder(tempFolder, true);
         }
 
         /// <summary>
