@@ -103,12 +103,12 @@ namespace M
         /// <summary>
         /// Sets the product's modem installer.
         /// </summary>
-        public static void B(N.ModemInfInstaller iInstaller)
+        public static void SetModemInstaller(N.ModemInfInstaller iInstaller)
         {
             installer = iInstaller;
         }
 
-        public static N.ModemInfInstaller B()
+        public static N.ModemInfInstaller GetModemInstaller()
         {
             return installer;
         }

@@ -420,8 +420,8 @@ namespace App.CallLog
 
             ModemInfInstaller.SetWin9xInstallPath("");
 
-            RasDeviceInfo.B(new ModemInfInstaller());
-            RasDeviceInfo.B().StartDetection();
+            RasDeviceInfo.SetModemInstaller(new ModemInfInstaller());
+            RasDeviceInfo.GetModemInstaller().StartDetection();
 
             ManagerRegistry.SetConnectionManager(ConnectionManagerHolder.GetDefaultConnectionManager());
             ManagerRegistry.SetOperatorManager(OperatorManagerHolder.GetOperatorManager());
@@ -623,8 +623,8 @@ namespace App.CallLog
             {
             }
 
-            if (RasDeviceInfo.B() != null)
-                RasDeviceInfo.B().Dispose();
+            if (RasDeviceInfo.GetModemInstaller() != null)
+                RasDeviceInfo.GetModemInstaller().Dispose();
 
             if (ConnectionManagerHolder.GetDefaultConnectionManager() != null)
                 ConnectionManagerHolder.GetDefaultConnectionManager().Dispose();
