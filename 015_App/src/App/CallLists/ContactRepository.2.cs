@@ -9,7 +9,7 @@ namespace App.CallLists
 		/// Opens the cache file of the store and loads what it holds: record 1 holds the
 		/// capabilities, the records above it the contacts.
 		/// </summary>
-		protected void A(string iCachePath)
+		protected void OpenCache(string iCachePath)
 		{
 			this.RecordStore = new global::Connections.RecordStorage(iCachePath, 1);
 			this.Entries.Clear();
@@ -32,7 +32,7 @@ namespace App.CallLists
 		/// <summary>
 		/// Progress of the channel while contacts are read or written.
 		/// </summary>
-		protected void A(int iPos, int iMax, int target, int unit)
+		protected void ReportProgress(int iPos, int iMax, int target, int unit)
 		{
 			SetRange(iPos, iMax, target, unit);
 		}

@@ -21,7 +21,7 @@ namespace App.CallLists
 		{
             this.RepositoryKind = "ME";
             this.CapabilityMap = new SimCapabilities();
-			A(this.jn.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
+			OpenCache(this.jn.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace App.CallLists
                 }
             }
 
-            A(src);
+            OpenCache(src);
 		}
    
 		
@@ -168,7 +168,7 @@ namespace App.CallLists
                 return;
             }
 			this.gm = this.jn.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
-			this.gm.g(new global::k.ChannelHandle.ChannelStateHandler(A));
+			this.gm.g(new global::k.ChannelHandle.ChannelStateHandler(ReportProgress));
 		}
 
 		/// <summary>
