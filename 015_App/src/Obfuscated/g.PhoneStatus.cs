@@ -42,7 +42,7 @@ namespace g
         /// Readies the phone for reading its messages: its status is read again, which selects
         /// its message memories.
         /// </summary>
-        public void O(ChannelHandle iChannel)
+        public void PrepareForMessages(ChannelHandle iChannel)
         {
             RefreshCellInfo(iChannel);
         }

@@ -797,7 +797,7 @@ namespace App.Printing {
         currentAction = ProgressAction.LoadingPhoneSms;
         try {
           if (messageChannel != null && devicePhone.Driver != null && devicePhone.Driver.p() != null)
-            devicePhone.Driver.p().O(messageChannel);
+            devicePhone.Driver.p().PrepareForMessages(messageChannel);
           if (ProductSettings.MessagesReadDraftsSent && devicePhone.Driver != null) {
             List<MessageContent> received, sent, drafts;
             List<AckMessage> acks;
