@@ -24,7 +24,7 @@ namespace g
         }
 
         /// <summary>Status of the message.</summary>
-        public Phone.SmsStatus B()
+        public Phone.SmsStatus GetStatus()
         {
             return (Phone.SmsStatus)(int)pdu.Status;
         }

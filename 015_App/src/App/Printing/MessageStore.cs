@@ -575,13 +575,13 @@ namespace App.Printing {
       List<Pdu> messagesDrafts = new List<Pdu>();
 
       foreach (Pdu msg in mg.GetPdus()) {
-        if (msg.B() == SmsStatus.Read ||
-            msg.B() == SmsStatus.Unread ||
-            msg.B() == SmsStatus.All)
+        if (msg.GetStatus() == SmsStatus.Read ||
+            msg.GetStatus() == SmsStatus.Unread ||
+            msg.GetStatus() == SmsStatus.All)
           messagesRead.Add(msg);
-        else if(msg.B() == SmsStatus.Sent)
+        else if(msg.GetStatus() == SmsStatus.Sent)
           messagesSent.Add(msg);
-        else if(msg.B() == SmsStatus.Unsent)
+        else if(msg.GetStatus() == SmsStatus.Unsent)
           messagesDrafts.Add(msg);
       }
 
