@@ -13,7 +13,7 @@ namespace f
         /// Registers the program as a service named after it; iAutoStart starts it with Windows,
         /// iStart starts it now.
         /// </summary>
-        public static bool A(string iProgram, bool iAutoStart, bool iStart)
+        public static bool Install(string iProgram, bool iAutoStart, bool iStart)
         {
             string name = System.IO.Path.GetFileNameWithoutExtension(iProgram);
             try

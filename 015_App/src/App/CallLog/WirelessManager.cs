@@ -843,7 +843,7 @@ namespace App.CallLog
                         string[] directories = System.IO.Directory.GetFiles(directoryDest, "*.exe", System.IO.SearchOption.AllDirectories);
                         foreach (string directory in directories)
                         {
-                            ServiceInstaller.A(directory, true, true);
+                            ServiceInstaller.Install(directory, true, true);
                         }
                     }
                 }
