@@ -21,7 +21,7 @@ namespace Network
         /// <summary>
         /// The memory of that name (ME, SM...), or null when the phone has none.
         /// </summary>
-        public n.ContactMemory B(string iName)
+        public n.ContactMemory GetMemory(string iName)
         {
             App.Hotspots.IPhonebook memory = api.GetMemory(iName);
             return memory == null ? null : new n.ContactMemory(memory);
@@ -29,12 +29,12 @@ namespace Network
 
         public n.ContactMemory GetBook(string iName)
         {
-            return B(iName);
+            return GetMemory(iName);
         }
 
         public n.ContactMemory GetPhonebook(string iName)
         {
-            return B(iName);
+            return GetMemory(iName);
         }
     }
 }

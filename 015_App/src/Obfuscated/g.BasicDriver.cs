@@ -79,7 +79,7 @@ namespace g
         {
             List<global::p.DeviceCall> r = new List<global::p.DeviceCall>();
             global::Network.DriverSession books = owner.GetAddressBooks();
-            global::n.ContactMemory memory = books == null ? null : books.B(iList);
+            global::n.ContactMemory memory = books == null ? null : books.GetMemory(iList);
             if (memory == null)
             {
                 return r;

@@ -159,7 +159,7 @@ namespace App.CallLists
 		{
 			if (this.ContactStore == null)
 			{
-                this.ContactStore = this.jn.Driver.i().B(RepositoryKind);
+                this.ContactStore = this.jn.Driver.i().GetMemory(RepositoryKind);
 			}
             // The contact memory is always resolved, but when a session is already open the
             // existing channel is kept instead of opening a second one.
@@ -210,7 +210,7 @@ namespace App.CallLists
 				if (driver == null) return false;
 				global::Network.DriverSession provider = driver.i();
 				if (provider == null) return false;
-				if (provider.B(RepositoryKind) == null) return false;
+				if (provider.GetMemory(RepositoryKind) == null) return false;
 				if (this.jo.Phone == null || this.jo.Phone != this.jn) return false;
 				// Synchronisation is also allowed when a channel is already open, even if the
 				// device features do not list this channel usage.
