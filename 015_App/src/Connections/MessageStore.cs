@@ -14,7 +14,7 @@ namespace Connections
         /// <summary>
         /// Sorts the records. They are kept in id order, so there is nothing left to do.
         /// </summary>
-        public void D()
+        public void Sort()
         {
         }
     }

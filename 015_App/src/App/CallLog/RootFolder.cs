@@ -173,7 +173,7 @@ namespace App.CallLog
         {
             if (Store != null)
             {
-                Store.D();
+                Store.Sort();
             }
         }
 
