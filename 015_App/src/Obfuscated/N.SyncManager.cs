@@ -7,7 +7,7 @@ namespace N
     /// </summary>
     public class SyncManager
     {
-        public static void C(bool iSyncML)
+        public static void SetSyncMLSupported(bool iSyncML)
         {
             App.Device.SyncMlDriver.Supported = iSyncML;
         }

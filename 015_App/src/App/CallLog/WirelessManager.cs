@@ -490,7 +490,7 @@ namespace App.CallLog
             // ProductSettings.
             InitializeWithPath(iProductId, iInternalPath);
 
-            SyncManager.C(ProductSettings.SyncML);
+            SyncManager.SetSyncMLSupported(ProductSettings.SyncML);
 
 
             if (ISDEBUG)
