@@ -18,7 +18,7 @@ namespace l
         /// <summary>
         /// The error code.
         /// </summary>
-        public q.ErrorCode a()
+        public q.ErrorCode GetErrorCode()
         {
             return code;
         }

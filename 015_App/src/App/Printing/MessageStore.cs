@@ -1140,7 +1140,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1156,7 +1156,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1285,7 +1285,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1299,7 +1299,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1424,7 +1424,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1438,7 +1438,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1575,8 +1575,8 @@ namespace App.Printing {
                         eEx.Message, eEx.GetType().FullName));
                     lastException = eEx;
                     if (eEx.GetType() == typeof(ContactException)) {
-                      toSend = ((ContactException)eEx).a().ToString();
-                      progressInfo = ((ContactException)eEx).a().ToString();
+                      toSend = ((ContactException)eEx).GetErrorCode().ToString();
+                      progressInfo = ((ContactException)eEx).GetErrorCode().ToString();
                     }
 
                     toSend = "-1";
@@ -1624,7 +1624,7 @@ namespace App.Printing {
                   iExpEx[ii] = eEx;
                   lastException = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1642,7 +1642,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1718,7 +1718,7 @@ namespace App.Printing {
                   iExpEx[iIndex] = eEx;
                   lastException = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
