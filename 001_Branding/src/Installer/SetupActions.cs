@@ -201,7 +201,7 @@ namespace Installer
 					// the same path.
 					using (TextWriter fileWriter = new StreamWriter(szRebootFile))
 					{
-						f.RebootFileOps.A(szRebootFile, null, 4);
+						f.RebootFileOps.MoveAtReboot(szRebootFile, null, 4);
 					}
 					#endregion
 				}
@@ -313,7 +313,7 @@ namespace Installer
 					Logger.log("Reboot needed");
 					using (TextWriter fileWriter = new StreamWriter(szRebootFilePath))
 					{
-						f.RebootFileOps.A(szRebootFilePath, null, 4);
+						f.RebootFileOps.MoveAtReboot(szRebootFilePath, null, 4);
 					}
 				}
 			}

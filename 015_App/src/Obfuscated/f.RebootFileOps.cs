@@ -15,7 +15,7 @@ namespace f
         /// <summary>
         /// iNewPath null deletes the file at restart.
         /// </summary>
-        public static bool A(string iPath, string iNewPath, int iFlags)
+        public static bool MoveAtReboot(string iPath, string iNewPath, int iFlags)
         {
             try
             {

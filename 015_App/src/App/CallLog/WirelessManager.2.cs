@@ -130,7 +130,7 @@ namespace App.CallLog
                     }
                     string pending = iTarget + ".new";
                     File.Copy(iSource, pending, true);
-                    if (RebootFileOps.A(pending, iTarget, MoveFileDelayUntilReboot | MoveFileReplaceExisting))
+                    if (RebootFileOps.MoveAtReboot(pending, iTarget, MoveFileDelayUntilReboot | MoveFileReplaceExisting))
                     {
                         ioRequireReboot = true;
                     }
@@ -168,7 +168,7 @@ namespace App.CallLog
                 {
                     throw;
                 }
-                if (iForce && RebootFileOps.A(iTarget, null, MoveFileDelayUntilReboot))
+                if (iForce && RebootFileOps.MoveAtReboot(iTarget, null, MoveFileDelayUntilReboot))
                 {
                     ioRequireReboot = true;
                 }

@@ -671,7 +671,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}", file);
-                            RebootFileOps.A(file, null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(file, null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
@@ -722,7 +722,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}\\AppHelp.dll", assemblyDirectory);
-                            RebootFileOps.A(assemblyDirectory + @"\AppHelp.dll", null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(assemblyDirectory + @"\AppHelp.dll", null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
@@ -752,7 +752,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}\\NppTools.dll", assemblyDirectory);
-                            RebootFileOps.A(assemblyDirectory + @"\NppTools.dll", null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(assemblyDirectory + @"\NppTools.dll", null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
