@@ -232,35 +232,35 @@ namespace Configuration
         #region Fields
 
         /// <summary>Last name.</summary>
-        protected string fi = "";
+        protected string lastName = "";
         /// <summary>Note.</summary>
-        protected string fj = "";
+        protected string note = "";
         /// <summary>First name.</summary>
-        protected string fk = "";
+        protected string firstName = "";
         /// <summary>Full (display) name as given; FullName falls back to first and last name.</summary>
-        protected string fl = "";
+        protected string fullName = "";
         /// <summary>Job title.</summary>
-        protected string fm = "";
+        protected string jobTitle = "";
         /// <summary>Company.</summary>
-        protected string fn = "";
+        protected string company = "";
         /// <summary>Group (category).</summary>
-        protected string fo = "";
+        protected string group = "";
         /// <summary>Birthday, MinValue when none.</summary>
-        protected DateTime fp = DateTime.MinValue;
+        protected DateTime birthday = DateTime.MinValue;
         /// <summary>Picture bytes.</summary>
-        protected byte[] fq;
+        protected byte[] pictureData;
         /// <summary>Logo bytes.</summary>
-        protected byte[] fr;
+        protected byte[] logoData;
         /// <summary>E-mail addresses.</summary>
-        protected TypedValue[] fs = new TypedValue[0];
+        protected TypedValue[] eMails = new TypedValue[0];
         /// <summary>Phone numbers.</summary>
-        protected TypedValue[] ft = new TypedValue[0];
+        protected TypedValue[] phoneNumbers = new TypedValue[0];
         /// <summary>Web pages.</summary>
-        protected TypedValue[] fu = new TypedValue[0];
+        protected TypedValue[] urls = new TypedValue[0];
         /// <summary>Instant messaging addresses.</summary>
-        protected TypedValue[] fv = new TypedValue[0];
+        protected TypedValue[] ims = new TypedValue[0];
         /// <summary>Postal addresses.</summary>
-        protected PostalAddress[] fw = new PostalAddress[0];
+        protected PostalAddress[] mailAddresses = new PostalAddress[0];
 
         private string meId = "";
 
@@ -340,14 +340,14 @@ namespace Configuration
 
         public string Name
         {
-            get { return fi; }
-            set { fi = value ?? ""; }
+            get { return lastName; }
+            set { lastName = value ?? ""; }
         }
 
         public string FirstName
         {
-            get { return fk; }
-            set { fk = value ?? ""; }
+            get { return firstName; }
+            set { firstName = value ?? ""; }
         }
 
         /// <summary>
@@ -355,8 +355,8 @@ namespace Configuration
         /// </summary>
         public string RawFulName
         {
-            get { return fl; }
-            set { fl = value ?? ""; }
+            get { return fullName; }
+            set { fullName = value ?? ""; }
         }
 
         /// <summary>
@@ -366,11 +366,11 @@ namespace Configuration
         {
             get
             {
-                if (!String.IsNullOrEmpty(fl))
+                if (!String.IsNullOrEmpty(fullName))
                 {
-                    return fl;
+                    return fullName;
                 }
-                return (Trimmed(fk) + " " + Trimmed(fi)).Trim();
+                return (Trimmed(firstName) + " " + Trimmed(lastName)).Trim();
             }
         }
 
@@ -382,48 +382,48 @@ namespace Configuration
 
         public string JobTitle
         {
-            get { return fm; }
-            set { fm = value ?? ""; }
+            get { return jobTitle; }
+            set { jobTitle = value ?? ""; }
         }
 
         public string Company
         {
-            get { return fn; }
-            set { fn = value ?? ""; }
+            get { return company; }
+            set { company = value ?? ""; }
         }
 
         public string Note
         {
-            get { return fj; }
-            set { fj = value ?? ""; }
+            get { return note; }
+            set { note = value ?? ""; }
         }
 
         public virtual string Group
         {
-            get { return fo; }
-            set { fo = value; }
+            get { return group; }
+            set { group = value; }
         }
 
         public DateTime Birthday
         {
-            get { return fp; }
-            set { fp = value; }
+            get { return birthday; }
+            set { birthday = value; }
         }
 
         public byte[] PictureCS
         {
-            get { return fq; }
+            get { return pictureData; }
             set
             {
-                fq = value;
+                pictureData = value;
                 ReleasePicture();
             }
         }
 
         public byte[] LogoCS
         {
-            get { return fr; }
-            set { fr = value; }
+            get { return logoData; }
+            set { logoData = value; }
         }
 
         /// <summary>
@@ -434,11 +434,11 @@ namespace Configuration
         {
             get
             {
-                if (picture == null && fq != null && fq.Length > 0)
+                if (picture == null && pictureData != null && pictureData.Length > 0)
                 {
                     try
                     {
-                        using (MemoryStream ms = new MemoryStream(fq))
+                        using (MemoryStream ms = new MemoryStream(pictureData))
                         {
                             picture = new Bitmap(Image.FromStream(ms));
                         }
@@ -467,32 +467,32 @@ namespace Configuration
 
         public TypedValue[] EMails
         {
-            get { return fs; }
-            set { fs = value ?? new TypedValue[0]; }
+            get { return eMails; }
+            set { eMails = value ?? new TypedValue[0]; }
         }
 
         public TypedValue[] PhoneNumbers
         {
-            get { return ft; }
-            set { ft = value ?? new TypedValue[0]; }
+            get { return phoneNumbers; }
+            set { phoneNumbers = value ?? new TypedValue[0]; }
         }
 
         public TypedValue[] Urls
         {
-            get { return fu; }
-            set { fu = value ?? new TypedValue[0]; }
+            get { return urls; }
+            set { urls = value ?? new TypedValue[0]; }
         }
 
         public TypedValue[] IMs
         {
-            get { return fv; }
-            set { fv = value ?? new TypedValue[0]; }
+            get { return ims; }
+            set { ims = value ?? new TypedValue[0]; }
         }
 
         public PostalAddress[] MailAddresses
         {
-            get { return fw; }
-            set { fw = value ?? new PostalAddress[0]; }
+            get { return mailAddresses; }
+            set { mailAddresses = value ?? new PostalAddress[0]; }
         }
 
         /// <summary>
@@ -500,7 +500,7 @@ namespace Configuration
         /// </summary>
         public string PrefPhoneNumber
         {
-            get { return Preferred(ft); }
+            get { return Preferred(phoneNumbers); }
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace Configuration
         /// </summary>
         public string PrefEMail
         {
-            get { return Preferred(fs); }
+            get { return Preferred(eMails); }
         }
 
         #endregion
@@ -530,10 +530,10 @@ namespace Configuration
                         w++;
                     }
                 }
-                if (fp != DateTime.MinValue) w++;
-                if (fq != null && fq.Length > 0) w++;
-                if (fr != null && fr.Length > 0) w++;
-                w += Count(fs) + Count(ft) + Count(fu) + Count(fv) + Count(fw);
+                if (birthday != DateTime.MinValue) w++;
+                if (pictureData != null && pictureData.Length > 0) w++;
+                if (logoData != null && logoData.Length > 0) w++;
+                w += Count(eMails) + Count(phoneNumbers) + Count(urls) + Count(ims) + Count(mailAddresses);
                 return w;
             }
         }
@@ -559,13 +559,13 @@ namespace Configuration
             }
             else
             {
-                duplicate = SharesValue(ft, iOther.ft, true) || SharesValue(fs, iOther.fs, false);
+                duplicate = SharesValue(phoneNumbers, iOther.phoneNumbers, true) || SharesValue(eMails, iOther.eMails, false);
             }
             if (duplicate)
             {
-                oConflict = Differs(fi, iOther.fi) || Differs(fk, iOther.fk) || Differs(fm, iOther.fm)
-                    || Differs(fn, iOther.fn) || Differs(fo, iOther.fo) || Differs(fj, iOther.fj)
-                    || (fp != DateTime.MinValue && iOther.fp != DateTime.MinValue && fp != iOther.fp);
+                oConflict = Differs(lastName, iOther.lastName) || Differs(firstName, iOther.firstName) || Differs(jobTitle, iOther.jobTitle)
+                    || Differs(company, iOther.company) || Differs(group, iOther.group) || Differs(note, iOther.note)
+                    || (birthday != DateTime.MinValue && iOther.birthday != DateTime.MinValue && birthday != iOther.birthday);
             }
             return duplicate;
         }
@@ -594,11 +594,11 @@ namespace Configuration
                     return false;
                 }
             }
-            if (iOther.fp != DateTime.MinValue && iOther.fp != fp) return false;
-            if (iOther.fq != null && iOther.fq.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fq, iOther.fq)) return false;
-            if (iOther.fr != null && iOther.fr.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fr, iOther.fr)) return false;
-            return ContainsAll(ft, iOther.ft, true) && ContainsAll(fs, iOther.fs, false) && ContainsAll(fu, iOther.fu, false)
-                && ContainsAll(fv, iOther.fv, false) && ContainsAll(fw, iOther.fw, false);
+            if (iOther.birthday != DateTime.MinValue && iOther.birthday != birthday) return false;
+            if (iOther.pictureData != null && iOther.pictureData.Length > 0 && !Connections.ByteArrayComparer.AreEqual(pictureData, iOther.pictureData)) return false;
+            if (iOther.logoData != null && iOther.logoData.Length > 0 && !Connections.ByteArrayComparer.AreEqual(logoData, iOther.logoData)) return false;
+            return ContainsAll(phoneNumbers, iOther.phoneNumbers, true) && ContainsAll(eMails, iOther.eMails, false) && ContainsAll(urls, iOther.urls, false)
+                && ContainsAll(ims, iOther.ims, false) && ContainsAll(mailAddresses, iOther.mailAddresses, false);
         }
 
         /// <summary>
@@ -610,30 +610,30 @@ namespace Configuration
             {
                 return;
             }
-            if (String.IsNullOrEmpty(fi)) fi = iOther.fi;
-            if (String.IsNullOrEmpty(fj)) fj = iOther.fj;
-            if (String.IsNullOrEmpty(fk)) fk = iOther.fk;
-            if (String.IsNullOrEmpty(fl)) fl = iOther.fl;
-            if (String.IsNullOrEmpty(fm)) fm = iOther.fm;
-            if (String.IsNullOrEmpty(fn)) fn = iOther.fn;
-            if (String.IsNullOrEmpty(fo)) fo = iOther.fo;
+            if (String.IsNullOrEmpty(lastName)) lastName = iOther.lastName;
+            if (String.IsNullOrEmpty(note)) note = iOther.note;
+            if (String.IsNullOrEmpty(firstName)) firstName = iOther.firstName;
+            if (String.IsNullOrEmpty(fullName)) fullName = iOther.fullName;
+            if (String.IsNullOrEmpty(jobTitle)) jobTitle = iOther.jobTitle;
+            if (String.IsNullOrEmpty(company)) company = iOther.company;
+            if (String.IsNullOrEmpty(group)) group = iOther.group;
             if (String.IsNullOrEmpty(nickname)) nickname = iOther.nickname;
-            if (fp == DateTime.MinValue) fp = iOther.fp;
-            if (fq == null || fq.Length == 0) fq = iOther.fq;
-            if (fr == null || fr.Length == 0) fr = iOther.fr;
-            fs = MergeList(fs, iOther.fs, false);
-            ft = MergeList(ft, iOther.ft, true);
-            fu = MergeList(fu, iOther.fu, false);
-            fv = MergeList(fv, iOther.fv, false);
-            List<PostalAddress> addresses = new List<PostalAddress>(fw);
-            foreach (PostalAddress a in iOther.fw)
+            if (birthday == DateTime.MinValue) birthday = iOther.birthday;
+            if (pictureData == null || pictureData.Length == 0) pictureData = iOther.pictureData;
+            if (logoData == null || logoData.Length == 0) logoData = iOther.logoData;
+            eMails = MergeList(eMails, iOther.eMails, false);
+            phoneNumbers = MergeList(phoneNumbers, iOther.phoneNumbers, true);
+            urls = MergeList(urls, iOther.urls, false);
+            ims = MergeList(ims, iOther.ims, false);
+            List<PostalAddress> addresses = new List<PostalAddress>(mailAddresses);
+            foreach (PostalAddress a in iOther.mailAddresses)
             {
-                if (!ContainsValue(fw, a.Value, false))
+                if (!ContainsValue(mailAddresses, a.Value, false))
                 {
                     addresses.Add((PostalAddress)a.Clone());
                 }
             }
-            fw = addresses.ToArray();
+            mailAddresses = addresses.ToArray();
         }
 
         /// <summary>
@@ -645,27 +645,27 @@ namespace Configuration
             {
                 return;
             }
-            fi = iCopyOf.fi;
-            fj = iCopyOf.fj;
-            fk = iCopyOf.fk;
-            fl = iCopyOf.fl;
-            fm = iCopyOf.fm;
-            fn = iCopyOf.fn;
-            fo = iCopyOf.fo;
+            lastName = iCopyOf.lastName;
+            note = iCopyOf.note;
+            firstName = iCopyOf.firstName;
+            fullName = iCopyOf.fullName;
+            jobTitle = iCopyOf.jobTitle;
+            company = iCopyOf.company;
+            group = iCopyOf.group;
             nickname = iCopyOf.nickname;
-            fp = iCopyOf.fp;
-            fq = iCopyOf.fq;
-            fr = iCopyOf.fr;
-            fs = CloneList(iCopyOf.fs);
-            ft = CloneList(iCopyOf.ft);
-            fu = CloneList(iCopyOf.fu);
-            fv = CloneList(iCopyOf.fv);
+            birthday = iCopyOf.birthday;
+            pictureData = iCopyOf.pictureData;
+            logoData = iCopyOf.logoData;
+            eMails = CloneList(iCopyOf.eMails);
+            phoneNumbers = CloneList(iCopyOf.phoneNumbers);
+            urls = CloneList(iCopyOf.urls);
+            ims = CloneList(iCopyOf.ims);
             List<PostalAddress> addresses = new List<PostalAddress>();
-            foreach (PostalAddress a in iCopyOf.fw)
+            foreach (PostalAddress a in iCopyOf.mailAddresses)
             {
                 addresses.Add((PostalAddress)a.Clone());
             }
-            fw = addresses.ToArray();
+            mailAddresses = addresses.ToArray();
             ReleasePicture();
         }
 
@@ -687,30 +687,30 @@ namespace Configuration
             {
                 return;
             }
-            fi = iCaps.Limit(CapabilityFlag.NOM, fi);
-            fk = iCaps.Limit(CapabilityFlag.PRENOM, fk);
-            fl = iCaps.Limit(CapabilityFlag.DISPLAYNAME, fl);
-            fm = iCaps.Limit(CapabilityFlag.TITRE, fm);
-            fn = iCaps.Limit(CapabilityFlag.COMPANY, fn);
-            fj = iCaps.Limit(CapabilityFlag.NOTE, fj);
-            fo = iCaps.Limit(CapabilityFlag.GROUP, fo);
-            ft = iCaps.Limit(CapabilityFlag.PHONE, ft);
-            fs = iCaps.Limit(CapabilityFlag.EMAIL, fs);
-            fu = iCaps.Limit(CapabilityFlag.WEBSITE, fu);
-            fv = iCaps.Limit(CapabilityFlag.IMADDRESS, fv);
-            fw = iCaps.Limit(CapabilityFlag.ADDR, fw);
+            lastName = iCaps.Limit(CapabilityFlag.NOM, lastName);
+            firstName = iCaps.Limit(CapabilityFlag.PRENOM, firstName);
+            fullName = iCaps.Limit(CapabilityFlag.DISPLAYNAME, fullName);
+            jobTitle = iCaps.Limit(CapabilityFlag.TITRE, jobTitle);
+            company = iCaps.Limit(CapabilityFlag.COMPANY, company);
+            note = iCaps.Limit(CapabilityFlag.NOTE, note);
+            group = iCaps.Limit(CapabilityFlag.GROUP, group);
+            phoneNumbers = iCaps.Limit(CapabilityFlag.PHONE, phoneNumbers);
+            eMails = iCaps.Limit(CapabilityFlag.EMAIL, eMails);
+            urls = iCaps.Limit(CapabilityFlag.WEBSITE, urls);
+            ims = iCaps.Limit(CapabilityFlag.IMADDRESS, ims);
+            mailAddresses = iCaps.Limit(CapabilityFlag.ADDR, mailAddresses);
             if (!iCaps.IsSupported(CapabilityFlag.BIRTHDAY))
             {
-                fp = DateTime.MinValue;
+                birthday = DateTime.MinValue;
             }
-            if (!iCaps.AcceptsImage(fq))
+            if (!iCaps.AcceptsImage(pictureData))
             {
-                fq = null;
+                pictureData = null;
                 ReleasePicture();
             }
-            if (!iCaps.AcceptsImage(fr))
+            if (!iCaps.AcceptsImage(logoData))
             {
-                fr = null;
+                logoData = null;
             }
         }
 
@@ -729,7 +729,7 @@ namespace Configuration
         {
             bool changed = false;
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(iPattern);
-            foreach (TypedValue number in ft)
+            foreach (TypedValue number in phoneNumbers)
             {
                 string value = number.Value ?? "";
                 if (value.Length == 0 || value.StartsWith("+"))
@@ -799,40 +799,40 @@ namespace Configuration
 
         protected void WriteFields(ContactWriter w)
         {
-            w.Write(fi);
-            w.Write(fk);
-            w.Write(fl);
-            w.Write(fm);
-            w.Write(fn);
-            w.Write(fo);
-            ((i.BinaryCallWriter)w).WriteDate(fp);
-            ((i.BinaryCallWriter)w).WriteByteArray(fq);
-            ((i.BinaryCallWriter)w).WriteByteArray(fr);
-            w.WriteTypedValues(fs);
-            w.WriteTypedValues(ft);
-            w.WriteTypedValues(fu);
-            w.WriteTypedValues(fv);
-            w.WritePostalAddresses(fw);
-            w.Write(fj);
+            w.Write(lastName);
+            w.Write(firstName);
+            w.Write(fullName);
+            w.Write(jobTitle);
+            w.Write(company);
+            w.Write(group);
+            ((i.BinaryCallWriter)w).WriteDate(birthday);
+            ((i.BinaryCallWriter)w).WriteByteArray(pictureData);
+            ((i.BinaryCallWriter)w).WriteByteArray(logoData);
+            w.WriteTypedValues(eMails);
+            w.WriteTypedValues(phoneNumbers);
+            w.WriteTypedValues(urls);
+            w.WriteTypedValues(ims);
+            w.WritePostalAddresses(mailAddresses);
+            w.Write(note);
         }
 
         protected void ReadFields(ContactReader r)
         {
-            fi = r.ReadString();
-            fk = r.ReadString();
-            fl = r.ReadString();
-            fm = r.ReadString();
-            fn = r.ReadString();
-            fo = r.ReadString();
-            fp = ((j.BinaryCallReader)r).ReadDate();
-            fq = ((j.BinaryCallReader)r).ReadByteArray();
-            fr = ((j.BinaryCallReader)r).ReadByteArray();
-            fs = r.ReadTypedValues();
-            ft = r.ReadTypedValues();
-            fu = r.ReadTypedValues();
-            fv = r.ReadTypedValues();
-            fw = r.ReadPostalAddresses();
-            fj = r.ReadString();
+            lastName = r.ReadString();
+            firstName = r.ReadString();
+            fullName = r.ReadString();
+            jobTitle = r.ReadString();
+            company = r.ReadString();
+            group = r.ReadString();
+            birthday = ((j.BinaryCallReader)r).ReadDate();
+            pictureData = ((j.BinaryCallReader)r).ReadByteArray();
+            logoData = ((j.BinaryCallReader)r).ReadByteArray();
+            eMails = r.ReadTypedValues();
+            phoneNumbers = r.ReadTypedValues();
+            urls = r.ReadTypedValues();
+            ims = r.ReadTypedValues();
+            mailAddresses = r.ReadPostalAddresses();
+            note = r.ReadString();
         }
 
         public void A(Stream oStream)
@@ -877,29 +877,29 @@ namespace Configuration
                 return;
             }
             oCard.ClearFields();
-            oCard.AddField(new App.Configuration.VCardField("N", fi + "\x1" + fk + "\x1\x1\x1"));
+            oCard.AddField(new App.Configuration.VCardField("N", lastName + "\x1" + firstName + "\x1\x1\x1"));
             AddText(oCard, "FN", FullName);
-            AddText(oCard, "TITLE", fm);
-            AddText(oCard, "ORG", fn);
-            AddText(oCard, "NOTE", fj);
-            AddText(oCard, "CATEGORIES", fo);
-            if (fp != DateTime.MinValue)
+            AddText(oCard, "TITLE", jobTitle);
+            AddText(oCard, "ORG", company);
+            AddText(oCard, "NOTE", note);
+            AddText(oCard, "CATEGORIES", group);
+            if (birthday != DateTime.MinValue)
             {
-                oCard.AddField(new App.Configuration.VCardField("BDAY", App.Configuration.VCard.FormatDate(fp)));
+                oCard.AddField(new App.Configuration.VCardField("BDAY", App.Configuration.VCard.FormatDate(birthday)));
             }
-            if (fq != null && fq.Length > 0)
+            if (pictureData != null && pictureData.Length > 0)
             {
-                oCard.AddField(new App.Configuration.VCardField("PHOTO", fq));
+                oCard.AddField(new App.Configuration.VCardField("PHOTO", pictureData));
             }
-            if (fr != null && fr.Length > 0)
+            if (logoData != null && logoData.Length > 0)
             {
-                oCard.AddField(new App.Configuration.VCardField("LOGO", fr));
+                oCard.AddField(new App.Configuration.VCardField("LOGO", logoData));
             }
-            AddList(oCard, "TEL", ft);
-            AddList(oCard, "EMAIL", fs);
-            AddList(oCard, "URL", fu);
-            AddList(oCard, "X-IM", fv);
-            foreach (PostalAddress a in fw)
+            AddList(oCard, "TEL", phoneNumbers);
+            AddList(oCard, "EMAIL", eMails);
+            AddList(oCard, "URL", urls);
+            AddList(oCard, "X-IM", ims);
+            foreach (PostalAddress a in mailAddresses)
             {
                 App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join("\x1", a.Parts.ToArray()));
                 AddTypes(f, a.AddrType);
@@ -917,21 +917,21 @@ namespace Configuration
                 return;
             }
             string[] n = SplitEscaped(iCard.GetText("N"));
-            fi = n.Length > 0 ? n[0] : "";
-            fk = n.Length > 1 ? n[1] : "";
-            fl = iCard.GetText("FN");
-            fm = iCard.GetText("TITLE");
-            fn = SplitEscaped(iCard.GetText("ORG"))[0];
-            fj = Unescape(iCard.GetText("NOTE"));
-            fo = Unescape(iCard.GetText("CATEGORIES"));
+            lastName = n.Length > 0 ? n[0] : "";
+            firstName = n.Length > 1 ? n[1] : "";
+            fullName = iCard.GetText("FN");
+            jobTitle = iCard.GetText("TITLE");
+            company = SplitEscaped(iCard.GetText("ORG"))[0];
+            note = Unescape(iCard.GetText("NOTE"));
+            group = Unescape(iCard.GetText("CATEGORIES"));
             string bday = iCard.GetText("BDAY");
-            fp = String.IsNullOrEmpty(bday) ? DateTime.MinValue : App.Configuration.VCard.ParseDate(bday);
-            fq = iCard.GetFieldBytes("PHOTO");
-            fr = iCard.GetFieldBytes("LOGO");
-            ft = ReadList(iCard, "TEL");
-            fs = ReadList(iCard, "EMAIL");
-            fu = ReadList(iCard, "URL");
-            fv = ReadList(iCard, "X-IM");
+            birthday = String.IsNullOrEmpty(bday) ? DateTime.MinValue : App.Configuration.VCard.ParseDate(bday);
+            pictureData = iCard.GetFieldBytes("PHOTO");
+            logoData = iCard.GetFieldBytes("LOGO");
+            phoneNumbers = ReadList(iCard, "TEL");
+            eMails = ReadList(iCard, "EMAIL");
+            urls = ReadList(iCard, "URL");
+            ims = ReadList(iCard, "X-IM");
             List<PostalAddress> addresses = new List<PostalAddress>();
             foreach (App.Configuration.VCardField f in iCard.GetFields("ADR"))
             {
@@ -939,7 +939,7 @@ namespace Configuration
                 Array.Resize(ref p, 7);
                 addresses.Add(new PostalAddress(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
             }
-            fw = addresses.ToArray();
+            mailAddresses = addresses.ToArray();
             ReleasePicture();
         }
 
@@ -1047,7 +1047,7 @@ namespace Configuration
 
         private string[] Scalars()
         {
-            return new string[] { fi, fk, fl, fm, fn, fo, fj };
+            return new string[] { lastName, firstName, fullName, jobTitle, company, group, note };
         }
 
         private static string Trimmed(string s)

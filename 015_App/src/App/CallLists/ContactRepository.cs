@@ -570,26 +570,26 @@ namespace App.CallLists
 			public PhoneBackedContact(global::L.PhoneContactRecord iPhoneContact)
 			{
 				InnerContact = iPhoneContact;
-				fi = InnerContact.GetName();
+				lastName = InnerContact.GetName();
 				// The secondary number goes in slot 1 only when the device has one; the main
 				// number always goes in slot 0, so the array has one or two items.
 				if (InnerContact.GetAdditionalNumber() != "")
 				{
-					ft = new global::Configuration.Contact.TypedValue[2];
-					ft[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetAdditionalNumber());
+					phoneNumbers = new global::Configuration.Contact.TypedValue[2];
+					phoneNumbers[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetAdditionalNumber());
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.TypedValue[1];					
+					phoneNumbers = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetNumber());
+				phoneNumbers[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetNumber());
 				if (InnerContact.GetEmail() != "")
 				{
-					fs = new global::Configuration.Contact.TypedValue[1];
-					fs[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetEmail());
+					eMails = new global::Configuration.Contact.TypedValue[1];
+					eMails[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetEmail());
 				}
-				fo = InnerContact.GetGroup();
-				fj = InnerContact.GetNote();
+				group = InnerContact.GetGroup();
+				note = InnerContact.GetNote();
 			}
 	
 			/// <summary>
@@ -598,14 +598,14 @@ namespace App.CallLists
 			public PhoneBackedContact(global::Configuration.Contact iCopyOf)
 			{
 				MeIdOverride = "";
-				fi = iCopyOf.Name;
+				lastName = iCopyOf.Name;
 				// Name and first name are merged into one field with a single space, because a
 				// device entry has only one name field.
 				if (iCopyOf.FirstName != null && iCopyOf.FirstName != "")
 				{
-					if (fi.Length > 0)
-						fi += " ";
-					fi				+= iCopyOf.FirstName;
+					if (lastName.Length > 0)
+						lastName += " ";
+					lastName				+= iCopyOf.FirstName;
 				}
 				string number = iCopyOf.PrefPhoneNumber;
 				// A contact with no preferred number gets a placeholder number so the mandatory
@@ -614,51 +614,51 @@ namespace App.CallLists
 					number = "0000000000";
 				if (iCopyOf.PhoneNumbers.Length > 1)
 				{
-					ft = new global::Configuration.Contact.TypedValue[2];
+					phoneNumbers = new global::Configuration.Contact.TypedValue[2];
 					// Slot 1 takes the first number that differs from the preferred one; if every
 					// number matches, only slot 0 is kept.
 					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.PhoneNumbers)
 					{
 						if (pn.Value != number)
 						{
-							ft[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
+							phoneNumbers[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
-					if (ft[1] == null)
+					if (phoneNumbers[1] == null)
 					{
-						ft = new global::Configuration.Contact.TypedValue[1];
+						phoneNumbers = new global::Configuration.Contact.TypedValue[1];
 					}
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.TypedValue[1];					
+					phoneNumbers = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.TypedValue(0,number);
+				phoneNumbers[0] = new global::Configuration.Contact.TypedValue(0,number);
 
 				string email  = iCopyOf.PrefEMail;
 				if (email == null)
 					email = "";
 				if (iCopyOf.EMails.Length > 1)
 				{
-					fs = new global::Configuration.Contact.TypedValue[2];
+					eMails = new global::Configuration.Contact.TypedValue[2];
 					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.EMails)
 					{
 						if (pn.Value != email)
 						{
-							fs[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
+							eMails[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
 				}
 				else
 				{
-					fs = new global::Configuration.Contact.TypedValue[1];					
+					eMails = new global::Configuration.Contact.TypedValue[1];					
 				}
-				fs[0] = new global::Configuration.Contact.TypedValue(0,email);
+				eMails[0] = new global::Configuration.Contact.TypedValue(0,email);
 
-				fj				= iCopyOf.Note;
-				fo				= iCopyOf.Group;
+				note				= iCopyOf.Note;
+				group				= iCopyOf.Group;
 			}	
 
 			/// <summary>
@@ -676,9 +676,9 @@ namespace App.CallLists
 			{
 				get
 				{
-					if (this.ft.Length > 0)
+					if (this.phoneNumbers.Length > 0)
 					{
-						return this.ft[0].Value;
+						return this.phoneNumbers[0].Value;
 					}
 					return "0000000000";
 				}
@@ -693,21 +693,21 @@ namespace App.CallLists
                 // Format version 1 adds the identifier override at the end; ReadFrom still accepts
                 // version 0, which has no identifier.
                 wStrm.Write((byte)1);
-                wStrm.Write(this.fi);
-                wStrm.Write(this.fk);
-                wStrm.Write(this.fl);
-                wStrm.Write(this.fm);
-                wStrm.Write(this.fn);
-                wStrm.Write(this.fo);
-                ((global::i.BinaryCallWriter)wStrm).WriteDate(this.fp);
-                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.fq);
-                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.fr);
-                wStrm.WriteTypedValues(this.fs);
-                wStrm.WriteTypedValues(this.ft);
-                wStrm.WriteTypedValues(this.fu);
-                wStrm.WriteTypedValues(this.fv);
-                wStrm.WritePostalAddresses(this.fw);
-                wStrm.Write(this.fj);
+                wStrm.Write(this.lastName);
+                wStrm.Write(this.firstName);
+                wStrm.Write(this.fullName);
+                wStrm.Write(this.jobTitle);
+                wStrm.Write(this.company);
+                wStrm.Write(this.group);
+                ((global::i.BinaryCallWriter)wStrm).WriteDate(this.birthday);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.pictureData);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.logoData);
+                wStrm.WriteTypedValues(this.eMails);
+                wStrm.WriteTypedValues(this.phoneNumbers);
+                wStrm.WriteTypedValues(this.urls);
+                wStrm.WriteTypedValues(this.ims);
+                wStrm.WritePostalAddresses(this.mailAddresses);
+                wStrm.Write(this.note);
                 wStrm.Write(this.MeId);
                 wStrm.Flush();
 			}
@@ -724,21 +724,21 @@ namespace App.CallLists
                     // false, so a broken cache entry is skipped instead of stopping the load.
                     if (version <= 1)
                     {
-                        this.fi = rStrm.ReadString();
-                        this.fk = rStrm.ReadString();
-                        this.fl = rStrm.ReadString();
-                        this.fm = rStrm.ReadString();
-                        this.fn = rStrm.ReadString();
-                        this.fo = rStrm.ReadString();
-                        this.fp = ((global::j.BinaryCallReader)rStrm).ReadDate();
-                        this.fq = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
-                        this.fr = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
-                        this.fs = rStrm.ReadTypedValues();
-                        this.ft = rStrm.ReadTypedValues();
-                        this.fu = rStrm.ReadTypedValues();
-                        this.fv = rStrm.ReadTypedValues();
-                        this.fw = rStrm.ReadPostalAddresses();
-                        this.fj = rStrm.ReadString();
+                        this.lastName = rStrm.ReadString();
+                        this.firstName = rStrm.ReadString();
+                        this.fullName = rStrm.ReadString();
+                        this.jobTitle = rStrm.ReadString();
+                        this.company = rStrm.ReadString();
+                        this.group = rStrm.ReadString();
+                        this.birthday = ((global::j.BinaryCallReader)rStrm).ReadDate();
+                        this.pictureData = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
+                        this.logoData = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
+                        this.eMails = rStrm.ReadTypedValues();
+                        this.phoneNumbers = rStrm.ReadTypedValues();
+                        this.urls = rStrm.ReadTypedValues();
+                        this.ims = rStrm.ReadTypedValues();
+                        this.mailAddresses = rStrm.ReadPostalAddresses();
+                        this.note = rStrm.ReadString();
                         if (version >= 1)
                         {
                             MeIdOverride = rStrm.ReadString();

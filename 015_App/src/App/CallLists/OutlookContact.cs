@@ -64,74 +64,74 @@ namespace App.CallLists
 		/// </summary>
 		public void ResetOriginalNodes()
 		{
-			originalAlias = fl;
+			originalAlias = fullName;
 		}
 
 		public void PushToOutlook()
 		{
 			// The display name and alias are rewritten only when the name was edited since the
 			// pull, or when it is empty. This keeps a custom Outlook display name.
-			if (originalAlias != fl || fl == "")
+			if (originalAlias != fullName || fullName == "")
 			{
 				outlookContact.DisplayName = FullName;
 				outlookContact.Alias = FullName;
 			}
 
-			outlookContact.Firstname = fk;
+			outlookContact.Firstname = firstName;
 
 			// Outlook needs some surname, so with no first or last name the full name is used
 			// instead.
-			if (fi == "" && fk == "")
+			if (lastName == "" && firstName == "")
 				outlookContact.Lastname = FullName;
 			else
-				outlookContact.Lastname = fi;
+				outlookContact.Lastname = lastName;
 
-			outlookContact.Company = fn;
-			outlookContact.Body = fj;
-			outlookContact.Profession = fm;
+			outlookContact.Company = company;
+			outlookContact.Body = note;
+			outlookContact.Profession = jobTitle;
 
 			// The date is treated as local time before conversion. MinValue is stored as 0, which
 			// PullFromOutlook reads back as "no birthday".
-			fp = DateTime.SpecifyKind(fp, DateTimeKind.Local);
-			outlookContact.Birthday = fp == DateTime.MinValue ? 0 : fp.ToFileTimeUtc();
+			birthday = DateTime.SpecifyKind(birthday, DateTimeKind.Local);
+			outlookContact.Birthday = birthday == DateTime.MinValue ? 0 : birthday.ToFileTimeUtc();
 
-			outlookContact.Company = fn;
+			outlookContact.Company = company;
 
 			// Only the first three e-mails fit. A slot is touched only when its address changed,
 			// so its display name is kept.
-			string str = fs.Length > 0 ? fs[0].Value : "";
+			string str = eMails.Length > 0 ? eMails[0].Value : "";
 			if (str != outlookContact.EmailAddress1)
 			{
 				outlookContact.DisplayNameEmailAddress1 = ReplaceEmail(outlookContact.DisplayNameEmailAddress1, outlookContact.EmailAddress1, str);
 				outlookContact.EmailAddress1 = str;
 			}
 
-			str = fs.Length > 1 ? fs[1].Value : "";
+			str = eMails.Length > 1 ? eMails[1].Value : "";
 			if (str != outlookContact.EmailAddress2)
 			{
 				outlookContact.DisplayNameEmailAddress2 = ReplaceEmail(outlookContact.DisplayNameEmailAddress2, outlookContact.EmailAddress2, str);
 				outlookContact.EmailAddress2 = str;
 			}
 
-			str = fs.Length > 2 ? fs[2].Value : "";
+			str = eMails.Length > 2 ? eMails[2].Value : "";
 			if (str != outlookContact.EmailAddress3)
 			{
 				outlookContact.DisplayNameEmailAddress3 = ReplaceEmail(outlookContact.DisplayNameEmailAddress3, outlookContact.EmailAddress3, str);
 				outlookContact.EmailAddress3 = str;
 			}
 
-			outlookContact.ImaAdress = fv.Length > 0 ? fv[0].Value : "";
+			outlookContact.ImaAdress = ims.Length > 0 ? ims[0].Value : "";
 
-			outlookContact.WebPage = fu.Length > 0 ? fu[0].Value : "";
+			outlookContact.WebPage = urls.Length > 0 ? urls[0].Value : "";
 
 			// This is a reference comparison, so a new array with the same bytes still counts as a
 			// change.
-			if ((fq != outlookContact.ImageStream))
+			if ((pictureData != outlookContact.ImageStream))
 			{
-				outlookContact.ImageStream = fq;
+				outlookContact.ImageStream = pictureData;
 				outlookContact.ImageModified = true;
-				if (fq != null)
-					outlookContact.ImageSize = fq.Length;
+				if (pictureData != null)
+					outlookContact.ImageSize = pictureData.Length;
 			}
 
 			string webPersonalMarker = "";
@@ -153,7 +153,7 @@ namespace App.CallLists
 			// Type bit 100 goes to the business slot and bit 2 to the personal slot. Anything else
 			// fills the first free slot in the order other, personal, business. Values that do not
 			// fit are dropped.
-			foreach (Contact.TypedValue addr in fu)
+			foreach (Contact.TypedValue addr in urls)
 			{
 				if ((addr.AddrType & 100) != 0
 
@@ -223,7 +223,7 @@ namespace App.CallLists
 			// The fax test comes first. A fax with bit 100 set fills the business fax slot; any
 			// other fax fills the home fax slot. Each new fax overwrites the previous one,
 			// including a reserved slot.
-			foreach (Contact.TypedValue phone in ft)
+			foreach (Contact.TypedValue phone in phoneNumbers)
 			{
 				if ((phone.AddrType & 8) != 0)
 				{
@@ -308,7 +308,7 @@ namespace App.CallLists
 			PostalAddress businessAddress = null;
 			// Bit 4 marks business and bit 2 marks home. An untyped address fills home first.
 			// Later ones overwrite the business address, so only the last extra address is kept.
-			foreach (PostalAddress locAddr in fw)
+			foreach (PostalAddress locAddr in mailAddresses)
 			{
 				if (businessAddress == null
 					&& (((Contact.TypedValue)locAddr).AddrType & 4) != 0)
@@ -346,29 +346,29 @@ namespace App.CallLists
 
 		#region Private methods
 		/// <summary>
-		/// Replaces the contact's fields with the item's values. An item birthday of 0 leaves fp as
+		/// Replaces the contact's fields with the item's values. An item birthday of 0 leaves birthday as
 		/// it was.
 		/// </summary>
 		public void PullFromOutlook()
 		{
-			fi = outlookContact.Lastname;
-			fk = outlookContact.Firstname;
+			lastName = outlookContact.Lastname;
+			firstName = outlookContact.Firstname;
 			// Line breaks in the alias become spaces. An empty alias falls back to DisplayName.
-			fl = outlookContact.Alias.Replace("\n", " ").Replace("\r", " ");
+			fullName = outlookContact.Alias.Replace("\n", " ").Replace("\r", " ");
 
-			if (String.IsNullOrEmpty(fl))
+			if (String.IsNullOrEmpty(fullName))
 			{
-				fl = outlookContact.DisplayName;
+				fullName = outlookContact.DisplayName;
 			}
 
 			// Records the pulled name so that PushToOutlook can tell whether it was edited since.
-			originalAlias = fl;
-			fn = outlookContact.Company;
-			fj = outlookContact.Body;
-			fm = outlookContact.Profession;
+			originalAlias = fullName;
+			company = outlookContact.Company;
+			note = outlookContact.Body;
+			jobTitle = outlookContact.Profession;
 			if (outlookContact.Birthday != 0)
-				fp = DateTime.FromFileTime(outlookContact.Birthday);
-			fq = outlookContact.ImageStream;
+				birthday = DateTime.FromFileTime(outlookContact.Birthday);
+			pictureData = outlookContact.ImageStream;
 
 			#region Email address
 			// One list is reused for every field, so it must be cleared after each ToArray.
@@ -379,13 +379,13 @@ namespace App.CallLists
 				emailList.Add(new Contact.TypedValue(0, outlookContact.EmailAddress2));
 			if (!String.IsNullOrEmpty(outlookContact.EmailAddress3))
 				emailList.Add(new Contact.TypedValue(0, outlookContact.EmailAddress3));
-			fs = emailList.ToArray();
+			eMails = emailList.ToArray();
 			emailList.Clear();
 			#endregion
 
 			if (!String.IsNullOrEmpty(outlookContact.ImaAdress))
 				emailList.Add(new Contact.TypedValue(0, outlookContact.ImaAdress));
-			fv = emailList.ToArray();
+			ims = emailList.ToArray();
 			emailList.Clear();
 
 			#region Urls
@@ -395,7 +395,7 @@ namespace App.CallLists
 				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessWebPage));
 			if (!String.IsNullOrEmpty(outlookContact.HomeWebPage))
 				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeWebPage));
-			fu = emailList.ToArray();
+			urls = emailList.ToArray();
 			emailList.Clear();
 			#endregion
 
@@ -420,7 +420,7 @@ namespace App.CallLists
 				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeTelephone2Number));
 			if (!String.IsNullOrEmpty(outlookContact.MobilePhoneNumber))
 				emailList.Add(new Contact.TypedValue(16, outlookContact.MobilePhoneNumber));
-			ft = emailList.ToArray();
+			phoneNumbers = emailList.ToArray();
 			#endregion
 
 			#region Addresses
@@ -430,7 +430,7 @@ namespace App.CallLists
 			if (!temp.IsEmpty) addrList.Add(temp);
 			temp = new PostalAddress(4, "", "", outlookContact.BusinessAddressStreet, outlookContact.BusinessAddressCity, outlookContact.BusinessAddressState, outlookContact.BusinessAddressZipCode, outlookContact.BusinessAddressCountry);
 			if (!temp.IsEmpty) addrList.Add(temp);
-			fw = addrList.ToArray();
+			mailAddresses = addrList.ToArray();
 			#endregion
 		}
 		#endregion
