@@ -805,9 +805,9 @@ namespace Configuration
             w.Write(jobTitle);
             w.Write(company);
             w.Write(group);
-            ((i.BinaryCallWriter)w).WriteDate(birthday);
-            ((i.BinaryCallWriter)w).WriteByteArray(pictureData);
-            ((i.BinaryCallWriter)w).WriteByteArray(logoData);
+            w.WriteDate(birthday);
+            w.WriteByteArray(pictureData);
+            w.WriteByteArray(logoData);
             w.WriteTypedValues(eMails);
             w.WriteTypedValues(phoneNumbers);
             w.WriteTypedValues(urls);
@@ -824,9 +824,9 @@ namespace Configuration
             jobTitle = r.ReadString();
             company = r.ReadString();
             group = r.ReadString();
-            birthday = ((j.BinaryCallReader)r).ReadDate();
-            pictureData = ((j.BinaryCallReader)r).ReadByteArray();
-            logoData = ((j.BinaryCallReader)r).ReadByteArray();
+            birthday = r.ReadDate();
+            pictureData = r.ReadByteArray();
+            logoData = r.ReadByteArray();
             eMails = r.ReadTypedValues();
             phoneNumbers = r.ReadTypedValues();
             urls = r.ReadTypedValues();
