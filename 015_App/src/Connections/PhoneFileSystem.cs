@@ -231,7 +231,7 @@ namespace Connections
                 }
                 if (rootFolder != null)
                 {
-                    ((PhoneRootFolder)rootFolder).SaveIndex();
+                    rootFolder.SaveIndex();
                 }
             }
         }
