@@ -21,7 +21,7 @@ namespace App.CallLists
 		{
             this.RepositoryKind = "ME";
             this.CapabilityMap = new SimCapabilities();
-			OpenCache(this.jn.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
+			OpenCache(this.ownerPhone.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
 		}
 
 		/// <summary>
@@ -44,10 +44,10 @@ namespace App.CallLists
             // The SIM cache lives in the SIM cache folder; a cache file left in the phone cache
             // folder is moved there once, and a failed move is only logged so loading still goes
             // ahead from the SIM location.
-            string src = this.jo.SimCacheFolder + "\\contacts_SM.cache";
-            if (this.jn != null)
+            string src = this.simCard.SimCacheFolder + "\\contacts_SM.cache";
+            if (this.ownerPhone != null)
             {
-                string dest = this.jn.CacheFolder + "\\contacts_SM.cache";
+                string dest = this.ownerPhone.CacheFolder + "\\contacts_SM.cache";
 
                 if (File.Exists(dest))
                 {
@@ -104,7 +104,7 @@ namespace App.CallLists
 
 		public override void CancelChannel()
 		{
-			global::k.ChannelHandle channel = base.gm;
+			global::k.ChannelHandle channel = base.sessionChannel;
 			if (channel != null)
 			{
 				channel.Abort();
@@ -128,7 +128,7 @@ namespace App.CallLists
 			// The session counter is reference-counted: only the first BeginSession opens the
 			// channel and only the EndSession that brings the count back to zero closes it and
 			// flushes the record store.
-			this.gn = null;
+			this.sessionError = null;
 			if (this.OpenCount == 0)
 			{
 				OpenChannel();
@@ -159,7 +159,7 @@ namespace App.CallLists
 		{
 			if (this.ContactStore == null)
 			{
-                this.ContactStore = this.jn.Driver.i().GetMemory(RepositoryKind);
+                this.ContactStore = this.ownerPhone.Driver.i().GetMemory(RepositoryKind);
 			}
             // The contact memory is always resolved, but when a session is already open the
             // existing channel is kept instead of opening a second one.
@@ -167,8 +167,8 @@ namespace App.CallLists
             {
                 return;
             }
-			this.gm = this.jn.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
-			this.gm.g(new global::k.ChannelHandle.ChannelStateHandler(ReportProgress));
+			this.sessionChannel = this.ownerPhone.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
+			this.sessionChannel.g(new global::k.ChannelHandle.ChannelStateHandler(ReportProgress));
 		}
 
 		/// <summary>
@@ -183,8 +183,8 @@ namespace App.CallLists
             {
                 return;
             }
-			this.jn.ChannelProvider.B(this.gm);
-			this.gm = null;
+			this.ownerPhone.ChannelProvider.B(this.sessionChannel);
+			this.sessionChannel = null;
 		}	
 
 		/// <summary>
@@ -205,16 +205,16 @@ namespace App.CallLists
 		{
 			get
 			{
-				if (this.jn == null) return false;
-				global::g.DeviceDriver driver = this.jn.Driver;
+				if (this.ownerPhone == null) return false;
+				global::g.DeviceDriver driver = this.ownerPhone.Driver;
 				if (driver == null) return false;
 				global::Network.DriverSession provider = driver.i();
 				if (provider == null) return false;
 				if (provider.GetMemory(RepositoryKind) == null) return false;
-				if (this.jo.Phone == null || this.jo.Phone != this.jn) return false;
+				if (this.simCard.Phone == null || this.simCard.Phone != this.ownerPhone) return false;
 				// Synchronisation is also allowed when a channel is already open, even if the
 				// device features do not list this channel usage.
-				return ((this.jn.DeviceFeatures & ChannelUsage) != 0 || gm != null);
+				return ((this.ownerPhone.DeviceFeatures & ChannelUsage) != 0 || sessionChannel != null);
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace App.CallLists
 				// store is keyed by its memory kind and the base identifier.
 				if (this.RepositoryKind == "SM")
 				{
-					return "SIM:" + this.jn.SimNumber;
+					return "SIM:" + this.ownerPhone.SimNumber;
 				}
 				return "PHONE_" + RepositoryKind + ":" + base.Id;
 			}
@@ -250,7 +250,7 @@ namespace App.CallLists
                 return (false);
             }
             bool oRes = false;
-            global::g.DeviceDriver driver = this.jn.Driver;
+            global::g.DeviceDriver driver = this.ownerPhone.Driver;
             //----------- Connexion
             this.ContactStore = null;
             OpenChannel();
@@ -262,7 +262,7 @@ namespace App.CallLists
                 this.RecordStore.Clear();                
                 //------------ Memory
                 this.SimNumber = driver.b1();
-                this.ContactStore.Load(this.gm);                
+                this.ContactStore.Load(this.sessionChannel);                
 
                 //------------- Stockage
                 if (this.ContactStore != null)
@@ -284,7 +284,7 @@ namespace App.CallLists
                     // The channel is checked after every entry so a cancellation raised through
                     // CancelChannel stops the read with a SyncException; the finally block still
                     // closes the channel.
-                    if (gm.IsAborting())
+                    if (sessionChannel.IsAborting())
                     {
                         throw (new global::l.SyncException());
                     }
@@ -342,7 +342,7 @@ namespace App.CallLists
                 }
                 if (newPhoneContact == null)
 				{
-					((PhoneBackedContact)iContact).PhoneContact = ContactStore.CreateEntry(gm, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
+					((PhoneBackedContact)iContact).PhoneContact = ContactStore.CreateEntry(sessionChannel, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
 				}
 				else
 				{
@@ -356,7 +356,7 @@ namespace App.CallLists
 					newPhoneContact.SetAdditionalNumber(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
 					newPhoneContact.SetEmail( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
 					newPhoneContact.SetNote (iContact.Note ) ;	
-					ContactStore.SaveEntry(gm, newPhoneContact);
+					ContactStore.SaveEntry(sessionChannel, newPhoneContact);
 				}
 				// A record id of zero means the contact has never been cached, so a new record is
 				// allocated before writing.
@@ -428,7 +428,7 @@ namespace App.CallLists
 				OpenChannel();
 				try
 				{
-					ContactStore.DeleteEntry(gm, pContact);
+					ContactStore.DeleteEntry(sessionChannel, pContact);
                     this.Entries.Remove(iContact);
 					if (((PhoneBackedContact)iContact).TeId != 0)
 					{

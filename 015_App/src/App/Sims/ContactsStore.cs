@@ -18,23 +18,23 @@ namespace App.Sims
         /// <summary>
         /// The phone holding the contacts.
         /// </summary>
-        protected PhoneBase jn;
+        protected PhoneBase ownerPhone;
 
         /// <summary>
         /// The SIM holding the contacts; for the phone memory, the SIM in the phone when the store
         /// was made (the store is synchronized only while that SIM is in this phone).
         /// </summary>
-        protected ISimCard jo;
+        protected ISimCard simCard;
 
         /// <summary>
         /// The channel of the open session.
         /// </summary>
-        protected ChannelHandle gm;
+        protected ChannelHandle sessionChannel;
 
         /// <summary>
         /// Error raised during the current session.
         /// </summary>
-        protected Exception gn;
+        protected Exception sessionError;
 
         private bool synchronizedFlag;
 
@@ -45,15 +45,15 @@ namespace App.Sims
         protected ContactsStore(PhoneBase iPhone, string iKind)
             : base(null, iKind)
         {
-            jn = iPhone;
-            jo = iPhone == null ? null : iPhone.ActiveSim;
+            ownerPhone = iPhone;
+            simCard = iPhone == null ? null : iPhone.ActiveSim;
         }
 
         protected ContactsStore(PhoneBase iPhone, ISimCard iSim, string iKind)
             : base(null, iKind)
         {
-            jn = iPhone;
-            jo = iSim;
+            ownerPhone = iPhone;
+            simCard = iSim;
         }
 
         #endregion
@@ -90,13 +90,13 @@ namespace App.Sims
 
         public PhoneBase Phone
         {
-            get { return jn; }
-            set { jn = value; }
+            get { return ownerPhone; }
+            set { ownerPhone = value; }
         }
 
         public ISimCard Sim
         {
-            get { return jo; }
+            get { return simCard; }
         }
 
         /// <summary>
@@ -120,12 +120,12 @@ namespace App.Sims
 
         public override bool CanWriteContact
         {
-            get { return Synchronized && jn != null && jn.IsConnected; }
+            get { return Synchronized && ownerPhone != null && ownerPhone.IsConnected; }
         }
 
         public override string Id
         {
-            get { return jn == null ? "" : jn.SerialNumber; }
+            get { return ownerPhone == null ? "" : ownerPhone.SerialNumber; }
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace App.Sims
         /// </summary>
         public Exception SessionError
         {
-            get { return gn; }
+            get { return sessionError; }
         }
 
         #endregion
@@ -215,7 +215,7 @@ namespace App.Sims
 
         public override bool IsAvailable()
         {
-            return jn != null && jn.IsConnected;
+            return ownerPhone != null && ownerPhone.IsConnected;
         }
 
         public override void BeginBatch()
