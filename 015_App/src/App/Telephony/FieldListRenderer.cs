@@ -414,8 +414,8 @@ namespace App.Telephony {
 						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * rows + cell]));
 						// The row is as tall as its tallest picture. A picture wider than the cell
 						// is sized by PictureScaler.ScaledHeight, otherwise its own height is used.
-						int pictWidth = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
-						if(pictWidth > thisRowHeight) thisRowHeight = pictWidth;
+						int pictHeight = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
+						if(pictHeight > thisRowHeight) thisRowHeight = pictHeight;
 						pict.Dispose();
 					}
 				}
