@@ -33,13 +33,13 @@ namespace Phone
         }
 
         /// <summary>True: the transaction goes through the phone's message channel.</summary>
-        public bool D()
+        public bool UsesMessageChannel()
         {
             return true;
         }
 
         /// <summary>Opens the session; the transaction starts with the first message.</summary>
-        public void B()
+        public void OpenSession()
         {
             started = false;
         }

@@ -928,9 +928,9 @@ namespace App.Printing {
         if (progressCallback != null)
           progressCallback(ProgressAction.Connecting, -1, -1, 0, 0, progressInfo, lastException);
         m.SetProgressHandler(new MmsDriver.MmsStateHandler(OnDriverProgress));
-        if (m.D())
+        if (m.UsesMessageChannel())
           BeginOperation();
-        m.B();
+        m.OpenSession();
         currentAction = ProgressAction.Sending;
       }
       mmsSessionDepth++;
@@ -945,7 +945,7 @@ namespace App.Printing {
       mmsSessionDepth--;
       if (mmsSessionDepth == 0) {
         devicePhone.Driver.GetMmsDriver().Stop();
-        if (devicePhone.Driver.GetMmsDriver().D())
+        if (devicePhone.Driver.GetMmsDriver().UsesMessageChannel())
           EndOperation();
         devicePhone.Driver.GetMmsDriver().SetProgressHandler(null);
       }
@@ -1484,7 +1484,7 @@ namespace App.Printing {
       bool lockACSIMMS = false;
       // One channel is opened when there is any SMS, or when there is an MMS and the MMS driver
       // works over the message channel; it is released in the finally block.
-      if (iSendSMS.Count > 0 || (mDrv != null && mDrv.D() && iSendMMS.Count > 0)) {
+      if (iSendSMS.Count > 0 || (mDrv != null && mDrv.UsesMessageChannel() && iSendMMS.Count > 0)) {
         BeginOperation();
         lockACSIMMS = true;
       }
@@ -1666,7 +1666,7 @@ namespace App.Printing {
 
         // If the MMS driver does not work over the message channel, the channel opened for SMS is
         // released here, before the MMS connection is opened.
-        if (lockACSIMMS && mDrv != null && !mDrv.D()) {
+        if (lockACSIMMS && mDrv != null && !mDrv.UsesMessageChannel()) {
           EndOperation();
           lockACSIMMS = false;
         }
