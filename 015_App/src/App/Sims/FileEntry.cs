@@ -15,12 +15,12 @@ namespace App.Sims
         /// <summary>
         /// The folder holding the file.
         /// </summary>
-        protected Connections.FileFolder abn;
+        protected Connections.FileFolder parentFolder;
 
         /// <summary>
         /// Label of the file in progress reports.
         /// </summary>
-        protected string abl;
+        protected string progressLabel;
 
         private string name;
         private readonly string extension;
@@ -36,7 +36,7 @@ namespace App.Sims
 
         public FileEntry(Connections.FileFolder iParent, string iName, string iExtension, int iSize, int iCheckSum, string iMeId, string iUserInfo1, string iUserInfo2)
         {
-            abn = iParent;
+            parentFolder = iParent;
             name = iName ?? "";
             extension = iExtension ?? "";
             size = iSize;
@@ -44,7 +44,7 @@ namespace App.Sims
             meId = iMeId ?? "";
             userInfo1 = iUserInfo1;
             userInfo2 = iUserInfo2;
-            abl = FileName;
+            progressLabel = FileName;
         }
 
         #region Properties
@@ -69,7 +69,7 @@ namespace App.Sims
 
         public string FullName
         {
-            get { return abn == null ? FileName : abn.FullName + "/" + FileName; }
+            get { return parentFolder == null ? FileName : parentFolder.FullName + "/" + FileName; }
         }
 
         public int Size
@@ -113,7 +113,7 @@ namespace App.Sims
         {
             get
             {
-                string dir = Path.Combine(abn.FileSystem.CacheFolder, "files");
+                string dir = Path.Combine(parentFolder.FileSystem.CacheFolder, "files");
                 if (!Directory.Exists(dir))
                 {
                     Directory.CreateDirectory(dir);

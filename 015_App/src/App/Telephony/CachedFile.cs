@@ -32,7 +32,7 @@ namespace App.Telephony
 
         public override void Materialize()
         {
-            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)abn.FileSystem;
+            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)parentFolder.FileSystem;
             fileSystem.Open();
             try
             {
@@ -63,9 +63,9 @@ namespace App.Telephony
             {
                 throw new System.InvalidOperationException("No source file is attached.");
             }
-            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)abn.FileSystem;
+            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)parentFolder.FileSystem;
             // Set before Open so that progress reports during this transfer carry this label.
-            fileSystem.ProgressName = abl;
+            fileSystem.ProgressName = progressLabel;
             fileSystem.Open();
             try
             {
@@ -75,7 +75,7 @@ namespace App.Telephony
                     source.Download(fileSystem.Channel, stream);
                     stream.Close();
                     // The file system is flagged as changed only after a complete copy.
-                    abn.Changed = true;
+                    parentFolder.Changed = true;
                 }
                 catch
                 {
@@ -136,7 +136,7 @@ namespace App.Telephony
 
         public override void Rename(string newName)
         {
-            abn.RenameFile(this, newName);
+            parentFolder.RenameFile(this, newName);
         }
 
         /// <summary>
