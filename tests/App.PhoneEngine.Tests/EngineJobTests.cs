@@ -314,7 +314,7 @@ namespace App.PhoneEngine.Tests
 			sim.Synchronize();
 			Contact contact = sim.CreateContact();
 			contact.Name = "Denis";
-			contact.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33655555555") };
+			contact.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(0, "+33655555555") };
 			contact.ApplyCapabilities(sim.Caps);
 			sim.SaveContact(contact);
 
@@ -332,7 +332,7 @@ namespace App.PhoneEngine.Tests
 			sim.Synchronize();
 			Contact pc = new Contact();
 			pc.Name = "Emile";
-			pc.PhoneNumbers = new Contact.ab[] { new Contact.ab(0, "+33644444444"), new Contact.ab(0, "+33644444444") };
+			pc.PhoneNumbers = new Contact.TypedValue[] { new Contact.TypedValue(0, "+33644444444"), new Contact.TypedValue(0, "+33644444444") };
 			sim.Save(sim.CloneContact(pc));
 
 			sim.Synchronize();
@@ -358,7 +358,7 @@ namespace App.PhoneEngine.Tests
 			files.Open();
 			try
 			{
-				files.Root.h(true);
+				files.Root.ReadFromPhone(true);
 				Connections.FileFolder documents = Folder(files.Root, "Documents");
 				FileEntry readme = Array.Find(documents.Files, x => x.FileName == "readme.txt");
 				readme.Materialize();
@@ -368,7 +368,7 @@ namespace App.PhoneEngine.Tests
 					Assert.Equal("Files kept by the stand-in phone.", System.Text.Encoding.ASCII.GetString(content.ToArray()));
 				}
 				documents.AddFile("notes.txt", new MemoryStream(System.Text.Encoding.ASCII.GetBytes("Written by the engine.")));
-				documents.a();
+				documents.SaveIndex();
 			}
 			finally
 			{
@@ -381,7 +381,7 @@ namespace App.PhoneEngine.Tests
 			files.Open();
 			try
 			{
-				files.Root.h(true);
+				files.Root.ReadFromPhone(true);
 				FileEntry notes = Array.Find(Folder(files.Root, "Documents").Files, x => x.FileName == "notes.txt");
 				Assert.NotNull(notes);
 				Assert.Equal(22, notes.Size);

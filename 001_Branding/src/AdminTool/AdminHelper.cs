@@ -78,7 +78,7 @@ namespace AdminTool
         {
             get
             {
-                string lLocale = e.LocaleProvider.L();
+                string lLocale = e.LocaleProvider.GetLocale();
                 if (string.IsNullOrEmpty(lLocale))
                 {
                     try
@@ -141,7 +141,7 @@ namespace AdminTool
                     ///<summary>Messages to MSI installer can only be forwarded to an invisible, hidden window that was created on the primary thread of the
                     ///custom action process. Any windows created on any other thread, including the thread created for a modeless dialog, will not
                     ///receive MSI handled Windows messages.</summary>
-                    NativeWindows.WindowHandle lWnd = NativeWindows.A(Localizer.Translate("LB_APP"));
+                    NativeWindows.WindowHandle lWnd = NativeWindows.FindWindowByTitle(Localizer.Translate("LB_APP"));
                     if (lWnd != null)
                     {
                         AppInfo.MainLogger.C("Handle of MSI Window found");
@@ -242,26 +242,26 @@ namespace AdminTool
                     ///only used for finalize driver installation
                     ///that's why we do it here and not in the init
                     string lDriversToInstallPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"InstallDrivers\drivers");
-                    string lPlatform = i.DriverPaths.b();
-                    AppInfo.A("Starting autoclic fo finalize drivers installation");
+                    string lPlatform = i.DriverPaths.GetPlatform();
+                    AppInfo.LogInfo("Starting autoclic fo finalize drivers installation");
                     // This branch reads CallerProcess without a null check, unlike the other
                     // branches, so it assumes a caller process is always set in this mode. A zero
                     // main window handle means the progress UI gets no owner.
                     IntPtr lMainWindowHandle = AppInfo.CallerProcess.MainWindowHandle;
                     m.DriverInstaller lInstallDriver = new m.DriverInstaller(lDriversToInstallPath, lPlatform, ProductSettings.DRVTimeBetweenInstallationAndDiscovery, ProductSettings.DRVTimeBeforeStopWindowsAnalysis, false);
-                    lInstallDriver.a(new DriverInstallProgress(lMainWindowHandle == System.IntPtr.Zero ? null : new OwnerWindow(lMainWindowHandle)));
-                    if (lInstallDriver.B())
+                    lInstallDriver.SetCallback(new DriverInstallProgress(lMainWindowHandle == System.IntPtr.Zero ? null : new OwnerWindow(lMainWindowHandle)));
+                    if (lInstallDriver.HasDevicesToInstall())
                     {
-                        lInstallDriver.C();
+                        lInstallDriver.InstallWaitingDrivers();
                     }
-                    AppInfo.A("Driver installation finalized");
+                    AppInfo.LogInfo("Driver installation finalized");
                     return;
                 }
                 // The privilege check runs after the driver finalization branch, so finalization
                 // returns before ever reaching it. Every later mode requires the check to pass.
                 if (!PlatformInfo.HasAdministrationPrivileges)
                 {
-                    k.Logger.A(AppInfo.MainLogger);
+                    k.Logger.SetInstance(AppInfo.MainLogger);
                     k.Logger.B("Need administration privileges for running AdminHelper");
                     // In silent mode the message box is skipped, but AccessDeniedException is
                     // still thrown, so the caller always learns the outcome from the exception.
@@ -282,7 +282,7 @@ namespace AdminTool
                 }
                 if (startupMode == StartupMode.Installation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     bool lShutdownRequired;
                     SetupActions.Install(iArgs, out lShutdownRequired);
                     if (lShutdownRequired)
@@ -292,17 +292,17 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.Uninstallation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     SetupActions.Uninstall(iArgs);
                 }
                 else if (startupMode == StartupMode.LiveUpdateCancelPendingOperations)
                 {
-                    k.Logger.A(AppInfo.LiveUpdateLogger);
+                    k.Logger.SetInstance(AppInfo.LiveUpdateLogger);
                     LiveUpdater.CancelPendingUpdates();
                 }
                 else if (startupMode == StartupMode.LiveUpdate)
                 {
-                    k.Logger.A(AppInfo.LiveUpdateLogger);
+                    k.Logger.SetInstance(AppInfo.LiveUpdateLogger);
                     /// check logon account change
                     if (AppInfo.CallerProcess != null)
                     {
@@ -384,7 +384,7 @@ namespace AdminTool
                     }
                     if (lModemPort > 0 && lModemSpeed > 0)
                     {
-                        k.Logger.A(AppInfo.TapiInstallModemLogger);
+                        k.Logger.SetInstance(AppInfo.TapiInstallModemLogger);
                         bool lbRebootRequired;
                         try
                         {
@@ -421,7 +421,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.TcpIpOptimize)
                 {
-                    k.Logger.A(AppInfo.TcpIpOptimiseLogger);
+                    k.Logger.SetInstance(AppInfo.TcpIpOptimiseLogger);
                     bool lResult = true;
                     bool lbRebootRequired = false;
                     // These keywords have no leading dash, unlike the other switches. With neither
@@ -470,7 +470,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.ChangeDateTime)
                 {
-                    k.Logger.A(AppInfo.UtilsLogger);
+                    k.Logger.SetInstance(AppInfo.UtilsLogger);
                     try
                     {
                         // The value following -changedatetime is an offset in seconds from the
@@ -498,7 +498,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.DirectSyncInstallation)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     bool lbRebootRequired = false;
                     SetupActions.InstallDirectSync2(lSilentMode, out lbRebootRequired);
                     if (lbRebootRequired)
@@ -508,7 +508,7 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.DirectSyncUpdate)
                 {
-                    k.Logger.A(AppInfo.InstallLogger);
+                    k.Logger.SetInstance(AppInfo.InstallLogger);
                     string newPackagePath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), @"DirectSync");
                     string newPackageSetupini = Path.Combine(newPackagePath, "setup.ini");
                     bool lReinstallWPXT = false;
@@ -548,13 +548,13 @@ namespace AdminTool
                 }
                 else if (startupMode == StartupMode.InstallWirelessU3Mode)
                 {
-                    k.Logger.A(AppInfo.WirelessLogger);
+                    k.Logger.SetInstance(AppInfo.WirelessLogger);
                     k.Logger.GetInstance().C("Install Wireless component in U3 Mode.");
                     App.CallLog.WirelessManager.InstallWirelessU3Mode();
                 }
                 else if (startupMode == StartupMode.RestartWPXT)
                 {
-                    k.Logger.A(AppInfo.WirelessLogger);
+                    k.Logger.SetInstance(AppInfo.WirelessLogger);
                     // The caller must have exited before the service restarts, and it is started
                     // again afterwards, so these three steps must stay in this order.
                     WaitForCallerProcess();
@@ -593,7 +593,7 @@ namespace AdminTool
                     }
                     else
                     {
-                        AppInfo.B("AdminHelper.Run: SetExtraInitCmds has wrong parameters.");
+                        AppInfo.LogError("AdminHelper.Run: SetExtraInitCmds has wrong parameters.");
                     }
                     return;
                 }
@@ -601,7 +601,7 @@ namespace AdminTool
             else
             {
                 if (AppInfo.ISDEBUG)
-                    AppInfo.bf("AdminHelper.Run Disposing (bad init)");
+                    AppInfo.LogDebug("AdminHelper.Run Disposing (bad init)");
             }
         }
 
@@ -660,21 +660,21 @@ namespace AdminTool
         protected virtual bool Init()
         {
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AdminHelper.Init");
+                AppInfo.LogDebug("AdminHelper.Init");
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AdminHelper.Init: InitLocale");
+                AppInfo.LogDebug("AdminHelper.Init: InitLocale");
             if (!LoadStrings())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load the artwork");
+                AppInfo.LogDebug("AppBase.Init: Load the artwork");
             if (!LoadArtwork())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load the skins");
+                AppInfo.LogDebug("AppBase.Init: Load the skins");
             if (!LoadSkins())
                 return false;
             if (AppInfo.ISDEBUG)
-                AppInfo.bf("AppBase.Init: Load TAPI drivers");
+                AppInfo.LogDebug("AppBase.Init: Load TAPI drivers");
             if (!LoadTapiDrivers())
                 return false;
             return true;
@@ -733,8 +733,8 @@ namespace AdminTool
                         skinRenderer = new SkinRenderer(currentSkin.ColorTable);
                         if (currentSkin.UseColorTableForImages)
                         {
-                            skinRenderer.A(true);
-                            skinRenderer.A(currentSkin.ColorTable);
+                            skinRenderer.SetUseColorTableForImages(true);
+                            skinRenderer.SetImageColorTable(currentSkin.ColorTable);
                         }
                     }
                     return true;
@@ -755,12 +755,12 @@ namespace AdminTool
                     lArtPath = Path.GetDirectoryName(Application.ExecutablePath) + @"\..\..\Art";
                     if (!Directory.Exists(lArtPath))
                     {
-                        AppInfo.B("Art Folder not found");
+                        AppInfo.LogError("Art Folder not found");
                         return false;
                     }
                 }
             }
-            ArtworkLoader.A(lArtPath);
+            ArtworkLoader.LoadIcons(lArtPath);
             return true;
         }
 
@@ -784,7 +784,7 @@ namespace AdminTool
                     textFolder = Path.GetDirectoryName(Application.ExecutablePath) + @"\..\..\Text";
                     if (!Directory.Exists(textFolder))
                     {
-                        AppInfo.B("Text Folder not found");
+                        AppInfo.LogError("Text Folder not found");
                         return false;
                     }
                 }
@@ -804,7 +804,7 @@ namespace AdminTool
             }
 
             SmartConnect.FormLocalizer.RegisterDefaultHandlers();
-            SmartConnect.FormLocalizer.RegisterHandler(typeof(Failures.p), new SmartConnect.FormLocalizer.LocalizeHandler(SmartConnect.FormLocalizer.LocalizeListView));
+            SmartConnect.FormLocalizer.RegisterHandler(typeof(Failures.AdminListView), new SmartConnect.FormLocalizer.LocalizeHandler(SmartConnect.FormLocalizer.LocalizeListView));
 
             stringsSource = new App.Modem.FileResourceResolver(textFolder + @"\Strings_");
             defaultLocale = "en";
@@ -965,7 +965,7 @@ namespace Installer
                 progressForm.TopMost = true;
                 if (owner == null)
                 {
-                    progressForm.A();
+                    progressForm.ShowModal();
                 }
                 else
                 {
@@ -987,7 +987,7 @@ namespace Installer
         {
             if (progressForm != null)
             {
-                this.progressForm.A(string.Format(App.Storage.Localizer.CurrentLocalizer.Translate("LB_UPDATING_0"), deviceName));
+                this.progressForm.SetText(string.Format(App.Storage.Localizer.CurrentLocalizer.Translate("LB_UPDATING_0"), deviceName));
             }
         }
 
@@ -1064,7 +1064,7 @@ namespace Installer
                 lPercentageDone = lPercentageDone > 100 ? 0 : lPercentageDone;
                 if (this.progressForm != null)
                 {
-                    this.progressForm.a(lPercentageDone);
+                    this.progressForm.SetProgress(lPercentageDone);
                 }
             }
             return null;

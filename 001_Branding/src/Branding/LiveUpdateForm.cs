@@ -105,11 +105,11 @@ namespace Branding
 		{
 			AdminTool.AdminHelper.CurSkin.ApplyTheme(this, PlatformInfo.IsThemeActive);
 
-			pictureIcon.BackgroundImage = AppIcons.d().ToBitmap();
+			pictureIcon.BackgroundImage = AppIcons.GetApplicationIcon().ToBitmap();
 
-			this.Icon = AppIcons.d();
+			this.Icon = AppIcons.GetApplicationIcon();
 			this.Text = AdminTool.AdminHelper.Localizer.Translate("LB_APP");
-			Failures.ProgressDialog.A(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
+			Failures.ProgressDialog.ShowDelayed(this, AdminTool.AdminHelper.Localizer.Translate("LB_APP"), AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_WAITING"), 1500);
 
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
@@ -143,7 +143,7 @@ namespace Branding
 			// any other mix that includes InternetBroken is treated as a check failure.
 			if (r.Result == CheckState.CheckOutcome.Found || res.Result == CheckState.CheckOutcome.Found)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				int files = _liveUpdate.FilesTotal;
 				long size = _liveUpdate.BytesTotal;
@@ -175,20 +175,20 @@ namespace Branding
 			}
 			else if (r.Result == CheckState.CheckOutcome.NotFound && res.Result == CheckState.CheckOutcome.NotFound)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_NOTFOUND");
-				Animation.CustomMessageBox.ShowMessage(this, AppIcons.e(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.GetInformationIcon(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 			else if (r.Result == CheckState.CheckOutcome.InternetBroken || res.Result == CheckState.CheckOutcome.InternetBroken)
 			{
-				Failures.ProgressDialog.A();
+				Failures.ProgressDialog.CloseCurrent();
 				
 				string message = "";
 				message += AdminTool.AdminHelper.Localizer.Translate("MG_UPDATE_CHECK_FAILED");
-				Animation.CustomMessageBox.ShowMessage(this, AppIcons.F(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
+				Animation.CustomMessageBox.ShowMessage(this, AppIcons.GetErrorIcon(), AdminTool.AdminHelper.Localizer.Translate("LB_APP"), message, new string[] { AdminTool.AdminHelper.Localizer.Translate("LB_OK") }, true);
 				Close();
 			}
 				
@@ -200,7 +200,7 @@ namespace Branding
 			this._updateStatus.Left = this._statusLabel.Right;
 			_updateTime.Left = _timeLabel.Right;
 			
-			Failures.ControlLayout.a(new System.Windows.Forms.Control[] { _startButton, _closeButton });
+			Failures.ControlLayout.FitAndAlignRight(new System.Windows.Forms.Control[] { _startButton, _closeButton });
 		}
 		
 		private void ShowRestartPrompt()
@@ -224,7 +224,7 @@ namespace Branding
 		{
 			if (size > 0)
 			{
-				_updateSize.Text = AdminTool.SizeFormatter.A(size, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+				_updateSize.Text = AdminTool.SizeFormatter.FormatSize(size, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			}
 		}
 
@@ -291,7 +291,7 @@ namespace Branding
 						float bps = _liveUpdate.BytesTransferred / (float)elapsed.TotalMilliseconds;
 						int deltaSeconds = (int)((_liveUpdate.BytesTotal - _liveUpdate.BytesTransferred) / bps);
 
-						time = AdminTool.SizeFormatter.A(deltaSeconds);
+						time = AdminTool.SizeFormatter.FormatDuration(deltaSeconds);
 					}
 					else
 					{
@@ -370,8 +370,8 @@ namespace Branding
 			}
 			_updateTime.Text = time;
 			
-			string bytesTotal = AdminTool.SizeFormatter.A(_liveUpdate.BytesTotal, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
-			string bytesTransferred = AdminTool.SizeFormatter.A(_liveUpdate.BytesTransferred, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+			string bytesTotal = AdminTool.SizeFormatter.FormatSize(_liveUpdate.BytesTotal, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
+			string bytesTransferred = AdminTool.SizeFormatter.FormatSize(_liveUpdate.BytesTransferred, AdminTool.AdminHelper.Localizer.Translate("LB_STATS_BYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_KILOBYTES"), AdminTool.AdminHelper.Localizer.Translate("LB_STATS_MEGABYTES"));
 			
 			// Message holds a localizer key until this point. Placeholders are substituted only
 			// after the key has been translated.

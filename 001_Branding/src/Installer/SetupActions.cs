@@ -201,7 +201,7 @@ namespace Installer
 					// the same path.
 					using (TextWriter fileWriter = new StreamWriter(szRebootFile))
 					{
-						f.RebootFileOps.A(szRebootFile, null, 4);
+						f.RebootFileOps.MoveAtReboot(szRebootFile, null, 4);
 					}
 					#endregion
 				}
@@ -301,7 +301,7 @@ namespace Installer
 				// DirectSync Uninstallation
 				if (iArgs.Contains("-forceremove") && ProductSettings.SyncMLDirectSync && Client.getInstance() != null && Client.getInstance().getUninstallString() != null && Client.getInstance().getUninstallString().Length > 0)
 				{
-                    System.Drawing.Icon mIcon = AppIcons.d();
+                    System.Drawing.Icon mIcon = AppIcons.GetApplicationIcon();
                     string mTitle = AdminHelper.Localizer.Translate("LB_APP");
                     string strText = AdminHelper.Localizer.Translate("MB_DIRECTSYNC_UNINSTALL");
                     Animation.CustomMessageBox.ShowMessage(null, mIcon, mTitle, strText, new string[] { AdminHelper.Localizer.Translate("LB_OK") });
@@ -313,7 +313,7 @@ namespace Installer
 					Logger.log("Reboot needed");
 					using (TextWriter fileWriter = new StreamWriter(szRebootFilePath))
 					{
-						f.RebootFileOps.A(szRebootFilePath, null, 4);
+						f.RebootFileOps.MoveAtReboot(szRebootFilePath, null, 4);
 					}
 				}
 			}

@@ -21,13 +21,13 @@ namespace Configuration
         /// A typed value of a list field. AddrType is a set of bits: 1 preferred, 2 home, 4 work,
         /// 8 fax, 16 mobile, 32 pager, 64 company.
         /// </summary>
-        public class ab
+        public class TypedValue
         {
             protected int addrType;
 
             protected string value;
 
-            public ab(int iType, string iValue)
+            public TypedValue(int iType, string iValue)
             {
                 addrType = iType;
                 value = iValue ?? "";
@@ -50,16 +50,16 @@ namespace Configuration
                 get { return (addrType & PreferredBit) != 0; }
             }
 
-            public virtual ab Clone()
+            public virtual TypedValue Clone()
             {
-                return new ab(addrType, value);
+                return new TypedValue(addrType, value);
             }
         }
 
         /// <summary>
         /// Postal address. Its Value is the seven parts joined by ';' in vCard ADR order.
         /// </summary>
-        public class ac : ab
+        public class PostalAddress : TypedValue
         {
             protected string poBox;
             protected string extended;
@@ -69,7 +69,7 @@ namespace Configuration
             protected string postalCode;
             protected string country;
 
-            public ac(int iType, string iPoBox, string iExtended, string iStreet, string iLocality, string iRegion, string iPostalCode, string iCountry)
+            public PostalAddress(int iType, string iPoBox, string iExtended, string iStreet, string iLocality, string iRegion, string iPostalCode, string iCountry)
                 : base(iType, "")
             {
                 poBox = iPoBox ?? "";
@@ -85,7 +85,7 @@ namespace Configuration
             /// An address of the type iType from its ';'-joined Value (the contact editor's new
             /// address starts empty).
             /// </summary>
-            public ac(int iType, string iValue)
+            public PostalAddress(int iType, string iValue)
                 : this(iType, "", "", "", "", "", "", "")
             {
                 Value = iValue;
@@ -125,18 +125,18 @@ namespace Configuration
                 }
             }
 
-            public override ab Clone()
+            public override TypedValue Clone()
             {
-                return new ac(addrType, poBox, extended, street, locality, region, postalCode, country);
+                return new PostalAddress(addrType, poBox, extended, street, locality, region, postalCode, country);
             }
         }
 
         /// <summary>
-        /// Reads the binary form written by ae.
+        /// Reads the binary form written by ContactWriter.
         /// </summary>
-        public class ad : j.BinaryCallReader
+        public class ContactReader : j.BinaryCallReader
         {
-            public ad(Stream iStream)
+            public ContactReader(Stream iStream)
                 : base(iStream)
             {
             }
@@ -144,14 +144,14 @@ namespace Configuration
             /// <summary>
             /// Reads a list of typed values.
             /// </summary>
-            public new ab[] A()
+            public TypedValue[] ReadTypedValues()
             {
                 int n = ReadInt32();
-                ab[] r = new ab[n];
+                TypedValue[] r = new TypedValue[n];
                 for (int i = 0; i < n; i++)
                 {
                     int type = ReadInt32();
-                    r[i] = new ab(type, ReadString());
+                    r[i] = new TypedValue(type, ReadString());
                 }
                 return r;
             }
@@ -159,10 +159,10 @@ namespace Configuration
             /// <summary>
             /// Reads a list of postal addresses.
             /// </summary>
-            public ac[] avx()
+            public PostalAddress[] ReadPostalAddresses()
             {
                 int n = ReadInt32();
-                ac[] r = new ac[n];
+                PostalAddress[] r = new PostalAddress[n];
                 for (int i = 0; i < n; i++)
                 {
                     int type = ReadInt32();
@@ -171,7 +171,7 @@ namespace Configuration
                     {
                         p[j] = ReadString();
                     }
-                    r[i] = new ac(type, p[0], p[1], p[2], p[3], p[4], p[5], p[6]);
+                    r[i] = new PostalAddress(type, p[0], p[1], p[2], p[3], p[4], p[5], p[6]);
                 }
                 return r;
             }
@@ -180,29 +180,29 @@ namespace Configuration
         /// <summary>
         /// Writes the lists of a contact; the scalar helpers come from BinaryCallWriter.
         /// </summary>
-        public class ae : i.BinaryCallWriter
+        public class ContactWriter : i.BinaryCallWriter
         {
-            public ae(Stream iStream)
+            public ContactWriter(Stream iStream)
                 : base(iStream)
             {
             }
 
-            public void A(ab[] iValues)
+            public void WriteTypedValues(TypedValue[] iValues)
             {
-                iValues = iValues ?? new ab[0];
+                iValues = iValues ?? new TypedValue[0];
                 Write(iValues.Length);
-                foreach (ab v in iValues)
+                foreach (TypedValue v in iValues)
                 {
                     Write(v.AddrType);
                     Write(v.Value);
                 }
             }
 
-            public void A(ac[] iValues)
+            public void WritePostalAddresses(PostalAddress[] iValues)
             {
-                iValues = iValues ?? new ac[0];
+                iValues = iValues ?? new PostalAddress[0];
                 Write(iValues.Length);
-                foreach (ac v in iValues)
+                foreach (PostalAddress v in iValues)
                 {
                     Write(v.AddrType);
                     foreach (string part in v.Parts)
@@ -232,35 +232,35 @@ namespace Configuration
         #region Fields
 
         /// <summary>Last name.</summary>
-        protected string fi = "";
+        protected string lastName = "";
         /// <summary>Note.</summary>
-        protected string fj = "";
+        protected string note = "";
         /// <summary>First name.</summary>
-        protected string fk = "";
+        protected string firstName = "";
         /// <summary>Full (display) name as given; FullName falls back to first and last name.</summary>
-        protected string fl = "";
+        protected string fullName = "";
         /// <summary>Job title.</summary>
-        protected string fm = "";
+        protected string jobTitle = "";
         /// <summary>Company.</summary>
-        protected string fn = "";
+        protected string company = "";
         /// <summary>Group (category).</summary>
-        protected string fo = "";
+        protected string group = "";
         /// <summary>Birthday, MinValue when none.</summary>
-        protected DateTime fp = DateTime.MinValue;
+        protected DateTime birthday = DateTime.MinValue;
         /// <summary>Picture bytes.</summary>
-        protected byte[] fq;
+        protected byte[] pictureData;
         /// <summary>Logo bytes.</summary>
-        protected byte[] fr;
+        protected byte[] logoData;
         /// <summary>E-mail addresses.</summary>
-        protected ab[] fs = new ab[0];
+        protected TypedValue[] eMails = new TypedValue[0];
         /// <summary>Phone numbers.</summary>
-        protected ab[] ft = new ab[0];
+        protected TypedValue[] phoneNumbers = new TypedValue[0];
         /// <summary>Web pages.</summary>
-        protected ab[] fu = new ab[0];
+        protected TypedValue[] urls = new TypedValue[0];
         /// <summary>Instant messaging addresses.</summary>
-        protected ab[] fv = new ab[0];
+        protected TypedValue[] ims = new TypedValue[0];
         /// <summary>Postal addresses.</summary>
-        protected ac[] fw = new ac[0];
+        protected PostalAddress[] mailAddresses = new PostalAddress[0];
 
         private string meId = "";
 
@@ -286,7 +286,7 @@ namespace Configuration
         /// Sets the file of the contact cache shared by the engine for this run. Its folder is
         /// created and a file left by an earlier run is removed.
         /// </summary>
-        public static void avd(string iPath)
+        public static void SetSharedCacheFile(string iPath)
         {
             sharedCacheFile = iPath;
             if (String.IsNullOrEmpty(iPath))
@@ -307,7 +307,7 @@ namespace Configuration
         /// <summary>
         /// Removes the shared cache file at shutdown.
         /// </summary>
-        public static void avi()
+        public static void DeleteSharedCacheFile()
         {
             string path = sharedCacheFile;
             sharedCacheFile = null;
@@ -325,7 +325,7 @@ namespace Configuration
         /// <summary>
         /// Releases what the contact holds beyond its fields (the decoded picture).
         /// </summary>
-        public void avt()
+        public void ReleasePicture()
         {
             if (picture != null)
             {
@@ -340,14 +340,14 @@ namespace Configuration
 
         public string Name
         {
-            get { return fi; }
-            set { fi = value ?? ""; }
+            get { return lastName; }
+            set { lastName = value ?? ""; }
         }
 
         public string FirstName
         {
-            get { return fk; }
-            set { fk = value ?? ""; }
+            get { return firstName; }
+            set { firstName = value ?? ""; }
         }
 
         /// <summary>
@@ -355,8 +355,8 @@ namespace Configuration
         /// </summary>
         public string RawFulName
         {
-            get { return fl; }
-            set { fl = value ?? ""; }
+            get { return fullName; }
+            set { fullName = value ?? ""; }
         }
 
         /// <summary>
@@ -366,11 +366,11 @@ namespace Configuration
         {
             get
             {
-                if (!String.IsNullOrEmpty(fl))
+                if (!String.IsNullOrEmpty(fullName))
                 {
-                    return fl;
+                    return fullName;
                 }
-                return (Trimmed(fk) + " " + Trimmed(fi)).Trim();
+                return (Trimmed(firstName) + " " + Trimmed(lastName)).Trim();
             }
         }
 
@@ -382,63 +382,63 @@ namespace Configuration
 
         public string JobTitle
         {
-            get { return fm; }
-            set { fm = value ?? ""; }
+            get { return jobTitle; }
+            set { jobTitle = value ?? ""; }
         }
 
         public string Company
         {
-            get { return fn; }
-            set { fn = value ?? ""; }
+            get { return company; }
+            set { company = value ?? ""; }
         }
 
         public string Note
         {
-            get { return fj; }
-            set { fj = value ?? ""; }
+            get { return note; }
+            set { note = value ?? ""; }
         }
 
         public virtual string Group
         {
-            get { return fo; }
-            set { fo = value; }
+            get { return group; }
+            set { group = value; }
         }
 
         public DateTime Birthday
         {
-            get { return fp; }
-            set { fp = value; }
+            get { return birthday; }
+            set { birthday = value; }
         }
 
         public byte[] PictureCS
         {
-            get { return fq; }
+            get { return pictureData; }
             set
             {
-                fq = value;
-                avt();
+                pictureData = value;
+                ReleasePicture();
             }
         }
 
         public byte[] LogoCS
         {
-            get { return fr; }
-            set { fr = value; }
+            get { return logoData; }
+            set { logoData = value; }
         }
 
         /// <summary>
-        /// The picture decoded from PictureCS, kept until avt releases it; null without a valid
+        /// The picture decoded from PictureCS, kept until ReleasePicture releases it; null without a valid
         /// picture.
         /// </summary>
         public Image Picture
         {
             get
             {
-                if (picture == null && fq != null && fq.Length > 0)
+                if (picture == null && pictureData != null && pictureData.Length > 0)
                 {
                     try
                     {
-                        using (MemoryStream ms = new MemoryStream(fq))
+                        using (MemoryStream ms = new MemoryStream(pictureData))
                         {
                             picture = new Bitmap(Image.FromStream(ms));
                         }
@@ -465,34 +465,34 @@ namespace Configuration
 
         #region List properties
 
-        public ab[] EMails
+        public TypedValue[] EMails
         {
-            get { return fs; }
-            set { fs = value ?? new ab[0]; }
+            get { return eMails; }
+            set { eMails = value ?? new TypedValue[0]; }
         }
 
-        public ab[] PhoneNumbers
+        public TypedValue[] PhoneNumbers
         {
-            get { return ft; }
-            set { ft = value ?? new ab[0]; }
+            get { return phoneNumbers; }
+            set { phoneNumbers = value ?? new TypedValue[0]; }
         }
 
-        public ab[] Urls
+        public TypedValue[] Urls
         {
-            get { return fu; }
-            set { fu = value ?? new ab[0]; }
+            get { return urls; }
+            set { urls = value ?? new TypedValue[0]; }
         }
 
-        public ab[] IMs
+        public TypedValue[] IMs
         {
-            get { return fv; }
-            set { fv = value ?? new ab[0]; }
+            get { return ims; }
+            set { ims = value ?? new TypedValue[0]; }
         }
 
-        public ac[] MailAddresses
+        public PostalAddress[] MailAddresses
         {
-            get { return fw; }
-            set { fw = value ?? new ac[0]; }
+            get { return mailAddresses; }
+            set { mailAddresses = value ?? new PostalAddress[0]; }
         }
 
         /// <summary>
@@ -500,7 +500,7 @@ namespace Configuration
         /// </summary>
         public string PrefPhoneNumber
         {
-            get { return Preferred(ft); }
+            get { return Preferred(phoneNumbers); }
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace Configuration
         /// </summary>
         public string PrefEMail
         {
-            get { return Preferred(fs); }
+            get { return Preferred(eMails); }
         }
 
         #endregion
@@ -530,10 +530,10 @@ namespace Configuration
                         w++;
                     }
                 }
-                if (fp != DateTime.MinValue) w++;
-                if (fq != null && fq.Length > 0) w++;
-                if (fr != null && fr.Length > 0) w++;
-                w += Count(fs) + Count(ft) + Count(fu) + Count(fv) + Count(fw);
+                if (birthday != DateTime.MinValue) w++;
+                if (pictureData != null && pictureData.Length > 0) w++;
+                if (logoData != null && logoData.Length > 0) w++;
+                w += Count(eMails) + Count(phoneNumbers) + Count(urls) + Count(ims) + Count(mailAddresses);
                 return w;
             }
         }
@@ -559,13 +559,13 @@ namespace Configuration
             }
             else
             {
-                duplicate = SharesValue(ft, iOther.ft, true) || SharesValue(fs, iOther.fs, false);
+                duplicate = SharesValue(phoneNumbers, iOther.phoneNumbers, true) || SharesValue(eMails, iOther.eMails, false);
             }
             if (duplicate)
             {
-                oConflict = Differs(fi, iOther.fi) || Differs(fk, iOther.fk) || Differs(fm, iOther.fm)
-                    || Differs(fn, iOther.fn) || Differs(fo, iOther.fo) || Differs(fj, iOther.fj)
-                    || (fp != DateTime.MinValue && iOther.fp != DateTime.MinValue && fp != iOther.fp);
+                oConflict = Differs(lastName, iOther.lastName) || Differs(firstName, iOther.firstName) || Differs(jobTitle, iOther.jobTitle)
+                    || Differs(company, iOther.company) || Differs(group, iOther.group) || Differs(note, iOther.note)
+                    || (birthday != DateTime.MinValue && iOther.birthday != DateTime.MinValue && birthday != iOther.birthday);
             }
             return duplicate;
         }
@@ -594,11 +594,11 @@ namespace Configuration
                     return false;
                 }
             }
-            if (iOther.fp != DateTime.MinValue && iOther.fp != fp) return false;
-            if (iOther.fq != null && iOther.fq.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fq, iOther.fq)) return false;
-            if (iOther.fr != null && iOther.fr.Length > 0 && !Connections.ByteArrayComparer.AreEqual(fr, iOther.fr)) return false;
-            return ContainsAll(ft, iOther.ft, true) && ContainsAll(fs, iOther.fs, false) && ContainsAll(fu, iOther.fu, false)
-                && ContainsAll(fv, iOther.fv, false) && ContainsAll(fw, iOther.fw, false);
+            if (iOther.birthday != DateTime.MinValue && iOther.birthday != birthday) return false;
+            if (iOther.pictureData != null && iOther.pictureData.Length > 0 && !Connections.ByteArrayComparer.AreEqual(pictureData, iOther.pictureData)) return false;
+            if (iOther.logoData != null && iOther.logoData.Length > 0 && !Connections.ByteArrayComparer.AreEqual(logoData, iOther.logoData)) return false;
+            return ContainsAll(phoneNumbers, iOther.phoneNumbers, true) && ContainsAll(eMails, iOther.eMails, false) && ContainsAll(urls, iOther.urls, false)
+                && ContainsAll(ims, iOther.ims, false) && ContainsAll(mailAddresses, iOther.mailAddresses, false);
         }
 
         /// <summary>
@@ -610,71 +610,71 @@ namespace Configuration
             {
                 return;
             }
-            if (String.IsNullOrEmpty(fi)) fi = iOther.fi;
-            if (String.IsNullOrEmpty(fj)) fj = iOther.fj;
-            if (String.IsNullOrEmpty(fk)) fk = iOther.fk;
-            if (String.IsNullOrEmpty(fl)) fl = iOther.fl;
-            if (String.IsNullOrEmpty(fm)) fm = iOther.fm;
-            if (String.IsNullOrEmpty(fn)) fn = iOther.fn;
-            if (String.IsNullOrEmpty(fo)) fo = iOther.fo;
+            if (String.IsNullOrEmpty(lastName)) lastName = iOther.lastName;
+            if (String.IsNullOrEmpty(note)) note = iOther.note;
+            if (String.IsNullOrEmpty(firstName)) firstName = iOther.firstName;
+            if (String.IsNullOrEmpty(fullName)) fullName = iOther.fullName;
+            if (String.IsNullOrEmpty(jobTitle)) jobTitle = iOther.jobTitle;
+            if (String.IsNullOrEmpty(company)) company = iOther.company;
+            if (String.IsNullOrEmpty(group)) group = iOther.group;
             if (String.IsNullOrEmpty(nickname)) nickname = iOther.nickname;
-            if (fp == DateTime.MinValue) fp = iOther.fp;
-            if (fq == null || fq.Length == 0) fq = iOther.fq;
-            if (fr == null || fr.Length == 0) fr = iOther.fr;
-            fs = MergeList(fs, iOther.fs, false);
-            ft = MergeList(ft, iOther.ft, true);
-            fu = MergeList(fu, iOther.fu, false);
-            fv = MergeList(fv, iOther.fv, false);
-            List<ac> addresses = new List<ac>(fw);
-            foreach (ac a in iOther.fw)
+            if (birthday == DateTime.MinValue) birthday = iOther.birthday;
+            if (pictureData == null || pictureData.Length == 0) pictureData = iOther.pictureData;
+            if (logoData == null || logoData.Length == 0) logoData = iOther.logoData;
+            eMails = MergeList(eMails, iOther.eMails, false);
+            phoneNumbers = MergeList(phoneNumbers, iOther.phoneNumbers, true);
+            urls = MergeList(urls, iOther.urls, false);
+            ims = MergeList(ims, iOther.ims, false);
+            List<PostalAddress> addresses = new List<PostalAddress>(mailAddresses);
+            foreach (PostalAddress a in iOther.mailAddresses)
             {
-                if (!ContainsValue(fw, a.Value, false))
+                if (!ContainsValue(mailAddresses, a.Value, false))
                 {
-                    addresses.Add((ac)a.Clone());
+                    addresses.Add((PostalAddress)a.Clone());
                 }
             }
-            fw = addresses.ToArray();
+            mailAddresses = addresses.ToArray();
         }
 
         /// <summary>
         /// Replaces every field by the values of iCopyOf.
         /// </summary>
-        public void D(Contact iCopyOf)
+        public void CopyFrom(Contact iCopyOf)
         {
             if (iCopyOf == null || ReferenceEquals(iCopyOf, this))
             {
                 return;
             }
-            fi = iCopyOf.fi;
-            fj = iCopyOf.fj;
-            fk = iCopyOf.fk;
-            fl = iCopyOf.fl;
-            fm = iCopyOf.fm;
-            fn = iCopyOf.fn;
-            fo = iCopyOf.fo;
+            lastName = iCopyOf.lastName;
+            note = iCopyOf.note;
+            firstName = iCopyOf.firstName;
+            fullName = iCopyOf.fullName;
+            jobTitle = iCopyOf.jobTitle;
+            company = iCopyOf.company;
+            group = iCopyOf.group;
             nickname = iCopyOf.nickname;
-            fp = iCopyOf.fp;
-            fq = iCopyOf.fq;
-            fr = iCopyOf.fr;
-            fs = CloneList(iCopyOf.fs);
-            ft = CloneList(iCopyOf.ft);
-            fu = CloneList(iCopyOf.fu);
-            fv = CloneList(iCopyOf.fv);
-            List<ac> addresses = new List<ac>();
-            foreach (ac a in iCopyOf.fw)
+            birthday = iCopyOf.birthday;
+            pictureData = iCopyOf.pictureData;
+            logoData = iCopyOf.logoData;
+            eMails = CloneList(iCopyOf.eMails);
+            phoneNumbers = CloneList(iCopyOf.phoneNumbers);
+            urls = CloneList(iCopyOf.urls);
+            ims = CloneList(iCopyOf.ims);
+            List<PostalAddress> addresses = new List<PostalAddress>();
+            foreach (PostalAddress a in iCopyOf.mailAddresses)
             {
-                addresses.Add((ac)a.Clone());
+                addresses.Add((PostalAddress)a.Clone());
             }
-            fw = addresses.ToArray();
-            avt();
+            mailAddresses = addresses.ToArray();
+            ReleasePicture();
         }
 
         /// <summary>
         /// Overwrites this contact with iSource (used when a copy replaces an existing entry).
         /// </summary>
-        public virtual void d(Contact iSource)
+        public virtual void OverwriteWith(Contact iSource)
         {
-            D(iSource);
+            CopyFrom(iSource);
         }
 
         /// <summary>
@@ -687,30 +687,30 @@ namespace Configuration
             {
                 return;
             }
-            fi = iCaps.Limit(CapabilityFlag.NOM, fi);
-            fk = iCaps.Limit(CapabilityFlag.PRENOM, fk);
-            fl = iCaps.Limit(CapabilityFlag.DISPLAYNAME, fl);
-            fm = iCaps.Limit(CapabilityFlag.TITRE, fm);
-            fn = iCaps.Limit(CapabilityFlag.COMPANY, fn);
-            fj = iCaps.Limit(CapabilityFlag.NOTE, fj);
-            fo = iCaps.Limit(CapabilityFlag.GROUP, fo);
-            ft = iCaps.Limit(CapabilityFlag.PHONE, ft);
-            fs = iCaps.Limit(CapabilityFlag.EMAIL, fs);
-            fu = iCaps.Limit(CapabilityFlag.WEBSITE, fu);
-            fv = iCaps.Limit(CapabilityFlag.IMADDRESS, fv);
-            fw = iCaps.Limit(CapabilityFlag.ADDR, fw);
+            lastName = iCaps.Limit(CapabilityFlag.NOM, lastName);
+            firstName = iCaps.Limit(CapabilityFlag.PRENOM, firstName);
+            fullName = iCaps.Limit(CapabilityFlag.DISPLAYNAME, fullName);
+            jobTitle = iCaps.Limit(CapabilityFlag.TITRE, jobTitle);
+            company = iCaps.Limit(CapabilityFlag.COMPANY, company);
+            note = iCaps.Limit(CapabilityFlag.NOTE, note);
+            group = iCaps.Limit(CapabilityFlag.GROUP, group);
+            phoneNumbers = iCaps.Limit(CapabilityFlag.PHONE, phoneNumbers);
+            eMails = iCaps.Limit(CapabilityFlag.EMAIL, eMails);
+            urls = iCaps.Limit(CapabilityFlag.WEBSITE, urls);
+            ims = iCaps.Limit(CapabilityFlag.IMADDRESS, ims);
+            mailAddresses = iCaps.Limit(CapabilityFlag.ADDR, mailAddresses);
             if (!iCaps.IsSupported(CapabilityFlag.BIRTHDAY))
             {
-                fp = DateTime.MinValue;
+                birthday = DateTime.MinValue;
             }
-            if (!iCaps.AcceptsImage(fq))
+            if (!iCaps.AcceptsImage(pictureData))
             {
-                fq = null;
-                avt();
+                pictureData = null;
+                ReleasePicture();
             }
-            if (!iCaps.AcceptsImage(fr))
+            if (!iCaps.AcceptsImage(logoData))
             {
-                fr = null;
+                logoData = null;
             }
         }
 
@@ -725,11 +725,11 @@ namespace Configuration
         /// "+33612 34"). Numbers starting with '+' stay as they are; the new numbers are cut to the
         /// length iCaps allows. True when a number changed.
         /// </summary>
-        public bool D(string iPattern, string iPrefix, k.Capabilities iCaps)
+        public bool AddInternationalPrefix(string iPattern, string iPrefix, k.Capabilities iCaps)
         {
             bool changed = false;
             System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(iPattern);
-            foreach (ab number in ft)
+            foreach (TypedValue number in phoneNumbers)
             {
                 string value = number.Value ?? "";
                 if (value.Length == 0 || value.StartsWith("+"))
@@ -764,7 +764,7 @@ namespace Configuration
         /// </summary>
         public virtual void WriteTo(Stream oStream)
         {
-            ae w = new ae(oStream);
+            ContactWriter w = new ContactWriter(oStream);
             w.Write(FormatVersion);
             WriteFields(w);
             w.Flush();
@@ -775,7 +775,7 @@ namespace Configuration
         /// </summary>
         public virtual bool ReadFrom(Stream iStream)
         {
-            ad r = new ad(iStream);
+            ContactReader r = new ContactReader(iStream);
             try
             {
                 int version = r.ReadByte();
@@ -788,7 +788,7 @@ namespace Configuration
                 {
                     meId = r.ReadString();
                 }
-                avt();
+                ReleasePicture();
                 return true;
             }
             catch (SystemException)
@@ -797,42 +797,42 @@ namespace Configuration
             }
         }
 
-        protected void WriteFields(ae w)
+        protected void WriteFields(ContactWriter w)
         {
-            w.Write(fi);
-            w.Write(fk);
-            w.Write(fl);
-            w.Write(fm);
-            w.Write(fn);
-            w.Write(fo);
-            ((i.BinaryCallWriter)w).A(fp);
-            ((i.BinaryCallWriter)w).A(fq);
-            ((i.BinaryCallWriter)w).A(fr);
-            w.A(fs);
-            w.A(ft);
-            w.A(fu);
-            w.A(fv);
-            w.A(fw);
-            w.Write(fj);
+            w.Write(lastName);
+            w.Write(firstName);
+            w.Write(fullName);
+            w.Write(jobTitle);
+            w.Write(company);
+            w.Write(group);
+            w.WriteDate(birthday);
+            w.WriteByteArray(pictureData);
+            w.WriteByteArray(logoData);
+            w.WriteTypedValues(eMails);
+            w.WriteTypedValues(phoneNumbers);
+            w.WriteTypedValues(urls);
+            w.WriteTypedValues(ims);
+            w.WritePostalAddresses(mailAddresses);
+            w.Write(note);
         }
 
-        protected void ReadFields(ad r)
+        protected void ReadFields(ContactReader r)
         {
-            fi = r.ReadString();
-            fk = r.ReadString();
-            fl = r.ReadString();
-            fm = r.ReadString();
-            fn = r.ReadString();
-            fo = r.ReadString();
-            fp = ((j.BinaryCallReader)r).a();
-            fq = ((j.BinaryCallReader)r).A();
-            fr = ((j.BinaryCallReader)r).A();
-            fs = r.A();
-            ft = r.A();
-            fu = r.A();
-            fv = r.A();
-            fw = r.avx();
-            fj = r.ReadString();
+            lastName = r.ReadString();
+            firstName = r.ReadString();
+            fullName = r.ReadString();
+            jobTitle = r.ReadString();
+            company = r.ReadString();
+            group = r.ReadString();
+            birthday = r.ReadDate();
+            pictureData = r.ReadByteArray();
+            logoData = r.ReadByteArray();
+            eMails = r.ReadTypedValues();
+            phoneNumbers = r.ReadTypedValues();
+            urls = r.ReadTypedValues();
+            ims = r.ReadTypedValues();
+            mailAddresses = r.ReadPostalAddresses();
+            note = r.ReadString();
         }
 
         public void A(Stream oStream)
@@ -870,36 +870,36 @@ namespace Configuration
         /// <summary>
         /// Writes the contact into a vCard, replacing the fields it had.
         /// </summary>
-        public void d(Connections.A oCard)
+        public void WriteToVCard(Connections.ContactVCard oCard)
         {
             if (oCard == null)
             {
                 return;
             }
             oCard.ClearFields();
-            oCard.AddField(new App.Configuration.VCardField("N", fi + "\x1" + fk + "\x1\x1\x1"));
+            oCard.AddField(new App.Configuration.VCardField("N", lastName + "\x1" + firstName + "\x1\x1\x1"));
             AddText(oCard, "FN", FullName);
-            AddText(oCard, "TITLE", fm);
-            AddText(oCard, "ORG", fn);
-            AddText(oCard, "NOTE", fj);
-            AddText(oCard, "CATEGORIES", fo);
-            if (fp != DateTime.MinValue)
+            AddText(oCard, "TITLE", jobTitle);
+            AddText(oCard, "ORG", company);
+            AddText(oCard, "NOTE", note);
+            AddText(oCard, "CATEGORIES", group);
+            if (birthday != DateTime.MinValue)
             {
-                oCard.AddField(new App.Configuration.VCardField("BDAY", App.Configuration.VCard.FormatDate(fp)));
+                oCard.AddField(new App.Configuration.VCardField("BDAY", App.Configuration.VCard.FormatDate(birthday)));
             }
-            if (fq != null && fq.Length > 0)
+            if (pictureData != null && pictureData.Length > 0)
             {
-                oCard.AddField(new App.Configuration.VCardField("PHOTO", fq));
+                oCard.AddField(new App.Configuration.VCardField("PHOTO", pictureData));
             }
-            if (fr != null && fr.Length > 0)
+            if (logoData != null && logoData.Length > 0)
             {
-                oCard.AddField(new App.Configuration.VCardField("LOGO", fr));
+                oCard.AddField(new App.Configuration.VCardField("LOGO", logoData));
             }
-            AddList(oCard, "TEL", ft);
-            AddList(oCard, "EMAIL", fs);
-            AddList(oCard, "URL", fu);
-            AddList(oCard, "X-IM", fv);
-            foreach (ac a in fw)
+            AddList(oCard, "TEL", phoneNumbers);
+            AddList(oCard, "EMAIL", eMails);
+            AddList(oCard, "URL", urls);
+            AddList(oCard, "X-IM", ims);
+            foreach (PostalAddress a in mailAddresses)
             {
                 App.Configuration.VCardField f = new App.Configuration.VCardField("ADR", String.Join("\x1", a.Parts.ToArray()));
                 AddTypes(f, a.AddrType);
@@ -910,42 +910,42 @@ namespace Configuration
         /// <summary>
         /// Replaces the contact's fields by those of a vCard.
         /// </summary>
-        public void D(Connections.A iCard)
+        public void ReadFromVCard(Connections.ContactVCard iCard)
         {
             if (iCard == null)
             {
                 return;
             }
             string[] n = SplitEscaped(iCard.GetText("N"));
-            fi = n.Length > 0 ? n[0] : "";
-            fk = n.Length > 1 ? n[1] : "";
-            fl = iCard.GetText("FN");
-            fm = iCard.GetText("TITLE");
-            fn = SplitEscaped(iCard.GetText("ORG"))[0];
-            fj = Unescape(iCard.GetText("NOTE"));
-            fo = Unescape(iCard.GetText("CATEGORIES"));
+            lastName = n.Length > 0 ? n[0] : "";
+            firstName = n.Length > 1 ? n[1] : "";
+            fullName = iCard.GetText("FN");
+            jobTitle = iCard.GetText("TITLE");
+            company = SplitEscaped(iCard.GetText("ORG"))[0];
+            note = Unescape(iCard.GetText("NOTE"));
+            group = Unescape(iCard.GetText("CATEGORIES"));
             string bday = iCard.GetText("BDAY");
-            fp = String.IsNullOrEmpty(bday) ? DateTime.MinValue : App.Configuration.VCard.ParseDate(bday);
-            fq = iCard.GetFieldBytes("PHOTO");
-            fr = iCard.GetFieldBytes("LOGO");
-            ft = ReadList(iCard, "TEL");
-            fs = ReadList(iCard, "EMAIL");
-            fu = ReadList(iCard, "URL");
-            fv = ReadList(iCard, "X-IM");
-            List<ac> addresses = new List<ac>();
+            birthday = String.IsNullOrEmpty(bday) ? DateTime.MinValue : App.Configuration.VCard.ParseDate(bday);
+            pictureData = iCard.GetFieldBytes("PHOTO");
+            logoData = iCard.GetFieldBytes("LOGO");
+            phoneNumbers = ReadList(iCard, "TEL");
+            eMails = ReadList(iCard, "EMAIL");
+            urls = ReadList(iCard, "URL");
+            ims = ReadList(iCard, "X-IM");
+            List<PostalAddress> addresses = new List<PostalAddress>();
             foreach (App.Configuration.VCardField f in iCard.GetFields("ADR"))
             {
                 string[] p = SplitEscaped(f.Text);
                 Array.Resize(ref p, 7);
-                addresses.Add(new ac(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
+                addresses.Add(new PostalAddress(ReadTypes(f), p[0], p[1], p[2], p[3], p[4], p[5], p[6]));
             }
-            fw = addresses.ToArray();
-            avt();
+            mailAddresses = addresses.ToArray();
+            ReleasePicture();
         }
 
         private static readonly string[] TypeNames = { "PREF", "HOME", "WORK", "FAX", "CELL", "PAGER", "X-COMPANY" };
 
-        private static void AddText(Connections.A oCard, string iName, string iText)
+        private static void AddText(Connections.ContactVCard oCard, string iName, string iText)
         {
             if (!String.IsNullOrEmpty(iText))
             {
@@ -953,9 +953,9 @@ namespace Configuration
             }
         }
 
-        private static void AddList(Connections.A oCard, string iName, ab[] iValues)
+        private static void AddList(Connections.ContactVCard oCard, string iName, TypedValue[] iValues)
         {
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 App.Configuration.VCardField f = new App.Configuration.VCardField(iName, v.Value);
                 AddTypes(f, v.AddrType);
@@ -991,12 +991,12 @@ namespace Configuration
             return type;
         }
 
-        private static ab[] ReadList(Connections.A iCard, string iName)
+        private static TypedValue[] ReadList(Connections.ContactVCard iCard, string iName)
         {
-            List<ab> r = new List<ab>();
+            List<TypedValue> r = new List<TypedValue>();
             foreach (App.Configuration.VCardField f in iCard.GetFields(iName))
             {
-                r.Add(new ab(ReadTypes(f), f.Text));
+                r.Add(new TypedValue(ReadTypes(f), f.Text));
             }
             return r.ToArray();
         }
@@ -1047,7 +1047,7 @@ namespace Configuration
 
         private string[] Scalars()
         {
-            return new string[] { fi, fk, fl, fm, fn, fo, fj };
+            return new string[] { lastName, firstName, fullName, jobTitle, company, group, note };
         }
 
         private static string Trimmed(string s)
@@ -1065,23 +1065,23 @@ namespace Configuration
             return !String.IsNullOrEmpty(a) && !String.IsNullOrEmpty(b) && String.Compare(Trimmed(a), Trimmed(b), StringComparison.OrdinalIgnoreCase) != 0;
         }
 
-        private static int Count(ab[] iValues)
+        private static int Count(TypedValue[] iValues)
         {
             int n = 0;
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && !String.IsNullOrEmpty(v.Value)) n++;
             }
             return n;
         }
 
-        private static string Preferred(ab[] iValues)
+        private static string Preferred(TypedValue[] iValues)
         {
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && v.IsPreferred) return v.Value;
             }
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null) return v.Value;
             }
@@ -1093,42 +1093,42 @@ namespace Configuration
             return iPhone ? Normalize(iValue) : Trimmed(iValue).ToLowerInvariant();
         }
 
-        private static bool ContainsValue(ab[] iValues, string iValue, bool iPhone)
+        private static bool ContainsValue(TypedValue[] iValues, string iValue, bool iPhone)
         {
             string key = Key(iValue, iPhone);
-            foreach (ab v in iValues)
+            foreach (TypedValue v in iValues)
             {
                 if (v != null && Key(v.Value, iPhone) == key) return true;
             }
             return false;
         }
 
-        private static bool SharesValue(ab[] a, ab[] b, bool iPhone)
+        private static bool SharesValue(TypedValue[] a, TypedValue[] b, bool iPhone)
         {
-            foreach (ab v in a)
+            foreach (TypedValue v in a)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && ContainsValue(b, v.Value, iPhone)) return true;
             }
             return false;
         }
 
-        private static bool ContainsAll(ab[] iMine, ab[] iTheirs, bool iPhone)
+        private static bool ContainsAll(TypedValue[] iMine, TypedValue[] iTheirs, bool iPhone)
         {
-            foreach (ab v in iTheirs)
+            foreach (TypedValue v in iTheirs)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(iMine, v.Value, iPhone)) return false;
             }
             return true;
         }
 
-        private static ab[] MergeList(ab[] iMine, ab[] iTheirs, bool iPhone)
+        private static TypedValue[] MergeList(TypedValue[] iMine, TypedValue[] iTheirs, bool iPhone)
         {
-            List<ab> r = new List<ab>(iMine);
-            foreach (ab v in iTheirs)
+            List<TypedValue> r = new List<TypedValue>(iMine);
+            foreach (TypedValue v in iTheirs)
             {
                 if (v != null && Key(v.Value, iPhone).Length > 0 && !ContainsValue(r.ToArray(), v.Value, iPhone))
                 {
-                    ab copy = v.Clone();
+                    TypedValue copy = v.Clone();
                     copy.AddrType &= ~PreferredBit;
                     r.Add(copy);
                 }
@@ -1136,10 +1136,10 @@ namespace Configuration
             return r.ToArray();
         }
 
-        private static ab[] CloneList(ab[] iValues)
+        private static TypedValue[] CloneList(TypedValue[] iValues)
         {
-            List<ab> r = new List<ab>();
-            foreach (ab v in iValues)
+            List<TypedValue> r = new List<TypedValue>();
+            foreach (TypedValue v in iValues)
             {
                 if (v != null) r.Add(v.Clone());
             }

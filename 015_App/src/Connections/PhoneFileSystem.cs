@@ -25,7 +25,7 @@ namespace Connections
 
         protected bool NamedRoot;
 
-        protected k.G FileSystemCaps;
+        protected k.CapabilitySection FileSystemCaps;
 
         protected int ProgressBaseline;
 
@@ -67,10 +67,10 @@ namespace Connections
             {
                 // With NamedRoot, the tracker root is named "#" followed by the memory class.
                 // Otherwise its name is empty.
-                abw = new ChangeTracking.ch(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
+                rootFolder = new ChangeTracking.NamedPhoneRootFolder(this, null, "#" + PhoneDevice.RawDeviceMemoryClass);
                 return;
             }
-            abw = new cg(this, null, "");
+            rootFolder = new PhoneRootFolder(this, null, "");
         }
 
         public override void BeginSync()
@@ -81,7 +81,7 @@ namespace Connections
             Open();
             try
             {
-                Root.h(true);
+                Root.ReadFromPhone(true);
                 Synchronized = true;
             }
             finally
@@ -102,7 +102,7 @@ namespace Connections
                 ActiveChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgress));
                 try
                 {
-                    PhoneDevice.Driver.n().a(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().Mount(ActiveChannel);
                 }
                 catch
                 {
@@ -119,7 +119,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver.n().C();
+                return PhoneDevice.Driver.GetFileSystemService().GetMaxFileNameLen();
             }
         }
 
@@ -132,10 +132,10 @@ namespace Connections
             }
             if (OpenCount == 0)
             {
-                abw.a();
+                rootFolder.SaveIndex();
                 try
                 {
-                    PhoneDevice.Driver.n().B(ActiveChannel);
+                    PhoneDevice.Driver.GetFileSystemService().Unmount(ActiveChannel);
                 }
                 finally
                 {
@@ -159,7 +159,7 @@ namespace Connections
         {
             long num = iPos;
             // With no listener attached, nothing is computed.
-            if (qb != null)
+            if (progressHandler != null)
             {
                 // An unknown total is reported as -1. While iPos is below 990, a synthetic counter
                 // advances by 10 per callback instead.
@@ -184,11 +184,11 @@ namespace Connections
                     // Any report with a known total restarts the synthetic counter.
                     ProgressCounter = 0;
                 }
-                qb(ProgressLabel, CurrentStep * 1000 + (int)num, 1000 * MaxStep, target, unit);
+                progressHandler(ProgressLabel, CurrentStep * 1000 + (int)num, 1000 * MaxStep, target, unit);
             }
         }
 
-        public k.G Caps
+        public k.CapabilitySection Caps
         {
             get
             {
@@ -229,9 +229,9 @@ namespace Connections
                     lastSyncTime = DateTime.Now;
                     return;
                 }
-                if (abw != null)
+                if (rootFolder != null)
                 {
-                    ((cg)abw).a();
+                    rootFolder.SaveIndex();
                 }
             }
         }
@@ -243,7 +243,7 @@ namespace Connections
             ChannelHandle channel = ActiveChannel;
             if (channel != null)
             {
-                channel.e();
+                channel.Abort();
             }
         }
 
@@ -252,7 +252,7 @@ namespace Connections
             get
             {
                 ChannelHandle channel = ActiveChannel;
-                return channel != null && channel.G();
+                return channel != null && channel.IsAborting();
             }
         }
 
@@ -260,7 +260,7 @@ namespace Connections
         {
             get
             {
-                return PhoneDevice.Driver != null && PhoneDevice.Driver.n() != null && PhoneDevice.Driver.n().c();
+                return PhoneDevice.Driver != null && PhoneDevice.Driver.GetFileSystemService() != null && PhoneDevice.Driver.GetFileSystemService().IsAutoSync();
             }
         }
 

@@ -1,6 +1,6 @@
 namespace Drivers
 {
-    public class DriverBridge : O.d
+    public class DriverBridge : O.ChannelProviderBase
     {
         public DriverBridge(App.CallLists.PhoneBase iPhone)
             : base(iPhone.Driver)
@@ -12,12 +12,12 @@ namespace Drivers
         /// </summary>
         public override void Connect(k.ChannelHandle iChannel)
         {
-            base.A.c(iChannel);
+            base.Driver.NotifyChannelOpened(iChannel);
         }
 
         public override void Disconnect(k.ChannelHandle iChannel)
         {
-            base.A.D(iChannel);
+            base.Driver.NotifyChannelClosed(iChannel);
         }
     }
 }

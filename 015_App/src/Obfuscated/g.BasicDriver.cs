@@ -79,18 +79,18 @@ namespace g
         {
             List<global::p.DeviceCall> r = new List<global::p.DeviceCall>();
             global::Network.DriverSession books = owner.GetAddressBooks();
-            global::n.ContactMemory memory = books == null ? null : books.B(iList);
+            global::n.ContactMemory memory = books == null ? null : books.GetMemory(iList);
             if (memory == null)
             {
                 return r;
             }
-            memory.A(iChannel);
+            memory.Load(iChannel);
             global::M.CallDirectionKind direction = iList == "DC" ? global::M.CallDirectionKind.Outgoing : global::M.CallDirectionKind.Incoming;
-            foreach (global::L.PhoneContactRecord e in memory.C())
+            foreach (global::L.PhoneContactRecord e in memory.GetEntries())
             {
-                string number = e.B();
+                string number = e.GetNumber();
                 int type = number.StartsWith("+") ? (int)App.Contacts2.PhoneNumberType.International : (int)App.Contacts2.PhoneNumberType.National;
-                r.Add(new global::p.DeviceCall(e.H(), global::M.CallState.Released, direction, number, type, false));
+                r.Add(new global::p.DeviceCall(e.GetIndex(), global::M.CallState.Released, direction, number, type, false));
             }
             return r;
         }

@@ -163,8 +163,8 @@ namespace App.Access
             MemoryStream cards = new MemoryStream();
             foreach (Contact contact in iContacts)
             {
-                Connections.A card = new Connections.A();
-                contact.d(card);
+                Connections.ContactVCard card = new Connections.ContactVCard();
+                contact.WriteToVCard(card);
                 card.Write(cards);
             }
             iZip.PutNextEntry(new ZipEntry(iName));
@@ -190,7 +190,7 @@ namespace App.Access
 
         private static void WriteFolder(ZipOutputStream iZip, string iPrefix, Connections.FileFolder iFolder, ItemProgressHandler iItemProgress)
         {
-            iFolder.h(false);
+            iFolder.ReadFromPhone(false);
             App.Sims.FileEntry[] files = iFolder.Files;
             int index = 0;
             foreach (App.Sims.FileEntry file in files)
@@ -217,10 +217,10 @@ namespace App.Access
             iFolder.BeginBatch();
             try
             {
-                for (Connections.A card = new Connections.A(); card.Read(data); card = new Connections.A())
+                for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(data); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
-                    contact.D(card);
+                    contact.ReadFromVCard(card);
                     Contact copy = iFolder.CopyContact(contact);
                     copy.ApplyCapabilities(iFolder.Caps);
                     iFolder.SaveContact(copy);

@@ -22,10 +22,10 @@ namespace App.Gallery
             }
             using (FileStream input = new FileStream(iPath, FileMode.Open, FileAccess.Read))
             {
-                for (Connections.A card = new Connections.A(); card.Read(input); card = new Connections.A())
+                for (Connections.ContactVCard card = new Connections.ContactVCard(); card.Read(input); card = new Connections.ContactVCard())
                 {
                     Contact contact = new Contact();
-                    contact.D(card);
+                    contact.ReadFromVCard(card);
                     contacts.Add(contact);
                 }
             }
@@ -41,8 +41,8 @@ namespace App.Gallery
             {
                 foreach (Contact contact in iContacts)
                 {
-                    Connections.A card = new Connections.A();
-                    contact.d(card);
+                    Connections.ContactVCard card = new Connections.ContactVCard();
+                    contact.WriteToVCard(card);
                     card.Write(output);
                 }
             }

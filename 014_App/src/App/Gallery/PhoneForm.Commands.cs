@@ -1879,7 +1879,7 @@ namespace App.Gallery
                 {
                     this.MaterializeAll(this.fileSystem.Root);
                 }
-                this.fileSystem.Root.a();
+                this.fileSystem.Root.SaveIndex();
             }
             finally
             {
@@ -1912,8 +1912,8 @@ namespace App.Gallery
             this.fileSystem.Open();
             try
             {
-                folder.h(false);
-                this.fileSystem.Root.a();
+                folder.ReadFromPhone(false);
+                this.fileSystem.Root.SaveIndex();
             }
             finally
             {
@@ -1989,8 +1989,8 @@ namespace App.Gallery
             string newName = (string)iParams[3];
             if (!string.IsNullOrEmpty(newName) && newName != file.FileName)
             {
-                folder.M(file, newName);
-                folder.a();
+                folder.RenameFile(file, newName);
+                folder.SaveIndex();
             }
         }
 
@@ -2014,7 +2014,7 @@ namespace App.Gallery
                     destination.AddFile(file.FileName, data);
                 }
             }
-            destination.a();
+            destination.SaveIndex();
         }
 
         /// <summary>

@@ -1483,7 +1483,7 @@ namespace App.Gallery
                     if (this.aborting)
                         break;
                     caps = item.ContactRepository.Caps;
-                    if (item.Contact.D(pattern, prefix, caps))
+                    if (item.Contact.AddInternationalPrefix(pattern, prefix, caps))
                     {
                         this.progressMessage = string.Format(Localize("MG_UPDATING_0"), item.Contact.FullName);
                         item.ContactRepository.SaveContact(item.Contact);
@@ -2120,14 +2120,14 @@ namespace App.Gallery
                 global::Drivers.DriverBridge device = this.phone.ChannelProvider;
                 if (device == null)
                     throw new global::M.NotConnectedException();
-                this.currentChannel = ((global::O.d)device).B(iUsage, "outphone");
+                this.currentChannel = ((global::O.ChannelProviderBase)device).B(iUsage, "outphone");
                 try
                 {
                     iDlgt(iParams);
                 }
                 finally
                 {
-                    ((global::O.d)device).B(this.currentChannel);
+                    ((global::O.ChannelProviderBase)device).B(this.currentChannel);
                     this.currentChannel = null;
                 }
             }
@@ -2253,7 +2253,7 @@ namespace App.Gallery
                 // A missing j() device ends up as an AppError through the general catch below.
                 if (device == null)
                     throw new global::M.NotConnectedException();
-                this.currentChannel = ((global::O.d)device).B(context.Usage, "outphone");
+                this.currentChannel = ((global::O.ChannelProviderBase)device).B(context.Usage, "outphone");
                 try
                 {
                     // A cancel pressed while the channel was being opened is honoured here, before
@@ -2264,7 +2264,7 @@ namespace App.Gallery
                 }
                 finally
                 {
-                    ((global::O.d)device).B(this.currentChannel);
+                    ((global::O.ChannelProviderBase)device).B(this.currentChannel);
                     // Cleared after release so a late cancel finds no channel to call.
                     this.currentChannel = null;
                 }
@@ -2314,7 +2314,7 @@ namespace App.Gallery
             // test and the call.
             global::k.ChannelHandle channel = this.currentChannel;
             if (channel != null)
-                channel.e();
+                channel.Abort();
             if (this.CancelEvt != null)
                 this.CancelEvt();
         }
@@ -2543,7 +2543,7 @@ namespace App.Gallery
                             {
                                 if (this.mediaViewer.Open(mediaItem.File.Extension, mediaItem.File.CacheFilePath))
                                 {
-                                    this.currentFolder.a();
+                                    this.currentFolder.SaveIndex();
                                     // The duration text uses the current culture and holds mediaViewer.GetDuration()
                                     // multiplied by 1000.
                                     mediaItem.File.UserInfo1 = (string.Format(CultureInfo.CurrentCulture, "duration={0} ", this.mediaViewer.GetDuration() * 1000d));
@@ -3577,24 +3577,24 @@ namespace App.Gallery
                 int inboxCapacity = 0;
                 int outboxCount = 0;
                 int outboxCapacity = 0;
-                if (this.phone.Driver.j() != null && this.phone.Driver.j().e() != null)
+                if (this.phone.Driver.GetPduSmsApi() != null && this.phone.Driver.GetPduSmsApi().GetSimMemory() != null)
                 {
-                    inboxCount = this.phone.Driver.j().e().d();
-                    inboxCapacity = this.phone.Driver.j().e().E();
-                    if (this.phone.Driver.j().F() != null)
+                    inboxCount = this.phone.Driver.GetPduSmsApi().GetSimMemory().GetMemoryUsed();
+                    inboxCapacity = this.phone.Driver.GetPduSmsApi().GetSimMemory().GetMemoryTotal();
+                    if (this.phone.Driver.GetPduSmsApi().GetPhoneMemory() != null)
                     {
-                        outboxCount = this.phone.Driver.j().F().d();
-                        outboxCapacity = this.phone.Driver.j().F().E();
+                        outboxCount = this.phone.Driver.GetPduSmsApi().GetPhoneMemory().GetMemoryUsed();
+                        outboxCapacity = this.phone.Driver.GetPduSmsApi().GetPhoneMemory().GetMemoryTotal();
                     }
                 }
-                else if (this.phone.Driver.K() != null && this.phone.Driver.K().c() != null)
+                else if (this.phone.Driver.GetTextSmsApi() != null && this.phone.Driver.GetTextSmsApi().GetSimMemory() != null)
                 {
-                    inboxCount = this.phone.Driver.K().c().d();
-                    inboxCapacity = this.phone.Driver.K().c().E();
-                    if (this.phone.Driver.K().D() != null)
+                    inboxCount = this.phone.Driver.GetTextSmsApi().GetSimMemory().GetMemoryUsed();
+                    inboxCapacity = this.phone.Driver.GetTextSmsApi().GetSimMemory().GetMemoryTotal();
+                    if (this.phone.Driver.GetTextSmsApi().GetPhoneMemory() != null)
                     {
-                        outboxCount = this.phone.Driver.K().D().d();
-                        outboxCapacity = this.phone.Driver.K().D().E();
+                        outboxCount = this.phone.Driver.GetTextSmsApi().GetPhoneMemory().GetMemoryUsed();
+                        outboxCapacity = this.phone.Driver.GetTextSmsApi().GetPhoneMemory().GetMemoryTotal();
                     }
                 }
                 if (inboxCapacity > 0 || outboxCapacity > 0)

@@ -21,7 +21,7 @@ namespace App.CallLists
 		{
             this.RepositoryKind = "ME";
             this.CapabilityMap = new SimCapabilities();
-			A(this.jn.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
+			OpenCache(this.ownerPhone.CacheFolder + "\\contacts_" + this.RepositoryKind + ".cache");			
 		}
 
 		/// <summary>
@@ -35,19 +35,19 @@ namespace App.CallLists
             this.CapabilityMap = new SimCapabilities();
 			if (iPhone != null && iPhone.DriverFile != null)
 			{
-                this.CapabilityMap.B(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
+                this.CapabilityMap.LoadFromSection(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
 				global::Connections.DriverFile g = iPhone.DriverFile.b();
 				string h = g.c("SIM_MANDATORY_FIELDS", "Name|Telephone");
-                this.CapabilityMap.B(h, ',', '|');				
+                this.CapabilityMap.SetMandatoryFields(h, ',', '|');				
 			}
 
             // The SIM cache lives in the SIM cache folder; a cache file left in the phone cache
             // folder is moved there once, and a failed move is only logged so loading still goes
             // ahead from the SIM location.
-            string src = this.jo.SimCacheFolder + "\\contacts_SM.cache";
-            if (this.jn != null)
+            string src = this.simCard.SimCacheFolder + "\\contacts_SM.cache";
+            if (this.ownerPhone != null)
             {
-                string dest = this.jn.CacheFolder + "\\contacts_SM.cache";
+                string dest = this.ownerPhone.CacheFolder + "\\contacts_SM.cache";
 
                 if (File.Exists(dest))
                 {
@@ -65,7 +65,7 @@ namespace App.CallLists
                 }
             }
 
-            A(src);
+            OpenCache(src);
 		}
    
 		
@@ -104,10 +104,10 @@ namespace App.CallLists
 
 		public override void CancelChannel()
 		{
-			global::k.ChannelHandle channel = base.gm;
+			global::k.ChannelHandle channel = base.sessionChannel;
 			if (channel != null)
 			{
-				channel.e();
+				channel.Abort();
 			}
 		}	
 
@@ -128,7 +128,7 @@ namespace App.CallLists
 			// The session counter is reference-counted: only the first BeginSession opens the
 			// channel and only the EndSession that brings the count back to zero closes it and
 			// flushes the record store.
-			this.gn = null;
+			this.sessionError = null;
 			if (this.OpenCount == 0)
 			{
 				OpenChannel();
@@ -159,7 +159,7 @@ namespace App.CallLists
 		{
 			if (this.ContactStore == null)
 			{
-                this.ContactStore = this.jn.Driver.i().B(RepositoryKind);
+                this.ContactStore = this.ownerPhone.Driver.i().GetMemory(RepositoryKind);
 			}
             // The contact memory is always resolved, but when a session is already open the
             // existing channel is kept instead of opening a second one.
@@ -167,8 +167,8 @@ namespace App.CallLists
             {
                 return;
             }
-			this.gm = this.jn.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
-			this.gm.g(new global::k.ChannelHandle.ChannelStateHandler(A));
+			this.sessionChannel = this.ownerPhone.ChannelProvider.B(global::M.SessionHandler.ChannelUsageType.Contacts, "contact");
+			this.sessionChannel.g(new global::k.ChannelHandle.ChannelStateHandler(ReportProgress));
 		}
 
 		/// <summary>
@@ -183,8 +183,8 @@ namespace App.CallLists
             {
                 return;
             }
-			this.jn.ChannelProvider.B(this.gm);
-			this.gm = null;
+			this.ownerPhone.ChannelProvider.B(this.sessionChannel);
+			this.sessionChannel = null;
 		}	
 
 		/// <summary>
@@ -205,16 +205,16 @@ namespace App.CallLists
 		{
 			get
 			{
-				if (this.jn == null) return false;
-				global::g.DeviceDriver driver = this.jn.Driver;
+				if (this.ownerPhone == null) return false;
+				global::g.DeviceDriver driver = this.ownerPhone.Driver;
 				if (driver == null) return false;
 				global::Network.DriverSession provider = driver.i();
 				if (provider == null) return false;
-				if (provider.B(RepositoryKind) == null) return false;
-				if (this.jo.Phone == null || this.jo.Phone != this.jn) return false;
+				if (provider.GetMemory(RepositoryKind) == null) return false;
+				if (this.simCard.Phone == null || this.simCard.Phone != this.ownerPhone) return false;
 				// Synchronisation is also allowed when a channel is already open, even if the
 				// device features do not list this channel usage.
-				return ((this.jn.DeviceFeatures & ChannelUsage) != 0 || gm != null);
+				return ((this.ownerPhone.DeviceFeatures & ChannelUsage) != 0 || sessionChannel != null);
 			}
 		}
 
@@ -229,7 +229,7 @@ namespace App.CallLists
 				// store is keyed by its memory kind and the base identifier.
 				if (this.RepositoryKind == "SM")
 				{
-					return "SIM:" + this.jn.SimNumber;
+					return "SIM:" + this.ownerPhone.SimNumber;
 				}
 				return "PHONE_" + RepositoryKind + ":" + base.Id;
 			}
@@ -250,7 +250,7 @@ namespace App.CallLists
                 return (false);
             }
             bool oRes = false;
-            global::g.DeviceDriver driver = this.jn.Driver;
+            global::g.DeviceDriver driver = this.ownerPhone.Driver;
             //----------- Connexion
             this.ContactStore = null;
             OpenChannel();
@@ -262,7 +262,7 @@ namespace App.CallLists
                 this.RecordStore.Clear();                
                 //------------ Memory
                 this.SimNumber = driver.b1();
-                this.ContactStore.A(this.gm);                
+                this.ContactStore.Load(this.sessionChannel);                
 
                 //------------- Stockage
                 if (this.ContactStore != null)
@@ -271,7 +271,7 @@ namespace App.CallLists
                 }
                 // Each device entry gets a fresh record id from the record store and is serialised
                 // immediately, so the cache is written up as reading goes along.
-                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.GetEntries())
                 {
                     PhoneBackedContact contact = new PhoneBackedContact(item);
                     contact.D(this.CapabilityMap);
@@ -280,11 +280,11 @@ namespace App.CallLists
                     System.IO.MemoryStream ms = new MemoryStream();
                     contact.WriteTo(ms);
                     this.RecordStore.b(contact.TeId, ms.ToArray());
-                    contact.avt();
+                    contact.ReleasePicture();
                     // The channel is checked after every entry so a cancellation raised through
                     // CancelChannel stops the read with a SyncException; the finally block still
                     // closes the channel.
-                    if (gm.G())
+                    if (sessionChannel.IsAborting())
                     {
                         throw (new global::l.SyncException());
                     }
@@ -292,7 +292,7 @@ namespace App.CallLists
                 // Record 1 holds the serialised capabilities and record 0 holds the SIM number, so
                 // contact records come from RecordStore.C().
                 MemoryStream oStream = new MemoryStream();
-                CapabilityMap.A(oStream);
+                CapabilityMap.Save(oStream);
                 RecordStore.b(1, oStream.ToArray());
                 RecordStore.c();
                 Synchronized = true;
@@ -323,7 +323,7 @@ namespace App.CallLists
             // of being edited in place.
             if (!String.IsNullOrEmpty(iContact.MeId) && pContact != null)
             {
-                if (iContact.MeId != pContact.H().ToString())
+                if (iContact.MeId != pContact.GetIndex().ToString())
                 {
                     oForceChange = true;
                     Delete(iContact);
@@ -342,21 +342,21 @@ namespace App.CallLists
                 }
                 if (newPhoneContact == null)
 				{
-					((PhoneBackedContact)iContact).PhoneContact = ContactStore.b(gm, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
+					((PhoneBackedContact)iContact).PhoneContact = ContactStore.CreateEntry(sessionChannel, iContact.Name, ((PhoneBackedContact)iContact).Number, iContact.MeId, iContact.Group, iContact.PhoneNumbers.Length >= 2 ? iContact.PhoneNumbers[1].Value : String.Empty, iContact.EMails.Length > 0 ? iContact.EMails[0].Value : String.Empty, iContact.Note ) ;
 				}
 				else
 				{
 					//------------------- Modification
-					newPhoneContact.a(iContact.Name);
-					newPhoneContact.b(((PhoneBackedContact)iContact).Number);
+					newPhoneContact.SetName(iContact.Name);
+					newPhoneContact.SetNumber(((PhoneBackedContact)iContact).Number);
 					// Int32.Parse throws if MeId is empty or not numeric, so an entry edited in
 					// place needs a numeric identifier.
-					newPhoneContact.h(Int32.Parse(iContact.MeId));
-					newPhoneContact.e(iContact.Group);
-					newPhoneContact.c(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
-					newPhoneContact.f( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
-					newPhoneContact.d (iContact.Note ) ;	
-					ContactStore.B(gm, newPhoneContact);
+					newPhoneContact.SetIndex(Int32.Parse(iContact.MeId));
+					newPhoneContact.SetGroup(iContact.Group);
+					newPhoneContact.SetAdditionalNumber(iContact.PhoneNumbers.Length >= 2  ? iContact.PhoneNumbers[1].Value : String.Empty );
+					newPhoneContact.SetEmail( iContact.EMails.Length > 0 ? iContact.EMails[0].Value : string.Empty );
+					newPhoneContact.SetNote (iContact.Note ) ;	
+					ContactStore.SaveEntry(sessionChannel, newPhoneContact);
 				}
 				// A record id of zero means the contact has never been cached, so a new record is
 				// allocated before writing.
@@ -369,7 +369,7 @@ namespace App.CallLists
 				MemoryStream nContact = new MemoryStream();
 				iContact.WriteTo(nContact);
                 this.RecordStore.b(((PhoneBackedContact)iContact).TeId, nContact.ToArray());
-				iContact.avt();
+				iContact.ReleasePicture();
 			}
 			finally
 			{
@@ -389,7 +389,7 @@ namespace App.CallLists
                 {
                     this.CapabilityMap.ApplyMemory(this.ContactStore);
                 }
-                foreach (global::L.PhoneContactRecord item in this.ContactStore.C())
+                foreach (global::L.PhoneContactRecord item in this.ContactStore.GetEntries())
                 {
                     PhoneBackedContact contact = new PhoneBackedContact(item);
                     if (contact.Group == null)
@@ -402,10 +402,10 @@ namespace App.CallLists
                     System.IO.MemoryStream ms = new MemoryStream();
                     contact.WriteTo(ms);
                     this.RecordStore.b(contact.TeId, ms.ToArray());
-                    contact.avt();
+                    contact.ReleasePicture();
                 }
                 MemoryStream oStream = new MemoryStream();
-                CapabilityMap.A(oStream);
+                CapabilityMap.Save(oStream);
                 RecordStore.b(1, oStream.ToArray());
                 RecordStore.c();
             }
@@ -428,7 +428,7 @@ namespace App.CallLists
 				OpenChannel();
 				try
 				{
-					ContactStore.a(gm, pContact);
+					ContactStore.DeleteEntry(sessionChannel, pContact);
                     this.Entries.Remove(iContact);
 					if (((PhoneBackedContact)iContact).TeId != 0)
 					{
@@ -495,7 +495,7 @@ namespace App.CallLists
 				{
 					return 0;
 				}
-				return this.ContactStore.c();
+				return this.ContactStore.GetMaxContacts();
 			}
 		}
 		
@@ -507,7 +507,7 @@ namespace App.CallLists
 			get
 			{
 				// A store whose contact memory is not resolved yet counts as valid.
-				return this.ContactStore == null || this.ContactStore.H();
+				return this.ContactStore == null || this.ContactStore.IsValid();
 			}
 		}
 
@@ -570,26 +570,26 @@ namespace App.CallLists
 			public PhoneBackedContact(global::L.PhoneContactRecord iPhoneContact)
 			{
 				InnerContact = iPhoneContact;
-				fi = InnerContact.A();
+				lastName = InnerContact.GetName();
 				// The secondary number goes in slot 1 only when the device has one; the main
 				// number always goes in slot 0, so the array has one or two items.
-				if (InnerContact.C() != "")
+				if (InnerContact.GetAdditionalNumber() != "")
 				{
-					ft = new global::Configuration.Contact.ab[2];
-					ft[1] = new global::Configuration.Contact.ab(0,InnerContact.C());
+					phoneNumbers = new global::Configuration.Contact.TypedValue[2];
+					phoneNumbers[1] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetAdditionalNumber());
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.ab[1];					
+					phoneNumbers = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.ab(0,InnerContact.B());
-				if (InnerContact.F() != "")
+				phoneNumbers[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetNumber());
+				if (InnerContact.GetEmail() != "")
 				{
-					fs = new global::Configuration.Contact.ab[1];
-					fs[0] = new global::Configuration.Contact.ab(0,InnerContact.F());
+					eMails = new global::Configuration.Contact.TypedValue[1];
+					eMails[0] = new global::Configuration.Contact.TypedValue(0,InnerContact.GetEmail());
 				}
-				fo = InnerContact.E();
-				fj = InnerContact.D();
+				group = InnerContact.GetGroup();
+				note = InnerContact.GetNote();
 			}
 	
 			/// <summary>
@@ -598,14 +598,14 @@ namespace App.CallLists
 			public PhoneBackedContact(global::Configuration.Contact iCopyOf)
 			{
 				MeIdOverride = "";
-				fi = iCopyOf.Name;
+				lastName = iCopyOf.Name;
 				// Name and first name are merged into one field with a single space, because a
 				// device entry has only one name field.
 				if (iCopyOf.FirstName != null && iCopyOf.FirstName != "")
 				{
-					if (fi.Length > 0)
-						fi += " ";
-					fi				+= iCopyOf.FirstName;
+					if (lastName.Length > 0)
+						lastName += " ";
+					lastName				+= iCopyOf.FirstName;
 				}
 				string number = iCopyOf.PrefPhoneNumber;
 				// A contact with no preferred number gets a placeholder number so the mandatory
@@ -614,59 +614,59 @@ namespace App.CallLists
 					number = "0000000000";
 				if (iCopyOf.PhoneNumbers.Length > 1)
 				{
-					ft = new global::Configuration.Contact.ab[2];
+					phoneNumbers = new global::Configuration.Contact.TypedValue[2];
 					// Slot 1 takes the first number that differs from the preferred one; if every
 					// number matches, only slot 0 is kept.
-					foreach (global::Configuration.Contact.ab pn in iCopyOf.PhoneNumbers)
+					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.PhoneNumbers)
 					{
 						if (pn.Value != number)
 						{
-							ft[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							phoneNumbers[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
-					if (ft[1] == null)
+					if (phoneNumbers[1] == null)
 					{
-						ft = new global::Configuration.Contact.ab[1];
+						phoneNumbers = new global::Configuration.Contact.TypedValue[1];
 					}
 				}
 				else
 				{
-					ft = new global::Configuration.Contact.ab[1];					
+					phoneNumbers = new global::Configuration.Contact.TypedValue[1];					
 				}
-				ft[0] = new global::Configuration.Contact.ab(0,number);
+				phoneNumbers[0] = new global::Configuration.Contact.TypedValue(0,number);
 
 				string email  = iCopyOf.PrefEMail;
 				if (email == null)
 					email = "";
 				if (iCopyOf.EMails.Length > 1)
 				{
-					fs = new global::Configuration.Contact.ab[2];
-					foreach (global::Configuration.Contact.ab pn in iCopyOf.EMails)
+					eMails = new global::Configuration.Contact.TypedValue[2];
+					foreach (global::Configuration.Contact.TypedValue pn in iCopyOf.EMails)
 					{
 						if (pn.Value != email)
 						{
-							fs[1] = new global::Configuration.Contact.ab(0,pn.Value);
+							eMails[1] = new global::Configuration.Contact.TypedValue(0,pn.Value);
 							break;
 						}
 					}
 				}
 				else
 				{
-					fs = new global::Configuration.Contact.ab[1];					
+					eMails = new global::Configuration.Contact.TypedValue[1];					
 				}
-				fs[0] = new global::Configuration.Contact.ab(0,email);
+				eMails[0] = new global::Configuration.Contact.TypedValue(0,email);
 
-				fj				= iCopyOf.Note;
-				fo				= iCopyOf.Group;
+				note				= iCopyOf.Note;
+				group				= iCopyOf.Group;
 			}	
 
 			/// <summary>
 			/// Overwritten as a copy is made: one name field, the name then the first name.
 			/// </summary>
-			public override void d(global::Configuration.Contact iSource)
+			public override void OverwriteWith(global::Configuration.Contact iSource)
 			{
-				D(new PhoneBackedContact(iSource));
+				CopyFrom(new PhoneBackedContact(iSource));
 			}
 			
 			/// <summary>
@@ -676,9 +676,9 @@ namespace App.CallLists
 			{
 				get
 				{
-					if (this.ft.Length > 0)
+					if (this.phoneNumbers.Length > 0)
 					{
-						return this.ft[0].Value;
+						return this.phoneNumbers[0].Value;
 					}
 					return "0000000000";
 				}
@@ -689,25 +689,25 @@ namespace App.CallLists
 			/// </summary>
 			public override void WriteTo(Stream oStream)
 			{
-				global::Configuration.Contact.ae wStrm = new global::Configuration.Contact.ae(oStream);
+				global::Configuration.Contact.ContactWriter wStrm = new global::Configuration.Contact.ContactWriter(oStream);
                 // Format version 1 adds the identifier override at the end; ReadFrom still accepts
                 // version 0, which has no identifier.
                 wStrm.Write((byte)1);
-                wStrm.Write(this.fi);
-                wStrm.Write(this.fk);
-                wStrm.Write(this.fl);
-                wStrm.Write(this.fm);
-                wStrm.Write(this.fn);
-                wStrm.Write(this.fo);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fp);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fq);
-                ((global::i.BinaryCallWriter)wStrm).A(this.fr);
-                wStrm.A(this.fs);
-                wStrm.A(this.ft);
-                wStrm.A(this.fu);
-                wStrm.A(this.fv);
-                wStrm.A(this.fw);
-                wStrm.Write(this.fj);
+                wStrm.Write(this.lastName);
+                wStrm.Write(this.firstName);
+                wStrm.Write(this.fullName);
+                wStrm.Write(this.jobTitle);
+                wStrm.Write(this.company);
+                wStrm.Write(this.group);
+                ((global::i.BinaryCallWriter)wStrm).WriteDate(this.birthday);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.pictureData);
+                ((global::i.BinaryCallWriter)wStrm).WriteByteArray(this.logoData);
+                wStrm.WriteTypedValues(this.eMails);
+                wStrm.WriteTypedValues(this.phoneNumbers);
+                wStrm.WriteTypedValues(this.urls);
+                wStrm.WriteTypedValues(this.ims);
+                wStrm.WritePostalAddresses(this.mailAddresses);
+                wStrm.Write(this.note);
                 wStrm.Write(this.MeId);
                 wStrm.Flush();
 			}
@@ -716,7 +716,7 @@ namespace App.CallLists
             {
                 bool oRes = false;
                 MeIdOverride = "";
-                global::Configuration.Contact.ad rStrm = new global::Configuration.Contact.ad(iStream);
+                global::Configuration.Contact.ContactReader rStrm = new global::Configuration.Contact.ContactReader(iStream);
                 try
                 {
                     int version = rStrm.ReadByte();
@@ -724,21 +724,21 @@ namespace App.CallLists
                     // false, so a broken cache entry is skipped instead of stopping the load.
                     if (version <= 1)
                     {
-                        this.fi = rStrm.ReadString();
-                        this.fk = rStrm.ReadString();
-                        this.fl = rStrm.ReadString();
-                        this.fm = rStrm.ReadString();
-                        this.fn = rStrm.ReadString();
-                        this.fo = rStrm.ReadString();
-                        this.fp = ((global::j.BinaryCallReader)rStrm).a();
-                        this.fq = ((global::j.BinaryCallReader)rStrm).A();
-                        this.fr = ((global::j.BinaryCallReader)rStrm).A();
-                        this.fs = rStrm.A();
-                        this.ft = rStrm.A();
-                        this.fu = rStrm.A();
-                        this.fv = rStrm.A();
-                        this.fw = rStrm.avx();
-                        this.fj = rStrm.ReadString();
+                        this.lastName = rStrm.ReadString();
+                        this.firstName = rStrm.ReadString();
+                        this.fullName = rStrm.ReadString();
+                        this.jobTitle = rStrm.ReadString();
+                        this.company = rStrm.ReadString();
+                        this.group = rStrm.ReadString();
+                        this.birthday = ((global::j.BinaryCallReader)rStrm).ReadDate();
+                        this.pictureData = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
+                        this.logoData = ((global::j.BinaryCallReader)rStrm).ReadByteArray();
+                        this.eMails = rStrm.ReadTypedValues();
+                        this.phoneNumbers = rStrm.ReadTypedValues();
+                        this.urls = rStrm.ReadTypedValues();
+                        this.ims = rStrm.ReadTypedValues();
+                        this.mailAddresses = rStrm.ReadPostalAddresses();
+                        this.note = rStrm.ReadString();
                         if (version >= 1)
                         {
                             MeIdOverride = rStrm.ReadString();
@@ -795,7 +795,7 @@ namespace App.CallLists
 					// difference to move an entry to a new device slot.
 					if (!String.IsNullOrEmpty(MeIdOverride))
 						return MeIdOverride;
-					return InnerContact.H().ToString();
+					return InnerContact.GetIndex().ToString();
 				}
 				set																			
 				{	
@@ -816,16 +816,16 @@ namespace App.CallLists
 			/// </summary>
 			public SimCapabilities() : base("Contact SIMRep")
 			{
-				B(CapabilityFlag.Name, true);
-				C(CapabilityFlag.Name, 1);
-				b(CapabilityFlag.Name, 1);
-				B(CapabilityFlag.Telephone, true);
-				C(CapabilityFlag.Telephone, 1);
+				SetSupported(CapabilityFlag.Name, true);
+				SetMaxCount(CapabilityFlag.Name, 1);
+				SetMinCount(CapabilityFlag.Name, 1);
+				SetSupported(CapabilityFlag.Telephone, true);
+				SetMaxCount(CapabilityFlag.Telephone, 1);
 				// Name and telephone start with a length of 256 and are mandatory, until
 				// ApplyMemory replaces these values with the device limits.
-				B(CapabilityFlag.Name, 256);
-				B(CapabilityFlag.Telephone, 256);
-                this.B("Name|Telephone", ',', '|');
+				SetMaxLength(CapabilityFlag.Name, 256);
+				SetMaxLength(CapabilityFlag.Telephone, 256);
+                this.SetMandatoryFields("Name|Telephone", ',', '|');
 			}		
 	
 			/// <summary>
@@ -833,29 +833,29 @@ namespace App.CallLists
 			/// </summary>
 			public void ApplyMemory(global::n.ContactMemory iMemory)
 			{
-				B(CapabilityFlag.Name ,iMemory.D());
-				b(iMemory.d());
-				B(CapabilityFlag.Telephone ,iMemory.E());
-				B(CapabilityFlag.Group ,iMemory.F());
-				B(CapabilityFlag.Note ,iMemory.e());
+				SetMaxLength(CapabilityFlag.Name ,iMemory.GetMaxNameLen());
+				SetUnicodeNameLength(iMemory.GetMaxUnicodeNameLen());
+				SetMaxLength(CapabilityFlag.Telephone ,iMemory.GetMaxNumberLen());
+				SetMaxLength(CapabilityFlag.Group ,iMemory.GetMaxGroupLen());
+				SetMaxLength(CapabilityFlag.Note ,iMemory.GetMaxNoteLen());
 				// A memory that reports secondary numbers allows two telephone fields, otherwise
 				// only one; e-mail is allowed only when the memory gives it a length.
-				if (iMemory.G() > 0)
+				if (iMemory.GetMaxAdditionalNumberLen() > 0)
 				{
-					C(CapabilityFlag.Telephone,2);
+					SetMaxCount(CapabilityFlag.Telephone,2);
 				}
 				else
 				{
-					C(CapabilityFlag.Telephone, 1);
+					SetMaxCount(CapabilityFlag.Telephone, 1);
 				}
-				if (iMemory.f() > 0)
+				if (iMemory.GetMaxEmailLen() > 0)
 				{
-					C(CapabilityFlag.Email, 1);
-					B(CapabilityFlag.Email,iMemory.f());			
+					SetMaxCount(CapabilityFlag.Email, 1);
+					SetMaxLength(CapabilityFlag.Email,iMemory.GetMaxEmailLen());			
 				}
 				else
 				{
-					C(CapabilityFlag.Email, 0);					
+					SetMaxCount(CapabilityFlag.Email, 0);					
 				}
 			}
 		}	

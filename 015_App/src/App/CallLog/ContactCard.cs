@@ -6,19 +6,19 @@ namespace App.CallLog
 		/// Electronic business card of this contact; its content is only current after LoadCard has
 		/// run.
 		/// </summary>
-		protected Connections.A Card;
+		protected Connections.ContactVCard Card;
 
 		protected void SaveCard()
 		{
-			this.d(Card);
+			this.WriteToVCard(Card);
 		}
 
 		protected void LoadCard()
 		{
-			this.D(Card);
+			this.ReadFromVCard(Card);
 		}
 
-		public new Connections.A VCard
+		public new Connections.ContactVCard VCard
 		{
 			get
 			{

@@ -407,24 +407,24 @@ namespace App.CallLog
             string iInfPath = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Tapi\QUASATO.inf";
             if (File.Exists(iInfPath))
             {
-                ModemInfInstaller.d(iInfPath);
+                ModemInfInstaller.SetInfPath(iInfPath);
             }
             else
             {
                 iInfPath = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\..\..\..\Quasato\TapiManager\ModemInf\QUASATO.inf";
                 if (File.Exists(iInfPath))
                 {
-                    ModemInfInstaller.d(iInfPath);
+                    ModemInfInstaller.SetInfPath(iInfPath);
                 }
             }
 
-            ModemInfInstaller.E("");
+            ModemInfInstaller.SetWin9xInstallPath("");
 
-            RasDeviceInfo.B(new ModemInfInstaller());
-            RasDeviceInfo.B().C();
+            RasDeviceInfo.SetModemInstaller(new ModemInfInstaller());
+            RasDeviceInfo.GetModemInstaller().StartDetection();
 
-            ManagerRegistry.A(ConnectionManagerHolder.GetDefaultConnectionManager());
-            ManagerRegistry.A(OperatorManagerHolder.GetOperatorManager());
+            ManagerRegistry.SetConnectionManager(ConnectionManagerHolder.GetDefaultConnectionManager());
+            ManagerRegistry.SetOperatorManager(OperatorManagerHolder.GetOperatorManager());
         }
 
         public static void LoadSharedLibraries()
@@ -480,7 +480,7 @@ namespace App.CallLog
 
             // The cache folder must exist before the contact cache file under the global cache
             // folder is opened.
-            string iPath = CacheFolderManager.A();
+            string iPath = CacheFolderManager.GetProcessTempFolder();
             if (!Directory.Exists(iPath))
             {
                 Directory.CreateDirectory(iPath);
@@ -490,7 +490,7 @@ namespace App.CallLog
             // ProductSettings.
             InitializeWithPath(iProductId, iInternalPath);
 
-            SyncManager.C(ProductSettings.SyncML);
+            SyncManager.SetSyncMLSupported(ProductSettings.SyncML);
 
 
             if (ISDEBUG)
@@ -514,14 +514,14 @@ namespace App.CallLog
 
             FolderRepository.RegisterStatus();
 
-            Contact.avd(PhoneBase.GlobalCacheFolder + @"\contacts.cache");
+            Contact.SetSharedCacheFile(PhoneBase.GlobalCacheFolder + @"\contacts.cache");
 
             // declare for resume/suspend event
-            PowerEventSource.A(new PowerEventSource.PowerEventHandler(OnPowerEvent));
+            PowerEventSource.AddHandler(new PowerEventSource.PowerEventHandler(OnPowerEvent));
 
             // Session-switch events are hooked only on the versions these checks accept. A failure
             // to subscribe is logged, not rethrown.
-            if (WindowsVersionChecker.e() || WindowsVersionChecker.D())
+            if (WindowsVersionChecker.IsXP() || WindowsVersionChecker.IsVistaOrLater())
             {
                 try
                 {
@@ -544,7 +544,7 @@ namespace App.CallLog
                         if (sessionConnected != null)
                             sessionConnected.Invoke();
 
-                        SessionHandler.E();
+                        SessionHandler.Resume();
                     }
                     break;
 
@@ -554,13 +554,13 @@ namespace App.CallLog
                         if (sessionConnected != null)
                             sessionConnected.Invoke();
 
-                        SessionHandler.E();
+                        SessionHandler.Resume();
                     }
                     break;
 
                 case Microsoft.Win32.SessionSwitchReason.RemoteDisconnect:
                     LogMessage("Session switch: RemoteDisconnect");
-                    SessionHandler.a(true, 100);
+                    SessionHandler.Suspend(true, 100);
                     if (sessionDisconnected != null)
                         sessionDisconnected.Invoke();
 
@@ -568,7 +568,7 @@ namespace App.CallLog
 
                 case Microsoft.Win32.SessionSwitchReason.ConsoleDisconnect:
                     LogMessage("Session switch: ConsoleDisconnect");
-                    SessionHandler.a(true, 100);
+                    SessionHandler.Suspend(true, 100);
                     if (sessionDisconnected != null)
                         sessionDisconnected.Invoke();
                     break;
@@ -587,13 +587,13 @@ namespace App.CallLog
                     if (systemSuspend != null)
                         systemSuspend.Invoke();
 
-                    SessionHandler.e();
+                    SessionHandler.OnPowerSuspend();
 
                     break;
                 case PowerEventSource.PowerEventType.UNLOCK:
                     LogMessage("Received Resume event");
 
-                    SessionHandler.F();
+                    SessionHandler.OnPowerResume();
 
                     if (systemResume != null)
                         systemResume.Invoke();
@@ -608,7 +608,7 @@ namespace App.CallLog
         {
             // The handler is removed first so that no power event reaches objects while they are
             // being disposed.
-            PowerEventSource.a(new PowerEventSource.PowerEventHandler(OnPowerEvent));
+            PowerEventSource.RemoveHandler(new PowerEventSource.PowerEventHandler(OnPowerEvent));
 
             // Failures in these four steps are swallowed, so the dispose and cache cleanup below
             // always run.
@@ -617,22 +617,22 @@ namespace App.CallLog
                 MapiContactRepository.Uninitialize();
                 FolderRepository.UnregisterStatus();
                 ComponentManager.Dispose2();
-                Contact.avi();
+                Contact.DeleteSharedCacheFile();
             }
             catch (System.Exception)
             {
             }
 
-            if (RasDeviceInfo.B() != null)
-                RasDeviceInfo.B().Dispose();
+            if (RasDeviceInfo.GetModemInstaller() != null)
+                RasDeviceInfo.GetModemInstaller().Dispose();
 
             if (ConnectionManagerHolder.GetDefaultConnectionManager() != null)
                 ConnectionManagerHolder.GetDefaultConnectionManager().Dispose();
 
             // The temporary cache folder is cleaned last, after everything that might still write
             // to it has been disposed.
-            string tempFolder = CacheFolderManager.A();
-            CacheFolderManager.A(tempFolder, true);
+            string tempFolder = CacheFolderManager.GetProcessTempFolder();
+            CacheFolderManager.DeleteFolder(tempFolder, true);
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace App.CallLog
             LogMessage("WPLib.UnInstall");
 
             //Deleting file driver.idx
-            string file = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Drivers\" + DeviceDriver.Z();
+            string file = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Drivers\" + DeviceDriver.GetDriversIndexFileName();
             // Only an IOException or UnauthorizedAccessException of that exact type can lead to a
             // delete at reboot. GetType() is compared exactly, so derived exception types fall
             // through to the warning branch.
@@ -671,7 +671,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}", file);
-                            RebootFileOps.A(file, null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(file, null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
@@ -708,7 +708,7 @@ namespace App.CallLog
             // The copy beside the assembly is removed only when the source under Special exists,
             // the version check passes, and the copy is present. This mirrors the conditions
             // CopySpecialFiles used to place it.
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && File.Exists(assemblyDirectory + @"\AppHelp.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && File.Exists(assemblyDirectory + @"\AppHelp.dll"))
             {
                 LogFormatted("Deleting file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -722,7 +722,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}\\AppHelp.dll", assemblyDirectory);
-                            RebootFileOps.A(assemblyDirectory + @"\AppHelp.dll", null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(assemblyDirectory + @"\AppHelp.dll", null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
@@ -738,7 +738,7 @@ namespace App.CallLog
             }
 
             fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\NppTools.dll";
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && File.Exists(assemblyDirectory + @"\NppTools.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && File.Exists(assemblyDirectory + @"\NppTools.dll"))
             {
                 LogFormatted("Deleting file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -752,7 +752,7 @@ namespace App.CallLog
                         if (forceRemove)
                         {
                             LogFormatted("Must reboot for {0}\\NppTools.dll", assemblyDirectory);
-                            RebootFileOps.A(assemblyDirectory + @"\NppTools.dll", null, MoveFileDelayUntilReboot);
+                            RebootFileOps.MoveAtReboot(assemblyDirectory + @"\NppTools.dll", null, MoveFileDelayUntilReboot);
                             oRequireReboot = true;
                         }
                         else
@@ -802,7 +802,7 @@ namespace App.CallLog
             if (Directory.Exists(file))
             {
                 LogMessage("Creating driver.idx file");
-                DeviceDriver.Z(file);
+                DeviceDriver.SetDriversFolder(file);
             }
             else
                 LogWarning("Failed to create driver.idx file from " + file);
@@ -843,7 +843,7 @@ namespace App.CallLog
                         string[] directories = System.IO.Directory.GetFiles(directoryDest, "*.exe", System.IO.SearchOption.AllDirectories);
                         foreach (string directory in directories)
                         {
-                            ServiceInstaller.A(directory, true, true);
+                            ServiceInstaller.Install(directory, true, true);
                         }
                     }
                 }
@@ -867,7 +867,7 @@ namespace App.CallLog
             string fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\AppHelp.dll";
             // An existing copy is never overwritten. The first failed copy returns false, and the
             // second file is then not attempted.
-            if (File.Exists(fileName) && WindowsVersionChecker.F() && !File.Exists(assemblyDirectory + @"\AppHelp.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.IsXPOrLater() && !File.Exists(assemblyDirectory + @"\AppHelp.dll"))
             {
                 LogFormatted("Copying file {0} in {1}", fileName, assemblyDirectory);
                 try
@@ -882,7 +882,7 @@ namespace App.CallLog
             }
 
             fileName = Path.GetDirectoryName(Assembly.GetAssembly(typeof(WirelessManager)).Location) + @"\Special\NppTools.dll";
-            if (File.Exists(fileName) && WindowsVersionChecker.c() && !File.Exists(assemblyDirectory + @"\NppTools.dll"))
+            if (File.Exists(fileName) && WindowsVersionChecker.SupportsNetworkTools() && !File.Exists(assemblyDirectory + @"\NppTools.dll"))
             {
                 LogFormatted("Copying file {0} in {1}", fileName, assemblyDirectory);
                 try

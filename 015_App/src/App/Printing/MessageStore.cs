@@ -288,8 +288,8 @@ namespace App.Printing {
         messageChannel = devicePhone.ChannelProvider.B(ChannelUsage, "message");
         messageChannel.g(new ChannelHandle.ChannelStateHandler(ReportProgressDetailed));
         progressPos = 0; progressMax = 1;
-        if (devicePhone.Driver.j() != null)
-          devicePhone.Driver.j().B(messageChannel);
+        if (devicePhone.Driver.GetPduSmsApi() != null)
+          devicePhone.Driver.GetPduSmsApi().Initialize(messageChannel);
       }
       channelDepth++;
     }
@@ -359,16 +359,16 @@ namespace App.Printing {
       try {
         // The PDU interface is preferred; the text interface is used only when the driver has no
         // PDU interface.
-        if (d.j() != null) {
-          if (d.j().e() != null)
-            modified |= d.j().e().e();
-          if (d.j().F() != null)
-            modified |= d.j().F().e();
-        } else if (d.K() != null) {
-          if (d.K().c() != null)
-            modified |= d.K().c().e();
-          if (d.K().D() != null)
-            modified |= d.K().D().e();
+        if (d.GetPduSmsApi() != null) {
+          if (d.GetPduSmsApi().GetSimMemory() != null)
+            modified |= d.GetPduSmsApi().GetSimMemory().NeedsLoading();
+          if (d.GetPduSmsApi().GetPhoneMemory() != null)
+            modified |= d.GetPduSmsApi().GetPhoneMemory().NeedsLoading();
+        } else if (d.GetTextSmsApi() != null) {
+          if (d.GetTextSmsApi().GetSimMemory() != null)
+            modified |= d.GetTextSmsApi().GetSimMemory().HasMessages();
+          if (d.GetTextSmsApi().GetPhoneMemory() != null)
+            modified |= d.GetTextSmsApi().GetPhoneMemory().HasMessages();
         }
       } finally {
         EndOperation();
@@ -384,22 +384,22 @@ namespace App.Printing {
         // MMS keys are deleted through the MMS store by MeId. The key is kept if the driver has no
         // MMS store.
         if (iIndex.MeId != null && mmsKeys.ContainsKey(iIndex.MeId)) {
-          if (drv.P() != null) {
-            drv.P().C(messageChannel, iIndex.MeId);
+          if (drv.GetMmsStore() != null) {
+            drv.GetMmsStore().Remove(messageChannel, iIndex.MeId);
             mmsKeys.Remove(iIndex.MeId);
           }
         } else {
           Hashtable table = null;
           SmsProvider iFolder;
           SmsMessageSource iFolder1;
-          if (drv.j() != null) {
+          if (drv.GetPduSmsApi() != null) {
             iFolder = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder = drv.j().e();
+              iFolder = drv.GetPduSmsApi().GetSimMemory();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder = drv.j().F();
+              iFolder = drv.GetPduSmsApi().GetPhoneMemory();
             }
             if (iFolder != null) {
               // Keys read from the key files carry null values, so for them only the key is
@@ -408,25 +408,25 @@ namespace App.Printing {
                 foreach (Pdu ea1 in (Pdu[])table[iIndex.Key]) {
                   // A cancel stops deleting the remaining PDUs; the SyncException is thrown after
                   // the location is reset.
-                  if (messageChannel.G()) break;
-                  iFolder.B(messageChannel, ea1);
+                  if (messageChannel.IsAborting()) break;
+                  iFolder.DeletePdu(messageChannel, ea1);
                 }
               }
               table.Remove(iIndex.Key);
             }
-          } else if (drv.K() != null) {
+          } else if (drv.GetTextSmsApi() != null) {
             iFolder1 = null;
             if (simKeys.ContainsKey(iIndex.Key)) {
               table = simKeys;
-              iFolder1 = drv.K().c();
+              iFolder1 = drv.GetTextSmsApi().GetSimMemory();
             } else if (phoneKeys.ContainsKey(iIndex.Key)) {
               table = phoneKeys;
-              iFolder1 = drv.K().D();
+              iFolder1 = drv.GetTextSmsApi().GetPhoneMemory();
             }
             if (iFolder1 != null) {
               if (table[iIndex.Key] != null) {
                 SmsMessage iMessage = (SmsMessage)table[iIndex.Key];
-                iFolder1.b(messageChannel, iMessage);
+                iFolder1.DeleteMessage(messageChannel, iMessage);
               }
               table.Remove(iIndex.Key);
             }
@@ -434,7 +434,7 @@ namespace App.Printing {
         }
         // The message is marked as cache-only even when no device copy was found.
         iIndex.Location = StorageLocation.Cache;
-        if (messageChannel.G())
+        if (messageChannel.IsAborting())
           throw new SyncException();
       } finally {
         EndOperation();
@@ -454,16 +454,16 @@ namespace App.Printing {
 
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return new ArrayList();
-      SmsApi drv = d.K();
+      SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return new ArrayList();
       // true reads phone memory and false reads the SIM, matching the iFromPhone flag.
-      SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
+      SmsMessageSource mg = iFromPhone ? drv.GetPhoneMemory() : drv.GetSimMemory();
       if (mg == null) return new ArrayList();
 
-      mg.B(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
+      mg.ReadAllMessages(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
 
       ArrayList acks, sent, drafts, received;
-      ICollection miCol = MessageContent.B(mg.D(), out acks, out sent, out drafts, out received);
+      ICollection miCol = MessageContent.SplitTexts(mg.GetMessages(), out acks, out sent, out drafts, out received);
 
       foreach (AckMessage eiAck in acks) {
         // Delivery report references take the form "SMS_" + last eight digits + "_" + the full
@@ -486,34 +486,34 @@ namespace App.Printing {
       acks = new List<AckMessage>();
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      SmsApi drv = d.K();
+      SmsApi drv = d.GetTextSmsApi();
       if (drv == null) return;
-      SmsMessageSource mg = iFromPhone ? drv.D() : drv.c();
+      SmsMessageSource mg = iFromPhone ? drv.GetPhoneMemory() : drv.GetSimMemory();
       if (mg == null) {
         Logger.B("LoadTextosEnhanced: SMS API not initilized properly.");
         return;
       }
 
-      mg.B(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
+      mg.ReadAllMessages(messageChannel, ProductSettings.IgnoreTZForSMSDecoder);
 
       ArrayList acksTemp, sentTemp, draftsTemp, receivedTemp;
       List<SmsMessage> messagesRead = new List<SmsMessage>();
       List<SmsMessage> messagesSent = new List<SmsMessage>();
       List<SmsMessage> messagesDrafts = new List<SmsMessage>();
 
-      foreach(SmsMessage msg in mg.D()) {
+      foreach(SmsMessage msg in mg.GetMessages()) {
         // Sorts by the storage status text; messages with any other status are dropped.
-        if (msg.E() == "REC READ" ||
-            msg.E() == "REC UNREAD" ||
-            msg.E() == "ALL")
+        if (msg.GetStatus() == "REC READ" ||
+            msg.GetStatus() == "REC UNREAD" ||
+            msg.GetStatus() == "ALL")
           messagesRead.Add(msg);
-        else if(msg.E() == "STO SENT")
+        else if(msg.GetStatus() == "STO SENT")
           messagesSent.Add(msg);
-        else if(msg.E() == "STO UNSENT")
+        else if(msg.GetStatus() == "STO UNSENT")
           messagesDrafts.Add(msg);
       }
 
-      ICollection miColRecv = MessageContent.B(messagesRead.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      ICollection miColRecv = MessageContent.SplitTexts(messagesRead.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       ICollection miColSent;
       ICollection miColDrafts;
 
@@ -532,21 +532,21 @@ namespace App.Printing {
             received.Add(oneMessage);
       }
 
-      miColSent = MessageContent.B(messagesSent.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      miColSent = MessageContent.SplitTexts(messagesSent.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       foreach (MessageContent oneMessage in miColSent) {
         // Sent messages are kept only when the first entry of b() is non-empty.
-        if (oneMessage.b().Length > 0 && !string.IsNullOrEmpty(oneMessage.b()[0]))
+        if (oneMessage.GetRecipients().Length > 0 && !string.IsNullOrEmpty(oneMessage.GetRecipients()[0]))
           sent.Add(oneMessage);
       }
 
-      miColDrafts = MessageContent.B(messagesDrafts.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
+      miColDrafts = MessageContent.SplitTexts(messagesDrafts.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       foreach (MessageContent oneMessage in miColDrafts) {
         // Drafts are tagged with the memory they came from, so their keys later land in the phone
         // or the SIM table.
         if (iFromPhone)
-          oneMessage.D(new string[] { "ME" });
+          oneMessage.SetStorage(new string[] { "ME" });
         else
-          oneMessage.D(new string[] { "SM" });
+          oneMessage.SetStorage(new string[] { "SM" });
         drafts.Add(oneMessage);
       }
     }
@@ -559,34 +559,34 @@ namespace App.Printing {
       int ix;
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      PduSmsApi sms = d.j();
+      PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return;
-      SmsProvider mg = iFromPhone ? sms.F() : sms.e();
+      SmsProvider mg = iFromPhone ? sms.GetPhoneMemory() : sms.GetSimMemory();
       if (mg == null) {
         Logger.B("LoadSmsesEnhanced: SMS API not initilized properly.");
         return;
       }
 
-      mg.a(messageChannel);
+      mg.ReadAll(messageChannel);
 
       ArrayList acksTemp, sentTemp, draftsTemp, receivedTemp;
       List<Pdu> messagesRead = new List<Pdu>();
       List<Pdu> messagesSent = new List<Pdu>();
       List<Pdu> messagesDrafts = new List<Pdu>();
 
-      foreach (Pdu msg in mg.D()) {
-        if (msg.B() == SmsStatus.Read ||
-            msg.B() == SmsStatus.Unread ||
-            msg.B() == SmsStatus.All)
+      foreach (Pdu msg in mg.GetPdus()) {
+        if (msg.GetStatus() == SmsStatus.Read ||
+            msg.GetStatus() == SmsStatus.Unread ||
+            msg.GetStatus() == SmsStatus.All)
           messagesRead.Add(msg);
-        else if(msg.B() == SmsStatus.Sent)
+        else if(msg.GetStatus() == SmsStatus.Sent)
           messagesSent.Add(msg);
-        else if(msg.B() == SmsStatus.Unsent)
+        else if(msg.GetStatus() == SmsStatus.Unsent)
           messagesDrafts.Add(msg);
       }
 
       // The extra flag passes whether the provider's d() and E() values are equal.
-      ICollection miColRecv = MessageContent.B(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.d() == mg.E(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      ICollection miColRecv = MessageContent.SplitPdus(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.GetMemoryUsed() == mg.GetMemoryTotal(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       ICollection miColSent;
       ICollection miColDrafts;
 
@@ -603,18 +603,18 @@ namespace App.Printing {
           received.Add(oneMessage);
       }
 
-      miColSent = MessageContent.B(messagesSent.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      miColSent = MessageContent.SplitPdus(messagesSent.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       foreach (MessageContent oneMessage in miColSent) {
-        if (oneMessage.b().Length > 0 && !string.IsNullOrEmpty(oneMessage.b()[0]))
+        if (oneMessage.GetRecipients().Length > 0 && !string.IsNullOrEmpty(oneMessage.GetRecipients()[0]))
           sent.Add(oneMessage);
       }
 
-      miColDrafts = MessageContent.B(messagesDrafts.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
+      miColDrafts = MessageContent.SplitPdus(messagesDrafts.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       foreach (MessageContent oneMessage in miColDrafts) {
         if (iFromPhone)
-          oneMessage.D(new string[] { "ME" });
+          oneMessage.SetStorage(new string[] { "ME" });
         else
-          oneMessage.D(new string[] { "SM" });
+          oneMessage.SetStorage(new string[] { "SM" });
         drafts.Add(oneMessage);
       }
     }
@@ -629,18 +629,18 @@ namespace App.Printing {
       int ix;
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return new ArrayList();
-      PduSmsApi sms = d.j();
+      PduSmsApi sms = d.GetPduSmsApi();
       if (sms == null) return new ArrayList();
-      SmsProvider mg = iFromPhone ? sms.F() : sms.e();
+      SmsProvider mg = iFromPhone ? sms.GetPhoneMemory() : sms.GetSimMemory();
       if (mg == null) return new ArrayList();
 
-      mg.a(messageChannel);
+      mg.ReadAll(messageChannel);
 
       ArrayList acks;
       ArrayList sent;
       ArrayList drafts;
       ArrayList received;
-      ICollection miCol = MessageContent.B(mg.D(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
+      ICollection miCol = MessageContent.SplitPdus(mg.GetPdus(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
       foreach (AckMessage eiAck in acks) {
         iAckRefs.Add("SMS_" + LastEightDigits(eiAck.A()) + "_" + eiAck.A());
       }
@@ -672,7 +672,7 @@ namespace App.Printing {
           if (eaMms is MessageContent) {
             // Blank text is replaced, so the message still shows in the folder.
             if (((MessageContent)eaMms).Text.Trim() == "")
-              ((MessageContent)eaMms).D("<empty message>");
+              ((MessageContent)eaMms).SetText("<empty message>");
             smsFolder = new MessageEnvelope((MessageContent)eaMms);
             key = new StoredMessage(smsFolder, 0);
           } else if (eaMms is AckMessage) {
@@ -706,14 +706,14 @@ namespace App.Printing {
     protected void LoadMms(Hashtable iPrevKeys, System.Collections.ArrayList iAckRefs) {
       DeviceDriver d = devicePhone.Driver;
       if (d == null) return;
-      MmsStore r = d.P();
+      MmsStore r = d.GetMmsStore();
       if (r == null) return;
 
       ArrayList keysToLoad = new ArrayList();
       // Every key on the device is recorded in mmsKeys before any message is loaded, so a message
       // that fails to load still counts as present. A key repeated by the device would throw on
       // Add.
-      string[] keysAll = r.B(messageChannel);
+      string[] keysAll = r.ListIds(messageChannel);
       // save all keys in mmsKeys, and get the indexes to load
       foreach (string key in keysAll) {
         mmsKeys.Add(key, null);
@@ -730,15 +730,15 @@ namespace App.Printing {
           // advances once per key.
           ReportProgress(0, 100);
           try {
-            mms = r.b(messageChannel, key);
+            mms = r.GetEntry(messageChannel, key);
             // create eaMms of mms
-            eaMms = new MessageEnvelope(MessageContent.B(mms.a()));
+            eaMms = new MessageEnvelope(MessageContent.FromMmsPdu(mms.GetPdu()));
             eaMms.MeId = key;
             StoredMessage ikey = new StoredMessage(eaMms, 0);
             // add eaMms to folder
             folder = null;
             // MMS in folder types other than the five listed are not placed in any folder.
-            switch (mms.A()) {
+            switch (mms.GetFolder()) {
               case SmsFolderType.Draft:
                 folder = rootFolder.AddChild("@DRAFT");
                 break;
@@ -797,11 +797,11 @@ namespace App.Printing {
         currentAction = ProgressAction.LoadingPhoneSms;
         try {
           if (messageChannel != null && devicePhone.Driver != null && devicePhone.Driver.p() != null)
-            devicePhone.Driver.p().O(messageChannel);
+            devicePhone.Driver.p().PrepareForMessages(messageChannel);
           if (ProductSettings.MessagesReadDraftsSent && devicePhone.Driver != null) {
             List<MessageContent> received, sent, drafts;
             List<AckMessage> acks;
-            if (devicePhone.Driver.j() != null) {
+            if (devicePhone.Driver.GetPduSmsApi() != null) {
               LoadSmsFoldersEnhanced(out received, out sent, out drafts, out acks, true, iAckRefs);
             } else {
               LoadSmsFolders(out received, out sent, out drafts, out acks, true, iAckRefs);
@@ -832,7 +832,7 @@ namespace App.Printing {
           if (ProductSettings.MessagesReadDraftsSent && devicePhone.Driver != null) {
             List<MessageContent> received, sent, drafts;
             List<AckMessage> acks;
-            if (devicePhone.Driver.j() != null) {
+            if (devicePhone.Driver.GetPduSmsApi() != null) {
               this.LoadSmsFoldersEnhanced(out received, out sent, out drafts, out acks, false, iAckRefs);
             } else {
               LoadSmsFolders(out received, out sent, out drafts, out acks, false, iAckRefs);
@@ -893,7 +893,7 @@ namespace App.Printing {
     private void RemoveUnsentKeys(Hashtable table) {
       IList<string> iplKeysToRemove = new List<string>();
       foreach (string key in table.Keys) {
-        if (table[key] is SmsMessage && ((SmsMessage)table[key]).E() == "STO UNSENT")
+        if (table[key] is SmsMessage && ((SmsMessage)table[key]).GetStatus() == "STO UNSENT")
           iplKeysToRemove.Add(key);
       }
       if (iplKeysToRemove.Count != 0) {
@@ -923,14 +923,14 @@ namespace App.Printing {
       // Only the outermost call connects. The message channel is opened only when the MMS driver
       // reports that it uses one.
       if (mmsSessionDepth == 0) {
-        MmsDriver m = devicePhone.Driver.o();
+        MmsDriver m = devicePhone.Driver.GetMmsDriver();
         if (m == null) throw new InvalidProfileException();
         if (progressCallback != null)
           progressCallback(ProgressAction.Connecting, -1, -1, 0, 0, progressInfo, lastException);
-        m.d(new MmsDriver.MmsStateHandler(OnDriverProgress));
-        if (m.D())
+        m.SetProgressHandler(new MmsDriver.MmsStateHandler(OnDriverProgress));
+        if (m.UsesMessageChannel())
           BeginOperation();
-        m.B();
+        m.OpenSession();
         currentAction = ProgressAction.Sending;
       }
       mmsSessionDepth++;
@@ -944,10 +944,10 @@ namespace App.Printing {
       // only when the depth returns to 0.
       mmsSessionDepth--;
       if (mmsSessionDepth == 0) {
-        devicePhone.Driver.o().b();
-        if (devicePhone.Driver.o().D())
+        devicePhone.Driver.GetMmsDriver().Stop();
+        if (devicePhone.Driver.GetMmsDriver().UsesMessageChannel())
           EndOperation();
-        devicePhone.Driver.o().d(null);
+        devicePhone.Driver.GetMmsDriver().SetProgressHandler(null);
       }
     }
 
@@ -958,9 +958,9 @@ namespace App.Printing {
     public void SendMms(IDeviceMessage iMms) {
       this.BeginSending();
       try {
-        MmsDriver d = devicePhone.Driver.o();
+        MmsDriver d = devicePhone.Driver.GetMmsDriver();
         if (d == null) throw new InvalidProfileException();
-        d.d(messageChannel, iMms.Msg, out string tid);
+        d.Send(messageChannel, iMms.Msg, out string tid);
       } finally {
         EndSending();
       }
@@ -1001,14 +1001,14 @@ namespace App.Printing {
     public void SendSms(IDeviceMessage iSms) {
       this.BeginSmsSession();
       try {
-        PduSmsApi drv = devicePhone.Driver.j();
+        PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
         if (drv == null) throw new InvalidProfileException();
         // The message is split into PDUs for the driver, and each PDU is reported as one step.
-        ArrayList alExPDUs = iSms.Msg.B(drv.g());
+        ArrayList alExPDUs = iSms.Msg.GetSubmitPdus(drv.GetHeaderSupport());
         int i = 0;
         foreach (byte[] t in alExPDUs) {
           ReportProgress(++i, alExPDUs.Count);
-          drv.b(messageChannel, t);
+          drv.SendPdu(messageChannel, t);
         }
       } finally {
         EndSmsSession();
@@ -1045,7 +1045,7 @@ namespace App.Printing {
 
           // After a cancel or a SyncException, the remaining messages are skipped, and their
           // entries stay null.
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
@@ -1055,45 +1055,45 @@ namespace App.Printing {
           ArrayList iSentResult = new ArrayList();
 
           // Resets the per-recipient results to empty strings of the same length before sending.
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
-            if (drv != null && drv.f() != null) {
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               // A driver file setting decides whether the SMSC from the PDU interface is written
               // into the message before encoding.
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
+                oMsg.SetSmsc(drv.GetSmscNumber());
 
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // bStored is true when the driver returned any read-back list, even an empty one. It
               // also ends up in the ack reference as "True" or "False".
-              bool bStored = (imiList = drv.f().C(messageChannel)) != null;
+              bool bStored = (imiList = drv.GetStore().ReadStoredMessages(messageChannel)) != null;
               if (imiList != null && imiList.Count > 0) {
-                iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
                 // The read-back PDUs replace any entry under the same key, in the SIM or the phone
                 // table depending on the first storage name.
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1101,7 +1101,7 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
@@ -1109,29 +1109,29 @@ namespace App.Printing {
               iSentResult.Add("0");
             } else if (drvK != null) {
               // The text interface builds and stores one message per recipient.
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
-                SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().C(messageChannel);
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadStoredMessages(messageChannel);
                   if (imiList != null && imiList.Count > 0) {
-                    iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                    iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
 
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1140,7 +1140,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1156,7 +1156,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1198,46 +1198,46 @@ namespace App.Printing {
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendIndex) {
 
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
           MessageContent oMsg = iMessages[ii].Msg;
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
-            if (drv != null && drv.f() != null) {
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
+                oMsg.SetSmsc(drv.GetSmscNumber());
 
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // Unlike SendMessages, the stored messages are read back through B, and the send
               // time is not set on this path.
-              bool bStored = (imiList = drv.f().B(messageChannel)) != null;
+              bool bStored = (imiList = drv.GetStore().ReadAllMessages(messageChannel)) != null;
               if (imiList != null && imiList.Count > 0) {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1245,38 +1245,38 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
 
               iSentResult.Add("0");
             } else if (drvK != null) {
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
-                SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().B(messageChannel);
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadMessages(messageChannel);
 
                   // The send time is set whether or not any stored message was read back.
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   if (imiList != null && imiList.Count > 0) {
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1285,7 +1285,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1299,7 +1299,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1341,45 +1341,45 @@ namespace App.Printing {
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendIndex) {
 
-          if (messageChannel.G())
+          if (messageChannel.IsAborting())
             mte = new SyncException();
           if (mte != null)
             continue;
           MessageContent oMsg = iMessages[ii].Msg;
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
-            PduSmsApi drv = devicePhone.Driver.j();
-            SmsApi drvK = devicePhone.Driver.K();
-            if (drv != null && drv.f() != null) {
+            PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+            SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
+            if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
-                oMsg.B(drv.G());
-              oMsg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = oMsg.B(drv.g());
+                oMsg.SetSmsc(drv.GetSmscNumber());
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
-              devicePhone.Driver.j().f().a(inSentSms, oMsg.D());
+              devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
               ReportProgress(++ij, inSentSms.Count);
 
               IList<Pdu> imiList = null;
               // Reads back the stored messages of the requested status.
-              bool bStored = (imiList = drv.f().b(messageChannel, status)) != null;
-              iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+              bool bStored = (imiList = drv.GetStore().ReadMessagesByStatus(messageChannel, status)) != null;
+              iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
               if (imiList != null && imiList.Count > 0) {
                 StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                 Pdu[] imiArr = new Pdu[imiList.Count];
                 imiList.CopyTo(imiArr, 0);
-                if (oMsg.D()[0] == "SM") {
+                if (oMsg.GetStorage()[0] == "SM") {
                   if (!simKeys.ContainsKey(eaMsg.Key))
                     simKeys.Add(eaMsg.Key, imiArr);
                   else simKeys[eaMsg.Key] = imiArr;
-                } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                   if (!phoneKeys.ContainsKey(eaMsg.Key))
                     phoneKeys.Add(eaMsg.Key, imiArr);
                   else phoneKeys[eaMsg.Key] = imiArr;
@@ -1387,35 +1387,35 @@ namespace App.Printing {
               }
               if (bAck) {
                 iMessages[ii].AckRef = "SMS_" +
-                    LastEightDigits(oMsg.b()[0]) + "_" +
+                    LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                     bStored;
                 bAck = false;
               }
               iSentResult.Add("0");
             } else if (drvK != null) {
-              foreach (String iSmsc in iMessages[ii].Msg.b()) {
+              foreach (String iSmsc in iMessages[ii].Msg.GetRecipients()) {
 
-                SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
 
                 try {
-                  drvK.d().a(mwdm9, oMsg.D());
+                  drvK.GetStore().SaveMessage(mwdm9, oMsg.GetStorage());
 
-                  IList<SmsMessage> imiList = drvK.d().b(messageChannel, status);
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  IList<SmsMessage> imiList = drvK.GetStore().ReadMessagesByStatus(messageChannel, status);
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   if (imiList != null && imiList.Count > 0) {
                     StoredMessage eaMsg = new StoredMessage(iMessages[ii], 0);
                     SmsMessage[] imiArr = new SmsMessage[imiList.Count];
                     imiList.CopyTo(imiArr, 0);
-                    if (oMsg.D()[0] == "SM") {
+                    if (oMsg.GetStorage()[0] == "SM") {
                       if (!simKeys.ContainsKey(eaMsg.Key))
                         simKeys.Add(eaMsg.Key, imiArr);
                       else simKeys[eaMsg.Key] = imiArr;
-                    } else if (oMsg.D()[0] == "ME" || oMsg.D()[0] == "MT") {
+                    } else if (oMsg.GetStorage()[0] == "ME" || oMsg.GetStorage()[0] == "MT") {
                       if (!phoneKeys.ContainsKey(eaMsg.Key))
                         phoneKeys.Add(eaMsg.Key, imiArr);
                       else phoneKeys[eaMsg.Key] = imiArr;
@@ -1424,7 +1424,7 @@ namespace App.Printing {
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1438,7 +1438,7 @@ namespace App.Printing {
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1472,9 +1472,9 @@ namespace App.Printing {
       }
       progressInfo = "";
       lastException = null;
-      PduSmsApi drv = devicePhone.Driver.j();
-      SmsApi drvK = devicePhone.Driver.K();
-      MmsDriver mDrv = devicePhone.Driver.o();
+      PduSmsApi drv = devicePhone.Driver.GetPduSmsApi();
+      SmsApi drvK = devicePhone.Driver.GetTextSmsApi();
+      MmsDriver mDrv = devicePhone.Driver.GetMmsDriver();
 
 
       currentAction = ProgressAction.Connecting;
@@ -1484,7 +1484,7 @@ namespace App.Printing {
       bool lockACSIMMS = false;
       // One channel is opened when there is any SMS, or when there is an MMS and the MMS driver
       // works over the message channel; it is released in the finally block.
-      if (iSendSMS.Count > 0 || (mDrv != null && mDrv.D() && iSendMMS.Count > 0)) {
+      if (iSendSMS.Count > 0 || (mDrv != null && mDrv.UsesMessageChannel() && iSendMMS.Count > 0)) {
         BeginOperation();
         lockACSIMMS = true;
       }
@@ -1495,7 +1495,7 @@ namespace App.Printing {
         NotConnectedException smtbe = null;
         currentAction = ProgressAction.Sending;
         foreach (int ii in iSendSMS) {
-          if (messageChannel != null && messageChannel.G())
+          if (messageChannel != null && messageChannel.IsAborting())
             mte = new SyncException();
           // A lost connection also skips the remaining messages. The disconnect takes precedence
           // over a cancel in the recorded exception.
@@ -1510,12 +1510,12 @@ namespace App.Printing {
           MessageContent oMsg = iMessages[ii].Msg;
           // The result array is sized to the recipient count before it is filled with empty
           // strings.
-          oMsg.d(new string[oMsg.b().Length]);
+          oMsg.SetResults(new string[oMsg.GetRecipients().Length]);
           ArrayList iSentResult = new ArrayList();
 
-          for (int ix = 0; ix < oMsg.d().Length; ix++)
+          for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
             iSentResult.Add("");
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
 
           iSentResult.Clear();
           try {
@@ -1525,27 +1525,27 @@ namespace App.Printing {
               bool bAck = false;
               if (oMsg.StatusReport) bAck = true;
               if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
-                iMessages[ii].Msg.B(drv.G());
+                iMessages[ii].Msg.SetSmsc(drv.GetSmscNumber());
 
-              iMessages[ii].Msg.B(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
-              ArrayList inSentSms = iMessages[ii].Msg.B(drv.g());
+              iMessages[ii].Msg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              ArrayList inSentSms = iMessages[ii].Msg.GetSubmitPdus(drv.GetHeaderSupport());
               currentAction = ProgressAction.StartSending;
               progressInfo = iMessages[ii].RecipientsText;
               lastException = null;
               ReportProgress(0, inSentSms.Count);
               currentAction = ProgressAction.Sending;
               string toSend = "0";
-              int imod = oMsg.b().Length;
+              int imod = oMsg.GetRecipients().Length;
               // Number of PDUs that make up one recipient's result: with 6 PDUs for 3 recipients,
               // imod is 2, so one result is recorded after every second PDU. With a single PDU it
               // stays at the recipient count.
               if (inSentSms.Count > 1)
-                imod = inSentSms.Count / oMsg.b().Length;
+                imod = inSentSms.Count / oMsg.GetRecipients().Length;
 
               int iCounter = 0;
               foreach (byte[] iSentByte in inSentSms) {
 
-                if (messageChannel != null && messageChannel.G())
+                if (messageChannel != null && messageChannel.IsAborting())
                   mte = new SyncException();
                 if (devicePhone == null || !devicePhone.IsConnected)
                   smtbe = new NotConnectedException();
@@ -1559,24 +1559,24 @@ namespace App.Printing {
                 } else {
                   ReportProgress(ij++, inSentSms.Count);
                   try {
-                    int iSIMInd = drv.b(messageChannel, iSentByte);
+                    int iSIMInd = drv.SendPdu(messageChannel, iSentByte);
                     if (bAck) {
                       // Only the first PDU sent sets the ack reference; it combines the last eight
                       // digits of the first recipient with the index returned by the driver.
                       iMessages[ii].AckRef = "SMS_" +
-                          LastEightDigits(oMsg.b()[0]) + "_" +
+                          LastEightDigits(oMsg.GetRecipients()[0]) + "_" +
                           iSIMInd;
                       bAck = false;
                     }
-                    iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                    iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                   } catch (Exception eEx) {
                     iExpEx[ii] = eEx;
                     Logger.B(String.Format("Error in SendMessages:<{0}>, {1}",
                         eEx.Message, eEx.GetType().FullName));
                     lastException = eEx;
                     if (eEx.GetType() == typeof(ContactException)) {
-                      toSend = ((ContactException)eEx).a().ToString();
-                      progressInfo = ((ContactException)eEx).a().ToString();
+                      toSend = ((ContactException)eEx).GetErrorCode().ToString();
+                      progressInfo = ((ContactException)eEx).GetErrorCode().ToString();
                     }
 
                     toSend = "-1";
@@ -1603,28 +1603,28 @@ namespace App.Printing {
               ReportProgress(ij, inSentSms.Count);
             } else if (drvK != null) {
               int ij = 0;
-              foreach (string iSmsc in iMessages[ii].Msg.b()) {
+              foreach (string iSmsc in iMessages[ii].Msg.GetRecipients()) {
                 currentAction = ProgressAction.StartSending;
-                progressInfo = iMessages[ii].Msg.b()[0];
+                progressInfo = iMessages[ii].Msg.GetRecipients()[0];
                 lastException = null;
-                ReportProgress(0, iMessages[ii].Msg.b().Length);
+                ReportProgress(0, iMessages[ii].Msg.GetRecipients().Length);
                 currentAction = ProgressAction.Sending;
-                ReportProgress(ij++, iMessages[ii].Msg.b().Length);
-                SmsMessage mwdm9 = drvK.B(iSmsc,
-                    iMessages[ii].Msg.b(),
+                ReportProgress(ij++, iMessages[ii].Msg.GetRecipients().Length);
+                SmsMessage mwdm9 = drvK.CreateMessage(iSmsc,
+                    iMessages[ii].Msg.GetRecipients(),
                     iMessages[ii].Msg.C(),
                     iMessages[ii].Msg.B(),
-                    iMessages[ii].Msg.b(),
-                    iMessages[ii].Msg.b());
+                    iMessages[ii].Msg.GetRecipients(),
+                    iMessages[ii].Msg.GetRecipients());
                 try {
-                  drvK.b(messageChannel, mwdm9);
+                  drvK.StoreSms(messageChannel, mwdm9);
                   iSentResult.Add("0");
-                  iMessages[ii].Msg.B(DateTime.Now.ToUniversalTime());
+                  iMessages[ii].Msg.SetReceiveDate(DateTime.Now.ToUniversalTime());
                 } catch (Exception eEx) {
                   iExpEx[ii] = eEx;
                   lastException = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1635,14 +1635,14 @@ namespace App.Printing {
                 }
 
                 currentAction = ProgressAction.SendCompleted;
-                ReportProgress(ij, iMessages[ii].Msg.b().Length);
+                ReportProgress(ij, iMessages[ii].Msg.GetRecipients().Length);
               }
             } else iExpEx[ii] = new InvalidProfileException();
 
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
             if (eEx.GetType() == typeof(ContactException))
-              iSentResult.Add(((ContactException)eEx).a().ToString());
+              iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
             else iSentResult.Add("-1");
 
             if (eEx.GetType() == typeof(SyncException))
@@ -1656,17 +1656,17 @@ namespace App.Printing {
           // Pads the per-recipient results to the recipient count by repeating the last result,
           // e.g. three recipients and results ["0"] become ["0", "0", "0"]. At least one result
           // must already be present, because the first step reads the last entry.
-          while (iSentResult.Count < oMsg.d().Length) {
+          while (iSentResult.Count < oMsg.GetResults().Length) {
             String iLast = (String)iSentResult[iSentResult.Count - 1];
-            while (iSentResult.Count < oMsg.d().Length)
+            while (iSentResult.Count < oMsg.GetResults().Length)
               iSentResult.Add(iLast);
           }
-          oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+          oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
         }
 
         // If the MMS driver does not work over the message channel, the channel opened for SMS is
         // released here, before the MMS connection is opened.
-        if (lockACSIMMS && mDrv != null && !mDrv.D()) {
+        if (lockACSIMMS && mDrv != null && !mDrv.UsesMessageChannel()) {
           EndOperation();
           lockACSIMMS = false;
         }
@@ -1678,7 +1678,7 @@ namespace App.Printing {
             BeginSending();
             lockACSISMS = true;
             foreach (int iIndex in iSendMMS) {
-              if (messageChannel != null && messageChannel.G())
+              if (messageChannel != null && messageChannel.IsAborting())
                 mte = new SyncException();
               if (devicePhone == null || !devicePhone.IsConnected)
                 smtbe = new NotConnectedException();
@@ -1693,12 +1693,12 @@ namespace App.Printing {
                 ReportProgress(ii, iSendMMS.Count);
                 currentAction = ProgressAction.Sending;
                 MessageContent oMsg = iMessages[iIndex].Msg;
-                oMsg.d(new String[oMsg.b().Length]);
+                oMsg.SetResults(new String[oMsg.GetRecipients().Length]);
 
                 ArrayList iSentResult = new ArrayList();
-                for (int ix = 0; ix < oMsg.d().Length; ix++)
+                for (int ix = 0; ix < oMsg.GetResults().Length; ix++)
                   iSentResult.Add("");
-                oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+                oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
                 iSentResult.Clear();
 
                 ReportProgress(ii, iSendMMS.Count); ii++;
@@ -1706,7 +1706,7 @@ namespace App.Printing {
                   if (mDrv != null) {
                     // The transaction reference from the driver becomes the MMS ack reference,
                     // e.g. "MMS_" + trid.
-                    mDrv.C(messageChannel, iMessages[iIndex].Msg, out string tid, out string trid);
+                    mDrv.SendMessage(messageChannel, iMessages[iIndex].Msg, out string tid, out string trid);
                     if (oMsg.StatusReport)
                       // set AckRef for SyncSession
                       iMessages[iIndex].AckRef = "MMS_" + trid;
@@ -1718,7 +1718,7 @@ namespace App.Printing {
                   iExpEx[iIndex] = eEx;
                   lastException = eEx;
                   if (eEx.GetType() == typeof(ContactException))
-                    iSentResult.Add(((ContactException)eEx).a().ToString());
+                    iSentResult.Add(((ContactException)eEx).GetErrorCode().ToString());
                   else iSentResult.Add("-1");
 
                   if (eEx.GetType() == typeof(SyncException))
@@ -1729,7 +1729,7 @@ namespace App.Printing {
                 } finally {
                   progressPos++;
                 }
-                oMsg.d((String[])iSentResult.ToArray(typeof(string)));
+                oMsg.SetResults((String[])iSentResult.ToArray(typeof(string)));
               }
 
               currentAction = ProgressAction.SendCompleted;
@@ -1856,12 +1856,12 @@ namespace App.Printing {
       // check and the call.
       ChannelHandle chann = messageChannel;
       if (chann != null)
-        chann.e();
+        chann.Abort();
       DeviceDriver d = devicePhone.Driver;
       if (d != null) {
-        MmsDriver m = d.o();
+        MmsDriver m = d.GetMmsDriver();
         if (m != null)
-          m.a();
+          m.Cancel();
       }
     }
 

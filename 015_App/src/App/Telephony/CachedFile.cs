@@ -17,7 +17,7 @@ namespace App.Telephony
         }
 
         public CachedFile(Connections.FileFolder iParent, L.SourceFile iFile) :
-            base(iParent, iFile.A(), iFile.a(), iFile.b(), iFile.C(), iFile.B(), "", "")
+            base(iParent, iFile.GetName(), iFile.GetExtension(), iFile.GetSize(), iFile.GetCheckSum(), iFile.GetId(), "", "")
         {
             source = iFile;
         }
@@ -26,17 +26,17 @@ namespace App.Telephony
         {
             get
             {
-                return source != null && source.c();
+                return source != null && source.CanDelete();
             }
         }
 
         public override void Materialize()
         {
-            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)abn.FileSystem;
+            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)parentFolder.FileSystem;
             fileSystem.Open();
             try
             {
-                source.D(fileSystem.Channel);
+                source.CheckExists(fileSystem.Channel);
                 this.L();
             }
             finally
@@ -63,19 +63,19 @@ namespace App.Telephony
             {
                 throw new System.InvalidOperationException("No source file is attached.");
             }
-            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)abn.FileSystem;
+            Connections.PhoneFileSystem fileSystem = (Connections.PhoneFileSystem)parentFolder.FileSystem;
             // Set before Open so that progress reports during this transfer carry this label.
-            fileSystem.ProgressName = abl;
+            fileSystem.ProgressName = progressLabel;
             fileSystem.Open();
             try
             {
                 MirrorFileStream stream = new MirrorFileStream(CacheFilePath, iOutput);
                 try
                 {
-                    source.E(fileSystem.Channel, stream);
+                    source.Download(fileSystem.Channel, stream);
                     stream.Close();
                     // The file system is flagged as changed only after a complete copy.
-                    abn.Changed = true;
+                    parentFolder.Changed = true;
                 }
                 catch
                 {
@@ -103,7 +103,7 @@ namespace App.Telephony
         public void DetachSource()
         {
             source = null;
-            bao();
+            DropCache();
         }
 
         public override System.IO.FileAttributes Attributes
@@ -112,7 +112,7 @@ namespace App.Telephony
             {
                 if (source != null)
                 {
-                    return source.g();
+                    return source.GetAttributes();
                 }
                 return System.IO.FileAttributes.Normal;
             }
@@ -130,13 +130,13 @@ namespace App.Telephony
         {
             get
             {
-                return source != null && source.f();
+                return source != null && source.CanRename();
             }
         }
 
         public override void Rename(string newName)
         {
-            abn.M(this, newName);
+            parentFolder.RenameFile(this, newName);
         }
 
         /// <summary>
