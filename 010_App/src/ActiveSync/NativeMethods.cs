@@ -70,13 +70,13 @@ namespace ActiveSync
     }
 
     /// <summary>
-    /// The kernel32 calls that open a volume, send it a control code and close it: A(path, ...)
-    /// is CreateFile, A(handle, code, ...) DeviceIoControl and a(handle) CloseHandle.
+    /// The kernel32 calls that open a volume, send it a control code and close it: CreateFile,
+    /// DeviceIoControl and CloseHandle.
     /// </summary>
-    public static partial class K
+    public static partial class EjectNativeMethods
     {
         [Flags]
-        public enum b : uint
+        public enum DesiredAccess : uint
         {
             GENERIC_READ = 0x80000000,
             GENERIC_WRITE = 0x40000000
@@ -86,32 +86,32 @@ namespace ActiveSync
         /// Share mode; FILE_ACTION_MODIFIED is the value 3, shared for reading and writing.
         /// </summary>
         [Flags]
-        public enum C : uint
+        public enum ShareMode : uint
         {
             FILE_ACTION_MODIFIED = 0x3
         }
 
-        public enum c : uint
+        public enum CreationDisposition : uint
         {
             OPEN_EXISTING = 3
         }
 
-        public enum D : uint
+        public enum IoControlCode : uint
         {
             IOCTL_STORAGE_EJECT_MEDIA = 0x2D4808
         }
 
         [DllImport("kernel32.dll", EntryPoint = "CreateFile", SetLastError = true, CharSet = CharSet.Auto)]
-        public static extern IntPtr A(string lpFileName, b dwDesiredAccess, C dwShareMode,
-            IntPtr lpSecurityAttributes, c dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
+        public static extern IntPtr CreateFile(string lpFileName, DesiredAccess dwDesiredAccess, ShareMode dwShareMode,
+            IntPtr lpSecurityAttributes, CreationDisposition dwCreationDisposition, uint dwFlagsAndAttributes, IntPtr hTemplateFile);
 
         [DllImport("kernel32.dll", EntryPoint = "DeviceIoControl", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool A(IntPtr hDevice, D dwIoControlCode, IntPtr lpInBuffer, uint nInBufferSize,
+        public static extern bool DeviceIoControl(IntPtr hDevice, IoControlCode dwIoControlCode, IntPtr lpInBuffer, uint nInBufferSize,
             IntPtr lpOutBuffer, uint nOutBufferSize, ref uint lpBytesReturned, IntPtr lpOverlapped);
 
         [DllImport("kernel32.dll", EntryPoint = "CloseHandle", SetLastError = true)]
         [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool a(IntPtr hObject);
+        public static extern bool CloseHandle(IntPtr hObject);
     }
 }

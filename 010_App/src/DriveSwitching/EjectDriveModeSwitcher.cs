@@ -42,29 +42,29 @@ namespace DriveSwitching
 					IntPtr handle;
 					foreach (string drive in drives)
 					{
-						handle = ActiveSync.K.A(@"\\.\" + drive.TrimEnd('\\'), ActiveSync.K.b.GENERIC_READ | ActiveSync.K.b.GENERIC_WRITE, ActiveSync.K.C.FILE_ACTION_MODIFIED,
-							IntPtr.Zero, ActiveSync.K.c.OPEN_EXISTING, 128, IntPtr.Zero);
+						handle = ActiveSync.EjectNativeMethods.CreateFile(@"\\.\" + drive.TrimEnd('\\'), ActiveSync.EjectNativeMethods.DesiredAccess.GENERIC_READ | ActiveSync.EjectNativeMethods.DesiredAccess.GENERIC_WRITE, ActiveSync.EjectNativeMethods.ShareMode.FILE_ACTION_MODIFIED,
+							IntPtr.Zero, ActiveSync.EjectNativeMethods.CreationDisposition.OPEN_EXISTING, 128, IntPtr.Zero);
 
 						if (		(handle == IntPtr.Zero) ||
 									(handle.ToInt32() == -1))
 						{
 							// When the volume cannot be opened read-write, a read-only open is
 							// tried.
-							handle = ActiveSync.K.A(@"\\.\" + drive.TrimEnd('\\'), ActiveSync.K.b.GENERIC_READ, ActiveSync.K.C.FILE_ACTION_MODIFIED,
-														IntPtr.Zero, ActiveSync.K.c.OPEN_EXISTING, 128, IntPtr.Zero);
+							handle = ActiveSync.EjectNativeMethods.CreateFile(@"\\.\" + drive.TrimEnd('\\'), ActiveSync.EjectNativeMethods.DesiredAccess.GENERIC_READ, ActiveSync.EjectNativeMethods.ShareMode.FILE_ACTION_MODIFIED,
+														IntPtr.Zero, ActiveSync.EjectNativeMethods.CreationDisposition.OPEN_EXISTING, 128, IntPtr.Zero);
 						}
 
 						if ((handle != IntPtr.Zero) &&
 									(handle.ToInt32() != -1))
 						{
 							uint ret = 0;
-							if (ActiveSync.K.A(handle, ActiveSync.K.D.IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0,
+							if (ActiveSync.EjectNativeMethods.DeviceIoControl(handle, ActiveSync.EjectNativeMethods.IoControlCode.IOCTL_STORAGE_EJECT_MEDIA, IntPtr.Zero, 0,
 										IntPtr.Zero, 0, ref ret, IntPtr.Zero))
 							{
 								DeviceModeSwitcher.LogInfo("EjectDriveDeviceModeSwitcher: drive {0} successfully ejected", drive);
 								// The handle is closed before returning so it is not left open
 								// after a successful eject.
-								ActiveSync.K.a(handle);
+								ActiveSync.EjectNativeMethods.CloseHandle(handle);
 								return true;
 							}
 							else
@@ -72,7 +72,7 @@ namespace DriveSwitching
 								DeviceModeSwitcher.LogError("EjectDriveDeviceModeSwitcher: unable to eject drive {0}", drive);
 							}
 
-							ActiveSync.K.a(handle);
+							ActiveSync.EjectNativeMethods.CloseHandle(handle);
 						}
 					}
 				}

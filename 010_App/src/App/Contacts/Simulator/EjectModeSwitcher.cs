@@ -23,7 +23,7 @@ namespace App.Contacts.Simulator
 		{
 			DeviceModeSwitcher.LogInfo("using EjectDeviceModeSwitcher");
 
-			IntPtr deviceInfoSet = ActiveSync.K.A(ref SetupApi.DeviceSetupClass.A, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
+			IntPtr deviceInfoSet = ActiveSync.EjectNativeMethods.A(ref SetupApi.DeviceSetupClass.A, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
 			if (deviceInfoSet == IntPtr.Zero ||
 				 	deviceInfoSet.ToInt64() == -1)
 			{
@@ -31,15 +31,15 @@ namespace App.Contacts.Simulator
 				return false;
 			}
 
-			ActiveSync.K.qd sdd = new ActiveSync.K.qd();
-			sdd.A = Marshal.SizeOf(typeof(ActiveSync.K.qd));
+			ActiveSync.EjectNativeMethods.qd sdd = new ActiveSync.EjectNativeMethods.qd();
+			sdd.A = Marshal.SizeOf(typeof(ActiveSync.EjectNativeMethods.qd));
 			uint index = 0;
 			bool ret = false;
-			while (ActiveSync.K.A(deviceInfoSet, index++, ref sdd))
+			while (ActiveSync.EjectNativeMethods.A(deviceInfoSet, index++, ref sdd))
 			{
 				uint sdResult;
 				
-				if (ActiveSync.K.A(out sdResult, sdd.a, 0) != 0)
+				if (ActiveSync.EjectNativeMethods.A(out sdResult, sdd.a, 0) != 0)
 				{
 					DeviceModeSwitcher.LogError("EjectDeviceModeSwitcher: unable to get device ID size");
 					continue;
@@ -47,7 +47,7 @@ namespace App.Contacts.Simulator
 				
 				StringBuilder garbage = new StringBuilder((int)sdResult);
 
-				if (ActiveSync.K.A(sdd.a, garbage, (uint)garbage.Capacity, 0) != 0)
+				if (ActiveSync.EjectNativeMethods.A(sdd.a, garbage, (uint)garbage.Capacity, 0) != 0)
 				{
 					DeviceModeSwitcher.LogError("EjectDeviceModeSwitcher: unable to get device ID");
 					continue;
@@ -81,7 +81,7 @@ namespace App.Contacts.Simulator
 				{
 					SetupApi.PnpVetoType gf = SetupApi.PnpVetoType.PNP_VetoUnknow;
 					StringBuilder sOut = new StringBuilder(1024);
-					if (ActiveSync.K.A(sdd.a, ref gf, sOut, (uint)sOut.Capacity, 0) == 0)
+					if (ActiveSync.EjectNativeMethods.A(sdd.a, ref gf, sOut, (uint)sOut.Capacity, 0) == 0)
 					{
 						DeviceModeSwitcher.LogInfo("Device {0}&{1} ejected", vid, pid);
 						ret = true;
@@ -94,7 +94,7 @@ namespace App.Contacts.Simulator
 				}
 			}
 
-			ActiveSync.K.A(deviceInfoSet);
+			ActiveSync.EjectNativeMethods.A(deviceInfoSet);
 			return ret;
 		}
 	}

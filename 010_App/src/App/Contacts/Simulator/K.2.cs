@@ -9,7 +9,7 @@ namespace ActiveSync
     /// devices present, their ids, and the eject request. Windows host calls; elsewhere the device
     /// list stands in for a host without Windows devices: it is empty, so nothing is ejected.
     /// </summary>
-    public static partial class K
+    public static partial class EjectNativeMethods
     {
         /// <summary>
         /// SP_DEVINFO_DATA: A is the size of the structure, a the device instance.
