@@ -135,7 +135,7 @@ namespace CellBroadcast
         /// <param name="iData">The vCard.</param>
         /// <param name="iId">The index of the entry to replace, or null for a new entry.</param>
         /// <returns>The index the phone gives the entry.</returns>
-        public string A(AtChannel iChannel, byte[] iData, string iId)
+        public string WriteContactVCard(AtChannel iChannel, byte[] iData, string iId)
         {
             lastError = null;
             PhonebookApi tContactApi = (PhonebookApi)driver.ContactApi;

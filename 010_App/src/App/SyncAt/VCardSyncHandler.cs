@@ -358,7 +358,7 @@ namespace App.SyncAt {
             {
                 return this.SyncAgent.UploadObjectData((AtChannel)iChannel, "VCRD", null, stream.ToArray(), iId);
             }
-            return this.SyncAgent.A((AtChannel)iChannel, stream.ToArray(), iId);
+            return this.SyncAgent.WriteContactVCard((AtChannel)iChannel, stream.ToArray(), iId);
         }
 
         public override string GetFingerprint(Channel iChannel)
