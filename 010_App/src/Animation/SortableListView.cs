@@ -576,7 +576,7 @@ namespace Animation {
             }
         }
 
-        public void ApplyHeaderStyle() {
+        public void SelectAllItems() {
             ListViewNative.HeaderLayoutParams lv=new ListViewNative.HeaderLayoutParams();
             lv.A=8;
 

@@ -39,7 +39,7 @@ namespace App.Gallery
             this.eme.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
             this.eme.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             this.eme.SetHeaderImageList((System.Windows.Forms.ImageList)null);
-            this.eme.ApplyHeaderStyle();
+            this.eme.SelectAllItems();
         }
 
         /// <summary>

@@ -379,14 +379,14 @@ namespace App.Gallery
             listViewFiles.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
             listViewFiles.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             listViewFiles.SetHeaderImageList( (ImageList)null );
-            listViewFiles.ApplyHeaderStyle();
+            listViewFiles.SelectAllItems();
 
             listView_Errors.HeaderBackColorBegin = Localizer2.CurSkin.ColorTable.ToolStripGradientBegin;
             listView_Errors.HeaderBackColorEnd = Localizer2.CurSkin.ColorTable.ToolStripGradientEnd;
             listView_Errors.HeaderSelectBackColorBegin = Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
             listView_Errors.HeaderSelectBackColorEnd = Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             listView_Errors.SetHeaderImageList( (ImageList)null );
-            listView_Errors.ApplyHeaderStyle();
+            listView_Errors.SelectAllItems();
 
             // State code 0 hides the tab control and shrinks the form down to the main progress
             // bar.
