@@ -39,7 +39,7 @@ namespace Animation
         /// <summary>
         /// Sets the type of a column and the column its values are read from (-1 for itself).
         /// </summary>
-        public void A(int iColumn, ColumnDataType iType, int iLinkedColumn)
+        public void SetColumnType(int iColumn, ColumnDataType iType, int iLinkedColumn)
         {
             types[iColumn] = iType;
             links[iColumn] = iLinkedColumn;
@@ -48,7 +48,7 @@ namespace Animation
         /// <summary>
         /// Type of a column; Text when none was set.
         /// </summary>
-        public ColumnDataType hlf(int iColumn)
+        public ColumnDataType GetColumnType(int iColumn)
         {
             ColumnDataType type;
             return types.TryGetValue(iColumn, out type) ? type : ColumnDataType.Text;
@@ -66,7 +66,7 @@ namespace Animation
             {
                 column = linked;
             }
-            ColumnDataType type = hlf(sortColumn);
+            ColumnDataType type = GetColumnType(sortColumn);
             int result = CompareValues(GetSubItem((ListViewItem)x, column), GetSubItem((ListViewItem)y, column), type);
             return order == SortOrder.Descending ? -result : result;
         }

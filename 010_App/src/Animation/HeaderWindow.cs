@@ -47,7 +47,7 @@ namespace Animation
         /// <summary>
         /// Redraws the header.
         /// </summary>
-        public void A()
+        public void InvalidateHeader()
         {
             int height = owner.HeaderHeight > 0 ? owner.HeaderHeight : owner.Font.Height + 8;
             owner.Invalidate(new Rectangle(0, 0, owner.Width, height));

@@ -16,15 +16,15 @@ namespace Animation
         private const int LVIS_SELECTED = 0x2;
 
         /// <summary>
-        /// LVITEM of LVM_SETITEMSTATE: A is the mask, gij the state and B the state mask.
+        /// LVITEM of LVM_SETITEMSTATE.
         /// </summary>
         public struct HeaderLayoutParams
         {
-            public int A;
+            public int mask;
             public int iItem;
             public int iSubItem;
-            public int gij;
-            public int B;
+            public int state;
+            public int stateMask;
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace Animation
         /// <summary>
         /// Low word of a message parameter: the scroll code of WM_HSCROLL and WM_VSCROLL.
         /// </summary>
-        public static int a(int wParam)
+        public static int LowWord(int wParam)
         {
             return wParam & 0xFFFF;
         }
@@ -88,7 +88,7 @@ namespace Animation
         /// Scroll position of a list: the first visible item for the vertical bar (1), 0 for the
         /// horizontal bar (0).
         /// </summary>
-        public static int a(IntPtr hWnd, int nBar)
+        public static int GetScrollPos(IntPtr hWnd, int nBar)
         {
             ListView list = Control.FromHandle(hWnd) as ListView;
             if (list != null && nBar == 1 && list.Items.Count > 0 && list.TopItem != null)
@@ -102,7 +102,7 @@ namespace Animation
         /// LVM_SETITEMSTATE: sets the selected and focused states of one item, or of every item
         /// when wParam is -1.
         /// </summary>
-        public static int A(IntPtr hWnd, int msg, int wParam, ref HeaderLayoutParams lParam)
+        public static int SendMessage(IntPtr hWnd, int msg, int wParam, ref HeaderLayoutParams lParam)
         {
             ListView list = Control.FromHandle(hWnd) as ListView;
             if (list == null || msg != LVM_SETITEMSTATE)
@@ -115,13 +115,13 @@ namespace Animation
                 {
                     continue;
                 }
-                if ((lParam.B & LVIS_SELECTED) != 0)
+                if ((lParam.stateMask & LVIS_SELECTED) != 0)
                 {
-                    item.Selected = (lParam.gij & LVIS_SELECTED) != 0;
+                    item.Selected = (lParam.state & LVIS_SELECTED) != 0;
                 }
-                if ((lParam.B & LVIS_FOCUSED) != 0)
+                if ((lParam.stateMask & LVIS_FOCUSED) != 0)
                 {
-                    item.Focused = (lParam.gij & LVIS_FOCUSED) != 0;
+                    item.Focused = (lParam.state & LVIS_FOCUSED) != 0;
                 }
             }
             return 1;
@@ -131,7 +131,7 @@ namespace Animation
         /// HDM_GETITEMRECT: the rectangle of the header item of column wParam of the list whose
         /// header has the handle.
         /// </summary>
-        public static int A(IntPtr hWnd, int msg, int wParam, ref HeaderSortInfo lParam)
+        public static int SendMessage(IntPtr hWnd, int msg, int wParam, ref HeaderSortInfo lParam)
         {
             ListView list = Control.FromHandle(hWnd) as ListView;
             if (list == null || msg != HDM_GETITEMRECT || wParam < 0 || wParam >= list.Columns.Count)
@@ -153,7 +153,7 @@ namespace Animation
         /// <summary>
         /// InvalidateRect.
         /// </summary>
-        public static bool a(IntPtr hWnd, ref HeaderSortInfo lpRect, bool bErase)
+        public static bool InvalidateRect(IntPtr hWnd, ref HeaderSortInfo lpRect, bool bErase)
         {
             Control control = Control.FromHandle(hWnd);
             if (control == null)
@@ -167,7 +167,7 @@ namespace Animation
         /// <summary>
         /// UpdateWindow.
         /// </summary>
-        public static bool C(IntPtr hWnd)
+        public static bool UpdateWindow(IntPtr hWnd)
         {
             Control control = Control.FromHandle(hWnd);
             if (control == null)

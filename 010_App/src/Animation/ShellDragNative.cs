@@ -326,31 +326,31 @@ namespace Animation
         /// RegisterDragDrop.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "RegisterDragDrop", ExactSpelling = true)]
-        public static extern int A(HandleRef hwnd, IDropTargetHandler pDropTarget);
+        public static extern int RegisterDragDrop(HandleRef hwnd, IDropTargetHandler pDropTarget);
 
         /// <summary>
         /// RevokeDragDrop.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "RevokeDragDrop", ExactSpelling = true)]
-        public static extern int hhm(HandleRef hwnd);
+        public static extern int RevokeDragDrop(HandleRef hwnd);
 
         /// <summary>
         /// CreateILockBytesOnHGlobal.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "CreateILockBytesOnHGlobal", ExactSpelling = true, PreserveSig = false)]
-        public static extern IDataObjectHandle A(IntPtr hGlobal, bool fDeleteOnRelease);
+        public static extern IDataObjectHandle CreateILockBytesOnHGlobal(IntPtr hGlobal, bool fDeleteOnRelease);
 
         /// <summary>
         /// StgCreateDocfileOnILockBytes.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "StgCreateDocfileOnILockBytes", ExactSpelling = true, PreserveSig = false)]
-        public static extern IDataStorage A(IDataObjectHandle plkbyt, uint grfMode, int reserved);
+        public static extern IDataStorage StgCreateDocfileOnILockBytes(IDataObjectHandle plkbyt, uint grfMode, int reserved);
 
         /// <summary>
         /// GetHGlobalFromILockBytes.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "GetHGlobalFromILockBytes", ExactSpelling = true, PreserveSig = false)]
-        public static extern IntPtr A(IDataObjectHandle plkbyt);
+        public static extern IntPtr GetHGlobalFromILockBytes(IDataObjectHandle plkbyt);
 
         #endregion
     }

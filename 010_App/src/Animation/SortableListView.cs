@@ -219,7 +219,7 @@ namespace Animation {
             ColumnDataType columnType=ColumnDataType.Text;
 
             if(columnSorter!=null) {
-                columnType=columnSorter.hlf(0);
+                columnType=columnSorter.GetColumnType(0);
             }
 
             if(columnType==ColumnDataType.Number) {
@@ -307,7 +307,7 @@ namespace Animation {
                     if(hScrollChanged!=null) {
                         // Position index 0 is read for horizontal scroll and 1 for vertical. The
                         // scroll code comes from wParam through ToScrollEventType.
-                        hScrollChanged(this, new System.Windows.Forms.ScrollEventArgs(ToScrollEventType(ListViewNative.a(wParamValue)), ListViewNative.a(this.Handle, 0)));
+                        hScrollChanged(this, new System.Windows.Forms.ScrollEventArgs(ToScrollEventType(ListViewNative.LowWord(wParamValue)), ListViewNative.GetScrollPos(this.Handle, 0)));
                     }
                     break;
 
@@ -315,7 +315,7 @@ namespace Animation {
                 case 0x0115:
                     base.WndProc(ref m);
                     if(vScrollChanged!=null) {
-                        vScrollChanged(this, new System.Windows.Forms.ScrollEventArgs(ToScrollEventType(ListViewNative.a(wParamValue)), ListViewNative.a(this.Handle, 1)));
+                        vScrollChanged(this, new System.Windows.Forms.ScrollEventArgs(ToScrollEventType(ListViewNative.LowWord(wParamValue)), ListViewNative.GetScrollPos(this.Handle, 1)));
                     }
                     break;
 
@@ -462,7 +462,7 @@ namespace Animation {
                     dropTarget.OnDragEnter+=new SmartDragEnterHandler(this.FileDropTarget_DragEnter);
                     dropTarget.OnDragOver+=new SmartDragOverHandler(this.FileDropTarget_DragOver);
                     dropTarget.OnDragLeave+=new SmartDragLeaveHandler(this.FileDropTarget_DragLeave);
-                    ShellDragNative.A(new HandleRef(this, this.Handle), (ShellDragNative.IDropTargetHandler) dropTarget);
+                    ShellDragNative.RegisterDragDrop(new HandleRef(this, this.Handle), (ShellDragNative.IDropTargetHandler) dropTarget);
                     dropRegistered=true;
                 }
                 catch(Exception ex) {
@@ -479,7 +479,7 @@ namespace Animation {
             // flag check also tests that property.
             if(dropRegistered && allowSmartDrop) {
                 try {
-                    ShellDragNative.hhm(new HandleRef(this, this.Handle));
+                    ShellDragNative.RevokeDragDrop(new HandleRef(this, this.Handle));
                 }
                 catch(Exception ex) {
                     Trace.WriteLine("Error in UnregisterForDragDrop: "+ex.Message);
@@ -526,13 +526,13 @@ namespace Animation {
         public void SetColumnType(int column, ColumnDataType type) {
             if(columnSorter!=null) {
                 // A linked column of -1 means the column has no linked column.
-                columnSorter.A(column, type, -1);
+                columnSorter.SetColumnType(column, type, -1);
             }
         }
 
         public void SetLinkedColumnType(int column, ColumnDataType type, int linkedColumn) {
             if(columnSorter!=null) {
-                columnSorter.A(column, type, linkedColumn);
+                columnSorter.SetColumnType(column, type, linkedColumn);
             }
         }
 
@@ -572,17 +572,17 @@ namespace Animation {
 
         public void RedrawHeader() {
             if(headerWindow!=null) {
-                headerWindow.A();
+                headerWindow.InvalidateHeader();
             }
         }
 
         public void SelectAllItems() {
             ListViewNative.HeaderLayoutParams lv=new ListViewNative.HeaderLayoutParams();
-            lv.A=8;
+            lv.mask=8;
 
-            lv.gij=2;
-            lv.B=2;
-            ListViewNative.A(this.Handle, 0x102B, -1, ref lv);
+            lv.state=2;
+            lv.stateMask=2;
+            ListViewNative.SendMessage(this.Handle, 0x102B, -1, ref lv);
         }
 
         public System.Windows.Forms.SortOrder OrderSort {
@@ -604,9 +604,9 @@ namespace Animation {
             Sort();
             if(headerWindow!=null) {
                 ListViewNative.HeaderSortInfo hi=new ListViewNative.HeaderSortInfo();
-                ListViewNative.A(headerWindow.Handle, 0x1200+7, columnSorter.SortColumn,ref hi);
-                ListViewNative.a(headerWindow.Handle, ref hi, true);
-                ListViewNative.C(headerWindow.Handle);
+                ListViewNative.SendMessage(headerWindow.Handle, 0x1200+7, columnSorter.SortColumn,ref hi);
+                ListViewNative.InvalidateRect(headerWindow.Handle, ref hi, true);
+                ListViewNative.UpdateWindow(headerWindow.Handle);
             }
         }
 
@@ -1010,9 +1010,9 @@ namespace Animation {
                            0x00000010+ //STGM_SHARE_EXCLUSIVE
                            0x00001000; //STGM_CREATE
 
-                ShellDragNative.IDataObjectHandle hg=ShellDragNative.A(System.IntPtr.Zero, true);
+                ShellDragNative.IDataObjectHandle hg=ShellDragNative.CreateILockBytesOnHGlobal(System.IntPtr.Zero, true);
 
-                ShellDragNative.IDataStorage sb=ShellDragNative.A(hg, mode, 0);
+                ShellDragNative.IDataStorage sb=ShellDragNative.StgCreateDocfileOnILockBytes(hg, mode, 0);
                 storage.A(0, null, System.IntPtr.Zero, sb);
 
 
@@ -1022,7 +1022,7 @@ namespace Animation {
                 sb.A(0);
                 ShellDragNative.StreamStatInfo stat=new ShellDragNative.StreamStatInfo();
                 hg.A(stat, 1);
-                IntPtr mem=ShellDragNative.A(hg);
+                IntPtr mem=ShellDragNative.GetHGlobalFromILockBytes(hg);
                 HandleRef hrMem=new HandleRef(this, mem);
 
                 IntPtr handle=ShellDragNative.A(hrMem);
