@@ -10,12 +10,12 @@ namespace ActiveSync
 		/// <summary>
 		/// Untyped list. Items come back as object and are cast by foreach in callers.
 		/// </summary>
-		private ArrayList dnl;
+		private ArrayList lines;
 		
 		public LineCollection()
 		{
 			// Starts empty. Count is 0 until Add is called.
-			dnl = new ArrayList();
+			lines = new ArrayList();
 		}
 		
 		/// <summary>
@@ -24,7 +24,7 @@ namespace ActiveSync
 		/// <returns>An IEnumerator implementation.</returns>
 		public IEnumerator GetEnumerator() 
 		{
-			return dnl.GetEnumerator();
+			return lines.GetEnumerator();
 		}
 		
 		/// <summary>
@@ -34,7 +34,7 @@ namespace ActiveSync
 		public void Add(global::CellBroadcast.LineDevice device)
 		{
 			// Accepts null and duplicates; nothing is checked.
-			dnl.Add(device);
+			lines.Add(device);
 		}
 		
 		/// <summary>
@@ -42,7 +42,7 @@ namespace ActiveSync
 		/// </summary>
 		public int Count 
 		{
-			get { return dnl.Count; }
+			get { return lines.Count; }
 		}
 
 		/// <summary>
@@ -50,7 +50,7 @@ namespace ActiveSync
 		/// </summary>
 		public void Clear()
 		{
-			dnl.Clear();
+			lines.Clear();
 		}
 
 		/// <summary>
@@ -61,7 +61,7 @@ namespace ActiveSync
 		{
 			// Removes only the first entry that Equals the argument. Does nothing if the device is
 			// not present.
-			dnl.Remove(device);
+			lines.Remove(device);
 		}
 
 		/// <summary>
@@ -72,7 +72,7 @@ namespace ActiveSync
 		public bool Contains(global::CellBroadcast.LineDevice device)
 		{
 			// Uses Equals, so a matching line counts even if it is a different instance.
-			return dnl.Contains(device);
+			return lines.Contains(device);
 		}
 	}
 }

@@ -72,7 +72,7 @@ namespace SmartConnect
         {
             get
             {
-                return cie;
+                return countries;
             }
         }
         #endregion Properties
@@ -93,7 +93,7 @@ namespace SmartConnect
         /// match from a search, relies on this exact order. New rows belong wherever that
         /// position-based use expects them.
         /// </summary>
-        private static CountryInfo[] cie = new CountryInfo[]{
+        private static CountryInfo[] countries = new CountryInfo[]{
 											   new CountryInfo("Afghanistan","AF","93","412","en"), 
 											   new CountryInfo("Albania","AL","355","276","sq"), 
 											   new CountryInfo("Algeria","DZ","213","603","ar-DZ"), 

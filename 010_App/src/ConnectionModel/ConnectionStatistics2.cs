@@ -13,11 +13,11 @@ namespace ConnectionModel
         {
             get
             {
-                return _c;
+                return _cd;
             }
             set
             {
-                _c = value;
+                _cd = value;
             }
         }
 
@@ -56,7 +56,7 @@ namespace ConnectionModel
 
         #region Member Variables
 
-        private int _c;
+        private int _cd;
         private int _br;
         private int _bt;
 
