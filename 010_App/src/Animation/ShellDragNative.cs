@@ -303,19 +303,6 @@ namespace Animation
         [return: MarshalAs(UnmanagedType.Bool)]
         public static extern bool GlobalUnlock(HandleRef hMem);
 
-        /// <summary>
-        /// GlobalLock.
-        /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "GlobalLock", ExactSpelling = true)]
-        public static extern IntPtr A(HandleRef hMem);
-
-        /// <summary>
-        /// GlobalUnlock.
-        /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "GlobalUnlock", ExactSpelling = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool hhl(HandleRef hMem);
-
         [DllImport("shell32.dll", EntryPoint = "DragQueryFileW", ExactSpelling = true)]
         public static extern uint DragQueryFile(IntPtr hDrop, uint iFile, byte[] lpszFile, int cch);
 

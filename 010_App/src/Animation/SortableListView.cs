@@ -967,13 +967,13 @@ namespace Animation {
                 stream.A(stat, 0);
 
                 IntPtr mem=Marshal.AllocHGlobal((int) stat.ebc);
-                ShellDragNative.A(new HandleRef(this, mem));
+                ShellDragNative.GlobalLock(new HandleRef(this, mem));
 
                 stream.A(mem, (int) stat.ebc);
                 byte[] bytes=new byte[stat.ebc];
                 Marshal.Copy(mem, bytes, 0, (int) stat.ebc);
 
-                ShellDragNative.hhl(new HandleRef(this, mem));
+                ShellDragNative.GlobalUnlock(new HandleRef(this, mem));
                 Marshal.FreeHGlobal(mem);
 
                 if(smartDragDrop!=null) {
@@ -1025,7 +1025,7 @@ namespace Animation {
                 IntPtr mem=ShellDragNative.GetHGlobalFromILockBytes(hg);
                 HandleRef hrMem=new HandleRef(this, mem);
 
-                IntPtr handle=ShellDragNative.A(hrMem);
+                IntPtr handle=ShellDragNative.GlobalLock(hrMem);
 
                 byte[] bytes=new byte[stat.ebc];
                 System.Runtime.InteropServices.Marshal.Copy(handle, bytes, 0, (int) stat.ebc);
@@ -1050,7 +1050,7 @@ namespace Animation {
 
                 // The memory and both COM objects are released only on success. An exception skips
                 // this block.
-                ShellDragNative.hhl(hrMem);
+                ShellDragNative.GlobalUnlock(hrMem);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(sb);
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(hg);
             }
