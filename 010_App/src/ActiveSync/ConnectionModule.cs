@@ -319,7 +319,7 @@ namespace ActiveSync
                 IDeviceConnection device = this.FindDevice(profile.Name);
                 if (device is NdisDevice)
                 {
-                    return this.IsNdisConnected(profile as ConnectionProfileRas);
+                    return this.IsNdisDisconnected(profile as ConnectionProfileRas);
                 }
                 return this.IsRasDisconnected(profile as ConnectionProfileRas);
             }
@@ -340,7 +340,7 @@ namespace ActiveSync
                 IDeviceConnection device = this.FindDevice(profile.Name);
                 if (device is NdisDevice)
                 {
-                    return this.IsNdisDialing(profile as ConnectionProfileRas);
+                    return this.IsNdisConnected(profile as ConnectionProfileRas);
                 }
                 return this.IsRasConnected(profile as ConnectionProfileRas);
             }
@@ -499,7 +499,7 @@ namespace ActiveSync
             throw new Quasato.Connection.NotImplementedException();
         }
 
-        public string GetDeviceInfo(ConnectionProfile profile)
+        public string GetIpAddress(ConnectionProfile profile)
         {
             Type type = profile.GetType();
             if (type == typeof(ConnectionProfileWirelessLan))
@@ -511,9 +511,9 @@ namespace ActiveSync
                 IDeviceConnection device = this.FindDevice(profile.Name);
                 if (device is NdisDevice)
                 {
-                    return this.GetNdisDialParameters(profile as ConnectionProfileRas);
+                    return this.GetNdisIpAddress(profile as ConnectionProfileRas);
                 }
-                return this.GetRasDialParameters(profile as ConnectionProfileRas);
+                return this.GetRasIpAddress(profile as ConnectionProfileRas);
             }
             throw new Quasato.Connection.NotImplementedException();
         }
@@ -567,7 +567,7 @@ namespace ActiveSync
             return list;
         }
 
-        protected string GetRasDialParameters(ConnectionProfileRas rasProfile)
+        protected string GetRasIpAddress(ConnectionProfileRas rasProfile)
         {
             string str = "";
             RasApiBase.ActiveConnection[] rasActiveConnectionArray = null;
@@ -590,7 +590,7 @@ namespace ActiveSync
             return str;
         }
 
-        protected string GetNdisDialParameters(ConnectionProfileRas rasProfile)
+        protected string GetNdisIpAddress(ConnectionProfileRas rasProfile)
         {
             string str = "";
             IDeviceConnection deviceFromProfile = this.FindDevice(rasProfile.Name);
@@ -803,7 +803,7 @@ namespace ActiveSync
             }
         }
 
-        protected bool IsNdisConnected(ConnectionProfileRas rasProfile)
+        protected bool IsNdisDisconnected(ConnectionProfileRas rasProfile)
         {
             if (NdisDevice.IsProfileReleased(rasProfile.Name))
             {
@@ -835,7 +835,7 @@ namespace ActiveSync
             return true;
         }
 
-        protected bool IsNdisDialing(ConnectionProfileRas rasProfile)
+        protected bool IsNdisConnected(ConnectionProfileRas rasProfile)
         {
             if (NdisDevice.IsProfileConnected(rasProfile.Name))
             {

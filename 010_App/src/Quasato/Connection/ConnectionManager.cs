@@ -595,7 +595,7 @@ namespace Quasato.Connection
         {
             if (null != connectionModule && null != profile)
             {
-                return connectionModule.GetDeviceInfo(profile);
+                return connectionModule.GetIpAddress(profile);
             }
             return "";
         }
