@@ -110,16 +110,16 @@ namespace App.ModuleCore.Tests
 
 				ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoints[1]);
 				DeviceInfo adapter = DeviceInfo.GetOrAdd("wlan0", "Wireless LAN adapter", accessPoints[1].NetworkInterface.SerialNumber);
-				Assert.True(manager.AssignDevice(profile, adapter));
+				Assert.True(manager.AddProfile(profile, adapter));
 				Assert.Equal(profile, manager.GetProfile(profile.Name));
 
-				// ApplyProfile connects: the module associates and reports the link established,
+				// Connect connects: the module associates and reports the link established,
 				// and the monitor keeps the link's statistics while it is up.
-				Assert.True(manager.CanUseDevice(profile, adapter));
+				Assert.True(manager.ConnectAndWait(profile, adapter));
 				WaitFor(() => manager.GetStatistics(profile) != null, "no statistics while connected");
 				// Connect disconnects: the monitor sees the adapter left the access point and
 				// closes the statistics into the book's log.
-				Assert.True(manager.CanConnect(profile));
+				Assert.True(manager.DisconnectAndWait(profile));
 				WaitFor(() => manager.StatisticsManager.GetStatistics().Length > 0, "no statistics were closed");
 				ConnectionStatistics[] closed = manager.StatisticsManager.GetStatistics();
 				Assert.Equal("CityHotspot", closed[closed.Length - 1].Name);
@@ -136,10 +136,10 @@ namespace App.ModuleCore.Tests
 				ConnectionProfileWirelessLan profile = new ConnectionProfileWirelessLan(accessPoints[1]);
 				profile.Name = "City;Hotspot";
 				DeviceInfo adapter = DeviceInfo.GetOrAdd("wlan0", "Wireless LAN adapter", accessPoints[1].NetworkInterface.SerialNumber);
-				Assert.True(manager.AssignDevice(profile, adapter));
-				Assert.True(manager.CanUseDevice(profile, adapter));
+				Assert.True(manager.AddProfile(profile, adapter));
+				Assert.True(manager.ConnectAndWait(profile, adapter));
 				WaitFor(() => manager.GetStatistics(profile) != null, "no statistics while connected");
-				Assert.True(manager.CanConnect(profile));
+				Assert.True(manager.DisconnectAndWait(profile));
 				WaitFor(() => manager.StatisticsManager.GetStatistics().Length > 0, "no statistics were closed");
 			}
 
@@ -316,38 +316,38 @@ namespace App.ModuleCore.Tests
 				office.Name = "Office";
 				office.SecurityType = 4;
 				office.WpaPskPassPhrase = System.Text.Encoding.ASCII.GetBytes("homesecret");
-				Assert.True(manager.AssignDevice(office, adapter));
+				Assert.True(manager.AddProfile(office, adapter));
 
 				// An edit is a removal and a new profile of the same name.
 				ConnectionProfileWirelessLan edited = (ConnectionProfileWirelessLan)manager.GetProfile("Office");
-				Assert.True(manager.SaveProfile(edited));
+				Assert.True(manager.RemoveProfile(edited));
 				edited.Comment = "third floor";
-				Assert.True(manager.AssignDevice(edited, adapter));
+				Assert.True(manager.AddProfile(edited, adapter));
 
 				// A second book, and a profile in it.
-				Assert.True(manager.DeleteProfiles("Travel"));
-				Assert.True(manager.BookExists("Travel"));
-				Assert.True(manager.AssignDevice(new ConnectionProfileWirelessLan(air[1]), adapter));
-				Assert.Throws<NameExistsException>(() => manager.DeleteProfiles("Travel"));
+				Assert.True(manager.CreateBook("Travel"));
+				Assert.True(manager.SelectBook("Travel"));
+				Assert.True(manager.AddProfile(new ConnectionProfileWirelessLan(air[1]), adapter));
+				Assert.Throws<NameExistsException>(() => manager.CreateBook("Travel"));
 			}
 
 			// A new start reads the books back.
 			using (ConnectionManager manager = NewConnectionManager(true))
 			{
-				Assert.Equal(new string[] { "Travel", "default" }, manager.ListProfileNames().OrderBy(n => n, StringComparer.Ordinal).ToArray());
-				Assert.True(manager.BookExists("default"));
+				Assert.Equal(new string[] { "Travel", "default" }, manager.ListBookNames().OrderBy(n => n, StringComparer.Ordinal).ToArray());
+				Assert.True(manager.SelectBook("default"));
 				ConnectionProfileWirelessLan office = (ConnectionProfileWirelessLan)manager.GetProfile("Office");
 				Assert.Equal("third floor", office.Comment);
 				Assert.Equal("HomeNetwork", office.Ssid);
-				Assert.True(manager.SaveProfile(office));
-				Assert.True(manager.BookExists("Travel"));
+				Assert.True(manager.RemoveProfile(office));
+				Assert.True(manager.SelectBook("Travel"));
 				Assert.Equal("CityHotspot", manager.ListProfiles()[0].Name);
-				// Deleting the current book (named IsReady here) drops its file.
-				Assert.True(manager.IsReady());
+				// Deleting the current book drops its file.
+				Assert.True(manager.DeleteCurrentBook());
 			}
 			using (ConnectionManager manager = NewConnectionManager(true))
 			{
-				Assert.Equal(new string[] { "default" }, manager.ListProfileNames());
+				Assert.Equal(new string[] { "default" }, manager.ListBookNames());
 				Assert.Null(manager.GetProfile("Office"));
 			}
 		}

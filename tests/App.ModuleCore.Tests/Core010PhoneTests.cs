@@ -140,12 +140,12 @@ namespace App.ModuleCore.Tests
 						profile.Name = "Standin Web";
 						profile.LocalPhoneNumber = "*99#";
 						profile.AccessPointName = "internet.test";
-						Assert.True(manager.AssignDevice(profile, modem));
+						Assert.True(manager.AddProfile(profile, modem));
 
-						// ApplyProfile dials, Connect hangs up; the monitor keeps the statistics.
-						Assert.True(manager.CanUseDevice(profile, modem));
+						// Connect dials, Disconnect hangs up; the monitor keeps the statistics.
+						Assert.True(manager.ConnectAndWait(profile, modem));
 						Core010JobsTests.WaitFor(() => manager.GetStatistics(profile) != null, "no statistics while connected");
-						Assert.True(manager.CanConnect(profile));
+						Assert.True(manager.DisconnectAndWait(profile));
 						Core010JobsTests.WaitFor(() => manager.StatisticsManager.GetStatistics().Length > 0, "no statistics were closed");
 						ConnectionStatistics closed = manager.StatisticsManager.GetStatistics()[0];
 						Assert.Equal("Standin Web", closed.Name);

@@ -232,8 +232,8 @@ namespace App.ModuleCore.Tests
 				ConnectionProfileWirelessLan home = new ConnectionProfileWirelessLan(air[0]);
 				home.SecurityType = 4;
 				home.WpaPskPassPhrase = Encoding.ASCII.GetBytes("not the key");
-				manager.BookExists(manager.PersonalPhonebook);
-				manager.AssignDevice(home, adapterEntry);
+				manager.SelectBook(manager.PersonalPhonebook);
+				manager.AddProfile(home, adapterEntry);
 				smartConnect.AddProfile(device.DeviceId, home, manager.PersonalPhonebook, null);
 				smartConnect.AddProfile(device.DeviceId, air[1], null);
 

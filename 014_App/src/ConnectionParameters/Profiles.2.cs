@@ -247,7 +247,7 @@ namespace ConnectionParameters
                 ConnectionProfile stored = Manager.GetProfile(removed.Profile.Name);
                 if (stored != null)
                 {
-                    Manager.SaveProfile(stored);
+                    Manager.RemoveProfile(stored);
                 }
             }
             // A dial-up profile goes to the modem of the page's phone, or to the first modem there
@@ -262,7 +262,7 @@ namespace ConnectionParameters
             {
                 try
                 {
-                    Manager.AssignDevice(added.Profile, added.Profile is ConnectionProfileWirelessLan ? null : modem);
+                    Manager.AddProfile(added.Profile, added.Profile is ConnectionProfileWirelessLan ? null : modem);
                 }
                 catch (QuasatoConnectionException e)
                 {

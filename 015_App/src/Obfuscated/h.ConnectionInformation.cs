@@ -27,7 +27,7 @@ namespace h
         public static short IsNetworkInterfaceActive(this NetworkInterfaceInformation iInterface)
         {
             IConnectionManager manager = Connections.ConnectionManagerHolder.GetDefaultConnectionManager();
-            bool active = manager != null && manager.IsDeviceActive(iInterface.Name);
+            bool active = manager != null && manager.IsWpa2Supported(iInterface.Name);
             return (short)(active ? InterfaceStatus.INTERFACE_Connected : InterfaceStatus.INTERFACE_Disconnected);
         }
 
@@ -40,11 +40,11 @@ namespace h
         }
 
         /// <summary>
-        /// The wireless interfaces (010's GetAllNetworkInterfaces), by hardware address.
+        /// The wireless interfaces (010's GetWirelessNetworkInterfaces), by hardware address.
         /// </summary>
         public static IDictionary<string, NetworkInterfaceInformation> GetWirelessDevices(this IConnectionManager iManager)
         {
-            return iManager.GetAllNetworkInterfaces();
+            return iManager.GetWirelessNetworkInterfaces();
         }
 
         /// <summary>

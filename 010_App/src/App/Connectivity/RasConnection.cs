@@ -68,8 +68,8 @@ namespace App.Connectivity
         /// </summary>
         public string Connect(IDeviceConnection iDevice)
         {
-            Manager.AssignDevice(profile, iDevice);
-            Manager.Connect(profile);
+            Manager.AddProfile(profile, iDevice);
+            Manager.Disconnect(profile);
             for (int wait = 0; wait < 600 && profile.SimplifiedState != ConnectionProfile.ConnectionState2.Connected; wait++)
             {
                 Thread.Sleep(100);
@@ -100,7 +100,7 @@ namespace App.Connectivity
         /// </summary>
         public void Hangup()
         {
-            Manager.Disconnect(profile);
+            Manager.ReleaseDevice(profile);
         }
     }
 }

@@ -115,14 +115,14 @@ namespace App.Obex
                 global::App.Ndis.VpnManager.Logger.Warning(string.Format("VPNRasModule.AddProfile: {0}", profileToAdd));
             }
 
-            // Every operation in this class calls BookExists on the personal phonebook before it
+            // Every operation in this class calls SelectBook on the personal phonebook before it
             // touches profiles.
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
             // Names must be unique. An existing profile with the same name causes a VpnException.
             if (connectionManager.GetProfile(profileToAdd.Name) == null)
             {
-                connectionManager.AssignDevice(profileToAdd, null);
+                connectionManager.AddProfile(profileToAdd, null);
             }
             else
             {
@@ -143,12 +143,12 @@ namespace App.Obex
                 global::App.Ndis.VpnManager.Logger.Warning(string.Format("VPNRasModule.RemoveProfile: {0}", profileToRemove));
             }
 
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
             ConnectionProfile profile = connectionManager.GetProfile(profileToRemove);
             if (profile != null)
             {
-                connectionManager.SaveProfile(profile);
+                connectionManager.RemoveProfile(profile);
             }
             else
             {
@@ -168,7 +168,7 @@ namespace App.Obex
                 global::App.Ndis.VpnManager.Logger.Warning(string.Format("VPNRasModule.FindProfile: {0}", profileToFind));
             }
 
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
 
             ConnectionProfile profile = connectionManager.GetProfile(profileToFind);
@@ -197,7 +197,7 @@ namespace App.Obex
             // empty list.
             List<ConnectionProfileVPN> ciscovpnProfileList = null;
 
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
 
             //  This takes all profile
@@ -251,7 +251,7 @@ namespace App.Obex
                     if (isProfileFindInSystemProfileList == false)
                     {
                         //  This add that profile
-                        connectionManager.AssignDevice(profileLessEnumerateSystemProfile, null);
+                        connectionManager.AddProfile(profileLessEnumerateSystemProfile, null);
 
                         //  This fill my profile list
                         ciscovpnProfileList.Add(profileLessEnumerateSystemProfile);
@@ -273,7 +273,7 @@ namespace App.Obex
                 global::App.Ndis.VpnManager.Logger.Warning(string.Format("VPNRasModule.Connect: {0}", vpnProfileToConnect));
             }
 
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
             ConnectionProfileVPN selectedProfile = connectionManager.GetProfile(vpnProfileToConnect) as ConnectionProfileVPN;
 
@@ -295,7 +295,7 @@ namespace App.Obex
             }
 
 
-            // Set before ApplyProfile, so events raised during the apply match currentProfile in
+            // Set before Connect, so events raised during the apply match currentProfile in
             // OnConRsp.
             isConnected = true;
             currentProfile = selectedProfile;
@@ -305,7 +305,7 @@ namespace App.Obex
                 // Each of the listed exceptions is logged and resets the state, and the caller
                 // sees no error. Any other exception leaves isConnected true and currentProfile
                 // set.
-                connectionManager.ApplyProfile(selectedProfile, null, true);
+                connectionManager.Connect(selectedProfile, null, true);
             }
             catch (ProfileModifiedException ex)
             {
@@ -370,7 +370,7 @@ namespace App.Obex
                 global::App.Ndis.VpnManager.Logger.Warning(string.Format("VPNRasModule.Disconnect: {0}", vpnProfileToDisconnect));
             }
 
-            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
             ConnectionProfileVPN selectedProfile = connectionManager.GetProfile(vpnProfileToDisconnect) as ConnectionProfileVPN;
             if (selectedProfile == null)
@@ -378,7 +378,7 @@ namespace App.Obex
                 throw new global::SmartConnect.VpnException(3L);
             }
 
-            connectionManager.Connect(selectedProfile);
+            connectionManager.Disconnect(selectedProfile);
         }
 
 

@@ -166,13 +166,13 @@ namespace Quasato.Connection
                 if (Directory.Exists(rootStoragePath))
                 {
                     // Remove all transient profiles
-                    String []baNames=ListProfileNames();
+                    String []baNames=ListBookNames();
                     foreach (String baName in baNames )
                     {
-                        // BookExists is called for its side effect. It makes baName the current
+                        // SelectBook is called for its side effect. It makes baName the current
                         // book so ListProfiles returns that book's profiles, and the current book
                         // is left as the last name in the loop.
-                        BookExists(baName);
+                        SelectBook(baName);
                         List<T> profiles = ListProfiles();
 
                         if (null != profiles)
@@ -428,7 +428,7 @@ namespace Quasato.Connection
             // event.
             while (!stopCheckingThreadEvent.WaitOne(1000, false))
             {
-                string[] profilesBooks = ListProfileNames();
+                string[] profilesBooks = ListBookNames();
                 foreach (string profilesBook in profilesBooks)
                 {
                     ConnectionProfileBook book = FindBook(profilesBook);
@@ -445,7 +445,7 @@ namespace Quasato.Connection
                     
 
                     // The lock is held while walking the book's own live profile list.
-                    // AssignDevice and SaveProfile take the same lock to add or remove profiles,
+                    // AddProfile and RemoveProfile take the same lock to add or remove profiles,
                     // so the list cannot change during this loop and the enumeration cannot throw.
                     lock (this.lockProfile)
                     {
@@ -456,8 +456,8 @@ namespace Quasato.Connection
                             // "connectedByThirdParty" comes from its IsDisconnected. Together they
                             // decide every state change below, and a null module or profile makes
                             // them false and true.
-                            bool connected = ProfileExists(profile);
-                            bool connectedByThirdParty = IsProfileAvailable(profile);
+                            bool connected = IsConnected(profile);
+                            bool connectedByThirdParty = IsDisconnected(profile);
 
                             if (profile.SimplifiedState == ConnectionProfile.ConnectionState2.Connected)
                             {
@@ -558,7 +558,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="bookName">the profiles book name</param>
         /// <returns>true is the books exist and was loaded, false otherwise</returns>
-        public bool BookExists(string bookName)
+        public bool SelectBook(string bookName)
         {
             if (null != bookName && books.ContainsKey(bookName))
             {
@@ -569,7 +569,7 @@ namespace Quasato.Connection
             return false;
         }
 
-        public bool ProfileExists(ConnectionProfile profile)
+        public bool IsConnected(ConnectionProfile profile)
         {
             if (null != connectionModule && null != profile)
             {
@@ -578,7 +578,7 @@ namespace Quasato.Connection
             return false;
         }
 
-        public bool IsProfileAvailable(ConnectionProfile profile)
+        public bool IsDisconnected(ConnectionProfile profile)
         {
             if (null != connectionModule && null != profile)
             {
@@ -588,10 +588,10 @@ namespace Quasato.Connection
         }
 
         /// <summary>
-        /// Return the device information for the specified profile 
+        /// Return the IP address of the connection of the specified profile
         /// </summary>
-        /// <returns>the device information</returns>
-        public string GetProfileName(ConnectionProfile profile)
+        /// <returns>the IP address</returns>
+        public string GetIpAddress(ConnectionProfile profile)
         {
             if (null != connectionModule && null != profile)
             {
@@ -604,12 +604,12 @@ namespace Quasato.Connection
         /// Throws NoSpecifiedDefaultException when there is no current book or that book has no
         /// default profile.
         /// </summary>
-        public void Initialize()
+        public void DisconnectDefault()
         {
             ConnectionProfileBook book = FindBook(currentProfilesBook);
             if (null != book && book.DefaultConnectionProfile != null)
             {
-                Connect(book.DefaultConnectionProfile);
+                Disconnect(book.DefaultConnectionProfile);
             }
             else
             {
@@ -618,10 +618,10 @@ namespace Quasato.Connection
         }
 
         /// <summary>
-        /// Connect marks the profile Disconnecting and asks the module to disconnect it. The
+        /// Disconnect marks the profile Disconnecting and asks the module to disconnect it. The
         /// monitor loop then reports Disconnected once the module confirms it.
         /// </summary>
-        public void Connect(ConnectionProfile profile)
+        public void Disconnect(ConnectionProfile profile)
         {
             if (null != Logger) Logger.Warning("Disconnecting connection profile " + profile.Name);
             if (null != connectionModule && null != profile)
@@ -638,7 +638,7 @@ namespace Quasato.Connection
         /// Only the device held by the profile is released. The profile's state is left for the
         /// module events and the monitor loop to update, and a null or unnamed profile is ignored.
         /// </summary>
-        public void Disconnect(ConnectionProfile profile)
+        public void ReleaseDevice(ConnectionProfile profile)
         {
             if (Logger != null) Logger.Warning("ReleaseDevice.");
 
@@ -657,9 +657,9 @@ namespace Quasato.Connection
         /// Polls every 100 ms, up to 120 times, for about 12 seconds in total. It returns true as
         /// soon as the profile reads Disconnected and false on timeout.
         /// </summary>
-        public bool CanConnect(ConnectionProfile profile)
+        public bool DisconnectAndWait(ConnectionProfile profile)
         {
-            Connect(profile);
+            Disconnect(profile);
 
             const int loopCountMax = 120;
             for (int loopCount = 0; loopCount < loopCountMax; loopCount ++)
@@ -677,15 +677,15 @@ namespace Quasato.Connection
         }
 
         /// <summary>
-        /// Same precondition as Initialize: the current book must have a default profile, or
+        /// Same precondition as DisconnectDefault: the current book must have a default profile, or
         /// NoSpecifiedDefaultException is thrown.
         /// </summary>
-        public void AttachDevice(IDeviceConnection device)
+        public void ConnectDefault(IDeviceConnection device)
         {
             ConnectionProfileBook book = FindBook(currentProfilesBook);
             if (null != book && book.DefaultConnectionProfile != null)
             {
-                ApplyProfile(book.DefaultConnectionProfile, device, true);
+                Connect(book.DefaultConnectionProfile, device, true);
             }
             else
             {
@@ -693,7 +693,7 @@ namespace Quasato.Connection
             }
         }
 
-        public string DialRas(ConnectionProfileRas rasProfileToConnect, ModemDevice device)
+        public string GetExtraInitializationCommands(ConnectionProfileRas rasProfileToConnect, ModemDevice device)
         {
             if (connectionModule != null && rasProfileToConnect != null && device != null)
             {
@@ -706,7 +706,7 @@ namespace Quasato.Connection
         /// The state is set to Connecting before the module call, so a caller polling
         /// SimplifiedState never sees the previous state after this returns.
         /// </summary>
-        public void ApplyProfile(ConnectionProfile profile, IDeviceConnection device, bool setExtraInitializationCommands)
+        public void Connect(ConnectionProfile profile, IDeviceConnection device, bool setExtraInitializationCommands)
         {
             if (null != profile && null != device && null != Logger)
             {
@@ -726,9 +726,9 @@ namespace Quasato.Connection
         /// Polls every 100 ms for up to about 12 seconds. It returns true on Connected and returns
         /// false early on Disconnected, or when neither state is reached in time.
         /// </summary>
-        public bool CanUseDevice(ConnectionProfile profile, IDeviceConnection device)
+        public bool ConnectAndWait(ConnectionProfile profile, IDeviceConnection device)
         {
-            ApplyProfile(profile, device, true);
+            Connect(profile, device, true);
 
             const int loopCountMax = 120;
             for (int loopCount = 0; loopCount < loopCountMax; loopCount ++)
@@ -752,7 +752,7 @@ namespace Quasato.Connection
         /// Get current profiles books list.
         /// </summary>
         /// <returns>current profiles books list</returns>
-        public string[] ListProfileNames()
+        public string[] ListBookNames()
         {
             // The array is sized from the current count and filled with a copy of the keys.
             // Callers can therefore iterate it while books are added or removed.
@@ -812,7 +812,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="connectionProfilesBookName"></param>
         /// <returns></returns>
-        public bool DeleteProfiles(string connectionProfilesBookName)
+        public bool CreateBook(string connectionProfilesBookName)
         {
             if (null != Logger) Logger.WarningFormat("Creating connection profiles book {0}", connectionProfilesBookName);
             // ValidateBookName throws NameExistsException or InvalidCharsException instead of
@@ -837,7 +837,7 @@ namespace Quasato.Connection
         /// Delete the current profiles book from the device.
         /// </summary>
         /// <returns></returns>
-        public bool IsReady()
+        public bool DeleteCurrentBook()
         {
             if (null != Logger) Logger.Warning("Deleting current connection profiles book " + rootStoragePath);
 
@@ -919,7 +919,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="profile"></param>
         /// <returns></returns>
-        public bool AssignDevice(ConnectionProfile profile, IDeviceConnection device)
+        public bool AddProfile(ConnectionProfile profile, IDeviceConnection device)
         {
             if (Logger != null) Logger.WarningFormat("Adding connection profile {0} to book {1}", profile.Name, currentProfilesBook);
 
@@ -940,10 +940,10 @@ namespace Quasato.Connection
         }
 
         /// <summary>
-        /// Mirrors AssignDevice: the profile is removed from the module, then from the book, and
+        /// Mirrors AddProfile: the profile is removed from the module, then from the book, and
         /// the book file is rewritten under lockProfile.
         /// </summary>
-        public bool SaveProfile(ConnectionProfile profile)
+        public bool RemoveProfile(ConnectionProfile profile)
         {
             if (Logger != null) Logger.WarningFormat("Removing connection profile {0}, from book {1}", profile.Name, currentProfilesBook);
 
@@ -1293,7 +1293,7 @@ namespace Quasato.Connection
         /// Forces the named adapter to drop its wireless association. Empty names and lookup
         /// failures are ignored.
         /// </summary>
-        public void RefreshDevice(string deviceName)
+        public void ForceDeAssociation(string deviceName)
         {
             if (null == deviceName || deviceName.Length == 0)
             {
@@ -1367,7 +1367,7 @@ namespace Quasato.Connection
         /// Wireless-only counterpart of GetNetworkInterfaces, with the same keying and the same
         /// null result for an empty adapter list.
         /// </summary>
-        public IDictionary<string, NetworkInterfaceInformation> GetAllNetworkInterfaces()
+        public IDictionary<string, NetworkInterfaceInformation> GetWirelessNetworkInterfaces()
         {
             if (!IsComponentAvailable(ComponentEnums.Wifi))
             {
@@ -1414,7 +1414,7 @@ namespace Quasato.Connection
         /// <summary>
         /// The result is whether the named adapter supports WPA. Any lookup failure gives false.
         /// </summary>
-        public bool IsDeviceAvailable(string deviceName)
+        public bool IsWpaSupported(string deviceName)
         {
             if (string.IsNullOrEmpty(deviceName))
             {
@@ -1440,7 +1440,7 @@ namespace Quasato.Connection
         /// <summary>
         /// The result is whether the named adapter supports WPA2. Any lookup failure gives false.
         /// </summary>
-        public bool IsDeviceActive(string deviceName)
+        public bool IsWpa2Supported(string deviceName)
         {
             if (string.IsNullOrEmpty(deviceName))
             {
@@ -1472,7 +1472,7 @@ namespace Quasato.Connection
         /// in log text. It returns true once the adapter's own usable address and then one of its
         /// DNS servers each answer a 30 ms ping.
         /// </summary>
-        public bool ConfigureDevice(string deviceName, string model)
+        public bool CheckForIPAddressUp(string deviceName, string model)
         {
             if (Logger != null) Logger.Warning("CheckForIPAddressUp.");
 
@@ -1582,7 +1582,7 @@ namespace Quasato.Connection
         /// Returns true when the adapter whose Id matches model has at least one gateway and an
         /// address with a non-"0.0" mask. Exceptions from the network APIs are not caught here.
         /// </summary>
-        public bool TrySetDeviceModel(string deviceName, string model)
+        public bool CheckForGatewayUp(string deviceName, string model)
         {
             if (Logger != null) Logger.Warning("CheckForGatewayUp.");
             if (String.IsNullOrEmpty(deviceName) || String.IsNullOrEmpty(model))
@@ -1653,12 +1653,12 @@ namespace Quasato.Connection
             return false;
         }
 
-        public bool SetWebCredentials(string login, string password, string url)
+        public bool SmartClientLogin(string login, string password, string url)
         {
             return connectionModule.SmartClientLogin(login, password, url);
         }
 
-        public void ResetCredentials()
+        public void SmartClientLogoff()
         {
             connectionModule.SmartClientLogoff();
         }

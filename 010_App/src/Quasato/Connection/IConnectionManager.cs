@@ -58,10 +58,10 @@ namespace Quasato.Connection
         { get; }
         
         /// <summary>
-        /// Gets the name of the connection profile
+        /// Gets the IP address of the connection of the connection profile
         /// </summary>
         /// <param name="profile">Connection profile</param>
-        string GetProfileName(ConnectionProfile profile);
+        string GetIpAddress(ConnectionProfile profile);
 
         /// <summary>
         /// Gets the device connection statistics
@@ -71,33 +71,21 @@ namespace Quasato.Connection
         ConnectionStatistics GetStatistics(ConnectionProfile profile);
 
         /// <summary>
-        /// Checks whether the book name is referred to.
+        /// Makes the book the current one when it exists.
         /// </summary>
         /// <param name="bookName">Book name to check</param>
-        bool BookExists(string bookName);
+        bool SelectBook(string bookName);
 
         /// <summary>
-        /// Checks whether the connection profile exists.
+        /// Checks whether the connection profile is connected.
         /// </summary>
         /// <param name="profile">Connection profile</param>
-        bool ProfileExists(ConnectionProfile profile);
+        bool IsConnected(ConnectionProfile profile);
 
         /// <summary>
-        /// Initializes the connection manager
+        /// Disconnects the default connection profile of the current book
         /// </summary>
-        void Initialize();
-
-        /// <summary>
-        /// Connects using the connection profile
-        /// </summary>
-        /// <param name="profile">Connection profile</param>
-        void Connect(ConnectionProfile profile);
-
-        /// <summary>
-        /// Checks whether a connection can be launched with the connection profile
-        /// </summary>
-        /// <param name="profile">Connection profile</param>
-        bool CanConnect(ConnectionProfile profile);
+        void DisconnectDefault();
 
         /// <summary>
         /// Disconnects the connection of the connection profile
@@ -106,38 +94,50 @@ namespace Quasato.Connection
         void Disconnect(ConnectionProfile profile);
 
         /// <summary>
-        /// Dials the RAS connection profile on the device
+        /// Disconnects the connection profile and waits until it is disconnected
+        /// </summary>
+        /// <param name="profile">Connection profile</param>
+        bool DisconnectAndWait(ConnectionProfile profile);
+
+        /// <summary>
+        /// Releases the device held by the connection profile
+        /// </summary>
+        /// <param name="profile">Connection profile</param>
+        void ReleaseDevice(ConnectionProfile profile);
+
+        /// <summary>
+        /// Builds the extra initialization commands of the RAS connection profile for the device
         /// </summary>
         /// <param name="rasProfileToConnect">RasProfileToConnect</param>
         /// <param name="device">Device</param>
         /// <returns>It returns an empty string or the error message if something goes wrong</returns>
-        string DialRas(ConnectionProfileRas rasProfileToConnect, global::ConnectionModel.ModemDevice device);
+        string GetExtraInitializationCommands(ConnectionProfileRas rasProfileToConnect, global::ConnectionModel.ModemDevice device);
 
         /// <summary>
-        /// Attaches the device
+        /// Connects the default connection profile of the current book on the device
         /// </summary>
         /// <param name="device">Device</param>
-        void AttachDevice(global::ConnectionModel.IDeviceConnection device);
+        void ConnectDefault(global::ConnectionModel.IDeviceConnection device);
 
         /// <summary>
-        /// Applies the connection profile to the device
+        /// Connects using the connection profile on the device
         /// </summary>
         /// <param name="profile">Connection profile</param>
         /// <param name="device">Device</param>
         /// <param name="setExtraInitializationCommands">SetExtraInitializationCommands</param>
-        void ApplyProfile(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device, bool setExtraInitializationCommands);
+        void Connect(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device, bool setExtraInitializationCommands);
 
         /// <summary>
-        /// Checks whether the device can be used with the connection profile
+        /// Connects using the connection profile on the device and waits until it is connected
         /// </summary>
         /// <param name="profile">Connection profile</param>
         /// <param name="device">Device</param>
-        bool CanUseDevice(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device);
+        bool ConnectAndWait(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device);
 
         /// <summary>
-        /// Gets the names of the connection profiles
+        /// Gets the names of the profiles books
         /// </summary>
-        string[] ListProfileNames();
+        string[] ListBookNames();
 
         /// <summary>
         /// Gets the connection profiles
@@ -146,29 +146,29 @@ namespace Quasato.Connection
         List<ConnectionProfile> ListProfiles();
 
         /// <summary>
-        /// Deletes the connection profiles of the book specified.
+        /// Creates the book specified.
         /// </summary>
         /// <param name="connectionProfilesBookName">ConnectionProfilesBookName</param>
-        bool DeleteProfiles(string connectionProfilesBookName);
+        bool CreateBook(string connectionProfilesBookName);
 
         /// <summary>
-        /// It checks whether the connection manager is ready to operate.
+        /// Deletes the current book.
         /// </summary>
-        /// <returns>Connection manager is ready</returns>
-        bool IsReady();
+        /// <returns>Whether the book was deleted</returns>
+        bool DeleteCurrentBook();
 
         /// <summary>
-        /// Assigns the device to the connection profile
+        /// Adds the connection profile to the current book and to the system
         /// </summary>
         /// <param name="profile">Connection profile</param>
         /// <param name="device">Device</param>
-        bool AssignDevice(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device);
+        bool AddProfile(ConnectionProfile profile, global::ConnectionModel.IDeviceConnection device);
 
         /// <summary>
-        /// Saves the connection profile
+        /// Removes the connection profile from the current book and from the system
         /// </summary>
         /// <param name="profile">Connection profile</param>
-        bool SaveProfile(ConnectionProfile profile);
+        bool RemoveProfile(ConnectionProfile profile);
 
         /// <summary>
         /// Gets the <see cref="ConnectionProfile"/> that matches the profile name specified.
@@ -192,10 +192,10 @@ namespace Quasato.Connection
         IDictionary<string, NetworkInterfaceInformation> GetNetworkInterfaces();
 
         /// <summary>
-        /// Gets a collection wich matches all network interface card information with the interface name.
+        /// Gets a collection wich matches wireless network interface card information with the interface name.
         /// </summary>
         /// <returns>Collection of network interface card (NIC) information and its  name as key</returns>
-        IDictionary<string, NetworkInterfaceInformation> GetAllNetworkInterfaces();
+        IDictionary<string, NetworkInterfaceInformation> GetWirelessNetworkInterfaces();
 
         /// <summary>
         /// Gets a list of the access points en range of the wireless LAN (Wifi).
@@ -211,49 +211,49 @@ namespace Quasato.Connection
         NetworkInterfaceInformation GetNetworkInterface(string deviceName);
 
         /// <summary>
-        /// Refreshes the specified device.
+        /// Forces the specified wireless device to disassociate.
         /// </summary>
-        /// <param name="deviceName">Device to refresh.</param>
-        void RefreshDevice(string deviceName);
+        /// <param name="deviceName">Device to disassociate.</param>
+        void ForceDeAssociation(string deviceName);
 
         /// <summary>
-        /// Checks whether the network device is available
-        /// </summary>
-        /// <param name="deviceName">Device to query on.</param>
-        bool IsDeviceAvailable(string deviceName);
-
-        /// <summary>
-        /// Checks whether the network device is active
+        /// Checks whether the network device supports WPA
         /// </summary>
         /// <param name="deviceName">Device to query on.</param>
-        bool IsDeviceActive(string deviceName);
+        bool IsWpaSupported(string deviceName);
 
         /// <summary>
-        /// Configures the network device with the model specified.
+        /// Checks whether the network device supports WPA2
+        /// </summary>
+        /// <param name="deviceName">Device to query on.</param>
+        bool IsWpa2Supported(string deviceName);
+
+        /// <summary>
+        /// Checks whether the network adapter whose id is the model has an IP address up, with a DNS server that answers.
         /// </summary>
         /// <param name="deviceName">Network device to query on.</param>
         /// <param name="model">Model.</param>
-        bool ConfigureDevice(string deviceName, string model);
+        bool CheckForIPAddressUp(string deviceName, string model);
 
         /// <summary>
-        /// Tries to set the model of the network device.
+        /// Checks whether the network adapter whose id is the model has a gateway up.
         /// </summary>
         /// <param name="deviceName">Network device to query on.</param>
         /// <param name="model">Model.</param>
-        bool TrySetDeviceModel(string deviceName, string model);
+        bool CheckForGatewayUp(string deviceName, string model);
 
         /// <summary>
-        /// Sets the credentials used to connect through the web.
+        /// Logs in to the smart client with the credentials.
         /// </summary>
         /// <param name="login">Login credentials</param>
         /// <param name="password">Password credentials</param>
         /// <param name="defaultUrl">Default url to request.</param>
-        bool SetWebCredentials(string login, string password, string defaultUrl);
+        bool SmartClientLogin(string login, string password, string defaultUrl);
 
         /// <summary>
-        /// Resets the credentials.
+        /// Logs off the smart client.
         /// </summary>
-        void ResetCredentials();
+        void SmartClientLogoff();
 
         /// <summary>
         /// Gets all the VPN connection profiles in the system that are currently supported.

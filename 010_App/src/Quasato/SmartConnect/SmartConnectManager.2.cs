@@ -820,19 +820,19 @@ namespace Quasato.SmartConnect
                         logger.InfoFormat("AsynchronousDisconnection: profile not found, set the default profile book to {0}.",
                             label);
 
-                    connectionManager.BookExists(label);
+                    connectionManager.SelectBook(label);
                 }
 
                 // The first attempt is followed by a retry loop. It stops once the state reads
                 // Disconnected or after disconnectTimeout / 8 further passes; with
                 // disconnectTimeout 64 that is up to 9 passes in the loop.
-                connectionManager.Connect(connectionProfile);
+                connectionManager.Disconnect(connectionProfile);
                 Thread.Sleep(retryIntervalMs); // Let the connection process.
                 //Second Attempt
                 int loopCount = 0;
                 do
                 {
-                    connectionManager.Connect(connectionProfile);
+                    connectionManager.Disconnect(connectionProfile);
                     Thread.Sleep(retryIntervalMs);
 
                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
@@ -861,13 +861,13 @@ namespace Quasato.SmartConnect
                     {
                         if (((ConnectionProfileWirelessLan)connectionProfile).Type == true)
                         {
-                            connectionManager.BookExists(label);
+                            connectionManager.SelectBook(label);
 
                             if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.InfoFormat("AsynchronousDisconnection: remove profile {0}.",
                                     connectionProfile.Name);
 
-                            connectionManager.SaveProfile(connectionProfile);
+                            connectionManager.RemoveProfile(connectionProfile);
                         }
                     }
                 }

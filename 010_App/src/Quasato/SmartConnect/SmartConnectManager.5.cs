@@ -80,7 +80,7 @@ namespace Quasato.SmartConnect
 
                 // The phonebook check runs before the profile lookup, so the lookup is made
                 // against the strategy's book.
-                connectionManager.BookExists(activeStrategy.Book);
+                connectionManager.SelectBook(activeStrategy.Book);
 
                 currentProfile = connectionManager.GetProfile(activeStrategy.Name);
 
@@ -121,7 +121,7 @@ namespace Quasato.SmartConnect
                     }
 
                     // The NDIS adapter is launched with no extra initialization commands.
-                    connectionManager.ApplyProfile(
+                    connectionManager.Connect(
                     connectionManager.DefaultConnectionProfile,
                     d,
                     false);
@@ -361,7 +361,7 @@ namespace Quasato.SmartConnect
                         logger.Info("ProcessRasConnection: RAS device found.");
                     }
 
-                    connectionManager.BookExists(activeStrategy.Book);
+                    connectionManager.SelectBook(activeStrategy.Book);
 
                     currentProfile = connectionManager.GetProfile(activeStrategy.Name);
 
@@ -392,7 +392,7 @@ namespace Quasato.SmartConnect
                     bool needExtra = true;
 
                     // Extra initialization commands are handled only on Vista and later. On older
-                    // systems needExtra stays true and is passed to ApplyProfile unchanged.
+                    // systems needExtra stays true and is passed to Connect unchanged.
                     if (PlatformInfo.IsWinVistaOrAbove)
                     {
                         if (logger != null)
@@ -415,9 +415,9 @@ namespace Quasato.SmartConnect
                                 // Quotes are stripped from the dial result. This lets it be
                                 // compared with the line's current commands, which are stripped
                                 // the same way, so a difference only in quoting does not count as
-                                // a change. Any exception from DialRas is reported as
+                                // a change. Any exception from GetExtraInitializationCommands is reported as
                                 // ER_UNKNOWN_DEVICE.
-                                needExtras = connectionManager.DialRas(
+                                needExtras = connectionManager.GetExtraInitializationCommands(
                                 (ConnectionProfileRas)connectionManager.DefaultConnectionProfile,
                                 rasDevice).Replace("\"", "");
                             }
@@ -499,9 +499,9 @@ namespace Quasato.SmartConnect
                                 connectionManager.DefaultConnectionProfile, activeStrategy.Book, rasDevice.SerialNumber, needExtra);
                         }
 
-                        // needExtra tells ApplyProfile whether extra initialization commands are
+                        // needExtra tells Connect whether extra initialization commands are
                         // still outstanding. The NDIS path always passes false.
-                        connectionManager.ApplyProfile(
+                        connectionManager.Connect(
                         connectionManager.DefaultConnectionProfile,
                           rasDevice,
                         needExtra);

@@ -238,8 +238,8 @@ namespace Quasato.SmartConnect
 								// The book is assigned after the debug line above, so that line
 								// logs the book name reset at the start of the method.
 								bookName = activeStrategy.Book;
-								connectionManager.BookExists(bookName);
-								connectionManager.AssignDevice(currentProfile, deviceToConnect);
+								connectionManager.SelectBook(bookName);
+								connectionManager.AddProfile(currentProfile, deviceToConnect);
 								connectionManager.DefaultConnectionProfile = currentProfile;
 								
 								break;
@@ -361,8 +361,8 @@ namespace Quasato.SmartConnect
 							if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 								logger.InfoFormat("ProcessWirelessConnection: Create Wifi profile {0}/{1} for {2}.", currentProfile.Name, bookName, deviceToConnect.Name);
 							bookName = activeStrategy.Book;
-							connectionManager.BookExists(bookName);
-							connectionManager.AssignDevice(currentProfile, deviceToConnect);
+							connectionManager.SelectBook(bookName);
+							connectionManager.AddProfile(currentProfile, deviceToConnect);
 							connectionManager.DefaultConnectionProfile = currentProfile;
 							
 							break;
@@ -380,7 +380,7 @@ namespace Quasato.SmartConnect
 						    || (ap.Hidden && (!string.IsNullOrEmpty(activeStrategy.Bssid) && ap.Bssid == activeStrategy.Bssid)))
 						{
 							bookName = connectionManager.PersonalPhonebook;
-							connectionManager.BookExists(bookName);
+							connectionManager.SelectBook(bookName);
 							currentProfile = connectionManager.GetProfile(activeStrategy.Name);
 							// If the personal phonebook has no profile with this name, the loop
 							// stops and ER_PROFILE_NOT_FOUND is reported.
@@ -467,7 +467,7 @@ namespace Quasato.SmartConnect
 					logger.InfoFormat("ProcessWirelessConnection: Launch connection for {0} ({1} - {2}) with {3}", currentProfile.Name, (currentProfile as ConnectionProfileWirelessLan).Ssid, (currentProfile as ConnectionProfileWirelessLan).Bssid, (currentProfile as ConnectionProfileWirelessLan).Device);
 				// The last argument is passed as true. Exceptions from this call are handled by
 				// the catch blocks below.
-				connectionManager.ApplyProfile(currentProfile, deviceToConnect, true);
+				connectionManager.Connect(currentProfile, deviceToConnect, true);
 			}
 			catch (Quasato.Connection.ProfileModifiedException e)
 			{
@@ -544,13 +544,13 @@ namespace Quasato.SmartConnect
 				// profiles are left as they are.
 				if (currentProfile is Quasato.Connection.ConnectionProfileWirelessLan && (currentProfile as ConnectionProfileWirelessLan).Type == true)
 				{
-					connectionManager.BookExists(currentData.Book);
+					connectionManager.SelectBook(currentData.Book);
 					ConnectionProfileWirelessLan wifiProfile = currentProfile as ConnectionProfileWirelessLan;
 					if (wifiProfile != null)
 					{
 						if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
 							logger.Info("DataConnectionReleased: remove profile " + wifiProfile.Name);
-						connectionManager.SaveProfile(wifiProfile);
+						connectionManager.RemoveProfile(wifiProfile);
 					}
 					else
 					{

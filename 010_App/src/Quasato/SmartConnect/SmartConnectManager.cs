@@ -1158,7 +1158,7 @@ namespace Quasato.SmartConnect
                         return;
                     }
 
-                    tmpDevices = connectionManager.GetAllNetworkInterfaces();
+                    tmpDevices = connectionManager.GetWirelessNetworkInterfaces();
                     // To avoid access point to be found since cache may not have time to be built.
                     if (tmpDevices != null && tmpDevices.Count != 0)
                     {
@@ -1181,7 +1181,7 @@ namespace Quasato.SmartConnect
 
                                 }
                             }
-                            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+                            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
                             IList<ConnectionProfile> PersonalPhonebook = connectionManager.ListProfiles();
                             if (PersonalPhonebook != null)

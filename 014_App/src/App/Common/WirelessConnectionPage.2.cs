@@ -55,9 +55,9 @@ namespace App.Common
 		{
 			listViewAccessPoints.Items.Clear();
 			IConnectionManager manager = Connections.ConnectionManagerHolder.GetDefaultConnectionManager();
-			// 010's GetAllNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
+			// 010's GetWirelessNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
 			// wired ones); null without a Wi-Fi component or adapter.
-			IDictionary<string, NetworkInterfaceInformation> adapters = manager != null ? manager.GetAllNetworkInterfaces() : null;
+			IDictionary<string, NetworkInterfaceInformation> adapters = manager != null ? manager.GetWirelessNetworkInterfaces() : null;
 			if (adapters == null)
 			{
 				return;

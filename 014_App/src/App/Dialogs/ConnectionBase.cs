@@ -269,11 +269,11 @@ namespace App.Dialogs
 				ConnectionProfileWirelessLan wireless = profile as ConnectionProfileWirelessLan;
 				if (wireless != null && wireless.Type)
 				{
-					// 010's AssignDevice adds the profile to the current book.
-					this.connectionManager.AssignDevice(profile, iDevice);
+					// 010's AddProfile adds the profile to the current book.
+					this.connectionManager.AddProfile(profile, iDevice);
 				}
-				// 010's ApplyProfile connects the profile on the device.
-				this.connectionManager.ApplyProfile(profile, iDevice, true);
+				// 010's Connect connects the profile on the device.
+				this.connectionManager.Connect(profile, iDevice, true);
 			}
 			catch (QuasatoConnectionException ex)
 			{
@@ -302,8 +302,8 @@ namespace App.Dialogs
 			try
 			{
 				this.dashboardStatus = global::l.DashboardStatus.Disconnecting;
-				// 010's Connect hangs the profile up; its monitor then releases the device.
-				this.connectionManager.Connect(this.currentProfile);
+				// 010's Disconnect hangs the profile up; its monitor then releases the device.
+				this.connectionManager.Disconnect(this.currentProfile);
 			}
 			finally
 			{
@@ -446,11 +446,11 @@ namespace App.Dialogs
 					ConnectionProfileWirelessLan wireless = this.currentProfile as ConnectionProfileWirelessLan;
 					if (wireless != null && wireless.Type)
 					{
-						// 010's SaveProfile removes the profile built from the scan from the book,
+						// 010's RemoveProfile removes the profile built from the scan from the book,
 						// once the manager's monitor, which may be raising this event, has let go
 						// of the book's profiles.
 						IConnectionManager manager = this.connectionManager;
-						System.Threading.ThreadPool.QueueUserWorkItem(delegate { manager.SaveProfile(wireless); });
+						System.Threading.ThreadPool.QueueUserWorkItem(delegate { manager.RemoveProfile(wireless); });
 					}
 					this.ResetSession();
 					break;

@@ -46,9 +46,9 @@ namespace App.Dialogs
 		{
 			this.accessPoints.Clear();
 			this.networkList.Items.Clear();
-			// 010's GetAllNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
+			// 010's GetWirelessNetworkInterfaces lists the wireless adapters (GetNetworkInterfaces the
 			// wired ones); null without a Wi-Fi component or adapter.
-			IDictionary<string, NetworkInterfaceInformation> adapters = this.manager != null ? this.manager.GetAllNetworkInterfaces() : null;
+			IDictionary<string, NetworkInterfaceInformation> adapters = this.manager != null ? this.manager.GetWirelessNetworkInterfaces() : null;
 			if (adapters != null)
 			{
 				foreach (NetworkInterfaceInformation adapter in adapters.Values)
