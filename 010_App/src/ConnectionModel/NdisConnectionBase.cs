@@ -30,13 +30,13 @@ namespace ConnectionModel
 
         #region Public Methods
 
-        public abstract bool Connect(DeviceCatalog.Port ndisPort, ConnectionProfileUmtsEdgeGprs profile);
+        public abstract bool PrepareProfile(DeviceCatalog.Port ndisPort, ConnectionProfileUmtsEdgeGprs profile);
 
-        public abstract bool Disconnect(ConnectionProfileUmtsEdgeGprs profile);
+        public abstract bool ConnectProfile(ConnectionProfileUmtsEdgeGprs profile);
 
-        public abstract bool Reconnect(ConnectionProfileUmtsEdgeGprs profile);
+        public abstract bool DisconnectProfile(ConnectionProfileUmtsEdgeGprs profile);
 
-        public abstract bool IsConnected();
+        public abstract bool Release();
 
         public abstract bool Released
         {

@@ -4,9 +4,9 @@ using System.Runtime.InteropServices;
 using System.Threading;
 
 /// <summary>
-/// Drives the connection through a handle to the ICERABUS device. Connect locks the port, opens the
-/// bus, starts the mux and sends the profile settings. Disconnect starts the packet channel, and
-/// IsConnected and Reconnect tear everything down.
+/// Drives the connection through a handle to the ICERABUS device. PrepareProfile locks the port, opens the
+/// bus, starts the mux and sends the profile settings. ConnectProfile starts the packet channel, and
+/// Release and DisconnectProfile tear everything down.
 /// </summary>
 internal class NdisIceraApi : global :: ConnectionModel.NdisConnectionBase {
 #region Structure
@@ -671,7 +671,7 @@ public override bool MatchesPort (int iPortId, string iNetworkInterfaceName)
   return lResult;
 }
 
-public override bool Connect (global :: App.Contacts.DeviceCatalog.Port NdisPort, Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+public override bool PrepareProfile (global :: App.Contacts.DeviceCatalog.Port NdisPort, Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
 {
   LogInfo ("NdisIceraApi::PrepareProfile({0})", profile.Name);
   // Stored first, so every later step and the teardown address the same port.
@@ -772,19 +772,19 @@ public override bool Connect (global :: App.Contacts.DeviceCatalog.Port NdisPort
     }
   }
 
-  // On failure, IsConnected undoes whatever was done. It stops the packet channel and mux if they
+  // On failure, Release undoes whatever was done. It stops the packet channel and mux if they
   // are active, closes the bus, unlocks the port and releases the shared lock.
   if (lResult==false)
-    this.IsConnected ();
+    this.Release ();
      
   return lResult;
 }
 
-public override bool Disconnect (Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+public override bool ConnectProfile (Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
 {
   LogInfo ("NdisIceraApi::ConnectProfile({0})", profile.Name);
   bool lResult= false;
-  // Starts the packet channel on the port chosen by Connect. This needs an active mux, and the
+  // Starts the packet channel on the port chosen by PrepareProfile. This needs an active mux, and the
   // method returns whether the channel ended up active.
   bool lMuxIsActive= this.IsMuxActive (mPortId);
   if (lMuxIsActive) {
@@ -811,7 +811,7 @@ public override bool Disconnect (Quasato.Connection.ConnectionProfileUmtsEdgeGpr
   }
 
   if (lResult==false)
-    this.IsConnected ();
+    this.Release ();
 
   return lResult;
 }
@@ -820,7 +820,7 @@ public override bool Disconnect (Quasato.Connection.ConnectionProfileUmtsEdgeGpr
 /// Tears down in this order: packet channel, mux, bus handle, port lock, shared lock. Each step
 /// runs only if its resource is held.
 /// </summary>
-public override bool IsConnected ()
+public override bool Release ()
 {
   LogInfo ("NdisIceraApi::Release");
   // mPortId stays 0 until Connect runs. Before that, no device request is sent, and only the bus
@@ -881,11 +881,11 @@ public override bool IsConnected ()
   return lCloseBusResult;
 }
 
-public override bool Reconnect (Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+public override bool DisconnectProfile (Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
 {
   LogInfo ("NdisIceraApi::DisconnectProfile({0})", profile.Name);
   // Runs the full teardown, so the mux and bus are closed too.
-  return this.IsConnected ();
+  return this.Release ();
 }
    
 #region Protected Icera-Methods

@@ -104,7 +104,7 @@ namespace App.Device
         {
         }
 
-        public override bool Connect(DeviceCatalog.Port NdisPort, Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+        public override bool PrepareProfile(DeviceCatalog.Port NdisPort, Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
         {
             // Log
             LogInfo("NdisQualcommApi::PrepareProfile(" + profile.Name + ")");
@@ -153,7 +153,7 @@ namespace App.Device
             return false;
         }
 
-        public override bool Disconnect(Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+        public override bool ConnectProfile(Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
         {
             LogInfo("NdisQualcommApi::ConnectProfile(" + profile.Name + ")");
 
@@ -168,7 +168,7 @@ namespace App.Device
             return (this.mPacketHandle != 0);
         }
 
-        public override bool Reconnect(Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
+        public override bool DisconnectProfile(Quasato.Connection.ConnectionProfileUmtsEdgeGprs profile)
         {
             // Log
             LogInfo("NdisQualcommApi::DisconnectProfile(" + profile.Name + ")");
@@ -184,7 +184,7 @@ namespace App.Device
             return result;
         }
 
-        public override bool IsConnected()
+        public override bool Release()
         {
             // Log
             LogInfo("NdisQualcommApi::Release");

@@ -553,14 +553,14 @@ namespace App.Ndis
                 activeProfile = profile;
                 state = ConnectionState2.Opening;
                 RaiseNdisEvent(new ConnectionStateEventArgs(state, ConnectionProfileName));
-                if (!driver.NdisApi.Connect(ndisPort, profile))
+                if (!driver.NdisApi.PrepareProfile(ndisPort, profile))
                 {
                     NdisDevice.LogError("Preparation of profile " + profile.Name + " failed");
                     return false;
                 }
                 state = ConnectionState2.Connecting;
                 RaiseNdisEvent(new ConnectionStateEventArgs(state, ConnectionProfileName));
-                bool err = driver.NdisApi.Disconnect(profile);
+                bool err = driver.NdisApi.ConnectProfile(profile);
                 if (!err)
                 {
                     NdisDevice.LogError("Connection of profile " + profile.Name + " failed");
@@ -580,7 +580,7 @@ namespace App.Ndis
                     NdisDevice.LogInfo("Disconnecting NDIS Device " + NdisPortDesc + " - ProfileName: " + activeProfile.Name);
                     state = ConnectionState2.Disconnecting;
                     RaiseNdisEvent(new ConnectionStateEventArgs(state, ConnectionProfileName));
-                    return driver.NdisApi.Reconnect(activeProfile);
+                    return driver.NdisApi.DisconnectProfile(activeProfile);
                 }
                 NdisDevice.LogInfo("Already disconnected");
                 return true;
@@ -593,7 +593,7 @@ namespace App.Ndis
             {
                 if (driver != null && driver.NdisApi != null)
                 {
-                    driver.NdisApi.IsConnected();
+                    driver.NdisApi.Release();
                 }
             }
         }
