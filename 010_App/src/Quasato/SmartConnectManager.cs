@@ -564,8 +564,8 @@ namespace Quasato
             {
                 // Both flags are cleared before validation, so even a call rejected for bad
                 // parameters cancels a pending launch or refresh.
-                hasPendingLaunch = false;
-                isRefreshing = false;
+                stoppedByUser = false;
+                isStopping = false;
 
                 if (logger != null)
                 {

@@ -31,10 +31,10 @@ namespace Quasato.SmartConnect
         public void LaunchDataConnection()
         {
             // Clearing both flags first re-arms StopDataConnection, whose guard returns early
-            // while isRefreshing is true, so a launch always ends any stop cycle still marked as
+            // while isStopping is true, so a launch always ends any stop cycle still marked as
             // in progress.
-            hasPendingLaunch = false;
-            isRefreshing = false;
+            stoppedByUser = false;
+            isStopping = false;
 
             if (logger != null)
                 logger.Warning("LaunchDataConnection.");
@@ -743,14 +743,14 @@ namespace Quasato.SmartConnect
         /// <param name="aborted">True if the stop was made by user, False otherwise</param>
         public void StopDataConnection(bool aborted)
         {
-            // Only the first stop runs while isRefreshing is set; repeated calls return quietly
+            // Only the first stop runs while isStopping is set; repeated calls return quietly
             // until LaunchDataConnection clears the flag.
-            if (!isRefreshing)
+            if (!isStopping)
             {
-                // The user-abort flag is stored in hasPendingLaunch, which LaunchDataConnection
+                // The user-abort flag is stored in stoppedByUser, which LaunchDataConnection
                 // clears again.
-                hasPendingLaunch = aborted;
-                isRefreshing = true;
+                stoppedByUser = aborted;
+                isStopping = true;
             }
             else
             {

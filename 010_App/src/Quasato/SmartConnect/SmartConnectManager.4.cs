@@ -692,7 +692,7 @@ namespace Quasato.SmartConnect {
 
                             // Generate event
                             if (ConnectionEventHandler != null)
-                                ConnectionEventHandler(this, new ConnectionManagerEventArgs(hasPendingLaunch ? ConnectionState.NatEstablishmentStart : ConnectionState.Terminated, "", args.ErrorDescription, typeof(ConnectionProfile)));
+                                ConnectionEventHandler(this, new ConnectionManagerEventArgs(stoppedByUser ? ConnectionState.NatEstablishmentStart : ConnectionState.Terminated, "", args.ErrorDescription, typeof(ConnectionProfile)));
                         }
 
                     } else {

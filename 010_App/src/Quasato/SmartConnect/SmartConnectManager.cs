@@ -121,8 +121,8 @@ namespace Quasato.SmartConnect
         private             bool                             hiddenSsidVisible;
         private             bool                             poolEnabled;
         private             int                              currentPoolId;
-        private             bool                             hasPendingLaunch;
-        private             bool                             isRefreshing;
+        private             bool                             stoppedByUser;
+        private             bool                             isStopping;
         #endregion
 
         #region Public members
@@ -280,7 +280,7 @@ namespace Quasato.SmartConnect
 
         ~SmartConnectManager()
         {
-            Dispose5(false);
+            Dispose(false);
             GC.SuppressFinalize(this);
         }
 
@@ -293,7 +293,7 @@ namespace Quasato.SmartConnect
         public void Dispose()
         {
             //To perform. If here, it means the Garbage Collector don't call finalize
-            Dispose5(true);
+            Dispose(true);
             //Tell to object that, if the Garbage Collector call finalize, it don't have do nothing.
             GC.SuppressFinalize(this);
         }
@@ -303,7 +303,7 @@ namespace Quasato.SmartConnect
         /// </summary>
         /// <paramname="calledByUser">If true, the dispose method is called by a user.
         /// Else, it's called by finalizer.</param>
-        protected virtual void Dispose5(bool calledByUser)
+        protected virtual void Dispose(bool calledByUser)
         {
             if (!isDisposed)
             {
