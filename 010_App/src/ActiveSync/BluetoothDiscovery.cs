@@ -35,7 +35,7 @@ namespace ActiveSync
 
         private Boolean _initError = false;
         private int _interval;
-        private BluetoothStack _lv;
+        private BluetoothStack _stack;
         /// <summary>
         /// Devices already reported as new, keyed by address; kept between reads of NewDevicesMap
         /// so each device is reported once while it stays in range.
@@ -62,7 +62,7 @@ namespace ActiveSync
         {
             // Default of 30 seconds between searches until StartDiscovery sets another value.
             _interval = 30000;
-            _lv = new BluetoothStack();
+            _stack = new BluetoothStack();
             m_previousDevicesMap = new Dictionary<string, BluetoothDevice>();
             m_newDevicesMap = new Dictionary<string, BluetoothDevice>();
             m_threadAuto = new AutoResetEvent(false);
@@ -72,7 +72,7 @@ namespace ActiveSync
 
         public bool IsBluetoothAvailable
         {
-            get { return _lv.IsAvailable; }
+            get { return _stack.IsAvailable; }
         }
 
         public bool StartDiscovery(int interval)
@@ -154,7 +154,7 @@ namespace ActiveSync
                 // one only after a full interval.
                 while (false == m_threadAuto.WaitOne(_interval, false))
                 {
-                    _lv.performBtSearch();
+                    _stack.performBtSearch();
                 }
             }
             catch (Exception)
@@ -174,7 +174,7 @@ namespace ActiveSync
         /// </summary>
         public IDictionary<string, BluetoothDevice> CurrentDevicesMap
         {
-            get { return _lv.getLastScanResults(); }
+            get { return _stack.getLastScanResults(); }
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace ActiveSync
             {
                 // A device counts as new only if it has a name, is not paired and was not seen
                 // before.
-                IDictionary<string, BluetoothDevice> currentMap = _lv.getLastScanResults();
+                IDictionary<string, BluetoothDevice> currentMap = _stack.getLastScanResults();
                 IDictionary<string, BluetoothDevice> resultMap = new Dictionary<string, BluetoothDevice>();
 
                 //New devices
@@ -223,7 +223,7 @@ namespace ActiveSync
             // Order matters: request the stop, stop the watcher, wait for the loop to exit, and
             // only then clear the stack.
             m_threadAuto.Set();
-            _lv.stopWatcher();
+            _stack.stopWatcher();
             m_threadManual.WaitOne();
 
             StopStack();

@@ -13,7 +13,7 @@ namespace Animation
 		#region Private data members
 
 		private const int W=5;			// Tab moved over border of 5
-		private const int H=3;			// Tab heigth
+		private const int CornerSize=3;			// Size of the tab's cut corners
 		private System.Drawing.Color backGroundColor;
 		private System.Drawing.Color darkBackGroundColor;
 		private System.Collections.ArrayList tabRegions;
@@ -259,22 +259,22 @@ namespace Animation
 			if(Alignment == TabAlignment.Top)
 			{
 				points[0] = new Point(rt.Left, rt.Bottom);		// - initial
-				// H is the size of each cut corner: the sides start H pixels below the top and the
-				// top edge starts H pixels in, e.g. 3.
-				points[1] = new Point(rt.Left, rt.Top + H);	// - arrow high 
-				points[2] = new Point(rt.Left + H, rt.Top);	// - poiont 
-				points[3] = new Point(rt.Right - H, rt.Top);	// - point 
-				points[4] = new Point(rt.Right, rt.Top + H);	// - arrow high
+				// The sides start CornerSize pixels below the top and the top edge starts CornerSize
+				// pixels in, e.g. 3.
+				points[1] = new Point(rt.Left, rt.Top + CornerSize);	// - arrow high 
+				points[2] = new Point(rt.Left + CornerSize, rt.Top);	// - poiont 
+				points[3] = new Point(rt.Right - CornerSize, rt.Top);	// - point 
+				points[4] = new Point(rt.Right, rt.Top + CornerSize);	// - arrow high
 				points[5] = new Point(rt.Right, rt.Bottom);		// - increase the right width 
 				points[6] = new Point(rt.Left , rt.Bottom);		// - a very simle low closure
 
 				// The same outline one pixel inside, used for the white highlight on a selected
 				// top tab.
 				points1[0] = new Point(rt.Left + 1, rt.Bottom);
-				points1[1] = new Point(rt.Left + 1, rt.Top + H);
-				points1[2] = new Point(rt.Left + H, rt.Top + 1);
-				points1[3] = new Point(rt.Right - H, rt.Top + 1);
-				points1[4] = new Point(rt.Right - 1, rt.Top + H);
+				points1[1] = new Point(rt.Left + 1, rt.Top + CornerSize);
+				points1[2] = new Point(rt.Left + CornerSize, rt.Top + 1);
+				points1[3] = new Point(rt.Right - CornerSize, rt.Top + 1);
+				points1[4] = new Point(rt.Right - 1, rt.Top + CornerSize);
 				points1[5] = new Point(rt.Right - 1, rt.Bottom);
 				points1[6] = new Point(rt.Left + 1, rt.Bottom);
 			}
@@ -282,18 +282,18 @@ namespace Animation
 			{
 				points[0] = new Point(rt.Left,  rt.Top);
 				points[1] = new Point(rt.Right, rt.Top);
-				points[2] = new Point(rt.Right, rt.Bottom - H);
-				points[3] = new Point(rt.Right - H, rt.Bottom);
-				points[4] = new Point(rt.Left + H, rt.Bottom);
-				points[5] = new Point(rt.Left, rt.Bottom - H);
+				points[2] = new Point(rt.Right, rt.Bottom - CornerSize);
+				points[3] = new Point(rt.Right - CornerSize, rt.Bottom);
+				points[4] = new Point(rt.Left + CornerSize, rt.Bottom);
+				points[5] = new Point(rt.Left, rt.Bottom - CornerSize);
 				points[6] = new Point(rt.Left,  rt.Top);
 
 				points1[0] = new Point(rt.Left,  rt.Top);
 				points1[1] = new Point(rt.Right, rt.Top);
-				points1[2] = new Point(rt.Right, rt.Bottom - H);
-				points1[3] = new Point(rt.Right - H, rt.Bottom);
-				points1[4] = new Point(rt.Left + H, rt.Bottom);
-				points1[5] = new Point(rt.Left, rt.Bottom - H);
+				points1[2] = new Point(rt.Right, rt.Bottom - CornerSize);
+				points1[3] = new Point(rt.Right - CornerSize, rt.Bottom);
+				points1[4] = new Point(rt.Left + CornerSize, rt.Bottom);
+				points1[5] = new Point(rt.Left, rt.Bottom - CornerSize);
 				points1[6] = new Point(rt.Left,  rt.Top);
 			}
 
