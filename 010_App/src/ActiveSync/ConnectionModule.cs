@@ -276,10 +276,10 @@ namespace ActiveSync
 
         public void ReleaseProfile(ConnectionProfile profile)
         {
-            ReleaseDevice2(profile.Name);
+            ReleaseDevice(profile.Name);
         }
 
-        protected void ReleaseDevice2(string profileName)
+        protected void ReleaseDevice(string profileName)
         {
             // The entry is removed even when the stored value is not an IDeviceConnection.
             if (this.devices.ContainsKey(profileName))
@@ -788,7 +788,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Debug(string.Format("RAS Error: {0}, call ReleaseDevice({1}).", args.ErrorCode, deviceName));
                     }
-                    this.ReleaseDevice2(deviceName);
+                    this.ReleaseDevice(deviceName);
                 }
                 unknown = ConnectionState.Failed;
                 string pszErrorString = "";

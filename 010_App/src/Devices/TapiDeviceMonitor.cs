@@ -89,7 +89,7 @@ namespace Devices
         ~TapiDeviceMonitor()
         {
             // Call the virtual that can be overriden.
-            Dispose3(false);
+            Dispose(false);
         }
 
         #region Implemenmtation of IDisposable interface
@@ -100,7 +100,7 @@ namespace Devices
         public void Dispose()
         {
             // Call the virtual Dispose method that user can override.
-            this.Dispose3(true);
+            this.Dispose(true);
             
             // Tell the GC that the Finalize process no longer needs to be run for this object.
             GC.SuppressFinalize(this);
@@ -118,7 +118,7 @@ namespace Devices
         /// It is safe to call this method even if the object has already been disposed.
         /// </remarks>
         /// 
-        protected virtual void Dispose3(bool disposing)
+        protected virtual void Dispose(bool disposing)
         {
             // Only the explicit Dispose path touches the thread, events and window; the finalizer
             // path does nothing because those are managed objects that may already be collected.

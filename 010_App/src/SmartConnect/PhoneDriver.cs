@@ -1463,7 +1463,7 @@ namespace SmartConnect
 			return OpenChannelOnPort(iUsage, iOwnerName, null);
 		}
 
-        public Channel OpenChannel2(DeviceCatalog.PortFeatures iUsage, string iOwnerName)
+        public Channel OpenChannelNoInit(DeviceCatalog.PortFeatures iUsage, string iOwnerName)
 		{
 			return OpenChannelOnPortNoInit(iUsage, iOwnerName, null);
 		}

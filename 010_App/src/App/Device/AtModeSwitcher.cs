@@ -90,7 +90,7 @@ namespace App.Device
 			{
 				driver.AcquireSharedLock();
 
-				Channel iAT = driver.OpenChannel2(DeviceCatalog.PortFeatures.ATCmds, "AtDeviceSwitcher");
+				Channel iAT = driver.OpenChannelNoInit(DeviceCatalog.PortFeatures.ATCmds, "AtDeviceSwitcher");
 				try
 				{
 					if (iAT is AtChannel)
