@@ -14,7 +14,7 @@ namespace ActiveSync
                 // The value is written as a DWORD of 1 or 0 under the LocalMachine key.
                 int GuestOnly = value ? 1 : 0;
                 global::CellBroadcast.Logger2 RAS = global::Channels.RegistryHive.LocalMachine.CreateSubKey("Software\\Microsoft\\Windows CE Services");
-                RAS.SetValue("GuestOnly", (object)GuestOnly);
+                RAS.SetValue("GuestOnly", GuestOnly);
             }
         }
 
