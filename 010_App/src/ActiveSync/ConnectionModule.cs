@@ -972,7 +972,7 @@ namespace ActiveSync
                     bool extendedCommands = device.IsRasReady();
                     str = device.GetRasErrorString();
                     ConnectionProfileUmtsEdgeGprs gprs = rasProfileToConnect as ConnectionProfileUmtsEdgeGprs;
-                    if ((((ConnectionProfile) rasProfileToConnect).GetType() == typeof(ConnectionProfileUmtsEdgeGprs)) || ((ConnectionProfile) rasProfileToConnect).GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs)))
+                    if ((rasProfileToConnect.GetType() == typeof(ConnectionProfileUmtsEdgeGprs)) || rasProfileToConnect.GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs)))
                     {
                         if (gprs != null)
                         {
@@ -1083,9 +1083,9 @@ namespace ActiveSync
                             try
                             {
                                 // CustomCmd is copied as-is and appended last, after a separator.
-                                if (!string.IsNullOrEmpty(((ConnectionProfile) rasProfileToConnect).CustomCmd))
+                                if (!string.IsNullOrEmpty(rasProfileToConnect.CustomCmd))
                                 {
-                                    str8 = ((ConnectionProfile) rasProfileToConnect).CustomCmd;
+                                    str8 = rasProfileToConnect.CustomCmd;
                                 }
                             }
                             catch (GsmErrorException exception6)
@@ -1146,7 +1146,7 @@ namespace ActiveSync
                             }
                         }
                     }
-                    else if ((((ConnectionProfile) rasProfileToConnect).GetType() == typeof(ConnectionProfileGsm)) || ((ConnectionProfile) rasProfileToConnect).GetType().IsSubclassOf(typeof(ConnectionProfileGsm)))
+                    else if ((rasProfileToConnect.GetType() == typeof(ConnectionProfileGsm)) || rasProfileToConnect.GetType().IsSubclassOf(typeof(ConnectionProfileGsm)))
                     {
                         ConnectionProfileGsm gsm = rasProfileToConnect as ConnectionProfileGsm;
                         if (gsm != null)
@@ -1158,8 +1158,8 @@ namespace ActiveSync
                                 // The bearer and connection spec are taken from the GSM profile's
                                 // Bearer: 0 selects one fixed set of values, and anything else
                                 // selects the other.
-                                device.ApplyConnectionSpec(((int) gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
-                                str9 = device.GetConnectionSpec(((int) gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
+                                device.ApplyConnectionSpec((gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
+                                str9 = device.GetConnectionSpec((gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
                             }
                             catch (GsmErrorException exception7)
                             {
@@ -1247,7 +1247,7 @@ namespace ActiveSync
             {
                 // Only UMTS/EDGE/GPRS profiles, or profiles derived from them, can run over NDIS.
                 // Any other profile throws before the device is recorded.
-                if (!(((ConnectionProfile) rasProfileToConnect).GetType() == typeof(ConnectionProfileUmtsEdgeGprs) || ((ConnectionProfile) rasProfileToConnect).GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs))))
+                if (!(rasProfileToConnect.GetType() == typeof(ConnectionProfileUmtsEdgeGprs) || rasProfileToConnect.GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs))))
                 {
                     throw new Quasato.Connection.InvalidOperationException();
                 }
@@ -1282,7 +1282,7 @@ namespace ActiveSync
                     string s = this.GetExtraInitializationCommands(rasProfileToConnect, device);
                     if (!string.IsNullOrEmpty(s))
                     {
-                        if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
+                        if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                         {
                             ConnectionManager.Logger.InfoFormat("Set extra initialization AT commands: {0}.", new object[] { s });
                         }
@@ -1293,7 +1293,7 @@ namespace ActiveSync
                         if (PlatformInfo.IsWin2000 && (s.Length > 0x30))
                         {
                             string str2 = s.Substring(0, 0x30);
-                            if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
+                            if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                             {
                                 ConnectionManager.Logger.InfoFormat("str: {0}.", new object[] { str2 });
                             }
@@ -1301,12 +1301,12 @@ namespace ActiveSync
                             // that case the first 48 characters are sent as they are.
                             int separatorIndex = str2.LastIndexOf(";");
                             s = (separatorIndex >= 0) ? str2.Substring(0, separatorIndex) : str2;
-                            if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
+                            if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                             {
                                 ConnectionManager.Logger.InfoFormat("extra: {0}.", new object[] { s });
                             }
                         }
-                        if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
+                        if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                         {
                             ConnectionManager.Logger.InfoFormat("Call with SetUserInitString: {0}.", new object[] { s });
                         }
@@ -1324,7 +1324,7 @@ namespace ActiveSync
                     bool flag = true;
                     this.SuspendDialerHandler(device.SerialNumber, ref flag);
                 }
-                if ((ConnectionManager.Logger != null) && ((int) ConnectionManager.Logger.Severity == 0))
+                if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                 {
                     ConnectionManager.Logger.InfoFormat("-> -> LockPort for device {0}.", new object[] { device.TapiLine.Name });
                 }
@@ -1672,7 +1672,7 @@ namespace ActiveSync
             }
             statistics.BytesReceived = (int) (info.CurrentBssid.WifiStatistics.rxData - this.wifiStatisticsBase.BytesReceived);
             statistics.BytesTransmitted = (int) (info.CurrentBssid.WifiStatistics.txData - this.wifiStatisticsBase.BytesTransmitted);
-            TimeSpan span = (TimeSpan) (DateTime.Now - this.wifiConnectTime);
+            TimeSpan span = DateTime.Now - this.wifiConnectTime;
             // The duration is in milliseconds. An int holds about 24.8 days of milliseconds.
             statistics.ConnectDuration = (int) span.TotalMilliseconds;
             return true;
