@@ -1148,7 +1148,7 @@ namespace ActiveSync
 					if (retValue == RasErrorCode.RasError_Success)
 					{
 						rasEntryLocal = (ValueType)Marshal.PtrToStructure(pRasEntry, rasEntryLocal.GetType());
-						EntryOptions dwFOptions = (EntryOptions)0;
+						EntryOptions dwFOptions = 0;
 
 						// Fields are written into the caller's existing PhoneBookEntry. The device
 						// and VPN fields keep their old values when they are not present in the
