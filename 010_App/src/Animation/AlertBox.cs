@@ -224,9 +224,9 @@ namespace Animation {
 			// 
 			// m_textLabel
 			// 
-            this.m_textLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.m_textLabel.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
 							| System.Windows.Forms.AnchorStyles.Left)
-							| System.Windows.Forms.AnchorStyles.Right)));
+							| System.Windows.Forms.AnchorStyles.Right);
             this.m_textLabel.BackColor = System.Drawing.Color.Transparent;
             this.m_textLabel.Location = new System.Drawing.Point(51, 9);
             this.m_textLabel.Name = "_textLabel";
