@@ -278,7 +278,7 @@ namespace Animation
 			this.lvPoolOfConnections.HeaderBackColorEnd = SystemColors.Control;
 			this.lvPoolOfConnections.HeaderColumnItem = -1;
 			this.lvPoolOfConnections.HeaderDarkBorderColor = SystemColors.ControlDark;
-			this.lvPoolOfConnections.HeaderFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+			this.lvPoolOfConnections.HeaderFont = new Font("Microsoft Sans Serif", 8.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
 			this.lvPoolOfConnections.HeaderHeight = 0;
 			this.lvPoolOfConnections.HeaderHilightBorderColor = SystemColors.ControlLightLight;
 			this.lvPoolOfConnections.HeaderHotBackColor = SystemColors.InactiveCaptionText;
