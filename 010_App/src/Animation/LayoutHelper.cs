@@ -84,13 +84,13 @@ namespace Animation
 				l = iButtons[0].Parent.ClientSize.Height - (iButtons[0].Height + LayoutHelper.YSpace);
 				h = iButtons[0].Height;
 
-				hmid = (int)(((float)iButtons[0].Parent.ClientSize.Width) / 2.0f);
+				hmid = (int)(iButtons[0].Parent.ClientSize.Width / 2.0f);
 				// Half the row width: 3 buttons of 75 give 1.5 * 87 = 130.5, so the row starts 130
 				// left of centre, plus XSpace/2 because the last gap is not drawn.
-				ww = ((float)iButtons.Length / 2.0f) * (LayoutHelper.XSpace + v);
+				ww = (iButtons.Length / 2.0f) * (LayoutHelper.XSpace + v);
 
 				wspan = (int)(hmid - ww);
-				wspan += (int)((float)LayoutHelper.XSpace / 2.0f);
+				wspan += (int)(LayoutHelper.XSpace / 2.0f);
 
 				for ( x = 0; x < iButtons.Length; x++ )
 				{
