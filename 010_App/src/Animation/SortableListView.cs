@@ -462,7 +462,7 @@ namespace Animation {
                     dropTarget.OnDragEnter+=new SmartDragEnterHandler(this.FileDropTarget_DragEnter);
                     dropTarget.OnDragOver+=new SmartDragOverHandler(this.FileDropTarget_DragOver);
                     dropTarget.OnDragLeave+=new SmartDragLeaveHandler(this.FileDropTarget_DragLeave);
-                    ShellDragNative.RegisterDragDrop(new HandleRef(this, this.Handle), (ShellDragNative.IDropTargetHandler) dropTarget);
+                    ShellDragNative.RegisterDragDrop(new HandleRef(this, this.Handle), dropTarget);
                     dropRegistered=true;
                 }
                 catch(Exception ex) {
