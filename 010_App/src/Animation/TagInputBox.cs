@@ -809,8 +809,8 @@ namespace Animation
 			// 
 			// textBox
 			// 
-			this.textBox.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left)
-				| AnchorStyles.Right));
+			this.textBox.Anchor = (AnchorStyles.Top | AnchorStyles.Left)
+				| AnchorStyles.Right;
 			this.textBox.Location = new Point(3, 3);
 			this.textBox.Name = "textBox";
 			this.textBox.Size = new Size(349, 20);
