@@ -341,27 +341,27 @@ namespace Animation
             {
                 // An item is enabled only when its flag bit is set in iEnabled. Other bits are
                 // ignored.
-                this.itemsByName["cut"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.Cut) == 0) ? false : true;
+                this.itemsByName["cut"].Enabled = ((iEnabled & EditMenuChoice.Cut) == 0) ? false : true;
             }
             if (this.itemsByName.ContainsKey("copy") == true)
             {
-                this.itemsByName["copy"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.Copy) == 0) ? false : true;
+                this.itemsByName["copy"].Enabled = ((iEnabled & EditMenuChoice.Copy) == 0) ? false : true;
             }
             if (this.itemsByName.ContainsKey("paste") == true)
             {
-                this.itemsByName["paste"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.Paste) == 0) ? false : true;
+                this.itemsByName["paste"].Enabled = ((iEnabled & EditMenuChoice.Paste) == 0) ? false : true;
             }
             if (this.itemsByName.ContainsKey("selectall") == true)
             {
-                this.itemsByName["selectall"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.SelectAll) == 0) ? false : true;
+                this.itemsByName["selectall"].Enabled = ((iEnabled & EditMenuChoice.SelectAll) == 0) ? false : true;
             }
             if (this.itemsByName.ContainsKey("undo") == true)
             {
-                this.itemsByName["undo"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.Undo) == 0) ? false : true;
+                this.itemsByName["undo"].Enabled = ((iEnabled & EditMenuChoice.Undo) == 0) ? false : true;
             }
             if (this.itemsByName.ContainsKey("clear") == true)
             {
-                this.itemsByName["clear"].Enabled = ((EditMenuChoice)(iEnabled & EditMenuChoice.Clear) == 0) ? false : true;
+                this.itemsByName["clear"].Enabled = ((iEnabled & EditMenuChoice.Clear) == 0) ? false : true;
             }
         }
 
@@ -405,20 +405,20 @@ namespace Animation
             // ApplyEnabledState and ExecuteCommand look up. Renaming one cuts it off from state
             // updates and execution.
             ToolStripMenuItem edit = new EditMenuItem(iLocalizer.Translate("LB_EDIT"), null, null, "edit");
-            ToolStripMenuItem undo = new ToolStripMenuItem(iLocalizer.Translate("LB_UNDO"), null, (EventHandler)null, "undo");
+            ToolStripMenuItem undo = new ToolStripMenuItem(iLocalizer.Translate("LB_UNDO"), null, null, "undo");
             // Shortcuts fire only while the menu is on a form's menu strip. They then go through
             // DropDownItemClicked to ExecuteCommand.
             undo.ShortcutKeys = Keys.Z | Keys.Control;
             ToolStripSeparator toolStripMenuItem1 = new ToolStripSeparator();
-            ToolStripMenuItem cut = new ToolStripMenuItem(iLocalizer.Translate("LB_CUT"), null, (EventHandler)null, "cut");
+            ToolStripMenuItem cut = new ToolStripMenuItem(iLocalizer.Translate("LB_CUT"), null, null, "cut");
             cut.ShortcutKeys = Keys.X | Keys.Control;
-            ToolStripMenuItem copy = new ToolStripMenuItem(iLocalizer.Translate("LB_COPY"), null, (EventHandler)null, "copy");
+            ToolStripMenuItem copy = new ToolStripMenuItem(iLocalizer.Translate("LB_COPY"), null, null, "copy");
             copy.ShortcutKeys = Keys.C | Keys.Control;
-            ToolStripMenuItem paste = new ToolStripMenuItem(iLocalizer.Translate("LB_PASTE"), null, (EventHandler)null, "paste");
+            ToolStripMenuItem paste = new ToolStripMenuItem(iLocalizer.Translate("LB_PASTE"), null, null, "paste");
             paste.ShortcutKeys = Keys.V | Keys.Control;
-            ToolStripMenuItem clear = new ToolStripMenuItem(iLocalizer.Translate("LB_CLEAR"), null, (EventHandler)null, "clear");
+            ToolStripMenuItem clear = new ToolStripMenuItem(iLocalizer.Translate("LB_CLEAR"), null, null, "clear");
             ToolStripSeparator toolStripMenuItem3 = new ToolStripSeparator();
-            ToolStripMenuItem selectAll = new ToolStripMenuItem(iLocalizer.Translate("LB_SELECT_ALL"), null, (EventHandler)null, "selectall");
+            ToolStripMenuItem selectAll = new ToolStripMenuItem(iLocalizer.Translate("LB_SELECT_ALL"), null, null, "selectall");
             selectAll.ShortcutKeys = Keys.A | Keys.Control;
 
             edit.DropDownItems.AddRange(new ToolStripItem[] {
