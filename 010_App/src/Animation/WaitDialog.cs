@@ -127,9 +127,9 @@ namespace Animation
       // 
       // label
       // 
-      this.label.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+      this.label.Anchor = (((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
                   | System.Windows.Forms.AnchorStyles.Left)
-                  | System.Windows.Forms.AnchorStyles.Right)));
+                  | System.Windows.Forms.AnchorStyles.Right);
       this.label.Location = new System.Drawing.Point(12, 9);
       this.label.Name = "label";
       this.label.Size = new System.Drawing.Size(322, 56);
