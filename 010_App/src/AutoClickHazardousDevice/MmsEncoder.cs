@@ -169,9 +169,9 @@ namespace AutoClickHazardousDevice
 		public void WriteTo(Stream iStream)
 		{
 			BinaryWriter	tBw=new BinaryWriter(iStream);
-			WriteByteHeader(tBw,HeaderField.XMmsMessageType,(byte)128);
+			WriteByteHeader(tBw,HeaderField.XMmsMessageType,128);
 			WriteTextHeader(tBw,HeaderField.XMmsTransactionId,DateTime.Now.ToString("yyMMddHHmmssff"));
-			WriteByteHeader(tBw,HeaderField.XMmsMMSVersion,(byte)0x90);
+			WriteByteHeader(tBw,HeaderField.XMmsMMSVersion,0x90);
 			WriteEncodedString(tBw,fromText);
 			for(int i=0;i<recipientEntries.Count;i+=2)
 			{
@@ -210,14 +210,14 @@ namespace AutoClickHazardousDevice
 
 
 			App.Device.MimeBodyPart tDecoder=new App.Device.MimeBodyPart("application/vnd.wap.multipart.related");
-			tDecoder.AddParameter("Type",(object)"application/smil");
-			tDecoder.AddParameter("Start",(object)"<MAIN>");
+			tDecoder.AddParameter("Type","application/smil");
+			tDecoder.AddParameter("Start","<MAIN>");
 
 			App.Device.MimeBodyPart tMediaDecoder=new App.Device.MimeBodyPart("application/smil");
-			tMediaDecoder.AddParameter("Name",(object)"MAIN");
-			tMediaDecoder.AddParameter("Charset",(object)0x6A);
-			tMediaDecoder.SetField("Content-ID",(object)"<MAIN>");
-			tMediaDecoder.SetField("Content-Location",(object)"main.smil");
+			tMediaDecoder.AddParameter("Name","MAIN");
+			tMediaDecoder.AddParameter("Charset",0x6A);
+			tMediaDecoder.SetField("Content-ID","<MAIN>");
+			tMediaDecoder.SetField("Content-Location","main.smil");
 			tMediaDecoder.Value=Encoding.UTF8.GetBytes(smileText);
 			tDecoder.AddPart(tMediaDecoder);
 
@@ -226,13 +226,13 @@ namespace AutoClickHazardousDevice
 				tMediaDecoder=new App.Device.MimeBodyPart((string)attachmentEntries[i]);
 				string tName=(string)attachmentEntries[i+1];
 				tMediaDecoder.Value=(byte[])attachmentEntries[i+2];
-				tMediaDecoder.AddParameter("Name",(object)tName);
+				tMediaDecoder.AddParameter("Name",tName);
 				if(((string)attachmentEntries[i]).IndexOf("text")>=0)
 				{
-					tMediaDecoder.AddParameter("Charset",(object)0x6A);
+					tMediaDecoder.AddParameter("Charset",0x6A);
 				}
-				tMediaDecoder.SetField("Content-ID",(object)("<"+tName+">"));
-				tMediaDecoder.SetField("Content-Location",(object)tName);
+				tMediaDecoder.SetField("Content-ID",("<"+tName+">"));
+				tMediaDecoder.SetField("Content-Location",tName);
 				tDecoder.AddPart(tMediaDecoder);
 			}
 			tDecoder.WriteTo(iStream);
