@@ -107,8 +107,8 @@ namespace CellBroadcast
 					ObjectChunk tThumbnailPart = new ObjectChunk(objectData.SecondaryData == null ? 1 : 2, mmCode, objectData.PrimaryData);
 					MemoryStream tStream = new MemoryStream();
 					BinaryWriter tWriter = new BinaryWriter(tStream);
-					tWriter.Write((int)(4 + tNamePart.Length + tThumbnailPart.Length + tRawDataPart.Length));
-					tWriter.Write((int)0x00010001);
+					tWriter.Write(4 + tNamePart.Length + tThumbnailPart.Length + tRawDataPart.Length);
+					tWriter.Write(0x00010001);
 					tNamePart.WriteTo(tWriter);					
 					tThumbnailPart.WriteTo(tWriter);
 					tRawDataPart.WriteTo(tWriter);
@@ -199,10 +199,10 @@ namespace CellBroadcast
 				{
 					if (this.payload != null)
 					{
-						iStream.Write((short)this.mmCodeValue);
-						iStream.Write((short)nature);
-						iStream.Write((int)this.payload.Length);
-						iStream.Write((byte[])this.payload);
+						iStream.Write(this.mmCodeValue);
+						iStream.Write(nature);
+						iStream.Write(this.payload.Length);
+						iStream.Write(this.payload);
 					}
 				}
 
@@ -243,7 +243,7 @@ namespace CellBroadcast
 		public PhoneSyncClient(SyncClientDriver iDriver)
 		{
 			driver = iDriver;
-			config = ((SmartConnect.PhoneDriver)driver).IniFile.hom("SYNCAT");
+			config = driver.IniFile.hom("SYNCAT");
 
 			miniatureExtensions = config.GetSplitStrings("MINIATURES", ',');
 		}
@@ -307,11 +307,11 @@ namespace CellBroadcast
 				if (t == "")
 				{
 					tCmdId = config.GetStringOrDefault("KPSV_CMD", @"AT+KPSV");
-					r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmdId);
+					r = driver.ATCommandsCache.IsCached(tCmdId);
 					if (!r)
 						t = iChannel.Query(tCmdId);
 					else
-						t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedValue(tCmdId);
+						t = driver.ATCommandsCache.GetCachedValue(tCmdId);
 				}
 
 				int tErrCode;
@@ -323,7 +323,7 @@ namespace CellBroadcast
 
 					throw iChannel.CreateErrorFromReply(t);
 				}
-				((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreValue(tCmdId, t);
+				driver.ATCommandsCache.StoreValue(tCmdId, t);
 
 				protocolVersion = (int.Parse(i.Groups["maj"].Value) * 100) + int.Parse(i.Groups["min"].Value);
 				if (!r)
@@ -348,7 +348,7 @@ namespace CellBroadcast
 					if (t == "")
 					{
 						tCmdId = config.GetStringOrDefault("KPSL_Q_CMD", @"AT+KPSL=?");
-						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmdId);
+						r = driver.ATCommandsCache.IsCached(tCmdId);
 						if (!r)
 						{
 							t = iChannel.Query(tCmdId);
@@ -356,10 +356,10 @@ namespace CellBroadcast
 								return false;
 
 							iChannel.CheckOk();
-							((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreValue(tCmdId, t);
+							driver.ATCommandsCache.StoreValue(tCmdId, t);
 						}
 						else
-							t = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedValue(tCmdId);
+							t = driver.ATCommandsCache.GetCachedValue(tCmdId);
 					}
 
 					ArrayList tCategories = new ArrayList();
@@ -690,7 +690,7 @@ namespace CellBroadcast
 					string tCmd = config.GetStringOrDefault("KPSCAP_CMD", @"AT+KPSCAP=""{id}""").Replace("{id}", iId);
 					byte[] r = null;
 
-					bool tCache = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.IsCached(tCmd);
+					bool tCache = driver.ATCommandsCache.IsCached(tCmd);
 					if (!tCache)
 					{
 						string tRep = iChannel.SendCommand(tCmd, tTimeout);
@@ -705,10 +705,10 @@ namespace CellBroadcast
 
 						r = iChannel.ReadBytes(tSize, tTimeout);
 						AwaitCommandTermination(iChannel, tTimeout);
-						((SmartConnect.PhoneDriver)driver).ATCommandsCache.StoreBytes(tCmd, r);
+						driver.ATCommandsCache.StoreBytes(tCmd, r);
 					}
 					else
-						r = ((SmartConnect.PhoneDriver)driver).ATCommandsCache.GetCachedBytes(tCmd);
+						r = driver.ATCommandsCache.GetCachedBytes(tCmd);
 
 					return r;
 				}
@@ -942,7 +942,7 @@ namespace CellBroadcast
 
 				byte[] tData = iChannel.ReadBytes(tLength, tTimeout);
 
-				if (tData.Length != (int)tLength)
+				if (tData.Length != tLength)
 					throw iChannel.CreateErrorFromReply("");
 
 				this.AwaitCommandTermination(iChannel, tTimeout);
@@ -961,10 +961,10 @@ namespace CellBroadcast
 				if (hasUriInfo)
 				{
 					int i = 10;
-					while ((i < (tData.Length - 3)) && ((((int)tData[i]) > 0) && (((int)tData[i]) < 4)))
+					while ((i < (tData.Length - 3)) && ((tData[i] > 0) && (tData[i] < 4)))
 					{
 						// Object state
-						int tStatus = (int)tData[i++];
+						int tStatus = tData[i++];
 
 						// Old bits ;)
 						if (tData[i] == 13)
