@@ -96,7 +96,7 @@ namespace CellBroadcast
 								idleThread.Name = "QTPlayer.Initialize";
 								
 								if (this.IsMixerAvailable()) {
-									volume = (int)this.mixer.Volume;
+									volume = this.mixer.Volume;
 									hasVolume = true;
 									minVolume = 0;
 									maxVolume = 100;
@@ -205,7 +205,7 @@ namespace CellBroadcast
 						durationScale = 10;
 					}
 					
-					maxDuration = (int)(qtWrapper.MovieDuration * durationScale);
+					maxDuration = qtWrapper.MovieDuration * durationScale;
 					
 					if (qtWrapper.CanChangeVolume()) {
 						hasVolume = true;
@@ -442,7 +442,7 @@ namespace CellBroadcast
 		public override int Volume {
 			get {
 				if (this.IsMixerAvailable()) {
-					volume = (int)mixer.Volume;
+					volume = mixer.Volume;
 					return volume;
 				}
 				
