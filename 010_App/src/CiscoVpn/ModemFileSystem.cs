@@ -921,7 +921,7 @@ namespace CiscoVpn
 						{
 							allPacket[i] = (byte)bufferheader[i];
 						}
-						System.Array.Copy((Array)buffer,0,allPacket,bufferheader.Length,read);
+						System.Array.Copy(buffer,0,allPacket,bufferheader.Length,read);
 						((AtChannel)iChannel).WriteBlock(allPacket,0,allPacket.Length);
 
 						readb+=read;
