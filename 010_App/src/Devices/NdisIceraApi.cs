@@ -696,10 +696,10 @@ public override bool PrepareProfile (global :: App.Contacts.DeviceCatalog.Port N
   } catch {}
 
   try {
-    mLockedPort= global :: App.Contacts.DeviceCatalog.LockDeviceForcing (((global :: SmartConnect.PhoneDriver)Driver).SerialNumber, global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis, Driver.IsMultiplexAllowed (global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis), "NDIS", "COM"+mPortId, true);
+    mLockedPort= global :: App.Contacts.DeviceCatalog.LockDeviceForcing (Driver.SerialNumber, global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis, Driver.IsMultiplexAllowed (global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis), "NDIS", "COM"+mPortId, true);
     // The lock is tried a second time when the first attempt returns null or an empty name.
     if (mLockedPort==null || mLockedPort.Length==0) {
-      mLockedPort= global :: App.Contacts.DeviceCatalog.LockDeviceForcing (((global :: SmartConnect.PhoneDriver)Driver).SerialNumber, global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis, Driver.IsMultiplexAllowed (global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis), "NDIS", "COM"+mPortId, true);
+      mLockedPort= global :: App.Contacts.DeviceCatalog.LockDeviceForcing (Driver.SerialNumber, global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis, Driver.IsMultiplexAllowed (global :: App.Contacts.DeviceCatalog.PortFeatures.Ndis), "NDIS", "COM"+mPortId, true);
     }
   } catch (System.Exception ex) {
     LogWarning ("NdisIceraApi::PrepareProfile Exception({0})", ex);
