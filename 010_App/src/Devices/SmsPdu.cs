@@ -198,7 +198,7 @@ namespace Devices
 			{
 				//TP-MTI,TP-MMS,TP-RD flags
 				byte mti = (byte)(0x91 | statusReportRequest);
-				if (HasHeader) mti |= (byte)0x40;
+				if (HasHeader) mti |= 0x40;
 				bw.Write(mti);
 			
 				//TP-MR
@@ -206,7 +206,7 @@ namespace Devices
 			}
 			else if (messageType == MessageType.Deliver)
 			{
-				byte mti = (byte)0x00;
+				byte mti = 0x00;
 				if (HasHeader) mti |= 0x40;
 				bw.Write(mti);
 			}
@@ -231,7 +231,7 @@ namespace Devices
 			// value of 4 adds nothing, and larger values wrap modulo 4.
 			if (messageClass < Class3)
 			{
-				dcs += (byte)0x10;
+				dcs += 0x10;
 			}
 			dcs += (byte)(messageClass % Class3);
 			bw.Write(dcs);
