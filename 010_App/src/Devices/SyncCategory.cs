@@ -133,7 +133,7 @@ namespace Devices
         {
             if (CapsData == null)
             {
-                IConfigStore r = ((SmartConnect.PhoneDriver)SyncLink.Driver).IniFile.GetSection(CategoryName + "_FILES_FORMATS");
+                IConfigStore r = SyncLink.Driver.IniFile.GetSection(CategoryName + "_FILES_FORMATS");
 
                 // DO_NOT_USE_KPSCAP in the per-category FILES_FORMATS section skips asking the
                 // phone. The empty array then stops later calls from retrying.
