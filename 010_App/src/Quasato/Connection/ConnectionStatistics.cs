@@ -102,7 +102,7 @@ namespace Quasato.Connection
 				// durations as milliseconds to give bits per second. For example, 500 bytes over
 				// 1000 ms gives 500 * 8000 / 1000 = 4000 bps. Casting to long keeps the product
 				// from overflowing int.
-				long rate = ((long)_VolumeIn - (long)_PreviousVolumeIn) * 1000 * 8 / (((long)_Duration - (long)_PreviousDuration));
+				long rate = (_VolumeIn - (long)_PreviousVolumeIn) * 1000 * 8 / ((_Duration - (long)_PreviousDuration));
                 // A negative delta, such as a counter reset, is reported as zero and never becomes
                 // a peak. Reading this getter also updates the stored maximum.
                 if (rate < 0)
@@ -127,7 +127,7 @@ namespace Quasato.Connection
                 {
                     return 0;
                 }
-				long rate = ((long)_VolumeOut - (long)_PreviousVolumeOut) * 1000 * 8 / (((long)_Duration - (long)_PreviousDuration));
+				long rate = (_VolumeOut - (long)_PreviousVolumeOut) * 1000 * 8 / ((_Duration - (long)_PreviousDuration));
                 if (rate < 0)
                 {
                     rate = 0;
@@ -161,7 +161,7 @@ namespace Quasato.Connection
                 {
                     return 0;
                 }
-                return (System.Math.Abs((long)_VolumeIn - (long)_FirstVolumeIn) * 1000 * 8 / (((long)_Duration - (long)_FirstDuration)));
+                return (System.Math.Abs(_VolumeIn - (long)_FirstVolumeIn) * 1000 * 8 / ((_Duration - (long)_FirstDuration)));
 			}
 		}
 
@@ -175,7 +175,7 @@ namespace Quasato.Connection
                 {
                     return 0;
                 }
-                return (System.Math.Abs((long)_VolumeOut - (long)_FirstVolumeOut) * 1000 * 8 / (((long)_Duration - (long)_FirstDuration)));
+                return (System.Math.Abs(_VolumeOut - (long)_FirstVolumeOut) * 1000 * 8 / ((_Duration - (long)_FirstDuration)));
 			}
 		}
 
