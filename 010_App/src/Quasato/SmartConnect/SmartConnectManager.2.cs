@@ -204,7 +204,7 @@ namespace Quasato.SmartConnect
                                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId <> '{2}'",
-                                            (int)profilesPriorityRow.ProfileTypeId,
+                                            profilesPriorityRow.ProfileTypeId,
                                             cachedWirelessRows[pendingCount].WirelessProfileTypeId,
                                             currentProfileId);
                                     }
@@ -212,7 +212,7 @@ namespace Quasato.SmartConnect
                                     strategyRows = (SmartConnectDataSet.StrategyRow2[])
                                         dataSet.Strategy.Select(
                                         string.Format("ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId <> '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         cachedWirelessRows[pendingCount].WirelessProfileTypeId,
                                         currentProfileId), "DeviceTransportPriority");
                                 }
@@ -241,9 +241,9 @@ namespace Quasato.SmartConnect
                                     if (logger != null)
                                         logger.Error(string.Format("LaunchDataConnection: No strategy found for ProfileType:{0} - WirelessProfileType:{1} - profileId:{2}.",
                                         ((SmartConnectDataSet.ProfileTypesRow2[])dataSet.ProfileTypes.Select(
-                                        string.Format("ProfileTypeId = '{0}'", (int)profilesPriorityRow.ProfileTypeId)))[0].Label,
+                                        string.Format("ProfileTypeId = '{0}'", profilesPriorityRow.ProfileTypeId)))[0].Label,
                                         ((SmartConnectDataSet.WirelessProfileTypesRow2[])dataSet.WirelessProfileTypes.Select(
-                                        string.Format("WirelessProfileTypeId = '{0}'", (int)cachedWirelessRows[pendingCount].WirelessProfileTypeId)))[0].Label,
+                                        string.Format("WirelessProfileTypeId = '{0}'", cachedWirelessRows[pendingCount].WirelessProfileTypeId)))[0].Label,
                                         currentProfileId));
 
                                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
@@ -422,7 +422,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId <> '{1}' AND DeviceTransportPriority = '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         currentProfileId,
                                         transportPriority.TransportTypeId);
                                 }
@@ -430,7 +430,7 @@ namespace Quasato.SmartConnect
                                 strategyRows_tmp = (SmartConnectDataSet.StrategyRow2[])
                                     dataSet.Strategy.Select(
                                     string.Format("ProfileTypeId = '{0}' AND ProfileId <> '{1}' AND DeviceTransportPriority = '{2}'",
-                                    (int)profilesPriorityRow.ProfileTypeId,
+                                    profilesPriorityRow.ProfileTypeId,
                                     currentProfileId,
                                     transportPriority.TransportTypeId),
                                     "DeviceTransportPriority");
@@ -440,7 +440,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId > '{1}' AND DeviceTransportPriority = '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         currentProfileId,
                                         transportPriority.TransportTypeId);
                                 }
@@ -448,7 +448,7 @@ namespace Quasato.SmartConnect
                                 strategyRows_tmp = (SmartConnectDataSet.StrategyRow2[])
                                     dataSet.Strategy.Select(
                                     string.Format("ProfileTypeId = '{0}' AND ProfileId > '{1}' AND DeviceTransportPriority = '{2}'",
-                                    (int)profilesPriorityRow.ProfileTypeId,
+                                    profilesPriorityRow.ProfileTypeId,
                                     currentProfileId,
                                     transportPriority.TransportTypeId),
                                     "DeviceTransportPriority");
@@ -534,7 +534,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null)
                                     logger.Debug(string.Format("LaunchDataConnection: No common profiles between {0} and .",
                                     ((SmartConnectDataSet.ProfileTypesRow2)profilesPriorityRow.GetParentRow("ProfilesPriority_ProfileTypes")).Label,
-                                    (int)profilesPriorityRow.ProfileTypeId));
+                                    profilesPriorityRow.ProfileTypeId));
 
                                 // No overlap between the pool and this type's strategies moves on
                                 // to the next profile type.
@@ -924,7 +924,7 @@ namespace Quasato.SmartConnect
 
             try
             {
-                ((SmartConnectDataSet.ProfilesPriorityRow2)dataSet.ProfilesPriority.Rows[((ControlBase)profileToModify).ProfileId]).Priority =
+                ((SmartConnectDataSet.ProfilesPriorityRow2)dataSet.ProfilesPriority.Rows[profileToModify.ProfileId]).Priority =
                     profileToModify.Priority;
 
                 // Changes are committed at once. On failure RejectChanges rolls back every pending
