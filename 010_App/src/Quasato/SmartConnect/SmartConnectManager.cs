@@ -652,7 +652,7 @@ namespace Quasato.SmartConnect
                     settings.ProfileName = pool.ProfileName;
                     settings.Bssid = pool.Bssid;
 
-                    if((logger != null) && (int)logger.Severity == 0)
+                    if((logger != null) && logger.Severity == 0)
                     {
                         logger.InfoFormat("Uninitialize: add Id:{0} - name:{1} - bssid:{2} - Pr:{3} - order:{4}.",
                                     new object[] {
@@ -1000,7 +1000,7 @@ namespace Quasato.SmartConnect
                                 dataSet.AcceptChanges();
                                 dataSet.WriteXml(databasePath);
 
-                                if ((logger != null) && (int)logger.Severity == 0)
+                                if ((logger != null) && logger.Severity == 0)
                                 {
                                     this.DumpDatabase();
                                 }
@@ -1106,7 +1106,7 @@ namespace Quasato.SmartConnect
                 device.TransportTypeId = (int)deviceToAdd.TransportType;
                 device.WirelessDeviceTypeId = (int)deviceToAdd.WirelessDeviceTypeId;
 
-                if ((logger != null) && (int)logger.Severity == 0)
+                if ((logger != null) && logger.Severity == 0)
                 {
                     logger.InfoFormat("{0}: Add Name:{1} - SN:{2} - xport:{3} - WirelessDeviceTypeId:{4}",
                                 new object[] {
@@ -1213,7 +1213,7 @@ namespace Quasato.SmartConnect
 
 				if (logger != null)
                 {
-                    if ((int)logger.Severity == 0)
+                    if (logger.Severity == 0)
                     {
 						this.DumpDatabase();
 					}
