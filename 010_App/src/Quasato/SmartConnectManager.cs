@@ -671,7 +671,7 @@ namespace Quasato
                         {
                             if (logger != null)
                             {
-                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)((SmartConnectDataSet.DevicesRow2)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)((SmartConnectDataSet.StrategyRow2)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
+                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)enableDevice.GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)_enableDeviceStrategyRow.GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
                             }
                             // These SmartConnectExceptions are also caught by the outer catch and
                             // end in the failure event, not in an exception to the caller.
@@ -683,7 +683,7 @@ namespace Quasato
                         {
                             if (logger != null)
                             {
-                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)((SmartConnectDataSet.DevicesRow2)enableDevice).GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)((SmartConnectDataSet.StrategyRow2)_enableDeviceStrategyRow).GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
+                                logger.DebugFormat("LaunchDataConnection(u): Device:{0} & profile type:{1} do not match.", ((SmartConnectDataSet.Table1ChangingRow)((SmartConnectDataSet.TransportsPriorityRow2)enableDevice.GetParentRow("TransportsPriority_Devices")).GetParentRow("TransportsPriority_TransportTypes")).Label, ((SmartConnectDataSet.ProfileTypesRow2)((SmartConnectDataSet.ProfilesPriorityRow2)_enableDeviceStrategyRow.GetParentRow("ProfilesPriority_Strategy")).GetParentRow("ProfilesPriority_ProfileTypes")).Label);
                             }
                             throw new SmartConnectException(13L);
                         }
