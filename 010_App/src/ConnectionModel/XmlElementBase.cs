@@ -28,16 +28,14 @@ namespace ConnectionModel
         }
         public ValueRange GetValueRange(string att)
         {
-            ValueRange result = new ValueRange((this.xmlNode == null) ? "0-0" : this.xmlNode.Attributes[att].Value);
-            return result;
+            return new ValueRange((this.xmlNode == null) ? "0-0" : this.xmlNode.Attributes[att].Value);
         }
 
         public ValueRange GetSubNodeRange(string subNode, string att)
         {
             XmlNode tempNode = (this.xmlNode == null) ? null : SelectRequiredNode(this.xmlNode, subNode);
             
-            ValueRange result = new ValueRange((tempNode == null) ? "0-0" : tempNode.Attributes[att].Value);
-            return result;
+            return new ValueRange((tempNode == null) ? "0-0" : tempNode.Attributes[att].Value);
         }
 
         public String GetAttributeValue(string att)
