@@ -91,8 +91,7 @@ namespace Devices
 				bytes=EncodingBase.BinHex.GetBytes(fixedRep);    
 			}
 			iStream.Dispose();
-			System.IO.MemoryStream output=new System.IO.MemoryStream(bytes,false);
-			return output;
+			return new System.IO.MemoryStream(bytes,false);
 		}
 
 		public static System.IO.Stream ApplyReplacements(System.IO.Stream iStream,string[] replaceStrings)
@@ -113,8 +112,7 @@ namespace Devices
 			}
 
 			iStream.Dispose();
-			System.IO.MemoryStream output=new System.IO.MemoryStream(bytes,false);
-			return output;
+			return new System.IO.MemoryStream(bytes,false);
 		}
 
 
