@@ -1432,9 +1432,7 @@ namespace Quasato.Connection
                 return false;
             }
 
-            bool wpa = connectionModule.GetWiFiInterface.IsWpaSupported(ai);
-
-            return wpa;
+            return connectionModule.GetWiFiInterface.IsWpaSupported(ai);
         }
 
         /// <summary>
@@ -1459,9 +1457,7 @@ namespace Quasato.Connection
                 return false;
             }
 
-            bool wpa2 = connectionModule.GetWiFiInterface.IsWpa2Supported(ai);
-
-            return wpa2;
+            return connectionModule.GetWiFiInterface.IsWpa2Supported(ai);
         }
 
         #region IConnectionManager Members
