@@ -602,9 +602,7 @@ namespace Quasato.SmartConnect
 				// caught and null is returned.
 				SmartConnectDataSet.PoolsRow2 foundPool = ((SmartConnectDataSet.PoolsRow2[]) dataSet.Pools.Select(String.Format("PoolId = '{0}'", sp[0].DefaultCategory)))[0];
 
-				ControlFile outPool = new ControlFile(foundPool.PoolId, foundPool.Label, foundPool.Readonly);
-
-				return outPool;
+				return new ControlFile(foundPool.PoolId, foundPool.Label, foundPool.Readonly);
 			} catch (Exception ex) {
 				if (logger != null)
 					logger.Debug(ex.Message + ex.StackTrace);
@@ -664,9 +662,7 @@ namespace Quasato.SmartConnect
 
 					dataSet.AcceptChanges();
 
-					ControlFile pool = new ControlFile(foundPools[0].PoolId, foundPools[0].Label, foundPools[0].Readonly);
-
-					return pool;
+					return new ControlFile(foundPools[0].PoolId, foundPools[0].Label, foundPools[0].Readonly);
 				} catch (Exception ex) {
 					if (logger != null)
 						logger.Debug(ex.Message + ex.StackTrace);
