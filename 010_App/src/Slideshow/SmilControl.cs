@@ -427,8 +427,7 @@ namespace Slideshow
 
 			try
 			{
-				int i = (int)(Single.Parse(iText) * delta);
-				return i;
+				return (int)(Single.Parse(iText) * delta);
 			}
 			catch (SystemException )
 			{
