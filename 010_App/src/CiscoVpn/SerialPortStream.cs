@@ -641,9 +641,9 @@ namespace CiscoVpn
 		/// <param name="iTimeout"> max Timeout for receiving character. </param> 
 		/// <exception cref="App.Storage.GsmOtherException">When port has been disconnected. </exception> 
 		/// <exception cref="App.Contacts.Sim.DeviceNotFoundException"> if the string can not be found. </exception> 
-		public void WriteAndWaitEcho( string iText, int iTimeout ) 
+		public void WaitForText( string iText, int iTimeout ) 
 		{
-			// An empty string returns at once. The name notwithstanding, nothing is written here;
+			// An empty string returns at once. Nothing is written here;
 			// the method only waits for the text to arrive.
 			if ( iText.Length == 0 ){
 				return;

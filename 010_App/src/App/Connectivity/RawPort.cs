@@ -63,7 +63,7 @@ namespace App.Connectivity
         /// <param name="iText"></param>
         public virtual void NotifyListeners(string iText)
         {
-            stream.WriteAndWaitEcho(iText, readTimeout);
+            stream.WaitForText(iText, readTimeout);
         }
 
         public override byte[] ReadBytes(int iLen, int iTimeout)

@@ -180,12 +180,12 @@ namespace App.Contacts
             {
                 iTimeout = this.driver.ReplyTimeout;
             }
-            this.port.WriteAndWaitEcho(iText, iTimeout);
+            this.port.WaitForText(iText, iTimeout);
         }
 
         public virtual void Send(string iText)
         {
-            this.port.WriteAndWaitEcho(iText, this.driver.ReplyTimeout);
+            this.port.WaitForText(iText, this.driver.ReplyTimeout);
         }
 
         public virtual void ReadUntilText(string iText, int iTimeout)

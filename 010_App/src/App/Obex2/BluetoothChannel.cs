@@ -57,7 +57,7 @@ namespace App.Obex2
 
 		public virtual void NotifyListeners(string iText)
 		{
-			this.socket.WriteAndWaitEcho(iText, this.replyTimeout);
+			this.socket.WaitForText(iText, this.replyTimeout);
 		}
 
 		public override byte[] ReadBytes(int iLen, int iTimeout)
