@@ -820,12 +820,11 @@ namespace ActiveSync
 			RasErrorCode err = this.GetEntryProperties(phoneBookName, entryName, ref currentRasEntry);
 			if (err == RasErrorCode.RasError_Success)
 			{
-				bool propertiesChanged = true;
+				bool propertiesEqual = true;
 					
-				// This flag is true when every compared property is equal, despite its name.
-				// propertiesChanged is an AND of such flags, so it ends up true only when nothing
+				// propertiesEqual is an AND of such flags, so it ends up true only when nothing
 				// differs.
-				bool winNtEntryOptionsChanges = ((currentRasEntry.AreaCode == rasEntry.AreaCode) && 
+				bool winNtEntryOptionsEqual = ((currentRasEntry.AreaCode == rasEntry.AreaCode) && 
 					(currentRasEntry.CountryCode == rasEntry.CountryCode) && 
 					(currentRasEntry.CountryId == rasEntry.CountryId) &&
 					(currentRasEntry.LocalPhoneNumber == rasEntry.LocalPhoneNumber) &&
@@ -845,13 +844,13 @@ namespace ActiveSync
 					rasEntry.RequireMSChap2 == currentRasEntry.RequireMSChap2
 					);
 				
-				propertiesChanged &= winNtEntryOptionsChanges;
+				propertiesEqual &= winNtEntryOptionsEqual;
 				// Properties introduced in later Windows versions are compared only where the
 				// platform reports them. This keeps older systems from flagging fields they cannot
 				// store.
 				if (PlatformInfo.IsWin2000OrAbove)
 				{
-					bool win2000EntryOptionsChanges = (
+					bool win2000EntryOptionsEqual = (
 						rasEntry.CustomEncryption == currentRasEntry.CustomEncryption &&
 						rasEntry.EncryptionType == currentRasEntry.EncryptionType &&
 						rasEntry.RequireChap == currentRasEntry.RequireChap &&
@@ -863,18 +862,18 @@ namespace ActiveSync
 						rasEntry.RequireW95MSChap == currentRasEntry.RequireW95MSChap
 						);
 					
-					propertiesChanged &= win2000EntryOptionsChanges;
+					propertiesEqual &= win2000EntryOptionsEqual;
 
 					if (PlatformInfo.IsWinXPOrAbove)
 					{
-						bool winXPEntryOptionsChange = (rasEntry.NegotiateMultilink == currentRasEntry.NegotiateMultilink);
-						propertiesChanged &= winXPEntryOptionsChange;
+						bool winXPEntryOptionsEqual = (rasEntry.NegotiateMultilink == currentRasEntry.NegotiateMultilink);
+						propertiesEqual &= winXPEntryOptionsEqual;
 					}
 				}
 
 				// The result is inverted: matching properties return false, and any difference
 				// returns true.
-				if (propertiesChanged == true)
+				if (propertiesEqual == true)
 				{
 					return false; // properties don't differ - good
 				}
