@@ -965,12 +965,12 @@ namespace ActiveSync
                 device.EnsureRasCommand();
                 try
                 {
-                    if (device.GetRasApiString().Length > 0)
+                    if (device.GetExtraInitCommand().Length > 0)
                     {
-                        builder.Append(device.GetRasApiString());
+                        builder.Append(device.GetExtraInitCommand());
                     }
-                    bool extendedCommands = device.IsRasReady();
-                    str = device.GetRasErrorString();
+                    bool extendedCommands = device.UsesExtendedInitCommands();
+                    str = device.GetInitCommandSeparator();
                     ConnectionProfileUmtsEdgeGprs gprs = rasProfileToConnect as ConnectionProfileUmtsEdgeGprs;
                     if ((rasProfileToConnect.GetType() == typeof(ConnectionProfileUmtsEdgeGprs)) || rasProfileToConnect.GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs)))
                     {
@@ -1009,9 +1009,9 @@ namespace ActiveSync
                                 num = 1;
                             }
                             // The local phone number written into the entry comes from the device.
-                            // When IsRasAvailable is true it is taken with -1 instead of the
+                            // When DialsDefaultContext is true it is taken with -1 instead of the
                             // context id found above.
-                            if (device.IsRasAvailable())
+                            if (device.DialsDefaultContext())
                             {
                                 gprs.LocalPhoneNumber = device.GetContextInfo(-1);
                             }
@@ -1037,9 +1037,9 @@ namespace ActiveSync
                             {
                                 Log.LogError("{0} {1}", new object[] { exception2.Message, exception2.StackTrace });
                             }
-                            // The UMTS (R99) QoS commands are built only when HasRasCommand is
+                            // The UMTS (R99) QoS commands are built only when HasUmtsQos is
                             // true. Otherwise their parts stay empty and are skipped when joining.
-                            if (device.HasRasCommand())
+                            if (device.HasUmtsQos())
                             {
                                 try
                                 {
@@ -1102,7 +1102,7 @@ namespace ActiveSync
                             {
                                 builder.Append(str2);
                                 // The extra commands are joined only when the device reports
-                                // IsRasReady. The separator string from GetRasErrorString goes
+                                // UsesExtendedInitCommands. The separator string from GetInitCommandSeparator goes
                                 // between parts, and only when something is already in the builder
                                 // and the next part is non-empty, so there is never a leading or
                                 // doubled separator.

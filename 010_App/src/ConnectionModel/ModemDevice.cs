@@ -614,7 +614,7 @@ namespace ConnectionModel
             }
         }
 
-        public string GetRasApiString()
+        public string GetExtraInitCommand()
         {
             return driver.RasApi.A();
         }
@@ -624,27 +624,27 @@ namespace ConnectionModel
             return iniSection != null && iniSection.GetBoolOrDefault("MUST_SET_EXTRA_INITIALIZATION_COMMANDS", false);
         }
 
-        public bool ApplyCommand()
+        public bool SendInitCommands()
         {
             return driver.RasApi.a(rasCommand);
         }
 
-        public bool HasRasCommand()
+        public bool HasUmtsQos()
         {
             return driver.RasApi.B(rasCommand);
         }
 
-        public bool IsRasReady()
+        public bool UsesExtendedInitCommands()
         {
             return driver.RasApi.grk();
         }
 
-        public bool IsRasAvailable()
+        public bool DialsDefaultContext()
         {
             return driver.RasApi.a();
         }
 
-        public string GetRasErrorString()
+        public string GetInitCommandSeparator()
         {
             return driver.RasApi.grl();
         }
