@@ -992,7 +992,7 @@ namespace ActiveSync
                             {
                                 try
                                 {
-                                    device.ApplyPppOptions(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    device.ApplyContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
                                     str2 = device.BuildContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
                                     flag4 = false;
                                 }
@@ -1013,16 +1013,16 @@ namespace ActiveSync
                             // context id found above.
                             if (device.DialsDefaultContext())
                             {
-                                gprs.LocalPhoneNumber = device.GetContextInfo(-1);
+                                gprs.LocalPhoneNumber = device.GetDialNumber(-1);
                             }
                             else
                             {
-                                gprs.LocalPhoneNumber = device.GetContextInfo(num);
+                                gprs.LocalPhoneNumber = device.GetDialNumber(num);
                             }
                             try
                             {
-                                device.ApplyQosOptions(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
-                                str3 = device.BuildQosParameters(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
+                                device.ApplyMinimumQos(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
+                                str3 = device.BuildMinimumQos(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
                             }
                             catch (GsmErrorException exception)
                             {
@@ -1030,8 +1030,8 @@ namespace ActiveSync
                             }
                             try
                             {
-                                device.ApplyNegotiatedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
-                                str4 = device.BuildNegotiatedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
+                                device.ApplyRequestedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
+                                str4 = device.BuildRequestedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
                             }
                             catch (GsmErrorException exception2)
                             {
@@ -1043,8 +1043,8 @@ namespace ActiveSync
                             {
                                 try
                                 {
-                                    device.ApplyNegotiatedUmts(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
-                                    str5 = device.BuildNegotiatedUmts(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
+                                    device.ApplyRequestedUmtsQos(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
+                                    str5 = device.BuildRequestedUmtsQos(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
                                 }
                                 catch (GsmErrorException exception3)
                                 {
@@ -1052,8 +1052,8 @@ namespace ActiveSync
                                 }
                                 try
                                 {
-                                    device.ApplyUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
-                                    str6 = device.BuildUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
+                                    device.ApplyMinimumUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
+                                    str6 = device.BuildMinimumUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
                                 }
                                 catch (GsmErrorException exception4)
                                 {

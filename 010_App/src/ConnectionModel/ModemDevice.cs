@@ -654,38 +654,38 @@ namespace ConnectionModel
             return driver.RasApi.A(bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
-        public void ApplyPppOptions(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
+        public void ApplyContextParameters(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
         {
             driver.RasApi.A(rasCommand, bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
-        public string BuildQosParameters(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public string BuildMinimumQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             return driver.RasApi.A(cid, precedence, delay, reliability, peak, mean);
         }
 
-        public void ApplyQosOptions(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public void ApplyMinimumQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             driver.RasApi.A(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
-        public string BuildNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public string BuildRequestedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             return driver.RasApi.a(cid, precedence, delay, reliability, peak, mean);
         }
 
-        public void ApplyNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public void ApplyRequestedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             driver.RasApi.a(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
         // normal pdp.
-        public string BuildUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
+        public string BuildMinimumUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
             return driver.RasApi.A(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryOfErroneousSdus, transferDelay, trafficHandlingPriority);
         }
 
-        public void ApplyUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
+        public void ApplyMinimumUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
             driver.RasApi.A(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
@@ -693,19 +693,19 @@ namespace ConnectionModel
         }
 
         // minimum pdp.
-        public string BuildNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
+        public string BuildRequestedUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
             return driver.RasApi.a(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
-        public void ApplyNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
+        public void ApplyRequestedUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
             driver.RasApi.a(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
                 maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
-        public string GetContextInfo(int contextNumber)
+        public string GetDialNumber(int contextNumber)
         {
             return driver.RasApi.A(contextNumber);
         }
