@@ -564,7 +564,7 @@ namespace CiscoVpn
 		public string ReadLine( int iTimeout ) 
 		{ 
 			TimedOut = false;
-			byte[] line_buf = new byte[4096];
+			byte[] line_buf = new byte[BufferSize];
 			int buflen = 0;
 			byte[] tmpBuf = new byte[16];
 			int tmpLen = 0;
@@ -573,7 +573,7 @@ namespace CiscoVpn
 
 			// Reads one byte at a time. Two bytes are kept free so a line ending always fits; a
 			// line longer than about 4093 bytes throws.
-			while ( buflen + 2 < 4096 ) 
+			while ( buflen + 2 < BufferSize ) 
 			{ 
 				// short timeout after CR
 				t = (buflen > 0 && line_buf[buflen-1] == 0x0D ) ? 10 : iTimeout;
@@ -652,7 +652,7 @@ namespace CiscoVpn
 			TimedOut = false;
 			byte[] text = TextEncoding.GetBytes( iText );
 			int n = text.GetLength(0);
-			byte[] line_buf = new byte[4096];
+			byte[] line_buf = new byte[BufferSize];
 
 			int br;
 
@@ -686,7 +686,7 @@ namespace CiscoVpn
 				// When the window reaches the end of the buffer, its last n bytes are moved to the
 				// front so the search can go on without limit. Text of 4096 bytes or more overruns
 				// the buffer.
-				if ( offset + n >= 4096 ) 
+				if ( offset + n >= BufferSize ) 
 				{	// Buffer voll... Puffer neu ausrichten
 					Array.Copy( line_buf, offset, line_buf, 0, n );
 					offset = 0;
