@@ -10,8 +10,8 @@ namespace Animation
     /// </summary>
     public static class ListViewNative
     {
-        private const int LVM_SETITEMSTATE = 0x1000 + 43;
-        private const int HDM_GETITEMRECT = 0x1200 + 7;
+        internal const int LVM_SETITEMSTATE = 0x1000 + 43;
+        internal const int HDM_GETITEMRECT = 0x1200 + 7;
         private const int LVIS_FOCUSED = 0x1;
         private const int LVIS_SELECTED = 0x2;
 

@@ -582,7 +582,7 @@ namespace Animation {
 
             lv.state=2;
             lv.stateMask=2;
-            ListViewNative.SendMessage(this.Handle, 0x102B, -1, ref lv);
+            ListViewNative.SendMessage(this.Handle, ListViewNative.LVM_SETITEMSTATE, -1, ref lv);
         }
 
         public System.Windows.Forms.SortOrder OrderSort {
@@ -604,7 +604,7 @@ namespace Animation {
             Sort();
             if(headerWindow!=null) {
                 ListViewNative.HeaderSortInfo hi=new ListViewNative.HeaderSortInfo();
-                ListViewNative.SendMessage(headerWindow.Handle, 0x1200+7, columnSorter.SortColumn,ref hi);
+                ListViewNative.SendMessage(headerWindow.Handle, ListViewNative.HDM_GETITEMRECT, columnSorter.SortColumn,ref hi);
                 ListViewNative.InvalidateRect(headerWindow.Handle, ref hi, true);
                 ListViewNative.UpdateWindow(headerWindow.Handle);
             }
