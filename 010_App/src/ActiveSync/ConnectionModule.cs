@@ -950,7 +950,7 @@ namespace ActiveSync
             try
             {
                 bool flag2;
-                string str;
+                string separator;
                 if (this.SuspendDialerHandler != null)
                 {
                     if (ConnectionManager.Logger != null)
@@ -970,43 +970,43 @@ namespace ActiveSync
                         builder.Append(device.GetExtraInitCommand());
                     }
                     bool extendedCommands = device.UsesExtendedInitCommands();
-                    str = device.GetInitCommandSeparator();
+                    separator = device.GetInitCommandSeparator();
                     ConnectionProfileUmtsEdgeGprs gprs = rasProfileToConnect as ConnectionProfileUmtsEdgeGprs;
                     if ((rasProfileToConnect.GetType() == typeof(ConnectionProfileUmtsEdgeGprs)) || rasProfileToConnect.GetType().IsSubclassOf(typeof(ConnectionProfileUmtsEdgeGprs)))
                     {
                         if (gprs != null)
                         {
-                            int num = 1;
-                            bool flag4 = true;
-                            string str2 = "";
-                            string str3 = "";
-                            string str4 = "";
-                            string str5 = "";
-                            string str6 = "";
-                            string str7 = "";
-                            string str8 = "";
+                            int contextId = 1;
+                            bool searchingContext = true;
+                            string contextCommand = "";
+                            string minimumQosCommand = "";
+                            string requestedQosCommand = "";
+                            string requestedUmtsQosCommand = "";
+                            string minimumUmtsQosCommand = "";
+                            string authCommand = "";
+                            string customCommand = "";
                             // Context ids are tried from 1 upward. A GsmErrorException moves to
                             // the next id, and the first id the device accepts is kept. The loop
                             // stops before 15, so at most ids 1 to 14 are tried.
-                            while (flag4 && (num < 15))
+                            while (searchingContext && (contextId < 15))
                             {
                                 try
                                 {
-                                    device.ApplyContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
-                                    str2 = device.BuildContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), num, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
-                                    flag4 = false;
+                                    device.ApplyContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), contextId, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    contextCommand = device.BuildContextParameters(device.IniSection.F("USE_CGDCONT_SHORT_CMD", false), contextId, gprs.AccessPointName, gprs.IPAddress, gprs.SoftwareCompression, gprs.IPHeaderCompression);
+                                    searchingContext = false;
                                 }
                                 catch (GsmErrorException)
                                 {
-                                    num++;
+                                    contextId++;
                                 }
                             }
                             // If every id from 1 to 14 failed, the later QoS and auth commands
                             // fall back to context 1, and the context parameters string stays
                             // empty.
-                            if (flag4)
+                            if (searchingContext)
                             {
-                                num = 1;
+                                contextId = 1;
                             }
                             // The local phone number written into the entry comes from the device.
                             // When DialsDefaultContext is true it is taken with -1 instead of the
@@ -1017,12 +1017,12 @@ namespace ActiveSync
                             }
                             else
                             {
-                                gprs.LocalPhoneNumber = device.GetDialNumber(num);
+                                gprs.LocalPhoneNumber = device.GetDialNumber(contextId);
                             }
                             try
                             {
-                                device.ApplyMinimumQos(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
-                                str3 = device.BuildMinimumQos(num, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
+                                device.ApplyMinimumQos(contextId, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
+                                minimumQosCommand = device.BuildMinimumQos(contextId, gprs.MinimumQualityOfService.Precedence, gprs.MinimumQualityOfService.Delay, gprs.MinimumQualityOfService.Reliability, gprs.MinimumQualityOfService.Peak, gprs.MinimumQualityOfService.Mean);
                             }
                             catch (GsmErrorException exception)
                             {
@@ -1030,8 +1030,8 @@ namespace ActiveSync
                             }
                             try
                             {
-                                device.ApplyRequestedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
-                                str4 = device.BuildRequestedQos(num, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
+                                device.ApplyRequestedQos(contextId, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
+                                requestedQosCommand = device.BuildRequestedQos(contextId, gprs.RequestedQualityOfService.Precedence, gprs.RequestedQualityOfService.Delay, gprs.RequestedQualityOfService.Reliability, gprs.RequestedQualityOfService.Peak, gprs.RequestedQualityOfService.Mean);
                             }
                             catch (GsmErrorException exception2)
                             {
@@ -1043,8 +1043,8 @@ namespace ActiveSync
                             {
                                 try
                                 {
-                                    device.ApplyRequestedUmtsQos(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
-                                    str5 = device.BuildRequestedUmtsQos(num, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
+                                    device.ApplyRequestedUmtsQos(contextId, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
+                                    requestedUmtsQosCommand = device.BuildRequestedUmtsQos(contextId, gprs.RequestedQualityOfServiceR99.TrafficClass, gprs.RequestedQualityOfServiceR99.MaximumBitrateUpload, gprs.RequestedQualityOfServiceR99.MaximumBitrateDownload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateUpload, gprs.RequestedQualityOfServiceR99.GuaranteedBitrateDownload, gprs.RequestedQualityOfServiceR99.DeliveryOrder, gprs.RequestedQualityOfServiceR99.MaximumSduSize, gprs.RequestedQualityOfServiceR99.SduErrorRatio, gprs.RequestedQualityOfServiceR99.ResidualBitErrorRatio, gprs.RequestedQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.RequestedQualityOfServiceR99.TransferDelay, gprs.RequestedQualityOfServiceR99.TrafficHandlingPriority);
                                 }
                                 catch (GsmErrorException exception3)
                                 {
@@ -1052,8 +1052,8 @@ namespace ActiveSync
                                 }
                                 try
                                 {
-                                    device.ApplyMinimumUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
-                                    str6 = device.BuildMinimumUmtsQos(num, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
+                                    device.ApplyMinimumUmtsQos(contextId, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
+                                    minimumUmtsQosCommand = device.BuildMinimumUmtsQos(contextId, gprs.MinimumQualityOfServiceR99.TrafficClass, gprs.MinimumQualityOfServiceR99.MaximumBitrateUpload, gprs.MinimumQualityOfServiceR99.MaximumBitrateDownload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateUpload, gprs.MinimumQualityOfServiceR99.GuaranteedBitrateDownload, gprs.MinimumQualityOfServiceR99.DeliveryOrder, gprs.MinimumQualityOfServiceR99.MaximumSduSize, gprs.MinimumQualityOfServiceR99.SduErrorRatio, gprs.MinimumQualityOfServiceR99.ResidualBitErrorRatio, gprs.MinimumQualityOfServiceR99.DeliveryOfErroneousSdus, gprs.MinimumQualityOfServiceR99.TransferDelay, gprs.MinimumQualityOfServiceR99.TrafficHandlingPriority);
                                 }
                                 catch (GsmErrorException exception4)
                                 {
@@ -1074,7 +1074,7 @@ namespace ActiveSync
                                     authProtocol += 2;
                                 }
                                 device.ApplyAuthMode((E.PapChapMode) authProtocol);
-                                str7 = device.GetAuthSettings((E.PapChapMode) authProtocol);
+                                authCommand = device.GetAuthSettings((E.PapChapMode) authProtocol);
                             }
                             catch (GsmErrorException exception5)
                             {
@@ -1085,7 +1085,7 @@ namespace ActiveSync
                                 // CustomCmd is copied as-is and appended last, after a separator.
                                 if (!string.IsNullOrEmpty(rasProfileToConnect.CustomCmd))
                                 {
-                                    str8 = rasProfileToConnect.CustomCmd;
+                                    customCommand = rasProfileToConnect.CustomCmd;
                                 }
                             }
                             catch (GsmErrorException exception6)
@@ -1096,11 +1096,11 @@ namespace ActiveSync
                             // and custom parts are built but not appended there.
                             if (PlatformInfo.IsWin2000)
                             {
-                                builder.Append(str2);
+                                builder.Append(contextCommand);
                             }
                             else
                             {
-                                builder.Append(str2);
+                                builder.Append(contextCommand);
                                 // The extra commands are joined only when the device reports
                                 // UsesExtendedInitCommands. The separator string from GetInitCommandSeparator goes
                                 // between parts, and only when something is already in the builder
@@ -1108,40 +1108,40 @@ namespace ActiveSync
                                 // doubled separator.
                                 if (extendedCommands)
                                 {
-                                    if ((builder.Length > 0) && (str3.Length > 0))
+                                    if ((builder.Length > 0) && (minimumQosCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
                                     // The order of the appended parts is fixed: context, minimum
                                     // QoS, requested QoS, requested UMTS QoS, auth, minimum UMTS
                                     // QoS, custom command. This differs from the order in which
                                     // they were built above.
-                                    builder.Append(str3);
-                                    if ((builder.Length > 0) && (str4.Length > 0))
+                                    builder.Append(minimumQosCommand);
+                                    if ((builder.Length > 0) && (requestedQosCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
-                                    builder.Append(str4);
-                                    if ((builder.Length > 0) && (str5.Length > 0))
+                                    builder.Append(requestedQosCommand);
+                                    if ((builder.Length > 0) && (requestedUmtsQosCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
-                                    builder.Append(str5);
-                                    if ((builder.Length > 0) && (str7.Length > 0))
+                                    builder.Append(requestedUmtsQosCommand);
+                                    if ((builder.Length > 0) && (authCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
-                                    builder.Append(str7);
-                                    if ((builder.Length > 0) && (str6.Length > 0))
+                                    builder.Append(authCommand);
+                                    if ((builder.Length > 0) && (minimumUmtsQosCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
-                                    builder.Append(str6);
-                                    if ((builder.Length > 0) && (str8.Length > 0))
+                                    builder.Append(minimumUmtsQosCommand);
+                                    if ((builder.Length > 0) && (customCommand.Length > 0))
                                     {
-                                        builder.Append(str);
+                                        builder.Append(separator);
                                     }
-                                    builder.Append(str8);
+                                    builder.Append(customCommand);
                                 }
                             }
                         }
@@ -1151,15 +1151,15 @@ namespace ActiveSync
                         ConnectionProfileGsm gsm = rasProfileToConnect as ConnectionProfileGsm;
                         if (gsm != null)
                         {
-                            string str9 = "";
-                            string str10 = "";
+                            string bearerCommand = "";
+                            string gsmAuthCommand = "";
                             try
                             {
                                 // The bearer and connection spec are taken from the GSM profile's
                                 // Bearer: 0 selects one fixed set of values, and anything else
                                 // selects the other.
                                 device.ApplyConnectionSpec((gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
-                                str9 = device.GetConnectionSpec((gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
+                                bearerCommand = device.GetConnectionSpec((gsm.Bearer == 0) ? 7 : 0x47, 0, 1);
                             }
                             catch (GsmErrorException exception7)
                             {
@@ -1167,34 +1167,34 @@ namespace ActiveSync
                             }
                             try
                             {
-                                int num3 = 0;
+                                int gsmAuthProtocol = 0;
                                 if (gsm.RequirePap)
                                 {
-                                    num3++;
+                                    gsmAuthProtocol++;
                                 }
                                 if (gsm.RequireChap)
                                 {
-                                    num3 += 2;
+                                    gsmAuthProtocol += 2;
                                 }
-                                device.ApplyAuthMode((E.PapChapMode) num3);
-                                str10 = device.GetAuthSettings((E.PapChapMode) num3);
+                                device.ApplyAuthMode((E.PapChapMode) gsmAuthProtocol);
+                                gsmAuthCommand = device.GetAuthSettings((E.PapChapMode) gsmAuthProtocol);
                             }
                             catch (GsmErrorException exception8)
                             {
                                 Log.LogError("{0} {1}", new object[] { exception8.Message, exception8.StackTrace });
                             }
-                            builder.Append(str9);
-                            if (extendedCommands && (builder.Length > 0) && (str10.Length > 0))
+                            builder.Append(bearerCommand);
+                            if (extendedCommands && (builder.Length > 0) && (gsmAuthCommand.Length > 0))
                             {
                                 // On platforms other than Windows 2000, the authentication
                                 // settings are appended only while the whole string stays under 40
                                 // characters (0x28). Example: a 30-character bearer command plus a
                                 // 1-character separator plus an 8-character auth setting gives 39
                                 // and is kept; at 40 or more the auth settings are dropped.
-                                if (PlatformInfo.IsWin2000 || (((builder.Length + str10.Length) + str.Length) < 0x28))
+                                if (PlatformInfo.IsWin2000 || (((builder.Length + gsmAuthCommand.Length) + separator.Length) < 0x28))
                                 {
-                                    builder.Append(str);
-                                    builder.Append(str10);
+                                    builder.Append(separator);
+                                    builder.Append(gsmAuthCommand);
                                 }
                             }
                         }
