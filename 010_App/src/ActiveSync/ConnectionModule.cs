@@ -569,7 +569,7 @@ namespace ActiveSync
 
         protected string GetRasIpAddress(ConnectionProfileRas rasProfile)
         {
-            string str = "";
+            string ipAddress = "";
             RasApiBase.ActiveConnection[] rasActiveConnectionArray = null;
             if ((this.rasApi.EnumActiveConnections(out rasActiveConnectionArray) == 0) && (rasActiveConnectionArray != null))
             {
@@ -581,24 +581,24 @@ namespace ActiveSync
                     }
                     // When several active connections match, the last match wins. A failed address
                     // query on it leaves "".
-                    if (this.rasApi.GetProjectedIpAddress(rasActiveConnection.Handle, out str) != 0)
+                    if (this.rasApi.GetProjectedIpAddress(rasActiveConnection.Handle, out ipAddress) != 0)
                     {
-                        str = "";
+                        ipAddress = "";
                     }
                 }
             }
-            return str;
+            return ipAddress;
         }
 
         protected string GetNdisIpAddress(ConnectionProfileRas rasProfile)
         {
-            string str = "";
+            string ipAddress = "";
             IDeviceConnection deviceFromProfile = this.FindDevice(rasProfile.Name);
             if (deviceFromProfile is NdisDevice)
             {
-                str = ((NdisDevice) deviceFromProfile).GetIpAddress();
+                ipAddress = ((NdisDevice) deviceFromProfile).GetIpAddress();
             }
-            return str;
+            return ipAddress;
         }
 
         protected bool GetRasStatistics(ConnectionProfileRas rasProfile, out ConnectionStatistics2 statistics)
@@ -646,7 +646,7 @@ namespace ActiveSync
         internal void OnNdisStateChanged(object sender, ConnectionModel.ConnectionStateEventArgs args)
         {
             string profileName = "";
-            ConnectionState unknown = ConnectionState.Unknown;
+            ConnectionState state = ConnectionState.Unknown;
             profileName = args.ProfileName;
             switch (args.ConnectionState)
             {
@@ -655,7 +655,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(profileName + ": NdisOpening");
                     }
-                    unknown = ConnectionState.PreparingDevice;
+                    state = ConnectionState.PreparingDevice;
                     break;
 
                 case ConnectionState2.Connecting:
@@ -663,7 +663,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(profileName + ": NdisConnecting");
                     }
-                    unknown = ConnectionState.Dialing;
+                    state = ConnectionState.Dialing;
                     break;
 
                 case ConnectionState2.Connected:
@@ -671,7 +671,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(profileName + ": NdisConnected");
                     }
-                    unknown = ConnectionState.Connected;
+                    state = ConnectionState.Connected;
                     break;
 
                 case ConnectionState2.Disconnected:
@@ -679,7 +679,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(profileName + ": NdisDisconnected");
                     }
-                    unknown = ConnectionState.Disconnected;
+                    state = ConnectionState.Disconnected;
                     break;
 
                 case ConnectionState2.Disconnecting:
@@ -687,27 +687,27 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(profileName + ": NdisDisconning");
                     }
-                    unknown = ConnectionState.Disconnecting;
+                    state = ConnectionState.Disconnecting;
                     break;
             }
             // NDIS states with no mapping stay Unknown and raise no event.
-            if (unknown != ConnectionState.Unknown)
+            if (state != ConnectionState.Unknown)
             {
-                this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(unknown, profileName, ""));
+                this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(state, profileName, ""));
             }
         }
 
         internal void OnRasStateChanged(object sender, RasConnectionStateEventArgs args)
         {
             string deviceName = "";
-            string str2 = "";
+            string errorText = "";
             // A zero handle leaves the name empty. The event is then raised with an empty profile
-            // name, and ReleaseDevice2 looks up "".
+            // name, and ReleaseDevice looks up "".
             if (args.RasConnHandle != IntPtr.Zero)
             {
                 this.rasApi.GetConnectionEntryName(args.RasConnHandle, out deviceName);
             }
-            ConnectionState unknown = ConnectionState.Unknown;
+            ConnectionState state = ConnectionState.Unknown;
             switch (args.State)
             {
                 case RasApiBase.RasConnectionState.RasOpenPort:
@@ -715,7 +715,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasOpenPort");
                     }
-                    unknown = ConnectionState.OpeningCommunicationPort;
+                    state = ConnectionState.OpeningCommunicationPort;
                     break;
 
                 case RasApiBase.RasConnectionState.RasPortOpened:
@@ -723,7 +723,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasPortOpened");
                     }
-                    unknown = ConnectionState.PreparingDevice;
+                    state = ConnectionState.PreparingDevice;
                     break;
 
                 case RasApiBase.RasConnectionState.RasConnectDevice:
@@ -731,7 +731,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasConnectDevice");
                     }
-                    unknown = ConnectionState.Dialing;
+                    state = ConnectionState.Dialing;
                     break;
 
                 // Both "device connected" states map to ConnectionEstablished. Only RasConnected
@@ -742,7 +742,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": Ras(All)DevicesConnected");
                     }
-                    unknown = ConnectionState.ConnectionEstablished;
+                    state = ConnectionState.ConnectionEstablished;
                     break;
 
                 case RasApiBase.RasConnectionState.RasAuthenticate:
@@ -750,7 +750,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasAuthenticate");
                     }
-                    unknown = ConnectionState.Authenticating;
+                    state = ConnectionState.Authenticating;
                     break;
 
                 case RasApiBase.RasConnectionState.RasAuthenticated:
@@ -758,7 +758,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasAuthenticated");
                     }
-                    unknown = ConnectionState.Authenticated;
+                    state = ConnectionState.Authenticated;
                     break;
 
                 case RasApiBase.RasConnectionState.RasConnected:
@@ -766,7 +766,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasConnected");
                     }
-                    unknown = ConnectionState.Connected;
+                    state = ConnectionState.Connected;
                     break;
 
                 case RasApiBase.RasConnectionState.RasDisconnected:
@@ -774,7 +774,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.Warning(deviceName + ": RasDisconnected");
                     }
-                    unknown = ConnectionState.Disconnected;
+                    state = ConnectionState.Disconnected;
                     break;
             }
             // Any non-zero RAS error overrides the mapped state with Failed and releases the
@@ -790,16 +790,16 @@ namespace ActiveSync
                     }
                     this.ReleaseDevice(deviceName);
                 }
-                unknown = ConnectionState.Failed;
+                state = ConnectionState.Failed;
                 string pszErrorString = "";
                 if (this.rasApi.GetErrorString(args.ErrorCode, out pszErrorString) == 0)
                 {
-                    str2 = pszErrorString;
+                    errorText = pszErrorString;
                 }
             }
-            if (unknown != ConnectionState.Unknown)
+            if (state != ConnectionState.Unknown)
             {
-                this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(unknown, deviceName, str2));
+                this.OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(state, deviceName, errorText));
             }
         }
 
@@ -814,20 +814,20 @@ namespace ActiveSync
 
         protected bool IsRasDisconnected(ConnectionProfileRas rasProfile)
         {
-            IntPtr num;
+            IntPtr handle;
             // If no handle is found, or the status query reports an invalid handle, the entry
             // counts as disconnected. It counts as connected only on a successful status query
             // showing RasConnected.
-            this.rasApi.FindConnectionHandle(rasProfile.Name, out num);
-            if (num != IntPtr.Zero)
+            this.rasApi.FindConnectionHandle(rasProfile.Name, out handle);
+            if (handle != IntPtr.Zero)
             {
                 RasApiBase.DeviceStatus ras_conn_status;
-                RasApiBase.RasErrorCode enum2 = this.rasApi.GetConnectionStatus(num, out ras_conn_status);
-                if (enum2 == RasApiBase.RasErrorCode.RasError_Invalid_Handle)
+                RasApiBase.RasErrorCode result = this.rasApi.GetConnectionStatus(handle, out ras_conn_status);
+                if (result == RasApiBase.RasErrorCode.RasError_Invalid_Handle)
                 {
                     return true;
                 }
-                if ((enum2 == RasApiBase.RasErrorCode.RasError_Success) && (ras_conn_status.State == RasApiBase.RasConnectionState.RasConnected))
+                if ((result == RasApiBase.RasErrorCode.RasError_Success) && (ras_conn_status.State == RasApiBase.RasConnectionState.RasConnected))
                 {
                     return false;
                 }
@@ -891,8 +891,8 @@ namespace ActiveSync
         {
             // Existence is probed through DeleteEntry, and only a RasError_Already_Exists result
             // counts as "exists". Every other result, including success, reports false.
-            RasApiBase.RasErrorCode enum2 = this.rasApi.DeleteEntry(null, rasProfileToCheck.Name);
-            return (enum2 == RasApiBase.RasErrorCode.RasError_Already_Exists);
+            RasApiBase.RasErrorCode result = this.rasApi.DeleteEntry(null, rasProfileToCheck.Name);
+            return (result == RasApiBase.RasErrorCode.RasError_Already_Exists);
         }
 
         protected void DisconnectNdis(ConnectionProfileRas rasProfileToDisconnect)
@@ -915,7 +915,7 @@ namespace ActiveSync
                 ConnectionManager.Logger.Warning("Disconnecting Ras Profile " + rasProfileToDisconnect.Name);
             }
             RasApiBase.ActiveConnection[] rasActiveConnectionArray;
-            bool flag = false;
+            bool hungUp = false;
             if ((this.rasApi.EnumActiveConnections(out rasActiveConnectionArray) == 0) && (rasActiveConnectionArray != null))
             {
                 foreach (RasApiBase.ActiveConnection rasActiveConnection in rasActiveConnectionArray)
@@ -925,16 +925,16 @@ namespace ActiveSync
                     if (string.Compare(rasActiveConnection.ProfileName, rasProfileToDisconnect.Name, true, CultureInfo.InvariantCulture) == 0)
                     {
                         this.rasApi.HangUp(rasActiveConnection.Handle);
-                        flag = true;
+                        hungUp = true;
                     }
                 }
             }
-            if (!flag)
+            if (!hungUp)
             {
-                IntPtr num;
-                if (this.rasApi.FindConnectionHandle(rasProfileToDisconnect.Name, out num) == 0)
+                IntPtr handle;
+                if (this.rasApi.FindConnectionHandle(rasProfileToDisconnect.Name, out handle) == 0)
                 {
-                    this.rasApi.HangUp(num);
+                    this.rasApi.HangUp(handle);
                 }
             }
         }
@@ -1292,15 +1292,15 @@ namespace ActiveSync
                         // the string sent is characters 0 to 40.
                         if (PlatformInfo.IsWin2000 && (s.Length > 0x30))
                         {
-                            string str2 = s.Substring(0, 0x30);
+                            string truncated = s.Substring(0, 0x30);
                             if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                             {
-                                ConnectionManager.Logger.InfoFormat("str: {0}.", new object[] { str2 });
+                                ConnectionManager.Logger.InfoFormat("str: {0}.", new object[] { truncated });
                             }
                             // LastIndexOf returns -1 when the first 48 characters hold no ';'. In
                             // that case the first 48 characters are sent as they are.
-                            int separatorIndex = str2.LastIndexOf(";");
-                            s = (separatorIndex >= 0) ? str2.Substring(0, separatorIndex) : str2;
+                            int separatorIndex = truncated.LastIndexOf(";");
+                            s = (separatorIndex >= 0) ? truncated.Substring(0, separatorIndex) : truncated;
                             if ((ConnectionManager.Logger != null) && (ConnectionManager.Logger.Severity == 0))
                             {
                                 ConnectionManager.Logger.InfoFormat("extra: {0}.", new object[] { s });
@@ -1314,7 +1314,7 @@ namespace ActiveSync
                     }
                 }
                 // The dialer is suspended here but is not resumed on this path. It is resumed in
-                // ReleaseDevice2, which runs on a RAS error or on ReleaseProfile.
+                // ReleaseDevice, which runs on a RAS error or on ReleaseProfile.
                 if (this.SuspendDialerHandler != null)
                 {
                     if (ConnectionManager.Logger != null)
@@ -1355,10 +1355,10 @@ namespace ActiveSync
                 }
                 throw new NotExistingException();
             }
-            IntPtr num = IntPtr.Zero;
+            IntPtr handle = IntPtr.Zero;
             // The handle from DialEntry is not kept here. Later lookups go by entry name through
             // EnumActiveConnections or FindConnectionHandle.
-            if (this.rasApi.DialEntry(null, rasProfileToConnect.Name, rasProfileToConnect.Login, rasProfileToConnect.Password, rasProfileToConnect.Domain, ref num) != 0)
+            if (this.rasApi.DialEntry(null, rasProfileToConnect.Name, rasProfileToConnect.Login, rasProfileToConnect.Password, rasProfileToConnect.Domain, ref handle) != 0)
             {
                 throw new Quasato.Connection.InvalidOperationException();
             }
@@ -1379,18 +1379,18 @@ namespace ActiveSync
             // The probe on newName must report success, meaning the name is free, before renaming.
             // If the target name is taken, NameExistsException is thrown; any other result is
             // reported as an invalid name.
-            RasApiBase.RasErrorCode enum2 = this.rasApi.DeleteEntry(null, newName);
-            if (enum2 == RasApiBase.RasErrorCode.RasError_Success)
+            RasApiBase.RasErrorCode result = this.rasApi.DeleteEntry(null, newName);
+            if (result == RasApiBase.RasErrorCode.RasError_Success)
             {
-                enum2 = this.rasApi.RenameEntry(null, rasProfileToRename.Name, newName);
-                if (enum2 != RasApiBase.RasErrorCode.RasError_Success)
+                result = this.rasApi.RenameEntry(null, rasProfileToRename.Name, newName);
+                if (result != RasApiBase.RasErrorCode.RasError_Success)
                 {
                     throw new Quasato.Connection.InvalidOperationException();
                 }
             }
             else
             {
-                if (enum2 == RasApiBase.RasErrorCode.RasError_Already_Exists)
+                if (result == RasApiBase.RasErrorCode.RasError_Already_Exists)
                 {
                     throw new NameExistsException(newName);
                 }
@@ -1422,11 +1422,11 @@ namespace ActiveSync
 
         protected void SetRasProfile(ConnectionProfileRas rasProfileToSet, ModemDevice rasDevice, bool newProfile)
         {
-            RasApiBase.RasErrorCode enum2;
-            RasApiBase.PhoneBookEntry eentry;
-            RasApiBase.DeviceInfo[] infoArray;
-            bool flag;
-            RasApiBase.DeviceInfo[] enumArray;
+            RasApiBase.RasErrorCode result;
+            RasApiBase.PhoneBookEntry entry;
+            RasApiBase.DeviceInfo[] vpnCandidates;
+            bool deviceFound;
+            RasApiBase.DeviceInfo[] rasDevices;
             if (ConnectionManager.Logger != null)
             {
                 if (newProfile)
@@ -1440,15 +1440,15 @@ namespace ActiveSync
             }
             // The same DeleteEntry probe decides the path. RasError_Already_Exists means an entry
             // with this name is present, and RasError_Success means the name is free.
-            enum2 = this.rasApi.DeleteEntry(null, rasProfileToSet.Name);
+            result = this.rasApi.DeleteEntry(null, rasProfileToSet.Name);
             // When an existing entry is being updated, the entry must already be present. Its
             // "already exists" result is turned into success so the update below runs; anything
             // else throws NotExistingException.
             if (!newProfile)
             {
-                if (enum2 == RasApiBase.RasErrorCode.RasError_Already_Exists)
+                if (result == RasApiBase.RasErrorCode.RasError_Already_Exists)
                 {
-                    enum2 = RasApiBase.RasErrorCode.RasError_Success;
+                    result = RasApiBase.RasErrorCode.RasError_Success;
                 }
                 else
                 {
@@ -1462,7 +1462,7 @@ namespace ActiveSync
             // When a new entry is requested but the name is taken, VPN entries not created here
             // are left untouched and the method returns without writing. Other entries go through
             // RemoveRasProfile and are then overwritten.
-            if (newProfile && (enum2 == RasApiBase.RasErrorCode.RasError_Already_Exists))
+            if (newProfile && (result == RasApiBase.RasErrorCode.RasError_Already_Exists))
             {
                 if ((rasProfileToSet is ConnectionProfileVPN) && !((ConnectionProfileVPN) rasProfileToSet).CreatedByUs)
                 {
@@ -1473,18 +1473,18 @@ namespace ActiveSync
                     ConnectionManager.Logger.ErrorFormat("The specified RAS Entry ({0}) already exists on system. Trying to remove it first.", new object[] { rasProfileToSet.Name });
                 }
                 this.RemoveRasProfile(rasProfileToSet);
-                enum2 = RasApiBase.RasErrorCode.RasError_Success;
+                result = RasApiBase.RasErrorCode.RasError_Success;
             }
-            if (enum2 == RasApiBase.RasErrorCode.RasError_Success)
+            if (result == RasApiBase.RasErrorCode.RasError_Success)
             {
-                eentry = ConvertProfileRasToRasEntry(rasProfileToSet);
+                entry = ConvertProfileRasToRasEntry(rasProfileToSet);
                 if (rasProfileToSet is ConnectionProfileVPN)
                 {
                     string pattern;
                     // For VPNs the device is the first RAS device whose name contains "PPTP" or
                     // "L2TP". If none matches, DeviceName and DeviceType keep whatever
                     // ConvertProfileRasToRasEntry set.
-                    if (this.rasApi.EnumDevices(out infoArray) == 0)
+                    if (this.rasApi.EnumDevices(out vpnCandidates) == 0)
                     {
                         // Auto also searches for a PPTP device, but it keeps the default VPN
                         // strategy.
@@ -1492,43 +1492,43 @@ namespace ActiveSync
                         if (((ConnectionProfileVPN) rasProfileToSet).NetworkType == VpnNetworkEnum.L2TPIPsec)
                         {
                             pattern = "L2TP";
-                            eentry.VpnStrategy = RasApiBase.VpnStrategyType.VS_L2tpOnly;
+                            entry.VpnStrategy = RasApiBase.VpnStrategyType.VS_L2tpOnly;
                         }
                         else if (((ConnectionProfileVPN) rasProfileToSet).NetworkType == VpnNetworkEnum.PPTP)
                         {
-                            eentry.VpnStrategy = RasApiBase.VpnStrategyType.VS_PptpOnly;
+                            entry.VpnStrategy = RasApiBase.VpnStrategyType.VS_PptpOnly;
                         }
                         else
                         {
-                            eentry.VpnStrategy = RasApiBase.VpnStrategyType.VS_Default;
+                            entry.VpnStrategy = RasApiBase.VpnStrategyType.VS_Default;
                         }
-                        foreach (RasApiBase.DeviceInfo info2 in infoArray)
+                        foreach (RasApiBase.DeviceInfo vpnCandidate in vpnCandidates)
                         {
-                            if (info2.DeviceName.LastIndexOf(pattern) != -1)
+                            if (vpnCandidate.DeviceName.LastIndexOf(pattern) != -1)
                             {
-                                eentry.DeviceName = info2.DeviceName;
-                                eentry.DeviceType = info2.DeviceType;
+                                entry.DeviceName = vpnCandidate.DeviceName;
+                                entry.DeviceType = vpnCandidate.DeviceType;
                                 break;
                             }
                         }
                     }
                     else
                     {
-                        eentry.DeviceName = "";
-                        eentry.DeviceType = "vpn";
-                        eentry.VpnStrategy = RasApiBase.VpnStrategyType.VS_Default;
+                        entry.DeviceName = "";
+                        entry.DeviceType = "vpn";
+                        entry.VpnStrategy = RasApiBase.VpnStrategyType.VS_Default;
                     }
                 }
                 else
                 {
-                    eentry.DeviceName = ((rasDevice != null) && (rasDevice.TapiLine != null)) ? rasDevice.TapiLine.Name : "";
-                    eentry.DeviceType = "modem";
+                    entry.DeviceName = ((rasDevice != null) && (rasDevice.TapiLine != null)) ? rasDevice.TapiLine.Name : "";
+                    entry.DeviceType = "modem";
                 }
                 // Before Windows XP, a device name is required, and it must match an enumerated
                 // RAS device in both name and type. Otherwise UpdateEntry is not reached.
                 if (!PlatformInfo.IsWinXPOrAbove)
                 {
-                    if (eentry.DeviceName.Length == 0)
+                    if (entry.DeviceName.Length == 0)
                     {
                         if (ConnectionManager.Logger != null)
                         {
@@ -1536,18 +1536,18 @@ namespace ActiveSync
                         }
                         throw new DeviceNotSpecifiedException();
                     }
-                    flag = false;
-                    if (((this.rasApi.EnumDevices(out enumArray) == 0) && (enumArray != null)) && (enumArray.Length > 0))
+                    deviceFound = false;
+                    if (((this.rasApi.EnumDevices(out rasDevices) == 0) && (rasDevices != null)) && (rasDevices.Length > 0))
                     {
-                        foreach (RasApiBase.DeviceInfo enum3 in enumArray)
+                        foreach (RasApiBase.DeviceInfo rasDeviceInfo in rasDevices)
                         {
-                            if ((enum3.DeviceName == eentry.DeviceName) && (enum3.DeviceType == eentry.DeviceType))
+                            if ((rasDeviceInfo.DeviceName == entry.DeviceName) && (rasDeviceInfo.DeviceType == entry.DeviceType))
                             {
-                                flag = true;
+                                deviceFound = true;
                             }
                         }
                     }
-                    if (!flag)
+                    if (!deviceFound)
                     {
                         if (ConnectionManager.Logger != null)
                         {
@@ -1556,15 +1556,15 @@ namespace ActiveSync
                         throw new InvalidDeviceException();
                     }
                 }
-                enum2 = this.rasApi.UpdateEntry(null, rasProfileToSet.Name, eentry);
-                if (enum2 != RasApiBase.RasErrorCode.RasError_Success)
+                result = this.rasApi.UpdateEntry(null, rasProfileToSet.Name, entry);
+                if (result != RasApiBase.RasErrorCode.RasError_Success)
                 {
                     throw new Quasato.Connection.InvalidOperationException();
                 }
             }
             else
             {
-                if (enum2 == RasApiBase.RasErrorCode.RasError_Already_Exists)
+                if (result == RasApiBase.RasErrorCode.RasError_Already_Exists)
                 {
                     throw new NameExistsException(rasProfileToSet.Name);
                 }
@@ -1958,7 +1958,7 @@ namespace ActiveSync
 
         internal void OnWifiEvent(object sender, WifiEventArgs args)
         {
-            ConnectionState unknown = ConnectionState.Unknown;
+            ConnectionState state = ConnectionState.Unknown;
             // Events are matched to profiles by SSID through wifiProfiles. An SSID not in the
             // table yields a null entry, and the SSID itself is then used as the profile name.
             ConnectionProfileWirelessLan eventProfile = (ConnectionProfileWirelessLan)wifiProfiles[args.GetSsid];
@@ -1974,7 +1974,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiOpening", new object[] { profileName });
                     }
-                    unknown = ConnectionState.OpeningCommunicationPort;
+                    state = ConnectionState.OpeningCommunicationPort;
                     break;
 
                 case EventStatusEnumeration.WifiInfra:
@@ -1982,7 +1982,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiInfra", new object[] { profileName });
                     }
-                    unknown = ConnectionState.PreparingDevice;
+                    state = ConnectionState.PreparingDevice;
                     break;
 
                 case EventStatusEnumeration.WifiPower:
@@ -1990,7 +1990,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiPower", new object[] { profileName });
                     }
-                    unknown = ConnectionState.PreparingDevice;
+                    state = ConnectionState.PreparingDevice;
                     break;
 
                 case EventStatusEnumeration.WifiWepAuthenticate:
@@ -1998,7 +1998,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiWepAuthenticate", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Authenticating;
+                    state = ConnectionState.Authenticating;
                     break;
 
                 case EventStatusEnumeration.WifiAssociate:
@@ -2006,7 +2006,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiAssociate", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Associating;
+                    state = ConnectionState.Associating;
                     break;
 
                 case EventStatusEnumeration.WifiNetwork:
@@ -2014,7 +2014,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiNetwork", new object[] { profileName });
                     }
-                    unknown = ConnectionState.AcquieringIPAddress;
+                    state = ConnectionState.AcquieringIPAddress;
                     break;
 
                 case EventStatusEnumeration.WifiEstablished:
@@ -2022,7 +2022,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiEstablished", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Connected;
+                    state = ConnectionState.Connected;
                     // The connect time is set only on WifiEstablished. Until then, the duration in
                     // GetWifiStatistics counts from DateTime's default value.
                     wifiConnectTime = DateTime.Now;
@@ -2033,7 +2033,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiDeAssociating", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Disconnecting;
+                    state = ConnectionState.Disconnecting;
                     break;
 
                 case EventStatusEnumeration.WifiDeAssociated:
@@ -2041,7 +2041,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiDeAssociated", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Disconnected;
+                    state = ConnectionState.Disconnected;
                     // The 1.5 s pause is taken on the thread that raised the event, before the
                     // statistics baseline is cleared. The next GetWifiStatistics call then starts
                     // counting from zero again.
@@ -2057,7 +2057,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiUnknown", new object[] { profileName });
                     }
-                    unknown = ConnectionState.Unknown;
+                    state = ConnectionState.Unknown;
                     break;
 
                 case EventStatusEnumeration.WifiError:
@@ -2065,7 +2065,7 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiError ({1})", new object[] { profileName, args.GetErrorCode });
                     }
-                    unknown = ConnectionState.Failed;
+                    state = ConnectionState.Failed;
                     break;
 
                 case EventStatusEnumeration.WifiCancelled:
@@ -2073,16 +2073,16 @@ namespace ActiveSync
                     {
                         ConnectionManager.Logger.WarningFormat("{0} : WifiError ({1})", new object[] { profileName, args.GetErrorCode });
                     }
-                    unknown = ConnectionState.CancelledByUser;
+                    state = ConnectionState.CancelledByUser;
                     break;
 
                 default:
                     break;
             }
             string message = args.GetMessage;
-            if (unknown != ConnectionState.Unknown)
+            if (state != ConnectionState.Unknown)
             {
-                OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(unknown, profileName, message));
+                OnConnectionModuleEvent(new App.Contacts2.ConnectionStateEventArgs(state, profileName, message));
             }
         }
 
