@@ -12,7 +12,7 @@ namespace Animation
 	{
 		#region Private data members
 
-		private const int W=5;			// Tab moved over border of 5
+		private const int BorderOverlap=5;			// Tab moved over border of 5
 		private const int CornerSize=3;			// Size of the tab's cut corners
 		private System.Drawing.Color backGroundColor;
 		private System.Drawing.Color darkBackGroundColor;
