@@ -13,7 +13,7 @@ namespace Animation
         internal const int LVM_SETITEMSTATE = 0x1000 + 43;
         internal const int HDM_GETITEMRECT = 0x1200 + 7;
         private const int LVIS_FOCUSED = 0x1;
-        private const int LVIS_SELECTED = 0x2;
+        internal const int LVIS_SELECTED = 0x2;
 
         /// <summary>
         /// LVITEM of LVM_SETITEMSTATE.

@@ -580,8 +580,8 @@ namespace Animation {
             ListViewNative.HeaderLayoutParams lv=new ListViewNative.HeaderLayoutParams();
             lv.mask=8;
 
-            lv.state=2;
-            lv.stateMask=2;
+            lv.state=ListViewNative.LVIS_SELECTED;
+            lv.stateMask=ListViewNative.LVIS_SELECTED;
             ListViewNative.SendMessage(this.Handle, ListViewNative.LVM_SETITEMSTATE, -1, ref lv);
         }
 
