@@ -14,9 +14,6 @@ using App.Connectivity;
 using SmartConnect;
 using ConnectionModel;
 
-using T = Quasato.Connection.ConnectionProfile;
-using M = ActiveSync.ConnectionModule;
-
 namespace Quasato.Connection
 {
     /// <summary>
@@ -35,7 +32,7 @@ namespace Quasato.Connection
         #endregion
 
         private Dictionary<string, ConnectionProfileBook> books = new Dictionary<string, ConnectionProfileBook>();
-        private M connectionModule;
+        private ActiveSync.ConnectionModule connectionModule;
         private string currentProfilesBook = DEFAULT_BOOK;
 
         private readonly string rootStoragePath;
@@ -122,7 +119,7 @@ namespace Quasato.Connection
 
             Logger.WarningFormat("Storage folder is {0}", rootStoragePath);
 
-            connectionModule = new M(enableWifi);
+            connectionModule = new ActiveSync.ConnectionModule(enableWifi);
             if (enableWifi)
             {
                 connectionModule.NetworkDeviceDetectedEvent += 
@@ -173,11 +170,11 @@ namespace Quasato.Connection
                         // book so ListProfiles returns that book's profiles, and the current book
                         // is left as the last name in the loop.
                         SelectBook(baName);
-                        List<T> profiles = ListProfiles();
+                        List<ConnectionProfile> profiles = ListProfiles();
 
                         if (null != profiles)
                         {
-                            foreach (T profile in profiles)
+                            foreach (ConnectionProfile profile in profiles)
                             {
                                 try
                                 {
@@ -451,7 +448,7 @@ namespace Quasato.Connection
                     {
                         foreach (ConnectionProfile profile in profiles)
                         {
-                            M.ConnectionStatistics2 status = null;
+                            ActiveSync.ConnectionModule.ConnectionStatistics2 status = null;
                             // "connected" comes from the module's IsConnected.
                             // "connectedByThirdParty" comes from its IsDisconnected. Together they
                             // decide every state change below, and a null module or profile makes
