@@ -1,5 +1,5 @@
 using System;
-using Z = System.Runtime.Serialization;
+using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
 namespace Quasato.Connection
@@ -51,7 +51,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="info">Serialization infomation object</param>
         /// <param name="context">String context object</param>
-        protected NameExistsException(Z.SerializationInfo info, Z.StreamingContext context)
+        protected NameExistsException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
 
@@ -113,7 +113,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="info">Serialization infomation object</param>
         /// <param name="context">String context object</param>
-        protected InvalidNameException(Z.SerializationInfo info, Z.StreamingContext context)
+        protected InvalidNameException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
 

@@ -1,5 +1,5 @@
 using System;
-using Z = System.Runtime.Serialization;
+using System.Runtime.Serialization;
 
 namespace Quasato.Connection
 {
@@ -38,7 +38,7 @@ namespace Quasato.Connection
         /// </summary>
         /// <param name="info">Serialization infomation object</param>
         /// <param name="context">String context object</param>
-        protected QuasatoConnectionException(Z.SerializationInfo info, Z.StreamingContext context)
+        protected QuasatoConnectionException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
         }
