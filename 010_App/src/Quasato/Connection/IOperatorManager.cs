@@ -31,9 +31,9 @@ namespace Quasato.Connection
         bool IsOperatorSupported(string countryNetworkCode, string threeDigitsOperatorNetworkCode);
 
         /// <summary>
-        /// Refreshes the operator profiles
+        /// Clears the operator and country network filters
         /// </summary>
-        void Refresh();
+        void ResetFilters();
 
         /// <summary>
         /// Gets the connection profile from its connection index

@@ -53,7 +53,7 @@ namespace Quasato.Connection
             this.providedProfilesPath = profilesPath;
 
             this.LoadIndexes(operatorsPath, profilesPath);
-            this.Refresh();
+            this.ResetFilters();
         }
 
         public string CountryNetworkFilter
@@ -85,7 +85,7 @@ namespace Quasato.Connection
         /// <summary>
         /// Clears both filters, so the next query returns every operator and index entry.
         /// </summary>
-        public void Refresh()
+        public void ResetFilters()
         {
             this.OperatorNetworkFilter = "";
             this.CountryNetworkFilter = "";
