@@ -303,19 +303,6 @@ namespace Animation
         [return: MarshalAs(UnmanagedType.Bool)]
         public static extern bool GlobalUnlock(HandleRef hMem);
 
-        /// <summary>
-        /// GlobalLock.
-        /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "GlobalLock", ExactSpelling = true)]
-        public static extern IntPtr A(HandleRef hMem);
-
-        /// <summary>
-        /// GlobalUnlock.
-        /// </summary>
-        [DllImport("kernel32.dll", EntryPoint = "GlobalUnlock", ExactSpelling = true)]
-        [return: MarshalAs(UnmanagedType.Bool)]
-        public static extern bool hhl(HandleRef hMem);
-
         [DllImport("shell32.dll", EntryPoint = "DragQueryFileW", ExactSpelling = true)]
         public static extern uint DragQueryFile(IntPtr hDrop, uint iFile, byte[] lpszFile, int cch);
 
@@ -326,31 +313,31 @@ namespace Animation
         /// RegisterDragDrop.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "RegisterDragDrop", ExactSpelling = true)]
-        public static extern int A(HandleRef hwnd, IDropTargetHandler pDropTarget);
+        public static extern int RegisterDragDrop(HandleRef hwnd, IDropTargetHandler pDropTarget);
 
         /// <summary>
         /// RevokeDragDrop.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "RevokeDragDrop", ExactSpelling = true)]
-        public static extern int hhm(HandleRef hwnd);
+        public static extern int RevokeDragDrop(HandleRef hwnd);
 
         /// <summary>
         /// CreateILockBytesOnHGlobal.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "CreateILockBytesOnHGlobal", ExactSpelling = true, PreserveSig = false)]
-        public static extern IDataObjectHandle A(IntPtr hGlobal, bool fDeleteOnRelease);
+        public static extern IDataObjectHandle CreateILockBytesOnHGlobal(IntPtr hGlobal, bool fDeleteOnRelease);
 
         /// <summary>
         /// StgCreateDocfileOnILockBytes.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "StgCreateDocfileOnILockBytes", ExactSpelling = true, PreserveSig = false)]
-        public static extern IDataStorage A(IDataObjectHandle plkbyt, uint grfMode, int reserved);
+        public static extern IDataStorage StgCreateDocfileOnILockBytes(IDataObjectHandle plkbyt, uint grfMode, int reserved);
 
         /// <summary>
         /// GetHGlobalFromILockBytes.
         /// </summary>
         [DllImport("ole32.dll", EntryPoint = "GetHGlobalFromILockBytes", ExactSpelling = true, PreserveSig = false)]
-        public static extern IntPtr A(IDataObjectHandle plkbyt);
+        public static extern IntPtr GetHGlobalFromILockBytes(IDataObjectHandle plkbyt);
 
         #endregion
     }

@@ -614,7 +614,7 @@ namespace ConnectionModel
             }
         }
 
-        public string GetRasApiString()
+        public string GetExtraInitCommand()
         {
             return driver.RasApi.GetExtraInitCommands();
         }
@@ -624,27 +624,27 @@ namespace ConnectionModel
             return iniSection != null && iniSection.GetBoolOrDefault("MUST_SET_EXTRA_INITIALIZATION_COMMANDS", false);
         }
 
-        public bool ApplyCommand()
+        public bool SendInitCommands()
         {
             return driver.RasApi.SendExtraInitCommands(rasCommand);
         }
 
-        public bool HasRasCommand()
+        public bool HasUmtsQos()
         {
             return driver.RasApi.HasUmtsQos(rasCommand);
         }
 
-        public bool IsRasReady()
+        public bool UsesExtendedInitCommands()
         {
             return driver.RasApi.UsesExtendedInitCommands();
         }
 
-        public bool IsRasAvailable()
+        public bool DialsDefaultContext()
         {
             return driver.RasApi.DialsDefaultContext();
         }
 
-        public string GetRasErrorString()
+        public string GetInitCommandSeparator()
         {
             return driver.RasApi.GetInitCommandSeparator();
         }
@@ -654,38 +654,38 @@ namespace ConnectionModel
             return driver.RasApi.BuildContextCommand(bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
-        public void ApplyPppOptions(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
+        public void ApplyContextParameters(bool bShortParameters, int contextNumber, string accessPointName, string ipAddress, bool softwareCompression, bool ipHeaderCompression)
         {
             driver.RasApi.ApplyContext(rasCommand, bShortParameters, contextNumber, accessPointName, ipAddress, softwareCompression, ipHeaderCompression);
         }
 
-        public string BuildQosParameters(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public string BuildMinimumQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             return driver.RasApi.BuildMinQosCommand(cid, precedence, delay, reliability, peak, mean);
         }
 
-        public void ApplyQosOptions(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public void ApplyMinimumQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             driver.RasApi.ApplyMinQos(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
-        public string BuildNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public string BuildRequestedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             return driver.RasApi.BuildRequestedQosCommand(cid, precedence, delay, reliability, peak, mean);
         }
 
-        public void ApplyNegotiatedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
+        public void ApplyRequestedQos(int cid, int precedence, int delay, int reliability, int peak, int mean)
         {
             driver.RasApi.ApplyRequestedQos(rasCommand, cid, precedence, delay, reliability, peak, mean);
         }
 
         // normal pdp.
-        public string BuildUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
+        public string BuildMinimumUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
             return driver.RasApi.BuildMinUmtsQosCommand(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryOfErroneousSdus, transferDelay, trafficHandlingPriority);
         }
 
-        public void ApplyUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
+        public void ApplyMinimumUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryOfErroneousSdus, int transferDelay, int trafficHandlingPriority)
         {
             driver.RasApi.ApplyMinUmtsQos(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
@@ -693,19 +693,19 @@ namespace ConnectionModel
         }
 
         // minimum pdp.
-        public string BuildNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
+        public string BuildRequestedUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
             return driver.RasApi.BuildRequestedUmtsQosCommand(cid, trafficClass, maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder, maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
-        public void ApplyNegotiatedUmts(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
+        public void ApplyRequestedUmtsQos(int cid, int trafficClass, int maxBitrateUpload, int maxBitrateDownload, int gtdBitrateUpload, int gtdBitrateDownload, int deliveryOrder, int maxSDUSize, string sduErrorRatio, string residualBer, int deliveryErrRation, int transfertDelay, int trafficHandlingPriority)
         {
             driver.RasApi.ApplyRequestedUmtsQos(rasCommand, cid, trafficClass,
                 maxBitrateUpload, maxBitrateDownload, gtdBitrateUpload, gtdBitrateDownload, deliveryOrder,
                 maxSDUSize, sduErrorRatio, residualBer, deliveryErrRation, transfertDelay, trafficHandlingPriority);
         }
 
-        public string GetContextInfo(int contextNumber)
+        public string GetDialNumber(int contextNumber)
         {
             return driver.RasApi.GetDialNumber(contextNumber);
         }

@@ -31,10 +31,10 @@ namespace Quasato.SmartConnect
         public void LaunchDataConnection()
         {
             // Clearing both flags first re-arms StopDataConnection, whose guard returns early
-            // while isRefreshing is true, so a launch always ends any stop cycle still marked as
+            // while isStopping is true, so a launch always ends any stop cycle still marked as
             // in progress.
-            hasPendingLaunch = false;
-            isRefreshing = false;
+            stoppedByUser = false;
+            isStopping = false;
 
             if (logger != null)
                 logger.Warning("LaunchDataConnection.");
@@ -204,7 +204,7 @@ namespace Quasato.SmartConnect
                                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                     {
                                         logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId <> '{2}'",
-                                            (int)profilesPriorityRow.ProfileTypeId,
+                                            profilesPriorityRow.ProfileTypeId,
                                             cachedWirelessRows[pendingCount].WirelessProfileTypeId,
                                             currentProfileId);
                                     }
@@ -212,7 +212,7 @@ namespace Quasato.SmartConnect
                                     strategyRows = (SmartConnectDataSet.StrategyRow2[])
                                         dataSet.Strategy.Select(
                                         string.Format("ProfileTypeId = '{0}' AND WirelessProfileTypeId = '{1}' AND ProfileId <> '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         cachedWirelessRows[pendingCount].WirelessProfileTypeId,
                                         currentProfileId), "DeviceTransportPriority");
                                 }
@@ -241,9 +241,9 @@ namespace Quasato.SmartConnect
                                     if (logger != null)
                                         logger.Error(string.Format("LaunchDataConnection: No strategy found for ProfileType:{0} - WirelessProfileType:{1} - profileId:{2}.",
                                         ((SmartConnectDataSet.ProfileTypesRow2[])dataSet.ProfileTypes.Select(
-                                        string.Format("ProfileTypeId = '{0}'", (int)profilesPriorityRow.ProfileTypeId)))[0].Label,
+                                        string.Format("ProfileTypeId = '{0}'", profilesPriorityRow.ProfileTypeId)))[0].Label,
                                         ((SmartConnectDataSet.WirelessProfileTypesRow2[])dataSet.WirelessProfileTypes.Select(
-                                        string.Format("WirelessProfileTypeId = '{0}'", (int)cachedWirelessRows[pendingCount].WirelessProfileTypeId)))[0].Label,
+                                        string.Format("WirelessProfileTypeId = '{0}'", cachedWirelessRows[pendingCount].WirelessProfileTypeId)))[0].Label,
                                         currentProfileId));
 
                                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
@@ -422,7 +422,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId <> '{1}' AND DeviceTransportPriority = '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         currentProfileId,
                                         transportPriority.TransportTypeId);
                                 }
@@ -430,7 +430,7 @@ namespace Quasato.SmartConnect
                                 strategyRows_tmp = (SmartConnectDataSet.StrategyRow2[])
                                     dataSet.Strategy.Select(
                                     string.Format("ProfileTypeId = '{0}' AND ProfileId <> '{1}' AND DeviceTransportPriority = '{2}'",
-                                    (int)profilesPriorityRow.ProfileTypeId,
+                                    profilesPriorityRow.ProfileTypeId,
                                     currentProfileId,
                                     transportPriority.TransportTypeId),
                                     "DeviceTransportPriority");
@@ -440,7 +440,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 {
                                     logger.InfoFormat("Select clause: ProfileTypeId = '{0}' AND ProfileId > '{1}' AND DeviceTransportPriority = '{2}'",
-                                        (int)profilesPriorityRow.ProfileTypeId,
+                                        profilesPriorityRow.ProfileTypeId,
                                         currentProfileId,
                                         transportPriority.TransportTypeId);
                                 }
@@ -448,7 +448,7 @@ namespace Quasato.SmartConnect
                                 strategyRows_tmp = (SmartConnectDataSet.StrategyRow2[])
                                     dataSet.Strategy.Select(
                                     string.Format("ProfileTypeId = '{0}' AND ProfileId > '{1}' AND DeviceTransportPriority = '{2}'",
-                                    (int)profilesPriorityRow.ProfileTypeId,
+                                    profilesPriorityRow.ProfileTypeId,
                                     currentProfileId,
                                     transportPriority.TransportTypeId),
                                     "DeviceTransportPriority");
@@ -534,7 +534,7 @@ namespace Quasato.SmartConnect
                                 if (logger != null)
                                     logger.Debug(string.Format("LaunchDataConnection: No common profiles between {0} and .",
                                     ((SmartConnectDataSet.ProfileTypesRow2)profilesPriorityRow.GetParentRow("ProfilesPriority_ProfileTypes")).Label,
-                                    (int)profilesPriorityRow.ProfileTypeId));
+                                    profilesPriorityRow.ProfileTypeId));
 
                                 // No overlap between the pool and this type's strategies moves on
                                 // to the next profile type.
@@ -743,14 +743,14 @@ namespace Quasato.SmartConnect
         /// <param name="aborted">True if the stop was made by user, False otherwise</param>
         public void StopDataConnection(bool aborted)
         {
-            // Only the first stop runs while isRefreshing is set; repeated calls return quietly
+            // Only the first stop runs while isStopping is set; repeated calls return quietly
             // until LaunchDataConnection clears the flag.
-            if (!isRefreshing)
+            if (!isStopping)
             {
-                // The user-abort flag is stored in hasPendingLaunch, which LaunchDataConnection
+                // The user-abort flag is stored in stoppedByUser, which LaunchDataConnection
                 // clears again.
-                hasPendingLaunch = aborted;
-                isRefreshing = true;
+                stoppedByUser = aborted;
+                isStopping = true;
             }
             else
             {
@@ -820,19 +820,19 @@ namespace Quasato.SmartConnect
                         logger.InfoFormat("AsynchronousDisconnection: profile not found, set the default profile book to {0}.",
                             label);
 
-                    connectionManager.BookExists(label);
+                    connectionManager.SelectBook(label);
                 }
 
                 // The first attempt is followed by a retry loop. It stops once the state reads
                 // Disconnected or after disconnectTimeout / 8 further passes; with
                 // disconnectTimeout 64 that is up to 9 passes in the loop.
-                connectionManager.Connect(connectionProfile);
+                connectionManager.Disconnect(connectionProfile);
                 Thread.Sleep(retryIntervalMs); // Let the connection process.
                 //Second Attempt
                 int loopCount = 0;
                 do
                 {
-                    connectionManager.Connect(connectionProfile);
+                    connectionManager.Disconnect(connectionProfile);
                     Thread.Sleep(retryIntervalMs);
 
                     if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
@@ -861,13 +861,13 @@ namespace Quasato.SmartConnect
                     {
                         if (((ConnectionProfileWirelessLan)connectionProfile).Type == true)
                         {
-                            connectionManager.BookExists(label);
+                            connectionManager.SelectBook(label);
 
                             if (logger != null && logger.Severity == global::App.Ndis.LogLevel2.Debug)
                                 logger.InfoFormat("AsynchronousDisconnection: remove profile {0}.",
                                     connectionProfile.Name);
 
-                            connectionManager.SaveProfile(connectionProfile);
+                            connectionManager.RemoveProfile(connectionProfile);
                         }
                     }
                 }
@@ -924,7 +924,7 @@ namespace Quasato.SmartConnect
 
             try
             {
-                ((SmartConnectDataSet.ProfilesPriorityRow2)dataSet.ProfilesPriority.Rows[((ControlBase)profileToModify).ProfileId]).Priority =
+                ((SmartConnectDataSet.ProfilesPriorityRow2)dataSet.ProfilesPriority.Rows[profileToModify.ProfileId]).Priority =
                     profileToModify.Priority;
 
                 // Changes are committed at once. On failure RejectChanges rolls back every pending

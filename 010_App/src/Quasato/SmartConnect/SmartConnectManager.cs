@@ -121,8 +121,8 @@ namespace Quasato.SmartConnect
         private             bool                             hiddenSsidVisible;
         private             bool                             poolEnabled;
         private             int                              currentPoolId;
-        private             bool                             hasPendingLaunch;
-        private             bool                             isRefreshing;
+        private             bool                             stoppedByUser;
+        private             bool                             isStopping;
         #endregion
 
         #region Public members
@@ -280,7 +280,7 @@ namespace Quasato.SmartConnect
 
         ~SmartConnectManager()
         {
-            Dispose5(false);
+            Dispose(false);
             GC.SuppressFinalize(this);
         }
 
@@ -293,7 +293,7 @@ namespace Quasato.SmartConnect
         public void Dispose()
         {
             //To perform. If here, it means the Garbage Collector don't call finalize
-            Dispose5(true);
+            Dispose(true);
             //Tell to object that, if the Garbage Collector call finalize, it don't have do nothing.
             GC.SuppressFinalize(this);
         }
@@ -303,7 +303,7 @@ namespace Quasato.SmartConnect
         /// </summary>
         /// <paramname="calledByUser">If true, the dispose method is called by a user.
         /// Else, it's called by finalizer.</param>
-        protected virtual void Dispose5(bool calledByUser)
+        protected virtual void Dispose(bool calledByUser)
         {
             if (!isDisposed)
             {
@@ -652,7 +652,7 @@ namespace Quasato.SmartConnect
                     settings.ProfileName = pool.ProfileName;
                     settings.Bssid = pool.Bssid;
 
-                    if((logger != null) && (int)logger.Severity == 0)
+                    if((logger != null) && logger.Severity == 0)
                     {
                         logger.InfoFormat("Uninitialize: add Id:{0} - name:{1} - bssid:{2} - Pr:{3} - order:{4}.",
                                     new object[] {
@@ -1000,7 +1000,7 @@ namespace Quasato.SmartConnect
                                 dataSet.AcceptChanges();
                                 dataSet.WriteXml(databasePath);
 
-                                if ((logger != null) && (int)logger.Severity == 0)
+                                if ((logger != null) && logger.Severity == 0)
                                 {
                                     this.DumpDatabase();
                                 }
@@ -1106,7 +1106,7 @@ namespace Quasato.SmartConnect
                 device.TransportTypeId = (int)deviceToAdd.TransportType;
                 device.WirelessDeviceTypeId = (int)deviceToAdd.WirelessDeviceTypeId;
 
-                if ((logger != null) && (int)logger.Severity == 0)
+                if ((logger != null) && logger.Severity == 0)
                 {
                     logger.InfoFormat("{0}: Add Name:{1} - SN:{2} - xport:{3} - WirelessDeviceTypeId:{4}",
                                 new object[] {
@@ -1158,7 +1158,7 @@ namespace Quasato.SmartConnect
                         return;
                     }
 
-                    tmpDevices = connectionManager.GetAllNetworkInterfaces();
+                    tmpDevices = connectionManager.GetWirelessNetworkInterfaces();
                     // To avoid access point to be found since cache may not have time to be built.
                     if (tmpDevices != null && tmpDevices.Count != 0)
                     {
@@ -1181,7 +1181,7 @@ namespace Quasato.SmartConnect
 
                                 }
                             }
-                            connectionManager.BookExists(connectionManager.PersonalPhonebook);
+                            connectionManager.SelectBook(connectionManager.PersonalPhonebook);
 
                             IList<ConnectionProfile> PersonalPhonebook = connectionManager.ListProfiles();
                             if (PersonalPhonebook != null)
@@ -1213,7 +1213,7 @@ namespace Quasato.SmartConnect
 
 				if (logger != null)
                 {
-                    if ((int)logger.Severity == 0)
+                    if (logger.Severity == 0)
                     {
 						this.DumpDatabase();
 					}

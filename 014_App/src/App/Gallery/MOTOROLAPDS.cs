@@ -39,7 +39,7 @@ namespace App.Gallery
             this.fileList.HeaderSelectBackColorBegin = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientBegin;
             this.fileList.HeaderSelectBackColorEnd = global::App.Logging.Localizer2.CurSkin.ColorTable.OverflowButtonGradientEnd;
             this.fileList.SetHeaderImageList((System.Windows.Forms.ImageList)null);
-            this.fileList.ApplyHeaderStyle();
+            this.fileList.SelectAllItems();
         }
 
         /// <summary>

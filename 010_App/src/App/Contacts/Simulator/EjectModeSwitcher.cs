@@ -23,7 +23,7 @@ namespace App.Contacts.Simulator
 		{
 			DeviceModeSwitcher.LogInfo("using EjectDeviceModeSwitcher");
 
-			IntPtr deviceInfoSet = ActiveSync.K.GetClassDevs(ref SetupApi.DeviceSetupClass.UsbDevice, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
+			IntPtr deviceInfoSet = ActiveSync.EjectNativeMethods.GetClassDevs(ref SetupApi.DeviceSetupClass.UsbDevice, IntPtr.Zero, IntPtr.Zero, 18);//DIGCF_PRESENT | DIGCF_DEVICEINTERFACE
 			if (deviceInfoSet == IntPtr.Zero ||
 				 	deviceInfoSet.ToInt64() == -1)
 			{
@@ -31,15 +31,15 @@ namespace App.Contacts.Simulator
 				return false;
 			}
 
-			ActiveSync.K.SpDevInfoData sdd = new ActiveSync.K.SpDevInfoData();
-			sdd.A = Marshal.SizeOf(typeof(ActiveSync.K.SpDevInfoData));
+			ActiveSync.EjectNativeMethods.SpDevInfoData sdd = new ActiveSync.EjectNativeMethods.SpDevInfoData();
+			sdd.A = Marshal.SizeOf(typeof(ActiveSync.EjectNativeMethods.SpDevInfoData));
 			uint index = 0;
 			bool ret = false;
-			while (ActiveSync.K.EnumDeviceInfo(deviceInfoSet, index++, ref sdd))
+			while (ActiveSync.EjectNativeMethods.EnumDeviceInfo(deviceInfoSet, index++, ref sdd))
 			{
 				uint sdResult;
 				
-				if (ActiveSync.K.GetDeviceIdSize(out sdResult, sdd.a, 0) != 0)
+				if (ActiveSync.EjectNativeMethods.GetDeviceIdSize(out sdResult, sdd.a, 0) != 0)
 				{
 					DeviceModeSwitcher.LogError("EjectDeviceModeSwitcher: unable to get device ID size");
 					continue;
@@ -47,7 +47,7 @@ namespace App.Contacts.Simulator
 				
 				StringBuilder garbage = new StringBuilder((int)sdResult);
 
-				if (ActiveSync.K.GetDeviceId(sdd.a, garbage, (uint)garbage.Capacity, 0) != 0)
+				if (ActiveSync.EjectNativeMethods.GetDeviceId(sdd.a, garbage, (uint)garbage.Capacity, 0) != 0)
 				{
 					DeviceModeSwitcher.LogError("EjectDeviceModeSwitcher: unable to get device ID");
 					continue;
@@ -81,7 +81,7 @@ namespace App.Contacts.Simulator
 				{
 					SetupApi.PnpVetoType gf = SetupApi.PnpVetoType.PNP_VetoUnknow;
 					StringBuilder sOut = new StringBuilder(1024);
-					if (ActiveSync.K.RequestDeviceEject(sdd.a, ref gf, sOut, (uint)sOut.Capacity, 0) == 0)
+					if (ActiveSync.EjectNativeMethods.RequestDeviceEject(sdd.a, ref gf, sOut, (uint)sOut.Capacity, 0) == 0)
 					{
 						DeviceModeSwitcher.LogInfo("Device {0}&{1} ejected", vid, pid);
 						ret = true;
@@ -94,7 +94,7 @@ namespace App.Contacts.Simulator
 				}
 			}
 
-			ActiveSync.K.DestroyDeviceInfoList(deviceInfoSet);
+			ActiveSync.EjectNativeMethods.DestroyDeviceInfoList(deviceInfoSet);
 			return ret;
 		}
 	}
