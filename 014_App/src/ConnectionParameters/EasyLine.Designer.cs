@@ -143,6 +143,6 @@ namespace ConnectionParameters
 
 	} // class
 
-	// VerticalAlignment stands in 1.cs (the same values).
+	// VerticalAlignment stands in SettingsTypes.cs (the same values).
 
 } // namespace
