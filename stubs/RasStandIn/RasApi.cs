@@ -36,10 +36,10 @@ namespace RasStandIn
         private static int nextHandle = 1;
 
         /// <summary>
-        /// Name check of RasApiWrapper.DeleteEntry (RasValidateEntryName): Already_Exists for a
+        /// Name check of RasApiWrapper.ValidateEntryName (RasValidateEntryName): Already_Exists for a
         /// name in the phone book, Invalid_Name for an empty name or one with a backslash.
         /// </summary>
-        public override RasErrorCode DeleteEntry(string phoneBookName, string entryName)
+        public override RasErrorCode ValidateEntryName(string phoneBookName, string entryName)
         {
             if (string.IsNullOrEmpty(entryName) || entryName.IndexOf('\\') >= 0)
             {
@@ -52,9 +52,9 @@ namespace RasStandIn
         }
 
         /// <summary>
-        /// Removal of RasApiWrapper.ValidateEntryName (RasDeleteEntry).
+        /// Removal of RasApiWrapper.DeleteEntry (RasDeleteEntry).
         /// </summary>
-        public override RasErrorCode ValidateEntryName(string phoneBookName, string entryName)
+        public override RasErrorCode DeleteEntry(string phoneBookName, string entryName)
         {
             lock (entries)
             {
@@ -67,7 +67,7 @@ namespace RasStandIn
             }
         }
 
-        public override bool CreateEntry(string phoneBookName, string entryName, PhoneBookEntry rasEntry)
+        public override bool EntryPropertiesDiffer(string phoneBookName, string entryName, PhoneBookEntry rasEntry)
         {
             return UpdateEntry(phoneBookName, entryName, rasEntry) == RasErrorCode.RasError_Success;
         }

@@ -875,9 +875,9 @@ namespace ActiveSync
             if (this.RasProfileExists(rasProfileToCompare))
             {
                 RasApiBase.PhoneBookEntry entryToCompare = ConvertProfileRasToRasEntry(rasProfileToCompare);
-                // A 1 is returned when CreateEntry succeeds for an existing entry, and 0 when it
-                // fails. A missing entry also returns 1, after logging.
-                if (this.rasApi.CreateEntry(null, rasProfileToCompare.Name, entryToCompare))
+                // A 1 is returned when EntryPropertiesDiffer reports a difference, and 0 when it
+                // does not. A missing entry also returns 1, after logging.
+                if (this.rasApi.EntryPropertiesDiffer(null, rasProfileToCompare.Name, entryToCompare))
                 {
                     return 1;
                 }
@@ -889,9 +889,9 @@ namespace ActiveSync
 
         protected bool RasProfileExists(ConnectionProfileRas rasProfileToCheck)
         {
-            // Existence is probed through DeleteEntry, and only a RasError_Already_Exists result
+            // Existence is probed through ValidateEntryName, and only a RasError_Already_Exists result
             // counts as "exists". Every other result, including success, reports false.
-            RasApiBase.RasErrorCode result = this.rasApi.DeleteEntry(null, rasProfileToCheck.Name);
+            RasApiBase.RasErrorCode result = this.rasApi.ValidateEntryName(null, rasProfileToCheck.Name);
             return (result == RasApiBase.RasErrorCode.RasError_Already_Exists);
         }
 
@@ -1379,7 +1379,7 @@ namespace ActiveSync
             // The probe on newName must report success, meaning the name is free, before renaming.
             // If the target name is taken, NameExistsException is thrown; any other result is
             // reported as an invalid name.
-            RasApiBase.RasErrorCode result = this.rasApi.DeleteEntry(null, newName);
+            RasApiBase.RasErrorCode result = this.rasApi.ValidateEntryName(null, newName);
             if (result == RasApiBase.RasErrorCode.RasError_Success)
             {
                 result = this.rasApi.RenameEntry(null, rasProfileToRename.Name, newName);
@@ -1409,9 +1409,9 @@ namespace ActiveSync
             {
                 return;
             }
-            // ValidateEntryName is called on the entry's own name. Success and "cannot find entry"
+            // DeleteEntry is called on the entry's own name. Success and "cannot find entry"
             // both return normally, and any other result throws.
-            switch (this.rasApi.ValidateEntryName(null, rasProfileToRemove.Name))
+            switch (this.rasApi.DeleteEntry(null, rasProfileToRemove.Name))
             {
                 case RasApiBase.RasErrorCode.RasError_Success:
                 case RasApiBase.RasErrorCode.RasError_Cannot_Find_Phonebook_Entry:
@@ -1438,9 +1438,9 @@ namespace ActiveSync
                     ConnectionManager.Logger.WarningFormat("Set existing RAS Entry {0}", new object[] { rasProfileToSet.Name });
                 }
             }
-            // The same DeleteEntry probe decides the path. RasError_Already_Exists means an entry
+            // The same ValidateEntryName probe decides the path. RasError_Already_Exists means an entry
             // with this name is present, and RasError_Success means the name is free.
-            result = this.rasApi.DeleteEntry(null, rasProfileToSet.Name);
+            result = this.rasApi.ValidateEntryName(null, rasProfileToSet.Name);
             // When an existing entry is being updated, the entry must already be present. Its
             // "already exists" result is turned into success so the update below runs; anything
             // else throws NotExistingException.

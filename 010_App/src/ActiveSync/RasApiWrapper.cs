@@ -131,13 +131,10 @@ namespace ActiveSync
         /// <param name="phoneBookName">Full path to the phone-book file to examine.</param>
         /// <param name="entryName">Pointer to a null-terminated string contaning the connectioid entry name.</param>
         /// <returns>See the winras documentation.</returns>
-		public override RasErrorCode DeleteEntry(string phoneBookName, string entryName)
+		public override RasErrorCode ValidateEntryName(string phoneBookName, string entryName)
 		{
 			RasErrorCode retValue;
 
-            // This method calls RasValidateEntryName, and ValidateEntryName below calls
-            // RasDeleteEntry. Callers get the behaviour of the native call made, not the one the
-            // method name suggests.
             if (ConnectionManager.Logger != null && ConnectionManager.Logger.Severity == global::App.Ndis.LogLevel2.Debug)
 				ConnectionManager.Logger.Info("RasValidateEntryName(" + phoneBookName + "," + entryName + ")");
 			
@@ -161,7 +158,7 @@ namespace ActiveSync
         /// <param name="phoneBookName">Full path to the phone-book file to examine.</param>
         /// <param name="entryName">Null-terminated string specifying the phone-book entry's name.</param>
         /// <returns>See the WinRas documentation.</returns>
-		public override RasErrorCode ValidateEntryName(string phoneBookName, string entryName)
+		public override RasErrorCode DeleteEntry(string phoneBookName, string entryName)
 		{
 			RasErrorCode retValue;
 			
@@ -812,7 +809,7 @@ namespace ActiveSync
         /// <param name="entryName">Null-terminated string specifying the phone-book entry's name.</param>
         /// <param name="rasEntry">Entry serving as a reference set of properties.</param>
         /// <returns>True, if the properties of the stored phone-book arrengement differ from rasEntry, otherwise false.</returns>
-		public override bool CreateEntry(string phoneBookName, string entryName, PhoneBookEntry rasEntry)
+		public override bool EntryPropertiesDiffer(string phoneBookName, string entryName, PhoneBookEntry rasEntry)
 		{
 			// If the stored entry cannot be read, for example because it does not exist yet, the
 			// method returns true so the caller goes on to write the properties.

@@ -26,9 +26,9 @@ namespace App.Storage
 	/// This is the only operation that reports plain success or failure. Every other member returns
 	/// a RasErrorCode, where RasError_Success (0) means success.
 	/// </summary>
-	public abstract bool CreateEntry(string phoneBookName, string entryName, PhoneBookEntry rasEntry);
-	public abstract RasErrorCode DeleteEntry(string phoneBookName, string entryName);
+	public abstract bool EntryPropertiesDiffer(string phoneBookName, string entryName, PhoneBookEntry rasEntry);
 	public abstract RasErrorCode ValidateEntryName(string phoneBookName, string entryName);
+	public abstract RasErrorCode DeleteEntry(string phoneBookName, string entryName);
 	public abstract RasErrorCode RenameEntry(string phoneBookName, string oldEntryName, string newEntryName);
 	/// <summary>
 	/// The array is assigned even on failure because it is an out parameter. Callers should check
