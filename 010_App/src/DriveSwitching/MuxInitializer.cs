@@ -25,15 +25,15 @@ namespace DriveSwitching
             m_Config = iCfg;
         }
 
-        public bool CanSend(Channel iChannel)
+        public bool InitializeMux(Channel iChannel)
         {
-            // The result of CanReceive is ignored, so the mux commands are sent here but this
+            // The result of SendMuxInitCommands is ignored, so the mux commands are sent here but this
             // always reports true even when they fail.
-            CanReceive(iChannel);
+            SendMuxInitCommands(iChannel);
             return true;
         }
 
-        public bool CanReceive(Channel iChannel)
+        public bool SendMuxInitCommands(Channel iChannel)
         {
             AtChannel atChannel = (AtChannel)iChannel;
 

@@ -21,7 +21,7 @@ namespace g
         public bool SetCmux(ChannelHandle iChannel)
         {
             App.Contacts.AtChannel at = iChannel.Channel as App.Contacts.AtChannel;
-            if (at == null || !capabilities.CanSend(iChannel.Channel))
+            if (at == null || !capabilities.InitializeMux(iChannel.Channel))
             {
                 return false;
             }

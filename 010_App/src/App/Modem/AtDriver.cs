@@ -774,7 +774,7 @@ namespace App.Modem {
             {
                 if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATMuxApi init");
                 muxApi = new MuxInitializer(this, iniFile.MainSection);
-                if (!muxApi.CanSend(channel))
+                if (!muxApi.InitializeMux(channel))
                 {
                     muxApi = null;
                     if (Log.IsDebug) Log.LogDebug("INITDRIVER: ATMuxApi Failed");
