@@ -107,7 +107,7 @@ namespace TapiStandIn
             }
         }
 
-        public override TapiError Initialize()
+        public override TapiError ReadDeviceCaps()
         {
             return TapiError.Ok;
         }
@@ -123,37 +123,37 @@ namespace TapiStandIn
             return TapiError.Ok;
         }
 
-        public override TapiError Shutdown()
+        public override TapiError NegotiateExtVersion()
         {
             return TapiError.Ok;
         }
 
-        public override TapiError Close3()
+        public override TapiError NegotiateApiVersion()
         {
             return TapiError.Ok;
         }
 
-        public override TapiError SetPrivilege(OwnershipMode priv, MediaMode mode)
+        public override TapiError Open(OwnershipMode priv, MediaMode mode)
         {
             return TapiError.Ok;
         }
 
-        public override TapiError Drop2()
+        public override TapiError Close()
         {
             return TapiError.Ok;
         }
 
-        public override TapiError SetOwner(IntPtr owner)
+        public override TapiError ShowConfigDialog(IntPtr owner)
         {
             return TapiError.Ok;
         }
 
-        public override bool IsOpen()
+        public override bool SupportsVoice()
         {
             return true;
         }
 
-        public override bool IsActive()
+        public override bool SupportsData()
         {
             return true;
         }
@@ -161,7 +161,7 @@ namespace TapiStandIn
         /// <summary>
         /// Calls are placed by RAS on the modem port, not through the line.
         /// </summary>
-        public override int Dial2(string dialNumber, out IntPtr callHandle)
+        public override int MakeCall(string dialNumber, out IntPtr callHandle)
         {
             callHandle = IntPtr.Zero;
             return unchecked((int)TapiError.Operationunavail);

@@ -9,7 +9,7 @@ namespace CountedFields
 		/// Abstract TAPI line contract. Every operation returns a TapiError, where Ok (0) means
 		/// success.
 		/// </summary>
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError Initialize();
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError ReadDeviceCaps();
 
 		/// <summary>
 		/// deviceIdInfo is an out parameter, so an implementation must assign it on every path,
@@ -17,25 +17,25 @@ namespace CountedFields
 		/// </summary>
 		abstract public global::App.Contacts.Phone.TapiBase.TapiError GetDeviceId(uint address, IntPtr callHandle, string deviceClass, out string deviceIdInfo);
 
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError Shutdown();
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError NegotiateExtVersion();
 
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError Close3();
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError NegotiateApiVersion();
 
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError SetPrivilege(global::App.Contacts.Phone.TapiBase.OwnershipMode priv, global::App.Contacts.Phone.TapiBase.MediaMode mode);
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError Open(global::App.Contacts.Phone.TapiBase.OwnershipMode priv, global::App.Contacts.Phone.TapiBase.MediaMode mode);
 
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError Drop2();
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError Close();
 		
-		abstract public global::App.Contacts.Phone.TapiBase.TapiError SetOwner(IntPtr owner);
+		abstract public global::App.Contacts.Phone.TapiBase.TapiError ShowConfigDialog(IntPtr owner);
 
-		abstract public bool IsOpen();
+		abstract public bool SupportsVoice();
 		
-		abstract public bool IsActive();
+		abstract public bool SupportsData();
 		
 		/// <summary>
 		/// Returns int, unlike the TapiError results of the other operations. callHandle is an out
 		/// parameter that must be assigned.
 		/// </summary>
-		abstract public int Dial2(string dialNumber, out IntPtr callHandle);
+		abstract public int MakeCall(string dialNumber, out IntPtr callHandle);
 
 		///<summary>
 		/// (U) A permanent identifier that TAPI assigns to a line device.

@@ -189,8 +189,8 @@ namespace Devices
                                         // selects active lines, and All selects every line that
                                         // has a matching entry in linesByKey. Any other value
                                         // selects nothing.
-                                        if( (type == default(ServiceType) && tapiLine.IsOpen()) || 
-                                            (type == ServiceType.DataModem && tapiLine.IsActive() ) ||
+                                        if( (type == default(ServiceType) && tapiLine.SupportsVoice()) || 
+                                            (type == ServiceType.DataModem && tapiLine.SupportsData() ) ||
                                             (type == ServiceType.All ) )
                                         {
                                             tapiDevices.Add( tapiDevice);
@@ -229,7 +229,7 @@ namespace Devices
                 string lpBuf;
 
                 // Call the line open.
-                UInt32 dwErrorCode = (UInt32)line.SetPrivilege( 
+                UInt32 dwErrorCode = (UInt32)line.Open( 
                     TapiBase.OwnershipMode.Monitor, 
                     TapiBase.MediaMode.Datamodem);
 						
@@ -241,7 +241,7 @@ namespace Devices
 
                     // The line is dropped right after the query, before parsing, so it is released
                     // even if the parse below throws.
-                    line.Drop2();
+                    line.Close();
 
                     String tmp = null;
                     if(lpBuf != null)

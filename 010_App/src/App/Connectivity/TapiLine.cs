@@ -87,7 +87,7 @@ namespace App.Connectivity {
 		//********************************************************************
 		public TapiLine(WinTapiService Tapi, uint deviceId)
 		{
-			// The line starts with no open handle, so Drop2 does nothing until SetPrivilege has
+			// The line starts with no open handle, so Close does nothing until Open has
 			// opened it.
 			m_DeviceId		= deviceId;
 			m_MyTapiService = Tapi;
@@ -103,7 +103,7 @@ namespace App.Connectivity {
 		~TapiLine()
 		{
 			// Closes the line when Dispose was not called.
-			Drop2();
+			Close();
 		}
 
 
@@ -112,7 +112,7 @@ namespace App.Connectivity {
 		public void Dispose()
 		{
 			// Closes the line, then stops the finalizer.
-			Drop2();
+			Close();
 			m_LineHandle = IntPtr.Zero;
 			GC.SuppressFinalize(this);
 		}
@@ -144,7 +144,7 @@ namespace App.Connectivity {
 				// reports.
 				atransDecoder = TapiTextHelper.CreateDecoder(TextEncoding.Ascii);
 				// The decoded strings come from the managed copy of the native block, so buffer
-				// must hold every byte Initialize received.
+				// must hold every byte ReadDeviceCaps received.
 				m_ProviderInfo = TapiTextHelper.DecodeText(buffer, (int)devcaps.Field05, (int)devcaps.Field04, newDecoder);
 				m_SwitchInfo = TapiTextHelper.DecodeText(buffer, (int)devcaps.Field07, (int)devcaps.Field06, newDecoder);
 
@@ -167,7 +167,7 @@ namespace App.Connectivity {
 			catch(Exception)
 			{
 				// Any decoding exception ends up here. Members assigned before the failure keep
-				// their new values, and Initialize then marks the line invalid.
+				// their new values, and ReadDeviceCaps then marks the line invalid.
 				if(TapiManager2.Logger != null)
 					TapiManager2.Logger.Debug("FillDeviceCaps encounter errors in filling data from buffer");
 				return false;
@@ -301,9 +301,9 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns></returns>
 		//********************************************************************
-		public override TapiError Close3()
+		public override TapiError NegotiateApiVersion()
 		{
-			// Negotiation must succeed before Initialize or Shutdown, since both pass
+			// Negotiation must succeed before ReadDeviceCaps or NegotiateExtVersion, since both pass
 			// TapiNegotiatedVer.
 			TapiError	Result = TapiError.Operationfailed;
 
@@ -313,7 +313,7 @@ namespace App.Connectivity {
 			// The two constants are the lowest and highest API versions this code accepts.
 			Result = TapiNative.lineNegotiateAPIVersion(TapiApp, m_DeviceId, 65539, 131074, out negversion, out extensionId);
 
-			// On success the negotiated version and extension id are kept, and SetPrivilege is
+			// On success the negotiated version and extension id are kept, and Open is
 			// allowed to open the line.
 			if(Result == 0)
 			{
@@ -323,7 +323,7 @@ namespace App.Connectivity {
 			}
 			else
 			{
-				// m_NegVersion keeps its previous value (zero on a fresh line), and SetPrivilege
+				// m_NegVersion keeps its previous value (zero on a fresh line), and Open
 				// will refuse with Incompatibleapiversion.
 				m_IsCompatible = false; //the TSP driver could not work with our API version
 			}
@@ -338,10 +338,10 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns></returns>
 		//********************************************************************
-		public override TapiError Shutdown()
+		public override TapiError NegotiateExtVersion()
 		{
 			// The same constant is passed as both the low and the high extension version, so only
-			// that one value can be agreed. SetPrivilege passes m_ExtVersion to lineOpenW.
+			// that one value can be agreed. Open passes m_ExtVersion to lineOpenW.
 			TapiError	Result = TapiNative.lineNegotiateExtVersion(	TapiApp, 
 				DeviceId, 
 				TapiNegotiatedVer,	//Current TAPI version
@@ -368,7 +368,7 @@ namespace App.Connectivity {
 		/// an API version on the device.
 		/// </summary>
 		/// <returns></returns>
-		public override TapiError Initialize()
+		public override TapiError ReadDeviceCaps()
 		{
 			// The native call fills a variable-sized block: a fixed structure followed by string
 			// data. The loop retries with a larger block until everything fits.
@@ -479,11 +479,11 @@ namespace App.Connectivity {
 					dwTotalSize = 1;
 				}
 
-				// This uses the same grow-and-retry sizing as Initialize.
+				// This uses the same grow-and-retry sizing as ReadDeviceCaps.
 				mine.Field01 = (uint)(dwTotalSize + dwStringFormatSize - 1);
 				memptr = Marshal.AllocHGlobal(dwUsedSize);
 				Marshal.StructureToPtr(mine, memptr, false);
-				// This takes m_LineHandle, which is set by SetPrivilege.
+				// This takes m_LineHandle, which is set by Open.
 				Result = TapiNative.lineGetID(m_LineHandle, address, callHandle, 2, memptr, deviceClass);
 				Marshal.PtrToStructure(memptr, mine);
 				dwReturnedSize = (int)mine.Field01;
@@ -522,7 +522,7 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns>0 if successfull</returns>
 		//********************************************************************
-		public override TapiError SetPrivilege(OwnershipMode priv, MediaMode mode)
+		public override TapiError Open(OwnershipMode priv, MediaMode mode)
 		{
 			TapiError	Result = TapiError.Operationfailed;
 
@@ -538,7 +538,7 @@ namespace App.Connectivity {
 			else
 			{
 				LineCallParams InitHdlr = new LineCallParams();
-				// The line handle is written straight into m_LineHandle, which Drop2 and
+				// The line handle is written straight into m_LineHandle, which Close and
 				// GetDeviceId use later.
 				Result = TapiNative.lineOpenW(TapiApp, DeviceId, out m_LineHandle, TapiNegotiatedVer, m_ExtVersion, m_MyTapiService.CallBack, priv, mode, InitHdlr);
 			}
@@ -552,7 +552,7 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns></returns>
 		//********************************************************************
-		public override TapiError Drop2()
+		public override TapiError Close()
 		{
 			TapiError	Result = TapiError.Ok;
 
@@ -578,7 +578,7 @@ namespace App.Connectivity {
 		/// <param name="dialNumber"></param>
 		/// <param name="callHandle"></param>
 		/// <returns></returns>
-		public override int Dial2(string dialNumber, out IntPtr callHandle)
+		public override int MakeCall(string dialNumber, out IntPtr callHandle)
 		{
 			// This always fails: it returns -1 with a zero call handle.
 			callHandle = IntPtr.Zero;
@@ -594,7 +594,7 @@ namespace App.Connectivity {
 		/// <param name="owner"></param>
 		/// <returns></returns>
 		//********************************************************************
-		public override TapiError SetOwner(IntPtr owner)
+		public override TapiError ShowConfigDialog(IntPtr owner)
 		{
 			// The device class is passed as an empty string.
 			TapiError	Result = TapiNative.lineConfigDialogW(DeviceId, owner, string.Empty);
@@ -615,10 +615,10 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns></returns>
 		//********************************************************************
-		public override bool IsOpen()
+		public override bool SupportsVoice()
 		{
 			// True only when the voice bearer, interactive voice media and make-call feature are
-			// all present. All three come from Initialize, so the answer is false before
+			// all present. All three come from ReadDeviceCaps, so the answer is false before
 			// capabilities are read.
 			if(	((BearerModes & BearerMode.Voice) != 0)		&&
 				((MediaModes & MediaMode.Interactivevoice) != 0)	&&
@@ -635,7 +635,7 @@ namespace App.Connectivity {
 		/// </summary>
 		/// <returns></returns>
 		//********************************************************************
-		public override bool IsActive()
+		public override bool SupportsData()
 		{
 			// True when the capabilities list the data modem media mode.
 			if((MediaModes & MediaMode.Datamodem) != 0)

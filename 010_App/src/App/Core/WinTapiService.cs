@@ -243,12 +243,12 @@ namespace App.Core {
 
 			// Version negotiation must come first, because capability reading passes the
 			// negotiated version.
-			TapiError tmpResult = line.Close3();
+			TapiError tmpResult = line.NegotiateApiVersion();
 
 			if(tmpResult == 0)
 			{
 				//query the device capabilities
-				Result = line.Initialize();
+				Result = line.ReadDeviceCaps();
 
 				if(Result != 0)
 				{
@@ -284,7 +284,7 @@ namespace App.Core {
 				foreach(TapiLine line in m_HashLines.Values)
 				{
 					if(line != null)
-						line.Drop2();
+						line.Close();
 				}
 			}
 		}
@@ -298,7 +298,7 @@ namespace App.Core {
 		//********************************************************************
 		public LineCallback CallBack
 		{
-			// TapiLine.SetPrivilege passes this delegate to lineOpenW.
+			// TapiLine.Open passes this delegate to lineOpenW.
 			get{ return m_CallBack;}
 		}
 
