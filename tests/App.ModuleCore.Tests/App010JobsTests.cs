@@ -120,7 +120,7 @@ namespace App.ModuleCore.Tests
 			AutoClickHazardousDevice.SmsApiBase sms = driver.SmsApi;
 			Assert.Equal("+33609001390", sms.SMSCNumber);
 
-			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
 			List<string> texts = new List<string>();
 			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
 			{
@@ -137,7 +137,7 @@ namespace App.ModuleCore.Tests
 			int used = sms.SimMemory.MemoryUsed;
 			int id;
 			sms.SimMemory.SendStoredPdu(channel, submit.Encode(), MessageStatus.Unsent, out id);
-			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
 			Assert.Equal(used + 1, sms.SimMemory.MemoryUsed);
 			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
 			{
@@ -147,7 +147,7 @@ namespace App.ModuleCore.Tests
 					sms.SimMemory.DeletePdu(channel, pdu);
 				}
 			}
-			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
 			Assert.Equal(used, sms.SimMemory.MemoryUsed);
 		}
 
@@ -163,7 +163,7 @@ namespace App.ModuleCore.Tests
 			Assert.Single(pdus);
 			int id;
 			sms.SimMemory.SendStoredPdu(channel, (byte[])pdus[0], MessageStatus.Unsent, out id);
-			sms.SimMemory.SetStatus(channel, MessageStatus.All);
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
 			ISmsPdu stored = null;
 			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
 			{

@@ -23,7 +23,7 @@ namespace Phone
         /// <summary>Reads every message of the memory.</summary>
         public void ReadAll(ChannelHandle iChannel)
         {
-            storage.SetStatus(iChannel.Channel, App.SyncAt.MessageStatus.All);
+            storage.ReadByStatus(iChannel.Channel, App.SyncAt.MessageStatus.All);
         }
 
         /// <summary>The messages read.</summary>

@@ -33,9 +33,9 @@ namespace App.Storage
             get;
         }
 
-        void SetStatus(Channel iChannel, MessageStatus iStatus);
+        void ReadByStatus(Channel iChannel, MessageStatus iStatus);
 
-        void ClearAll(Channel iChannel);
+        void ReadAll(Channel iChannel);
 
         void DeletePdu(Channel iChannel, ISmsPdu iPdu);
 

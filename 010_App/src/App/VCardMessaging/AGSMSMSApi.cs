@@ -215,14 +215,14 @@ namespace App.VCardMessaging
                 pduList = new System.Collections.Generic.List<SmsPdu>();
             }
 
-            public void SetStatus(Channel iChannel, App.SyncAt.MessageStatus status)
+            public void ReadByStatus(Channel iChannel, App.SyncAt.MessageStatus status)
             {
                 // Any status request triggers a full reload of SIM messages; the status value is
                 // ignored.
-                ClearAll(iChannel);
+                ReadAll(iChannel);
             }
 
-            public void ClearAll(Channel iChannel)
+            public void ReadAll(Channel iChannel)
             {
                 loadPdu();
 

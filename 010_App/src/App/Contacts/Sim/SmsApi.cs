@@ -340,10 +340,10 @@ namespace App.Contacts.Sim
 			/// Permet de lire toute une m??moire.
 			/// La m??moire est mise ?? jour automatiquement.
 			/// </summary>
-			public void ClearAll(Channel iChannel)
+			public void ReadAll(Channel iChannel)
 			{
 				this.needToLoad = false;
-				this.SetStatus(iChannel, MessageStatus.All);
+				this.ReadByStatus(iChannel, MessageStatus.All);
 			}
 			#endregion
 
@@ -352,7 +352,7 @@ namespace App.Contacts.Sim
 			/// Permet de lire toute une m??moire. Les messages sont lus au plus vite en utilisant
 			/// un seul CMGL si la configuration le permet, sinon des AT+CMGR={index} successifs.
 			/// </summary>
-			public void SetStatus(Channel iChannel, MessageStatus reqStatus)
+			public void ReadByStatus(Channel iChannel, MessageStatus reqStatus)
 			{
 				AtChannel mChnl = (AtChannel)iChannel;
 				driver = (AtDriver)mChnl.Driver;
