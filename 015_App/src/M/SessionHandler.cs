@@ -277,7 +277,7 @@ namespace M
         {
             if (DeviceCatalog.GetSuspendCount() > 0)
             {
-                DeviceCatalog.RapiConnection();
+                DeviceCatalog.Resume();
             }
         }
 

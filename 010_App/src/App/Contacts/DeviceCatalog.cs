@@ -467,7 +467,7 @@ namespace App.Contacts
 
 		/// <summary>
 		/// Nested suspends only call the library on the first call; later calls return true without
-		/// waiting. Each one must be balanced by one RapiConnection call, which resumes at zero.
+		/// waiting. Each one must be balanced by one Resume call, which resumes at zero.
 		/// </summary>
 		public static bool Suspend (bool iDisableCom, int iMaxWait)
 		{
@@ -482,7 +482,7 @@ namespace App.Contacts
 			return SuspendCount;
 		}
 
-		public static void RapiConnection()
+		public static void Resume()
 		{
 			SuspendCount --;
 			if (SuspendCount == 0)
