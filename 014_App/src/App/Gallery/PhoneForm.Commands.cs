@@ -782,7 +782,7 @@ namespace App.Gallery
         /// <summary>
         /// Reads the messages of the phone and sends the waiting ones.
         /// </summary>
-        private void l(object[] iParams)
+        private void SendAndReceiveMessagesWorker(object[] iParams)
         {
             this.ReceiveMessagesWorker(iParams);
         }

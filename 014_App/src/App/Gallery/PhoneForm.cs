@@ -3642,7 +3642,7 @@ namespace App.Gallery
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
             global::App.Obex2.UserStatistics2.Instance.Increment(Quasato.UserStatistics.CountersEnum.SendSms.ToString());
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.SendAndReceiveMessagesWorker), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.RefreshCaption();
             this.RefreshMessages();
