@@ -387,31 +387,30 @@ namespace App.Telephony {
 			return labelZone.Top - textZone.Top;
 		}
 		/// <summary>
-		/// Places pictures three per row. The name rows is the count of cells in a row and
-		/// maxColumns is the count of rows. Returns false as soon as a whole row would not fit,
+		/// Places pictures three per row. Returns false as soon as a whole row would not fit,
 		/// leaving the zones unmoved.
 		/// </summary>
 		protected virtual bool LayoutPictures(byte[][] pictures, Graphics graphics, ref Rectangle labelZone, ref Rectangle valueZone, int horzOffset, out int picturesDrawn, bool onlyMeasure) {
-			int rows = 3;
+			int columns = 3;
 			picturesDrawn = 0;
 			int xMargin = 5;
 			// Width left for the three cells after the offset and two gaps. E.g. total 310, offset
 			// 3, gaps 5: 310 - 3 - 10 = 297, so each cell gets 99.
-			int verticalMaxSize = labelZone.Width + valueZone.Width - horzOffset - (rows - 1) * xMargin;
-			if(verticalMaxSize < 0) {
+			int cellsWidth = labelZone.Width + valueZone.Width - horzOffset - (columns - 1) * xMargin;
+			if(cellsWidth < 0) {
 				return false;
 			}
-			int maxWidth = verticalMaxSize / rows;
+			int maxWidth = cellsWidth / columns;
 			// Always one row more than a full division. E.g. 6 pictures give 3 rows, and the last
 			// one holds no picture but still advances by xMargin.
-			int maxColumns = pictures.Length / rows + 1;
+			int rowCount = pictures.Length / columns + 1;
 			Rectangle drawZone = new Rectangle(labelZone.Left + horzOffset, labelZone.Top, labelZone.Width + valueZone.Width - horzOffset, labelZone.Height);
 			int totalHeightDrawn = 0;
-			for(int row = 0;row < maxColumns;row ++) {
+			for(int row = 0;row < rowCount;row ++) {
 				int thisRowHeight = 0;
-				for(int cell = 0;cell < rows;cell ++) {
-					if(row * rows + cell < pictures.Length) {
-						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * rows + cell]));
+				for(int cell = 0;cell < columns;cell ++) {
+					if(row * columns + cell < pictures.Length) {
+						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * columns + cell]));
 						// The row is as tall as its tallest picture. A picture wider than the cell
 						// is sized by PictureScaler.ScaledHeight, otherwise its own height is used.
 						int pictHeight = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
@@ -422,9 +421,9 @@ namespace App.Telephony {
 				// totalHeightDrawn is cumulative, so this compares the whole block, not only this
 				// row, against the zone height.
 				if(totalHeightDrawn + thisRowHeight > labelZone.Height) return false;
-				for(int cell = 0;cell < rows;cell ++) {
-					if(row * rows + cell < pictures.Length) {
-						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * rows + cell]));
+				for(int cell = 0;cell < columns;cell ++) {
+					if(row * columns + cell < pictures.Length) {
+						Bitmap pict = new Bitmap(new System.IO.MemoryStream(pictures[row * columns + cell]));
 						int pictHeight = pict.Size.Width > maxWidth ? global::App.CallLog.PictureScaler.ScaledHeight(pict.Size, maxWidth) : pict.Size.Height;
 						int pictMaxWidth = pict.Size.Width > maxWidth ? maxWidth : pict.Size.Width;
 						if(!onlyMeasure) graphics.DrawImage(pict, new Rectangle(drawZone.Left, drawZone.Top, pictMaxWidth, pictHeight));
