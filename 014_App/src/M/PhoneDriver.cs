@@ -34,7 +34,7 @@ namespace M
             phone = iPhone;
             if (iPhone != null && iPhone.DriverFile != null)
             {
-                section = iPhone.DriverFile.b("PICTURES");
+                section = iPhone.DriverFile.GetCapabilitySection("PICTURES");
             }
         }
 

@@ -58,7 +58,7 @@ namespace Connections
                 FileSystemCaps = null;
                 return;
             }
-            FileSystemCaps = PhoneDevice.DriverFile.b("FILESYSTEM");
+            FileSystemCaps = PhoneDevice.DriverFile.GetCapabilitySection("FILESYSTEM");
         }
 
         protected override void CreateTracker()

@@ -33,20 +33,20 @@ namespace H
         /// <summary>
         /// Main section of the driver file.
         /// </summary>
-        public DriverFile b()
+        public DriverFile GetMainSection()
         {
             return new DriverFile(file == null ? null : file.MainSection);
         }
 
         public DriverFile GetBaseNode()
         {
-            return b();
+            return GetMainSection();
         }
 
         /// <summary>
         /// Named section; reads as empty when missing.
         /// </summary>
-        public k.CapabilitySection b(string iName)
+        public k.CapabilitySection GetCapabilitySection(string iName)
         {
             return new k.CapabilitySection(Section(iName));
         }

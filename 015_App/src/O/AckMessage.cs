@@ -36,7 +36,7 @@ namespace O
             get { return ack.Pdus != null ? (object)Array.ConvertAll(ack.Pdus, p => new g.Pdu(p)) : (ack.Texto != null ? new Phone.SmsMessage(ack.Texto) : null); }
         }
 
-        public string A()
+        public string GetSender()
         {
             return ack.Sender;
         }

@@ -25,7 +25,7 @@ public class PhoneDriver
     {
         if (iPhone != null && iPhone.DriverFile != null)
         {
-            section = iPhone.DriverFile.b("MMS");
+            section = iPhone.DriverFile.GetCapabilitySection("MMS");
         }
     }
 

@@ -2169,13 +2169,13 @@ namespace App.Gallery
                 switch (syncFiles)
                 {
                     case 1:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("WRITE_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("WRITE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 2:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("READ_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("READ_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 3:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("DELETE_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("DELETE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                 }
                 if (this.phone.FileSystem != null && syncFiles == 0)
@@ -3544,7 +3544,7 @@ namespace App.Gallery
 
         private bool IsPictureEditionDisabled()
         {
-            return this.phone == null || this.phone.DriverFile == null || this.phone.DriverFile.b("SYNCAT") == null || !this.phone.DriverFile.b("SYNCAT").F("PICTURE_EDITION", false);
+            return this.phone == null || this.phone.DriverFile == null || this.phone.DriverFile.GetCapabilitySection("SYNCAT") == null || !this.phone.DriverFile.GetCapabilitySection("SYNCAT").F("PICTURE_EDITION", false);
         }
 
         /// <summary>

@@ -35,8 +35,8 @@ namespace App.CallLists
             this.CapabilityMap = new SimCapabilities();
 			if (iPhone != null && iPhone.DriverFile != null)
 			{
-                this.CapabilityMap.LoadFromSection(iPhone.DriverFile.b("SIM_CAPABILITIES"), "VCFCAPS_");
-				global::Connections.DriverFile g = iPhone.DriverFile.b();
+                this.CapabilityMap.LoadFromSection(iPhone.DriverFile.GetCapabilitySection("SIM_CAPABILITIES"), "VCFCAPS_");
+				global::Connections.DriverFile g = iPhone.DriverFile.GetMainSection();
 				string h = g.c("SIM_MANDATORY_FIELDS", "Name|Telephone");
                 this.CapabilityMap.SetMandatoryFields(h, ',', '|');				
 			}

@@ -468,7 +468,7 @@ namespace App.Printing {
       foreach (AckMessage eiAck in acks) {
         // Delivery report references take the form "SMS_" + last eight digits + "_" + the full
         // value.
-        iAckRefs.Add("SMS_" + LastEightDigits(eiAck.A()) + "_" + eiAck.A());
+        iAckRefs.Add("SMS_" + LastEightDigits(eiAck.GetSender()) + "_" + eiAck.GetSender());
       }
       return miCol;
     }
@@ -521,7 +521,7 @@ namespace App.Printing {
       if (acksTemp.Count != 0) {
         foreach (AckMessage acksOne in acksTemp) {
           acks.Add(acksOne);
-          iAckRefs.Add("SMS_" + LastEightDigits(acksOne.A()) + "_" + acksOne.A());
+          iAckRefs.Add("SMS_" + LastEightDigits(acksOne.GetSender()) + "_" + acksOne.GetSender());
         }
       }
 
@@ -594,7 +594,7 @@ namespace App.Printing {
       if (acksTemp.Count != 0) {
         foreach (AckMessage acksOne in acksTemp) {
           acks.Add(acksOne);
-          iAckRefs.Add("SMS_" + LastEightDigits(acksOne.A()) + "_" + acksOne.A());
+          iAckRefs.Add("SMS_" + LastEightDigits(acksOne.GetSender()) + "_" + acksOne.GetSender());
         }
       }
 
@@ -642,7 +642,7 @@ namespace App.Printing {
       ArrayList received;
       ICollection miCol = MessageContent.SplitPdus(mg.GetPdus(), ProductSettings.IgnoreTZForSMSDecoder, out acks, out sent, out drafts, out received, out ix);
       foreach (AckMessage eiAck in acks) {
-        iAckRefs.Add("SMS_" + LastEightDigits(eiAck.A()) + "_" + eiAck.A());
+        iAckRefs.Add("SMS_" + LastEightDigits(eiAck.GetSender()) + "_" + eiAck.GetSender());
       }
 
       List<MessageContent> messages = new List<MessageContent>();
@@ -1068,10 +1068,10 @@ namespace App.Printing {
               bool bAck = oMsg.StatusReport;
               // A driver file setting decides whether the SMSC from the PDU interface is written
               // into the message before encoding.
-              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              if (devicePhone.DriverFile.GetMainSection().F("SET_SMSC_INTO_PDU", false))
                 oMsg.SetSmsc(drv.GetSmscNumber());
 
-              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.GetMainSection().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
               devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
@@ -1216,10 +1216,10 @@ namespace App.Printing {
             if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
-              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              if (devicePhone.DriverFile.GetMainSection().F("SET_SMSC_INTO_PDU", false))
                 oMsg.SetSmsc(drv.GetSmscNumber());
 
-              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.GetMainSection().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
               devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
@@ -1359,9 +1359,9 @@ namespace App.Printing {
             if (drv != null && drv.GetStore() != null) {
               int ij = 0;
               bool bAck = oMsg.StatusReport;
-              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false))
+              if (devicePhone.DriverFile.GetMainSection().F("SET_SMSC_INTO_PDU", false))
                 oMsg.SetSmsc(drv.GetSmscNumber());
-              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              oMsg.SetSmscEncodePlus(devicePhone.DriverFile.GetMainSection().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = oMsg.GetSubmitPdus(drv.GetHeaderSupport());
 
               devicePhone.Driver.GetPduSmsApi().GetStore().SaveMessages(inSentSms, oMsg.GetStorage());
@@ -1524,10 +1524,10 @@ namespace App.Printing {
               int ij = 0;
               bool bAck = false;
               if (oMsg.StatusReport) bAck = true;
-              if (devicePhone.DriverFile.b().F("SET_SMSC_INTO_PDU", false) && drv != null)
+              if (devicePhone.DriverFile.GetMainSection().F("SET_SMSC_INTO_PDU", false) && drv != null)
                 iMessages[ii].Msg.SetSmsc(drv.GetSmscNumber());
 
-              iMessages[ii].Msg.SetSmscEncodePlus(devicePhone.DriverFile.b().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
+              iMessages[ii].Msg.SetSmscEncodePlus(devicePhone.DriverFile.GetMainSection().F("PDU_ENCODE_SMSC_PLUS_CHAR", false));
               ArrayList inSentSms = iMessages[ii].Msg.GetSubmitPdus(drv.GetHeaderSupport());
               currentAction = ProgressAction.StartSending;
               progressInfo = iMessages[ii].RecipientsText;
