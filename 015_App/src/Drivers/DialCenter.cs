@@ -355,7 +355,7 @@ namespace Drivers
             }
             else
             {
-                PhoneDeviceMonitor.logger.e("Dialer Form: Incorrect number format '{0}'. Can not make the call", new object[] { number });
+                PhoneDeviceMonitor.logger.WarningFormat("Dialer Form: Incorrect number format '{0}'. Can not make the call", new object[] { number });
             }
             return result;
         }

@@ -60,7 +60,7 @@ namespace O
         /// <summary>
         /// Current level of the category.
         /// </summary>
-        public j.LogLevel A()
+        public j.LogLevel GetLevel()
         {
             ILogger t = Target;
             return t == null ? j.LogLevel.ERROR : (j.LogLevel)t.Severity;
@@ -146,7 +146,7 @@ namespace O
         }
 
         /// <summary>Formatted information message.</summary>
-        public void c(string fmt, params object[] args)
+        public void InfoFormat(string fmt, params object[] args)
         {
             Info(Format(fmt, args));
         }
@@ -158,7 +158,7 @@ namespace O
         }
 
         /// <summary>Formatted error message.</summary>
-        public void d(string fmt, params object[] args)
+        public void ErrorFormat(string fmt, params object[] args)
         {
             Error(Format(fmt, args));
         }
@@ -170,7 +170,7 @@ namespace O
         }
 
         /// <summary>Formatted warning message.</summary>
-        public void e(string fmt, params object[] args)
+        public void WarningFormat(string fmt, params object[] args)
         {
             Warning(Format(fmt, args));
         }

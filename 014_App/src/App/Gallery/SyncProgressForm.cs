@@ -884,7 +884,7 @@ namespace App.Gallery
         
         public void CompleteFile( int operation, AppError error)
         {
-            AppGlobals.Logger.c( "{0} >>> End of Transfert  ProgressFile.State({1}),  Cu.Task={2}\n",
+            AppGlobals.Logger.InfoFormat( "{0} >>> End of Transfert  ProgressFile.State({1}),  Cu.Task={2}\n",
                                  new object[] { logPrefix, operation, currentItemIndex } );
 
 			if ( guiState != SyncProgressForm.StateCode0 && listViewFiles.Items.Count > 0 && currentItemIndex >= 0 && currentItemIndex < listViewFiles.Items.Count )
@@ -929,7 +929,7 @@ namespace App.Gallery
                         dProg.ErrorText = dProg.ErrorText.Replace( "{name}", phoneForm.ThePhone.Name );
                     }
 
-                    AppGlobals.Logger.c( "{0} ProgressFile.State() Error {1}={2}", new object[] { logPrefix, error.Id, error.Msg } );
+                    AppGlobals.Logger.InfoFormat( "{0} ProgressFile.State() Error {1}={2}", new object[] { logPrefix, error.Id, error.Msg } );
                 }
 
                 dProg.ItemIndex = currentItemIndex;

@@ -349,7 +349,7 @@ namespace App.CallLog
         public static void LogFormatted(string fmt, params object[] parms)
         {
             if (ActiveLogger != null)
-                ActiveLogger.c(fmt, parms);
+                ActiveLogger.InfoFormat(fmt, parms);
         }
 
         public static void LogError(string iStr)
@@ -361,7 +361,7 @@ namespace App.CallLog
         public static void LogErrorFormat(string format, params object[] args)
         {
             if (ActiveLogger != null)
-                ActiveLogger.d(format, args);
+                ActiveLogger.ErrorFormat(format, args);
         }
 
         public static void LogWarning(string iStr)
@@ -373,7 +373,7 @@ namespace App.CallLog
         public static void LogWarningFormat(string fmt, params object[] parms)
         {
             if (ActiveLogger != null)
-                ActiveLogger.e(fmt, parms);
+                ActiveLogger.WarningFormat(fmt, parms);
         }
 
         public static void LogDebug(string iStr)
@@ -390,7 +390,7 @@ namespace App.CallLog
                     return false;
 
                 // Debug checks let callers skip building log strings when the level is not DEBUG.
-                return ActiveLogger.A() == j.LogLevel.DEBUG;
+                return ActiveLogger.GetLevel() == j.LogLevel.DEBUG;
             }
         }
 
