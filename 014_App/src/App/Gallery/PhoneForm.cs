@@ -3749,8 +3749,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Toggles between Modem and MassStorage on X(). It acts on the phone itself when l() is
-        /// true, otherwise on phone.j().
+        /// Toggles between Modem and MassStorage through DashBoardContext.SwitchPhone. It acts on the phone itself
+        /// when HasDeviceModeSwitchingSupport is true, otherwise on phone.LinkedPhone.
         /// </summary>
         private void SwitchConnectionMode()
         {
