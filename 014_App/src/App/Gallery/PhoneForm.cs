@@ -2169,13 +2169,13 @@ namespace App.Gallery
                 switch (syncFiles)
                 {
                     case 1:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("WRITE_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("WRITE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 2:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("READ_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("READ_FILE_REQUIRE_USER_ACTION", false);
                         break;
                     case 3:
-                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.b().GetBoolAttribute("DELETE_FILE_REQUIRE_USER_ACTION", false);
+                        this.progressDialog.UserActionRequiredOnPhone = this.phone.DriverFile.GetMainSection().GetBoolAttribute("DELETE_FILE_REQUIRE_USER_ACTION", false);
                         break;
                 }
                 if (this.phone.FileSystem != null && syncFiles == 0)
@@ -3544,7 +3544,7 @@ namespace App.Gallery
 
         private bool IsPictureEditionDisabled()
         {
-            return this.phone == null || this.phone.DriverFile == null || this.phone.DriverFile.b("SYNCAT") == null || !this.phone.DriverFile.b("SYNCAT").F("PICTURE_EDITION", false);
+            return this.phone == null || this.phone.DriverFile == null || this.phone.DriverFile.GetCapabilitySection("SYNCAT") == null || !this.phone.DriverFile.GetCapabilitySection("SYNCAT").F("PICTURE_EDITION", false);
         }
 
         /// <summary>
@@ -3642,7 +3642,7 @@ namespace App.Gallery
             if (UserAction != null)
                 UserAction.BeginInvoke(this, new PhoneActionEventArgs(this.phone, SyncCommand.StartSyncMessages), null, null);
             global::App.Obex2.UserStatistics2.Instance.Increment(Quasato.UserStatistics.CountersEnum.SendSms.ToString());
-            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.l), false, new object[0]);
+            AppError error = this.StartOperation(global::M.SessionHandler.ChannelUsageType.Sms, Localize("MG_SEND_MSGS_OF_0"), 0, new OperationDelegate(this.SendAndReceiveMessagesWorker), false, new object[0]);
             foreach (FolderTreeNode2 node in this.messagesRootNode.Nodes)
                 node.RefreshCaption();
             this.RefreshMessages();
@@ -3749,8 +3749,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Toggles between Modem and MassStorage on X(). It acts on the phone itself when l() is
-        /// true, otherwise on phone.j().
+        /// Toggles between Modem and MassStorage through DashBoardContext.SwitchPhone. It acts on the phone itself
+        /// when HasDeviceModeSwitchingSupport is true, otherwise on phone.LinkedPhone.
         /// </summary>
         private void SwitchConnectionMode()
         {
