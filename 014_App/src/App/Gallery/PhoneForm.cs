@@ -197,7 +197,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Chooses ManageMemory or ManageMessages from j().u(). No device channel is opened,
+        /// Chooses ContainerFileSystem or Sms from phone.HasFileSystem. No device channel is opened,
         /// because iConnect is false.
         /// </summary>
         private AppError Backup(string iPath, global::App.Access.PhoneBackup.BackupCategories categories)
@@ -400,8 +400,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The context menu is rebuilt on each right click. Q() with M() gives a refresh through
-        /// i(). Not Q() and not "TRASH" gives a refresh through J().
+        /// The context menu is rebuilt on each right click. CanBeSynchronized with IsSyncSource gives a refresh through
+        /// OnSynchronizeEvents(). Not CanBeSynchronized and not "TRASH" gives a refresh through OnReloadEvents().
         /// </summary>
         private void OnEventsNodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
@@ -453,7 +453,7 @@ namespace App.Gallery
             {
                 backup = new MemoryStream();
                 item.Event.Serialize(backup);
-                // The third argument is 2 when eventsFolder.n() is true, otherwise 1.
+                // The third argument is 2 when eventsFolder.CanWriteEvent is true, otherwise 1.
                 editor = new EventEditorForm(item.Event, this.eventsFolder.Caps, this.eventsFolder.CanWriteEvent ? 2 : 1, this.eventsFolder.Name);
                 if (this.ShowModal(editor) != DialogResult.OK)
                     break;
@@ -498,7 +498,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Drops on the list are refused when they come from the list itself, when eventsFolder is null, or
-        /// when eventsFolder.n() is false. Otherwise TakeDraggedEventFiles(e) decides, and a non-null draggedEventFiles means
+        /// when eventsFolder.CanWriteEvent is false. Otherwise TakeDraggedEventFiles(e) decides, and a non-null draggedEventFiles means
         /// Copy.
         /// </summary>
         private void OnEventsListDragEnter(object sender, DragEventArgs e)
@@ -615,8 +615,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Same target rules as the contacts tree. A repository with h() accepts only drags from
-        /// this form, as Move. One lacking n() or H() refuses. A drag from the event list onto its
+        /// Same target rules as the contacts tree. A repository with IsTrash accepts only drags from
+        /// this form, as Move. One lacking CanWriteEvent or Synchronized refuses. A drag from the event list onto its
         /// own repository refuses.
         /// </summary>
         private void OnEventsTreeDragOver(object sender, DragEventArgs e)
@@ -656,7 +656,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// For a Move the source form deletes its selection through g(), the same call the Delete
+        /// For a Move the source form deletes its selection through OnDeleteEvents(), the same call the Delete
         /// key and Cut use. A Copy adds the dragged files to the target repository. The start node
         /// is then reselected.
         /// </summary>
@@ -865,7 +865,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// When k() is a global::c.C, the status shows "MAPI" with no capacity. A "MAPI" source
+        /// When contactsFolder is a global::ChangeTracking.MapiContactRepository, the status shows "MAPI" with no capacity. A "MAPI" source
         /// without that shows nothing. "DEVICE" shows the list count with no capacity.
         /// </summary>
         protected void UpdateContactStatus()
@@ -987,8 +987,8 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Decides the effect for the node under the cursor. A node whose repository has I()
-        /// accepts only drags started in this form, and takes them as Move. A node without h()
+        /// Decides the effect for the node under the cursor. A node whose repository has IsTrash
+        /// accepts only drags started in this form, and takes them as Move. A node without CanWriteContact
         /// refuses. A drag from this list onto the repository it came from (dragStartContactsFolder) refuses. Every
         /// other node is Copy.
         /// </summary>
@@ -1146,7 +1146,7 @@ namespace App.Gallery
         /// Starts a contact drag. draggedContacts, dragSource and dragSourceForm are static so the
         /// PhoneForm that receives the drop can find the source. DoDragDrop blocks until the drop
         /// ends, so the finally clears them only afterwards. Move is offered only when the current
-        /// repository has h() true.
+        /// repository has CanWriteContact true.
         /// </summary>
         private void OnContactsItemDrag(object sender, ItemDragEventArgs e)
         {
@@ -1206,8 +1206,8 @@ namespace App.Gallery
 
         /// <summary>
         /// A drop on the list is allowed only as Copy, and only when all of these hold: the drag
-        /// did not start in this list, the repository has h() true, the repository holds fewer
-        /// contacts than J() (250 of 250 refuses), and every file passes IsContactFile. One file
+        /// did not start in this list, the repository has CanWriteContact true, the repository holds fewer
+        /// contacts than MaxContacts (250 of 250 refuses), and every file passes IsContactFile. One file
         /// with another extension refuses the whole drop.
         /// </summary>
         private DragDropEffects OnContactsListDragEnter(object sender, string[] filenames)
@@ -1351,7 +1351,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Requires the first selected contact to have a non-empty d().
+        /// Requires the first selected contact to have a non-empty PhoneNumbers.
         /// </summary>
         protected void OnSendContactMessage(object sender, EventArgs e)
         {
@@ -1462,8 +1462,8 @@ namespace App.Gallery
 
         /// <summary>
         /// iParams holds [0] the pattern and [1] the prefix. Progress steps count from 1 over the
-        /// selection. A contact is written back only when D() reports a change. The abort flag is
-        /// checked after each progress update, and contactsFolder.F() and contactsFolder.f() bracket the run.
+        /// selection. A contact is written back only when AddInternationalPrefix() reports a change. The abort flag is
+        /// checked after each progress update, and contactsFolder.BeginBatch() and contactsFolder.EndBatch() bracket the run.
         /// </summary>
         private void InternationalizeWorker(object[] iParams)
         {
@@ -1504,7 +1504,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Does nothing and returns null unless the phone is PhoneReady or the call is forced. The
-        /// usage combines s() of j() and k() when they are present. The tree and list are refreshed
+        /// usage combines ChannelUsage of SimContacts and PhoneContacts when they are present. The tree and list are refreshed
         /// even after an error, but the books manager is updated only on success.
         /// </summary>
         private AppError SynchronizeContacts(bool updateItemsCounter, bool forceSynchronization)
@@ -1573,9 +1573,9 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Keeps one form per phone in openForms, keyed by B(). A phone with j() reuses the form of
-        /// j() when that form is open, and the form is switched to iPhone when its phone differs in
-        /// k(). A found form is restored if the handle test is true, otherwise shown and raised. If
+        /// Keeps one form per phone in openForms, keyed by DeviceId. A phone with LinkedPhone reuses the form of
+        /// LinkedPhone when that form is open, and the form is switched to iPhone when its phone differs in
+        /// IsConnected. A found form is restored if the handle test is true, otherwise shown and raised. If
         /// none is found, a new form is created and registered. sync calls RefreshAfterOpen() afterwards.
         /// </summary>
         private static PhoneForm OpenForm(global::App.CallLists.PhoneBase iPhone, bool sync)
@@ -1685,7 +1685,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The last step, S(), is run on the UI thread when called from another thread.
+        /// The last step, OnCachesDropped(), is run on the UI thread when called from another thread.
         /// </summary>
         private void ResetPhone()
         {
@@ -2109,7 +2109,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Synchronous variant with no progress dialog. The channel is opened for iUsage and
-        /// released in finally. Any exception, including a missing j() device, comes back as an
+        /// released in finally. Any exception, including a missing ChannelProvider device, comes back as an
         /// AppError instead of being thrown.
         /// </summary>
         public AppError RunOperationWithUsage(global::M.SessionHandler.ChannelUsageType iUsage, OperationDelegate iDlgt, params object[] iParams)
@@ -2162,8 +2162,8 @@ namespace App.Gallery
             this.progressDialog = new SyncProgressForm(this, new SyncProgressForm.CancelCallback(this.OnProgressCancel), syncFiles);
             this.progressDialog.Text = string.Format(iText, this.phone.Name);
             this.progressDialog.ReportProgress(Localize("MG_CONNECTING___"), "", 0, 0);
-            // The user-action prompt and the abort visibility apply only to ManageMemory
-            // operations on a phone whose j() is present.
+            // The user-action prompt and the abort visibility apply only to ContainerFileSystem
+            // operations on a phone whose DriverFile is present.
             if (this.phone.DriverFile != null && iUsage == global::M.SessionHandler.ChannelUsageType.ContainerFileSystem)
             {
                 switch (syncFiles)
@@ -2250,7 +2250,7 @@ namespace App.Gallery
             global::Drivers.DriverBridge device = this.phone.ChannelProvider;
             try
             {
-                // A missing j() device ends up as an AppError through the general catch below.
+                // A missing ChannelProvider device ends up as an AppError through the general catch below.
                 if (device == null)
                     throw new global::M.NotConnectedException();
                 this.currentChannel = ((global::O.ChannelProviderBase)device).B(context.Usage, "outphone");
@@ -2305,7 +2305,7 @@ namespace App.Gallery
 
         /// <summary>
         /// Called by the progress dialog on cancel. It sets aborting, which the workers poll
-        /// between items, then calls e() on the open channel and raises CancelEvt.
+        /// between items, then calls Abort() on the open channel and raises CancelEvt.
         /// </summary>
         protected void OnProgressCancel()
         {
@@ -2391,7 +2391,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The title reads like "Name (Connected)", using phone.b() and the localised state.
+        /// The title reads like "Name (Connected)", using phone.Name and the localised state.
         /// </summary>
         protected void UpdateTitle()
         {
@@ -2405,7 +2405,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Polls phone presence. A change in d() flips isConnected and runs the connect or
+        /// Polls phone presence. A change in IsConnected flips isConnected and runs the connect or
         /// disconnect path before the title is updated.
         /// </summary>
         private void OnPresenceTimerTick(object sender, EventArgs e)
@@ -2430,8 +2430,8 @@ namespace App.Gallery
                     this.nextCheckTicks = long.MaxValue;
                     ThreadPool.QueueUserWorkItem(new WaitCallback(this.UpdateRasDeviceWorker), null);
                 }
-                // Ready when the phone can manage messages, or when the phone or its j() device
-                // reports both d() and X(). Otherwise the phone is busy.
+                // Ready when the phone can manage messages, or when the phone or its LinkedPhone device
+                // reports both IsConnected and IsMassStorageDevice. Otherwise the phone is busy.
                 if (this.phone.HasFeature(global::M.SessionHandler.ChannelUsageType.Sms) || (this.phone.IsConnected && this.phone.IsMassStorageDevice || this.phone.LinkedPhone != null && this.phone.LinkedPhone.IsConnected && this.phone.LinkedPhone.IsMassStorageDevice))
                     state = SessionState.PhoneReady;
                 else
@@ -2441,7 +2441,7 @@ namespace App.Gallery
             {
                 state = SessionState.PhoneUnplugged;
             }
-            // The form is refreshed only when the state, the j() mode or the j() sub-mode changes,
+            // The form is refreshed only when the state, the LinkedPhone mode or the LinkedPhone sub-mode changes,
             // so an unchanged tick does no UI work.
             if (state != this.status || this.phoneMode != this.phone.LinkedPhone || this.phone.LinkedPhone != null && this.phoneSubMode != this.phone.LinkedPhone.Status)
             {
@@ -2588,8 +2588,8 @@ namespace App.Gallery
                         {
                             this.defaultViewer.Visible = false;
                             this.messageViewer.Visible = true;
-                            // messagesFolder.I() and messagesFolder.i() bracket the update, with i() running even on
-                            // failure. J() runs only when the update completes.
+                            // messagesFolder.Open() and messagesFolder.Close() bracket the update, with Close() running even on
+                            // failure. phone.MsgMgr.SaveIndex() runs only when the update completes.
                             if (!messageItem.MessageIdx.IsRead)
                             {
                                 this.messagesFolder.Open();
@@ -2907,7 +2907,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Rebuilds the files tree from fileSystem.D() and keeps the selected folder by its A() id. If
+        /// Rebuilds the files tree from fileSystem.Root and keeps the selected folder by its FullName id. If
         /// that folder is gone the first top-level node is chosen. With no nodes, currentFolder
         /// becomes null.
         /// </summary>
@@ -2989,7 +2989,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// When every file already has E() true, the export runs directly with no progress dialog
+        /// When every file already has Synchronized true, the export runs directly with no progress dialog
         /// and no device channel. Otherwise it goes through the connected progress path.
         /// </summary>
         private AppError ExportFiles(global::App.Sims.FileEntry[] iFiles, string iDestination)
@@ -3076,8 +3076,8 @@ namespace App.Gallery
         /// iParams holds [0] the local file paths, [1] the destination folder and [2] an optional
         /// AppError array. With the array, each file's result goes to the same index (null on
         /// success) and the loop goes on. Without it, the first failure is rethrown. The abort
-        /// exception ends the loop and leaves later slots null. fileSystem.a() and fileSystem.B() bracket the
-        /// whole copy, with B() in finally.
+        /// exception ends the loop and leaves later slots null. fileSystem.Open() and fileSystem.Close() bracket the
+        /// whole copy, with Close() in finally.
         /// </summary>
         private void CopyFilesToFolderWorker(object[] iParams)
         {
@@ -3399,7 +3399,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The box is at least 100 px wide. Its MaxLength comes from phoneDriver.b().
+        /// The box is at least 100 px wide. Its MaxLength comes from phoneDriver.MaxFileNameLen.
         /// </summary>
         private void ShowRenameBox(Rectangle r)
         {
@@ -3566,7 +3566,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Counts come from j().j() when it has e(), otherwise from j().K(). The status is shown
+        /// Counts come from Driver.GetPduSmsApi() when it has GetSimMemory(), otherwise from Driver.GetTextSmsApi(). The status is shown
         /// only when some capacity is above zero and messagesFolder is set. Otherwise it is cleared.
         /// </summary>
         protected void RefreshMessageSearch()
