@@ -77,7 +77,7 @@ namespace App.Gallery
             // explicitly to make the count below see the change.
             this.fileList.Items[e.Index].Checked = isChecked;
             System.Int32 checkedCount = 0;
-            // Counts only checked items whose File.d() is non-zero, the same test IsSupported
+            // Counts only checked items whose File.GetKind() is non-zero, the same test IsSupported
             // uses, so Import stays disabled when nothing importable is ticked.
             foreach (global::L.ImportFileItem entry in this.fileList.Items)
             {
@@ -180,7 +180,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Any item whose File.d() is zero is treated as unsupported; OnItemCheck and the checked
+        /// Any item whose File.GetKind() is zero is treated as unsupported; OnItemCheck and the checked
         /// count rely on this same test.
         /// </summary>
         private System.Boolean IsSupported(global::L.ImportFileItem mediaItem)
@@ -406,7 +406,7 @@ namespace App.Logging
         }
 
         /// <summary>
-        /// Returns false without sending anything unless a channel provider is set, d() is true and
+        /// Returns false without sending anything unless a channel provider is set, IsConnected is true and
         /// p() exists. The channel is handed back in finally even if the command throws.
         /// </summary>
         public System.Boolean TryRunCommand()
