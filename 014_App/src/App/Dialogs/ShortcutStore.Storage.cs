@@ -47,7 +47,7 @@ namespace App.Dialogs
 
 		/// <summary>
 		/// Puts a shortcut into the list: in place of the same shortcut, or of the one of the same
-		/// name, else at the end. B() then saves the list.
+		/// name, else at the end. Save() then saves the list.
 		/// </summary>
 		[XmlIgnore]
 		public Shortcut Shortcut
@@ -99,7 +99,7 @@ namespace App.Dialogs
 		}
 
 		/// <summary>
-		/// Takes the shortcut of that name out of the list; B() then saves the list.
+		/// Takes the shortcut of that name out of the list; Save() then saves the list.
 		/// </summary>
 		public void Remove(string name)
 		{
