@@ -73,7 +73,7 @@ using App.Localization;
 				InitializeComponent();
 				this.VisibleChanged += new EventHandler(DGeneralPoolsPanel_ControlAdded);
 				this.parent = parent;
-				// The connection source is set once, at construction, from P.A().
+				// The connection source is set once, at construction, from SmartConnectManagerHolder.GetSmartConnectManager().
 				_networkPools.SmartConnectInstance = App.Sims.SmartConnectManagerHolder.GetSmartConnectManager();
 			}
             #endregion Constructor
