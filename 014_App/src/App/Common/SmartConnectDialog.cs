@@ -53,8 +53,8 @@ namespace App.Common
         #region Properies
         /// <summary>
         /// Rebuilds the profile array from the current list order, so the position in the returned
-        /// array is the row position. Each profile is first given its row index through A(int),
-        /// then stored at the slot that a() reports back.
+        /// array is the row position. Each profile is first given its row index through Priority,
+        /// then stored at the slot that Priority reports back.
         /// </summary>
         public App.Contacts.Simulator.NetworkProfile[] Profiles
         {
