@@ -68,7 +68,7 @@ namespace App.Dialogs
 
 		private void OnNextButtonClick(object sender, System.EventArgs e)
 		{
-            // A zero from the security control's c() means the dialog can finish here after
+            // A zero from the security control's GetSecurityType() means the dialog can finish here after
             // validation; any other value sends the user to the security tab instead of closing.
             if (securityControl.GetSecurityType() == 0x00)
 			{
