@@ -81,7 +81,7 @@ namespace App.Gallery
 
       // Position the elements of the control.
       this.pictureBox.Left = this.padding;
-      // The picture is centred vertically between the header height from Renderer.B() and the
+      // The picture is centred vertically between the header height from Renderer.GetCaptionHeight() and the
       // bottom margin. The final -1 accounts for the border.
       this.pictureBox.Top = this.Renderer.GetCaptionHeight() + (this.Height - (this.bottomMargin) - this.Renderer.GetCaptionHeight() - this.pictureBox.Height - 1) / 2;
 
