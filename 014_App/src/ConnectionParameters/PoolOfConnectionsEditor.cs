@@ -145,7 +145,7 @@ namespace ConnectionParameters
         /// The getter returns every profile still offered in the left list, keyed by profile key,
         /// or null when the list is empty. The setter hides from the left list each profile whose
         /// key matches an item name. It does this only when the item's Identifier equals that key
-        /// or, for a wireless LAN profile, equals b().
+        /// or, for a wireless LAN profile, equals Ssid.
         /// </summary>
         public IDictionary<string, Quasato.Connection.ProfilesToUpdate> RemovedProfiles
         {
