@@ -263,7 +263,7 @@ namespace ConnectionParameters
                 shortcut.AssociatedConnection = reader.ReadString();
                 shortcut.UseAssociatedConnection = reader.ReadBoolean();
                 shortcut.UseSmartConnect = reader.ReadBoolean();
-                // Assigning Shortcut then calling B() is the store's save sequence, also used by
+                // Assigning Shortcut then calling Save() is the store's save sequence, also used by
                 // add and modify.
                 ShortcutStore.GetInstance().Shortcut = shortcut;
                 ShortcutStore.GetInstance().Save();
