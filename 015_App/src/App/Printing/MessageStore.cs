@@ -534,7 +534,7 @@ namespace App.Printing {
 
       miColSent = MessageContent.SplitTexts(messagesSent.ToArray(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp);
       foreach (MessageContent oneMessage in miColSent) {
-        // Sent messages are kept only when the first entry of b() is non-empty.
+        // Sent messages are kept only when the first entry of GetRecipients() is non-empty.
         if (oneMessage.GetRecipients().Length > 0 && !string.IsNullOrEmpty(oneMessage.GetRecipients()[0]))
           sent.Add(oneMessage);
       }
@@ -585,7 +585,7 @@ namespace App.Printing {
           messagesDrafts.Add(msg);
       }
 
-      // The extra flag passes whether the provider's d() and E() values are equal.
+      // The extra flag passes whether the provider's GetMemoryUsed() and GetMemoryTotal() values are equal.
       ICollection miColRecv = MessageContent.SplitPdus(messagesRead.ToArray(), ProductSettings.IgnoreTZForSMSDecoder, mg.GetMemoryUsed() == mg.GetMemoryTotal(), out acksTemp, out sentTemp, out draftsTemp, out receivedTemp, out ix);
       ICollection miColSent;
       ICollection miColDrafts;
