@@ -821,7 +821,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Reselects the previous node by full path after B(true). Otherwise it falls back to the
+        /// Reselects the previous node by full path after BuildContactTree(true). Otherwise it falls back to the
         /// first root node, which must exist.
         /// </summary>
         private void RefreshContactsTree()
@@ -2032,7 +2032,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// userActionEnabled is false only while b(action) runs.
+        /// userActionEnabled is false only while ShowGroupCommand(action) runs.
         /// </summary>
         public void RunAction(string action)
         {
@@ -3014,7 +3014,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// Deletes files one at a time. A failed file gets its exception through I(ex), is reported
+        /// Deletes files one at a time. A failed file gets its exception through LastException, is reported
         /// to the dialog, and the loop goes on. An abort throws the abort exception, which the
         /// worker swallows. ProgressStep advances only for files that were deleted.
         /// </summary>
