@@ -19,7 +19,7 @@ namespace k
         private static readonly Dictionary<string, O.Logger> loggers = new Dictionary<string, O.Logger>();
 
         /// <summary>
-        /// Logger the static writers go through; the default category's until A(O.Logger) sets
+        /// Logger the static writers go through; the default category's until SetInstance(O.Logger) sets
         /// another.
         /// </summary>
         private static O.Logger current;
