@@ -160,7 +160,7 @@ namespace App.Obex
         public override string SaveEvent(Channel iChannel, CalendarEntry iEvent, string iId)
         {
             MemoryStream stream = new MemoryStream();
-            // Calls to CalendarEntry.b and CalendarEntry.C put the encoded event between them in the same stream.
+            // Calls to CalendarEntry.WriteCalendarHeader and CalendarEntry.WriteCalendarFooter put the encoded event between them in the same stream.
             CalendarEntry.WriteCalendarHeader(stream);
             iEvent.WriteCard(stream, new EncoderSettings());
             CalendarEntry.WriteCalendarFooter(stream);
