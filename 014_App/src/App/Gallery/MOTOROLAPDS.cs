@@ -253,7 +253,7 @@ namespace App.Gallery
                         {
                             global::M.PhoneDriver.PictureSettings settings = this.driver.GetPictureSettings();
                             // The size limits and export settings from the driver apply only when
-                            // settings.b is positive; otherwise the editor keeps its own defaults.
+                            // settings.MaxSize is positive; otherwise the editor keeps its own defaults.
                             if (settings.MaxSize > 0)
                             {
                                 editor.SelectionMaximum = new System.Drawing.Size(settings.Width, settings.Height);
@@ -271,7 +271,7 @@ namespace App.Gallery
                                 editor.ExportFileSize = settings.MaxSize;
                                 System.String directory = System.IO.Path.GetDirectoryName(item.File.GetPath());
                                 // The export name keeps the source folder and swaps the extension
-                                // for settings.A, for example "C:\p\a.jpg" with ".gif" becomes
+                                // for settings.Extension, for example "C:\p\a.jpg" with ".gif" becomes
                                 // "C:\p\a.gif".
                                 editor.ExportFileName = System.IO.Path.Combine(directory, global::System.IO.Path.GetFileNameWithoutExtension(item.File.GetPhoneName()) + settings.Extension);
                                 editor.ExportExt = settings.Extension;
