@@ -1417,7 +1417,7 @@ namespace App.Gallery
         }
 
         /// <summary>
-        /// The abort button is hidden here, and cancel is routed to merger.A instead.
+        /// The abort button is hidden here, and cancel is routed to merger.Cancel instead.
         /// </summary>
         private void MergeContactsWorker(object[] iParams)
         {
