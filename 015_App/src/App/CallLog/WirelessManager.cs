@@ -580,8 +580,8 @@ namespace App.CallLog
         {
             switch (iEvent)
             {
-                // On lock, subscribers hear the suspend before SessionHandler.e runs. On unlock,
-                // SessionHandler.F runs before subscribers hear the resume.
+                // On lock, subscribers hear the suspend before SessionHandler.OnPowerSuspend runs. On unlock,
+                // SessionHandler.OnPowerResume runs before subscribers hear the resume.
                 case PowerEventSource.PowerEventType.LOCK:
                     LogMessage("Received Suspend event");
                     if (systemSuspend != null)
