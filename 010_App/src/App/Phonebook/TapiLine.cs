@@ -66,9 +66,9 @@ namespace App.Phonebook
 
                 RegistryKey rk = Registry.LocalMachine;
 
-                // With admin rights, Everyone is first granted read and set-value access on the
-                // key. The write below is attempted either way, and without the grant it may fail
-                // for non-admin users.
+                // With admin rights, the current user is first granted read and set-value access
+                // on the key. The write below is attempted either way, and without the grant it may
+                // fail for non-admin users.
                 if (PlatformInfo.HasAdministrationPrivileges)
                 {
                     try
@@ -81,7 +81,7 @@ namespace App.Phonebook
                                 RegistrySecurity rs = new RegistrySecurity();
                                 rs = key.GetAccessControl();
                                 rs.AddAccessRule(new RegistryAccessRule(
-                                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                                    WindowsIdentity.GetCurrent().User,
                                     RegistryRights.ReadKey | RegistryRights.SetValue,
                                     InheritanceFlags.None,
                                     PropagationFlags.None,
