@@ -64,6 +64,19 @@ namespace App.PhoneEngine.Tests
 			Assert.Equal("s3cret-pass", UserPreferences.WisprPassword);
 		}
 
+		[Fact]
+		public void Preferences_AClearedWisprPasswordStaysClearedWhenReadBack()
+		{
+			UserPreferences.WisprPassword = "s3cret-pass";
+			Assert.True(UserPreferences.SavePreferences());
+			UserPreferences.WisprPassword = "";
+			Assert.True(UserPreferences.SavePreferences());
+
+			UserPreferences.LoadPreferences();
+
+			Assert.True(String.IsNullOrEmpty(UserPreferences.WisprPassword));
+		}
+
 		#endregion
 
 		#region Call logs

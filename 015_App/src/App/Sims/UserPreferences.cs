@@ -2780,6 +2780,8 @@ namespace App.Sims
                         Logger.a("{0} {1}", new object[] { e.Message, e.StackTrace });
                     }
                 }
+                else
+                    this.cypheredWisprPasswordBytes = null;
             }
 
             /// <summary>
