@@ -255,5 +255,44 @@ namespace App.ModuleCore.Tests
 				Directory.Delete(folder, true);
 			}
 		}
+
+		private class LevelLogger : App.Obex.ILogger
+		{
+			public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+			public App.Ndis.LogLevel2 Severity { get { return App.Ndis.LogLevel2.Debug; } }
+			public bool IsDebug { get { return true; } }
+			private void Add(string iLevel, string iStr) { lock (Lines) Lines.Add(iLevel + " " + iStr); }
+			public void Info(string iStr) { Add("Info", iStr); }
+			public void InfoFormat(string fmt, params object[] args) { Add("Info", string.Format(fmt, args)); }
+			public void Warning(string iStr) { Add("Warning", iStr); }
+			public void WarningFormat(string fmt, params object[] args) { Add("Warning", string.Format(fmt, args)); }
+			public void Error(string iStr) { Add("Error", iStr); }
+			public void ErrorFormat(string fmt, params object[] args) { Add("Error", string.Format(fmt, args)); }
+			public void Debug(string iStr) { Add("Debug", iStr); }
+			public void DebugFormat(string fmt, params object[] args) { Add("Debug", string.Format(fmt, args)); }
+		}
+
+		[Fact]
+		public void LogWritesEachMessageAtItsOwnLevel()
+		{
+			LevelLogger logger = new LevelLogger();
+			App.Obex.ILogger previous = Log.Logger;
+			Log.Logger = logger;
+			try
+			{
+				Log.LogInfo("rules {0}", "i");
+				Log.LogWarning("rules w");
+				Log.LogError("rules {0}", "e");
+				Log.LogDebug("rules d");
+			}
+			finally
+			{
+				Log.Logger = previous;
+			}
+			Assert.Contains("Info rules i", logger.Lines);
+			Assert.Contains("Warning rules w", logger.Lines);
+			Assert.Contains("Error rules e", logger.Lines);
+			Assert.Contains("Debug rules d", logger.Lines);
+		}
 	}
 }

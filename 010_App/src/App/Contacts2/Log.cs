@@ -46,37 +46,36 @@ namespace App.Contacts2
 		}
 
 		/// <summary>
-		/// Each level is forwarded one level higher (info to Warning, warning to Error, error to
-		/// Debug, debug to Info); keep this mapping in mind when writing an ILogger.
+		/// Each level is forwarded to the ILogger method of the same level.
 		/// </summary>
 		public static void LogInfo( String iStr )
 		{
-			currentLogger.Warning( iStr );
+			currentLogger.Info( iStr );
 		}
 
 		public static void LogInfo( String fmt, params Object[] args )
 		{
-			currentLogger.Warning( String.Format( fmt, args ) );
+			currentLogger.Info( String.Format( fmt, args ) );
 		}
 
 		public static void LogWarning( String iStr )
 		{
-			currentLogger.Error( iStr );
+			currentLogger.Warning( iStr );
 		}
 
 		public static void LogWarning( String fmt, params Object[] args )
 		{
-			currentLogger.Error( String.Format( fmt, args ) );
+			currentLogger.Warning( String.Format( fmt, args ) );
 		}
 
 		public static void LogError( String iStr )
 		{
-			currentLogger.Debug( iStr );
+			currentLogger.Error( iStr );
 		}
 
 		public static void LogError( String fmt, params Object[] args )
 		{
-			currentLogger.Debug( String.Format( fmt, args ) );
+			currentLogger.Error( String.Format( fmt, args ) );
 		}
 		#endregion
 		#region Debug Mode
@@ -84,13 +83,13 @@ namespace App.Contacts2
 		{
 			// Checked before formatting, so disabled debug output costs no String.Format.
 			if ( IsDebug )
-				currentLogger.Info( iStr );
+				currentLogger.Debug( iStr );
 		}
 
 		public static void LogDebug( String fmt, params Object[] args )
 		{
 			if ( IsDebug )
-				currentLogger.Info( String.Format( fmt, args ) );
+				currentLogger.Debug( String.Format( fmt, args ) );
 		}
 
 		public static bool IsDebug
