@@ -171,6 +171,31 @@ namespace App.ModuleCore.Tests
 			Assert.ThrowsAny<Exception>(() => new SkinArchive(text));
 		}
 
+		[Fact]
+		public void SkinFileReadsAChildOfAnotherTypeAsAPlainNode()
+		{
+			string path = Path.Combine(folder, "other.skin");
+			using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+			{
+				writer.Write(1);
+				writer.Write(0);
+				writer.Write(1);
+				// The layout MAIN, its one child of type 3 (the common fields only), then its background.
+				foreach (object value in new object[] { 2, "MAIN", 0, 0, 0, "", 0, 0, 0, 240, 140, 0, 1, 3, "EXTRA", 0, 0, 0, "", 0, 0, 0, 10, 10, 0, 0, "BACKGROUND", (byte)0, 0, 0, 240, 140, 0 })
+				{
+					if (value is string)
+						writer.Write(Encoding.ASCII.GetBytes(((string)value).PadRight(51, '\0')));
+					else if (value is byte)
+						writer.Write((byte)value);
+					else
+						writer.Write((int)value);
+				}
+			}
+			ControlNode child = Assert.Single(new SkinArchive(path).FindLayout("MAIN").Children);
+			Assert.Equal(3, child.Type);
+			Assert.Equal("EXTRA", child.Name);
+		}
+
 		/// <summary>
 		/// A viewer's skin: the panel frame and the play controls.
 		/// </summary>

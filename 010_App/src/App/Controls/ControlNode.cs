@@ -274,6 +274,7 @@ namespace App.Controls
                     compo = new ButtonNode(iBr, iFileFormatVers);
                     break;
                 default:
+                    compo = new ControlNode(iBr, iFileFormatVers);
                     break;
             }
 
