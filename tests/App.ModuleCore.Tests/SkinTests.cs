@@ -141,6 +141,23 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void WebMessageWithALinkAndNoStylesPaints()
+		{
+			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
+			using (SkinForm form = new SkinForm(skin, "Main"))
+			using (WebMessageControl web = new WebMessageControl(skin, skin.FindLayout("MAIN").Children.OfType<ButtonNode>().First(), form))
+			using (Bitmap bitmap = new Bitmap(240, 140))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				web.Bounds = new Rectangle(0, 0, 200, 60);
+				web.Message = "<html><body><a href=\"http://example.com/\">Link</a></body></html>";
+				// The link takes the default link style: the paint completes.
+				Assert.Null(Record.Exception(() => typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(web, new object[] { new PaintEventArgs(g, web.Bounds) })));
+			}
+		}
+
+		[Fact]
 		public void SkinFileFindsItsPartsByNameAndShapesOutTransparentPixels()
 		{
 			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));

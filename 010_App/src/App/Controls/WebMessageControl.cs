@@ -104,8 +104,9 @@ namespace App.Controls
         {
             base.OnPaint(pea);
             // Layout state is reset before each render so links and positions always match the
-            // last drawn frame.
-            this.styles = new global::System.Collections.Generic.Dictionary<string, CssStyle>();
+            // last drawn frame. The style table starts as an empty style element leaves it: with
+            // the default link style only.
+            this.ParseStyles(this.document.CreateElement("style"));
             this.links = new global::System.Collections.Generic.List<LinkArea>();
             this.currentX = 0;
             this.currentY = 0;
@@ -166,8 +167,7 @@ namespace App.Controls
                     else if (element.LocalName == "a")
                     {
                         link = element.GetAttribute("href");
-                        // Every link starts from the LCLink style; this throws if no style element
-                        // was parsed first, because OnPaint leaves the table empty.
+                        // Every link starts from the LCLink style, which the table always holds.
                         currentStyle = this.styles["LCLink"];
                     }
                     string className = element.GetAttribute("class");
