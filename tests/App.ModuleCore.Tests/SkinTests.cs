@@ -158,6 +158,25 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void WebMessageLinkClassLeavesTheLinkStyleAsItWas()
+		{
+			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
+			using (SkinForm form = new SkinForm(skin, "Main"))
+			using (WebMessageControl web = new WebMessageControl(skin, skin.FindLayout("MAIN").Children.OfType<ButtonNode>().First(), form))
+			using (Bitmap bitmap = new Bitmap(240, 140))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				web.Bounds = new Rectangle(0, 0, 200, 60);
+				web.Message = "<html><style>.Title { color: #FF0000; }</style><body><a class=\"Title\" href=\"http://a.example/\">A</a><a href=\"http://b.example/\">B</a></body></html>";
+				typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(web, new object[] { new PaintEventArgs(g, web.Bounds) });
+				// The second link is drawn in the link style the table holds: still blue.
+				object linkStyle = ((System.Collections.IDictionary)typeof(WebMessageControl).GetField("styles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(web))["LCLink"];
+				Assert.Equal(Color.Blue.ToArgb(), ((Color)linkStyle.GetType().GetProperty("Color").GetValue(linkStyle, null)).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void SkinFileFindsItsPartsByNameAndShapesOutTransparentPixels()
 		{
 			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));

@@ -167,8 +167,9 @@ namespace App.Controls
                     else if (element.LocalName == "a")
                     {
                         link = element.GetAttribute("href");
-                        // Every link starts from the LCLink style, which the table always holds.
-                        currentStyle = this.styles["LCLink"];
+                        // Every link starts from a copy of the LCLink style, which the table always
+                        // holds, so the link's class does not change the style of later links.
+                        currentStyle = ((CssStyle)(this.styles["LCLink"].Clone()));
                     }
                     string className = element.GetAttribute("class");
                     if ((!string.IsNullOrEmpty(className) && this.styles.ContainsKey(className)))
