@@ -141,6 +141,42 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void WebMessageWithALinkAndNoStylesPaints()
+		{
+			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
+			using (SkinForm form = new SkinForm(skin, "Main"))
+			using (WebMessageControl web = new WebMessageControl(skin, skin.FindLayout("MAIN").Children.OfType<ButtonNode>().First(), form))
+			using (Bitmap bitmap = new Bitmap(240, 140))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				web.Bounds = new Rectangle(0, 0, 200, 60);
+				web.Message = "<html><body><a href=\"http://example.com/\">Link</a></body></html>";
+				// The link takes the default link style: the paint completes.
+				Assert.Null(Record.Exception(() => typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(web, new object[] { new PaintEventArgs(g, web.Bounds) })));
+			}
+		}
+
+		[Fact]
+		public void WebMessageLinkClassLeavesTheLinkStyleAsItWas()
+		{
+			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
+			using (SkinForm form = new SkinForm(skin, "Main"))
+			using (WebMessageControl web = new WebMessageControl(skin, skin.FindLayout("MAIN").Children.OfType<ButtonNode>().First(), form))
+			using (Bitmap bitmap = new Bitmap(240, 140))
+			using (Graphics g = Graphics.FromImage(bitmap))
+			{
+				web.Bounds = new Rectangle(0, 0, 200, 60);
+				web.Message = "<html><style>.Title { color: #FF0000; }</style><body><a class=\"Title\" href=\"http://a.example/\">A</a><a href=\"http://b.example/\">B</a></body></html>";
+				typeof(Control).GetMethod("OnPaint", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(web, new object[] { new PaintEventArgs(g, web.Bounds) });
+				// The second link is drawn in the link style the table holds: still blue.
+				object linkStyle = ((System.Collections.IDictionary)typeof(WebMessageControl).GetField("styles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(web))["LCLink"];
+				Assert.Equal(Color.Blue.ToArgb(), ((Color)linkStyle.GetType().GetProperty("Color").GetValue(linkStyle, null)).ToArgb());
+			}
+		}
+
+		[Fact]
 		public void SkinFileFindsItsPartsByNameAndShapesOutTransparentPixels()
 		{
 			SkinArchive skin = new SkinArchive(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Skins", "Controls.skin"));
@@ -169,6 +205,31 @@ namespace App.ModuleCore.Tests
 			string text = Path.Combine(folder, "text.skin");
 			File.WriteAllText(text, "Default skin: no images of its own.");
 			Assert.ThrowsAny<Exception>(() => new SkinArchive(text));
+		}
+
+		[Fact]
+		public void SkinFileReadsAChildOfAnotherTypeAsAPlainNode()
+		{
+			string path = Path.Combine(folder, "other.skin");
+			using (BinaryWriter writer = new BinaryWriter(File.Create(path)))
+			{
+				writer.Write(1);
+				writer.Write(0);
+				writer.Write(1);
+				// The layout MAIN, its one child of type 3 (the common fields only), then its background.
+				foreach (object value in new object[] { 2, "MAIN", 0, 0, 0, "", 0, 0, 0, 240, 140, 0, 1, 3, "EXTRA", 0, 0, 0, "", 0, 0, 0, 10, 10, 0, 0, "BACKGROUND", (byte)0, 0, 0, 240, 140, 0 })
+				{
+					if (value is string)
+						writer.Write(Encoding.ASCII.GetBytes(((string)value).PadRight(51, '\0')));
+					else if (value is byte)
+						writer.Write((byte)value);
+					else
+						writer.Write((int)value);
+				}
+			}
+			ControlNode child = Assert.Single(new SkinArchive(path).FindLayout("MAIN").Children);
+			Assert.Equal(3, child.Type);
+			Assert.Equal("EXTRA", child.Name);
 		}
 
 		/// <summary>
