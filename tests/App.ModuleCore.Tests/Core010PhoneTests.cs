@@ -107,6 +107,17 @@ namespace App.ModuleCore.Tests
 			Assert.True(contacts.SyncCards(channel, anchor, updated, removed, out total));
 			Assert.Equal(new object[] { add.Id }, removed.ToArray());
 		}
+
+		[Fact]
+		public void TapiManagerInitializeStartsTheLineDetection()
+		{
+			using (TapiManager2 tapi = new TapiManager2())
+			{
+				tapi.Initialize();
+				Core010JobsTests.WaitFor(() => tapi.GetPort(5, ServiceType.DataModem) != null, "Initialize found no TAPI line for the modem on COM5");
+			}
+		}
+
 			[Fact]
 		public void ModemAttachesToItsTapiLineAndAProfileDialsAndHangsUp()
 		{
@@ -115,7 +126,7 @@ namespace App.ModuleCore.Tests
 			{
 				// The TAPI lines of the modems, watched as the program's start does.
 				ModemDevice.TapiManager = tapi;
-				tapi.Shutdown();
+				tapi.Initialize();
 				tapi.Refresh();
 				Core010JobsTests.WaitFor(() =>
 				{

@@ -28,13 +28,13 @@ namespace N
         }
 
         /// <summary>
-        /// Starts following the TAPI lines of the modems (TapiManager2's Shutdown starts the
+        /// Starts following the TAPI lines of the modems (TapiManager2's Initialize starts the
         /// detection), for the modems of the phones.
         /// </summary>
         public void StartDetection()
         {
             ModemDevice.TapiManager = this;
-            Shutdown();
+            Initialize();
         }
 
         protected override void ReleaseResources(bool disposing)

@@ -75,21 +75,21 @@ namespace App.Contacts.Phone
 			}
 		}
 
-		///<summary>(U) Starts device detection.</summary>
+		///<summary>(U) Stops device detection.</summary>
 		public void Shutdown()
 		{
 			if(deviceMonitor != null)
 			{
-				deviceMonitor.StartDetection();
+				deviceMonitor.StopDetection();
 			}
 		}
 		
-		///<summary>(U) Stops device detection.</summary>
+		///<summary>(U) Starts device detection.</summary>
 		public void Initialize()
 		{
 			if(deviceMonitor != null)
 			{
-				deviceMonitor.StopDetection();
+				deviceMonitor.StartDetection();
 			}
 		}
 		
