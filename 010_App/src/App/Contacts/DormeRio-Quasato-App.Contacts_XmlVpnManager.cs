@@ -496,6 +496,13 @@ namespace App.Contacts
 		{
             if (VpnManager.Logger != null) VpnManager.Logger.Debug(">>> AsyncDisconnect.");
 
+			// With no program running (none started, a failed start, or one that already exited
+			// and was cleared by CheckProcess) there is nothing to close.
+			if (vpnProcess == null)
+			{
+				return;
+			}
+
 			try
 			{
 				if (vpnManagerEventHandler != null)
@@ -513,8 +520,8 @@ namespace App.Contacts
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
 			}
 			
-			// This throws if vpnProcess is null, for example after a failed start or after
-			// CheckProcess already cleared it.
+			// This still throws if CheckProcess clears vpnProcess after the check above, when the
+			// program exits while CloseMainWindow runs.
 			vpnProcess.WaitForExit();
 
 			if (vpnManagerEventHandler != null)
