@@ -3,16 +3,14 @@ using System;
 namespace App.Device 
 {
     /// <summary>
-    /// Explicit offsets: Header fills bytes 0 to 11, Function starts at 12 and Context at 16.
+    /// Sequential layout: Header fills bytes 0 to 11, Function starts at the next pointer
+    /// boundary (12 in a 32-bit process, 16 in a 64-bit one) and Context follows it.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit)]
+    [StructLayout(LayoutKind.Sequential)]
     internal struct ServiceTableEntry
     {
-        [FieldOffset(0)]
         public global::App.Ndis.HandleRecord Header;
-        [FieldOffset(12)]
         public IntPtr Function;
-        [FieldOffset(16)]
         public IntPtr Context;
     }
 }
