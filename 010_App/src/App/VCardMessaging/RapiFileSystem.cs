@@ -33,25 +33,35 @@ namespace App.VCardMessaging {
 
         //reads the profile of the system looking of the correct storage card info
         rCeRegistryKey = rCeRegistry.OpenSubKey("System\\StorageManager\\Profiles\\MMC");
-        string rMMCFolder = (string)rCeRegistryKey.GetValue("Folder");
-        string rMMCFolderName = (string)rCeRegistryKey.GetValue("Name");
-        // Each registry key is closed right after reading so the next profile can reuse the
-        // variable.
-        rCeRegistryKey.Close();
+        // A device without this storage profile has no such card: the folder stays null, the
+        // name gets its default label and the card counts as not plugged.
+        string rMMCFolder = null;
+        string rMMCFolderName = "";
+        if (rCeRegistryKey != null) {
+          rMMCFolder = (string)rCeRegistryKey.GetValue("Folder");
+          rMMCFolderName = (string)rCeRegistryKey.GetValue("Name");
+          // Each registry key is closed right after reading so the next profile can reuse the
+          // variable.
+          rCeRegistryKey.Close();
+        }
         // An empty profile name gets a default label, used when a mount entry asks for an
         // automatic name.
         if (rMMCFolderName == "") { rMMCFolderName = "MMC Card"; }
-        rIsMMCPluged = rCeRapi.FileSystem.Exists(rMMCFolder);
+        rIsMMCPluged = rCeRegistryKey != null && rCeRapi.FileSystem.Exists(rMMCFolder);
         if (Log.IsDebug) {
           Log.LogDebug(rIsMMCPluged ? "MMC is pluged!" : "MMC is not pluged.");
         }
 
         rCeRegistryKey = rCeRegistry.OpenSubKey("System\\StorageManager\\Profiles\\SDMMC");
-        string rSdFolder = (string)rCeRegistryKey.GetValue("Folder");
-        string rSdFolderName = (string)rCeRegistryKey.GetValue("Name");
-        rCeRegistryKey.Close();
+        string rSdFolder = null;
+        string rSdFolderName = "";
+        if (rCeRegistryKey != null) {
+          rSdFolder = (string)rCeRegistryKey.GetValue("Folder");
+          rSdFolderName = (string)rCeRegistryKey.GetValue("Name");
+          rCeRegistryKey.Close();
+        }
         if (rSdFolderName == "") { rSdFolderName = "SDMMC Card"; }
-        rIsMM2Pluged = rCeRapi.FileSystem.Exists(rSdFolder);
+        rIsMM2Pluged = rCeRegistryKey != null && rCeRapi.FileSystem.Exists(rSdFolder);
         if (Log.IsDebug) {
           Log.LogDebug(rIsMM2Pluged ? "SDMMC is pluged!" : "SDMMC is not pluged.");
         }
