@@ -222,6 +222,25 @@ namespace App.ModuleCore.Tests
 			}
 		}
 			[Fact]
+		public void ThirdPartyVpnProgramThatExitsOnItsOwnLeavesTheVpnDisconnected()
+		{
+			using (ConnectionManager manager = NewConnectionManager(false))
+			using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(true))
+			{
+				Assert.Equal(0L, vpn.Initialize(manager));
+				List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+				vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+				ConnectionProfileVPN office = new ConnectionProfileVPN();
+				office.Name = "Office";
+				office.ApplicationPath = "/bin/true";
+				vpn.AddProfile(office);
+
+				vpn.ConnectProfile("Office");
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Disconnected); }, "the program did not end");
+				WaitFor(() => !vpn.IsConnected, "the VPN still reports a connection");
+			}
+		}
+			[Fact]
 		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
 		{
 			int port = FreePort();

@@ -575,8 +575,7 @@ namespace App.Contacts
 														string.Empty));
 			}
 
-			// isConnected is not cleared here, so after the program exits on its own IsConnected
-			// stays true.
+			isConnected = false;
 			currentProfile = null;
 			vpnProcess = null;
 			if (VpnManager.Logger != null) VpnManager.Logger.Debug("<<< CheckProcess.");
