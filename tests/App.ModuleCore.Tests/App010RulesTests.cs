@@ -138,6 +138,17 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void CalendarWrittenWithVersion30SettingsReadsBackItsLines()
+		{
+			CalendarEntry entry = new CalendarEntry("");
+			entry.AddField(new VCardField("DESCRIPTION", "Bring the slides" + Environment.NewLine + "and the charger"));
+			// The calendar declares 1.0, so its fields keep the 2.1 rules whatever version is asked.
+			CalendarEntry again = new CalendarEntry("");
+			Assert.True(again.Read(new MemoryStream(entry.ToBytes(VCardVersion2.vCard30))));
+			Assert.Equal(entry.GetText("DESCRIPTION"), again.GetText("DESCRIPTION"));
+		}
+
+		[Fact]
 		public void CapabilitiesOfAHandsetFallBackToTheShippedDefault()
 		{
 			DefaultCapabilities caps = new DefaultCapabilities();

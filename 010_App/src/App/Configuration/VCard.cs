@@ -819,6 +819,14 @@ namespace App.Configuration
             // VCALENDAR always declares 1.0 but is written with 2.1 rules for its fields, matching
             // how Read treats it.
             version = VCardVersion2.vCard21;
+            iParams = new EncoderSettings(version)
+            {
+              FieldsEncoding = iParams.FieldsEncoding,
+              EncodingNameIsUpperCase = iParams.EncodingNameIsUpperCase,
+              SupportLongLines = iParams.SupportLongLines,
+              Support8Bits = iParams.Support8Bits,
+              MaxLineLength = iParams.MaxLineLength
+            };
             break;
           default:
             Log.LogError("Can not parse VCard of type {0}", new object[] { ClassName });
