@@ -171,6 +171,15 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void OwnContactCardKeepsAddressAndTelephoneTypesApart()
+		{
+			App.Connectivity.DefaultContactCard card = new App.Connectivity.DefaultContactCard(null);
+			Assert.Equal(new PhoneBookCapabilities.CapabilityFlags[] { PhoneBookCapabilities.CapabilityFlags.Home, PhoneBookCapabilities.CapabilityFlags.Work },
+				card.GetExtTypes(ContactField.Address));
+			Assert.Equal(6, card.GetExtTypes(ContactField.Telephone).Length);
+		}
+
+		[Fact]
 		public void Mp3TagsGiveTheirTextFramesInTheirEncodings()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "App010Tags" + Guid.NewGuid().ToString("N") + ".mp3");

@@ -57,7 +57,7 @@ namespace App.Connectivity
                     | PhoneBookCapabilities.CapabilityFlags.Pager);
                 // Unlike the combined flags above, this array has an order, starting with Cell.
                 // Reordering it may change how the base class reads it.
-                SetExtTypes((ContactCapabilities.ContactField)128,
+                SetExtTypes((ContactCapabilities.ContactField)32768,
                     new PhoneBookCapabilities.CapabilityFlags[] {
                         PhoneBookCapabilities.CapabilityFlags.Cell, PhoneBookCapabilities.CapabilityFlags.Home,
                         PhoneBookCapabilities.CapabilityFlags.Work, PhoneBookCapabilities.CapabilityFlags.Fax,
