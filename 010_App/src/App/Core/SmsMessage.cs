@@ -832,11 +832,10 @@ namespace App.Core
                             {
                                 message.Recipients = new string[] { parsed.Recipient };
                             }
-                            message.SmsClass = parsed.GetAlphabetCode();
-                            // Message class and validity period are filled from the parser's
-                            // alphabet code and message class respectively, exactly as the code
-                            // reads.
-                            message.SmsValidityPeriod = parsed.GetMessageClass();
+                            message.SmsClass = parsed.GetMessageClass();
+                            // The parser skips the validity period, so none is kept (0, the
+                            // longest, when the message is encoded again).
+                            message.SmsValidityPeriod = 0;
                             message.RecvDate = parsed.RecvDate;
                             if (parsed.IsText)
                             {
