@@ -138,6 +138,19 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void PhoneContactCardGivesItsGroupsBackToTheRecord()
+		{
+			App.Core.ItemProvider.RawContact contact = new App.Core.ItemProvider.RawContact();
+			contact.Name = "Dora Lemaire";
+			contact.PhoneNumbers = new string[] { "+33655554444" };
+			contact.Groups = new uint[] { 2 };
+			App.Core.VCard card = App.Core.VCard.FromRawContact(contact, new System.Collections.Generic.Dictionary<int, string> { { 2, "Family" } }, null, null);
+			App.Core.ItemProvider.RawContact again;
+			card.ToRawContact(out again);
+			Assert.Equal(2u, again.Groups[0]);
+		}
+
+		[Fact]
 		public void CalendarWrittenWithVersion30SettingsReadsBackItsLines()
 		{
 			CalendarEntry entry = new CalendarEntry("");

@@ -176,12 +176,13 @@ namespace App.Core
 
           }
         }
-        // Only the group-name property is added to the card, so CATEGORIES is not written here and
-        // reading it back in ToRawContact finds nothing from this method.
+        // CATEGORIES carries the group numbers that ToRawContact reads back; the group-name
+        // property carries the names.
         if (strGroupsNames.Length > 0)
         {
           // vCard CATEGORIES
           p = new VCardField("CATEGORIES", strGroupNumbers.ToString());
+          vCard.AddField(p);
           // Group names
           p = new VCardField("X-QUASATO-GROUP", strGroupsNames.ToString());
           vCard.AddField(p);
