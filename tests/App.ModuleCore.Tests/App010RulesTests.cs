@@ -119,6 +119,22 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void RapiMmsWithAPhotoOfMoreThan64KiBReadsBackItsAttachment()
+		{
+			RapiMmsTransaction.RapiMessage mms = new RapiMmsTransaction.RapiMessage();
+			mms.TOs = new string[] { "+33612345678" };
+			mms.Subject = "Holiday";
+			mms.Text = "See you";
+			mms.Enclosures = new RapiMmsTransaction.RapiEnclosure[] { new RapiMmsTransaction.RapiEnclosure("photo.jpg", new byte[70000]) };
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			MemoryStream stream = new MemoryStream();
+			typeof(RapiMmsTransaction.RapiMessage).GetMethod("WriteTo", flags).Invoke(null, new object[] { stream, mms });
+			RapiMmsTransaction.RapiMessage again = (RapiMmsTransaction.RapiMessage)typeof(RapiMmsTransaction.RapiMessage).GetMethod("ReadFrom", flags).Invoke(null, new object[] { stream });
+			Assert.Equal("photo.jpg", again.Enclosures[0].Name);
+			Assert.Equal(70000, again.Enclosures[0].Data.Length);
+		}
+
+		[Fact]
 		public void VCardReadsQuotedPrintableAndWritesBothVersions()
 		{
 			string text = "BEGIN:VCARD\r\nVERSION:2.1\r\nN;CHARSET=UTF-8;ENCODING=QUOTED-PRINTABLE:Dur=C3=A9;Zo=\r\n=C3=A9\r\n"

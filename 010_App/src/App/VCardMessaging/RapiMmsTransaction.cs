@@ -297,7 +297,7 @@ namespace App.VCardMessaging
 
                     // Layout: one flag byte (0xFF or 0x00), then To, Cc, Subject and Text, each as
                     // a 2-byte big-endian length followed by UTF-16 bytes, then a 2-byte enclosure
-                    // count and the enclosures.
+                    // count and the enclosures, each as a 4-byte big-endian length and its record.
                     streamMms.WriteByte((byte)((iMms.ReqAck) ? 0xFF : 0x00));
 
                     // To
@@ -341,7 +341,7 @@ namespace App.VCardMessaging
                             // data. For example, name "a" gives 4 bytes, and with 10 data bytes
                             // the length is 14.
                             int NameLength = NameBytes.Length + iEnclosure.Data.Length;
-                            streamMms.Write(new byte[] { (byte)((NameLength >> 8) & 0xff), (byte)((NameLength >> 0) & 0xff) }, 0, 2);
+                            streamMms.Write(new byte[] { (byte)((NameLength >> 24) & 0xff), (byte)((NameLength >> 16) & 0xff), (byte)((NameLength >> 8) & 0xff), (byte)((NameLength >> 0) & 0xff) }, 0, 4);
                             streamMms.Write(NameBytes, 0, NameBytes.Length);
                             streamMms.Write(iEnclosure.Data, 0, iEnclosure.Data.Length);
                         }
@@ -401,7 +401,7 @@ namespace App.VCardMessaging
 
                         for (int i = 0; i < iEnclosuresLength; i++)
                         {
-                            int subFoo = (int)((streamMms.ReadByte() & 0xff) * 256 + (streamMms.ReadByte() & 0xff));
+                            int subFoo = (int)((streamMms.ReadByte() & 0xff) * 16777216 + (streamMms.ReadByte() & 0xff) * 65536 + (streamMms.ReadByte() & 0xff) * 256 + (streamMms.ReadByte() & 0xff));
                             Byte[] Enclosure = new Byte[subFoo];
 
                             foo = streamMms.Read(Enclosure, 0, subFoo);
