@@ -157,6 +157,20 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void MmsWithoutSmilIsEncodedWithAnEmptyPresentation()
+		{
+			MmsEncoder encoder = new MmsEncoder();
+			encoder.AddRecipient("+33612345678", MmsEncoder.RecipientType.To);
+			encoder.AddAttachment("text/plain", "note.txt", Encoding.UTF8.GetBytes("See you"));
+			MemoryStream stream = new MemoryStream();
+			encoder.WriteTo(stream);
+
+			MmsDecoder decoder = new MmsDecoder(stream.ToArray());
+			Assert.Equal(2, decoder.Content.Parts.Length);
+			Assert.Equal("See you", Encoding.UTF8.GetString(decoder.Content.Parts[1].Value));
+		}
+
+		[Fact]
 		public void ForwardedMmsDecodesTheHeadersAfterItsPreviouslySentFields()
 		{
 			MmsEncoder encoder = new MmsEncoder();

@@ -218,7 +218,7 @@ namespace AutoClickHazardousDevice
 			tMediaDecoder.AddParameter("Charset",0x6A);
 			tMediaDecoder.SetField("Content-ID","<MAIN>");
 			tMediaDecoder.SetField("Content-Location","main.smil");
-			tMediaDecoder.Value=Encoding.UTF8.GetBytes(smileText);
+			tMediaDecoder.Value=Encoding.UTF8.GetBytes((smileText==null)?"":smileText);
 			tDecoder.AddPart(tMediaDecoder);
 
 			for(int i=0;i<attachmentEntries.Count;i+=3)

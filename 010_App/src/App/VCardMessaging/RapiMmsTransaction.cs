@@ -88,10 +88,11 @@ namespace App.VCardMessaging
                     tlvstream.Add(new Tlv(18, msEncodingUnicode.GetBytes(Address)));
                 }
 
-                // Subject, Text and Smile must not be null; GetBytes throws on a null string.
+                // Subject and Text must not be null; GetBytes throws on a null string. A missing
+                // Smile goes as an empty one.
                 tlvstream.Add(new Tlv(19, msEncodingUnicode.GetBytes(iMms.Subject)));
                 tlvstream.Add(new Tlv(20, msEncodingUnicode.GetBytes(iMms.Text)));
-                tlvstream.Add(new Tlv(21, msEncodingUnicode.GetBytes(iMms.Smile)));
+                tlvstream.Add(new Tlv(21, msEncodingUnicode.GetBytes((iMms.Smile == null) ? "" : iMms.Smile)));
                 // Tag 23 carries the acknowledgement flag as 2 for requested and 0 for not, the
                 // same values the SMS path uses.
                 tlvstream.Add(new Tlv(23, (iMms.ReqAck) ? new byte[] { 2 } : new byte[] { 0 }));
