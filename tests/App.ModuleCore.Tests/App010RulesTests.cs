@@ -119,6 +119,22 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void RapiMmsWithAPhotoOfMoreThan64KiBReadsBackItsAttachment()
+		{
+			RapiMmsTransaction.RapiMessage mms = new RapiMmsTransaction.RapiMessage();
+			mms.TOs = new string[] { "+33612345678" };
+			mms.Subject = "Holiday";
+			mms.Text = "See you";
+			mms.Enclosures = new RapiMmsTransaction.RapiEnclosure[] { new RapiMmsTransaction.RapiEnclosure("photo.jpg", new byte[70000]) };
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			MemoryStream stream = new MemoryStream();
+			typeof(RapiMmsTransaction.RapiMessage).GetMethod("WriteTo", flags).Invoke(null, new object[] { stream, mms });
+			RapiMmsTransaction.RapiMessage again = (RapiMmsTransaction.RapiMessage)typeof(RapiMmsTransaction.RapiMessage).GetMethod("ReadFrom", flags).Invoke(null, new object[] { stream });
+			Assert.Equal("photo.jpg", again.Enclosures[0].Name);
+			Assert.Equal(70000, again.Enclosures[0].Data.Length);
+		}
+
+		[Fact]
 		public void VCardReadsQuotedPrintableAndWritesBothVersions()
 		{
 			string text = "BEGIN:VCARD\r\nVERSION:2.1\r\nN;CHARSET=UTF-8;ENCODING=QUOTED-PRINTABLE:Dur=C3=A9;Zo=\r\n=C3=A9\r\n"
@@ -135,6 +151,30 @@ namespace App.ModuleCore.Tests
 				Assert.Equal(card.GetText("N"), again.GetText("N"));
 				Assert.Equal("+33612345678", again.GetFields("TEL")[0].Text);
 			}
+		}
+
+		[Fact]
+		public void PhoneContactCardGivesItsGroupsBackToTheRecord()
+		{
+			App.Core.ItemProvider.RawContact contact = new App.Core.ItemProvider.RawContact();
+			contact.Name = "Dora Lemaire";
+			contact.PhoneNumbers = new string[] { "+33655554444" };
+			contact.Groups = new uint[] { 2 };
+			App.Core.VCard card = App.Core.VCard.FromRawContact(contact, new System.Collections.Generic.Dictionary<int, string> { { 2, "Family" } }, null, null);
+			App.Core.ItemProvider.RawContact again;
+			card.ToRawContact(out again);
+			Assert.Equal(2u, again.Groups[0]);
+		}
+
+		[Fact]
+		public void CalendarWrittenWithVersion30SettingsReadsBackItsLines()
+		{
+			CalendarEntry entry = new CalendarEntry("");
+			entry.AddField(new VCardField("DESCRIPTION", "Bring the slides" + Environment.NewLine + "and the charger"));
+			// The calendar declares 1.0, so its fields keep the 2.1 rules whatever version is asked.
+			CalendarEntry again = new CalendarEntry("");
+			Assert.True(again.Read(new MemoryStream(entry.ToBytes(VCardVersion2.vCard30))));
+			Assert.Equal(entry.GetText("DESCRIPTION"), again.GetText("DESCRIPTION"));
 		}
 
 		[Fact]
@@ -157,6 +197,15 @@ namespace App.ModuleCore.Tests
 			Assert.Equal(250, sim.EntriesCapacity);
 			Assert.Equal(14, sim.ContactCaps.GetMaxLength(ContactField.FullName));
 			Assert.Equal(1, sim.ContactCaps.GetMaxCount(ContactField.Telephone));
+		}
+
+		[Fact]
+		public void OwnContactCardKeepsAddressAndTelephoneTypesApart()
+		{
+			App.Connectivity.DefaultContactCard card = new App.Connectivity.DefaultContactCard(null);
+			Assert.Equal(new PhoneBookCapabilities.CapabilityFlags[] { PhoneBookCapabilities.CapabilityFlags.Home, PhoneBookCapabilities.CapabilityFlags.Work },
+				card.GetExtTypes(ContactField.Address));
+			Assert.Equal(6, card.GetExtTypes(ContactField.Telephone).Length);
 		}
 
 		[Fact]
