@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 
 using App.Contacts;
 using App.Contacts.Simulator;
@@ -195,5 +196,30 @@ namespace App.ModuleCore.Tests
 				channel.Close();
 			}
 		}
+
+		[Fact]
+		public void SyncObexStopsWhenThePhoneRefusesTheParentFolder()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			ModemPort channel = new ModemPort(driver, FindPort(WaitForDevice(UnlockedPhone), DeviceCatalog.ProtocolKind.Obex));
+			channel.OpenWithUsage(DeviceCatalog.PortFeatures.Files, "DeviceTests");
+			SyncObex obex = new SyncObex(driver);
+			try
+			{
+				obex.Connect(channel, FolderBrowsing);
+				Assert.True(obex.ChangeDirectory("Documents"));
+				// The phone goes back to its root, so it refuses the next move to the parent.
+				Assert.True(obex.Obex.SetPath(""));
+				Task<bool> change = Task.Run(() => obex.ChangeDirectory("/Pictures"));
+				Assert.True(change.Wait(10000), "ChangeDirectory did not return");
+				Assert.False(change.Result);
+				obex.Disconnect();
+			}
+			finally
+			{
+				channel.Close();
+			}
+		}
+
 	}
 }

@@ -486,7 +486,8 @@ namespace App.Storage
 				{
 					while( iPath.IndexOf(CurrentDirectory)!=0 )
 					{
-						ChangeDirectorySegment("..",iTimeout);
+						if( !ChangeDirectorySegment("..",iTimeout) )
+							return false;
 					}
 					return ChangeDirectorySegment(iPath.Substring(CurrentDirectory.Length),iTimeout);
 				}
