@@ -221,5 +221,22 @@ namespace App.ModuleCore.Tests
 			}
 		}
 
+		[Fact]
+		public void SyncMlPhonebookInitializeReportsSuccess()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			ModemPort channel = new ModemPort(driver, FindPort(WaitForDevice(UnlockedPhone), DeviceCatalog.ProtocolKind.Obex));
+			channel.OpenWithUsage(DeviceCatalog.PortFeatures.Files, "DeviceTests");
+			SyncObex obex = new SyncObex(driver);
+			try
+			{
+				Assert.True(new App.Obex.SyncMlPhonebook(obex, driver.IniFile.MainSection).Initialize(channel));
+				obex.Disconnect();
+			}
+			finally
+			{
+				channel.Close();
+			}
+		}
 	}
 }

@@ -54,6 +54,7 @@ namespace App.Obex
 
 			cardsById=null;
 			obex.Connect(iChannel,"SYNCML-SYNC");
+			retVal=true;
 			return retVal;
 		}
 
