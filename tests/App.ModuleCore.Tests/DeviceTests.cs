@@ -43,7 +43,8 @@ namespace App.ModuleCore.Tests
 			for (int i = 0; i < 100; i++)
 			{
 				DeviceCatalog.Device2 device = DeviceCatalog.FindDevice(iImei);
-				if (device != null && device.Ports.Length > 0)
+				// The list keeps the last test's phones until the new discovery thread runs.
+				if (DeviceCatalog.IsStarted && device != null && device.Ports.Length > 0)
 				{
 					return device;
 				}
