@@ -143,6 +143,22 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void NonMultiplexAtPortKeepsAtWhenNoOtherPortHasIt()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			// The phone's second port speaks OBEX only, so its one AT port keeps the AT commands.
+			driver.IniFile.MainSection.SetStringValue("", ((int)DeviceCatalog.PortFeatures.ATCmds).ToString());
+			try
+			{
+				driver.OpenChannelForOwner(DeviceCatalog.PortFeatures.ATCmds, "DeviceTests").Close();
+			}
+			finally
+			{
+				driver.IniFile.MainSection.SetStringValue("", "0");
+			}
+		}
+
+		[Fact]
 		public void LockedSimRefusesAWrongPinAndOpensWithTheRightOne()
 		{
 			AtDriver driver = CreateDriver(LockedPhone);

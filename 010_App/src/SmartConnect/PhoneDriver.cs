@@ -1337,7 +1337,7 @@ namespace SmartConnect
 					foreach (DeviceCatalog.Port AnotherPortInfo in Dev.Ports)
 					{
 						if (AnotherPortInfo.Id != PortInfo.Id 
-							&& (PortInfo.Caps & DeviceCatalog.PortCapabilities.ATCmds) != 0)
+							&& (AnotherPortInfo.Caps & DeviceCatalog.PortCapabilities.ATCmds) != 0)
 						{
 							// remove ATCmds features (kept only on other port)
 							PortInfo.Features &= ~ DeviceCatalog.PortFeatures.ATCmds;
