@@ -1115,7 +1115,10 @@ namespace SmartConnect
 		
 		private void UpdateSharedChannelCallback(object iParam)
 		{
-			UpdateSharedChannel();
+			lock (this)
+			{
+				UpdateSharedChannel();
+			}
 		}
 		
 		public void ScheduleUnsolicitedRetry()
