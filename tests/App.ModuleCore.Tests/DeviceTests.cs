@@ -199,6 +199,32 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void ObexFileSystemAddsAndDeletesAFileWithoutExtension()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			ModemPort channel = new ModemPort(driver, FindPort(WaitForDevice(UnlockedPhone), DeviceCatalog.ProtocolKind.Obex));
+			channel.OpenWithUsage(DeviceCatalog.PortFeatures.Files, "DeviceTests");
+			try
+			{
+				Devices.ObexFileSystem files = new Devices.ObexFileSystem(driver, new SyncObex(driver), driver.IniFile.MainSection);
+				Assert.True(files.Mount(channel));
+				CountedFields.IFileSystemItem documents = Array.Find(files.Root.Folders, f => f.Name == "Documents");
+				documents.AddFile(channel, "notes", "", new MemoryStream(Encoding.ASCII.GetBytes("no extension")));
+				documents.Reload(channel);
+				// The phone keeps the name as given, with no trailing dot.
+				CellBroadcast.IFileItem added = Array.Find(documents.Files, f => f.Id == "/Documents/notes");
+				Assert.NotNull(added);
+				added.Delete(channel);
+				documents.Reload(channel);
+				Assert.Null(Array.Find(documents.Files, f => f.Name == "notes"));
+			}
+			finally
+			{
+				channel.Close();
+			}
+		}
+
+		[Fact]
 		public void SyncObexStopsWhenThePhoneRefusesTheParentFolder()
 		{
 			AtDriver driver = CreateDriver(UnlockedPhone);

@@ -429,7 +429,7 @@ namespace Devices
 				{
 					if (api.SyncObex.ChangeDirectory(FullPath)) // force dir change to know the result of ObexPutFile
 					{
-						String filename=iName+"."+iExtension;
+						String filename=iExtension.Length>0?iName+"."+iExtension:iName;
 
 						int iOldTimeout=api.SyncObex.DefaultTimeout;
 						api.SyncObex.DefaultTimeout=api.WriteTimeout;
@@ -572,7 +572,7 @@ namespace Devices
 				{
 					if (api.SyncObex.ChangeDirectory(FullPath))
 					{
-						String name=iFile.Name+"."+iFile.Extension;
+						String name=iFile.Extension.Length>0?iFile.Name+"."+iFile.Extension:iFile.Name;
 
 						int iOldTimeout=api.SyncObex.DefaultTimeout;
 						api.SyncObex.DefaultTimeout=api.DeleteTimeout;
