@@ -1831,14 +1831,14 @@ namespace App.Callbacks
       {
          if (player != null)
          {
-            player.Pause();
+            player.Stop();
          }
       }
       public void PausePlayback()
       {
          if (player != null && playerInitialized)
          {
-            player.Stop();
+            player.Pause();
          }
       }
       /// <summary>
