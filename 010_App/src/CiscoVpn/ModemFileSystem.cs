@@ -556,7 +556,7 @@ namespace CiscoVpn
 					if(answer == "OK")
 					{
 						waitRep = int.Parse(atSession.ConfigSource.GetStringOrDefault("FSFW_TO","2000"));
-						string fname = iName + "." + iExtension;
+						string fname = iExtension.Length > 0 ? iName + "." + iExtension : iName;
 	
 						string width = "";
 						string height = "";
@@ -714,7 +714,7 @@ namespace CiscoVpn
 					if(answer == "OK")
 					{
 						cmd = atSession.ConfigSource.GetStringOrDefault("FSFE_CMD","AT+FSFE=0,\"{name}\"");
-						cmd = cmd.Replace("{name}",iFile.Name + "." + iFile.Extension);
+						cmd = cmd.Replace("{name}",iFile.Extension.Length > 0 ? iFile.Name + "." + iFile.Extension : iFile.Name);
 						answer = ((AtChannel)iChannel).SendCommand(cmd,int.Parse(atSession.ConfigSource.GetStringOrDefault("FSFE_TO","2000")));
 						if(answer != "OK")
 							throw new GsmErrorException(FileErrorCode.EDELETE,"");
