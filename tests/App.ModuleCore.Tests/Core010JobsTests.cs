@@ -240,6 +240,56 @@ namespace App.ModuleCore.Tests
 				WaitFor(() => !vpn.IsConnected, "the VPN still reports a connection");
 			}
 		}
+		/// <summary>
+		/// Runs iJob with the Cisco client's registry key naming a folder of the test folder as the
+		/// client's install folder, as an installed client leaves it.
+		/// </summary>
+		private void WithCiscoClient(Action<string> iJob)
+		{
+			string installPath = Path.Combine(folder, "Cisco");
+			Directory.CreateDirectory(Path.Combine(installPath, "profiles"));
+			try
+			{
+				using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Cisco Systems\VPN Client"))
+				{
+					key.SetValue("InstallPath", installPath);
+					key.CreateSubKey("AllAccess").Close();
+				}
+				iJob(installPath);
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Cisco Systems", false);
+			}
+		}
+			[Fact]
+		public void CiscoVpnProfileSavedIsReadBackAtTheNextStart()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				using (ConnectionManager manager = NewConnectionManager(false))
+				{
+					using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+					{
+						Assert.Equal(0L, vpn.Initialize(manager));
+						ConnectionProfileVPN office = new ConnectionProfileVPN();
+						office.Name = "Office";
+						office.Comment = "Head office";
+						office.LocalPhoneNumber = "vpn.example.com";
+						office.Login = "staff";
+						office.Password = "secret";
+						vpn.AddProfile(office);
+					}
+					using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+					{
+						Assert.Equal(0L, vpn.Initialize(manager));
+						ConnectionProfileVPN office = vpn.FindProfile("Office");
+						Assert.Equal("vpn.example.com", office.LocalPhoneNumber);
+						Assert.Equal("staff", office.Login);
+					}
+				}
+			});
+		}
 			[Fact]
 		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
 		{

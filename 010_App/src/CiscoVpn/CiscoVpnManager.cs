@@ -63,7 +63,7 @@ namespace CiscoVpn
 		/// <summary>
 		/// Connection file (.pcf) template.
 		/// </summary>
-		private static readonly string ProfileTemplate	= "[main]Description=${description}Host=${host}AuthType=1GroupName=${login}GroupPwd=${password}enc_GroupPwd=EnableISPConnect=0ISPConnectType=0ISPConnect=IPSecISPPhonebook=C:\\\x0044ocuments\x0020and\x0020Settings\\All\x0020Users\\Application\x0020Data\\Microsoft\\Network\\Connections\\Pbk\\rasphone.pbkISPCommand=Username=SaveUserPassword=0UserPassword=enc_UserPassword=NTDomain=EnableBackup=0BackupServer=EnableMSLogon=1MSLogonType=0EnableNat=1TunnelingMode=0TcpTunnelingPort=10000CertStore=0CertName=CertPath=CertSubjectName=CertSerialHash=00000000000000000000000000000000SendCertChain=0PeerTimeout=90EnableLocalLAN=1";
+		private static readonly string ProfileTemplate	= "[main]\r\nDescription=${description}\r\nHost=${host}\r\nAuthType=1\r\nGroupName=${login}\r\nGroupPwd=${password}\r\nenc_GroupPwd=\r\nEnableISPConnect=0\r\nISPConnectType=0\r\nISPConnect=IPSec\r\nISPPhonebook=C:\\\x0044ocuments\x0020and\x0020Settings\\All\x0020Users\\Application\x0020Data\\Microsoft\\Network\\Connections\\Pbk\\rasphone.pbk\r\nISPCommand=\r\nUsername=\r\nSaveUserPassword=0\r\nUserPassword=\r\nenc_UserPassword=\r\nNTDomain=\r\nEnableBackup=0\r\nBackupServer=\r\nEnableMSLogon=1\r\nMSLogonType=0\r\nEnableNat=1\r\nTunnelingMode=0\r\nTcpTunnelingPort=10000\r\nCertStore=0\r\nCertName=\r\nCertPath=\r\nCertSubjectName=\r\nCertSerialHash=00000000000000000000000000000000\r\nSendCertChain=0\r\nPeerTimeout=90\r\nEnableLocalLAN=1";
 		#endregion
 
 		#region Variables
