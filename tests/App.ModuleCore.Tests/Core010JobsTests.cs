@@ -291,6 +291,25 @@ namespace App.ModuleCore.Tests
 			});
 		}
 			[Fact]
+		public void CiscoVpnDisconnectWithNoConnectionMadeRunsTheClientAndReportsIt()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				// The client's command-line tool: a program that ends at once.
+				File.Copy("/bin/true", Path.Combine(installPath, "vpnclient.exe"));
+				using (ConnectionManager manager = NewConnectionManager(false))
+				using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+				{
+					Assert.Equal(0L, vpn.Initialize(manager));
+					List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+					vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+
+					vpn.DisconnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Disconnected); }, "the disconnection was not reported");
+				}
+			});
+		}
+			[Fact]
 		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
 		{
 			int port = FreePort();

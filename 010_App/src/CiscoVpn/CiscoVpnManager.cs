@@ -605,13 +605,15 @@ namespace CiscoVpn
 			{
 				return;
 			}
+			// With no connection made before (none asked, or a failed one) there is no profile to name.
+			string profileName = (this.currentProfile != null) ? this.currentProfile.Name : string.Empty;
 
 			try
 			{
 				if (vpnManagerEventHandler != null)
 				{
 					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnecting, 
-															this.currentProfile.Name,
+															profileName,
 															string.Empty));
 				}
 				vpnProcess.Start();
@@ -627,7 +629,7 @@ namespace CiscoVpn
 			if (vpnManagerEventHandler != null)
 			{
 				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnected, 
-														this.currentProfile.Name,
+														profileName,
 														string.Empty));
 			}
 			// The state is reset whatever the exit code of the disconnect command.
