@@ -240,6 +240,36 @@ namespace App.ModuleCore.Tests
 				WaitFor(() => !vpn.IsConnected, "the VPN still reports a connection");
 			}
 		}
+			[Fact]
+		public void ThirdPartyVpnProgramThatEndsWhileItIsDisconnectedIsReportedDisconnected()
+		{
+			using (ConnectionManager manager = NewConnectionManager(false))
+			using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(true))
+			{
+				Assert.Equal(0L, vpn.Initialize(manager));
+				List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+				vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args)
+				{
+					lock (events) events.Add(args);
+					if (args.State == ConnectionState.Disconnecting)
+					{
+						// The program ends on its own while the disconnect is under way.
+						WaitFor(() => !vpn.IsConnected, "the program did not end");
+						Thread.Sleep(200);
+					}
+				};
+				ConnectionProfileVPN office = new ConnectionProfileVPN();
+				office.Name = "Office";
+				office.ApplicationPath = "/bin/sleep";
+				office.Arguments = "1";
+				vpn.AddProfile(office);
+
+				vpn.ConnectProfile("Office");
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Connected); }, "the program did not start");
+				vpn.DisconnectProfile("Office");
+				WaitFor(() => { lock (events) return events.FindAll(e => e.State == ConnectionState.Disconnected && e.Name == "Office").Count == 2; }, "the disconnection was not reported");
+			}
+		}
 		/// <summary>
 		/// Runs iJob with the Cisco client's registry key naming a folder of the test folder as the
 		/// client's install folder, as an installed client leaves it.

@@ -496,9 +496,12 @@ namespace App.Contacts
 		{
             if (VpnManager.Logger != null) VpnManager.Logger.Debug(">>> AsyncDisconnect.");
 
+			// CheckProcess clears these fields when the program exits, so they are read once here.
+			Process process = this.vpnProcess;
+			ConnectionProfileVPN profile = this.currentProfile;
 			// With no program running (none started, a failed start, or one that already exited
 			// and was cleared by CheckProcess) there is nothing to close.
-			if (vpnProcess == null)
+			if (process == null || profile == null)
 			{
 				return;
 			}
@@ -508,26 +511,28 @@ namespace App.Contacts
 				if (vpnManagerEventHandler != null)
 				{
 					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnecting, 
-															this.currentProfile.Name,
+															profile.Name,
 															string.Empty));
 				}
 				// CloseMainWindow only asks the program to close; a program with no main window
 				// keeps running and the WaitForExit below blocks.
-				vpnProcess.CloseMainWindow();
+				process.CloseMainWindow();
 			}
 			catch (PlatformNotSupportedException)
 			{
-				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
+				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", process.StartInfo.FileName, process.StartInfo.Arguments));
+			}
+			catch (System.InvalidOperationException)
+			{
+				// The program has already ended, so there is nothing to close.
 			}
 			
-			// This still throws if CheckProcess clears vpnProcess after the check above, when the
-			// program exits while CloseMainWindow runs.
-			vpnProcess.WaitForExit();
+			process.WaitForExit();
 
 			if (vpnManagerEventHandler != null)
 			{
 				vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Disconnected, 
-														this.currentProfile.Name,
+														profile.Name,
 														string.Empty));
 			}
 
