@@ -241,6 +241,105 @@ namespace App.ModuleCore.Tests
 			}
 		}
 			[Fact]
+		public void ThirdPartyVpnProgramThatEndsWhileItIsDisconnectedIsReportedDisconnected()
+		{
+			using (ConnectionManager manager = NewConnectionManager(false))
+			using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(true))
+			{
+				Assert.Equal(0L, vpn.Initialize(manager));
+				List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+				vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args)
+				{
+					lock (events) events.Add(args);
+					if (args.State == ConnectionState.Disconnecting)
+					{
+						// The program ends on its own while the disconnect is under way.
+						WaitFor(() => !vpn.IsConnected, "the program did not end");
+						Thread.Sleep(200);
+					}
+				};
+				ConnectionProfileVPN office = new ConnectionProfileVPN();
+				office.Name = "Office";
+				office.ApplicationPath = "/bin/sleep";
+				office.Arguments = "1";
+				vpn.AddProfile(office);
+
+				vpn.ConnectProfile("Office");
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Connected); }, "the program did not start");
+				vpn.DisconnectProfile("Office");
+				WaitFor(() => { lock (events) return events.FindAll(e => e.State == ConnectionState.Disconnected && e.Name == "Office").Count == 2; }, "the disconnection was not reported");
+			}
+		}
+		/// <summary>
+		/// Runs iJob with the Cisco client's registry key naming a folder of the test folder as the
+		/// client's install folder, as an installed client leaves it.
+		/// </summary>
+		private void WithCiscoClient(Action<string> iJob)
+		{
+			string installPath = Path.Combine(folder, "Cisco");
+			Directory.CreateDirectory(Path.Combine(installPath, "profiles"));
+			try
+			{
+				using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Cisco Systems\VPN Client"))
+				{
+					key.SetValue("InstallPath", installPath);
+					key.CreateSubKey("AllAccess").Close();
+				}
+				iJob(installPath);
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Cisco Systems", false);
+			}
+		}
+			[Fact]
+		public void CiscoVpnProfileSavedIsReadBackAtTheNextStart()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				using (ConnectionManager manager = NewConnectionManager(false))
+				{
+					using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+					{
+						Assert.Equal(0L, vpn.Initialize(manager));
+						ConnectionProfileVPN office = new ConnectionProfileVPN();
+						office.Name = "Office";
+						office.Comment = "Head office";
+						office.LocalPhoneNumber = "vpn.example.com";
+						office.Login = "staff";
+						office.Password = "secret";
+						vpn.AddProfile(office);
+					}
+					using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+					{
+						Assert.Equal(0L, vpn.Initialize(manager));
+						ConnectionProfileVPN office = vpn.FindProfile("Office");
+						Assert.Equal("vpn.example.com", office.LocalPhoneNumber);
+						Assert.Equal("staff", office.Login);
+					}
+				}
+			});
+		}
+			[Fact]
+		public void CiscoVpnDisconnectWithNoConnectionMadeRunsTheClientAndReportsIt()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				// The client's command-line tool: a program that ends at once.
+				File.Copy("/bin/true", Path.Combine(installPath, "vpnclient.exe"));
+				using (ConnectionManager manager = NewConnectionManager(false))
+				using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+				{
+					Assert.Equal(0L, vpn.Initialize(manager));
+					List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+					vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+
+					vpn.DisconnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Disconnected); }, "the disconnection was not reported");
+				}
+			});
+		}
+			[Fact]
 		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
 		{
 			int port = FreePort();
