@@ -356,7 +356,10 @@ namespace VistaContacts
 						VistaLayer.GetInstance().Info("Object ParentId=" + parent);
 
 						// Add to events list
-						arEvents.Add(evt);
+						lock (arEvents.SyncRoot)
+						{
+							arEvents.Add(evt);
+						}
 
 
 						// The event is not sent here. It is sent later, one at a time, by
@@ -639,11 +642,14 @@ namespace VistaContacts
 		{
 			// Events are taken from the front of the list, so they are sent in the order they were
 			// queued.
-			if (arEvents.Count > 0)
+			lock (arEvents.SyncRoot)
 			{
-				MapiEvent evt = (MapiEvent)arEvents[0];
-				arEvents.RemoveAt(0);
-				return evt;
+				if (arEvents.Count > 0)
+				{
+					MapiEvent evt = (MapiEvent)arEvents[0];
+					arEvents.RemoveAt(0);
+					return evt;
+				}
 			}
 			return null;
 		}
