@@ -177,6 +177,18 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Texto_ReadingAMemoryThatCouldNotBeSelectedGivesNoList()
+		{
+			// Settings that name a receive memory the phone lacks: it refuses every +CPMS.
+			App.Configuration.IniFile settings = new App.Configuration.IniFile();
+			settings.Read(new StringReader("CPMS_CMD=AT+CPMS={activemem},{activemem},BM\n"));
+			GsmSmsService texto = new GsmSmsService(driver, settings.MainSection);
+			Assert.False(texto.IsReady(channel));
+			Assert.Null(texto.ReadSmsList(channel, "SM", 1, false));
+			Assert.Null(texto.ReadSmsList(channel, "ME", 1, false));
+		}
+
+		[Fact]
 		public void Calls_DialHangUpAndForwarding()
 		{
 			ITelephony dial = driver.DialApi;

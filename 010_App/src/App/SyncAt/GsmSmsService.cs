@@ -257,10 +257,13 @@ namespace App.SyncAt
                 switch (memory.ToUpper())
                 {
                     case "SM":
+                        // IsReady drops a memory it could not select; there is then nothing to read.
+                        if (simMemory == null) return null;
                         simMemory.ReadMessage(iChannel, ignoreTZ, ref texto);
                         break;
                     case "ME":
                     case "MT":
+                        if (phoneMemory == null) return null;
                         phoneMemory.ReadMessage(iChannel, ignoreTZ, ref texto);
                         break;
                 }
