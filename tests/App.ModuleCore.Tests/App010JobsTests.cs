@@ -284,5 +284,27 @@ namespace App.ModuleCore.Tests
 				Directory.Delete(server, true);
 			}
 		}
+
+		[Fact]
+		public void LiveUpdate_FinalizeWaitsForTheActivationProcessToEnd()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "App010Activation" + Guid.NewGuid().ToString("N"));
+			string helper = Path.Combine(folder, "PostApplicationExitActivationProcess.exe");
+			Directory.CreateDirectory(folder);
+			File.Copy("/bin/sleep", helper);
+			try
+			{
+				using (System.Diagnostics.Process running = System.Diagnostics.Process.Start(helper, "2"))
+				{
+					bool rebootRequired;
+					LiveUpdateComponent.FinalizePendingFiles(out rebootRequired);
+					Assert.True(running.HasExited);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+			}
+		}
 	}
 }

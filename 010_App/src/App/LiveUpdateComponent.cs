@@ -1124,8 +1124,8 @@ namespace App
                     {
                         foreach (Process p in Process.GetProcesses())
                         {
-                            if (String.Equals(p.MainModule.FileName, "PostApplicationExitActivationProcess.exe", StringComparison.OrdinalIgnoreCase) ||
-                                String.Equals(p.MainModule.FileName, "PostApplicationExitActivationProcess.vshost.exe", StringComparison.OrdinalIgnoreCase))
+                            if (String.Equals(p.ProcessName, "PostApplicationExitActivationProcess", StringComparison.OrdinalIgnoreCase) ||
+                                String.Equals(p.ProcessName, "PostApplicationExitActivationProcess.vshost", StringComparison.OrdinalIgnoreCase))
                             {
                                 all = true;
                             }
@@ -1133,9 +1133,10 @@ namespace App
                     }
                     catch (Exception e) when (e is Win32Exception || e is InvalidOperationException)
                     {
-                        // When a process's module cannot be read, or the process ended while the
-                        // list was read, the pass is abandoned without sleeping. It still counts
-                        // as one of the 30 passes.
+                        // When a process's name cannot be read, or the process ended while the
+                        // list was read, the pass is abandoned without sleeping and tried again.
+                        // It still counts as one of the 30 passes.
+                        all = true;
                         continue;
                     }
                     Thread.Sleep(100);
