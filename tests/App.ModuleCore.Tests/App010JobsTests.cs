@@ -177,6 +177,18 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Texto_ReadingAMemoryThatCouldNotBeSelectedGivesNoList()
+		{
+			// Settings that name a receive memory the phone lacks: it refuses every +CPMS.
+			App.Configuration.IniFile settings = new App.Configuration.IniFile();
+			settings.Read(new StringReader("CPMS_CMD=AT+CPMS={activemem},{activemem},BM\n"));
+			GsmSmsService texto = new GsmSmsService(driver, settings.MainSection);
+			Assert.False(texto.IsReady(channel));
+			Assert.Null(texto.ReadSmsList(channel, "SM", 1, false));
+			Assert.Null(texto.ReadSmsList(channel, "ME", 1, false));
+		}
+
+		[Fact]
 		public void Calls_DialHangUpAndForwarding()
 		{
 			ITelephony dial = driver.DialApi;
@@ -270,6 +282,28 @@ namespace App.ModuleCore.Tests
 			{
 				File.Delete(installed);
 				Directory.Delete(server, true);
+			}
+		}
+
+		[Fact]
+		public void LiveUpdate_FinalizeWaitsForTheActivationProcessToEnd()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "App010Activation" + Guid.NewGuid().ToString("N"));
+			string helper = Path.Combine(folder, "PostApplicationExitActivationProcess.exe");
+			Directory.CreateDirectory(folder);
+			File.Copy("/bin/sleep", helper);
+			try
+			{
+				using (System.Diagnostics.Process running = System.Diagnostics.Process.Start(helper, "2"))
+				{
+					bool rebootRequired;
+					LiveUpdateComponent.FinalizePendingFiles(out rebootRequired);
+					Assert.True(running.HasExited);
+				}
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
 			}
 		}
 	}
