@@ -10,6 +10,7 @@ using ActiveSync;
 using App.CallHistory;
 using App.Contacts.Simulator;
 using App.CallLists;
+using App.Common;
 using App.Dialogs;
 using App.Logging;
 using App.Sims;
@@ -885,6 +886,20 @@ namespace App.Tests
 			CloseSettings(form);
 			Assert.True(stayedOpen);
 			Assert.Null(Manager.GetProfile("No APN"));
+		}
+
+		[Fact]
+		public void NetworkPage_DhcpWithoutAnAddress_StaysOn()
+		{
+			Start();
+			NetworkConfigurationPage page = new NetworkConfigurationPage();
+			page.UseDhcp = true;
+			Assert.True(page.UseDhcp);
+			page.UseDhcp = false;
+			Assert.True(page.UseDhcp);
+			page.IPAddress = "192.168.1.20";
+			page.UseDhcp = false;
+			Assert.False(page.UseDhcp);
 		}
 
 		[Fact]

@@ -80,10 +80,9 @@ namespace App.Common
 			set
 			{
 				checkBoxUseDhcp.Checked = value;
-				// The box is left checked only when a non-empty, non-zero address already exists;
-				// otherwise it is cleared even when true is requested, so assign IPAddress before
-				// UseDhcp.
-				if (value && addressIP.Address != "" && addressIP.Address != "0.0.0.0")
+				// Same rule as the address: an empty or zero address keeps DHCP on even when false
+				// is requested, so assign IPAddress before UseDhcp.
+				if (value || addressIP.Address == "" || addressIP.Address == "0.0.0.0")
 				{
 					checkBoxUseDhcp.Checked = true;
 				}
