@@ -903,6 +903,17 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void WirelessProfile_OfAnAdHocAccessPoint_IsInAdHocMode()
+		{
+			Start();
+			using (WirelessProfileForm form = new WirelessProfileForm())
+			{
+				form.AccessPoint = new AccessPointInformation("Cafe", "00:11:22:33:44:55", false, false, "None", 0, -60, "Good");
+				Assert.False(form.InfraMode);
+			}
+		}
+
+		[Fact]
 		public void PinChange_RefusesBadPinsBeforeAskingThePhone()
 		{
 			Assert.True(PinChangeControl.IsValidPin("1234"));

@@ -138,7 +138,8 @@ namespace App.Dialogs
                 // state unchanged and never re-enables them.
                 if (accessPoint != null)
                 {
-                    infrastructureRadioButton.Checked = InfraMode;
+                    infrastructureRadioButton.Checked = accessPoint.Infra != 0;
+                    adHocRadioButton.Checked = accessPoint.Infra == 0;
                     infrastructureRadioButton.Enabled = false;
                     adHocRadioButton.Enabled = false;
                 }
