@@ -128,6 +128,24 @@ namespace App.Tests
 			Assert.NotNull(Row(list, "Alice Martin"));
 		}
 
+		[Fact]
+		public void TheWelcomeGrid_RefilledAtTheSameSize_PlacesEachItem()
+		{
+			TestProgram.Start();
+			using (ThumbnailGrid grid = new ThumbnailGrid())
+			{
+				grid.AddItem(new GalleryItem("Contacts", null, null));
+				grid.ArrangeItems();
+				grid.ClearItems();
+				GalleryItem messages = new GalleryItem("Messages", null, null);
+				GalleryItem calls = new GalleryItem("Calls", null, null);
+				grid.AddItem(messages);
+				grid.AddItem(calls);
+				grid.ArrangeItems();
+				Assert.NotEqual(messages.Location, calls.Location);
+			}
+		}
+
 		/// <summary>
 		/// Files of the file manager dropped on iList, as its drop target reports them.
 		/// </summary>

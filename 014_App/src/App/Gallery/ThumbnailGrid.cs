@@ -45,6 +45,7 @@ namespace App.Gallery
       item.MouseMove += new MouseEventHandler(this.ItemMouseMove);
       this.itemList.Add(item);
       this.itemPanel.Controls.Add(item);
+      this.lineCount = -1;
     }
     /// <summary>
     /// Remove all items
@@ -92,8 +93,8 @@ namespace App.Gallery
       lines = (rect.Height - MarginY * 2) / (itemList[0].Height + ItemSpacingY);
       rows = (this.itemPanel.ClientRectangle.Width -  MarginX * 2) / (this.itemList[0].Width + ItemSpacingX);
 
-      // Layout is skipped when the line and row counts are unchanged. Items added since the last
-      // layout are not placed until the counts change.
+      // Layout is skipped when the line and row counts are unchanged; AddItem clears the line
+      // count, so items added since the last layout are placed.
       if (rows == this.rowCount && lines == this.lineCount)
       {
         return;
