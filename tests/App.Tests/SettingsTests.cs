@@ -10,6 +10,7 @@ using ActiveSync;
 using App.CallHistory;
 using App.Contacts.Simulator;
 using App.CallLists;
+using App.Common;
 using App.Dialogs;
 using App.Logging;
 using App.Sims;
@@ -885,6 +886,31 @@ namespace App.Tests
 			CloseSettings(form);
 			Assert.True(stayedOpen);
 			Assert.Null(Manager.GetProfile("No APN"));
+		}
+
+		[Fact]
+		public void NetworkPage_DhcpWithoutAnAddress_StaysOn()
+		{
+			Start();
+			NetworkConfigurationPage page = new NetworkConfigurationPage();
+			page.UseDhcp = true;
+			Assert.True(page.UseDhcp);
+			page.UseDhcp = false;
+			Assert.True(page.UseDhcp);
+			page.IPAddress = "192.168.1.20";
+			page.UseDhcp = false;
+			Assert.False(page.UseDhcp);
+		}
+
+		[Fact]
+		public void WirelessProfile_OfAnAdHocAccessPoint_IsInAdHocMode()
+		{
+			Start();
+			using (WirelessProfileForm form = new WirelessProfileForm())
+			{
+				form.AccessPoint = new AccessPointInformation("Cafe", "00:11:22:33:44:55", false, false, "None", 0, -60, "Good");
+				Assert.False(form.InfraMode);
+			}
 		}
 
 		[Fact]
