@@ -297,6 +297,27 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheSmartFilter_OnEmail_TakesAContactWithNoEmailAsHavingNotTheText()
+		{
+			// Grace has no email address: "email has 'example'" rejects her, "has not" keeps her.
+			FilterClause clause = new FilterClause { Field = ContactField.eMail, Rule = FilterOperator.Has, Value = "example" };
+			FilterSet set = new FilterSet { MatchRule = ItemScope.All };
+			set.AddFilterItem(clause);
+			FilterSetCatalog.GetInstance().Add(set);
+			try
+			{
+				Contact grace = NewContact("Grace", "Hopper", "+1202555010");
+				Assert.True(new FilterEvaluator(set.Id).Matches(grace));
+				clause.Rule = FilterOperator.HasNot;
+				Assert.False(new FilterEvaluator(set.Id).Matches(grace));
+			}
+			finally
+			{
+				FilterSetCatalog.GetInstance().Remove(set);
+			}
+		}
+
+		[Fact]
 		public void TheDateWindow_KeepsTheEntriesFromBeforeUntilAfterToday()
 		{
 			CalendarSettings settings = new CalendarSettings(ItemType.Event);

@@ -183,8 +183,8 @@ namespace App.SmartFilterUi
 					switch (clause.Rule)
 					{
 						case FilterOperator.IsEmpty:
-						case FilterOperator.Has:
-						case FilterOperator.Is:
+						case FilterOperator.HasNot:
+						case FilterOperator.IsNot:
 							matched = true;
 							break;
 					}
