@@ -1290,6 +1290,14 @@ namespace ConnectionParameters
         private bool _hasTasks;
         private bool _hasCallsHistory;
 
+        /// <summary>
+        /// The flags of iPhone, whose serial number SerialNumber reads.
+        /// </summary>
+        public DeviceCapabilities(PhoneBase iPhone)
+        {
+            _objPhone = iPhone;
+        }
+
         public string SerialNumber
         {
             get
