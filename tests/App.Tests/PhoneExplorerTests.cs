@@ -128,6 +128,26 @@ namespace App.Tests
 			Assert.NotNull(Row(list, "Alice Martin"));
 		}
 
+		[Fact]
+		public void TheIndexColumn_TurnedOn_IsShownBesideTheFullName()
+		{
+			PhoneForm form = TestProgram.OpenExplorer("contacts");
+			ListView list = TestProgram.Find<ListView>(form, "listViewContacts");
+			TestProgram.Command(form, "synccontacts");
+			TestProgram.PumpUntil(() => Row(list, "Alice Martin") != null, 60, "the SIM contacts are not listed");
+			System.Reflection.MethodInfo toggle = typeof(PhoneForm).GetMethod("ToggleIndexColumn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+			toggle.Invoke(form, new object[] { null, EventArgs.Empty });
+			try
+			{
+				Assert.Equal(3, list.Columns.Count);
+				Assert.Equal(3, Row(list, "Alice Martin").SubItems.Count);
+			}
+			finally
+			{
+				toggle.Invoke(form, new object[] { null, EventArgs.Empty });
+			}
+		}
+
 		/// <summary>
 		/// Files of the file manager dropped on iList, as its drop target reports them.
 		/// </summary>

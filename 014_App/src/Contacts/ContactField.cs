@@ -32,11 +32,10 @@ namespace Contacts
 
             switch(field)
             {
-                // Index and FullName both default to position 0, so only one of them can be found
-                // at that position.
+                // Index takes the last of the six positions a row shows, after Company.
                 case ContactListItem.ContactFieldType.Index:
                     width	= 100;
-                    index	= 0;
+                    index	= 5;
                     break;
                 case ContactListItem.ContactFieldType.FullName:
                     width	= 176;

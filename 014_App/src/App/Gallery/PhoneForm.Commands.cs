@@ -926,7 +926,7 @@ namespace App.Gallery
 
         /// <summary>
         /// The columns of a contact folder, made on first use: full name and number (each field
-        /// has its fixed place in the row, and the SIM index shares the full name's).
+        /// has its fixed place in the row, and the SIM index comes last).
         /// </summary>
         private ArrayList GetContactColumns(global::App.CallHistory.Repository iFolder)
         {
