@@ -73,6 +73,31 @@ namespace App.PhoneEngine.Tests
 		}
 
 		[Fact]
+		public void Start_TheNotesComponentPutsItsFolderBeforeThePathAndReleaseRestoresIt()
+		{
+			string path = Environment.GetEnvironmentVariable("PATH");
+			string notes = Engine.NewFolder("notes");
+			using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\Lotus\Notes\Installer"))
+			{
+				key.SetValue("PROGDIR", notes);
+			}
+			ComponentManager.ManagedComponent component = new ComponentManager.ManagedComponent("Notes");
+			try
+			{
+				// Notes can't be had here, so the component itself does not load.
+				Assert.Null(component.Component);
+				Assert.StartsWith(notes + ";", Environment.GetEnvironmentVariable("PATH"));
+				Assert.EndsWith(";" + path, Environment.GetEnvironmentVariable("PATH"));
+			}
+			finally
+			{
+				component.Release();
+				Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\Lotus\Notes\Installer");
+			}
+			Assert.Equal(path, Environment.GetEnvironmentVariable("PATH"));
+		}
+
+		[Fact]
 		public void Discovery_ConnectsTheStandinPhone()
 		{
 			PhoneBase phone = Engine.Phone;

@@ -932,10 +932,10 @@ namespace Drivers {
                             string executablePath = Application.ExecutablePath;
                             if (((notesPath is object) && (notesPath.Length > 0))) {
                                 // The Notes program directory comes first so its native libraries
-                                // are found before any others; the executable path is appended
-                                // after a ';'. For example "C:\Notes" becomes
-                                // "C:\Notes;C:\App\wp.exe".
-                                notesPath = string.Concat(notesPath, ";", executablePath);
+                                // are found before any others; the executable path and the saved
+                                // PATH follow, each after a ';'. For example "C:\Notes" becomes
+                                // "C:\Notes;C:\App\wp.exe;C:\Windows\system32;...".
+                                notesPath = string.Concat(notesPath, ";", executablePath, ";", this.originalPath);
                                 Environment.SetEnvironmentVariable("PATH", notesPath);
                             } else {
                                 global::k.Logger.LogError("Error when reading in registry Notes path.");
