@@ -302,6 +302,18 @@ namespace App.PhoneEngine.Tests
 			Assert.Equal(ContactChanges.ChangeAction.Modified, onComputer.Fields[0].Action);
 		}
 
+		[Fact]
+		public void Changes_APulledOutlookContactPushedBackKeepsItsCarAndMobileNumbers()
+		{
+			MapiLibrary.ContactItem item = new MapiLibrary.ContactItem();
+			item.Lastname = "Lee";
+			item.CarTelephone = "+33611111111";
+			item.MobilePhoneNumber = "+33622222222";
+			new OutlookContact(item, null).PushToOutlook();
+			Assert.Equal("+33611111111", item.CarTelephone);
+			Assert.Equal("+33622222222", item.MobilePhoneNumber);
+		}
+
 		#endregion
 
 		#region Skins

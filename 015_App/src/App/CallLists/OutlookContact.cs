@@ -408,6 +408,8 @@ namespace App.CallLists
 				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessTelephoneNumber));
 			if (!String.IsNullOrEmpty(outlookContact.BusinessTelephone2Number))
 				emailList.Add(new Contact.TypedValue(4, outlookContact.BusinessTelephone2Number));
+			if (!String.IsNullOrEmpty(outlookContact.MobilePhoneNumber))
+				emailList.Add(new Contact.TypedValue(16, outlookContact.MobilePhoneNumber));
 			if (!String.IsNullOrEmpty(outlookContact.CarTelephone))
 				emailList.Add(new Contact.TypedValue(16, outlookContact.CarTelephone));
 			if (!String.IsNullOrEmpty(outlookContact.CompanyNumber))
@@ -418,8 +420,6 @@ namespace App.CallLists
 				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeTelephoneNumber));
 			if (!String.IsNullOrEmpty(outlookContact.HomeTelephone2Number))
 				emailList.Add(new Contact.TypedValue(2, outlookContact.HomeTelephone2Number));
-			if (!String.IsNullOrEmpty(outlookContact.MobilePhoneNumber))
-				emailList.Add(new Contact.TypedValue(16, outlookContact.MobilePhoneNumber));
 			phoneNumbers = emailList.ToArray();
 			#endregion
 
