@@ -178,13 +178,13 @@ namespace ChangeTracking
 		{
 			get
 			{
-				// Wireless interfaces report NetworkWired and wired ones NetworkWireless.
+				// Wireless interfaces report NetworkWireless and wired ones NetworkWired.
 				if (device.IsWireless())
 				{
-					return SessionHandler.TransportKind.NetworkWired;
+					return SessionHandler.TransportKind.NetworkWireless;
 				}
 				
-				return SessionHandler.TransportKind.NetworkWireless;
+				return SessionHandler.TransportKind.NetworkWired;
 			}
 		}
 		
