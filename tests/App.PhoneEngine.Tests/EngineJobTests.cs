@@ -107,6 +107,25 @@ namespace App.PhoneEngine.Tests
 			Assert.True(Directory.Exists(phone.CacheFolder));
 		}
 
+		private abstract class LastScan : PhoneBase
+		{
+			public static TimeSpan Age
+			{
+				get { return TimeSpan.FromTicks(DateTime.Now.Ticks - LastScanTicks); }
+				set { LastScanTicks = DateTime.Now.Ticks - value.Ticks; }
+			}
+		}
+
+		[Fact]
+		public void Discovery_ScansAgainOnceTheLastScanIsOverTenSecondsOld()
+		{
+			Assert.True(Engine.Phone.IsConnected);
+			// The refresh loop paused for 11 s (a dialog or a sync held it) with no device change.
+			LastScan.Age = TimeSpan.FromSeconds(11);
+			PhoneBase.RefreshDevices();
+			Assert.True(LastScan.Age < TimeSpan.FromSeconds(10));
+		}
+
 		/// <summary>
 		/// A DialCenter as the dialer opens it: monitoring every event of the phone.
 		/// </summary>

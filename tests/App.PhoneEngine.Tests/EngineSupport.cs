@@ -124,8 +124,8 @@ namespace App.PhoneEngine.Tests
 			PhoneBase.LoadDevices(false);
 			started = true;
 			// The program's refresh loop calls RefreshDevices every few hundred ms from the start,
-			// and a pass only scans while the last one is under 10 s old (or the device list
-			// changed): the phones the tests use are connected here, at once, for the whole run.
+			// and a pass scans at most once in 10 s unless the device list changed: the phones the
+			// tests use are connected here, at once, for the whole run.
 			phone = Connected(StandinSerial);
 			Connected(LockedSerial);
 			Connected(SyncSerial);

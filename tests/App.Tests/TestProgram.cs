@@ -220,7 +220,7 @@ namespace App.Tests
 				PhoneBase.SecurityCodeHandler ask = Calls.PinEntryDialog.ReadSecurityCode;
 				PhoneBase.OnReadSecurityCode += ask;
 				// The program's status timer scans from its start, every few hundred ms; a test
-				// calls RefreshDevices only while it waits, and the engine skips its scan once 10 s
+				// calls RefreshDevices only while it waits, and the engine skips its scan until 10 s
 				// have passed since the last one: the scan is forced, as the engine forces it.
 				Rescan.Force();
 				System.Windows.Forms.Timer answer = null;

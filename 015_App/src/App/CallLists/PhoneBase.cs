@@ -283,14 +283,13 @@ namespace App.CallLists
 		/// </summary>
 		public static bool RefreshDevices()
 		{
-			// When the device list is unchanged and no rescan was forced, the scan is skipped once
-			// more than 10 s (100,000,000 ticks of 100 ns) have passed since the last one; within
-			// those 10 s it runs again.
+			// When the device list is unchanged and no rescan was forced, the scan is skipped until
+			// 10 s (100,000,000 ticks of 100 ns) have passed since the last one; then it runs again.
 			if (!SessionHandler.CheckDevicesChanged(ref RefreshCounter) && !ForceRescan)
 			{
 				long l = LastScanTicks + 100000000L;
 				long n = DateTime.Now.Ticks;
-				if (l < n)
+				if (l > n)
 				{
 					return false;
 				}
