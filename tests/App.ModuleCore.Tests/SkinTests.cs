@@ -98,6 +98,15 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void DirectXPlayerRefusesAMissingFile()
+		{
+			using (App.Modem.DirectXMediaPlayer player = new App.Modem.DirectXMediaPlayer())
+			{
+				Assert.False(player.Open(Path.Combine(folder, "missing.avi")));
+			}
+		}
+
+		[Fact]
 		public void ViewerPanelAnchorsItsControlsAndTurnsClicksIntoValuesChecksAndTints()
 		{
 			string wav = WriteTone(3);

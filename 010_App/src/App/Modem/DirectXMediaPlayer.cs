@@ -191,7 +191,8 @@ namespace App.Modem
         }
 
         /// <summary>
-        /// Returns false on a null name or when the file loads as neither video nor audio. The
+        /// Returns false on a null name, a source file that cannot be copied, or when the file
+        /// loads as neither video nor audio. The
         /// previous media is always closed first.
         /// </summary>
         public override bool Open(string fileName)
@@ -239,6 +240,15 @@ namespace App.Modem
                 // The error code is not used further. A failed video load simply falls through to
                 // the audio attempt.
                 int errorCode = ex.ErrorCode;
+            }
+            catch (IOException)
+            {
+                // A missing or locked source file cannot be copied, so nothing is loaded.
+                return false;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
             }
 
             if (m_VideoMedia != null)
