@@ -241,6 +241,32 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void ObexFileSystemDeleteFailsWhenTheFolderCannotBeEntered()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			ModemPort channel = new ModemPort(driver, FindPort(WaitForDevice(UnlockedPhone), DeviceCatalog.ProtocolKind.Obex));
+			channel.OpenWithUsage(DeviceCatalog.PortFeatures.Files, "DeviceTests");
+			try
+			{
+				Devices.ObexFileSystem files = new Devices.ObexFileSystem(driver, new SyncObex(driver), driver.IniFile.MainSection);
+				Assert.True(files.Mount(channel));
+				CountedFields.IFileSystemItem documents = Array.Find(files.Root.Folders, f => f.Name == "Documents");
+				documents.Reload(channel);
+				CellBroadcast.IFileItem readme = Array.Find(documents.Files, f => f.Name == "readme");
+				files.Unmount(channel);
+				Assert.True(files.SyncObex.ChangeDirectory("Pictures"));
+				// The phone goes back to its root, so it refuses the move to the parent on the way to Documents.
+				Assert.True(files.SyncObex.Obex.SetPath(""));
+				Assert.Throws<GsmErrorException>(() => readme.Delete(channel));
+				files.Synchronize(channel);
+			}
+			finally
+			{
+				channel.Close();
+			}
+		}
+
+		[Fact]
 		public void SyncObexStopsWhenThePhoneRefusesTheParentFolder()
 		{
 			AtDriver driver = CreateDriver(UnlockedPhone);

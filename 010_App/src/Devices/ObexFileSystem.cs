@@ -591,6 +591,10 @@ namespace Devices
 							ThrowObexException();
 						}
 					}
+					else
+					{
+						ThrowObexException();
+					}
 				}
 				finally
 				{
