@@ -291,6 +291,28 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void SyncObexWithAbsolutePathsGoesUpFromATopFolderToTheRoot()
+		{
+			AtDriver driver = CreateDriver(UnlockedPhone);
+			ModemPort channel = new ModemPort(driver, FindPort(WaitForDevice(UnlockedPhone), DeviceCatalog.ProtocolKind.Obex));
+			channel.OpenWithUsage(DeviceCatalog.PortFeatures.Files, "DeviceTests");
+			SyncObex obex = new SyncObex(driver);
+			obex.AbsPathSupport = true;
+			try
+			{
+				obex.Connect(channel, FolderBrowsing);
+				Assert.True(obex.ChangeDirectory("/Documents"));
+				Assert.True(obex.ChangeDirectory(".."));
+				Assert.Equal("/", obex.CurPath);
+				obex.Disconnect();
+			}
+			finally
+			{
+				channel.Close();
+			}
+		}
+
+		[Fact]
 		public void SyncMlPhonebookInitializeReportsSuccess()
 		{
 			AtDriver driver = CreateDriver(UnlockedPhone);

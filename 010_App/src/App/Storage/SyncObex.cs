@@ -424,14 +424,14 @@ namespace App.Storage
 					if( SetPathSegment("..",iTimeout) )
 					{
 						// "Remontee" d'un niveau sur le telephone
-						for(int i=CurrentDirectory.Length-1; i>0; i--)
+						for(int i=CurrentDirectory.Length-1; i>=0; i--)
 						{
 							if( CurrentDirectory[i]=='/')
 							{
 								// Le curPath ou l'on se trouve existe forcément (puisque les FTP n'acceptent pas de remonter au dessus d'un niveau non existant)
 								// Donc on met directement à jour le currPath
 								// On evite donc un retour au niveau supérieur puis un rappel au niveau actuel
-								CurrentDirectory = CurrentDirectory.Substring(0,i);
+								CurrentDirectory = CurrentDirectory.Substring(0,Math.Max(i,1));
 								return true;
 							}
 						}
@@ -441,14 +441,14 @@ namespace App.Storage
 				{
 					// "Remontee" d'un niveau sur le telephone
 					string sNewPath = CurrentDirectory;
-					for(int i=sNewPath.Length-1; i>0; i--)
+					for(int i=sNewPath.Length-1; i>=0; i--)
 					{
 						if( sNewPath[i]=='/')
 						{
 							// Le curPath ou l'on se trouve existe forcément (puisque les FTP n'acceptent pas de remonter au dessus d'un niveau non existant)
 							// Donc on met directement à jour le currPath
 							// On evite donc un retour au niveau supérieur puis un rappel au niveau actuel
-							sNewPath = sNewPath.Substring(0,i);
+							sNewPath = sNewPath.Substring(0,Math.Max(i,1));
 							return ChangeToAbsolutePath(sNewPath,iTimeout);
 						}
 					}
