@@ -96,7 +96,7 @@ namespace App.Obex
 					for (; result.Success ; result=result.NextMatch()) oUpdated.Add(result.Groups["id"].Value);
 
 					// Parse Deleted tags
-					result=Regex.Match(log_output,"H:\\d+::(?<id>\\d+)");
+					result=Regex.Match(log_output,"H:\\d+::(?<id>[0-9A-Z]+)");
 					for (; result.Success ; result=result.NextMatch()) oRemoved.Add(result.Groups["id"].Value);
 
 					retVal=true;
@@ -497,7 +497,7 @@ namespace CountedFields
 					for (; result.Success ; result=result.NextMatch()) oUpdated.Add(result.Groups["id"].Value);
 
 					// * Parse Deleted tags
-					result=Regex.Match(log_output,"H:\\d+::(?<id>\\d+)");
+					result=Regex.Match(log_output,"H:\\d+::(?<id>[0-9A-Z]+)");
 
 					for (; result.Success ; result=result.NextMatch()) oRemoved.Add(result.Groups["id"].Value);
 
