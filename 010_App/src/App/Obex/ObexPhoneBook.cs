@@ -144,7 +144,7 @@ namespace App.Obex
 				while (card.Read(mem,false))
 				{
 					B.VCardField prop=card.GetField("X-IRMC-LUID");
-					if (prop!=null) 
+					if (prop!=null && !cardsById.ContainsKey(prop.Text))
 					{
 						oIds.Add(prop.Text);
 						cardsById.Add(prop.Text,card);
