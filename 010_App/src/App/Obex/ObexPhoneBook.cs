@@ -96,7 +96,7 @@ namespace App.Obex
 					for (; result.Success ; result=result.NextMatch()) oUpdated.Add(result.Groups["id"].Value);
 
 					// Parse Deleted tags
-					result=Regex.Match(log_output,"H:\\d+::(?<id>\\d+)");
+					result=Regex.Match(log_output,"H:\\d+::(?<id>[0-9A-Z]+)");
 					for (; result.Success ; result=result.NextMatch()) oRemoved.Add(result.Groups["id"].Value);
 
 					retVal=true;
@@ -144,7 +144,7 @@ namespace App.Obex
 				while (card.Read(mem,false))
 				{
 					B.VCardField prop=card.GetField("X-IRMC-LUID");
-					if (prop!=null) 
+					if (prop!=null && !cardsById.ContainsKey(prop.Text))
 					{
 						oIds.Add(prop.Text);
 						cardsById.Add(prop.Text,card);
@@ -497,7 +497,7 @@ namespace CountedFields
 					for (; result.Success ; result=result.NextMatch()) oUpdated.Add(result.Groups["id"].Value);
 
 					// * Parse Deleted tags
-					result=Regex.Match(log_output,"H:\\d+::(?<id>\\d+)");
+					result=Regex.Match(log_output,"H:\\d+::(?<id>[0-9A-Z]+)");
 
 					for (; result.Success ; result=result.NextMatch()) oRemoved.Add(result.Groups["id"].Value);
 
