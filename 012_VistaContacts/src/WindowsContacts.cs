@@ -457,6 +457,9 @@ namespace VistaContacts
 							// The old contact is disposed before its file is deleted and rewritten
 							// at the same path.
 							contact.Dispose();
+							// The old contact's file is kept in memory, so that a failed save can
+							// put it back.
+							byte[] oldData = System.IO.File.ReadAllBytes(fileName);
 							
 							//ok! first delete old contact, the save the new
 							try
@@ -473,15 +476,14 @@ namespace VistaContacts
 							try
 							{
 								modContact.Save(fileName);
+								// success shows that SetContact and the save succeeded.
+								success = true;
 							}
 							catch (Exception ex1)
 							{
 								VistaLayer.GetInstance().Error("WindowsContacts.WriteContact(): Error when saving contact=" + ex1.Message);
+								System.IO.File.WriteAllBytes(fileName, oldData);
 							}
-
-							// success only shows that SetContact succeeded. A failure to save is
-							// logged but does not change the result.
-							success = true;
 						}
 					}
 				}

@@ -133,6 +133,28 @@ namespace VistaContacts.Tests
         }
 
         [Fact]
+        public void AnUpdateThatCannotBeSavedFailsAndKeepsTheContact()
+        {
+            using (ITSMapi mapi = Open())
+            {
+                Component root = FirstFolder(mapi, Folders.Restrict.Contacts);
+                ContactItem contact = new ContactItem();
+                contact.Firstname = "Alan";
+                contact.Lastname = "Turing";
+                contact.MobilePhoneNumber = "+44 555 0100";
+                Assert.True(mapi.CreateContact(contact, root));
+
+                // A note with a control character that the contact file cannot hold.
+                contact.Body = "Bletchley\u0001Park";
+                Assert.False(mapi.WriteContact(contact));
+                ContactItem read = new ContactItem();
+                read.ItemKey = contact.ItemKey;
+                Assert.True(mapi.ReadContact(read));
+                Assert.Equal("+44 555 0100", read.MobilePhoneNumber);
+            }
+        }
+
+        [Fact]
         public void CreatesReadsUpdatesAndDeletesEventsWithAlarmAndAllDay()
         {
             using (ITSMapi mapi = Open())
