@@ -126,6 +126,55 @@ namespace App.PhoneEngine.Tests
 			Assert.True(LastScan.Age < TimeSpan.FromSeconds(10));
 		}
 
+		private abstract class Networks : NetworkDevice
+		{
+			public static void Clear()
+			{
+				wirelessDevices.Clear();
+				accessPoints.Clear();
+			}
+		}
+
+		[Fact]
+		public void Discovery_AnAccessPointWithTheSsidOfAKnownOneIsADuplicate()
+		{
+			// The engine's connection manager, with the Wi-Fi component, and the stand-in
+			// adapter's air read from a folder of this test.
+			Engine.Start();
+			FieldInfo holder = typeof(Connections.ConnectionManagerHolder).GetField("mIConnectionManager", BindingFlags.NonPublic | BindingFlags.Static);
+			object engineManager = holder.GetValue(null);
+			string folder = Engine.NewFolder("air");
+			Quasato.WifiModule.IWifi wifi = new WiFiComponent.WifiLayer().GetInstance();
+			Action<string> air = delegate(string iLines)
+			{
+				File.WriteAllText(Path.Combine(folder, "wifi-air.txt"), iLines);
+				wifi.Initialize(folder);
+				wifi.Scan(null);
+				NetworkDevice.ForceRefresh();
+				NetworkDevice.RefreshDevices();
+			};
+			List<string> events = new List<string>();
+			NetworkDevice.NetworkDiscoveredHandler seen = delegate(NetworkDevice.NetworkEvent iEvent, NetworkDevice iDevice, Quasato.Connection.AccessPointInformation iAp) { events.Add(iEvent + " " + iAp.Bssid); };
+			NetworkDevice.OnNetworkDiscover += seen;
+			using (Quasato.Connection.ConnectionManager manager = new Quasato.Connection.ConnectionManager(folder + Path.DirectorySeparatorChar, "Data", true))
+			{
+				try
+				{
+					holder.SetValue(null, manager);
+					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\n");
+					// A second access point of the same network comes into reach.
+					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nCityHotspot|00:1A:2B:3C:4D:61|-70|1|open|\n");
+				}
+				finally
+				{
+					NetworkDevice.OnNetworkDiscover -= seen;
+					holder.SetValue(null, engineManager);
+					Networks.Clear();
+				}
+			}
+			Assert.Equal(new string[] { "Connected 00.1A.2B.3C.4D.60", "ConnectedDuplicate 00.1A.2B.3C.4D.61" }, events.ToArray());
+		}
+
 		/// <summary>
 		/// A DialCenter as the dialer opens it: monitoring every event of the phone.
 		/// </summary>

@@ -460,10 +460,10 @@ namespace ChangeTracking
 											bool bSsidAlreadyExist = false;
 											foreach (AccessPointInformation pAP in oAPAux.Values)
 											{
-												// Because this BSSID was not yet in the table, a
-												// match in the copy only occurs when the copy was
-												// added to during this scan.
-												if (pAP.GetSSID() == pDevice.GetSSID() && pAP.GetBSSID() == pDevice.GetBSSID())
+												// The same SSID under another BSSID, known before
+												// this scan or added to the copy during it, makes
+												// this access point a duplicate.
+												if (pAP.GetSSID() == pDevice.GetSSID() && pAP.GetBSSID() != pDevice.GetBSSID())
 												{
 													bSsidAlreadyExist = true;
 												}
