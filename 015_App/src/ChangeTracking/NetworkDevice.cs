@@ -278,8 +278,8 @@ namespace ChangeTracking
 
 							if (OnNetworkDeviceDiscover != null)
 							{
-								// New wired devices are announced with the Disconnected event.
-								OnNetworkDeviceDiscover(NetworkEvent.Disconnected, oPhone);
+								// New wired devices are announced with the Connected event.
+								OnNetworkDeviceDiscover(NetworkEvent.Connected, oPhone);
 							}
 						}
 					}
