@@ -15,6 +15,7 @@ using CellBroadcast;
 using CiscoVpn;
 using CountedFields;
 using DriveSwitching;
+using Microsoft.ApplicationBlocks.Updater;
 using SmartConnect;
 using Xunit;
 
@@ -281,6 +282,38 @@ namespace App.ModuleCore.Tests
 			finally
 			{
 				File.Delete(installed);
+				Directory.Delete(server, true);
+			}
+		}
+
+		[Fact]
+		public void LiveUpdate_PendingUpdateOvertakenByANewerOneIsSetAsideWithNoLoggerLeft()
+		{
+			string server = Path.Combine(Path.GetTempPath(), "App010Updates" + Guid.NewGuid().ToString("N"));
+			Uri manifests = new Uri(Path.Combine(server, "manifests.xml"));
+			Directory.CreateDirectory(server);
+			try
+			{
+				// An update left pending: its file is not on the server.
+				File.WriteAllText(manifests.LocalPath, "<manifests><manifest id=\"{7A1D2E3F-4B5C-4D6E-8F70-81920A3B4C5D}\" version=\"2.0.0.0\"><file source=\"Missing.txt\" filesize=\"1\"/></manifest></manifests>");
+				ApplicationUpdaterManager updater = ApplicationUpdaterManager.GetUpdater("4343");
+				using (LiveUpdateComponent update = new LiveUpdateComponent(4343, new Version(1, 5), manifests.AbsoluteUri))
+				{
+					updater.BeginDownload(updater.CheckForUpdates(manifests, new Version(1, 5)));
+					for (int i = 0; i < 200 && updater.CheckForPendingUpdates()[0].State != UpdaterTaskState.DownloadError; i++)
+					{
+						Thread.Sleep(50);
+					}
+					// A newer update comes out, and another component, disposed, takes the shared logger with it.
+					File.WriteAllText(manifests.LocalPath, File.ReadAllText(manifests.LocalPath).Replace("7A1D", "8B2E").Replace("2.0.0.0", "3.0.0.0"));
+					new LiveUpdateComponent(4344, new Version(1, 5), manifests.AbsoluteUri).Dispose();
+
+					Assert.False(update.CheckPendingUpdates());
+					Assert.Empty(updater.CheckForPendingUpdates());
+				}
+			}
+			finally
+			{
 				Directory.Delete(server, true);
 			}
 		}

@@ -122,7 +122,8 @@ namespace App
                 {
                     if (task.Manifest.FilesExcluded > 0)
                     {
-                        LiveUpdateComponent.Logger.Warning("Manifest " + m_Manifest.ManifestId + " Number of files excluded: " + task.Manifest.FilesExcluded);
+                        if (LiveUpdateComponent.Logger != null)
+                            LiveUpdateComponent.Logger.Warning("Manifest " + m_Manifest.ManifestId + " Number of files excluded: " + task.Manifest.FilesExcluded);
                         // Excluded files are not downloaded, so they are taken off the totals. For
                         // example, 10 files with 3 excluded leaves FilesTotal at 7. The totals are
                         // computed before this constructor body runs, which is why the subtraction
@@ -131,7 +132,8 @@ namespace App
                     }
                     if (task.Manifest.BytesExcluded > 0)
                     {
-                        LiveUpdateComponent.Logger.Warning("Manifest " + m_Manifest.ManifestId + " Number of bytes excluded: " + task.Manifest.BytesExcluded);
+                        if (LiveUpdateComponent.Logger != null)
+                            LiveUpdateComponent.Logger.Warning("Manifest " + m_Manifest.ManifestId + " Number of bytes excluded: " + task.Manifest.BytesExcluded);
                         m_BytesTotal -= task.Manifest.BytesExcluded;
                     }
 
@@ -275,17 +277,20 @@ namespace App
                 {
                     if (!Directory.Exists(DeprecatedUpdatesDir))
                     {
-                        LiveUpdateComponent.Logger.Warning("Creating deprecated manifests directory in " + DeprecatedUpdatesDir);
+                        if (LiveUpdateComponent.Logger != null)
+                            LiveUpdateComponent.Logger.Warning("Creating deprecated manifests directory in " + DeprecatedUpdatesDir);
                         Directory.CreateDirectory(DeprecatedUpdatesDir);
                     }
 
-                    LiveUpdateComponent.Logger.Warning("Marking pending updates manifests as deprecated");
+                    if (LiveUpdateComponent.Logger != null)
+                        LiveUpdateComponent.Logger.Warning("Marking pending updates manifests as deprecated");
 
                     m_ApplicationUpdaterManager.MarkPendingUpdatesAsDeprecated(DeprecatedUpdatesDir);
                 }
                 catch (Exception e)
                 {
-                    LiveUpdateComponent.Logger.Debug("Error in MarkPendingUpdatesAsDeprecated: " + e);
+                    if (LiveUpdateComponent.Logger != null)
+                        LiveUpdateComponent.Logger.Debug("Error in MarkPendingUpdatesAsDeprecated: " + e);
                 }
             }
 
@@ -302,7 +307,8 @@ namespace App
                         string[] deprecatedManifests = Directory.GetDirectories(DeprecatedUpdatesDir);
                         if (deprecatedManifests != null && deprecatedManifests.Length > 0)
                         {
-                            LiveUpdateComponent.Logger.Warning("Cancelling manifests marked as deprecated");
+                            if (LiveUpdateComponent.Logger != null)
+                                LiveUpdateComponent.Logger.Warning("Cancelling manifests marked as deprecated");
 
                             m_ApplicationUpdaterManager.CancelDeprecatedPendingUpdates(DeprecatedUpdatesDir);
                         }
@@ -310,7 +316,8 @@ namespace App
                 }
                 catch (Exception e)
                 {
-                    LiveUpdateComponent.Logger.Debug("Error in CancelDeprecatedPendingUpdates: " + e);
+                    if (LiveUpdateComponent.Logger != null)
+                        LiveUpdateComponent.Logger.Debug("Error in CancelDeprecatedPendingUpdates: " + e);
                 }
             }
 
