@@ -340,6 +340,34 @@ namespace App.ModuleCore.Tests
 			});
 		}
 			[Fact]
+		public void CiscoVpnClientThatWritesMuchOutputConnectsAndDisconnects()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				// The client's command-line tool: a script (the copy of /bin/true keeps its execute
+				// bit) that writes more than a pipe holds to each output and reports success.
+				string client = Path.Combine(installPath, "vpnclient.exe");
+				File.Copy("/bin/true", client);
+				File.WriteAllText(client, "#!/bin/sh\nyes | head -c 200000\nyes | head -c 200000 >&2\nexit 200\n");
+				using (ConnectionManager manager = NewConnectionManager(false))
+				using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+				{
+					Assert.Equal(0L, vpn.Initialize(manager));
+					List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+					vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+					ConnectionProfileVPN office = new ConnectionProfileVPN();
+					office.Name = "Office";
+					office.Comment = office.LocalPhoneNumber = office.Login = office.Password = "x";
+					vpn.AddProfile(office);
+
+					vpn.ConnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Connected); }, "the connection was not reported");
+					vpn.DisconnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Disconnected); }, "the disconnection was not reported");
+				}
+			});
+		}
+			[Fact]
 		public void LicenceClientAsksTheServerAtItsUrlAndGetsNothing()
 		{
 			int port = FreePort();

@@ -549,6 +549,9 @@ namespace CiscoVpn
 						                                   string.Empty));
 				}
 				vpnProcess.Start();
+				// The error output is never used, so it is drained in the background to keep the
+				// tool from blocking on a full pipe.
+				vpnProcess.BeginErrorReadLine();
 			}
 			catch (ObjectDisposedException ex)
 			{
@@ -562,13 +565,14 @@ namespace CiscoVpn
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} - {1}.", vpnProcess.StartInfo.FileName, ex.Message));
 			}
-			// The wait and the exit code read also run when Start failed, because the catch blocks
-			// only log.
+			// The output read, the wait and the exit code read also run when Start failed, because
+			// the catch blocks only log.
+			// The output is read to its end before the wait, so a large output cannot fill the pipe
+			// and block the tool before it exits; only its first line is logged.
+			string outputLine = vpnProcess.StandardOutput.ReadLine();
+			vpnProcess.StandardOutput.ReadToEnd();
 			vpnProcess.WaitForExit();
 
-			// Only the first output line is read after exit; a large output could fill the pipe
-			// and block the tool before it exits.
-			string outputLine = vpnProcess.StandardOutput.ReadLine();
             if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncConnect: {0}.", outputLine));
 			// isConnected and currentProfile are only updated when a handler is attached, so
 			// without a handler IsConnected stays false after a successful connect.
@@ -617,14 +621,17 @@ namespace CiscoVpn
 															string.Empty));
 				}
 				vpnProcess.Start();
+				vpnProcess.BeginErrorReadLine();
 			}
 			catch (Win32Exception ex)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1} - {2}.", vpnProcess.StartInfo.FileName, vpnProcess.StartInfo.Arguments, ex.Message));
 			}
+			// As for the connect command, the output is read to its end before the wait.
+			string outputLine = vpnProcess.StandardOutput.ReadLine();
+			vpnProcess.StandardOutput.ReadToEnd();
 			vpnProcess.WaitForExit();
 
-			string outputLine = vpnProcess.StandardOutput.ReadLine();
 			if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncDisconnect: {0}.", outputLine));
 			if (vpnManagerEventHandler != null)
 			{
