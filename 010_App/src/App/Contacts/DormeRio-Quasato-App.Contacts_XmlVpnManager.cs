@@ -514,9 +514,12 @@ namespace App.Contacts
 															profile.Name,
 															string.Empty));
 				}
-				// CloseMainWindow only asks the program to close; a program with no main window
-				// keeps running and the WaitForExit below blocks.
-				process.CloseMainWindow();
+				// CloseMainWindow only asks the program to close; a program with no main window, or
+				// one still running processWaitTimeout ms later, is ended so the wait below returns.
+				if (!process.CloseMainWindow() || !process.WaitForExit(processWaitTimeout))
+				{
+					process.Kill();
+				}
 			}
 			catch (PlatformNotSupportedException)
 			{
