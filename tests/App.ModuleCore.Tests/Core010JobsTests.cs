@@ -362,6 +362,30 @@ namespace App.ModuleCore.Tests
 			});
 		}
 			[Fact]
+		public void CiscoVpnClientWhoseToolIsMissingReportsTheConnectFailedAndTheDisconnect()
+		{
+			WithCiscoClient(delegate(string installPath)
+			{
+				// The client's key and profiles are there, its vpnclient.exe is not.
+				using (ConnectionManager manager = NewConnectionManager(false))
+				using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(false))
+				{
+					Assert.Equal(0L, vpn.Initialize(manager));
+					List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+					vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+					ConnectionProfileVPN office = new ConnectionProfileVPN();
+					office.Name = "Office";
+					office.Comment = office.LocalPhoneNumber = office.Login = office.Password = "x";
+					vpn.AddProfile(office);
+
+					vpn.ConnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Failed); }, "the failed connection was not reported");
+					vpn.DisconnectProfile("Office");
+					WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Disconnected); }, "the disconnection was not reported");
+				}
+			});
+		}
+			[Fact]
 		public void CiscoVpnClientThatWritesMuchOutputConnectsAndDisconnects()
 		{
 			WithCiscoClient(delegate(string installPath)

@@ -538,6 +538,7 @@ namespace CiscoVpn
 				return;
 			}
 
+			bool started = false;
 			try
 			{
 				// Handlers run on the worker thread, so a Windows Forms handler has to marshal to
@@ -548,7 +549,7 @@ namespace CiscoVpn
 						                                   this.currentProfile.Name,
 						                                   string.Empty));
 				}
-				vpnProcess.Start();
+				started = vpnProcess.Start();
 				// The error output is never used, so it is drained in the background to keep the
 				// tool from blocking on a full pipe.
 				vpnProcess.BeginErrorReadLine();
@@ -565,20 +566,23 @@ namespace CiscoVpn
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} - {1}.", vpnProcess.StartInfo.FileName, ex.Message));
 			}
-			// The output read, the wait and the exit code read also run when Start failed, because
-			// the catch blocks only log.
 			// The output is read to its end before the wait, so a large output cannot fill the pipe
-			// and block the tool before it exits; only its first line is logged.
-			string outputLine = vpnProcess.StandardOutput.ReadLine();
-			vpnProcess.StandardOutput.ReadToEnd();
-			vpnProcess.WaitForExit();
+			// and block the tool before it exits; only its first line is logged. When Start failed
+			// there is nothing to read or wait for, and the failure is reported below.
+			string outputLine = null;
+			if (started)
+			{
+				outputLine = vpnProcess.StandardOutput.ReadLine();
+				vpnProcess.StandardOutput.ReadToEnd();
+				vpnProcess.WaitForExit();
+			}
 
             if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncConnect: {0}.", outputLine));
 			// isConnected and currentProfile are only updated when a handler is attached, so
 			// without a handler IsConnected stays false after a successful connect.
 			if (vpnManagerEventHandler != null)
 			{
-				if (vpnProcess.ExitCode == (int)VpnCommandResult.SuccessStart)
+				if (started && vpnProcess.ExitCode == (int)VpnCommandResult.SuccessStart)
 				{
 					isConnected = true;
 					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Connected, 
@@ -612,6 +616,7 @@ namespace CiscoVpn
 			// With no connection made before (none asked, or a failed one) there is no profile to name.
 			string profileName = (this.currentProfile != null) ? this.currentProfile.Name : string.Empty;
 
+			bool started = false;
 			try
 			{
 				if (vpnManagerEventHandler != null)
@@ -620,7 +625,7 @@ namespace CiscoVpn
 															profileName,
 															string.Empty));
 				}
-				vpnProcess.Start();
+				started = vpnProcess.Start();
 				vpnProcess.BeginErrorReadLine();
 			}
 			catch (Win32Exception ex)
@@ -628,9 +633,13 @@ namespace CiscoVpn
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1} - {2}.", vpnProcess.StartInfo.FileName, vpnProcess.StartInfo.Arguments, ex.Message));
 			}
 			// As for the connect command, the output is read to its end before the wait.
-			string outputLine = vpnProcess.StandardOutput.ReadLine();
-			vpnProcess.StandardOutput.ReadToEnd();
-			vpnProcess.WaitForExit();
+			string outputLine = null;
+			if (started)
+			{
+				outputLine = vpnProcess.StandardOutput.ReadLine();
+				vpnProcess.StandardOutput.ReadToEnd();
+				vpnProcess.WaitForExit();
+			}
 
 			if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncDisconnect: {0}.", outputLine));
 			if (vpnManagerEventHandler != null)
