@@ -514,9 +514,9 @@ namespace App.Contacts
 															profile.Name,
 															string.Empty));
 				}
-				// CloseMainWindow only asks the program to close; a program with no main window, or
-				// one still running processWaitTimeout ms later, is ended so the wait below returns.
-				if (!process.CloseMainWindow() || !process.WaitForExit(processWaitTimeout))
+				// CloseMainWindow only asks the program to close; a program with no main window
+				// cannot be asked, so it is ended and the wait below returns.
+				if (!process.CloseMainWindow())
 				{
 					process.Kill();
 				}
