@@ -318,6 +318,24 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheSmartFilter_TakesAMissingFirstNameAsEmpty()
+		{
+			// A PIM contact whose back-end gives no first name: "first name is empty" keeps it.
+			FilterSet set = new FilterSet { MatchRule = ItemScope.All };
+			set.AddFilterItem(new FilterClause { Field = ContactField.FirstName, Rule = FilterOperator.IsEmpty });
+			FilterSetCatalog.GetInstance().Add(set);
+			try
+			{
+				MapiLibrary.ContactItem item = new MapiLibrary.ContactItem { Lastname = "Hopper", Firstname = null };
+				Assert.False(new FilterEvaluator(set.Id).Matches(new OutlookContact(item, null)));
+			}
+			finally
+			{
+				FilterSetCatalog.GetInstance().Remove(set);
+			}
+		}
+
+		[Fact]
 		public void TheDateWindow_KeepsTheEntriesFromBeforeUntilAfterToday()
 		{
 			CalendarSettings settings = new CalendarSettings(ItemType.Event);

@@ -229,13 +229,13 @@ namespace App.SmartFilterUi
 		/// </summary>
 		private bool MatchesValue(string iFieldValue, FilterOperator iRule, string iValue)
 		{
-			// A missing filter value or field value fails every rule, including IsEmpty and
-			// IsNotEmpty.
+			// A missing filter value fails every rule, including IsEmpty and IsNotEmpty. A missing
+			// field value counts as empty.
 			if (iValue == null)
 				return false;
 
 			if (iFieldValue == null)
-				return false;
+				iFieldValue = "";
 
 			string fieldValue = iFieldValue.ToLower();
 			string value = iValue.ToLower();
