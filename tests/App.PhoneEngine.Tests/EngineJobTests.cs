@@ -308,6 +308,31 @@ namespace App.PhoneEngine.Tests
 			Assert.Equal(2, parts);
 		}
 
+		/// <summary>
+		/// The stand-in phone's USB storage part: its own mass-storage driver, which has no SMS
+		/// interface (neither PDU nor text), linked to the phone for its channels.
+		/// </summary>
+		private class StoragePart : TestPhone
+		{
+			public StoragePart(PhoneBase iPhone) : base("storage" + Guid.NewGuid().ToString("N"))
+			{
+				LinkedPhoneRef = iPhone;
+				CurrentDriver = new g.DeviceDriver(new App.SyncAt.MassStorageDriver(iPhone.Driver.Driver.IniFile));
+			}
+		}
+
+		[Fact]
+		public void Messages_SendSmsWithoutAnSmsInterfaceFailsItsRecipient()
+		{
+			Connections.MessageEnvelope message = new Connections.MessageEnvelope();
+			message.RecipientsText = "+33612345678";
+			message.Msg.Recipients = new string[] { "+33612345678" };
+			message.Msg.Text = "See you at noon.";
+			Exception[] errors = new MessageStore(new StoragePart(Engine.Phone)).SendAllMessages(new IDeviceMessage[] { message });
+			Assert.IsType<Q.InvalidProfileException>(errors[0]);
+			Assert.Equal(new string[] { "-1" }, message.Msg.Result);
+		}
+
 		[Fact]
 		public void Messages_DeleteRemovesTheMessageFromThePhone()
 		{

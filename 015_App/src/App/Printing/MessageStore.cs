@@ -1637,7 +1637,10 @@ namespace App.Printing {
                 currentAction = ProgressAction.SendCompleted;
                 ReportProgress(ij, iMessages[ii].Msg.GetRecipients().Length);
               }
-            } else iExpEx[ii] = new InvalidProfileException();
+            } else {
+              iExpEx[ii] = new InvalidProfileException();
+              iSentResult.Add("-1");
+            }
 
           } catch (Exception eEx) {
             iExpEx[ii] = eEx;
