@@ -101,6 +101,29 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void PhoneMemorySyncCountsAContactAddedOnThePhoneMeanwhile()
+		{
+			IPhonebookStore store = driver.PhoneVCardApi;
+			store.Flush(channel);
+			int id = 0;
+			try
+			{
+				Assert.Equal(2, Ids(store, channel).Count);
+				App.Core.ItemProvider.RawContact raw;
+				new App.Core.VCard(Card("Dora Lemaire", "+33655554444")).ToRawContact(out raw);
+				Assert.True(DeviceSession.CreateContact(raw, out id));
+				int total;
+				Assert.True(store.SyncCards(channel, null, new ArrayList(), new ArrayList(), out total));
+				Assert.Equal(3, total);
+			}
+			finally
+			{
+				DeviceSession.RemoveContact(id);
+				store.Open(channel);
+			}
+		}
+
+		[Fact]
 		public void SimContactsAreAddedAndDeleted()
 		{
 			IPhonebookStore store = driver.SimVCardApi;

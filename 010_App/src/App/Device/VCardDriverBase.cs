@@ -70,10 +70,6 @@ namespace App.Device
 				return ( false );
 			}
 
-			// The total is the count taken before the reload below, so it counts the cached
-			// entries rather than the freshly loaded ones.
-			oTotalCount = contacts.Count;
-
 			// The cached keys are copied before Load replaces the cache; afterwards they are the
 			// only record of the previous state.
 			string[] lastContacts = new string[contacts.Keys.Count];
@@ -81,6 +77,8 @@ namespace App.Device
 			List<string>	cacheUIDs = new List<string>(lastContacts);
 			
 			contacts.Load();
+			// The total counts the freshly loaded entries, so it is the phonebook's current size.
+			oTotalCount = contacts.Count;
 			
 			// Every loaded key goes to oUpdated whether it is new or already cached. Each key
 			// matched here is taken off the cached list, so whatever is left on it is gone from
