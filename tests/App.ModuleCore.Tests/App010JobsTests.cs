@@ -189,6 +189,28 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Texto_StoreAndSendWhileAnotherJobUsesTheChannel()
+		{
+			GsmSmsService texto = new GsmSmsService(driver, driver.IniFile.MainSection);
+			Assert.True(texto.IsReady(channel));
+			GsmSmsService.StoredMessage text = new GsmSmsService.StoredMessage();
+			text.Recipient = "+33611112222";
+			text.Text = "Store and send";
+			int refId = -1;
+			System.Threading.Tasks.Task<ISmsMessage> send = System.Threading.Tasks.Task.Run(() => texto.SimMemory.SaveMessageWithId(channel, text, MessageStatus.Unsent, out refId));
+			// The network information is read again and again while the message goes out.
+			ModemController info = (ModemController)driver.InfoApi;
+			for (int i = 0; i < 20; i++)
+			{
+				Thread.Sleep(25);
+				info.Refresh(channel);
+				Assert.Equal(80, info.BatteryCharge);
+			}
+			texto.SimMemory.DeleteMessage(channel, send.Result);
+			Assert.True(refId >= 0);
+		}
+
+		[Fact]
 		public void Calls_DialHangUpAndForwarding()
 		{
 			ITelephony dial = driver.DialApi;

@@ -763,51 +763,56 @@ namespace App.SyncAt
                 
                 int timeout = int.Parse(Config.GetStringOrDefault("CMGS_TO", "20000"));
 
-                chn.WriteString(lsCommand);
-                chn.SendRaw(Config.GetStringOrDefault("PDU_READY_TO_RECIEVE", ""), timeout);
-
-                Thread.Sleep(500);
-
-                // Codificamos el texto en GSM o Unicode según el texto
-                byte[] lauPDUPayload = Driver.Encoding.GetBytes(((StoredMessage)iTexto).Text);
-
-                byte[] lauMessage = new byte[lauPDUPayload.Length + 1];
-
-                int liI;
-                for (liI = 0; liI < lauPDUPayload.Length; liI++)
-                    lauMessage[liI] = lauPDUPayload[liI];
-
-                // EOF
-                lauMessage[liI] = (byte)26;
-
-                chn.WriteAll(lauMessage);
-
-                String lsReply = chn.ReadNonNullReply(timeout);
-
-                Regex lReg = new Regex(Config.GetStringOrDefault("CMGS_TEXTO_REP", "\\+CMGS:\\s*(?<ref>\\d+)"));
-                Match oResult = lReg.Match(lsReply);
-
-                if (!oResult.Success)
+                // The send and its replies go under the channel lock, so no other command comes
+                // between them.
+                lock (chn.SyncRoot)
                 {
-                    lsCommand = Config.GetStringOrDefault("CMGS_EXTRA_REP", "");
+                    chn.WriteString(lsCommand);
+                    chn.SendRaw(Config.GetStringOrDefault("PDU_READY_TO_RECIEVE", ""), timeout);
 
-                    if (lsCommand.Length == 0)
-                        throw chn.CreateErrorFromReply(lsReply);
+                    Thread.Sleep(500);
 
-                    if (!Regex.Match(lsReply, lsCommand).Success)
-                        throw chn.CreateErrorFromReply(lsReply);
+                    // Codificamos el texto en GSM o Unicode según el texto
+                    byte[] lauPDUPayload = Driver.Encoding.GetBytes(((StoredMessage)iTexto).Text);
 
-                    lsReply = chn.ReadNonNullReply(timeout);
+                    byte[] lauMessage = new byte[lauPDUPayload.Length + 1];
 
-                    oResult = lReg.Match(lsReply);
+                    int liI;
+                    for (liI = 0; liI < lauPDUPayload.Length; liI++)
+                        lauMessage[liI] = lauPDUPayload[liI];
+
+                    // EOF
+                    lauMessage[liI] = (byte)26;
+
+                    chn.WriteAll(lauMessage);
+
+                    String lsReply = chn.ReadNonNullReply(timeout);
+
+                    Regex lReg = new Regex(Config.GetStringOrDefault("CMGS_TEXTO_REP", "\\+CMGS:\\s*(?<ref>\\d+)"));
+                    Match oResult = lReg.Match(lsReply);
 
                     if (!oResult.Success)
-                        throw chn.CreateErrorFromReply(lsReply);
+                    {
+                        lsCommand = Config.GetStringOrDefault("CMGS_EXTRA_REP", "");
+
+                        if (lsCommand.Length == 0)
+                            throw chn.CreateErrorFromReply(lsReply);
+
+                        if (!Regex.Match(lsReply, lsCommand).Success)
+                            throw chn.CreateErrorFromReply(lsReply);
+
+                        lsReply = chn.ReadNonNullReply(timeout);
+
+                        oResult = lReg.Match(lsReply);
+
+                        if (!oResult.Success)
+                            throw chn.CreateErrorFromReply(lsReply);
+                    }
+
+                    chn.CheckOk();
+
+                    refId = int.Parse(oResult.Groups["ref"].Value);
                 }
-
-                chn.CheckOk();
-
-                refId = int.Parse(oResult.Groups["ref"].Value);
                 return loReqRep;
             }
 
