@@ -127,10 +127,19 @@ namespace CellBroadcast
             {
                 nType = 1;      // REG_SZ
             }
-            // The value is sent as text, and nLength counts bytes including the terminator.
-            sbData.Append(value);
-            nLength = (sbData.Length + 1) * 2;
-            hResult = RapiNativeMethods.CeRegSetValueEx(m_hKey, name, IntPtr.Zero, nType, sbData, nLength);
+            if (nType == 4)
+            {
+                // REG_DWORD data is the number's four bytes.
+                int nData = (int)value;
+                hResult = RapiNativeMethods.CeRegSetValueEx(m_hKey, name, IntPtr.Zero, nType, ref nData, 4);
+            }
+            else
+            {
+                // The value is sent as text, and nLength counts bytes including the terminator.
+                sbData.Append(value);
+                nLength = (sbData.Length + 1) * 2;
+                hResult = RapiNativeMethods.CeRegSetValueEx(m_hKey, name, IntPtr.Zero, nType, sbData, nLength);
+            }
             // Only negative HRESULTs throw here; a positive Win32 error code passes without an
             // exception.
             Marshal.ThrowExceptionForHR(hResult);

@@ -93,6 +93,9 @@ namespace App.Storage
 
         [DllImport(Rapi, CharSet = CharSet.Unicode)]
         public static extern int CeRegSetValueEx(uint hKey, string lpValueName, IntPtr Reserved, int dwType, StringBuilder lpData, int cbData);
+
+        [DllImport(Rapi, CharSet = CharSet.Unicode)]
+        public static extern int CeRegSetValueEx(uint hKey, string lpValueName, IntPtr Reserved, int dwType, ref int lpData, int cbData);
     }
 
     /// <summary>
