@@ -164,8 +164,12 @@ namespace CellBroadcast
             {
                 if (nType == 4)
                 {
-                    // REG_DWORD data is parsed from its text form.
-                    value = int.Parse(sbData.ToString());
+                    // REG_DWORD data is four bytes, not text, so it is read again into a number.
+                    int nData = 0;
+                    nSize = 4;
+                    hResult = RapiNativeMethods.CeRegQueryValueEx(m_hKey, name, IntPtr.Zero, ref nType, ref nData, ref nSize);
+                    Marshal.ThrowExceptionForHR(hResult);
+                    value = nData;
                 }
                 else
                 {

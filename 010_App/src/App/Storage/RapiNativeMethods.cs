@@ -92,6 +92,9 @@ namespace App.Storage
         public static extern int CeRegQueryValueEx(uint hKey, string lpValueName, IntPtr lpReserved, ref int lpType, StringBuilder lpData, ref int lpcbData);
 
         [DllImport(Rapi, CharSet = CharSet.Unicode)]
+        public static extern int CeRegQueryValueEx(uint hKey, string lpValueName, IntPtr lpReserved, ref int lpType, ref int lpData, ref int lpcbData);
+
+        [DllImport(Rapi, CharSet = CharSet.Unicode)]
         public static extern int CeRegSetValueEx(uint hKey, string lpValueName, IntPtr Reserved, int dwType, StringBuilder lpData, int cbData);
 
         [DllImport(Rapi, CharSet = CharSet.Unicode)]
