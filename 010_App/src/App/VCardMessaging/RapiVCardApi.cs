@@ -139,11 +139,11 @@ namespace App.VCardMessaging {
 			// With an empty baseline every card would read as new, so the sync is refused and -1
 			// marks the count as unknown.
 			if(this.Entries.Count == 0) {oTotalCount = -1;return false;}
-			// The count is taken from the previous snapshot, before the fresh listing is read.
-			oTotalCount = this.Entries.Count;
 
 			IntegrityTable avzFresh=new IntegrityTable();
 			this.LoadEntries(avzFresh);
+			// The count is taken from the fresh listing, so it is the phonebook's current size.
+			oTotalCount = avzFresh.Count;
 
 			// Identify updated and deleted
 			foreach(string key in avzFresh.Keys) {
