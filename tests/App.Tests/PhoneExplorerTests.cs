@@ -273,6 +273,39 @@ namespace App.Tests
 			Assert.False(TestProgram.Rows(list).Any(r => r.StartsWith("+33612345678")));
 		}
 
+		/// <summary>
+		/// A new composer with iCount pictures dropped on its file list; their names in oNames.
+		/// </summary>
+		private static MmsComposerForm Composer(int iCount, out string[] oNames)
+		{
+			TestProgram.StartUi();
+			MmsComposerForm composer = new MmsComposerForm(null, null, 0, null, null, null, null, 0);
+			string folder = TestProgram.NewFolder("mms");
+			oNames = Enumerable.Range(0, iCount).Select(i => Guid.NewGuid().ToString("N") + ".gif").ToArray();
+			foreach (string name in oNames)
+			{
+				using (Bitmap bitmap = new Bitmap(8, 8))
+				{
+					bitmap.Save(Path.Combine(folder, name), ImageFormat.Gif);
+				}
+			}
+			string[] files = oNames.Select(n => Path.Combine(folder, n)).ToArray();
+			typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(TestProgram.Find<ListView>(composer, "listViewFiles"), new object[] { new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+			return composer;
+		}
+
+		[Fact]
+		public void TheComposerFiles_CtrlA_SelectsEveryFileShown()
+		{
+			string[] names;
+			using (MmsComposerForm composer = Composer(2, out names))
+			{
+				ListView files = TestProgram.Find<ListView>(composer, "listViewFiles");
+				typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(files, new object[] { new KeyEventArgs(Keys.Control | Keys.A) });
+				Assert.Equal(2, files.Items.Cast<ListViewItem>().Count(i => i.Selected));
+			}
+		}
+
 		[Fact]
 		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()
 		{

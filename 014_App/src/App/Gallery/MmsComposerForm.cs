@@ -664,7 +664,7 @@ namespace App.Gallery
       int last = checked(listViewFiles.Items.Count - 1);
       for (int i = 0; i <= last; i = checked(i + 1))
       {
-        SelectItem(i);
+        listViewFiles.Items[i].Selected = true;
       }
     }
     [DebuggerStepThrough]
