@@ -307,6 +307,20 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheComposerFiles_Cleared_AreAllDroppedWithTheirCopies()
+		{
+			string[] names;
+			using (MmsComposerForm composer = Composer(6, out names))
+			{
+				// More files than the list shows.
+				Assert.True(composer.ListViewFiles.Items.Count < names.Length);
+				composer.ClearFiles();
+				Assert.Empty(composer.ItemsListViewArray);
+				Assert.False(names.Any(n => File.Exists(Path.Combine(Path.Combine(Path.GetTempPath(), "MmsComposer"), n))));
+			}
+		}
+
+		[Fact]
 		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()
 		{
 			PhoneForm form = TestProgram.OpenExplorer("contacts");

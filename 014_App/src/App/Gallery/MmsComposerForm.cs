@@ -690,7 +690,7 @@ namespace App.Gallery
     public void ClearFiles()
     {
       ArrayList all = new ArrayList();
-      all.AddRange(ListViewFiles.Items);
+      all.AddRange(ItemsListViewArray);
       foreach (MediaFileItem item in all)
       {
         int index = ListViewFiles.Items.IndexOf(item);
@@ -698,11 +698,11 @@ namespace App.Gallery
         previewImage = null;
         if ((previewIcon != null)) previewIcon.Dispose();
         previewIcon = null;
-        ListViewFiles.Items[checked(index)].Selected = false;
+        if (index >= 0) ListViewFiles.Items[checked(index)].Selected = false;
         ListViewFiles.Items.Remove(item);
         ItemsListViewArray.Remove(item);
-        ListViewImageList.Images[checked(index)].Dispose();
-        ListViewImageList.Images.RemoveAt(index);
+        if (index >= 0) ListViewImageList.Images[checked(index)].Dispose();
+        if (index >= 0) ListViewImageList.Images.RemoveAt(index);
         string fileName = "";
         fileName = item.FileName;
         TryDeleteFile(Path.Combine(tempFolder, fileName));
