@@ -321,6 +321,21 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void TheSmsStorages_SetAsSeveralNames_SelectTheStorageNamed()
+		{
+			TestProgram.StartUi();
+			using (SmsSendForm form = new SmsSendForm())
+			{
+				ComboBox storages = TestProgram.Find<ComboBox>(form, "storageComboBox");
+				Type item = typeof(SmsSendForm).GetNestedType("StorageItem", System.Reflection.BindingFlags.NonPublic);
+				storages.Items.Add(Activator.CreateInstance(item, new n.MessageStorage("SM")));
+				storages.Items.Add(Activator.CreateInstance(item, new n.MessageStorage("ME")));
+				form.Storages = new string[] { "ME", "MT" };
+				Assert.Equal(1, storages.SelectedIndex);
+			}
+		}
+
+		[Fact]
 		public void RemoveDuplicates_KeepsOneOfTwoSameContacts()
 		{
 			PhoneForm form = TestProgram.OpenExplorer("contacts");

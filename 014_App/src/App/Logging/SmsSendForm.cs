@@ -238,7 +238,7 @@ namespace App.Logging
                     else
                         foreach (SmsSendForm.StorageItem item in storageComboBox.Items)
                             foreach (String s in value)
-                                if (item.ToString() == s)
+                                if (item.Memory.GetName() == s)
                                 {
                                     storageComboBox.SelectedItem = item;
                                     break;
