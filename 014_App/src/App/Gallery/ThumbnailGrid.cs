@@ -191,7 +191,10 @@ namespace App.Gallery
     {
       Rectangle rect = new Rectangle(0, 0, this.Width, this.Renderer.HeaderHeight);
 
-      e.Graphics.FillRectangle(new LinearGradientBrush(rect, Renderer.GetColorTable().OverflowButtonGradientBegin, Renderer.GetColorTable().OverflowButtonGradientEnd, LinearGradientMode.Vertical), rect);
+      using (Brush headerBrush = new LinearGradientBrush(rect, Renderer.GetColorTable().OverflowButtonGradientBegin, Renderer.GetColorTable().OverflowButtonGradientEnd, LinearGradientMode.Vertical))
+      {
+        e.Graphics.FillRectangle(headerBrush, rect);
+      }
 
       rect.X = 6;
       rect.Y = rect.Y + (rect.Height - this.Renderer.Font.Height) / 2;
