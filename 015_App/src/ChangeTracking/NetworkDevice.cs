@@ -521,10 +521,10 @@ namespace ChangeTracking
 
 											if (pTmp != null)
 											{
-												// The search above only returns entries with a
-												// different BSSID, so this comparison decides
-												// between the two branches.
-												if (pTmp.GetBSSID() == pDevice.GetBSSID())
+												// The same security mode as the other BSSID
+												// carrying the new SSID means a rename; another
+												// one makes it a new access point.
+												if (pTmp.GetEncryption() == pDevice.GetEncryption())
 												{
 													if (Logger.IsVerbose())
 													{
