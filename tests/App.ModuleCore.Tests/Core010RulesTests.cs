@@ -157,6 +157,17 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void MmsDecoderGivesTheContentTypeOfTheMessage()
+		{
+			MmsEncoder encoder = new MmsEncoder();
+			encoder.AddRecipient("+33612345678", MmsEncoder.RecipientType.To);
+			encoder.AddAttachment("text/plain", "note.txt", Encoding.UTF8.GetBytes("See you"));
+			MemoryStream stream = new MemoryStream();
+			encoder.WriteTo(stream);
+			Assert.Equal("application/vnd.wap.multipart.related", new MmsDecoder(stream.ToArray()).ContentType);
+		}
+
+		[Fact]
 		public void MmsWithoutSmilIsEncodedWithAnEmptyPresentation()
 		{
 			MmsEncoder encoder = new MmsEncoder();

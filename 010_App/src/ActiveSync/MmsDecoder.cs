@@ -450,6 +450,7 @@ namespace ActiveSync
 				case HeaderField.ContentType:
 				{
 					ReadContent();
+					contentTypeValue=contentPart.MimeType;
 					break;
 				}
 				default:
