@@ -168,6 +168,18 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void MmsSubjectWithItsCharsetDecodesWithTheFieldsAfterIt()
+		{
+			// A subject as phones write it: its length, UTF-8, the text and its end null; then a text/plain body.
+			List<byte> pdu = new List<byte> { 0x8C, 0x84, 0x96, 0x09, 0xEA };
+			pdu.AddRange(Encoding.ASCII.GetBytes("Holiday\0"));
+			pdu.AddRange(new byte[] { 0x84, 0x83, 0x48, 0x69 });
+			MmsDecoder decoder = new MmsDecoder(pdu.ToArray());
+			Assert.Equal("Holiday", decoder.Subject);
+			Assert.Equal("text/plain", decoder.Content.MimeType);
+		}
+
+		[Fact]
 		public void MmsWithoutSmilIsEncodedWithAnEmptyPresentation()
 		{
 			MmsEncoder encoder = new MmsEncoder();

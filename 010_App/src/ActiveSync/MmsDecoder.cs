@@ -494,6 +494,7 @@ namespace ActiveSync
 			if(data[position]<=0x1F)
 			{
 				var length=ReadLength();
+				var end=position+length;
 				Encoding coding;
 				switch(data[position++]&127)
 				{
@@ -504,13 +505,15 @@ namespace ActiveSync
 						coding=Encoding.ASCII;
 						break;
 				}
+				// The length counts the charset and the text's end null.
+				length=end-position-1;
 				if(length<0||length>data.Length-position)
 				{
 					throw new IndexOutOfRangeException();
 				}
 				var buffer=new byte[length];
 				Array.Copy(data,position,buffer,0,length);
-				position+=length;
+				position=end;
 				return coding.GetString(buffer);
 			}
 			return ReadString();
