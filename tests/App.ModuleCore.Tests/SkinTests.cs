@@ -98,6 +98,25 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void PictureOpenedInTheMediaViewerGivesBackTheCursor()
+		{
+			string png = Path.Combine(folder, "dot.png");
+			using (Bitmap dot = new Bitmap(4, 4))
+			{
+				dot.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+			}
+			using (Form owner = new Form())
+			using (AudioVideoViewer viewer = new AudioVideoViewer(owner, Theme(), Resolve))
+			{
+				owner.Controls.Add(viewer);
+				owner.Show();
+				Assert.True(viewer.OpenMedia("dot.png", png));
+				Assert.Equal(Cursors.Default, viewer.Cursor);
+				Assert.False(viewer.Capture);
+			}
+		}
+
+		[Fact]
 		public void DirectXPlayerRefusesAMissingFile()
 		{
 			using (App.Modem.DirectXMediaPlayer player = new App.Modem.DirectXMediaPlayer())

@@ -2280,6 +2280,8 @@ namespace App.Callbacks
               {
                   flag = false;
               }
+              Cursor = Cursors.Default;
+              Capture = false;
           }
           if (flag == false)
           {
@@ -2299,8 +2301,8 @@ namespace App.Callbacks
               SetEnabled("play", false);
               SetEnabled("stop", false);
               SetEnabled("chkboxRepeatPlay", false);
-              // The wait cursor and mouse capture are released by LoadMedia and OpenFile once the
-              // attempt finishes.
+              // The wait cursor and mouse capture are released by LoadMedia, OpenFile and the
+              // picture branch of OpenMedia once the attempt finishes.
               Cursor = Cursors.WaitCursor;
               Capture = true;
               DisposePlayer(false, false);
