@@ -167,6 +167,17 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void PhoneContactCardWithFourGroupsGivesThemAllBack()
+		{
+			App.Core.VCard card = new App.Core.VCard(new VCard());
+			card.AddField(new VCardField("FN", "Dora Lemaire"));
+			card.AddField(new VCardField("CATEGORIES", "1,2,3,4"));
+			App.Core.ItemProvider.RawContact again;
+			card.ToRawContact(out again);
+			Assert.Equal(new uint[] { 1, 2, 3, 4 }, again.Groups);
+		}
+
+		[Fact]
 		public void CalendarWrittenWithVersion30SettingsReadsBackItsLines()
 		{
 			CalendarEntry entry = new CalendarEntry("");

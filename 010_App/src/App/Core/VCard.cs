@@ -429,9 +429,8 @@ namespace App.Core
       props = GetFields("CATEGORIES");
       if (props != null && props.Length > 0)
       {
-        // Room for three groups only; a fourth comma-separated entry overruns the array and
-        // throws. Entries that fail to parse are left at 0.
-        rawContact.Groups = new uint[3];
+        // One group for each comma-separated entry. Entries that fail to parse are left at 0.
+        rawContact.Groups = new uint[props[0].Text.Split(',').Length];
         int i = 0;
         foreach (string s in props[0].Text.Split(','))
           uint.TryParse(s, out rawContact.Groups[i++]);
