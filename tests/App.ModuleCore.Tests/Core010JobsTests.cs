@@ -270,6 +270,25 @@ namespace App.ModuleCore.Tests
 				WaitFor(() => { lock (events) return events.FindAll(e => e.State == ConnectionState.Disconnected && e.Name == "Office").Count == 2; }, "the disconnection was not reported");
 			}
 		}
+			[Fact]
+		public void ThirdPartyVpnProgramThatCannotStartIsReportedFailed()
+		{
+			using (ConnectionManager manager = NewConnectionManager(false))
+			using (App.Ndis.VpnManager vpn = new App.Ndis.VpnManager(true))
+			{
+				Assert.Equal(0L, vpn.Initialize(manager));
+				List<CellBroadcast.VpnEventArgs> events = new List<CellBroadcast.VpnEventArgs>();
+				vpn.VPNManagerEventHandler += delegate(object sender, CellBroadcast.VpnEventArgs args) { lock (events) events.Add(args); };
+				ConnectionProfileVPN office = new ConnectionProfileVPN();
+				office.Name = "Office";
+				office.ApplicationPath = Path.Combine(folder, "missing-vpn-program");
+				vpn.AddProfile(office);
+
+				vpn.ConnectProfile("Office");
+				WaitFor(() => { lock (events) return events.Exists(e => e.State == ConnectionState.Failed && e.Name == "Office"); }, "the failed start was not reported");
+				Assert.False(vpn.IsConnected);
+			}
+		}
 		/// <summary>
 		/// Runs iJob with the Cisco client's registry key naming a folder of the test folder as the
 		/// client's install folder, as an installed client leaves it.

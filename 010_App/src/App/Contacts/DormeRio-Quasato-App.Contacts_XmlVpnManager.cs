@@ -450,6 +450,7 @@ namespace App.Contacts
 			catch (Win32Exception)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
+				if (vpnManagerEventHandler != null) vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Failed, this.currentProfile.Name, string.Empty));
 				this.isConnected = false;
 				this.currentProfile = null;
 				this.vpnProcess = null;
@@ -458,6 +459,7 @@ namespace App.Contacts
 			catch (ObjectDisposedException)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
+				if (vpnManagerEventHandler != null) vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Failed, this.currentProfile.Name, string.Empty));
 				this.isConnected = false;
 				this.currentProfile = null;
 				this.vpnProcess = null;
@@ -466,6 +468,7 @@ namespace App.Contacts
 			catch (System.InvalidOperationException)
 			{
 				if (VpnManager.Logger != null) VpnManager.Logger.Error(string.Format("Failed to execute {0} {1}", this.vpnProcess.StartInfo.FileName, this.vpnProcess.StartInfo.Arguments));
+				if (vpnManagerEventHandler != null) vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Failed, this.currentProfile.Name, string.Empty));
 				this.isConnected = false;
 				this.currentProfile = null;
 				this.vpnProcess = null;
