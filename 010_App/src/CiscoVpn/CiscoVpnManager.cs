@@ -578,25 +578,26 @@ namespace CiscoVpn
 			}
 
             if (VpnManager.Logger != null) VpnManager.Logger.Debug(string.Format("AsyncConnect: {0}.", outputLine));
-			// isConnected and currentProfile are only updated when a handler is attached, so
-			// without a handler IsConnected stays false after a successful connect.
-			if (vpnManagerEventHandler != null)
+			if (started && vpnProcess.ExitCode == (int)VpnCommandResult.SuccessStart)
 			{
-				if (started && vpnProcess.ExitCode == (int)VpnCommandResult.SuccessStart)
+				isConnected = true;
+				if (vpnManagerEventHandler != null)
 				{
-					isConnected = true;
 					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Connected, 
 															this.currentProfile.Name,
 															string.Empty));
 				}
-				else
+			}
+			else
+			{
+				if (vpnManagerEventHandler != null)
 				{
 					vpnManagerEventHandler(this, new VpnEventArgs(ConnectionState.Failed, 
 															this.currentProfile.Name,
 															string.Empty));
-					isConnected = false;
-					currentProfile = null;
 				}
+				isConnected = false;
+				currentProfile = null;
 			}
             if (VpnManager.Logger != null) VpnManager.Logger.Debug("<<< AsyncConnect.");
 		}
