@@ -973,11 +973,11 @@ namespace VistaContacts
 					// Dates leave the item as FILETIME values. When a date is absent, the field is
 					// left as it was.
 					if (date!=null)
-						contactItem.WeddingAnniversary = date.Value.ToFileTime();
+						contactItem.WeddingAnniversary = date.Value.ToFileTimeUtc();
 
 					date = contact.Dates[Microsoft.Communications.Contacts.DateLabels.Birthday];
 					if (date != null)
-						contactItem.Birthday = date.Value.ToFileTime();
+						contactItem.Birthday = date.Value.ToFileTimeUtc();
 
 					PhysicalAddress h;
 					h = contact.Addresses[Microsoft.Communications.Contacts.PropertyLabels.Personal];
@@ -1246,7 +1246,7 @@ namespace VistaContacts
 					try
 					{
 						// Dates are FILETIME values, and 0 means "not set". GetContact produces
-						// these values with ToFileTime.
+						// these values with ToFileTimeUtc.
 						if (contactItem.WeddingAnniversary != 0)
 						{
 
