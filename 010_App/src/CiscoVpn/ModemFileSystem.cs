@@ -1199,7 +1199,7 @@ namespace CiscoVpn
 						if(m.Success)
 						{
 							// Data follows only when the reply ends in "#OK#". Any other
-							// successful match returns without reading.
+							// successful match throws without reading.
 							if(m.Groups["msg"].Value == "#OK#")
 							{
 								int acktimeout;
@@ -1296,10 +1296,14 @@ namespace CiscoVpn
 									throw new DeviceNotFoundException("Samsung");
 								}
 							}
+							else
+								throw new global::App.Obex2.UnknownException(FileErrorCode.EREAD,"");
 						}
 						else
 							throw new global::App.Obex2.UnknownException(FileErrorCode.EREAD,"");
 					}
+					else
+						throw new global::App.Obex2.UnknownException(FileErrorCode.EREAD,"");
 
 				}
 			}
