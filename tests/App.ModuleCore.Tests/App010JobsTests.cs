@@ -341,6 +341,41 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void LiveUpdate_EachRunPostsTheVersionLogToTheWebLogger()
+		{
+			string manifests = Path.Combine(Path.GetTempPath(), "App010Manifests" + Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(manifests, "<manifests></manifests>");
+			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			string logger = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/log/";
+			free.Stop();
+			System.Net.HttpListener server = new System.Net.HttpListener();
+			server.Prefixes.Add(logger);
+			server.Start();
+			try
+			{
+				using (LiveUpdateComponent update = new LiveUpdateComponent(4545, new Version(1, 5), new Uri(manifests).AbsoluteUri))
+				{
+					update.WebLoggerURI = logger;
+					// More runs than the connections a host is given at once.
+					for (int i = 0; i < 3; i++)
+					{
+						System.Threading.Tasks.Task<System.Net.HttpListenerContext> post = server.GetContextAsync();
+						update.StartUpdateThread();
+						Assert.True(post.Wait(10000));
+						post.Result.Response.OutputStream.Write(new byte[] { 79, 75 }, 0, 2);
+						post.Result.Response.Close();
+					}
+				}
+			}
+			finally
+			{
+				server.Close();
+				File.Delete(manifests);
+			}
+		}
+
+		[Fact]
 		public void LiveUpdate_FinalizeWaitsForTheActivationProcessToEnd()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "App010Activation" + Guid.NewGuid().ToString("N"));

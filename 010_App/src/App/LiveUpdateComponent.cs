@@ -385,7 +385,7 @@ namespace App
                             {
                                 sw.Write(content);
                             }
-                            hrw.GetResponse();
+                            hrw.GetResponse().Close();
                         }
                     }
                     catch
