@@ -178,6 +178,35 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Sms_StoreAndSendQueueIsEmptiedWhenOneMessageFails()
+		{
+			App.Contacts.Sim.SmsApi sms = (App.Contacts.Sim.SmsApi)driver.SmsApi;
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
+			List<int> before = new List<int>();
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				before.Add(pdu.Id);
+			}
+			Devices.SmsPdu submit = new Devices.SmsPdu();
+			submit.SetDestination("+33612345678");
+			submit.SetText("Sent from the queue");
+			sms.StorageApi.SaveMessages(new System.Collections.ArrayList { submit.Encode() }, new[] { "SM" });
+			// The phone refuses the second message: a packet cut short.
+			sms.StorageApi.SaveMessages(new System.Collections.ArrayList { new byte[] { 0, 0x11 } }, new[] { "SM" });
+			Assert.ThrowsAny<Exception>(() => sms.StorageApi.ReadStoredMessages(channel));
+			// The message already sent is not sent again.
+			Assert.Empty(sms.StorageApi.ReadStoredMessages(channel));
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				if (!before.Contains(pdu.Id))
+				{
+					sms.SimMemory.DeletePdu(channel, pdu);
+				}
+			}
+		}
+
+		[Fact]
 		public void Texto_ReadingAMemoryThatCouldNotBeSelectedGivesNoList()
 		{
 			// Settings that name a receive memory the phone lacks: it refuses every +CPMS.

@@ -716,31 +716,37 @@ namespace App.Contacts.Sim
 				// Liste des pdus stock??s au pr??alable par memoire
 				IList<ArrayList> lPduList;
 
-				foreach(string mem in this.pendingPdus.Keys)
+				try
 				{
-					lPduList = this.pendingPdus[mem];
-					if(lPduList == null || lPduList.Count == 0)
-						continue;
-					foreach (ArrayList list in lPduList)
-					{	// Une arrayList ne contient qu'un seul message
-						switch (mem)
-						{
-							// The names match GetMemoryName: SM goes to the SIM store, ME and MT
-							// to the phone store; any other name is skipped but still cleared
-							// below.
-							case "SM":
-								mPduList.Add(this.smsApi.SimMemory.CreatePdu(channel, (byte[])list[0], status));
-								break;
-							case "ME":
-							case "MT":
-								mPduList.Add(this.smsApi.PhoneMemory.CreatePdu(channel, (byte[])list[0], status));
-								break;
+					foreach(string mem in this.pendingPdus.Keys)
+					{
+						lPduList = this.pendingPdus[mem];
+						if(lPduList == null || lPduList.Count == 0)
+							continue;
+						foreach (ArrayList list in lPduList)
+						{	// Une arrayList ne contient qu'un seul message
+							switch (mem)
+							{
+								// The names match GetMemoryName: SM goes to the SIM store, ME and MT
+								// to the phone store; any other name is skipped but still cleared
+								// below.
+								case "SM":
+									mPduList.Add(this.smsApi.SimMemory.CreatePdu(channel, (byte[])list[0], status));
+									break;
+								case "ME":
+								case "MT":
+									mPduList.Add(this.smsApi.PhoneMemory.CreatePdu(channel, (byte[])list[0], status));
+									break;
+							}
 						}
 					}
 				}
-				// The queue is emptied even when a write threw halfway, since this line is not
-				// reached then and the remaining entries stay queued.
-				this.pendingPdus.Clear();
+				finally
+				{
+					// The queue is emptied even when a write threw halfway, so that the messages
+					// already written are not written again by the next call.
+					this.pendingPdus.Clear();
+				}
 				return mPduList;
 			}
 			#endregion
@@ -755,26 +761,32 @@ namespace App.Contacts.Sim
 				// dummy variable
 				int id;
 
-				foreach(string mem in this.pendingPdus.Keys)
+				try
 				{
-					lPduList = this.pendingPdus[mem];
-					if(lPduList == null || lPduList.Count == 0)
-						continue;
-					foreach (ArrayList list in lPduList)
-					{	// Une arrayList ne contient qu'un seul message
-						switch (mem)
-						{
-							case "SM":
-								mPduList.Add(this.smsApi.SimMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
-								break;
-							case "ME":
-							case "MT":
-								mPduList.Add(this.smsApi.PhoneMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
-								break;
+					foreach(string mem in this.pendingPdus.Keys)
+					{
+						lPduList = this.pendingPdus[mem];
+						if(lPduList == null || lPduList.Count == 0)
+							continue;
+						foreach (ArrayList list in lPduList)
+						{	// Une arrayList ne contient qu'un seul message
+							switch (mem)
+							{
+								case "SM":
+									mPduList.Add(this.smsApi.SimMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
+									break;
+								case "ME":
+								case "MT":
+									mPduList.Add(this.smsApi.PhoneMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
+									break;
+							}
 						}
 					}
 				}
-				this.pendingPdus.Clear();
+				finally
+				{
+					this.pendingPdus.Clear();
+				}
 				return mPduList;
 			}
 			#endregion
