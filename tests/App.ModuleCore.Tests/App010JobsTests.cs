@@ -207,6 +207,22 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Sms_StoreAndSendSendsEveryPacketOfAMessage()
+		{
+			App.Contacts.Sim.SmsApi sms = (App.Contacts.Sim.SmsApi)driver.SmsApi;
+			App.Core.SmsMessage text = new App.Core.SmsMessage();
+			text.Recipients = new[] { "+33612345678", "+33611112222" };
+			text.Text = "To two recipients";
+			sms.StorageApi.SaveMessages(text.GetSubmitPdus(sms.HasHeaderSupport), new[] { "SM" });
+			IList<ISmsPdu> sent = sms.StorageApi.ReadStoredMessages(channel);
+			Assert.Equal(2, sent.Count);
+			foreach (ISmsPdu pdu in sent)
+			{
+				sms.SimMemory.DeletePdu(channel, pdu);
+			}
+		}
+
+		[Fact]
 		public void Texto_ReadingAMemoryThatCouldNotBeSelectedGivesNoList()
 		{
 			// Settings that name a receive memory the phone lacks: it refuses every +CPMS.

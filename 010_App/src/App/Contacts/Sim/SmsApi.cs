@@ -724,18 +724,19 @@ namespace App.Contacts.Sim
 						if(lPduList == null || lPduList.Count == 0)
 							continue;
 						foreach (ArrayList list in lPduList)
-						{	// Une arrayList ne contient qu'un seul message
+						foreach (byte[] pdu in list)
+						{	// Une arrayList contient les pdus d'un seul message
 							switch (mem)
 							{
 								// The names match GetMemoryName: SM goes to the SIM store, ME and MT
 								// to the phone store; any other name is skipped but still cleared
 								// below.
 								case "SM":
-									mPduList.Add(this.smsApi.SimMemory.CreatePdu(channel, (byte[])list[0], status));
+									mPduList.Add(this.smsApi.SimMemory.CreatePdu(channel, pdu, status));
 									break;
 								case "ME":
 								case "MT":
-									mPduList.Add(this.smsApi.PhoneMemory.CreatePdu(channel, (byte[])list[0], status));
+									mPduList.Add(this.smsApi.PhoneMemory.CreatePdu(channel, pdu, status));
 									break;
 							}
 						}
@@ -769,15 +770,16 @@ namespace App.Contacts.Sim
 						if(lPduList == null || lPduList.Count == 0)
 							continue;
 						foreach (ArrayList list in lPduList)
-						{	// Une arrayList ne contient qu'un seul message
+						foreach (byte[] pdu in list)
+						{	// Une arrayList contient les pdus d'un seul message
 							switch (mem)
 							{
 								case "SM":
-									mPduList.Add(this.smsApi.SimMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
+									mPduList.Add(this.smsApi.SimMemory.SendStoredPdu(channel, pdu, MessageStatus.Unsent, out id));
 									break;
 								case "ME":
 								case "MT":
-									mPduList.Add(this.smsApi.PhoneMemory.SendStoredPdu(channel, (byte[])list[0], MessageStatus.Unsent, out id));
+									mPduList.Add(this.smsApi.PhoneMemory.SendStoredPdu(channel, pdu, MessageStatus.Unsent, out id));
 									break;
 							}
 						}
