@@ -178,6 +178,51 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Sms_StoreAndSendQueueIsEmptiedWhenOneMessageFails()
+		{
+			App.Contacts.Sim.SmsApi sms = (App.Contacts.Sim.SmsApi)driver.SmsApi;
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
+			List<int> before = new List<int>();
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				before.Add(pdu.Id);
+			}
+			Devices.SmsPdu submit = new Devices.SmsPdu();
+			submit.SetDestination("+33612345678");
+			submit.SetText("Sent from the queue");
+			sms.StorageApi.SaveMessages(new System.Collections.ArrayList { submit.Encode() }, new[] { "SM" });
+			// The phone refuses the second message: a packet cut short.
+			sms.StorageApi.SaveMessages(new System.Collections.ArrayList { new byte[] { 0, 0x11 } }, new[] { "SM" });
+			Assert.ThrowsAny<Exception>(() => sms.StorageApi.ReadStoredMessages(channel));
+			// The message already sent is not sent again.
+			Assert.Empty(sms.StorageApi.ReadStoredMessages(channel));
+			sms.SimMemory.ReadByStatus(channel, MessageStatus.All);
+			foreach (ISmsPdu pdu in sms.SimMemory.Pdus)
+			{
+				if (!before.Contains(pdu.Id))
+				{
+					sms.SimMemory.DeletePdu(channel, pdu);
+				}
+			}
+		}
+
+		[Fact]
+		public void Sms_StoreAndSendSendsEveryPacketOfAMessage()
+		{
+			App.Contacts.Sim.SmsApi sms = (App.Contacts.Sim.SmsApi)driver.SmsApi;
+			App.Core.SmsMessage text = new App.Core.SmsMessage();
+			text.Recipients = new[] { "+33612345678", "+33611112222" };
+			text.Text = "To two recipients";
+			sms.StorageApi.SaveMessages(text.GetSubmitPdus(sms.HasHeaderSupport), new[] { "SM" });
+			IList<ISmsPdu> sent = sms.StorageApi.ReadStoredMessages(channel);
+			Assert.Equal(2, sent.Count);
+			foreach (ISmsPdu pdu in sent)
+			{
+				sms.SimMemory.DeletePdu(channel, pdu);
+			}
+		}
+
+		[Fact]
 		public void Texto_ReadingAMemoryThatCouldNotBeSelectedGivesNoList()
 		{
 			// Settings that name a receive memory the phone lacks: it refuses every +CPMS.
@@ -337,6 +382,41 @@ namespace App.ModuleCore.Tests
 			finally
 			{
 				Directory.Delete(server, true);
+			}
+		}
+
+		[Fact]
+		public void LiveUpdate_EachRunPostsTheVersionLogToTheWebLogger()
+		{
+			string manifests = Path.Combine(Path.GetTempPath(), "App010Manifests" + Guid.NewGuid().ToString("N") + ".xml");
+			File.WriteAllText(manifests, "<manifests></manifests>");
+			System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			string logger = "http://localhost:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/log/";
+			free.Stop();
+			System.Net.HttpListener server = new System.Net.HttpListener();
+			server.Prefixes.Add(logger);
+			server.Start();
+			try
+			{
+				using (LiveUpdateComponent update = new LiveUpdateComponent(4545, new Version(1, 5), new Uri(manifests).AbsoluteUri))
+				{
+					update.WebLoggerURI = logger;
+					// More runs than the connections a host is given at once.
+					for (int i = 0; i < 3; i++)
+					{
+						System.Threading.Tasks.Task<System.Net.HttpListenerContext> post = server.GetContextAsync();
+						update.StartUpdateThread();
+						Assert.True(post.Wait(10000));
+						post.Result.Response.OutputStream.Write(new byte[] { 79, 75 }, 0, 2);
+						post.Result.Response.Close();
+					}
+				}
+			}
+			finally
+			{
+				server.Close();
+				File.Delete(manifests);
 			}
 		}
 
