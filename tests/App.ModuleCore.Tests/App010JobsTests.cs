@@ -257,6 +257,19 @@ namespace App.ModuleCore.Tests
 		}
 
 		[Fact]
+		public void Texto_StoreAndSendQueueIsEmptiedWhenOneMessageFails()
+		{
+			GsmSmsService texto = new GsmSmsService(driver, driver.IniFile.MainSection);
+			Assert.True(texto.IsReady(channel));
+			GsmSmsService.StoredMessage refused = new GsmSmsService.StoredMessage();
+			refused.Recipient = "no number";
+			refused.Text = "Refused by the phone";
+			Assert.True(texto.StorageApi.SaveMessage(refused, new[] { "SM" }));
+			Assert.ThrowsAny<Exception>(() => texto.StorageApi.ReadStoredMessages(channel));
+			Assert.Empty(texto.StorageApi.ReadStoredMessages(channel));
+		}
+
+		[Fact]
 		public void Calls_DialHangUpAndForwarding()
 		{
 			ITelephony dial = driver.DialApi;

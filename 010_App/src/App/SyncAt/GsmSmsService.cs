@@ -869,27 +869,32 @@ namespace App.SyncAt
             {
                 IList<ISmsMessage> texts = new List<ISmsMessage>();
 
-                foreach (String memory in pending.Keys)
+                try
                 {
-                    IList<ISmsMessage> messages = pending[memory];
+                    foreach (String memory in pending.Keys)
+                    {
+                        IList<ISmsMessage> messages = pending[memory];
 
-                    if (messages != null && messages.Count > 0)
-                        foreach (ISmsMessage message in messages)
-                        {
-                            switch (memory)
+                        if (messages != null && messages.Count > 0)
+                            foreach (ISmsMessage message in messages)
                             {
-                                case "SM":
-                                    texts.Add(Gateway.SimMemory.SaveMessage(channel, message, status));
-                                    break;
-                                case "ME":
-                                case "MT":
-                                    texts.Add(Gateway.PhoneMemory.SaveMessage(channel, message, status));
-                                    break;
+                                switch (memory)
+                                {
+                                    case "SM":
+                                        texts.Add(Gateway.SimMemory.SaveMessage(channel, message, status));
+                                        break;
+                                    case "ME":
+                                    case "MT":
+                                        texts.Add(Gateway.PhoneMemory.SaveMessage(channel, message, status));
+                                        break;
+                                }
                             }
-                        }
+                    }
                 }
-
-                pending.Clear();
+                finally
+                {
+                    pending.Clear();
+                }
 
                 return texts;
             }
@@ -898,28 +903,33 @@ namespace App.SyncAt
             {
                 IList<ISmsMessage> result = new List<ISmsMessage>();
 
-                foreach (String memory in pending.Keys)
+                try
                 {
-                    IList<ISmsMessage> messages = pending[memory];
+                    foreach (String memory in pending.Keys)
+                    {
+                        IList<ISmsMessage> messages = pending[memory];
 
-                    if (messages != null && messages.Count > 0)
-                        foreach (ISmsMessage message in messages)
-                        {
-                            int refId;
-                            switch (memory)
+                        if (messages != null && messages.Count > 0)
+                            foreach (ISmsMessage message in messages)
                             {
-                                case "SM":
-                                    result.Add(Gateway.SimMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
-                                    break;
-                                case "ME":
-                                case "MT":
-                                    result.Add(Gateway.PhoneMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
-                                    break;
+                                int refId;
+                                switch (memory)
+                                {
+                                    case "SM":
+                                        result.Add(Gateway.SimMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
+                                        break;
+                                    case "ME":
+                                    case "MT":
+                                        result.Add(Gateway.PhoneMemory.SaveMessageWithId(channel, message, MessageStatus.Unsent, out refId));
+                                        break;
+                                }
                             }
-                        }
+                    }
                 }
-
-                pending.Clear();
+                finally
+                {
+                    pending.Clear();
+                }
 
                 return result;
             }
