@@ -71,13 +71,14 @@ namespace LicensesServer
                 {
                     reader.ReadToEnd();
                 }
+                // Counted before the answer goes out, so a caller sees the count once it has the answer.
+                RefusedCount++;
                 byte[] body = Encoding.UTF8.GetBytes(string.Format(Fault, action.Trim('"')));
                 context.Response.StatusCode = 500;
                 context.Response.ContentType = "text/xml; charset=utf-8";
                 context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
-                RefusedCount++;
             }
         }
 
