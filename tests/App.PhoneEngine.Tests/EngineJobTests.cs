@@ -161,9 +161,11 @@ namespace App.PhoneEngine.Tests
 				try
 				{
 					holder.SetValue(null, manager);
-					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\n");
-					// A second access point of the same network comes into reach.
+					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nHomeNetwork|00:1A:2B:3C:4D:61|-70|1|open|\n");
+					// The second access point is renamed to the network of the first.
 					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nCityHotspot|00:1A:2B:3C:4D:61|-70|1|open|\n");
+					// A third access point of the same network comes into reach.
+					air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nCityHotspot|00:1A:2B:3C:4D:61|-70|1|open|\nCityHotspot|00:1A:2B:3C:4D:62|-72|6|open|\n");
 				}
 				finally
 				{
@@ -172,44 +174,7 @@ namespace App.PhoneEngine.Tests
 					Networks.Clear();
 				}
 			}
-			Assert.Equal(new string[] { "Connected 00.1A.2B.3C.4D.60", "ConnectedDuplicate 00.1A.2B.3C.4D.61" }, events.ToArray());
-		}
-
-		[Fact]
-		public void Discovery_AnAccessPointRenamedToTheSsidOfAnotherIsADuplicate()
-		{
-			// As above, but the manager is left undisposed: disposing it disposes the process-wide
-			// Wi-Fi component (GetIWifi's), which the managers of the other tests are given too.
-			Engine.Start();
-			FieldInfo holder = typeof(Connections.ConnectionManagerHolder).GetField("mIConnectionManager", BindingFlags.NonPublic | BindingFlags.Static);
-			object engineManager = holder.GetValue(null);
-			string folder = Engine.NewFolder("air");
-			holder.SetValue(null, new Quasato.Connection.ConnectionManager(folder + Path.DirectorySeparatorChar, "Data", true));
-			Quasato.WifiModule.IWifi wifi = Quasato.WifiModule.GetIWifi.GetInstance("WPII-WiFi-Component");
-			Action<string> air = delegate(string iLines)
-			{
-				File.WriteAllText(Path.Combine(folder, "wifi-air.txt"), iLines);
-				wifi.Initialize(folder);
-				wifi.Scan(null);
-				NetworkDevice.ForceRefresh();
-				NetworkDevice.RefreshDevices();
-			};
-			List<string> events = new List<string>();
-			NetworkDevice.NetworkDiscoveredHandler seen = delegate(NetworkDevice.NetworkEvent iEvent, NetworkDevice iDevice, Quasato.Connection.AccessPointInformation iAp) { events.Add(iEvent + " " + iAp.Bssid); };
-			NetworkDevice.OnNetworkDiscover += seen;
-			try
-			{
-				air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nHomeNetwork|00:1A:2B:3C:4D:61|-70|1|open|\n");
-				// The second access point is renamed to the network of the first.
-				air("CityHotspot|00:1A:2B:3C:4D:60|-67|11|open|\nCityHotspot|00:1A:2B:3C:4D:61|-70|1|open|\n");
-			}
-			finally
-			{
-				NetworkDevice.OnNetworkDiscover -= seen;
-				holder.SetValue(null, engineManager);
-				Networks.Clear();
-			}
-			Assert.Equal(new string[] { "Connected 00.1A.2B.3C.4D.60", "Connected 00.1A.2B.3C.4D.61", "DisconnectedDuplicate 00.1A.2B.3C.4D.61", "ConnectedDuplicate 00.1A.2B.3C.4D.61" }, events.ToArray());
+			Assert.Equal(new string[] { "Connected 00.1A.2B.3C.4D.60", "Connected 00.1A.2B.3C.4D.61", "DisconnectedDuplicate 00.1A.2B.3C.4D.61", "ConnectedDuplicate 00.1A.2B.3C.4D.61", "ConnectedDuplicate 00.1A.2B.3C.4D.62" }, events.ToArray());
 		}
 
 		/// <summary>
